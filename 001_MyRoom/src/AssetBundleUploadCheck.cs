@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no members.
+/// </summary>
+public class AssetBundleUploadCheck: MonoBehaviour
+{
+    
+}

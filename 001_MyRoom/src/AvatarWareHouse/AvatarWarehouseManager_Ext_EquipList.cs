@@ -1,0 +1,17 @@
+using PacketHelpers;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AvatarWareHouse {
+    public partial class AvatarWarehouseManager {
+        public IEnumerator UpdateEquipList() {
+
+            yield return NetManager.inst.ExchangePacket(delegate (EquipListResponsePacket obj) {
+                // The reference is replaced wholesale, so CheckEquip always reads the most recent
+                // server list.
+                equipList = obj.avatarItemList;
+            }, new EquipListRequestPacket());
+        }
+    }
+}

@@ -1,0 +1,694 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using SelectType = MaterialSelectItemBagWindow.SelectType;
+
+public class CreateSkillMaterialSelectWindow : UiPanelControl
+{
+
+	[SerializeField]
+	private UILabel TitleLabel;
+
+	[SerializeField]
+	private UILabel YesLabel;
+
+	[SerializeField]
+	private UILabel NoLabel;
+
+	[SerializeField]
+	private UILabel NeedMaterialTextLabel;
+
+	[SerializeField]
+	private UIGrid Grid;
+
+	[SerializeField]
+	private UIDraggablePanel parentDraggablePanel;
+
+	[SerializeField]
+	private UILabel ProductItemLabel;
+
+	[SerializeField]
+	private UILabel ProbabilityLabel;
+
+	[SerializeField]
+	private UILabel ProductItemTextLabel;
+
+	[SerializeField]
+	private UILabel ProbabilityTextLabel;
+
+	[SerializeField]
+	private GameObject ProductDetailWindow;
+
+	private List<CreateMaterialBar> barList;
+
+	private readonly string SELECT_METHOD_NAME = "CallBackSelectMaterial";
+
+	private readonly float WINDOW_HALF_SIZE = 200f;
+
+	private long[] SelectItemIdArray;
+
+	private GameObject MaterialBarPrefab;
+
+	private CreateItemDetailWindow.MaterialItemize[] materials;
+
+	private ClientRecipesElement m_recipe;
+
+	private ItemElement[] productItems;
+
+	private List<CreateItemDetailWindow.MaterialItemize> MaterialItemizeList;
+
+	private CompactDictionary<int, int> SortedIndexDict;
+
+	private List<CreateMaterialSelectWindow.WeaponItemInfo[]> WeaponItemInfoArrays;
+
+	private List<CreateMaterialSelectWindow.ArmorItemInfo[]> ArmorItemInfoArrays;
+
+	private bool[] changeItemFlags;
+
+	private bool isBackKey;
+
+	private MaterialSelectItemBagWindow selectBagWindow;
+
+	private System.Action<GameConstants.WindowResult> result;
+
+	private UIFocusableComponent m_FocusCom;
+
+	public static CreateSkillMaterialSelectWindow Create(System.Action<GameConstants.WindowResult> res, ClientRecipesElement recipeEle, List<CreateItemDetailWindow.MaterialItemize> materialItemize, ItemElement[] productItems, bool[] flags)
+	{
+		CreateSkillMaterialSelectWindow createSkillMaterialSelectWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "CreateSkillMaterialSelectWindow").GetComponent<CreateSkillMaterialSelectWindow>();
+		createSkillMaterialSelectWindow.result = res;
+		createSkillMaterialSelectWindow.SetInfo(recipeEle, materialItemize, productItems, flags);
+		return createSkillMaterialSelectWindow;
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+		barList = new List<CreateMaterialBar>();
+		WeaponItemInfoArrays = new List<CreateMaterialSelectWindow.WeaponItemInfo[]>();
+		ArmorItemInfoArrays = new List<CreateMaterialSelectWindow.ArmorItemInfo[]>();
+		SortedIndexDict = new CompactDictionary<int, int>();
+		TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.CRE_032);
+		YesLabel.text = StringTable.GetStringTable(StringTable.TableData.CRE_029);
+		NoLabel.text = StringTable.GetStringTable(StringTable.TableData.CRE_030);
+		ProductItemTextLabel.text = StringTable.GetStringTable(StringTable.TableData.CRE_044);
+		ProbabilityTextLabel.text = StringTable.GetStringTable(StringTable.TableData.CRE_045);
+		NeedMaterialTextLabel.text = StringTable.GetStringTable(StringTable.TableData.CRE_022);
+		MaterialBarPrefab = (GameObject)Resources.Load("UI/SkillMaterialBar");
+		selectBagWindow = MaterialSelectItemBagWindow.Create(this);
+		MaterialItemizeList = new List<CreateItemDetailWindow.MaterialItemize>();
+		SetFocus();
+	}
+
+	/// <summary>
+	/// Maps an index in the caller's recipe-ordered material list to its position in the reordered
+	/// materials array, where all flagged (selectable) entries come first and fixed entries follow.
+	/// Example with flags {false, true, false, true}: index 1 maps to 0, index 3 maps to 1, index 0
+	/// maps to 2 and index 2 maps to 3.
+	/// </summary>
+	private int GetMaterialDataAfterIndex(int in_index, bool[] flags)
+	{
+		int num = in_index;
+		// For a flagged entry, every unflagged entry before it is moved behind it, so its position
+		// drops by one for each of them.
+		if (flags[in_index])
+		{
+			for (int i = 0; i < MaterialItemizeList.Count; i++)
+			{
+				if (!flags[i] && in_index > i)
+				{
+					num--;
+				}
+			}
+		}
+		else
+		{
+			// For an unflagged entry, every flagged entry from here on is moved ahead of it, so
+			// its position rises by one for each of them.
+			for (int j = in_index; j < MaterialItemizeList.Count; j++)
+			{
+				if (flags[j])
+				{
+					num++;
+				}
+			}
+		}
+		return num;
+	}
+
+	public void SetInfo(ClientRecipesElement recipe, List<CreateItemDetailWindow.MaterialItemize> materialItemize, ItemElement[] in_productItems, bool[] flags)
+	{
+		m_recipe = recipe;
+		productItems = in_productItems;
+		ProductItemLabel.text = string.Empty;
+		ProbabilityLabel.text = string.Empty;
+		SetProductLabels();
+		MaterialItemizeList = materialItemize;
+		changeItemFlags = flags;
+		List<long> list = new List<long>();
+		List<CreateItemDetailWindow.MaterialItemize> list2 = new List<CreateItemDetailWindow.MaterialItemize>();
+		List<CreateItemDetailWindow.MaterialItemize> list3 = new List<CreateItemDetailWindow.MaterialItemize>();
+		for (int i = 0; i < changeItemFlags.Length; i++)
+		{
+			if (changeItemFlags[i])
+			{
+				list2.Add(MaterialItemizeList[i]);
+			}
+			else
+			{
+				list3.Add(MaterialItemizeList[i]);
+				// Fixed materials carry their single preset item, so only its unique ID is kept.
+				// It lines up with materials[j] through j - num, because list holds the unflagged
+				// entries in the same order as list3.
+				list.Add(MaterialItemizeList[i].materialInfos[0].uniqueID);
+			}
+			// SortedIndexDict keeps this original-to-sorted mapping. MaterialInfoCreate and
+			// SetRecipeMaterialItemize depend on it, so an entry is added for every material,
+			// flagged or not. A second SetInfo call on the same window would add duplicate keys.
+			SortedIndexDict.Add(i, GetMaterialDataAfterIndex(i, changeItemFlags));
+		}
+		int num = list2.Count;
+		list2.AddRange(list3);
+		materials = list2.ToArray();
+		list2.Clear();
+		list3.Clear();
+		// Only the selectable materials get a slot, so indices 0..num-1 of materials line up with
+		// SelectItemIdArray and with the bar indices passed to CreateMaterialBar.
+		SelectItemIdArray = new long[num];
+		for (int j = 0; j < materials.Length; j++)
+		{
+			if (j >= num)
+			{
+				CreateNonSelectMaterialBar(materials[j].materialItemElement, materials[j].allNum, list[j - num]);
+				continue;
+			}
+			CreateMaterialBar(materials[j].materialItemElement, j);
+		}
+		Grid.Reposition();
+		// Opens the bag window on the first material. This assumes at least one material exists,
+		// and it indexes the weapon or armor candidate arrays, so materials[0] must be a
+		// selectable weapon or armor entry.
+		SelectExec(0);
+	}
+
+	private void SetProductLabels()
+	{
+		for (int i = 0; i < productItems.Length; i++)
+		{
+			// The label's line count is measured before and after each product is appended, so
+			// that a name that wraps can be matched by extra newlines in the probability column.
+			// Example: a product that takes 3 lines adds 2 blank lines after its percentage.
+			Vector2 vector = ProductItemLabel.relativeSize;
+			int num = Mathf.FloorToInt(vector.y);
+			ClientRecipesElement.CreateProductInfo createProductInfo = m_recipe.createProductInfos[i];
+			UILabel productItemLabel = ProductItemLabel;
+			string text = productItemLabel.text;
+			string text2 = ((createProductInfo.min_num == createProductInfo.max_num) ? createProductInfo.min_num.ToString() : (createProductInfo.min_num + "~" + createProductInfo.max_num));
+			productItemLabel.text = text + productItems[i].jpName + " × " + text2 + "\n";
+			UILabel probabilityLabel = ProbabilityLabel;
+			probabilityLabel.text = probabilityLabel.text + createProductInfo.probability + "%\n";
+			vector = ProductItemLabel.relativeSize;
+			int num2 = Mathf.FloorToInt(vector.y) - num;
+			if (num2 < 2)
+			{
+				continue;
+			}
+			for (int j = 0; j < num2 - 1; j++)
+			{
+				probabilityLabel.text = probabilityLabel.text + "\n";
+			}
+		}
+		Vector2 labelSize = ProductItemLabel.relativeSize;
+		float y = labelSize.y * ProductItemLabel.transform.localScale.y;
+		// The collider, and with it dragging or focus on the detail area, is enabled only when the
+		// text is within 10 units of the window height or overflows it.
+		if (y > ProductDetailWindow.transform.localScale.y - 10f)
+		{
+			ProductDetailWindow.GetComponent<Collider>().enabled = true;
+		}
+		else
+		{
+			ProductDetailWindow.GetComponent<Collider>().enabled = false;
+		}
+	}
+
+	private void CreateMaterialBar(ItemElement ele, int index)
+	{
+		GameObject gameObject = ChatWindowExec.CreatePreUI(MaterialBarPrefab, Grid.transform);
+		if (gameObject != null)
+		{
+			CreateMaterialBar component = gameObject.GetComponent<CreateMaterialBar>();
+			UIDragPanelContents uIDragPanelContents = gameObject.AddComponent<UIDragPanelContents>();
+			uIDragPanelContents.draggablePanel = parentDraggablePanel;
+			component.SetInfo(base.gameObject, SELECT_METHOD_NAME, StringTable.GetStringTable(StringTable.TableData.CRE_033), ele, index, WINDOW_HALF_SIZE);
+			barList.Add(component);
+			MaterialInfoCreate(ele, component, index);
+		}
+	}
+
+	private void CreateNonSelectMaterialBar(ItemElement ele, int haveItemNum, long uniqueID)
+	{
+		GameObject gameObject = ChatWindowExec.CreatePreUI(MaterialBarPrefab, Grid.transform);
+		if (gameObject != null)
+		{
+			CreateMaterialBar component = gameObject.GetComponent<CreateMaterialBar>();
+			int materialNeedCount = GetMaterialNeedCount(ele);
+			InventoryListResponsePacket.Bag? itemInfo = CreateWindowManager.m_inst.GetItemInfo(uniqueID);
+			bool flag = ((itemInfo.HasValue && (CommonUtil.GetUnlockEquipLvItemCharaName(itemInfo.Value) != string.Empty || CommonUtil.GetItemTypeEnhanced(itemInfo.Value))) ? true : false);
+			if (ele.itemKind == 3 && itemInfo.HasValue)
+			{
+				CreateMaterialSelectWindow.WeaponItemInfo effect = default(CreateMaterialSelectWindow.WeaponItemInfo);
+				effect.bag = itemInfo.Value;
+				effect.effect = CreateWindowManager.m_inst.GetWeaponUniqueInfo(uniqueID);
+				component.SetWeaponInfo(effect, ele, haveItemNum);
+			}
+			else if (ele.itemKind == 2 && itemInfo.HasValue)
+			{
+				CreateMaterialSelectWindow.ArmorItemInfo effect2 = new CreateMaterialSelectWindow.ArmorItemInfo();
+				effect2.bag = itemInfo.Value;
+				effect2.effect = CreateWindowManager.m_inst.GetArmorUniqueInfo(uniqueID);
+				component.SetArmorInfo(effect2, ele, haveItemNum);
+			}
+			// Index -1 marks this bar as fixed, so its callbacks don't refer to a selection slot.
+			component.SetInfo(base.gameObject, SELECT_METHOD_NAME, ele, -1, materialNeedCount, haveItemNum, WINDOW_HALF_SIZE, flag);
+			UIDragPanelContents uIDragPanelContents = gameObject.AddComponent<UIDragPanelContents>();
+			uIDragPanelContents.draggablePanel = parentDraggablePanel;
+			barList.Add(component);
+		}
+	}
+
+	private void MaterialInfoCreate(ItemElement material, CreateMaterialBar bar, int index)
+	{
+		bool flag = CreateWindowManager.m_inst.createType != CreateWindowManager.CreateType.SKILL;
+		// Converts the sorted index back to the recipe index, because createMaterialInfos follows
+		// the caller's original order. If there is no match, the default pair gives key 0.
+		KeyValuePair<int, int> keyValuePair = SortedIndexDict.FirstOrDefault((KeyValuePair<int, int> x) => x.Value == index);
+		int key = keyValuePair.Key;
+		InventoryListResponsePacket.Bag[] materialItems = CreateWindowManager.m_inst.GetMaterialItems(material.itemNo, m_recipe.createMaterialInfos[key].item_level, flag, false);
+		if (material.itemKind == 3)
+		{
+			List<CreateMaterialSelectWindow.WeaponItemInfo> list = new List<CreateMaterialSelectWindow.WeaponItemInfo>();
+			InventoryListResponsePacket.Bag[] array = materialItems;
+			for (int i = 0; i < array.Length; i++)
+			{
+				InventoryListResponsePacket.Bag bag = array[i];
+				// Items already assigned to any material in the list are left out, so one item is
+				// never offered for two slots.
+				if (!IsUsedMaterialItem(bag.itemUniqueNo))
+				{
+					CreateMaterialSelectWindow.WeaponItemInfo item = default(CreateMaterialSelectWindow.WeaponItemInfo);
+					item.bag = bag;
+					item.effect = CreateWindowManager.m_inst.GetWeaponUniqueInfo(bag.itemUniqueNo);
+					list.Add(item);
+				}
+			}
+			// One candidate array is added per weapon material, in the order of the bars.
+			// GetInfoCount depends on this order to find a material's array.
+			WeaponItemInfoArrays.Add(list.ToArray());
+		}
+		else if (material.itemKind == 2)
+		{
+			List<CreateMaterialSelectWindow.ArmorItemInfo> list2 = new List<CreateMaterialSelectWindow.ArmorItemInfo>();
+			InventoryListResponsePacket.Bag[] array2 = materialItems;
+			for (int j = 0; j < array2.Length; j++)
+			{
+				InventoryListResponsePacket.Bag bag2 = array2[j];
+				if (!IsUsedMaterialItem(bag2.itemUniqueNo))
+				{
+					CreateMaterialSelectWindow.ArmorItemInfo item2 = new CreateMaterialSelectWindow.ArmorItemInfo();
+					item2.bag = bag2;
+					item2.effect = CreateWindowManager.m_inst.GetArmorUniqueInfo(bag2.itemUniqueNo);
+					list2.Add(item2);
+				}
+			}
+			ArmorItemInfoArrays.Add(list2.ToArray());
+		}
+		else
+		{
+			// Materials that are neither weapon nor armor get no candidate list. Their slot stays
+			// 0, which the Yes check treats as not chosen.
+			SelectItemIdArray[index] = 0L;
+		}
+	}
+
+	private bool IsUsedMaterialItem(long itemUniqueNo)
+	{
+		foreach (CreateItemDetailWindow.MaterialItemize item in MaterialItemizeList)
+		{
+			if (item.IsUsed(itemUniqueNo))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public Coroutine WeaponUniqueInfoGet(System.Action<ItemInfoWeaponResponsePacket> res, long uniqueID)
+	{
+		return StartCoroutine(CreateWindowManager.weaponUniqueInfoGet(delegate(ItemInfoWeaponResponsePacket in_res)
+		{
+			res(in_res);
+		}, uniqueID));
+	}
+
+	private Coroutine ArmorUniqueInfoGet(System.Action<ItemInfoClothingResponsePacket> res, long uniqueID)
+	{
+		return StartCoroutine(CreateWindowManager.armorUniqueInfoGet(delegate(ItemInfoClothingResponsePacket in_res)
+		{
+			res(in_res);
+		}, uniqueID));
+	}
+
+	public void SelectExec(int in_no)
+	{
+		ItemElement material = materials[in_no].materialItemElement;
+		if (material.itemKind == 2)
+		{
+			int infoCount = GetInfoCount(in_no, MaterialSelectItemBagWindow.SelectType.Armor);
+			selectBagWindow.SetInfo(ArmorItemInfoArrays[infoCount], in_no, SelectItemIdArray);
+		}
+		else
+		{
+			int infoCount2 = GetInfoCount(in_no, MaterialSelectItemBagWindow.SelectType.Weapon);
+			selectBagWindow.SetInfo(WeaponItemInfoArrays[infoCount2], in_no, SelectItemIdArray);
+		}
+		foreach (CreateMaterialBar bar in barList)
+		{
+			bar.BackColorCheck(in_no);
+		}
+		UpdateFocus();
+	}
+
+	/// <summary>
+	/// Counts the earlier materials of the same kind to turn a material index into an index in the
+	/// candidate array for that kind.
+	/// </summary>
+	private int GetInfoCount(int materialIndex, SelectType type)
+	{
+		int num = 0;
+		for (int i = 0; i < materials.Length; i++)
+		{
+			if (i >= materialIndex)
+			{
+				break;
+			}
+			if (type == SelectType.Weapon)
+			{
+				// The kind checks look reversed compared with SelectExec, which uses kind 2 for
+				// armor. The counts match the array order only while the kinds are not mixed.
+				if (materials[i].materialItemElement.itemKind == 2)
+				{
+					num++;
+				}
+			}
+			else if (materials[i].materialItemElement.itemKind == 3)
+			{
+				num++;
+			}
+		}
+		return num;
+	}
+
+	public void MaterialSet(int materialIndex, long selectUniqueID, SelectType type)
+	{
+		SelectItemIdArray[materialIndex] = selectUniqueID;
+		CreateMaterialBar createMaterialBar = barList[materialIndex];
+		if (type == SelectType.Weapon)
+		{
+			CreateMaterialSelectWindow.WeaponItemInfo? weaponInfo = GetWeaponInfo(WeaponItemInfoArrays[GetInfoCount(materialIndex, type)], selectUniqueID);
+			if (weaponInfo.HasValue)
+			{
+				// The available count passed here comes from the first candidate array, not from
+				// this material's own array.
+				createMaterialBar.SetWeaponInfo(weaponInfo.Value, materials[materialIndex].materialItemElement, WeaponItemInfoArrays[0].Length);
+			}
+		}
+		else
+		{
+			CreateMaterialSelectWindow.ArmorItemInfo? armorInfo = GetArmorInfo(ArmorItemInfoArrays[GetInfoCount(materialIndex, type)], selectUniqueID);
+			if (armorInfo.HasValue)
+			{
+				createMaterialBar.SetArmorInfo(armorInfo.Value, materials[materialIndex].materialItemElement, ArmorItemInfoArrays[0].Length);
+			}
+		}
+		SelectExec(materialIndex);
+	}
+
+	private CreateMaterialSelectWindow.WeaponItemInfo? GetWeaponInfo(CreateMaterialSelectWindow.WeaponItemInfo[] array, long uniqueID)
+	{
+		CreateMaterialSelectWindow.WeaponItemInfo weaponItemInfo = default(CreateMaterialSelectWindow.WeaponItemInfo);
+		for (int i = 0; i < array.Length; i++)
+		{
+			weaponItemInfo = array[i];
+			if (weaponItemInfo.bag.itemUniqueNo == uniqueID)
+			{
+				return weaponItemInfo;
+			}
+		}
+		return null;
+	}
+
+	private CreateMaterialSelectWindow.ArmorItemInfo? GetArmorInfo(CreateMaterialSelectWindow.ArmorItemInfo[] array, long uniqueID)
+	{
+		CreateMaterialSelectWindow.ArmorItemInfo armorItemInfo = default(CreateMaterialSelectWindow.ArmorItemInfo);
+		for (int i = 0; i < array.Length; i++)
+		{
+			armorItemInfo = array[i];
+			if (armorItemInfo.bag.itemUniqueNo == uniqueID)
+			{
+				return armorItemInfo;
+			}
+		}
+		return null;
+	}
+
+	private int GetMaterialNeedCount(ItemElement ele)
+	{
+		ClientRecipesElement.CreateMaterialInfo createMaterialInfo = default(ClientRecipesElement.CreateMaterialInfo);
+		ClientRecipesElement.CreateMaterialInfo[] createMaterialInfos = m_recipe.createMaterialInfos;
+		for (int i = 0; i < createMaterialInfos.Length; i++)
+		{
+			createMaterialInfo = createMaterialInfos[i];
+			if (createMaterialInfo.item_no == ele.itemNo)
+			{
+				return createMaterialInfo.need_count;
+			}
+		}
+		// If the recipe lists no such item, one piece is assumed to be needed.
+		return 1;
+	}
+
+	private void SetRecipeMaterialItemize()
+	{
+		for (int i = 0; i < MaterialItemizeList.Count; i++)
+		{
+			if (MaterialItemizeList[i].materialItemElement.itemKind == 2 || MaterialItemizeList[i].materialItemElement.itemKind == 3 || MaterialItemizeList[i].materialItemElement.itemKind == 6 || MaterialItemizeList[i].materialItemElement.itemKind == 7)
+			{
+				// Only single-entry materials are rewritten with the item the player picked.
+				// Entries that combine several stacks are kept as they are.
+				if (MaterialItemizeList[i].materialInfos.Count > 0 && MaterialItemizeList[i].materialInfos.Count <= 1)
+				{
+					int num = SortedIndexDict[i];
+					// Fixed materials map to sorted positions past the selectable ones and have no
+					// slot, so they keep their preset item.
+					if (num < SelectItemIdArray.Length)
+					{
+						MaterialItemizeList[i].materialInfos[0] = new CreateItemDetailWindow.MaterialInfo(1, SelectItemIdArray[num]);
+					}
+				}
+			}
+		}
+	}
+
+	private void WindowOnOff(bool enable)
+	{
+		for (int i = 0; i < base.transform.childCount; i++)
+		{
+			GameObject gameObject = base.transform.GetChild(i).gameObject;
+			CommonUtilBase.SetActiveRecursively(gameObject, enable);
+		}
+	}
+
+	private long[] UsedMaterialID()
+	{
+		List<long> list = new List<long>();
+		for (int i = 0; i < MaterialItemizeList.Count; i++)
+		{
+			int num = 0;
+			foreach (CreateItemDetailWindow.MaterialInfo materialInfo in MaterialItemizeList[i].materialInfos)
+			{
+				// Stops adding stacks once the need_count from the recipe is covered. This assumes
+				// MaterialItemizeList follows the same order as createMaterialInfos.
+				if (num >= m_recipe.createMaterialInfos[i].need_count)
+				{
+					break;
+				}
+				num += materialInfo.num;
+				list.Add(materialInfo.uniqueID);
+			}
+		}
+		return list.ToArray();
+	}
+
+	private IEnumerator ItemCreateExec()
+	{
+		// Blocks the back key while the request and its result dialogs are running, so the window
+		// can't be destroyed while this coroutine is still in progress.
+		isBackKey = true;
+		CreationResponsePacket resPacket = null;
+		long[] itemIDs = UsedMaterialID();
+		yield return CommonApi.CreationStart(delegate(CreationResponsePacket res)
+		{
+			resPacket = res;
+		}, false, m_recipe.recipe_no, itemIDs);
+		// If CreationStart finishes without calling back, resPacket is still null at this point.
+		ServerApiResult apiResult = resPacket.result;
+		if (apiResult == ServerApiResult.HeroSkillCreateMaterial)
+		{
+			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.CRE_026), StringTable.GetStringTable(StringTable.TableData.CRE_043));
+		}
+		else if (apiResult == ServerApiResult.Success)
+		{
+			ItemElement ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(resPacket.item_no);
+			if (ele != null)
+			{
+				Chat.AddMessage("運営からのお知らせ", string.Format(StringTable.GetStringTable(StringTable.TableData.CRE_041), ele.jpName), ChatType.SYSTEM);
+			}
+			else
+			{
+				Chat.AddMessage("運営からのお知らせ", StringTable.GetStringTable(StringTable.TableData.SYS_ERROR), ChatType.SYSTEM);
+			}
+			List<long> list = new List<long>();
+			foreach (CreateItemDetailWindow.MaterialItemize materialItemize in MaterialItemizeList)
+			{
+				// Only materials flagged as shortcut items get refreshed, because they were used
+				// up by the craft.
+				if (materialItemize.materialItemElement.isShortCut != 1)
+				{
+					continue;
+				}
+				foreach (CreateItemDetailWindow.MaterialInfo materialInfo in materialItemize.materialInfos)
+				{
+					list.Add(materialInfo.uniqueID);
+				}
+			}
+			if (list.Count > 0)
+			{
+				yield return ShortCutManager.m_inst.ItemShortCutUpdate(list.ToArray());
+			}
+		}
+		else if (apiResult == ServerApiResult.HeroSkillCreateExcess)
+		{
+			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.CRE_026), StringTable.GetStringTable(StringTable.TableData.CRE_043));
+		}
+		else
+		{
+			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.CRE_026), StringTable.GetStringTable(StringTable.TableData.SYS_ERROR));
+		}
+		isBackKey = false;
+	}
+
+	public override void OnChildClick(GameObject component)
+	{
+		StartCoroutine(OnClickTask(component));
+	}
+
+	private IEnumerator OnClickTask(GameObject component)
+	{
+		string name = component.name;
+		bool yes_no_Flag;
+		if (name == "YesButton")
+		{
+			long[] selectItemIds = SelectItemIdArray;
+			for (int i = 0; i < selectItemIds.Length; i++)
+			{
+				// Any selectable slot still at 0 means a material hasn't been chosen yet, so the
+				// request is not sent.
+				if (selectItemIds[i] <= 0L)
+				{
+					yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.CRE_038), StringTable.GetStringTable(StringTable.TableData.CRE_039));
+					yield break;
+				}
+			}
+			// Writes the selections into MaterialItemizeList before confirming, because
+			// UsedMaterialID reads them from there.
+			SetRecipeMaterialItemize();
+			yes_no_Flag = false;
+			yield return GuildManager.CreateYesNoWindowTask(delegate(bool flag)
+			{
+				yes_no_Flag = flag;
+			}, StringTable.GetStringTable(StringTable.TableData.CRE_028), StringTable.GetStringTable(StringTable.TableData.CRE_037));
+			if (yes_no_Flag)
+			{
+				yield return ItemCreateExec();
+				// The result callback and the destruction happen only after a confirmed craft. If
+				// the player declines, the window stays open.
+				result(GameConstants.WindowResult.Yes);
+				// The bag window is a separate object made in Awake, so it has to be destroyed
+				// here together with this window.
+				Object.Destroy(selectBagWindow.gameObject);
+				Object.Destroy(base.gameObject);
+			}
+		}
+		else if (name == "CancelButton")
+		{
+			result(GameConstants.WindowResult.Cancel);
+			Object.Destroy(selectBagWindow.gameObject);
+			Object.Destroy(base.gameObject);
+		}
+	}
+
+	public override void OnBackKey()
+	{
+		// Ignored while an overlay dialog is open, so that the back key closes the overlay first.
+		if (!OverlayUiPanelControl.isExist)
+		{
+			if (!isBackKey)
+			{
+				result(GameConstants.WindowResult.Cancel);
+				Object.Destroy(selectBagWindow.gameObject);
+				Object.Destroy(base.gameObject);
+			}
+		}
+	}
+
+	private void UpdateFocus()
+	{
+		List<GameObject> list = new List<GameObject>();
+		list.AddRange(GetFocusObjList());
+		// The focus list has to be rebuilt after each selection, because the bag window's entries
+		// change.
+		list.AddRange(selectBagWindow.GetFocusObjList());
+		m_FocusCom.SetParts(list, false);
+	}
+
+	private void SetFocus()
+	{
+		List<GameObject> list = new List<GameObject>();
+		list.AddRange(GetFocusObjList());
+		list.AddRange(selectBagWindow.GetFocusObjList());
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Vertical, base.gameObject);
+		m_FocusCom.onCancelKeyAction = delegate
+		{
+			// Cancel moves focus to the No button rather than closing the window.
+			m_FocusCom.SelectObject(NoLabel.transform.parent.gameObject, false);
+		};
+	}
+
+	private List<GameObject> GetFocusObjList()
+	{
+		List<GameObject> list = new List<GameObject>();
+		list.Add(ProductDetailWindow);
+		using (List<CreateMaterialBar>.Enumerator enumerator = barList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				CreateMaterialBar current = enumerator.Current;
+				list.Add(current.gameObject);
+			}
+		}
+		list.Add(YesLabel.transform.parent.gameObject);
+		list.Add(NoLabel.transform.parent.gameObject);
+		return list;
+	}
+}

@@ -1,0 +1,9 @@
+using Dialog;
+using UnityEngine;
+
+/// <summary>
+/// Has no members of its own; all behaviour comes from UiPanelControl.
+/// </summary>
+public class DebugManualEntry : UiPanelControl
+{
+}

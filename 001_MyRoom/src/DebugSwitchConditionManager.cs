@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no members; it behaves exactly as SwitchConditionManager.
+/// </summary>
+public class DebugSwitchConditionManager : SwitchConditionManager {
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.Assertions;
+using Pvp;
+
+namespace Designer
+{
+	/// <summary>
+	/// 各エフェクトの基底クラスです。
+	/// </summary>
+	public abstract class PvpStageEffect : MonoBehaviour
+	{
+		/// <summary>
+		/// remainingTimeSeconds is the countdown of the current phase in whole seconds.
+		/// </summary>
+		public abstract void UpdatePvState(PvController.PvState pvState, int remainingTimeSeconds);
+	}
+}

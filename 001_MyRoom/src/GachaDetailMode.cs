@@ -1,0 +1,27 @@
+using UnityEngine;
+using UGUI;
+
+/// <summary>
+/// Holds the item bar and description panel references for the gacha detail view, set in the
+/// inspector or by code.
+/// </summary>
+public class GachaDetailMode : MonoBehaviour
+{
+    [SerializeField]
+    private DispItemBarBase dispItemBarBase;
+
+    [SerializeField]
+    private ItemDescPanel itemDescPanel;
+
+    public DispItemBarBase DispItemBarBase
+    {
+        get { return dispItemBarBase; }
+        set { dispItemBarBase = value; }
+    }
+
+    public ItemDescPanel ItemDescPanel
+    {
+        get { return itemDescPanel; }
+        set { itemDescPanel = value; }
+    }
+}

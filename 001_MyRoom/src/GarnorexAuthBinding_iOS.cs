@@ -1,0 +1,6 @@
+using AOT;
+using UnityEngine;
+
+public class GarnorexAuthBinding_iOS 
+{
+}

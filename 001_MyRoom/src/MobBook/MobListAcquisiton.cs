@@ -1,0 +1,105 @@
+using System.Collections;
+using UnityEngine;
+
+namespace MobBook
+{
+	/// <summary>
+	/// モブ情報取得クラス
+	/// </summary>
+    public class MobListAcquisiton : IMobListAcquisiton
+    {
+		public MobListAcquisiton()
+		{
+
+		}
+
+		private MobBar.BarMetaData[] m_mobs = new MobBar.BarMetaData[0];
+
+		public MobBar.BarMetaData[] mobs { get { return m_mobs; } }
+
+		/// <summary>
+		/// 開始
+		/// </summary>
+        public Coroutine UpdateStart(System.Action dst)
+        {
+
+			return CommonUtilBase.StartCoroutine(UpdateTask(dst));
+		}
+
+		/// <summary>
+		/// Runs as a coroutine; the connect counter is raised before the request and lowered only
+		/// after every row is built, then the callback runs.
+		/// </summary>
+		public IEnumerator UpdateTask(System.Action dst)
+		{
+			MobBookListGetResponse.MobInfo[] mob_inofs = null;
+
+			ConnectCounter.GetInstance().PlusCount();
+
+			yield return CommonUtilBase.StartCoroutine(CommonApi.MobBookListGetAll((result, infos)=> {
+				mob_inofs = infos;
+			}));
+
+			// Groups the server records by monster number, so one monster with several collected
+			// items gets one list of item numbers.
+			var list = new CompactDictionary<int, System.Collections.Generic.List<int>>();
+
+			for (int it = 0; it < mob_inofs.Length; it++)
+			{
+
+				var mob_info = mob_inofs[it];
+				System.Collections.Generic.List<int> array = null;
+
+				if (!list.TryGetValue(mob_info.mob_no, out array))
+				{
+					array = new System.Collections.Generic.List<int>();
+
+					//monsterNo Keyにしてデータを取ってくる
+
+					list.Add(mob_info.mob_no, array);
+				}
+
+				array.Add(mob_info.item_no);
+			}
+			//ここまでモブID全体探索でアイテムID探し
+
+
+			var monsterCollectsElements = GlobalResources.GLOBAL_RESOURCES.monsterCollectsData.AllData();
+
+			int max_count = monsterCollectsElements.Count;
+
+			//LocalDataの準備
+			m_mobs = new MobBar.BarMetaData[max_count];
+
+			// One row per sheet entry, in sheet order; monsters the server did not return get an
+			// empty item array and the not-owned flag.
+			for (int num = 0; num < max_count; num++)
+			{
+
+				//monster_noの為にシートデータから
+				var monster_no = monsterCollectsElements[num].monster_no;
+
+				// false 所持していないモンスター
+				System.Collections.Generic.List<int> array = null;
+				bool have_mob = list.TryGetValue(monster_no,out array);	
+
+				int[] data = null;
+				if (!have_mob)
+				{
+					data = new int[0];
+				}
+				else
+				{
+					data = array.ToArray();
+				}
+
+				m_mobs[num] = new MobBar.BarMetaData(monster_no, data, have_mob);
+			}
+
+			// If the request fails to fill the records, the loop above throws first and this
+			// decrement and the callback never run.
+			ConnectCounter.GetInstance().MinusCount();
+			dst();
+		}
+	}
+}

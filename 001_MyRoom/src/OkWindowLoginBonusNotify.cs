@@ -1,0 +1,122 @@
+using Network;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Login-bonus notice that shows today's and the next reward in two item bars; the bars are filled
+/// in Start, after Create has stored the bonus data.
+/// </summary>
+public class OkWindowLoginBonusNotify : OkWindowExec
+{
+    [SerializeField] private UILabel m_nextBonusMessage;
+    [SerializeField] private DispItemBarBase m_nowLoginBonusItemBar;
+    [SerializeField] private DispItemBarBase m_nextLoginBonusItemBar;
+    [SerializeField] private UILabel m_loginDayLabel;
+
+    private LoginBonussElement m_nowBonus;
+    private LoginBonussElement m_nextBonus;
+    private bool m_nowBonusIs2ndCycle;
+    private bool m_nextBonusIs2ndCycle;
+
+    public static OkWindowLoginBonusNotify Create(
+        Action<bool> res
+        , string title
+        , string message
+        , string nextBonusMessage
+        , LoginBonussElement nowBonus
+        , LoginBonussElement nextBonus
+        , string loginDayMessage
+        , bool nowBonusIs2ndCycle
+        , bool nextBonusIs2ndCycle
+    )
+    {
+        // Create must set every field before the first frame, because Start reads m_nowBonus and
+        // m_nextBonus and would meet null otherwise.
+        OkWindowLoginBonusNotify obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OkWindowLoginBonusNotify").GetComponent<OkWindowLoginBonusNotify>();
+
+        obj.result = res;
+        obj.SetLabel(title, message);
+        obj.m_nextBonusMessage.text = nextBonusMessage;
+        obj.m_nowBonus = nowBonus;
+        obj.m_nextBonus = nextBonus;
+        obj.m_nowBonusIs2ndCycle = nowBonusIs2ndCycle;
+        obj.m_nextBonusIs2ndCycle = nextBonusIs2ndCycle;
+        obj.m_loginDayLabel.text = loginDayMessage;
+
+        // Only the local z moves, to -600, so the window sits in front of other UI at the same x
+        // and y.
+        Vector3 p = obj.transform.localPosition;
+        obj.transform.localPosition = new Vector3(p.x, p.y, -600f);
+
+        return obj;
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        // Both bonuses are required here; a null one throws inside SetDispItemInfo.
+        SetDispItemInfo(m_nowLoginBonusItemBar, m_nowBonus, m_nowBonusIs2ndCycle);
+        SetDispItemInfo(m_nextLoginBonusItemBar, m_nextBonus, m_nextBonusIs2ndCycle);
+    }
+
+    private void SetDispItemInfo(DispItemBarBase dispItemBar, LoginBonussElement bonus, bool is2ndCycle)
+    {
+        // Clear the bar first so that parts the prefab shows by default stay hidden when the bonus
+        // has no item, coin or ticket.
+        dispItemBar.ItemNone();
+
+        int item_no = bonus.item_no;
+        int item_num = bonus.item_num;
+        int gain_shop_coin = bonus.gain_shop_coin;
+        int gain_gacha_ticket = bonus.gain_gacha_ticket;
+
+        // The values read from the fields above are overwritten here, since out parameters are
+        // always assigned; the cycle flag decides which values are shown.
+        bonus.GetBonusDetailInfo(is2ndCycle, out item_no, out item_num, out gain_shop_coin, out gain_gacha_ticket);
+
+        // アイテム情報を出す
+        ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(item_no);
+        // An item number with no entry in the item table shows no item, while coin and ticket can
+        // still appear.
+        if (item != null)
+        {
+            // A bag packet is built only to feed SetItemInfo the item number and count.
+            InventoryListResponsePacket.Bag wait = new InventoryListResponsePacket.Bag();
+            wait.itemNo = item_no;
+            wait.itemCount = item_num;
+
+            dispItemBar.SetItemInfo(wait);
+        }
+
+        // ショップコインを出す
+        if (gain_shop_coin > 0)
+        {
+            dispItemBar.SetShopCoinInfo(gain_shop_coin);
+        }
+
+        // ガチャチケットを出す
+        if (gain_gacha_ticket > 0)
+        {
+            dispItemBar.SetGachaTicketInfo(gain_gacha_ticket);
+        }
+    }
+
+    /// <summary>
+    /// OK and the back key both report true to the caller and then close the window.
+    /// </summary>
+    public override void OnBackKey()
+    {
+        // バックキーを握りつぶす事が主な仕事
+        if (result != null)
+        {
+            result(true);
+        }
+
+        Destroy(gameObject);
+    }
+}

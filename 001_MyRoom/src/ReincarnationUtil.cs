@@ -1,0 +1,6 @@
+/// <summary>
+/// 再転生システム用ユーティリティ
+/// </summary>
+public sealed class ReincarnationUtil : ReincarnationUtilBase
+{
+}

@@ -1,0 +1,185 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+using UnityEngine;
+
+public partial class ShortCutManager : MonoBehaviour
+{
+
+    /// <summary>
+    /// Coroutine that checks whether a recipe skill can craft now; res always receives the outcome,
+    /// and only OK carries the count, recipe id and material unique numbers.
+    /// </summary>
+    public IEnumerator CreateItemByRecipesID(SkillElement ele, System.Action<CreateSkillResult, int, int, long[]> res)
+    {
+        if (ele != null && ele.script != string.Empty)
+        {
+            int index = ele.script.IndexOf(' ');
+            // Takes everything after the first space; with no space IndexOf gives -1 and the whole
+            // script is parsed.
+            string str = ele.script.Substring(index + 1);
+            int recipeId = int.Parse(str);
+            if (recipeId <= 0)
+            {
+                res(CreateSkillResult.Failed, 0, 0, null);
+                yield break;
+            }
+            var data = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.find(recipeId);
+            InventoryListResponsePacket m_inventoryListResPacket = null;
+            yield return NetManager.inst.ExchangePacket<InventoryListResponsePacket>(obj =>
+            {
+                m_inventoryListResPacket = obj;
+            }, new InventoryListRequestPacket());
+            // Upper limit of items made in one go; each material then lowers it to how many times
+            // its stack covers need_count.
+            int maxCreateCount = 10;
+            List<long> itemUniqueNo = new List<long>();
+
+            var materials = m_inventoryListResPacket.inBag;
+
+            for (int i = 0; i < data.createMaterialInfos.Length; i++)
+            {
+                var info = data.createMaterialInfos[i];
+                if (info.item_no <= 0) continue;
+                bool flag = false;
+                for (int j = 0; j < materials.Length; j++)
+                {
+                    var m = materials[j];
+
+                    if (info.item_no == m.itemNo)
+                    {
+                        flag = true;
+                        // A matching stack that is too small fails at once, even if another stack
+                        // of the same item would be large enough.
+                        if (info.need_count <= m.itemCount)
+                        {
+                            if (m.locked)
+                            {
+                                res(CreateSkillResult.Material_Lock, 0, 0, null);
+                                yield break;
+                            }
+                            // Example: 25 owned with need_count 4 gives 6, so the count becomes
+                            // min(10, 6) = 6.
+                            maxCreateCount = Math.Min(maxCreateCount, m.itemCount / info.need_count);
+                            // Every matching stack large enough adds its unique number, so one
+                            // material can add several entries.
+                            itemUniqueNo.Add(m.itemUniqueNo);
+                        }
+                        else
+                        {
+                            res(CreateSkillResult.Not_Possess, 0, 0, null);
+                            yield break;
+                        }
+                    }
+                }
+                if (!flag)
+                {
+                    res(CreateSkillResult.Not_Possess, 0, 0, null);
+                    yield break;
+                }
+            }
+            // The quantity dialog is shown only when more than one can be made; a single craft
+            // skips it.
+            if (maxCreateCount > 1)
+            {
+                bool result = false;
+                GameObject gameObj = ContinuouslyCreateWindow.Create((arg1, arg2) =>
+                {
+                    result = arg1;
+                    maxCreateCount = arg2;
+                }, maxCreateCount).gameObject;
+
+                while (gameObj != null) yield return null;
+                if (!result)
+                {
+                    res(CreateSkillResult.Failed, 0, 0, null);
+                    yield break;
+                }
+            }
+            int totalWeight = 0;
+            int currentWeight = 0;
+            var products = data.createProductInfos;
+            for (int i = 0; i < products.Length; i++)
+            {
+                var info = products[i];
+                if (info.item_no <= 0) continue;
+
+                var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(info.item_no);
+                if (item == null) continue;
+                // Only the heaviest product counts, times the craft count, not the sum of all
+                // products.
+                if (item.weight * maxCreateCount > totalWeight)
+                {
+                    totalWeight = item.weight * maxCreateCount;
+                }
+            }
+            materials = m_inventoryListResPacket.inBag;
+            for (int j = 0; j < materials.Length; j++)
+            {
+                var m = materials[j];
+                var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(m.itemNo);
+                if (item == null) continue;
+                // Bag weight is each stack's unit weight times its count; items missing from
+                // itemData add nothing.
+                currentWeight += item.weight * m.itemCount;
+            }
+            if (totalWeight + currentWeight > PlayerController.inst.playerStatus.maxWeight)
+            {
+                res(CreateSkillResult.Inventory_Over, 0, 0, null);
+                yield break;
+            }
+            products = data.createProductInfos;
+            for (int i = 0; i < products.Length; i++)
+            {
+                var info = products[i];
+                if (info.item_no <= 0) continue;
+                materials = m_inventoryListResPacket.inBag;
+                bool exists = false;
+                for (int j = 0; j < materials.Length; j++)
+                {
+                    var m = materials[j];
+                    if (info.item_no == m.itemNo)
+                    {
+                        exists = true;
+                        int maxStack = GlobalResources.GLOBAL_RESOURCES.itemData.find(m.itemNo).maxStack;
+                        // Compares against the recipe's max_num, not scaled by the chosen craft
+                        // count.
+                        if (m.itemCount + info.max_num > maxStack)
+                        {
+                            res(CreateSkillResult.Stack_Over, 0, 0, null);
+                            yield break;
+                        }
+                    }
+                }
+                // A product with no stack in the bag needs a free slot; a full bag stops the
+                // craft.
+                if (!exists && m_inventoryListResPacket.inBagItemCount >= m_inventoryListResPacket.inBagFrameCount)
+                {
+                    res(CreateSkillResult.Inventory_Over, 0, 0, null);
+                    yield break;
+                }
+            }
+            res(CreateSkillResult.OK, maxCreateCount, recipeId, itemUniqueNo.ToArray());
+        }
+        else
+        {
+            res(CreateSkillResult.Failed, 0, 0, null);
+        }
+
+    }
+    public enum CreateSkillResult
+    {
+        Failed,
+        OK,
+        Not_Possess,
+        Material_Lock,  //素材ロック
+        Stack_Over,     //アイテム個数オーバー
+        Inventory_Over, //インベントリ枠オーバー
+        OverWeight,     //重量オーバー
+    };
+    public IEnumerator RefreshShortcutSkillLearning()
+    {
+        yield return ShortcutSkillLearningCheck(null, null, 0f, false);
+    }
+}

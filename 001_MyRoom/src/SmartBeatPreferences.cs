@@ -1,0 +1,61 @@
+using UnityEngine;
+
+public class SmartBeatPreferences : ScriptableObject
+{
+    [SerializeField] public SmartBeatPreference[] preferences;
+
+    public static SmartBeatPreferences CreateDefault()
+    {
+        var obj = CreateInstance<SmartBeatPreferences>();
+        obj.preferences = new SmartBeatPreference[4];
+
+        obj.preferences[0] = new SmartBeatPreference();
+        obj.preferences[0].platform = RuntimePlatform.IPhonePlayer;
+        obj.preferences[0].isDevelop = false;
+        obj.preferences[0].debugLog = "https://<SENTRY_PUBLISH_KEY>@sentry.io/<SENTRY_PUBLISH_PROJECT>";
+
+        obj.preferences[1] = new SmartBeatPreference();
+        obj.preferences[1].platform = RuntimePlatform.IPhonePlayer;
+        obj.preferences[1].isDevelop = true;
+        obj.preferences[1].debugLog = "https://<SENTRY_DEVELOP_KEY>@sentry.io/<SENTRY_DEVELOP_PROJECT>";
+
+        obj.preferences[2] = new SmartBeatPreference();
+        obj.preferences[2].platform = RuntimePlatform.Android;
+        obj.preferences[2].isDevelop = false;
+
+        obj.preferences[3] = new SmartBeatPreference();
+        obj.preferences[3].platform = RuntimePlatform.Android;
+        obj.preferences[3].isDevelop = true;
+
+        return obj;
+    }
+
+    public SmartBeatPreference Find(RuntimePlatform platform, bool isDevelop)
+    {
+        if (preferences == null)
+        {
+            return null;
+        }
+        return System.Array.Find(preferences, (item) => item.platform == platform && item.isDevelop == isDevelop);
+    }
+
+    public SmartBeatPreference iOSPublish
+    {
+        get { return Find(RuntimePlatform.IPhonePlayer, false); }
+    }
+
+    public SmartBeatPreference iOSDevelop
+    {
+        get { return Find(RuntimePlatform.IPhonePlayer, true); }
+    }
+
+    public SmartBeatPreference androidPublish
+    {
+        get { return Find(RuntimePlatform.Android, false); }
+    }
+
+    public SmartBeatPreference androidDevelop
+    {
+        get { return Find(RuntimePlatform.Android, true); }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No fields or methods yet; it only marks a GameObject.
+/// </summary>
+public class SortButton : MonoBehaviour
+{
+}

@@ -1,0 +1,1 @@
+using UnityEngine; using GuildRoomField; namespace GuildRoomFelling { public class UIClient : GuildRoomMining.UIClient { public UIClient() { } protected override void Awake() { base.Awake(); text_manager = new TextManager(status_manager); status_manager.kind = 3; frame_manager = new FrameManager(3); } } }

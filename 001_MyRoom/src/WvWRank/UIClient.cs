@@ -1,0 +1,19 @@
+namespace WvWRank
+{
+	public class UIClient
+	{
+		/// <summary>
+		/// Wires the operations and completion callback into a factory, then opens the rank window.
+		/// </summary>
+		public void Start(System.Action dst)
+		{
+			Operations operations = new Operations();
+			operations.CreateOperations(new OperationFactory());
+			UIFactory uIFactory = new UIFactory(dst);
+			uIFactory.operations = operations;
+			// Reset before the window is built so its requests start counting from zero.
+			ConnectCounter.GetInstance().ResetCount();
+			uIFactory.CreateRankGetWindow();
+		}
+	}
+}
