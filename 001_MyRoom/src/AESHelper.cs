@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 
-public class AESHelper : MonoBehaviour {
+public partial class AESHelper : MonoBehaviour {
 
     private static string key = "YOUR_AES_KEY_16B";
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using pbgame;
 public class AcShopLineupWindow : UiPanelControl
 {
 	[SerializeField] private	 UILabel		m_TitleLabel;

@@ -1016,7 +1016,7 @@ public class AcShopManager : MonoBehaviour
 
         reciever = new PacketRecieveHandler((paketType, packet) =>
         {
-            if (paketType == PacketType.ChrAvatar2)
+            if (paketType == PacketType.CHR_AVATAR2_RESPONSE)
             {
                 chrAvatar2Packets.Add((ChrAvatar2ResponsePacket)packet);
             }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
-using WebView;
     
     /// <summary>
     /// ACSHOP 初期画面

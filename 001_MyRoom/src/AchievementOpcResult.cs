@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameConstants;
+using static GameConstants;
 
 // 実績一覧
 public class AchievementOpcResult : UiPanelControl

@@ -1,5 +1,3 @@
-using Module;
-using Module.Log;
 using UnityEngine;
 
 public class AchievementQuestInfoPanel : IQuestInfoPanel

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Avabel.Context;
 using UnityEngine;
-using UnityTools;
 
 /// <summary>
 /// Sends milestone events to AppsFlyer. Every Send method is virtual so that Norvelin can replace

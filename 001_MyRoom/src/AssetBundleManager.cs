@@ -9,7 +9,7 @@ using Avabel;
 using System.Text;
 using System.Text.RegularExpressions;
 
-public class AssetBundleManager : MonoBehaviour
+public partial class AssetBundleManager : MonoBehaviour
 {
     private string editorBasePath = "data/editor";
     private const string ready_asset_path = "data/ready";

@@ -296,7 +296,7 @@ public class AutoQuestTargetManager
 		System.Func<TargetInfo, bool> QuestKindCheck = null;
 		for (int i = 0; i < targetArray.Length; i++) {
 			for (int j = 0; j < targetInfoList.Count; j++) {
-				if (kind == AutoQuestManager.QuestTargetKind.Collection) {
+				if (kind == AutoQuestManager.QuestTargetKind.COLLECTION) {
 					QuestKindCheck = (info) => info.isCollectionKind;
 				} else {
 					QuestKindCheck = (info) => info.isDefeatKind;

@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using BestHTTP;
-using DynamicArtSystem;
-using TABLE.SLG;
-using SLG.Constants;
 
 public class AvatarPreviewPlayer : FieldPlayerController {
     private bool m_destroyReq;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 
-public class AvatarUtil : AvatarUtilBase
+public partial class AvatarUtil : AvatarUtilBase
 {
 	private const string rotateEffectName = "efc_180";
 	private const string rotateEffectName_Y = "efc_180_y";

@@ -1,5 +1,5 @@
-using StringTable;
 using UnityEngine;
+using TableData = StringTable.TableData;
 
 public class BlackListBar : MonoBehaviour
 {

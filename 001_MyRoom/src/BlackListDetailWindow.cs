@@ -1,4 +1,3 @@
-using pext;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using GameData;
-using StringTable;
-using UIComponent;
 
 /// <summary>ブラックリスト看板クラス</summary>
 public class BlackListMainWindow : UiPanelControl

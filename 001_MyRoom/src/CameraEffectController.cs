@@ -140,7 +140,7 @@ public class CameraEffectController : MonoBehaviour
             }
         }
         // This falls back to Lv1 when the player has not saved a setting.
-        this.ShakeScaleType = (OptionControlSettingWindow.CameraShakeType)PlayerPrefs.GetInt("SettingCameraShake", (int)OptionControlSettingWindow.CameraShakeType.Lv1);
+        this.ShakeScaleType = (OptionControlSettingWindow.CameraShakeType)PlayerPrefs.GetInt("SettingCameraShake", (int)OptionControlSettingWindow.CameraShakeType.SMALL);
         shakeParam.isShaking = false;
         shakeParam.allowOverwrite = true;
         shakeParam.linkedCameraShakeID = 0;
@@ -164,7 +164,7 @@ public class CameraEffectController : MonoBehaviour
     //   linkedCameraShakeID : 連動させるカメラシェイクのID
     public void CallShake(float startTime, float existTime, float vamp, float vinterval, float hamp, float hinterval, int linkedCameraShakeID, bool allowOverwrite, bool usePlaybackRate)
     {
-        if (this.ShakeScaleType == OptionControlSettingWindow.CameraShakeType.None) {
+        if (this.ShakeScaleType == OptionControlSettingWindow.CameraShakeType.NONE) {
             return;
         }
         if (this.isBoarding) {
@@ -517,7 +517,7 @@ public class CameraEffectController : MonoBehaviour
         if (this.IsShaking || this.IsZooming)
         {
             // エフェクトの更新
-            float currentCameraDistance = Core.Player.PlayerCamera.inst != null ? Core.Player.PlayerCamera.inst.Distance : defaultCameraDistance;
+            float currentCameraDistance = PlayerCamera.inst != null ? PlayerCamera.inst.Distance : defaultCameraDistance;
             float cameraDistance = currentCameraDistance;
 
             // カメラを注視点の位置まで移動させる

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameParameter;
 
 /// <summary>
 /// Buy dialog for one judge item on a given floor; purchase confirmation is delegated to the enter

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameParameter;
 
 /// <summary>
 /// Confirms the purchase, then claims the item's mail, finds it in the bag and asks the server to

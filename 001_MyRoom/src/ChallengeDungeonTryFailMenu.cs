@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
-using Utility;
 
 public class ChallengeDungeonTryFailMenu : FailInDungeonPointWindow
 {

@@ -1,4 +1,3 @@
-using Mabinogi;
 using UnityEngine;
 
 /// <summary>

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Video;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Tea;
 
 public class ChannelSelectWindow : UiPanelControl
 {

@@ -337,7 +337,7 @@ public class CharacterCreateMainWindow : UiPanelControl
 		bool bAvatarLoad = false;
 		PacketRecieveHandler handler = delegate(PacketType paketType, ResponsePacket packet)
 		{
-			if ( paketType == PacketType.ChrAvatar2_RESPONSE )
+			if ( paketType == PacketType.CHR_AVATAR2_RESPONSE )
 			{
 				ChrAvatar2ResponsePacket res2 = (ChrAvatar2ResponsePacket)packet;
 				playerInfo.SetInfo( res2 );

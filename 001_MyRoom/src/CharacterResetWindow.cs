@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonData;
 
 public class CharacterResetWindow : UiPanelControl
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Avabel.Context.PlayerPrefsService;
-using TOWER_SCENE_UTILITY;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -436,7 +435,7 @@ public class CharacterSelectWindow : UiPanelControl
 
 		recieveHandler = (packetType, packet) =>
 			{
-				if (packetType == PacketType.CHARACTER_AVATAR2)
+				if (packetType == PacketType.CHR_AVATAR2_RESPONSE)
 				{
 					chrAvatar2Packets.Add((ChrAvatar2ResponsePacket)packet);
 				}
@@ -493,7 +492,7 @@ public class CharacterSelectWindow : UiPanelControl
 		if (chrListPacket == null || !isRecieve)
 		{
 			yield return CommonApiBase.MessageBoxStart(StringTable.SystemUI1, true);
-			yield return SceneManager.LoadSceneAsync(GameConstants.TITLE_SCENE_NAME);
+			yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(GameConstants.TITLE_SCENE_NAME);
 			yield break;
 		}
 
@@ -954,7 +953,7 @@ public class CharacterSelectWindow : UiPanelControl
 				yield return null;
 			}
 
-			yield return SceneManager.LoadSceneAsync(GameConstants.TITLE_SCENE_NAME);
+			yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(GameConstants.TITLE_SCENE_NAME);
 		}
 
 		ButtonOn();
@@ -1100,7 +1099,7 @@ public class CharacterSelectWindow : UiPanelControl
 				yield return null;
 			}
 
-			yield return SceneManager.LoadSceneAsync(GameConstants.CHARACTER_CREATE_SCENE_NAME);
+			yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(GameConstants.CHARACTER_CREATE_SCENE_NAME);
 		}
 		else if (bar.BarType == ChrSelectBarType.Extension)
 		{

@@ -276,7 +276,7 @@ public class ChatLogMenuWindow : UiPanelControl
     IEnumerator ClickBlackListButton()
     {
         // ブラックリストに登録するUI生成
-        GameObject component = Instantiate(Resources.Load(Module.BlackListManager.ASSET_PATH_BLACKLIST)) as GameObject;
+        GameObject component = Instantiate(Resources.Load(BlackListManager.ASSET_PATH_BLACKLIST)) as GameObject;
 
         // This menu's GameObject is passed to the blacklist UI. m_Root is not hidden here, so
         // close stays active while that UI is open.
@@ -295,7 +295,7 @@ public class ChatLogMenuWindow : UiPanelControl
     IEnumerator ClickReportButton()
     {
         // 報告用のUI生成
-        GameObject component = Instantiate(Resources.Load(Module.BlackListManager.ASSET_PATH_REPORT)) as GameObject;
+        GameObject component = Instantiate(Resources.Load(BlackListManager.ASSET_PATH_REPORT)) as GameObject;
 
         // The stored chat message is reported as given to Init. It is not sanitised here.
         component.GetComponent<BlackListManager>().OpenReport(m_CharaNo, m_Msg, m_Name, gameObject);

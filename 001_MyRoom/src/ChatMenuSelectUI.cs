@@ -1,5 +1,3 @@
-using Shared;
-using Shared.Chat;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using AnimationOrTween;
-using Network;
 using UnityEngine;
 
 public class ChatWindowExec : IChatWindow

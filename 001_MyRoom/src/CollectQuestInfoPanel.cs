@@ -1,6 +1,4 @@
-using Module;
 using UnityEngine;
-using Module.Log;
 
 public class CollectQuestInfoPanel : IQuestInfoPanel
 {

@@ -62,21 +62,17 @@ public partial class CommonApi : CommonUtil
     {
         return GameCommandApi.CallCommand(result =>
         {
-            // A null result (command failed) is turned into an ST_ERROR result, so dst is always
+            // A null result (command failed) is turned into an Error result, so dst is always
             // called.
             if (result == null)
             {
-                ServerApiResult s = new ServerApiResult();
-                s.status = ServerApiResult.StatusType.ST_ERROR;
-                dst(s);
+                dst(ServerApiResult.Error);
                 return;
             }
 
-            ServerApiResult ret = new ServerApiResult();
             // The first result element must be a numeric string; int.Parse throws otherwise, and
-            // the parsed code is cast straight to StatusType without a range check.
-            ret.status = (ServerApiResult.StatusType)(int)int.Parse((string)result[0]);
-            dst(ret);
+            // the parsed code is cast straight to ServerApiResult without a range check.
+            dst((ServerApiResult)int.Parse((string)result[0]));
 
         }, Module.gwm<string>(972267400u), last_history_no);
     }

@@ -3,7 +3,6 @@ using System.Text;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.GZip;
 using UnityEngine;
-using Facebook.Unity.Error;
 
 
 /// <summary>
@@ -632,7 +631,7 @@ public partial class CommonApi : CommonUtil
                 // only when the log setting is on.
                 if (!result || log_enable)
                 {
-                    Chat.AddMessage("EventMessage", message);
+                    Chat.AddMessage("EventMessage", message, ChatType.SYSTEM);
                 }
             }
             }, enable_npc_monster_name, enable_npc_monster_name);
@@ -666,7 +665,7 @@ public partial class CommonApi : CommonUtil
         }
         , new MyRoomOpenRoomRequestPacket
         {
-            myroom_type = (MyRoomType)myroom_type
+            myroom_type = myroom_type
         });
     }
 

@@ -1,6 +1,4 @@
-using ClassLibrary1;
 using ICSharpCode.SharpZipLib.GZip;
-using Photon;
 using System;
 using System.Collections;
 using System.Collections.Generic;

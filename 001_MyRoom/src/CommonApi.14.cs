@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Network;
 using TypeGarageItem = CreatinRequest.TypeGarageItem;
 
 
@@ -42,9 +41,8 @@ public partial class CommonApi : CommonUtil
 	// 戦闘結果取得API
 	static public Coroutine DefenseResultGetStart(System.Action<DefenseResultResponsePacket> dst)
 	{
-		// The response type is inferred from the handler's parameter type, so no explicit type
-		// argument is needed here.
-		return NetManager.inst.ExchangePacket(
+		// The response type is given explicitly: it cannot be inferred from a local function.
+		return NetManager.inst.ExchangePacket<DefenseResultResponsePacket>(
 					recieveResponse,
 					new DefenseResultRequestPacket());
 
@@ -426,7 +424,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	static public Coroutine TotalPointRankingEventResultGetStart(System.Action<TotalPointRankingEventResultResponsePacket> dst)
 	{
-		return NetManager.inst.ExchangePacket(
+		return NetManager.inst.ExchangePacket<TotalPointRankingEventResultResponsePacket>(
 					recieveResponse,
 					new TotalPointRankingEventResultRequestPacket());
 
@@ -471,7 +469,7 @@ public partial class CommonApi : CommonUtil
 		// dataRange is forwarded unchanged to the request for the player's own ranking data.
 		return NetManager.inst.ExchangePacket<TotalPointRankingEventMyRankingDataResponse>(
 			recieveResponse,
-			new TotalPointRankingEventMyRankingDataRequest(dataRange));
+			new TotalPointRankingEventMyRankingDataRequest((uint)dataRange));
 
 		// レスポンス受取
 		void recieveResponse(TotalPointRankingEventMyRankingDataResponse recvPacket)
@@ -536,7 +534,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	static public Coroutine AsfGuildBattleGetResultStart(System.Action<AsfGuildBattleGetResultResponsePacket> dst)
 	{
-		return NetManager.inst.ExchangePacket(
+		return NetManager.inst.ExchangePacket<AsfGuildBattleGetResultResponsePacket>(
 					recieveResponse,
 					new AsfGuildBattleGetResultRequestPacket());
 

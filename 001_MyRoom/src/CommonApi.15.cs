@@ -1,11 +1,7 @@
 using ICSharpCode.SharpZipLib.Zip;
-using Multiple;
 using UnityEngine.Networking;
 using UnityEngine;
 using System.Security.Cryptography;
-using MagicOnion;
-using MagicOnion.Client;
-using nio;
 
 public partial class CommonApi : CommonUtil
 {
@@ -1167,9 +1163,9 @@ public partial class CommonApi : CommonUtil
         return new AuthenticationSeedRequest();
     }
 
-    internal static GuildRecruitListRecommended CreateGuildRecruitListRecommended()
+    internal static GuildRecruitListRecommendedRequestPacket CreateGuildRecruitListRecommended()
     {
-        return new GuildRecruitListRecommended();
+        return new GuildRecruitListRecommendedRequestPacket();
     }
 
     /// <summary>

@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Security.Cryptography;
-using ExitGames.Client.Photon;
 
 using re8 = StringTable;
 using rf0 = System.String;

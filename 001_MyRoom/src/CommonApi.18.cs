@@ -1,9 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using PsnsAPI;
 //ばらばらになってるサーバとのApiを一緒にする公開用共通窓口的クラス
 //引数ガバガバなので、合ってるか調べてから使いましょう
-public class CommonApi : CommonUtil
+public partial class CommonApi : CommonUtil
 {
     //単発
     public IEnumerator<object> GetFriendSetting(HostAndPort? connectTo, KpiEventRequest.KpiType kpi_type, System.Action<bool> dst)

@@ -63,8 +63,6 @@ public partial class CommonApi : CommonUtil {
         for (int i = 0; i < 0; i++) yield return null;
     }
 
-	static public bool isLastAuthGm {get;set;}
-
     delegate void ExitTaskSendOnly();
     public static IEnumerator AuthLoginTask(Action<AuthResponse, TcpSocketWrapper> dst, AccountInfo accinfo, HostAndPort[] trying_hostS, float eachTimeout, MonoBehaviour corutineHolder) {
         TcpSocketWrapper ts = null;

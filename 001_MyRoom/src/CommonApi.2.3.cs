@@ -1,5 +1,4 @@
 using UnityEngine;
-using ServerDefines;
 
 public partial class CommonApi : CommonUtil {
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using UnityEngine;
-using NativeSerialize;
 
 public partial class CommonApi : CommonUtil {
 
@@ -20,7 +19,7 @@ public partial class CommonApi : CommonUtil {
 		// Fetches the character-category party and passes on the member list and the leader.
 		return NetManager.inst.ExchangePacket( (PartyInfoResponse _) => {
 			dst( _.memberList, _.leader);
-		}, new PartyInfoRequest((int)PartyInfoRequest.CATEGORY.Character, request_login));
+		}, new PartyInfoRequest((int)global::PartyInfoRequest.CATEGORY.Character, request_login));
 	}
 
 	/// <summary>
@@ -36,7 +35,7 @@ public partial class CommonApi : CommonUtil {
 		// comment.
 		return NetManager.inst.ExchangePacket( (PartyInfoResponse _) => {
 			dst( _.memberList, _.leader, _.partyComment.IsItFreeMemberRecruitment);
-		}, new PartyInfoRequest((int)PartyInfoRequest.CATEGORY.Character, request_login));
+		}, new PartyInfoRequest((int)global::PartyInfoRequest.CATEGORY.Character, request_login));
 	}
 
 	/// <summary>
@@ -51,7 +50,7 @@ public partial class CommonApi : CommonUtil {
 		// Same request again, and also passes on the party number from the party comment.
 		return NetManager.inst.ExchangePacket( (PartyInfoResponse _) => {
 			dst( _.memberList, _.leader, _.partyComment.IsItFreeMemberRecruitment, _.partyComment.PartyNo);
-		}, new PartyInfoRequest((int)PartyInfoRequest.CATEGORY.Character, request_login));
+		}, new PartyInfoRequest((int)global::PartyInfoRequest.CATEGORY.Character, request_login));
 	}
 
 	/// <summary>
@@ -63,9 +62,9 @@ public partial class CommonApi : CommonUtil {
 	{
 		// Passes on the result together with the member list from the response.
 		return NetManager.inst.ExchangePacket( (PartyInfoFromPartyNoResponse _) => {
-			dst( _.apiResult, _.result.mermberList);
+			dst( _.apiResult, _.MemberInfos);
 		}, new PartyInfoFromPartyNoRequest(
-			(int)PartyInfoFromPartyNoRequest.CATEGORY.Character,
+			(int)global::PartyInfoFromPartyNoRequest.CATEGORY.Character,
 			party_no));
 	}
 
@@ -757,7 +756,7 @@ public partial class CommonApi : CommonUtil {
 		// The paged bag fetch is used only while the active scene is named beginner_select_equip.
 		// Every other scene goes through the single-request path. Renaming that scene silently
 		// switches it to the single-request path.
-		var is_shop = SceneManager.GetActiveScene().name.Equals("beginner_select_equip");
+		var is_shop = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.Equals("beginner_select_equip");
 
 		if(is_shop) 
 			yield return GetInventryItemListByPageStart(dst);

@@ -161,22 +161,6 @@ public partial class CommonApi : CommonUtil
         }
     }
 
-    static Coroutine ListupGarageTask(int idx, List<InventoryListResponsePacket.Bag> itemList)
-    {
-        return NetManager.inst.ExchangePacket<GarageListByPageResponsePacket>((obj) =>
-        {
-            itemList.AddRange(obj.dataS);
-        },
-        new GarageListByPageRequest(InventoryType.Inventory, idx, GarageRows),
-        (check =>
-        {
-            // Several page requests can be in flight at once, so a response is accepted only when
-            // its splitIdx matches the requested page. Without this check one page's data could
-            // land in another page's list.
-            return check.splitIdx == idx;
-        }));
-    }
-
     public static IEnumerator MovetoGarage(int uniqueNo, System.Action<ServerApiResult> dst)
     {
         yield return NetManager.inst.ExchangePacket<GarageMovetoBagRespons>((obj) =>
@@ -518,11 +502,6 @@ public partial class CommonApi : CommonUtil
     {
         // The callback is null, so the response is awaited but its content is not read.
         yield return NetManager.inst.ExchangePacket<MobfieldStartResponse>(null, new MobfieldStartRequest(mobfieldId));
-    }
-
-    public static void SendClientLogBeta(string text)
-    {
-        NetManager.inst.SendClientLogBeta(text);
     }
 
     public static IEnumerator SendClientLogBetaWithAuth(string text)

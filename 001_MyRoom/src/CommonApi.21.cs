@@ -1,9 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Avabel.Services;
 
-public class CommonApi : CommonUtil
+public partial class CommonApi : CommonUtil
 {
 	/// <summary> 即死スキル使用 </summary>
 	public static void GuildSkillUseForceDead(System.Action<int> dst)
@@ -106,7 +105,7 @@ public class CommonApi : CommonUtil
 	/// ネットワークを使うので、使用するときはCoroutineManager経由で。
 	/// 途中失敗しても正常に取得したものだけ返す。
 	/// </summary>
-	public struct MailGroup{
+	public struct MailGroupFilter{
 		public bool friendEnable;
 		public bool guildEnable;
 	}

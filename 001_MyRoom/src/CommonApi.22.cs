@@ -774,18 +774,6 @@ public partial class CommonApi : CommonUtil {
 
 
 	// ギルド守護獣
-	public void GuildGuardianGetInfo(System.Action<GuardianData[]> dst = null) {
-		SendApi("guildGuardianGetInfo.api", new System.Collections.Generic.Dictionary<string, string> {
-		}, (rec) => {
-			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianGetInfoResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianGetInfoResponse>(json);
-
-			if (dst != null) dst(obj.infoS);
-		});
-	}
-
-
-	// ギルド守護獣
 	public void GuildGuardianLvUp(int guardianID,System.Action<ServerApiResult> dst = null) {
 		SendApi("guildGuardianLvUp.api", new System.Collections.Generic.Dictionary<string, string> {
 			{"guardianID",guardianID.ToString()},
@@ -850,18 +838,6 @@ public partial class CommonApi : CommonUtil {
 			GuildGuardianFacilityUpResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianFacilityUpResponse>(json);
 
 			if (dst != null) dst(obj.result);
-		});
-	}
-
-
-	// ギルド守護獣
-	public void GuildGuardianGetFacilityInfo(System.Action<FacilityData[]> dst = null) {
-		SendApi("guildGuardianGetFacilityInfo.api", new System.Collections.Generic.Dictionary<string, string> {
-		}, (rec) => {
-			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianGetFacilityInfoResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianGetFacilityInfoResponse>(json);
-
-			if (dst != null) dst(obj.infoS);
 		});
 	}
 

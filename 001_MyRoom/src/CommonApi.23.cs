@@ -2,12 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using LWF;
-using Pt.Community;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using GlobalExtention;
 
 public partial class CommonApi : CommonUtil {
 

@@ -6,7 +6,7 @@ using System.Net.Sockets;
 using UnityEngine.UI;
 using System.Linq;
 
-public class CommonApi : CommonUtil
+public partial class CommonApi : CommonUtil
 {
     /* 캐릭터 선택하는 화면에서 Avatar 정보를 얻어 오기 위해 코루틴 사용 */
     public static IEnumerator chrListGetAndFill(PlayerInfo[] infoS, Action<PlayerInfo[]> dst)
@@ -87,11 +87,6 @@ public class CommonApi : CommonUtil
     public static object WvWGetNewForceInfo(Action<WvWForceInfo[]> dst)
     {
         return NetManager.inst.ExchangePacket((WvWGetforceInfoResponse obj) => dst(obj.infoS), new WvWGetforceInfoRequest() );
-    }
-
-    public static object WvWGetAreaInfo(Action<WvWAreaInfo[]> dst)
-    {
-        return NetManager.inst.ExchangePacket((WvWGetAreaInfoResponse obj) => dst(obj.infoS), new WvWGetAreaInfoRequest() );
     }
 
     public static object WvWGetFieldInfo(int no, Action<WvWFieldInfo[], WvWFieldOBj[]> dst)
@@ -208,11 +203,6 @@ public class CommonApi : CommonUtil
         return CoroutineHolder.inst.StartCoroutine( task() );
     }
     private static void copy(Array a, Array b, int c) { a.CopyTo(b, c); }
-
-    public static object MobBookListGet(Action<ServerApiResult, MobBookListGetResponse.MobBookListData> dst, int offset, bool zenkai, int val)
-    {
-        return NetManager.inst.ExchangePacket((MobBookListGetResponse obj) => dst(obj.result, obj.data), new MobBookListGetRequest() { getMaxNum = val,  IsGetZenkai = zenkai, offset=offset} );
-    }
 
     public static IEnumerator InitializeForManager(Action<bool> fn)
     {

@@ -11,7 +11,7 @@ using Avabel.Context;
 /// Base class for the client's server calls: token setup, the TCP sign-in with host retries, and a
 /// set of static coroutines that each wrap one web call and pass its result to a callback.
 /// </summary>
-public class CommonApi : CommonUtil{
+public partial class CommonApi : CommonUtil{
   private ServerAPI _api = null;
   //obsolete HTTP通信系のサーバとのやりとりはとりあえずここから。
   public void createRequestor() {

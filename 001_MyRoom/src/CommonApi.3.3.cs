@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ServerDefines;
 
 public partial class CommonApi : CommonUtil {
 	//指定したマップに移動する

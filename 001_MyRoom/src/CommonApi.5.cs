@@ -310,9 +310,9 @@ public partial class CommonApi : CommonUtil {
 	public static Coroutine GetPrelifeBonusStart(Action<ServerApiResult> dst, string old_uid)
 	{
 		return GameCommandApi.CallCommand( delegate(string[] args) {
-			// Command replies arrive as plain strings; the first two become the result, so a reply
-			// with fewer than two entries fails on indexing.
-			dst.Call(new ServerApiResult( args [0], args [1], null, null ));
+			// Command replies arrive as plain strings; the first is the result code, so an empty
+			// reply fails on indexing.
+			dst.Call((ServerApiResult)int.Parse( args [0] ));
 		}, GameCommand.ServerCommon.GetPrelifeBonus, old_uid );
 	}
 
@@ -350,7 +350,7 @@ public partial class CommonApi : CommonUtil {
 	public static Coroutine ChangeHomeStart( Action<ServerApiResult> dst, int map_no, int entrance_no )
 	{
 		return GameCommandApi.CallCommand( delegate(string[] args) {
-			dst.Call(new ServerApiResult( args [0], args [1], null, null ));
+			dst.Call((ServerApiResult)int.Parse( args [0] ));
 		}, GameCommand.ServerCommon.ChangeHome, map_no, entrance_no );
 	}
 
@@ -412,7 +412,7 @@ public partial class CommonApi : CommonUtil {
 	public static Coroutine BeginnerStatusResetStart( Action<ServerApiResult> dst )
 	{
 		return GameCommandApi.CallCommand( delegate(string[] args) {
-			dst.Call(new ServerApiResult( args [0], args [1], null, null ));
+			dst.Call((ServerApiResult)int.Parse( args [0] ));
 		}, GameCommand.Beginner.BeginnerStatusReset );
 	}
 	public static Coroutine BeginnerJobChangeStart( Action<ServerApiResult, int> dst, int job_no )
@@ -420,7 +420,7 @@ public partial class CommonApi : CommonUtil {
 		return GameCommandApi.CallCommand( delegate(string[] args) {
 			// The third reply entry is parsed as the job number, so this command expects at least
 			// three strings back.
-			dst.Call(new ServerApiResult( args [0], args [1], null, null ), int.Parse( args [2] ));
+			dst.Call((ServerApiResult)int.Parse( args [0] ), int.Parse( args [2] ));
 		}, GameCommand.Beginner.BeginnerJobChange, job_no );
 	}
 

@@ -12,40 +12,6 @@ public partial class CommonApi : CommonUtil {
 		yield return null;
 	}
 	
-	/// <summary>
-	/// Only GuildSend, Friend, Guild and SendFriend have list packets here. Every other group
-	/// returns null without calling dst, so callers must check for a null Coroutine.
-	/// </summary>
-	static Coroutine MailLoadListStartInternal(System.Action<List<MailInfo>> dst, MailGroup group, short startIndex, short count) {
-		switch (group) {
-		case MailGroup.GuildSend:
-			// The received mail array is copied into a new List before it is handed to dst.
-			return NetManager.inst.ExchangePacket<GuildSendMailResponsePacket>((data)=> { dst(new List<MailInfo>(data.mails)); },
-				GuildSendMailList(startIndex, count));
-		
-		case MailGroup.Friend:
-			return NetManager.inst.ExchangePacket<FriendMailResponsePacket>((data)=>{dst(new List<MailInfo>(data.mails));},
-				FriendMailList(startIndex, count));
-		
-		case MailGroup.Guild:
-			return NetManager.inst.ExchangePacket<GuildMailResponsePacket>((data)=>{dst(new List<MailInfo>(data.mails));},
-				GuildMailList(startIndex, count));
-		
-		case MailGroup.SendFriend:
-			return NetManager.inst.ExchangePacket<FriendSendMailResponsePacket>((data)=>{dst(new List<MailInfo>(data.mails));},
-				FriendSendMailList(startIndex, count));
-		
-		case MailGroup.Manage:
-		case MailGroup.MigrationSend:
-		case MailGroup.MigrationReceive:
-		case MailGroup.QuestReward:
-		case MailGroup.GeoPassReward:
-		default: break;
-		}
-
-		return null;
-	}
-
 	static public Coroutine MailPostStart(System.Action<ServerApiResult> dst, MailGroup group, int tgt_no, string title, string message, long item_uid, int item_count) {
 		return NetManager.inst.ExchangePacket<MailPostResponse>((data) => { result(dst, data.result); }, MailPost(group, tgt_no, title, message, item_uid, item_count));
 	}

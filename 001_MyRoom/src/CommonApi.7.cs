@@ -1,64 +1,10 @@
-using Battle;
-using Master;
-using Battle.Operation;
-using PartsUtil;
-using Net.Packet;
-using Gui.Status;
-using Gui.Windows.SynthesisWindows;
-using Gui.Windows.WorldMap;
-using Gui.Window;
-using Module;
 using System;
 using ICSharpCode.SharpZipLib.Zip;
-using Master._CSV;
-using Gui.Windows.FeedWindows;
-using Gui.Windows.GuildWindows;
-using Master.MissionData;
-using Module.UpdateNotice;
-using Utility;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using Field;
-using Gui;
-using Boomlagoon.JSON;
-using BuildSettings;
-using CameraHolder;
-using Chat.Photon;
-using Colosseum;
-using FAP.Model;
-using FAPClient;
-using Gui.Chat;
-using Gui.Dress;
-using Gui.Facility;
-using Gui.Field;
-using EnAppWrapper;
-using Gui.Friend.RecruitMainList;
-using Gui.Friend.SupporterList;
-using Gui.Gachas;
-using Gui.Gachas.EntryEffects;
-using Gui.Gachas.GachaItemTexture;
-using Gui.Gui2DEvents;
-using Gui.GuildMatch.GuildBattle.TeamReorganization;
-using Gui.LoginWindow;
-using Gui.Mail;
-using Gui.PresentBox;
-using Gui.TitleBgmChanger;
-using Gui.TitleWindow;
-using Gui.Tool;
-using Gui.Window.Forms;
-using Gui.Window.GuildMatch;
-using I2.Loc;
-using Module.DeviceSmartPhone;
-using Module.DeviceSmartPhone.SNS;
-using MoonSharp.Interpreter;
-using MoonSharp.Interpreter.Serialization.Json;
-using MoonSharp.VsCodeDebugger.SDK;
 using Newtonsoft.Json.Linq;
-using Photon;
-using PhotonHelper;
-using Master.Path;
 using UnityEngine;
 using UnityEngine.UI;
 using ParticleType = Net.Packet.MasterData.ParticleType;
@@ -106,7 +52,7 @@ public partial class CommonApi : CommonUtil
 		{
 			// ServerApiResult pairs the receive info with the server's result code, so callers
 			// check the outcome themselves; dst is called for every reply, whatever the code.
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createOffisialPvPMakeTeamRequest(name, tounNo));
 	}
@@ -115,7 +61,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OffisialPvPRecuitFlgOnOffResponse>(delegate(OffisialPvPRecuitFlgOnOffResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createOPvPRecruitFlgOnOffRequest(tounNo));
 	}
@@ -150,7 +96,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPAppResponse>(delegate(OPvPAppResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createOPvPAppRequest(teamNo, tounNo));
 	}
@@ -172,7 +118,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPAppResSendResponse>(delegate(OPvPAppResSendResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createOPvPAppResSendRequest(charNo, res, tounNo));
 	}
@@ -214,7 +160,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPSecessionResponse>(delegate(OPvPSecessionResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createOPvPSecessionRequest(teamName, tounNo));
 	}
@@ -226,7 +172,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPForcedSecessionResponse>(delegate(OPvPForcedSecessionResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createOPvPForcedSecessionRequest(teamName, char_no, charName, tounNo));
 	}
@@ -244,7 +190,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OPvPFinalFirstResponse>(delegate(OPvPFinalFirstResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createOPvPFinalFirstRequest(tounNo));
 	}
@@ -281,7 +227,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<OGvGMakeResponse>(delegate(OGvGMakeResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createOGvGMakeRequest(tounNo));
 	}
@@ -338,7 +284,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<WeaponSlotInstallingResponse>(delegate(WeaponSlotInstallingResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createWeaponSlotInstallingRequest(weapon_uid, insitem_no, removeitem_no, remove_slotitem_no));
 	}
@@ -347,7 +293,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<WeaponSlotLockReleaseResponse>(delegate(WeaponSlotLockReleaseResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createWeaponSlotLockReleaseRequest(weapon_uid, slot_unlock_item_no));
 	}
@@ -356,7 +302,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<WeaponElementAddResponse>(delegate(WeaponElementAddResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createWeaponElementAddRequest(weapon_uid, insitem_no));
 	}
@@ -365,7 +311,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<WeaponElementStrResponse>(delegate(WeaponElementStrResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createWeaponElementStrRequest(weapon_uid, insitem_no));
 	}
@@ -425,7 +371,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<SiegeMakeAllianceResponse>(delegate(SiegeMakeAllianceResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createSiegeMakeAllianceRequest());
 	}
@@ -434,7 +380,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<SiegeRecuitFlgOnOffResponse>(delegate(SiegeRecuitFlgOnOffResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createSiegeRecuitFlgOnOffRequest());
 	}
@@ -470,7 +416,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<SiegeSendAppResponse>(delegate(SiegeSendAppResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createSiegeSendAppRequest(alliance_no));
 	}
@@ -491,7 +437,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<SiegeAnsAppResResponse>(delegate(SiegeAnsAppResResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createSiegeAnsAppResRequest(ans, to_guild_no));
 	}
@@ -519,7 +465,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<SiegeAllianceReleaseResponse>(delegate(SiegeAllianceReleaseResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createSiegeAllianceReleaseRequest(guild_no, alli_no));
 	}
@@ -528,7 +474,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildGuardianDeliveResponse>(delegate(GuildGuardianDeliveResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createGuildGuardianDeliveRequest(item_no, amout, guardian_no));
 	}
@@ -564,7 +510,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildGuardianLvUpResponse>(delegate(GuildGuardianLvUpResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createGuildGuardianLvUpRequest(uid));
 	}
@@ -576,7 +522,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildGuardianStUpResponse>(delegate(GuildGuardianStUpResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createGuildGuardianStUpRequest(uid, mhp, atk, matk, def, mdef, cri));
 	}
@@ -589,7 +535,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildGuardianStUpConfirmResponse>(delegate(GuildGuardianStUpConfirmResponse response)
 		{
-			ServerApiResult arg = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult arg = response.result;
 			dst(arg, response.stUpData);
 		}, createGuildGuardianStUpConfirmRequest(uid, mhp, atk, matk, def, mdef, cri));
 	}
@@ -602,7 +548,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildGuardianFacilityUpResponse>(delegate(GuildGuardianFacilityUpResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createGuildGuardianFacilityUpRequest(item_no.Length, item_no, amout));
 	}
@@ -615,7 +561,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildGuardianFacilityUpResponse>(delegate(GuildGuardianFacilityUpResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createGuildGuardianFacilityUpRequest(item_no.Length, item_no, amout, type));
 	}
@@ -633,7 +579,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildGuardianChangeResponse>(delegate(GuildGuardianChangeResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createGuildGuardianChangeRequest(uid));
 	}
@@ -642,7 +588,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildGuardianReleaseResponse>(delegate(GuildGuardianReleaseResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createGuildGuardianReleaseRequest(uid));
 	}
@@ -651,7 +597,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<GuildGuardianRebirthResponse>(delegate(GuildGuardianRebirthResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createGuildGuardianRebirthRequest(uid, obj_id));
 	}
@@ -694,7 +640,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket<HairSalonModifyResponse>(delegate(HairSalonModifyResponse response)
 		{
-			ServerApiResult param = new ServerApiResult(PacketReceiveInfo.Of(response), response.result);
+			ServerApiResult param = response.result;
 			dst(param);
 		}, createHairSalonModifyRequest(hairType, hairColor, skinColor, faceType, systemUse: false));
 	}

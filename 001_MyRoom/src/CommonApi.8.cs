@@ -356,7 +356,7 @@ public partial class CommonApi : CommonUtil
     {
         // object_id is sent as an extra command argument, and the first reply field becomes the
         // result.
-        return GameCommandApi.CallCommand(resArray => dst(new ServerApiResult(resArray[0])), Prefix.Call<string>("一眠不会0#5一濃%読#くツクラ強^タシ"), object_id);
+        return GameCommandApi.CallCommand(resArray => dst((ServerApiResult)int.Parse(resArray[0])), Prefix.Call<string>("一眠不会0#5一濃%読#くツクラ強^タシ"), object_id);
     }
 
     /// <summary>要塞の簡易情報一覧を取得</summary>
@@ -380,7 +380,7 @@ public partial class CommonApi : CommonUtil
         {
             // responses[0] is the result code, and every field after it is parsed as an item. When
             // no items come back, this overload passes null as the item.
-            ServerApiResult result = new ServerApiResult(responses[0]);
+            ServerApiResult result = (ServerApiResult)int.Parse(responses[0]);
             List<MinimumItemInfo> minimumItemInfo = ObjectUtil.StringArrayToObject<MinimumItemInfo>(responses.Skip(1).ToArray());
             dst(result, minimumItemInfo.Count > 0 ? minimumItemInfo[0] : null);
         },
@@ -394,7 +394,7 @@ public partial class CommonApi : CommonUtil
     {
         return GameCommandApi.CallCommand(responses =>
         {
-            ServerApiResult result = new ServerApiResult(responses[0]);
+            ServerApiResult result = (ServerApiResult)int.Parse(responses[0]);
             // This overload passes every parsed item, and the array is empty when none come back.
             List<MinimumItemInfo> minimumItemInfo = ObjectUtil.StringArrayToObject<MinimumItemInfo>(responses.Skip(1).ToArray());
             dst(result, minimumItemInfo.ToArray());
@@ -539,7 +539,7 @@ public partial class CommonApi : CommonUtil
     {
         // The result is built from err_code directly, not through ApiResult().
         return NetManager.inst.ExchangePacket<ChallengeItemExpertResponse>(
-            response => dst(new ServerApiResult(response.err_code)),
+            response => dst((ServerApiResult)response.err_code),
             new ChallengeItemExpertRequest(cost_item_uid));
     }
 
@@ -547,7 +547,7 @@ public partial class CommonApi : CommonUtil
     public static Coroutine ChallengeItemPayStart(Action<ServerApiResult> dst, int floor_id)
     {
         return NetManager.inst.ExchangePacket<ChallengeItemPayResponse>(
-            response => dst(new ServerApiResult(response.err_code)),
+            response => dst((ServerApiResult)response.err_code),
             new ChallengeItemPayRequest(floor_id));
     }
 
@@ -555,7 +555,7 @@ public partial class CommonApi : CommonUtil
     public static Coroutine ChallengeItemGainStart(Action<ServerApiResult> dst, int floor_id, bool to_garage, CatalogItemInfo request_item, short amount)
     {
         return NetManager.inst.ExchangePacket<ChallengeItemGainResponse>(
-            response => dst(new ServerApiResult(response.err_code)),
+            response => dst((ServerApiResult)response.err_code),
             new ChallengeItemGainRequest(floor_id, to_garage, request_item, amount));
     }
 

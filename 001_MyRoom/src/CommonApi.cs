@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UI;
 
 /// <summary>
 /// 共通API
@@ -58,7 +57,7 @@ public partial class CommonApi : CommonUtil
 	public static void InitGameSystemTask()
 	{
 		// The object is named "InitSystem" so GetInitGameSystemTask can find it again by name.
-		InitGameSystem task = new GameObject("InitSystem").AddComponent<InitSystem>();
+		InitGameSystem task = new GameObject("InitSystem").AddComponent<InitGameSystem>();
 		task.StartTask();
 	}
 
@@ -84,7 +83,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static GameObject CreateDebugMenu()
 	{
-		GameObject obj = UIManager.GeneratePrefab("Debug/1_DebugControl");
+		GameObject obj = CreateUi("Debug/1_DebugControl");
 		obj.AddComponent<SimpleDebugControl>();
 		return obj;
 	}
@@ -152,12 +151,12 @@ public partial class CommonApi : CommonUtil
 		if (no == netManager.mainPlayer.playerNo)
 		{
 			//パーティ編成ダイアログ
-			obj = UIManager.GeneratePrefab("Communication/1_Party");
+			obj = CreateUi("Communication/1_Party");
 		}
 		else
 		{
 			//コミュニケーションダイアログ
-			obj = UIManager.GeneratePrefab("Communication/1_Communication");
+			obj = CreateUi("Communication/1_Communication");
 			obj.GetComponent<ComminicationMenuControl>().targetPcSeatId = seatId;
 			obj.GetComponent<ComminicationMenuControl>().targetPcPlayerNo = no;
 			obj.GetComponent<ComminicationMenuControl>().targetPcName = name;
@@ -175,7 +174,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>通信メニューのゲームオブジェクト</returns>
 	public static GameObject PartyComminicationUiStart(int no, string name, SeatNo seatId)
 	{
-		GameObject obj = UIManager.GeneratePrefab("Communication/1_CommunicationPT");
+		GameObject obj = CreateUi("Communication/1_CommunicationPT");
 		obj.GetComponent<ComminicationMenuControl>().targetPcName = name;
 		obj.GetComponent<ComminicationMenuControl>().targetPcSeatId = seatId;
 		obj.GetComponent<ComminicationMenuControl>().targetPcPlayerNo = no;
@@ -366,7 +365,7 @@ public partial class CommonApi : CommonUtil
 
 		for (int i = 0; i < trapInfoS.Length; ++i)
 		{
-			SkillElement skill = GetSkillElement(gResources.skillData, trapInfoS[i].skill_id);
+			SkillElement skill = gResources.skillData.GetSkillElement(trapInfoS[i].skill_id);
 			GenerateSkillAttackCollisions(
 				mane,
 				trapInfoS[i].trap_uid,
@@ -463,7 +462,7 @@ public partial class CommonApi : CommonUtil
 		// numbers after a zero are never used.
 		for (int i = 0; i < 10 && 0 < skill.hit_group_no[i]; ++i)
 		{
-			AttackCollisionGroupElement[] atkColGrp = GetAttackCollistionGroup(gResources.attackCollisionGroupData,
+			AttackCollisionGroupElement[] atkColGrp = gResources.attackCollisionGroupData.find(
 				skill.hit_group_no[i]);
 			// Each group element maps one-to-one onto a hit area by index, so atkCol[j] pairs with
 			// atkColGrp[j] in Create.
@@ -471,7 +470,7 @@ public partial class CommonApi : CommonUtil
 			for (int j = 0; j < atkColGrp.Length; ++j)
 			{
 				int hit_area_no = atkColGrp[j].hit_area_no;
-				atkCol[j] = GetAttackCollistion(gResources.attackCollisionData, hit_area_no);
+				atkCol[j] = gResources.attackCollisionData.find(hit_area_no);
 			}
 
 			// One group instance is created and registered per hit group, so a skill with three
@@ -764,14 +763,13 @@ public partial class CommonApi : CommonUtil
 	/// <param name="dst"></param>
 	public static void ObserveFriendPromptStart(Action<FriendPromptRespons> dst)
 	{
-		// The handler returns false for every packet, and it is never removed, so each call adds
-		// another listener and dst fires once per registration.
-		NetManager.inst.packetRecieveEvent += (recvPacket) => {
+		// The handler is never removed, so each call adds another listener and dst fires once per
+		// registration.
+		NetManager.inst.packetRecieveEvent += (type, recvPacket) => {
 			if (recvPacket is FriendPromptRespons)
 			{
 				dst((FriendPromptRespons)recvPacket);
 			}
-			return false; 
 		};
 	}
 
@@ -802,14 +800,13 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static void ObservePartyInvitePromptStart(Action<PartyInvitePromptRespons> dst)
 	{
-        // As with friend prompts, each call adds a permanent listener that returns false, so
-        // calling it twice delivers every prompt twice.
-        NetManager.inst.packetRecieveEvent += (recvPacket) => {
+        // As with friend prompts, each call adds a permanent listener, so calling it twice
+        // delivers every prompt twice.
+        NetManager.inst.packetRecieveEvent += (type, recvPacket) => {
             if (recvPacket is PartyInvitePromptRespons)
             {
                 dst((PartyInvitePromptRespons)recvPacket);
             }
-            return false;
         };
 
     }

@@ -1,4 +1,4 @@
-using ServerDataDefine;
+using static ServerDataDefine;
 public partial class CommonApi : CommonUtil
 {
 	//指定した番号に合わせてギルドルームに行ってくだされ

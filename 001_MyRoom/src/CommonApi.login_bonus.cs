@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using ServerDataDefine;
+using static ServerDataDefine;
 using UnityEngine;
 
 // ログインする

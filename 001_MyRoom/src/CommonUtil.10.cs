@@ -10,14 +10,6 @@ public partial class CommonUtil : CommonApiBase
 {
 
     #region 装備取得要求
-    /// <summary>
-    /// 装備取得
-    /// </summary>
-    /// <param name="ret"></param>
-    public static IEnumerator GetEquipList(System.Action<EquipListResponsePacket> ret)
-    {
-        return CommonApi.GetEquipListStart(obj => ret(obj));
-    }
     #endregion
 
     /// <summary>
@@ -30,7 +22,7 @@ public partial class CommonUtil : CommonApiBase
         var equipEle = GlobalResources.GLOBAL_RESOURCES.itemData.find(equipItemNo);
         // The itemKind argument is always overwritten here with the master-data kind, so the value
         // passed in never affects the result.
-        itemKind = equipEle.itemKind;
+        itemKind = (byte)equipEle.itemKind;
 
         switch (itemKind)
         {
@@ -427,7 +419,7 @@ public partial class CommonUtil : CommonApiBase
         List<AchievementElement> ahEleList = new List<AchievementElement>();
 
         // アチーブメント進捗数取得(ガレージ保存済み)
-        yield return CommonApi.ListupAchieveStart(arg1 =>
+        yield return CommonApi.AchieveGetClearInfoListStart(arg1 =>
         {
 
             foreach (AchieveClearInfo info in arg1)

@@ -98,7 +98,7 @@ public partial class CommonUtil : CommonApiBase
         ElementType eleType = GetElemntType(weaponDataUnique.element_no);
 
         string elementIconPath = string.Empty;
-        ItemElementFixEquipElement eqItem = fetch_ItemElementFixEquipElement(item);
+        ItemElementFixEquipElement eqItem = item.GetElementFixEquipElement();
         if (eqItem != null)
         {
             if (eleType == ElementType.None)
@@ -127,24 +127,6 @@ public partial class CommonUtil : CommonApiBase
         unq.unlimitLvCharaName = unlockEquipLvItemCharaName;
         unq.BagItem = bag;
         dst(unq);
-    }
-
-    /// <summary>
-    /// ユニークデータ取得
-    /// </summary>
-    public static IEnumerator GetWeaponUniqueInfo(long UniqueNo, System.Action<long, ItemInfoWeaponResponsePacket> dst)
-    {
-        ItemInfoWeaponResponsePacket wepPacket = new ItemInfoWeaponResponsePacket();
-        // 独自に作られた可変型でやっているので、この様な処理になります
-        var hash = new Dictionary<string, string>();
-        hash.Add("in_unique_no", UniqueNo.ToString());
-        // setChildNodeData fills wepPacket only inside the callback. If no XML comes back, dst
-        // still runs after the yield, with a packet that was never filled.
-        yield return StartCoroutine(CommonApi.URLConnect("getweaponuniquedata.php", hash, true, delegate (XmlElement xml)
-        {
-            CommonApi.setChildNodeData<ItemInfoWeaponResponsePacket>(wepPacket, xml);
-        }));
-        dst(UniqueNo, wepPacket);
     }
 
     /// <summary>
@@ -317,7 +299,7 @@ public partial class CommonUtil : CommonApiBase
 
         ElementType eleType = GetElemntType(clothDataUnique.element_no);
         string elementIconPath = string.Empty;
-        ItemElementFixEquipElement eqItem = fetch_ItemElementFixEquipElement(item);
+        ItemElementFixEquipElement eqItem = item.GetElementFixEquipElement();
         if (eqItem != null)
         {
             if (eleType == ElementType.None)
@@ -355,23 +337,6 @@ public partial class CommonUtil : CommonApiBase
         var hash = new Dictionary<string, string>();
         hash.Add("in_unique_no", uid.ToString());
         yield return StartCoroutine(CommonApi.URLConnect("getclothuniquedata.php", hash, true, delegate (XmlElement xml)
-        {
-            CommonApi.setChildNodeData<ItemInfoClothingResponsePacket>(clothPacket, xml);
-        }));
-        dst(uid, clothPacket);
-    }
-
-    /// <summary>
-    /// オークション用
-    /// </summary>
-    public static IEnumerator GetClothUniqueInfoInAuction( long uid, long display_no, System.Action<long, ItemInfoClothingResponsePacket> dst )
-    {
-        ItemInfoClothingResponsePacket clothPacket = new ItemInfoClothingResponsePacket();
-        // 独自に作られた可変型でやっているので、この様な処理になります
-        Dictionary<string, string> hash = new Dictionary<string, string>();
-        hash.Add("in_unique_no", uid.ToString() );
-        hash.Add("display_no", display_no.ToString() );
-        yield return StartCoroutine(CommonApi.URLConnect("getclothuniquedataineea.php", hash, true, delegate (XmlElement xml)
         {
             CommonApi.setChildNodeData<ItemInfoClothingResponsePacket>(clothPacket, xml);
         }));
@@ -548,8 +513,8 @@ public partial class CommonUtil : CommonApiBase
 
     public static Color GetAstraElementColor(ItemElement itemInfo)
     {
-        ItemElementFixEquipElement fixElement = fetch_ItemElementFixEquipElement(itemInfo);
-        // fetch_ItemElementFixEquipElement is dereferenced without a check, so this must only be
+        ItemElementFixEquipElement fixElement = itemInfo.GetElementFixEquipElement();
+        // GetElementFixEquipElement is dereferenced without a check, so this must only be
         // called for items that have a fixed element entry. Only the base kind picks the colour,
         // so the level does not change it.
         switch (GetElementLevel1(fixElement.get_element_type()))

@@ -164,7 +164,7 @@ public partial class CommonUtil : CommonApiBase
                     // Cached packets are used first, so an item that was already fetched needs no
                     // request. The weapon cache is checked before the cloth cache.
                     wepDic.TryGetValue(item.itemUniqueNo, out packet);
-                    bar.SetBarInfoForGetItemWeaponPacket(item, packet);
+                    bar.SetWeaponUniqueInfo(item, packet);
                     yield break;
                 }
 
@@ -174,7 +174,7 @@ public partial class CommonUtil : CommonApiBase
                     // 持ってればそれ表示
                     ItemInfoClothingResponsePacket packet;
                     clothDic.TryGetValue(item.itemUniqueNo, out packet);
-                    bar.SetBarInfoForGetItemClothPacket(item, packet);
+                    bar.SetClothUniqueInfo(item, packet);
                     yield break;
                 }
 
@@ -192,7 +192,7 @@ public partial class CommonUtil : CommonApiBase
                         if (!wepDic.ContainsKey(item.itemUniqueNo)) wepDic.Add(item.itemUniqueNo, weaponResult);
                         // The packet is stored only when its id is absent, so the first packet
                         // cached for an id is kept.
-                        bar.SetBarInfoForGetItemWeaponPacket(item, weaponResult);
+                        bar.SetWeaponUniqueInfo(item, weaponResult);
                         return;
                     }
                 },
@@ -208,7 +208,7 @@ public partial class CommonUtil : CommonApiBase
                     {
                         // 防具ユニークを格納
                         if (!clothDic.ContainsKey(item.itemUniqueNo)) clothDic.Add(item.itemUniqueNo, clothResult);
-                        bar.SetBarInfoForGetItemClothPacket(item, clothResult);
+                        bar.SetClothUniqueInfo(item, clothResult);
                         return;
                     }
                 },

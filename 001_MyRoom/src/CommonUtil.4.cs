@@ -130,7 +130,7 @@ public partial class CommonUtil : CommonApiBase
 		
 		if (!AvabelSetting.Instance.IsOffline)
 		{
-			yield return parent.StartCoroutine(WWWUtil.WebAPIRequestTask(delegate(string _url, string _text, string _error){ text = _text; error = _error;}, WWWUtil.GetWebAPIUrl(), Module.gwn<string>(2439480397u), param, parent, 0, 5f));
+			yield return parent.StartCoroutine(WWWUtil.WebAPIRequestTask(delegate(string _text, string _error, string _status){ text = _text; error = _error;}, GameConstants.WebAPIHttpHost, Module.gwn<string>(2439480397u), param, parent, 0, 5f));
 		}
 
 		// A missing response, an error or an absent field all give dst a null, including offline

@@ -220,7 +220,7 @@ public partial class CommonUtil : CommonApiBase
 	static public IEnumerator GetItem( MonoBehaviour owner, int product_id, string uuid, bool is_json, System.Action<ItemElement> obj )
 	{
 		// With no uuid there is no request; an empty element for product_id is returned.
-		if (uuid.IsNullOrWhiteSpace())
+		if (string.IsNullOrWhiteSpace(uuid))
 		{
 			obj.Invoke(new ItemElement(product_id, string.Empty, is_json));
 			yield break;

@@ -5,10 +5,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
-using CommonPopup;
-using SimpleSocketLib;
-using SimpleJSON;
-using MMItemNames;
 using UnityEngine.Networking;
 using System.Security.Cryptography;
 

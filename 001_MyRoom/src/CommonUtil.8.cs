@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using SimpleJSON;
 using ICSharpCode.SharpZipLib.Zip;
 
 public partial class CommonUtil : CommonApiBase

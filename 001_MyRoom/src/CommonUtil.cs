@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using Install;
 
 using UnityEngine;
 
@@ -51,7 +50,7 @@ public partial class CommonUtil : CommonApiBase
     /**全アセットキャッシュを削除*/
     public static void CleanCache()
     {
-        AssetBundleManager.AllCleanCache();
+        AssetBundleManager.CleanCache();
     }
 
     /**全キャッシュを削除して終了*/
@@ -74,7 +73,7 @@ public partial class CommonUtil : CommonApiBase
 
         //フィールドに合致する入り口データを取得する
         //地形高さのチェック
-        List<FieldEntranceElement> list = gr.fieldEntranceData[fldId];
+        List<FieldEntranceElement> list = gr.fieldEntranceData.Elements.Where(e => e.field_no == fldId).ToList();
 
         float dist = float.MaxValue;
         Vector3 ret = Vector3.zero;
@@ -101,7 +100,7 @@ public partial class CommonUtil : CommonApiBase
         }
 
         // Special height-map points only count when their path matches this field's height map.
-        string hightMap = gr.fieldData[fldId].hightMap;
+        string hightMap = gr.fieldData.find(fldId).hightMap;
 
         //フィールドに合致する地形高さ情報をもつ座標データを取得する
         foreach(var fieldSpecialInfo in gr.fieldSpecialInfoList)
@@ -147,7 +146,7 @@ public partial class CommonUtil : CommonApiBase
             RaycastHit rayHit = new RaycastHit();
 
             // Only ground and moving-floor layers within 100 units can be picked.
-            if (Physics.Raycast(ray, out rayHit, 100f, 1 << LayerDefine.Inst().GROUND | 1 << LayerDefine.Inst().MOVE_FLOOR))
+            if (Physics.Raycast(ray, out rayHit, 100f, 1 << AvabelLayerMask.inst.GROUND | 1 << AvabelLayerMask.inst.MOVE_FLOOR))
             {
                 Vector3 selected = rayHit.point;
 
@@ -299,16 +298,6 @@ public partial class CommonUtil : CommonApiBase
         yield break;
     }
 
-    static IEnumerator UpdateAvabelSettingsInfo()
-    {
-        yield break;
-    }
-
-    static IEnumerator UpdatePlannerSettingsInfo()
-    {
-        yield break;
-    }
-
     public static IEnumerator CheckMaintenance(MonoBehaviour parent)
     {
         yield break;
@@ -400,7 +389,7 @@ public partial class CommonUtil : CommonApiBase
             // wepTypeData.
             if (stack.uneven_reduce != 1)
             {
-                WeaponTypeElement wep = GlobalResources.GLOBAL_RESOURCES.wepTypeData[stack.uneven_reduce];
+                WeaponTypeElement wep = GlobalResources.GLOBAL_RESOURCES.wepTypeData.find(stack.uneven_reduce);
                 itemName = wep.name;
             }
 

@@ -3,15 +3,14 @@ using UnityEngine.UI;
 
 using System;
 
-using Photon;
-using ExitGames.Client.Photon;
 
 using Object = System.Object;
+using static Module;
 
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 
-public class CommonUtil : CommonApiBase
+public partial class CommonUtil : CommonApiBase
 {
 
     /// <summary>

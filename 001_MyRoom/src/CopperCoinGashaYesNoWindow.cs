@@ -1,5 +1,3 @@
-using LeopardCommon;
-using LevelOptimizeModule.ApiExtend;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

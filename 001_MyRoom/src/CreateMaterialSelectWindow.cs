@@ -5,7 +5,7 @@ using UnityEngine;
 using MaterialInfo = CreateItemDetailWindow.MaterialInfo;
 using MaterialItemize = CreateItemDetailWindow.MaterialItemize;
 using SelectType = MaterialSelectItemBagWindow.SelectType;
-using ItemKind = ItemElementBase.NewItemKind;
+// ItemKind is the global item kind (Assets/Scripts/Game/ItemKind.cs), numbered as ItemElementBase.NewItemKind.
 using Bag = InventoryListResponsePacket.Bag;
 
 public class CreateMaterialSelectWindow : UiPanelControl

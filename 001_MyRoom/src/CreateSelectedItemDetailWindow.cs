@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using CommonApiMsgProtoBase;
 
 /// <summary>
 /// 錬成　選択アイテム詳細情報 

@@ -1,8 +1,7 @@
-using GameConstants;
-using Photon;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using static GameConstants;
 
 public class CreateSkillCheckWindow : UiPanelControl
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections;
-using GameParameter;
 using UnityEngine;
 using System;
 using System.Text;
@@ -587,7 +586,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
 
         switch (info.Type)
         {
-            case CrystalItemInfoBar.BarType.CrystalItemInfo:
+            case CrystalItemInfoBar.BarType.CrystalItem:
                 if (m_MenuMode == MenuMode.Npc || m_MenuMode == MenuMode.ItemUse)
                 {
                     // A stored item goes to restore. The empty slot entry, with ItemNo 0, goes to

@@ -1,4 +1,3 @@
-using Dialog;
 using UnityEngine;
 
 /// <summary>

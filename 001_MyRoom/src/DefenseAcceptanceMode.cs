@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Server.Gs04.Struct;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Evolution;
-using Evolution.Utility;
 
 /// <summary>
 /// ディフェンスランキング表示及び制御するクラス

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Network;
 #if UNITY_5_3_OR_NEWER
 using UnityEngine.SceneManagement;
 #endif

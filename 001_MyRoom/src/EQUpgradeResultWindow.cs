@@ -1,13 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using SMVC.Extension;
-using CommonLogic;
-using EnumNamespace;
 using System.Text.RegularExpressions;
 using System;
 
-using CommonParts;
 
 
 /// <summary>

@@ -9,7 +9,7 @@ using UnityEngine;
 /// Singleton that loads, caches and spawns effect prefabs, keeps live effects on a timer and
 /// removes them when they expire. Loaded prefab templates stay inactive under one cache object.
 /// </summary>
-public class EffectManager : MonoBehaviour
+public partial class EffectManager : MonoBehaviour
 {
     /// <summary>
     /// Set in Awake. The static helpers use it, so they need this component to be awake first.
@@ -357,7 +357,7 @@ public class EffectManager : MonoBehaviour
         // Resident templates take priority and do not count toward the size limit.
         if (residentEffectPrehabTable.TryGetValue(path, out prefab) && prefab != null)
         {
-            CommonUtilBase.SetAnimationActive(prefab, true);
+            CommonUtilBase.SetAnimationActive(prefab as GameObject, true);
             dst(prefab);
             return;
         }
@@ -397,9 +397,9 @@ public class EffectManager : MonoBehaviour
 
         // Animation is switched off and on around the re-add, so playback restarts from the
         // beginning.
-        CommonUtilBase.SetAnimationActive(prefab, false);
+        CommonUtilBase.SetAnimationActive(prefab as GameObject, false);
         effectPrehabTable.Add(path, prefab);
-        CommonUtilBase.SetAnimationActive(prefab, true);
+        CommonUtilBase.SetAnimationActive(prefab as GameObject, true);
         dst(prefab);
     }
 
@@ -410,7 +410,7 @@ public class EffectManager : MonoBehaviour
 
         if (residentEffectPrehabTable.TryGetValue(path, out cachedPrefab))
         {
-            CommonUtilBase.SetAnimationActive(cachedPrefab, true);
+            CommonUtilBase.SetAnimationActive(cachedPrefab as GameObject, true);
             return cachedPrefab;
         }
 
@@ -418,9 +418,9 @@ public class EffectManager : MonoBehaviour
         {
             var prefab = (UnityEngine.Object)effectPrehabTable[path];
             effectPrehabTable.Remove(path);
-            CommonUtilBase.SetAnimationActive(prefab, false);
+            CommonUtilBase.SetAnimationActive(prefab as GameObject, false);
             effectPrehabTable.Add(path, prefab);
-            CommonUtilBase.SetAnimationActive(prefab, true);
+            CommonUtilBase.SetAnimationActive(prefab as GameObject, true);
             return prefab;
         }
         else

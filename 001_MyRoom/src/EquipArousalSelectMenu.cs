@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameConstants;
+using static GameConstants;
 
 //装備強化選択画面
 public class EquipArousalSelectMenu : UiPanelControl

@@ -54,7 +54,7 @@ public class EventCollaboGachaResultWindow : UiPanelControl
 
     public static EventCollaboGachaResultWindow Create( GameGachaDoResponse res, string SendMsg )
     {
-        EventCollaboGachaResultWindow ret = CreateUi( "EventCollaboGachaResultWindow", RESOURCE_PATH ).GetComponent<EventCollaboGachaResultWindow>();
+        EventCollaboGachaResultWindow ret = CommonApiBase.CreateUi( "EventCollaboGachaResultWindow", RESOURCE_PATH ).GetComponent<EventCollaboGachaResultWindow>();
 
 		ret.CreateBar( res );
 		ret.SetText( SendMsg );
@@ -257,7 +257,7 @@ public class EventCollaboGachaResultWindow : UiPanelControl
 
     IEnumerator ShowItemStatusWindow()
     {
-        CopperCoinGashaStatusWindow item_status_win = CreateUi( "CopperCoinGashaStatusWindow", STATUS_RESOURCE_PATH ).GetComponent<CopperCoinGashaStatusWindow>();
+        CopperCoinGashaStatusWindow item_status_win = CommonApiBase.CreateUi( "CopperCoinGashaStatusWindow", STATUS_RESOURCE_PATH ).GetComponent<CopperCoinGashaStatusWindow>();
         
         // Expects every bar's element to be an ItemElementBase; pet bars are built from the pet's
         // symbol item.

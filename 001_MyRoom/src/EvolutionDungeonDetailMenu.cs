@@ -82,14 +82,14 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 
 	private void SetText()
 	{
-		m_LimitTimeLabel.text = StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_DETAIL_LIMIT_TIME);
-		m_JoinNumLabel.text = StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_DETAIL_JOIN_NUM);
-		m_SupInspectionLabel.text = StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_SEARCH_SUP_INSPECTION);
-		m_CancelButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_CHECK_POP_CANCEL);
-		m_OKButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_DETAIL_OK_BUTTON);
-		m_CheckBoxLabel.text = StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_CHECK_POP_TEXT);
-		m_UseDPLabel.text = StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_CHECK_POP_TITLE);
-		m_KeyItemLabel.text = StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_SEARCH_BASE_TITLE);
+		m_LimitTimeLabel.text = StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_DETAIL_LIMIT_TIME);
+		m_JoinNumLabel.text = StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_DETAIL_JOIN_NUM);
+		m_SupInspectionLabel.text = StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_SEARCH_SUP_INSPECTION);
+		m_CancelButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_CHECK_POP_CANCEL);
+		m_OKButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_DETAIL_OK_BUTTON);
+		m_CheckBoxLabel.text = StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_CHECK_POP_TEXT);
+		m_UseDPLabel.text = StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_CHECK_POP_TITLE);
+		m_KeyItemLabel.text = StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_SEARCH_BASE_TITLE);
 	}
 
 	private void Update()
@@ -119,11 +119,11 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 		// dropped: 90061 s shows as 1:01:01.
 		System.TimeSpan timeSpan = System.TimeSpan.FromSeconds(m_DungeonInfo.limit_time);
 		m_LimitTimeValLabel.text = string.Format(Module.gwm<string>(44913659u), timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
-		m_JoinNumValLabel.text = string.Format(Module.gwm<string>(136910031u), m_DungeonInfo.person_num, StringTable.GetStringTable(StringTable.TableData.E_TABLE.PARTY_MEMBER_NUM_NUM));
+		m_JoinNumValLabel.text = string.Format(Module.gwm<string>(136910031u), m_DungeonInfo.person_num, StringTable.GetStringTable(StringTable.TableData.PARTY_MEMBER_NUM_NUM));
 		UILabel supInspectionValLabel = m_SupInspectionValLabel;
 		if (string.IsNullOrEmpty(m_DungeonInfo.supposition_inspection))
 		{
-			supInspectionValLabel.text = StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_SEARCH_POSSIBILITY_IS_NOT_GAIN);
+			supInspectionValLabel.text = StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_SEARCH_POSSIBILITY_IS_NOT_GAIN);
 		}
 		else
 		{
@@ -138,7 +138,7 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 		}
 		else
 		{
-			m_KeyItemInfoLabel.text = StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_SEARCH_POSSIBILITY_IS_NOT_GAIN);
+			m_KeyItemInfoLabel.text = StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_SEARCH_POSSIBILITY_IS_NOT_GAIN);
 		}
 		m_TitleLabel.text = dungeonInfo.dungeon_name;
 		m_InformCheckBox.isChecked = true;
@@ -238,8 +238,8 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 						// A cancelled or failed purchase brings this panel back; a successful one
 						// moves on to the repair-use window instead.
 						base.gameObject.SetActive(true);
-					}, AvabelSetting.Instance.GetDataOnPlatform().ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringTable.GetStringTable(StringTable.TableData.E_TABLE.MENU_BUY_ITEM_WINDOW_TITLE));
-				}, StringTable.GetStringTable(StringTable.TableData.E_TABLE.MENU_BUY_ITEM_WINDOW_TITLE), StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_DP_SHORTAGE_TEXT));
+					}, AvabelSetting.Instance.GetDataOnPlatform().ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringTable.GetStringTable(StringTable.TableData.MENU_BUY_ITEM_WINDOW_TITLE));
+				}, StringTable.GetStringTable(StringTable.TableData.MENU_BUY_ITEM_WINDOW_TITLE), StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_DP_SHORTAGE_TEXT));
 				m_isBackKey = true;
 			}
 			yield break;
@@ -259,8 +259,8 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 			m_isBackKey = true;
 			GameObject errorDialog = CommonApiBase.CreateUi(Module.gwl<string>(2852783885u), Module.gwo<string>(2068003013u));
 			OKWindow errorWindow = errorDialog.AddComponent<OKWindow>();
-			errorWindow.SetButtonText(StringTable.GetStringTable(StringTable.TableData.E_TABLE.MENU_BACK));
-			errorWindow.SetText(StringTable.GetStringTable(StringTable.TableData.E_TABLE.MAKE_ROOM_FAILED), StringTable.GetStringTable(StringTable.TableData.E_TABLE.MAKE_ROOM_FAILED));
+			errorWindow.SetButtonText(StringTable.GetStringTable(StringTable.TableData.MENU_BACK));
+			errorWindow.SetText(StringTable.GetStringTable(StringTable.TableData.MAKE_ROOM_FAILED), StringTable.GetStringTable(StringTable.TableData.MAKE_ROOM_FAILED));
 			errorWindow.SetModal();
 			// Waits until the player closes the dialog, since the OK window only deactivates its
 			// object; the object is then destroyed here.
@@ -273,8 +273,8 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 		}
 		GameObject confogDialog = CommonApiBase.CreateUi(Module.gwp<string>(3115240240u), Module.gwo<string>(2068003013u));
 		OKWindow mOk = confogDialog.AddComponent<OKWindow>();
-		mOk.SetButtonText(StringTable.GetStringTable(StringTable.TableData.E_TABLE.MENU_BACK));
-		mOk.SetText(StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_MAKE_ROOM_TITLE), StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_MAKE_ROOM_TEXT));
+		mOk.SetButtonText(StringTable.GetStringTable(StringTable.TableData.MENU_BACK));
+		mOk.SetText(StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_MAKE_ROOM_TITLE), StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_MAKE_ROOM_TEXT));
 		mOk.SetModal();
 		while (confogDialog.activeSelf)
 		{
@@ -287,7 +287,7 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 		{
 			// Chat goes out only after the creation dialog is closed, and before the room is
 			// entered.
-			CommonApi.ChatSay(3, StringTable.GetStringTable(StringTable.TableData.E_TABLE.EVT_DUNGEON_MAKE_ROOM_CHAT));
+			CommonApi.ChatSay(3, StringTable.GetStringTable(StringTable.TableData.EVT_DUNGEON_MAKE_ROOM_CHAT));
 		}
 		yield return EnterRoom();
 		EvolutionDungeonMenuManager.Instance.AllClose();

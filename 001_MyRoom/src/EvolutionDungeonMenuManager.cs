@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using GameDefine;
+using static GameDefine;
 
 public class EvolutionDungeonMenuManager : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Network;
 
 public abstract class FailInDungeonPointWindow : UiPanelControl
 {

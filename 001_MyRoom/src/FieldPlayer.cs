@@ -10,7 +10,7 @@ using PlayerType = GameConstants.PlayerType;
 /// Draws one field character: fades it by camera distance each frame, swaps a defeated monster to
 /// see-through shaders, and forwards shake and hit-stop to its controller.
 /// </summary>
-public class FieldPlayer : MonoBehaviour {
+public partial class FieldPlayer : MonoBehaviour {
 
     public PlayerType playerType;
     public string playerName = string.Empty;

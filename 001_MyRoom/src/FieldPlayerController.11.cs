@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using Gsf.Zenvitia.Gpf;
 
 public partial class FieldPlayerController : MonoBehaviour
 {

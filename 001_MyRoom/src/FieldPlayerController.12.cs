@@ -1,5 +1,5 @@
-using GameConstants;
 using UnityEngine;
+using static GameConstants;
 
 public partial class FieldPlayerController : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using DataCenter;
 using UnityEngine;
 using System.Collections.Generic;
 using System;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SettingsTypes;
-using UI;
 
 /// <summary>
 /// プレイヤーの見た目、アニメーション、移動を司る

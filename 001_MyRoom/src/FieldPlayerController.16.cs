@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using ENSL.DataMaster;
 using System.Collections.Generic;
-using DG.Tweening;
 using UnityEngine.UI;
 
 public partial class FieldPlayerController : MonoBehaviour

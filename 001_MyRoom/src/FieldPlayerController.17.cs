@@ -1,5 +1,4 @@
 using UnityEngine;
-using ExitGames.Client.Photon;
 
 public partial class FieldPlayerController : MonoBehaviour
 {
@@ -71,13 +70,6 @@ public partial class FieldPlayerController : MonoBehaviour
         DeadDown,
         Damage,
         Blowed
-    };
-
-    public enum FixedAvatarType
-    {
-        None,
-        Player,
-        Monster
     };
 
     /// <summary>

@@ -370,12 +370,12 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	public bool IsCondtion()
 	{
-		return this.m_condition_manager.IsAnyCondition();
+		return this.condition_manager.IsAnyCondition();
 	}
 
 	public bool IsNotActionCondition()
 	{
-		return this.m_condition_manager.IsNotAction();
+		return this.condition_manager.IsNotAction();
 	}
 
 	public int CalcSkillCost(int _sp)
@@ -427,7 +427,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	{
 		get
 		{
-			return (!this.isJumping) ? SkillInstance.ActionState.Stand : SkillInstance.ActionState.Jump;
+			return (!this.isJumping) ? SkillInstance.ActionState.NORMAL : SkillInstance.ActionState.JUMPING;
 		}
 	}
 
@@ -559,7 +559,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	{
 		if (SceneManager.inst.IsDmgEffDraw && !this.IsHitEffectAnim)
 		{
-			base.StartCoroutine(this.StartHitEffect());
+			base.StartCoroutine(this.HitEffectAnimation());
 		}
 	}
 

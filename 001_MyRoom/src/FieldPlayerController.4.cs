@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using MiniJSON;
-using GameDataEnum;
-using Asyncoroutine;
 
 public partial class FieldPlayerController : MonoBehaviour
 {

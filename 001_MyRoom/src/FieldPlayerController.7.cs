@@ -421,12 +421,4 @@ public partial class FieldPlayerController : MonoBehaviour
         }
     }
 
-    private IEnumerator PlayMotionVoice(SysmotionElement ele)
-    {
-        // The voice starts 0.3 seconds after the motion, which matches the 0.3 fade that Kill
-        // uses.
-        yield return new WaitForSeconds(0.3f);
-
-        gr.soundManager.PlayCVSoundByPlayer(this, ele.voiceType);
-    }
 }

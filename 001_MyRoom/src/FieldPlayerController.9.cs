@@ -1,10 +1,10 @@
 using UnityEngine;
-using GameConstants;
 using Avabel.AutoGuide;
 using UObject = UnityEngine.Object;
 
 #if UNITY_EDITOR
 using UnityEditor;
+using static GameConstants;
 #endif
 
 
@@ -26,7 +26,7 @@ public partial class FieldPlayerController : MonoBehaviour
         }
         isMob = true;
 
-        gameObject.layer = LayerDefine.inst.ENEMY;
+        gameObject.layer = AvabelLayerMask.inst.ENEMY;
         monster = inMonster;
         SetRunSpeed(monster.status_mspd);
         walkSpeed = monster.status_mspd;

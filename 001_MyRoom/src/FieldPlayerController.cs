@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameConstants;
+using static GameConstants;
 
 public partial class FieldPlayerController : MonoBehaviour
 {
@@ -99,7 +99,7 @@ public partial class FieldPlayerController : MonoBehaviour
 			// fieldPlayer never refresh it. If monster or fieldPlayer is null, false is cached
 			// permanently.
 			isWvWObject = monster != null && fieldPlayer != null &&
-						  ((fieldPlayer.teamType != TeamType.Unknown &&
+						  ((fieldPlayer.teamType != GameConstants.TeamType.Unknown &&
 							GlobalResources.GLOBAL_RESOURCES.wvwObjectData.Exists(monster.monster_no - (int)fieldPlayer.teamType)) ||
 						   GlobalResources.GLOBAL_RESOURCES.wvwObjectData.Exists(monster.monster_no));
 			return (bool)isWvWObject;
@@ -480,13 +480,10 @@ public partial class FieldPlayerController : MonoBehaviour
     //	自動操作開始のタイムアウト時間
     public const float TIME_TIMEOUT_AUTOAPPROCH = 1.0f;
 
-    public bool isJumping { get; }
-
     public float blowedMaxVelocitySpeed;
 	private float blowedBreakTime;
 	private float blowedBreakDist;
 	private float blowedBreakAccel;
-	public bool blowedEnable { get; }
 
 	public Vector3 moveDirection;
 

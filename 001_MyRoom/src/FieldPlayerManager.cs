@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameConstants;
+using static GameConstants;
 
 public class FieldPlayerManager : MonoBehaviour {
 	//　フィールドキャラを管理
@@ -85,7 +85,7 @@ public class FieldPlayerManager : MonoBehaviour {
 	}
 
 	// 索敵
-	public List<FieldPlayerController> GetTargets(int hitTgtType,TeamType owner_team , SeatNo owner_seatId )
+	public List<FieldPlayerController> GetTargets(int hitTgtType,GameConstants.TeamType owner_team , SeatNo owner_seatId )
 	{
 		List<FieldPlayerController> targets = new List<FieldPlayerController> ();
 
@@ -121,7 +121,7 @@ public class FieldPlayerManager : MonoBehaviour {
 			// party bit add a target. The owner and characters with the default team are skipped.
 			if(targetMyPlayer != null && targetMyPlayer.fieldPlayer != null
 				&& targetMyPlayer.fieldPlayer.SeatId != owner_seatId
-				&& targetMyPlayer.fieldPlayer.teamType != default(TeamType))
+				&& targetMyPlayer.fieldPlayer.teamType != default(GameConstants.TeamType))
 			{
 				if( hitTgt_Enemy && targetMyPlayer.fieldPlayer.teamType != owner_team) {
 					targets.Add( targetMyPlayer );
@@ -152,7 +152,7 @@ public class FieldPlayerManager : MonoBehaviour {
 					continue;
 				}
 				
-				if( target.fieldPlayer.teamType == default(TeamType)) {
+				if( target.fieldPlayer.teamType == default(GameConstants.TeamType)) {
 					continue;
 				}
 				
@@ -176,7 +176,7 @@ public class FieldPlayerManager : MonoBehaviour {
 				continue;
 			}
 			
-			if( target.fieldPlayer.teamType == default(TeamType)) {
+			if( target.fieldPlayer.teamType == default(GameConstants.TeamType)) {
 				continue;
 			}
 			

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using UIFramework;
 using System.Collections.Generic;
 
 public class FriendAttachMailWindow : FriendMailWindow

@@ -74,6 +74,7 @@ public class FriendManager : MonoBehaviour
         Update,
         /// <summary>戻る</summary>
         Back,
+        Success,
     };
 
     List<List<ApplyInfo>> ApplyList;//申請リスト

@@ -4,7 +4,6 @@ using System.IO;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using Coffee.UIExtensions;
 
 public partial class GachaWindow : UiPanelControl
 {

@@ -201,7 +201,7 @@ public partial class GachaWindow : UiPanelControl {
     yield return netManager.StartAuth();
 
     chrAvatar2Packets = new List<ChrAvatar2ResponsePacket>();
-    PacketRecieveHandler packetRecieveHandler = new PacketRecieveHandler((Packet packet) => {
+    PacketRecieveHandler packetRecieveHandler = new PacketRecieveHandler((PacketType type, ResponsePacket packet) => {
       ChrAvatar2ResponsePacket chrAvatar2ResponsePacket = packet as ChrAvatar2ResponsePacket;
       if(chrAvatar2ResponsePacket != null) {
         chrAvatar2Packets.Add(chrAvatar2ResponsePacket);

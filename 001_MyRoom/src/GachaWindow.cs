@@ -2,12 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using UnityEngine;
-using Network.PRG.SocialApiClients.Models.Base;
-using ModelCommon.Requests;
-using ModelCommon.Results;
-using ModelCommon.Inputs;
-using OctoTable;
-using AC;
 
 
 // [CLASS]

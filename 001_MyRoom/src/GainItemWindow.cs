@@ -49,7 +49,7 @@ public class GainItemWindow : MonoBehaviour
             ShowGainItemWindow(text, false);
         }
 
-        Chat.AddMessage(string.Empty, text, Chat.ChatType.SYSTEM);
+        Chat.AddMessage(string.Empty, text, ChatType.SYSTEM);
     }
 
     public static void ShowGainItemWindow(ItemElement item, int itemVal)

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 // 用于发送游戏指令的接口集合
-public class GameCommandApi {
+public partial class GameCommandApi {
     // 客户端向gmtools发送的请求，参数以字符串形式传到gmtools，参数格式是gmtools process接收到的格式(以空格分隔等)
     // dst: gmtools完成之后的回调
     public static Coroutine CallDebugCommand(Action<string[]> dst, string command, params object[] argS) {

@@ -171,7 +171,7 @@ public class GameLogoScene : MonoBehaviour
 				yield return null;
 			}
 
-			yield return SceneManager.LoadSceneAsync("FirstPlayScene");
+			yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("FirstPlayScene");
 		}
 		else
 		{
@@ -184,7 +184,7 @@ public class GameLogoScene : MonoBehaviour
 			}
 
 			//本来のオープニングへ
-			yield return SceneManager.LoadSceneAsync(ResourcesUtil.OPENING_SCENE);
+			yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(ResourcesUtil.OPENING_SCENE);
 		}
 	}
 

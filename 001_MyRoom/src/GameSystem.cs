@@ -8,7 +8,7 @@ using System.Linq;
 /*
     ゲーム全体のマネージャー
 */
-public class GameSystem : GameSystemBase
+public partial class GameSystem : GameSystemBase
 {
     public static GameSystem inst { get; private set; }
 

@@ -81,7 +81,7 @@ public partial class GlobalResourceLoader
       return;
     }
 
-    global_resources.NPCData = data;
+    global_resources.npcData = data;
     dst(1f);
   }
 
@@ -352,7 +352,7 @@ public partial class GlobalResourceLoader
         return;
       }
     }
-    global_resources.skillTreePresetDataList = data;
+    global_resources.skillTreeNodeList = data;
     dst(1f);
   }
 
@@ -404,7 +404,7 @@ public partial class GlobalResourceLoader
       return;
     }
 
-    global_resources.weaponTypeData = data;
+    global_resources.wepTypeData = data;
     dst(1f);
   }
 
@@ -452,7 +452,7 @@ public partial class GlobalResourceLoader
     TextAsset loadObj = Resources.Load("Data/glo_FieldSpecial") as TextAsset;
     // No null check here, so a missing asset throws on loadObj.bytes.
     List<FieldSpecialInfo> ret = FieldSpecials.Create(loadObj.bytes);
-    global_resources.fieldSpecialInfos = ret;
+    global_resources.fieldSpecialInfoList = ret;
     dst(1f);
   }
 
@@ -470,7 +470,7 @@ public partial class GlobalResourceLoader
         return;
       }
     }
-    global_resources.AISkillSetdData = data;
+    global_resources.aiSkillSetData = data;
     dst(1f);
   }
 
@@ -1305,7 +1305,7 @@ public partial class GlobalResourceLoader
       yield break;
     }
 
-    date.Create((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length);
+    if (date.Create((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length)) GlobalResources.GLOBAL_RESOURCES.fieldObjectData = date;
   }
 
   /// <summary>
@@ -1326,7 +1326,7 @@ public partial class GlobalResourceLoader
     }
 
     // The URL table is attempted only after CustomNPCData loads. A missing first file skips both.
-    date.Create((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length);
+    if (date.Create((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length)) MasterDataTable.custom_npc = date;
 
     // NPCパス参照用データ読み込み
     var urlData = NPCUrlData.CreateOnAsyncOption(yield_point: 5000);
@@ -1337,8 +1337,8 @@ public partial class GlobalResourceLoader
       yield break;
     }
 
-    // The URL table is parsed and left local. dst is not called on any path in this coroutine.
-    urlData.create((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length);
+    // dst is not called on any path in this coroutine.
+    if (urlData.create((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length)) MasterDataTable.npc_url = urlData;
 
     yield break;
   }
@@ -1359,8 +1359,8 @@ public partial class GlobalResourceLoader
       yield break;
     }
 
-    // Parse results are not checked, and dst is not called.
-    date.create((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length);
+    // dst is not called.
+    if (date.create((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length)) GlobalResources.GLOBAL_RESOURCES.skillCoolTimeReduceExcludeData = date;
   }
 
   /// <summary>
@@ -1379,8 +1379,8 @@ public partial class GlobalResourceLoader
       yield break;
     }
 
-    // Parse results are not checked, and dst is not called.
-    date.create((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length);
+    // dst is not called.
+    if (date.create((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length)) GlobalResources.GLOBAL_RESOURCES.contentInviteData = date;
   }
 
   /// <summary>
@@ -1398,6 +1398,7 @@ public partial class GlobalResourceLoader
     global_resources.this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, "Data/MasterJobAvatarData.bin");
 
     date.SetJobAvatarDatBin((loadObj as TextAsset).bytes);
+    global_resources.jobData = date;
   }
 
   /// <summary>

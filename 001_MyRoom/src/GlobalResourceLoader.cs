@@ -25,9 +25,9 @@ public partial class GlobalResourceLoader
 		// and null is returned when neither source is present.
 		if (zip != null)
 		{
-			// The zip lookup key is the bare file name with a fixed suffix appended, so any
+			// The zip lookup key is a fixed folder followed by the bare file name, so any
 			// directory part of path is ignored. A null entry yields null rather than throwing.
-			ZipEntry entry = zip.GetEntry(ConcatString(GetFileName(path), "_assets/res_raw/"));
+			ZipEntry entry = zip.GetEntry(ConcatString("_assets/res_raw/", GetFileName(path)));
 			bool flag = entry == null;
 			if (flag)
 			{

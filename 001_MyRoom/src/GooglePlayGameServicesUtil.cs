@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Extensions;
 
 #region Google Play関連
 // google play service用のラッパークラス.

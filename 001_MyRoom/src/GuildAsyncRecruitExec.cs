@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-public class GuildAsyncRecruitExec : UiPanelControl
+public partial class GuildAsyncRecruitExec : UiPanelControl
 {
 	[SerializeField] private UILabel GuildNameLabel;
 	[SerializeField] private UILabel GuildMasterLabel;
@@ -21,7 +21,7 @@ public class GuildAsyncRecruitExec : UiPanelControl
 	/// Recruit settings as returned by the server; a maxLv of zero or less means no recruit is
 	/// open.
 	/// </summary>
-	public struct RecruitData
+	public partial struct RecruitData
 	{
 		public byte amount;
 		public short minLv;

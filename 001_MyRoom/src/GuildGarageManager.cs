@@ -78,7 +78,7 @@ public class GuildGarageManager : MonoBehaviour
     {
         float num = 0.0f;
         // 種別によって表示位置を決める
-        if(in_kind == GuildGarageInputExec.GarageKind.DRAWER)
+        if(in_kind == GuildGarageInputExec.GarageKind.Drawer)
             num = GameSystemBase.UIRootWidth * 0.5f - 225.0f;
         else
             num = -GameSystemBase.UIRootWidth * 0.5f + 225.0f;

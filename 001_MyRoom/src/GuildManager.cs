@@ -8,7 +8,8 @@ public class GuildManager : MonoBehaviour
 	{
 		Close,
 		Update,
-		Back
+		Back,
+		SUCCESS, Success = SUCCESS,
 	}
 
 	/// <summary>

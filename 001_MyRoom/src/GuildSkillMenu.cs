@@ -51,7 +51,7 @@ public class GuildSkillMenu : UiPanelControl
     private bool isLeaderFlag = false;              //　リーダ権限を持っているか
     private bool isSubLeaderFlag = false;           //　サブリーダー権限もっているか
 
-    private GuildInfo myGuildInfo = null;
+    private GuildInfo myGuildInfo = default(GuildInfo);
     private int loginMemberNum = 0;                 //　ログイン中のメンバーの数
 
     private GuildSkillInfo[] LearnSkillInfo;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Shows one guild skill's icon and name and reports clicks to the object given in InitInfo.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Shows one numbered carriage style slot. A click reports the style number only while the slot

@@ -31,7 +31,7 @@ public class GuildStyleMenuExec : UiPanelControl
 	private	UILabel				m_pointLabel				= null;				// 必要貢献ポイントのラベル
 	List<GuildStyleBar> m_styleBarList						= null;				// スタイルリスト
 	GameObject	m_barPrefab									= null;				// バープレハブ
-	GuildInfo m_guildInfo									= null;				// ギルド情報
+	GuildInfo m_guildInfo									= default(GuildInfo);				// ギルド情報
 	GuildStyleEnableInfo[] m_styleEnableInfo				= null;				// スタイル利用カウント情報
 	GuildStyleStatusInfo[] m_styleStatusInfo				= null;				// スタイル開放状態情報
 	

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameEnum;
-using SimpleJSON;
 using UnityEngine;
 
 public sealed class GuildUtil

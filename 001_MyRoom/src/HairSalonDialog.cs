@@ -1,5 +1,3 @@
-using FF3Lib;
-using FF3Library;
 using System.Collections;
 using UnityEngine;
 

@@ -148,7 +148,7 @@ public class HelpBookExec : UiPanelControl
 		{
 			// Only topics whose state is not NONE are listed, so the page count counts only
 			// unlocked topics.
-			if ( dic.Value != HelpBookManager.ReleaseState.NONE )
+			if ( dic.Value != HelpBookManager.ReleaseState.NON )
 			{
 				m_ReleaseNoList.Add(dic.Key);
 			}

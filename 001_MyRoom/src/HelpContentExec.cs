@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UGUI;
 
-public class HelpContentExec : UIPanel
+public class HelpContentExec : UGUI.UIPanel
 {
 	[SerializeField] private WebViewWindow _webViewWindow;
 	[SerializeField] private GameObject _dispRoot;
@@ -60,14 +60,14 @@ public class HelpContentExec : UIPanel
 	public static HelpContentExec Create(Action<bool> res, HelpBookElement ele)
 	{
 		UIUtil.enableNGUI = false;
-		var ui = UIUtil.CreateUI<HelpContentExec>("HelpContent/UIPanelHelpContent", UIManager.Layer.Overlay);
+		var ui = UIUtil.CreateUI<HelpContentExec>("HelpContent/UIPanelHelpContent", UGUI.UIManager.Layer.Overlay);
 		ui.SetParam(res, ele);
 		return ui;
 	}
 	
 	public static HelpContentExec MovieWeb(string url, float z)
 	{
-		var ui = UIUtil.CreateUI<HelpContentExec>("HelpContent/UIPanelMovie", UIManager.Layer.Overlay);
+		var ui = UIUtil.CreateUI<HelpContentExec>("HelpContent/UIPanelMovie", UGUI.UIManager.Layer.Overlay);
 		ui.GetWebViewWindow().OpenWebView(url);
 		ui.OpenWebView();
 		// The URL is cleared after opening the page.
@@ -185,7 +185,7 @@ public class HelpContentExec : UIPanel
 		Rect helpSafeArea = ScreenResolution.safeArea;
 		
 		// WebViewの拡張の割合を求める
-		var canvasSize = UIManager.instance.canvas.RectTransform().sizeDelta;
+		var canvasSize = UGUI.UIManager.instance.canvas.RectTransform().sizeDelta;
 		// Canvas units are multiplied by this to get device pixels; a 2160-pixel screen on a
 		// 1080-wide canvas gives 2.0.
 		float scale = ScreenResolution.DeviceScreenWidth / canvasSize.x;

@@ -612,7 +612,7 @@ public abstract class IMainMenuManager : UiPanelControl
 				{
 					if (m_NowManagerObj == null)
 					{
-						m_NowManagerObj = CollectBookMenuManager.Create(PlayerController.inst.playerStatus.charaNo).gameObject;
+						m_NowManagerObj = CollectBookMenuManager.Create(PlayerController.inst.playerStatus.charaNo, null).gameObject;
 					}
 					break;
 				}

@@ -1,10 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using QuickEngine.Network;
 using ICSharpCode.SharpZipLib.Zip;
 using MiniJSON;
-using System.Runtime.Remoting.Messaging;
+//using System.Runtime.Remoting.Messaging; (not on this runtime; nothing here uses it)
 
 public partial class InitGameSystem : MonoBehaviour {
 
@@ -85,23 +84,4 @@ public partial class InitGameSystem : MonoBehaviour {
 		NetManager.inst.EndAuth();
 	}
 
-	/// <summary>
-	/// 警告エラー：公式サイトへ誘導
-	/// </summary>
-	public IEnumerator OfficialSiteDialogTask(string msg, string err_code, string err_text, bool useRetry = false) {
-		// 表示が許可されるまで待機
-		while (AllowShowDialog == false) {
-			// Dialogs requested early wait here, checked once per frame, until showing them is
-			// allowed.
-			yield return null;
-		}
-
-		// 警告ダイアログを表示
-		yield return OfficialSiteMessageBoxTask(
-			msg			: msg,
-			err_code	: err_code,
-			err_text	: err_text,
-			useRetry	: useRetry
-		);
-	}
 }

@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using GameDefine;
-using HedgehogUtil;
+using static GameDefine;
 
 public partial class InitGameSystem : MonoBehaviour
 {

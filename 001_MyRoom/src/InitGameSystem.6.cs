@@ -45,7 +45,7 @@ public partial class InitGameSystem : MonoBehaviour {
 		// throws. The method never retries, unlike LoadXlsDatRevisionInfo.
 		MemoryStream stream = new MemoryStream( data );
 		ZipFile zipFile = new ZipFile( stream );
-		int zipFileMax = zipFile.Count;
+		int zipFileMax = (int)zipFile.Count;
 		// The count starts at 1 and is raised before each use, so the first ratio is 2/zipFileMax.
 		// It can pass 1 near the end.
 		int zipFileCnt = 1;
@@ -87,7 +87,7 @@ public partial class InitGameSystem : MonoBehaviour {
 		yield return loadWWWTask;
 		MemoryStream stream = new MemoryStream( data );
 		ZipFile zipFile = new ZipFile( stream );
-		int zipFileMax = zipFile.Count;
+		int zipFileMax = (int)zipFile.Count;
 		int zipFileCnt = 1;
 		try {
 			using ( ZipEndUnpacker unpacker = ZipEndUnpacker.Create( zipFile ) ) {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
-using Module = Connect;
 
 public partial class InitGameSystem : MonoBehaviour {
 	/// <summary>

@@ -3,18 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using com.garnorex.auth;
-using Jellyfish.Plugins;
 using Newtonsoft.Json;
-using Photon;
-using PluginStore;
-using TranslationKeyLibrary;
-using UI.Common;
-using UI.Dialog;
-using UI.Title;
 using UnityEngine;
 using UnityEngine.UI;
-using WebAPI;
-using ExitGames.Client.Photon.SimpleJson;
+//using WebAPI; (nothing in InitGameSystem uses it; WebAPI is a class to TechBattleRoomSelectMenu)
 
 public partial class InitGameSystem : MonoBehaviour
 {

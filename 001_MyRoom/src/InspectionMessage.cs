@@ -24,7 +24,7 @@ public class InspectionMessage : MonoBehaviour {
 			if( TutorialPagedMessageWindow.IsCreate() ||
 				UGUI.PagedMessageWindow.IsCreated() ||
 				( PlayerController.inst != null && PlayerController.inst.isDead ) ||
-				( PvController.m_inst != null && PvController.m_inst.GetPvState() != PvController.State.NONE ) ||
+				( PvController.m_inst != null && PvController.m_inst.GetPvState() != PvController.PvState.Non ) ||
 				!UIManager.MainUIEnabled ||
 				( UIManager.inst.main_menu_manager != null && UIManager.inst.main_menu_manager.IsWindowOpen() ) ||
 				( PlayerController.inst != null && PlayerController.inst.IsBoarding ) ||

@@ -1,5 +1,3 @@
-using Artisan;
-using CommonDefine;
 using UnityEngine;
 
 public static partial class ItemDescription

@@ -157,7 +157,7 @@ public static partial class ItemDescription
 
             // Any weapon info packet received while waiting is taken as the reply. Because of
             // this, two overlapping requests can each pick up the other's response.
-            PacketRecieveHandler handler = _packet =>
+            PacketRecieveHandler handler = (_type, _packet) =>
             {
                 var weaponPacket = _packet as ItemInfoWeaponResponsePacket;
                 if (weaponPacket != null)

@@ -141,7 +141,7 @@ public class ItemDestroyWindow : UiPanelControl
 		{
 			yield break;
 		}
-		ShortCutData[] shortcutData = ShortCutManager.m_inst.myCharaShortcut.shortcutData;
+		ShortcutData[] shortcutData = ShortCutManager.m_inst.myCharaShortcut.shortcutData;
 		int setNo = 0;
 		while (setNo < shortcutData.Length)
 		{

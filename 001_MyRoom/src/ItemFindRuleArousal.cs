@@ -13,7 +13,7 @@ public class ItemFindRuleArousal : ItemFindRule
 	/// 与えられたItemInfo情報の覚醒回数値が0より大きいかどうかを返す。
 	/// </summary>
 	/// <param name="item"></param>
-	public bool IsOK(FullItemInfo item)
+	public override bool IsOK(FullItemInfo item)
 	{
 		// A null awakening count counts as not awakened rather than throwing.
 		return item.arousal_count != null && item.arousal_count.Value > 0;

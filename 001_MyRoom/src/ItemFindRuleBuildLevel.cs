@@ -22,7 +22,7 @@ public class ItemFindRuleBuildLevel : ItemFindRule
 	/// 与えられたItemInfo情報のビルドレベルが指定した値以上なのかを返す。
 	/// </summary>
 	/// <param name="item"></param>
-	public bool IsOK(FullItemInfo item)
+	public override bool IsOK(FullItemInfo item)
 	{
 		return item.build_lv >= m_build_level_boundary;
 	}

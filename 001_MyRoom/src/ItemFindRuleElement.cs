@@ -13,7 +13,7 @@ public class ItemFindRuleElement : ItemFindRule
 	/// 与えられたItemInfo情報を元に、属性が設定されているかどうかを返す。
 	/// </summary>
 	/// <param name="item"></param>
-	public bool IsOK(FullItemInfo item)
+	public override bool IsOK(FullItemInfo item)
 	{
 		// Only the last decimal digit is tested, e.g. 1203 matches and 1200 does not. A negative
 		// number never matches, since C# remainder keeps the sign.

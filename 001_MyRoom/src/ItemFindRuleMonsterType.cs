@@ -13,7 +13,7 @@ public class ItemFindRuleMonsterType : ItemFindRule
 	/// 与えられたItemInfo情報のモンスタータイプが0より大きいかどうかを返す。
 	/// </summary>
 	/// <param name="item"></param>
-	public bool IsOK(FullItemInfo item)
+	public override bool IsOK(FullItemInfo item)
 	{
 		// Zero and negative monster types both count as none.
 		return item.monster_type > 0;

@@ -22,7 +22,7 @@ public class ItemFindRuleRare : ItemFindRule
 	/// 与えられたItemInfo情報のレアが指定した値以上なのかを返す。
 	/// </summary>
 	/// <param name="item"></param>
-	public bool IsOK(FullItemInfo item)
+	public override bool IsOK(FullItemInfo item)
 	{
 		// An item number missing from the item master never matches, whatever its rarity.
 		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.item_no);

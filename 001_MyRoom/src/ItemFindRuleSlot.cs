@@ -13,7 +13,7 @@ public class ItemFindRuleSlot : ItemFindRule
 	/// 与えられたItemInfo情報のスロットに装備なされているかどうかを返す。
 	/// </summary>
 	/// <param name="item"></param>
-	public bool IsOK(FullItemInfo item)
+	public override bool IsOK(FullItemInfo item)
 	{
 		// A missing slot array means no slots are filled. An empty array also falls through to
 		// false.

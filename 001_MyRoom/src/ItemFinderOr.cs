@@ -30,7 +30,7 @@ public class ItemFinderOr : ItemFinder
 	/// 配列に検索条件を追加。
 	/// </summary>
 	/// <param name="item_find_rule"></param>
-	public void AddItemFindRule(ItemFindRule item_find_rule)
+	public override void AddItemFindRule(ItemFindRule item_find_rule)
 	{
 		m_item_find_rules.Add(item_find_rule);
 	}
@@ -39,7 +39,7 @@ public class ItemFinderOr : ItemFinder
 	/// 指定したアイテム配列を検索条件に従って絞り込み、絞り込んだ結果の配列を戻り値として返す。
 	/// </summary>
 	/// <param name="items"></param>
-	public FullItemInfo[] FindItems(FullItemInfo[] items)
+	public override FullItemInfo[] FindItems(FullItemInfo[] items)
 	{
 		// A rule list with no rules matches nothing and returns an empty array. An item is kept as
 		// soon as any one rule accepts it, and the remaining rules are not run.

@@ -1,4 +1,4 @@
-public class ItemInfo
+public partial class ItemInfo
 {
 	public enum SlotStateType
 	{

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ItemShortcutData : ShortcutData
+public partial class ItemShortcutData : ShortcutData
 {
 	public long itemUniqueID;
 

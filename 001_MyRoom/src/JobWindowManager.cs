@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ExitGames.Client.Photon.StructWrapping;
-using Photon.LoadBalancing.GameServer;
 using UGUI;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using ProjectDeltaUtility;
 using UnityEngine;
 
 /// <summary>

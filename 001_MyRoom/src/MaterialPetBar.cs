@@ -1,4 +1,3 @@
-using FF3Library;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
 using UnityEngine;
 
 public class MaterialSelectItemBagWindow : UiPanelControl

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Lobby;
 using UnityEngine;
 
 public class MessageCheckWindow : UiPanelControl

@@ -63,7 +63,7 @@ public partial class MyTowerPlayingManager : MonoBehaviour
         yield return CommonApiBase.YesNoDialogStart((obj) =>
         {
             selNextFloor = obj;
-        }, toStr(80406), toStr(80418), toStr(80419), toStr(80420), false);
+        }, StringTable.GetStringTable(80406), StringTable.GetStringTable(80418), StringTable.GetStringTable(80419), StringTable.GetStringTable(80420), false);
 
         if (selNextFloor)
         {

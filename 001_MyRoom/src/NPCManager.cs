@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Evnotix;
-using CAPI.GameResources;
 using UnityEngine;
 
 public class NPCManager : MonoBehaviour
@@ -32,7 +30,7 @@ public class NPCManager : MonoBehaviour
 		player = GameObject.Find(EvnotixConst.PC_PATH);
 		// A missing key reads as 0, which is not treated as a valid setting and falls back to
 		// SHORT.
-		opDisNum = (OptionGraphicSettingWindow.DistanceNum)PlayerPrefs.GetInt(OptionGraphicSettingWindow.DISTANCE_NUM_KEY);
+		opDisNum = (OptionGraphicSettingWindow.DistanceNum)PlayerPrefs.GetInt(GameConstants.TABLE_MENU_Distance_KEY);
 		if (opDisNum == 0)
 		{
 			opDisNum = OptionGraphicSettingWindow.DistanceNum.SHORT;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Text;
+using static GameConstants;
 
-using GameConstants;
 
 public partial class NetManager : MonoBehaviour
 {
@@ -73,7 +73,7 @@ public partial class NetManager : MonoBehaviour
         SCd.SetInvokeSkill(posInit,
             new Vector3(receiver.inTarget.x, receiver.inTarget.y, receiver.inTarget.z),
             receiver.inSkillID,
-            receiver.adjust);
+            receiver.adjust, false, Vector3.zero);
 
         SCd.ResetAliveTime();
     }

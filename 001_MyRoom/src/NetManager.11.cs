@@ -88,7 +88,7 @@ public partial class NetManager : MonoBehaviour
         // The weapon kind comes from the equipped Weapon1 item, not the avatar weapon, so a
         // cosmetic weapon never changes the animation category. If the item is not in the item
         // table, the first category entry stays as the fallback.
-        ItemElement itemE = Util.FindItemElement ( GlobalResources.GLOBAL_RESOURCES.itemData, equipReloadAckPacket.Weapon1ItemNo );
+        ItemElement itemE = GlobalResources.GLOBAL_RESOURCES.itemData.GetItemElement ( equipReloadAckPacket.Weapon1ItemNo );
         if ( itemE != null ) {
             weaponKind = itemE.itemsubKind;
         }
@@ -96,7 +96,7 @@ public partial class NetManager : MonoBehaviour
         int weapon1Id = SelectSuitableItemId ( equipReloadAckPacket.avatarWeapon1ItemNo, equipReloadAckPacket.Weapon1ItemNo );
         int weapon2Id = SelectSuitableItemId ( equipReloadAckPacket.avatarWeapon2ItemNo, equipReloadAckPacket.Weapon2ItemNo );
 
-        AvatarDisplay disp = CreateAvatarID ( sexNo, faceId, hairId, capId, topsId, bottomsId, bodyColorId, hairColorId, weapon1Id, weapon2Id,
+        AvatarDisplay disp = AvatarDisplay.Create ( sexNo, faceId, hairId, capId, topsId, bottomsId, bodyColorId, hairColorId, weapon1Id, weapon2Id,
             accessory1Id, accessory2Id, accessory3Id, accessory4Id );
 
         fieldPlayerController.OverWriteReserveAvatarTask ( disp,
@@ -405,7 +405,7 @@ public partial class NetManager : MonoBehaviour
     /// <returns></returns>
     private bool IsWorldChange(int nextMapNo)
     {
-        FieldElement nextField = Util.FindFieldElement(GlobalResources.GLOBAL_RESOURCES.fieldData, nextMapNo);
+        FieldElement nextField = GlobalResources.GLOBAL_RESOURCES.fieldData.find(nextMapNo);
         // This is a world change only while world selection is active, the target map exists in
         // the field data, and the current server is not listed as a world. The else branch of
         // ChangeWorld relies on a false result here.

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using LitJson;
 using ICSharpCode.SharpZipLib.Zip;
 
 public partial class NetManager : MonoBehaviour
@@ -58,6 +57,7 @@ public partial class NetManager : MonoBehaviour
 	{
 		public PacketType type;
 		public ResponsePacket packet;
+		public PacketType packetType { get { return type; } }
 		public ReceivePacketInfo(PacketType type, ResponsePacket packet)
 		{
 			this.type = type;
@@ -108,7 +108,7 @@ public partial class NetManager : MonoBehaviour
 				"ScreenHeight:", GameSystemBase.Language.ToString()
 			};
 
-		CommonApi.SendClientLog(names);
+		CommonApi.SendClientLog(string.Concat(names));
 
 		EndAuth();
 	}
@@ -132,17 +132,6 @@ public partial class NetManager : MonoBehaviour
 		isDamageAnnul = true;
 		yield return new WaitForSeconds(time);
 		isDamageAnnul = false;
-	}
-	
-	/// <summary>
-	///  ChrInfoとのやり取り 
-	/// </summary>
-	int GetCharaInfoRequestCount(CharaInfoPlayerType type)
-	{
-		int result = 0;
-		// Counts only requests of the given type; an empty list gives 0.
-		reqChrInfo.ForEach(item => { if (item.playerType == type) result++; });
-		return result;
 	}
 	
 	/// <summary>

@@ -12,7 +12,7 @@ public partial class NetManager : MonoBehaviour
 	/// <summary>
 	/// 初回起動ステートに応じたログイン処理
 	/// </summary>
-	public IEnumerator Login(ApplicationConfig.FirstLaunchState state)
+	public IEnumerator FirstLoginLog(ApplicationConfig.FirstLaunchState state)
 	{
 		const string LOG_TAG = "NetManager.Login: ";
 

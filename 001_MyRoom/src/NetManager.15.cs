@@ -10,7 +10,7 @@ public partial class NetManager : MonoBehaviour {
 	/// rebuilds the player and field, then fades in. Any failure result falls through to one shared
 	/// error path near the end.
 	/// </summary>
-	IEnumerator StartSub() {
+	IEnumerator StartLoginInternal(PlayerInfo? info, bool isLogin, int requestChannel, int mapNo, bool isAvaUpdate, bool isCheckAppVersion, int account_room_no) {
 		string critical_err_text = null;
 		bool isChangeOrgServer = false;
 		bool isLoginOk = false;
@@ -162,9 +162,9 @@ public partial class NetManager : MonoBehaviour {
 				authIsGM = isGM;
 			}, hosts);
 
-			// Only result 3 counts as success. Any other value uses up one attempt of the current
-			// round and tries again on the next frame.
-			if (authResult != 3) {
+			// Result 16 is success, as in StartAuth; a GM also passes maintenance (3). Any other value
+			// uses up one attempt of the current round and tries again on the next frame.
+			if (authResult != 16 && !(authResult == 3 && authIsGM)) {
 				retryCount++;
 				if (retryCount > 5) {
 					retryCount = 0;
@@ -401,7 +401,7 @@ public partial class NetManager : MonoBehaviour {
 			}
 
 			// クイックスロットの情報を取得
-			managerCoroutines.Add(StartCoroutine(SettingShortCut(playerInfo.inPlayerNo)));
+			managerCoroutines.Add(StartCoroutine(LoadShortCuts(playerInfo.inPlayerNo)));
 
 			if (!VoiceSoundManager.GetInstance().isAlreadyGet) {
 				managerCoroutines.Add(VoiceSoundManager.GetInstance().SettingReleaseVoiceList());
@@ -565,7 +565,7 @@ public partial class NetManager : MonoBehaviour {
 
 			MenuIconManagerBase.ChangePlace();
 			// The emotion icon is shown when there is no main menu manager or no window is open.
-			MenuIconExec.IconOnOff(MenuIconDatas.IconKind.Emotion, !UIManager.inst.main_menu_manager || !UIManager.inst.main_menu_manager.IsWindowOpen());
+			MenuIconExec.IconOnOff(MenuIconDatas.IconKind.EmotionShortCutOn, !UIManager.inst.main_menu_manager || !UIManager.inst.main_menu_manager.IsWindowOpen());
 			if (!mobfieldin.isEnableHomeReturnIcon) {
 				MenuIconExec.DeleteIcon(MenuIconDatas.IconKind.HomeReturn);
 			}

@@ -119,7 +119,7 @@ public partial class NetManager : MonoBehaviour {
 			// Waits one frame before starting the home-point dialog when not logged in.
 			yield return null;
 
-			StartCoroutine( StartReturnHomePointDialogInternal() );
+			StartCoroutine( ShowReturnHomeOrRevivalDialogAsync() );
 		}
 	}
 	

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UModules.Utility;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -131,7 +130,7 @@ public partial class NetManager  : MonoBehaviour
 		// キャラクタ一覧通信開始
 		List<ChrAvatar2ResponsePacket> chrAvatar2PacketList = new List<ChrAvatar2ResponsePacket>();
 		PacketRecieveHandler avatarHandler = (paketType, packet) => {
-			if (paketType == PacketType.CHR_AVATAR_2_RESPONSE)
+			if (paketType == PacketType.CHR_AVATAR2_RESPONSE)
 			{
 				chrAvatar2PacketList.Add((ChrAvatar2ResponsePacket)packet);
 			}

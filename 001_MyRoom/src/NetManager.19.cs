@@ -68,7 +68,7 @@ public partial class NetManager : MonoBehaviour {
 
 		PacketRecieveHandler chrListHandler = new PacketRecieveHandler((PacketType paketType, ResponsePacket packet) =>
 		{
-			if (paketType == PacketType.CHRLIST_AVA_RES) {
+			if (paketType == PacketType.CHR_AVATAR2_RESPONSE) {
 				list.Add((ChrAvatar2ResponsePacket)packet);
 			}
 		}

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
 using UnityEngine;
+using static GameConstants;
 
-using GameConstants;
 
 public partial class NetManager : MonoBehaviour
 {
@@ -92,7 +92,7 @@ public partial class NetManager : MonoBehaviour
         if (adjustHeight)
         {
             // Height is adjusted using the outer display threshold.
-            AdjustHeight(ref position, displayPriorityOverThreshold);
+            CommonUtilBase.AdjustHeight(ref position, displayPriorityOverThreshold);
         }
         playerGameObject.transform.position = position;
     }
@@ -149,7 +149,7 @@ public partial class NetManager : MonoBehaviour
         }
         // A pending request that is still within its wait time is only refreshed with the newest
         // position and facing, so no second packet goes out for the same seat.
-        int num = charaInfoRequestList.FindIndex((CharaInfoRequest info) => info.seatNo == seatId);
+        int num = charaInfoRequestList.FindIndex((CharaInfoRequest info) => info.seatId == seatId);
         if (num >= 0)
         {
             CharaInfoRequest value = charaInfoRequestList[num];
@@ -243,7 +243,7 @@ public partial class NetManager : MonoBehaviour
             return -1f;
         }
         // During defense play, enemy mobs are kept regardless of distance.
-        if (DefenseController.instance != null && fieldPlayerCtrl != null && fieldPlayerCtrl.IsMob && fieldPlayerCtrl.fieldPlayer.teamType == TeamType.ENEMY)
+        if (DefenseController.instance != null && fieldPlayerCtrl != null && fieldPlayerCtrl.IsMob && fieldPlayerCtrl.fieldPlayer.teamType == GameConstants.TeamType.ENEMY)
         {
             return -1f;
         }
@@ -287,7 +287,7 @@ public partial class NetManager : MonoBehaviour
         return result;
     }
 
-    private bool CheckAddOtherPlayer(SeatNo seatId, Vector3 position, bool isForcePrefer, TeamType? targetTeamType)
+    private bool CheckAddOtherPlayer(SeatNo seatId, Vector3 position, bool isForcePrefer, GameConstants.TeamType? targetTeamType)
     {
         int opcCount = opcManager.GetOPCCount();
         // Unlike the other overload, in-flight requests are not counted here and no removal
@@ -296,7 +296,7 @@ public partial class NetManager : MonoBehaviour
         {
             return true;
         }
-        TeamType teamType = PlayerController.inst.fieldPlayer.teamType;
+        GameConstants.TeamType teamType = PlayerController.inst.fieldPlayer.teamType;
         bool isIgnoreFriend = false;
         if (opcManager.IsPvpField && targetTeamType.HasValue && targetTeamType.Value == teamType)
         {
@@ -342,7 +342,7 @@ public partial class NetManager : MonoBehaviour
         return result;
     }
 
-    private bool CheckAddFieldPlayer(IEnumerable<FieldPlayerController> fieldPlayerCtrls, SeatNo seatId, Vector3 position, bool isForcePrefer, bool isIgnoreFriend, TeamType allyTeamType, out FieldPlayerController removeController)
+    private bool CheckAddFieldPlayer(IEnumerable<FieldPlayerController> fieldPlayerCtrls, SeatNo seatId, Vector3 position, bool isForcePrefer, bool isIgnoreFriend, GameConstants.TeamType allyTeamType, out FieldPlayerController removeController)
     {
         if (isIgnoreFriend)
         {

@@ -1,20 +1,12 @@
-using BDT;
-using CharacterIllustration;
-using GameConstants;
-using GameSchema;
 using ICSharpCode.SharpZipLib.Zip;
-using PacketContent_PrivateCode1;
-using PacketContent_PrivateCode2;
-using Schema;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using UniLinq;
-using Unisil;
 using UnityEngine;
+using static GameConstants;
 
 public partial class NetManager : MonoBehaviour
 {
@@ -100,7 +92,7 @@ public partial class NetManager : MonoBehaviour
         return removeController || isForcePrefer;
     }
 
-    private bool CheckAddFieldPlayer(IEnumerable<FieldPlayerController> fieldPlayerCtrls, SeatNo seatId, Vector3 position, bool isForcePrefer, TeamType allyTeamType, out FieldPlayerController removeController)
+    private bool CheckAddFieldPlayer(IEnumerable<FieldPlayerController> fieldPlayerCtrls, SeatNo seatId, Vector3 position, bool isForcePrefer, GameConstants.TeamType allyTeamType, out FieldPlayerController removeController)
     {
         removeController = null;
         // Same rule as the overload above, but only players on allyTeamType compete. Unlike that

@@ -1,4 +1,3 @@
-using Communication;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -150,7 +149,7 @@ public partial class NetManager : MonoBehaviour
                     GameConstants.TeamType teamType = (GameConstants.TeamType)int.Parse(argS[0]);
                     SeatNo seatNo = (SeatNo)int.Parse(argS[1]);
                     Vector3 pos = new Vector3(float.Parse(argS[2]), float.Parse(argS[3]), float.Parse(argS[4]));
-                    SkillElement skillElement = cqat(GlobalResources.GLOBAL_RESOURCES.skillData, int.Parse(argS[5]));
+                    SkillElement skillElement = GlobalResources.GLOBAL_RESOURCES.skillData.GetSkillElement(int.Parse(argS[5]));
                     // The offset is read only when at least ten arguments are sent, and it comes
                     // from indices 7 to 9. Index 6 is never read in this case. With fewer
                     // arguments the offset falls back to Vector3.forward.
@@ -846,7 +845,7 @@ public partial class NetManager : MonoBehaviour
                         // cpyw.
                         if (cpyu == null)
                         {
-                            cpyu = new Action<bool>(cpzc);
+                            cpyu = new Action<bool>(OnOkCallback);
                         }
                         // The main UI is hidden before the guild warning is shown. The message is
                         // formatted with the local player's guild name, so mainPlayer must be set
@@ -857,7 +856,7 @@ public partial class NetManager : MonoBehaviour
                     {
                         if (cpyv == null)
                         {
-                            cpyv = new Action<bool>(cpzd);
+                            cpyv = new Action<bool>(OnClicLobby);
                         }
                         OkWindowExec.Create(cpyv, StringTable.GetStringTable(StringTable.TableData.INGAME_WARNING_MENTE11), StringTable.GetStringTable(StringTable.TableData.INGAME_WARNING_MENTE12));
                     }
@@ -882,7 +881,7 @@ public partial class NetManager : MonoBehaviour
                     {
                         if (cpyw == null)
                         {
-                            cpyw = new Action<AuthenticationCookieResponse.AuthenticationCookieInfo>(cpze);
+                            cpyw = new Action<AuthenticationCookieResponse.AuthenticationCookieInfo>(OnCheckAuthenticationCookie);
                         }
                         CommonApi.IsAuthenticationCookie(cpyw, XignCode.Instance.GetCookieCode(argS[0]));
                     }

@@ -62,11 +62,11 @@ public partial class NetManager : MonoBehaviour {
 
 	Coroutine CheckPvReserve()
 	{
-		return StartCoroutine( CheckPvReserveInternal() );
+		return StartCoroutine( InitField() );
 	}
 
 	Coroutine SiegeFortRoomCheck( Action<bool> dest ) {
-		return StartCoroutine( SiegeFortRoomCheckInternal( dest ) );
+		return StartCoroutine( GuildRoomCanEntryCheck( dest ) );
 	}
 
 	/// <summary>
@@ -252,7 +252,7 @@ public partial class NetManager : MonoBehaviour {
 
 			// This blocks a second relogin while the confirmation prompt or a relogin is already
 			// in progress.
-			if ( reloginState != ReloginState.Stand )
+			if ( reloginState != ReloginState.Observe )
 				return false;
 			
 			return socketWapper != null
@@ -332,7 +332,7 @@ public partial class NetManager : MonoBehaviour {
 			ReloginStart( true , true );
 		};
 
-		MessageWindow.StartFunc( yesAction , StringTable.SystemUI8 );
+		CommonApiBase.MessageBoxStart( yesAction , StringTable.SystemUI8 );
 	}
 
 	#endregion // ReloginStart_mbf
@@ -347,14 +347,14 @@ public partial class NetManager : MonoBehaviour {
 
 		PlayerController.inst.autoGuideController.StopNode();
 
-		return StartCoroutine( LogoutInternal() );
+		return StartCoroutine( ReturnToTitleTask() );
 	}
 	#endregion // LogoutStart_mbf
 
 	#region ShowReturnHomeOrRevivalDialog
 
 	Coroutine ShowReturnHomeOrRevivalDialog( Action<ReturnType?> dest , InventoryListResponsePacket.Bag[] revivalItems , InventoryListResponsePacket.Bag? defaultSelectBag ) {
-		return StartCoroutine( ShowReturnHomeOrRevivalDialogInternal( dest , revivalItems , defaultSelectBag ) );
+		return StartCoroutine( OpenReturnHomeDialogTask( dest , revivalItems , defaultSelectBag ) );
 	}
 	#endregion // ShowReturnHomeOrRevivalDialog
 
@@ -364,7 +364,7 @@ public partial class NetManager : MonoBehaviour {
 	/// マイルームに入ってない状態、入った状態でマイルームのフィールド取得
 	/// </summary>
 	Coroutine LoadHomeFieldNo( System.Action result ) {
-		return StartCoroutine( LoadHomeFieldNoInternal( result ) );
+		return StartCoroutine( MainMenuStart( result ) );
 	}
 
 	#endregion // LoadHomeFieldNo
@@ -421,7 +421,7 @@ public partial class NetManager : MonoBehaviour {
 	/// ブリンク使用ダイアログ起動
 	/// </summary>
 	Coroutine StartReturnHomePointDialog() {
-		return StartCoroutine( StartReturnHomePointDialogInternal() );
+		return StartCoroutine( ShowReturnHomeOrRevivalDialogAsync() );
 	}
 
 	#endregion // StartReturnHomePointDialog	
@@ -438,7 +438,7 @@ public partial class NetManager : MonoBehaviour {
 			if ( isDuringAsyncProcessing == false ) {
 				isDuringAsyncProcessing = true;
 
-				StartCoroutine( StartOrderProcess() );
+				StartCoroutine( ReserveAsyncProcessQueue() );
 			}
 		}
 	}

@@ -107,6 +107,13 @@ public partial class NetManager : MonoBehaviour
                     yield break;
                 }
 
+                // レスポンスがあったら、コールバックして終了
+                if (requestPaket.responseAnalysisType == ResponseAnalysisType.Set)
+                {
+                    dest((T)requestPaket.responsePacket);
+                    yield break;
+                }
+
                 // 待機時間が設定されてたら中断する
                 if (!timeOutFlag && (float)timeOut < seekTime)
                 {
@@ -317,7 +324,8 @@ public partial class NetManager : MonoBehaviour
 
                 // バッファに貯まっているレスポンスパケットを確認する
                 // 一致したパケットをキャスト
-                T responsePacket = null;
+                // The reply the socket matched to this request comes first; a buffered packet of the type overrides it.
+                T responsePacket = requestPaket.responsePacket as T;
                 // Only the first buffered packet of the matching type is examined; if it cannot be
                 // cast to T, the search stops without looking at later packets of that type.
                 foreach (var packet in responsePacketBufferCurrent)
@@ -329,7 +337,7 @@ public partial class NetManager : MonoBehaviour
                         // already is a T, and throws InvalidCastException when the packet does not
                         // implement IConvertible and is not a T, so a mismatched T can stop the
                         // coroutine with an exception.
-                        T temp = Convert.ChangeType(packet, typeof(T)) as T;
+                        T temp = Convert.ChangeType(packet.packet, typeof(T)) as T;
                         if (temp != null)
                         {
                             responsePacket = temp;
@@ -356,7 +364,7 @@ public partial class NetManager : MonoBehaviour
                             // handed to the callback is the one taken out of the buffer; the loop
                             // breaks right after Remove, so changing the list while enumerating
                             // does not throw.
-                            T temp = Convert.ChangeType(packet, typeof(T)) as T;
+                            T temp = Convert.ChangeType(packet.packet, typeof(T)) as T;
                             if (temp != null)
                             {
                                 responsePacketBufferCurrent.Remove(packet);
@@ -443,7 +451,8 @@ public partial class NetManager : MonoBehaviour
 
                 // バッファに貯まっているレスポンスパケットを確認する
                 // 一致したレスポンスパケット
-                T responsePacket = null;
+                // The reply the socket matched to this request comes first; a buffered packet of the type overrides it.
+                T responsePacket = requestPaket.responsePacket as T;
                 // 一致したパケットをキャスト
                 foreach (var packet in responsePacketBufferCurrent)
                 {
@@ -452,7 +461,7 @@ public partial class NetManager : MonoBehaviour
                     {
                         // Unlike the plain trap search, a matching type that fails the cast is
                         // skipped and the search keeps looking at later packets.
-                        T temp = Convert.ChangeType(packet, typeof(T)) as T;
+                        T temp = Convert.ChangeType(packet.packet, typeof(T)) as T;
                         if (temp != null)
                         {
                             responsePacket = temp;
@@ -468,7 +477,7 @@ public partial class NetManager : MonoBehaviour
                     // Success needs all three: the request marked Set, a buffered packet of the
                     // right type that casts to T, and the predicate accepting it. Unlike the plain
                     // trap, the matched packet is left in the buffer.
-                    DebugLogger.Log("Set " + requestPaket.responseAnalysisType);
+                    NetLog("Set " + requestPaket.responseAnalysisType);
 
                     // コールバックの処理を行う
                     successDest(responsePacket);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameConstants;
+using static GameConstants;
 
 public partial class NetManager : MonoBehaviour
 {
@@ -61,8 +61,8 @@ public partial class NetManager : MonoBehaviour
             }
 
             //通常のパケットを実行
-            if (cpyp != null)
-                this.cpyp(packetInfo.type, packetInfo.packet);
+            if (packetRecieveEvent != null)
+                this.packetRecieveEvent(packetInfo.type, packetInfo.packet);
 
             //バッファの終わりで抜ける
             if (this.responsePacketBufferCurrent.Count <= 0)

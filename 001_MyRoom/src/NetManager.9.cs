@@ -1,12 +1,7 @@
 using UnityEngine;
+using static GameConstants;
 
-using GameConstants;
 
-using XXXX_NetV4;
-using XXXX_NetV4.Net.Photon;
-using XXXX_NetV4.Net;
-using Enviroment;
-using Unit;
 
 
 public partial class NetManager : MonoBehaviour
@@ -24,9 +19,9 @@ public partial class NetManager : MonoBehaviour
     {
         var response = packet as MobInfoResponsePacket;
 
-        // The request is matched by action number and removed even when the mob is later rejected,
+        // The request is matched by seat number and removed even when the mob is later rejected,
         // so each request is consumed only once.
-        int requestListIndex = charaInfoRequestList.FindIndex(x => x.actionNo == response.actionNo);
+        int requestListIndex = charaInfoRequestList.FindIndex(x => x.seatId == response.inSeatNumber);
 
         CharaInfoRequest? request = null;
 
@@ -102,7 +97,7 @@ public partial class NetManager : MonoBehaviour
             CommonApi.ChatLog(ChatType.SYSTEM, string.Format("{0}", response.inMonsterNumber));
             SceneManager.invalidGamePlay = true;
             CloseSocket();
-            StartCoroutine(CommonApi.OpenErrorDialog(() => ReturnToTitle(), StringTable.SystemUI9, StringTable.SystemUI11, true));
+            StartCoroutine(CommonApi.OpenErrorDialog(() => StartCoroutine(ReturnToTitleTask()), StringTable.SystemUI9, StringTable.SystemUI11, true));
             mobManager.CancelCreateMobID(null, response.inSeatNumber);
             return;
         }
@@ -185,7 +180,7 @@ public partial class NetManager : MonoBehaviour
     {
         var response = packet as ChrInfoResponsePacket;
 
-        int requestListIndex = charaInfoRequestList.FindIndex(x => x.actionNo == response.actionNo);
+        int requestListIndex = charaInfoRequestList.FindIndex(x => x.seatId == response.inSeatNumber);
 
         CharaInfoRequest? request = null;
 

@@ -321,9 +321,9 @@ public partial class NetManager : MonoBehaviour {
                 return false;
             }
 
-            // Any relogin state other than None suppresses detection, so a loss is not raised
+            // Any relogin state other than Observe suppresses detection, so a loss is not raised
             // twice while a relogin is under way.
-            if (reloginState != ReloginState.None) {
+            if (reloginState != ReloginState.Observe) {
                 return false;
             }
 
@@ -397,7 +397,7 @@ public partial class NetManager : MonoBehaviour {
         }
 
         var w = LoadingLayer.Open();
-        ProcMessageHandler(LocalizationManager.Get("General.ReLoginFailMessage"), (x) => {
+        ProcMessageHandler(StringTable.StringTableGetValue("General.ReLoginFailMessage"), (x) => {
             SceneReloginProssec();
         });
     }
@@ -426,7 +426,7 @@ public partial class NetManager : MonoBehaviour {
 			return;
 		}
 
-		if ( LanguageType.Japanese != LocalizationManager.CurrentLanguage )
+		if ( LanguageType.Japanese != StringTable.languageType )
 		{
 			return;
 		}
@@ -635,7 +635,7 @@ public partial class NetManager : MonoBehaviour {
 	private bool isWaitSendPingInterval {
 		// Example: last ping at 20 s, now 28 s gives 8 < 10, so sending is skipped; from 30 s on a
 		// ping is sent again.
-		get { return NetworkManager.CurrentTime - pingSentLastTime < sendPingInterval; }
+		get { return Time.realtimeSinceStartup - pingSentLastTime < sendPingInterval; }
 	}
 
 	/// <summary>
@@ -661,16 +661,10 @@ public partial class NetManager : MonoBehaviour {
 		finally {
 			// The timestamp is updated even when sending throws, so a failing connection is
 			// retried at most once per sendPingInterval rather than every call.
-			pingSentLastTime = NetworkManager.CurrentTime;
+			pingSentLastTime = Time.realtimeSinceStartup;
 		}
 	}
 
-
-    #region 再接続処理関連
-
-    ReloginState reloginState { get; set; }
-
-	#endregion
 
 
 	private void UpdateProgress() {
@@ -694,7 +688,7 @@ public partial class NetManager : MonoBehaviour {
 		progress_max = 0;
 	}
 	public void CreateLoadingWindow(bool isMsg) {
-		loadingWindow = OpenWindow(GameConstants.UI_ROOT_PATH, Module.gwl<string>(3432938790u), true);
+		loadingWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwl<string>(3432938790u), true);
 		loadingComponent = loadingWindow.GetComponent<LoadingWindow>();
 
 		if(isMsg == true) {
@@ -715,14 +709,14 @@ public partial class NetManager : MonoBehaviour {
 		// Forces the bar to full before the 0.2 second delayed destroy so it does not close
 		// part-way.
 		loadingComponent.SetProgress(1);
-		DestroyWindow (loadingWindow, 0.2f);
+		Destroy (loadingWindow, 0.2f);
 	}
 	public void DestroyLoadingWindowNow() {
 		if (loadingWindow != null)
 		{
 			// loadingWindow and loadingComponent keep their references here; later null checks
 			// rely on Unity treating destroyed objects as null.
-			DestroyObject(loadingWindow);
+			Destroy(loadingWindow);
 		}
 	}
 }

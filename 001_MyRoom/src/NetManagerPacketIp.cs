@@ -37,7 +37,7 @@ public partial class NetManager : MonoBehaviour
         {
             // パケット受信ハンドラを付加する
             // ネットワークマネージャーの受信イベントに関数を登録する
-            PacketRecieveHandler handler = (res) =>
+            PacketRecieveHandler handler = (type, res) =>
             {
                 // A reply that is not a T becomes null here, so the wait goes on until a matching
                 // reply or the time limit.
@@ -121,7 +121,7 @@ public partial class NetManager : MonoBehaviour
 
             // パケット受信ハンドラを付加する
             // ネットワークマネージャーの受信イベントに関数を登録する
-            PacketRecieveHandler handler = (res) =>
+            PacketRecieveHandler handler = (type, res) =>
             {
                 responsPacket = res as T;
             };

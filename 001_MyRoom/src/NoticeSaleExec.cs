@@ -74,9 +74,9 @@ public class NoticeSaleExec : MonoBehaviour
 		}
 		
 		bool isGetGachaInfo = false;
-		List<GachaDetailInfo> gachaList = null;
+		List<PaidShop.GachaDetailInfo> gachaList = null;
 		
-		yield return PaidShopUtil.GetGachaDetailList((List<GachaDetailInfo> list, bool result) => 
+		yield return PaidShopUtil.GetGachaDetailList((List<PaidShop.GachaDetailInfo> list, bool result) => 
 		{
 			isGetGachaInfo = result;
 			gachaList = list;
@@ -90,7 +90,7 @@ public class NoticeSaleExec : MonoBehaviour
 		}
 
 		// Only these five beginner categories decide whether the sale icon appears.
-		manager.beginnerGachaInfoList = gachaList.FindAll((GachaDetailInfo info) => 
+		manager.beginnerGachaInfoList = gachaList.FindAll((PaidShop.GachaDetailInfo info) => 
 		{
 			return info.category_id == GachaCategory.Beginner
 					|| info.category_id == GachaCategory.BeginnerItem

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Jigbox;
 
 public class NotifyLoginContinueWindow : UiPanelControl
 {

@@ -1,12 +1,9 @@
 using UnityEngine;
-using ServerCommonData;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using DG.Tweening;
-using Library;
-using GameConstants;
+using static GameConstants;
 
 public class OfficialPvFinalSelectionMenuWindow : OfficialPvPreliminaryMenuWindow
 {

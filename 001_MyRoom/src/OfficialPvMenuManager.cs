@@ -1,12 +1,11 @@
-using GameConstants;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
 using UGUI;
-using HTN;
 using ICSharpCode.SharpZipLib.Zip;
+using static GameConstants;
 
 
 public class OfficialPvMenuManager : MonoBehaviour

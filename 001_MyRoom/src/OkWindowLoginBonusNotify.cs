@@ -1,4 +1,3 @@
-using Network;
 using System;
 using UnityEngine;
 
@@ -75,9 +74,9 @@ public class OkWindowLoginBonusNotify : OkWindowExec
         int gain_shop_coin = bonus.gain_shop_coin;
         int gain_gacha_ticket = bonus.gain_gacha_ticket;
 
-        // The values read from the fields above are overwritten here, since out parameters are
-        // always assigned; the cycle flag decides which values are shown.
-        bonus.GetBonusDetailInfo(is2ndCycle, out item_no, out item_num, out gain_shop_coin, out gain_gacha_ticket);
+        // The values read from the fields above may be replaced here; the cycle flag decides
+        // which values are shown.
+        bonus.GetBonusDetailInfo(is2ndCycle, ref item_no, ref item_num, ref gain_shop_coin, ref gain_gacha_ticket);
 
         // アイテム情報を出す
         ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(item_no);

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// フレームつきOKウインドウ
 /// </summary>
-public class OKWindowWithFrame : UiPanelControl
+public partial class OKWindowWithFrame : UiPanelControl
 {
 
     [SerializeField] private UILabel m_TitleLabel;

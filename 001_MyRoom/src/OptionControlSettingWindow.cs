@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class OptionControlSettingWindow : UiPanelControl
+public partial class OptionControlSettingWindow : UiPanelControl
 {
     public struct ControlSetting
     {

@@ -188,6 +188,7 @@ public class OptionGraphicSettingWindow : UiPanelControl
     public enum MenuType {
         DEFAULT = 0,
         CLASSIC,
+        S3,
     }
 
     //-----

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Module = GNabgluFOzPzvnzLsz.Module;
 
 
 public class OptionIconWindowDispSettingWindow : UiPanelControl

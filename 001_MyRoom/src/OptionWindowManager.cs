@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 // オプションウィンドウ管理クラス.
-public class OptionWindowManager : MonoBehaviour {
+public partial class OptionWindowManager : MonoBehaviour {
 
 	//! 定数管理用テキスト列挙型
 	public enum TEXT_KEY {
@@ -242,14 +242,14 @@ public class OptionWindowManager : MonoBehaviour {
 		m_NowObj = null;
 
 		// クイックスロットのページ最大数を取得.
-		CommonFunc.CreateConnectDialog();
+		CommonUtilBase.CreateConnectDialog();
 		// The page maximum is fetched before CreateWindow, because LoadSetting clamps the page
 		// counts to it.
 		yield return CommonApi.GetShortcutPageMax( delegate(int dst)
 		{
 			m_ShortcutPageMax = dst;
 		}, this);
-		CommonFunc.DeleteConnectDialog();
+		CommonUtilBase.DeleteConnectDialog();
 
 		// ウィンドウ作成→初期化 まで待つ.
 		yield return CreateWindow();
@@ -641,7 +641,7 @@ public class OptionWindowManager : MonoBehaviour {
 		}
 
 		// 保存まで待つ.
-		CommonFunc.CreateConnectDialog();
+		CommonUtilBase.CreateConnectDialog();
 		// SaveSetting is awaited, including its server call, before any value is applied to the
 		// running game.
 		yield return SaveSetting();
@@ -717,7 +717,7 @@ public class OptionWindowManager : MonoBehaviour {
 		}
 
 		yield return 0;
-		CommonFunc.DeleteConnectDialog();
+		CommonUtilBase.DeleteConnectDialog();
 
 		// 副画面解像度.
 		if (m_GraphicCom.m_Setting.screenSizeType != preScreenSizeType && ScreenResolution.IsEnableScreenSizeSetting()) {

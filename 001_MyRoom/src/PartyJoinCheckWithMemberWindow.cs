@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GlobalPartyRelation;
 using System.Collections.Generic;
 using System.Linq;
 

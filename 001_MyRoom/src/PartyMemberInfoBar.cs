@@ -1,5 +1,4 @@
 using UnityEngine;
-using GlobalPartyRelation;
 
 public class PartyMemberInfoBar : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using TableEnum;
 using System.Collections.Generic;
 
 

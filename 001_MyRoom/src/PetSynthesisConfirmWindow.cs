@@ -1,5 +1,3 @@
-using PetSynthesis;
-using SoundControlls;
 using System;
 using System.Collections;
 using System.Collections.Generic;

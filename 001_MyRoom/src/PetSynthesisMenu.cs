@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Network;
 
 
 public class PetSynthesisMenu : UiPanelControl

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameDataEnum;
-using GameMainManager;
 
 
 public partial class PlayerController : FieldPlayerController

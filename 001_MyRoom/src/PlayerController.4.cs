@@ -1,8 +1,4 @@
 using UnityEngine;
-using com.exceed.gw.api;
-using com.exceed.gw3.framework;
-using g;
-using gw.exceed.common;
 using System;
 
 public partial class PlayerController : FieldPlayerController

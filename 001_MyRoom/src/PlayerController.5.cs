@@ -1,8 +1,5 @@
 using UnityEngine;
-using SMART.Utility;
 using Avabel.AutoGuide;
-using Anchor;
-using DEF_CL_CH;
 
 public partial class PlayerController : FieldPlayerController
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using EVP;
 using System.Collections.Generic;
 using UnityEngine.UI;
 

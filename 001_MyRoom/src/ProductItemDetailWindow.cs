@@ -1,5 +1,4 @@
 using UnityEngine;
-using StageLibrary;
 
 public class ProductItemDetailWindow : UiPanelControl
 {

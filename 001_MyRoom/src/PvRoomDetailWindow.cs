@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Sow;
-using Sow.Field;
 using UnityEngine;
 using System;
 
@@ -267,7 +265,7 @@ public class PvRoomDetailWindow : UiPanelControl
 		SetInfo();
 		m_ScreenCollider.enabled = false;
 		m_isInit = true;
-		if (FieldVsRuleExtensions.IsGvG(m_DetailInfo.rule))
+		if (FieldVsRuleExtension.IsGvG(m_DetailInfo.rule))
 		{
 			GvgWindowSet();
 			CreateBar(numPage);
@@ -481,7 +479,7 @@ public class PvRoomDetailWindow : UiPanelControl
 				yield break;
 			}
 		}
-		if (FieldVsRuleExtensions.IsGvG(m_DetailInfo.rule))
+		if (FieldVsRuleExtension.IsGvG(m_DetailInfo.rule))
 		{
 			bool flag = false;
 			yield return PvController.IsGuildMemberJoinCount(delegate(bool res)
@@ -544,7 +542,7 @@ public class PvRoomDetailWindow : UiPanelControl
 	private void SetInfo()
 	{
 		PvRoomWindowManager inst = PvRoomWindowManager.inst;
-		bool flag = FieldVsRuleExtensions.IsGvG(m_DetailInfo.rule);
+		bool flag = FieldVsRuleExtension.IsGvG(m_DetailInfo.rule);
 		int reincarnationCount = PlayerController.inst.playerStatus.reincarnationCount;
 		PvRuleElement pvRuleElement = GlobalResources.GLOBAL_RESOURCES.pvRuleData.find(m_DetailInfo.any_master_id);
 		FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(m_DetailInfo.map_no);
@@ -649,7 +647,7 @@ public class PvRoomDetailWindow : UiPanelControl
 	private bool isPvpRoomJoinable()
 	{
 		bool result = true;
-		if (!FieldVsRuleExtensions.IsGvG(m_DetailInfo.rule))
+		if (!FieldVsRuleExtension.IsGvG(m_DetailInfo.rule))
 		{
 			if (m_DetailInfo.TeamType == PvRuleElement.TeamType.None)
 			{

@@ -731,7 +731,7 @@ public partial class PvRoomSearchWindow : UiPanelControl
 		}
 		stringBuilder.Append("  ");
 		// GvG rooms have no fixed player cap, so "-" is shown instead of the maximum.
-		if (FieldVsRuleExtensions.IsGvG(info.rule))
+		if (FieldVsRuleExtension.IsGvG(info.rule))
 		{
 			maxJoinText = "-";
 		}

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using PvpRoomInfo = GameConstants.PvpRoomInfo;
 
 public class PvRoomWindowManager : MonoBehaviour {
 	public static PvRoomWindowManager inst;

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Quest;
-using Game.Quest.Campaign;
 
 /// <summary>クエストボタン</summary>
 public class QuestBar : MonoBehaviour {

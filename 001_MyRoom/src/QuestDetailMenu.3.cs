@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using StatusType;
-using Quest;
-using PacketLockLoad;
 
 /// <summary>
 /// クエストの詳細画面
@@ -356,20 +354,6 @@ public partial class QuestDetailMenu : UiPanelControl
 
 		WindowClose();
 		QuestOrderCategoryMenu.instance.NPCQuestStoryFlagDelete();
-		yield break;
-	}
-
-	/// <summary>
-	/// 【ゲリラのみ】選択されたグループのボスの状態を確認するコンテンツ画面を開く
-	/// </summary>
-	private IEnumerator MatchingWaitGraidBossMap()
-	{
-        QuestLimitScheduleData.SetBossLimitTime(m_questElement.questCode);
-        ModuleQuestLimit.JoinQuestLimitRequest(m_questElement.questCode, m_questElement.mapCode);
-
-		WorldBossPVPProgress.QuestLimitDifficulty = MenuData.Quest.WorldBossDifficulty;
-		//contentsViewへ
-		contents.PlayContent(ContentsList.ID.QuestLimitBoss);
 		yield break;
 	}
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using ExitGames.Client.Photon;
 using UnityEngine;
 
 public partial class QuestDetailMenu : UiPanelControl
@@ -819,53 +818,6 @@ public partial class QuestDetailMenu : UiPanelControl
 			UpdateMapUI(item_pos_obj, mitem_pos_obj, rec_obj, result);
 			break;
 		}
-		}
-	}
-
-	private IEnumerator FetchDpStatus()
-	{
-		Log.Network("FetchDpStatus()");
-		isFetchingDpStatus = true;
-		// Tutorial players query stamina through a separate endpoint. Both endpoints return the
-		// same response type.
-		Protocol api = PreferenceMap.IsTutorialPlayer() ? (Protocol)new ApiDpGetTutorial() : new ApiDpGet();
-		api.SetBearer(Protocol.Bearer);
-		yield return StartCoroutine(api.Run(delegate
-		{
-		}, delegate
-		{
-			// On error the fetching flag is cleared as well, so a failed request does not leave
-			// stamina stuck in the loading state.
-			isFetchingDpStatus = false;
-		}, delegate(ApiDpGet.Response response)
-		{
-			Log.Network("DP: {0} | Time: {1}", response.Dp, response.Time.ToString("yyyy-MM-dd HH:mm:ss.fff"));
-			// At or above maxDp timeToFullDp is not touched, so it keeps the value from an earlier
-			// fetch.
-			if (response.Dp < maxDp)
-			{
-				// The stamina timer counts from the server's response time, not from now. Example:
-				// maxDp 100, Dp 90 and 5 minutes per point give (100-90)*5*60 = 3000 seconds, so
-				// it is full 50 minutes after response.Time. Subtracting DateTime.UtcNow gives the
-				// time still left; it goes negative if the server time is already past the full
-				// point.
-				DateTime fullDpDateTime = response.Time.AddSeconds((maxDp - response.Dp) * regenerationMinutesPerDp * 60);
-				DateTime dateTime = DateTime.UtcNow;
-				timeToFullDp = fullDpDateTime - dateTime;
-				Log.Network("Full DP: {0} | Dt: {1}", fullDpDateTime.ToString("yyyy-MM-dd HH:mm:ss.fff"), timeToFullDp.ToString());
-			}
-			Log.Base("DP || {0}", response.Dp);
-			AccountManager.DP = response.Dp;
-			// This records when the values were fetched, in game time, so later displays can
-			// measure the time since the fetch.
-			dpStatusFetchedTime = Time.time;
-			isFetchingDpStatus = false;
-		}));
-		// The refresh runs whether the request succeeded or failed, but only when a quest has been
-		// selected.
-		if (m_questElement != null)
-		{
-			UpdateGuerrillaUI();
 		}
 	}
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using RescueBoard.Ctrl;
-using RescueBoard.Data;
 
 public class QuestMapController : DungeonControllerSuperClass {
     /// <summary>

@@ -1,4 +1,3 @@
-using PacketProperty;
 using System;
 using System.Collections;
 using System.Collections.Generic;

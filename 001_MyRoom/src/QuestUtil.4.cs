@@ -1,7 +1,4 @@
 using UnityEngine;
-using StaticData;
-using GlobalResourcesObjects;
-using Quest;
 
 /// <summary>クエスト用のユーティリティクラス</summary>
 public sealed partial class QuestUtil : QuestUtilBase

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 #region using ShareCommon
-using ShareCommon.Mypacket;
-using ShareCommon.Resources;
 #endregion using ShareCommon
 
 //--------------------------------------------------------------------------------

@@ -198,7 +198,7 @@ public sealed partial class QuestUtil : QuestUtilBase
                 }
                 else
                 {
-                    progress = QuestUtilBase.GetQuestProgress(_questElement, _acceptQuestInfo, _bag, _eqinfo, achieveList);
+                    progress = QuestUtil.GetQuestProgress(_questElement, _acceptQuestInfo, _bag, _eqinfo, achieveList);
                 }
             }
         }

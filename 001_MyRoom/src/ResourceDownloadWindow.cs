@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pb;
 
 /// <summary>
 /// Lobby dialog for the resource check and download: an overall bar driven by the caller and a

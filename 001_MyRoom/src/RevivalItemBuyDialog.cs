@@ -17,7 +17,7 @@ public class RevivalItemBuyDialog : IndividualWebItemBuyDialog {
     protected void Init(System.Action<GameConstants.WindowResult> res) {
         m_Result = res;
 
-        obj.transform.localPosition = new Vector3(0, 0, -5);
+        gameObject.transform.localPosition = new Vector3(0, 0, -5);
 
         ConstElement item = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.REVIVAL_ITEM_NO);
 
@@ -33,7 +33,7 @@ public class RevivalItemBuyDialog : IndividualWebItemBuyDialog {
     protected override void ItemBuyEnterExec() {
         // The dialog is hidden while the confirm window is open and destroyed once any result
         // arrives.
-        obj.SetActive(false);
+        gameObject.SetActive(false);
 
         RevivalItemBuyEnterWindow.Create(
             (GameConstants.WindowResult res) => {

@@ -7,7 +7,7 @@ using MovieSystem;
 /// <summary>
 /// シーン全般を管理
 /// </summary>
-public class SceneManager : MonoBehaviour {
+public partial class SceneManager : MonoBehaviour {
 	public static SceneManager inst;
 
 	public static NetManager netManager;
@@ -469,13 +469,13 @@ public class SceneManager : MonoBehaviour {
 
 		// An unset key reads as 0, so 0 stands for "no saved choice" and falls back to HIGH. The
 		// same rule applies to the effect and damage settings below.
-		this.GraphicsQuality = (OptionGraphicSettingWindow.GraphicsQuality)PlayerPrefs.GetInt(OptionGraphicSettingWindow.GRA_QUALITY_PREFS_KEY);
+		this.GraphicsQuality = (OptionGraphicSettingWindow.GraphicsQuality)PlayerPrefs.GetInt(GlobalSettingsManager.QUALITY_PREFS_KEY);
 		if (this.GraphicsQuality == 0)
 		{
 			this.GraphicsQuality = OptionGraphicSettingWindow.GraphicsQuality.HIGH;
 		}
 
-		this.effDrawSetting = (OptionGraphicSettingWindow.EffectDraw)PlayerPrefs.GetInt(OptionGraphicSettingWindow.GRA_EFFDRAW_PREFS_KEY);
+		this.effDrawSetting = (OptionGraphicSettingWindow.EffectDraw)PlayerPrefs.GetInt(GlobalSettingsManager.EFECT_PREFS_KEY);
 		if (this.effDrawSetting == 0)
 		{
 			this.effDrawSetting = OptionGraphicSettingWindow.EffectDraw.ALL;
@@ -484,7 +484,7 @@ public class SceneManager : MonoBehaviour {
 		// ダメージ表示のオンオフ
 		this.dmgEffDrawFlag = PlayerPrefs.GetInt("dmg_eff_draw_flg",1) == 1 ? true : false;
 
-		this.dmgDrawSetting = (OptionGraphicSettingWindow.DamageDraw)PlayerPrefs.GetInt(OptionGraphicSettingWindow.GRA_DMGDRAW_PREFS_KEY);
+		this.dmgDrawSetting = (OptionGraphicSettingWindow.DamageDraw)PlayerPrefs.GetInt(GlobalSettingsManager.DAMAGE_PREFS_KEY);
 		if (this.dmgDrawSetting == 0)
 		{
 			this.dmgDrawSetting = OptionGraphicSettingWindow.DamageDraw.ALL;
@@ -726,7 +726,7 @@ public class SceneManager : MonoBehaviour {
 			UIManager.inst.IsInventoryFullInformMarkDisp = true;
 
 			// ★Open from owner system.
-			AppMovieSystem.GetInstance().HandleRequest(Phenomenon.Shop_by_inventory_full, 0);
+			AppMovieSystem.GetInstance().HandleRequest(Phenomenon.BagFull, 0);
 		}
 
 		// The notice window and movie request run once until ResetInventoryNotifyFullMessage is

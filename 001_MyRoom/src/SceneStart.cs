@@ -119,7 +119,7 @@ public class SceneStart : MonoBehaviour
 
 		ScreenResolution.ResetScreenSizeLandScape();
 
-		AsyncOperation guard = SceneManager.LoadSceneAsync(Module.gwp<string>(510668984u));
+		AsyncOperation guard = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(Module.gwp<string>(510668984u));
 		yield return guard;
 		yield break;
 	}

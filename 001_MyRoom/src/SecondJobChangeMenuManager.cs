@@ -4,7 +4,6 @@ using System.Globalization;
 
 using UnityEngine;
 using UGUI;
-using Message;
 
 /// <summary>
 /// 転職メニューのマネージャー

@@ -1,5 +1,4 @@
 using UnityEngine;
-using KProtocol;
 
 /// <summary>
 /// One shop-box row: a filled state driven by ShopItemInfo and an empty "off" state from

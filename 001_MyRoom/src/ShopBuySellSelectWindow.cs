@@ -125,15 +125,15 @@ public class ShopBuySellSelectWindow : UiPanelControl
 		// 各テキスト表示.
 		if( tmpNpcType == NPCType.NPC_ITEMYASAN )
 		{
-			m_TitleLabel.text	= StringTable.GetStringTable( StringTable.TableData.eIndex.DIALOG_NPCSLCT_SUB02 );
+			m_TitleLabel.text	= StringTable.GetStringTable( StringTable.TableData.DIALOG_NPCSLCT_SUB02 );
 		}
 		else if( tmpNpcType == NPCType.NPC_BUGU )
 		{
-			m_TitleLabel.text	= StringTable.GetStringTable( StringTable.TableData.eIndex.DIALOG_NPCSLCT_SUB03 );
+			m_TitleLabel.text	= StringTable.GetStringTable( StringTable.TableData.DIALOG_NPCSLCT_SUB03 );
 		}
 		else if( tmpNpcType == NPCType.NPC_DOUGUYASAN )
 		{
-			m_TitleLabel.text	= StringTable.GetStringTable( StringTable.TableData.eIndex.DIALOG_NPCSLCT_SUB04 );
+			m_TitleLabel.text	= StringTable.GetStringTable( StringTable.TableData.DIALOG_NPCSLCT_SUB04 );
 		}
 
 		m_BuyLabel.text  = m_Manager.m_TextDict[ (int)StringTable.GENERAL_NPC.MLT_BTN_BUY  ];

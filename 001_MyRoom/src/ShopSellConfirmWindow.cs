@@ -295,7 +295,7 @@ public class ShopSellConfirmWindow : UiPanelControl
             null,
             null,
             AMLib.Net.APIClient.NotLoading);
-            if (_result.Code != ServerApiResult.ResultCode.SUCCESS)
+            if (_result != ServerApiResult.SUCCESS)
             {
                 CommonUtilBase.PopupServerAcquisitionFailure(() =>
                 {
@@ -312,7 +312,7 @@ public class ShopSellConfirmWindow : UiPanelControl
                 GP = in_info.deliveryPoint;
             });
 
-            if (_result.Code != ServerApiResult.ResultCode.SUCCESS)
+            if (_result != ServerApiResult.SUCCESS)
             {
                 CommonUtilBase.PopupServerAcquisitionFailure(() =>
                 {
@@ -336,7 +336,7 @@ public class ShopSellConfirmWindow : UiPanelControl
                 sellResponse = res;
             }, null);
 
-            if (sellResponse.Result.Code != ServerApiResult.ResultCode.SUCCESS)
+            if (sellResponse.Result != ServerApiResult.SUCCESS)
             {
                 isSellSuccess = false;
             }
@@ -376,7 +376,7 @@ public class ShopSellConfirmWindow : UiPanelControl
                 // _result here still holds the guild information result, since the sell response
                 // is kept apart in sellResponse.
                 yield return _result.AlertIfFailed();
-                if (_result.Code != ServerApiResult.ResultCode.SUCCESS)
+                if (_result != ServerApiResult.SUCCESS)
                 {
                     CommonUtilBase.PopupServerAcquisitionFailure(() =>
                     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class ShopShortcutButtons : MonoBehaviour, Avabel.AutoGuide.IAutoGuideFocusable {
+public class ShopShortcutButtons : MonoBehaviour, IAutoGuideFocusable {
 	[SerializeField]
 	List<GameObject> buttonList;
 

@@ -5,16 +5,6 @@ using UnityEngine.SceneManagement;
 
 public partial class ShortCutManager : MonoBehaviour {
 
-	public enum CreateSkillResult{
-		OK,
-		Not_Possess,
-		Stack_Over,
-		Inventory_Over,
-		Material_Lock,
-		Processing,
-		Failed,
-	}
-
 	/// <summary>
 	/// スロット情報に応じたショートカット内容を開く
 	/// </summary>

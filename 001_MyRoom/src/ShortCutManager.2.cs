@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ColorConstants;
 using UnityEngine;
 
 public partial class ShortCutManager : MonoBehaviour
@@ -46,7 +45,7 @@ public partial class ShortCutManager : MonoBehaviour
                     var mySkillShortcutElement = new
                     {
                         skillEle = GlobalResources.GLOBAL_RESOURCES
-                            .skillItemData.GetSkillItem(elements[i].id),
+                            .skillItemData.GetData(elements[i].id),
                     };
                     // A skill id that is missing from the master data is skipped, and its slot
                     // stays blank.
@@ -54,7 +53,7 @@ public partial class ShortCutManager : MonoBehaviour
                         continue;
                     // Reuses an instance already made in this call for the same element, matched
                     // by reference.
-                    var skillInstance = skill.Find(x => x.skillEle == mySkillShortcutElement.skillEle);
+                    var skillInstance = skill.Find(x => x.skillitem == mySkillShortcutElement.skillEle);
                     if (skillInstance == null)
                     {
                         skillInstance = new SkillInstance(mySkillShortcutElement.skillEle);
@@ -150,11 +149,11 @@ public partial class ShortCutManager : MonoBehaviour
                     var mySkillShortcutElement = new
                     {
                         skillEle = GlobalResources.GLOBAL_RESOURCES
-                            .skillItemData.GetSkillItem(elements[i].Get2Id),
+                            .skillItemData.GetData(elements[i].Get2Id),
                     };
                     if (mySkillShortcutElement.skillEle == null)
                         continue;
-                    var skillInstance = skill.Find(x => x.skillEle == mySkillShortcutElement.skillEle);
+                    var skillInstance = skill.Find(x => x.skillitem == mySkillShortcutElement.skillEle);
                     if (skillInstance == null)
                     {
                         skillInstance = new SkillInstance(mySkillShortcutElement.skillEle);

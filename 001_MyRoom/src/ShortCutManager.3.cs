@@ -192,7 +192,7 @@ public partial class ShortCutManager : MonoBehaviour
 				if(iData.itemInfo != null)
 				{
 					//同じナンバーの場合
-					if(iData.itemInfo.itemUniqueNo == in_uniqueID)
+					if(iData.itemInfo.m_itemUniqueID == in_uniqueID)
 					{
 						break;
 					}
@@ -254,7 +254,7 @@ public partial class ShortCutManager : MonoBehaviour
 				}
 				// Matching uses the unique instance number, so two stacks of the same item number
 				// are told apart.
-				if(((IList<long>)in_uniqueID).IndexOf(iData.itemInfo.itemUniqueNo) == -1)
+				if(((IList<long>)in_uniqueID).IndexOf(iData.itemInfo.m_itemUniqueID) == -1)
 				{
 					continue;
 				}
@@ -333,7 +333,7 @@ public partial class ShortCutManager : MonoBehaviour
 
 			ItemInfo itemData;
 			//持ち物からショートカットに存在するアイテムを検索
-			int findNo = System.Array.FindIndex<InventoryListResponsePacket.Bag>(bags,(data) => iData.itemInfo != null && iData.itemInfo.itemUniqueNo == data.itemUniqueNo);
+			int findNo = System.Array.FindIndex<InventoryListResponsePacket.Bag>(bags,(data) => iData.itemInfo != null && iData.itemInfo.m_itemUniqueID == data.itemUniqueNo);
 
 			if(findNo >= 0)
 			{
@@ -375,7 +375,7 @@ public partial class ShortCutManager : MonoBehaviour
 			//持ち物からショートカットに存在するアイテムを検索
 			int findNo = bagList.FindIndex((data) => 
 					iData.itemInfo != null && 
-					iData.itemInfo.itemUniqueNo == data.itemUniqueNo);
+					iData.itemInfo.m_itemUniqueID == data.itemUniqueNo);
 
 			if(findNo >= 0)
 			{

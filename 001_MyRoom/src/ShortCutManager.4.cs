@@ -3,11 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using NS_SHORTCUT;
-using ShopNS;
-using CameraNS;
-using NS_MOGYO_USERDATA;
-using PartnerCallNS;
 
 public partial class ShortCutManager : MonoBehaviour {
 
@@ -134,7 +129,7 @@ public partial class ShortCutManager : MonoBehaviour {
 	}
 	private IEnumerator itemUse(ShortCutTouchButtonController in_shortcutButton)
 	{
-		SkillShortcutData wIn_Skill_data = new SkillShortcutData(in_shortcutButton.ItemInfo.item_no);
+		SkillShortcutData wIn_Skill_data = new SkillShortcutData(in_shortcutButton.ItemInfo.m_itemNo);
 		
 		// In an area flagged inactive the item is refused with a sound and a message, and nothing
 		// is applied.
@@ -153,7 +148,7 @@ public partial class ShortCutManager : MonoBehaviour {
 		}
 
 		// アイテム消費しないように変更
-		StartCoroutine(SkillManager.Instance.ApplyItem(in_shortcutButton.ItemInfo.item_no,
+		StartCoroutine(SkillManager.Instance.ApplyItem(in_shortcutButton.ItemInfo.m_itemNo,
 														(byte)wIn_Skill_data.ShortcutValue));
 	}
 	#endregion

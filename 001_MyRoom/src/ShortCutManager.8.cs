@@ -106,7 +106,7 @@ public partial class ShortCutManager : MonoBehaviour {
       this.UpdateBoardingShortCut(index);
     }
     // Runs in every mode, including one that redraws nothing.
-    this.onUpdateShortCut(this.shortCutIndex);
+    this.onUpdateShortCut.Invoke(this.shortCutIndex);
   }
 
   /// <summary>

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Gsc.Network;
-using Gsc.App.ClientRecipes;
 
 //======================================================================
 //		クラス名			ShortCutManager
@@ -102,7 +100,7 @@ public partial class ShortCutManager : MonoBehaviour
 
 			// Restarts cooldowns for all item buttons from the current time after a successful
 			// use.
-			ItemAllSetCoolTime(Time.time, isPvRule, false);
+			ItemAllSetCoolTime(Time.time, isPvRule, false, null);
 
 		}
 		else
@@ -152,7 +150,7 @@ public partial class ShortCutManager : MonoBehaviour
 
 			switch(res)
 			{
-				case CreateSkillResult.Succeed:
+				case CreateSkillResult.OK:
 					in_shortcutButton.ChargeEffectReset();
 					break;
 				case CreateSkillResult.Inventory_Over:
@@ -196,7 +194,7 @@ public partial class ShortCutManager : MonoBehaviour
 			yield return null;
 		}
 
-		if(result == CreateSkillResult.Succeed)
+		if(result == CreateSkillResult.OK)
 		{
 			in_shortcutButton.CancelFlag		= false;
 			in_shortcutButton.IsUnavailable		= false;

@@ -1,6 +1,6 @@
 using System.Collections;
-using GameConstants;
 using UnityEngine;
+using static GameConstants;
 
 public class SkillAvatarPreviewPlayer : AvatarPreviewPlayer
 {
@@ -36,7 +36,7 @@ public class SkillAvatarPreviewPlayer : AvatarPreviewPlayer
         this.charCtrl.center = new Vector3(0, 0.9f, 0);
 
         this.fieldPlayer = this.gameObject.AddComponent<FieldPlayer>();
-        this.fieldPlayer.Init(PlayerType.Player, TeamType.Ally);
+        this.fieldPlayer.Init(PlayerType.Player, GameConstants.TeamType.Ally);
         this.fieldPlayer.playerNo = 0;
         this.fieldPlayer.alliNo = PlayerController.inst.fieldPlayer.alliNo;
         this.fieldPlayer.playerName = PlayerController.inst.fieldPlayer.playerName;

@@ -2,8 +2,8 @@ using System;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
+using static GameConstants;
 
-using GameConstants;
 
 public class SkillBoostWindow : UiPanelControl
 {

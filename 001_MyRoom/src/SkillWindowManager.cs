@@ -3,10 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Avabel;
-using GameConstants;
-using GameCommon;
-using UiCommon;
-using Net.SocketGame;
+using static GameConstants;
 
 public class SkillWindowManager : MonoBehaviour
 {

@@ -1,7 +1,7 @@
-using GameConstants;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using static GameConstants;
 
 /// <summary>
 /// スロット装着確認ウィンドウ制御クラス

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using PokeParaTable;
 using System.Linq;
-using StPokeCore;
 
 public class StStallSelectWindow : UiPanelControl
 {

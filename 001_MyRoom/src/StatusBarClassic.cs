@@ -2,7 +2,6 @@
 /// ステータス情報UI
 /// </summary>
 
-using C;
 using UnityEngine;
 
 public class StatusBarClassic : StatusBar

@@ -1,15 +1,14 @@
 using UnityEngine;
-using Elements;
 
 public class SubMenuPanel : TweenStoragePanel
 {
-	private BelneVan.Presenters.MenuButton[] m_menu_buttons = new BelneVan.Presenters.MenuButton[0];
+	private MenuButton[] m_menu_buttons = new MenuButton[0];
 
 	protected override void Awake()
 	{
 		base.Awake();
 
-		m_menu_buttons = GetComponentsInChildren<BelneVan.Presenters.MenuButton>();
+		m_menu_buttons = GetComponentsInChildren<MenuButton>();
 	}
 
 	public override void Open()

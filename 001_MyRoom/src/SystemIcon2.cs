@@ -1,7 +1,4 @@
 using UnityEngine;
-using BelneVan ;
-using BelneVan.Presenters ;
-using Elements ;
 
 public class SystemIcon2 : SystemIcon {
 

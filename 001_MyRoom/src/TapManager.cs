@@ -4,7 +4,7 @@ using System;
 /// <summary>
 /// タッチの制御
 /// </summary>
-public class TapManager
+public partial class TapManager
 {
 	/// <summary>
 	/// これ以上時間がかかったらスワイプ判定しない(sec).

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Battle;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using CommonSettings;
-using CommonEvents;
-using CommonStaticExpansion;
 
 #if UNITY_EDITOR
 using UnityEditor;

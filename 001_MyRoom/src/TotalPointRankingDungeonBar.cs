@@ -1,4 +1,3 @@
-using ElverixGame;
 using UnityEngine;
 
 

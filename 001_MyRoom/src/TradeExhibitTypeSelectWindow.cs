@@ -50,7 +50,7 @@ public class TradeExhibitTypeSelectWindow : UiPanelControl
     protected override void Awake()
     {
         base.Awake();
-        m_BackButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ID.UI_WINDOW_BTN_CLOSE);
+        m_BackButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.UI_WINDOW_BTN_CLOSE);
         SetFocus();
     }
 
@@ -64,8 +64,8 @@ public class TradeExhibitTypeSelectWindow : UiPanelControl
             item = GlobalResources.GLOBAL_RESOURCES.itemData.find(StreetStallManager.inst.PremiumTicketItemNo.Value);
         }
 
-        m_NormalButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ID.MY_AUCTION_EXIBIT_1);
-        m_PremiumButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ID.MY_AUCTION_EXIBIT_2);
+        m_NormalButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.MY_AUCTION_EXIBIT_1);
+        m_PremiumButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.MY_AUCTION_EXIBIT_2);
 
         if (item != null) {
             // Remaining tickets exclude those already committed by the caller, e.g. 5 held and 2
@@ -77,7 +77,7 @@ public class TradeExhibitTypeSelectWindow : UiPanelControl
         }
 
         if (item != null) {
-            m_MessageTextLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.ID.MY_AUCTION_EXIBIT_MESAGE), item.jpName);
+            m_MessageTextLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.MY_AUCTION_EXIBIT_MESAGE), item.jpName);
         }
 
     }

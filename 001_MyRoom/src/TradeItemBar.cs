@@ -115,7 +115,7 @@ public class TradeItemBar : MonoBehaviour
 
     public void SetOffMode()
     {
-        SetLabel(StringTable.GetStringTable(StringTable.TableData.ID.MY_AUCTION_EXIBIT_NO_CLOTH), string.Empty);
+        SetLabel(StringTable.GetStringTable(StringTable.TableData.MY_AUCTION_EXIBIT_NO_CLOTH), string.Empty);
         itemIcon.SetNonItemIcon();
         CommonParts.Reset();
         if (m_ItemNumLabel != null)

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Avabel.AutoGuide;
-using StringTable;
 using UnityEngine;
+using TableData = StringTable.TableData;
 
 /// <summary>
 /// Travel-service menu; the result callback gets true only after a completed transport and false

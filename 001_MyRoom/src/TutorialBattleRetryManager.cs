@@ -17,7 +17,7 @@ public class TutorialBattleRetryManager : MonoBehaviour
 		// The choice is read before the window is destroyed.
 		TutorialBattleRetryWindow.ButtonKind kind = m_BattleRetryWindow.GetComponent<TutorialBattleRetryWindow>().m_Button;
 		Object.Destroy(m_BattleRetryWindow);
-		if (kind == TutorialBattleRetryWindow.ButtonKind.RETRY)
+		if (kind == TutorialBattleRetryWindow.ButtonKind.TRY)
 		{
 			ServerApiResult result = ServerApiResult.Retry;
 			// The spawn request repeats as long as the server reports Retry; any other result ends

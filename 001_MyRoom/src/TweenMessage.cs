@@ -17,7 +17,7 @@ public class TweenMessage : MonoBehaviour
 
     public struct DispMessage
     {
-        public DispMessage(string in_message, MessageType in_type, int? in_achieveNo)
+        public DispMessage(string in_message, MessageType in_type, int? in_achieveNo = null)
         {
             message = in_message;
             type = in_type;
@@ -255,7 +255,7 @@ public class TweenMessage : MonoBehaviour
 
             if (PvController.m_inst != null)
             {
-                if (PvController.m_inst.GetPvState() != PvController.PvState.NONE)
+                if (PvController.m_inst.GetPvState() != PvController.PvState.Non)
                 {
                     return false;
                 }

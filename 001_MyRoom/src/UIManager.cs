@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Ncv;
 
 
 /// <summary>
@@ -474,7 +473,7 @@ public class UIManager : MonoBehaviour
 			if (null == touch_sprite || touch_sprite.isValid == false || null == touch_sprite.atlas)
 			{
 				//Create a touch effect sprite
-				touch_sprite = UIUtil.CreateUISprite(touchAtlas, TOUCH_EFF_SPRITE_NAME, GameSystemBase.AnchorBottomLeft.gameObject, -200.0f);
+				touch_sprite = UIUtil.CreateUISprite(touchAtlas, TOUCH_EFF_SPRITE_NAME, GameSystemBase.AnchorBottomLeft.gameObject, TOUCH_EFF_SPRITE_NAME);
 
 				if (null != touch_sprite)
 				{

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using CommonPackets;
 using System.Text;
 using UnityEngine;
 

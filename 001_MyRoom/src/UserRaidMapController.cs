@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using PvState = PvController.PvState;
 
 public class UserRaidMapController : DungeonControllerSuperClass
 {

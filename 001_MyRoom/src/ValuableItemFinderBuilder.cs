@@ -14,14 +14,14 @@ public class ValuableItemFinderBuilder : ItemFinderBuilder
 	/// <summary>
 	/// ItemFinderクラスのインスタンスを生成して、m_item_finderのプロパティに格納。
 	/// </summary>
-	public void CreateInstance()
+	public override void CreateInstance()
 	{
 		// An OR finder is used, so an item counts as valuable when any one of the rules below
 		// matches.
 		m_item_finder = new ItemFinderOr();
 	}
 
-	public void AddItemFindRule()
+	public override void AddItemFindRule()
 	{
 		// レア絞り込み条件。
 		const byte rare_boundary_value = 3;
@@ -58,7 +58,7 @@ public class ValuableItemFinderBuilder : ItemFinderBuilder
 	/// <summary>
 	/// インスタンスのGetter。
 	/// </summary>
-	public ItemFinder item_finder
+	public override ItemFinder item_finder
 	{
 		get
 		{

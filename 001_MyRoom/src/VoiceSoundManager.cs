@@ -932,7 +932,7 @@ public class VoiceSoundManager
         {
             yield break;
         }
-        VoiceElement?[] files = voiceData.FindPacks(packId);
+        var files = voiceData.FindPacks(packId);
         if (files == null)
         {
             yield break;

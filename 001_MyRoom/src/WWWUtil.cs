@@ -6,7 +6,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.Networking;
 
-public class WWWUtil
+public partial class WWWUtil
 {
 	/**
 	 * フルURLパスからホスト名とパスに分割して返却する

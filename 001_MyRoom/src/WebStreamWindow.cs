@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using Photon.Pun;
-using share;
 using Debug = UnityEngine.Debug;
-using Photon.Realtime;
 
 public class WebStreamWindow : UiPanelControl
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// UI表示クラス継承元
 /// </summary>
-public class WindowManager : MonoBehaviour
+public partial class WindowManager : MonoBehaviour
 {
 	/// <summary>
 	/// 結果用デリゲート

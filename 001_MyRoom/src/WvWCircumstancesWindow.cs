@@ -5,8 +5,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Field;
-using Guild;
 
 
 public class WvWCircumstancesWindow : MonoBehaviour

@@ -3,9 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Unit;
-using StageObjectData;
-using PlayerDataList;
 
 
 public class WvWFixedChatSelectWindow : UiPanelControl

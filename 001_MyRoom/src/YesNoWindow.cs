@@ -7,7 +7,7 @@ using System;
 /// Modal yes/no dialog. Yes reports m_defaultYesResult, No and the back key report its negation, so
 /// setting DefaulttYesResult to false swaps what each button means.
 /// </summary>
-public class YesNoWindow : UiPanelControl
+public partial class YesNoWindow : UiPanelControl
 {
 	public bool m_result;
 	private Action<bool> m_ResFunc;

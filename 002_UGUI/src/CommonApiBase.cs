@@ -12,7 +12,7 @@ using UGUI;
 /// CommonUtilBaseから分割
 /// </summary>
 //===========================================================================
-public class CommonApiBase : CommonUtilBase
+public partial class CommonApiBase : CommonUtilBase
 {
 	/// <summary>
 	/// UI作成
@@ -405,7 +405,7 @@ public class CommonApiBase : CommonUtilBase
 		// path passes okLabel through unchanged, which may be null.
 		okLabel = String.IsNullOrEmpty(okLabel) ? StringTable.GetStringTable(StringTable.TableData.OkUI1) : okLabel;
 		OkDialog ok =
-		(OkDialog)OkDialog.Create(_act, title, message, okLabel, isModal ? DialogBase.BackgroundType.Modal : DialogBase.BackgroundType.None, UIManager.Layer.Alert);
+		(OkDialog)OkDialog.Create(_act, title, message, okLabel, isModal ? DialogBase.BackgroundType.Modal : DialogBase.BackgroundType.None, UGUI.UIManager.Layer.Alert);
 		return ok.gameObject;
 	}
 
@@ -561,7 +561,7 @@ public class CommonApiBase : CommonUtilBase
 	{
 		// msgBgHeight, msg_pivot, parentObj and both back-key flags are not passed to the uGUI
 		// dialog. Only the modal flag maps to a background type.
-		YesNoDialog ret = (YesNoDialog)YesNoDialog.Create(act, title, message, yesLabel, noLabel, isModal ? DialogBase.BackgroundType.Modal : DialogBase.BackgroundType.None, UIManager.Layer.Alert);
+		YesNoDialog ret = (YesNoDialog)YesNoDialog.Create(act, title, message, yesLabel, noLabel, isModal ? DialogBase.BackgroundType.Modal : DialogBase.BackgroundType.None, UGUI.UIManager.Layer.Alert);
 		return ret.gameObject;
 	}
 

@@ -17,7 +17,7 @@ namespace AsfGuildBattle
         /// Starts unset, so the first Update already sees no time left and sends a score request on
         /// top of the one sent from Start.
         /// </summary>
-        AsfGuildBattle.RestTime m_update_rest_time = new AsfGuildBattle.RestTime();
+        RestTime m_update_rest_time = new RestTime();
         /// <summary>
         /// Poll interval between score requests: 0 h, 0 min, 5 s.
         /// </summary>

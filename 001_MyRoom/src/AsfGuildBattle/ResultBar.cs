@@ -5,7 +5,7 @@ namespace AsfGuildBattle
     /// <summary>
     /// A results list row that shows rank, name and kill count and tints itself when selected.
     /// </summary>
-    public class ResultBar : AsfGuildBattle.BarBase
+    public class ResultBar : BarBase
     {
         [SerializeField]
         private UILabel _rankLabel = null;
@@ -137,7 +137,7 @@ namespace AsfGuildBattle
             }
         }
 
-        public System.Action<AsfGuildBattle.BarBase> onClickEvent
+        public System.Action<BarBase> onClickEvent
         {
             get;
             set;

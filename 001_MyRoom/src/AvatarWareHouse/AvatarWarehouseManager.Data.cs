@@ -1,4 +1,3 @@
-using PacketHelpers;
 using System.Linq;
 
 namespace AvatarWareHouse {

@@ -1,4 +1,3 @@
-using PacketHelpers;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

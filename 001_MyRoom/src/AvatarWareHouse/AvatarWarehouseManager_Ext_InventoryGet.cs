@@ -1,4 +1,3 @@
-using PacketHelpers;
 using System.Collections.Generic;
 
 namespace AvatarWareHouse {

@@ -1,4 +1,3 @@
-using PacketHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

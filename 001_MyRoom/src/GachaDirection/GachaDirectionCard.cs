@@ -3,7 +3,6 @@ using UnityEngine;
 using UGUI;
 using uTools;
 
-using UI.Shop;
 
 namespace GachaDirection
 {
@@ -93,7 +92,7 @@ namespace GachaDirection
 					itemNameLabel.gameObject.SetActive(true);
 					// The name fades from alpha 0 to 1 over 0.4 seconds, after a delay that
 					// depends on the prize's rarity.
-					TweenAlpha.Begin(itemNameLabel.gameObject, 0.0f, 1.0f, 0.4f, GachaDirection.GetNameDispWait(prizeElement.rare,prizeElement.dispRare));
+					uTools.TweenAlpha.Begin(itemNameLabel.gameObject, 0.0f, 1.0f, 0.4f, GachaDirection.GetNameDispWait(prizeElement.rare,prizeElement.dispRare));
 				}
 			}
 		}

@@ -14,7 +14,7 @@ namespace GachaDirection
     /// <summary>
     /// ガチャ演出でカードを並べて開封するパネル
     /// </summary>
-    public class GachaDirectionGrid : UIPanel
+    public class GachaDirectionGrid : UGUI.UIPanel
     {
         /// <summary>スキップでシークできる残り時間</summary>
         private const float SeekEnableRemainTime = 0.15f;
@@ -320,7 +320,7 @@ namespace GachaDirection
         {
             // size is how much the canvas exceeds the minimum canvas size. Only a positive height
             // excess is used: a third of it is added to the row spacing and rounded up.
-            Vector2 size = UIManager.instance.canvas.RectTransform().sizeDelta - UIUtil.minCanvasSize;
+            Vector2 size = UGUI.UIManager.instance.canvas.RectTransform().sizeDelta - UIUtil.minCanvasSize;
             GridLayoutGroup gridLayoutGrp = pageRootTemplate.GetComponentInChildren<GridLayoutGroup>();
             Vector2 spacing = gridLayoutGrp.spacing;
 
@@ -375,7 +375,7 @@ namespace GachaDirection
         {
             // The prefab is created on the overlay layer. The gem display and continue button come
             // from dispData.
-            GachaDirectionGrid component = UIUtil.CreateUI<GachaDirectionGrid>("UIPanel/Prefab/GachaDirectionGrid", UIManager.Layer.Overlay);
+            GachaDirectionGrid component = UIUtil.CreateUI<GachaDirectionGrid>("UIPanel/Prefab/GachaDirectionGrid", UGUI.UIManager.Layer.Overlay);
             component.resourceTable = resources;
             component.previewPack = previewPack;
             component.frameArea.SetGem(gemData.gem, gemData.ticket);

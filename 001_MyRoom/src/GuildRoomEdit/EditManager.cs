@@ -13,7 +13,7 @@ namespace GuildRoomEdit
     /// number, floor items and accessories by furniture uid. Models load asynchronously through
     /// SetFurnitureTask, so every Placement method finishes in a callback on a later frame.
     /// </summary>
-    public class EditManager : MonoBehaviour, IEditManager
+    public partial class EditManager : MonoBehaviour, IEditManager
     {
         private Grid3DConverter m_converter;
         private FurnitureObject m_ceiling_pattern;

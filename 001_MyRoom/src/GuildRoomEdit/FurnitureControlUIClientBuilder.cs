@@ -2,7 +2,6 @@ using UnityEngine;
 
 using FurnitureControl;
 using GuildRoom;
-using GuildRoom.Api;
 
 namespace GuildRoomEdit
 {
@@ -12,7 +11,7 @@ namespace GuildRoomEdit
     /// </summary>
     public class FurnitureControlUIClientBuilder : UIClientBuilder
     {
-        UIClient m_client;
+        FurnitureControl.UIClient m_client;
 
         GuildRoomEditManager m_manager;
 
@@ -23,7 +22,7 @@ namespace GuildRoomEdit
 
         public void CreateUIClient()
         {
-            m_client = UIClient.Create();
+            m_client = FurnitureControl.UIClient.Create();
         }
 
         public void SetSelectFurnitureManager()
@@ -76,7 +75,7 @@ namespace GuildRoomEdit
         /// Returns null if CreateUIClient was never called; managers whose setter was skipped stay
         /// unset.
         /// </summary>
-        public UIClient GetUIClient()
+        public FurnitureControl.UIClient GetUIClient()
         {
             return m_client;
         }

@@ -1,7 +1,6 @@
 using System;
 using GuildRoom;
 using UnityEngine;
-using GameTerrainModel;
 
 namespace  GuildRoomEdit
 {

@@ -1,4 +1,3 @@
-using Effect;
 
 namespace GuildRoomField
 {

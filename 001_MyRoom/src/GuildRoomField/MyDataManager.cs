@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using gu3.Context;
-using gu3.message;
-using gu3;
 
 namespace GuildRoomField
 {

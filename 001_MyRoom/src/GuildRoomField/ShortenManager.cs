@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace GuildRoomField
 {
-    public class ShortenManager : IShortenManager
+    public partial class ShortenManager : IShortenManager
     {
         public ShortenManager(MonoBehaviour behabiour) {
             m_behavioiur = behabiour;
@@ -66,7 +66,7 @@ namespace GuildRoomField
                     if (index >= 0) {
                         mail_info = infos[index];
                     }
-                }, CommonApi.MailGroup.GUILD_ROOM_ITEM_BUY_REQ);
+                }, MailGroup.GUILD_ROOM_ITEM_BUY_REQ);
                 if (mail_info.HasValue) {
                     // The claim is capped at what the mail holds. For example, use_amount 5 with i
                     // 2 and a mail holding 2 claims 2, not 3.
@@ -76,7 +76,7 @@ namespace GuildRoomField
                     }
                     // The claim result is ignored. The inventory reload below decides what can
                     // still be used.
-                    yield return CommonApi.MailGainItemStart(res => {}, CommonApi.MailGroup.GUILD_ROOM_ITEM_BUY_REQ, mail_info.Value.mail_no, remain);
+                    yield return CommonApi.MailGainItemStart(res => {}, MailGroup.GUILD_ROOM_ITEM_BUY_REQ, mail_info.Value.mail_no, remain);
                 }
                 var in_bag = false;
                 var item = default(InventoryListResponsePacket.Bag);

@@ -1,6 +1,8 @@
 using UnityEngine;
 using GuildRoom;
 using GuildRoomField;
+using IShortenManager = GuildRoomField.IShortenManager;
+using ShortenManager = GuildRoomField.ShortenManager;
 
 namespace GuildRoomMining {
   public class UIClient : MonoBehaviour {

@@ -4,7 +4,6 @@ namespace InspectionRanking
 {
 	using System.Collections.Generic;
     using UnityEngine;
-	using Message;
 	
     public class InspectionRankingWindow : UiPanelControl
     {

@@ -1,8 +1,4 @@
-using EventBase;
 using MyRoom;
-using MyRoom.Data;
-using MyRoom.Menu;
-using Objects;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

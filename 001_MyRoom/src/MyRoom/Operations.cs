@@ -1,4 +1,3 @@
-using MyRoom.Operation;
 using MyRoomEnter;
 
 namespace MyRoom
@@ -167,7 +166,7 @@ namespace MyRoom
 		{
 			// Each call returns a new instance and nothing is cached, so two callers never share
 			// one operation object.
-			return new Operation.FurnitureListAcquisition();
+			return new FurnitureListAcquisition();
 		}
 
 		/// <summary>
@@ -176,7 +175,7 @@ namespace MyRoom
 		public IFurnitureCategoryListAcquisition CreatePurchaseCategoryListAcquisition()
 		{
 			// Returns the purchase category list acquisition for the shop.
-			return new Operation.PurchaseCategoryListAcquisition();
+			return new PurchaseCategoryListAcquisition();
 		}
 
 		/// <summary>
@@ -186,7 +185,7 @@ namespace MyRoom
 		{
 			// The interface method's name is spelled CreateFurniureProductListAcquisition, and
 			// this implementation must keep that exact name to satisfy it.
-			return new Operation.FurnitureProductListAcquisition();
+			return new FurnitureProductListAcquisition();
 		}
 
 		/// <summary>
@@ -195,7 +194,7 @@ namespace MyRoom
 		public IPossessionMoneyAcquisition CreatePossessionMoneyAcquisition()
 		{
 			// Returns a new acquisition for the money the player holds.
-			return new Operation.PossessionMoneyAcquisition();
+			return new PossessionMoneyAcquisition();
 		}
 
 		/// <summary>
@@ -205,7 +204,7 @@ namespace MyRoom
 		{
 			// The method is named for housing level, but it returns ILevelAcquisition; the summary
 			// describes it as furniture palette list information.
-			return new Operation.HousingLevelAcquisition();
+			return new HousingLevelAcquisition();
 		}
 
 		/// <summary>
@@ -215,7 +214,7 @@ namespace MyRoom
 		{
 			// Returns the operation that fetches furniture quantities and the materials needed to
 			// level up.
-			return new Operation.FurnitureWarehouseStackAcquisition();
+			return new FurnitureWarehouseStackAcquisition();
 		}
 
 
@@ -226,7 +225,7 @@ namespace MyRoom
 		{
 			// The interface is spelled ICreateingRecipeListAcquisition, and this signature has to
 			// match it as written.
-			return new Operation.CreatingRecipeListAcquisition();
+			return new CreatingRecipeListAcquisition();
 		}
 
 		/// <summary>
@@ -235,7 +234,7 @@ namespace MyRoom
 		public ICreateCategoryListAcquisition CreateCreateCategoryListAcquisition()
 		{
 			// Returns a new acquisition for the crafting category list.
-			return new Operation.CreateCategoryListAcquisition();
+			return new CreateCategoryListAcquisition();
 		}
 
 		/// <summary>
@@ -244,7 +243,7 @@ namespace MyRoom
 		public IRecipeListAcquisition CreateRecipeListAcquisition()
 		{
 			// Returns a new acquisition for the recipe list.
-			return new Operation.RecipeListAcquisition();
+			return new RecipeListAcquisition();
 		}
 
 		/// <summary>
@@ -253,7 +252,7 @@ namespace MyRoom
 		public IDeliverItemListAcquisition CreateDeliverItemListAcquisition()
 		{
 			// Returns a new acquisition for the list of items waiting for delivery.
-			return new Operation.DeliverItemListAcquisition();
+			return new DeliverItemListAcquisition();
 		}
 
 		/// <summary>
@@ -262,7 +261,7 @@ namespace MyRoom
 		public IChangeRoomListAcquisition CreateChangeRoomListAcquisition()
 		{
 			// Returns the operation that reports whether the room can be redecorated.
-			return new Operation.ChangeRoomListAcquisition();
+			return new ChangeRoomListAcquisition();
 		}
 
 		/// <summary>
@@ -271,7 +270,7 @@ namespace MyRoom
 		public IPurchaseRoomListAcquisition CreatePurchaseRoomListAcquisition()
 		{
 			// Returns the operation that reports whether a room has already been bought.
-			return new Operation.PurchaseRoomListAcquisition();
+			return new PurchaseRoomListAcquisition();
 		}
 
 		/// <summary>
@@ -280,7 +279,7 @@ namespace MyRoom
 		public IApprovedListAcquisition CreateApprovedListAcquisition()
 		{
 			// Returns a new acquisition for the approved list.
-			return new Operation.ApprovedListAcquisition();
+			return new ApprovedListAcquisition();
 		}
 
 		/// <summary>
@@ -291,7 +290,7 @@ namespace MyRoom
             // This has the same return type as CreateFurnitureListAcquisition but a different
             // class, so a caller that holds only the interface cannot tell the garage list from
             // the normal list.
-            return new Operation.GarageFurnitureAcquisition();
+            return new GarageFurnitureAcquisition();
 		}
 
 		/// <summary>
@@ -300,7 +299,7 @@ namespace MyRoom
 		public IPermissionLimitAcquisition CreatePermissionLimitAcquisition()
 		{
 			// Returns a new acquisition for the limits placed on each permission.
-			return new Operation.PermissionLimitAcquisition();
+			return new PermissionLimitAcquisition();
 		}
 
 		/// <summary>
@@ -309,7 +308,7 @@ namespace MyRoom
 		public IStatusPreviewInfoFactory CreateFurnitureStatusPreviewInfoFactory()
 		{
 			// Returns a factory for preview information on furniture status, not an operation.
-			return new Operation.FurnitureStatusPreviewInfoFactory();
+			return new FurnitureStatusPreviewInfoFactory();
 		}
 
 		/// <summary>
@@ -318,7 +317,7 @@ namespace MyRoom
 		public IModelRoomListAcquisition CreateModelRoomListAcquisition()
 		{
 			// Returns the operation for the rooms bought in model rooms.
-			return new Operation.ModelRoomListAcquisition();
+			return new ModelRoomListAcquisition();
 		}
 
 		/// <summary>
@@ -327,7 +326,7 @@ namespace MyRoom
 		public IFurnitureBuyManager CreateFurnitureBuyManager()
 		{
 			// Returns a new manager for buying furniture.
-			return new Operation.FurnitureBuyManager();
+			return new FurnitureBuyManager();
 		}
 
 		/// <summary>
@@ -336,7 +335,7 @@ namespace MyRoom
 		public ICreateFurnitureAcceptManager CreateCreateFurnitureAcceptManager()
 		{
 			// Returns a new manager for furniture crafting requests.
-			return new Operation.CreateFurnitureAcceptManager();
+			return new CreateFurnitureAcceptManager();
 		}
 
 		/// <summary>
@@ -345,7 +344,7 @@ namespace MyRoom
 		public IFurnitureCreateManager CreateFurnitureCreateManager()
 		{
 			// Returns a new manager for crafting furniture that is on sale.
-			return new Operation.FurnitureCreateManager();
+			return new FurnitureCreateManager();
 		}
 
 		/// <summary>
@@ -354,7 +353,7 @@ namespace MyRoom
 		public IDeliverManager CreateDeliverManager()
 		{
 			// Returns a new manager for receiving deliveries.
-			return new Operation.DeliverManager();
+			return new DeliverManager();
 		}
 
 		/// <summary>
@@ -363,7 +362,7 @@ namespace MyRoom
 		public IRoomBuyManager CreateRoomBuyManager()
 		{
 			// Returns a new manager for buying option rooms.
-			return new Operation.RoomBuyManager();
+			return new RoomBuyManager();
 		}
 
 		/// <summary>
@@ -372,7 +371,7 @@ namespace MyRoom
 		public IRoomChangeManager CreateRoomChangeManager()
 		{
 			// Returns a new manager for redecorating a room.
-			return new Operation.RoomChangeManager();
+			return new RoomChangeManager();
 		}
 
 		/// <summary>
@@ -381,8 +380,8 @@ namespace MyRoom
 		public GuildRoom.IFurnitureSaleManager CreateFurnitureSaleManager()
 		{
 			// The interface for this manager comes from the GuildRoom namespace, but the
-			// implementation comes from MyRoom.Operation.
-			return new Operation.FurnitureSaleManager();
+			// implementation is the MyRoom class of the same name.
+			return new FurnitureSaleManager();
 		}
 
 		/// <summary>
@@ -391,8 +390,8 @@ namespace MyRoom
 		public GuildRoom.IGoLayoutMapManager CreateGoLayoutMapManager()
 		{
 			// Like the sale manager, this returns a GuildRoom interface backed by a
-			// MyRoom.Operation class.
-			return new Operation.GoLayoutMapManager();
+			// MyRoom class.
+			return new GoLayoutMapManager();
 		}
 
 		/// <summary>
@@ -401,7 +400,7 @@ namespace MyRoom
 		public IPermissionManager CreatePermissionManager()
 		{
 			// Returns a new manager for permissions.
-			return new Operation.PermissionManager();
+			return new PermissionManager();
 		}
 
 		/// <summary>
@@ -410,7 +409,7 @@ namespace MyRoom
 		public IPublishSettingManager CreatePublishSettingManager()
 		{
 			// Returns a new manager for the settings that decide whether a permission is granted.
-			return new Operation.PublishSettingManager();
+			return new PublishSettingManager();
 		}
 
 		/// <summary>
@@ -419,7 +418,7 @@ namespace MyRoom
 		public MyRoomEnter.IRoomEnterManager CreateRoomEnterManager()
 		{
 			// This is the only product built from the MyRoomEnter namespace rather than from
-			// Operation.
+			// MyRoom.
 			return new MyRoomEnter.RoomEnterManager();
 		}
 
@@ -428,7 +427,7 @@ namespace MyRoom
 		/// </summary>
 		public IGoModelRoomManager CreateGoModelRoomManager()
 		{
-			// The class name carries no Operation prefix, so it is resolved from MyRoom or from
+			// Like the others, the class is resolved from MyRoom or from
 			// the imported namespaces.
 			return new GoModelRoomManager();
 		}

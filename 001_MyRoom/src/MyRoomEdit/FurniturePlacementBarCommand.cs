@@ -1,7 +1,6 @@
 using GuildRoomEdit;
 using GuildRoom;
 using UnityEngine;
-using uGUIHelper;
 
 namespace MyRoomEdit
 {

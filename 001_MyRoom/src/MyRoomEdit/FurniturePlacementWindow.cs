@@ -4,7 +4,6 @@ using GuildRoom;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using uGUIHelper;
 
 namespace MyRoomEdit
 {

@@ -61,7 +61,7 @@ namespace MyRoomEdit
             int index3 = Array.FindIndex(m_layout_infos, info => info.ItemUniqueId == m_edit_manager.floor_pattern.uid);
 
             //--- 天井
-            foreach (GuildRoomEdit.CeilingWallPlaceInfo ceiling in m_edit_manager.ceilings) {
+            foreach (GuildRoomEdit.CeilingWallPlaceInfo ceiling in m_edit_manager.ceiling_furnitures) {
                 int index4 = Array.FindIndex(m_layout_infos, info => info.ItemUniqueId == ceiling.furniture.uid);
                 if (index4 < 0) {
                     continue;
@@ -102,7 +102,7 @@ namespace MyRoomEdit
             }
 
             //--- 壁面
-            foreach (GuildRoomEdit.CeilingWallPlaceInfo wall in m_edit_manager.walls) {
+            foreach (GuildRoomEdit.CeilingWallPlaceInfo wall in m_edit_manager.wall_furnitures) {
                 int index5 = Array.FindIndex(m_layout_infos, info => info.ItemUniqueId == wall.furniture.uid);
                 if (index5 < 0) {
                     continue;
@@ -140,7 +140,7 @@ namespace MyRoomEdit
             }
 
             //--- 床
-            foreach (GuildRoomEdit.FloorPlaceInfo floor in m_edit_manager.floors) {
+            foreach (GuildRoomEdit.FloorPlaceInfo floor in m_edit_manager.floor_furnitures) {
                 int index5 = Array.FindIndex(m_layout_infos, info => info.ItemUniqueId == floor.furniture.uid);
                 if (index5 < 0) {
                     continue;
@@ -182,11 +182,11 @@ namespace MyRoomEdit
             foreach (MyRoomLayoutInfo request in layout_requests) {
                 yield return LayoutChangePlacementRoom(request.ItemNo,
                                                        request.ItemUniqueId,
-                                                       request.Position1,
-                                                       request.Position2,
+                                                       request.ClientPosX,
+                                                       request.ClientPosY,
                                                        request.Direction,
                                                        request.ParentItemUniqueId,
-                                                       request.AttachPoint);
+                                                       request.PlacementNo);
             }
 
             ConnectCounter.GetInstance().MinusCount();

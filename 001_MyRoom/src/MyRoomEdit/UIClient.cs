@@ -1,6 +1,4 @@
 using UnityEngine;
-using GrobalCommonLogic;
-using CommonUtility;
 
 namespace MyRoomEdit
 {

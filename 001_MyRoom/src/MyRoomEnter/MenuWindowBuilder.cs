@@ -1,4 +1,3 @@
-using CommonUtility;
 
 namespace MyRoomEnter
 {

@@ -1,5 +1,4 @@
 using MyRoom;
-using CommonUtility;
 
 namespace MyRoomEnter
 {

@@ -1,8 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Entity;
-using BelveNor;
-using BelveNor.CommonApi;
 using UGUI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,7 +8,7 @@ namespace PaidShop
 {
     public partial class PaidShopManager : MonoBehaviour
     {
-        private enum InitResult
+        public enum InitResult
         {
             Okay,
             Maintenance,
@@ -45,6 +42,7 @@ namespace PaidShop
 
             /// <summary> 課金サービスとの接続に失敗 </summary>
             Fail_InitBilling,
+            NONE, CONTINUE, BACK_TO_PUBLIC, BACK_TO_TITLE, CLOSE_APP, INTERNAL_ERROR,
         }
 
         private IEnumerator GetTimeLimitResourceList(System.Action<bool> dst)

@@ -64,21 +64,6 @@ namespace PaidShop
             yield break;
         }
 
-        private IEnumerator CloseTask()
-        {
-            //SE再生
-            FmodManager.PlaySystemSE(FmodManager.SystemSE.sysSETitle_cancel);
-
-            //きちんとクローズされた場合のみSave
-            if (freeGachaRemainData != null)
-            {
-                FreeGachaRemainData.Store(freeGachaRemainData);
-            }
-
-            Close();
-            yield break;
-        }
-
         private IEnumerator InitFailCloseTask(InitResult reason)
         {
             Debug.Log("is on fail callback :" + reason);
@@ -139,15 +124,6 @@ namespace PaidShop
             UIUtil.enableNGUI = true;
 
             Destroy(gameObject);
-        }
-
-        /// <summary>
-        /// 課金画面を閉じる挙動
-        /// </summary>
-        private static IEnumerator CloseBillingTask()
-        {
-            FmodManager.PlaySystemSE(FmodManager.SystemSE.sysSETitle_cancel);
-            yield break;
         }
 
         //-----------------------------------------------------------------------------
@@ -306,50 +282,6 @@ namespace PaidShop
                 }
                 dst(info.dId);
             }
-        }
-
-        /// <summary>
-        /// ガチャ情報の更新
-        /// </summary>
-        /// <returns></returns>
-        private IEnumerator GachaSetUpdate(System.Action<bool> dst, GachaDetailInfo info)
-        {
-            //ソート処理
-            if (shopData.gachaList != null)
-            {
-                System.Array.Sort(shopData.gachaList, (a, b) =>
-                {
-                    int result = -1;
-                    //タイプが違うなら仕方ないので値の大きさで判定
-                    if (a.GetGachaType() != b.GetGachaType())
-                    {
-                        result = a.GetGachaType().CompareTo(b.GetGachaType());
-                    }
-                    else
-                    {
-                        switch (a.GetGachaType())
-                        {
-                            case GachaDirection.GachaType.SpinGame:
-                                result = CommonUtilBase.DateTimeToTimeSpanTotalSeconds(a.spinData.end).CompareTo(CommonUtilBase.DateTimeToTimeSpanTotalSeconds(b.spinData.end));
-                                break;
-                            case GachaDirection.GachaType.ResourceGacha:
-                                result = CommonUtilBase.DateTimeToTimeSpanTotalSeconds(a.start).CompareTo(CommonUtilBase.DateTimeToTimeSpanTotalSeconds(b.start));
-                                break;
-                            case GachaDirection.GachaType.PackGacha:
-                                result = CommonUtilBase.DateTimeToTimeSpanTotalSeconds(a.packGachaData.end).CompareTo(CommonUtilBase.DateTimeToTimeSpanTotalSeconds(b.packGachaData.end));
-                                break;
-                            case GachaDirection.GachaType.BoxGacha:
-                                //boxガチャだけIDの歯抜けが発生するのでソート必要
-                                result = a.dId.CompareTo(b.dId);
-                                break;
-                        }
-                    }
-                    return result;
-                });
-            }
-            if (dst != null) dst(true);
-
-            yield break;
         }
 
         /// <summary>

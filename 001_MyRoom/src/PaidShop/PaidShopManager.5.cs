@@ -68,7 +68,7 @@ namespace PaidShop
                 }
                 if ((bool)icon)
                 {
-                    icon.onClick(icon);
+                    icon.onClick.Invoke(icon);
                 }
             }
             else

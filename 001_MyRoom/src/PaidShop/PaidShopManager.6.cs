@@ -1,8 +1,6 @@
-using AvabelNetwork;
 using System;
 using System.Collections;
 using System.Text;
-using SystemExtension.Text.StringBuilder;
 using UnityEngine;
 
 namespace PaidShop

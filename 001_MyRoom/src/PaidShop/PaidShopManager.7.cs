@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using Avabel;
-using SystemExtension.Text.StringBuilder;
 using UGUI;
 using UnityEngine;
 

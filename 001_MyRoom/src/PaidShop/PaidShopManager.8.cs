@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using SystemExtension.Text.StringBuilder;
 using UnityEngine;
 using UnityEngine.UI;
 using UGUI;

@@ -149,126 +149,6 @@ namespace PaidShop
             previewPack = new AvatarPreviewPack();
         }
 
-        private IEnumerator Start()
-        {
-            isBusy = true;
-
-            // UI生成待ち
-            while (window == null || detailWindow == null)
-                yield return null;
-
-            // 表示開始時のサーバ時間を取得する
-            yield return ServerTime.current.UpdateCurrentServerTime();
-            shopStartTime = ServerTime.current.GetServerDateTime();
-
-            // 課金SDK初期化
-            CheckBuilling();
-                
-            // エラーコードを返す処理
-            Action<InitResult> errorResult = (result) =>
-            {
-                switch (result)
-                {
-                    case InitResult.CLOSE_APP:
-                        // 戻って再起動を促す
-                        GameConstants.displayMessageS(SystemMessage.Inst.INFO_TITLE, "サーバーに接続出来ませんでした。\n再起動して下さい。");
-                        break;
-
-                    case InitResult.INTERNAL_ERROR:
-                        // 戻って再起動を促す
-                        GameConstants.displayMessageS(SystemMessage.Inst.INFO_TITLE, "サーバーに接続出来ませんでした。\n再起動して下さい。");
-                        this.Close(GameConstants.WindowResult.INTERNAL_ERROR);
-                        break;
-
-                    case InitResult.BACK_TO_TITLE:
-                        // タイトルに戻る
-                        GameManager.GameFrameworkReset(true);
-                        break;
-
-
-                    case InitResult.BACK_TO_PUBLIC:
-                        // 戻って再度アクセスを促す
-                        GameConstants.displayMessageS(SystemMessage.Inst.INFO_TITLE, "サーバーに接続出来ませんでした。\n再度アクションカードショップにアクセスして下さい。");
-                        this.Close(GameConstants.WindowResult.INTERNAL_ERROR);
-                        break;
-                }
-
-                isBusy = false;
-            };
-
-            // フォルダ生成を行う
-            var initResult = InitResult.NONE;
-            yield return StartTask_CreateDirectory(result => initResult = result);
-            if (initResult != InitResult.NONE)
-            {
-                errorResult(initResult);
-                yield break;
-            }
-
-            // アクセス前チェックでWEB状態を取得を行う
-            yield return StartTask_GetWebState(result => initResult = result);
-            if (initResult != InitResult.NONE)
-            {
-                errorResult(initResult);
-                yield break;
-            }
-
-            // 認証情報を取得する
-            initResult = InitResult.NONE;
-            yield return StartTask_GetAuthedInfo(result => initResult = result);
-            if (initResult != InitResult.NONE)
-            {
-                if (initResult == InitResult.CONTINUE)
-                {
-                    // 認証が切れているので戻って再起動を促す
-                    GameConstants.displayMessageS(SystemMessage.Inst.INFO_TITLE, "認証の有効期限が切れているため認証を行います。\n再度ショップにアクセスして下さい。");
-                }
-
-                errorResult(initResult);
-                yield break;
-            }
-
-            // ジェム情報取得
-            initResult = InitResult.NONE;
-            yield return StartTask_GetGemInfo(result => initResult = result);
-            if (initResult != InitResult.NONE)
-            {
-                errorResult(initResult);
-                yield break;
-            }
-
-            // ゲーム内のガチャ情報を取得する
-            yield return StartTask_GetGachaInfo(result => initResult = result);
-            if (initResult != InitResult.NONE)
-            {
-                errorResult(initResult);
-                yield break;
-            }
-
-            // 会計情報
-            yield return StartTask_Accounting(result => initResult = result);
-            if (initResult != InitResult.NONE)
-            {
-                errorResult(initResult);
-                yield break;
-            }
-
-            // 必要なリソースの読み込み待ち
-            yield return StartTask_WaitResourceLoad(result => initResult = result);
-            if (initResult != InitResult.NONE)
-            {
-                errorResult(initResult);
-                yield break;
-            }
-
-            // ウィンドウを表示する
-            window.Set(gemData, categoryDict, inGameGachaList, productDatas, timeLimitResourceList, defaultCategory, defaultProductId);
-            window.SetVisible(true, true);
-            window.interactable = true;
-            direction.SetComponent(this.gemData);
-            isBusy = false;
-        }
-
         private void OnDestroy()
         {
             // 期間限定リソース状態を終了
@@ -300,60 +180,6 @@ namespace PaidShop
         #endregion
 
         #region Task
-        /// <summary>
-        /// 初期化
-        /// </summary>
-        /// <returns></returns>
-        private IEnumerator StartTask()
-        {
-            var initResult = InitResult.NONE;
-
-            // フォルダ生成を行う
-            yield return StartTask_CreateDirectory(result => initResult = result);
-            if (initResult != InitResult.NONE)
-                yield break;
-
-            // WEB状態を取得を行う
-            yield return StartTask_GetWebState(result => initResult = result);
-            if (initResult != InitResult.NONE)
-                yield break;
-
-            // 認証情報を取得する
-            yield return StartTask_GetAuthedInfo(result => initResult = result);
-        }
-
-        /// <summary>
-        /// 初期化処理
-        /// </summary>
-        /// <param name="resultAction"></param>
-        /// <returns></returns>
-        private IEnumerator StartTask_CreateDirectory(Action<InitResult> resultAction)
-        {
-            var result = InitResult.NONE;
-
-            // ディレクトリ生成
-            try
-            {
-                ImageManager.CreateWriteDirectory();
-
-                //一時保存場所とするディレクトリを作成
-                if (Directory.Exists(ResourceManager.CacheDir) == false)
-                {
-                    Directory.CreateDirectory(ResourceManager.CacheDir);
-                }
-            }
-            catch (Exception ex)
-            {
-                // モバイルVer.若しくはHTMLVer.だとアクセスできない、
-                // もしくはディレクトリ作成に失敗した場合の対応
-                Debug.LogError(ex);
-                CommonFunctions.addErrorWord(false, ex.ToString());
-                result = InitResult.INTERNAL_ERROR;
-            }
-            // 初期化の完了通知
-            resultAction?.Invoke(result);
-            yield break;
-        }
 
         /// <summary>
         /// Web状態を取得する
@@ -1543,20 +1369,6 @@ namespace PaidShop
         private IEnumerator CourceSelectTask(IconType type, ProductData info)
         {
             yield return ReselectTask(info.productId);
-            yield break;
-        }
-
-        /// <summary>
-        /// 詳細を閉じるタスク
-        /// </summary>
-        /// <returns></returns>
-        private IEnumerator CloseDetailTask()
-        {
-            window.SetVisible(true);
-            window.interactable = false;
-            yield return detailWindow.SetVisible(false);
-
-            detailWindow.Clear();
             yield break;
         }
 

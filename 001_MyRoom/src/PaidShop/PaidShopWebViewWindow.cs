@@ -119,14 +119,14 @@ namespace PaidShop
 
 		public static PaidShopWebViewWindow CreateAndOpenWebView(string url)
 		{
-			var instance = UIUtil.CreateUI<PaidShopWebViewWindow>("UI/PaidShopWebView", UIManager.Layer.System);
+			var instance = UIUtil.CreateUI<PaidShopWebViewWindow>("UI/PaidShopWebView", UGUI.UIManager.Layer.System);
 			instance.GetWebViewWindow().OpenWebView(url);
 			return instance;
 		}
 
 		public static PaidShopWebViewWindow CreateAndOpenWebView(string url, string postParam)
 		{
-			var instance = UIUtil.CreateUI<PaidShopWebViewWindow>("UI/PaidShopWebView", UIManager.Layer.System);
+			var instance = UIUtil.CreateUI<PaidShopWebViewWindow>("UI/PaidShopWebView", UGUI.UIManager.Layer.System);
 			// The URL is cleared before OpenWebView so that opening does not load a page. The
 			// first page is the POST below.
 			instance.URL = null;
@@ -174,7 +174,7 @@ namespace PaidShop
 		/// </summary>
 		public static PaidShopWebViewWindow MovieWeb(string url, float z)
 		{
-			var instance = UIUtil.CreateUI<PaidShopWebViewWindow>("UI/PaidShopWebView", UIManager.Layer.System);
+			var instance = UIUtil.CreateUI<PaidShopWebViewWindow>("UI/PaidShopWebView", UGUI.UIManager.Layer.System);
 			instance.URL = null;
 			instance.OpenWebView();
 			instance.GetWebViewWindow().GetURL(url);
@@ -312,7 +312,7 @@ namespace PaidShop
 		public void SettingPosition()
 		{
 			Rect safeArea = ScreenResolution.safeArea;
-			Vector2 canvasSize = UIManager.instance.canvas.RectTransform().sizeDelta;
+			Vector2 canvasSize = UGUI.UIManager.instance.canvas.RectTransform().sizeDelta;
 			// This converts canvas units to device pixels. For example, a 1080-pixel-wide device
 			// with a 720-unit-wide canvas gives a scale of 1.5.
 			float scale = ScreenResolution.DeviceScreenWidth / canvasSize.x;

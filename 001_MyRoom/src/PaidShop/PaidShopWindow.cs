@@ -15,7 +15,7 @@ namespace PaidShop
     //
     //
     //
-    public class PaidShopWindow : UIPanel
+    public class PaidShopWindow : UGUI.UIPanel
     {
         //
         // アイコン選択イベントクラス
@@ -102,7 +102,7 @@ namespace PaidShop
 
         public static PaidShopWindow Create()
         {
-            return UIUtil.CreateUI<PaidShopWindow>(Module.gwm<string>(1527442595u), UIManager.Layer.Front);
+            return UIUtil.CreateUI<PaidShopWindow>(Module.gwm<string>(1527442595u), UGUI.UIManager.Layer.Front);
         }
         //
         // 初期化

@@ -1,5 +1,4 @@
 using System;
-using Cute;
 using UnityEngine;
 namespace ReincarnationBonusSkillChange
 {

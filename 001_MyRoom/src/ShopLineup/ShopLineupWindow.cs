@@ -8,7 +8,7 @@ using UGUI;
 
 namespace ShopLineup
 {
-	public class ShopLineupWindow : UIPanel
+	public class ShopLineupWindow : UGUI.UIPanel
 	{
 		private static readonly string WINDOW_PATH = "UI/Mypage/ShopLineupWindow";
 		private static readonly string CANVAS_PATH = "UI/Common/ShopLineupCanvas";
@@ -82,7 +82,7 @@ namespace ShopLineup
 		/// </summary>
 		public static ShopLineupWindow Create(System.Action res, bool isShopPreview = false)
 		{
-			ShopLineupWindow shopLineupWindow = UIUtil.CreateUI<ShopLineupWindow>(WINDOW_PATH, UIManager.Layer.SYSTEM);
+			ShopLineupWindow shopLineupWindow = UIUtil.CreateUI<ShopLineupWindow>(WINDOW_PATH, UGUI.UIManager.Layer.SYSTEM);
 			if (shopLineupWindow == null)
 			{
 				return null;

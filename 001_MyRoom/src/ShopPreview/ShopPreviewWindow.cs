@@ -1,4 +1,3 @@
-using UI.ResultList;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
@@ -9,7 +8,7 @@ using UGUI;
 namespace ShopPreview
 {
     // アイテムのアイテム別から抜粋
-    public class ShopPreviewWindow : UIPanel
+    public class ShopPreviewWindow : UGUI.UIPanel
     {
         [SerializeField] private RenderBaseBehaviour renderBase = default;    // ドラッグを拾う
         [SerializeField] private AvatarViewer avatarViewer = default;         // アバタービューアー
@@ -46,7 +45,7 @@ namespace ShopPreview
         {
             // UIManager取得　ウインドウ作成
             UGUI.UIManager uim = UGUI.UIManager.instance;
-            ShopPreviewWindow win = UGUI.UIUtil.CreateUI<ShopPreviewWindow>(WINDOW_PATH,UIManager.Layer.Front);
+            ShopPreviewWindow win = UGUI.UIUtil.CreateUI<ShopPreviewWindow>(WINDOW_PATH,UGUI.UIManager.Layer.Front);
             if(win)
             {
                 // Invoked from CloseTask with the preview pack, so the caller gets back any

@@ -1,4 +1,3 @@
-using GlobalDefine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -82,7 +82,7 @@ namespace UGUI {
 			fadeImage.enabled = true;
 			// TweenAlpha.Begin is called with from 1 to 0, so a fade-in takes the overlay from
 			// opaque to clear, revealing the screen.
-			tween = TweenAlpha.Begin(fadeImage.gameObject, 1, 0, time, 0);
+			tween = uTools.TweenAlpha.Begin(fadeImage.gameObject, 1, 0, time, 0);
 			tween.onFinished.RemoveAllListeners();
 			tween.onFinished.AddListener(OnFadeInFinished);
 		}
@@ -90,7 +90,7 @@ namespace UGUI {
 
 		public void FadeOut (float time = StandardFadeTime) {
 			fadeImage.enabled = true;
-			tween = TweenAlpha.Begin(fadeImage.gameObject, 0, 1, time, 0);
+			tween = uTools.TweenAlpha.Begin(fadeImage.gameObject, 0, 1, time, 0);
 			tween.onFinished.RemoveAllListeners();
 			tween.onFinished.AddListener(OnFadeOutFinished);
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 namespace UGUI {
     public class MyRoomFurnitureStatusPreveiwInfo : StatusPreviewInfo {

@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UGUI.Const;
 using UnityEngine;
 using UnityEngine.UI;
 using uTools;
-using Const;
 
 namespace UGUI {
 	/// <summary>
@@ -65,7 +63,7 @@ namespace UGUI {
 
 		private string currectImagePath;
 
-		private TweenAlpha tweenImage;
+		private uTools.TweenAlpha tweenImage;
 		private bool isImageDrew;
 		private bool isInit;
 
@@ -620,7 +618,7 @@ namespace UGUI {
 			}
 
 			//開始と最後のフェード数値、フェードにかかる時間を指定して、フェード処理開始
-			this.tweenImage = TweenAlpha.Begin(this.canvasImage.gameObject, fadeInResult, fadeOutResult, FADE_TIME, 0);
+			this.tweenImage = uTools.TweenAlpha.Begin(this.canvasImage.gameObject, fadeInResult, fadeOutResult, FADE_TIME, 0);
 
 			// Clears earlier listeners so only this call's onFinished runs when the tween ends.
 			this.tweenImage.onFinished.RemoveAllListeners();

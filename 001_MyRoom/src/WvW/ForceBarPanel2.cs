@@ -1,4 +1,3 @@
-using Network;
 using UnityEngine;
 
 namespace WvW

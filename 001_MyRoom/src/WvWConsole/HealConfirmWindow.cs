@@ -3,9 +3,7 @@
 
 using UnityEngine;
 
-using Guild;
 using WvW;
-using WvW.Object;
 
 namespace WvWConsole
 {

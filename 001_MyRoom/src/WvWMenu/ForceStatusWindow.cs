@@ -1,7 +1,5 @@
 using System;
-using MobileServiceClasses.WvWStatus;
 using UnityEngine;
-using USCommon.Common;
 
 namespace WvWMenu
 {

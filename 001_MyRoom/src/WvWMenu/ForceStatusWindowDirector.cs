@@ -1,4 +1,3 @@
-using MobileServiceClasses.WvWStatus;
 
 namespace WvWMenu
 {

@@ -1,4 +1,3 @@
-using WvWStatus;
 
 namespace WvWMenu
 {

@@ -1,4 +1,3 @@
-using GameMainQuest;
 
 namespace WvWMenu
 {

@@ -77,7 +77,8 @@ namespace UGUI
 			None,
 			Blur,
 			Tint,
-			Collider
+			Collider,
+			Black = Tint, black = Tint, Present = Tint, Modal = Collider, MODAL = Collider, Type_1 = Blur,
 		}
 	}
 }

@@ -50,6 +50,7 @@ namespace UGUI
             Fade,
             Alert,
             TapEffect,
+            BackGround = PreMainUI, Panel = SceneUI, WINDOW = Dialog, Overlay = Dialog, PopupDialog = Dialog, Middle1 = Fade, Front = Alert, System = Alert, SYSTEM = Alert,
         }
         
         private class LayerInfo

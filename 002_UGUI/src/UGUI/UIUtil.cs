@@ -9,7 +9,7 @@ namespace UGUI
 	/// <summary>
 	/// UI扱いのUtilityを集めたクラス
 	/// </summary>
-	public static class UIUtil
+	public class UIUtil
 	{
 		/// <summary>
 		/// Dim overlay colour: black at 60% opacity.
@@ -158,14 +158,14 @@ namespace UGUI
 		/// </summary>
 		public static IEnumerator Fade( bool fadeIn, GameObject obj, float fadeSec )
 		{
-			TweenAlpha tween;
+			uTools.TweenAlpha tween;
 			if( fadeIn )
 			{
-				tween = TweenAlpha.Begin( obj, 0f, 1f, fadeSec );
+				tween = uTools.TweenAlpha.Begin( obj, 0f, 1f, fadeSec );
 			}
 			else
 			{
-				tween = TweenAlpha.Begin( obj, 1f, 0f, fadeSec );
+				tween = uTools.TweenAlpha.Begin( obj, 1f, 0f, fadeSec );
 			}
 			
 			// Waits until the tween is destroyed or disabled; a tween that never disables keeps

@@ -1,5 +1,6 @@
 #region
 
+using Torrelix.AutoGuide;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,7 +9,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using Avabel.AutoGuide.ActionNode;
-using Avabel.Node;
 using MiniJSON;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using Torrelix.AutoGuide;
 using Avabel.AutoGuide.ActionNode;
 using UnityEngine;
 

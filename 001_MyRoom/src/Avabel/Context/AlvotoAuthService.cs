@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using com.garnorex.auth;
-using auth.SMSAuth;
+using static auth.SMSAuth;
 
 namespace Avabel.Context
 {

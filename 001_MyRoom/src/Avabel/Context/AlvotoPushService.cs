@@ -1,4 +1,3 @@
-using LanguageType = global::LanguageType;
 
 namespace Avabel.Context
 {

@@ -2,8 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using GoldWarehouse.UI;
 using UnityEngine;
+using GoldWarehouse.UI;
 
 namespace GoldWarehouse.Control
 {

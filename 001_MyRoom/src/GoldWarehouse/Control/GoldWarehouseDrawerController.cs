@@ -1,7 +1,7 @@
-using GoldWarehouse.UI;
 using System;
 using System.Collections;
 using UnityEngine;
+using GoldWarehouse.UI;
 
 namespace GoldWarehouse.Control
 {

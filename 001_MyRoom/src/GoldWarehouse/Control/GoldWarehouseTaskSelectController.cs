@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GoldWarehouse.Net;
 using Warehouse.UI;
 
 namespace GoldWarehouse.Control

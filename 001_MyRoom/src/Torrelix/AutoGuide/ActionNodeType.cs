@@ -1,3 +1,4 @@
+using Avabel.AutoGuide.ActionNode;
 using System;
 using System.Collections;
 using System.Collections.Generic;

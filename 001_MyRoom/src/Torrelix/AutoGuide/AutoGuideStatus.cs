@@ -1,3 +1,5 @@
+using Avabel.AutoGuide;
+using Avabel.AutoGuide.ActionNode;
 using Torrelix.AutoGuide.ActionNode;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using Torrelix.AutoGuide;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using Torrelix.AutoGuide.ActionNode;
 using UnityEngine;
 
 namespace Avabel.AutoGuide.ActionNode

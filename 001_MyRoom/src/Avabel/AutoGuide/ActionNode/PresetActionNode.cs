@@ -1,3 +1,4 @@
+using Torrelix.AutoGuide;
 using UnityEngine;
 
 namespace Avabel.AutoGuide.ActionNode

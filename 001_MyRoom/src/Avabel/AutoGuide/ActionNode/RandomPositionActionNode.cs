@@ -1,3 +1,4 @@
+using Torrelix.AutoGuide;
 using UnityEngine;
 using UnityEngine.AI;
 

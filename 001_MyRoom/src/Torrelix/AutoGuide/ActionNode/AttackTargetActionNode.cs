@@ -1,3 +1,5 @@
+using Avabel.AutoGuide;
+using Avabel.AutoGuide.ActionNode;
 using UnityEngine;
 using UnityEngine.AI;
 using System;

@@ -1,3 +1,5 @@
+using Avabel.AutoGuide;
+using Avabel.AutoGuide.ActionNode;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -8,25 +10,10 @@ using Torrelix.AutoGuide.ActionNode;
 using Debug = UnityEngine.Debug;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using UGUI;
-using ApplicationDefine;
-using Communication;
-using Communication.Contents;
-using Hub;
-using Cryptography;
-using ClientDataHub;
 using System.Diagnostics;
-using Communication.Inner;
-using Communication.Core;
-using Communication.Outer;
 using UnityEngine.SceneManagement;
-using Communication.Control;
-using Spine.Unity;
-using Spine;
 using UnityEngine.Events;
-using Spine.Unity.AttachmentTools;
-using Communication.Field;
 using UnityEngine.EventSystems;
 
 namespace Torrelix.AutoGuide.ActionNode

@@ -1,3 +1,5 @@
+using Avabel.AutoGuide;
+using Avabel.AutoGuide.ActionNode;
 using Torrelix.AutoGuide;
 using System;
 using System.Collections.Generic;

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace GuildRoom
+{
+	public interface IFurnitureCreateCategoryManager
+	{
+		Coroutine UpdateCategories(Action dst);
+		CategoryBar.BarMetaData[] categories { get; }
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace GuildRoom
+{
+	public interface IFurnitureSaleManager
+	{
+		Coroutine Sell(Action<ServerApiResult> dst);
+		Furniture[] furnitures { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace GuildRoomEdit
+{
+	public interface IDefaultPatternManager
+	{
+		int ceiling { get; }
+		int floor { get; }
+		int wall { get; }
+	}
+}

@@ -1,0 +1,9 @@
+using GuildRoom;
+
+namespace GuildRoomEdit
+{
+	public interface IGoGuildRoomManager
+	{
+		void GoGuildRoom();
+	}
+}

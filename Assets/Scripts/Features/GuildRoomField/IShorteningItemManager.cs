@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace GuildRoomField
+{
+	public interface IShorteningItemManager
+	{
+		Coroutine Update( System.Action dst );
+		ShorteningBar.BarMetaData item { get; }
+	}
+}

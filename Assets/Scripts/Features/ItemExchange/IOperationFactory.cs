@@ -1,0 +1,9 @@
+namespace ItemExchange
+{
+	public interface IOperationFactory
+	{
+		ICategoryListAcquisition CreateCategoryListAcquisition();
+		IItemExchangeManager CreateItemExchangeManager();
+		IItemListAcquisition CreateItemListAcquisition();
+	}
+}

@@ -1,0 +1,8 @@
+namespace MobBook
+{
+	public interface IElementListAcquisition
+	{
+		void Update();
+		ElementBar.BarMetaData[] elements { get; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace MobBook
+{
+	public interface IRaceListAcquisition
+	{
+		void Update();
+		RaceBar.BarMetaData[] races { get; }
+	}
+}

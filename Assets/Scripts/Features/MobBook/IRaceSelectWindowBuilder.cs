@@ -1,0 +1,11 @@
+namespace MobBook
+{
+	public interface IRaceSelectWindowBuilder
+	{
+		void CreateWindow();
+		RaceSelectWindow GetWindow();
+		void SetBackButtonCommand();
+		void SetRaceBarCommand();
+		void SetRaces();
+	}
+}

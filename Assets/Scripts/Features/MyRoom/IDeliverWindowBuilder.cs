@@ -1,0 +1,11 @@
+namespace MyRoom
+{
+	public interface IDeliverWindowBuilder
+	{
+		void CreateWindow();
+		DeliverWindow GetWindow();
+		void SetCancelButtonCommand();
+		void SetDeliverItems();
+		void SetDeliverManager();
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace MyRoom
+{
+	public interface IModelRoomListAcquisition
+	{
+		UnityEngine.Coroutine UpdateStart(System.Action dst);
+		ModelRoomBar.BarMetaData[] model_rooms { get; }
+	}
+}

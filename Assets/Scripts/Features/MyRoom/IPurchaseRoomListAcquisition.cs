@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace MyRoom
+{
+	public interface IPurchaseRoomListAcquisition
+	{
+		Coroutine UpdateStart(Action dst);
+		PurchaseRoomBar.BarMetaData[] rooms { get; }
+	}
+}

@@ -1,0 +1,12 @@
+namespace MyRoomEnter
+{
+	public interface IMenuWindowBuilder
+	{
+		void CreateWindow();
+		MyRoomEnter.MenuWindow GetWindow();
+		void SetCloseButtonCommand();
+		void SetGoOtherRoomButtonCommand();
+		void SetHelpBookElement();
+		void SetRoomEnterManager();
+	}
+}

@@ -1,0 +1,14 @@
+using MyRoom;
+
+namespace MyRoomEnter
+{
+	public interface IOperationFactory
+	{
+		IEnterRoomListAcquisition CreateEnterRoomListAcquisition();
+		ILevelConditionAcquisition CreateLevelConditionAcquisition();
+		MyRoom.IPossessionMoneyAcquisition CreatePossessionMoenyAcquisition();
+		MyRoom.IRoomBuyManager CreateRoomBuyManager();
+		IRoomEnterManager CreateRoomEnterManager();
+		IRoomOpenStatusAcquisition CreateRoomOpenStatusAcquisition();
+	}
+}

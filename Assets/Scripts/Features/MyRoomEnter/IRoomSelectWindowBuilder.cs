@@ -1,0 +1,11 @@
+namespace MyRoomEnter
+{
+	public interface IRoomSelectWindowBuilder
+	{
+		void CreateWindow();
+		MyRoomEnter.RoomSelectWindow GetWindow();
+		void SetBackButtonCommand();
+		void SetRoomEnterManager();
+		void SetRoomListAcquisition();
+	}
+}

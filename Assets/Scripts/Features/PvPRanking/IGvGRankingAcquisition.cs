@@ -1,0 +1,7 @@
+namespace PvPRanking
+{
+	public interface IGvGRankingAcquisition
+	{
+		PeriodType period_type { get; set; }
+	}
+}

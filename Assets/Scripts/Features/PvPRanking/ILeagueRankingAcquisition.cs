@@ -1,0 +1,9 @@
+namespace PvPRanking
+{
+	public interface ILeagueRankingAcquisition
+	{
+		int job_id { get; set; }
+		PeriodType period_type { get; set; }
+		SearchType search_type { get; set; }
+	}
+}

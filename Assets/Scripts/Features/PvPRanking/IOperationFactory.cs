@@ -1,0 +1,9 @@
+namespace PvPRanking
+{
+	public interface IOperationFactory
+	{
+		IGvGRankingAcquisition CreateGvGRankingAcquisition();
+		ILeagueRankingAcquisition CreateLeagueRankingAcquisition();
+		IPvPRankingAcquisition CreatePvPRankingAcquisition();
+	}
+}

@@ -1,0 +1,9 @@
+namespace ReincarnationBonusSkillChange
+{
+	public interface IOperationFactory
+	{
+		ILeaningSkillListAcquisition CreateLeaningBonusSkillListAcquisition();
+		ISkillTypeChangeManager CreateSkillTypeChangeManager();
+		ISkillTypeListAcquisition CreateSkillTypeListAcquisition();
+	}
+}

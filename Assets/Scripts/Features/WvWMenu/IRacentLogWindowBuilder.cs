@@ -1,0 +1,10 @@
+namespace WvWMenu
+{
+	public interface IRacentLogWindowBuilder
+	{
+		void CreateWindow();
+		RacentLogWindow GetWindow();
+		void SetCloseButtonCommand();
+		void SetLogs();
+	}
+}

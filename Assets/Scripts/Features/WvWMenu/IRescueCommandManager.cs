@@ -1,0 +1,8 @@
+namespace WvWMenu
+{
+	public interface IRescueCommandManager
+	{
+		void Remark();
+		int field_no { set; }
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace WvWRank
+{
+	public interface ICrystalAcquisition
+	{
+		Coroutine UpdateStart(System.Action dst);
+		int crystal { get; }
+	}
+}

@@ -1,0 +1,12 @@
+namespace com.garnorex.auth
+{
+	/// <summary>
+	/// The terminal an account was authenticated on (AuthenticationState.ToAuthenticationType).
+	/// </summary>
+	public enum AuthenticationType
+	{
+		None,
+		Ios,
+		Android,
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// ConstData keys shared by the field scene; a key is the member's own name, as in GameConstants.
+/// </summary>
+public static class CommonConstants
+{
+	/// <summary>Guild-room field number: the channel number is not shown on that field's map name.</summary>
+	public const string GUILDROOM_BGDISPTIME_1SECONDS = "GUILDROOM_BGDISPTIME_1SECONDS";
+}

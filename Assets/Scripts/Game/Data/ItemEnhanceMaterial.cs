@@ -1,0 +1,4 @@
+/// <summary>Data carried in server replies and requests; fields as the callers read them.</summary>
+public class ItemEnhanceMaterial
+{
+}

@@ -1,0 +1,16 @@
+/// <summary>One held item (and how many of it) delivered to the my-room storage.</summary>
+public class MyRoomDeliveryItemInfo
+{
+	public long UniqueItemId;
+	public int ItemCount;
+
+	public MyRoomDeliveryItemInfo()
+	{
+	}
+
+	public MyRoomDeliveryItemInfo(long uniqueItemId, int itemCount)
+	{
+		UniqueItemId = uniqueItemId;
+		ItemCount = itemCount;
+	}
+}

@@ -1,0 +1,5 @@
+/// <summary>Data carried in server replies and requests; fields as the callers read them.</summary>
+public class ReincarnationHistoryInfo
+{
+	public int feature_no;
+}

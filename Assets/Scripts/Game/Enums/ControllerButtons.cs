@@ -1,0 +1,5 @@
+/// <summary>Buttons of a game pad.</summary>
+public enum ControllerButtons
+{
+	NONE = 0,
+}

@@ -1,0 +1,5 @@
+/// <summary>Group of mails a bulk mail operation applies to.</summary>
+public enum MailGroupType
+{
+	FRIEND = 0,
+}

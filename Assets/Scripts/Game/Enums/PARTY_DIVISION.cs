@@ -1,0 +1,4 @@
+/// <summary>Division of a party (how members share a party setting).</summary>
+public enum PARTY_DIVISION
+{
+}

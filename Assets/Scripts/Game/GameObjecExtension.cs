@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Extensions of GameObject.
+/// </summary>
+public static class GameObjecExtension
+{
+	/// <summary>Puts the object and everything below it on the layer.</summary>
+	public static void SetLayerIncludeChild(this GameObject obj, int layer)
+	{
+		if (obj == null)
+		{
+			return;
+		}
+		obj.layer = layer;
+		foreach (Transform child in obj.transform)
+		{
+			SetLayerIncludeChild(child.gameObject, layer);
+		}
+	}
+}

@@ -1,0 +1,260 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Function an NPC offers (the NPC master data's funcType). Besides choosing what a facility NPC
+/// opens, the value is reported to the server when a general NPC is talked to.
+/// </summary>
+public enum FuncType
+{
+	/// <summary>Talk only: the NPC's message and nothing else.</summary>
+	None = 0,
+	/// <summary>NPC shop; its manager (ShopWindowManager) is not written yet, so it opens nothing.</summary>
+	Shop = 1,
+	Warehouse = 2,
+	GoldWarehouse = 3,
+	AvatarWarehouse = 4,
+	Creation = 5,
+	Upgrade = 6,
+	JobChange = 7,
+	Reincarnation = 8,
+	HairSalon = 9,
+	Pet = 10,
+	Quest = 11,
+	Guild = 12,
+	GuildBoard = 13,
+	GuildGuardian = 14,
+	Transporter = 15,
+	Campaign = 16,
+	PvRoom = 17,
+	PvRanking = 18,
+	InspectionRanking = 19,
+	OfficialPv = 20,
+	League = 21,
+	TechBattle = 22,
+	PvPPreset = 23,
+	Siege = 24,
+	Defense = 25,
+	TotalPointRanking = 26,
+	Dungeon = 27,
+	RescueBoard = 28,
+	StreetStall = 29,
+	CrystalCase = 30,
+	ElementCase = 31,
+	RecyclePoint = 32,
+	WvWConsole = 33,
+}
+
+/// <summary>
+/// Flag shared by the field's popups: set while one NPC's dialog or facility window is open, so
+/// that taps on other NPCs are ignored until it closes.
+/// </summary>
+public static class ExtensionPopManager
+{
+	public static bool overlayPopup;
+}
+
+/// <summary>
+/// Runs what the field calls on a user operation: the work that must be done before a tapped NPC
+/// is handled, and the NPC's message followed by the window or manager of its function (shops,
+/// warehouses, crafting, job change, guild, PvP, dungeons...).
+/// </summary>
+public static class GlobalProcessCaller
+{
+	/// <summary>
+	/// Brings the field to a state where a user operation may open a window: a message window
+	/// still on screen is closed and the open shortcut menus are cancelled, so that nothing stays
+	/// over the UI the operation opens.
+	/// </summary>
+	public static IEnumerator BeforeUserOperationTask()
+	{
+		if (UGUI.PagedMessageWindow.IsCreated())
+		{
+			UGUI.PagedMessageWindow.DestroyWindow();
+			// Destroy takes effect at the end of the frame.
+			yield return null;
+		}
+		if (ShortCutManager.m_inst != null)
+		{
+			ShortCutManager.m_inst.AllButtonCancel();
+		}
+	}
+
+	/// <summary>
+	/// Shows the NPC's message (when it has one) and waits for the player to close it, then
+	/// opens the NPC's function and waits until its window is closed. The popup flag set by the
+	/// tap is cleared at the end, so the next NPC can be talked to.
+	/// </summary>
+	public static IEnumerator NPCMessageTask(string message, NPCElement npcElement, GameObject npcObject)
+	{
+		try
+		{
+			if (!string.IsNullOrEmpty(message))
+			{
+				UGUI.PagedMessageWindow window = UGUI.PagedMessageWindow.Create(null, 0f);
+				window.SetMessageInfo(message, npcElement.name);
+				while (window != null)
+				{
+					yield return null;
+				}
+			}
+			// Only facility NPCs open a function; general NPCs just talk.
+			if (npcElement.objType == 2)
+			{
+				IEnumerator function = ExecFunctionTask(npcElement);
+				while (function.MoveNext())
+				{
+					yield return function.Current;
+				}
+			}
+		}
+		finally
+		{
+			ExtensionPopManager.overlayPopup = false;
+		}
+	}
+
+	private static IEnumerator ExecFunctionTask(NPCElement npc)
+	{
+		switch ((FuncType)npc.funcType)
+		{
+		case FuncType.Warehouse:
+			yield return WaitClose(WarehouseWindowManager.Create());
+			break;
+		case FuncType.GoldWarehouse:
+			yield return WaitClose(GoldWarehouse.Control.GoldWarehouseTaskSelectController.Create());
+			break;
+		case FuncType.AvatarWarehouse:
+			yield return AvatarWareHouse.AvatarWarehouseManager.Exec();
+			break;
+		case FuncType.Creation:
+			yield return WaitClose(CreateWindowManager.CreateWindowManagerCreate(npc.shopNo));
+			break;
+		case FuncType.Upgrade:
+			yield return WaitClose(CreateMenu<UpgradeUISelectMenu>("UpgradeUISelectMenu"));
+			break;
+		case FuncType.JobChange:
+			yield return WaitClose(JobWindowManager.Create(npc));
+			break;
+		case FuncType.Reincarnation:
+			yield return WaitClose(ReincarnationManager.Create());
+			break;
+		case FuncType.HairSalon:
+			yield return WaitClose(HairSalonManager.Create());
+			break;
+		case FuncType.Pet:
+			yield return WaitClose(PetWindowManager.Create());
+			break;
+		case FuncType.Quest:
+			yield return WaitClose(CreateMenu<QuestNpcMenu>("QuestNpcMenu"));
+			break;
+		case FuncType.Guild:
+			yield return WaitClose(GetGuildManager().GuildNpcMenuCreate());
+			break;
+		case FuncType.GuildBoard:
+			yield return WaitClose(GetGuildManager().GuildBoardMenuCreate());
+			break;
+		case FuncType.GuildGuardian:
+			yield return WaitClose(GuildGuardianWindow.Create(null));
+			break;
+		case FuncType.Transporter:
+			yield return WaitClose(TransporterNpcMenu.Create(null, npc.fieldNo, npc.shopNo));
+			break;
+		case FuncType.Campaign:
+			yield return WaitClose(UnitCampaignControl.Create(npc));
+			break;
+		case FuncType.PvRoom:
+			PvRoomWindowManager pvRoom = CreateMenu<PvRoomWindowManager>("PvRoomWindowManager");
+			pvRoom.NPCShopNo = npc.shopNo;
+			yield return WaitClose(pvRoom);
+			break;
+		case FuncType.PvRanking:
+			yield return WaitClose(PvRankingMenu.Create());
+			break;
+		case FuncType.InspectionRanking:
+			yield return WaitClose(InspectionRanking.InspectionRankingWindow.Create());
+			break;
+		case FuncType.OfficialPv:
+			yield return WaitClose(OfficialPvMenuManager.Create(npc.npcNo, new int[] { npc.shopNo }));
+			break;
+		case FuncType.League:
+			yield return WaitClose(LeagueMenuWindow.Create());
+			break;
+		case FuncType.TechBattle:
+			yield return WaitClose(TechBattleManager.Create(npc));
+			break;
+		case FuncType.PvPPreset:
+			yield return PresetPvP.PvPPresetManager.Exec(npc);
+			break;
+		case FuncType.Siege:
+			yield return WaitClose(SiegeMenuWindowManager.Create(npc.npcNo, SiegeMenuWindow.CreateMode.Home));
+			break;
+		case FuncType.Defense:
+			yield return WaitClose(DefenseAcceptanceMode.Create(npc));
+			break;
+		case FuncType.TotalPointRanking:
+			TotalPointRankingManager ranking = CreateMenu<TotalPointRankingManager>("TotalPointRankingManager");
+			ranking.NPCNo = npc.npcNo;
+			yield return WaitClose(ranking);
+			break;
+		case FuncType.Dungeon:
+			DungeonSelectMenu dungeon = CreateMenu<DungeonSelectMenu>("menu/DungeonSelect");
+			dungeon.npcElement = npc;
+			yield return WaitClose(dungeon);
+			break;
+		case FuncType.RescueBoard:
+			bool rescueClosed = false;
+			RescueBoard.Ctrl.RescueBoardController.Create(() => rescueClosed = true);
+			while (!rescueClosed)
+			{
+				yield return null;
+			}
+			break;
+		case FuncType.StreetStall:
+			yield return WaitClose(StreetStallManager.Create());
+			break;
+		case FuncType.CrystalCase:
+			yield return WaitClose(CrystalCaseManager.CreateNPC(npc.npcNo));
+			break;
+		case FuncType.ElementCase:
+			yield return WaitClose(ElementCaseManager.CreateNPC(npc.npcNo));
+			break;
+		case FuncType.RecyclePoint:
+			yield return RecyclePoint.RecyclePointExec.Exec();
+			break;
+		case FuncType.WvWConsole:
+			yield return WaitClose(WvWConsole.MainWindow2.Create(npc.npcNo));
+			break;
+		}
+	}
+
+	/// <summary>Creates the menu prefab of the given path under the UI root.</summary>
+	private static T CreateMenu<T>(string path) where T : Component
+	{
+		return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, path).GetComponent<T>();
+	}
+
+	private static GuildManager GetGuildManager()
+	{
+		if (GuildManager.m_inst == null)
+		{
+			new GameObject(typeof(GuildManager).Name).AddComponent<GuildManager>();
+		}
+		return GuildManager.m_inst;
+	}
+
+	private static IEnumerator WaitClose(Component component)
+	{
+		return WaitClose(component != null ? component.gameObject : null);
+	}
+
+	/// <summary>Waits until the opened window's object is destroyed (Unity's null check).</summary>
+	private static IEnumerator WaitClose(GameObject window)
+	{
+		while (window != null)
+		{
+			yield return null;
+		}
+	}
+}

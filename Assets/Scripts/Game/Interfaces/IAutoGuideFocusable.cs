@@ -1,0 +1,5 @@
+/// <summary>UI the auto-guide can point the player at.</summary>
+public interface IAutoGuideFocusable
+{
+	void SetAutoGuideFocus(object parameter);
+}

@@ -1,0 +1,5 @@
+/// <summary>Action bound to a button.</summary>
+public interface ICommand
+{
+	void Execute();
+}

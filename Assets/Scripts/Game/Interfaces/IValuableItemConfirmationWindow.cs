@@ -1,0 +1,5 @@
+/// <summary>Confirmation shown before valuable items are used up (NGUI or plain window).</summary>
+public interface IValuableItemConfirmationWindow
+{
+	void SetItemNameText(FullItemInfo[] items);
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>Holds the texture of a mini map object.</summary>
+public class MiniMapTexture : MonoBehaviour
+{
+	public Texture m_Texture;
+}

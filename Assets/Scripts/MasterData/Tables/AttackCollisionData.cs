@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>GlobalResources.attackCollisionData: rows of AttackCollisionElement, found by the first column of the file.</summary>
+public class AttackCollisionData : MasterTable<AttackCollisionData, AttackCollisionElement>
+{
+}
+
+/// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
+public class AttackCollisionElement
+{
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>Data the callers read (its fields as they use them).</summary>
+public class DefenseRewardElement
+{
+	public enum Rank
+	{
+		A,
+		B,
+		C,
+		E,
+		None,
+		S,
+	}
+
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>Data the callers read (its fields as they use them).</summary>
+public class FacilityData
+{
+	public int charactor_no;
+	public int exp_long;
+	public int facility_no;
+}

@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>Data the callers read (its fields as they use them).</summary>
+public class GuardianDeliveData
+{
+	public int guardian;
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>GlobalResources.pvRuleData: rows of PvRuleElement, found by the first column of the file.</summary>
+public class PvRuleData : MasterTable<PvRuleData, PvRuleElement>
+{
+	/// <summary>The rows whose shopNo is the value.</summary>
+	public PvRuleElement[] findShopNoList(long value) { return FindByColumn("shopNo", value); }
+}
+
+/// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
+public class PvRuleElement
+{
+	public const int DEFAULT_LOW_LIMIT_LEVEL = 1;
+
+	public enum TeamType
+	{
+		A,
+		All,
+		B,
+		CLAN,
+		DEFAULT,
+		EACH,
+		HowTo_NULL,
+		HowTo_select,
+		INDIVIDUAL,
+		INVALID,
+		MULTI,
+		NONE,
+		None,
+		Normal,
+		Single,
+		TEAM,
+		TEAM_NONE,
+		TWO,
+		UNDEFINED,
+	}
+
+	public int id;
+	public bool isNotEditLevel;
+	public bool isNotEditPassword;
+	public bool isNotEditPlayTime;
+	public bool isNotEditRoomName;
+	public bool isWatch;
+	public string jpDesc;
+	public string jpName;
+	public int[] killNumList;
+	public int[] limitTimeList;
+	public int[] mapList;
+	public int[] personNumList;
+	public int shopNo;
+	public int teamType;
+}

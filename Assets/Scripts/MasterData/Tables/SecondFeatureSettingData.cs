@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>GlobalResources.secondFeatureSettingData: rows of SecondFeatureSettingElement, found by the first column of the file.</summary>
+public class SecondFeatureSettingData : MasterTable<SecondFeatureSettingData, SecondFeatureSettingElement>
+{
+}
+
+/// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
+public class SecondFeatureSettingElement
+{
+	public bool IsStoneUnlockOk;
+	public int[] needMasterJobIDList;
+	public int[] unlockItemDict;
+	public int unlockLevel;
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>GlobalResources.siegeObjectData: rows of SiegeObjectElement, found by the first column of the file.</summary>
+public class SiegeObjectData : MasterTable<SiegeObjectData, SiegeObjectElement>
+{
+	public SiegeObjectElement FindByID(long key) { return find(key); }
+	/// <summary>The rows whose portalNo is the value.</summary>
+	public SiegeObjectElement[] FindByPortalNo(long value) { return FindByColumn("portalNo", value); }
+}
+
+/// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
+public class SiegeObjectElement
+{
+	public int fieldNo;
+	public int id;
+	public int portalNo;
+	public int pos;
+	public int rot;
+	public string var_name;
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>GlobalResources.technicalBattleData: rows of TechnicalBattleElement, found by the first column of the file.</summary>
+public class TechnicalBattleData : MasterTable<TechnicalBattleData, TechnicalBattleElement>
+{
+}
+
+/// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
+public class TechnicalBattleElement
+{
+	public enum Type
+	{
+		COMBO_RUN,
+		EVERYTIME,
+		Invincible,
+		KILLER,
+		MULTI,
+		None,
+		Pursuit,
+		QUICK_RUN,
+		SINGLE,
+		SURVIVAL,
+		Score,
+		Speed,
+		Time,
+		TotalDamage,
+		TotalHeal,
+		grade_rank_normal_first,
+		grade_rank_wm_first,
+		grade_rank_wm_second,
+	}
+
+	public enum ConsumeType
+	{
+		Agreement,
+		ENTER,
+	}
+
+	public enum Course
+	{
+		Advance,
+		BATTLE_ROYAL,
+		Demon,
+		Easy,
+		Extreme,
+		GUILD,
+		Light,
+		NORMAL,
+		None,
+		PARTY,
+		Raid,
+		SINGLE,
+		SPECIAL,
+	}
+
+	public int campaignId;
+	public int consumeType;
+	public int cost_dp;
+	public int course;
+	public int courses;
+	public string description;
+	public System.DateTime dispEndDate;
+	public System.DateTime dispStartDate;
+	public bool disp_flg;
+	public int dpMagnification;
+	public System.DateTime endDate;
+	public System.DateTime endDateTime;
+	public int expMagnification;
+	public int id;
+	public bool isDailyQuest;
+	public bool isGuerrillaRaidQuest;
+	public bool isMultiRush;
+	public bool isPermitLocale;
+	public bool isTimeLimitSet;
+	public bool isWorldBossQuest;
+	public bool isWorldQuest;
+	public int jexpMagnification;
+	public int key_Item;
+	public int limit_time;
+	public int lv_limit;
+	public int map_no;
+	public int moneyMagnification;
+	public string name;
+	public int participationNum;
+	public int shop_no;
+	public int special_trigger;
+	public System.DateTime startDate;
+	public System.DateTime startDateTime;
+	public string supposition_inspection;
+	public int type;
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>GlobalResources.technicalBattleRewardData: rows of TechnicalBattleRewardElement, found by the first column of the file.</summary>
+public class TechnicalBattleRewardData : MasterTable<TechnicalBattleRewardData, TechnicalBattleRewardElement>
+{
+}
+
+/// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
+public class TechnicalBattleRewardElement
+{
+	public int judge;
+	public int rank;
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>GlobalResources.totalPointRankingEventPointRewardData: rows of TotalPointRankingEventPointRewardElement, found by the first column of the file.</summary>
+public class TotalPointRankingEventPointRewardData : MasterTable<TotalPointRankingEventPointRewardData, TotalPointRankingEventPointRewardElement>
+{
+	/// <summary>Every row of the key (rows may share a key).</summary>
+	public TotalPointRankingEventPointRewardElement[] findArray(long key) { return FindKeyArray(key); }
+}
+
+/// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
+public class TotalPointRankingEventPointRewardElement
+{
+	public int[] rewardItem;
+	public int[] rewardItemNum;
+	public int rewardMaxRank;
+	public int rewardMinRank;
+	public int rewardPoint;
+	public int rewardShopCoin;
+}

@@ -1,0 +1,7 @@
+namespace MasterData
+{
+	/// <summary>Named by CommonApi.27.cs (an alias); no caller reads it.</summary>
+	public class time_bonus_map_data
+	{
+	}
+}

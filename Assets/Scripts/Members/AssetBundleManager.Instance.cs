@@ -1,0 +1,8 @@
+public partial class AssetBundleManager
+{
+	/// <summary>Makes this manager the one AssetBundleManager.inst returns (CommonApi.InitAssetBundleManagerStart).</summary>
+	public void Instanciate()
+	{
+		m_inst = this;
+	}
+}

@@ -1,0 +1,309 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The start-up routines InitGameSystem's methods hand out. Each runs the step of the same name written in
+/// the other InitGameSystem files (showRetry3Dlg, checkUnderReview, checkVersion ...), started on first MoveNext.
+/// </summary>
+public partial class InitGameSystem
+{
+	/// <summary>An enumerator that runs the routine Body builds, built when it is first moved.</summary>
+	private abstract class BodyRoutine : IEnumerator<object>, IDisposable, IEnumerator
+	{
+		private IEnumerator body;
+		private object current;
+
+		protected abstract IEnumerator Body();
+
+		public object Current
+		{
+			get { return current; }
+		}
+
+		public bool MoveNext()
+		{
+			if (body == null)
+			{
+				body = Body();
+			}
+			bool more = body != null && body.MoveNext();
+			current = more ? body.Current : null;
+			return more;
+		}
+
+		public void Reset()
+		{
+			throw new NotSupportedException();
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+
+	private sealed partial class StartRoutine
+	{
+		// The compiled routine's closure holders (its scope fields); this routine keeps its locals in
+		// StartBody, so they hold nothing.
+		private sealed class Scope1 { }
+		private sealed class Scope2 { }
+		private sealed class Scope3 { }
+		private sealed class Scope4 { }
+		private sealed class Scope5 { }
+		private sealed class Scope6 { }
+		private sealed class Scope7 { }
+
+		private IEnumerator body;
+
+		public object Current
+		{
+			get { return current; }
+		}
+
+		public bool MoveNext()
+		{
+			if (disposing)
+			{
+				return false;
+			}
+			if (body == null)
+			{
+				startTime = DateTime.Now;
+				body = owner.StartBody();
+			}
+			state++;
+			bool more = body.MoveNext();
+			current = more ? body.Current : null;
+			return more;
+		}
+
+		public void Reset()
+		{
+			throw new NotSupportedException();
+		}
+
+		public void Dispose()
+		{
+			disposing = true;
+		}
+	}
+
+	/// <summary>
+	/// The start-up steps in the order of InitErrorCode: version gate, review, maintenance (a false result
+	/// stops here), browser, title gate, data revision, language pack, system data, then the terms. charaCount
+	/// is left unknown, which sends the logo scene on to the opening.
+	/// </summary>
+	private IEnumerator StartBody()
+	{
+		load_status_repo = new LoadingStatusReporter();
+		load_status_repo.Init();
+		CheckFreeMemorySpace();
+
+		yield return VersionCheck(this);
+		SubtaskCountUp();
+		updateProgress();
+
+		yield return CheckReviewInfo(null);
+		SubtaskCountUp();
+		updateProgress();
+
+		bool maintenanceOk = false;
+		yield return CheckMaintenanceState(ok => maintenanceOk = ok, null);
+		if (!maintenanceOk)
+		{
+			yield break;
+		}
+		SubtaskCountUp();
+		updateProgress();
+
+		yield return CheckOpenBrowser(null);
+		yield return CheckDispTitle(null);
+		SubtaskCountUp();
+		updateProgress();
+
+		yield return DownloadSystemDatRevisionInfo();
+		yield return LoadMultiLanguage();
+		yield return LoadSystemData();
+		yield return DisplayTermsOfService();
+		yield return wait_for_init_scene();
+
+		load_status_repo.Finish();
+		IsDoneInit = true;
+	}
+
+	private sealed class DisplayTermsOfServiceRoutine : BodyRoutine
+	{
+		protected override IEnumerator Body()
+		{
+			return TermAgreeCheckTask();
+		}
+	}
+
+	private sealed class ShowOfficialSiteDialogRoutine : BodyRoutine
+	{
+		internal string msg;
+		internal string err_code;
+		internal string err_text;
+		internal bool useRetry;
+		internal InitGameSystem owner;
+
+		protected override IEnumerator Body()
+		{
+			return owner.showRetry3Dlg(msg, err_code, err_text, useRetry);
+		}
+	}
+
+	/// <summary>showRetry3Dlg for callers without an InitGameSystem (it reads no state of its own).</summary>
+	private sealed class OfficialSiteDialogTaskRoutine : BodyRoutine
+	{
+		internal string msg;
+		internal string err_code;
+		internal string err_text;
+		internal bool useRetry;
+
+		protected override IEnumerator Body()
+		{
+			return WithStepObject(o => o.showRetry3Dlg(msg, err_code, err_text, useRetry));
+		}
+	}
+
+	private sealed class ShowErrorDialogRoutine : BodyRoutine
+	{
+		internal string msg;
+		internal string err_text;
+		internal InitGameSystem owner;
+
+		protected override IEnumerator Body()
+		{
+			return owner.showRetryDlg(msg, null, err_text, null);
+		}
+	}
+
+	private sealed class ShowDialogRoutine : BodyRoutine
+	{
+		internal string msg;
+		internal InitGameSystem owner;
+
+		protected override IEnumerator Body()
+		{
+			return owner.showMessageDlg(msg);
+		}
+	}
+
+	private sealed class WaitForInitPlayerCtrlRoutine : BodyRoutine
+	{
+		protected override IEnumerator Body()
+		{
+			while (PlayerController.inst == null)
+			{
+				yield return null;
+			}
+		}
+	}
+
+	private sealed class WaitForInitSceneRoutine : BodyRoutine
+	{
+		internal InitGameSystem owner;
+
+		protected override IEnumerator Body()
+		{
+			return owner.unity_init_task();
+		}
+	}
+
+	/// <summary>The version gate; without an InitGameSystem it runs on a step object of its own.</summary>
+	private sealed class VersionCheckRoutine : BodyRoutine
+	{
+		internal InitGameSystem initGameSystem;
+
+		protected override IEnumerator Body()
+		{
+			return (initGameSystem != null) ? initGameSystem.initGameSystemProc() : WithStepObject(o => o.initGameSystemProc());
+		}
+	}
+
+	private sealed class ServerVersionCheckRoutine : BodyRoutine
+	{
+		protected override IEnumerator Body()
+		{
+			return WithStepObject(o => o.getServerVersion());
+		}
+	}
+
+	private sealed class CheckReviewInfoRoutine : BodyRoutine
+	{
+		internal string webApiRequestParam;
+		internal InitGameSystem owner;
+
+		protected override IEnumerator Body()
+		{
+			return owner.checkUnderReview();
+		}
+	}
+
+	private sealed class CheckMaintenanceStateRoutine : BodyRoutine
+	{
+		internal Action<bool> result;
+		internal string webApiRequestParam;
+		internal InitGameSystem owner;
+
+		protected override IEnumerator Body()
+		{
+			return owner.checkVersion(result);
+		}
+	}
+
+	private sealed class CheckOpenBrowserRoutine : BodyRoutine
+	{
+		internal string webApiRequestParam;
+		internal InitGameSystem owner;
+
+		protected override IEnumerator Body()
+		{
+			return owner.checkFirstOpenBrowser();
+		}
+	}
+
+	private sealed class CheckDispTitleRoutine : BodyRoutine
+	{
+		internal string webApiRequestParam;
+		internal InitGameSystem owner;
+
+		protected override IEnumerator Body()
+		{
+			return owner.StartWebAPI(webApiRequestParam);
+		}
+	}
+
+	private sealed class DownloadSystemDatRevisionInfoRoutine : BodyRoutine
+	{
+		internal InitGameSystem owner;
+
+		protected override IEnumerator Body()
+		{
+			return owner.LoadXlsDatRevisionInfo();
+		}
+	}
+
+	/// <summary>
+	/// Runs a step on an InitGameSystem of its own, on an inactive object (so its Start never runs), and
+	/// removes the object when the step ends.
+	/// </summary>
+	private static IEnumerator WithStepObject(Func<InitGameSystem, IEnumerator> step)
+	{
+		GameObject obj = new GameObject("InitSystemStep");
+		obj.SetActive(false);
+		InitGameSystem sys = obj.AddComponent<InitGameSystem>();
+		sys.AllowShowDialog = true;
+		try
+		{
+			yield return step(sys);
+		}
+		finally
+		{
+			Destroy(obj);
+		}
+	}
+}

@@ -1,0 +1,130 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// NetManager members the rest of the code calls that no part of NetManager declares.
+/// </summary>
+public partial class NetManager : MonoBehaviour
+{
+	/// <summary>
+	/// States of the KPI login sequence (CommonApi.KpiCallTask waits on them).
+	/// </summary>
+	public enum UserState : int
+	{
+		None = 0,
+		LOGIN_INFORMING,
+		KPI_INFORM,
+	}
+
+	/// <summary>
+	/// Id of the server the KPI connection is talking to; 0 until the server has told it.
+	/// </summary>
+	public int dstServerId { get; set; }
+
+	public UserState curUserState { get; set; }
+
+	/// <summary>
+	/// True when the server has refused the request (its analysis type turned to the error type).
+	/// </summary>
+	private bool IsErrorPacketType(PacketType type)
+	{
+		return type == PacketType.PACKET_TYPE_ERROR;
+	}
+
+	/// <summary>
+	/// 認証開始。失敗時はダイアログを表示して再認証する
+	/// </summary>
+	IEnumerator StartAuthInternal(Action<int, bool> dest, HostAndPort[] candidacyHosts)
+	{
+		return StartAuth(dest, candidacyHosts);
+	}
+
+	/// <summary>
+	/// Hosts to authenticate against: the one last connected to when its port is known, else the
+	/// mapping's title servers.
+	/// </summary>
+	HostAndPort[] GetConnectedHostMapping(ServerMappingInfoList hostMapping, bool isTitle)
+	{
+		if (last_connect_port != 0)
+		{
+			return new HostAndPort[] { hostMapping.GetHost(last_connect_port, hostMapping.GetTitleServerHostRandom()) };
+		}
+		return hostMapping.GetTitleServerHostArray(isTitle);
+	}
+
+	/// <summary>
+	/// Opens the game connection to the given host; false when it cannot be reached.
+	/// </summary>
+	public bool Connect(HostAndPort host)
+	{
+		CloseSocket();
+		TcpSocketWrapper socket = new TcpSocketWrapper();
+		if (!socket.setupSocket(host.host, host.port))
+		{
+			return false;
+		}
+		socketWapper = socket;
+		hostAndPort = host;
+		return true;
+	}
+
+	public void Close()
+	{
+		CloseSocket();
+	}
+
+	public void Disconnect()
+	{
+		CloseSocket();
+	}
+
+	/// <summary>
+	/// Records the host being tried as the current server host.
+	/// </summary>
+	public void UpdateServerHost(HostAndPort host)
+	{
+		hostAndPort = host;
+	}
+
+	/// <summary>
+	/// Sends the account's auth request on the open connection; dst gets the reply. The credentials
+	/// are the current account's, which AuthRequest reads from the AccountInfo.
+	/// </summary>
+	public Coroutine readyAuthorized(Action<AuthResponse> dst, params object[] credentials)
+	{
+		return ExchangePacket<AuthResponse>(dst, new AuthRequest(accinfo, ServerInfo.currentServerInfo.proxyWebSiteCode));
+	}
+
+	/// <summary>
+	/// Sends the request and waits up to timeOut seconds for its reply T, handing the reply to no
+	/// one: the caller has subscribed to T beforehand and gets it there (CommonApi friend/party asks).
+	/// </summary>
+	public Coroutine ExchangePacket<T>(RequestPacket requestPaket, float timeOut) where T : ResponsePacket
+	{
+		return StartCoroutine(ExchangePacketInternal<T>(delegate(T response) { }, requestPaket, timeOut));
+	}
+
+	/// <summary>
+	/// Enters the field the map-in reply names.
+	/// </summary>
+	IEnumerator ChangeField(string sceneName, MobfieldInResponse mobfieldin, PvpRoomDetailInfo? roomDetailInfo)
+	{
+		channelFieldNo = mobfieldin.inFieldNumber;
+		LastEnteredFieldNo = mobfieldin.inFieldNumber;
+		yield return null;
+	}
+
+	/// <summary>
+	/// After the connection was lost during login: log in again.
+	/// </summary>
+	void SceneReloginProssec()
+	{
+		ReloginStart();
+	}
+
+	public static void NetLog(string message)
+	{
+		Debug.Log(message);
+	}
+}

@@ -1,0 +1,14 @@
+[Packet(PacketType.ACHIEVE_GAIN_ALL_REQ2)]
+public class AchieveGainAllRequestPacket : RequestPacket
+{
+	public bool to_garage;
+
+	public AchieveGainAllRequestPacket(bool to_garage)
+	{
+		this.to_garage = to_garage;
+	}
+
+	public AchieveGainAllRequestPacket()
+	{
+	}
+}

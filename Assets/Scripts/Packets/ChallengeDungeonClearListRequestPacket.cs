@@ -1,0 +1,7 @@
+[Packet(PacketType.CHALLENGE_DUNGEON_CLEAR_LIST_REQ2, typeof(ChallengeDungeonClearListResponsePacket))]
+public class ChallengeDungeonClearListRequestPacket : RequestPacket
+{
+	public ChallengeDungeonClearListRequestPacket()
+	{
+	}
+}

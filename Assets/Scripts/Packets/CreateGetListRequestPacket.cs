@@ -1,0 +1,7 @@
+[Packet(PacketType.CREATE_GET_LIST_REQ, typeof(CreationListResponsePacket))]
+public class CreateGetListRequestPacket : RequestPacket
+{
+	public CreateGetListRequestPacket()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+[Packet(PacketType.CRYSTAL_CASE_LIST_REQ2, typeof(CrystalCaseListResponse))]
+public class CrystalCaseListRequestPacket : RequestPacket
+{
+	public CrystalCaseListRequestPacket()
+	{
+	}
+}

@@ -1,0 +1,22 @@
+[Packet(PacketType.DELETE_SEND_FRIEND_MAIL_REQ, typeof(DeleteSendFriendMailResponsePacket))]
+public class DeleteSendFriendMailRequestPacket : RequestPacket
+{
+	public int[] mailIds;
+
+	public DeleteSendFriendMailRequestPacket()
+	{
+	}
+
+	public DeleteSendFriendMailRequestPacket(int[] mailIds)
+	{
+		this.mailIds = mailIds;
+	}
+}
+
+[Packet(PacketType.DELETE_SEND_FRIEND_MAIL_RES)]
+public class DeleteSendFriendMailResponsePacket : ResponsePacket
+{
+	public ServerApiResult result;
+
+	public ServerApiResult Result { get { return result; } }
+}

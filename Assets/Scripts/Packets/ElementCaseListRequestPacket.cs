@@ -1,0 +1,7 @@
+[Packet(PacketType.ELEMENT_CASE_LIST_REQ2, typeof(ElementCaseListResponse))]
+public class ElementCaseListRequestPacket : RequestPacket
+{
+	public ElementCaseListRequestPacket()
+	{
+	}
+}

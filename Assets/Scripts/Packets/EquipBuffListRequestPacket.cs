@@ -1,0 +1,7 @@
+[Packet(PacketType.EQUIP_BUFF_LIST_REQ2)]
+public class EquipBuffListRequestPacket : RequestPacket
+{
+	public EquipBuffListRequestPacket()
+	{
+	}
+}

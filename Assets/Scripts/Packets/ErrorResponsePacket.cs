@@ -1,0 +1,4 @@
+[Packet(PacketType.PACKET_TYPE_ERROR)]
+public class ErrorResponsePacket : ResponsePacket
+{
+}

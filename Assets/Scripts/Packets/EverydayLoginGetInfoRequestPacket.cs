@@ -1,0 +1,7 @@
+[Packet(PacketType.EVERYDAY_LOGIN_GET_INFO_REQ2, typeof(EverydayLoginGetInfoResponsePacket))]
+public class EverydayLoginGetInfoRequestPacket : RequestPacket
+{
+	public EverydayLoginGetInfoRequestPacket()
+	{
+	}
+}

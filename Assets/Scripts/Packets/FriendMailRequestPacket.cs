@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+[Packet(PacketType.FRIEND_MAIL_REQ, typeof(FriendMailResponsePacket))]
+public class FriendMailRequestPacket : RequestPacket
+{
+	public short pos;
+	public short len;
+
+	public FriendMailRequestPacket()
+	{
+	}
+
+	public FriendMailRequestPacket(short pos, short len)
+	{
+		this.pos = pos;
+		this.len = len;
+	}
+
+	/// <summary>
+	/// Loads len mails starting at pos.
+	/// </summary>
+	public static FriendMailRequestPacket MailLoad(short pos, short len)
+	{
+		return new FriendMailRequestPacket(pos, len);
+	}
+}
+
+[Packet(PacketType.FRIEND_MAIL_RES)]
+public class FriendMailResponsePacket : ResponsePacket
+{
+	public List<MailInfo> MailInfos;
+	public int mails;
+}

@@ -1,0 +1,14 @@
+[Packet(PacketType.GUILD_GUARDIAN_GET_INFO_L_ALL_ALLIANCE_REQ, typeof(GuildGuardianGetInfoLAllAllianceResponse))]
+public class GuildGuardianGetInfoLAllAllianceRequest : RequestPacket
+{
+	public GuildGuardianGetInfoLAllAllianceRequest()
+	{
+	}
+}
+
+[Packet(PacketType.GUILD_GUARDIAN_GET_INFO_L_ALL_ALLIANCE_RES)]
+public class GuildGuardianGetInfoLAllAllianceResponse : ResponsePacket
+{
+	public int list;
+	public GuardianData[] infoS;
+}

@@ -1,0 +1,14 @@
+[Packet(PacketType.GUILD_GUARDIAN_GET_INFO_REQ, typeof(GuildGuardianGetInfoResponse))]
+public class GuildGuardianGetInfoRequest : RequestPacket
+{
+	public GuildGuardianGetInfoRequest()
+	{
+	}
+}
+
+[Packet(PacketType.GUILD_GUARDIAN_GET_INFO_RES)]
+public class GuildGuardianGetInfoResponse : ResponsePacket
+{
+	public int list;
+	public GuardianData[] infoS;
+}

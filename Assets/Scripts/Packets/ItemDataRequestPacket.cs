@@ -1,0 +1,14 @@
+/// <summary>
+/// Asks for the item details of the given kinds.
+/// </summary>
+[Packet(PacketType.ITEM_DATA_REQ)]
+public class ItemDataRequestPacket : RequestPacket
+{
+	public enum Type
+	{
+		WEAPON,
+		CLOTHING,
+	}
+
+	public Type[] types;
+}

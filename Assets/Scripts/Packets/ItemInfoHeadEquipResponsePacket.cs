@@ -1,0 +1,5 @@
+[Packet(PacketType.ITEM_INFO_HEAD_EQUIP_RES)]
+public class ItemInfoHeadEquipResponsePacket : ResponsePacket
+{
+	public long inUniqueNo;
+}

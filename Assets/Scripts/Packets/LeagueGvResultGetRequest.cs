@@ -1,0 +1,10 @@
+[Packet(PacketType.LEAGUE_GV_RESULT_GET_REQ)]
+public class LeagueGvResultGetRequest : RequestPacket
+{
+	public int season;
+	public int rule_type;
+
+	public LeagueGvResultGetRequest()
+	{
+	}
+}

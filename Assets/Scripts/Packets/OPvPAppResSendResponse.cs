@@ -1,0 +1,5 @@
+[Packet(PacketType.O_PV_P_APP_RES_SEND_RES)]
+public class OPvPAppResSendResponse : ResponsePacket
+{
+	public ServerApiResult result;
+}

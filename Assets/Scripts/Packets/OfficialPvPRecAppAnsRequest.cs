@@ -1,0 +1,14 @@
+[Packet(PacketType.OFFICIAL_PV_P_REC_APP_ANS_REQ)]
+public class OfficialPvPRecAppAnsRequest : RequestPacket
+{
+	public int value;
+
+	public OfficialPvPRecAppAnsRequest()
+	{
+	}
+
+	public OfficialPvPRecAppAnsRequest(int value)
+	{
+		this.value = value;
+	}
+}

@@ -1,0 +1,14 @@
+[Packet(PacketType.OFFICIAL_PV_P_RECRUIT_ON_OFF_REQ)]
+public class OfficialPvPRecruitOnOffRequestPacket : RequestPacket
+{
+	public int value;
+
+	public OfficialPvPRecruitOnOffRequestPacket()
+	{
+	}
+
+	public OfficialPvPRecruitOnOffRequestPacket(int value)
+	{
+		this.value = value;
+	}
+}

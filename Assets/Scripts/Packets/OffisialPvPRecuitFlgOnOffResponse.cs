@@ -1,0 +1,5 @@
+[Packet(PacketType.OFFISIAL_PV_P_RECUIT_FLG_ON_OFF_RES)]
+public class OffisialPvPRecuitFlgOnOffResponse : ResponsePacket
+{
+	public ServerApiResult result;
+}

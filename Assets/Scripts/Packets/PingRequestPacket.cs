@@ -1,0 +1,7 @@
+[Packet(PacketType.PACKET_TYPE_PING)]
+public class PingRequestPacket : RequestPacket
+{
+	public PingRequestPacket()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+[Packet(PacketType.PACKET_TYPE_PORTAL_SPAWN)]
+public class PortalSpawnResponsePacket : ResponsePacket
+{
+	public int inX;
+	public int inY;
+	public int inZ;
+}

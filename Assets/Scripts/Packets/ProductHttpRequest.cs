@@ -1,0 +1,7 @@
+[Packet(PacketType.PRODUCT_HTTP_REQ)]
+public class ProductHttpRequest : RequestPacket
+{
+	public ProductHttpRequest()
+	{
+	}
+}

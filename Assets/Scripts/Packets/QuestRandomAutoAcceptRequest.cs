@@ -1,0 +1,22 @@
+[Packet(PacketType.QUEST_RANDOM_AUTO_ACCEPT_REQ, typeof(QuestRandomAutoAcceptResponse))]
+public class QuestRandomAutoAcceptRequest : RequestPacket
+{
+	public int questId;
+	public bool flag;
+
+	public QuestRandomAutoAcceptRequest()
+	{
+	}
+
+	public QuestRandomAutoAcceptRequest(int questId, bool flag)
+	{
+		this.questId = questId;
+		this.flag = flag;
+	}
+}
+
+[Packet(PacketType.QUEST_RANDOM_AUTO_ACCEPT_RES)]
+public class QuestRandomAutoAcceptResponse : ResponsePacket
+{
+	public ServerApiResult result;
+}

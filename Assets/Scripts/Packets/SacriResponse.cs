@@ -1,0 +1,4 @@
+[Packet(PacketType.SACRI_RES)]
+public class SacriResponse : ResponsePacket
+{
+}

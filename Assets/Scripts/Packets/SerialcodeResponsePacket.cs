@@ -1,0 +1,5 @@
+[Packet(PacketType.SERIALCODE_RES)]
+public class SerialcodeResponsePacket : ResponsePacket
+{
+	public string code;
+}

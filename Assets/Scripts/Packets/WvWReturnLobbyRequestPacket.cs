@@ -1,0 +1,7 @@
+[Packet(PacketType.WV_W_RETURN_LOBBY_REQ2, typeof(WvWReturnLobbyResponsePacket))]
+public class WvWReturnLobbyRequestPacket : RequestPacket
+{
+	public WvWReturnLobbyRequestPacket()
+	{
+	}
+}

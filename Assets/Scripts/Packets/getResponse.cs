@@ -1,0 +1,4 @@
+[Packet(PacketType.GET_RES)]
+public class getResponse : ResponsePacket
+{
+}

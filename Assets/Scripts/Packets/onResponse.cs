@@ -1,0 +1,4 @@
+[Packet(PacketType.ON_RES)]
+public class onResponse : ResponsePacket
+{
+}

@@ -1,0 +1,4 @@
+[Packet(PacketType.RECIEVE_RES)]
+public class recieveResponse : ResponsePacket
+{
+}

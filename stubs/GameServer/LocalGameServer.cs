@@ -1,0 +1,326 @@
+// Stands in for the game server. Listens on 127.0.0.1 and answers every request frame with the
+// reply classes its [Packet] attribute names, result set to success; reply fields are copied from
+// same-named request fields, else from what earlier requests of the session carried (the last
+// value of a field of that name; the objects of a class, for a list of that class). A frame no
+// request class reads gets a PACKET_TYPE_ERROR reply.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+
+namespace GameServer
+{
+	public class LocalGameServer
+	{
+		private readonly List<Session> sessions = new List<Session>();
+		private TcpListener listener;
+
+		/// <summary>
+		/// The port listened on (the one picked by the system when Start was given 0).
+		/// </summary>
+		public int Port { get; private set; }
+
+		public void Start(int port)
+		{
+			listener = new TcpListener(IPAddress.Loopback, port);
+			listener.Start();
+			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			Thread accepter = new Thread(AcceptLoop);
+			accepter.IsBackground = true;
+			accepter.Start();
+		}
+
+		public void Stop()
+		{
+			listener.Stop();
+			lock (sessions)
+			{
+				foreach (Session session in sessions)
+				{
+					session.Close();
+				}
+				sessions.Clear();
+			}
+		}
+
+		private void AcceptLoop()
+		{
+			while (true)
+			{
+				TcpClient client;
+				try
+				{
+					client = listener.AcceptTcpClient();
+				}
+				catch (SocketException)
+				{
+					return;
+				}
+				catch (ObjectDisposedException)
+				{
+					return;
+				}
+				Session session = new Session(client);
+				lock (sessions)
+				{
+					sessions.Add(session);
+				}
+				Thread reader = new Thread(session.Run);
+				reader.IsBackground = true;
+				reader.Start();
+			}
+		}
+	}
+
+	/// <summary>
+	/// One client connection and what its requests have carried.
+	/// </summary>
+	internal class Session
+	{
+		private const int fillDepth = 3;
+		private static readonly string[] successNames = { "Success", "SUCCESS", "OK", "Ok", "none", "None" };
+
+		private readonly TcpClient client;
+		private readonly NetworkStream stream;
+		private readonly Dictionary<string, object> lastByName = new Dictionary<string, object>();
+		private readonly Dictionary<Type, List<object>> stored = new Dictionary<Type, List<object>>();
+
+		public Session(TcpClient client)
+		{
+			this.client = client;
+			client.NoDelay = true;
+			stream = client.GetStream();
+		}
+
+		public void Close()
+		{
+			client.Close();
+		}
+
+		public void Run()
+		{
+			try
+			{
+				PacketType type;
+				byte[] body;
+				while (PacketCodec.ReadFrame(stream, out type, out body))
+				{
+					Answer(type, body);
+				}
+			}
+			catch (IOException)
+			{
+			}
+			catch (ObjectDisposedException)
+			{
+			}
+			finally
+			{
+				client.Close();
+			}
+		}
+
+		private void Answer(PacketType type, byte[] body)
+		{
+			object request = null;
+			Type requestClass = null;
+			foreach (Type candidate in PacketCodec.RequestClassesOf(type))
+			{
+				try
+				{
+					request = PacketCodec.Decode(candidate, body);
+					requestClass = candidate;
+					break;
+				}
+				catch (Exception)
+				{
+				}
+			}
+			if (request == null)
+			{
+				SendError(type);
+				return;
+			}
+			foreach (Type replyClass in PacketCodec.RepliesOf(requestClass))
+			{
+				object reply = New(replyClass);
+				Fill(reply, replyClass, request, 0);
+				Send(PacketCodec.TypeOf(replyClass), PacketCodec.Encode(reply));
+			}
+			Remember(request);
+		}
+
+		private void SendError(PacketType requested)
+		{
+			byte[] body = new byte[0];
+			Type[] classes = PacketCodec.ResponseClassesOf(PacketType.PACKET_TYPE_ERROR);
+			if (classes.Length > 0)
+			{
+				object error = New(classes[0]);
+				foreach (FieldInfo field in PacketCodec.FieldsOf(classes[0]))
+				{
+					if (field.FieldType == typeof(PacketType))
+					{
+						field.SetValue(error, requested);
+					}
+					else if (field.FieldType == typeof(ServerApiResult))
+					{
+						field.SetValue(error, ServerApiResult.Error);
+					}
+				}
+				body = PacketCodec.Encode(error);
+			}
+			Send(PacketType.PACKET_TYPE_ERROR, body);
+		}
+
+		private void Send(PacketType type, byte[] body)
+		{
+			byte[] frame = PacketCodec.Frame(type, body);
+			stream.Write(frame, 0, frame.Length);
+		}
+
+		/// <summary>
+		/// Keeps the request's field values: by name, and objects of composite classes by class.
+		/// </summary>
+		private void Remember(object request)
+		{
+			foreach (FieldInfo field in PacketCodec.FieldsOf(request.GetType()))
+			{
+				object value = field.GetValue(request);
+				if (value == null)
+				{
+					continue;
+				}
+				lastByName[field.Name] = value;
+				IEnumerable elements = value as IEnumerable;
+				if (elements != null && !(value is string))
+				{
+					foreach (object element in elements)
+					{
+						Store(element);
+					}
+				}
+				else
+				{
+					Store(value);
+				}
+			}
+		}
+
+		private void Store(object value)
+		{
+			if (value == null || !IsComposite(value.GetType()))
+			{
+				return;
+			}
+			List<object> list;
+			if (!stored.TryGetValue(value.GetType(), out list))
+			{
+				list = new List<object>();
+				stored[value.GetType()] = list;
+			}
+			list.Add(value);
+		}
+
+		private static bool IsComposite(Type type)
+		{
+			return !type.IsPrimitive && !type.IsEnum && type != typeof(string) && type != typeof(DateTime) && type != typeof(decimal)
+				&& Nullable.GetUnderlyingType(type) == null && !type.IsArray && !typeof(IEnumerable).IsAssignableFrom(type)
+				&& !type.IsAbstract && !type.IsInterface;
+		}
+
+		private static object New(Type type)
+		{
+			if (type.IsValueType || type.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null)
+			{
+				return Activator.CreateInstance(type, true);
+			}
+			return RuntimeHelpers.GetUninitializedObject(type);
+		}
+
+		private void Fill(object target, Type type, object request, int depth)
+		{
+			foreach (FieldInfo field in PacketCodec.FieldsOf(type))
+			{
+				object value = ValueFor(field, request, depth);
+				if (value != null)
+				{
+					field.SetValue(target, value);
+				}
+			}
+		}
+
+		private object ValueFor(FieldInfo field, object request, int depth)
+		{
+			Type type = field.FieldType;
+			if (type == typeof(ServerApiResult))
+			{
+				return ServerApiResult.Success;
+			}
+			if (type.IsEnum && field.Name.IndexOf("result", StringComparison.OrdinalIgnoreCase) >= 0)
+			{
+				foreach (string name in successNames)
+				{
+					if (Enum.IsDefined(type, name))
+					{
+						return Enum.Parse(type, name);
+					}
+				}
+			}
+			if (request != null)
+			{
+				FieldInfo same = request.GetType().GetField(field.Name, BindingFlags.Public | BindingFlags.Instance);
+				object value = same != null ? same.GetValue(request) : null;
+				if (value != null && type.IsInstanceOfType(value))
+				{
+					return value;
+				}
+			}
+			object last;
+			if (lastByName.TryGetValue(field.Name, out last) && type.IsInstanceOfType(last))
+			{
+				return last;
+			}
+			Type elementType = type.IsArray ? type.GetElementType() : (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null);
+			if (elementType != null)
+			{
+				List<object> kept;
+				stored.TryGetValue(elementType, out kept);
+				kept = kept ?? new List<object>();
+				IList list = type.IsArray ? (IList)Array.CreateInstance(elementType, kept.Count) : (IList)Activator.CreateInstance(type);
+				for (int i = 0; i < kept.Count; i++)
+				{
+					if (type.IsArray)
+					{
+						list[i] = kept[i];
+					}
+					else
+					{
+						list.Add(kept[i]);
+					}
+				}
+				return list;
+			}
+			if (IsComposite(type))
+			{
+				List<object> kept;
+				if (stored.TryGetValue(type, out kept) && kept.Count > 0)
+				{
+					return kept[kept.Count - 1];
+				}
+				if (depth < fillDepth)
+				{
+					object composite = New(type);
+					Fill(composite, type, null, depth + 1);
+					return composite;
+				}
+			}
+			return null;
+		}
+	}
+}

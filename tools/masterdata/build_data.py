@@ -1,0 +1,110 @@
+#!/usr/bin/env python3
+"""Builds the shipped master data set from the plain text sources in tools/masterdata/src.
+
+src/Data/<name>.tsv -> Assets/Resources/Data/<name>.bytes (read by MasterReader / FileDataInputStream).
+  The first line names the columns as name:type (byte short int long float double bool string
+  int[] string[]; arrays are split on "|"). The first column is the find key of the table; a
+  column "a.b" fills field b of the object in field a.
+  File layout (little-endian): int16 version, int32 offset-table position, int32 row count,
+  uint8 column count, per column (uint8-length UTF-8 name, uint8 type code), the rows, then one
+  int32 row offset per row.
+src/Language/<name>.txt -> Assets/Resources/Language/<name>.txt (key TAB text lines, as is).
+The resource server copies: Assets/Resources/Server/dat/sysdat.zip holds every glo_*Data table as
+"_assets/res_raw/<name>" with version.txt beside it; Assets/Resources/Server/language/
+language_<Lang>.zip holds the language files.
+Run from the repository root: python3 tools/masterdata/build_data.py
+"""
+import os
+import shutil
+import struct
+import zipfile
+
+SRC = 'tools/masterdata/src'
+OUT = 'Assets/Resources'
+VERSION = 1
+TYPES = {'byte': 1, 'short': 2, 'int': 3, 'long': 4, 'float': 5, 'double': 6, 'bool': 7, 'string': 8,
+         'int[]': 9, 'string[]': 10}
+
+
+def text(s):
+    data = s.encode('utf-8')
+    return struct.pack('<H', len(data)) + data
+
+
+def value(kind, cell):
+    if kind == 'byte':
+        return struct.pack('<B', int(cell or 0))
+    if kind == 'short':
+        return struct.pack('<h', int(cell or 0))
+    if kind == 'int':
+        return struct.pack('<i', int(cell or 0))
+    if kind == 'long':
+        return struct.pack('<q', int(cell or 0))
+    if kind == 'float':
+        return struct.pack('<f', float(cell or 0))
+    if kind == 'double':
+        return struct.pack('<d', float(cell or 0))
+    if kind == 'bool':
+        return struct.pack('<B', 1 if cell.lower() in ('1', 'true') else 0)
+    if kind == 'string':
+        return text(cell.replace('\\n', '\n'))
+    items = cell.split('|') if cell else []
+    if kind == 'int[]':
+        return struct.pack('<H', len(items)) + b''.join(struct.pack('<i', int(i)) for i in items)
+    if kind == 'string[]':
+        return struct.pack('<H', len(items)) + b''.join(text(i) for i in items)
+    raise ValueError('unknown column type ' + kind)
+
+
+def table(path):
+    with open(path, encoding='utf-8') as f:
+        lines = [line.rstrip('\n').rstrip('\r') for line in f if line.strip() and not line.startswith('#')]
+    columns = [c.split(':') for c in lines[0].split('\t')]
+    rows = [line.split('\t') for line in lines[1:]]
+    head = struct.pack('<i', len(rows)) + struct.pack('<B', len(columns))
+    for name, kind in columns:
+        encoded = name.encode('utf-8')
+        head += struct.pack('<B', len(encoded)) + encoded + struct.pack('<B', TYPES[kind])
+    body = b''
+    offsets = []
+    start = 2 + 4 + len(head)
+    for row in rows:
+        row = row + [''] * (len(columns) - len(row))
+        offsets.append(start + len(body))
+        body += b''.join(value(kind, cell) for (name, kind), cell in zip(columns, row))
+    table_at = start + len(body)
+    return struct.pack('<hi', VERSION, table_at) + head + body + b''.join(struct.pack('<i', o) for o in offsets)
+
+
+def main():
+    os.makedirs(os.path.join(OUT, 'Data'), exist_ok=True)
+    os.makedirs(os.path.join(OUT, 'Language'), exist_ok=True)
+    os.makedirs(os.path.join(OUT, 'Server', 'dat'), exist_ok=True)
+    os.makedirs(os.path.join(OUT, 'Server', 'language'), exist_ok=True)
+    built = {}
+    for name in sorted(os.listdir(os.path.join(SRC, 'Data'))):
+        if name.endswith('.tsv'):
+            key = name[:-4]
+            built[key] = table(os.path.join(SRC, 'Data', name))
+            with open(os.path.join(OUT, 'Data', key + '.bytes'), 'wb') as f:
+                f.write(built[key])
+    with zipfile.ZipFile(os.path.join(OUT, 'Server', 'dat', 'sysdat.zip'), 'w', zipfile.ZIP_DEFLATED) as z:
+        for key in sorted(built):
+            if key.startswith('glo_') and key.endswith('Data'):
+                z.writestr(zipfile.ZipInfo('_assets/res_raw/' + key, (2020, 1, 1, 0, 0, 0)), built[key])
+    with open(os.path.join(OUT, 'Server', 'dat', 'version.txt'), 'w', encoding='utf-8', newline='\n') as f:
+        f.write('%d\n' % VERSION)
+    languages = {}
+    for name in sorted(os.listdir(os.path.join(SRC, 'Language'))):
+        shutil.copyfile(os.path.join(SRC, 'Language', name), os.path.join(OUT, 'Language', name))
+        language = name.rsplit('.', 1)[0].split('_')[-1]
+        languages.setdefault(language, []).append(name)
+    for language, names in languages.items():
+        with zipfile.ZipFile(os.path.join(OUT, 'Server', 'language', 'language_%s.zip' % language), 'w', zipfile.ZIP_DEFLATED) as z:
+            for name in names:
+                with open(os.path.join(SRC, 'Language', name), 'rb') as f:
+                    z.writestr(zipfile.ZipInfo('_assets/res_raw/' + name, (2020, 1, 1, 0, 0, 0)), f.read())
+
+
+if __name__ == '__main__':
+    main()
