@@ -100,7 +100,22 @@ namespace UnityEngine
 				string value = kv.Value is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : (string)kv.Value;
 				b.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(value)).Append('\n');
 			}
-			File.WriteAllText(FilePath, b.ToString(), Encoding.UTF8);
+			try
+			{
+				File.WriteAllText(FilePath, b.ToString(), Encoding.UTF8);
+			}
+			catch (IOException e)
+			{
+				throw new PlayerPrefsException(e.Message);
+			}
+		}
+	}
+
+	// Thrown when the settings cannot be stored, as the engine does when its storage is full.
+	public class PlayerPrefsException : Exception
+	{
+		public PlayerPrefsException(string error) : base(error)
+		{
 		}
 	}
 }

@@ -28,12 +28,30 @@ namespace UnityEngine.UI
 			return m_Interactable;
 		}
 
+		protected enum SelectionState
+		{
+			Normal,
+			Highlighted,
+			Pressed,
+			Selected,
+			Disabled
+		}
+
+		protected SelectionState currentSelectionState { get; private set; }
+
+		protected virtual void DoStateTransition(SelectionState state, bool instant)
+		{
+			currentSelectionState = state;
+		}
+
 		public virtual void OnPointerDown(PointerEventData eventData)
 		{
+			DoStateTransition(SelectionState.Pressed, false);
 		}
 
 		public virtual void OnPointerUp(PointerEventData eventData)
 		{
+			DoStateTransition(SelectionState.Normal, false);
 		}
 
 		public virtual void OnPointerExit(PointerEventData eventData)
