@@ -96,7 +96,7 @@ using UnityEngine;
                         // Each element is turned into a flat string dictionary, so nested values
                         // reach PackContentType only as the strings ToDictionary produces.
                         var arry_element = jsonData.ToDictionary();
-                        product_contents[i] = new PackContentType(arry_element);
+                        product_contents[i] = new PackContentType(new CompactDictionary<string, string>(arry_element));
                     }
                 }
 

@@ -26,7 +26,8 @@ public enum WebViewUrlCompareType
     ViewError = 1,
     ExactMatch = 2,
     BackMatch = 3,
-    Host = 4
+    Host = 4,
+    StartsWith = 5
 }
 
 /// <summary>

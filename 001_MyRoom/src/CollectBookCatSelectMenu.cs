@@ -87,7 +87,7 @@ public class CollectBookCatSelectMenu : UiPanelControl {
 		m_IsBackKey = true;								// 戻ってOKの状態に.
 		m_SelectCat = SelectCat;						// 選択したカテゴリを記録.
 
-		m_TitleLabel.text = m_SelectCat + StringTable.GetStringTable( StringTable.TableData.EVE_xxx_280 ) + m_Mane.GetRegistItemNum( m_SelectCat ).ToString() + StringTable.GetStringTable( StringTable.TableData.SYS_005 );	// タイトル文を生成
+		m_TitleLabel.text = m_SelectCat + StringTable.GetStringTable( StringTable.TableData.EVE_xxx_280 ) + m_Mane.GetRegistItemNum( m_SelectCat, string.Empty ).ToString() + StringTable.GetStringTable( StringTable.TableData.SYS_005 );	// タイトル文を生成
 
 		CreateBarList();								// バーを生成.
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// One row of the material selection list. A negative row number marks the row as disabled: it is
 /// greyed out, never highlighted and never reports a click.
 /// </summary>
-public class CreateMaterialBar : MonoBehaviour
+public partial class CreateMaterialBar : MonoBehaviour
 {
 	private const string NON_SELECT_SPRITE = "windowFrameBlack";
 

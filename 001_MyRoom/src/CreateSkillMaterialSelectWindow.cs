@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using SelectType = MaterialSelectItemBagWindow.SelectType;
 
 public class CreateSkillMaterialSelectWindow : UiPanelControl

@@ -94,7 +94,7 @@ public class EquipPartsExtendController
         // The callback runs when the server response arrives, not before this method returns; the
         // coroutine is returned so callers can yield on it.
         return NetManager.inst.ExchangePacket(
-            (dst) => { result(dst); },
+            (InventoryUseResponsePacket dst) => { result(dst); },
             new InventoryUseRequestPacket(extendItemNo)
             );
     }

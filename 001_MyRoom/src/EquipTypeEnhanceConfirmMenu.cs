@@ -97,8 +97,8 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 		}
 		string viewText = string.Empty;
 		string costNumString = string.Empty;
-		// The returned flag is not used here; only the two out strings reach the material panel.
-		bool isNeedItem = EquipTypeEnhanceManager.inst.GetCostItemString(element, out viewText, out costNumString);
+		// The returned flag is not used here; only the two ref strings reach the material panel.
+		bool isNeedItem = EquipTypeEnhanceManager.inst.GetCostItemString(element, ref viewText, ref costNumString);
 		m_matDispPanel.CountLabel.text = costNumString;
 		m_matDispPanel.DescText = viewText;
 		m_costMoneyLabel.text = EquipTypeEnhanceManager.inst.GetCostMoneyString();
@@ -116,7 +116,7 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 		m_backEventSkip = true;
 		// Children are hidden rather than the panel itself, so this coroutine keeps running while
 		// the connect dialog is up.
-		CommonUtilBase.SetChildActiveRecursively(base.gameObject, active: false);
+		CommonUtilBase.SetChildActiveRecursively(base.gameObject, state: false);
 		CommonUtilBase.CreateConnectDialog();
 		// Defaults to ERROR so that if the callback never assigns a result, the failure branch
 		// runs.
@@ -136,7 +136,7 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 			// Shortcuts and quest targets are refreshed only on success and run as separate
 			// coroutines, not awaited before the result window.
 			CommonUtilBase.StartCoroutine(ShortCutManager.m_inst.AllItemShortCutUpdate());
-			CommonUtilBase.StartCoroutine(QuestInfoPanelManager.Instance.UpdateTargetInfo(null, isReturn: false));
+			CommonUtilBase.StartCoroutine(QuestInfoPanelManager.Instance.UpdateTargetInfo(null, false));
 		}
 		else
 		{
@@ -149,7 +149,7 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 			{
 				// Children are restored before the panel is deactivated, so the panel comes back
 				// fully visible if it is shown again.
-				CommonUtilBase.SetChildActiveRecursively(base.gameObject, active: true);
+				CommonUtilBase.SetChildActiveRecursively(base.gameObject, state: true);
 				base.gameObject.SetActive(false);
 				ChangeReInitEquipItemSelectWindow();
 			}
@@ -157,7 +157,7 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 			{
 				// On failure the panel stays open with its children restored, so the player can
 				// retry or cancel.
-				CommonUtilBase.SetChildActiveRecursively(base.gameObject, active: true);
+				CommonUtilBase.SetChildActiveRecursively(base.gameObject, state: true);
 			}
 		}, subMessage, noticeMessage);
 	}

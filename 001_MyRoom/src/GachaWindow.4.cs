@@ -95,7 +95,7 @@ public partial class GachaWindow : UiPanelControl
 		m_ScrollBarPanel.ScrollReset();
 
 		// The balance refresh runs last, after the preview and list are reset.
-		yield return GetCoinTask();
+		yield return SelectAddCoinCoroutine();
 	}
 
 	// コイン追加ボタン決定時の処理

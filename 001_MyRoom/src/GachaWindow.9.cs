@@ -162,7 +162,7 @@ public partial class GachaWindow:UiPanelControl
         m_AtlasList.Clear();
         m_ImageScroll.ImageClear();
 
-        string languageCode = ACShopWindowManager.LanguageEndCode;
+        string languageCode = PaidShop.PaidShopUtil.LanguageEndCode;
 
         string cachepath =
             Application.temporaryCachePath + IMG_CHACHE_PATH + languageCode + "/";

@@ -59,7 +59,7 @@ public class GuildGuardianMobBar : ScrollBarBase
         // fails here and never reaches that check.
         m_GuardianElem = elem;
         // モンスター情報取得
-        MonsterData.Monster Mob = GlobalResources.GLOBAL_RESOURCES.monsterData.find(m_GuardianElem.mob_no);
+        Monster Mob = GlobalResources.GLOBAL_RESOURCES.monsterData.find(m_GuardianElem.mob_no);
         
         if (Mob != null)
         {
@@ -94,7 +94,7 @@ public class GuildGuardianMobBar : ScrollBarBase
         // monster matches.
         m_GuardianData = data;
         // モンスター情報取得
-        MonsterData.Monster Mob = GlobalResources.GLOBAL_RESOURCES.monsterData.find((int)data.Value.mob_no);
+        Monster Mob = GlobalResources.GLOBAL_RESOURCES.monsterData.find((int)data.Value.mob_no);
 
         if (Mob != null)
         {

@@ -287,7 +287,7 @@ public class GuildProfileExec : UiPanelControl
                 DestroyImmediate(gameObject);
             }, StringTable.GetStringTable(StringTable.TableData.MOWA), 
                 string.Format(StringTable.GetStringTable(StringTable.TableData.MO_000_040), guildMenu.m_guildInfo.name));
-            Chat.AddMessage(Global.m_ownChara.name, string.Format(StringTable.GetStringTable(StringTable.TableData.MO_000_040), "【" + guildMenu.m_guildInfo.name + "】"), ChatType.SYSTEM);
+            Chat.AddMessage(PlayerController.inst.fieldPlayer.playerName, string.Format(StringTable.GetStringTable(StringTable.TableData.MO_000_040), "【" + guildMenu.m_guildInfo.name + "】"), ChatType.SYSTEM);
             // レイド内でギルド脱退時にギルド回線に接続している場合はギルド回線へのアクセスを切る
             NetManager.inst.isGuildRoomOpen = false;
         }

@@ -38,6 +38,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
 		inventory_expand,
 		furniture_create,
 		farm,
+		ADD_FRIEND,
 		ENUM_COUNT,
 	};
 

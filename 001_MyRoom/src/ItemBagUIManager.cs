@@ -21,7 +21,11 @@ public class ItemBagUIManager : MonoBehaviour
         SLOT_SPACE,
         SLOT_ATTACHED,
         SLOT_LOCKED,
-        Non             // なし
+        Non,            // なし
+        // Other bag windows index their own category lists (one per category name, in their own
+        // order) through these names, so they share the values 0..6 with the members above.
+        ALL_ITEM = All, POISON_ITEM = 1, WEAPON_ITEM = 2, CLOTH_ITEM = 3, RING_ITEM = 4, DECORATION_ITEM = 5, BROOCH_ITEM = 6,
+        Consumption = 1, Weapon = 2, Roomware = 3, Material = 4, Other = 5, Key = 6,
     };
     public EquipStatus m_equipStatus = new EquipStatus();
     public struct EquipStatus

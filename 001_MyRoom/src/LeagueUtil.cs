@@ -4,7 +4,7 @@ using UnityEngine;
 /// Static helpers that read league settings from the const table, falling back to built-in defaults
 /// when an entry is absent.
 /// </summary>
-public sealed class LeagueUtil
+public sealed partial class LeagueUtil
 {
     public enum EntryRule
     {

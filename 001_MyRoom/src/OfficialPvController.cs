@@ -143,7 +143,7 @@ public class OfficialPvController : DungeonControllerSuperClass
 
 		// A finished room switches to End only while no fade is running; during a fade the update
 		// goes on through the state checks below.
-		if (in_info.finished && FadeView.inst.GetState() == FadeView.State.None)
+		if (in_info.finished && FadeView.inst.GetState() == FadeView.FadeState.Ready)
 		{
 			state = PvController.PvState.End;
 			return;

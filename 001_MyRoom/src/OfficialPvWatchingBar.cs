@@ -9,7 +9,7 @@ public class OfficialPvWatchingBar : MonoBehaviour
 
     private GameObject eventReceiver = null;
     private string callWhenSelected = null;
-    private PvpRoomInfo roomInfo = null;
+    private PvpRoomInfo roomInfo = default;
     private int roomIndex = 0;
 
     private bool isWaiting = false;

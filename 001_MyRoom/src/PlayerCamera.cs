@@ -708,7 +708,7 @@ public class PlayerCamera : MonoBehaviour
 	public void SetWeaponShake(float time, float length, float reverceTime)
 	{
 		// With the low shake setting, weapon recoil is skipped entirely.
-		if(ShakeScaleType == OptionControlSettingWindow.CameraShakeType.LOW)
+		if(ShakeScaleType == OptionControlSettingWindow.CameraShakeType.SMALL)
 			return;
 		
 		firstMoveTime = time;

@@ -49,10 +49,10 @@ public class PvRoomPassInputWindow : UiPanelControl
 	private void SetText()
 	{
 		PvRoomWindowManager mng = PvRoomWindowManager.inst;
-		m_TitleLabel.text			= mng.m_TextDict[(int)PvRoomWindowManager.Text.PassInput];
-		m_MsgLabel.text				= mng.m_TextDict[(int)PvRoomWindowManager.Text.PassInputMsg];
-		m_OKButtonLabel.text		= mng.m_TextDict[(int)PvRoomWindowManager.Text.OK];
-		m_CancelButtonLabel.text	= mng.m_TextDict[(int)PvRoomWindowManager.Text.Cansel];
+		m_TitleLabel.text			= mng.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.PASS_TITLE];
+		m_MsgLabel.text				= mng.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.PASS_MSG];
+		m_OKButtonLabel.text		= mng.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.OK];
+		m_CancelButtonLabel.text	= mng.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CANCEL];
 		m_PassInputMsg.text			= StringTable.GetStringTable( StringTable.TableData.PvRoomPassInputMsg );
 	}
 
@@ -70,7 +70,7 @@ public class PvRoomPassInputWindow : UiPanelControl
 	{
 		// The expected password is stored here; the uid argument is not used.
 		m_AnswerWord	= pass;
-		m_Input.label.text				= PvRoomWindowManager.inst.m_TextDict[ (int)PvRoomWindowManager.Text.PassInputTxtBox ];
+		m_Input.label.text				= PvRoomWindowManager.inst.m_TextDict[ (int)PvRoomWindowManager.TEXT_KEY.PASSIN_TAP ];
 	}
 
 	public override void OnChildClick( GameObject component )

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public class QuestInfoPanelManager : UiPanelControl
+public partial class QuestInfoPanelManager : UiPanelControl
 {
 	public static QuestInfoPanelManager Instance;
 

@@ -354,9 +354,9 @@ public class QuestMapController : DungeonControllerSuperClass {
         FieldEntranceElement element = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(NetManager.inst.LastEnteredFieldNo, (byte)ReturnEntranceNo);
 
         if(element != null) {
-            GameCommandApi.RequestCommand(MsgCommandApi.COMMAND_FIELD_ENTER, element.field_no, element.position_x, element.position_y, element.position_z, element.angle);
+            GameCommandApi.RequestCommand(EventCommandScript.COMMAND_CHANGE_MAP, element.field_no, element.position_x, element.position_y, element.position_z, element.angle);
         } else {
-            GameCommandApi.RequestCommand(MsgCommandApi.COMMAND_FIELD_ENTER, NetManager.inst.LastEnteredFieldNo);
+            GameCommandApi.RequestCommand(EventCommandScript.COMMAND_CHANGE_MAP, NetManager.inst.LastEnteredFieldNo);
         }
     }
 

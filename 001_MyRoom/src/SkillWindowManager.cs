@@ -76,9 +76,9 @@ public class SkillWindowManager : MonoBehaviour
 		UIManager.MainUIVisible = false;
 
 		//スキル習得可能時間上限.
-		m_RefreshSkillRestTimeMax = System.Int32.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GameConstants.REFRESH_SKILL_REST_TIME_MAX).value[0]);
+		m_RefreshSkillRestTimeMax = System.Int32.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.REFRESH_SKILL_REST_TIME_MAX).value[0]);
 		//スキル習得完了までに必要な時間.
-		m_RefreshSkillChargeTimeMax = System.Int32.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GameConstants.REFRESH_SKILL_CHARGE_TIME_MAX).value[0]);
+		m_RefreshSkillChargeTimeMax = System.Int32.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.REFRESH_SKILL_CHARGE_TIME_MAX).value[0]);
 
 		QuestClearList = new List<QuestClearInfo>();
 
@@ -462,7 +462,7 @@ public class SkillWindowManager : MonoBehaviour
 		bool isFinish = false;
 		// Each step only matches the number right after in_tree_number. Entries are therefore
 		// picked up only if the enumeration reaches them in ascending number order.
-		foreach (SkillItemElement ownedNodeSkill in ((DataDicAbstract<int, SkillItemElement>)dataSkillItemData).values)
+		foreach (SkillItemElement ownedNodeSkill in dataSkillItemData.elements)
 		{
 			if (in_tree_number + 1 != ownedNodeSkill.skill_item_no) //備考：前提条件がスキルツリールートにするための処理で使っていやがるので.
 			{

@@ -92,7 +92,7 @@ public class TechBattleRoomController : DungeonControllerSuperClass
 			// ResponseNotify receives BattleStart, and the empty callback ignores the reply.
 			if( roomInfo.waitTime_sec > 0 )
 			{
-				GameSystem.Action< ServerApiResult > CallbackFunc = _dst =>
+				System.Action< ServerApiResult > CallbackFunc = _dst =>
 				{
 				};
 

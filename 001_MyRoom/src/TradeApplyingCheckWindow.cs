@@ -96,7 +96,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
         applyingTradeInfo = info;
 
         // スクロール使わないので、テキスト内容をそのまま反映させても大丈夫
-        SumLabel.text = CommonUtil.GetTextOfMoneyAmount( applyingTradeInfo.money - applyingTradeInfo.commission_amount, true ) + APPENDING_MONEY_UNIT_STRING;
+        SumLabel.text = CommonUtil.GetTextOfMoneyAmount( applyingTradeInfo.money - applyingTradeInfo.commission_amount, true ) + StringTable.GetStringTable( StringTable.TableData.MONEY_UNIT );
 
         MinimumItemInfo[] item_list = applyingTradeInfo.itemS;
 
@@ -369,7 +369,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 
         if( applyingTradeInfo.money > 0 )
         {
-            recived_items_name = recived_items_name + CommonUtil.GetTextOfMoneyAmount( applyingTradeInfo.money, false ) + APPENDING_MONEY_UNIT_STRING;
+            recived_items_name = recived_items_name + CommonUtil.GetTextOfMoneyAmount( applyingTradeInfo.money, false ) + StringTable.GetStringTable( StringTable.TableData.MONEY_UNIT );
         }
 
         // Uses yield return rather than StartCoroutine so that this coroutine ends only when the

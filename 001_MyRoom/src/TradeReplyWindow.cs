@@ -43,7 +43,7 @@ public class TradeReplyWindow : UiPanelControl {
 	readonly string SELECT_METHOD_NAME = "OnSelectResponse";
 	readonly Color32 OFF_BUTTON_COLOR = new Color32(121, 121, 121, 255);
 
-	private TradeListResponse.TradeDisplayInfo tradeInfo = null;
+	private TradeListResponse.TradeDisplayInfo tradeInfo = default;
 
 	/// <summary>
 	/// フォーカス制御.
@@ -114,7 +114,7 @@ public class TradeReplyWindow : UiPanelControl {
 			if( i >= items.Length ||
 				items[i].item_no <= 0 ||
 				items[i].item_amount <= 0) {
-					selectItemBar[i].SetBag(null);
+					selectItemBar[i].SetBag(null, 0);
 					selectItemBar[i].SetLabel(string.Empty,string.Empty);
 					selectItemBar[i].ButtonOffMode(OFF_BUTTON_COLOR);
 					continue;
@@ -125,7 +125,7 @@ public class TradeReplyWindow : UiPanelControl {
 			// An item number missing from the local item data is shown as an empty slot rather
 			// than failing.
 			if(element == null) {
-				selectItemBar[i].SetBag(null);
+				selectItemBar[i].SetBag(null, 0);
 				selectItemBar[i].SetLabel(string.Empty,string.Empty);
 				selectItemBar[i].ButtonOffMode(OFF_BUTTON_COLOR);
 				continue;

@@ -106,7 +106,7 @@ namespace GachaDirection
 
 		protected override void Awake() {
 			base.Awake();
-			itemIcon = ItemIcon.Create(itemIconRoot.transform);
+			itemIcon = UGUI.ItemIcon.Create(itemIconRoot.transform);
 		}
 	}
 }

@@ -239,11 +239,11 @@ namespace PaidShop
             {
                 if (immediate)
                 {
-                    pageScroll.ScrollToImmediate(num);
+                    pageScroll.ScrollToImmediate(num, 0);
                 }
                 else
                 {
-                    pageScroll.ScrollTo(num);
+                    pageScroll.ScrollTo(num, 0);
                 }
             }
         }

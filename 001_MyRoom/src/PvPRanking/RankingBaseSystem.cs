@@ -539,9 +539,9 @@ namespace PvPRanking
                 id: ranking_data.character_no,
                 name: ranking_data.name,
                 level: ranking_data.level,
-                value: ranking_data.pvp_point,
-                league_ranking: ranking_data.league_rank,
-                type: m_ranking_type
+                score: ranking_data.pvp_point,
+                league_rank: ranking_data.league_rank,
+                ranking_type: m_ranking_type
                 );
 
                 m_ranking_list[data_index] = ranking_bar_meta_data;

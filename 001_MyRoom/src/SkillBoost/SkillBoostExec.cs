@@ -176,7 +176,7 @@ namespace SkillBoost
 		public static Coroutine TransfergetSkillBoostInfoList(System.Action<SkillBoostInfoResponsePacket> dst)
 		{
 			//スキルブーストのＡＰＩを呼ぶ
-			return NetManager.inst.ExchangePacket((res) =>
+			return NetManager.inst.ExchangePacket<SkillBoostInfoResponsePacket>((res) =>
 			{
 				dst.Invoke(res);
 			}, new SkillBoostInfoRequestPacket());
@@ -245,7 +245,7 @@ namespace SkillBoost
 		private static Coroutine TransferCancelSkillBoost(System.Action<CancelSkillBoostResponsePacket> dst)
 		{
 			//スキルブーストのＡＰＩを呼ぶ
-			return NetManager.inst.ExchangePacket((res) =>
+			return NetManager.inst.ExchangePacket<CancelSkillBoostResponsePacket>((res) =>
 			{
 				dst.Invoke(res);
 			}, new CancelSkillBoostRequestPacket());

@@ -106,7 +106,7 @@ namespace RescueBoard.UI
 			}
 			else
 			{
-				focusComponent = UIFocusableComponent.Create(parts, UIFocusableComponent.OperationMode.Horizontal, gameObject, true);
+				focusComponent = UIFocusableComponent.CreateAndSetFocus(parts, UIFocusableComponent.OperationMode.Horizontal, gameObject);
 			}
 		}
 	}

@@ -4,4 +4,5 @@ public class LeagueGvEntryReadyChrInfo
 	public int job_no;
 	public int level;
 	public int character_no;
+	public string name;
 }
