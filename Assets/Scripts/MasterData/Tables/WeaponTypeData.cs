@@ -38,13 +38,6 @@ public class WeaponTypeData : MasterTable<WeaponTypeData, WeaponTypeElement>
 		return data != null ? data.GetIntValueTry(name) ?? 0 : 0;
 	}
 
-	public enum UnevenType
-	{
-		NONE,
-		PHYSICAL,
-		MAGICAL,
-	}
-
 	public WeaponTypeElement Get(long type) { return find(type); }
 	public WeaponTypeElement GetWeaponType(long type) { return find(type); }
 	public WeaponTypeElement GetWeaponTypeElementUneven(long type) { return find(type); }
