@@ -292,7 +292,7 @@ public  class ACShopMainWindow : UiPanelControl
 			yield break;
 		}
 		JSONObject jsonData = new JSONObject(_wwwText);
-		CompactDictionary<string, string> ResponseDic = jsonData.ToDictionary();
+		CompactDictionary<string, string> ResponseDic = jsonData.ToCompactDictionary();
 		try
 		{
 			isMaintenance = bool.Parse(ResponseDic["isACShopMaintenance"]);
@@ -386,7 +386,7 @@ public  class ACShopMainWindow : UiPanelControl
 		}
 
 		JSONObject json = new JSONObject(_wwwText);
-		CompactDictionary<string, string> response_dic = json.ToDictionary();
+		CompactDictionary<string, string> response_dic = json.ToCompactDictionary();
 		// The page count drives GetItemList's loop over pages 1 to pagenum. A count of 0 makes no
 		// list requests.
 		int pagenum = int.Parse(response_dic[PAGE_NUM_KEY]);
@@ -441,7 +441,7 @@ public  class ACShopMainWindow : UiPanelControl
 		foreach(object e1 in json.list)
 		{
 			listobj = (JSONObject)e1;
-			product_dic = listobj.ToDictionary();
+			product_dic = listobj.ToCompactDictionary();
 			if( product_dic == null ) continue;
 			shop_data = new ACShopProductData();
 

@@ -12,6 +12,7 @@ public class AcShopGachaWindow : UiPanelControl
 		Prize,
 		Top,
 		Preview,
+		GachaAnimation_BeforeResult,
 	}
 
 	private readonly int NON_BUY_BANLV = 2;

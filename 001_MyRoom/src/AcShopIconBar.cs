@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class AcShopIconBar : MonoBehaviour
+public partial class AcShopIconBar : MonoBehaviour
 {
     // アイコンバーのタイプ
     public enum ProductType

@@ -248,7 +248,7 @@ public class AcShopItemBuyWindow : UiPanelControl
 		}
 
 		m_wwwJson = new JSONObject (m_wwwText);
-		resultDictionary = m_wwwJson.ToDictionary ();
+		resultDictionary = m_wwwJson.ToCompactDictionary();
 
 		// The status value picks the outcome: only "success" and "status_4" leave buyMessage
 		// empty, so every other value ends in the message dialog below and skips the coin refresh.

@@ -469,6 +469,6 @@ public class AchievementCategoryMenu : UiPanelControl
 					StartCoroutine(InfoUpdate());
 				}, StringTable.GetStringTable(StringTable.TableData.STR_1019), StringTable.GetStringTable(StringTable.TableData.STR_1020));
 			}
-		}, is_only_normal_success: false);
+		}, to_garage: false);
 	}
 }

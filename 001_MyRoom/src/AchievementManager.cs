@@ -83,7 +83,7 @@ public class AchievementManager : MonoBehaviour
 			{
 				FriendCount = info.Length;
 				loadEnd(obj: true);
-			}, andDisp: false);
+			}, request_login: false);
 		}
 		else
 		{
@@ -136,7 +136,7 @@ public class AchievementManager : MonoBehaviour
 		// so it runs once.
 		if (_isGetItem)
 		{
-			SceneManager.questProgressManager.ReservationQuestProgressCheck();
+			SceneManager.questProgressManager.ReservationQuestProgressCheck(0f);
 			_isGetItem = false;
 		}
 	}
@@ -188,7 +188,7 @@ public class AchievementManager : MonoBehaviour
 			// An unknown kind still posts an empty system message and applies the buff with target
 			// NONE.
 			Chat.AddMessage(string.Empty, empty, ChatType.SYSTEM);
-			PlayerController.inst.SetLoginBornusBuf((float)(int.Parse(array[2]) * 60), setbool: true, target);
+			PlayerController.inst.SetLoginBornusBuf((float)(int.Parse(array[2]) * 60), effCreate: true, target);
 		}
 	}
 

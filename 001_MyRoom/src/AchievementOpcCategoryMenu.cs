@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Lists the achievement categories a companion has cleared and opens the chosen category's detail
 /// list. The caller's callback gets true whenever the panel closes.
 /// </summary>
-public class AchievementOpcCategoryMenu : UiPanelControl
+public partial class AchievementOpcCategoryMenu : UiPanelControl
 {
 	/// <summary>
 	/// タイトルになるとこ

@@ -308,7 +308,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 			m_FrameLabel.text = obj.inBagItemCount + StringTable.GetStringTable(3204550023u) + obj.inBagFrameCount;
 		};
 
-		yield return StartCoroutine(CommonApi.GetInventoryItemListStart(InvCallback));	//通信完了を待つ
+		yield return CommonApi.GetInventoryItemListStart(InvCallback);	//通信完了を待つ
 
 		//装備情報もネットから取る
 		CommonUtilBase.CreateConnectDialog();
@@ -317,7 +317,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 			m_EQListPacket = obj;
 		};
 
-		yield return StartCoroutine(NetManager.inst.ExchangePacket(EqCallback, new EquipListRequestPacket()));	//通信完了を待つ
+		yield return NetManager.inst.ExchangePacket(EqCallback, new EquipListRequestPacket());	//通信完了を待つ
 
 		CommonUtilBase.DeleteConnectDialog();
 		//通信終わりは削除が丁寧やね
@@ -405,7 +405,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 				case ItemElementBase.NewItemKind.UTILITY:
 					m_ItemDic[ItemKind.USE].Add(bags[i]);
 					break;
-				case ItemElementBase.NewItemKind.CONSUMPTION:
+				case ItemElementBase.NewItemKind.COLLECT:
 					m_ItemDic[ItemKind.COLLECT].Add(bags[i]);
 					break;
 				case ItemElementBase.NewItemKind.AVATER_CLOATH:

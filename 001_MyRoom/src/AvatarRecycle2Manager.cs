@@ -17,6 +17,7 @@ public class AvatarRecycle2Manager : WindowManager
         eALL_ONLY = 0,
         eWAREHOUSE,     // 倉庫限定
         eBAG,           // かばん限定
+        eEQUIPMENT_FILTER = eBAG, // 手持ちの装備(かばん)
     }
     public class MaterialItemInfo
     {

@@ -49,7 +49,7 @@ public class AvatarRecycle2MaterialAvatarSelect : UiPanelControl
 	{
 		AvatarRecycle2Element element = GlobalResources.GLOBAL_RESOURCES.avatarRecycle2Data.find( id, AvatarRecycle2Data.SearchType.eRECIPE_ID );
 
-		Init( element.create_item, element.base_item, element.material_category, element.material_sub_category, (int)element.cost_amount );
+		Init( element.create_item, element.base_item, (byte)element.material_category, (byte)element.material_sub_category, (int)element.cost_amount );
 	}
 
 	public void Init( int create_item_no, int base_item_no, byte item_kind, byte item_sub_kind, int cost_amount )

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class BillingUtil {
+public partial class BillingUtil {
 
 	private static MonoBehaviour parentObject = null;
 	private static bool isPurchaseTasking = false;

@@ -82,11 +82,11 @@ public class CalcScrollBar : UiPanelControl
 			Vector3 localScale2 = m_Thumb.gameObject.transform.localScale;
 			transform.localScale = new Vector3(localScale2.x, num);
 			m_SliderCom.fullSize = new Vector2(m_SliderCom.fullSize.x, 1f);
-			CommonUtilBase.SetActiveRecursively(m_SliderObj, enabled: false);
+			CommonUtilBase.SetActiveRecursively(m_SliderObj, state: false);
 		}
 		else
 		{
-			CommonUtilBase.SetActiveRecursively(m_SliderObj, enabled: true);
+			CommonUtilBase.SetActiveRecursively(m_SliderObj, state: true);
 			// Thumb share of the track is visible rows over total rows; the bar scale cancels out.
 			// Example: 5 visible of 20 rows gives 0.25, so the thumb takes a quarter of the
 			// background height.

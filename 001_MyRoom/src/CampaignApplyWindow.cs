@@ -237,9 +237,9 @@ public class CampaignApplyWindow : UiPanelControl
     private void SetFocus()
     {
         focus = UIFocusableComponent.CreateAndSetFocus(
-            objs: GetFocusObjList().ToArray(),
-            operationMode: UIFocusableComponent.OperationMode.VERTICAL,
-            delegtateObj: this.gameObject
+            parts: GetFocusObjList().ToArray(),
+            mode: UIFocusableComponent.OperationMode.VERTICAL,
+            owner: this.gameObject
         );
     }
 

@@ -352,7 +352,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
 
         // The room id comes from the list call; if the callback never runs, room stays 0 and is
         // still passed to PvpEnterMap.
-        yield return CommonApi.ChallengeListRoomStart((arg1, arg2) => { room = arg1; }, PvpRoomSerchOrganizeType.FULL_LEVEL);
+        yield return CommonApi.ChallengeListRoomStart((arg1, arg2) => { room = arg1; }, CommonApi.PvpRoomSerchOrganizeType.FULL_LEVEL);
 
         m_isBackKey = true;
 

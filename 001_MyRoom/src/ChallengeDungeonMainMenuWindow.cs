@@ -462,7 +462,7 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
 		yield return CommonApi.ChallengeListRoomStart((arg1, arg2) =>
 		{
 			roomInfos = arg2;
-		}, PvpRoomSerchOrganizeType.GUILD);
+		}, CommonApi.PvpRoomSerchOrganizeType.GUILD);
 
 		PvpRoomInfo[] guildRoomArray = roomInfos;
 		for (int index = 0; index < guildRoomArray.Length; ++index)
@@ -497,7 +497,7 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
 		yield return CommonApi.ChallengeListRoomStart((arg1, arg2) =>
 		{
 			roomInfos = arg2;
-		}, PvpRoomSerchOrganizeType.ANY_JOIN);
+		}, CommonApi.PvpRoomSerchOrganizeType.ANY_JOIN);
 
 		//部屋毎で詳細を取得して、いろいろ判定
 		PvpRoomInfo[] roomInfoArray = roomInfos;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using StringTable = GameConstants.StringTable;
 using UnityEngine;
 
 public class ChallengeDungeonRewardOpenWindow : UiPanelControl {

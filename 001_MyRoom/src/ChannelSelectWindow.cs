@@ -502,7 +502,7 @@ public class ChannelSelectWindow : UiPanelControl
 
         // Channel crowding is fetched again under auth just before login, because it may have
         // changed since the list was shown.
-        yield return StartCoroutine(NetManager.inst.StartAuth());
+        yield return NetManager.inst.StartAuth();
 
         yield return CommonApi.GetMobfieldInfoStart((MobfieldInfo[] obj) => {
             foreach (var info in obj)
@@ -524,7 +524,7 @@ public class ChannelSelectWindow : UiPanelControl
             UserRaidUtil.UserRaidNotifyClear(m_Info.PlayerNo);
             QuestUtilBase.GuerrillaAcceptNotifyClear(m_Info.PlayerNo);
 
-            yield return StartCoroutine(NetManager.inst.StartLogin(m_Info, true, m_NowSelectBar.ChannelNo, m_Info.mapNo));
+            yield return NetManager.inst.StartLogin(m_Info, true, m_NowSelectBar.ChannelNo, m_Info.mapNo);
 
             ButtonOnOff(true);
 
@@ -774,7 +774,7 @@ public class ChannelSelectWindow : UiPanelControl
 
         CommonUtilBase.CreateConnectDialog();
 
-        yield return StartCoroutine(NetManager.inst.StartAuth());
+        yield return NetManager.inst.StartAuth();
 
         bool check = true;
 

@@ -460,7 +460,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
         
         while (FadeView.inst.IsFadeout) yield return null;
         
-        UnityEngine.SceneManagement.SceneManager.LoadScene("CharacterSelect");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("CharacterSelectScene");
     }
 
     /// <summary>
@@ -472,7 +472,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
 
         while (FadeView.inst.IsFadeout) yield return null;
 
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Title");
+        UnityEngine.SceneManagement.SceneManager.LoadScene(GameConstants.TITLE_SCENE_NAME);
     }
 
     /// <summary>

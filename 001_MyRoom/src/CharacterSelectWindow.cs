@@ -5,7 +5,7 @@ using Avabel.Context.PlayerPrefsService;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public class CharacterSelectWindow : UiPanelControl
+public partial class CharacterSelectWindow : UiPanelControl
 {
 	// ～～～～～～～～～～～～～～～～～～～～～～
 	/*好感度システム変更*/

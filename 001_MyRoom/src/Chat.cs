@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-public class Chat
+public partial class Chat
 {
     public static IChatWindow ChatWindow
     {

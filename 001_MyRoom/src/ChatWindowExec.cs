@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using AnimationOrTween;
 using UnityEngine;
 
-public class ChatWindowExec : IChatWindow
+public partial class ChatWindowExec : IChatWindow
 {
     [SerializeField]
     private Vector3 m_SayListLabelDefaultScale = new Vector3(25f, 25f, 0f);

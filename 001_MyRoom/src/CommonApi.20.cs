@@ -10,12 +10,10 @@ public partial class CommonApi : CommonUtil
 {
     public static IEnumerator GetInventoryWeapon(long uniqueId, System.Action<ItemInfoWeaponResponsePacket> dst)
     {
-        // weaponDic starts as null and is handed to GenericDictionaryExtention.Add, so any change
-        // to its initial value must match what that helper does with a null dictionary.
-        CompactDictionary<long, ItemInfoWeaponResponsePacket> weaponDic = null;
+        CompactDictionary<long, ItemInfoWeaponResponsePacket> weaponDic = new CompactDictionary<long, ItemInfoWeaponResponsePacket>();
         yield return GetInventoryItem((item) =>
         {
-            CommonApi.GenericDictionaryExtention.Add(weaponDic, uniqueId, item);
+            GenericDictionaryExtention.Add(weaponDic, uniqueId, item);
         }, (failureMsg) =>
         {
         }, () =>
@@ -35,10 +33,10 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator GetInventoryClothing(long uniqueId, System.Action<ItemInfoClothingResponsePacket> dst)
     {
-        CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic = null;
+        CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic = new CompactDictionary<long, ItemInfoClothingResponsePacket>();
         yield return GetInventoryItem((item) =>
         {
-            CommonApi.GenericDictionaryExtention.Add(clothDic, uniqueId, item);
+            GenericDictionaryExtention.Add(clothDic, uniqueId, item);
         }, (failureMsg) =>
         {
         }, () =>

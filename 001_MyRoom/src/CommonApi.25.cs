@@ -28,15 +28,14 @@ public partial class CommonApi : CommonUtil{
   public string contractText { get; private set; }
   public IEnumerator GetContracts() {
 
-   // Blocks until the auth service has produced a token array; element 0 is used below, so the
-   // array must be non-empty once assigned.
+   // Blocks until the auth service has produced its token, which is used below.
    yield return new WaitUntil(() => AlvotoAuthService.garnorexToken != null);
     // With no stored default token the point token is switched; otherwise only the contents token
     // is replaced, leaving the default token untouched.
     if(AccountInfo.default_garnorex_token == null) {
-      SwitchPointToken(AlvotoAuthService.garnorexToken[0]);
+      SwitchPointToken(AlvotoAuthService.garnorexToken);
     }else {
-      MyAuthData.garnorex_contents_token = AlvotoAuthService.garnorexToken[0];
+      MyAuthData.garnorex_contents_token = AlvotoAuthService.garnorexToken;
     }
 
     // The instance API is created after the token is settled so that the Tencent access request
@@ -62,9 +61,9 @@ public partial class CommonApi : CommonUtil{
       }
     }
 
-    // The language code is sent as the integer value of the current I2 language enum, not as a
+    // The language code is sent as the integer value of the current language (LanguageType), not as a
     // name.
-    var webReq = ServerAPI.CreateWebRequestForServerData(ServerAPI.getContractsURI + "?token=" + MyAuthData.garnorex_contents_token + "&hl=" + (int)I2.Loc.LocalizationManager.CurrentLanguage, ServerAPI.HTTP_METHOD.GET);
+    var webReq = ServerAPI.CreateWebRequestForServerData(ServerAPI.getContractsURI + "?token=" + MyAuthData.garnorex_contents_token + "&hl=" + (int)StringTable.languageType, ServerAPI.HTTP_METHOD.GET);
     // Waits on isDone only, so the text is read whether the request succeeded or failed.
     yield return new WaitUntil(()=>webReq.isDone);
     contractText = webReq.downloadHandler.text;

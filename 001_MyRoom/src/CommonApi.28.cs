@@ -309,7 +309,7 @@ public partial class CommonApi : CommonUtil
         return NetManager.inst.ExchangePacket((TweetBuffWordingResponsePacket res) =>
         {
             dst(res);
-        }, new TweetBuffWording(buffId));
+        }, new TweetBuffWordingRequestPacket(buffId));
     }
 
     public static Coroutine AsfGuildBattleGetScore(System.Action<AsfGuildBattleGetScoreResponsePacket> dst, uint asfPlayerNo)

@@ -452,7 +452,7 @@ public partial class CommonApi : CommonUtil
 		{
 			// NetManager.inst is checked first because this may run when no network manager
 			// exists; then null is returned and nothing is sent.
-			return NetManager.inst.StartCoroutine(SendClientLogBetaTask(text));
+			return NetManager.inst.StartCoroutine(SendClientLogBetaWithAuth(text));
 		}
 		return null;
 	}

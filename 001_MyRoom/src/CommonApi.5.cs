@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GuildLevelUpCheckInfo = GuildLevelUpCheckResponse.GuildLevelUpCheckInfo;
 
 public partial class CommonApi : CommonUtil {
 	// RPC SRPG_TechnicalBattleResult
@@ -320,7 +319,7 @@ public partial class CommonApi : CommonUtil {
 	{
 		// Nothing is sent or stored while an AvabelSetting instance exists; the player's radius
 		// keeps its previous value.
-		if( AvabelSetting.Instance )
+		if( AvabelSetting.Instance != null )
 			return;
 		var player = PlayerController.inst;
 		// The stored radius is always 20 larger than the argument, so 100 becomes 120, and that

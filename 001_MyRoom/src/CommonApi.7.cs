@@ -42,7 +42,7 @@ public partial class CommonApi : CommonUtil
 
 	/// <summary>
 	/// Each helper in this file follows one pattern: build a request with the matching
-	/// create...Request, exchange it through NetManager.inst, and pass the wrapped response to dst
+	/// Create...Request, exchange it through NetManager.inst, and pass the wrapped response to dst
 	/// from the reply delegate. The returned Coroutine lets callers yield until the exchange
 	/// finishes.
 	/// </summary>
@@ -54,7 +54,7 @@ public partial class CommonApi : CommonUtil
 			// check the outcome themselves; dst is called for every reply, whatever the code.
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createOffisialPvPMakeTeamRequest(name, tounNo));
+		}, CreateOfficialPvPTeamEntryRequestPacket(name, tounNo));
 	}
 
 	public static Coroutine OPvPRecruitFlgOnOff(Action<ServerApiResult> dst, int tounNo)
@@ -63,7 +63,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createOPvPRecruitFlgOnOffRequest(tounNo));
+		}, CreateOfficialPvPRecruitOnOffRequestPacket(tounNo));
 	}
 
 	/// <summary>
@@ -76,7 +76,7 @@ public partial class CommonApi : CommonUtil
 		{
 			OfficialPvpTeamdata param = OfficialPvpTeamdata.Create(response);
 			dst(param);
-		}, createOPvPGetTeamInfoRequest(tounNo, teamNo));
+		}, CreateOPvPGetTeamInfoRequest(tounNo, teamNo));
 	}
 
 	public static Coroutine OPvPGetCallForJob(Action<OfficialPvpTeamdata[]> dst, int tounNo)
@@ -85,12 +85,12 @@ public partial class CommonApi : CommonUtil
 		{
 			OfficialPvpTeamdata[] param = OfficialPvpTeamdata.Create(response.call);
 			dst(param);
-		}, createOPvPGetCallForJobListRequest(tounNo));
+		}, CreateOPvPGetCallForJobRequest(tounNo));
 	}
 
 	/// <summary>
 	/// Argument order here is (teamNo, tounNo), the reverse of OPvPGetTeamInfo; keep it when
-	/// calling createOPvPAppRequest.
+	/// calling CreateOPvPAppRequest.
 	/// </summary>
 	public static Coroutine OPvPApplication(Action<ServerApiResult> dst, int teamNo, int tounNo)
 	{
@@ -98,7 +98,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createOPvPAppRequest(teamNo, tounNo));
+		}, CreateOPvPAppRequest(teamNo, tounNo));
 	}
 
 	public static Coroutine OPvPRecApplist(Action<OfficialPvpAppData[]> dst, int tounNo)
@@ -107,7 +107,7 @@ public partial class CommonApi : CommonUtil
 		{
 			OfficialPvpAppData[] param = OfficialPvpAppData.Create(response.applist);
 			dst(param);
-		}, createOPvPappListRequest(tounNo));
+		}, CreateOPvPGetAppListRequest(tounNo));
 	}
 
 	/// <summary>
@@ -120,7 +120,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createOPvPAppResSendRequest(charNo, res, tounNo));
+		}, CreateOPvPAnsAppResultSendRequest(charNo, res, tounNo));
 	}
 
 	public static Coroutine OPvPRecAppAns(Action<OfficialPvPAppRecData> dst, int tounNo)
@@ -131,7 +131,7 @@ public partial class CommonApi : CommonUtil
 			// it.
 			OfficialPvPAppRecData param = new OfficialPvPAppRecData(PacketReceiveInfo.Of(response), response.result, response.team_name);
 			dst(param);
-		}, createOPvPRecAppRequest(tounNo));
+		}, CreateOfficialPvPRecAppAnsRequest(tounNo));
 	}
 
 	/// <summary>
@@ -144,7 +144,7 @@ public partial class CommonApi : CommonUtil
 		{
 			OfficialPvPteamMemberData[] param = OfficialPvPteamMemberData.Create(response.mine);
 			dst(param);
-		}, createOPvPTeamMemberInfoRequest(tounNo));
+		}, CreateOPvPTeamMemberRequest(tounNo));
 	}
 
 	public static Coroutine OPvPGetMemberinfo(Action<OfficialPvPteamMemberData[]> dst, int tounNo, int teamNo)
@@ -153,7 +153,7 @@ public partial class CommonApi : CommonUtil
 		{
 			OfficialPvPteamMemberData[] param = OfficialPvPteamMemberData.Create(response.mine);
 			dst(param);
-		}, createOPvPTeamMemberInfoRequest(tounNo, teamNo));
+		}, CreateOPvPTeamMemberRequest(tounNo, teamNo));
 	}
 
 	public static Coroutine OPvPSecession(Action<ServerApiResult> dst, string teamName, int tounNo)
@@ -162,7 +162,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createOPvPSecessionRequest(teamName, tounNo));
+		}, CreateOPvPSecessionRequest(teamName, tounNo));
 	}
 
 	/// <summary>
@@ -174,7 +174,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createOPvPForcedSecessionRequest(teamName, char_no, charName, tounNo));
+		}, CreateOPvPForcedSecessionRequest(teamName, char_no, charName, tounNo));
 	}
 
 	public static Coroutine OPvPGetAffTable(Action<OPvPGetAffTableData> dst, int tounNo)
@@ -183,7 +183,7 @@ public partial class CommonApi : CommonUtil
 		{
 			OPvPGetAffTableData param = new OPvPGetAffTableData(PacketReceiveInfo.Of(response), response.result);
 			dst(param);
-		}, createOPvPGetAffTableRequest(tounNo));
+		}, CreateOPvPGetAffTableRequest(tounNo));
 	}
 
 	public static Coroutine OPvPFinalFirst(Action<ServerApiResult> dst, int tounNo)
@@ -192,7 +192,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createOPvPFinalFirstRequest(tounNo));
+		}, CreateOPvPFinalFirstRequest(tounNo));
 	}
 
 	/// <summary>
@@ -220,7 +220,7 @@ public partial class CommonApi : CommonUtil
 		{
 			OfficialPvpTeamdata[] param = OfficialPvpTeamdata.Create(response.friend_teams);
 			dst(param);
-		}, createOPvPFriendTeamInfoRequest(tounNo));
+		}, CreateOPvPFriendTeamInfoRequest(tounNo));
 	}
 
 	public static Coroutine OGvGMake(Action<ServerApiResult> dst, int tounNo)
@@ -229,7 +229,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createOGvGMakeRequest(tounNo));
+		}, CreateOGvGMakeRequest(tounNo));
 	}
 
 	public static Coroutine OGvGGetAffTable(Action<OGvGGetAffTableData> dst, int tounNo)
@@ -238,7 +238,7 @@ public partial class CommonApi : CommonUtil
 		{
 			OGvGGetAffTableData param = new OGvGGetAffTableData(PacketReceiveInfo.Of(response), response.result);
 			dst(param);
-		}, createOGvGGetAffTableRequest(tounNo));
+		}, CreateOGvGGetAffTableRequest(tounNo));
 	}
 
 	/// <summary>
@@ -251,7 +251,7 @@ public partial class CommonApi : CommonUtil
 		{
 			OfficialPvpTeamdata param = OfficialPvpTeamdata.Create(response);
 			dst(param);
-		}, createOGvGGetGuildRequest(tounNo));
+		}, CreateOGvGGetGuildRequest(tounNo));
 	}
 
 	public static Coroutine OTPvPGetNextBattleInfo(Action<TournamentData> dst, int tounNo, int team_no)
@@ -260,7 +260,7 @@ public partial class CommonApi : CommonUtil
 		{
 			TournamentData param = TournamentData.Create(response);
 			dst(param);
-		}, createOTPvPGetNextBattleInfoRequest(tounNo, team_no));
+		}, CreateOTPvPGetNextBattleInfoRequest(tounNo, team_no));
 	}
 
 	/// <summary>
@@ -273,7 +273,7 @@ public partial class CommonApi : CommonUtil
 		{
 			OTPvPGetBattleInfoListResponse.BattleInfo[] param = response.list;
 			dst(param);
-		}, createOTPvPGetNextBattleInfoOutSideRequest(tounNo));
+		}, CreateOTPvPGetNextBattleInfoRequestTeamOutside(tounNo));
 	}
 
 	/// <summary>
@@ -286,7 +286,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createWeaponSlotInstallingRequest(weapon_uid, insitem_no, removeitem_no, remove_slotitem_no));
+		}, CreateWeaponSlotInstallingRequest(weapon_uid, insitem_no, removeitem_no, remove_slotitem_no));
 	}
 
 	public static Coroutine WeaponSlotLockRelease(Action<ServerApiResult> dst, long weapon_uid, int slot_unlock_item_no)
@@ -295,7 +295,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createWeaponSlotLockReleaseRequest(weapon_uid, slot_unlock_item_no));
+		}, CreateWeaponSlotLockReleaseRequest(weapon_uid, slot_unlock_item_no));
 	}
 
 	public static Coroutine WeaponElementAdd(Action<ServerApiResult> dst, long weapon_uid, int insitem_no)
@@ -304,7 +304,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createWeaponElementAddRequest(weapon_uid, insitem_no));
+		}, CreateWeaponElementAddRequest(weapon_uid, insitem_no));
 	}
 
 	public static Coroutine WeaponElementStr(Action<ServerApiResult> dst, long weapon_uid, int insitem_no)
@@ -313,7 +313,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createWeaponElementStrRequest(weapon_uid, insitem_no));
+		}, CreateWeaponElementStrRequest(weapon_uid, insitem_no));
 	}
 
 	/// <summary>
@@ -373,7 +373,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createSiegeMakeAllianceRequest());
+		}, CreateSiegeMakeAllianceRequest());
 	}
 
 	public static Coroutine SiegeRecuitFlgOnOff(Action<ServerApiResult> dst)
@@ -382,7 +382,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createSiegeRecuitFlgOnOffRequest());
+		}, CreateSiegeRecuitFlgOnOffRequest());
 	}
 
 	public static Coroutine SiegeGetCallForJobList(Action<AllianceData[]> dst)
@@ -391,7 +391,7 @@ public partial class CommonApi : CommonUtil
 		{
 			AllianceData[] param = AllianceData.Create(response.list);
 			dst(param);
-		}, createSiegeGetCallForJobListRequest());
+		}, CreateSiegeGetCallForJobListRequest());
 	}
 
 	public static Coroutine SiegeGetCallForJobListFromName(Action<AllianceData[]> dst, string guild_name)
@@ -400,7 +400,7 @@ public partial class CommonApi : CommonUtil
 		{
 			AllianceData[] param = AllianceData.Create(response.list);
 			dst(param);
-		}, createSiegeGetCallForJobListFromNameRequest(guild_name));
+		}, CreateSiegeGetCallForJobListFromNameRequest(guild_name));
 	}
 
 	public static Coroutine SiegeGetAllianceInfo(Action<AllianceData> dst, int alli_no)
@@ -409,7 +409,7 @@ public partial class CommonApi : CommonUtil
 		{
 			AllianceData param = AllianceData.Create(response);
 			dst(param);
-		}, createSiegeGetAllianceInfoRequest(alli_no));
+		}, CreateSiegeGetAllianceInfoRequest(alli_no));
 	}
 
 	public static Coroutine SiegeSendApp(Action<ServerApiResult> dst, int alliance_no)
@@ -418,7 +418,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createSiegeSendAppRequest(alliance_no));
+		}, CreateSiegeSendAppRequest(alliance_no));
 	}
 
 	public static Coroutine SiegeGetAppList(Action<AllianceData[]> dst)
@@ -427,7 +427,7 @@ public partial class CommonApi : CommonUtil
 		{
 			AllianceData[] param = AllianceData.Create(response.list);
 			dst(param);
-		}, createSiegeGetAppListRequest());
+		}, CreateSiegeGetAppListRequest());
 	}
 
 	/// <summary>
@@ -439,7 +439,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createSiegeAnsAppResRequest(ans, to_guild_no));
+		}, CreateSiegeAnsAppResRequest(ans, to_guild_no));
 	}
 
 	public static Coroutine SiegeRecAppAns(Action<AllianceApp> dst)
@@ -449,7 +449,7 @@ public partial class CommonApi : CommonUtil
 			// The reply also carries the alliance name, kept with the result in AllianceApp.
 			AllianceApp param = new AllianceApp(PacketReceiveInfo.Of(response), response.result, response.alli_name);
 			dst(param);
-		}, createSiegeRecAppAnsRequest());
+		}, CreateSiegeRecAppAnsRequest());
 	}
 
 	public static Coroutine SiegeGetAllianceGuild(Action<AllianceData[]> dst, int alli_no)
@@ -458,7 +458,7 @@ public partial class CommonApi : CommonUtil
 		{
 			AllianceData[] param = AllianceData.Create(response.list);
 			dst(param);
-		}, createSiegeGetAllianceGuildRequest(alli_no));
+		}, CreateSiegeGetAllianceGuildRequest(alli_no));
 	}
 
 	public static Coroutine SiegeAllianceRelease(Action<ServerApiResult> dst, int guild_no, int alli_no)
@@ -467,7 +467,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createSiegeAllianceReleaseRequest(guild_no, alli_no));
+		}, CreateSiegeAllianceReleaseRequest(guild_no, alli_no));
 	}
 
 	public static Coroutine GuildGuardianDelive(Action<ServerApiResult> dst, int item_no, int amout, int guardian_no)
@@ -476,7 +476,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createGuildGuardianDeliveRequest(item_no, amout, guardian_no));
+		}, CreateGuildGuardianDeliveRequest(item_no, amout, guardian_no));
 	}
 
 	public static Coroutine GuildGuardianGetDelive(Action<GuardianDeliveData[]> dst)
@@ -485,7 +485,7 @@ public partial class CommonApi : CommonUtil
 		{
 			GuardianDeliveData[] param = GuardianDeliveData.Create(response.list);
 			dst(param);
-		}, createGuildGuardianGetDeliveRequest());
+		}, CreateGuildGuardianGetDeliveRequest());
 	}
 
 	public static Coroutine GuildGuardianGet(Action<GuardianGetData> dst, int guardian_no)
@@ -494,7 +494,7 @@ public partial class CommonApi : CommonUtil
 		{
 			GuardianGetData param = new GuardianGetData(PacketReceiveInfo.Of(response), response.result, response.new_guardian);
 			dst(param);
-		}, createGuildGuardianGetRequest(guardian_no));
+		}, CreateGuildGuardianGetRequest(guardian_no));
 	}
 
 	public static Coroutine GuildGuardianGetInfo(Action<GuardianData[]> dst)
@@ -503,7 +503,7 @@ public partial class CommonApi : CommonUtil
 		{
 			GuardianData[] param = GuardianData.Create(response.list);
 			dst(param);
-		}, createGuildGuardianGetInfoRequest());
+		}, CreateGuildGuardianGetInfoRequest());
 	}
 
 	public static Coroutine GuildGuardianLvUp(Action<ServerApiResult> dst, long uid)
@@ -512,7 +512,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createGuildGuardianLvUpRequest(uid));
+		}, CreateGuildGuardianLvUpRequest(uid));
 	}
 
 	/// <summary>
@@ -524,7 +524,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createGuildGuardianStUpRequest(uid, mhp, atk, matk, def, mdef, cri));
+		}, CreateGuildGuardianStUpRequest(uid, mhp, atk, matk, def, mdef, cri));
 	}
 
 	/// <summary>
@@ -537,7 +537,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult arg = response.result;
 			dst(arg, response.stUpData);
-		}, createGuildGuardianStUpConfirmRequest(uid, mhp, atk, matk, def, mdef, cri));
+		}, CreateGuildGuardianStUpConfirmRequest(uid, mhp, atk, matk, def, mdef, cri));
 	}
 
 	/// <summary>
@@ -550,7 +550,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createGuildGuardianFacilityUpRequest(item_no.Length, item_no, amout));
+		}, CreateGuildGuardianFacilityUpRequest(item_no.Length, item_no, amout));
 	}
 
 	/// <summary>
@@ -563,7 +563,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createGuildGuardianFacilityUpRequest(item_no.Length, item_no, amout, type));
+		}, CreateGuildGuardianFacilityUpRequest(item_no.Length, item_no, amout, type));
 	}
 
 	public static Coroutine GuildGuardianGetFacilityInfo(Action<FacilityData[]> dst)
@@ -572,7 +572,7 @@ public partial class CommonApi : CommonUtil
 		{
 			FacilityData[] param = FacilityData.Create(response.list);
 			dst(param);
-		}, createGuildGuardianGetFacilityInfoRequest());
+		}, CreateGuildGuardianGetFacilityInfoRequest());
 	}
 
 	public static Coroutine GuildGuardianChange(Action<ServerApiResult> dst, long uid)
@@ -581,7 +581,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createGuildGuardianChangeRequest(uid));
+		}, CreateGuildGuardianChangeRequest(uid));
 	}
 
 	public static Coroutine GuildGuardianRelease(Action<ServerApiResult> dst, long uid)
@@ -590,7 +590,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createGuildGuardianReleaseRequest(uid));
+		}, CreateGuildGuardianReleaseRequest(uid));
 	}
 
 	public static Coroutine GuildGuardianRebirth(Action<ServerApiResult> dst, long uid, int obj_id)
@@ -599,7 +599,7 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createGuildGuardianRebirthRequest(uid, obj_id));
+		}, CreateGuildGuardianRebirthRequest(uid, obj_id));
 	}
 
 	/// <summary>
@@ -612,7 +612,7 @@ public partial class CommonApi : CommonUtil
 		{
 			GuardianData[] param = GuardianData.Create(response.list);
 			dst(param);
-		}, createGuildGuardianGetInfoLAlliRequest(alliance_no));
+		}, CreateGuildGuardianGetInfoLAlliRequest(alliance_no));
 	}
 
 	public static Coroutine GuildGuardianGetInfoLAllAlli(Action<GuardianData[]> dst)
@@ -621,7 +621,7 @@ public partial class CommonApi : CommonUtil
 		{
 			GuardianData[] param = GuardianData.Create(response.list);
 			dst(param);
-		}, createGuildGuardianGetInfoLAllAllianceRequest());
+		}, CreateGuildGuardianGetInfoLAllAllianceRequest());
 	}
 
 	/// <summary>
@@ -642,6 +642,6 @@ public partial class CommonApi : CommonUtil
 		{
 			ServerApiResult param = response.result;
 			dst(param);
-		}, createHairSalonModifyRequest(hairType, hairColor, skinColor, faceType, systemUse: false));
+		}, CreateHairSalonModifyRequest(hairType, hairColor, skinColor, faceType, false));
 	}
 }

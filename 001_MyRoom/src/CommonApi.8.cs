@@ -18,7 +18,7 @@ public partial class CommonApi : CommonUtil
     /// <summary>アイテム図鑑　詳細</summary>
     public static Coroutine CollectBookAnalyze(Action<CollectBookAnalyzeResponse.Info> dst, long target_item_uid)
     {
-        return NetManager.inst.ExchangePacket<CollectBookAnalyzeResponse>(response => dst(response.detail_info), new CollectBookAnalyzeRequet(target_item_uid));
+        return NetManager.inst.ExchangePacket<CollectBookAnalyzeResponse>(response => dst(response.detail_info), new CollectBookAnalyzeRequest(target_item_uid));
     }
 
     /// <summary>アイテム図鑑一覧</summary>
@@ -54,7 +54,7 @@ public partial class CommonApi : CommonUtil
     {
         // The result and the current permission are passed back together, so the caller should
         // check the result before using the permission.
-        return NetManager.inst.ExchangePacket<CollectBookPermissionGetResponse>(response => dst(response.ApiResult(), response.accessPermission), new CollectBookPermissionGetRequst(target_character_id));
+        return NetManager.inst.ExchangePacket<CollectBookPermissionGetResponse>(response => dst(response.ApiResult(), response.accessPermission), new CollectBookPermissionGetRequest(target_character_id));
     }
 
     /// <summary>論文をアイテム図鑑へ登録</summary>
@@ -67,7 +67,7 @@ public partial class CommonApi : CommonUtil
     public static Coroutine CollectBookGetPaperRegisteredId(Action<ServerApiResult, int> dst,long registered_paper_uid)
     {
         return NetManager.inst.ExchangePacket<CollectBookGetPaperResisteredIdResponse>(
-            response => dst(response.ApiResult(), response.registered_item_id), new CollectBookGetPaperRisisteredIdReuqest(registered_paper_uid));
+            response => dst(response.ApiResult(), response.registered_item_id), new CollectBookGetPaperResisteredIdRequest(registered_paper_uid));
     }
 
     /// <summary>マップリソースローダ</summary>
@@ -379,10 +379,10 @@ public partial class CommonApi : CommonUtil
         return GameCommandApi.CallCommand(responses =>
         {
             // responses[0] is the result code, and every field after it is parsed as an item. When
-            // no items come back, this overload passes null as the item.
+            // no items come back, this overload passes an empty item (default) as the item.
             ServerApiResult result = (ServerApiResult)int.Parse(responses[0]);
             List<MinimumItemInfo> minimumItemInfo = ObjectUtil.StringArrayToObject<MinimumItemInfo>(responses.Skip(1).ToArray());
-            dst(result, minimumItemInfo.Count > 0 ? minimumItemInfo[0] : null);
+            dst(result, minimumItemInfo.Count > 0 ? minimumItemInfo[0] : default(MinimumItemInfo));
         },
             Prefix.Call<string>("回キワメ#@ヤキ"),
             to_garage ? 1 : 0
@@ -595,7 +595,7 @@ public partial class CommonApi : CommonUtil
     {
         return NetManager.inst.ExchangePacket<PvpCountResultResponse>(
             response => dst(response),
-            new PvpCountResultResuest());
+            new PvpCountResultRequest());
     }
 
     /// <summary>キャラの装備情報一覧を取得</summary>

@@ -611,7 +611,7 @@ public partial class CommonUtil : CommonApiBase
 
     public static IValuableItemConfirmationWindow CreateValuableItemConfirmationWindow(Action<ValuableItemConfirmationResult> dst, string title_text, string white_message_text, string red_message_text, string ok_button_text, FullItemInfo[] items, GameObject game_object, bool is_hide_parent_window)
     {
-        var window = GameSceneGUI.Create(GameConstants.UI_ROOT_PATH, Module.gwm<string>(1099752518u)).GetComponent<NGUIValuableItemConfirmationWindow>();
+        var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwm<string>(1099752518u)).GetComponent<NGUIValuableItemConfirmationWindow>();
         window.title_text = title_text;
         window.header_text = StringTable.Get(StringTable.TableData.SYS_COM_4387);
         window.white_message_text = white_message_text;

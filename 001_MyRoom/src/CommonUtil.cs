@@ -273,6 +273,11 @@ public partial class CommonUtil : CommonApiBase
 
     public static IEnumerator GetLatestInformationDateTask(Action<string> dst, MonoBehaviour parent)
     {
+        // No source of the latest news date exists, so the caller is told there is none (null).
+        if (dst != null)
+        {
+            dst(null);
+        }
         yield break;
     }
 
@@ -295,7 +300,47 @@ public partial class CommonUtil : CommonApiBase
 
     public static IEnumerator CheckAvabelSettingTask(Action<bool> dst, bool notUpdateOnChanged)
     {
-        yield break;
+        string error = null;
+        byte[] bytes = null;
+        yield return WWWUtil.LoadWWW((string e, byte[] b) =>
+        {
+            error = e;
+            bytes = b;
+        }, GameConstants.GetAvabelSettingXmlURL(StringTable.languageType), null, null);
+
+        bool changed = false;
+        if (string.IsNullOrEmpty(error) && bytes != null && bytes.Length > 0)
+        {
+            // The settings changed when the fetched file reads differently from the one this check
+            // last applied (the first check only applies it).
+            AvabelSetting fetched = new AvabelSetting();
+            if (fetched.load(bytes, bytes.Length))
+            {
+                string fetchedXml = AvabelSettingXml(fetched);
+                changed = appliedAvabelSettingXml != null && fetchedXml != appliedAvabelSettingXml;
+                if (!changed || !notUpdateOnChanged)
+                {
+                    AvabelSetting.Instance.load(bytes, bytes.Length);
+                    appliedAvabelSettingXml = fetchedXml;
+                }
+            }
+        }
+        if (dst != null)
+        {
+            dst(changed);
+        }
+    }
+
+    /// <summary>The settings CheckAvabelSettingTask last applied, as XML.</summary>
+    static string appliedAvabelSettingXml;
+
+    static string AvabelSettingXml(AvabelSetting setting)
+    {
+        using (var writer = new System.IO.StringWriter())
+        {
+            new System.Xml.Serialization.XmlSerializer(typeof(AvabelSetting)).Serialize(writer, setting);
+            return writer.ToString();
+        }
     }
 
     public static IEnumerator CheckMaintenance(MonoBehaviour parent)

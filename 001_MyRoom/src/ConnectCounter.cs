@@ -1,7 +1,7 @@
 /// <summary>
 /// Counts pending requests so overlapping requests share a single connect dialog.
 /// </summary>
-public class ConnectCounter {
+public partial class ConnectCounter {
 
 	// Singleton
 	static ConnectCounter instance = null;

@@ -351,7 +351,7 @@ public class CreateCheckWindow : UiPanelControl
 
 		// ---------------------------------------- 生成
 
-		yield return CommonApi.CreationStart((packet) => { resPacket = packet; }, m_recipe.recipe_no, usedMaterialIDs);
+		yield return CommonApi.CreationStart((packet) => { resPacket = packet; }, m_recipe.recipe_no, usedMaterialIDs, new int[0]);
 				
 		// The result is read from resPacket, so the callback must have run before CreationStart
 		// finishes.

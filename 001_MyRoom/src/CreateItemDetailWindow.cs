@@ -543,7 +543,7 @@ public class CreateItemDetailWindow : UiPanelControl
 				{
 					// Weapon and clothing entries are replaced by the lowest-upgrade piece that is
 					// unequipped and not yet recorded elsewhere, so that piece is consumed first.
-					inlist[i] = GetMinLevelItem(ele.itemKind, inlist[i], inlist);
+					inlist[i] = GetMinLevelItem((byte)ele.itemKind, inlist[i], inlist);
 				}
 			}
 

@@ -115,7 +115,7 @@ public class CreateSelectedItemDetailWindow : UiPanelControl
 
 		//全般で表示できるようにアイテムの説明と使用先の説明をあわせて表示(使用先情報は一般と固有説明文であわせる)
 		ItemDetailLabel.text = ele.jpDescription + "\n\n<color=FFAE00FF>アイテム説明は、受取ることにより確認できます。</color>";
-		ItemDetailLabel.text += "\n" + ItemBagUIManager.ItemStatusText(ele, item, default(ItemBagUIManager.EquipStatus), CreateWindowManager.m_inst.GetEquipElementData());
+		ItemDetailLabel.text += "\n" + ItemBagUIManager.ItemStatusText(ele, item, default(ItemBagUIManager.EquipStatus), CreateWindowManager.m_inst.GetEquipElementData(), null);
 
 		string elementIconPath = ele.GetFixElementIconPath();
 

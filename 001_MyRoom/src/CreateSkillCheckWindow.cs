@@ -174,7 +174,7 @@ public class CreateSkillCheckWindow : UiPanelControl
             bar_script.SetInfo(this.gameObject, SELECT_METHOD_NAME, ele, index, needCount, haveItemNum, WINDOW_HALF_SIZE, is_enhanced);
 
             // 武器かどうか
-            if (ele.itemKind == (int)V2GameConstants.ItemKind.WEAPON)
+            if (ele.itemKind == (int)GlobalDefine.ItemKind.WEAPON)
             {
                 CreateMaterialSelectWindow.WeaponItemInfo itemInfo = new CreateMaterialSelectWindow.WeaponItemInfo();
                 // item_info.Value throws if the item lookup returned null; weapon and armor bars
@@ -186,7 +186,7 @@ public class CreateSkillCheckWindow : UiPanelControl
                 bar_script.SetWeaponInfo(itemInfo, ele, MaterialItemizeList[index].materialInfos.Count);
             }
             // 防具かどうか
-            else if (ele.itemKind == (int)V2GameConstants.ItemKind.ARMOR)
+            else if (ele.itemKind == (int)GlobalDefine.ItemKind.ARMOR)
             {
                 CreateMaterialSelectWindow.ArmorItemInfo itemInfo = new CreateMaterialSelectWindow.ArmorItemInfo();
                 // 装備の強化箇所.
@@ -235,7 +235,7 @@ public class CreateSkillCheckWindow : UiPanelControl
     {
         ItemElement ele = MaterialItemizeList[in_no].materialItemElement;
         // 装備品ならunique_idをセットする
-        if (ele.itemKind == (int)V2GameConstants.ItemKind.WEAPON || ele.itemKind == (int)V2GameConstants.ItemKind.ARMOR)
+        if (ele.itemKind == (int)GlobalDefine.ItemKind.WEAPON || ele.itemKind == (int)GlobalDefine.ItemKind.ARMOR)
         {
             detailWindow.SetInfo(ele, MaterialItemizeList[in_no].materialInfos[0].uniqueID);
         }

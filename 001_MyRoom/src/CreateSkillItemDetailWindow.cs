@@ -337,7 +337,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
 
 				// Replaces the slot with the lowest-upgrade candidate not used by another row, so
 				// the recorded unique number may differ from the bag at index j.
-				bags[j] = GetMinLevelItem(ele.itemKind, bags[j], bags);
+				bags[j] = GetMinLevelItem((byte)ele.itemKind, bags[j], bags);
 			}
 
 			int num = bags[j].itemCount;

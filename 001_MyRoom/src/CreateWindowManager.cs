@@ -43,7 +43,8 @@ public class CreateWindowManager : MonoBehaviour
     {
         NPC,
         SKILL,
-        Evolution
+        Evolution,
+        WEAPON
     }
 
     private static CreateWindowManager.CreateType m_createType;

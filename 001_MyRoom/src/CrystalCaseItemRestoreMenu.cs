@@ -388,7 +388,7 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		{
 			CrystalCaseUtil.ChangeCrystallizeBar(m_itemBarBaseObject, crystalCaseItemInfo);
 		}
-		ItemDescription.ItemDescInfo itemDescInfo = ItemDescription.CreateDescription(crystalCaseItemInfo.ToFullItem(), CrystalCaseManager.inst.ChrStatPacket, CrystalCaseManager.inst.ItemStatusListPacket, createCrystalDesc: true);
+		ItemDescription.ItemDescInfo itemDescInfo = ItemDescription.CreateDescription(crystalCaseItemInfo.ToFullItem(), CrystalCaseManager.inst.ChrStatPacket, CrystalCaseManager.inst.ItemStatusListPacket, true);
 		m_itemDescPanel.DescText = itemDescInfo.desc + Module.gwn<string>(3238958533u);
 		m_selectItemInfo = crystalCaseItemInfo;
 		m_okButtonLabel.transform.parent.gameObject.SetActive(value: true);
@@ -411,7 +411,7 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 			{
 				list[0].NoItemModeAndSetText(StringTable.GetStringTable(StringTable.TableData.InventoryNoneReservedNoticeHeding));
 			}
-			m_ScrollBarPanel.ScrollReset(notify: false);
+			m_ScrollBarPanel.ScrollReset(false);
 		}, 1, ItemBarBase.ResPath, this);
 		m_okButtonLabel.transform.parent.gameObject.SetActive(value: false);
 	}
@@ -426,12 +426,12 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		}
 		InventoryListResponsePacket.Bag bag = m_selectItemInfo.Bag.Value;
 		// The panel's children are hidden while the restore request is in flight.
-		CommonUtilBase.SetChildActiveRecursively(base.gameObject, value: false);
+		CommonUtilBase.SetChildActiveRecursively(base.gameObject, false);
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.CrystalCaseRestoreStart(delegate(ServerApiResult arg1)
 		{
 			result = arg1;
-		}, bag.itemUniqueNo, 1);
+		}, bag.itemUniqueNo, 1, InventoryType.BAG, 0);
 		CommonUtilBase.DeleteConnectDialog();
 		string ok = StringTable.GetStringTable(StringTable.TableData.CrystalCaseRestore);
 		string message;
@@ -439,9 +439,9 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		if (result == ServerApiResult.NoParameterTop)
 		{
 			message = StringTable.GetStringTable(StringTable.TableData.CrystalCaseRestore_Close);
-			GainItemWindow.ShowGainItemWindow(message, createChrStatList: true);
+			GainItemWindow.ShowGainItemWindow(message, true);
 			CommonUtilBase.StartCoroutine(ShortCutManager.m_inst.AllItemShortCutUpdate());
-			CommonUtilBase.SetChildActiveRecursively(base.gameObject, value: true);
+			CommonUtilBase.SetChildActiveRecursively(base.gameObject, true);
 			// The panel is hidden, and the state change then rebuilds the restore window with the
 			// updated list.
 			base.gameObject.SetActive(value: false);
@@ -468,7 +468,7 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		OkWindowExec.Create(delegate(bool _ret)
 		{
 			m_backEventSkip = false;
-			CommonUtilBase.SetChildActiveRecursively(base.gameObject, value: true);
+			CommonUtilBase.SetChildActiveRecursively(base.gameObject, true);
 		}, ok, message);
 	}
 

@@ -195,7 +195,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 		if (itemInfo.Count > 0)
 		{
 			// SetItemInfo
-			barList.CreateAndSetBar((bar, index) => { }, itemInfo.Count, CrystalCaseManager.BarInsertResourcePath);
+			barList.CreateAndSetBar((bar, index) => { }, itemInfo.Count, BarResourcePath);
 
 			enableDecideButton(!flag);
 
@@ -265,7 +265,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 		ItemInfoUpdate();
 		if (itemInfo.Count > 0)
 		{
-			barList.CreateAndSetBar((bar, index) => { }, itemInfo.Count, CrystalCaseManager.BarInsertResourcePath);
+			barList.CreateAndSetBar((bar, index) => { }, itemInfo.Count, BarResourcePath);
 
 			var flag = CrystalCaseManager.inst.CrystalItemList.Length >= CrystalCaseManager.inst.CrystalItemListCapacity;
 

@@ -32,7 +32,7 @@ public class DungeonRepairItemBuyDialog : IndividualWebItemBuyDialog
 	
 	protected override void ItemBuyEnterExec()
 	{
-		this.MessageDialog.SetActive(false);
+		this.gameObject.SetActive(false);
 
 		// Any answer other than Yes or No is reported as Destroy; each branch removes the message
 		// dialog after reporting.
@@ -41,17 +41,17 @@ public class DungeonRepairItemBuyDialog : IndividualWebItemBuyDialog
 			if (res == GameConstants.WindowResult.Yes)
 			{
 				this.m_Result(GameConstants.WindowResult.Yes);
-				Destroy(this.MessageDialog);
+				Destroy(this.gameObject);
 			}
 			else if (res == GameConstants.WindowResult.No)
 			{
 				this.m_Result(GameConstants.WindowResult.No);
-				Destroy(this.MessageDialog);
+				Destroy(this.gameObject);
 			}
 			else
 			{
 				this.m_Result(GameConstants.WindowResult.Destroy);
-				Destroy(this.MessageDialog);
+				Destroy(this.gameObject);
 			}
 		}
 		, this.m_ProductItem.product_id

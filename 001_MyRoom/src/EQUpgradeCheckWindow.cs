@@ -362,14 +362,13 @@ public class EQUpgradeCheckWindow : UiPanelControl
         var emanager = EQUpgradeWindowManager.inst;
         ServerApiResult result = default(ServerApiResult);
         ItemBuildup2Respons.SUCCESS_CODE successCode = default(ItemBuildup2Respons.SUCCESS_CODE);
-            yield return this.StartCoroutine(
-                ItemBuildup2Api(emanager.EquipID, matID, emanager.EquipKind,
+            yield return CommonApi.BuildupItem2Start(
                 (ServerApiResult arg1, int arg2, ItemBuildup2Respons.SUCCESS_CODE code) =>
                 {
                     result = arg1;
                     successCode = code;
-                }
-            ));
+                }, emanager.EquipID, matID.ToArray(), matCnt.ToArray()
+            );
 
         GlobalResources.GLOBAL_RESOURCES.PlayingData.exbAccessFlag = ExbAccessFlag.ITEM_FACTORY;
         emanager.OnOk(result, successCode);

@@ -786,7 +786,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 					// 運営が設定したフィルター条件を適用する
 					isInclusion = settings.isEnableItemKindFilter(selectItem.itemElement);
 				} else {
-					int? category = GetCategoryFromItemElementKind(selectItem.itemElement.itemKind);
+					int? category = GetCategoryFromItemElementKind((byte)selectItem.itemElement.itemKind);
 					isInclusion = category.HasValue && (int)m_NowCategory == category.Value;
 				}
 
@@ -1205,7 +1205,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 			// カテゴリーの設定条件
 			if ( !isSortFilter )
 			{
-				int? category = GetCategoryFromItemElementKind( ie.itemKind );
+				int? category = GetCategoryFromItemElementKind( (byte)ie.itemKind );
 				// UNIQUE maps to NewItemKind.NONE, so it is matched by isEnhanceStoneItem instead
 				// of by kind.
 				if ( m_NowCategory == CATEGORY.UNIQUE )

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 武器強化
 /// </summary>
-public class EQUpgradePartsBar : ItemBarBase {
+public partial class EQUpgradePartsBar : ItemBarBase {
 	[SerializeField]
 	UISlider m_ExpBar;
 	[SerializeField]

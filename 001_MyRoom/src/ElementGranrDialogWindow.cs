@@ -184,7 +184,7 @@ public class ElementGranrDialogWindow : UiPanelControl
 						UnityEngine.Object.Destroy(this.gameObject);
 					}, StringTable.GetStringTable(StringTable.TableData.TEXT_3410), StringTable.GetStringTable(StringTable.TableData.TEXT_3415));
 				}
-			}, this.m_SelectItem.itemUniqueNo, (uint)this.m_UsedItem.itemNo);
+			}, this.m_SelectItem.itemUniqueNo, (int)this.m_UsedItem.itemNo);
 		}
 		else if (originalName == Module.gwp<string>(2117632946u))
 		{

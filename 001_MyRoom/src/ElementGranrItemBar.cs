@@ -28,7 +28,7 @@ public class ElementGranrItemBar : MonoBehaviour
 	private UIPanel			m_panel				= null;
 	private Transform		parent				= null;
 
-	protected ItemBarCommonParts CommonParts = null;
+	protected ItemBarCommonParts CommonParts = default(ItemBarCommonParts);
 
 	private readonly string		NON_SELECT_SPRITE	= "win_manual_main_mini";
 	private readonly string		SELECT_SPRITE	= "win_manual_main_mini2";

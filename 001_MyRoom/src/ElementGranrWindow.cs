@@ -100,7 +100,7 @@ public class ElementGranrWindow : UiPanelControl
     /// </summary>
     private readonly float COST_DIVISION_INDEX = 2f;
 
-    protected ItemBarCommonParts CommonParts = null;
+    protected ItemBarCommonParts CommonParts = default(ItemBarCommonParts);
 
     private UIFocusableComponent m_LeftFocusCom;
     private UIFocusableComponent m_RightFocusCom;

@@ -189,7 +189,7 @@ public class EmotionMenuExec : UiPanelControl
                 // are skipped and the emote is always listed.
                 if (!GlobalResources.GLOBAL_RESOURCES.emotionData.IsDebugEmotionMode && defaultEmotionNo != it.emotion_no)
                 {
-                    if (it.release == false)
+                    if (it.released == false)
                     {
                         continue;
                     }

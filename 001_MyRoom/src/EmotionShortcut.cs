@@ -4,7 +4,7 @@ using UnityEngine;
 /// Emote-only slots for one character, persisted in PlayerPrefs under keys prefixed by the
 /// character number, such as "3EmotionShortCutData_0".
 /// </summary>
-public class EmotionShortcut
+public partial class EmotionShortcut
 {
 	public EmotionShortcut()
 	{

@@ -19,7 +19,7 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
     [SerializeField] private UILabel m_OKButtonLabel = null;
 
     //   選択された装備アイテム
-    InventoryListResponsePacket.Bag m_SelectEQItem = null;
+    InventoryListResponsePacket.Bag m_SelectEQItem = default(InventoryListResponsePacket.Bag);
     //   選択された装備利用可能アイテムのバー
     ItemBarBase m_SelectBar = null;
     //   装備利用可能アイテムのバーリスト

@@ -252,7 +252,7 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
 
     public void ChangeTryFailWindow(EvolutionDungeonItemBar bar, GameObject prevWindow, bool isFailInDP)
     {
-        InventoryListResponsePacket.Bag item = null;
+        InventoryListResponsePacket.Bag item = default(InventoryListResponsePacket.Bag);
         prevWindow.SetActive(false);
         // When coming back from item selection, the window that opened selection is kept as the
         // return target, so ReturnFailWindow does not land back on the selector.

@@ -78,7 +78,7 @@ public class EvolutionItemCountWindow : UiPanelControl {
 	/// <summary>
 	/// 共通部品.
 	/// </summary>
-	protected ItemBarCommonParts CommonParts = null;
+	protected ItemBarCommonParts CommonParts = default(ItemBarCommonParts);
 
 	private ItemIcon m_itemIcon;
 
@@ -184,7 +184,7 @@ public class EvolutionItemCountWindow : UiPanelControl {
 		// inside this callback, so it stays up until the text is filled in.
 		StartCoroutine (ItemDescription.SetDescription (m_Bag, 0, (dec) => {
 			if( element.isPet == true ){
-				m_ItemDetailLabel.text = element.jpDescription + Gu.LineFeedCode;
+				m_ItemDetailLabel.text = element.jpDescription + CInventoryPacketData.CLIENT_LF;
 			}else{
 				m_ItemDetailLabel.text = dec.desc;
 			}

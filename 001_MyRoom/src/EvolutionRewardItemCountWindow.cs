@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class EvolutionRewardItemCountWindow : UiPanelControl
+public partial class EvolutionRewardItemCountWindow : UiPanelControl
 {
     [SerializeField]
     private UILabel m_TitleLabel;

@@ -103,9 +103,9 @@ public partial class FieldPlayerController : MonoBehaviour
 		{
 			// 透明化判定
 			if (serverStatus.hidding.HasValue)
-				finalStatus_hidding = serverStatus.hidding.Value;
+				set_finalStatus_hidding(serverStatus.hidding.Value);
 			else
-				finalStatus_hidding = (buf.hide_restTime > 0f) ? true : false;
+				set_finalStatus_hidding((buf.hide_restTime > 0f) ? true : false);
 			if (isHiding)
 				ChangeModelRendererForHide(true);
 		}
@@ -201,7 +201,7 @@ public partial class FieldPlayerController : MonoBehaviour
             if (updateSetAvatarCount >= updateSetAvatarMax)
                 return;
 
-			StartCoroutine( SetAvatarTask( reserveAvatarInfo ) );
+			StartCoroutine( SetAvatarCoroutine( reserveAvatarInfo ) );
 			// Cleared only after the coroutine is started, so a reservation skipped by any early
 			// return above is kept for the next update rather than lost.
 			reserveAvatarInfo = null;
@@ -252,7 +252,7 @@ public partial class FieldPlayerController : MonoBehaviour
 			inAva.body_color_id_org = tmpAva.body_color_id_org;
 			inAva.sex_no = tmpAva.sex_no;
 			inAva.face_id_org = tmpAva.face_id_org;
-			RefreshAvatarDisplay(inAva);
+			inAva.SetFromIds();
 		}
 		// 予約を上書き
 		reserveAvatarInfo = new AvatarInfo(inAva, inWepCate, gQuality);

@@ -105,7 +105,7 @@ public partial class FieldPlayerController : MonoBehaviour
 			if (ret_obj != null)
 			{
 				ObjectManager.ObjType obj_type = ObjectManager.GetObjType(emotionEle.action_tag_name);
-				if(obj_type == ObjectManager.ObjType.SitInChair)
+				if(obj_type == ObjectManager.ObjType.Chair)
 				{
 					Vector3 move_vec = ObjectManager.GetSitInChairPos(ret_obj.transform);
 					Quaternion rot = ret_obj.transform.rotation;

@@ -262,7 +262,7 @@ public partial class FieldPlayerController : MonoBehaviour
     {
         if (lifeBarPanel != null)
         {
-            yield return StartCoroutine(lifeBarPanel.CreateGeneralIcon(atlas, name, scale));
+            yield return StartCoroutine(CreateGeneralIconCoroutine(atlas, name, scale));
         }
     }
 

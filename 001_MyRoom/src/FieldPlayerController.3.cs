@@ -33,7 +33,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
 		if (SceneManager.hasMoveFloor)
 		{
-			moveFloor = new MoveFloorEnable(this);
+			moveFloor = new MoveFloorEnable(this.transform);
 		}
 		else
 		{
@@ -118,7 +118,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
         // A server value, when present, takes priority over the buff. Without one, the player
         // counts as hidden only while hide_restTime is above zero.
-        finalStatus_hidding = serverStatus.hidding ?? (buf.hide_restTime > 0f);
+        set_finalStatus_hidding(serverStatus.hidding ?? (buf.hide_restTime > 0f));
 
         if (isHiding)
             ChangeModelRendererForHide(true);

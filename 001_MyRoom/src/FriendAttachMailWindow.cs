@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-public class FriendAttachMailWindow : FriendMailWindow
+public partial class FriendAttachMailWindow : FriendMailWindow
 {
 
 	/*-------------------------------

@@ -6,7 +6,7 @@ using System;
 using Constant;
 
 
-public class FriendManager : MonoBehaviour
+public partial class FriendManager : MonoBehaviour
 {
     /* フレンド最大 */
     public static int FRIEND_MEMBER_MAX = 100;

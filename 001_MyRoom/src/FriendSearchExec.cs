@@ -7,7 +7,7 @@ using UnityEngine;
 using Network = ClientCommon.NetWorkCommon;
 using Response = NearCharacterInfoResponse;
 
-public class FriendSearchExec : UiPanelControl
+public partial class FriendSearchExec : UiPanelControl
 {
 	[SerializeField] UILabel m_TitleLabel = null;
 	[SerializeField] UILabel m_BackButtonLabel = null;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Holds one prize-draw offer as described by the server. SetData only overwrites fields whose keys
 /// are present, so absent keys keep their previous values.
 /// </summary>
-public class GachaDetailInfo
+public partial class GachaDetailInfo
 {
 	public int gacha_id;
 

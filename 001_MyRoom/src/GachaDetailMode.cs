@@ -8,12 +8,12 @@ using UGUI;
 public class GachaDetailMode : MonoBehaviour
 {
     [SerializeField]
-    private DispItemBarBase dispItemBarBase;
+    private UGUI.DispItemBarBase dispItemBarBase;
 
     [SerializeField]
     private ItemDescPanel itemDescPanel;
 
-    public DispItemBarBase DispItemBarBase
+    public UGUI.DispItemBarBase DispItemBarBase
     {
         get { return dispItemBarBase; }
         set { dispItemBarBase = value; }

@@ -93,7 +93,7 @@ public class GachaHowToBuyDialog : UiPanelControl
 					// a request to get more stones; the ticket branch reports Cancel.
 					m_Result(GameConstants.WindowResult.Ok);
 					UnityEngine.Object.Destroy(base.gameObject);
-				}, StringTable.GetStringTable(StringTable.TableData.GET_ERROR_TITLE), StringTable.GetStringTable(StringTable.TableData.GET_ERROR_OK), isOkButton: true, isCancelButton: false);
+				}, StringTable.GetStringTable(StringTable.TableData.GET_ERROR_TITLE), StringTable.GetStringTable(StringTable.TableData.GET_ERROR_OK));
 				// Hidden, not destroyed, so the pending OkWindow callback can still call m_Result
 				// and destroy this object.
 				base.gameObject.SetActive(value: false);
@@ -119,7 +119,7 @@ public class GachaHowToBuyDialog : UiPanelControl
 				{
 					m_Result(GameConstants.WindowResult.Cancel);
 					UnityEngine.Object.Destroy(base.gameObject);
-				}, StringTable.GetStringTable(StringTable.TableData.GET_ERROR_TITLE), StringTable.GetStringTable(StringTable.TableData.HOW_TO_BUY_SHORTAGE), isOkButton: true, isCancelButton: false);
+				}, StringTable.GetStringTable(StringTable.TableData.GET_ERROR_TITLE), StringTable.GetStringTable(StringTable.TableData.HOW_TO_BUY_SHORTAGE));
 				base.gameObject.SetActive(value: false);
 			}
 			else
@@ -219,7 +219,7 @@ public class GachaHowToBuyDialog : UiPanelControl
 					// therefore be called more than once.
 					m_Result(GameConstants.WindowResult.Cancel);
 				}
-			}, StringTable.GetStringTable(StringTable.TableData.GET_ERROR_TITLE), text, isOkButton: true, isCancelButton: false);
+			}, StringTable.GetStringTable(StringTable.TableData.GET_ERROR_TITLE), text);
 		}
 	}
 

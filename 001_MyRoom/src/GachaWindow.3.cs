@@ -20,7 +20,7 @@ public partial class GachaWindow : UiPanelControl
             || ele.itemKind == ItemKind.ITEM_KIND_REWARD_C
             || ele.itemKind == ItemKind.ITEM_KIND_REWARD_G)
         {
-            data = GetItemAvatarSets(GlobalResources.GLOBAL_RESOURCES.itemAvatarSetsData, ele.itemNo);
+            data = GlobalResources.GLOBAL_RESOURCES.itemAvatarSetsData.FindFromItemNoArray(ele.itemNo);
         }
 
         if (data == null)
@@ -132,7 +132,7 @@ public partial class GachaWindow : UiPanelControl
 
     private AvatarDisplay GetAvatarDisplayFromCharacterInfo(PlayerInfo info)
     {
-        return FindAvatarDisplay(info);
+        return AcShopManager.GetAvatarDisplayFromCharacterInfo(info);
     }
 
     private IEnumerator CreateGachaImageCmp(int gacha_img_id)
@@ -167,7 +167,7 @@ public partial class GachaWindow : UiPanelControl
             }
         }
 
-        yield return StartCoroutine(CharacterAvatarGacha(gacha_img_id));
+        yield return StartCoroutine(GachaImageDownload(gacha_img_id));
 
         yield break;
     }
@@ -225,7 +225,7 @@ public partial class GachaWindow : UiPanelControl
         for (int i = 0; i < m_AtlasList.Count; ++i)
         {
             // Sprite names are numbered from 1 while the atlas list is indexed from 0.
-            geenratedImage = UiCharacterItemPreviewData.CreateGachaImage(this.transform, m_AtlasList[i], ATLAS_BASE_NAME + (i + 1));
+            geenratedImage = NGUITools.AddSprite(this.gameObject, m_AtlasList[i], ATLAS_BASE_NAME + (i + 1));
 
             geenratedImage.gameObject.SetActive(false);
 
@@ -400,7 +400,7 @@ public partial class GachaWindow : UiPanelControl
     //==================================================
     private IEnumerator GetGachaPrize(Action<bool> result)
     {
-        yield return StartCoroutine(GetGachaImage((bool res) =>
+        yield return StartCoroutine(SetGachaPrizeList((bool res) =>
         {
             result.Invoke(res);
         }));

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public partial class GachaWindow : UiPanelControl
 {
 	// ガチャ詳細アバター設定リスト
-	private class AvatarItemSet
+	private partial class AvatarItemSet
 	{
 		public ItemAvatarSetsElement setData;           // データ
 		public string setName;                          // セット名

@@ -58,7 +58,7 @@ public partial class GachaWindow : UiPanelControl
 
         // The mode is applied before the same-gacha check, so re-selecting the current draw still
         // switches the view.
-        yield return SetMode(mode);
+        yield return WindowModeChange(mode);
 
         // 同じガチャが選択された時はそのまま
         if (m_SelectGachaInfo != null && info.gacha_id == m_SelectGachaInfo.gacha_id)
@@ -230,7 +230,7 @@ public partial class GachaWindow : UiPanelControl
         else if (this.m_NowWindowMode == WindowMode.Preview)
         {
             // ガチャプレビューの情報更新
-            yield return PreviewWindowUpdate();
+            yield return FirstGetProcess();
         }
 
         CommonUtilBase.DeleteConnectDialog();

@@ -88,7 +88,7 @@ public partial class GachaWindow : UiPanelControl
             m_AvatarItemSetList.Sort((item1, item2) => (item1.setData == null ? 0 : item1.setData.index) - (item2.setData == null ? 0 : item2.setData.index)); // list sort
 
             // 現在の画面の一番最初のアバターセットを表示する
-            yield return AvatarSet_Change(m_AvatarItemSetSelectNo);
+            yield return PreviewStart(m_AvatarItemSetSelectNo);
         }
 
         CommonUtilBase.DeleteConnectDialog();
@@ -112,7 +112,7 @@ public partial class GachaWindow : UiPanelControl
 
         switch (m_NowWindowMode)
         {
-            case WindowMode.Detail:
+            case WindowMode.AvatarTop:
                 m_DetailFrameSprite.gameObject.SetActive(true);
                 m_DetailModeObj.SetActive(true);
                 CommonUtilBase.SetActiveRecursively(m_PreviewModeObj, false);
@@ -135,7 +135,7 @@ public partial class GachaWindow : UiPanelControl
                 m_DetailModeObj.SetActive(false);
                 m_LineUpModeObj.SetActive(false);
                 m_LineUpButtonObj.SetActive(false);
-                yield return PreviewWindowUpdate();
+                yield return FirstGetProcess();
                 break;
             case WindowMode.GachaTop:
                 m_DetailFrameSprite.gameObject.SetActive(false);
@@ -167,7 +167,7 @@ public partial class GachaWindow : UiPanelControl
                 m_TempScrollPanelRange = m_ScrollBarPanel.draggablePanel.panel.clipRange;
 
                 m_ScrollBarPanel.ScrollReset();
-                yield return LineUpInfoUpdate();
+                yield return SelectGachaCoutine();
                 break;
         }
 

@@ -141,11 +141,11 @@ public partial class GachaWindow : UiPanelControl {
       }
       break;
     case 4:
-      yield return SetMode(WindowMode.LineUp);
+      yield return WindowModeChange(WindowMode.LineUp);
       m_IsClick = false;
       break;
     case 5:
-      yield return SetMode(WindowMode.Preview);
+      yield return WindowModeChange(WindowMode.Preview);
       m_IsClick = false;
       break;
     case 6:
@@ -165,16 +165,16 @@ public partial class GachaWindow : UiPanelControl {
       if(m_AvatarItemSetList.Count > 0) {
         // Same wraparound for avatar item sets; an empty list leaves the selection unchanged.
         m_AvatarItemSetSelectNo = (m_AvatarItemSetSelectNo + 1) % m_AvatarItemSetList.Count;
-        yield return AvatarSet_Change(m_AvatarItemSetSelectNo);
+        yield return PreviewStart(m_AvatarItemSetSelectNo);
       }
       m_IsClick = false;
       break;
     case 9:
       // From a sub mode, going back returns to the mode of the selected category; from the avatar
       // or top mode it closes the window and reports Reopen to the caller.
-      if(m_NowWindowMode != WindowMode.Avatar && m_NowWindowMode != GachaWindow.WindowMode.GachaTop) {
-        WindowMode windowMode = (m_SelectGachaCategory == GachaWindowManager.GachaCategory.Avatar) ? WindowMode.Avatar : WindowMode.Item;
-        yield return SetMode(windowMode);
+      if(m_NowWindowMode != WindowMode.AvatarTop && m_NowWindowMode != GachaWindow.WindowMode.GachaTop) {
+        WindowMode windowMode = (m_SelectGachaCategory == GachaWindowManager.GachaCategory.Avatar) ? WindowMode.AvatarTop : WindowMode.GachaTop;
+        yield return WindowModeChange(windowMode);
         m_IsClick = false;
       }
       else {

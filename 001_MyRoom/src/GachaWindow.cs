@@ -180,7 +180,7 @@ public partial class GachaWindow : UiPanelControl
         // Instantiate on an active object, so Awake has already cleared the labels before Init
         // below sets them.
         var _gAchaWindow = Instantiate(
-            AssetBundleLoadManager.Instance.GetAssetBundle("ui_gacha").mainAsset,
+            AssetBundleManager.LoadResource("ui_gacha", AssetBundleManager.UnloadTiming.SceneLoad),
             new Vector3(9999f, 9999f, 9999f),
             Quaternion.identity
         ) as GameObject;
@@ -377,7 +377,7 @@ public partial class GachaWindow : UiPanelControl
                 continue;
             }
 
-            GameObject _obj = m_ScrollBarPanel.BarRoot.gameObject.AddChild(m_BarPrefab, true);
+            GameObject _obj = CommonApiBase.CreateUi(m_ScrollBarPanel.BarRoot.gameObject, m_BarPrefab, true);
 
             if (_obj != null)
             {
@@ -413,7 +413,7 @@ public partial class GachaWindow : UiPanelControl
             }
         }
 
-        m_ScrollBarPanel.BarRoot.ResetPosition();
+        m_ScrollBarPanel.BarRoot.Reposition();
         // The count passed here is the length of the full array, including any entries that were
         // skipped above.
         SetScrollBar(m_GachaInfos.Length);
@@ -480,7 +480,7 @@ public partial class GachaWindow : UiPanelControl
         // Selection runs as a coroutine, so it needs this GameObject to be active. Unity refuses
         // to start coroutines on an inactive object. The caller receives the Coroutine handle so
         // it can wait for the selection to finish.
-        return StartCoroutine(SelectExecTask(bar, false));
+        return StartCoroutine(ExecInAnime(bar, false));
     }
     /// <summary>
     /// バーを選択する
@@ -490,6 +490,6 @@ public partial class GachaWindow : UiPanelControl
     /// <returns>Coroutine</returns>
     private Coroutine SelectExec(GachaItemBar bar, bool isSetScroll)
     {
-        return StartCoroutine(SelectExecTask(bar, isSetScroll));
+        return StartCoroutine(ExecInAnime(bar, isSetScroll));
     }
 }

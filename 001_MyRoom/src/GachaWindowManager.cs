@@ -28,6 +28,10 @@ public class GachaWindowManager : MonoBehaviour
         Voice,
         Emotion,
         Furniture,
+        Recommend,
+        Campaign,
+        Event,
+        Ticket,
     }
 
     public static GachaWindowManager inst;
@@ -642,7 +646,7 @@ public class GachaWindowManager : MonoBehaviour
         {
             GachaInfo _info = infos != null && infos.Length > 0 ? infos[0] : null;
             dst.Invoke(_info, res);
-        }), GameConstants.GACHA_KIND_FREE, string.Empty, 1, NetManager.inst));
+        }), GameConstants.GACHA_KIND_FREE.ToString(), string.Empty, 1, NetManager.inst));
     }
 
     public static IEnumerator PurchaseExec(Action<GachaPurchaseInfo> dst, int gacha_id, GachaSet gacha_set, string codeType, MonoBehaviour monoBehaviour)
@@ -662,7 +666,7 @@ public class GachaWindowManager : MonoBehaviour
             {
                 wwwText = text;
                 wwwError = error;
-            }), GameConstants.WebAPIHttpHost, GameConstants.WebAPI_5_8_4_SERVER_URL, reqUrl, monoBehaviour, timeout: 3600f));
+            }), GameConstants.WebAPIHttpHost, GameConstants.WebAPI_5_8_4_SERVER_URL, reqUrl, monoBehaviour, 0, 3600f));
         }
 
         // purchase_code is set before SetData, so SetData may replace it with the value from the
@@ -744,7 +748,7 @@ public class GachaWindowManager : MonoBehaviour
     public static IEnumerator GetCoinInfo(Action<int, bool> dst, MonoBehaviour monoBehaviour)
     {
         MyPageCoinInfo info = new MyPageCoinInfo();
-        yield return monoBehaviour.StartCoroutine(info.Request(monoBehaviour));
+        yield return monoBehaviour.StartCoroutine(MyPageCoinInfo.Request(info, monoBehaviour));
         // On a request error the balance reported is 0 with false. Callers must check the flag,
         // not the value.
         if (info.IsRequestError == false)
@@ -760,7 +764,7 @@ public class GachaWindowManager : MonoBehaviour
     public static IEnumerator GetCoinInfo(Action<int, int, bool> dst, MonoBehaviour monoBehaviour)
     {
         MyPageCoinInfo info = new MyPageCoinInfo();
-        yield return monoBehaviour.StartCoroutine(info.Request(monoBehaviour));
+        yield return monoBehaviour.StartCoroutine(MyPageCoinInfo.Request(info, monoBehaviour));
         if (info.IsRequestError == false)
         {
             dst.Invoke(info.Coin, info.GachaPoint, true);

@@ -1,4 +1,4 @@
-public class GridWorld
+public partial class GridWorld
 {
     private int m_field_left = 0;
     private int m_field_right = 0;

@@ -182,7 +182,7 @@ public partial class GuildAsyncRecruitExec : UiPanelControl
 			{
 				num = policy.Value;
 			}
-			List<string> elementList = GuildUtil.GetGuildPolicyList();
+			List<string> elementList = new List<string>(GuildUtil.GetGuildPolicyList());
 			m_GuildPolicyPullDownListButton.SelectBar(elementList[num]);
 			messageInput.text = message;
 			m_limitMinInput.GetComponent<Collider>().enabled = false;

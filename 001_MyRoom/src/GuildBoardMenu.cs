@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using StringTable = TableUtil.StringTable;
 
 public class GuildBoardMenu : UiPanelControl 
 {
@@ -30,7 +29,7 @@ public class GuildBoardMenu : UiPanelControl
     [SerializeField]
     private GameObject               m_guildBar            = null;
 
-    private GuildListExec.ApplyInfo    m_applyInfo         = null;
+    private GuildListExec.ApplyInfo    m_applyInfo         = default;
 	private List<GameObject>         m_guildBarList  = null;
     
     private HelpBookElement          m_helpBookElement    = null;

@@ -156,7 +156,7 @@ public class GuildGarageDepositExec : MonoBehaviour
 		{
 			ItemInfo m_itemInfo = new ItemInfo (m_inventoryListResPacket.inBag [i].itemUniqueNo, m_inventoryListResPacket.inBag [i].itemNo, m_inventoryListResPacket.inBag [i].itemCount);
 			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find (m_itemInfo.m_itemNo);
-			m_itemInfo.m_itemKind = itemElement.itemKind;
+			m_itemInfo.m_itemKind = (byte)itemElement.itemKind;
 			m_weightNum += itemElement.weight * m_itemInfo.m_itemNum;
 			m_itemInfo.m_itemName = itemElement.jpName;
 			ListCategory (m_itemInfo);

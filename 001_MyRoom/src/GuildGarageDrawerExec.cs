@@ -142,7 +142,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
 				 );
 			ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(info.m_itemNo);
 			info.m_itemName = item.jpName;                                  //アイテム名
-			info.m_itemKind = item.itemKind;                                //アイテム種別ID
+			info.m_itemKind = (byte)item.itemKind;                                //アイテム種別ID
 
 			ListCategory(info);
 		}

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public class GuildManager : MonoBehaviour
+public partial class GuildManager : MonoBehaviour
 {
 	public enum Result
 	{

@@ -5,7 +5,7 @@ using System.Collections;
 /// One row of the guild member list. Holds the member's recruiting permission locally in joinFlag
 /// until the change is sent to the server.
 /// </summary>
-public class GuildMemberBar : MonoBehaviour 
+public partial class GuildMemberBar : MonoBehaviour 
 {
 
 	[SerializeField] private UILabel m_playerNoLabel;

@@ -227,7 +227,7 @@ public class GuildMemberInfoExec : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
         // The server result is stored but not checked; the screen closes with Back whatever the
         // outcome.
-        ServerApiResult s_result = null;
+        ServerApiResult s_result = ServerApiResult.NONE;
         yield return CommonApi.SendGuildMenberSetting(delegate (ServerApiResult obj)
         {
             s_result = obj;

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-public class GuildPointGetDetail : UiPanelControl {
+public partial class GuildPointGetDetail : UiPanelControl {
 
 	//----------------------UI-----------------------
 	[SerializeField] private UILabel					m_TitleLabel;
@@ -152,7 +152,7 @@ public class GuildPointGetDetail : UiPanelControl {
 
 			// The equipped armour to compare against is chosen by the slot derived from this
 			// item's kind and subkind.
-			System.Nullable<InventoryListResponsePacket.Bag> equip_bag              = m_PointGetBag.GetEquipArmorInfo( ItemBagUIManager.EquipPartsCheck( m_Element.itemKind,m_Element.itemsubKind ) );
+			System.Nullable<InventoryListResponsePacket.Bag> equip_bag              = m_PointGetBag.GetEquipArmorInfo( ItemBagUIManager.EquipPartsCheck( (byte)m_Element.itemKind,m_Element.itemsubKind ) );
 			if( equip_bag == null )
 			{
 				

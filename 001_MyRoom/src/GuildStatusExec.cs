@@ -252,13 +252,13 @@ public class GuildStatusExec : UiPanelControl
     private IEnumerator OnClickTask(GameObject component)
     {
         // 閉じるボタン押下
-        if (component.name == Module.StringTable.GetStringTable(StringTable.TableData.SELECT_WINDOW_BTN_CANCEL))
+        if (component.name == StringTable.GetStringTable(StringTable.TableData.SELECT_WINDOW_BTN_CANCEL))
         {
             yield return WindowClose();
         }
 
         // レベルアップウィンドウ表示押下
-        if (component.name == Module.StringTable.GetStringTable(StringTable.TableData.GUILD_TEXT_07))
+        if (component.name == StringTable.GetStringTable(StringTable.TableData.GUILD_TEXT_07))
         {
             CommonUtilBase.SetChildActiveRecursively(gameObject, false);
             CommonUtilBase.SetActiveRecursively(GuildManager.m_inst.guildMenu.guildLvUpInfo.gameObject, true);

@@ -96,7 +96,7 @@ public class GuildStyleListDetail : UiPanelControl
 				GuildStyleBar _bar_component = _bar.GetComponent<GuildStyleBar> ();
 				// The bar gets this panel's GameObject and SELECT_METHOD_NAME, the method name it
 				// uses to report a selection.
-				_bar_component.InfoUpdate (this.gameObject,SELECT_METHOD_NAME, _element);
+				_bar_component.InfoUpdate (this.gameObject,SELECT_METHOD_NAME, _element, null, null);
 
 				m_styleBarList.Add (_bar_component);
 				return true;

@@ -349,7 +349,7 @@ public class HairSalonMenu : UiPanelControl
 		{
 			m_SalonCategoryDataArray[(int)m_SelectSalonCategory].SetupBar(hairSalonBar, num++);
 		}
-		m_ScrollBarPanel.ScrollReset(resetPos: false);
+		m_ScrollBarPanel.ScrollReset(keepPosition: true);
 		// Focus list is rebuilt because the bars' content changed.
 		m_FocusCom.SetParts(GetFocusObjList(), false);
 	}
@@ -675,14 +675,14 @@ public class HairSalonMenu : UiPanelControl
 		}
 		if (m_NowSelectBar != null)
 		{
-			m_NowSelectBar.ChangeColor(flg: false);
+			m_NowSelectBar.ChangeColor(isSelect: false);
 		}
 		m_NowSelectBar = component;
 		// The selection is stored before SetRightInfo, which prices the categories from their
 		// selected elements.
 		m_SalonCategoryDataArray[(int)m_SelectSalonCategory].SetSelectElement(component.SalonElement);
 		SetRightInfo();
-		component.ChangeColor(flg: true);
+		component.ChangeColor(isSelect: true);
 		StartCoroutine(UpdateAvatar());
 	}
 
@@ -851,7 +851,7 @@ public class HairSalonMenu : UiPanelControl
 		m_BarPageCtrl.CalcMaxPage(hairSalonCategory2.ElementListCount, MAX_BAR_NUM);
 		UpdateBar();
 		m_NowSelectBar = m_HairSalonBarList[hairSalonCategory2.BeforeSelectBarIndex];
-		m_HairSalonBarList[hairSalonCategory2.BeforeSelectBarIndex].ChangeColor(flg: true);
+		m_HairSalonBarList[hairSalonCategory2.BeforeSelectBarIndex].ChangeColor(isSelect: true);
 		m_SalonCategoryButtonLabel.text = GetSalonCategoryName(m_SelectSalonCategory);
 	}
 
@@ -1069,12 +1069,12 @@ public class HairSalonMenu : UiPanelControl
 		m_SalonCategoryTweenScale.enabled = false;
 		// The list starts closed: reset to its first tween state and hidden.
 		m_SalonCategoryTweenScale.Reset(false);
-		CommonUtilBase.SetActiveRecursively(m_SalonCategoryTweenScale.gameObject, isActive: false);
+		CommonUtilBase.SetActiveRecursively(m_SalonCategoryTweenScale.gameObject, state: false);
 		// The collider covers the whole UI, so a tap outside the open list reaches OnChildClick
 		// and closes the list.
 		m_SalonCategoryCollider.size = new Vector3(GameSystemBase.UIRootWidth, GameSystemBase.UIRootHeight, 0f);
 		m_SalonCategoryCollider.enabled = false;
-		m_CatFocus.SetParts(GetFocusCatList(), isOn: true);
+		m_CatFocus.SetParts(GetFocusCatList(), reset: true);
 	}
 
 	private void CategorySort(CategoryBar bar)
@@ -1090,7 +1090,7 @@ public class HairSalonMenu : UiPanelControl
 
 	public void CategoryOpen()
 	{
-		CommonUtilBase.SetActiveRecursively(m_SalonCategoryTweenScale.gameObject, isActive: true);
+		CommonUtilBase.SetActiveRecursively(m_SalonCategoryTweenScale.gameObject, state: true);
 		// The collider state records whether the list is open, and it flips together with the
 		// tween.
 		m_SalonCategoryTweenScale.Toggle();
@@ -1107,7 +1107,7 @@ public class HairSalonMenu : UiPanelControl
 			CategoryBar[] salonCategoryBarArray = m_SalonCategoryBarArray;
 			for (int i = 0; i < salonCategoryBarArray.Length; i++)
 			{
-				CommonUtilBase.SetActiveRecursively(salonCategoryBarArray[i].gameObject, isActive: false);
+				CommonUtilBase.SetActiveRecursively(salonCategoryBarArray[i].gameObject, state: false);
 			}
 		}
 	}
@@ -1219,7 +1219,7 @@ public class HairSalonMenu : UiPanelControl
 			if (hairSalonBar.SalonElement == m_SalonCategoryDataArray[(int)m_SelectSalonCategory].SelectElement)
 			{
 				m_NowSelectBar = hairSalonBar;
-				hairSalonBar.ChangeColor(flg: true);
+				hairSalonBar.ChangeColor(isSelect: true);
 			}
 		}
 	}

@@ -5,7 +5,7 @@ using System;
 /// Base for camera effects: loads a shader by path, owns the material, tracks animation progress.
 /// </summary>
 [AddComponentMenu(""), RequireComponent(typeof(Camera))]
-public abstract class ImageEffectFoundation : MonoBehaviour
+public abstract partial class ImageEffectFoundation : MonoBehaviour
 {
     //===============================
     // Inspector

@@ -56,7 +56,7 @@ public class IndividualItemDestroyDetailWindow : UiPanelControl
 	private readonly Vector3 DEFAULT_PANEL_POS = new Vector3 (-15.0f, 15.0f, 0.0f);
 	private readonly Vector4 DEFAULT_PANEL_CLIPRANGE = new Vector4(0.0f, 0.0f, 430.0f, 280.0f);
 
-	private InventoryListResponsePacket.Bag m_Bag = null;
+	private InventoryListResponsePacket.Bag m_Bag = default(InventoryListResponsePacket.Bag);
 
 	private IndividualItemDestroyBagWindow m_IndividualBagWindow = null;
 	protected ItemBarCommonParts CommonParts;

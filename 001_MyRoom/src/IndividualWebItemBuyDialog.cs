@@ -168,7 +168,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
 				yield break;
 			}
 			foreach (JSONObject f in situation_obj.list) {
-				CompactDictionary<string, string> g = f.ToDictionary();
+				CompactDictionary<string, string> g = f.ToCompactDictionary();
 				if (g == null) {
 					continue;
 				}
@@ -220,7 +220,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
 				ArrayList list = response_obj.list;
 
 				foreach(JSONObject f in list) {
-					CompactDictionary<string, string> g = f.ToDictionary();
+					CompactDictionary<string, string> g = f.ToCompactDictionary();
 					if(g == null){
 						continue;
 					}
@@ -417,7 +417,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
 			yield break;
 		}
 		JSONObject json = new JSONObject(_wwwText);
-		CompactDictionary<string, string> dic = json.ToDictionary();
+		CompactDictionary<string, string> dic = json.ToCompactDictionary();
 		// The result code decides the outcome. Codes that match no branch in ItemBuyResult show
 		// nothing and leave the dialog open.
 		ItemBuyResult(dic["code"]);
@@ -589,7 +589,7 @@ public class IndividualWebItemBuyDialog : UiPanelControl {
 			result(false, _wwwError);
 		} else {
 			JSONObject json = new JSONObject(_wwwText);
-			CompactDictionary<string, string> dic = json.ToDictionary();
+			CompactDictionary<string, string> dic = json.ToCompactDictionary();
 			bool isMaintenance = false;
 			try {
 				// bool.Parse accepts only "true" or "false", ignoring case. Any other text lands

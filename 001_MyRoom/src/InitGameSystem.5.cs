@@ -42,7 +42,7 @@ public partial class InitGameSystem : MonoBehaviour
 					{
 						wwwText = text;
 						wwwError = error;
-					}, GameConstants.WebAPIHttpHost, "info/osci",
+					}, GameConstants.WebAPIHttpHost, "/info/osci",
 				webApiRequestParam, this, 3, timeoutSec, true, false);
 
 			if (wwwError != null && AvabelSetting.Instance.GetDataOnPlatform().IgnoreWebApiOnTimeout)
@@ -116,7 +116,7 @@ public partial class InitGameSystem : MonoBehaviour
 						{
 							wwwText = text;
 							wwwError = error;
-						}, GameConstants.WebAPIHttpHost, "gss-office/inibrand4", webApiRequestParam,
+						}, GameConstants.WebAPIHttpHost, "/gss-office/inibrand4", webApiRequestParam,
 					this, 3, timeoutSec, true, false);
 
 				if (wwwError != null && AvabelSetting.Instance.GetDataOnPlatform().IgnoreWebApiOnTimeout)
@@ -182,7 +182,7 @@ public partial class InitGameSystem : MonoBehaviour
 						{
 							wwwText = text;
 							wwwError = error;
-						}, GameConstants.WebAPIHttpHost, "info/androidtv",
+						}, GameConstants.WebAPIHttpHost, "/info/androidtv",
 					webApiRequestParam, this, 3, timeoutSec, true, false);
 
 				if (wwwError != null && AvabelSetting.Instance.GetDataOnPlatform().IgnoreWebApiOnTimeout)
@@ -233,7 +233,7 @@ public partial class InitGameSystem : MonoBehaviour
 						{
 							wwwText = text;
 							wwwError = error;
-						}, GameConstants.WebAPIHttpHost, "info/repositoryurl",
+						}, GameConstants.WebAPIHttpHost, "/info/repositoryurl",
 					webApiRequestParam, this, 3, timeoutSec, true, false);
 
 				if (wwwError != null && AvabelSetting.Instance.GetDataOnPlatform().IgnoreWebApiOnTimeout)

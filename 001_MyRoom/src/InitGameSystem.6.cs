@@ -155,7 +155,7 @@ public partial class InitGameSystem : MonoBehaviour {
 					wwwText = text;
 					wwwError = error;
 				},
-				GameConstants.WebAPIHttpHost, "", webApiRequestParam, this, 3, timeout, true, false);
+				GameConstants.WebAPIHttpHost, "/", webApiRequestParam, this, 3, timeout, true, false);
 
 			// The timeout only counts as a pass when the platform setting allows it. Any other
 			// error falls through to the dialog and a retry.

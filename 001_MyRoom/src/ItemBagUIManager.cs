@@ -427,7 +427,7 @@ public class ItemBagUIManager : MonoBehaviour
     {
         string result = string.Empty;
         ItemDescription.EQItemDesc? _eq_desc = null;
-        InventoryListResponsePacket.Bag param_bag = null;
+        InventoryListResponsePacket.Bag param_bag = default(InventoryListResponsePacket.Bag);
 
         int _equip_id = -1;
 
@@ -447,8 +447,8 @@ public class ItemBagUIManager : MonoBehaviour
 
                 // Both sides go through EquipPartsCheck, so a weapon and an avatar weapon both map
                 // to EquipSite.WEAPON and compare against each other.
-                if (EquipPartsCheck(in_equipElementData[i].equipElement.itemKind, in_equipElementData[i].equipElement.itemsubKind)
-                    != EquipPartsCheck(in_Element.itemKind, in_Element.itemsubKind))
+                if (EquipPartsCheck((byte)in_equipElementData[i].equipElement.itemKind, in_equipElementData[i].equipElement.itemsubKind)
+                    != EquipPartsCheck((byte)in_Element.itemKind, in_Element.itemsubKind))
                 {
                     continue;
                 }

@@ -60,6 +60,7 @@ public class ItemChoosePanel : MonoBehaviour
         One = 1,
         All = 2,
         UserInput = 3,
+        BuyCount = One,
     }
 
     public MoveModes ParamMoveMode  = MoveModes.One;

@@ -169,7 +169,7 @@ public static partial class ItemDescription
 			{
 				flag = false;
 			}
-			byte gender = item_ele.gender;
+			byte gender = (byte)item_ele.gender;
 			if (gender == 1)
 			{
 				desc += string.Format("", StringTable.Get(StringTable.TableData.TEXT_233), StringTable.Get(StringTable.TableData.TEXT_234));

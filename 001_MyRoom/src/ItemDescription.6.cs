@@ -133,7 +133,7 @@ public static partial class ItemDescription
 			desc += weaponCategoryData.find(itemElement.itemsubKind).weaponCategoryName;
 		}
 
-        byte gender = itemElement.gender;
+        byte gender = (byte)itemElement.gender;
         // Gender 1 and 2 add a line, and any other value, such as 0, adds no gender text.
         if(gender == 1) {
             desc += System.Environment.NewLine + StringTable.GetStringTable(StringTable.TableData.ItemDescription233) + StringTable.GetStringTable(StringTable.TableData.ItemDescription234);

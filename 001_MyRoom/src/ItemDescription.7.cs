@@ -53,7 +53,7 @@ public static partial class ItemDescription
         ItemElement item_element = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
         EQItemDesc? _eq_desc = null;
 
-        byte itemKind = item_element.itemKind;
+        byte itemKind = (byte)item_element.itemKind;
 
         // 武器用
         if (itemKind == 2)
@@ -76,12 +76,12 @@ public static partial class ItemDescription
         {
             yield return GameSystem.inst.StartCoroutine(SetArmorDesc(
                 _res => _eq_desc = _res,
-                bag.itemUniqueNo,
                 bag.itemNo,
-                compareItemNo,
+                bag.itemUniqueNo,
                 isAuctionItem,
                 isShopBuyWindow,
                 isEquipWindow,
+                compareItemNo,
                 bag.arousal_count.HasValue ? bag.arousal_count.Value : (byte)0));
         }
 
@@ -92,7 +92,7 @@ public static partial class ItemDescription
         dst(info);
     }
 
-    private static IEnumerator SetDescriptionImpl(
+    internal static IEnumerator SetDescriptionImpl(
         Action<ItemDescInfo> dst,
         InventoryListResponsePacket.Bag bag,
         EQItemDesc? eq_desc,
@@ -237,7 +237,7 @@ public static partial class ItemDescription
             if (compareSite == 1)
             {
                 ItemElement compareItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(compareItemNo);
-                if (compareItem == null || !IsWeaponItem(compareItem))
+                if (compareItem == null || !CommonUtil.IsWeaponItem(compareItem))
                 {
                     isCompare = false;
                 }

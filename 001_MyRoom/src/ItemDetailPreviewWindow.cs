@@ -65,7 +65,7 @@ public class ItemDetailPreviewWindow : UiPanelControl
 	private readonly Color32 SELECT_COLOR = new Color32( 84, 255, 0, 80 );
 
 	// アイテム情報保持
-	private InventoryListResponsePacket.Bag m_Item = null;
+	private InventoryListResponsePacket.Bag m_Item = default(InventoryListResponsePacket.Bag);
 	// アイテム.json情報
 	private ItemElement m_ItemEle = null;
 

@@ -215,7 +215,7 @@ public class ItemDetailWindow : UiPanelControl
 			//装備中の防具
 			ItemInfoClothingResponsePacket armor_packet = null;
 			ItemElement armor_element = null;
-			var armor_info = m_ItemBagWindow.GetEquipArmorInfo(ItemBagUIManager.EquipPartsCheck(m_Element.itemKind, m_Element.itemsubKind));
+			var armor_info = m_ItemBagWindow.GetEquipArmorInfo(ItemBagUIManager.EquipPartsCheck((byte)m_Element.itemKind, m_Element.itemsubKind));
 			if (armor_info != null) {
 				CommonUtilBase.ClothUniqueInfos unique_info = m_ItemBagWindow.GetClothUniqueInfo(armor_info.Value.itemUniqueNo);
 				armor_packet = unique_info.clothPacket;
@@ -364,7 +364,7 @@ public class ItemDetailWindow : UiPanelControl
 					if (EvolutionDungeonController.m_inst == null)
 					{
 						FieldElement field = GlobalResources.GLOBAL_RESOURCES.fieldData.find(NetManager.inst.channelFieldNo);
-						isUsable = field != null && field.userraid_start;
+						isUsable = field != null && field.userraid_start != 0;
 					}
 				}
 

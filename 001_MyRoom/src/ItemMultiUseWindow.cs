@@ -56,7 +56,7 @@ public class ItemMultiUseWindow : UiPanelControl
 	/// <summary>
 	/// 複数使用アイテム情報
 	/// </summary>
-	private InventoryListResponsePacket.Bag m_Bag = null;
+	private InventoryListResponsePacket.Bag m_Bag = default(InventoryListResponsePacket.Bag);
 	/// <summary>
 	/// アイテム情報
 	/// </summary>

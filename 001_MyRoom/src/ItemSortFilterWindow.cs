@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class ItemSortFilterWindow : UiPanelControl
+public partial class ItemSortFilterWindow : UiPanelControl
 {
 	/// <summary> ソート／フィルター設定 </summary>
 	public class SortFilterSettings

@@ -65,7 +65,7 @@ public class JobChangeSkillListWindow : UiPanelControl
 		isBackKey = true;
 		// The focus list is rebuilt because the skill bars exist only after CreateBar. The list
 		// built in Awake had only the back button and the description panel's parts.
-		focusCom.SetParts(GetFocsuObjList(), moveFocus: true);
+		focusCom.SetParts(GetFocsuObjList(), reset: true);
 		this.dstClose = dstClose;
 	}
 
@@ -167,7 +167,7 @@ public class JobChangeSkillListWindow : UiPanelControl
 				}
 			}
 		}
-		scrollBarPanel.ScrollReset(moveScroll: false);
+		scrollBarPanel.ScrollReset(keepPosition: true);
 		// If no skill qualifies, the detail area is blanked and nowSelectBar stays unset. Clicking
 		// a bar then dereferences it, though with no bars there is nothing to click.
 		if (skillBarList.Count == 0)

@@ -24,7 +24,7 @@ public class JobNPCJampManager{
 		controllers = (NPCController[])Object.FindObjectsOfType(typeof(NPCController));
 		foreach (NPCController controller in controllers) {
 
-			if (controller.NpcElement.npcType != NPCType.SCRATCH_CHECK) {
+			if ((NPCType)controller.NpcElement.npcType != NPCType.SCRATCH_CHECK) {
 				continue;
 			} else {
 				EffectElement effectDat = GlobalResources.GLOBAL_RESOURCES.effectData.find(EFFECT_ID);

@@ -95,7 +95,7 @@ public class LeagueRewardWindow : UiPanelControl
             string tmp0;
             var list = new System.Collections.Generic.List<string>();
             var vals = m_CatNameDic.Values;
-            var enumerator = vals.GetEnumerator();
+            System.Collections.Generic.IEnumerator<string> enumerator = vals.GetEnumerator();
             try {
                 while (enumerator.MoveNext()) {
                     tmp0 = enumerator.Current;

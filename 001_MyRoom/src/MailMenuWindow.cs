@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-public class MailMenuWindow : UiPanelControl
+public partial class MailMenuWindow : UiPanelControl
 {
     private const int DivideReceiveCount = 50;
     private const int ReceiveCountMax = 100;

@@ -524,7 +524,7 @@ public class MyPageWindow : UiPanelControl
     {
         CommonUtil.CreateConnectDialog();
         MyPageCourseInfo info = new MyPageCourseInfo();
-        yield return info.Request(this);
+        yield return MyPageCourseInfo.Request(info, this);
 
         // Bonuses add up over every owned course; for example Normal300 plus Normal500 gives 10 +
         // 20 = 30 for both values. A request error leaves both at 0.
@@ -567,7 +567,7 @@ public class MyPageWindow : UiPanelControl
         CommonUtil.CreateConnectDialog();
 
         MyPageCoinInfo info = new MyPageCoinInfo();
-        yield return info.Request(this);
+        yield return MyPageCoinInfo.Request(info, this);
 
         // The previous coin count is kept when the request fails.
         if (info.IsRequestError == false) {

@@ -358,7 +358,7 @@ public partial class NPCController : FieldPlayerController
             // X 60 or more.
             if (this.GetWorldPos().x >= GameConstants.INIT_PLAYER_POSITION.x - 40f)
             {
-                CommunicationPanelUI.Open();
+                CommonApi.ComminicationUiStart(PlayerController.inst.fieldPlayer);
                 yield break;
             }
 
@@ -580,11 +580,11 @@ public partial class NPCController : FieldPlayerController
 
         // Input stays stopped until the motion finishes and the callback turns it back on. The
         // wait flag is not read.
-        controlManagerBK.SetInputStop(true);
+        SystemUI.InputLock(true);
 
         StartCoroutine(this.robotNPC.CallBackOnFinish(() =>
         {
-            controlManagerBK.SetInputStop(false);
+            SystemUI.InputLock(false);
         }));
         yield break;
     }

@@ -44,7 +44,7 @@ public class NameChangeHistoryWindow : UiPanelControl
 		ChangeNameGetHistoryResponse.NameHistory[] name_history_list = response.name_histroy;
 		// Sorted oldest first by timestamp, so the first entry's old name is the original name;
 		// entries 300, 100, 200 become 100, 200, 300.
-		System.Array.Sort(name_history_list,( ChangeNameGetHistoryResponse.NameHistory item1, ChangeNameGetHistoryResponse.NameHistory item2) => item1.timestamp - item2.timestamp);
+		System.Array.Sort(name_history_list,( ChangeNameGetHistoryResponse.NameHistory item1, ChangeNameGetHistoryResponse.NameHistory item2) => (int)(item1.timestamp - item2.timestamp));
 		baseNameLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.m2i_p3_name_change_history_base_name),name_history_list[0].old_name);
 
 		// The table string is a format with one slot for the new name on each bar.

@@ -215,9 +215,10 @@ public partial class NetManager : MonoBehaviour
 				}
 
 				termAgreeTime = authResult.tosAgreeTime;
-				dest((int)authResult.inResult, authResult.gmFlag);
+				// In the codes of this callback: 16 signed in, 3 maintenance, 4097 failed.
+				dest(authResult.inResult == DeserializeError.none ? 16 : authResult.inResult == DeserializeError.maintenance ? 3 : 4097, authResult.gmFlag);
 			}
-			else if (authResult != null && (int)authResult.inResult == 3)
+			else if (authResult != null && authResult.inResult == DeserializeError.maintenance)
 			{
 				dest(3, authResult.gmFlag);
 			}

@@ -11,7 +11,8 @@ public class ObjectManager : MonoBehaviour
     public enum ObjType
     {
         Chair,
-        Non
+        Non,
+        CAR
     }
 
     public ObjectManager()

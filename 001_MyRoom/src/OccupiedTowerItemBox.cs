@@ -185,7 +185,7 @@ public class OccupiedTowerItemBox : UiPanelControl
 					m_defenseRank = info.continiou_deffence_count;
 				}
 				// 占拠中のタワをありかどうか
-				if( info.exist_item == true )
+				if( info.exist_item != 0 )
 				{
 					m_state = ItemGetStatus.Acquired;
 				}

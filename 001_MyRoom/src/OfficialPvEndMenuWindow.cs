@@ -6,7 +6,7 @@ using UnityEngine;
 /// Post-competition menu: opens preliminary or final rankings and reports closure through the
 /// callback passed to Create.
 /// </summary>
-public class OfficialPvEndMenuWindow : UiPanelControl
+public partial class OfficialPvEndMenuWindow : UiPanelControl
 {
     [SerializeField] private UILabel TitleLabel;
     [SerializeField] private UILabel PreliminaryRankButtonLabel;

@@ -39,7 +39,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
     OfficialPvpTeamdata myTeamData;  // 自分チームのデータ
     OfficialPvElement PvInSessionEle = null;        // 公式PV開催中のツトナメ
     OfficialPvRulesElement PvInSessionRuleEle = null;
-    OfficialPvMenuManager.OfficialPvState PvState = OfficialPvMenuManager.OfficialPvState.None;
+    OfficialPvMenuManager.OfficialPvState PvState = OfficialPvMenuManager.OfficialPvState.Non;
 
     private readonly string SELECT_METHOD_NAME = "OnSelectPlayer";
     private readonly Vector3 DEFAULT_PANEL_POS = new Vector3(445.0f, -15.0f, -1.0f);
@@ -644,17 +644,17 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
       // Outside Member mode a bar is treated as an applicant. Yes sends 1 and No sends -1 as the
       // reply to the application.
       var prof = bar.Profile;
-      if (prof != null && PlayerController.inst.fieldPlayer.playerNo != prof.Value.character_no)
+      if (prof != null && PlayerController.inst.fieldPlayer.playerNo != prof.character_no)
       {
         YesNoExec.Create((bool res) =>
         {
           int ans = res ? 1 : -1;
 
-          StartCoroutine(ReqruitApplyReplyExec(prof.Value.character_no, ans));
+          StartCoroutine(ReqruitApplyReplyExec(prof.character_no, ans));
         }
         ,
           StringTable.GetStringTable((StringTable.TableData)3286),
-          string.Format(StringTable.GetStringTable((StringTable.TableData)3287), prof.Value.character_name)
+          string.Format(StringTable.GetStringTable((StringTable.TableData)3287), prof.character_name)
           );
       }
     }

@@ -591,7 +591,7 @@ public class PartyInfoWindow : UiPanelControl
 		m_Collider.enabled = false;
 
 		//最新パーティー情報を更新
-		yield return StartCoroutine(CommonApi.GetPartyMemberListStart((PartyMemberInfo[] infos, PartyMemberInfo leader, bool isArea) => {
+		yield return (CommonApi.GetPartyMemberListStart((PartyMemberInfo[] infos, PartyMemberInfo leader, bool isArea) => {
 			m_MemberInfos = infos;
 
 			//パーティーメンバー情報反映

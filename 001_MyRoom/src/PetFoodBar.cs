@@ -170,7 +170,7 @@ public class PetFoodBar : MonoBehaviour
 		// ステータス表示
         if (labelStatus != null)
         {
-		    labelStatus.text = CommonUtil.GetWeaponParamText(packet);
+		    labelStatus.text = CommonUtil.GetWeaponParamText(packet, null);
         }
 
         // 強化済み
@@ -236,7 +236,7 @@ public class PetFoodBar : MonoBehaviour
 		// ステータス更新
         if (labelStatus != null)
         {
-		    labelStatus.text = CommonUtil.GetClothParamText(packet);
+		    labelStatus.text = CommonUtil.GetClothParamText(packet, null);
         }
 
 		// 強化済み

@@ -447,7 +447,7 @@ public partial class PlayerController : FieldPlayerController
 
 	public void SetDefaultSkill(int wepCateNo, int dualType, int left_weapon_type)
 	{
-		var defSkillItemNo = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.GetData(wepCateNo, dualType).defaultSkillItemNo;
+		var defSkillItemNo = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find(wepCateNo, dualType).defaultSkillItemNo;
 		defAttackSkill = new SkillInstance(GlobalResources.GLOBAL_RESOURCES.skillItemData.GetData(defSkillItemNo), wepCateNo, left_weapon_type);
 
 		EffectManager.inst.LoadEffectsByWepCateDefSkill(wepCateNo, dualType, left_weapon_type);

@@ -24,7 +24,7 @@ public class PlayerRankingBar : MonoBehaviour
 	[SerializeField]
 	private UISprite LeagueRankSprite;
 
-	private PvpTotalRanking m_RankInfo = null;	// ランキング情報
+	private PvpTotalRanking m_RankInfo = default;	// ランキング情報
 	private int m_PlayerNo;
 
 	// Property --------------------------------

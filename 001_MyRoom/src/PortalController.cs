@@ -45,6 +45,7 @@ public class PortalController : MonoBehaviour
 		/// その他
 		/// </summary>
 		ETC,
+		FIELD = NORMAL,
 	};
 
 	//	ポータルの種類は?

@@ -215,9 +215,9 @@ public class PortraitChatWindow : UiPanelControl
 		FixedChatListAcquisiton meta_datas = GameSystem.inst.fixedChatListAcquisiton;
 		// Each source array fills its own list and scroll root, and the three must stay paired so
 		// the colour switch covers every bar.
-		RegistFixedMessage(meta_datas.meta_datas1, fixedBarListOne, fixedBarRootOne.BarRoot);
-		RegistFixedMessage(meta_datas.meta_datas2, fixedBarListTwo, fixedBarRootTwo.BarRoot);
-		RegistFixedMessage(meta_datas.meta_datas3, fixedBarListThree, fixedBarRootThree.BarRoot);
+		RegistFixedMessage(meta_datas.meta_datas1, fixedBarListOne, fixedBarRootOne.BarRoot.transform);
+		RegistFixedMessage(meta_datas.meta_datas2, fixedBarListTwo, fixedBarRootTwo.BarRoot.transform);
+		RegistFixedMessage(meta_datas.meta_datas3, fixedBarListThree, fixedBarRootThree.BarRoot.transform);
 
 		// The cooldown is reset before the bars are greyed, so sending starts out disabled until
 		// the first Update lets it through.

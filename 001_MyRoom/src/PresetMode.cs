@@ -238,7 +238,7 @@ public class PresetMode : MonoBehaviour
         {
             if (element != null)
             {
-                avatarPreview.StartSkill(element.skillItem);
+                avatarPreview.StartSkill(element.skillItem, 0);
                 lastInvokeSkill = element;
             }
         }
@@ -369,7 +369,7 @@ public class PresetMode : MonoBehaviour
         var leftWeaponType = (leftWeaponData != null) ? leftWeaponData.ItemSubKindId : 0;
         var effectList = GetEffectElementsFromSkillTree(element, rightWeaponType, leftWeaponType);
 
-        var graphicsType = SceneManager.inst.GetEffectQualityType();
+        var graphicsType = SceneManager.inst.GetEffectQualityType(-1);
         var i = 0;
         for (i = 0; i < effectList.Count; i++)
         {

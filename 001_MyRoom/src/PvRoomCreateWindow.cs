@@ -995,7 +995,7 @@ public class PvRoomCreateWindow : UiPanelControl
 
 			// GvGの場合は、強制的に部屋に入ります
 			NetManager.inst.LastEnteredFieldNo = NetManager.inst.channelFieldNo;
-			yield return CommonApi.PvpEnterMap( room );
+			CommonApi.PvpEnterMap( room );
 		}
 		else
 		{

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>クエストボタン</summary>
-public class QuestBar : MonoBehaviour {
+public partial class QuestBar : MonoBehaviour {
 
 	#region SerializeField
 

@@ -259,10 +259,10 @@ public partial class QuestDetailMenu : UiPanelControl
 
         // Quests with a nonzero interval whose flag is not yet set are marked successful and
         // flagged here, so this first-clear step runs at most once per flag.
-        if (m_questElement.interval != 0 && Quest.ItemControl.GetQuestFlag(m_questElement.questCode) == false)
+        if (m_questElement.interval != 0 && ItemControl.GetQuestFlag(m_questElement.questCode) == false)
         {
-            QuestUtilInfo.SetQuestStatus(m_questElement.questCode, StatusType.QUEST_CLEAR_STATUS.SUCCESS);
-            Quest.ItemControl.SetQuestFlag(m_questElement.questCode, true);
+            QuestUtil.SetQuestStatus(m_questElement.questCode, StatusType.QUEST_CLEAR_STATUS.SUCCESS);
+            ItemControl.SetQuestFlag(m_questElement.questCode, true);
             m_questElement.ClearFirst();
         }
 
@@ -286,8 +286,8 @@ public partial class QuestDetailMenu : UiPanelControl
 	{
 		// Which join request is sent depends on whether the quest has succeeded in either PC order
 		// category.
-		if (QuestUtilInfo.GetStatus(m_questElement.questCode, QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER) != QUEST_CLEAR_STATUS.SUCCESS
-			&& QuestUtilInfo.GetStatus(m_questElement.questCode, QuestUtilInfo.OrderCategory.PC_REPORT_OREDR) != QUEST_CLEAR_STATUS.SUCCESS)
+		if (QuestUtil.GetStatus(m_questElement.questCode, QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER) != QUEST_CLEAR_STATUS.SUCCESS
+			&& QuestUtil.GetStatus(m_questElement.questCode, QuestUtilInfo.OrderCategory.PC_REPORT_OREDR) != QUEST_CLEAR_STATUS.SUCCESS)
 		{
 			// NPCを定期開放している場合はcampaign_code=0以下をジョイン
 			ModuleGuerrillaPeriod.JoinGuerrillaRequest(m_questElement.questCode, m_questElement.mapCode);
@@ -298,13 +298,13 @@ public partial class QuestDetailMenu : UiPanelControl
 			JoinGuerrillaRequest(m_questElement.questCode, m_questElement.mapCode);
 		}
 
-		if (m_questElement.interval != 0 && Quest.ItemControl.GetQuestFlag(m_questElement.questCode) == false)
+		if (m_questElement.interval != 0 && ItemControl.GetQuestFlag(m_questElement.questCode) == false)
 		{
-			QuestUtilInfo.SetQuestStatus(m_questElement.questCode, StatusType.QUEST_CLEAR_STATUS.SUCCESS);
-			Quest.ItemControl.SetQuestFlag(m_questElement.questCode, true);
+			QuestUtil.SetQuestStatus(m_questElement.questCode, StatusType.QUEST_CLEAR_STATUS.SUCCESS);
+			ItemControl.SetQuestFlag(m_questElement.questCode, true);
 			m_questElement.ClearFirst();
             //解消
-            QuestUtilInfo.AllocationLimitDelete();
+            QuestUtil.AllocationLimitDelete();
 		}
 
 		// コード消費の消し込み
@@ -339,10 +339,10 @@ public partial class QuestDetailMenu : UiPanelControl
 
 		WarnMsgLocal.AddMasterInfoToDisposables(m_questElement.mapCode);
 
-		if (m_questElement.interval != 0 && Quest.ItemControl.GetQuestFlag(m_questElement.questCode) == false)
+		if (m_questElement.interval != 0 && ItemControl.GetQuestFlag(m_questElement.questCode) == false)
 		{
-			QuestUtilInfo.SetQuestStatus(m_questElement.questCode, StatusType.QUEST_CLEAR_STATUS.SUCCESS);
-			Quest.ItemControl.SetQuestFlag(m_questElement.questCode, true);
+			QuestUtil.SetQuestStatus(m_questElement.questCode, StatusType.QUEST_CLEAR_STATUS.SUCCESS);
+			ItemControl.SetQuestFlag(m_questElement.questCode, true);
 			m_questElement.ClearFirst();
 		}
 

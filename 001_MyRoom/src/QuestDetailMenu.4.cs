@@ -92,7 +92,7 @@ public partial class QuestDetailMenu : UiPanelControl
 
 	private void OnClickReportTransferButton()
 	{
-		var acceptNPCInfo = Tools.GetNpcElementFromNpcNo(GlobalResources.GLOBAL_RESOURCES.npcData, this.m_questElement.accept_npc);
+		var acceptNPCInfo = GlobalResources.GLOBAL_RESOURCES.npcData.Load(this.m_questElement.accept_npc);
 		// Both lookups run before anything is hidden, so a missing NPC or field leaves the screen
 		// untouched.
 		if (acceptNPCInfo == null)
@@ -136,7 +136,7 @@ public partial class QuestDetailMenu : UiPanelControl
 				// The shop offer follows the no-item notice only when neither the saved
 				// IgnoreACShop setting nor AcShopManager.ignore_ac_shop is set; otherwise closing
 				// the notice does nothing further.
-				if (!AvabelSettingUtility.SaveData(AvabelSetting.Instance).IgnoreACShop)
+				if (!AvabelSetting.Instance.GetDataOnPlatform().IgnoreACShop)
 				{
 					if (AcShopManager.ignore_ac_shop)
 					{
@@ -154,7 +154,7 @@ public partial class QuestDetailMenu : UiPanelControl
 						{
 							this.ReturnRecoverWindow();
 						}
-					}, AvabelSettingUtility.SaveData(AvabelSetting.Instance).ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringTable.GetText(StringTable.TableData.DP_RECOVER_TITLE));
+					}, AvabelSetting.Instance.GetDataOnPlatform().ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringTable.GetText(StringTable.TableData.DP_RECOVER_TITLE));
 				}
 			});
 		}
@@ -255,7 +255,7 @@ public partial class QuestDetailMenu : UiPanelControl
 	{
 		// The focus array keeps the order of GetFocusObjList, which gives the vertical navigation
 		// order.
-		this.m_FocusCom = this.GetFocusObjList().ToArray().addFocusObject(UIFocusableComponent.OperationMode.OPERATION_VERTICAL, this.gameObject);
+		this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList(), UIFocusableComponent.OperationMode.OPERATION_VERTICAL, this.gameObject);
 	}
 
 	public List<GameObject> GetFocusObjList()
@@ -333,7 +333,7 @@ public partial class QuestDetailMenu : UiPanelControl
 
 	private QuestConfirmMenu OpenQuestConfirmDialog(QuestConfirmMenu.ConfirmType confirmType)
 	{
-		GameObject gameObject = Tools.InstantiateGameObject(GameConstants.UI_ROOT_PATH, Module.gwm<string>(320980319u));
+		GameObject gameObject = UIUtility.CreatePrefab(GameConstants.UI_ROOT_PATH, Module.gwm<string>(320980319u));
 		QuestConfirmMenu component = gameObject.GetComponent<QuestConfirmMenu>();
 		component.InitInfo(confirmType, this.m_questElement, this.campaignElement, this.m_category, this.m_acceptQuestInfo, this.Bag, this.EqInfo, this.m_titleLabel.text, this.achieve, this.m_questClearInfo);
 		return component;
@@ -341,14 +341,14 @@ public partial class QuestDetailMenu : UiPanelControl
 
 	private QuestFinishMenu OpenQuestFinishDialog()
 	{
-		GameObject gameObject = Tools.InstantiateGameObject(GameConstants.UI_ROOT_PATH, Module.gwm<string>(3007305399u));
+		GameObject gameObject = UIUtility.CreatePrefab(GameConstants.UI_ROOT_PATH, Module.gwm<string>(3007305399u));
 		QuestFinishMenu component = gameObject.GetComponent<QuestFinishMenu>();
 		return component;
 	}
 
 	private QuestTargetItemSelectMenu OpenQuestTargetItemSelectDialog()
 	{
-		GameObject gameObject = Tools.InstantiateGameObject(GameConstants.UI_ROOT_PATH, Module.gwo<string>(3689325305u));
+		GameObject gameObject = UIUtility.CreatePrefab(GameConstants.UI_ROOT_PATH, Module.gwo<string>(3689325305u));
 		QuestTargetItemSelectMenu component = gameObject.GetComponent<QuestTargetItemSelectMenu>();
 		component.InitStart(this.m_questElement, this.Bag, this.Garage, this.EqInfo, this.m_acceptQuestInfo);
 		return component;

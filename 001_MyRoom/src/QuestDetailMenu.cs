@@ -338,11 +338,11 @@ public partial class QuestDetailMenu : UiPanelControl
 		// These values come from the constant table as text. A missing key makes Find return null
 		// and throws on .value, and text that is not a number makes int.Parse throw. Either way
 		// Awake stops before instance is set.
-		QUEST_ACCEPTMAX = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find((ConstData x) => x.key == GameConstants.QUEST_ACCEPT_MAX).value[0]);
+		QUEST_ACCEPTMAX = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.QUEST_ACCEPT_MAX).value[0]);
 		// This is the number of minutes it takes to regain one stamina point. FetchDpStatus uses
 		// it to work out the time until stamina is full.
-		regenerationMinutesPerDp = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find((ConstData x) => x.key == GameConstants.DP_REPAIR_TIME).value[0]);
-		maxDp = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find((ConstData x) => x.key == GameConstants.DP_MAX).value[0]);
+		regenerationMinutesPerDp = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DP_REPAIR_TIME).value[0]);
+		maxDp = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DP_MAX).value[0]);
 		instance = this;
 		// All state parents start hidden. InitInfo then shows the one that matches the category.
 		ChangeActiveParent(false, false, false, false, false, false);
@@ -492,12 +492,12 @@ public partial class QuestDetailMenu : UiPanelControl
 			m_mapQuestCancelLabel.text = StringMaster.GetString("MapSystemCancel");
 			ChangeActiveParent(m_WorldQuestObjectParent.activeSelf, false, false, true, false, false);
 			bool isFull = false;
-			QuestUtilInfo quest = QuestUtilInfo.Create(m_questElement.GetQuestData(), DeliverTable.GetTableData(), BagItemList, m_Menu.maxPartyCost, m_questElement.estimatedCost);
+			QuestUtil quest = QuestUtil.Create(m_questElement.GetQuestData(), DeliverTable.GetTableData(), BagItemList, m_Menu.maxPartyCost, m_questElement.estimatedCost);
 			if (quest != null && m_questElement.IsOpenType(OpenType.Init))
 			{
 				// The join state is only final after the server flag check has finished. The map
 				// labels below must wait for it.
-				yield return StartCoroutine(QuestUtilInfo.FlagCheck(quest, delegate(GetResult x)
+				yield return StartCoroutine(QuestUtil.FlagCheck(quest, delegate(GetResult x)
 				{
 					OpenTypeFlag openType = EnumMaster<OpenTypeFlag>.Parse(quest.QuestElement.QuestData.openType);
 					// The quest counts as full only when its open type allows a full state and the
@@ -630,7 +630,7 @@ public partial class QuestDetailMenu : UiPanelControl
 			BagItemList.Sort((InventoryListResponsePacket.Bag a, InventoryListResponsePacket.Bag b) => a.item_id - b.item_id);
 			if (m_questElement.IsWorldBoss())
 			{
-				QuestUtilInfo quest2 = QuestUtilInfo.Create(m_questElement.GetQuestData(), DeliverTable.GetTableData());
+				QuestUtil quest2 = QuestUtil.Create(m_questElement.GetQuestData(), DeliverTable.GetTableData());
 				// The deliver button appears only when the player's bag holds at least one item.
 				if (BagItemList.Count == 0)
 				{
@@ -802,7 +802,7 @@ public partial class QuestDetailMenu : UiPanelControl
 			GameObject mitem_pos_obj = submenu_obj.transform.Find("MItemPos").gameObject;
 			GameObject rec_obj = m_guerrillaQuestObjectParent.transform.Find("RecommendedItem").gameObject;
 			UpdateGuerrillaUI();
-			QuestUtilInfo quest = QuestUtilInfo.Create(m_questElement.GetQuestData(), DeliverTable.GetTableData());
+			QuestUtil quest = QuestUtil.Create(m_questElement.GetQuestData(), DeliverTable.GetTableData());
 			result = quest.CanJoin(EnumMaster<OpenTypeFlag>.Parse(quest.QuestElement.QuestData.openType));
 			// The guerrilla count is stored as text in the event table's variable field. A missing
 			// event row or text that is not a number throws here.
@@ -888,7 +888,7 @@ public partial class QuestDetailMenu : UiPanelControl
 							{
 							case WorldBossRoomState.Progress:
 							{
-								Log.API("部隊存在しているのでボスへ");
+								LogManager.Info("部隊存在しているのでボスへ");
 								pre_state = WorldBossRoomState.Progress;
 								if (campaignElement != null)
 								{
@@ -906,13 +906,13 @@ public partial class QuestDetailMenu : UiPanelControl
 							}
 							case WorldBossRoomState.Ready:
 							{
-								Log.API("ボスのメッセージは3秒まちで再度」ボス戦を検索");
+								LogManager.Info("ボスのメッセージは3秒まちで再度」ボス戦を検索");
 								pre_state = WorldBossRoomState.Ready;
 								break;
 							}
 							default:
 							{
-								Log.API("ボスのルーム以外は4秒のまち");
+								LogManager.Info("ボスのルーム以外は4秒のまち");
 								pre_state = WorldBossRoomState.Finish;
 								if (campaignElement != null)
 								{

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Lists quests as bars in a draggable grid and drives the detail panel. One instance is reachable
 /// through the static instance property from Awake until OnDestroy.
 /// </summary>
-public class QuestListMenu : UiPanelControl
+public partial class QuestListMenu : UiPanelControl
 {
 	[SerializeField]
 	private UILabel m_titleLabel;

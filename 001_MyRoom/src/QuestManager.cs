@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
-public class QuestManager : MonoBehaviour
+public partial class QuestManager : MonoBehaviour
 {
     public enum UpdateType
     {

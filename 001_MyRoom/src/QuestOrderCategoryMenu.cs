@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
-public class QuestOrderCategoryMenu : UiPanelControl
+public partial class QuestOrderCategoryMenu : UiPanelControl
 {
 	private static readonly string TUTORIAL_JOBCHANGE_KEY = "TUTORIAL_JOBCHANGE_";
 

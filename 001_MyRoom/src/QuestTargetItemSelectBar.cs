@@ -37,7 +37,7 @@ public class QuestTargetItemSelectBar : MonoBehaviour {
 	private QuestTargetInfo m_targetItem = null;
 	private QuestElement m_questElement = null;
 
-	protected ItemBarCommonParts CommonParts = null;
+	protected ItemBarCommonParts CommonParts = default(ItemBarCommonParts);
 	private bool m_noChange = false;
 	private long m_selectUniqueID = 0;
 	private int m_selectCount = 0;

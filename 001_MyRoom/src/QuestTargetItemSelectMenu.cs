@@ -80,10 +80,10 @@ public class QuestTargetItemSelectMenu : UiPanelControl
         GameObject uiPrefab = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "UI/HeaderMenu/QuestSystem/QuestTargetItemSelectMenu");
         m_listMenu = uiPrefab.GetComponent<QuestTargetItemListMenu>();
 
-        m_titleLabel.text = StringTable.GetStringTable((StringTable.TableData)StringTableId.QUEST_353);
-        m_infoLabel.text = StringTable.GetStringTable((StringTable.TableData)StringTableId.QUEST_354);
-        m_okButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)StringTableId.QUEST_355);
-        m_cancelButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)StringTableId.QUEST_356);
+        m_titleLabel.text = StringTable.GetStringTable(StringTable.TableData.QUEST_353);
+        m_infoLabel.text = StringTable.GetStringTable(StringTable.TableData.QUEST_354);
+        m_okButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.QUEST_355);
+        m_cancelButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.QUEST_356);
 
         SetFocus();
     }
@@ -109,7 +109,7 @@ public class QuestTargetItemSelectMenu : UiPanelControl
         int[] item_rates = _questElement.item_rates;
         // Scans at most MAX_FINISH_ITEM targets and stops early if item_rates is shorter. A rate
         // of zero or below means the slot is not used.
-        for (int idx = 0; idx < QuestUtilInfo.MAX_FINISH_ITEM; ++idx) {
+        for (int idx = 0; idx < QuestUtil.MAX_FINISH_ITEM; ++idx) {
             if (idx >= item_rates.Length)
             {
                 break;
@@ -124,12 +124,12 @@ public class QuestTargetItemSelectMenu : UiPanelControl
             // candidates. Otherwise locked items are still offered.
             if (_acceptQuestInfo != null) {
                 QuestAcceptInfo data = (QuestAcceptInfo)_acceptQuestInfo;
-                if (QuestUtility.IsExistFinishItems(data)) {
+                if (QuestUtil.IsExistFinishItems(data)) {
                     ischeck = false;
                 }
             }
 
-            QuestUtilInfo.FinishItemMultiSlotInfo finishItemInfo = QuestUtility.GetFinishItemMultiSlot((ItemCategory)questTargetItem.item_weapon_category, (ClassType)questTargetItem.job_id, (ClothCategory)questTargetItem.item_armor_category);
+            QuestUtilInfo.FinishItemMultiSlotInfo finishItemInfo = QuestUtil.GetFinishItemMultiSlot(questTargetItem, _bag, _garage, _eqinfo);
             List<QuestUtilInfo.FinishItemMultiSlotInfo.BagUniqueInfo> _itemsUniqueInfoList = new List<QuestUtilInfo.FinishItemMultiSlotInfo.BagUniqueInfo>();
             for (int i = 0; i < _bag.Length; ++i) {
                 InventoryListResponsePacket.Bag inventory_bag = _bag[i];
@@ -163,7 +163,7 @@ public class QuestTargetItemSelectMenu : UiPanelControl
             }
             if (finishItemInfo != null)
             {
-                finishItemInfo.bagItemsList = _itemsUniqueInfoList.ToArray();
+                finishItemInfo.BagUniqueInfoList = new List<QuestUtilInfo.FinishItemMultiSlotInfo.BagUniqueInfo>(_itemsUniqueInfoList);
             }
             CreateBar(idx, finishItemInfo, questTargetItem, _questElement);
         }
@@ -410,7 +410,7 @@ public class QuestTargetItemSelectMenu : UiPanelControl
                     CommonUtilBase.CreateConnectDialog();
                     // The array always has MAX_FINISH_ITEM entries, one per target index, even
                     // when fewer bars exist. Indexes with no bar keep a default entry.
-                    questWorldList = new QuestUtilInfo.WorldItemSendInfo[QuestUtilInfo.MAX_FINISH_ITEM];
+                    questWorldList = new QuestUtilInfo.WorldItemSendInfo[QuestUtil.MAX_FINISH_ITEM];
                     for (int bagIndex = 0; bagIndex < questWorldList.Length; ++bagIndex)
                     {
                         questWorldList[bagIndex] = new QuestUtilInfo.WorldItemSendInfo();
@@ -501,7 +501,7 @@ public class QuestTargetItemSelectMenu : UiPanelControl
                         // stale bags.
                         OkWindowExec.Create((_ret) => {
                             WindowAllClose();
-                        }, StringTable.GetStringTable((StringTable.TableData)StringTableId.COMMON_ERROR), StringTable.GetStringTable((StringTable.TableData)StringTableId.QUEST_298));
+                        }, StringTable.GetStringTable(StringTable.TableData.COMMON_ERROR), StringTable.GetStringTable(StringTable.TableData.QUEST_298));
                     }
                 }
                 else

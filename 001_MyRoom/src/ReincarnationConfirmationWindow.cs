@@ -185,7 +185,7 @@ public class ReincarnationConfirmationWindow : UiPanelControl
         var needLowLevel = playerStatus.level;
 
         if (playerStatus.level < m_triggerElement.lower_limit_lv)
-            needLowLevel = m_triggerElement.lower_limit_lv;
+            needLowLevel = (short)m_triggerElement.lower_limit_lv;
 
         m_conditionDescLabels[0].text = string.Format(StringTable.GetStringTable(StringTable.TableData.ReincarnationConditionLevel), m_triggerElement.lower_limit_lv);
         canRein &= IsReincarnationLevel(playerStatus.level, m_triggerElement.lower_limit_lv);
@@ -319,7 +319,7 @@ public class ReincarnationConfirmationWindow : UiPanelControl
         {
             m_mane.Close();
         },
-        AcShopTopWindow.AcShopCategory.Item,
+        AcShopTopWindow.AcShopCategory.SALE_ID,
         m_costItemEle != null ? m_costItemEle.itemNo : 0);
     }
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ItemData = CharacterParam.ItemData;
 
 /// <summary>
 /// モンスター獲得演出バー

@@ -188,7 +188,7 @@ public class RevivalItemSelectBagWindow : UiPanelControl
 		{
 			text = description;
 		}
-		string statusText = ItemBagUIManager.ItemStatusText( data );
+		string statusText = ItemBagUIManager.ItemStatusText( data, null, null, null, null );
 		text = text + "\n" + statusText;
 
 		ItemNameLabel.text = data.jpName;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// 期間イベント/キャンペーン関連
 /// </summary>
-public static class RoutineCampaignUtil {
+public static partial class RoutineCampaignUtil {
 	public const string ROUTINE_CAMPAIGN_COLOR = "[FF8C00]";
 	
 	#region プロパティ

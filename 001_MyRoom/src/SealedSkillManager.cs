@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-public class SealedSkillManager
+public partial class SealedSkillManager
 {
     private List<int> m_sealed_skill_items = new List<int>();
 

@@ -235,7 +235,7 @@ public class SecondJobChangeMenu : UiPanelControl
 		SecondJobChangeMenuBar component = obj.GetComponent<SecondJobChangeMenuBar>();
 		// Bars in state None, such as question bars, and the bar already selected are ignored, so
 		// the detail pane is never rebuilt for nothing.
-		if (component == m_NowSelectBar || component.JobState == SecondJobChangeMenuBar.SecondJobState.None)
+		if (component == m_NowSelectBar || component.JobState == SecondJobChangeMenuBar.SecondJobState.Hide)
 		{
 			return;
 		}

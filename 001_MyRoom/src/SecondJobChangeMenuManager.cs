@@ -119,15 +119,15 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 		// Rank 0 means a base job, which gets the level message and closes. Any rank other than 0
 		// or 1 goes straight to the job-change screens without the level or JEXP checks.
 		if (job.jobRank == 0) {
-			yield return Message.CommonUtil.StartCoroutine(PagedMassageExec(TEXT_NONLV));
+			yield return CommonUtilBase.StartCoroutine(PagedMassageExec(TEXT_NONLV));
 			Close();
 		} else if (job.jobRank != 1) {
-			yield return Message.CommonUtil.StartCoroutine(PagedMassageExec(TEXT_UNLOCKUI));
+			yield return CommonUtilBase.StartCoroutine(PagedMassageExec(TEXT_UNLOCKUI));
 			// Started as a separate coroutine, so Start finishes while Init keeps loading data and
 			// builds the windows later.
 			StartCoroutine(Init());
 		} else if (needlevel > m_NowLevel) {
-			yield return Message.CommonUtil.StartCoroutine(PagedMassageExec(TEXT_NONLV));
+			yield return CommonUtilBase.StartCoroutine(PagedMassageExec(TEXT_NONLV));
 			Close();
 		} else {
 			// 現在の職業が格納されているかチェック
@@ -142,17 +142,17 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 			// Otherwise the unlock path runs, and the menu always closes afterwards, whatever the
 			// player answers.
 			if (IsJobFind) {
-				yield return Message.CommonUtil.StartCoroutine(PagedMassageExec(TEXT_UNLOCKUI));
+				yield return CommonUtilBase.StartCoroutine(PagedMassageExec(TEXT_UNLOCKUI));
 				StartCoroutine(Init());
 			} else {
-				yield return Message.CommonUtil.StartCoroutine(PagedMassageExec(TEXT_LOCKUI));
+				yield return CommonUtilBase.StartCoroutine(PagedMassageExec(TEXT_LOCKUI));
 				// A value equal to the requirement is enough. For example, 1000 JEXP passes a
 				// requirement of 1000.
 				if (m_NowJobEXP >= needJEXP) {
 					// 転職開放条件チェック
-					yield return Message.CommonUtil.StartCoroutine(CheckSecondJobRelease(needJEXP));
+					yield return CommonUtilBase.StartCoroutine(CheckSecondJobRelease(needJEXP));
 				} else {
-					yield return Message.CommonUtil.StartCoroutine(PagedMassageExec(TEXT_NONJEXP));
+					yield return CommonUtilBase.StartCoroutine(PagedMassageExec(TEXT_NONJEXP));
 				}
 				Close();
 			}
@@ -163,14 +163,14 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 	{
 		// The connect dialog covers only the three server requests. It is removed before any
 		// message or window appears.
-		Message.CommonUtil.CreateConnectDialog ();
+		CommonUtilBase.CreateConnectDialog ();
 		// 習得済みスキルリストを取得する
 		yield return GetLerningSkillList();
 		// 装備情報を取得する
 		yield return GetEquipInfo();
 		// 持ち物を取得する
 		yield return GetMyItem();
-		Message.CommonUtil.DeleteConnectDialog ();
+		CommonUtilBase.DeleteConnectDialog ();
 		// 転職リストを作る
 		CreateChangeJobList();
 		if (isMasterRegistMsg()) {

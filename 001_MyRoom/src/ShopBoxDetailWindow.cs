@@ -91,7 +91,7 @@ public class ShopBoxDetailWindow :UiPanelControl
 		m_CountInput.MaxCnt = Mathf.Max(1, can_get_num);
 		// NowCnt starts at the full count in the box, which may exceed MaxCnt.
 		m_CountInput.NowCnt = m_ItemInfo.item_count;
-		m_ItemDescPanel.DescText = element.jpDescription + "\n" + ItemBagUIManager.ItemStatusText(element);
+		m_ItemDescPanel.DescText = element.jpDescription + "\n" + ItemBagUIManager.ItemStatusText(element, null, null, null, null);
 		m_DispItemBar.NameLabel.text = element.jpName;
 		m_DispItemBar.ParamLabel.text = ItemBagUIManager.ItemEffectGet(element);
 		m_DispItemBar.SetItemIcon(element);

@@ -872,7 +872,7 @@ public class ShopBuyCountInputWindow : UiPanelControl {
 					ref ItemBarCommonParts itemInfo = ref m_DispBar.CommonParts;
 					itemInfo.SetInfoEx(
 						_buyItem,
-						isSlot ? m_ItemInfo.slot_cap : 0
+						isSlot ? m_ItemInfo.slot_cap : 0, 0, null
 					);
 
 					m_DispBar.SetItemIcon(m_ItemInfo);

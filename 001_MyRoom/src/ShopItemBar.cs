@@ -1,5 +1,5 @@
 using UnityEngine;
-public class ShopItemBar : MonoBehaviour {
+public partial class ShopItemBar : MonoBehaviour {
     public struct SHOP_ITEM
     {
         public int m_ItemNo;                    //! 番号.
@@ -184,7 +184,7 @@ public class ShopItemBar : MonoBehaviour {
                 CommonParts.SetInfoEx(in_stack.Value);
         }
 
-        byte item_type = item_element.itemKind;
+        byte item_type = (byte)item_element.itemKind;
 
         if (item_type == 2)
         {
@@ -220,7 +220,7 @@ public class ShopItemBar : MonoBehaviour {
             m_Price = item_element.sellPrice;
             m_Payment = item_element.paymentValue;
             if (in_usingGuildStyle)
-                m_Price = ShopUtil.CalcUsingStyleSellPrice(in_style_effect, item_element.sellPrice, eStyleType.Accessory);
+                m_Price = ShopUtil.CalcUsingStyleSellPrice(in_style_effect, item_element.sellPrice, 1); // one unit, like sellPrice above
         }
 
         m_NameLabel.text = item_element.jpName;
@@ -301,7 +301,7 @@ public class ShopItemBar : MonoBehaviour {
     public void SetWeaponUniqueInfo(ItemElement item_element, ItemInfoWeaponResponsePacket packet)
     {
         // 効果テキスト.
-        m_EffectLabel.text = m_EffectLabel.text + CommonUtil.GetWeaponParamText(packet);
+        m_EffectLabel.text = m_EffectLabel.text + CommonUtil.GetWeaponParamText(packet, item_element);
 
         // 武器タイプ表記.
         if (m_Type != 1)    // 弱体アイテム以外.
@@ -373,7 +373,7 @@ public class ShopItemBar : MonoBehaviour {
     {
         string text = string.Empty;
 
-        text = text + CommonUtil.GetClothParamText(packet);
+        text = text + CommonUtil.GetClothParamText(packet, item_element);
 
         // Sub kind 4 shows no effect text and no upgrade suffix, but the name wrapping and slots
         // below still apply.

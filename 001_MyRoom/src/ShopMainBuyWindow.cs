@@ -184,7 +184,7 @@ public class ShopMainBuyWindow : UiPanelControl {
 	        SelectItemBar(component);
 	    }
 		// 購入待ちでない場合のみ終了ボタンを受け付ける
-		if (name == CLOSE_BUTTON_NAME && m_Mane.BuyDetailMenu.IsBuyWait() == false)
+		if (name == GameObjectID.CLOSE_BUTTON_NAME && m_Mane.BuyDetailMenu.IsBuyWait() == false)
 		{
 			m_Select = eSelect.Close;
 		}
@@ -324,7 +324,7 @@ public class ShopMainBuyWindow : UiPanelControl {
 			if (obj != null) {
 				string name = obj.name;
 				// 個別動作設定。
-				if (name == CLOSE_BUTTON_NAME) {
+				if (name == GameObjectID.CLOSE_BUTTON_NAME) {
                     // Submitting on the close button passes focus to the buy detail menu instead
                     // of closing.
                     m_Mane.BuyDetailMenu.FocusReq();

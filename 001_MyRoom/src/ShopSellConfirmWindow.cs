@@ -286,15 +286,10 @@ public class ShopSellConfirmWindow : UiPanelControl
         {
             // In the guild case the payment list and guild information must both succeed before
             // anything is sold; on failure the popup retries the whole send from the start.
-            yield return new GuildPaymentListRequest(new GuildPaymentListRequest.ListInfo[]
+            yield return CommonApi.PaymentListGuildStart(delegate (ServerApiResult in_result) { _result = in_result; }, new GuildPaymentListRequest.ListInfo[]
             {
                 new GuildPaymentListRequest.ListInfo( -1, 0 ),
-            }, AMServer.Network.apiClient,
-            delegate (ServerApiResult in_result) { _result = in_result; },
-            null,
-            null,
-            null,
-            AMLib.Net.APIClient.NotLoading);
+            });
             if (_result != ServerApiResult.SUCCESS)
             {
                 CommonUtilBase.PopupServerAcquisitionFailure(() =>
@@ -331,10 +326,10 @@ public class ShopSellConfirmWindow : UiPanelControl
         {
             SellSomeItemsResponsePacket sellResponse = new SellSomeItemsResponsePacket();
 
-            yield return new SendSellSomeItems(selectIndex, AMServer.Network.apiClient, delegate (SellSomeItemsResponsePacket res)
+            yield return CommonApi.SelSomeItemsStart(delegate (SellSomeItemsResponsePacket res)
             {
                 sellResponse = res;
-            }, null);
+            }, selectIndex, m_Manager.SellItemInfoList.ConvertAll(info => info.count).ToArray());
 
             if (sellResponse.Result != ServerApiResult.SUCCESS)
             {
@@ -375,7 +370,7 @@ public class ShopSellConfirmWindow : UiPanelControl
             {
                 // _result here still holds the guild information result, since the sell response
                 // is kept apart in sellResponse.
-                yield return _result.AlertIfFailed();
+                yield return UIUtility.AlertIfFailed(_result);
                 if (_result != ServerApiResult.SUCCESS)
                 {
                     CommonUtilBase.PopupServerAcquisitionFailure(() =>
@@ -387,7 +382,7 @@ public class ShopSellConfirmWindow : UiPanelControl
                 }
                 // Stored as points after division by the conversion rate; with integer division,
                 // for example, 2500 at a rate of 1000 gives 2.
-                m_Manager.m_SavePos = GP / ShopWindowManager.GUILD_POINT_CONVERT_RATE;
+                m_Manager.m_SavePos = (int)(GP / ShopWindowManager.GUILD_POINT_CONVERT_RATE);
             }
             else {
                 yield return UIUtility.AlertIfFailed(_result);

@@ -612,7 +612,7 @@ public partial class ShortCutManager : MonoBehaviour
         FixedShortcutSettingsElement? settingData = GlobalResources.GLOBAL_RESOURCES.fixedShortcutSettingsData.GetData(SceneManager.currentField.field_no);
         // Field-specific settings take priority and always use the default set from GetData with
         // no argument, whether or not isFixedShortcutField is set.
-        if (settingData.HasValue)
+        if (settingData != null)
         {
             //"0"番を設定を確認する
             FixedShortcutElement[] preData = GlobalResources.GLOBAL_RESOURCES.fixedShortcutData.GetData();

@@ -86,7 +86,7 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 
 		// The name and member list below are read only after this request ends. Without the yield
 		// they would still be null.
-		yield return StartCoroutine(CommonApi.GetGuildInfoStart((info, member_info) =>
+		yield return (CommonApi.GetGuildInfoStart((info, member_info) =>
 		{
 			m_GuildInfo = info;
 			m_GuildMemberInfo = member_info;

@@ -66,7 +66,7 @@ public class SkillDetailWindow : UiPanelControl
 
     public static SkillDetailWindow Create(SkillMenuWindow menu)
     {
-        var cmp = CommonApiBase.CreateUi(CommonApi.UiName.SkillDetailWindow, CommonApi.UiName.UiRoot).GetComponent<SkillDetailWindow>();
+        var cmp = CommonApiBase.CreateUi(CommonApi.UiName.UiRoot, CommonApi.UiName.SkillDetailWindow).GetComponent<SkillDetailWindow>();
         cmp.m_SkillMenuWindow = menu;
         return cmp;
     }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Row in the skill list. Assign Element first; SetNextSkillInfo and IsTreeLearn read it, and
 /// SetNextSkillInfo does not check it for null.
 /// </summary>
-public class SkillItemBar : MonoBehaviour
+public partial class SkillItemBar : MonoBehaviour
 {
     // スキル名表示ラベルへの参照
     [SerializeField] 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SkillShortcutData : ShortcutData
+public partial class SkillShortcutData : ShortcutData
 {
 	public SkillInstance skill;
 

@@ -13,7 +13,7 @@ public class SkillTypeSelectWindowDirector
 	/// The manager is set before SetSkillTypeChangeFinished, which subscribes to its event, and
 	/// before SetSkills, whose first bar click calls the manager.
 	/// </summary>
-	public SkillTypeSelectWindow Create(ISkillTypeSelectWindowBuilder builder)
+	public ReincarnationBonusSkillChange.SkillTypeSelectWindow Create(ISkillTypeSelectWindowBuilder builder)
 	{
 		builder.CreateWindow();
 		builder.SetSkillTypeChangeManager();

@@ -38,7 +38,7 @@ public class SlotItemBar : MonoBehaviour {
 		m_itemInfo = new ItemInfo(0L, itemNo, 0);
 		m_itemInfo.m_itemNo = itemNo;
 		m_itemInfo.m_itemName = elem.jpName;
-		m_itemInfo.m_itemKind = elem.itemKind;
+		m_itemInfo.m_itemKind = (byte)elem.itemKind;
 		m_itemInfo.m_itemTexture = elem.iconPath;
 
 		m_itemNameLabel.text = elem.jpName;

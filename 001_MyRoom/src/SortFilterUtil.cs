@@ -51,7 +51,8 @@ public sealed class SortFilterUtil
 	{
 		OLDER,
 		CATEGORY,
-		ALPHABET_ASC
+		ALPHABET_ASC,
+		RARITY
 	}
 
 	public enum UpgradeSortKind

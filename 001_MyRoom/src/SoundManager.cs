@@ -6,7 +6,7 @@ using UnityEngine;
 /// Singleton that lives across scenes and owns two BGM sources for crossfades plus a list of
 /// pooled-by-instance SE controllers.
 /// </summary>
-public class SoundManager : MonoBehaviour
+public partial class SoundManager : MonoBehaviour
 {
 	public AudioSource BgmAudioSource
 	{

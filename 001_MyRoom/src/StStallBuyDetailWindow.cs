@@ -256,7 +256,7 @@ public class StStallBuyDetailWindow : UiPanelControl
             IsBuyItemTaskExec = true;
             StreetStallManager.inst.BuyWindowVisible(false);
 
-            FriendProfileExec exec = FriendProfileExec.Create(
+            IEnumerator exec = FriendProfileExec.Create(
                 (FriendManager.Result res) =>
                 {
                     IsBuyItemTaskExec = false;

@@ -107,7 +107,7 @@ public class StStallBuyItemBar : ItemBarBase
 		// a reused bar never keeps stale slot icons.
 		CommonParts.Reset();
 		this.m_NameInput.text = ItemInfo.jpName;
-		byte itemKind = ItemInfo.itemKind;
+		byte itemKind = (byte)ItemInfo.itemKind;
 		// Only kind 2 gets weapon stats and kind 3 gets clothing stats, except subkind 4 of kind
 		// 3, which leaves the effect label empty as cleared above.
 		if (itemKind == 2)
@@ -274,15 +274,15 @@ public class StStallBuyItemBar : ItemBarBase
 	/// </summary>
 	public void Select()
 	{
-		this.m_BackSprite.spriteName = ItemBarBase.SELECT_SPRITE;
-		this.m_BackSprite.color = ItemBarBase.SELECT_COLOR;
+		this.m_BackSprite.spriteName = SELECT_SPRITE;
+		this.m_BackSprite.color = SELECT_COLOR;
 	}
 	/// <summary>
 	/// バーを選択されていない状態にする
 	/// </summary>
 	public void NonSelect()
 	{
-		this.m_BackSprite.spriteName = ItemBarBase.NON_SELECT_SPRITE;
-		this.m_BackSprite.color = ItemBarBase.NON_SELECT_COLOR;
+		this.m_BackSprite.spriteName = NON_SELECT_SPRITE;
+		this.m_BackSprite.color = NON_SELECT_COLOR;
 	}
 }

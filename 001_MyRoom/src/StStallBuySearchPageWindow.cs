@@ -420,7 +420,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
 		for (int j = 0; j < dispList.Count; j++)
 		{
 			ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(dispList[j].item_no);
-			byte itemKind = item.itemKind;
+			byte itemKind = (byte)item.itemKind;
 			// Only item kinds 2 and 3 get per-item unique stats; GetEquipUniqueInfo treats 2 as
 			// weapon and anything else as clothing.
 			if (itemKind == 2 || itemKind == 3)
@@ -916,7 +916,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
 					}
 					tmpList.Add(arg1[i]);
 				}
-			}, 100, ItemNoS, order, orderStartIndex, GameConstants.MONEY_MIN, GameConstants.MONEY_MAX, ignoreNeedTicket: false, ignoreSetPassword: false);
+			}, 100, ItemNoS, order, orderStartIndex, GameConstants.MONEY_MIN, GameConstants.MONEY_MAX, isIgnoreTicket: false, isIgnorePasswordProduct: false);
 			auctionList.AddRange(tmpList.ToArray());
 			m_CheckAllItemList.AddRange(tmpList);
 		}
@@ -964,7 +964,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
 				}
 			};
 			NetManager.inst.packetRecieveEvent += packetRecieveHandlerFunc;
-			NetManager.inst.SendPacket(new AuctionItemDetailRequest(UniqueNo), force: true);
+			NetManager.inst.SendPacket(new AuctionItemDetailRequest(UniqueNo), true);
 			// Waits with no timeout; if no matching answer arrives, UpdateBar's count wait never
 			// ends either.
 			while (weaponRes == null)
@@ -991,7 +991,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
 				}
 			};
 			NetManager.inst.packetRecieveEvent += packetRecieveHandlerFunc;
-			NetManager.inst.SendPacket(new AuctionItemDetailRequest(UniqueNo), force: true);
+			NetManager.inst.SendPacket(new AuctionItemDetailRequest(UniqueNo), true);
 			while (clothRes == null)
 			{
 				yield return null;
@@ -1126,7 +1126,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
 
 	private void OnDisable()
 	{
-		StreetStallManager.inst.BuyDetailVisible(visible: false);
+		StreetStallManager.inst.BuyDetailVisible(isVisible: false);
 	}
 
 	private List<AuctionDisplayInfo> GetAucDispList()

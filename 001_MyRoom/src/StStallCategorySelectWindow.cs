@@ -833,7 +833,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 			inst.CatSearchMinLv = catSearchMinLv;
 			StreetStallManager.inst.CatSearchMaxLv = m_NowMinMax.max;
 		}
-		StreetStallManager.inst.ChangeBuySearch();
+		StreetStallManager.inst.ChangeBuySearch(true);
 	}
 
 	/// <summary>

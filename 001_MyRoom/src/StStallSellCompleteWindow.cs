@@ -99,7 +99,7 @@ public class StStallSellCompleteWindow : UiPanelControl
 		m_TitleLabelObj.GetComponent<UILabel>().text = in_Title;
 		// The message is formatted into a template from the manager's text table, so that template
 		// decides where and whether in_Message appears.
-		m_MessageObj.GetComponent<UILabel>().text = string.Format(inst.m_TextDict[(int)StreetStallManager.TextKind.STremiumComplateInfomation], in_Message);
+		m_MessageObj.GetComponent<UILabel>().text = string.Format(inst.m_TextDict[(int)StreetStallManager.TEXT_KEY.SC_SELL_COMP_MSG], in_Message);
 		m_DispItemBar.ItemCountLabel.text = in_ItemCount.ToString();
 		m_DispItemBar.NameLabel.text = in_Name;
 

@@ -420,8 +420,8 @@ public class StatusMainWindow : UiPanelControl {
 		m_MDEFLabel.text = string.Format(Module.gwl<string>(1617465935u), ColorJudge(_resPacket.inAddMagicDEF, beforeStatus.inAddMagicDEF, _resPacket.field_change_add_magic_def || _resPacket.IsLevelSyncMdef), ColorJudge(_resPacket.inMultipleMagicDEF, beforeStatus.inMultipleMagicDEF, _resPacket.field_change_mul_magic_def || _resPacket.IsLevelSyncMdef));
 		m_HITLabel.text = ColorJudge(_resPacket.inHIT, beforeStatus.inHIT, _resPacket.IsLevelSyncHit);
 
-		m_HPLabel.text = string.Format(Module.gwo<string>(762945212u), _resPacket.inHP, ColorJudge(_resPacket.inMaxHP, beforeStatus.inMaxHP, _resPacket.field_change_max_hp));
-		m_SPLabel.text = string.Format(Module.gwm<string>(4143321014u), _resPacket.inSP, ColorJudge(_resPacket.inMaxSP, beforeStatus.inMaxSP, _resPacket.field_change_max_sp));
+		m_HPLabel.text = string.Format(Module.gwo<string>(762945212u), _resPacket.inHP, ColorJudge((short)_resPacket.inMaxHP, (short)beforeStatus.inMaxHP, _resPacket.field_change_max_hp != 0));
+		m_SPLabel.text = string.Format(Module.gwm<string>(4143321014u), _resPacket.inSP, ColorJudge((short)_resPacket.inMaxSP, (short)beforeStatus.inMaxSP, _resPacket.field_change_max_sp != 0));
 
 		UILabel requiredExpLabel = m_BaseLvExpLabel.GetComponent<UILabel>();
 		// This shows the experience still needed for the next base level, not the current total.

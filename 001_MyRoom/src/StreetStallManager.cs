@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class StreetStallManager : MonoBehaviour
+public partial class StreetStallManager : MonoBehaviour
 {
 	/// <summary>
 	/// These bounds start at the game's money limits for the search price range.

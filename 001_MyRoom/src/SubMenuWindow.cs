@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// サブメニューウィンドウ
 /// </summary>
-public class SubMenuWindow : UiPanelControl
+public partial class SubMenuWindow : UiPanelControl
 {
 	public MainMenuManager mainMenuManager { get; set; }
 

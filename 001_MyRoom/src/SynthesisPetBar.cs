@@ -25,7 +25,7 @@ public class SynthesisPetBar : MonoBehaviour {
 	/// <summary>ペット初期データ</summary>
 	private PetsElement						m_Element		= null;
 	/// <summary>ペットデータ</summary>
-	private PetData							m_PetData		= null;
+	private PetData							m_PetData		= default;
 
 	/// <summary>次のレベルまでの経験値</summary>
 	private int _restNextExp = 0;

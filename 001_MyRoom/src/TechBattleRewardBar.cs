@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class TechBattleRewardBar : MonoBehaviour
+public partial class TechBattleRewardBar : MonoBehaviour
 {
 	[SerializeField] private UILabel m_RankLabel;
 	[SerializeField] private UILabel m_RewardLabel;

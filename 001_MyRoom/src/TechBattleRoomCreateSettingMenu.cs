@@ -119,7 +119,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl
 		ConstElement wait = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.TECH_BATTLE_START_WAIT_TIME);
 		startWaitTime = wait != null ? int.Parse(wait.value[0]) : 30 * 60;
 
-		nowType = selectTechBattleInfo.course == 3 ? TechBattleManager.recruitType.Guild : TechBattleManager.recruitType.Normal;
+		nowType = selectTechBattleInfo.course == 3 ? TechBattleManager.recruitType.Guild : TechBattleManager.recruitType.All;
 
 		ChangeRecruitType(nowType);
 
@@ -371,7 +371,7 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl
 
 	private void ChangeRecruitType(TechBattleManager.recruitType type)
 	{
-		if (type == TechBattleManager.recruitType.Normal)
+		if (type == TechBattleManager.recruitType.All)
 		{
 			notificationCheckBox.isChecked = false;
 			notificationTextLabel.color = Color.gray;

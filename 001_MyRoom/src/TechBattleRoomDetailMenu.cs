@@ -102,9 +102,9 @@ public class TechBattleRoomDetailMenu : UiPanelControl
         m_BackButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.TD_001_JAPANESE_PLACE);
         m_JoinButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.TD_608_BATTLE_CAMPAIGN_BUTTON_JOIN);
 
-        m_RuleNameLabel.text = StringTable.GetStringTable(StringTable.TableData.TD_3759_BATTLE_CAMPAIGN_RULE) + Wizard.StringTable.Get(Wizard.STRING_CATEGORY.COMMON, 101);
+        m_RuleNameLabel.text = StringTable.GetStringTable(StringTable.TableData.TD_3759_BATTLE_CAMPAIGN_RULE) + StringTable.Get(STRING_CATEGORY.COMMON, 101);
         m_BestScoreNameLabel.text = StringTable.GetStringTable(StringTable.TableData.TD_2320_TECH_BATTLE_ROOM_DETAIL_BEST_SCORE);
-        m_DPNameLabel.text = StringTable.GetStringTable(StringTable.TableData.TD_2930_PVP_ADVENTURE_POINT) + Wizard.StringTable.Get(Wizard.STRING_CATEGORY.COMMON, 101);
+        m_DPNameLabel.text = StringTable.GetStringTable(StringTable.TableData.TD_2930_PVP_ADVENTURE_POINT) + StringTable.Get(STRING_CATEGORY.COMMON, 101);
         m_KeyItemNameLabel.text = StringTable.GetStringTable(StringTable.TableData.TD_2896_KEY_ITEM);
         m_WaitTimeNameLabel.text = StringTable.GetStringTable(StringTable.TableData.TD_2066_CHANNEL_SELECT_TIME) + StringTable.Get(STRING_CATEGORY.COMMON, 103);
 
@@ -138,7 +138,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 
         targetScoerDB = TechBattleManager.Inst.GetMyBestScore(m_DungeonInfo.id);
         m_BestScoreLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.TD_2320_TECH_BATTLE_ROOM_DETAIL_BEST_SCORE), TechBattleManager.GetBestScoreText(missionType, targetScoerDB));
-        m_DPLabel.text = RoutineCampaignUtil.GetDPValueWithArrow(m_DungeonInfo.cost_dp, campaignElement) + Wizard.StringTable.Get(Wizard.STRING_CATEGORY.COMMON, 101);
+        m_DPLabel.text = RoutineCampaignUtil.GetDPValueWithArrow(m_DungeonInfo.cost_dp, campaignElement) + StringTable.Get(STRING_CATEGORY.COMMON, 101);
 
         m_KeyItemLabel.text = StringTable.GetStringTable(StringTable.TableData.TD_2897_KEY_ITEM_NON);
         // A key item is shown only when one is set and the consume type is Agreement; otherwise

@@ -62,13 +62,12 @@ public class TermManager : MonoBehaviour
   public void Calc()
   {
     this.currentState = this.currentState.Update();
+    // Copied every call: an agree result keeps the same state.
+    this.isAgree = this.currentState.isAgree();
     if (this.oldState == this.currentState)
       return;
     this.oldState = this.currentState;
     this.currentState.Init(this.termStr, this);
-    // isAgree is refreshed only on a state change; an agree result that keeps the same state is
-    // not copied here.
-    this.isAgree = this.currentState.isAgree();
   }
 
   private class SelectState : TermManager.ITermState

@@ -5,7 +5,7 @@ using UnityEngine;
 //***************************************************
 // 総合得点ランキング
 //***************************************************
-public class TotalPointRankingController : DungeonControllerSuperClass
+public partial class TotalPointRankingController : DungeonControllerSuperClass
 {
 	//	総合得点ランキングのエントランスNo（FieldEntrance.bytesと一致させる）
 	private const byte TotalPointRankingEntranceNo = 99;

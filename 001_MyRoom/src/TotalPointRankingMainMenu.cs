@@ -48,7 +48,7 @@ public class TotalPointRankingMainMenu : UiPanelControl
     {
         // Awake runs inside CreateUi, before m_result is assigned. Awake and anything it calls
         // must never invoke m_result.
-        var window = CommonApiBase.CreateUi(GameSystemBase.UIRoot, GameConstants.UI_ROOT_PATH, "TotalPointRanking/UI/TotalPointRankingMainMenu", true).GetComponent<TotalPointRankingMainMenu>();
+        var window = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, GameConstants.UI_ROOT_PATH, "TotalPointRanking/UI/TotalPointRankingMainMenu", true).GetComponent<TotalPointRankingMainMenu>();
         window.m_result = in_result;
         return window;
     }

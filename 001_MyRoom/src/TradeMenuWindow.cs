@@ -49,7 +49,7 @@ public class TradeMenuWindow : UiPanelControl
         object recv = CommonApi.TradeListStart((TradeListResponse.TradeDisplayInfo[] infos, bool in_exist) =>
         {
             list = infos;
-        });
+        }, TradeListRequest.ListType.Send, null);
 
         yield return recv;
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Scrollable list of destination buttons plus a cancel button. Clicks and the back key are passed
 /// on to subscribers and do nothing when no handler is attached.
 /// </summary>
-public class TransportSelectWindow : UiPanelControl
+public partial class TransportSelectWindow : UiPanelControl
 {
     //------------------- SerializeField変数定義--------------------//
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UGUI;
 
-public class TutorialFlowManager : MonoBehaviour
+public partial class TutorialFlowManager : MonoBehaviour
 {
     private static readonly string KEY_TUTORIAL_DONE = "KEY_TUTORIAL_DONE_{0}_{1}";
 

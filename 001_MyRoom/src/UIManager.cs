@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// <summary>
 /// UI design quantity management
 /// </summary>
-public class UIManager : MonoBehaviour
+public partial class UIManager : MonoBehaviour
 {
 	static public UIManager inst;
 	private HashSet<string> uiDeleteIgnoreList;

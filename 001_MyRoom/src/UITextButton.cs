@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// UIButton+Label　使用時はUiPanelControlに登録してもらわないと機能しません
 /// </summary>
-public class UITextButton : MonoBehaviour
+public partial class UITextButton : MonoBehaviour
 {
     [SerializeField] private UIButton m_button = null;
     [SerializeField] private UILabel m_label = null;

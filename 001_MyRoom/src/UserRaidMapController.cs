@@ -214,7 +214,7 @@ public class UserRaidMapController : DungeonControllerSuperClass
     // 終了した時の挙動（報酬入手＆お館様の降臨）
     System.Collections.IEnumerator EndState()
     {
-        var raidId = instance.myRoomDetailInfo.raid_id;
+        var raidId = instance.myRoomDetailInfo.any_master_id;
         var element = GlobalResources.GLOBAL_RESOURCES.userRaidData.find(raidId);
 
         // ポータル作成

@@ -211,7 +211,7 @@ public class UserRaidRewardWindow : UiPanelControl
         {
             if (itemInfos[num2].id > 0)
             {
-                num += GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfos[num2].id).weight;
+                num += (short)GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfos[num2].id).weight;
             }
             num2++;
         }

@@ -24,7 +24,7 @@ public class WarehouseDrawerCountWindow : UiPanelControl
 	private const string BLUE_COLOR = "[4CCCFF]";
 
 	ItemElement					m_ItemInfo = null;
-	InventoryListResponsePacket.Bag m_Item = null;
+	InventoryListResponsePacket.Bag m_Item = default(InventoryListResponsePacket.Bag);
 	string							m_Description = "";
 	bool							m_isThumbPush = false;
 	int							m_WeightMax;

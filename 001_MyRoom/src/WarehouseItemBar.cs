@@ -119,7 +119,7 @@ public class WarehouseItemBar : MonoBehaviour
 		ItemElement masterItem =  GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Item.Value.itemNo);
 		CommonParts.SetInfoEx(in_Item.Value);
 
-		byte itemKind = masterItem.itemKind;
+		byte itemKind = (byte)masterItem.itemKind;
 		// Only kinds 2 and 3 get effect text; other kinds keep whatever effect text the label
 		// already holds.
 		if (itemKind == 2)

@@ -822,7 +822,7 @@ public class WarehouseWindowManager : MonoBehaviour
             }
         }
         // なにもないので1つ目をかえす
-        return m_SortNameDic.Values[0];
+        return m_SortNameDic.Values.First();
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ public class WisperFriendBar : MonoBehaviour {
 
 	private GameObject			 eventReceiver	= null;		//通知を受け取るオブジェクト
 	private string				 callWhenSelected = null;	//選択された時に受け取る関数
-	private FriendInfo			 friendInfo		= null;		//フレンドの情報
+	private FriendInfo			 friendInfo		= default;		//フレンドの情報
 
 	private WisperChatExec		 whisExec		= null;		//個チャのプロセスクラス
 

@@ -101,7 +101,7 @@ public class WvWOccupationWindow : UiPanelControl
     public void SetFieldInfo(WvWOccupationControler opccupation)
     {
         m_MapIconObjects_FieldNoTable.Clear();
-        for (var i = 0; i < opccupation.FieldCount; i++)
+        for (var i = 0; i < opccupation.AreaInfoCount; i++)
         {
             if (i >= m_MapIconObjects.Count)
             {

@@ -11,7 +11,7 @@ public partial class GachaWindow : UiPanelControl
 		if (prize == null || prize.explain1 == null || prize.product_type == null || prize.product_type != PACK_ITEM_TYPE_CODE)
 		{
 			SetText(m_LineUpItemNameLabel, ele.jpName);
-			SetText(m_LineUpItemDetailLabel, GetItemLineUpDetailText(ele));
+			SetText(m_LineUpItemDetailLabel, ele.jpDescription);
 		}
 		else
 		{
@@ -54,8 +54,8 @@ public partial class GachaWindow : UiPanelControl
 
 	private void CallSetMode()
 	{
-		StartCoroutine(SetMode(m_NowWindowMode));
-		StartCoroutine(GetCoinTask());
+		StartCoroutine(WindowModeChange(m_NowWindowMode));
+		StartCoroutine(SelectAddCoinCoroutine());
 		m_PreviewControl.ModelDisp = true;
 	}
 
@@ -64,17 +64,17 @@ public partial class GachaWindow : UiPanelControl
 		if (m_SelectSex == SexType.Man)
 		{
 			m_SelectSex = SexType.Woman;
-			SetText(m_SexChangeButtonLabel, GetSpecialCommonMessage(StringTable.TableData.GachaSexWoman));
+			SetText(m_SexChangeButtonLabel, StringTable.GetStringTable(StringTable.TableData.GachaSexWoman));
 		}
 		else
 		{
 			m_SelectSex = SexType.Man;
-			SetText(m_SexChangeButtonLabel, GetSpecialCommonMessage(StringTable.TableData.GachaSexMan));
+			SetText(m_SexChangeButtonLabel, StringTable.GetStringTable(StringTable.TableData.GachaSexMan));
 		}
 		// The new default avatar is stored as the window's display avatar and also set as the
 		// preview base, then the selected item set is put on again.
 		m_PreviewControl.BaseAvatar = (m_AvaDisplay = CreateDefaultAvatar((int)m_SelectSex));
-		StartCoroutine(AvatarSet_Change(m_AvatarItemSetSelectNo));
+		StartCoroutine(PreviewStart(m_AvatarItemSetSelectNo));
 	}
 
 	private void Character_Change(int selectNo)
@@ -86,7 +86,7 @@ public partial class GachaWindow : UiPanelControl
 		}
 		m_PreviewControl.BaseAvatar = GetAvatarDisplayFromCharacterInfo(m_PlayerInfo[selectNo].info);
 		SetText(m_CharaChangeButtonLabel, m_PlayerInfo[selectNo].info.CharaName);
-		StartCoroutine(AvatarSet_Change(m_AvatarItemSetSelectNo));
+		StartCoroutine(PreviewStart(m_AvatarItemSetSelectNo));
 	}
 
 	private AvatarDisplay CreateDefaultAvatar(int sex_no)
@@ -96,12 +96,12 @@ public partial class GachaWindow : UiPanelControl
 
 	private Coroutine GetShopItemDetailInfo(Action<ItemElement> obj, int product_id)
 	{
-		return StartCoroutine(getShopItemDetailInfo(obj, product_id));
+		return StartCoroutine(webGetTask(product_id, obj));
 	}
 
 	private Coroutine GetShopItemDetailInfo(Action<ShopItemDetail> obj, GachaItemBar bar, int product_id)
 	{
-		return StartCoroutine(getShopItemDetailInfo(obj, bar, product_id));
+		return StartCoroutine(webGetTask(product_id, bar, obj));
 	}
 
 	private void PurchaseResultExec(GachaPurchaseInfo info)
@@ -118,23 +118,23 @@ public partial class GachaWindow : UiPanelControl
 			SetCollider(m_NoButtonCollision, isActive: true);
 			break;
 		case GachaPurchaseInfo.PurchaseResult.PointShortage:
-			text = GetSpecialCommonMessage(StringTable.TableData.GachaPointShortage);
+			text = StringTable.GetStringTable(StringTable.TableData.GachaPointShortage);
 			// A point shortage sets isCoinBuy.
 			isCoinBuy = true;
 			break;
 		case GachaPurchaseInfo.PurchaseResult.PurchaseLimitOver:
-			text = GetSpecialCommonMessage(StringTable.TableData.GachaPurchaseLimitOver);
+			text = StringTable.GetStringTable(StringTable.TableData.GachaPurchaseLimitOver);
 			break;
 		case GachaPurchaseInfo.PurchaseResult.SaleNot:
 		case GachaPurchaseInfo.PurchaseResult.GachaTicketNot:
 		case GachaPurchaseInfo.PurchaseResult.GachaTicketShortage:
 		case GachaPurchaseInfo.PurchaseResult.FreeGachaNonExecutable:
 		case GachaPurchaseInfo.PurchaseResult.GetProductImpossible:
-			text = GetSpecialCommonMessage(StringTable.TableData.GachaPurchaseError);
+			text = StringTable.GetStringTable(StringTable.TableData.GachaPurchaseError);
 			break;
 		case GachaPurchaseInfo.PurchaseResult.FreeGachaNot:
 		default:
-			text = GetSpecialCommonMessage(StringTable.TableData.GachaFreeGachaNot);
+			text = StringTable.GetStringTable(StringTable.TableData.GachaFreeGachaNot);
 			break;
 		}
 		CharacterSelectWindow.LoginCharaInfo? selectPlayerInfo = SelectPlayerInfo;
@@ -145,7 +145,7 @@ public partial class GachaWindow : UiPanelControl
 			OkWindowExec.Create(delegate
 			{
 				SetCollider(m_NoButtonCollision, isActive: true);
-			}, GetSpecialCommonMessage(StringTable.TableData.GachaWindowTitle), text, true, false);
+			}, StringTable.GetStringTable(StringTable.TableData.GachaWindowTitle), text, true, false);
 		}
 		else
 		{
@@ -154,10 +154,10 @@ public partial class GachaWindow : UiPanelControl
 				m_NoButtonCollision.enabled = true;
 				m_NoButtonCollision.gameObject.SetActive(true);
 				// After the result window closes, server time is refreshed unless the window is in
-				// avatar character change mode.
-				if (MonoBehaviourSingleton<ServerTimeManager>.I != null && m_NowWindowMode != WindowMode.AvatarCharacterChange)
+				// gacha top mode.
+				if (SceneManager.serverTimeManager != null && m_NowWindowMode != WindowMode.GachaTop)
 				{
-					MonoBehaviourSingleton<ServerTimeManager>.I.RequestTime();
+					SceneManager.serverTimeManager.UpdateSeverTimeChace();
 				}
 			}, info, GameConstants.UI_ROOT_PATH, playerInfo, 0);
 		}
@@ -165,12 +165,12 @@ public partial class GachaWindow : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		StartCoroutine(OnClickTask(component));
+		StartCoroutine(OnClickSelectAvatarCategory(component));
 	}
 
 	public override void OnBackKey()
 	{
-		if (IsClickLocked())
+		if (m_IsClick)
 		{
 			return;
 		}
@@ -179,9 +179,9 @@ public partial class GachaWindow : UiPanelControl
 		{
 			return;
 		}
-		// From the lineup or top mode, back reports OK and closes the window. Other modes step
-		// back to lineup for the avatar category and to character change for the rest.
-		if (m_NowWindowMode == WindowMode.ItemLineUp || m_NowWindowMode == WindowMode.GachaTop)
+		// From the avatar top or gacha top mode, back reports OK and closes the window. Other modes
+		// step back to the top mode of the selected category.
+		if (m_NowWindowMode == WindowMode.AvatarTop || m_NowWindowMode == WindowMode.GachaTop)
 		{
 			m_Result(GameConstants.WindowResult.OK);
 			Destroy(gameObject);
@@ -191,13 +191,13 @@ public partial class GachaWindow : UiPanelControl
 			WindowMode mode;
 			if (m_SelectGachaCategory == GachaWindowManager.GachaCategory.Avatar)
 			{
-				mode = WindowMode.ItemLineUp;
+				mode = WindowMode.AvatarTop;
 			}
 			else
 			{
-				mode = WindowMode.AvatarCharacterChange;
+				mode = WindowMode.GachaTop;
 			}
-			StartCoroutine(SetMode(mode));
+			StartCoroutine(WindowModeChange(mode));
 		}
 	}
 

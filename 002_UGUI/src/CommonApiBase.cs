@@ -867,7 +867,7 @@ public struct PlayerInfo
 /// 座席のNo,,,.
 /// ないあひゅーまんすたっっくわ...
 /// </summary>
-public struct SeatNo
+public partial struct SeatNo
 {
 	private int seatNo;
 

@@ -5,7 +5,7 @@
 // give back that id as text the same way; GenerateString wraps text that is already plain.
 using System;
 
-public static class Module
+public static partial class Module
 {
 	static T FromId<T>(uint id)
 	{
@@ -123,6 +123,25 @@ public static class Module
 		public static class Bones
 		{
 			public static string AP_POINTER() { return nameof(AP_POINTER); }
+		}
+
+		/// <summary>Names used as constants (switch cases), so these are const: each is its own name.</summary>
+		public static class Window
+		{
+			public const string OK_BUTTON = nameof(OK_BUTTON);
+			public const string CANCEL_BUTTON = nameof(CANCEL_BUTTON);
+			public const string CENTER_OBJECTS = nameof(CENTER_OBJECTS);
+		}
+
+		public static class System
+		{
+			public const string COLON = nameof(COLON);
+		}
+
+		public static class Help
+		{
+			public const string BigGold = nameof(BigGold);
+			public const string BigExp = nameof(BigExp);
 		}
 	}
 

@@ -74,6 +74,11 @@ namespace UnityEngine
 		{
 		}
 
+		// Nothing is uploaded here, so neither the mipmaps nor readability change.
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
+		{
+		}
+
 		public void Compress(bool highQuality)
 		{
 		}
@@ -186,6 +191,7 @@ namespace UnityEngine
 		}
 
 		public bool HasProperty(string name) => properties.ContainsKey(Key(name));
+		public bool HasProperty(int nameID) => properties.ContainsKey(Key(nameID));
 		public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
 		public Color GetColor(int nameID) => properties.ContainsKey(Key(nameID)) ? Get<Color>(Key(nameID)) : Color.white;
 		public void SetColor(string name, Color value) => properties[Key(name)] = value;

@@ -47,6 +47,11 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
+		public Transform GetParent()
+		{
+			return parentTransform;
+		}
+
 		public Transform root
 		{
 			get

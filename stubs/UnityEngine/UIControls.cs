@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's uGUI controls (UnityEngine.UI: Selectable, Button, Scrollbar, ScrollRect,
-// GridLayoutGroup). Pointer events come from callers of the handler methods; the controls react as the
+// LayoutGroup, GridLayoutGroup). Pointer events come from callers of the handler methods; the controls react as the
 // engine's do (a click on an interactable button fires onClick, a drag moves a scroll view's content).
 using System;
 using UnityEngine.Events;
@@ -137,6 +137,27 @@ namespace UnityEngine.UI
 
 		RectTransform ViewRect => m_Viewport != null ? m_Viewport : gameObject.MakeRectTransform();
 
+		/// <summary>The rect the content scrolls in (the viewport, else the scroll rect's own).</summary>
+		protected RectTransform viewRect => ViewRect;
+
+		/// <summary>Moves the content, along the axes the scroll rect scrolls on only.</summary>
+		protected virtual void SetContentAnchoredPosition(Vector2 position)
+		{
+			if (m_Content == null)
+			{
+				return;
+			}
+			if (!m_Horizontal)
+			{
+				position.x = m_Content.anchoredPosition.x;
+			}
+			if (!m_Vertical)
+			{
+				position.y = m_Content.anchoredPosition.y;
+			}
+			MoveContent(position);
+		}
+
 		// How far the content reaches past the view along an axis.
 		float Hidden(int axis)
 		{
@@ -251,7 +272,15 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class GridLayoutGroup : UIBehaviour
+	/// <summary>Base of the layout groups: the padding kept around the laid-out children.</summary>
+	public abstract class LayoutGroup : UIBehaviour
+	{
+		[SerializeField] RectOffset m_Padding = new RectOffset();
+
+		public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
+	}
+
+	public class GridLayoutGroup : LayoutGroup
 	{
 		public Vector2 spacing { get; set; }
 	}

@@ -10,6 +10,7 @@ namespace UnityEngine
 	{
 		public int sortingOrder { get; set; }
 		public bool overrideSorting { get; set; }
+		public float planeDistance { get; set; } = 100f;
 	}
 
 	public sealed class CanvasGroup : Behaviour

@@ -38,7 +38,7 @@ def main():
     nested = {e: set() for e in ENUMS}
     plain = set()
     for text in sources():
-        table_names.update(re.findall(r'\bTableData\.([^\W\d]\w*)', text))
+        table_names.update(re.findall(r'\bTableData\s*\.\s*([^\W\d]\w*)', text))
         casts.update(int(n) for n in re.findall(r'\((?:StringTable\.)?TableData\)\s*\(?\s*(\d+)', text))
         stcat.update(re.findall(r'\bSTRING_CATEGORY\.([A-Za-z_]\w*)', text))
         for enum, member in re.findall(r'\bStringTable\.([A-Za-z_]\w*)\.([A-Za-z_]\w*)', text):

@@ -83,7 +83,7 @@ namespace FurnitureControl
 
                 // Furniture parented under a housing object is skipped; furniture with no parent
                 // is accepted.
-                return parent.tag != GuildRoom.kTagHousing;
+                return parent.tag != GuildRoom.GuildRoomTags.kTagHousing;
             });
 
             if (target != null)

@@ -1,5 +1,5 @@
 namespace GachaDirection {
-	public static class DictionaryExtension {
+	public static partial class DictionaryExtension {
 		/// <summary>
 		/// Returns false and leaves the stored value untouched when the key is already present; it
 		/// never overwrites.

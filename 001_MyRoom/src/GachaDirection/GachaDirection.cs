@@ -9,7 +9,7 @@ using static UGUI.UIManager;
 
 namespace GachaDirection
 {
-    public class GachaDirection : MonoBehaviour
+    public partial class GachaDirection : MonoBehaviour
     {
         public const int forceReversal = -1;
         public const int forceRare = -1;

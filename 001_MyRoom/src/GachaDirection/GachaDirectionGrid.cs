@@ -259,7 +259,7 @@ namespace GachaDirection
         // Page-CardList
         private CompactDictionary<GridLayoutGroup, List<GachaDirectionCard>> cardPageDic { get; set; }
 
-        private GachaResultWindow resultWindow { get; set; }
+        private GachaResult.GachaResultWindow resultWindow { get; set; }
         /// <summary>
         /// The result window counts as open only while its object is active in the hierarchy. Once
         /// it is deactivated, the other buttons work again.
@@ -431,7 +431,7 @@ namespace GachaDirection
         /// </summary>
         /// <param name="purchaseInfo"></param>
         /// <param name="skipOpen">リザルトの中で演出を飛ばすか</param>
-        public void SetInfo(GachaPurchaseInfo purchaseInfo, bool skipOpen)
+        public void SetInfo(PaidShop.GachaPurchaseInfo purchaseInfo, bool skipOpen)
         {
             // The page count is the prize count rounded up by cardMaxPerPage. For example, 23
             // prizes at 10 per page gives 2 + 1 = 3 pages. Zero prizes gives zero pages, and the
@@ -461,7 +461,7 @@ namespace GachaDirection
                     if (index >= purchaseInfo.gacha_prize.Count)
                         break;
 
-                    GachaProductObtain prize = purchaseInfo.gacha_prize[index];
+                    PaidShop.GachaProductObtain prize = purchaseInfo.gacha_prize[index];
                     ItemData dataSource = GlobalResources.GLOBAL_RESOURCES.itemData;
                     ItemElement itemElement = dataSource.find(prize.game_id);
 
@@ -570,7 +570,7 @@ namespace GachaDirection
                 {
                     // The result window is created once and reused for each later card tap.
                     // OnDestroy destroys it along with this panel.
-                    resultWindow = GachaResultWindow.Create(() => { });
+                    resultWindow = GachaResult.GachaResultWindow.Create(() => { });
                 }
                 resultWindow.SetItemInfo(card.itemElement, previewPack);
                 StartCoroutine(resultWindow.OpenTask());
@@ -712,7 +712,7 @@ namespace GachaDirection
             int nextIndex = Mathf.Min(scrollView.hIndex + 1, scrollView.hPageNum - 1);
             if (scrollView.hIndex != nextIndex)
             {
-                scrollView.ScrollTo(nextIndex);
+                scrollView.ScrollTo(nextIndex, scrollView.vIndex);
                 yield return new WaitWhile(() => scrollView.animationing);
             }
         }
@@ -727,7 +727,7 @@ namespace GachaDirection
             int nextIndex = Mathf.Max(scrollView.hIndex - 1, 0);
             if (scrollView.hIndex != nextIndex)
             {
-                scrollView.ScrollTo(nextIndex);
+                scrollView.ScrollTo(nextIndex, scrollView.vIndex);
                 yield return new WaitWhile(() => scrollView.animationing);
             }
         }

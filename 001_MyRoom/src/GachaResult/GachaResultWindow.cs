@@ -447,7 +447,7 @@ namespace GachaResult
         /// <param name="_petElement"></param>
         private IEnumerator UpdateDetailScreen(ItemElement _itemElement, PetsElement _petElement, InventoryListResponsePacket.AdditionalStatus_New[] _addStatus, bool _isReceivedAddStatus)
         {
-            DispItemBarBase dispItemBarBase = detail.DispItemBarBase;
+            UGUI.DispItemBarBase dispItemBarBase = detail.DispItemBarBase;
             string descText = string.Empty;
             dispItemBarBase.SetItemInfo(selectItemElement, null, true);
             dispItemBarBase.ElementIconPath = _itemElement.GetFixElementIconPath();

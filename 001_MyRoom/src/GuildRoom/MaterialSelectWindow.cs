@@ -197,7 +197,7 @@ namespace GuildRoom
             var furnitures = new FurnitureBar.BarMetaData[list.Count];
             for (int	i = 0; i < furnitures.Length; ++i)
             {
-                furnitures[i] = new FurnitureBar.BarMetaData() { furniture = new Furniture() { id = list[i].create_item } };
+                furnitures[i] = new FurnitureBar.BarMetaData() { furniture = new Furniture() { id = list[i].create_furniture_id } };
             }
             // 家具リストWindowを設定し表示.
             var window = MadePossibleFurnitureListWindow.Create();

@@ -3,7 +3,7 @@ namespace GuildRoomEdit {
 	/// <summary>
 	/// One ceiling or wall placement: which furniture sits at which numbered slot.
 	/// </summary>
-	public class CeilingWallPlaceInfo {
+	public partial class CeilingWallPlaceInfo {
 		public GuildRoom.Furniture furniture;
 
 		public int placement_no;

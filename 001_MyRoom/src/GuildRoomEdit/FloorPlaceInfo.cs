@@ -3,7 +3,7 @@ using GuildRoom;
 
 namespace GuildRoomEdit {
 
-	public class FloorPlaceInfo {
+	public partial class FloorPlaceInfo {
 
 		public Furniture furniture;
 

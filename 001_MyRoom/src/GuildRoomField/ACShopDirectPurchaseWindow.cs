@@ -127,7 +127,7 @@ namespace GuildRoomField
 
             switch (product_situation)
             {
-                case ProductSituationCodeType.NONE:
+                case ProductSituationCodeType.NOT_SITUATION:
                 {
                     int pagenum = 0;
 
@@ -185,7 +185,7 @@ namespace GuildRoomField
             // アイテムIDから商品情報を探しだす
             foreach (JSONObject data in json.list)
             {
-                CompactDictionary<string, string> data_dic = data.ToDictionary();
+                CompactDictionary<string, string> data_dic = data.ToCompactDictionary();
 
                 if (data_dic == null) continue;
 
@@ -309,7 +309,7 @@ namespace GuildRoomField
 
             JSONObject json = new JSONObject(_wwwText);
 
-            CompactDictionary<string, string> dic = json.ToDictionary();
+            CompactDictionary<string, string> dic = json.ToCompactDictionary();
 
             string res_code = dic[Module.gwo<string>(3688131634u)];
 

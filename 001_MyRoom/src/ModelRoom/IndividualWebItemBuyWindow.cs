@@ -105,7 +105,7 @@ public class IndividualWebItemBuyWindow : IndividualWebItemBuyDialog
 
 				foreach (JSONObject item in obj.list)
 				{
-					CompactDictionary<string, string> info = item.ToDictionary();
+					CompactDictionary<string, string> info = item.ToCompactDictionary();
 					if (info == null)
 					{
 						continue;
@@ -141,7 +141,7 @@ public class IndividualWebItemBuyWindow : IndividualWebItemBuyDialog
 
 			foreach (JSONObject item in info.list)
 			{
-				CompactDictionary<string, string> productInfo = item.ToDictionary();
+				CompactDictionary<string, string> productInfo = item.ToCompactDictionary();
 				if (productInfo == null)
 				{
 					continue;

@@ -122,7 +122,7 @@ namespace MyRoom
 				string log = string.Empty;
 				foreach(MyRoomDeliveryItemInfo delivery_item in delivery_items)
 				{
-					log = log + string.Format(@"UniqueItemId:{0}, Count:{1}\n", delivery_item.UniqueItemId, delivery_item.Count);
+					log = log + string.Format(@"UniqueItemId:{0}, Count:{1}\n", delivery_item.UniqueItemId, delivery_item.ItemCount);
 				}
 				CommonUtilBase.Print(log);
 			}

@@ -145,10 +145,10 @@ namespace MyRoom
             // ソート情報を作成
             FilterSortBarList.SortInfo[] sort_infos = new FilterSortBarList.SortInfo[]
             {
-                new FilterSortBarList.SortInfo(param:StringTable.GetStringTable((StringTable.TableData)403), method:PermissionBar.NameAZSort),
-                new FilterSortBarList.SortInfo(param:StringTable.GetStringTable((StringTable.TableData)2414), method:PermissionBar.LevelAscendingSort),
-                new FilterSortBarList.SortInfo(param:StringTable.GetStringTable((StringTable.TableData)2415), method:PermissionBar.LevelDescendingSort),
-                new FilterSortBarList.SortInfo(param:StringTable.GetStringTable((StringTable.TableData)404), method:PermissionBar.JobSort),
+                new FilterSortBarList.SortInfo(name:StringTable.GetStringTable((StringTable.TableData)403), comparison_algorithm:PermissionBar.NameAZSort),
+                new FilterSortBarList.SortInfo(name:StringTable.GetStringTable((StringTable.TableData)2414), comparison_algorithm:PermissionBar.LevelAscendingSort),
+                new FilterSortBarList.SortInfo(name:StringTable.GetStringTable((StringTable.TableData)2415), comparison_algorithm:PermissionBar.LevelDescendingSort),
+                new FilterSortBarList.SortInfo(name:StringTable.GetStringTable((StringTable.TableData)404), comparison_algorithm:PermissionBar.JobSort),
             };
 
             m_candidate_list.SortInit(sort_infos);

@@ -308,7 +308,7 @@ namespace MyRoom
 			RecipeMaterialBar.BarMetaData[] deliver_infos = meta.deliver_infos;
 			m_material_list.meta_datas		= deliver_infos;
 
-			TimeSpan time			= element.create_time;
+			TimeSpan time			= TimeSpan.FromMinutes(element.create_time);
 			// Hours can go past 24. A time of 1 day 2 h 30 min shows as 26 and 30.
 			m_time_value_label.text	= string.Format( StringTable.GetStringTable( StringTable.TableData.TD_5092), ( int)time.TotalHours, time.Minutes);
 

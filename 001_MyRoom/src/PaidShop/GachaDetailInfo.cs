@@ -8,7 +8,7 @@ namespace PaidShop
 	/// Detail entry for one draw, filled either from server JSON or from the game's own tables
 	/// through the second SetData overload.
 	/// </summary>
-	public class GachaDetailInfo
+	public partial class GachaDetailInfo
 	{
 		public int gacha_id;
 		public string name;

@@ -3,7 +3,7 @@ namespace PaidShop
 	/// <summary>
 	/// ガチャのスピン情報
 	/// </summary>
-	public class GachaSpinData
+	public partial class GachaSpinData
 	{
 		/// <summary>
 		/// スピン方法

@@ -3,7 +3,7 @@ namespace PaidShop
 	/// <summary>
 	/// ジェム所持情報のデータクラス
 	/// </summary>
-	public class GemData
+	public partial class GemData
 	{
 		/// <summary>
 		/// ジェム所持数

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace PaidShop
 {
-	public class PaidShopDetailWindow : MonoBehaviour
+	public partial class PaidShopDetailWindow : MonoBehaviour
 	{
 		[SerializeField]
 		private Text _titleText;

@@ -11,7 +11,7 @@ namespace PaidShop
     /// Serves shop textures by path, loading one at a time from the local cache or the web server
     /// and sharing each texture among callers by reference count.
     /// </summary>
-    public class PaidShopImageManager : MonoBehaviour
+    public partial class PaidShopImageManager : MonoBehaviour
     {
         private readonly string WEB_RES_PATH_FORMAT = Module.gwl<string>(4056925135u);
         private readonly string ICON_DIRECTORY = Module.gwm<string>(1440700943u);

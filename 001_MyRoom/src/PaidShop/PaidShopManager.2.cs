@@ -10,8 +10,8 @@ namespace PaidShop
     {
         private IEnumerator SpinGameGachaTask(GachaSpinData spinData)
         {
-            var id = spinData.detailInfo.dId;
-            var spinNum = spinData.spin.num;
+            var id = spinData.info.dId;
+            var spinNum = spinData.set.stack;
             spinData.dstResult = CommonUtilBase.ActivityStart<QRKService, NDGWebResData<string>>(URLSetting.PaidShop.GetFormat(URLSetting.URLIndex.PaidShop_Act), PaidShopUtil.GetGachaHttpParam(id, spinNum, GachaDirection.GachaType.UseGemSpin));
 
             FmodManager.PlayEffectSE(PaidShopFrameConstants.FetchSpinResultSEPath);
@@ -23,7 +23,7 @@ namespace PaidShop
         {
             var param = new NetManager.GetParam();
             param.Add(NDGConstants.DOMAIN_PID, NetManager.inst.playerId.ToString());
-            param.Add(PaidShopUtil.paramProductId, data.id.ToString());
+            param.Add(PaidShopUtil.paramProductId, data.product_id.ToString());
             param.Add(PaidShopUtil.paramCount, num.ToString());
 
             NDGWebResData<string> purchaseResult = null;
@@ -168,7 +168,7 @@ namespace PaidShop
                 else
                 {
                     //変更がない場合はここでチェックだけ
-                    List<ShopData.GachaData> dstGachaData = new List<ShopData.GachaData>();
+                    List<GachaDetailInfo> dstGachaData = new List<GachaDetailInfo>();
                     if (shopData != null && shopData.gachaList != null)
                     {
                         foreach (var gachaData in shopData.gachaList)
@@ -187,7 +187,7 @@ namespace PaidShop
                             dstGachaData.Add(gachaData);
                         }
                     }
-                    shopData.gachaList = dstGachaData.ToArray();
+                    shopData.gachaList = dstGachaData;
 
                     CommonUtil.UpdateServerClock();
                 }
@@ -213,7 +213,7 @@ namespace PaidShop
             yield return CommonUtilBase.ActivityStart<ProductHttpRequest, ProductData[]>(UnityURLSetting.GetInstance().TmpURLSetting.GachaItemCategoryAll, o => resData = o);
             if (resData != null)
             {
-                productDatas = resData.data;
+                productDatas = resData.data != null ? new List<ProductData>(resData.data) : null;
             }
             if (productDatas != null)
             {

@@ -66,7 +66,7 @@ namespace PaidShop
                     // isBusy is cleared before starting the purchase flow, since that runs as its
                     // own coroutine and this one ends here.
                     isBusy = false;
-                    StartCoroutine( AddGemTaskWithConfirmDialog() );
+                    StartCoroutine( ConfirmAddGemTask() );
                     yield break;
                 }
 
@@ -291,7 +291,7 @@ namespace PaidShop
             // is not blocked.
             if ( isPointShortage )
             {
-                StartCoroutine( AddGemTaskWithConfirmDialog() );
+                StartCoroutine( ConfirmAddGemTask() );
             }
         }
     }

@@ -115,11 +115,11 @@ namespace PaidShop
 		{
 			if (this.gemData.gem < data.price * num)
 			{
-				this.AddTask(this.AddGemTaskWithConfirmDialog());
+				this.StartCoroutine(this.ConfirmAddGemTask());
 				yield break;
 			}
 			this.isBusy = true;
-			ItemElement itemElement = Array.Find<ItemElement>(GlobalResources.GLOBAL_RESOURCES.itemData, (ItemElement itm) => itm.id == data.game_id);
+			ItemElement itemElement = Array.Find<ItemElement>(GlobalResources.GLOBAL_RESOURCES.itemData.Elements, (ItemElement itm) => itm.id == data.game_id);
 			string name = null;
 			// Recurring products and items missing from the item table show the product name
 			// instead of the item name.
@@ -233,13 +233,13 @@ namespace PaidShop
 			// is left set because the shop is closing.
 			if (!getCoinOk)
 			{
-				this.AddTask(this.InitFailCloseTask(PaidShopManager.InitResult.Fail_GetGem));
+				this.StartCoroutine(this.InitFailCloseTask(PaidShopManager.InitResult.Fail_GetGem));
 				yield break;
 			}
 			this.isBusy = false;
 			if (addGemTask)
 			{
-				this.AddTask(this.AddGemTaskWithConfirmDialog());
+				this.StartCoroutine(this.ConfirmAddGemTask());
 			}
 			yield break;
 		}

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace PaidShop
 {
-	public static class PaidShopUtil
+	public static partial class PaidShopUtil
 	{
 		// ページ系URL
 		public const string URI_COURSE_PAGE = "/payment/course/";
@@ -264,7 +264,7 @@ namespace PaidShop
 			else
 			{
 				JSONObject j_root = new JSONObject( wwwText );					
-				CompactDictionary<string, string> values = j_root.ToDictionary();
+				CompactDictionary<string, string> values = j_root.ToCompactDictionary();
 
 				try
 				{

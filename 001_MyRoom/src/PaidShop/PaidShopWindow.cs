@@ -15,7 +15,7 @@ namespace PaidShop
     //
     //
     //
-    public class PaidShopWindow : UGUI.UIPanel
+    public partial class PaidShopWindow : UGUI.UIPanel
     {
         //
         // アイコン選択イベントクラス

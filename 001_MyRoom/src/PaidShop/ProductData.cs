@@ -5,7 +5,7 @@ namespace PaidShop
 	/// <summary>
 	/// 商品関連のデータ
 	/// </summary>
-	public class ProductData
+	public partial class ProductData
 	{
 		/// <summary>
 		/// プロダクトID

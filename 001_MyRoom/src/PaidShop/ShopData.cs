@@ -6,7 +6,7 @@ namespace PaidShop
 	/// <summary>
 	/// ショップに表示するデータ用クラス
 	/// </summary>
-	public class ShopData
+	public partial class ShopData
 	{
 		/// <summary>
 		/// データリビジョン

@@ -380,7 +380,7 @@ namespace PvPRanking
 		{
 			RankingBar.BarMetaData barMetaData = (RankingBar.BarMetaData)bar.MetaData;
 			// PvP and league rows carry a player number as id, and GvG rows carry a team id.
-			if (barMetaData.ranking_type == RankingType.PvP || barMetaData.ranking_type == RankingType.League)
+			if ((RankingType)barMetaData.ranking_type == RankingType.PvP || (RankingType)barMetaData.ranking_type == RankingType.League)
 			{
 				int playerNo = barMetaData.id;
 				// Clicking your own row does nothing.
@@ -397,7 +397,7 @@ namespace PvPRanking
 				base.gameObject.SetActive(false);
 				return;
 			}
-			if (barMetaData.ranking_type != RankingType.GvG)
+			if ((RankingType)barMetaData.ranking_type != RankingType.GvG)
 			{
 				return;
 			}

@@ -73,7 +73,7 @@ namespace QuestUtilInfo
 		{
 			get
 			{
-				return this.m_itemElement.itemKind;
+				return (byte)this.m_itemElement.itemKind;
 			}
 		}
 		public bool isWeapon

@@ -212,7 +212,7 @@ namespace RecyclePoint
             CreateLeftBar();
 
             // 右のスクロールバーパネルに表示するダミーのバーを生成
-            nonSelectBar = CommonApiBase.CreateUi(rightScrollBarPanel.BarRoot.gameObject, null, RecyclePointManager.NONESELECT_BAR_NAME, true).GetComponent<RecyclePointBar>();
+            nonSelectBar = CommonApiBase.CreateUi(rightScrollBarPanel.BarRoot.gameObject, null, BAR_PREFAB_PATH, true).GetComponent<RecyclePointBar>();
             nonSelectBar.NoItemMode();
             rightScrollBarPanel.AddBar(nonSelectBar.gameObject);
         }

@@ -5,7 +5,7 @@ namespace ReincarnationBonusSkillChange
     /// <summary>
     /// スキルタイプを切り替えるためのマネージャー
     /// </summary>
-    public class SkillTypeChangeManager : ISkillTypeChangeManager
+    public partial class SkillTypeChangeManager : ISkillTypeChangeManager
     {
         /// <summary>
         /// 変更元のスキルアイテムID

@@ -10,7 +10,7 @@ namespace WvWConsole
 	/// <summary>
 	/// 回復処理画面
 	/// </summary>
-	public class HealConfirmWindow : WvWObjectConsoleConfirmWindow
+	public partial class HealConfirmWindow : WvWObjectConsoleConfirmWindow
 	{
 		// 名称
 		[SerializeField]

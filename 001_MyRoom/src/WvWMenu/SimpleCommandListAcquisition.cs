@@ -58,7 +58,7 @@ namespace WvWMenu {
 			while(true) {
 				// Keys are the prefix plus 1, 2, 3 and so on; the first undefined number ends the
 				// list, so a gap drops every later entry.
-				tdata = StringTable.GetDefined(GetWordingsID() + (size + 1).ToString());
+				tdata = System.Enum.TryParse(GetWordingsID() + (size + 1).ToString(), out StringTable.TableData defined) ? defined : StringTable.TableData.STRING_TABLE_UNKNOWN;
 				if(tdata == StringTable.TableData.STRING_TABLE_UNKNOWN) {
 					break;
 				}

@@ -25,6 +25,20 @@ public class AccountInfo
 	public string account_token;
 	/// <summary>Key the authentication server gave the account.</summary>
 	public string auth_key;
+	/// <summary>Device id of an account signed in by SMS (null when the account has none).</summary>
+	public string uuid;
+	/// <summary>Signature of the uuid sign-in.</summary>
+	public string dotSign;
+	/// <summary>Platform account id, sent when there is no uuid.</summary>
+	public string plfId;
+	/// <summary>Address of this client as the old offline sign-in records it.</summary>
+	public string ipAddress;
+	/// <summary>Server URL of the account's data area (old offline sign-in).</summary>
+	public string serverURL;
+	/// <summary>Where the old offline sign-in signs the account in: "host/port".</summary>
+	public string address;
+	/// <summary>The account's battle time the old offline sign-in serves it with (null: none).</summary>
+	public float? battleTime;
 	/// <summary>Server group the account is tracked under.</summary>
 	public int inHouse;
 	/// <summary>Bit flags of the paid courses the account holds.</summary>

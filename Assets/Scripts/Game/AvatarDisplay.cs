@@ -59,6 +59,38 @@ public class AvatarDisplay : ICloneable
 		SetEquipItemIds(headId, topsId, bottomsId, rightWeaponId, leftWeaponId, acce1Id, acce2Id, acce3Id, acce4Id);
 	}
 
+	/// <summary>
+	/// The look of a character from its login info: each avatar (costume) item is worn over the
+	/// equipped item of its slot, which shows only where no costume is set.
+	/// </summary>
+	public AvatarDisplay(PlayerInfo info)
+		: this(info.SexNo, info.Face, info.HairStyle,
+			Worn(info.avatarHead_no, info.EquipCap), Worn(info.avatarTops_no, info.EquipTop), Worn(info.avatarBottoms_no, info.EquipBottom),
+			info.BodyColor, info.HairColor,
+			Worn(info.avatarRightweapon_no, info.EquipWeapon1), Worn(info.avatarLeftweapon_no, info.EquipWeapon2),
+			info.avatarAccessoryA_no, info.avatarAccessoryB_no, info.avatarAccessoryC_no, info.avatarAccessoryD_no)
+	{
+		SetFromIds();
+	}
+
+	/// <summary>
+	/// The look of a deleted character in the restoration list. Its list entry carries only name,
+	/// number, job and level, no look, so it is shown with the default look (sex 0) and its
+	/// default equipment.
+	/// </summary>
+	public AvatarDisplay(ref DeleteChrListResponse.DeleteCharacterInfo info)
+		: this(0, AvatarUtilBase.GetDefaultFaceId(0), AvatarUtilBase.GetDefaultHairId(0), 0,
+			AvatarUtilBase.GetDefaultTopsId_org(0), AvatarUtilBase.GetDefaultBottomsId_org(0), 0, 1,
+			AvatarUtilBase.GetDefaultRightWeaponId_org(), 0, 0, 0, 0, 0)
+	{
+		SetFromIds();
+	}
+
+	private static int Worn(int avatarItem, int equipItem)
+	{
+		return avatarItem != 0 ? avatarItem : equipItem;
+	}
+
 	/// <summary>Same order as the constructor: sex, face, hair, head, tops, bottoms, colours, weapons, accessories.</summary>
 	public static AvatarDisplay Create(int sexNo, int faceId, int hairId, int headId, int topsId, int bottomsId, int bodyColorId, int hairColorId, int rightWeaponId, int leftWeaponId, int acce1Id, int acce2Id, int acce3Id, int acce4Id)
 	{
@@ -205,6 +237,12 @@ public class AvatarDisplay : ICloneable
 		rightweapon_id = other.rightweapon_id;
 		leftweapon_id = other.leftweapon_id;
 		isPrevModel = other.isPrevModel;
+	}
+
+	/// <summary>Takes the look of a custom NPC (its ids from the master data).</summary>
+	public void InitWithElementNPC(CustomNPCElement element)
+	{
+		set(element.avatar_display);
 	}
 
 	public object Clone()

@@ -221,6 +221,14 @@ public class AvatarPreview : MonoBehaviour
 		m_previewObj.DisplayStart(avatar, m_PreviewCamera);
 	}
 
+	/// <summary>Shows the base avatar as it is.</summary>
+	public void PreviewStart()
+	{
+		AvatarDisplay avatar = CopyBaseAvatar();
+		avatar.SetFromIds();
+		PreviewStart(avatar);
+	}
+
 	/// <summary>Shows the base avatar wearing the item, in the slot the item is worn in.</summary>
 	public void PreviewStart(ItemElement item)
 	{
@@ -374,7 +382,7 @@ public class AvatarPreview : MonoBehaviour
 	/// when it is taken), armour and avatar clothes by sub-kind (1 head, 2 tops, 3 bottoms,
 	/// 4 accessory, 52 shield), composite armour in the tops slot.
 	/// </summary>
-	private static void WearItem(AvatarDisplay avatar, ItemElement item)
+	internal static void WearItem(AvatarDisplay avatar, ItemElement item)
 	{
 		int kind = item.itemKind;
 		int subKind = item.itemsubKind;

@@ -10,6 +10,7 @@ public static class GameDefine
 	public const string CAMERA_TYPE_PLAYERPREFS_KEY = "CameraType";
 	public const string CONTROL_MODE_PLAYERPREFS_KEY = "ControlMode";
 	public const string SCREEN_SHAKE_PLAYERPREFS_KEY = "ScreenShake";
+	public const string VIRTUAL_STICK_TYPE_PLAYERPREFS_KEY = "VirtualStickType";
 	public const string PLAY_PREFS_PARTY_BAR_ENABLE = "PartyBarEnable";
 	public const string PLAY_PREFS_BLACK_LIST_DISP_KEY = "BlackListDisp";
 	public const string PLAY_PREFS_GUIDE_LINE_DISP_KEY = "GuideLineDisp";

@@ -18,4 +18,10 @@ public static class GameObjecExtension
 			SetLayerIncludeChild(child.gameObject, layer);
 		}
 	}
+
+	/// <summary>Sets everything under the object, but not the object itself, active or inactive.</summary>
+	public static void SetChildActiveRecursively(this GameObject obj, bool state)
+	{
+		CommonUtilBase.SetChildActiveRecursively(obj, state);
+	}
 }

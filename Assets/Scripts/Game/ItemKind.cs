@@ -19,6 +19,11 @@ public struct ItemKind
 	public const int AVA_WEAPON = (int)ItemElementBase.NewItemKind.AVATER_WEAPON;
 	public const int AVA_CLOTH = (int)ItemElementBase.NewItemKind.AVATER_CLOATH;
 	public const int AVATAR = (int)ItemElementBase.NewItemKind.AVATAR;
+	/// <summary>Kinds a gacha prize of an avatar set can have (the avatar weapon, cloth, avatar and accessory kinds).</summary>
+	public const int ITEM_KIND_REWARD_B = AVA_WEAPON;
+	public const int ITEM_KIND_REWARD_C = AVA_CLOTH;
+	public const int ITEM_KIND_REWARD_F = AVATAR;
+	public const int ITEM_KIND_REWARD_G = (int)ItemElementBase.NewItemKind.ACCESSORY;
 
 	private readonly int kind;
 

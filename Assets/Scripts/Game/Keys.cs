@@ -6,9 +6,8 @@ public static class Keys
 	public static class FirstLaunch
 	{
 		/// <summary>
-		/// First-launch progress (ApplicationConfig.FirstLaunchState as an int). The same key that
-		/// ApplicationConfig reads once its newer key exists, and that NetManager's login state
-		/// reporter uses.
+		/// First-launch progress (ApplicationConfig.FirstLaunchState as an int), written by NetManager's
+		/// login state reporter; the key ApplicationConfig reads while its newer key is absent.
 		/// </summary>
 		public const string STATE = "LonginStatusReporter_State";
 	}

@@ -116,6 +116,8 @@ public static class GameConstants
 		YES_BUTTON,
 		YOBIDASI,
 		Yes,
+		/// <summary>OK, with nothing in the caller to refresh.</summary>
+		RESULT_OK_NO_REFRESH,
 	}
 
 	/// <summary>Sides of a match.</summary>
@@ -343,7 +345,7 @@ public static class GameConstants
 	public const int NotCaptureId = 0;
 	public const int GACHA_KIND_FREE = 0;
 	public const int CATEGORY_KIND_COLLECT_BOOK = 0;
-	public const int AVATAR_ACCESSORY_EXTEND_ITEMNO = 0;
+	public const string AVATAR_ACCESSORY_EXTEND_ITEMNO = "AVATAR_ACCESSORY_EXTEND_ITEMNO";
 	public static readonly Vector3 INIT_PLAYER_POSITION = new Vector3(0f, 0f, 0f);
 
 	/// <summary>Bag slots per item (ConstData DEFAULT_ITEM_SLOT_CAPACITY sets it once loaded).</summary>

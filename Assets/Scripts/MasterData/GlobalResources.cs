@@ -199,4 +199,26 @@ public class GlobalResources
 	public AccountInfo accountInfo;
 	public AssetBundleManager this_;
 	public SkillCoolTimeReduceExcludeData skillCoolTimeReduceExcludeData;
+
+	/// <summary>Root the skill menu is created under, and the menu's prefab.</summary>
+	public string PREFAB_GROUP = GameConstants.UI_ROOT_PATH;
+	public string SKILL_MENU_PANEL_PREFAB = "Prefab/UI/Skill/SkillMenuPanel";
+
+	/// <summary>Items a new character is created wearing (item numbers; 0 for an empty slot).</summary>
+	public int[] charaCreateEquips = new int[0];
+
+	/// <summary>The text put before a label; the given prefix itself (none for null).</summary>
+	public string GetPrefix(string prefix)
+	{
+		return prefix ?? string.Empty;
+	}
+
+	/// <summary>The item master data (itemData).</summary>
+	public ItemData ItemMaster
+	{
+		get { return itemData; }
+	}
+
+	/// <summary>What the player is doing in this session.</summary>
+	public PlayingData PlayingData = new PlayingData();
 }

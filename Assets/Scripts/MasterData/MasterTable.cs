@@ -398,7 +398,7 @@ public static class MasterReader
 		}
 	}
 
-	/// <summary>Converts a column value to a field type (numbers, enums, bool, text, arrays, lists).</summary>
+	/// <summary>Converts a column value to a field type (numbers, enums, bool, text, arrays, lists, a Vector3 from x|y|z).</summary>
 	public static object Convert(object value, Type type)
 	{
 		if (value == null || type.IsInstanceOfType(value))
@@ -415,6 +415,10 @@ public static class MasterReader
 			return value is string ? Enum.Parse(type, (string)value) : Enum.ToObject(type, System.Convert.ToInt64(value));
 		}
 		var array = value as Array;
+		if (array != null && type == typeof(UnityEngine.Vector3) && array.Length == 3)
+		{
+			return new UnityEngine.Vector3(System.Convert.ToSingle(array.GetValue(0)), System.Convert.ToSingle(array.GetValue(1)), System.Convert.ToSingle(array.GetValue(2)));
+		}
 		if (array != null)
 		{
 			Type item = type.IsArray ? type.GetElementType()

@@ -8,6 +8,18 @@ public class MonsterListData : MasterTable<MonsterListData, Monster>
 		return find(monster_no);
 	}
 
+	/// <summary>Number of monsters in the table.</summary>
+	public int elementCount
+	{
+		get { return element_count; }
+	}
+
+	/// <summary>The monster of a number; null when it is not in the table.</summary>
+	public Monster getInfo(long monster_no)
+	{
+		return find(monster_no);
+	}
+
 	public Monster this[long monster_no]
 	{
 		get { return find(monster_no); }
@@ -56,6 +68,18 @@ public class Monster
 	public int weapon_max_magatk;
 	public int weapon_min_atk;
 	public int weapon_min_magatk;
+
+	/// <summary>The monster's attribute (its defence element).</summary>
+	public ElementType GetElementType()
+	{
+		return (ElementType)(byte)def_element_no;
+	}
+
+	/// <summary>The race row of the monster; null when the race is not in the table.</summary>
+	public MonsterRaceElement GetRaceElement()
+	{
+		return GlobalResources.GLOBAL_RESOURCES.monsterRaceData.find(race);
+	}
 }
 
 /// <summary>
@@ -70,6 +94,34 @@ public class MonsterData : MasterTable<MonsterData, MonsterData>
 	public List<MonsterData> data
 	{
 		get { return new List<MonsterData>(elements); }
+	}
+
+	/// <summary>The monsters of the monster table as drop-list rows (iD: monster_no, name: monster_jname).</summary>
+	public static implicit operator MonsterData(MonsterListData list)
+	{
+		if (list == null)
+		{
+			return null;
+		}
+		var table = new MonsterData();
+		var rows = new MonsterData[list.elements.Length];
+		var keys = new List<object>(rows.Length);
+		for (int i = 0; i < rows.Length; i++)
+		{
+			rows[i] = new MonsterData { iD = list.elements[i].monster_no, name = list.elements[i].monster_jname };
+			keys.Add(rows[i].iD);
+		}
+		table.SetElements(rows, keys);
+		return table;
+	}
+
+	/// <summary>The rows by iD, in the order of the table.</summary>
+	public IEnumerator<KeyValuePair<int, MonsterData>> GetEnumerator()
+	{
+		foreach (MonsterData row in elements)
+		{
+			yield return new KeyValuePair<int, MonsterData>(row.iD, row);
+		}
 	}
 }
 

@@ -82,18 +82,18 @@ public class SkillMotionData : MasterTable<SkillMotionData, SkillMotionElement>
 public class SkillMotionElement
 {
 	public int adjustment_effect_display_time;
-	public int adjustment_effect_id;
+	public string adjustment_effect_id;
 	public int adjustment_effect_start_time;
 	public MotionElement adjustment_motion;
 	public int cool_time;
 	public int invoke_effect_display_time;
-	public int invoke_effect_id;
+	public string invoke_effect_id;
 	public int invoke_effect_start_time;
 	public MotionElement invoke_motion;
 	public string invoke_sound_id;
 	public int invoke_sound_start_time;
 	public int spellcasting_effect_display_time;
-	public int spellcasting_effect_id;
+	public string spellcasting_effect_id;
 	public int spellcasting_effect_start_time;
 	public MotionElement spellcasting_motion;
 	public string spellcasting_sound_id;
@@ -141,6 +141,16 @@ public class SysmotionData : MasterTable<SysmotionData, SysmotionElement>
 	public SysmotionElement Element(int sex_no, int weapon_category, int dual_weapon_type, string motion_type)
 	{
 		return GetSysMotion(sex_no, weapon_category, dual_weapon_type, motion_type);
+	}
+
+	public SysmotionElement GetElement(int sex_no, int weapon_category, int dual_weapon_type, string motion_type)
+	{
+		return GetSysMotion(sex_no, weapon_category, dual_weapon_type, motion_type);
+	}
+
+	public SysmotionElement this[int sex_no, int weapon_category, int dual_weapon_type, string motion_type]
+	{
+		get { return GetSysMotion(sex_no, weapon_category, dual_weapon_type, motion_type); }
 	}
 
 	/// <summary>Adds the file's rows to those read before.</summary>

@@ -66,6 +66,12 @@ public class ServerInfo
 		public bool isClosed;
 	}
 
+	/// <summary>The game server address a one-off proxy exchange connects to (ServerAPI.EasyPacketChange).</summary>
+	public HostAndPort ProxyGameServerHostPort
+	{
+		get { return new HostAndPort(host, port); }
+	}
+
 	/// <summary>The web API entry (domain).</summary>
 	public string get_phpUri()
 	{

@@ -40,6 +40,12 @@ public class ServerMappingInfoList : List<ServerMappingInfo>
 	{
 	}
 
+	/// <summary>Every server's address, in list order.</summary>
+	public HostAndPort[] hosts
+	{
+		get { return ConvertAll(info => info.HostAndPort).ToArray(); }
+	}
+
 	/// <summary>The title servers' addresses, shuffled when asked.</summary>
 	public HostAndPort[] GetTitleServerHostArray(bool shuffle)
 	{

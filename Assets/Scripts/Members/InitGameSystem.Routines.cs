@@ -91,14 +91,16 @@ public partial class InitGameSystem
 	}
 
 	/// <summary>
-	/// The start-up steps in the order of InitErrorCode: version gate, review, maintenance (a false result
-	/// stops here), browser, title gate, data revision, language pack, system data, then the terms. charaCount
-	/// is left unknown, which sends the logo scene on to the opening.
+	/// The start-up steps: the run settings (the version gate and the web checks read them), then in the order
+	/// of InitErrorCode: version gate, review, maintenance (a false answer of the check, when it ran, stops
+	/// here), browser, title gate, data revision, language pack, system data, then the terms. charaCount is
+	/// left unknown, which sends the logo scene on to the opening.
 	/// </summary>
 	private IEnumerator StartBody()
 	{
 		load_status_repo = new LoadingStatusReporter();
 		load_status_repo.Init();
+		yield return CommonUtil.CheckAvabelSettingTask();
 		CheckFreeMemorySpace();
 
 		yield return VersionCheck(this);
@@ -111,7 +113,7 @@ public partial class InitGameSystem
 
 		bool maintenanceOk = false;
 		yield return CheckMaintenanceState(ok => maintenanceOk = ok, null);
-		if (!maintenanceOk)
+		if (!maintenanceOk && isPubPlayer && !timeoutWebApi)
 		{
 			yield break;
 		}

@@ -24,4 +24,19 @@ public partial class UIUtil
 	{
 		NetManager.inst.DestroyLoadingWindow();
 	}
+
+	/// <summary>A message of three parts, one after the other.</summary>
+	public static string GetMessageOut3(string first, string second, string third)
+	{
+		return first + second + third;
+	}
+
+	/// <summary>
+	/// The UI position of a screen point: the field labels hang under an anchor at the screen's
+	/// lower-left corner with one unit per pixel, so it is the point with its depth dropped.
+	/// </summary>
+	public static UnityEngine.Vector3 ScreenToUIPosition(UnityEngine.Vector3 screenPos)
+	{
+		return new UnityEngine.Vector3(screenPos.x, screenPos.y, 0f);
+	}
 }

@@ -20,6 +20,16 @@ public class AuthServer
 	public string trackingServerName;
 	public AuthResponse responsePacket;
 	public Exception error;
+	/// <summary>The auth request of an attempt made without a connection (for the record).</summary>
+	public unifonic.frontend.message.auth.AuthRequest request;
+
+	/// <summary>The header of a request to the auth front end: this client's version.</summary>
+	public static unifonic.frontend.message.auth.RequestHeader header_dat()
+	{
+		unifonic.frontend.message.auth.RequestHeader header = new unifonic.frontend.message.auth.RequestHeader();
+		header.app_version = UnityEngine.Application.version;
+		return header;
+	}
 
 	/// <summary>
 	/// Connects to the host; dst gets the attempt, or null when the host cannot be reached.

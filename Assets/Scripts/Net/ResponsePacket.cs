@@ -19,4 +19,10 @@ public abstract class ResponsePacket
 	/// detail replies: the item's unique number); 0 for replies that answer no particular number.
 	/// </summary>
 	public virtual long ssl_command_no { get { return 0; } }
+
+	/// <summary>The packet types of the web API's answers (APIManager).</summary>
+	public static class ResponsePacketType
+	{
+		public const PacketType SERIALCODE_RESPONSE = PacketType.SERIALCODE_RES;
+	}
 }

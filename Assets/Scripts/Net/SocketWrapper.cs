@@ -37,6 +37,20 @@ public abstract class SocketWrapper
 	public abstract void Close();
 
 	/// <summary>
+	/// Requests sent whose reply has not come yet.
+	/// </summary>
+	public int WaitingCount
+	{
+		get
+		{
+			lock (waiting)
+			{
+				return waiting.Count;
+			}
+		}
+	}
+
+	/// <summary>
 	/// Sends a whole frame, or holds it until flush (or until the connection opens).
 	/// </summary>
 	protected abstract void WriteFrame(byte[] frame, bool flush);

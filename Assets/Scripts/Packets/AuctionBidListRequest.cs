@@ -37,6 +37,13 @@ public class AuctionBidListRequest : RequestPacket
 		this.search_text = search_text;
 	}
 
+	/// <summary>The bids from the Start-th to before the End-th (a page of the list).</summary>
+	public AuctionBidListRequest(int Start, int End)
+	{
+		this.Start = Start;
+		this.End = End;
+	}
+
 	public AuctionBidListRequest(ulong Bit_Start, ulong Bit_End)
 	{
 		this.Bit_Start = Bit_Start;

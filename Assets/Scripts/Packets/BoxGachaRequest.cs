@@ -1,22 +1,32 @@
+using System;
+using PaidShop;
+
+/// <summary>
+/// Asks for the stock of the box gachas: of one gacha when Param has its info, else of all.
+/// </summary>
 [Packet(PacketType.BOX_GACHA_REQ)]
-public class BoxGachaRequest : RequestPacket
+public class BoxGachaRequest : RequestPacket, IShopWebService
 {
-	public class Param
+	public class Param : ShopWebParam<ShopResData>
 	{
-		public GachaDetailInfo info;
-		public int arg1;
+		public PaidShop.GachaDetailInfo info;
 
 		public Param()
 		{
 		}
 
-		public Param(GachaDetailInfo info, int arg1)
+		public Param(PaidShop.GachaDetailInfo info, Action<ShopResData> dst)
 		{
 			this.info = info;
-			this.arg1 = arg1;
+			if (info != null)
+			{
+				query.Add(PaidShopUtil.paramGachaId, info.dId.ToString());
+			}
+			this.dst = dst;
 		}
 	}
 
+	public string apiPath { get { return "/payment/api/v1/gacha/box"; } }
 
 	public BoxGachaRequest()
 	{

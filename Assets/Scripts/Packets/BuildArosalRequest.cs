@@ -32,6 +32,8 @@ public class BuildArosalResponse : ResponsePacket
 {
 	public ServerApiResult result;
 	public bool target_system_deactivated;
+	/// <summary>True when the building was raised.</summary>
+	public bool sucess;
 
 	public ServerApiResult apiResult { get { return result; } }
 }

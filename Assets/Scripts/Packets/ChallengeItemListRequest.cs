@@ -21,7 +21,7 @@ public class ChallengeItemListResponse : ResponsePacket
 		public bool is_opened;
 		public int floor_id;
 		public bool is_readied;
-		public int[] itemS;
+		public CatalogItemInfo[] itemS;
 	}
 
 	public ChallengeItemListResponse.BoxInfo[] infoS;

@@ -1,6 +1,6 @@
 [Packet(PacketType.PACKET_TYPE_CHRCOND)]
 public class CharConditionPacket : ResponsePacket
 {
-	public int info;
+	public FieldPlayerControllerInfo.ConditionInfo info;
 	public SeatNo seatNo;
 }

@@ -26,4 +26,7 @@ public class ChrListResponsePacket : ResponsePacket
 	public ChrListResponsePacket.LoginCharacterInfo[] inCharaInfo;
 	public int inLastLoginCharacterNo;
 	public byte inChrMax;
+
+	/// <summary>The character this account logs in with: the one last logged in.</summary>
+	public int CharacterNo { get { return inLastLoginCharacterNo; } }
 }

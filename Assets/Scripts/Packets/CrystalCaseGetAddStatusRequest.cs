@@ -24,7 +24,7 @@ public class CrystalCaseGetAddStatusResponse : ResponsePacket
 	public int add_int;
 	public int add_men;
 	public int add_dex;
-	public string soulgem_add_str;
+	public int soulgem_add_str;
 	public int soulgem_add_vit;
 	public int soulgem_add_int;
 	public int soulgem_add_men;

@@ -20,6 +20,6 @@ public class DeleteChrListResponse : ResponsePacket
 
 	public DeleteChrListResponse.DeleteCharacterInfo[] characterInfo;
 	public int characterMax;
-	public bool characterEnableNum;
+	public int characterEnableNum;
 	public int characterNum;
 }

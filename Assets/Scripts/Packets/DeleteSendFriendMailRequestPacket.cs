@@ -1,6 +1,12 @@
 [Packet(PacketType.DELETE_SEND_FRIEND_MAIL_REQ, typeof(DeleteSendFriendMailResponsePacket))]
 public class DeleteSendFriendMailRequestPacket : RequestPacket
 {
+	/// <summary>Deletes one sent friend mail (server API task).</summary>
+	public static DeleteSendFriendMailRequestPacket DeleteSendFriendMail(ServerApiCallTask task, int mailId)
+	{
+		return new DeleteSendFriendMailRequestPacket(new int[] { mailId });
+	}
+
 	public int[] mailIds;
 
 	public DeleteSendFriendMailRequestPacket()

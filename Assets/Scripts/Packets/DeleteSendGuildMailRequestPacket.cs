@@ -1,6 +1,12 @@
 [Packet(PacketType.DELETE_SEND_GUILD_MAIL_REQ, typeof(DeleteSendGuildMailResponsePacket))]
 public class DeleteSendGuildMailRequestPacket : RequestPacket
 {
+	/// <summary>Deletes one sent guild mail (server API task).</summary>
+	public static DeleteSendGuildMailRequestPacket DeleteSendGuildMail(ServerApiCallTask task, int mailId)
+	{
+		return new DeleteSendGuildMailRequestPacket(new int[] { mailId });
+	}
+
 	public int[] mailIds;
 
 	public DeleteSendGuildMailRequestPacket()

@@ -9,5 +9,8 @@ public class DungeonClearListRequest : RequestPacket
 [Packet(PacketType.DUNGEON_CLEAR_LIST_RES)]
 public class DungeonClearListResponsePacket : ResponsePacket
 {
+	/// <summary>The clears as the server API tasks read them.</summary>
+	public DungeonClearInfo[] infoS { get { return dungeon_clear_list; } }
+
 	public DungeonClearInfo[] dungeon_clear_list;
 }

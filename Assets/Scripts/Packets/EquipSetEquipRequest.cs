@@ -5,8 +5,18 @@ public class EquipSetEquipRequest : RequestPacket
 	public bool isEquipOnly;
 	public bool isAvatarOnly;
 
+	/// <summary>The parts of the set to put on (a partial equip); null for the whole set.</summary>
+	public SetCharacterEquip[] equips;
+
 	public EquipSetEquipRequest()
 	{
+	}
+
+	public EquipSetEquipRequest(int setNo, System.Collections.Generic.List<SetCharacterEquip> equips, bool isEquipOnly)
+	{
+		this.setNo = setNo;
+		this.equips = equips != null ? equips.ToArray() : null;
+		this.isEquipOnly = isEquipOnly;
 	}
 
 	public EquipSetEquipRequest(int setNo, bool isEquipOnly, bool isAvatarOnly)

@@ -28,6 +28,12 @@ public class FriendMailRequestPacket : RequestPacket
 [Packet(PacketType.FRIEND_MAIL_RES)]
 public class FriendMailResponsePacket : ResponsePacket
 {
+	/// <summary>The mails as the server API tasks read them.</summary>
+	public MailInfo[] infoS { get { return MailInfos != null ? MailInfos.ToArray() : new MailInfo[0]; } }
+
+	/// <summary>True when the mailbox holds more mails (mails) than this reply carries.</summary>
+	public bool isRestExist { get { return mails > (MailInfos != null ? MailInfos.Count : 0); } }
+
 	public List<MailInfo> MailInfos;
 	public int mails;
 }

@@ -38,4 +38,6 @@ public class GameGachaListLineupResponse : ResponsePacket
 
 	public ServerApiResult result;
 	public LineupList ret;
+	/// <summary>The items of the lineup, in the server's order.</summary>
+	public LineupData[] dataS;
 }

@@ -16,7 +16,7 @@ public class GetCharacterProfileRequest : RequestPacket
 [Packet(PacketType.GET_CHARACTER_PROFILE_RES)]
 public class GetCharacterProfileRespons : ResponsePacket
 {
-	public struct CharacterProfileInfo
+	public class CharacterProfileInfo
 	{
 		public string character_name;
 		public int character_no;

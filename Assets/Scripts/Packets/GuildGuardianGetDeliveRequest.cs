@@ -9,6 +9,6 @@ public class GuildGuardianGetDeliveRequest : RequestPacket
 [Packet(PacketType.GUILD_GUARDIAN_GET_DELIVE_RES)]
 public class GuildGuardianGetDeliveResponse : ResponsePacket
 {
-	public int list;
+	public GuardianDeliveData[] list;
 	public GuardianDeliveData[] infoS;
 }

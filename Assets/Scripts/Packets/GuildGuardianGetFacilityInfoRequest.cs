@@ -9,6 +9,6 @@ public class GuildGuardianGetFacilityInfoRequest : RequestPacket
 [Packet(PacketType.GUILD_GUARDIAN_GET_FACILITY_INFO_RES)]
 public class GuildGuardianGetFacilityInfoResponse : ResponsePacket
 {
-	public int list;
+	public FacilityData[] list;
 	public FacilityData[] infoS;
 }

@@ -9,6 +9,6 @@ public class GuildGuardianGetInfoLAllAllianceRequest : RequestPacket
 [Packet(PacketType.GUILD_GUARDIAN_GET_INFO_L_ALL_ALLIANCE_RES)]
 public class GuildGuardianGetInfoLAllAllianceResponse : ResponsePacket
 {
-	public int list;
+	public GuardianData[] list;
 	public GuardianData[] infoS;
 }

@@ -16,6 +16,6 @@ public class GuildGuardianGetInfoLAlliRequest : RequestPacket
 [Packet(PacketType.GUILD_GUARDIAN_GET_INFO_L_ALLI_RES)]
 public class GuildGuardianGetInfoLAlliResponse : ResponsePacket
 {
-	public int list;
+	public GuardianData[] list;
 	public GuardianData[] infoS;
 }

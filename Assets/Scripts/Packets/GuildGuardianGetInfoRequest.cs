@@ -9,6 +9,6 @@ public class GuildGuardianGetInfoRequest : RequestPacket
 [Packet(PacketType.GUILD_GUARDIAN_GET_INFO_RES)]
 public class GuildGuardianGetInfoResponse : ResponsePacket
 {
-	public int list;
+	public GuardianData[] list;
 	public GuardianData[] infoS;
 }

@@ -18,6 +18,12 @@ public class GuildMessageListRequest : RequestPacket
 [Packet(PacketType.GUILD_MESSAGE_LIST_RES)]
 public class GuildMessageListResponse : ResponsePacket
 {
+	/// <summary>The messages as the server API tasks read them.</summary>
+	public GuildMessageElement[] infoS { get { return GetInfo(); } }
+
+	/// <summary>True when a further page of messages exists.</summary>
+	public bool isNext { get { return info != null && info.has_next != 0; } }
+
 	public class Info
 	{
 		public int has_next;

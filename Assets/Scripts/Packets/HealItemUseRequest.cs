@@ -1,4 +1,4 @@
-[Packet(PacketType.HEAL_ITEM_USE_REQ)]
+[Packet(PacketType.HEAL_ITEM_USE_REQ, typeof(HealItemUseResponse))]
 public class HealItemUseRequest : RequestPacket
 {
 	public int itemNo;
@@ -13,4 +13,12 @@ public class HealItemUseRequest : RequestPacket
 		this.itemNo = itemNo;
 		this.companionCountInfos = companionCountInfos;
 	}
+}
+
+[Packet(PacketType.HEAL_ITEM_USE_RES)]
+public class HealItemUseResponse : ResponsePacket
+{
+	public ServerApiResult result;
+	/// <summary>How many of the item are left.</summary>
+	public int item_count;
 }

@@ -45,7 +45,7 @@ public class InventoryListResponsePacket : ResponsePacket
 		public int element;
 		public int slot_cap;
 		public int slot_cnt;
-		public int slot_item_no;
+		public int[] slot_item_no;
 		public int exp;
 		public int def;
 		public int magdef;

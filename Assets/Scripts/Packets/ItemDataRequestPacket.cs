@@ -1,7 +1,7 @@
 /// <summary>
 /// Asks for the item details of the given kinds.
 /// </summary>
-[Packet(PacketType.ITEM_DATA_REQ)]
+[Packet(PacketType.ITEM_DATA_REQ, typeof(ItemInfoWeaponResponsePacket), typeof(ItemInfoClothingResponsePacket), typeof(ItemInfoUnkownResponsePacket))]
 public class ItemDataRequestPacket : RequestPacket
 {
 	public enum Type

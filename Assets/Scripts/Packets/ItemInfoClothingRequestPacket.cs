@@ -16,7 +16,7 @@ public class ItemInfoClothingResponsePacket : ResponsePacket
 	/// <summary>The item detail reply answers for the item it describes.</summary>
 	public override long ssl_command_no { get { return inUniqueNo; } }
 
-	public int? inUpgradeCount;
+	public int inUpgradeCount;
 	public int element_no;
 	public int adjusted_exp;
 	public int slot_cnt;

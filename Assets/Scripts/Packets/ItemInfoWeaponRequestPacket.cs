@@ -21,7 +21,7 @@ public class ItemInfoWeaponResponsePacket : ResponsePacket
 	/// <summary>The item detail reply answers for the item it describes.</summary>
 	public override long ssl_command_no { get { return inUniqueNo; } }
 
-	public int? inUpgradeCount;
+	public int inUpgradeCount;
 	public int element_no;
 	public int slot_cnt;
 	public int slot_cap;

@@ -1,4 +1,4 @@
-[Packet(PacketType.LEAGUE_GV_RESULT_GET_REQ)]
+[Packet(PacketType.LEAGUE_GV_RESULT_GET_REQ, typeof(LeagueResultGetResponse))]
 public class LeagueGvResultGetRequest : RequestPacket
 {
 	public int season;

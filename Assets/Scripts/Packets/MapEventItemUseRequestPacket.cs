@@ -1,17 +1,18 @@
 [Packet(PacketType.MAP_EVENT_ITEM_USE_REQ, typeof(MapEventItemUseResponse))]
-public class MapEventItemUseRequestPacket : RequestPacket
+public class MapEventItemUseRequestPacket<T> : RequestPacket
 {
 	public uint itemid;
-	public NyudobiItemUseRequestData nyudobiItemUseRequestData;
+	/// <summary>What the map event needs to know of the use (NyudobiItemUseRequestData ...).</summary>
+	public T data;
 
 	public MapEventItemUseRequestPacket()
 	{
 	}
 
-	public MapEventItemUseRequestPacket(uint itemid, NyudobiItemUseRequestData nyudobiItemUseRequestData)
+	public MapEventItemUseRequestPacket(uint itemid, T data)
 	{
 		this.itemid = itemid;
-		this.nyudobiItemUseRequestData = nyudobiItemUseRequestData;
+		this.data = data;
 	}
 }
 

@@ -13,5 +13,6 @@ public class MessageUpdateSkillBoostRequestPacket : RequestPacket
 public class MessageUpdateSkillBoostResponsePacket : ResponsePacket
 {
 	public int m_Result;
-	public int skillboostInfoPacket;
+	/// <summary>The skill boost of each player, by player number (FieldPlayer.skillBoostInfoPacket).</summary>
+	public SkillBoostInfoResponsePacket[] skillboostInfoPacket;
 }

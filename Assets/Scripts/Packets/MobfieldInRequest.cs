@@ -27,7 +27,13 @@ public class MobfieldInResponse : ResponsePacket
 	public class LopassInfoData
 	{
 		public string map_panels_asset;
-		public int entrance_effects;
+		/// <summary>Effects played at the entrances (one asset each).</summary>
+		public EntranceEffect[] entrance_effects = new EntranceEffect[0];
+	}
+
+	public class EntranceEffect
+	{
+		public string asset_id;
 	}
 
 	public class StructureInfoData

@@ -9,6 +9,9 @@ public class NearCharacterInfoRequest : RequestPacket
 [Packet(PacketType.NEAR_CHARACTER_INFO_RES)]
 public class NearCharacterInfoResponse : ResponsePacket
 {
+	/// <summary>The characters as the server API tasks read them.</summary>
+	public NearCharacterInfo[] infoS { get { return GetInfos(); } }
+
 	public class NearCharacterInfo
 	{
 		public SeatNo seat_no;

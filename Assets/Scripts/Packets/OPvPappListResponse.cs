@@ -1,6 +1,6 @@
 [Packet(PacketType.O_PV_PAPP_LIST_RES)]
 public class OPvPappListResponse : ResponsePacket
 {
-	public int applist;
+	public OfficialPvpAppData[] applist;
 	public OfficialPvpAppData[] infoS;
 }

@@ -10,4 +10,7 @@ public class PetCollectionListingRequest : RequestPacket
 public class PetCollectionListingResponse : ResponsePacket
 {
 	public PetCollectionData[] pet_list;
+
+	/// <summary>The same list (the web API's name for it).</summary>
+	public PetCollectionData[] infoS { get { return pet_list; } }
 }

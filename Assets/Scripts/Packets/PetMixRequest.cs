@@ -32,5 +32,14 @@ public class PetMixResponse : ResponsePacket
 	public int level_1;
 	public int level_2;
 
+	/// <summary>
+	/// The same values under the web API's names: the flag of the mix (critical_suc), and for the
+	/// trial mix the level after it, the experience gained and the money it costs.
+	/// </summary>
+	public bool critical_suc { get { return level_up; } }
+	public int after_lv { get { return level_0; } }
+	public int gain_exp { get { return level_1; } }
+	public int cost_money { get { return level_2; } }
+
 	public ServerApiResult apiResult { get { return result; } }
 }

@@ -7,6 +7,10 @@ public class PetSellRequest : RequestPacket
 	{
 	}
 
+	public PetSellRequest(long petUid) : this(new long[] { petUid })
+	{
+	}
+
 	public PetSellRequest(long[] petUid)
 	{
 		this.petUid = petUid;
@@ -20,4 +24,7 @@ public class PetSellResponse : ResponsePacket
 	public int itemPrice;
 
 	public ServerApiResult apiResult { get { return result; } }
+
+	/// <summary>What the pets sold for in all (the price the reply carries).</summary>
+	public int sum_price { get { return itemPrice; } }
 }

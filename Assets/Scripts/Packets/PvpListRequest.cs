@@ -30,4 +30,12 @@ public class PvpListRequest : RequestPacket
 		this.mode = mode;
 		this.value2 = value2;
 	}
+
+	/// <summary>The rooms of a sport, narrowed to the rooms of a player when playerNo is given.</summary>
+	public uint? playerNo;
+
+	public PvpListRequest(bool flag, int value1, PvpRoomMode mode, int value2, uint? playerNo) : this(flag, value1, mode, value2)
+	{
+		this.playerNo = playerNo;
+	}
 }

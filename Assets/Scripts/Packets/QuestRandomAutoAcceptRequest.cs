@@ -18,5 +18,13 @@ public class QuestRandomAutoAcceptRequest : RequestPacket
 [Packet(PacketType.QUEST_RANDOM_AUTO_ACCEPT_RES)]
 public class QuestRandomAutoAcceptResponse : ResponsePacket
 {
-	public ServerApiResult result;
+	/// <summary>What the accepted quest gave: its result code and the items and materials got.</summary>
+	public class Result
+	{
+		public ServerApiResult result;
+		public int lst_get_item;
+		public int material;
+	}
+
+	public Result result = new Result();
 }

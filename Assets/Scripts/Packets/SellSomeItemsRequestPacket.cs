@@ -24,7 +24,17 @@ public class SellSomeItemsRequestPacket : RequestPacket
 public class SellSomeItemsResponsePacket : ResponsePacket
 {
 	public ServerApiResult result;
-	public int SuccessSellItems;
+	/// <summary>One item the server sold.</summary>
+	public class SoldItem
+	{
+		/// <summary>Key of the item's type in constData.</summary>
+		public string type;
+		public int item_id;
+		public int item_number;
+		public long item_unique_id;
+	}
+
+	public SoldItem[] SuccessSellItems = new SoldItem[0];
 
 	public SellSomeItemsResponsePacket()
 	{

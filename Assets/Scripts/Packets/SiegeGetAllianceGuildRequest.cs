@@ -16,6 +16,6 @@ public class SiegeGetAllianceGuildRequest : RequestPacket
 [Packet(PacketType.SIEGE_GET_ALLIANCE_GUILD_RES)]
 public class SiegeGetAllianceGuildResponse : ResponsePacket
 {
-	public int list;
+	public AllianceData[] list;
 	public AllianceData[] infoS;
 }

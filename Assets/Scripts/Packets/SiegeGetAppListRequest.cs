@@ -9,6 +9,6 @@ public class SiegeGetAppListRequest : RequestPacket
 [Packet(PacketType.SIEGE_GET_APP_LIST_RES)]
 public class SiegeGetAppListResponse : ResponsePacket
 {
-	public int list;
+	public AllianceData[] list;
 	public AllianceData[] infoS;
 }

@@ -16,6 +16,6 @@ public class SiegeGetCallForJobListFromNameRequest : RequestPacket
 [Packet(PacketType.SIEGE_GET_CALL_FOR_JOB_LIST_FROM_NAME_RES)]
 public class SiegeGetCallForJobListFromNameResponse : ResponsePacket
 {
-	public int list;
+	public AllianceData[] list;
 	public AllianceData[] infoS;
 }

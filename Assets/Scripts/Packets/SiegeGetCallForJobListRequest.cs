@@ -9,6 +9,6 @@ public class SiegeGetCallForJobListRequest : RequestPacket
 [Packet(PacketType.SIEGE_GET_CALL_FOR_JOB_LIST_RES)]
 public class SiegeGetCallForJobListResponse : ResponsePacket
 {
-	public int list;
+	public AllianceData[] list;
 	public AllianceData[] infoS;
 }

@@ -9,5 +9,8 @@ public class SkillBoostListRequestPacket : RequestPacket
 [Packet(PacketType.SKILL_BOOST_LIST_RES)]
 public class SkillBoostListResponsePacket : ResponsePacket
 {
+	/// <summary>The boost items as the server API tasks read them.</summary>
+	public SkillBoostInfo[] SkillBoostArray { get { return skill_boost_list; } }
+
 	public SkillBoostInfo[] skill_boost_list;
 }

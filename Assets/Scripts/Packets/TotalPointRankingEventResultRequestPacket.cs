@@ -24,7 +24,15 @@ public class TotalPointRankingEventResultResponsePacket : ResponsePacket
 		public int totalRankingPoint;
 		public bool isPointRewardGet;
 		public int pointRewardShopCoin;
-		public int pointRewardItemS;
+		/// <summary>Items given with the point reward (id 0: none).</summary>
+		public RewardItem[] pointRewardItemS;
+	}
+
+	/// <summary>cnt of the item id.</summary>
+	public struct RewardItem
+	{
+		public int id;
+		public int cnt;
 	}
 
 	public ServerApiResult result;

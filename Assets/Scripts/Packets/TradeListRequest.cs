@@ -32,6 +32,12 @@ public class TradeListRequest : RequestPacket
 [Packet(PacketType.TRADE_LIST_RES)]
 public class TradeListResponse : ResponsePacket
 {
+	/// <summary>The trades as the server API tasks read them.</summary>
+	public TradeListResponse.TradeDisplayInfo[] infoS { get { return display_info; } }
+
+	/// <summary>The reply's flag that more trades follow (other_created), as the server API tasks read it.</summary>
+	public bool exist_repeat { get { return other_created; } }
+
 	public struct TradeDisplayInfo
 	{
 		public long exchange_display_no;

@@ -1,8 +1,16 @@
 [Packet(PacketType.TWEET_BUFF_WORDING_REQ, typeof(TweetBuffWordingResponsePacket))]
 public class TweetBuffWordingRequestPacket : RequestPacket
 {
+	/// <summary>The buff whose wording is asked for; 0 for the current one.</summary>
+	public uint buffId;
+
 	public TweetBuffWordingRequestPacket()
 	{
+	}
+
+	public TweetBuffWordingRequestPacket(uint buffId)
+	{
+		this.buffId = buffId;
 	}
 }
 

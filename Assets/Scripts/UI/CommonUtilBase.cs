@@ -34,6 +34,11 @@ public class CommonUtilBase
 		public int no;
 		public int sectionSkill;
 		public int staMaxAdv;
+		/// <summary>The build of the weapon from its tokens (CommonUtil.CorrectEachRarity).</summary>
+		public int unit_physical_power;
+		public int unit_magical_power;
+		public int bone_rate;
+		public int normal_normal_resalt;
 	}
 
 	/// <summary>What GetClothUniqueInfo works out for one piece of clothing of the bag.</summary>
@@ -529,6 +534,137 @@ public class CommonUtilBase
 	{
 		int slash = motionPath.LastIndexOf('/');
 		return slash < 0 ? motionPath : motionPath.Substring(0, slash);
+	}
+
+	/// <summary>Longest player name accepted, in characters.</summary>
+	public const int PLAYER_NAME_MAX_LENGTH = 12;
+
+	/// <summary>
+	/// Length check of a player name: surrounding blanks are dropped; a name that is then longer
+	/// than PLAYER_NAME_MAX_LENGTH is unusable and gives an empty string.
+	/// </summary>
+	public static string CheckPlayerName(string name)
+	{
+		if (string.IsNullOrEmpty(name))
+		{
+			return string.Empty;
+		}
+		name = name.Trim();
+		if (name.Length > PLAYER_NAME_MAX_LENGTH)
+		{
+			return string.Empty;
+		}
+		return name;
+	}
+
+	static int savedFrameRate;
+	static bool environmentOptimized;
+
+	/// <summary>
+	/// Raises the frame rate cap while a server exchange runs, so the wait ends as soon as the
+	/// answer arrives; EnvironmentRevert puts the saved cap back.
+	/// </summary>
+	public static void EnvironmentOptimize()
+	{
+		if (environmentOptimized)
+		{
+			return;
+		}
+		environmentOptimized = true;
+		savedFrameRate = Application.targetFrameRate;
+		Application.targetFrameRate = 60;
+	}
+
+	public static void EnvironmentRevert()
+	{
+		if (!environmentOptimized)
+		{
+			return;
+		}
+		environmentOptimized = false;
+		Application.targetFrameRate = savedFrameRate;
+	}
+
+	/// <summary>
+	/// Tells the player that the data could not be fetched from the server; retry runs once the
+	/// dialog is closed.
+	/// </summary>
+	public static void PopupServerAcquisitionFailure(Action retry)
+	{
+		UGUI.OkDialog.Create(res =>
+		{
+			if (retry != null)
+			{
+				retry();
+			}
+		},
+		StringTable.GetStringTable(StringTable.TableData.CAP_ERROR),
+		StringTable.GetStringTable(StringTable.TableData.ServerConnectErrorMessage));
+	}
+
+	/// <summary>
+	/// Starts a shop web API call of TService with the parameters posted to url, and hands the
+	/// reply to dst (null when the call failed). Wait for it by yielding the result, or later
+	/// through ActivityEnd.
+	/// </summary>
+	public static Coroutine ActivityStart<TService, TRes>(string url, NetManager.GetParam param, Action<TRes> dst = null) where TService : IShopWebService, new()
+	{
+		return StartCoroutine(ShopWebRequestTask(url, param, text =>
+		{
+			if (dst != null)
+			{
+				dst(text == null ? default(TRes) : Newtonsoft.Json.JsonConvert.DeserializeObject<TRes>(text));
+			}
+		}));
+	}
+
+	public static Coroutine ActivityStart<TService, TRes>(string url, Action<NDGWebResData<TRes>> dst) where TService : IShopWebService, new()
+	{
+		return StartCoroutine(ShopWebRequestTask(url, null, text => dst(text == null ? null : NDGWebResData<TRes>.Parse(text))));
+	}
+
+	/// <summary>A call of TService at the service's own API path.</summary>
+	public static Coroutine ActivityStart<TService, TRes>(NetManager.GetParam param, Action<NDGWebResData<TRes>> dst) where TService : IShopWebService, new()
+	{
+		return StartCoroutine(ShopWebRequestTask(new TService().apiPath, param, text => dst(text == null ? null : NDGWebResData<TRes>.Parse(text))));
+	}
+
+	/// <summary>
+	/// A call of TService whose parameters and reply handler travel in param.
+	/// </summary>
+	public static Coroutine ActivityStart<TService, TRes>(ShopWebParam<TRes> param) where TService : IShopWebService, new()
+	{
+		return StartCoroutine(ShopWebRequestTask(new TService().apiPath, param.query, text =>
+		{
+			var res = text == null ? null : NDGWebResData<TRes>.Parse(text);
+			param.Receive(res != null ? res.data : default(TRes));
+		}));
+	}
+
+	/// <summary>Waits for an activity ActivityStart began.</summary>
+	public static Coroutine ActivityEnd(Coroutine activity)
+	{
+		return activity;
+	}
+
+	static IEnumerator ShopWebRequestTask(string url, NetManager.GetParam param, Action<string> dst)
+	{
+		StringBuilder post = new StringBuilder(WWWUtil.GetWebAPIRequestParamBase());
+		if (param != null)
+		{
+			foreach (var pair in param)
+			{
+				post.Append('&').Append(Uri.EscapeDataString(pair.Key)).Append('=').Append(Uri.EscapeDataString(pair.Value ?? string.Empty));
+			}
+		}
+		string wwwText = null;
+		string wwwError = null;
+		yield return WWWUtil.WebAPIRequestTask((text, error, status) =>
+		{
+			wwwText = text;
+			wwwError = error;
+		}, GameConstants.WebAPIHttpHost, url, post.ToString(), runner);
+		dst(wwwError == null ? wwwText : null);
 	}
 
 	sealed class CoroutineRunner : MonoBehaviour

@@ -29,6 +29,12 @@ public class PullDownListButton : UiPanelControl
 
 	public bool PermitSameSelect;
 
+	/// <summary>
+	/// Set by owners that step through the items with left/right themselves; this list reacts to
+	/// clicks only, so there is no left/right stepping of its own to leave out.
+	/// </summary>
+	public bool disableDefaultLR;
+
 	/// <summary>Index of the chosen item, -1 before Init.</summary>
 	public int now_select_idx = -1;
 

@@ -9,6 +9,80 @@ using UnityEngine;
 /// </summary>
 public class ScrollBarPanel : ScrollBarPanel_lambda
 {
+	/// <summary>Bar that AddDefBar makes when it is given no resource path.</summary>
+	[SerializeField]
+	GameObject m_DefBarPrefab = null;
+
+	/// <summary>When on (the default), a click turns the clicked bar's selection over.</summary>
+	public bool InvertSelctionFlag = true;
+
+	/// <summary>Called with the clicked bar (the BarBase on it), after its selection is turned over.</summary>
+	public Action<BarBase> BarClickAction;
+
+	public override void OnChildClick(GameObject component)
+	{
+		BarBase bar = component.GetComponent<BarBase>();
+		if (bar != null && !isAnimation)
+		{
+			if (InvertSelctionFlag)
+			{
+				bar.IsSelected = !bar.IsSelected;
+			}
+			if (BarClickAction != null)
+			{
+				BarClickAction(bar);
+			}
+		}
+		base.OnChildClick(component);
+	}
+
+	/// <summary>
+	/// Adds a bar made from resPath (the default bar when it is null or empty) that holds data, at
+	/// the end of the list.
+	/// </summary>
+	public BarBase AddDefBar(string resPath, object data)
+	{
+		GameObject prefab = string.IsNullOrEmpty(resPath) ? m_DefBarPrefab : Resources.Load(resPath) as GameObject;
+		GameObject obj = (GameObject)Instantiate(prefab);
+		obj.transform.localScale = Vector3.one;
+		AddBar(obj);
+		obj.transform.localPosition = Vector3.zero;
+		BarBase bar = obj.GetComponent<BarBase>();
+		bar.parentScroll = gameObject;
+		bar.MetaData = data;
+		BarRoot.Reposition();
+		return bar;
+	}
+
+	/// <summary>The first bar for which match is true, or null.</summary>
+	public BarBase FindBar(Func<BarBase, bool> match)
+	{
+		foreach (GameObject obj in BarList)
+		{
+			BarBase bar = obj != null ? obj.GetComponent<BarBase>() : null;
+			if (bar != null && match(bar))
+			{
+				return bar;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>The data of the bars holding a T, in list order.</summary>
+	public T[] GetAllBarDataArray<T>()
+	{
+		List<T> result = new List<T>();
+		foreach (GameObject obj in BarList)
+		{
+			BarBase bar = obj != null ? obj.GetComponent<BarBase>() : null;
+			if (bar != null && bar.MetaData is T)
+			{
+				result.Add((T)bar.MetaData);
+			}
+		}
+		return result.ToArray();
+	}
+
 	/// <summary>Adds bar under BarRoot; its clicks go to panel instead of this list.</summary>
 	public void AddBar(GameObject bar, UiPanelControl panel)
 	{

@@ -113,7 +113,8 @@ public class UIFocusableComponent : MonoBehaviour
 	/// <summary>Stick travel that counts as a press.</summary>
 	const float AxisThreshold = 0.5f;
 
-	readonly List<GameObject> parts = new List<GameObject>();
+	/// <summary>The objects the focus moves between, in list order.</summary>
+	public readonly List<GameObject> parts = new List<GameObject>();
 	readonly List<UIFocusableItemLinkElem> linkElems = new List<UIFocusableItemLinkElem>();
 	OperationMode mode;
 	float lastVertical;
@@ -135,6 +136,9 @@ public class UIFocusableComponent : MonoBehaviour
 
 	/// <summary>Parts whose collider is disabled (they cannot be pressed) are skipped.</summary>
 	public bool enableDisabledColMove;
+
+	/// <summary>How many parts a move in list order looks through for a usable one (0: all of them).</summary>
+	public int SetScrollBarSeachNum;
 
 	/// <summary>Runs with the new selection whenever a move changes it.</summary>
 	public Action<GameObject> OnCursorMoveAction;
@@ -205,6 +209,29 @@ public class UIFocusableComponent : MonoBehaviour
 		linkElems.RemoveAll(e => e.self == null);
 	}
 
+	/// <summary>
+	/// A component under owner. requestFocus gives it the focus; firstSelect (when usable) is
+	/// selected instead of the first part; disableDefaultMove leaves only the item links.
+	/// </summary>
+	public static UIFocusableComponent Create(IEnumerable<GameObject> parts, OperationMode mode, GameObject owner, bool requestFocus, GameObject firstSelect, bool disableDefaultMove)
+	{
+		GameObject obj = new GameObject("UIFocusableComponent");
+		obj.transform.parent = owner.transform;
+		UIFocusableComponent com = obj.AddComponent<UIFocusableComponent>();
+		com.mode = mode;
+		com.disableDefaultMove = disableDefaultMove;
+		com.SetParts(parts, true);
+		if (com.IsUsable(firstSelect))
+		{
+			com.SelectObject(firstSelect, false);
+		}
+		if (requestFocus)
+		{
+			UIFocusManager.RequestFocus(com);
+		}
+		return com;
+	}
+
 	public static UIFocusableComponent CreateAndSetFocus(IEnumerable<GameObject> parts, OperationMode mode, GameObject owner)
 	{
 		GameObject obj = new GameObject("UIFocusableComponent");
@@ -259,11 +286,12 @@ public class UIFocusableComponent : MonoBehaviour
 		onCancelKeyAction = () => SelectObject(obj, false);
 	}
 
-	/// <summary>A later elem for the same object replaces the earlier one.</summary>
-	public void AddItemLinkElem(UIFocusableItemLinkElem elem)
+	/// <summary>A later elem for the same object replaces the earlier one; false when one was replaced.</summary>
+	public bool AddItemLinkElem(UIFocusableItemLinkElem elem)
 	{
-		linkElems.RemoveAll(e => e.self == elem.self);
+		bool replaced = linkElems.RemoveAll(e => e.self == elem.self) > 0;
 		linkElems.Add(elem);
+		return !replaced;
 	}
 
 	public void ResetItemLinkElem()
@@ -420,7 +448,8 @@ public class UIFocusableComponent : MonoBehaviour
 	GameObject Step(int step)
 	{
 		int start = parts.IndexOf(selectedObject);
-		for (int i = 1; i <= parts.Count; i++)
+		int count = (SetScrollBarSeachNum > 0) ? Mathf.Min(SetScrollBarSeachNum, parts.Count) : parts.Count;
+		for (int i = 1; i <= count; i++)
 		{
 			GameObject obj = parts[((start + step * i) % parts.Count + parts.Count) % parts.Count];
 			if (IsUsable(obj))

@@ -11,6 +11,13 @@ public class UiPanelControl : MonoBehaviour
 	/// <summary>Prefab of the window shown when an official PvP season has ended.</summary>
 	public const string OFFICIAL_PV_END_MENU_WINDOW = "OfficialPvEndMenuWindow";
 
+	/// <summary>Prefab of the graphics quality detail window of the options.</summary>
+	public const string OPTION_WINDOW_PATH = "Prefabs/UI/OptionGraphicsQualityDetailSettingWindow";
+
+	/// <summary>Names of the OK and cancel buttons of the count windows.</summary>
+	protected const string IMG_OK = "OKButton";
+	protected const string IMG_CANCEL = "CancelButton";
+
 	public delegate void InputEventHandler();
 
 	/// <summary>

@@ -266,11 +266,11 @@ namespace Avabel.AutoGuide
 				return null;
 			}
 
-			if (memberType.IsAssignableFrom(typeof(DialogFocusActionNode.DialogInfo)))
+			if (memberType.IsAssignableFrom(typeof(Torrelix.AutoGuide.ActionNode.DialogFocusActionNode.DialogInfo)))
 			{
 				var values = inputValue.ToString().Split(',');
-				var dialogInfo = new DialogFocusActionNode.DialogInfo();
-				dialogInfo.ComponentType = (DialogFocusActionNode.FindDialogTarget) Enum.Parse(typeof(DialogFocusActionNode.FindDialogTarget), values[0].ToString());
+				var dialogInfo = new Torrelix.AutoGuide.ActionNode.DialogFocusActionNode.DialogInfo();
+				dialogInfo.ComponentType = (Torrelix.AutoGuide.ActionNode.DialogFocusActionNode.FindDialogTarget) Enum.Parse(typeof(Torrelix.AutoGuide.ActionNode.DialogFocusActionNode.FindDialogTarget), values[0].ToString());
 				dialogInfo.TargetParameter = ReplaceParameter(values[1]);
 				return dialogInfo;
 			}

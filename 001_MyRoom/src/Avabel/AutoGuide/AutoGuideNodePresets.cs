@@ -409,7 +409,7 @@ namespace Avabel.AutoGuide
             {
                 // Returns null rather than a route while the quest map controller is absent or its
                 // state is below PLAYING, so no guide starts before the map is ready.
-                if (QuestMapController.instance == null || (int)QuestMapController.instance.GetState() < (int)AUTOGUIDE.STATE.PLAYING)
+                if (QuestMapController.instance == null || (int)QuestMapController.instance.GetState() < (int)PvController.PvState.Playing)
                     return null;
 
                 GlobalParameter.Set(ParameterType.DestinationFieldNo, global::SceneManager.currentField.field_no);

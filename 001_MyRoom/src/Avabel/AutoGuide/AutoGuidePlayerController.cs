@@ -163,7 +163,7 @@ namespace Avabel.AutoGuide
                 }
 
                 currentPausedActionNode.NextNode =
-                    new CustomFunctionActionNode { ReuseNode = false,
+                    new Torrelix.AutoGuide.ActionNode.CustomFunctionActionNode { ReuseNode = false,
                         CustomFunction = (ref IActionNode lastNode) => {
                             // Clearing the saved chain forces Begin to build a fresh preset
                             // instead of resuming the old one.

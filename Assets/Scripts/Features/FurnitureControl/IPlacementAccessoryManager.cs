@@ -4,7 +4,8 @@ using System;
 
 namespace FurnitureControl
 {
-	public interface IPlacementAccessoryManager
+	/// <summary>Places the chosen accessory; it is also the manager that holds the choice.</summary>
+	public interface IPlacementAccessoryManager : ISelectAccessoryManager
 	{
 		void PlacementAccessory(Action dst);
 		Furniture furniture { get; set; }

@@ -3,7 +3,8 @@ using UnityEngine;
 
 namespace GuildRoom
 {
-	public interface IFurnitureCreateManager
+	/// <summary>Makes furniture; it is also the manager that holds the chosen category.</summary>
+	public interface IFurnitureCreateManager : ISelectCategoryManager
 	{
 		Coroutine CreateStart(Action<ServerApiResult, TimeSpan> dst);
 		int cost_gp { get; set; }

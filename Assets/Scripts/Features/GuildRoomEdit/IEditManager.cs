@@ -18,6 +18,7 @@ namespace GuildRoomEdit
 		void PlacementAccessory(System.Action dst, Transform location, Accessory accessory);
 		void PlacementCeilingFurniture(System.Action dst, int placement_no, GuildRoom.Furniture furniture);
 		void PlacementFloorFurniture(System.Action dst, FloorPlaceInfo info);
+		void PlacementFloorFurniture(FloorPlaceInfo info, GameObject furniture_object);
 		void PlacementStartCeilingAndAccessoryFurniture(int placement_no, GuildRoom.Furniture furniture);
 		void PlacementStartFloorAndAccessoryFurniture(FloorPlaceInfo info);
 		void PlacementStartWallAndAccessoryFurniture(int placement_no, GuildRoom.Furniture furniture);
@@ -26,6 +27,7 @@ namespace GuildRoomEdit
 		void RemovalCeilingFurniture(int placement_no);
 		void RemovalFloorFurniture(long uid);
 		void RemovalFurniture(GameObject furniture_object);
+		void RemovalFurniture(long uid);
 		void RemovalWallFurniture(int placement_no);
 		GuildRoom.Accessory[] accessorys { get; }
 		CeilingWallPlaceInfo[] ceiling_furnitures { get; }
@@ -35,5 +37,16 @@ namespace GuildRoomEdit
 		GuildRoom.Furniture floor_pattern { get; set; }
 		CeilingWallPlaceInfo[] wall_furnitures { get; }
 		GuildRoom.Furniture wall_pattern { get; set; }
+
+		/// <summary>The ceiling pieces, then the wall pieces.</summary>
+		CeilingWallPlaceInfo[] ceiling_wall_furnitures
+		{
+			get
+			{
+				var all = new System.Collections.Generic.List<CeilingWallPlaceInfo>(ceiling_furnitures);
+				all.AddRange(wall_furnitures);
+				return all.ToArray();
+			}
+		}
 	}
 }

@@ -5,7 +5,8 @@ using UnityEngine;
 
 namespace GuildRoomMining
 {
-	public interface IMiningManager
+	/// <summary>The mining plots' manager; it is also a harvest manager, so the harvest windows serve it.</summary>
+	public interface IMiningManager : GuildRoomField.IHarvestManager
 	{
 		Coroutine AcceptGuildRoomMaterial(System.Action dst);
 		Coroutine AllDestroy(System.Action dst);

@@ -1,6 +1,6 @@
 namespace PvPRanking
 {
-	public interface IGvGRankingAcquisition
+	public interface IGvGRankingAcquisition : IRankingListAcquisition
 	{
 		PeriodType period_type { get; set; }
 	}

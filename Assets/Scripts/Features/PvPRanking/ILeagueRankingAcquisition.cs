@@ -1,6 +1,6 @@
 namespace PvPRanking
 {
-	public interface ILeagueRankingAcquisition
+	public interface ILeagueRankingAcquisition : IRankingListAcquisition
 	{
 		int job_id { get; set; }
 		PeriodType period_type { get; set; }

@@ -1,6 +1,6 @@
 namespace PvPRanking
 {
-	public interface IPvPRankingAcquisition
+	public interface IPvPRankingAcquisition : IRankingListAcquisition
 	{
 		int job_id { get; set; }
 		PeriodType period_type { get; set; }

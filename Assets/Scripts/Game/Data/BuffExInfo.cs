@@ -3,7 +3,8 @@ public class BuffExInfo
 {
 	public int id;
 	public int item_no;
-	public long target_item_uid;
+	/// <summary>The item the buff is aimed at; null for a buff on the character.</summary>
+	public long? target_item_uid;
 	public int help_book_id;
 	public bool isEnable;
 	/// <summary>Remaining and used time of the buff.</summary>

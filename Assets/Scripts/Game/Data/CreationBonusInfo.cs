@@ -1,6 +1,7 @@
 /// <summary>Data carried in server replies and requests; fields as the callers read them.</summary>
-public class CreationBonusInfo
+public struct CreationBonusInfo
 {
-	public int rest_time;
+	/// <summary>Time left of the recipe's bonus.</summary>
+	public System.TimeSpan rest_time;
 	public int recipe_no;
 }

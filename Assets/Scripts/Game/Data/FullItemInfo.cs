@@ -19,6 +19,8 @@ public struct FullItemInfo
 	public int[] extend_item_noS;
 	public int element_item_no;
 	public InventoryListResponsePacket.AdditionalStatus_New[] additional_status_array;
+	/// <summary>The monster race set on the item (0: none).</summary>
+	public int monster_type;
 
 	public FullItemInfo(InventoryListResponsePacket.Bag bag) : this()
 	{
@@ -36,6 +38,7 @@ public struct FullItemInfo
 		released_character_no = bag.released_character_no;
 		arousal_count = bag.arousal_count;
 		additional_status_array = bag.additional_status_array;
+		monster_type = bag.monster_type;
 	}
 
 	/// <summary>The inventory entry this item corresponds to.</summary>

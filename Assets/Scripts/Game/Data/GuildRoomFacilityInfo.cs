@@ -5,6 +5,6 @@ public class GuildRoomFacilityInfo
 	public int farm_index;
 	public int seed_item_id;
 	public int time_left;
-	public int harvest_flg;
+	public bool harvest_flg;
 	public int bonus_value;
 }

@@ -2,6 +2,6 @@
 public struct GuildSkillInfo
 {
 	public int skill_no;
-	/// <summary>Time left of an active skill.</summary>
-	public int enable_time;
+	/// <summary>When an active skill's effect ends (no ticks: not in effect).</summary>
+	public System.DateTime enable_time;
 }

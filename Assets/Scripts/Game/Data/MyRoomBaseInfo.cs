@@ -3,7 +3,7 @@ public class MyRoomBaseInfo
 {
 	public int MyRoomType;
 	public int CharacterNo;
-	public int FriendEnterRoomFlg;
+	public bool FriendEnterRoomFlg;
 	public bool Enable;
 	public int HousingExp;
 	public int HousingLevel;

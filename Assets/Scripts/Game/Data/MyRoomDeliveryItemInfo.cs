@@ -8,6 +8,11 @@ public class MyRoomDeliveryItemInfo
 	{
 	}
 
+	/// <summary>A single item.</summary>
+	public MyRoomDeliveryItemInfo(long uniqueItemId) : this(uniqueItemId, 1)
+	{
+	}
+
 	public MyRoomDeliveryItemInfo(long uniqueItemId, int itemCount)
 	{
 		UniqueItemId = uniqueItemId;

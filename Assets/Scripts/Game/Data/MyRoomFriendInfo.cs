@@ -4,4 +4,14 @@ public class MyRoomFriendInfo
 	public int CharacterNo;
 	public int MyRoomType;
 	public bool Enable;
+	public string CharacterName;
+	public byte JobNo;
+	public short Level;
+	public bool Logined;
+
+	/// <summary>The friend as the character bars show one.</summary>
+	public FriendInfo GetFriendInfo()
+	{
+		return new FriendInfo { inCharaNo = CharacterNo, inCharaName = CharacterName, inJobNo = JobNo, inLevel = Level, inLogined = Logined };
+	}
 }

@@ -15,4 +15,9 @@ public struct PvpRoomInfo
 	public bool has_password;
 	public int waitTime_sec;
 	public int duration_sec;
+	/// <summary>Seconds left of the room's play time.</summary>
+	public int rest_time_sec;
+	public int map_no;
+	/// <summary>Members a team can hold.</summary>
+	public int team_capacity;
 }

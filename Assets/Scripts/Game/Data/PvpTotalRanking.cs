@@ -11,5 +11,6 @@ public struct PvpTotalRanking
 	public int sort_index;
 	public int league_rank;
 	public int league_RankingRank;
-	public int league_response;
+	/// <summary>The character has a league rank (shown only while a league runs).</summary>
+	public bool league_response;
 }

@@ -2,7 +2,7 @@
 public struct QuestWorldServerStatusInfo
 {
 	public int quest_id;
-	public int force_start;
+	public bool force_start;
 	/// <summary>Players who have joined the group raid of the quest.</summary>
 	public int graid_join_num;
 }

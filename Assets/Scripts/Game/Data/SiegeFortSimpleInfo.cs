@@ -4,7 +4,7 @@ public struct SiegeFortSimpleInfo
 	public int owner_allience_no;
 	public int fort_no;
 	public int owner_guild_no;
-	public int owner_change_time;
-	public int battle_rest_time;
+	public System.DateTime owner_change_time;
+	public System.TimeSpan battle_rest_time;
 	public string owner_guild_name;
 }

@@ -1,7 +1,7 @@
 /// <summary>Data carried in server replies and requests; fields as the callers read them.</summary>
 public class TechnicalBattleResult
 {
-	public int addCampaignReward;
+	public AddCampaignReward addCampaignReward;
 	public int best_score;
 	public int reward_exp;
 	public int reward_money;

@@ -4,5 +4,5 @@ public class UserRaidItemInfo
 	public int id;
 	public int num;
 	public int unique_id;
-	public int send_bag;
+	public bool send_bag;
 }

@@ -20,4 +20,7 @@ public struct WvwSimpleCopyCharacterInfo
 	public int team_no;
 	/// <summary>How many times the team may still be changed.</summary>
 	public int count_of_team_no_changeable;
+	/// <summary>The copy's character number, and the siege field it stands on.</summary>
+	public int player_no;
+	public int field_no;
 }

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>Base of QuestUtil: checks on a quest's master data that the quest screens share.</summary>
 public class QuestUtilBase
@@ -17,5 +18,11 @@ public class QuestUtilBase
 	public static bool CheckTribeDependQuest(QuestElement quest)
 	{
 		return quest != null && quest.feature_nos != null && quest.feature_nos.Length > 0;
+	}
+
+	/// <summary>Forgets the guerrilla quest accept notice kept for a character (per player number, like UserRaidUtil's).</summary>
+	public static void GuerrillaAcceptNotifyClear(int playerNo)
+	{
+		PlayerPrefs.DeleteKey("GuerrillaAcceptNotify_" + playerNo);
 	}
 }

@@ -15,7 +15,9 @@ public class AppTutorialMovieElement
 	public string[] expression;
 	public int[] expressionType;
 	public int id;
+	/// <summary>Player level from which the movie is offered (outside Japanese, always).</summary>
+	public int neglectLevel;
 	public int notClear;
-	public int[] openEvent;
+	public bool[] openEvent;
 	public string path;
 }

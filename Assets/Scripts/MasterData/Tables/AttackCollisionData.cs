@@ -9,4 +9,7 @@ public class AttackCollisionData : MasterTable<AttackCollisionData, AttackCollis
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class AttackCollisionElement
 {
+	public int hit_area_no;
+	/// <summary>1 when the area hits the target the skill is aimed at (AutoQuestController).</summary>
+	public int hit_target;
 }

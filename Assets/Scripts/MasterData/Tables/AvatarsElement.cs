@@ -4,5 +4,5 @@ using System.Collections.Generic;
 /// <summary>Data the callers read (its fields as they use them).</summary>
 public class AvatarsElement
 {
-	public int avatarDisplay;
+	public AvatarDisplay avatarDisplay;
 }

@@ -61,4 +61,12 @@ public class BuffExElement
 	public int effect_time;
 	public int effect_type;
 	public int effect_value;
+	/// <summary>How the effect reads to the player, with {0} for effect_value (for example "EXP +{0}%").</summary>
+	public string effect_text = string.Empty;
+
+	/// <summary>The effect as text, its value filled in.</summary>
+	public string GetStringEffect()
+	{
+		return string.Format(effect_text, effect_value);
+	}
 }

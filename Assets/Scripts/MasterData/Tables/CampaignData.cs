@@ -11,10 +11,10 @@ public class CampaignElement
 {
 	public string description;
 	public System.DateTime endDate;
-	public System.DateTime endTutorialCleardDate;
+	public string endTutorialCleardDate;
 	public int id;
 	public string name;
 	public System.DateTime startDate;
-	public System.DateTime startTutorialCleardDate;
+	public string startTutorialCleardDate;
 	public string url;
 }

@@ -35,13 +35,22 @@ public class ChallengeDungeonElement
 		KEY_ITEM,
 	}
 
-	public class Week
+	/// <summary>The day a dungeon opens on: DayOfWeek + 1 (Sunday is 1); NONE opens every day.</summary>
+	public enum Week
 	{
+		NONE = 0,
+		SUNDAY = 1,
+		MONDAY = 2,
+		TUESDAY = 3,
+		WEDNESDAY = 4,
+		THURSDAY = 5,
+		FRIDAY = 6,
+		SATURDAY = 7,
 	}
 
 	public int campaignId;
 	public Category category;
-	public int consumeType;
+	public ConsumeType consumeType;
 	public System.DateTime dispEndDate;
 	public string dispMessage;
 	public System.DateTime dispStartDate;
@@ -63,7 +72,8 @@ public class ChallengeDungeonElement
 	public bool isWorldBossQuest;
 	public bool isWorldQuest;
 	public int jexpMagnification;
-	public int key_dungeon_id;
+	/// <summary>Dungeons that must be cleared before this one opens (0 entries are ignored).</summary>
+	public int[] key_dungeon_id = new int[0];
 	public int key_item_no;
 	public int limit_reincarnation_count_min;
 	public int limit_time;
@@ -73,8 +83,10 @@ public class ChallengeDungeonElement
 	public int open_fee_scale;
 	public int person_num;
 	public bool pet_box_check;
-	public int portal_effect_not_release;
-	public int portal_effect_release;
+	public string portal_effect_not_release;
+	public string portal_effect_release;
+	/// <summary>Where the exit portal of the reward room appears.</summary>
+	public UnityEngine.Vector3 portal_pop_pos;
 	public int shop_no;
 	public bool show;
 	public int special_trigger;
@@ -85,5 +97,5 @@ public class ChallengeDungeonElement
 	public string start_time_hm;
 	public string supposition_inspection;
 	public int use_dp;
-	public int week;
+	public Week week;
 }

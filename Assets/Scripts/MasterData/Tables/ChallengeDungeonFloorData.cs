@@ -10,6 +10,12 @@ public class ChallengeDungeonFloorData : MasterTable<ChallengeDungeonFloorData, 
 		return Array.Find(elements, r => r.dungeon_no == dungeon_no && r.floor_id == floor_id);
 	}
 
+	/// <summary>Every floor of a challenge dungeon, in file order (empty when there is none).</summary>
+	public new ChallengeDungeonFloorElement[] Find(long dungeon_no)
+	{
+		return Array.FindAll(elements, r => r.dungeon_no == dungeon_no);
+	}
+
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -24,6 +30,7 @@ public class ChallengeDungeonFloorElement
 	}
 
 	public DestFloor[] dest_floors = new DestFloor[0];
+	public int field_no;
 	public int floor_id;
 	public int level;
 	public int limit_time;

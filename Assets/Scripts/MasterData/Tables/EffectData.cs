@@ -29,6 +29,12 @@ public class EffectData : MasterTable<EffectData, EffectElement>
 		return FindAll(row => row.load_timing == EffectElement.LoadTiming.AfterLoad);
 	}
 
+	/// <summary>The effects a PvP field needs loaded ahead.</summary>
+	public List<EffectElement> GetNecessaryPvPEffects()
+	{
+		return FindAll(row => row.necessary_pvp);
+	}
+
 	/// <summary>The index in elements of the effect, or -1.</summary>
 	public int findIndex(string effectId)
 	{
@@ -55,4 +61,6 @@ public class EffectElement
 	}
 
 	public LoadTiming load_timing;
+	/// <summary>Loaded ahead on every PvP field.</summary>
+	public bool necessary_pvp;
 }

@@ -25,6 +25,15 @@ public class EmotionData : MasterTable<EmotionData, EmotionElement>
 		return emotion != null && (!releasedOnly || emotion.released || IsDebugEmotionMode) ? emotion : null;
 	}
 
+	/// <summary>Marks each emotion of the account's unlocked list.</summary>
+	public void IsReleaseCheck(int[] emotionNos)
+	{
+		foreach (int emotionNo in emotionNos)
+		{
+			IsReleaseCheck(emotionNo);
+		}
+	}
+
 	/// <summary>Marks an emotion the account has unlocked.</summary>
 	public void IsReleaseCheck(long emotionNo)
 	{
@@ -62,4 +71,19 @@ public class EmotionElement
 	public string script;
 	public bool weapon_Disp;
 	public int weapon_category;
+	/// <summary>Quest that must be cleared before the emotion is listed (0: none).</summary>
+	public int clear_quest;
+	/// <summary>Effects (EmotionEffectData) of which one plays when the emotion starts.</summary>
+	public int[] start_effect_ids = new int[0];
+
+	/// <summary>The start effect a random value picks (the same value picks the same effect); null when none.</summary>
+	public EmotionEffectElement GetRandomStartEffect(int random_value)
+	{
+		if (start_effect_ids == null || start_effect_ids.Length == 0)
+		{
+			return null;
+		}
+		int index = (random_value % start_effect_ids.Length + start_effect_ids.Length) % start_effect_ids.Length;
+		return GlobalResources.GLOBAL_RESOURCES.emotionEffectData.find(start_effect_ids[index]);
+	}
 }

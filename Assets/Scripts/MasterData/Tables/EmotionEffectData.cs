@@ -9,6 +9,6 @@ public class EmotionEffectData : MasterTable<EmotionEffectData, EmotionEffectEle
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class EmotionEffectElement
 {
-	public int effect_id;
+	public string effect_id;
 	public int play_time;
 }

@@ -10,7 +10,7 @@ public class EquipmentData : MasterTable<EquipmentData, EquipElementData>
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class EquipElementData
 {
-	public int equipElement;
-	public int itemInfo;
-	public int uniqueID;
+	public ItemElement equipElement;
+	public ItemInfo itemInfo;
+	public long uniqueID;
 }

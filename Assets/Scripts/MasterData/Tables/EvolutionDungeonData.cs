@@ -6,6 +6,9 @@ public class EvolutionDungeonData : MasterTable<EvolutionDungeonData, EvolutionD
 {
 	/// <summary>Every row of the key (rows may share a key).</summary>
 	public EvolutionDungeonElement[] findList(long key) { return FindKeyArray(key); }
+
+	/// <summary>Every row for which match holds.</summary>
+	public EvolutionDungeonElement[] findList(Predicate<EvolutionDungeonElement> match) { return Array.FindAll(elements, match); }
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -31,7 +34,7 @@ public class EvolutionDungeonElement
 	}
 
 	public bool OfflineOnly;
-	public int consumeType;
+	public ConsumeType consumeType;
 	public int dungeon_id;
 	public string dungeon_name;
 	public string end_time;
@@ -39,7 +42,8 @@ public class EvolutionDungeonElement
 	public int field_no;
 	public int hide;
 	public bool isPermitLocale;
-	public int key_dungeon_id;
+	/// <summary>Dungeons (mission numbers) that must be cleared first; 0 entries are empty.</summary>
+	public int[] key_dungeon_id;
 	public int key_item_no;
 	public int limit_reincarnation_count_min;
 	public int limit_time;
@@ -50,6 +54,6 @@ public class EvolutionDungeonElement
 	public string start_time_hm;
 	public string supposition_inspection;
 	public Tag tag;
-	public bool use_dp;
-	public int week;
+	public int use_dp;
+	public Week week;
 }

@@ -22,6 +22,27 @@ public class FieldData : MasterTable<FieldData, FieldElement>
 		return Array.Find(elements, field => field.parent_field_no == fieldNo) ?? find(fieldNo);
 	}
 
+	/// <summary>Number of fields in the table.</summary>
+	public int elementCount
+	{
+		get { return element_count; }
+	}
+
+	/// <summary>A field of the table as walked by foreach (its row in data).</summary>
+	public class Row
+	{
+		public FieldElement data;
+	}
+
+	/// <summary>The fields by field_no, in the order of the file.</summary>
+	public IEnumerator<KeyValuePair<int, Row>> GetEnumerator()
+	{
+		foreach (FieldElement field in elements)
+		{
+			yield return new KeyValuePair<int, Row>(field.field_no, new Row { data = field });
+		}
+	}
+
 	public bool IsInternationalSpecialMap(long fieldNo)
 	{
 		FieldElement field = find(fieldNo);
@@ -40,6 +61,8 @@ public class FieldElement
 	public int capacity;
 	/// <summary>Path of the field's height map (compared with FieldSpecials.hightMapPath).</summary>
 	public string hightMap;
+	/// <summary>Name of the field's screenshot image set (ScreenshotResources/Field/).</summary>
+	public string imageSetName;
 	public int parent_field_no;
 	public bool is_international_special_map;
 	public string bgm_name;
@@ -56,4 +79,8 @@ public class FieldElement
 	public bool is_revive;
 	public string landscape;
 	public int userraid_start;
+	/// <summary>Auto hunting may run on the field.</summary>
+	public bool auto_hunt_available;
+	/// <summary>Radius around a generation point within which monsters appear.</summary>
+	public float genTentativeRadius;
 }

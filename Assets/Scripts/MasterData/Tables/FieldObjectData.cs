@@ -15,6 +15,31 @@ public class FieldObjectData : MasterTable<FieldObjectData, FieldObjectElement>
 		public FieldObjectElement[] might_elements;
 	}
 
+	/// <summary>
+	/// The resources of the map's objects that are placed or may still appear at now_time, each
+	/// once. The objects' resources have no low-quality variant, so map_suffix changes nothing.
+	/// </summary>
+	public string[] GetResourcePaths(int map_no, DateTime now_time, string map_suffix)
+	{
+		FieldObjects objects = FindAll(map_no, now_time);
+		var paths = new List<string>();
+		foreach (FieldObjectElement row in objects.placement_elements)
+		{
+			if (!string.IsNullOrEmpty(row.resource_path) && !paths.Contains(row.resource_path))
+			{
+				paths.Add(row.resource_path);
+			}
+		}
+		foreach (FieldObjectElement row in objects.might_elements)
+		{
+			if (!string.IsNullOrEmpty(row.resource_path) && !paths.Contains(row.resource_path))
+			{
+				paths.Add(row.resource_path);
+			}
+		}
+		return paths.ToArray();
+	}
+
 	/// <summary>The map's objects that have not passed their end time at now_time.</summary>
 	public FieldObjects FindAll(int map_no, DateTime now_time)
 	{
@@ -43,11 +68,11 @@ public class FieldObjectElement
 	public int controller;
 	public int element;
 	public string icon_name;
-	public int position;
+	public UnityEngine.Vector3 position;
 	public int quest_id;
 	public int quest_state;
 	public string resource_path;
-	public int rotation;
+	public UnityEngine.Quaternion rotation;
 	public int map_no;
 	/// <summary>The time the object shows from and the time it goes (DateTime.MinValue / MaxValue: none).</summary>
 	public DateTime start_time = DateTime.MinValue;

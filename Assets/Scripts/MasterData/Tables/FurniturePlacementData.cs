@@ -25,5 +25,8 @@ public class FurniturePlacementElement
 	public int category;
 	public int number_placed;
 	public int angle;
-	public int position;
+	public UnityEngine.Vector3 position;
+	/// <summary>Where the camera looks at the place from: its position and its pitch.</summary>
+	public UnityEngine.Vector3 camera_position;
+	public float camera_rotate_x;
 }

@@ -25,4 +25,10 @@ public struct GuardianData
 	public int uid;
 	public int weapon_min_atk;
 	public int weapon_min_magatk;
+
+	/// <summary>A copy of the list of the reply (empty when it has none).</summary>
+	public static GuardianData[] Create(GuardianData[] list)
+	{
+		return (list != null) ? (GuardianData[])list.Clone() : new GuardianData[0];
+	}
 }

@@ -83,7 +83,7 @@ public class GuideLineElement
 	public int[][] conditionIdList = new int[0][];
 	public ConditionType conditionType;
 	public int guideID;
-	public int lineColor;
+	public UnityEngine.Color lineColor;
 	public string makerEffectName;
 	public string missionDescText;
 	public int[] showFieldsNo;

@@ -47,6 +47,6 @@ public class GuildGuardianFacilityElement
 	public int rank;
 	public int scale;
 	public int type;
-	public string[] value;
+	public int value;
 	public int y_correction;
 }

@@ -4,6 +4,11 @@ using System.Collections.Generic;
 /// <summary>GlobalResources.guildGuardianFacilityExpData: rows of GuildGuardianFacilityExpElement, found by the first column of the file.</summary>
 public class GuildGuardianFacilityExpData : MasterTable<GuildGuardianFacilityExpData, GuildGuardianFacilityExpElement>
 {
+	/// <summary>The rows whose item gives exp to a facility of the type.</summary>
+	public List<GuildGuardianFacilityExpElement> find(int facilityType)
+	{
+		return FindAll(element => element.GetExp(facilityType) > 0);
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>

@@ -4,6 +4,16 @@ using System.Collections.Generic;
 /// <summary>GlobalResources.guildRoomFacilityData: rows of GuildRoomFacilityElement, found by the first column of the file.</summary>
 public class GuildRoomFacilityData : MasterTable<GuildRoomFacilityData, GuildRoomFacilityElement>
 {
+	/// <summary>The section table (GuildRoomFacilityLevelUpData) of a facility's plot kind; 0 when there is none.</summary>
+	public int GetSectionID(int facility_id, int farm_kind)
+	{
+		GuildRoomFacilityElement facility = find(facility_id);
+		if (facility == null || facility.section_ids == null || farm_kind < 0 || farm_kind >= facility.section_ids.Length)
+		{
+			return 0;
+		}
+		return facility.section_ids[farm_kind];
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -17,6 +27,8 @@ public class GuildRoomFacilityElement
 	public int min_rental_day;
 	public string name;
 	public int type;
+	/// <summary>Section table of each plot kind, indexed by Farm_Kind.</summary>
+	public int[] section_ids = new int[0];
 
 	/// <summary>The highest level of the facility's level-up table that exp reaches; null when it reaches none.</summary>
 	public GuildRoomFarmLevelUpElement GetLevelUpTableInExp(int exp)

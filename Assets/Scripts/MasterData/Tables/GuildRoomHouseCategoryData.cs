@@ -10,7 +10,9 @@ public class GuildRoomHouseCategoryData : MasterTable<GuildRoomHouseCategoryData
 public class GuildRoomHouseCategoryElement
 {
 	public int category;
-	public System.DateTime end_date;
+	/// <summary>Period the category is offered in (no value: no limit).</summary>
+	public System.DateTime? start_date;
+	public System.DateTime? end_date;
 	public int key_item_id;
 	public int material_stone;
 	public int material_wood;

@@ -16,5 +16,5 @@ public class GuildRoomHouseLevelUpElement
 	public int stone_max;
 	public int wood_max;
 	public int level;
-	public bool use_gp_max;
+	public int use_gp_max;
 }

@@ -36,7 +36,7 @@ public class GuildSkillElement
 	}
 
 	public int available_loguin_num;
-	public bool cost_point;
+	public int cost_point;
 	public short effect_kind;
 	public int effect_level;
 	public int effect_value;
@@ -46,5 +46,5 @@ public class GuildSkillElement
 	public string skill_name;
 	public int skill_no;
 	public int skill_type;
-	public bool use_cost_point;
+	public int use_cost_point;
 }

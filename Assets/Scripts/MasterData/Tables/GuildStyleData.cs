@@ -14,9 +14,11 @@ public class GuildStyleElement
 	public int min_day;
 	public int max_day;
 	public int base_cost;
-	public int effect_value1;
-	public int effect_value2;
+	/// <summary>Effect rates of the style (0.05: 5%).</summary>
+	public float effect_value1;
+	public float effect_value2;
 	public string style_description;
 	public int style_no;
-	public int unlock_info;
+	/// <summary>The style and level that must be reached before this style can be used.</summary>
+	public StyleUnlockInfo unlock_info;
 }

@@ -11,4 +11,6 @@ public class ItemArousalData : MasterTable<ItemArousalData, ItemArousalsElement>
 public class ItemArousalsElement
 {
 	public int type;
+	/// <summary>Lowest equipment rank the orb awakens (6 plus the awakenings already made).</summary>
+	public int rank;
 }

@@ -34,6 +34,35 @@ public class ItemData : MasterTable<ItemData, ItemElement>
 		return item != null && item.isTwoHandWeapon;
 	}
 
+	/// <summary>The fixed element of an item type (its itemElement column); None for no item.</summary>
+	public static ElementType GetElementType(ItemElement item)
+	{
+		return item == null ? ElementType.None : (ElementType)item.itemElement;
+	}
+
+	public ElementType GetElementType(long itemNo)
+	{
+		return GetElementType(find(itemNo));
+	}
+
+	/// <summary>The items for which match(the item itemNo, candidate) holds; empty when itemNo is not an item.</summary>
+	public List<ItemElement> findAll(long itemNo, Func<ItemElement, ItemElement, bool> match)
+	{
+		ItemElement baseItem = find(itemNo);
+		return baseItem == null ? new List<ItemElement>() : FindAll(item => match(baseItem, item));
+	}
+
+	/// <summary>
+	/// Whether candidate is a higher-level variant of baseItem: the same name, kind and sub kind at a
+	/// higher item level.
+	/// </summary>
+	public bool hasUpperItemsLevel(ItemElement baseItem, ItemElement candidate)
+	{
+		return baseItem != null && candidate != null && candidate.itemNo != baseItem.itemNo
+			&& candidate.jpName == baseItem.jpName && candidate.itemKind == baseItem.itemKind
+			&& candidate.itemsubKind == baseItem.itemsubKind && candidate.itemLv > baseItem.itemLv;
+	}
+
 	/// <summary>The items are read with the table, so there is nothing to wait for.</summary>
 	public System.Collections.IEnumerator WaitLoadItemInfo()
 	{
@@ -51,7 +80,7 @@ public class ItemData : MasterTable<ItemData, ItemElement>
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
-public class ItemElement : ItemElementBase
+public partial class ItemElement : ItemElementBase
 {
 	/// <summary>Groups an item belongs to (item_group holds them as bits; an item may be in several).</summary>
 	[System.Flags]
@@ -233,7 +262,8 @@ public class ItemElement : ItemElementBase
 	public string pet_name;
 	public int pet_no;
 	public int rank;
-	public bool rare;
+	/// <summary>Rarity rank (compared with the gacha and sell-filter thresholds).</summary>
+	public int rare;
 	public int released_character_no;
 	public string script;
 	public int sellPrice;

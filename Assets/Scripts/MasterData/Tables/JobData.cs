@@ -75,8 +75,8 @@ public class JobData : MasterTable<JobData, JobElement>
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class JobElement
 {
-	public int basicAvatarDisplayMan;
-	public int basicAvatarDisplayWoman;
+	public AvatarDisplay basicAvatarDisplayMan;
+	public AvatarDisplay basicAvatarDisplayWoman;
 	public int defAttackSkillNo;
 	public string descript;
 	public int formerJobId;
@@ -90,5 +90,5 @@ public class JobElement
 	public string name;
 	public string shortname;
 	public int skillItem;
-	public int weaponCategory;
+	public byte weaponCategory;
 }

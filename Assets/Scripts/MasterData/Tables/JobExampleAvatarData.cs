@@ -9,5 +9,5 @@ public class JobExampleAvatarData : MasterTable<JobExampleAvatarData, JobExample
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class JobExampleAvatarElement
 {
-	public int avatarDisplay;
+	public AvatarDisplay avatarDisplay;
 }

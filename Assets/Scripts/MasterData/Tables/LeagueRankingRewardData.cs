@@ -6,6 +6,12 @@ public class LeagueRankingRewardData : MasterTable<LeagueRankingRewardData, Leag
 {
 	/// <summary>Every row of the key (rows may share a key).</summary>
 	public LeagueRankingRewardElement[] findArray(long key) { return FindKeyArray(key); }
+
+	/// <summary>The rows of a league and ranking, in file order.</summary>
+	public LeagueRankingRewardElement[] findArray(LeagueRankingRewardElement.LEAGUE_MODE league, LeagueRankingRewardElement.RANKING_MODE ranking)
+	{
+		return Array.FindAll(elements, r => r.league_mode == league && r.ranking_mode == ranking);
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -22,6 +28,8 @@ public class LeagueRankingRewardElement
 		TOTAL,
 	}
 
+	public LEAGUE_MODE league_mode;
+	public RANKING_MODE ranking_mode;
 	public int gacha_ticket;
 	public int gain_gp;
 	public bool isGvReward;

@@ -12,4 +12,12 @@ public class MonsterCollectsElement
 {
 	public int monster_no;
 	public string mesh_name;
+	/// <summary>Row of previewSettingData the book's preview camera uses.</summary>
+	public int preview_setting;
+
+	/// <summary>The preview camera setting of the monster; null when it has none.</summary>
+	public PreviewSettingElement GetPreviewElement()
+	{
+		return GlobalResources.GLOBAL_RESOURCES.previewSettingData.Find(preview_setting);
+	}
 }

@@ -10,6 +10,8 @@ public class MonsterDropTable : MasterTable<MonsterDropTable, MonsterDropElement
 public class MonsterDropElement
 {
 	public List<int> itemList;
+	/// <summary>How many kinds of item the monster drops (the book shows the ones not found yet as unknown).</summary>
+	public int item_kind_num;
 	public int item_id1;
 	public int item_id2;
 	public int item_id3;

@@ -26,7 +26,7 @@ public class MyRoomFurniturePlacementElement
 	public int category;
 	public int number_placed;
 	public int angle;
-	public int camera_position;
+	public UnityEngine.Vector3 camera_position;
 	public int camera_rotate_x;
-	public int position;
+	public UnityEngine.Vector3 position;
 }

@@ -10,10 +10,21 @@ public class MyRoomModelRoomData : MasterTable<MyRoomModelRoomData, MyRoomModelR
 		MyRoomModelRoomElement row = find(fieldNo);
 		return row != null ? row.acshop_product_id : 0;
 	}
+
+	/// <summary>The model rooms offered at the time, in table order.</summary>
+	public MyRoomModelRoomElement[] FindAll(DateTime now)
+	{
+		return Array.FindAll(elements, r => (!r.start_date.HasValue || r.start_date.Value <= now) && (!r.end_date.HasValue || now < r.end_date.Value));
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class MyRoomModelRoomElement
 {
+	/// <summary>Field of the model room (the key of the row).</summary>
+	public int field_no;
 	public int acshop_product_id;
+	/// <summary>Period the room is shown in (no value: no limit).</summary>
+	public DateTime? start_date;
+	public DateTime? end_date;
 }

@@ -4,6 +4,15 @@ using System.Collections.Generic;
 /// <summary>GlobalResources.myRoomRecipeData: rows of MyRoomRecipeElement, found by the first column of the file.</summary>
 public class MyRoomRecipeData : MasterTable<MyRoomRecipeData, MyRoomRecipeElement>
 {
+	/// <summary>
+	/// The recipes of a category the player can make now: open at the housing level, and either
+	/// already being delivered for or with the material the player holds enough of.
+	/// </summary>
+	public MyRoomRecipeElement[] FindAll(int category_id, int housing_level, MyRoomRecipeElement.MaterialInfo[] owned_items, int[] delivery_recipes)
+	{
+		return Array.FindAll(elements, r => r.category == category_id && r.release_level <= housing_level
+			&& (Array.IndexOf(delivery_recipes, r.id) >= 0 || r.HasMaterial(owned_items)));
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -26,6 +35,19 @@ public class MyRoomRecipeElement
 		public int uniqueID;
 		public int[] warehouse_items;
 		public int wood_amount;
+		/// <summary>A material and how many of it a recipe needs (or the player has).</summary>
+		public int item_id;
+		public int item_amount;
+
+		public MaterialInfo()
+		{
+		}
+
+		public MaterialInfo(int item_id, int item_amount)
+		{
+			this.item_id = item_id;
+			this.item_amount = item_amount;
+		}
 	}
 
 	public int category;
@@ -35,5 +57,24 @@ public class MyRoomRecipeElement
 	public int create_time;
 	public int id;
 	public int material_item_count;
-	public int material_items;
+	/// <summary>Materials the recipe needs (item and amount); the first material_item_count are used.</summary>
+	public MaterialInfo[] material_items = new MaterialInfo[0];
+	/// <summary>Housing level from which the recipe is open.</summary>
+	public int release_level;
+
+	/// <summary>The player holds every material of the recipe in the amount it needs.</summary>
+	public bool HasMaterial(MaterialInfo[] owned_items)
+	{
+		int count = Math.Min(material_item_count, material_items.Length);
+		for (int i = 0; i < count; ++i)
+		{
+			MaterialInfo need = material_items[i];
+			MaterialInfo owned = Array.Find(owned_items, m => m.item_id == need.item_id);
+			if (owned == null || owned.item_amount < need.item_amount)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
 }

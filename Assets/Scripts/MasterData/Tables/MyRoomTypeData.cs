@@ -14,4 +14,8 @@ public class MyRoomTypeElement
 	public string description;
 	public int myroom_type_id;
 	public string type_name;
+	/// <summary>Field of the room, field used while editing its layout, and the room size (MyRoomSizeData).</summary>
+	public int field_id;
+	public int edit_field_id;
+	public int room_size_id;
 }

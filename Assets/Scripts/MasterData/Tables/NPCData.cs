@@ -12,6 +12,19 @@ public class NPCData : MasterTable<NPCData, NPCElement>
 		return FindAll(npc => npc.fieldNo == fieldNo && npc.npcType == npcType);
 	}
 
+	/// <summary>The first NPC of a field of the NPC type that keeps the shop (shop 0: any).</summary>
+	public NPCElement findByFieldAndNpcType(long fieldNo, long shopNo, NPCType npcType)
+	{
+		List<NPCElement> found = FindAll(npc => npc.fieldNo == fieldNo && npc.npcType == (int)npcType && (shopNo == 0 || npc.ContainShopNo(shopNo)));
+		return found.Count > 0 ? found[0] : null;
+	}
+
+	/// <summary>The NPCs of a shop and NPC type.</summary>
+	public List<NPCElement> find(long shopNo, NPCType npcType)
+	{
+		return find(shopNo, (long)npcType);
+	}
+
 	/// <summary>The NPCs of a shop and NPC type.</summary>
 	public List<NPCElement> find(long shopNo, long npcType)
 	{
@@ -46,7 +59,7 @@ public class NPCElement
 	public int npcNo;
 	public int npcType;
 	public int objType;
-	public int position;
+	public UnityEngine.Vector3 position;
 	public bool receive_damage;
 	public string resident_effect_id;
 	public int shopNo;
@@ -55,7 +68,7 @@ public class NPCElement
 	public int showLevel;
 	public int tall;
 	public string tap_start_motion_name;
-	public string textType;
+	public NpcTextType textType;
 	public string[] value;
 	/// <summary>Shops the NPC runs besides shopNo.</summary>
 	public int[] shopNos = new int[0];

@@ -22,6 +22,22 @@ public class NpcTextData : MasterTable<NpcTextData, NpcTextElement>
 		return row == null || row.texts.Length == 0 ? string.Empty : row.texts[random.Next(row.texts.Length)];
 	}
 
+	/// <summary>
+	/// The text of a row (by its text id) for a progress in percent: the row's texts are the stages
+	/// in order, spread evenly over 0 to 100 (with 4 texts, 75 gives the last); past 100 the last
+	/// stays. Empty when the row is missing or has no texts.
+	/// </summary>
+	public string GetRandomText(string textId, int percent)
+	{
+		NpcTextElement row = Find(textId);
+		if (row == null || row.texts.Length == 0)
+		{
+			return string.Empty;
+		}
+		int stage = Math.Min(Math.Max(percent, 0) * row.texts.Length / 100, row.texts.Length - 1);
+		return row.texts[stage];
+	}
+
 	private readonly Random random = new Random();
 }
 

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>Data the callers read (its fields as they use them).</summary>
+/// <summary>
+/// The player's standing in the tournament (OGvGGetAffTable): entries left (possTimes), the last
+/// result (rec, charName), whether the final was seen (final_flg 0: not yet) and the team.
+/// </summary>
 public class OGvGGetAffTableData
 {
 	public string charName;
@@ -9,4 +12,24 @@ public class OGvGGetAffTableData
 	public int possTimes;
 	public int rec;
 	public string team_name;
+	public ServerApiResult result;
+
+	public OGvGGetAffTableData()
+	{
+	}
+
+	/// <summary>From the reply (its record, when it carries one) and its result.</summary>
+	public OGvGGetAffTableData(PacketReceiveInfo receiveInfo, ServerApiResult result)
+	{
+		OGvGGetAffTableResponse response = receiveInfo != null ? receiveInfo.packet as OGvGGetAffTableResponse : null;
+		if (response != null && response.info != null)
+		{
+			charName = response.info.charName;
+			final_flg = response.info.final_flg;
+			possTimes = response.info.possTimes;
+			rec = response.info.rec;
+			team_name = response.info.team_name;
+		}
+		this.result = result;
+	}
 }

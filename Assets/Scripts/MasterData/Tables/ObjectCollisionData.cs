@@ -10,5 +10,5 @@ public class ObjectCollisionData : MasterTable<ObjectCollisionData, ObjectCollis
 public class ObjectCollisionElement
 {
 	public bool friend_collision;
-	public int shape;
+	public UnityEngine.Vector3 shape;
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>Data the callers read (its fields as they use them).</summary>
-public class OfficialPvPteamMemberData
+public struct OfficialPvPteamMemberData
 {
 	public string charName;
 	public int char_no;
@@ -11,4 +11,9 @@ public class OfficialPvPteamMemberData
 	public int level;
 	public int rec;
 	public string team_name;
+
+	public static OfficialPvPteamMemberData[] Create(OfficialPvPteamMemberData[] members)
+	{
+		return (members != null) ? (OfficialPvPteamMemberData[])members.Clone() : new OfficialPvPteamMemberData[0];
+	}
 }

@@ -9,8 +9,9 @@ public class OfficialPvRulesData : MasterTable<OfficialPvRulesData, OfficialPvRu
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class OfficialPvRulesElement
 {
-	public int game_end_time;
-	public int game_start_time;
+	/// <summary>Daily start and end of play, as "HH:mm" (TimeSpan.Parse).</summary>
+	public string game_end_time;
+	public string game_start_time;
 	public UnityEngine.Vector3 portal1_pop_pos;
 	public UnityEngine.Vector3 portal2_pop_pos;
 	public int team_max_num;

@@ -12,4 +12,6 @@ public class PresetPvPElement
 {
 	public int id;
 	public string preset_name;
+	/// <summary>Job the preset is for.</summary>
+	public int job_id;
 }

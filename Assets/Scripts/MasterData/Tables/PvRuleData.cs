@@ -41,13 +41,21 @@ public class PvRuleElement
 	public bool isNotEditPassword;
 	public bool isNotEditPlayTime;
 	public bool isNotEditRoomName;
-	public bool isWatch;
+	public int isWatch;
 	public string jpDesc;
 	public string jpName;
-	public int[] killNumList;
-	public int[] limitTimeList;
-	public int[] mapList;
-	public int[] personNumList;
+	public List<int> killNumList;
+	public List<int> limitTimeList;
+	public List<int> mapList;
+	public List<int> personNumList;
+	/// <summary>False for a rule closed in this region's build (absent column: open).</summary>
+	public bool permit_locale = true;
 	public int shopNo;
 	public int teamType;
+
+	/// <summary>Whether rooms of this rule may be made and listed here.</summary>
+	public bool isPermitLocale()
+	{
+		return permit_locale;
+	}
 }

@@ -4,9 +4,13 @@ using System.Collections.Generic;
 /// <summary>GlobalResources.questData: rows of QuestElement, found by the first column of the file.</summary>
 public class QuestData : MasterTable<QuestData, QuestElement>
 {
-	public IEnumerable<QuestElement> GetEnumerable()
+	/// <summary>Every quest with its quest id, in table order.</summary>
+	public IEnumerable<KeyValuePair<int, QuestElement>> GetEnumerable()
 	{
-		return elements;
+		foreach (QuestElement quest in elements)
+		{
+			yield return new KeyValuePair<int, QuestElement>(quest.quest_id, quest);
+		}
 	}
 }
 
@@ -35,15 +39,21 @@ public class QuestElement
 		NOT,
 		OR,
 		SPECIAL_DEFEAT,
+		/// <summary>Reach a place (progress is kept by the server as graid_quest_progress).</summary>
+		ARRIVE,
+		/// <summary>Hand items over (the collect items are given up at the report).</summary>
+		DELIVER,
 	}
 
 	public int AutoAcceptQuestID;
 	public bool HasTransferMap;
 	public int accept_npc;
 	public int campaignId;
-	public int castData;
+	/// <summary>State the server sends about the quest (empty until it is sent).</summary>
+	public QuestCastData castData = new QuestCastData();
 	public int category;
-	public int dailyBossData;
+	/// <summary>The daily boss state of a world boss quest (null: not a daily boss).</summary>
+	public QuestDailyBossData dailyBossData;
 	public int defeat_field_no;
 	public System.DateTime dispEndDate;
 	public System.DateTime dispStartDate;
@@ -83,7 +93,8 @@ public class QuestElement
 	public int jexpMagnification;
 	public int level_upper_limit;
 	public int limit_reincarnation_count_min;
-	public int mapBossData;
+	/// <summary>The map boss state of a world boss quest (null: not a map boss).</summary>
+	public QuestMapBossData mapBossData;
 	public int moneyMagnification;
 	public int open_item_id;
 	public UnityEngine.Vector3 portalPos;
@@ -107,7 +118,8 @@ public class QuestElement
 	public QuestTargetInfo targetMob1 = new QuestTargetInfo();
 	public QuestTargetInfo targetMob2 = new QuestTargetInfo();
 	public QuestTargetInfo targetMob3 = new QuestTargetInfo();
-	public int target_items;
+	/// <summary>The items the quest asks for, in slot order (targetItem1..3).</summary>
+	public QuestTargetInfo[] target_items = new QuestTargetInfo[0];
 	public int transferMap;
 	public int trig_item_id;
 	public int trig_item_num;
@@ -126,6 +138,13 @@ public class QuestElement
 	/// <summary>Field to go back to from the quest's map; 0: none.</summary>
 	public int returnMap;
 	public bool isEnableOpenQuest;
+	/// <summary>Experience, job experience and money the quest rewards (a range when min differs from max).</summary>
+	public int rewardExpMin;
+	public int rewardExpMax;
+	public int rewardJexpMin;
+	public int rewardJexpMax;
+	public int rewardMoneyMin;
+	public int rewardMoneyMax;
 	public bool CanSuspendManually;
 
 	/// <summary>The quest's number (quest_id).</summary>
@@ -154,6 +173,101 @@ public class QuestElement
 	{
 		return isWorldBossQuest;
 	}
+
+	/// <summary>Open type names of the quest (OpenTypeFlag names joined by ','; empty: none).</summary>
+	public string openType;
+	/// <summary>Defend-report quests of the rebellion event (reported where they are defended, not at the NPC).</summary>
+	public bool isDefendReportRebellion;
+	/// <summary>Raid quests fought player against player.</summary>
+	public bool isPvPRaidQuest;
+	/// <summary>The event side of the quest (columns eventQuestData.*).</summary>
+	public EventQuestData eventQuestData = new EventQuestData();
+	/// <summary>Item the quest's clear lets the player evolve with (0: none).</summary>
+	public int evolution_id;
+	/// <summary>Item of the quest's evolution dungeon (0: none).</summary>
+	public int levolution_dungeon_id;
+	/// <summary>Set once the quest's first clear has been taken on this client.</summary>
+	public bool isFirstCleared;
+
+	/// <summary>The quest's master data: the row itself.</summary>
+	public QuestElement QuestData
+	{
+		get { return this; }
+	}
+
+	public QuestElement GetQuestData()
+	{
+		return this;
+	}
+
+	public EventQuestData GetEventQuestData()
+	{
+		return eventQuestData;
+	}
+
+	/// <summary>Raid quests whose number of joined players is polled (guerrilla raid limit quests).</summary>
+	public bool IsRaidJoin()
+	{
+		return isGuerrillaRaidLimitQuest;
+	}
+
+	public bool IsDefendReportRebellion()
+	{
+		return isDefendReportRebellion;
+	}
+
+	public bool IsPvPRaid()
+	{
+		return isPvPRaidQuest;
+	}
+
+	/// <summary>Whether the quest's open type names hold the type.</summary>
+	public bool IsOpenType(OpenType type)
+	{
+		return (EnumMaster<OpenTypeFlag>.Parse(openType) & (OpenTypeFlag)type) != 0;
+	}
+
+	/// <summary>Marks the first clear of the quest as taken.</summary>
+	public void ClearFirst()
+	{
+		isFirstCleared = true;
+	}
+}
+
+/// <summary>State of the quest the server sends with it.</summary>
+public class QuestCastData
+{
+	/// <summary>Whether the player may still join the raid.</summary>
+	public bool IsRaidJoin;
+}
+
+/// <summary>Open and close time of a quest.</summary>
+public class QuestOpenSchedule
+{
+	public System.DateTime start_at;
+	public System.DateTime end_at;
+}
+
+/// <summary>A map boss: when it is out and whether the player has defeated it.</summary>
+public class QuestMapBossData
+{
+	public QuestOpenSchedule openSchedule = new QuestOpenSchedule();
+	public Constant.MapBossBadge badge;
+}
+
+/// <summary>A daily boss: whether all its fights of the day are done and whether the player has defeated it.</summary>
+public class QuestDailyBossData
+{
+	/// <summary>0 while fights remain; otherwise the day's fights are all done.</summary>
+	public int allTimeComplete;
+	public Constant.MapBossBadge badge;
+}
+
+/// <summary>The event side of a quest.</summary>
+public class EventQuestData
+{
+	/// <summary>Number of raid clears the event asks for (text, as the event table keeps its counts).</summary>
+	public string raidTotal;
 }
 
 /// <summary>The reward of a quest's ranking (columns rankingReward.itemID, rankingReward.num).</summary>

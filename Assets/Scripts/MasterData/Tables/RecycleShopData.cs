@@ -6,6 +6,12 @@ public class RecycleShopData : MasterTable<RecycleShopData, RecycleShopElement>
 {
 	/// <summary>Every row of the key (rows may share a key).</summary>
 	public RecycleShopElement[] findArray(long key) { return FindKeyArray(key); }
+
+	/// <summary>The products that can be bought at the time now (see CheckBuy).</summary>
+	public RecycleShopElement[] findArray(DateTime now)
+	{
+		return Array.FindAll(elements, element => element.CheckBuy(ref now));
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -17,4 +23,10 @@ public class RecycleShopElement
 	public int itemID;
 	public int needPoint;
 	public int productID;
+
+	/// <summary>The product can be bought at the time: always, or until endDateTime when it is sold for a limited time.</summary>
+	public bool CheckBuy(ref System.DateTime now)
+	{
+		return !isLimitedTime || now <= endDateTime;
+	}
 }

@@ -9,6 +9,12 @@ public class RoutineCampaignData : MasterTable<RoutineCampaignData, RoutineCampa
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class RoutineCampaignElement
 {
+	/// <summary>The campaign's number (campaignId), as rooms and reports name the campaign.</summary>
+	public int UniqueID
+	{
+		get { return campaignId; }
+	}
+
 	public int campaignId;
 	public System.DateTime dispEndDate;
 	public System.DateTime dispStartDate;

@@ -10,7 +10,7 @@ public class SecondFeatureSettingData : MasterTable<SecondFeatureSettingData, Se
 public class SecondFeatureSettingElement
 {
 	public bool IsStoneUnlockOk;
-	public int[] needMasterJobIDList;
-	public int[] unlockItemDict;
+	public List<int> needMasterJobIDList;
+	public Dictionary<int, int> unlockItemDict;
 	public int unlockLevel;
 }

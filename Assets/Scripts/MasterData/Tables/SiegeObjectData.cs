@@ -6,7 +6,7 @@ public class SiegeObjectData : MasterTable<SiegeObjectData, SiegeObjectElement>
 {
 	public SiegeObjectElement FindByID(long key) { return find(key); }
 	/// <summary>The rows whose portalNo is the value.</summary>
-	public SiegeObjectElement[] FindByPortalNo(long value) { return FindByColumn("portalNo", value); }
+	public List<SiegeObjectElement> FindByPortalNo(long value) { return new List<SiegeObjectElement>(FindByColumn("portalNo", value)); }
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -15,7 +15,7 @@ public class SiegeObjectElement
 	public int fieldNo;
 	public int id;
 	public int portalNo;
-	public int pos;
+	public UnityEngine.Vector3 pos;
 	public int rot;
 	public string var_name;
 }

@@ -21,7 +21,7 @@ public class SkillElement
 	public float min_range;
 	public float max_range;
 	public float adjustment_length;
-	public int adjustment_target;
+	public byte adjustment_target;
 	public int adjustment_type;
 	public int black_out_time;
 	public int camera_shake_id;
@@ -34,7 +34,21 @@ public class SkillElement
 	public int[] hit_group_no;
 	public int invoke_time;
 	public string script;
-	public int[] skill_motion_by_weapon;
+	public SkillMotionElement[] skill_motion_by_weapon;
+	/// <summary>The motion for the equipped weapon category (the table holds one per category; the
+	/// first stands in for a category it lacks). A dual-weapon pairing shares its category's motion.</summary>
+	public SkillMotionElement get_skill_motion_by_weapon(byte weapon_category, byte dual_weapon_type)
+	{
+		if (skill_motion_by_weapon == null || skill_motion_by_weapon.Length == 0)
+		{
+			return null;
+		}
+		if (weapon_category < skill_motion_by_weapon.Length && skill_motion_by_weapon[weapon_category] != null)
+		{
+			return skill_motion_by_weapon[weapon_category];
+		}
+		return skill_motion_by_weapon[0];
+	}
 	public int skill_no;
 	public int skill_type;
 	public int spellcasting_time;

@@ -24,6 +24,12 @@ public class SkillItemData : MasterTable<SkillItemData, SkillItemElement>
 		SkillItemElement b = find(otherSkillItemNo);
 		return a != null && b != null && a.base_skill_item_no == b.base_skill_item_no;
 	}
+
+	/// <summary>The skills every job starts with (IsDefaultSKill), in table order.</summary>
+	public List<SkillItemElement> FindDefaultSkill()
+	{
+		return FindAll(e => e.IsDefaultSKill);
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -72,24 +78,24 @@ public class SkillItemElement
 	public bool IsDefaultSKill;
 	public int SetSendData;
 	public string branchType;
-	public int charge0_jumpping_skill_id;
-	public int charge0_normal_skill_id;
-	public int charge0_riding_skill_id;
+	public string charge0_jumpping_skill_id;
+	public string charge0_normal_skill_id;
+	public string charge0_riding_skill_id;
 	public int charge1_charge_time;
-	public int charge1_jumpping_skill_id;
-	public int charge1_normal_skill_id;
-	public int charge1_riding_skill_id;
+	public string charge1_jumpping_skill_id;
+	public string charge1_normal_skill_id;
+	public string charge1_riding_skill_id;
 	public int charge2_charge_time;
-	public int charge2_jumpping_skill_id;
-	public int charge2_normal_skill_id;
-	public int charge2_riding_skill_id;
+	public string charge2_jumpping_skill_id;
+	public string charge2_normal_skill_id;
+	public string charge2_riding_skill_id;
 	public int charge3_charge_time;
-	public int charge3_jumpping_skill_id;
-	public int charge3_normal_skill_id;
-	public int charge3_riding_skill_id;
+	public string charge3_jumpping_skill_id;
+	public string charge3_normal_skill_id;
+	public string charge3_riding_skill_id;
 	public int clear_quest_no;
 	public int condition_display;
-	public bool costPoint;
+	public int costPoint;
 	public int ele;
 	public bool enable;
 	public string icon_texture_name;
@@ -112,20 +118,42 @@ public class SkillItemElement
 	public List<string> GetSkillIds()
 	{
 		var ids = new List<string>();
-		int[] skill_ids =
+		string[] skill_ids =
 		{
 			charge0_normal_skill_id, charge0_jumpping_skill_id, charge0_riding_skill_id,
 			charge1_normal_skill_id, charge1_jumpping_skill_id, charge1_riding_skill_id,
 			charge2_normal_skill_id, charge2_jumpping_skill_id, charge2_riding_skill_id,
 			charge3_normal_skill_id, charge3_jumpping_skill_id, charge3_riding_skill_id,
 		};
-		foreach (int id in skill_ids)
+		foreach (string id in skill_ids)
 		{
-			if (id != 0 && !ids.Contains(id.ToString()))
+			if (!string.IsNullOrEmpty(id) && id != "0" && !ids.Contains(id))
 			{
-				ids.Add(id.ToString());
+				ids.Add(id);
 			}
 		}
 		return ids;
+	}
+
+	/// <summary>A passive skill the player switches on by hand, for a charged time.</summary>
+	public bool IsManualPassive;
+
+	/// <summary>
+	/// Whether the skill can be used with the equipment: with a dual-weapon pairing (dual type above
+	/// 0) the pairing's flag decides, otherwise the flag of the right or left weapon's category
+	/// (slot 0 is category 1).
+	/// </summary>
+	public bool IsUsedSkill(byte right_weapon_category, byte dual_weapon_type, byte left_weapon_category)
+	{
+		if (dual_weapon_type > 0)
+		{
+			return IsFlagged(usedDualType, dual_weapon_type);
+		}
+		return IsFlagged(usedWeapons, right_weapon_category) || IsFlagged(usedWeapons, left_weapon_category);
+	}
+
+	private static bool IsFlagged(int[] flags, int number)
+	{
+		return flags != null && number > 0 && number <= flags.Length && flags[number - 1] != 0;
 	}
 }

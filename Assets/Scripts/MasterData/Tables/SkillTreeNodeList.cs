@@ -21,9 +21,16 @@ public class SkillTreeNodeList : MasterTable<SkillTreeNodeList, SkillTreeNodeEle
 		}
 	}
 
-	public IEnumerator<SkillTreeNodeElement> GetEnumerator()
+	/// <summary>Walks the nodes in table order (over a copy, so the table may change meanwhile).</summary>
+	public List<SkillTreeNodeElement>.Enumerator GetEnumerator()
 	{
-		return ((IEnumerable<SkillTreeNodeElement>)elements).GetEnumerator();
+		return new List<SkillTreeNodeElement>(elements).GetEnumerator();
+	}
+
+	/// <summary>The nodes as a list (a copy, in table order).</summary>
+	public static explicit operator List<SkillTreeNodeElement>(SkillTreeNodeList list)
+	{
+		return new List<SkillTreeNodeElement>(list.elements);
 	}
 }
 

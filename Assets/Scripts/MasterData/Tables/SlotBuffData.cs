@@ -11,4 +11,10 @@ public class SlotBuffData : MasterTable<SlotBuffData, SlotBuffElement>
 public class SlotBuffElement
 {
 	public string buff_info_text;
+
+	/// <summary>Text of the effect the slot item gives.</summary>
+	public string GetEffectText()
+	{
+		return buff_info_text;
+	}
 }

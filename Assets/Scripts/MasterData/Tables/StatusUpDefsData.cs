@@ -31,6 +31,38 @@ public class StatusUpDefsElement
 	public int Str;
 	public int Vit;
 
+	/// <summary>Adds the raises of other to these (totals of several status-up items).</summary>
+	public void Add(StatusUpDefsElement other)
+	{
+		if (other == null)
+		{
+			return;
+		}
+		Dex += other.Dex;
+		Hp += other.Hp;
+		Int += other.Int;
+		Men += other.Men;
+		Sp += other.Sp;
+		Str += other.Str;
+		Vit += other.Vit;
+	}
+
+	/// <summary>The raise of one status (0 for MAX and Num).</summary>
+	public int GetValue(StatusUpType type)
+	{
+		switch (type)
+		{
+		case StatusUpType.Dex: return Dex;
+		case StatusUpType.Hp: return Hp;
+		case StatusUpType.Int: return Int;
+		case StatusUpType.Men: return Men;
+		case StatusUpType.Sp: return Sp;
+		case StatusUpType.Str: return Str;
+		case StatusUpType.Vit: return Vit;
+		default: return 0;
+		}
+	}
+
 	/// <summary>Display name of a status (the wording file's text of "StatusUpType.&lt;name&gt;").</summary>
 	public static string GetStateName(StatusUpType type)
 	{

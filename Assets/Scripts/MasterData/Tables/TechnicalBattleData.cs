@@ -4,6 +4,23 @@ using System.Collections.Generic;
 /// <summary>GlobalResources.technicalBattleData: rows of TechnicalBattleElement, found by the first column of the file.</summary>
 public class TechnicalBattleData : MasterTable<TechnicalBattleData, TechnicalBattleElement>
 {
+	/// <summary>The dungeons open at time (startDate to endDate).</summary>
+	public List<TechnicalBattleElement> FindAll(DateTime time)
+	{
+		return FindAll(e => e.startDate <= time && time < e.endDate);
+	}
+
+	/// <summary>The dungeons of the course and type open at time (startDate to endDate).</summary>
+	public List<TechnicalBattleElement> GetList(TechnicalBattleElement.Course course, TechnicalBattleElement.Type type, DateTime time)
+	{
+		return FindAll(e => e.course == (int)course && e.type == (int)type && e.startDate <= time && time < e.endDate);
+	}
+
+	/// <summary>The dungeons of the course and type whose ranking runs at time (startDateTime to endDateTime).</summary>
+	public List<TechnicalBattleElement> GetListForThisWeekRanking(TechnicalBattleElement.Course course, TechnicalBattleElement.Type type, DateTime time)
+	{
+		return FindAll(e => e.course == (int)course && e.type == (int)type && e.startDateTime <= time && time < e.endDateTime);
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -55,11 +72,13 @@ public class TechnicalBattleElement
 	}
 
 	public int campaignId;
-	public int consumeType;
+	public ConsumeType consumeType;
 	public int cost_dp;
 	public int course;
 	public int courses;
 	public string description;
+	/// <summary>Dungeon number the clear records are kept under.</summary>
+	public int disp_dungeon_id;
 	public System.DateTime dispEndDate;
 	public System.DateTime dispStartDate;
 	public bool disp_flg;
@@ -77,6 +96,7 @@ public class TechnicalBattleElement
 	public bool isWorldQuest;
 	public int jexpMagnification;
 	public int key_Item;
+	public int limit_reincarnation_count_min;
 	public int limit_time;
 	public int lv_limit;
 	public int map_no;
@@ -89,4 +109,16 @@ public class TechnicalBattleElement
 	public System.DateTime startDateTime;
 	public string supposition_inspection;
 	public int type;
+
+	/// <summary>A course played by a party.</summary>
+	public bool isMultiCourse
+	{
+		get { return course == (int)Course.PARTY; }
+	}
+
+	/// <summary>A course played by a guild.</summary>
+	public bool isGuildCourse
+	{
+		get { return course == (int)Course.GUILD; }
+	}
 }

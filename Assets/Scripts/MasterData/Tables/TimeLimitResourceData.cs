@@ -15,5 +15,7 @@ public class TimeLimitResourceElement
 		Gem,
 	}
 
+	/// <summary>The resource's id (the first column; GameGachasElement.timeLimitResourceId).</summary>
+	public int id;
 	public string name;
 }

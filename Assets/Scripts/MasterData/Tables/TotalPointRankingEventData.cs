@@ -10,8 +10,17 @@ public class TotalPointRankingEventData : MasterTable<TotalPointRankingEventData
 public class TotalPointRankingEventElement
 {
 	public string eventName;
+	/// <summary>The event runs from startDate (inclusive) to endDate.</summary>
+	public System.DateTime startDate;
+	public System.DateTime endDate;
+	/// <summary>Items whose holders get more points from the event's rooms.</summary>
+	public BonusItemData[] bonusItemDataList = new BonusItemData[0];
+
+	/// <summary>An item that multiplies the points won by bonusRate (1.5: half again) while held.</summary>
 	public class BonusItemData
 	{
+		public int itemNo;
+		public float bonusRate;
 	}
 
 }

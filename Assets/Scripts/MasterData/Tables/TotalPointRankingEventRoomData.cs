@@ -13,6 +13,11 @@ public class TotalPointRankingEventRoomElement
 {
 	public int eventID;
 	public int limitTimeSec;
+	/// <summary>Points a clear of the room gives for its rating and for its defeated enemies.</summary>
+	public int ratePoint;
+	public int subjugationPoint;
+	/// <summary>Expected number of watchers shown for the room.</summary>
+	public int suppositionInspection;
 	public int roomID;
 	public string roomName;
 	public string[] value;

@@ -12,4 +12,8 @@ public class UserRaidElement
 	/// <summary>Where the reward appears.</summary>
 	public UnityEngine.Vector3 reward_pos;
 	public string portal_effect;
+	/// <summary>Where the exit portal appears when the raid ends.</summary>
+	public UnityEngine.Vector3 portal_pos;
+	/// <summary>Y rotation of the reward NPC.</summary>
+	public float reward_rot;
 }

@@ -32,6 +32,57 @@ public class VoiceData : MasterTable<VoiceData, VoiceElement>
 		return row.voicePath;
 	}
 
+	/// <summary>The shown name of a pack (empty when the pack is unknown or has no name).</summary>
+	public string GetPackName(string packId)
+	{
+		VoiceElement row = Array.Find(elements, e => e.packId == packId && !string.IsNullOrEmpty(e.packName));
+		return row == null ? string.Empty : row.packName;
+	}
+
+	/// <summary>Adds, once each, the packs the sex may use (packs for either sex included).</summary>
+	public void GetPackIdSexType(byte sex_no, ref List<string> packIds)
+	{
+		foreach (VoiceElement row in elements)
+		{
+			if ((row.sex_type == sex_no || row.sex_type == VoiceElement.SEX_EITHER) && !packIds.Contains(row.packId))
+			{
+				packIds.Add(row.packId);
+			}
+		}
+	}
+
+	/// <summary>A voice of a pack and whether the player may use it.</summary>
+	public struct VoiceState
+	{
+		public VoiceElement element;
+		/// <summary>The voice comes with the game (resident) or the account has released it.</summary>
+		public bool release;
+	}
+
+	/// <summary>A voice of a pack with its state; null when there is none.</summary>
+	public VoiceState? GetVoiceElement(string packId, int voiceId)
+	{
+		VoiceElement row = Array.Find(elements, e => e.packId == packId && e.voiceId == voiceId);
+		if (row == null)
+		{
+			return null;
+		}
+		return new VoiceState { element = row, release = row.resident || (releasedIds != null && releasedIds.Contains(voiceId)) };
+	}
+
+	/// <summary>Adds the file and pack of every voice the shop item sells.</summary>
+	public void GetPackIdFilePaths(int itemNo, ref List<string> voicePaths, ref List<string> packIds)
+	{
+		foreach (VoiceElement row in elements)
+		{
+			if (row.item_no == itemNo)
+			{
+				voicePaths.Add(row.voicePath);
+				packIds.Add(row.packId);
+			}
+		}
+	}
+
 	/// <summary>The id of the pack's voice with the file path, or 0.</summary>
 	public int GetVoiceId(string packId, string path)
 	{
@@ -65,4 +116,11 @@ public class VoiceElement
 	/// <summary>The voice may be picked by PlayRandomVoiceName.</summary>
 	public bool random;
 	public string voicePath;
+	/// <summary>Shown name of the voice's pack.</summary>
+	public string packName;
+	/// <summary>Sex that may use the pack (sex_no, or SEX_EITHER).</summary>
+	public int sex_type = SEX_EITHER;
+	public const int SEX_EITHER = -1;
+	/// <summary>Shop item that sells the voice's pack (0: none).</summary>
+	public int item_no;
 }

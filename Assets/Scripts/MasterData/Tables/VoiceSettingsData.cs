@@ -43,6 +43,16 @@ public class VoiceSettingsData : MasterTable<VoiceSettingsData, VoiceSettingsEle
 		return GlobalResources.GLOBAL_RESOURCES.voiceData.FindFilePath(packId, voiceId);
 	}
 
+	/// <summary>One of the voice files of a voice item (VoiceElement.item_no), picked at random; empty when it has none.</summary>
+	public string GetRandomVoicePath(int itemNo)
+	{
+		var paths = new List<string>();
+		var packIds = new List<string>();
+		GlobalResources.GLOBAL_RESOURCES.voiceData.GetPackIdFilePaths(itemNo, ref paths, ref packIds);
+		paths.RemoveAll(string.IsNullOrEmpty);
+		return paths.Count == 0 ? string.Empty : paths[UnityEngine.Random.Range(0, paths.Count)];
+	}
+
 	/// <summary>The files of every voice of the pack, each once; null when the pack has none.</summary>
 	public string[] FindFilePaths(string packId)
 	{

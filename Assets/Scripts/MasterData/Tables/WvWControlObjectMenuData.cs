@@ -5,12 +5,32 @@ using System.Collections.Generic;
 public class WvWControlObjectMenuData : MasterTable<WvWControlObjectMenuData, WvWControlObjectMenuElement>
 {
 	/// <summary>Every row of the key (rows may share a key).</summary>
-	public WvWControlObjectMenuElement[] findMenuList(long key) { return FindKeyArray(key); }
+	public List<WvWControlObjectMenuElement> findMenuList(long key) { return FindKeyList(key); }
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class WvWControlObjectMenuElement
 {
+	/// <summary>How much a crystal heals, by the siege rank of the player.</summary>
+	public class HealInfoData
+	{
+		/// <summary>Percent of one HP per crystal at each rank (index: rank); 100 where none is set.</summary>
+		public int[] heal_rate = new int[0];
+
+		public int GetHealPoint(int wvw_rank, int cost_crystal)
+		{
+			int rate = (wvw_rank >= 0 && wvw_rank < heal_rate.Length) ? heal_rate[wvw_rank] : 100;
+			return cost_crystal * rate / 100;
+		}
+	}
+
+	/// <summary>A tier: after occupy_time minutes of holding, up to add_max can be added.</summary>
+	public struct AddInfo
+	{
+		public int occupy_time;
+		public int add_max;
+	}
+
 	public int object_control_id;
 	public int WvWMoveId;
 	public enum CONTROL_MENU_TYPE
@@ -37,10 +57,11 @@ public class WvWControlObjectMenuElement
 		TransportMenu,
 	}
 
-	public int HealInfo;
+	public HealInfoData HealInfo = new HealInfoData();
 	public int add_defmdef_need_cost;
 	public int add_defmdef_occupy_time;
-	public int[] add_info;
+	/// <summary>Max HP addition tiers, by how long the object has been held (ascending occupy_time).</summary>
+	public AddInfo[] add_info = new AddInfo[0];
 	public int charge_interval;
 	public int createWeaponID;
 	public string icon_name;

@@ -7,6 +7,12 @@ public class WvWObjectData : MasterTable<WvWObjectData, WvWObjectElement>
 	public WvWObjectElement FindByID(long key) { return find(key); }
 	public bool Exists(long key) { return IsExist(key); }
 	public WvWObjectElement this[long key] { get { return find(key); } }
+
+	/// <summary>The obelisk (the object whose taking occupies the field) of a field; null when it has none.</summary>
+	public WvWObjectElement FindObeliskByFieldID(int field_no)
+	{
+		return Array.Find(elements, e => e.fieldNo == field_no && e.isObelisk);
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -26,4 +32,6 @@ public class WvWObjectElement
 	public bool isNPCObject;
 	/// <summary>Players walk through the object (PlayerController's mob collision skips it).</summary>
 	public bool passFlg;
+	/// <summary>The field's obelisk: the force that breaks it occupies the field.</summary>
+	public bool isObelisk;
 }

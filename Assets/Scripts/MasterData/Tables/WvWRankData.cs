@@ -33,8 +33,8 @@ public class WvWRankElement
 {
 	public int CostCrystal;
 	public int DefeatPlayerCount;
-	public string DestroyCoreCount;
-	public string DestroyObeliskCount;
+	public int DestroyCoreCount;
+	public int DestroyObeliskCount;
 	public string Name;
 	public int PlayTime;
 	public int RankCondition;

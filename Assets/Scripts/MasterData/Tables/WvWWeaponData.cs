@@ -25,4 +25,12 @@ public class WvWWeaponElement
 	public int defaultCameraDistance;
 	public int maxCameraDistance;
 	public int minCameraDistance;
+	/// <summary>Monster shown for the weapon, one per team (by team number).</summary>
+	public int[] mobNo;
+
+	/// <summary>The weapon's monster for team, 0 when the row has none for it.</summary>
+	public int GetMobNo(int team)
+	{
+		return (mobNo != null && team >= 0 && team < mobNo.Length) ? mobNo[team] : 0;
+	}
 }

@@ -9,6 +9,12 @@ public class WvWWeaponSkillTableData : MasterTable<WvWWeaponSkillTableData, WvWW
 	{
 		return Array.FindAll(FindKeyArray(tableId), row => team(row.team));
 	}
+
+	/// <summary>The rows of a skill table as a list; with useTeamFilter false the team filter is not applied.</summary>
+	public List<WvWWeaponSkillTableElement> FindTableList(long tableId, Func<int, bool> team, bool useTeamFilter)
+	{
+		return new List<WvWWeaponSkillTableElement>(useTeamFilter ? FindTableList(tableId, team) : FindKeyArray(tableId));
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>

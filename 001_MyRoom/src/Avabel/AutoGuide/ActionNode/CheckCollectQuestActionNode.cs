@@ -108,9 +108,9 @@ namespace Avabel.AutoGuide.ActionNode
         {
             // One monster can be yielded up to six times if several drop slots hold the item; the
             // caller's HashSet removes the repeats.
-            foreach(var monster in GFDataManager.MasterData._FieldMonsterData.GetMobsInField(OwnCharacter.Instance.NowFieldNumber))
+            foreach(var monster in GlobalResources.GLOBAL_RESOURCES.fieldMonsterData.GetMobsInField(SceneManager.netManager.channelFieldNo))
             {
-                MonsterDropElement elem = GFDataManager.MasterData._MonsterDropData.Find(monster.monster_no);
+                MonsterDropElement elem = GlobalResources.GLOBAL_RESOURCES.monsterDropData.find(monster.monster_no);
 
                 // Monsters with no drop entry are skipped.
                 if (elem == null)

@@ -57,7 +57,7 @@ namespace Avabel.AutoGuide.ActionNode
                 // The preset reads the destination field from GlobalParameter, so the value must
                 // be set before GetPreset.
                 GlobalParameter.Set(ParameterType.DestinationFieldNo, SceneManager.currentField.field_no);
-                NextNode = AutoGuideNodePresets.GetPreset(AutoGuideNodePresets.PresetType.SpecialDefeat, out _);
+                NextNode = AutoGuideNodePresets.GetPreset(AutoGuideNodePresets.PresetType.SpecialDefeat);
                 IsFinish = true;
                 return;
             }
@@ -140,7 +140,7 @@ namespace Avabel.AutoGuide.ActionNode
                     GainItemWindow.ShowGainItemWindow(StringTable.GetStringTable((StringTable.TableData)5862), false);
                     // Clearing the panel and showing the guideline lets the next checks fall
                     // through to guideline-based guidance.
-                    QuestInfoPanelManager.Instance.SetQuestData(null);
+                    QuestInfoPanelManager.Instance.SetQuestData(null, null);
                     GameSystem.inst.guideLineManager.Visible = true;
                 }
 
@@ -322,22 +322,22 @@ namespace Avabel.AutoGuide.ActionNode
         {
             var orderd = GlobalResources.GLOBAL_RESOURCES.questData.find(questId);
             IActionNode preset = null;
-            IActionNode questEndNode;
+            IActionNode questEndNode = null;
             // The accept NPC takes priority over the quest-board shop. When the quest has neither,
             // null is returned.
             if (orderd.accept_npc > 0)
             {
-                preset = AutoGuideNodePresets.CreateNPCActionPreset(orderd.accept_npc, AutoGuideNodePresets.CONST_AUTOGUIDE_DEFAULT_VIA_TRANSPORT, out questEndNode);
+                preset = AutoGuideNodePresets.CreateNPCActionPreset(orderd.accept_npc, AutoGuideNodePresets.CONST_AUTOGUIDE_DEFAULT_VIA_TRANSPORT, ref questEndNode);
             }
             else if (orderd.shop_no > 0)
             {
-                preset = AutoGuideNodePresets.CreateNPCShopActionPreset(orderd.shop_no, NPCType.Questboard, out questEndNode);
+                preset = AutoGuideNodePresets.CreateNPCShopActionPreset(orderd.shop_no, NPCType.Questboard, ref questEndNode);
             }
 
             GlobalParameter.Set(ParameterType.QuestId, questId);
             // This call writes to questEndNode and ignores the result, so the value stored by the
             // NPC preset is overwritten. QuestId must be set in GlobalParameter before this call.
-            AutoGuideNodePresets.GetPreset(AutoGuideNodePresets.PresetType.CheckQuestNotAccept, out questEndNode);
+            AutoGuideNodePresets.GetPreset(AutoGuideNodePresets.PresetType.CheckQuestNotAccept, ref questEndNode);
 
             return preset;
         }

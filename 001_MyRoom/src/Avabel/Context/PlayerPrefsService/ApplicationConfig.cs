@@ -28,10 +28,10 @@ namespace Avabel.Context.PlayerPrefsService
     public static bool isFirstLaunch => firstLaunchState != FirstLaunchState.Finish;
 
     /// <summary>
-    /// The new key is used only while it is absent; once it exists, reads and writes go to the old
-    /// key.
+    /// The old key (the one the login flow writes, Keys.FirstLaunch.STATE) is used while the new key
+    /// is absent; once the new key exists, reads and writes go to it.
     /// </summary>
-    private static string isFirstLaunchKey => !recordBlock.HasKey("isFirstLaunch") ? "isFirstLaunch" : "LonginStatusReporter_State";
+    private static string isFirstLaunchKey => !recordBlock.HasKey("isFirstLaunch") ? "LonginStatusReporter_State" : "isFirstLaunch";
 
     public static FirstLaunchState firstLaunchState
     {

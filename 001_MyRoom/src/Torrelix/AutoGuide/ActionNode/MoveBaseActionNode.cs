@@ -247,7 +247,7 @@ namespace Torrelix.AutoGuide.ActionNode
             {
                 // With more fields still ahead, the aim is a point between the current and the
                 // next target, using 1.5 times the field's generation radius.
-                targetPosition = Vector3Utils.Interpolate(SceneManager.currentField.genTentativeRadius * 1.5f, moveFieldPath[0].TargetPosition.Value, moveFieldPath[1].TargetPosition.Value);
+                targetPosition = Vector3.MoveTowards(moveFieldPath[0].TargetPosition.Value, moveFieldPath[1].TargetPosition.Value, SceneManager.currentField.genTentativeRadius * 1.5f);
             }
             else
             {

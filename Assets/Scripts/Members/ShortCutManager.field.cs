@@ -1,0 +1,90 @@
+using System.Collections;
+
+public partial class ShortCutManager
+{
+	/// <summary>Once the scene is ready: fetches the equipment list and shows it on the shortcut buttons.</summary>
+	private void LoadEquipShortCut()
+	{
+		StartCoroutine(LoadEquipShortCutTask());
+	}
+
+	private IEnumerator LoadEquipShortCutTask()
+	{
+		yield return StartCoroutine(EquipmentListPacket());
+		ShortCutButtonUpdate(m_EqListPacket, m_ItemList);
+	}
+
+	/// <summary>True while a skill creation started from a shortcut (CreateMaterialCheckTask) is being processed.</summary>
+	private bool CreateMaterialCheckTask_IsEqShortCutChangeProccessing()
+	{
+		return m_IsCreateProcessing;
+	}
+}
+
+/// <summary>The shortcut entries LoadShortCut rebuilds from the ids it saved.</summary>
+public partial class ShortCutManager
+{
+	/// <summary>An item slot with the time window it was saved in (DateTime ticks).</summary>
+	public class ItemData : ItemShortcutData
+	{
+		public double startTime;
+		public double endTime;
+
+		public ItemData() : base(0L)
+		{
+		}
+
+		public ItemData(long unique_id) : base(unique_id)
+		{
+		}
+	}
+
+	/// <summary>An equipment slot: the unique id of the equipment it puts on.</summary>
+	public class EquipmentData : ShortcutData
+	{
+		public long equipUniqueID;
+
+		public EquipmentData(long unique_id)
+		{
+			kind = ShortcutKind.Equipment;
+			equipUniqueID = unique_id;
+		}
+	}
+
+	public class SkillData : SkillShortcutData
+	{
+		public SkillData(SkillInstance skill) : base(skill)
+		{
+		}
+	}
+
+	public class EmotionData : EmotionShortcutData
+	{
+		public EmotionData(EmotionElement emotion) : base(emotion)
+		{
+		}
+	}
+}
+
+/// <summary>Shortcut entries of the master tables, from the ids LoadShortCut saved (null for an id that is not a number or not in the table).</summary>
+public static class ShortcutMasterData
+{
+	public static ShortCutManager.ItemData GetData(this ItemData table, string unique_id)
+	{
+		long id;
+		return long.TryParse(unique_id, out id) ? new ShortCutManager.ItemData(id) : null;
+	}
+
+	public static ShortCutManager.EquipmentData GetData(this EquipmentData table, string unique_id)
+	{
+		long id;
+		return long.TryParse(unique_id, out id) ? new ShortCutManager.EquipmentData(id) : null;
+	}
+
+	public static ShortCutManager.EmotionData GetData(this EmotionData table, string emotion_no)
+	{
+		int no;
+		EmotionElement element = int.TryParse(emotion_no, out no) ? table.find(no) : null;
+		return element != null ? new ShortCutManager.EmotionData(element) : null;
+	}
+}

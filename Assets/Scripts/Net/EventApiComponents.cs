@@ -1,0 +1,31 @@
+// The network prefab components CommonApi spawns from Prefab/Network (see EventApiComponent).
+
+public class EventCharacterReset_ver2 : EventApiComponent<EventCharacterResetRequest, EventCharacterResetResponse> { }
+public class CrystalCaseCrystallize_ver2 : EventApiComponent<CrystalCaseCrystallizeRequest, CrystalCaseCrystallizeResponse> { }
+public class CrystalCaseRestore_ver2 : EventApiComponent<CrystalCaseRestoreRequest, CrystalCaseRestoreResponse> { }
+public class CrystalCaseList_ver2 : EventApiComponent<CrystalCaseListRequest, CrystalCaseListResponse> { }
+public class CrystalCaseGetAddStatus_ver2 : EventApiComponent<CrystalCaseGetAddStatusRequest, CrystalCaseGetAddStatusResponse> { }
+public class NicoTeamGetTeamDetail_ver2 : EventApiComponent<NicoTeamGetTeamDetailRequest, NicoTeamGetTeamDetailResponse> { }
+public class AuthenticationCookie : EventApiComponent<AuthenticationCookieRequest, AuthenticationCookieResponse> { }
+public class AuthenticationSeed : EventApiComponent<AuthenticationSeedRequest, AuthenticationSeedResponse> { }
+public class GuildRecruitListRecommended_ver2 : EventApiComponent<GuildRecruitListRecommendedRequestPacket, GuildRecruitListRecommendedRespons> { }
+public class GuilAllMailPost : EventApiComponent<GuilAllMailRequestPacket, GuilAllMailResponsePacket> { }
+public class FriendMailMultiPost_ver2 : EventApiComponent<FriendMailMultiPostRequestPacket, FriendMailMultiPostResponsePacket> { }
+public class AccountVoiceList : EventApiComponent<AccountVoiceListRequestPacket, AccountVoiceListResponsePacket> { }
+public class AccountEmotionList : EventApiComponent<AccountEmotionListRequestPacket, AccountEmotionListResponsePacket> { }
+public class LeagueDataInit : EventApiComponent<LeagueDataInitRequest, LeagueDataInitResponse> { }
+public class LeagueStatusGet : EventApiComponent<LeagueStatusGetRequest, LeagueStatusGetResponse> { }
+public class LeagueGvStatusGet : EventApiComponent<LeagueGvStatusGetRequest, LeagueGvStatusGetResponse> { }
+public class LeagueEntry : EventApiComponent<LeagueEntryRequest, LeagueEntryResponse> { }
+public class LeagueEntryCancel : EventApiComponent<LeagueEntryCancelRequest, LeagueEntryCancelResponse> { }
+public class LeaguePvRanking : EventApiComponent<LeaguePvRankingRequest, LeaguePvRankingResponse> { }
+public class LeagueGvRanking : EventApiComponent<LeagueGvRankingRequest, LeagueGvRankingResponse> { }
+public class LeagueListEntry : EventApiComponent<LeagueListEntryRequest, LeagueListEntryResponse> { }
+public class LeagueMatchingInfo : EventApiComponent<LeagueMatchingInfoRequest, LeagueMatchingInfoResponse> { }
+public class LeagueResultGet : EventApiComponent<LeagueResultGetRequest, LeagueResultGetResponse> { }
+public class LeagueGvResultGet : EventApiComponent<LeagueGvResultGetRequest, LeagueResultGetResponse> { }
+public class LeagueGvDataInit : EventApiComponent<LeagueGvDataInitRequest, LeagueGvDataInitResponse> { }
+public class LeagueGvEntryReady_ver2 : EventApiComponent<LeagueGvEntryReadyRequest, LeagueGvEntryReadyResponse> { }
+public class LeagueGvEntryReadyCancel : EventApiComponent<LeagueGvEntryReadyCancelRequest, LeagueGvEntryReadyCancelResponse> { }
+public class LeagueGvEntryReadyInfo : EventApiComponent<LeagueGvEntryReadyInfoRequest, LeagueGvEntryReadyInfoResponse> { }
+public class PvpListRoom_ver2 : EventApiComponent<PvpListRoomRequestPacket, PvpListRoomResponsePacket> { }

@@ -1,0 +1,5 @@
+/// <summary>Windows UIManager.GetWindow looks up.</summary>
+public enum WINDOW_ID
+{
+	CHANNEL_SELECT,
+}

@@ -1,0 +1,244 @@
+// Stands in for the web side the client calls while starting: the resource server and the web API, both on
+// 127.0.0.1 at one port (GameConstants.WebAPIHttpHost, ResourceServerUrl). The resource server hands out the
+// data set under Assets/Resources/Server by the client's paths (data/language/<language zip>, data/dat/<data
+// zip or its version file>) and the run settings (setting/AvabelSetting_<language>.xml, written from the
+// client's own AvabelSetting: the newest client version is this client's, and the web API is plain http as
+// this stand-in is). The web API answers as for a current client and an agreeing, unbanned user: not under
+// review, the version current, no browser page to open, access allowed. The sign-in service (the paths of
+// com.GarnorexAuth: game/register, game/login, game/sendVerifyCode, getAuth/<user>, getAsoid/<token>)
+// signs in any phone number and password, with the client's own AESHelper for the enciphered data.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Xml.Serialization;
+
+namespace GameServer
+{
+	public class LocalWebServer
+	{
+		private HttpListener listener;
+		private string serverFolder;
+		private readonly ConcurrentDictionary<string, string> tokenUsers = new ConcurrentDictionary<string, string>();
+
+		public int Port { get; private set; }
+
+		/// <summary>
+		/// Listens on 127.0.0.1 at port; the data set is read from serverFolder (Assets/Resources/Server).
+		/// </summary>
+		public void Start(int port, string serverFolder)
+		{
+			this.serverFolder = Path.GetFullPath(serverFolder);
+			listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			Port = port;
+			Thread accepter = new Thread(AcceptLoop);
+			accepter.IsBackground = true;
+			accepter.Start();
+		}
+
+		public void Stop()
+		{
+			listener.Close();
+		}
+
+		/// <summary>
+		/// The data set's folder: UNITY_RESOURCES_PATH/Server when set, else the first Assets/Resources/Server
+		/// found walking up from the running program's folder.
+		/// </summary>
+		public static string FindServerFolder()
+		{
+			string resources = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
+			if (!string.IsNullOrEmpty(resources))
+			{
+				return Path.Combine(resources, "Server");
+			}
+			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			{
+				string candidate = Path.Combine(d.FullName, "Assets", "Resources", "Server");
+				if (Directory.Exists(candidate))
+				{
+					return candidate;
+				}
+			}
+			return Path.Combine("Assets", "Resources", "Server");
+		}
+
+		private void AcceptLoop()
+		{
+			while (true)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = listener.GetContext();
+				}
+				catch (HttpListenerException)
+				{
+					return;
+				}
+				catch (ObjectDisposedException)
+				{
+					return;
+				}
+				ThreadPool.QueueUserWorkItem(_ => Answer(context));
+			}
+		}
+
+		private void Answer(HttpListenerContext context)
+		{
+			string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
+			int status = 200;
+			byte[] body;
+			string type = "application/json";
+			string json;
+			try
+			{
+				json = WebApi(path) ?? SignIn(path, context.Request);
+			}
+			catch (FormatException)
+			{
+				// Data the sign-in service cannot decipher.
+				json = null;
+			}
+			if (json != null)
+			{
+				body = Encoding.UTF8.GetBytes(json);
+			}
+			else if (path.StartsWith("setting/AvabelSetting_") && path.EndsWith(".xml"))
+			{
+				body = Settings();
+				type = "application/xml";
+			}
+			else if (path.StartsWith("data/") && (body = DataFile(path.Substring("data/".Length))) != null)
+			{
+				type = "application/octet-stream";
+			}
+			else
+			{
+				status = 404;
+				body = new byte[0];
+				type = "text/plain";
+			}
+			Console.WriteLine("web: " + context.Request.HttpMethod + " /" + path + " " + status);
+			try
+			{
+				context.Response.StatusCode = status;
+				context.Response.ContentType = type;
+				context.Response.ContentLength64 = body.Length;
+				context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+			}
+			catch (HttpListenerException)
+			{
+			}
+		}
+
+		/// <summary>
+		/// The web API's answers, in the fields the client reads (InitGameSystem.5 and .6); null for a path
+		/// that is not the web API's.
+		/// </summary>
+		private static string WebApi(string path)
+		{
+			switch (path)
+			{
+				case "info/osci":
+					// Review mode: not under review.
+					return "{\"b\":false,\"version\":\"\"}";
+				case "gss-office/inibrand4":
+					// The version is a current one and the game is not under maintenance.
+					return "{\"b\":true}";
+				case "info/androidtv":
+					return "{\"status\":\"ok\"}";
+				case "info/repositoryurl":
+					// No page to open in the browser.
+					return "{\"b\":false,\"OriginalUID\":\"\"}";
+				case "":
+					// Access allowed.
+					return "{\"data\":true}";
+				default:
+					return null;
+			}
+		}
+
+		/// <summary>
+		/// The sign-in service's answers; null for a path that is not its own. A register or login gets the
+		/// user id (the phone number) and a session token; getAuth hands out a token for a user, which getAsoid
+		/// turns back into the user.
+		/// </summary>
+		private string SignIn(string path, HttpListenerRequest request)
+		{
+			if (path == "game/register" || path == "game/login")
+			{
+				string body;
+				using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+				{
+					body = reader.ReadToEnd();
+				}
+				Dictionary<string, object> post = MiniJSON.Json.Deserialize(body) as Dictionary<string, object>;
+				object data;
+				if (post == null || !post.TryGetValue("data", out data))
+				{
+					return null;
+				}
+				Dictionary<string, object> fields = MiniJSON.Json.Deserialize(AESHelper.Decrypt(data.ToString())) as Dictionary<string, object>;
+				object phone;
+				if (fields == null || !fields.TryGetValue("mobilephone", out phone))
+				{
+					return null;
+				}
+				Dictionary<string, object> signature = new Dictionary<string, object>();
+				signature["userid"] = phone.ToString();
+				signature["token"] = Guid.NewGuid().ToString("N");
+				Dictionary<string, object> reply = new Dictionary<string, object>();
+				reply["data"] = AESHelper.Encrypt(MiniJSON.Json.Serialize(signature));
+				return MiniJSON.Json.Serialize(reply);
+			}
+			if (path == "game/sendVerifyCode")
+			{
+				return "{}";
+			}
+			if (path.StartsWith("getAuth/") && path.Length > "getAuth/".Length)
+			{
+				string token = Guid.NewGuid().ToString("N");
+				tokenUsers[token] = path.Substring("getAuth/".Length);
+				return token;
+			}
+			string user;
+			if (path.StartsWith("getAsoid/") && tokenUsers.TryGetValue(path.Substring("getAsoid/".Length), out user))
+			{
+				return user;
+			}
+			return null;
+		}
+
+		private static byte[] Settings()
+		{
+			AvabelSetting setting = new AvabelSetting();
+			setting.NewClientVersionOnPlatform = UnityEngine.Application.version;
+			setting.platforms = new AvabelSetting.Data[]
+			{
+				new AvabelSetting.Data { platform = UnityEngine.Application.platform.ToString(), NotUseHttpsOnWebviewLogin = true },
+			};
+			using (MemoryStream stream = new MemoryStream())
+			{
+				new XmlSerializer(typeof(AvabelSetting)).Serialize(stream, setting);
+				return stream.ToArray();
+			}
+		}
+
+		private byte[] DataFile(string relative)
+		{
+			string file = Path.GetFullPath(Path.Combine(serverFolder, relative));
+			if (!file.StartsWith(serverFolder + Path.DirectorySeparatorChar) || !File.Exists(file))
+			{
+				return null;
+			}
+			return File.ReadAllBytes(file);
+		}
+	}
+}
