@@ -43,6 +43,15 @@ public class NetManagerTests : IDisposable
 		Assert.Equal(ServerApiResult.Success, reply.apiResult);
 	}
 
+	[Fact]
+	public void TheMailListArrivesThroughCommonApi()
+	{
+		MailInfo[] mails = null;
+		CommonApi.MailLoadListStart((MailInfo[] list) => mails = list, MailGroup.FRIEND_RECEIVE);
+		RunFramesUntil(() => mails != null);
+		Assert.NotNull(mails);
+	}
+
 	[Packet((PacketType)54321, typeof(MobBookListGetResponse))]
 	public class NotServedRequest : RequestPacket
 	{
@@ -55,7 +64,7 @@ public class NetManagerTests : IDisposable
 		bool called = false;
 		net.ExchangePacket<MobBookListGetResponse>(r => called = true, request);
 		RunFramesUntil(() => request.analysisPacketType == PacketType.PACKET_TYPE_ERROR);
-		RunFramesUntil(() => false == true);
+		RunFramesUntil(() => false);
 		Assert.Equal(PacketType.PACKET_TYPE_ERROR, request.analysisPacketType);
 		Assert.False(called);
 	}
