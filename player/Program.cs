@@ -106,6 +106,11 @@ namespace Player
 			string root = null;
 			if (singleLoads == 1)
 			{
+				// The logo scene also holds the UI root the start's dialogs find by name (the same hidden-name
+				// call), SoundManager and FadeView; the start makes GameSystem once the system data is in.
+				new GameObject(Module.gwl<string>(2852783885u)).AddComponent<UIRoot>();
+				CreateSceneRoot("SoundManager");
+				CreateSceneRoot("FadeView");
 				root = "GameLogoScene";
 			}
 			else if (name.Contains("title"))
@@ -130,18 +135,19 @@ namespace Player
 
 		// A scene object carrying the named script. It is made from the engine stand-in's blank prefab, so the
 		// references a scene would have wired (serialized fields) are filled with blank objects before Awake.
-		static void CreateSceneRoot(string typeName)
+		static GameObject CreateSceneRoot(string typeName)
 		{
 			Type type = game.GetType(typeName);
 			if (type == null)
 			{
 				Log("script " + typeName + " is not in the game assembly");
-				return;
+				return null;
 			}
 			GameObject obj = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Scenes/" + typeName));
 			obj.name = typeName;
-			obj.AddComponent(type);
 			Log("object: " + typeName);
+			obj.AddComponent(type);
+			return obj;
 		}
 
 		static void LogNewWindows()

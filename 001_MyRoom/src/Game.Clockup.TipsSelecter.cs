@@ -12,8 +12,8 @@ public class TipsSelecter
     /// <param name="player_level">プレイヤーレベル.</param>
     public void SetElements(int player_level)
     {
-        // Filters tips down to those matching the player's level.
-        m_elements = GlobalResources.GLOBAL_RESOURCES.tipsData.FindAll(player_level);
+        // Filters tips down to those matching the player's level (none before the system data is loaded).
+        m_elements = GlobalResources.GLOBAL_RESOURCES.tipsData?.FindAll(player_level) ?? m_elements;
 
         // 要素数がなければ0扱いにする
         m_element_count = m_elements.Length;

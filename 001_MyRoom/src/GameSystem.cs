@@ -108,6 +108,10 @@ public partial class GameSystem : GameSystemBase
         // 生成
         attackCollisionManager = new AttackCollisionManager();
 
+        // quest_manager コンポーネントを加える (GuidelineManager subscribes to its events)
+        questManager = (new GameObject(Module.gwm<string>(2011187011u))).AddComponent<QuestManager>();
+        questManager.transform.parent = transform;
+
         // ガイドライン
         guideLineManager = new GuidelineManager();
 
@@ -116,14 +120,17 @@ public partial class GameSystem : GameSystemBase
         // uiManager must exist before CreateMainUI, which stores the new MainUI on it.
         uiManager.transform.parent = transform;
 
+        // シーンに保持させる (its NetManager is read by CreateMainUI)
+        GameObject system_obj = new GameObject(Module.gwl<string>(2846116247u), typeof(SceneManager));
+        system_obj.transform.parent = gameObject.transform;
+        // SoundManager is reparented under this persistent object, so it survives scene loads as
+        // well.
+        SoundManager.inst.transform.SetParent(system_obj.transform);
+
         // メインUIのコンポーネントを属性を設定して加える
         OptionGraphicSettingWindow.MenuType main_ui_type = (OptionGraphicSettingWindow.MenuType)CommonApi.LoadMenuType();
         CreateMainUI(main_ui_type);
 
-
-        // quest_manager コンポーネントを加える
-        questManager = (new GameObject(Module.gwm<string>(2011187011u))).AddComponent<QuestManager>();
-        questManager.transform.parent = transform;
 
         // チャット欄のコンポーネント
         GameSystemBase.uiRoot = GameObject.Find(Module.gwp<string>(3115240240u)).GetComponent<UIRoot>();
@@ -140,13 +147,6 @@ public partial class GameSystem : GameSystemBase
 
         // メニューアイコンの管理
         menuIconDatas = new MenuIconDatas();
-
-        // シーンに保持させる
-        GameObject system_obj = new GameObject(Module.gwl<string>(2846116247u), typeof(SceneManager));
-        system_obj.transform.parent = gameObject.transform;
-        // SoundManager is reparented under this persistent object, so it survives scene loads as
-        // well.
-        SoundManager.inst.transform.SetParent(system_obj.transform);
 
         UGUI.UIManager.instance.gameObject.SetActive(false);
         UGUI.TapEffect.Create();

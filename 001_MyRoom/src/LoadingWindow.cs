@@ -474,7 +474,7 @@ public class LoadingWindow : UiPanelControl
 
 	private void ChangeLogoToLoadingImage()
 	{
-		var loading_image = GlobalResources.GLOBAL_RESOURCES.loadingImageData.GetRandomLoadingImage();
+		var loading_image = GlobalResources.GLOBAL_RESOURCES.loadingImageData?.GetRandomLoadingImage();
 		if ( loading_image == null )
 		{
 			return;

@@ -114,6 +114,12 @@ namespace GameServer
 				body = Settings();
 				type = "application/xml";
 			}
+			else if (path.StartsWith("terms/") && path.EndsWith(".html"))
+			{
+				// The terms of service page of each language.
+				body = Encoding.UTF8.GetBytes("<html><body>Terms of service</body></html>");
+				type = "text/html";
+			}
 			else if (path.StartsWith("data/") && (body = DataFile(path.Substring("data/".Length))) != null)
 			{
 				type = "application/octet-stream";
@@ -234,6 +240,14 @@ namespace GameServer
 		private byte[] DataFile(string relative)
 		{
 			string file = Path.GetFullPath(Path.Combine(serverFolder, relative));
+			// The client names a language zip by any one of the language's enum names ("EN", "English"...).
+			string lang = Path.GetFileNameWithoutExtension(relative).Replace("language_", "");
+			LanguageType type;
+			if (!File.Exists(file) && relative.StartsWith("language/") && Enum.TryParse(lang, out type))
+			{
+				string name = Array.Find(Enum.GetNames(typeof(LanguageType)), n => Enum.Parse<LanguageType>(n) == type && File.Exists(Path.Combine(serverFolder, "language", "language_" + n + ".zip")));
+				file = Path.Combine(serverFolder, "language", "language_" + (name ?? lang) + ".zip");
+			}
 			if (!file.StartsWith(serverFolder + Path.DirectorySeparatorChar) || !File.Exists(file))
 			{
 				return null;

@@ -29,10 +29,12 @@ namespace UnityEngine
 		public static bool isPlaying => true;
 		public static bool isEditor => false;
 		public static int targetFrameRate { get; set; } = -1;
-		public static string version { get; set; } = "1.0";
+		// The game numbers its versions major.minor.revision (InitGameSystem.initGameSystemProc).
+		public static string version { get; set; } = "1.0.0";
 		public static string identifier { get; set; } = "";
 		public static string unityVersion => "5.6.0f1";
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
+		// The machine's language, as the engine reads it (Japanese or English here).
+		public static SystemLanguage systemLanguage { get; set; } = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ja" ? SystemLanguage.Japanese : SystemLanguage.English;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 

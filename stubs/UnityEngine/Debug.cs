@@ -7,7 +7,8 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild => true;
+		// A player is a release build unless run as a development build (UNITY_DEVELOPMENT_BUILD=1).
+		public static bool isDebugBuild => Environment.GetEnvironmentVariable("UNITY_DEVELOPMENT_BUILD") == "1";
 
 		static void Write(LogType type, object message, Object context)
 		{

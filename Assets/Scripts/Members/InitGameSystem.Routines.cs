@@ -128,6 +128,14 @@ public partial class InitGameSystem
 		yield return DownloadSystemDatRevisionInfo();
 		yield return LoadMultiLanguage();
 		yield return LoadSystemData();
+		// The system that lives through every scene needs the system data: GameSystem, with the UI root its
+		// Awake finds by name (the same hidden-name call) and the control pad UIManager finds.
+		GameObject system = new GameObject("GameSystem");
+		GameObject uiRoot = new GameObject(Module.gwp<string>(3115240240u), typeof(UIRoot));
+		uiRoot.transform.parent = system.transform;
+		GameObject pad = (GameObject)Instantiate(Resources.Load<GameObject>("PlayerControlPad"), uiRoot.transform);
+		pad.AddComponent<PlayerControlPad>();
+		system.AddComponent<GameSystem>();
 		yield return DisplayTermsOfService();
 		yield return wait_for_init_scene();
 
