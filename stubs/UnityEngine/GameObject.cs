@@ -167,6 +167,14 @@ namespace UnityEngine
 				}
 				if (typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)
 				{
+					// Not made when an object above is already of that kind (a blank child is no panel in a panel).
+					for (Transform up = transformComponent.parentTransform; up != null; up = up.parentTransform)
+					{
+						if (up.gameObjectRef.components.Exists(type.IsInstanceOfType))
+						{
+							return null;
+						}
+					}
 					return AddComponent(type);
 				}
 			}
@@ -355,6 +363,7 @@ namespace UnityEngine
 			return any;
 		}
 
+		// In a blank prefab a missing step of the path is made as one of its buttons (see Transform.FindPath).
 		public static GameObject Find(string name)
 		{
 			if (string.IsNullOrEmpty(name))
@@ -375,7 +384,7 @@ namespace UnityEngine
 				{
 					return go;
 				}
-				Transform found = go.transformComponent.FindPath(path.Substring(slash + 1), false);
+				Transform found = go.transformComponent.FindPath(path.Substring(slash + 1), go.placeholder, true);
 				if (found != null && found.gameObjectRef.activeInHierarchy)
 				{
 					return found.gameObjectRef;

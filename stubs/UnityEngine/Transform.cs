@@ -134,8 +134,9 @@ namespace UnityEngine
 			return FindPath(n, gameObjectRef.placeholder);
 		}
 
-		// Follows a "a/b/c" path of child names; on a placeholder object a missing step is made.
-		internal Transform FindPath(string path, bool make)
+		// Follows a "a/b/c" path of child names; on a placeholder object a missing step is made (asButton: as a
+		// copy of the blank prefab's first collider child, so a touch on it reaches the same handlers).
+		internal Transform FindPath(string path, bool make, bool asButton = false)
 		{
 			Transform t = this;
 			foreach (string part in path.Split('/'))
@@ -159,7 +160,9 @@ namespace UnityEngine
 					{
 						return null;
 					}
-					GameObject go = new GameObject(part) { placeholder = true };
+					Transform button = asButton ? t.children.Find(c => !c.destroyed && c.gameObjectRef.GetComponent<Collider>() != null) : null;
+					GameObject go = button != null ? Object.Instantiate(button.gameObjectRef, t) : new GameObject(part) { placeholder = true };
+					go.name = part;
 					go.transformComponent.SetParent(t, false);
 					next = go.transformComponent;
 				}

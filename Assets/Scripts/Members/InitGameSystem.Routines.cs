@@ -135,6 +135,11 @@ public partial class InitGameSystem
 		uiRoot.transform.parent = system.transform;
 		GameObject pad = (GameObject)Instantiate(Resources.Load<GameObject>("PlayerControlPad"), uiRoot.transform);
 		pad.AddComponent<PlayerControlPad>();
+		// The shortcut bar GameSystem.CreateMainUI finds by name (the same hidden-name call), and the channel label it updates.
+		GameObject shortcuts = (GameObject)Instantiate(Resources.Load<GameObject>("ShortCutManager"), system.transform);
+		shortcuts.name = Module.gwp<string>(527579742u);
+		shortcuts.AddComponent<ShortCutManager>();
+		((GameObject)Instantiate(Resources.Load<GameObject>("ChannelDisp"), uiRoot.transform)).AddComponent<ChannelDisp>();
 		system.AddComponent<GameSystem>();
 		yield return DisplayTermsOfService();
 		yield return wait_for_init_scene();
