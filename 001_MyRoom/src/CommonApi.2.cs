@@ -739,7 +739,7 @@ public partial class CommonApi : CommonUtil {
 	{
 		// The choice of path is made inside the wrapped coroutine, so it is taken when the
 		// coroutine runs.
-		return CoroutineWrapper(GetInventoryItemListStartInternal(dst));
+		return StartCoroutine(GetInventoryItemListStartInternal(dst));
 	}
 
 	/// <summary>

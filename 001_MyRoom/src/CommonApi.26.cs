@@ -124,7 +124,7 @@ public partial class CommonApi : CommonUtil
     {
         // Each call spawns a fresh network prefab. DontDestroyOnLoad keeps it alive across scene
         // loads until the response arrives.
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/EventCharacterReset_ver2"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/EventCharacterReset_ver2"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         EventCharacterResetRequest resetRequest = new EventCharacterResetRequest();
@@ -180,7 +180,7 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator CrystalCaseCrystallize(int inventory, int CrystalCaseInventory, System.Action<ServerApiResult> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/CrystalCaseCrystallize_ver2"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/CrystalCaseCrystallize_ver2"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         CrystalCaseCrystallizeRequest request = new CrystalCaseCrystallizeRequest();
@@ -201,7 +201,7 @@ public partial class CommonApi : CommonUtil
     //クリスタルケース返品
     public static IEnumerator CrystalCaseRestore(int inventory, int bag, System.Action<ServerApiResult> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/CrystalCaseRestore_ver2"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/CrystalCaseRestore_ver2"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         CrystalCaseRestoreRequest resetRequest = new CrystalCaseRestoreRequest();
@@ -221,7 +221,7 @@ public partial class CommonApi : CommonUtil
     //クリスタルケースリスト
     public static IEnumerator RequestCrystalCaseList(int c_type, System.Action<InventoryListResponsePacket.Bag[], int > dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/CrystalCaseList_ver2"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/CrystalCaseList_ver2"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         CrystalCaseListRequest request = new CrystalCaseListRequest();
@@ -241,7 +241,7 @@ public partial class CommonApi : CommonUtil
     // クリスタルケースに入庫できるか判定するメソッド
     public static IEnumerator RequestCrystalCaseListIsAddStatus(List<int> items, System.Action<CrystalCaseGetAddStatusResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/CrystalCaseGetAddStatus_ver2"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/CrystalCaseGetAddStatus_ver2"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         CrystalCaseGetAddStatusRequest request = new CrystalCaseGetAddStatusRequest();
@@ -262,7 +262,7 @@ public partial class CommonApi : CommonUtil
     {
         // Unlike the other requests, this object is not marked DontDestroyOnLoad. A scene load
         // before the reply arrives destroys it.
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/NicoTeamGetTeamDetail_ver2"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/NicoTeamGetTeamDetail_ver2"));
         var eventObj = (GameObject)Obj;
         // Object initializer form. Only the owner's player number is sent.
         var request = new NicoTeamGetTeamDetailRequest { owner_player_no = ownerPlayerNo };
@@ -277,7 +277,7 @@ public partial class CommonApi : CommonUtil
     /// <summary>webセットアップ用認証Cookie情報を取得する(ログインはなしにしてください)</summary>
     public static IEnumerator RequestAuthenticationCookie(System.Action<AuthenticationCookieResponse.AuthenticationCookieInfo> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/AuthenticationCookie"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/AuthenticationCookie"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         APIResponse<AuthenticationCookieResponse>.complete_callback
@@ -289,7 +289,7 @@ public partial class CommonApi : CommonUtil
     /// <summary>webセットアップ用認証シード情報を取得する</summary>
     public static IEnumerator RequestAuthenticationSeed(System.Action<AuthenticationSeedResponse.AuthenticationSeedInfo> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/AuthenticationSeed"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/AuthenticationSeed"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         APIResponse<AuthenticationSeedResponse>.complete_callback
@@ -301,7 +301,7 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator RequestGuildRecruitListRecommended(System.Action<GuildRecruitListRespons.GuildRecruitInfo[]> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/GuildRecruitListRecommended_ver2"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/GuildRecruitListRecommended_ver2"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
 
@@ -316,7 +316,7 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator RequestGuilAllMailPost(string mail, System.Action<ServerApiResult> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/GuilAllMailPost"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/GuilAllMailPost"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
 
@@ -332,7 +332,7 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator RequestMailMultiPost(int[] playerNo, string subject, string mail, System.Action<ServerApiResult> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/FriendMailMultiPost_ver2"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/FriendMailMultiPost_ver2"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
 
@@ -350,7 +350,7 @@ public partial class CommonApi : CommonUtil
     }
     public static IEnumerator RequestVoiceData(System.Action<int[]> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/VoiceList"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/VoiceList"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
 
@@ -361,7 +361,7 @@ public partial class CommonApi : CommonUtil
     }
     public static IEnumerator RequestEmotionData(System.Action<int[]> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/EmotionData"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/EmotionData"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
 
@@ -378,7 +378,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueDataInit(int season, int rule, System.Action<LeagueDataInitResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueDataInit"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueDataInit"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueDataInitRequest request = new LeagueDataInitRequest();
@@ -401,7 +401,7 @@ public partial class CommonApi : CommonUtil
      **/
     public static IEnumerator LeagueStatusGet(int season, int rule, System.Action<LeagueStatusGetResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueStatusGet"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueStatusGet"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueStatusGetRequest request = new LeagueStatusGetRequest();
@@ -422,7 +422,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueGvStatusGet(int season, int rule_type, System.Action<LeagueGvStatusGetResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueGvStatusGet"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueGvStatusGet"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueGvStatusGetRequest request = new LeagueGvStatusGetRequest();
@@ -443,7 +443,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueEntryPlayer(int season, int rule, System.Action<LeagueEntryResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueEntry"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueEntry"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueEntryRequest request = new LeagueEntryRequest();
@@ -464,7 +464,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueEntryCancelPlayer(int season, int rule, System.Action<LeagueEntryCancelResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueEntryCancel"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueEntryCancel"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueEntryCancelRequest request = new LeagueEntryCancelRequest();
@@ -485,7 +485,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeaguePvRankingList(int season, int rule, System.Action<LeaguePvRankingResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeaguePvRanking"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeaguePvRanking"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeaguePvRankingRequest request = new LeaguePvRankingRequest();
@@ -506,7 +506,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueGvPvRankingList(int season, PlayerControllerBase.ControllerCategory category, System.Action<LeagueGvRankingResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueGvRanking"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueGvRanking"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueGvRankingRequest request = new LeagueGvRankingRequest();
@@ -529,7 +529,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeaguePvGetPageRankingList(int season, int rule, int page, int limit, System.Action<LeaguePvRankingResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeaguePvRanking"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeaguePvRanking"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeaguePvRankingRequest request = new LeaguePvRankingRequest();
@@ -554,7 +554,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueListEntryMe(int season, int rule, System.Action<LeagueListEntryResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueListEntry"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueListEntry"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueListEntryRequest request = new LeagueListEntryRequest();
@@ -575,7 +575,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueMatchingInfo(int season, int rule, System.Action<LeagueMatchingInfoResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueMatchingInfo"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueMatchingInfo"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueMatchingInfoRequest request = new LeagueMatchingInfoRequest();
@@ -596,7 +596,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueResultGet(int season, int rule, System.Action<LeagueResultGetResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueResultGet"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueResultGet"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueResultGetRequest request = new LeagueResultGetRequest();
@@ -617,7 +617,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueGvResultGet(int season, int rule, System.Action<LeagueResultGetResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueGvResultGet"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueGvResultGet"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueGvResultGetRequest request = new LeagueGvResultGetRequest();
@@ -640,7 +640,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueGvDataInit(int season, System.Action<LeagueGvDataInitResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueGvDataInit"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueGvDataInit"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueGvDataInitRequest request = new LeagueGvDataInitRequest();
@@ -660,7 +660,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueGvEntryReady(int season, int player_client_type, int etcClient, System.Action<LeagueGvEntryReadyResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueGvEntryReady_ver2"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueGvEntryReady_ver2"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueGvEntryReadyRequest request = new LeagueGvEntryReadyRequest();
@@ -683,7 +683,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueGvEntryReadyCancel(int season, System.Action<LeagueGvEntryReadyCancelResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueGvEntryReadyCancel"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueGvEntryReadyCancel"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         LeagueGvEntryReadyCancelRequest request = new LeagueGvEntryReadyCancelRequest();
@@ -703,7 +703,7 @@ public partial class CommonApi : CommonUtil
 	 **/
     public static IEnumerator LeagueGvEntryReadyInfo(System.Action<LeagueGvEntryReadyInfoResponse> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/LeagueGvEntryReadyInfo"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/LeagueGvEntryReadyInfo"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         // An empty request. No season is sent, so the server chooses which data to report.
@@ -718,7 +718,7 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator RequestPvListRoom(System.Action<long, PvpRoomInfo[]> dst)
     {
-        var Obj = GameObject.Instantiate(Resources.Load("Prefab/Network/PvpListRoom_ver2"));
+        var Obj = Instantiate(Resources.Load("Prefab/Network/PvpListRoom_ver2"));
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         var request = new PvpListRoomRequestPacket();

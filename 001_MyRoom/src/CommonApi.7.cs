@@ -201,7 +201,7 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static Coroutine OPvPOvservStart(Action<bool> dst, long room_uid, int team_no)
 	{
-		return StartStaticCoroutine(OPvPTask(dst, room_uid, team_no));
+		return StartCoroutine(OPvPTask(dst, room_uid, team_no));
 	}
 
 	[DebuggerHidden]

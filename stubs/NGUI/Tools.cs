@@ -157,7 +157,6 @@ public static class NGUITools
 		T widget = AddChild(go).AddComponent<T>();
 		widget.depth = depth;
 		widget.transform.localScale = new Vector3(100f, 100f, 1f);
-		widget.gameObject.layer = go.layer;
 		return widget;
 	}
 

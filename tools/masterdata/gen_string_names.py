@@ -36,7 +36,7 @@ def sources():
 def main():
     table_names, casts, stcat = set(), set(), set()
     nested = {e: set() for e in ENUMS}
-    plain = set()
+    plain, methods = set(), set()
     for text in sources():
         table_names.update(re.findall(r'\bTableData\s*\.\s*([^\W\d]\w*)', text))
         casts.update(int(n) for n in re.findall(r'\((?:StringTable\.)?TableData\)\s*\(?\s*(\d+)', text))
@@ -47,8 +47,6 @@ def main():
         for member, after in re.findall(r'\bStringTable\.([A-Za-z_]\w*)\s*([.(]?)', text):
             if after == '' and member not in nested and member not in HANDWRITTEN:
                 plain.add(member)
-    methods = set()
-    for text in sources():
         methods.update(re.findall(r'\bStringTable\.([A-Za-z_]\w*)\s*\(', text))
     plain -= methods
     start = max(casts) + 1 if casts else 0

@@ -70,7 +70,6 @@ public class AvatarDisplay : ICloneable
 			Worn(info.avatarRightweapon_no, info.EquipWeapon1), Worn(info.avatarLeftweapon_no, info.EquipWeapon2),
 			info.avatarAccessoryA_no, info.avatarAccessoryB_no, info.avatarAccessoryC_no, info.avatarAccessoryD_no)
 	{
-		SetFromIds();
 	}
 
 	/// <summary>
@@ -83,7 +82,6 @@ public class AvatarDisplay : ICloneable
 			AvatarUtilBase.GetDefaultTopsId_org(0), AvatarUtilBase.GetDefaultBottomsId_org(0), 0, 1,
 			AvatarUtilBase.GetDefaultRightWeaponId_org(), 0, 0, 0, 0, 0)
 	{
-		SetFromIds();
 	}
 
 	private static int Worn(int avatarItem, int equipItem)

@@ -120,9 +120,20 @@ public class MasterTable<TSelf, TElement> : IMasterTable where TSelf : MasterTab
 	/// <summary>The rows whose public field column holds the value.</summary>
 	protected TElement[] FindByColumn(string column, object value)
 	{
+		Predicate<TElement> match = ColumnMatch(column, value);
+		return match == null ? new TElement[0] : Array.FindAll(elements, match);
+	}
+
+	/// <summary>Accepts the rows whose public field column holds the value; null when there is no such field.</summary>
+	private static Predicate<TElement> ColumnMatch(string column, object value)
+	{
 		FieldInfo field = typeof(TElement).GetField(column, BindingFlags.Public | BindingFlags.Instance);
+		if (field == null)
+		{
+			return null;
+		}
 		object key = MasterReader.NormalizeKey(value);
-		return field == null ? new TElement[0] : Array.FindAll(elements, row => Equals(MasterReader.NormalizeKey(field.GetValue(row)), key));
+		return row => Equals(MasterReader.NormalizeKey(field.GetValue(row)), key);
 	}
 
 	public TElement find(long key)
@@ -174,13 +185,8 @@ public class MasterTable<TSelf, TElement> : IMasterTable where TSelf : MasterTab
 	/// <summary>The first row whose public field column holds the value (null when none).</summary>
 	public TElement RowData(string column, object value)
 	{
-		FieldInfo field = typeof(TElement).GetField(column, BindingFlags.Public | BindingFlags.Instance);
-		if (field == null)
-		{
-			return null;
-		}
-		object key = MasterReader.NormalizeKey(value);
-		return Array.Find(elements, row => Equals(MasterReader.NormalizeKey(field.GetValue(row)), key));
+		Predicate<TElement> match = ColumnMatch(column, value);
+		return match == null ? null : Array.Find(elements, match);
 	}
 
 	public List<TElement> FindAll(Predicate<TElement> match)
@@ -197,6 +203,15 @@ public class MasterTable<TSelf, TElement> : IMasterTable where TSelf : MasterTab
 	public List<TElement> FindAll()
 	{
 		return new List<TElement>(elements);
+	}
+}
+
+/// <summary>The validity window of a row: an open start or end (no value) sets no limit; the end is excluded.</summary>
+internal static class MasterPeriod
+{
+	public static bool Contains(DateTime? start, DateTime? end, DateTime now)
+	{
+		return (!start.HasValue || start.Value <= now) && (!end.HasValue || now < end.Value);
 	}
 }
 
@@ -233,8 +248,12 @@ public static class MasterReader
 		{
 			return null;
 		}
-		var data = new byte[length];
-		Array.Copy(bytes, data, length);
+		byte[] data = bytes;
+		if (length < bytes.Length)
+		{
+			data = new byte[length];
+			Array.Copy(bytes, data, length);
+		}
 		return Read<T>(new FileDataInputStream(data), out keys);
 	}
 

@@ -88,14 +88,6 @@ public partial class CommonApi
 	}
 
 	/// <summary>
-	/// Starts the routine on the coroutine host.
-	/// </summary>
-	public static Coroutine CoroutineWrapper(IEnumerator routine)
-	{
-		return StartCoroutine(routine);
-	}
-
-	/// <summary>
 	/// Achievement clears kept for the party (the garage-saved counts).
 	/// </summary>
 	public static Coroutine GetOtherAchieveInfoList(Action<AchieveClearInfo[]> dst)

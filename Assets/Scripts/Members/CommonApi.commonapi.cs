@@ -7,12 +7,6 @@ using UnityEngine;
 /// </summary>
 public partial class CommonApi
 {
-	/// <summary>Runs the routine on CommonApi's coroutine host.</summary>
-	public static Coroutine StartStaticCoroutine(IEnumerator routine)
-	{
-		return StartCoroutine(routine);
-	}
-
 	/// <summary>The weapon detail of the item kinds asked for (the first weapon reply).</summary>
 	private static IEnumerator GetInventoryItem(Action<ItemInfoWeaponResponsePacket> onItem, Action<string> onFailure, Action onComplete, ItemDataRequestPacket.Type[] types)
 	{
@@ -132,7 +126,7 @@ public partial class CommonApi
 
 public partial class CommonApi
 {
-	/// <summary>A copy of the loaded asset (LoadMapScene places the map it loaded).</summary>
+	/// <summary>A copy of the loaded asset (the request prefabs CommonApi sends, the map LoadMapScene loaded).</summary>
 	public static UnityEngine.Object Instantiate(UnityEngine.Object original)
 	{
 		return UnityEngine.Object.Instantiate(original);

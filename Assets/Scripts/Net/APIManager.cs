@@ -73,10 +73,10 @@ public class ApiRequest
 		this.postParam = postParam;
 	}
 
-	/// <summary>Expects a packet of the type in the answer.</summary>
-	public ApiRequest Expect<T>(PacketType type) where T : ResponsePacket, new()
+	/// <summary>Expects a packet of T (under the wire type of its [Packet] attribute) in the answer.</summary>
+	public ApiRequest Expect<T>() where T : ResponsePacket, new()
 	{
-		expected[type] = typeof(T);
+		expected[PacketCodec.TypeOf(typeof(T))] = typeof(T);
 		return this;
 	}
 
@@ -132,7 +132,7 @@ public class SerialcodeRequestPlayer
 		{
 			url = APIManager.Url("serialcode"),
 			request = new ApiRequest("code=" + Uri.EscapeDataString(code) + "&check=" + (checkOnly ? 1 : 0))
-				.Expect<SerialcodeResponsePacket>(PacketType.SERIALCODE_RES),
+				.Expect<SerialcodeResponsePacket>(),
 		};
 	}
 }

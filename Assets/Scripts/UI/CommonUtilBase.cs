@@ -80,7 +80,6 @@ public class CommonUtilBase
 	const string CONNECT_DIALOG_PATH = "ConnectingDialog";
 
 	static GameObject connectDialog;
-	static CoroutineRunner runner;
 
 	/// <summary>Shows the connecting dialog; while one is up a second call does nothing.</summary>
 	public static void CreateConnectDialog()
@@ -145,13 +144,7 @@ public class CommonUtilBase
 	/// </summary>
 	public static Coroutine StartCoroutine(IEnumerator routine)
 	{
-		if (runner == null)
-		{
-			GameObject go = new GameObject("CommonUtilBase");
-			UnityEngine.Object.DontDestroyOnLoad(go);
-			runner = go.AddComponent<CoroutineRunner>();
-		}
-		return runner.StartCoroutine(routine);
+		return CoroutineHolder.inst.StartCoroutine(routine);
 	}
 
 	public static T FindUnityComponent<T>() where T : Component
@@ -663,11 +656,7 @@ public class CommonUtilBase
 		{
 			wwwText = text;
 			wwwError = error;
-		}, GameConstants.WebAPIHttpHost, url, post.ToString(), runner);
+		}, GameConstants.WebAPIHttpHost, url, post.ToString(), CoroutineHolder.inst);
 		dst(wwwError == null ? wwwText : null);
-	}
-
-	sealed class CoroutineRunner : MonoBehaviour
-	{
 	}
 }

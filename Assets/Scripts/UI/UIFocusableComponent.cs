@@ -232,15 +232,10 @@ public class UIFocusableComponent : MonoBehaviour
 		return com;
 	}
 
+	/// <summary>A component under owner with the focus, its first usable part selected.</summary>
 	public static UIFocusableComponent CreateAndSetFocus(IEnumerable<GameObject> parts, OperationMode mode, GameObject owner)
 	{
-		GameObject obj = new GameObject("UIFocusableComponent");
-		obj.transform.parent = owner.transform;
-		UIFocusableComponent com = obj.AddComponent<UIFocusableComponent>();
-		com.mode = mode;
-		com.SetParts(parts, true);
-		UIFocusManager.RequestFocus(com);
-		return com;
+		return Create(parts, mode, owner, true, null, false);
 	}
 
 	/// <summary>

@@ -61,7 +61,7 @@ namespace Uni
 		/// <summary>Local time of a unix time in seconds.</summary>
 		public static System.DateTime Parse(long seconds)
 		{
-			return System.DateTimeOffset.FromUnixTimeSeconds(seconds).LocalDateTime;
+			return CommonUtilBase.UnixTimeStampToDateTime(seconds);
 		}
 	}
 }

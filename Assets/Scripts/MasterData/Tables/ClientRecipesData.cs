@@ -94,7 +94,7 @@ public class ClientRecipesElement
 
 	public bool isPeriod(DateTime now)
 	{
-		return (!start_date.HasValue || start_date.Value <= now) && (!end_date.HasValue || now < end_date.Value);
+		return MasterPeriod.Contains(start_date, end_date, now);
 	}
 
 	/// <summary>

@@ -59,6 +59,6 @@ public class GuildRoomSeedItemElement
 
 	public bool IsInPeriod(DateTime now)
 	{
-		return (!start_date.HasValue || start_date.Value <= now) && (!end_date.HasValue || now < end_date.Value);
+		return MasterPeriod.Contains(start_date, end_date, now);
 	}
 }

@@ -14,7 +14,7 @@ public class MyRoomModelRoomData : MasterTable<MyRoomModelRoomData, MyRoomModelR
 	/// <summary>The model rooms offered at the time, in table order.</summary>
 	public MyRoomModelRoomElement[] FindAll(DateTime now)
 	{
-		return Array.FindAll(elements, r => (!r.start_date.HasValue || r.start_date.Value <= now) && (!r.end_date.HasValue || now < r.end_date.Value));
+		return Array.FindAll(elements, r => MasterPeriod.Contains(r.start_date, r.end_date, now));
 	}
 }
 

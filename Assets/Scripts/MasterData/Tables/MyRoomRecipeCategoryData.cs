@@ -11,7 +11,7 @@ public class MyRoomRecipeCategoryData : MasterTable<MyRoomRecipeCategoryData, My
 	public MyRoomRecipeCategoryElement[] FindAll(int housing_level, DateTime now, int[] owned_item_ids, MyRoomRecipeCategoryElement.CATEGORY category)
 	{
 		return Array.FindAll(elements, c => c.category == category && c.release_level <= housing_level
-			&& (!c.start_date.HasValue || c.start_date.Value <= now) && (!c.end_date.HasValue || now < c.end_date.Value)
+			&& MasterPeriod.Contains(c.start_date, c.end_date, now)
 			&& (c.key_item_id == 0 || Array.IndexOf(owned_item_ids, c.key_item_id) >= 0));
 	}
 }
