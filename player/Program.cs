@@ -92,13 +92,14 @@ namespace Player
 		}
 
 		// The first scene SceneStart loads is the logo scene; the others are known by their plain names. A scene
-		// loaded on top of another (a field map) brings a root object named after it.
+		// loaded on top of another is a field map: its root object, named after it (the map loader finds the map
+		// by that name), carries the map's render settings.
 		static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 		{
 			Log("scene: " + scene.name + (mode == LoadSceneMode.Additive ? " (additive)" : ""));
 			if (mode == LoadSceneMode.Additive)
 			{
-				new GameObject(scene.name);
+				CreateSceneRoot("SceneRenderSettings").name = scene.name;
 				return;
 			}
 			singleLoads++;
@@ -106,9 +107,11 @@ namespace Player
 			string root = null;
 			if (singleLoads == 1)
 			{
-				// The logo scene also holds the UI root the start's dialogs find by name (the same hidden-name
-				// call), SoundManager and FadeView; the start makes GameSystem once the system data is in.
+				// The logo scene also holds the UI roots the start's dialogs find by name (the same hidden-name
+				// calls; the retry dialog's is the second), SoundManager and FadeView; the start makes GameSystem
+				// once the system data is in.
 				new GameObject(Module.gwl<string>(2852783885u)).AddComponent<UIRoot>();
+				new GameObject(Module.gwn<string>(3801310531u)).AddComponent<UIRoot>();
 				CreateSceneRoot("SoundManager");
 				CreateSceneRoot("FadeView");
 				root = "GameLogoScene";

@@ -112,7 +112,7 @@ public partial class AssetBundleManager : MonoBehaviour
             {
                 wwwError = error;
                 wwwBytes = bytes;
-            }, baseUrl + archivePath, new byte[1], new Dictionary<string, string>() { { "", "" } }, 30f, 6);
+            }, baseUrl + archivePath, new byte[1], new Dictionary<string, string>() { { "cache-control", "no-cache" } }, 30f, 6);
             duringLoad = false;
 
             if (wwwError != null)
@@ -341,7 +341,7 @@ public partial class AssetBundleManager : MonoBehaviour
                 {
                     commonError = error;
                     commonBytes = bytes;
-                }, commonBundleResouceUrl, new byte[1], new Dictionary<string, string>() { { "", "" } }, 30f, 6);
+                }, commonBundleResouceUrl, new byte[1], new Dictionary<string, string>() { { "cache-control", "no-cache" } }, 30f, 6);
                 duringLoad = false;
 
                 if (commonError != null)

@@ -447,10 +447,12 @@ public class CharacterCreateMainWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		
 		ChrAddResponsePacket charaRes = null;
+		yield return NetManager.inst.StartAuth();
 		
 		yield return CommonApi.MakePlayerStart( delegate(ChrAddResponsePacket result){
 			charaRes = result;
 		}, this.m_Mane.m_CharaSetting.name, this.m_Mane.m_CharaSetting.curGender, insert_face, insert_hair_style, insert_hair_color, insert_skin, this.m_Mane.m_CharaSetting.job, insert_default_item);
+		NetManager.inst.EndAuth();
 		
 		// One extra frame passes before the result is handed over and the connect dialog is
 		// removed.

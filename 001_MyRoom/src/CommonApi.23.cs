@@ -183,7 +183,7 @@ public partial class CommonApi : CommonUtil {
 	}
 
 
-	static IEnumerator _LoadPrefab(string path, Action<GameObject> dst) {
+	public static IEnumerator _LoadPrefab(string path, Action<GameObject> dst) {
 		string scenetext = string.Empty;
 
 		string errorText = string.Empty;

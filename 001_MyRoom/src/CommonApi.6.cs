@@ -252,10 +252,10 @@ public partial class CommonApi : CommonUtil {
 	}
 
 	/// <summary>
-	/// Yields once and returns, so callback is never called.
+	/// The game server's version, from its debug reply; callback is not called when no reply came.
 	/// </summary>
 	static public IEnumerator GetServerVersionInfo(Action<string> callback) {
-		yield return null;
+		return ServerDebugRequest(callback);
 	}
 
 	/// <summary> サーバ側から現在日時を取得する </summary>

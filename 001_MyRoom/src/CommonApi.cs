@@ -302,7 +302,7 @@ public partial class CommonApi : CommonUtil
 	static IEnumerator MakePlayerTask(Action<ChrAddResponsePacket> act, string name, int sexNo, int faceNo, int hairType, int hairColorNo, int bodyColorNo, int jobNo, int setNo)
 	{
 		NetManager mine = NetManager.inst ?? FindUnityComponent<NetManager>();
-		while (!mine.isLogin)//キャラ選択が完了するまで待つ
+		while (!mine.isAuthLogin)// until signed in (the creation screen signs in before it asks)
 		{
 			yield return 0;
 		}

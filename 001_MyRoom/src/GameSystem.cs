@@ -127,6 +127,9 @@ public partial class GameSystem : GameSystemBase
         // well.
         SoundManager.inst.transform.SetParent(system_obj.transform);
 
+        // The chat data is made before the main UI, whose RemarkTypeSelectUI.Awake reads it.
+        chatDatas = new ChatDatas();
+
         // メインUIのコンポーネントを属性を設定して加える
         OptionGraphicSettingWindow.MenuType main_ui_type = (OptionGraphicSettingWindow.MenuType)CommonApi.LoadMenuType();
         CreateMainUI(main_ui_type);
@@ -134,7 +137,6 @@ public partial class GameSystem : GameSystemBase
 
         // チャット欄のコンポーネント
         GameSystemBase.uiRoot = GameObject.Find(Module.gwp<string>(3115240240u)).GetComponent<UIRoot>();
-        chatDatas = new ChatDatas();
 
         // 定型文の管理
         remark_window = new RemarkWindow();

@@ -1594,7 +1594,7 @@ public partial class GlobalResourceLoader
     // Japanese needs no string table, so its table_path is left empty and this block is skipped.
     if (StringTable.languageType != LanguageType.Japanese)
     {
-      bytes = BundleResourceLoadBin(zip, datBundle, table_path);
+      bytes = LoadSystemBin(zip, datBundle, table_path);
       if (bytes != null)
       {
         StringTable.StringTableLoad(bytes, bytes.Length);
@@ -1609,7 +1609,7 @@ public partial class GlobalResourceLoader
 
     // The wording is loaded for every language, including Japanese, after the string table
     // decision above.
-    bytes = BundleResourceLoadBin(zip, datBundle, wording_path);
+    bytes = LoadSystemBin(zip, datBundle, wording_path);
     yield return parent.StartCoroutine(StringTable.WordingDataLoad(bytes, bytes.Length, dst));
   }
 

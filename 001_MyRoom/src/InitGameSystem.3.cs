@@ -78,12 +78,7 @@ public partial class InitGameSystem : MonoBehaviour
                 )
             );
 
-            // Once the dialog coroutine returns, this loop keeps the coroutine alive forever, so
-            // the caller never resumes after the retry dialog.
-            while (true)
-            {
-                yield return new WaitForSeconds(1f);
-            }
+            // Once the dialog closes the caller resumes and tries its step again (the retry).
         }
         else
         {

@@ -10,7 +10,7 @@ public partial class InitGameSystem : MonoBehaviour {
 	/// with.
 	/// </summary>
 	public IEnumerator getServerVersion () {
-		TextAsset ta_resVersions = (TextAsset)Resources.Load (Module.gwl<string> (4017106935u));
+		TextAsset ta_resVersions = Resources.Load<TextAsset> (Module.gwl<string> (4017106935u));
 		XmlDocument apkConfig = new XmlDocument ();
 		apkConfig.XmlResolver = null;
 		try {

@@ -177,7 +177,7 @@ public class LifeBarHPGaugeDefault : LifeBarHPGauge
             m_base_sprite.transform.localScale = gauge_size;
             m_gauge_sprite = m_game_object.transform.Find(StaticParameters.SprCmnGaugeFrame).GetComponent<UISprite>();
             m_gauge_sprite.transform.localScale = gauge_size;
-            m_frame_sprite = m_game_object.transform.Find(BaseSpriteName).GetComponent<UISprite>();
+            m_frame_sprite = m_game_object.transform.Find(StaticParameters.SprCmnGaugeNokoriHp).GetComponent<UISprite>();
             m_frame_sprite.transform.localScale = frame_size;
             m_game_object.transform.SetParent(parent, false);
             m_game_object.name = string.Format("LifeBarHPGaugeDefault{0}", name);

@@ -526,13 +526,13 @@ public partial class NPCController : FieldPlayerController
         NPCController  npcController   = fieldPlayerController as NPCController;
 
         // メッセージを表示
-        yield return npcController.StartCoroutine(GlobalProcessCaller.NPCMessageTask(npcElement.message, npcController.npcElement, npcController.gameObject));
+        yield return fieldPlayerController.StartCoroutine(GlobalProcessCaller.NPCMessageTask(npcElement.message, npcElement, fieldPlayerController.gameObject));
 
         //一般NPCなら会話カウント
         if ( npcElement.objType == 0  || npcElement.objType == 3 ) 
         {
-            // The count grows only after the message task has finished.
-            npcController.talkCount ++;
+            // The count grows only after the message task has finished (event staff keep none).
+            if ( npcController != null ) npcController.talkCount ++;
 
             FuncType funcType = (FuncType)npcElement.funcType;
             if ( fieldPlayerController != null ) 

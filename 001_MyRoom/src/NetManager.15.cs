@@ -370,7 +370,7 @@ public partial class NetManager : MonoBehaviour {
 			SettingTutorialMovieIcon();
 			StartCoroutine(VoiceSoundManager.DownloadResourcePackCoroutine(mainPlayer.FieldPlayerCtrl.VoiceID));
 
-			fldEle = GlobalResources.GLOBAL_RESOURCES.fieldData.find(channelFieldNo);
+			fldEle = GlobalResources.GLOBAL_RESOURCES.fieldData.find(mapNo);
 			// The port that finally connected is remembered. The next login then targets it
 			// through connectPort.
 			last_connect_port = hostAndPort.port;

@@ -78,6 +78,7 @@ public partial class PlayerController : FieldPlayerController
     {
 
         base.Awake();
+        fieldPlayer.Init(this);
 
         // The rate is only replaced when the setting exists; float.Parse throws if its first value
         // is not a number in the current culture.

@@ -60,7 +60,7 @@ public partial class PlayerController : FieldPlayerController
 							// is hidden before the staff function runs.
 							SceneManager.invalidGamePlay = !npcEvStaff.receive_damage;
 							UIManager.MainUIVisible = false;
-							CommonUtilBase.StartCoroutine (NPCController.ExecNPCFunctionTask (npcEvStaff, 0, this));
+							CommonUtilBase.StartCoroutine (NPCController.ExecNPCFunctionTask (npcEvStaff, 0, fieldPlayer.FieldPlayerCtrl));
 						}
 					}
 

@@ -192,7 +192,7 @@ public class ScrollBarPanel_lambda : UiPanelControl
 		{	
 			// Each bar is parented, reset to local zero and unit scale before create runs, so
 			// create sees a clean template.
-			childUI = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, resPath).GetComponent<T> ();
+			childUI = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, resPath, true).GetComponent<T> ();
 
 			childUI.gameObject.AddComponent<UiComponentControl>().panelControll = this;
 

@@ -497,8 +497,8 @@ public partial class WWWUtil
 	{
 		String postParam = "b_ver=" + AccountInfo.default_garnorex_id + "&b_token=" + AccountInfo.default_garnorex_token
 			+ "&g_platform=" + GameConstants.WebAPIPlatformCode + "&g_distribution=" + GameConstants.WebAPIDistributionCode;
-		postParam = postParam + "dfid=" + Avabel.Context.AlvotoAuthService.distributionID;
-		postParam = postParam + "dftoken=" + Avabel.Context.AlvotoAuthService.distributionToken;
+		postParam = postParam + "&dfid=" + Avabel.Context.AlvotoAuthService.distributionID;
+		postParam = postParam + "&dftoken=" + Avabel.Context.AlvotoAuthService.distributionToken;
 		return postParam;
 	}
 

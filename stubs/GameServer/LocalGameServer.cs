@@ -2,7 +2,8 @@
 // reply classes its [Packet] attribute names, result set to success; reply fields are copied from
 // same-named request fields, else from what earlier requests of the session carried (the last
 // value of a field of that name; the objects of a class, for a list of that class). A frame no
-// request class reads gets a PACKET_TYPE_ERROR reply.
+// request class reads gets a PACKET_TYPE_ERROR reply. The title's and character screens' replies
+// follow the signed-in account's characters (Accounts, region Title).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +19,7 @@ namespace GameServer
 	public class LocalGameServer
 	{
 		private readonly List<Session> sessions = new List<Session>();
+		private readonly Accounts accounts = new Accounts();
 		private TcpListener listener;
 
 		/// <summary>
@@ -65,7 +67,7 @@ namespace GameServer
 				{
 					return;
 				}
-				Session session = new Session(client);
+				Session session = new Session(client, accounts);
 				lock (sessions)
 				{
 					sessions.Add(session);
@@ -89,10 +91,13 @@ namespace GameServer
 		private readonly NetworkStream stream;
 		private readonly Dictionary<string, object> lastByName = new Dictionary<string, object>();
 		private readonly Dictionary<Type, List<object>> stored = new Dictionary<Type, List<object>>();
+		private readonly Accounts accounts;
+		private string account = "";
 
-		public Session(TcpClient client)
+		public Session(TcpClient client, Accounts accounts)
 		{
 			this.client = client;
+			this.accounts = accounts;
 			client.NoDelay = true;
 			stream = client.GetStream();
 		}
@@ -150,10 +155,89 @@ namespace GameServer
 			{
 				object reply = New(replyClass);
 				Fill(reply, replyClass, request, 0);
-				Send(PacketCodec.TypeOf(replyClass), PacketCodec.Encode(reply));
+				AnswerField(reply);
+				foreach (object each in AnswerTitle(request, reply))
+				{
+					Send(PacketCodec.TypeOf(replyClass), PacketCodec.Encode(each));
+				}
 			}
 			Remember(request);
 		}
+
+		#region Field
+		/// <summary>
+		/// The field a character enters: the shipped data's lobby field (SYSTEM_FIELD_LOBY), where every
+		/// character of this stand-in stands.
+		/// </summary>
+		private const int startFieldNo = 100;
+
+		/// <summary>
+		/// What the field needs beyond the copied fields: the map-in reply names the field, and the
+		/// character's info names its player (the number the map-in request carried) and no guild (0).
+		/// </summary>
+		private void AnswerField(object reply)
+		{
+			MobfieldInResponse mapIn = reply as MobfieldInResponse;
+			if (mapIn != null)
+			{
+				mapIn.inFieldNumber = startFieldNo;
+				mapIn.inFieldGeometryNumber = startFieldNo;
+			}
+			ChrInfoResponsePacket info = reply as ChrInfoResponsePacket;
+			if (info != null)
+			{
+				object playerNo;
+				if (info.inPlayerNo == 0 && lastByName.TryGetValue("playerNo", out playerNo) && playerNo is int)
+				{
+					info.inPlayerNo = (int)playerNo;
+				}
+				info.guild_no = info.guild_no ?? 0;
+			}
+		}
+		#endregion
+
+		#region Title
+		/// <summary>
+		/// What the title and the character screens ask. Replies that depend on the signed-in account
+		/// (Accounts): the sign-in names it; a character made is kept for it; the list holds its characters,
+		/// followed by one avatar reply for each; a character that enters a field keeps it. A field has one
+		/// channel, with room. The server's version is that of the client release it serves.
+		/// </summary>
+		private IEnumerable<object> AnswerTitle(object request, object reply)
+		{
+			AuthRequest auth = request as AuthRequest;
+			if (auth != null)
+			{
+				account = Accounts.Of(auth.accinfo);
+			}
+			if (reply is ChrAddResponsePacket added)
+			{
+				accounts.Add(account, (ChrAddRequestPacket)request, added);
+			}
+			else if (reply is ChrListResponsePacket list)
+			{
+				accounts.List(account, list);
+			}
+			else if (reply is ChrAvatar2ResponsePacket)
+			{
+				return accounts.Avatars(account);
+			}
+			else if (reply is MobfieldInResponse mapIn)
+			{
+				accounts.Entered(account, ((MobfieldInRequest)request).playerNo, mapIn.inFieldNumber);
+			}
+			else if (reply is MobfieldInfoRespons channels)
+			{
+				channels.info = new[] { new MobfieldInfo { field_no = ((MobfieldInfoRequest)request).field_no, channel = 1 } };
+				channels.infoS = channels.info;
+			}
+			else if (reply is ServerDebug.ServerDebugResponsePacket debug)
+			{
+				debug.ServerVersion = UnityEngine.Application.version;
+			}
+			return new[] { reply };
+		}
+		#endregion
 
 		private void SendError(PacketType requested)
 		{

@@ -170,10 +170,11 @@ public static class NGUITools
 		return sprite;
 	}
 
+	// A widget with no parent (a template made to be copied) starts at depth 0.
 	static int CalculateNextDepth(GameObject go)
 	{
 		int depth = -1;
-		foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>()) depth = Mathf.Max(depth, w.depth);
+		foreach (UIWidget w in go != null ? go.GetComponentsInChildren<UIWidget>() : new UIWidget[0]) depth = Mathf.Max(depth, w.depth);
 		return depth + 1;
 	}
 

@@ -1,7 +1,7 @@
 // Stands in for the Unity engine's asset bundles. A bundle's bytes are read as a zip archive whose entries are
 // its assets (entry name = asset name); anything else is a bundle with no assets. LoadAsset gives a TextAsset
 // (or a Texture2D for .png/.jpg) from an entry; a prefab not in the archive is a blank placeholder, as in
-// Resources.
+// Resources. A bundle holding .unity entries is a scene bundle: those entries are its scene paths.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,7 +53,7 @@ namespace UnityEngine
 			return r;
 		}
 
-		public bool isStreamedSceneAssetBundle => false;
+		public bool isStreamedSceneAssetBundle => GetAllScenePaths().Length > 0;
 
 		public Object mainAsset => null;
 
@@ -69,7 +69,15 @@ namespace UnityEngine
 
 		public string[] GetAllScenePaths()
 		{
-			return new string[0];
+			List<string> scenes = new List<string>();
+			foreach (string n in entries.Keys)
+			{
+				if (n.EndsWith(".unity", StringComparison.OrdinalIgnoreCase))
+				{
+					scenes.Add(n);
+				}
+			}
+			return scenes.ToArray();
 		}
 
 		public bool Contains(string name)

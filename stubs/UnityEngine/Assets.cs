@@ -153,8 +153,10 @@ namespace UnityEngine
 			renderQueue = source.renderQueue;
 		}
 
+		// A blank material (a placeholder's) draws with a blank shader: an engine material always has one.
 		Material()
 		{
+			shader = new Shader();
 		}
 
 		public Shader shader { get; set; }

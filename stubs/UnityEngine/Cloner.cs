@@ -66,6 +66,7 @@ namespace UnityEngine
 			clone.tag = source.tag;
 			clone.layer = source.layer;
 			clone.placeholder = source.placeholder;
+			clone.fieldTypes = source.fieldTypes;
 			map[source] = clone;
 			map[source.transformComponent] = clone.transformComponent;
 			clone.transformComponent.CopyLocal(source.transformComponent);

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's player loop. A start program drives it: EngineLoop.Frame(dt) runs one
-// frame (Start, Invoke, Update, coroutines, LateUpdate, end-of-frame coroutines, pending Destroy), advancing
+// frame (Start, Invoke, FixedUpdate (once a frame), Update, coroutines, LateUpdate, end-of-frame coroutines, pending Destroy), advancing
 // Time; EngineLoop.RunFrames(count, dt) runs frames until count is reached (count < 0: forever) or
 // Application.Quit is called. Lifecycle methods (Awake, OnEnable, Start, Update, LateUpdate, OnDisable,
 // OnDestroy, OnApplicationQuit) are found by name, private or not, as the engine does; an exception thrown by
@@ -81,6 +81,7 @@ namespace UnityEngine
 				}
 			}
 			RunInvokes();
+			CallAll("FixedUpdate");
 			CallAll("Update");
 			ticking.RemoveAll(t => ((Object)t).destroyed);
 			foreach (ITicking t in ticking.ToArray())

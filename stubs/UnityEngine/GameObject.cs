@@ -14,6 +14,9 @@ namespace UnityEngine
 		[NonSerialized] internal bool keepOnLoad;
 		// A blank stand-in for a prefab or asset that is not on disk (see Resources): it makes what is asked of it.
 		[NonSerialized] internal bool placeholder;
+		// For a placeholder: the concrete component types its prefab carries for fields a blank cannot fill
+		// ("DeclaringType.field" -> type; see Placeholders.ReadFieldTypes), shared by its clones and blank children.
+		[NonSerialized] internal Dictionary<string, Type> fieldTypes;
 		// A prefab loaded from Resources: not part of the scene, never woken.
 		[NonSerialized] internal bool isAsset;
 
@@ -165,6 +168,11 @@ namespace UnityEngine
 				{
 					return MakeRectTransform();
 				}
+				// Colliders, the Animation a motion's prefab carries its clips on, a sound's AudioSource.
+				if ((typeof(Collider).IsAssignableFrom(type) || type == typeof(Animation) || type == typeof(AudioSource)) && !type.IsAbstract)
+				{
+					return AddComponent(type);
+				}
 				if (typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)
 				{
 					// Not made when an object above is already of that kind (a blank child is no panel in a panel).
@@ -215,6 +223,11 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
+			if (all.Length == 0 && placeholder && !typeof(MonoBehaviour).IsAssignableFrom(typeof(T)))
+			{
+				// A blank model carries the engine part asked of its children itself (its Animation...), see GetComponent.
+				return (T)(object)GetComponent(typeof(T));
+			}
 			return all.Length > 0 ? all[0] : default(T);
 		}
 

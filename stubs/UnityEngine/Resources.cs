@@ -3,7 +3,8 @@
 // assembly's folder (the project keeps it at Assets/Resources). Load("a/b") finds a/b.<any extension> there
 // and gives back what was asked for: a TextAsset (bytes and text), a Texture2D (the file's bytes loaded) or
 // a blank asset; with no file, a blank placeholder (for a GameObject: a prefab named after the last segment
-// that fills itself in, see Placeholders).
+// that fills itself in, see Placeholders; a text file "<path>.prefab.txt" names the components it carries
+// for fields a blank cannot fill).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -97,7 +98,7 @@ namespace UnityEngine
 				{
 					string last = path.Substring(path.LastIndexOf('/') + 1);
 					int dot = last.LastIndexOf('.');
-					prefab = new GameObject(dot > 0 ? last.Substring(0, dot) : last) { placeholder = true };
+					prefab = new GameObject(dot > 0 ? last.Substring(0, dot) : last) { placeholder = true, fieldTypes = Placeholders.ReadFieldTypes(FindFile(path + ".prefab")) };
 					EngineLoop.MakeAsset(prefab);
 					prefabs[path] = prefab;
 				}

@@ -3,14 +3,14 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Function an NPC offers (the NPC master data's funcType). Besides choosing what a facility NPC
-/// opens, the value is reported to the server when a general NPC is talked to.
+/// Function an NPC offers (the NPC master data's funcType): what the NPC opens after its message.
+/// For a general NPC the value is also reported to the server when it is talked to.
 /// </summary>
 public enum FuncType
 {
 	/// <summary>Talk only: the NPC's message and nothing else.</summary>
 	None = 0,
-	/// <summary>NPC shop; its manager (ShopWindowManager) is not written yet, so it opens nothing.</summary>
+	/// <summary>NPC shop: buy the goods of the NPC's shop numbers, sell from the bag.</summary>
 	Shop = 1,
 	Warehouse = 2,
 	GoldWarehouse = 3,
@@ -99,14 +99,11 @@ public static class GlobalProcessCaller
 					yield return null;
 				}
 			}
-			// Only facility NPCs open a function; general NPCs just talk.
-			if (npcElement.objType == 2)
+			// A talk-only NPC (FuncType.None) opens nothing.
+			IEnumerator function = ExecFunctionTask(npcElement);
+			while (function.MoveNext())
 			{
-				IEnumerator function = ExecFunctionTask(npcElement);
-				while (function.MoveNext())
-				{
-					yield return function.Current;
-				}
+				yield return function.Current;
 			}
 		}
 		finally
@@ -119,6 +116,9 @@ public static class GlobalProcessCaller
 	{
 		switch ((FuncType)npc.funcType)
 		{
+		case FuncType.Shop:
+			yield return WaitClose(ShopWindowManager.Create(npc));
+			break;
 		case FuncType.Warehouse:
 			yield return WaitClose(WarehouseWindowManager.Create());
 			break;

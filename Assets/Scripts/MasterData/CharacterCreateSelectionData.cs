@@ -33,6 +33,21 @@ public class CharacterCreateSelectionData
 		return data;
 	}
 
+	/// <summary>
+	/// The choices from the look lists of the system data: the face and hair-style ids of each sex
+	/// (CharactorPartsInfo.sex 0 man, 1 woman), every hair and skin colour id, in the lists' order.
+	/// </summary>
+	public void SetLooks(System.Collections.Generic.List<CharactorPartsInfo> faces, System.Collections.Generic.List<CharactorPartsInfo> hairs,
+		System.Collections.Generic.List<CharactorColorInfo> hairColors, System.Collections.Generic.List<CharactorColorInfo> skinColors)
+	{
+		playerManFaceTypeList = faces.FindAll(p => p.sex == 0).ConvertAll(p => p.id);
+		playerWomanFaceTypeList = faces.FindAll(p => p.sex != 0).ConvertAll(p => p.id);
+		playerManHairTypeList = hairs.FindAll(p => p.sex == 0).ConvertAll(p => p.id);
+		playerWomanHairTypeList = hairs.FindAll(p => p.sex != 0).ConvertAll(p => p.id);
+		playerHairColorList = hairColors.ConvertAll(c => c.id);
+		playerBodyColorList = skinColors.ConvertAll(c => c.id);
+	}
+
 	public void SetDatas(int[] ids, int[] lvIds, int[] additionalX, int[] additionalOffsetX)
 	{
 		this.ids = ids;

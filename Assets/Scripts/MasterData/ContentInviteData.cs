@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Which windows invite the player to a content (defs/glo/db/contents_invite_config.dat), by
-/// window name. Find returns null for a window without an invitation.
+/// Which windows invite the player to a content (defs/glo/db/contents_invite_config.dat, or
+/// glo_ContentInviteData with the system data), by window name. Find returns null for a window
+/// without an invitation.
 /// </summary>
-public class ContentInviteData
+public class ContentInviteData : IMasterTable
 {
 	public MasterCreateOption createOption = new MasterCreateOption();
 	private readonly Dictionary<int, ContentInviteElement> rows = new Dictionary<int, ContentInviteElement>();

@@ -163,9 +163,9 @@ public partial class GlobalResourceLoader
 	}
 
 	/// <summary>
-	/// LoadSystemData: the server mapping list, the character colour and parts lists, then every
-	/// table of GlobalResources still empty, each from its file "glo_" + table class name. Progress
-	/// goes to dst after each file.
+	/// LoadSystemData: the server mapping list, the character colour and parts lists (and the
+	/// creation screen's choices from them), then every table of GlobalResources still empty, each
+	/// from its file "glo_" + table class name. Progress goes to dst after each file.
 	/// </summary>
 	private sealed partial class gjd
 	{
@@ -220,6 +220,13 @@ public partial class GlobalResourceLoader
 			LoadCharaList(ref globalResources.charaSkinColorList, "glo_CharaSkinColor");
 			LoadCharaPartsList(ref globalResources.charaFaceTypeList, "glo_CharaFaceType");
 			LoadCharaPartsList(ref globalResources.charaHairTypeList, "glo_CharaHairType");
+			// The character creation screen offers the looks of these lists.
+			if (globalResources.charCreateSelDat == null)
+			{
+				globalResources.charCreateSelDat = CharacterCreateSelectionData.CreateOnAsyncOption(5000);
+			}
+			globalResources.charCreateSelDat.SetLooks(globalResources.charaFaceTypeList, globalResources.charaHairTypeList,
+				globalResources.charaHairColorList, globalResources.charaSkinColorList);
 			Step();
 			yield return null;
 
@@ -287,8 +294,8 @@ public partial class GlobalResourceLoader
 
 	/// <summary>
 	/// LoadSysmotions: the clips of the given motion files one after another, reporting the share
-	/// done to dst. A clip that fails to load is skipped (useDlFailDialog is kept for the caller's
-	/// dialog).
+	/// done to dst. A clip that fails to load is skipped; with useDlFailDialog its path is left in
+	/// pathDownloadFailure for the caller's dialog.
 	/// </summary>
 	private sealed class gjg : BodyEnumerator
 	{
@@ -301,7 +308,12 @@ public partial class GlobalResourceLoader
 			int count = motionTypes != null ? motionTypes.Length : 0;
 			for (int i = 0; i < count; i++)
 			{
-				yield return BundleResourceLoadMotion(motionTypes[i], clip => { });
+				bool loaded = false;
+				yield return BundleResourceLoadMotion(motionTypes[i], clip => loaded = true);
+				if (!loaded && useDlFailDialog)
+				{
+					pathDownloadFailure = motionTypes[i];
+				}
 				if (dst != null)
 				{
 					dst((i + 1) / (float)count);

@@ -109,6 +109,7 @@ public class GlobalResources
 	public MyRoomTypeData myRoomTypeData;
 	public NPCData npcData;
 	public NpcFilterData npcFilterData;
+	public NpcShopData npcShopData;
 	public NpcTextData npcTextData;
 	public ObjectCollisionData objectCollisionData;
 	public OfficialPvData officialPvData;

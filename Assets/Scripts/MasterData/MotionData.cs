@@ -153,6 +153,12 @@ public class SysmotionData : MasterTable<SysmotionData, SysmotionElement>
 		get { return GetSysMotion(sex_no, weapon_category, dual_weapon_type, motion_type); }
 	}
 
+	/// <summary>Adds the file's rows, their clips loaded through GlobalResourceLoader.BundleResourceLoadMotion.</summary>
+	public override bool create(byte[] bytes, int length)
+	{
+		return create(bytes, length, GlobalResourceLoader.BundleResourceLoadMotion);
+	}
+
 	/// <summary>Adds the file's rows to those read before.</summary>
 	public bool create(byte[] bytes, int length, SysmotionElement.LoadAnimationClip load)
 	{

@@ -93,8 +93,9 @@ public partial class InitGameSystem
 	/// <summary>
 	/// The start-up steps: the run settings (the version gate and the web checks read them), then in the order
 	/// of InitErrorCode: version gate, review, maintenance (a false answer of the check, when it ran, stops
-	/// here), browser, title gate, data revision, language pack, system data, then the terms. charaCount is
-	/// left unknown, which sends the logo scene on to the opening.
+	/// here), browser, title gate, data revision, language pack, system data, then the terms while the
+	/// system assets load (LoadSystemAssets), and the wait for those. charaCount is left unknown, which
+	/// sends the logo scene on to the opening.
 	/// </summary>
 	private IEnumerator StartBody()
 	{
@@ -133,6 +134,8 @@ public partial class InitGameSystem
 		GameObject system = new GameObject("GameSystem");
 		GameObject uiRoot = new GameObject(Module.gwp<string>(3115240240u), typeof(UIRoot));
 		uiRoot.transform.parent = system.transform;
+		// The root's camera, the UI camera NGUI measures the pad against (the same name EventCameraComponent finds).
+		new GameObject("UICamera", typeof(Camera), typeof(UICamera)).transform.SetParent(uiRoot.transform, false);
 		GameObject pad = (GameObject)Instantiate(Resources.Load<GameObject>("PlayerControlPad"), uiRoot.transform);
 		pad.AddComponent<PlayerControlPad>();
 		// The shortcut bar GameSystem.CreateMainUI finds by name (the same hidden-name call), and the channel label it updates.
@@ -140,9 +143,33 @@ public partial class InitGameSystem
 		shortcuts.name = Module.gwp<string>(527579742u);
 		shortcuts.AddComponent<ShortCutManager>();
 		((GameObject)Instantiate(Resources.Load<GameObject>("ChannelDisp"), uiRoot.transform)).AddComponent<ChannelDisp>();
+		// The mini map the status bar measures itself against.
+		((GameObject)Instantiate(Resources.Load<GameObject>("MiniMapWindow"), uiRoot.transform)).AddComponent<MiniMapWindow>();
+		// The field's own player, found by name (NetManager.Awake, once, so before GameSystem), with what its
+		// controller is wired to (its FieldPlayer, the camera that follows it) and the ear, and the camera work
+		// PlayerCamera finds by name. They live through every scene, as GameSystem does.
+		GameObject player = (GameObject)Instantiate(Resources.Load<GameObject>(SceneManager.MY_PLAYER_NAME));
+		player.name = SceneManager.MY_PLAYER_NAME;
+		player.AddComponent<FieldPlayer>();
+		player.AddComponent<PlayerCamera>();
+		player.AddComponent<AudioListener>();
+		player.AddComponent<PlayerController>();
+		// The points OPCManager (while the player has not registered yet) and MobManager (the same hidden-name
+		// call) measure from, found by name in their Awake; they move with the player.
+		new GameObject("MapPlayer").transform.SetParent(player.transform, false);
+		new GameObject(Module.Strings.Assets.ABASSEDS()).transform.SetParent(player.transform, false);
+		// (The camera work's one reference, its target, is set in play.)
+		GameObject cameraWork = new GameObject("TargetCameraWork_root", typeof(TargetCameraWork));
+		DontDestroyOnLoad(player);
+		DontDestroyOnLoad(cameraWork);
 		system.AddComponent<GameSystem>();
+		// The assets load beside the terms; wait_for_init_scene waits for their end.
+		StartCoroutine(LoadSystemAssets());
 		yield return DisplayTermsOfService();
 		yield return wait_for_init_scene();
+		// The menu window, the last step of the scene's UI initialisation (the player and the shortcut bar
+		// start after it), once the atlases their life bars and icons use are in.
+		DontDestroyOnLoad(((GameObject)Instantiate(Resources.Load<GameObject>("MenuWindow"))).AddComponent<MenuWindow>());
 
 		load_status_repo.Finish();
 		IsDoneInit = true;

@@ -106,13 +106,34 @@ public partial class NetManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Enters the field the map-in reply names.
+	/// The map of the field the player is in (the root of its scene, or its prefab's copy).
+	/// </summary>
+	GameObject fieldMap;
+
+	/// <summary>
+	/// Enters the field the map-in reply names: it becomes the current field, the previous map goes, and
+	/// the map is loaded from its bundle (the named scene, else the field's landscape), a scene bundle
+	/// added on top of the scenes already loaded. The main UI (with the mini map of the new map) shows
+	/// again once the map is in.
 	/// </summary>
 	IEnumerator ChangeField(string sceneName, MobfieldInResponse mobfieldin, PvpRoomDetailInfo? roomDetailInfo)
 	{
 		channelFieldNo = mobfieldin.inFieldNumber;
 		LastEnteredFieldNo = mobfieldin.inFieldNumber;
-		yield return null;
+		SceneManager.currentField = GlobalResources.GLOBAL_RESOURCES.fieldData.find(channelFieldNo);
+		if (fieldMap != null)
+		{
+			Destroy(fieldMap);
+		}
+		string path = string.IsNullOrEmpty(sceneName) ? SceneManager.currentField.landscape : sceneName;
+		yield return CommonApi._LoadPrefab(path, (map) => { fieldMap = map; });
+		// The mini map takes the new map's image and base point, and builds its icons when it shows again.
+		if (fieldMap != null)
+		{
+			MiniMapWindow.inst.InitMapResource(fieldMap);
+		}
+		MiniMapWindow.inst.IsCreate = true;
+		UIManager.MainUIVisible = true;
 	}
 
 	/// <summary>

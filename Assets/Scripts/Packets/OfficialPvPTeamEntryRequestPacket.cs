@@ -1,4 +1,4 @@
-[Packet(PacketType.OFFICIAL_PV_P_TEAM_ENTRY_REQ)]
+[Packet(PacketType.OFFICIAL_PV_P_TEAM_ENTRY_REQ, typeof(OffisialPvPMakeTeamResponse))]
 public class OfficialPvPTeamEntryRequestPacket : RequestPacket
 {
 	public string teamName;

@@ -6,7 +6,8 @@ using UnityEngine;
 /// The NPC shop window (Prefabs/PointGetWindow/ShopWindow/ShopWindow): holds the shop's texts,
 /// categories, bag state and the items chosen to sell, and switches between its child windows
 /// (buy/sell select, category select, item list with the buy count input, sell count input, sell
-/// confirm). In guild point mode the sold items are turned into guild points.
+/// confirm). An NPC's shop (Create) sells the goods of its shop numbers in the master data; in
+/// guild point mode the sold items are turned into guild points.
 /// </summary>
 public class ShopWindowManager : MonoBehaviour
 {
@@ -70,6 +71,7 @@ public class ShopWindowManager : MonoBehaviour
 
 	/// <summary>Guild points are counted in units of this many delivery points.</summary>
 	public const int GUILD_POINT_CONVERT_RATE = 1000;
+	private const string PREFAB_PATH = "Prefabs/PointGetWindow/ShopWindow/ShopWindow";
 	// The numbered shop texts are the string table's SHOP_TEXT_<n> entries.
 	private const int TEXT_NO_MAX = 200;
 	private const string SHOP_TEXT_KEY = "SHOP_TEXT_";
@@ -83,11 +85,18 @@ public class ShopWindowManager : MonoBehaviour
 	public int m_SavePos;
 	public bool isLoadingBuyItemInfo;
 
+	// The child windows of the prefab.
+	[SerializeField]
 	private ShopBuySellSelectWindow m_BuySellSelect;
+	[SerializeField]
 	private ShopCategorySelectWindow m_CategorySelect;
+	[SerializeField]
 	private ShopMainBuyWindow m_MainBuy;
+	[SerializeField]
 	private ShopBuyCountInputWindow m_BuyDetail;
+	[SerializeField]
 	private ShopSellItemCountWindow m_SellCount;
+	[SerializeField]
 	private ShopSellConfirmWindow m_SellConfirm;
 	private eState m_State = eState.Load;
 	private bool m_IsBulkSale;
@@ -118,12 +127,6 @@ public class ShopWindowManager : MonoBehaviour
 	private void Awake()
 	{
 		LoadText();
-		m_BuySellSelect = GetComponentInChildren<ShopBuySellSelectWindow>(true);
-		m_CategorySelect = GetComponentInChildren<ShopCategorySelectWindow>(true);
-		m_MainBuy = GetComponentInChildren<ShopMainBuyWindow>(true);
-		m_BuyDetail = GetComponentInChildren<ShopBuyCountInputWindow>(true);
-		m_SellCount = GetComponentInChildren<ShopSellItemCountWindow>(true);
-		m_SellConfirm = GetComponentInChildren<ShopSellConfirmWindow>(true);
 		if (m_BuySellSelect != null) m_BuySellSelect.SetManager(this);
 		if (m_CategorySelect != null) m_CategorySelect.SetManager(this);
 		if (m_MainBuy != null) m_MainBuy.SetManager(this);
@@ -143,6 +146,62 @@ public class ShopWindowManager : MonoBehaviour
 		foreach (TextIndex index in System.Enum.GetValues(typeof(TextIndex)))
 		{
 			m_TextDict[(int)index] = StringTable.GetStringTable(index);
+		}
+	}
+
+	/// <summary>
+	/// Opens the shop of an NPC at the buy/sell select; the window destroys itself when closed.
+	/// </summary>
+	public static ShopWindowManager Create(NPCElement npc)
+	{
+		GameObject shopObject = (GameObject)Instantiate(Resources.Load(PREFAB_PATH));
+		shopObject.name = "ShopWindow";
+		ShopWindowManager shop = shopObject.GetComponent<ShopWindowManager>();
+		shop.SetNpcShop(npc);
+		return shop;
+	}
+
+	/// <summary>
+	/// Sells the goods of the NPC's shops: the tool shop lists them all at once, the other shops
+	/// by category (item kind and sub kind).
+	/// </summary>
+	private void SetNpcShop(NPCElement npc)
+	{
+		IsGuildPointGet = false;
+		m_IsBulkSale = false;
+		NpcType = (NPCType)npc.npcType;
+		IsUseItemShop = NpcType == NPCType.NPC_DOUGUYASAN;
+		m_ShopNo = npc.shopNo;
+		NpcShopData shopData = GlobalResources.GLOBAL_RESOURCES.npcShopData;
+		if (shopData != null)
+		{
+			AddBuyItems(shopData.FindItemNos(npc.shopNo));
+			foreach (int shopNo in npc.shopNos)
+			{
+				AddBuyItems(shopData.FindItemNos(shopNo));
+			}
+		}
+		StartCoroutine(StartTask(eState.BuySellSelect));
+	}
+
+	private void AddBuyItems(List<int> itemNos)
+	{
+		foreach (int itemNo in itemNos)
+		{
+			ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
+			if (item == null)
+			{
+				continue;
+			}
+			m_AllBuyItemList.Add(itemNo);
+			ShopCategoryInfo category = new ShopCategoryInfo((ItemElementBase.NewItemKind)item.itemKind, (ItemElementBase.NewItemSubKind)item.itemsubKind);
+			List<int> items;
+			if (!m_CategoryItemDic.TryGetValue(category, out items))
+			{
+				items = new List<int>();
+				m_CategoryItemDic.Add(category, items);
+			}
+			items.Add(itemNo);
 		}
 	}
 
@@ -173,7 +232,7 @@ public class ShopWindowManager : MonoBehaviour
 		ChangeState(first);
 	}
 
-	/// <summary>Reloads the bag and the equipment; IsLoadComplete turns true when both arrived.</summary>
+	/// <summary>Reloads the bag, the equipment and the money; IsLoadComplete turns true when all arrived.</summary>
 	public void RequestLoadPacket()
 	{
 		m_IsLoadComplete = false;
@@ -184,7 +243,18 @@ public class ShopWindowManager : MonoBehaviour
 	{
 		yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket res) => { m_BagPacket = res; });
 		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((EquipListResponsePacket res) => { m_EquipListPacket = res; }, new EquipListRequestPacket());
+		int money = 0;
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((ChrStatResponsePacket res) =>
+		{
+			money = res.inHaveMoney;
+			BagWeightMax = res.inMaxWeight;
+		}, new ChrStatRequestPacket());
 		UpdateBagInfo();
+		if (m_BuyDetail != null)
+		{
+			// The buy count input caps the count by this money at its next Init.
+			m_BuyDetail.SetMoneyLabel(money);
+		}
 		m_IsLoadComplete = true;
 	}
 
@@ -235,7 +305,10 @@ public class ShopWindowManager : MonoBehaviour
 		}
 	}
 
-	/// <summary>Back to the item list after a purchase; reload reads the bag again, reboot rebuilds the list.</summary>
+	/// <summary>
+	/// Back to the item list after a purchase; reload reads the bag and money again, reboot rebuilds
+	/// the list once they arrived (its first item is planned with the new money).
+	/// </summary>
 	public void ChangeToMain(bool reload, bool reboot)
 	{
 		if (reload)
@@ -244,8 +317,17 @@ public class ShopWindowManager : MonoBehaviour
 		}
 		if (reboot && m_MainBuy != null)
 		{
-			m_MainBuy.Boot(m_ShopNo);
+			StartCoroutine(RebootMainTask());
 		}
+	}
+
+	private IEnumerator RebootMainTask()
+	{
+		while (!m_IsLoadComplete)
+		{
+			yield return null;
+		}
+		m_MainBuy.Boot(m_ShopNo);
 	}
 
 	private void ChangeState(eState state)

@@ -1,0 +1,19 @@
+/// <summary>
+/// The local player's deferred start (Awake cancels the usual one): as the shortcut bar and the menu
+/// window do, it waits until the scene's UI has finished its initialisation steps, then registers as
+/// the player (SequentialAwake) and runs the start it put off.
+/// </summary>
+public partial class PlayerController
+{
+	void LateUpdate()
+	{
+		if (b_init || !GameSystemBase.IsSceneInitState(GameSystemBase.sceneInitState.Complete))
+		{
+			return;
+		}
+		b_init = true;
+		SequentialAwake();
+		isCancelStart = false;
+		StartSequential_FPC();
+	}
+}

@@ -1,0 +1,96 @@
+using Xunit;
+
+// Jobs 44, 45 and 54-60: login bonus, campaigns, defense, total point ranking, challenge and evolution
+// dungeons, user raid, the rescue board and field events.
+public class JobsEventTests : ServerFixture
+{
+	[Fact]
+	public void LoginBonusDeliversTheDailyAndTotalInfo()
+	{
+		LoginBonusGetResponsePacket reply = null;
+		CommonApi.LoginBonusGetStart(r => reply = r, 3);
+		RunUntil(() => reply != null);
+		Assert.False(reply.dailyLoginBonusInfo.isGetBonus);
+		Assert.False(reply.totalLoginBonusInfo.isGetBonus);
+	}
+
+	[Fact]
+	public void CampaignApplyHandsOverTheServersReply()
+	{
+		ApplyCampaignResponsePacket reply = null;
+		CommonApi.CampaignApplySrart(r => reply = r, 8);
+		RunUntil(() => reply != null);
+		Assert.Equal(ServerApiResult.Success, reply.result);
+	}
+
+	[Fact]
+	public void DefenseRoomReportsBothResults()
+	{
+		ServerApiResult? result = null;
+		MapApiResult mapResult = MapApiResult.Failed;
+		CommonApi.DefenseMakeRoomStart((r, m) => { result = r; mapResult = m; }, 10, 4, 600, 60, "", "", 1, 1, 99, 0, 9);
+		RunUntil(() => result != null);
+		Assert.Equal(ServerApiResult.Success, result);
+		Assert.Equal(MapApiResult.Success, mapResult);
+	}
+
+	[Fact]
+	public void TotalPointRankingStatusArrives()
+	{
+		TotalPointRankingEventStatusGetResponse reply = null;
+		CommonApi.TotalPointRankingEventStatusGetStart(r => reply = r);
+		RunUntil(() => reply != null);
+		Assert.NotNull(reply);
+	}
+
+	[Fact]
+	public void ChallengeItemListArrives()
+	{
+		ChallengeItemListResponse reply = null;
+		CommonApi.ChallengeItemListStart(r => reply = r, 3);
+		RunUntil(() => reply != null);
+		Assert.Empty(reply.infoS);
+	}
+
+	[Fact]
+	public void EvolutionDungeonRoomListArrives()
+	{
+		PvpRoomInfo[] rooms = null;
+		CommonApi.EvolutionDungeonListRoomStart((token, r) => rooms = r, 0);
+		RunUntil(() => rooms != null);
+		Assert.Empty(rooms);
+	}
+
+	[Fact]
+	public void UserRaidAcceptHandsOverTheServersReply()
+	{
+		UserRaidAcceptResponsePacket reply = null;
+		CommonApi.UserRaidAcceptStart(r => reply = r, 77);
+		RunUntil(() => reply != null);
+		Assert.Equal(ServerApiResult.Success, reply.result);
+	}
+
+	[Fact]
+	public void TheRescueBoardOpensAndShowsTheFetchedList()
+	{
+		if (GameSystemBase.uiRoot == null)
+		{
+			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
+		}
+		RescueBoard.Ctrl.RescueBoardController.Create(() => { });
+		RescueBoard.UI.RescueBoardWindow window = UnityEngine.Object.FindObjectOfType<RescueBoard.UI.RescueBoardWindow>();
+		RunUntil(() => window.GetComponentInChildren<UIFocusableComponent>() != null);
+		Assert.NotNull(window.GetComponentInChildren<UIFocusableComponent>());
+		Assert.Equal(10, window.ScrollBarPanel.BarList.Count);
+		Assert.All(window.ScrollBarPanel.BarList, bar => Assert.False(bar.activeSelf));
+	}
+
+	[Fact]
+	public void FieldEventScoreArrives()
+	{
+		Event201509GetScoreResponse reply = null;
+		CommonApi.Event201509GetScoreStart(r => reply = r);
+		RunUntil(() => reply != null);
+		Assert.NotNull(reply.info);
+	}
+}

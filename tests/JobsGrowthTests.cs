@@ -1,0 +1,99 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Jobs 32-39 and 61: the player's own growth (job, reincarnation, looks, pets, quests, achievements,
+// books, tutorial) and the logout from the menu.
+public class JobsGrowthTests : ServerFixture
+{
+	[Fact]
+	public void JobChangeReportsTheServersResult()
+	{
+		ServerApiResult? result = null;
+		CommonApi.JobChangeStart((r, releaseNum) => result = r, 201);
+		RunUntil(() => result != null);
+		Assert.Equal(ServerApiResult.Success, result);
+	}
+
+	[Fact]
+	public void ReincarnationHandsOverTheServersReply()
+	{
+		ReinCarnationExecResponsePacket reply = null;
+		CommonApi.ReincarnationExecStart(r => reply = r, 1);
+		RunUntil(() => reply != null);
+		Assert.Equal(ServerApiResult.Success, reply.result);
+	}
+
+	[Fact]
+	public void HairSalonReportsTheServersResult()
+	{
+		ServerApiResult? result = null;
+		CommonApi.HairSalonModify(r => result = r, 3, 2, 1, 4);
+		RunUntil(() => result != null);
+		Assert.Equal(ServerApiResult.Success, result);
+	}
+
+	[Fact]
+	public void PetMixReportsResultAndNoLevelUp()
+	{
+		ServerApiResult? result = null;
+		bool levelUp = true;
+		CommonApi.PetMixStart((r, up) => { result = r; levelUp = up; }, 11, new long[] { 12, 13 });
+		RunUntil(() => result != null);
+		Assert.Equal(ServerApiResult.Success, result);
+		Assert.False(levelUp);
+	}
+
+	[Fact]
+	public void QuestFinishHandsOverTheServersReply()
+	{
+		QuestFinishResponse reply = null;
+		CommonApi.QuestFinishStart(r => reply = r, 1001, new long[0], false, 0);
+		RunUntil(() => reply != null);
+		Assert.Equal(ServerApiResult.Success, reply.result);
+	}
+
+	[Fact]
+	public void AchievementGainHandsOverTheServersReply()
+	{
+		AchieveGainResponsePacket reply = null;
+		CommonApi.AchieveGainStart(r => reply = r, 7, true);
+		RunUntil(() => reply != null);
+		Assert.Equal(ServerApiResult.Success, reply.result);
+	}
+
+	[Fact]
+	public void CollectBookAnalysisDeliversTheDetail()
+	{
+		CollectBookAnalyzeResponse.Info detail = null;
+		CommonApi.CollectBookAnalyze(d => detail = d, 5001L);
+		RunUntil(() => detail != null);
+		Assert.Equal(ServerApiResult.Success, detail.result);
+	}
+
+	[Fact]
+	public void TutorialMobPopReportsTheServersResult()
+	{
+		ServerApiResult? result = null;
+		CommonApi.CallTutorialSpecialPopMobStart(r => result = r, 1, 1, new Vector3(1, 0, 2));
+		RunUntil(() => result != null);
+		Assert.Equal(ServerApiResult.Success, result);
+	}
+
+	[Fact]
+	public void TheLogoutDialogOpensAndPassesTheAnswer()
+	{
+		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
+		{
+			new GameObject("UI Root (2D)").AddComponent<UIRoot>();
+		}
+		bool? answer = null;
+		CommonApi.CreateLogoutDialog(a => answer = a);
+		EngineLoop.Frame(0.02f);
+		YesNoExec dialog = UnityEngine.Object.FindObjectOfType<YesNoExec>();
+		dialog.OnChildClick(new GameObject("YesButton"));
+		Assert.True(answer);
+	}
+}

@@ -1,0 +1,88 @@
+using Xunit;
+
+// Item jobs: bag (22), equipment sets (23), warehouse (24), cases (25), exchange (26), crafting (27),
+// enhancing (28), arousal (29).
+public class JobsItemTests : ServerFixture
+{
+	[Fact]
+	public void TheBagArrivesWithItsItemsAndAttributes()
+	{
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		Assert.NotNull(bag.anUniqueItems);
+		Assert.Equal(5, bag.maximumAttribute.attributes.Length);
+	}
+
+	[Fact]
+	public void EquippingASetReportsNoFailures()
+	{
+		EquipSetEquipResponse equipped = null;
+		CommonApi.EquipSetEquipStart(r => equipped = r, 2);
+		RunUntil(() => equipped != null);
+		Assert.NotNull(equipped);
+		Assert.Equal(ServerApiResult.Success, equipped.result);
+		Assert.Empty(equipped.failList);
+	}
+
+	[Fact]
+	public void DepositingGoldReportsSuccess()
+	{
+		BankDepositResponse deposited = null;
+		CommonApi.BankDepositStart(r => deposited = r, 500);
+		RunUntil(() => deposited != null);
+		Assert.NotNull(deposited);
+		Assert.Equal(ServerApiResult.Success, deposited.result);
+	}
+
+	[Fact]
+	public void TheCrystalCaseArrivesWithItsRestorationCost()
+	{
+		InventoryListResponsePacket.Bag[] crystals = null;
+		int? cost = null;
+		CommonApi.ListupCrystalCaseStart((list, c) => { crystals = list; cost = c; });
+		RunUntil(() => crystals != null);
+		Assert.NotNull(crystals);
+		Assert.NotNull(cost);
+	}
+
+	[Fact]
+	public void ExchangingAnItemReportsSuccess()
+	{
+		ItemExchangeExecResponsePacket exchanged = null;
+		CommonApi.ItemExchangeStart(r => exchanged = r, 4);
+		RunUntil(() => exchanged != null);
+		Assert.NotNull(exchanged);
+		Assert.Equal(ServerApiResult.Success, exchanged.result);
+	}
+
+	[Fact]
+	public void CraftingReportsSuccess()
+	{
+		CreationResponsePacket made = null;
+		CommonApi.CreationStart(r => made = r, false, 12, new long[] { 77 });
+		RunUntil(() => made != null);
+		Assert.NotNull(made);
+		Assert.Equal(ServerApiResult.Success, made.result);
+	}
+
+	[Fact]
+	public void EnhancingEquipmentReportsSuccess()
+	{
+		ServerApiResult? result = null;
+		CommonApi.BuildupItem2Start((r, value, code) => result = r, 77, new long[] { 78 }, new int[] { 1 });
+		RunUntil(() => result != null);
+		Assert.Equal(ServerApiResult.Success, result);
+	}
+
+	[Fact]
+	public void ArousingEquipmentReportsSuccessWithTheTargetStillActive()
+	{
+		ServerApiResult? result = null;
+		bool deactivated = true;
+		CommonApi.BuildArosalStart((r, d) => { result = r; deactivated = d; }, 77, 78, new AmountStackInfo[0], new AmountStackInfo[0], new AmountStackInfo[0]);
+		RunUntil(() => result != null);
+		Assert.Equal(ServerApiResult.Success, result);
+		Assert.False(deactivated);
+	}
+}

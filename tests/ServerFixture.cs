@@ -1,0 +1,43 @@
+using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The stand-in game server on loopback with the game's NetManager connected to it; RunUntil drives the engine
+// frame loop until the job's callback has come (10 s at most).
+public abstract class ServerFixture : IDisposable
+{
+	protected readonly GameServer.LocalGameServer server = new GameServer.LocalGameServer();
+	protected readonly NetManager net;
+
+	protected ServerFixture()
+	{
+		server.Start(0);
+		net = new GameObject("NetManager").AddComponent<NetManager>();
+		Assert.True(net.Connect(new HostAndPort("127.0.0.1", server.Port)));
+	}
+
+	public virtual void Dispose()
+	{
+		net.Close();
+		UnityEngine.Object.DestroyImmediate(net.gameObject);
+		server.Stop();
+	}
+
+	/// <summary>Marks the session logged in, as the start job leaves it (that job has its own tests).</summary>
+	protected void LoggedIn()
+	{
+		typeof(NetManager).GetProperty("isLogined", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(net, true);
+	}
+
+	protected static void RunUntil(Func<bool> done)
+	{
+		for (Stopwatch watch = Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 10 && !done();)
+		{
+			EngineLoop.Frame(0.02f);
+			Thread.Sleep(2);
+		}
+	}
+}

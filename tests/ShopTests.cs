@@ -1,0 +1,110 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Talking to the shop NPC of the master data opens its shop through GlobalProcessCaller: the buy list shows the
+// goods of the NPC's shop, and buying one is answered by the stand-in game server.
+public class ShopTests : ServerFixture
+{
+
+	// The player's character in the field, dressed as its character info dresses it.
+	class FieldCharacter : PlayerController
+	{
+		public void Dress()
+		{
+			ava = new AvatarDisplay();
+		}
+	}
+
+	// What the start leaves for the field: master data, texts, sprite atlases, the chosen world, the player and the
+	// connection to the game server.
+	public ShopTests()
+	{
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { });
+		while (load.MoveNext())
+		{
+		}
+		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
+		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
+		AtlasPearArrayBuilder atlases = new AtlasPearArrayBuilder(new UIAtlas[1], null, null, null);
+		AtlasResourcesDesc desc = new AtlasResourcesDesc();
+		desc.main_atlases = new AtlasPearArrayDirector().Create(atlases);
+		desc.item_atlases = new AtlasPearArrayDirector().Create(atlases);
+		AtlasResources.inst.Initialize(desc);
+		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
+		{
+			new GameObject("UI Root (2D)").AddComponent<UIRoot>();
+		}
+		ServerInfo.currentServerInfo = new ServerInfo();
+		FieldCharacter player = new GameObject("Player").AddComponent<FieldCharacter>();
+		player.enabled = false;
+		player.fieldPlayer = FieldPlayer.InitFieldPlayer(player.gameObject, GameConstants.PlayerType.MainPlayer, GameConstants.TeamType.TeamA);
+		player.fieldPlayer.Init(player);
+		player.Dress();
+	}
+
+	public override void Dispose()
+	{
+		foreach (Component window in new Component[] { UnityEngine.Object.FindObjectOfType<ShopWindowManager>(), UnityEngine.Object.FindObjectOfType<OKWindow>() })
+		{
+			if (window != null)
+			{
+				UnityEngine.Object.DestroyImmediate(window.gameObject);
+			}
+		}
+		UnityEngine.Object.DestroyImmediate(GameObject.Find("Player"));
+		ServerInfo.currentServerInfo = null;
+		base.Dispose();
+	}
+
+	static T Await<T>() where T : Component
+	{
+		T found = null;
+		for (int i = 0; i < 500 && (found = UnityEngine.Object.FindObjectOfType<T>()) == null; i++)
+		{
+			EngineLoop.Frame(0.02f);
+			Thread.Sleep(2);
+		}
+		return found;
+	}
+
+	// As NGUI does for a touch on a button of the window.
+	static void Click(UiPanelControl window, string button)
+	{
+		GameObject target = new GameObject(button);
+		target.transform.SetParent(window.transform, false);
+		target.AddComponent<BoxCollider>();
+		target.AddComponent<UiComponentControl>().panelControll = window;
+		target.SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void TheShopNpcListsItsGoodsAndABuyIsAnsweredByTheServer()
+	{
+		NPCElement merchant = GlobalResources.GLOBAL_RESOURCES.npcData.find(102);
+		CommonUtilBase.StartCoroutine(GlobalProcessCaller.NPCMessageTask(merchant.message, merchant, null));
+		Await<UGUI.PagedMessageWindow>();
+		UGUI.PagedMessageWindow.DestroyWindow();
+
+		Click(Await<ShopBuySellSelectWindow>(), "BuySlctButton");
+		List<int> listed = new List<int>();
+		foreach (ShopItemBar bar in Await<ShopMainBuyWindow>().GetComponentsInChildren<ShopItemBar>())
+		{
+			listed.Add(bar.m_ItemNo);
+		}
+		// Merchant Tom's shop 1 in glo_NpcShopData.
+		Assert.Equal(new[] { 2001, 2002 }, listed);
+
+		// The first item is chosen as the list opens: buy one of it and agree to the price.
+		Click(Await<ShopBuyCountInputWindow>(), "btn_Yes");
+		Click(Await<StStallBuyConfirmWindow>(), Module.gwl<string>(1297308349u));
+		OKWindow result = Await<OKWindow>();
+		Assert.NotNull(result);
+		// A purchase the server did not answer with success ends on the connection-lost text.
+		Assert.NotEqual(StringTable.SystemUI1, result.transform.Find("Sprite/Msg").GetComponent<UILabel>().text);
+	}
+}
