@@ -93,13 +93,21 @@ namespace Player
 
 		// The first scene SceneStart loads is the logo scene; the others are known by their plain names. A scene
 		// loaded on top of another is a field map: its root object, named after it (the map loader finds the map
-		// by that name), carries the map's render settings.
+		// by that name), carries the map's render settings and holds the map's mini-map image and the point the
+		// mini map is measured from (MiniMapWindow finds them by the ends of their names, the same hidden-name calls)
+		// and the field's camera (Camera.main, which PlayerCamera moves and the mini map points its camera icon at).
 		static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 		{
 			Log("scene: " + scene.name + (mode == LoadSceneMode.Additive ? " (additive)" : ""));
 			if (mode == LoadSceneMode.Additive)
 			{
-				CreateSceneRoot("SceneRenderSettings").name = scene.name;
+				GameObject map = CreateSceneRoot("SceneRenderSettings");
+				map.name = scene.name;
+				new GameObject(Module.gwp<string>(2259725809u)).transform.SetParent(map.transform, false);
+				new GameObject(Module.gwo<string>(564070201u)).transform.SetParent(map.transform, false);
+				GameObject camera = new GameObject("Main Camera", typeof(Camera));
+				camera.tag = "MainCamera";
+				camera.transform.SetParent(map.transform, false);
 				return;
 			}
 			singleLoads++;
@@ -109,11 +117,12 @@ namespace Player
 			{
 				// The logo scene also holds the UI roots the start's dialogs find by name (the same hidden-name
 				// calls; the retry dialog's is the second), SoundManager and FadeView; the start makes GameSystem
-				// once the system data is in.
+				// once the system data is in. FadeView outlives the scene (SoundManager keeps itself): one scene
+				// fades out and the next fades in on the same FadeView.inst, set once, to which GameSystem gives its sprite.
 				new GameObject(Module.gwl<string>(2852783885u)).AddComponent<UIRoot>();
 				new GameObject(Module.gwn<string>(3801310531u)).AddComponent<UIRoot>();
 				CreateSceneRoot("SoundManager");
-				CreateSceneRoot("FadeView");
+				Object.DontDestroyOnLoad(CreateSceneRoot("FadeView"));
 				root = "GameLogoScene";
 			}
 			else if (name.Contains("title"))
@@ -122,11 +131,15 @@ namespace Player
 			}
 			else if (name.Contains("characterselect"))
 			{
-				root = "CharacterSelectWindow";
+				// The managers make their windows (CreateUi) and load the back map.
+				root = "CharacterSelectWindowManager";
 			}
 			else if (name.Contains("charactercreate"))
 			{
-				root = "CharacterCreateMainWindow";
+				root = "CharacterCreateWindowManager";
+				// The scene's camera, found by name and as the main camera (its ear is turned off for the player's).
+				GameObject camera = new GameObject("Camera", typeof(Camera), typeof(AudioListener));
+				camera.tag = "MainCamera";
 			}
 			if (root == null)
 			{

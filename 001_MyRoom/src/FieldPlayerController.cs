@@ -16,7 +16,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	public PlayerConstantData ConstantData;
 
-	protected GlobalResources gr;
+	protected GlobalResources gr = GlobalResources.GLOBAL_RESOURCES;
 	protected NetManager netManager;
 	protected FieldPlayerManager fldPlManager;
 	protected EffectManager effManager;

@@ -40,8 +40,8 @@ public partial class InitGameSystem : MonoBehaviour {
 		}
 		catch (Exception e) {
 			//	バージョンがおかしい場合は最新でないとみなす
-			version1 = new System.Version (GameSystemBase.clientcompatibleServerVersion);
-			version2 = new System.Version (GameSystemBase.clientcompatibleServerVersion);
+			version1 = new System.Version ();
+			version2 = version1;
 		}
 
 		GameSystemBase.isOldVerServer = (version1 < version2);

@@ -40,10 +40,8 @@ public partial class NetManager : MonoBehaviour
         }
 
         var prefab = Resources.Load(Module.gwn<string>(1128355095u));
-        MonoBehaviour.Instantiate(prefab);
-        // Init is called on inst right after Instantiate, so the prefab's instance must set inst
-        // as soon as it is created.
-        PvStartTimer.inst.Init(time, id);
+        // Init is called on the timer the prefab's copy carries (it is PvStartTimer.inst from its Awake on).
+        ((GameObject)MonoBehaviour.Instantiate(prefab)).GetComponent<PvStartTimer>().Init(time, id);
     }
 
     //ND用ギルドエリア進入処理の所属ギルドがあるかを問い合わせる
@@ -124,6 +122,8 @@ public partial class NetManager : MonoBehaviour
  
         StartCoroutine(playerCtrl.LoadSkillBoost(()=> { isLoadSkillBoost = true; }));
 
+        // The character's shortcuts are made first (the load reads the saved slots into them).
+        yield return ShortCutManager.m_inst.ShortCutInit(playerNo, () => { });
         StartCoroutine(ShortCutManager.m_inst.LoadShortCut(()=> { isLoadShortCut = true; },playerNo));
 
         // Both loads run as separate coroutines, so they may finish in either order; waiting on

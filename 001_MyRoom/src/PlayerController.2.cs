@@ -90,6 +90,7 @@ public partial class PlayerController : FieldPlayerController
 
 
         condition_manager = new PlayerConditionManager();
+        InitSkillBoost();
 
         isCancelStart = true;
         isOwnPC = true;

@@ -303,7 +303,7 @@ public partial class PlayerController : FieldPlayerController
 
 						fieldPlayer.skillBoostInfoPacket = opp.skillboostInfoPacket;
 						SkillBoostInfoResponsePacket info = null;
-						if (fieldPlayer.skillBoostInfoPacket != null)
+						if (fieldPlayer.skillBoostInfoPacket != null && fieldPlayer.playerNo < fieldPlayer.skillBoostInfoPacket.Length)
 						{
 							info = fieldPlayer.skillBoostInfoPacket[fieldPlayer.playerNo];
 						}
@@ -337,6 +337,12 @@ public partial class PlayerController : FieldPlayerController
 				return;
 			}
 		}));
+		// The load ends when the answer (or the failure) has come.
+		while (isWaitReceive)
+		{
+			yield return null;
+		}
+		dst();
 	}
 
 	/// <summary>

@@ -378,7 +378,7 @@ public partial class QuestManager : MonoBehaviour
             {
                 yield return StartCoroutine(UpdateClearedAchievementFull());
             }
-            reservateUpdateQueue.RemoveAt(0);
+            reservateUpdateQueue.Remove(info);
         }
 
         isCheckNow = false;

@@ -569,6 +569,7 @@ public partial class ShortCutManager : MonoBehaviour
                     break;
             }
         }
+        dst();
     }
 
     //ショートカットの保存データ削除

@@ -168,10 +168,17 @@ namespace UnityEngine
 				{
 					return MakeRectTransform();
 				}
-				// Colliders, the Animation a motion's prefab carries its clips on, a sound's AudioSource.
+				// Colliders, the Animation a motion's prefab carries its clips on, a sound's AudioSource, a model's
+				// skinned mesh (a blank mesh).
 				if ((typeof(Collider).IsAssignableFrom(type) || type == typeof(Animation) || type == typeof(AudioSource)) && !type.IsAbstract)
 				{
 					return AddComponent(type);
+				}
+				if (type == typeof(SkinnedMeshRenderer))
+				{
+					SkinnedMeshRenderer skin = AddComponent<SkinnedMeshRenderer>();
+					skin.sharedMesh = new Mesh { name = name };
+					return skin;
 				}
 				if (typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)
 				{
@@ -376,7 +383,8 @@ namespace UnityEngine
 			return any;
 		}
 
-		// In a blank prefab a missing step of the path is made as one of its buttons (see Transform.FindPath).
+		// In a blank prefab a missing step of the path is made as one of its buttons (see Transform.FindPath and
+		// MakeButton).
 		public static GameObject Find(string name)
 		{
 			if (string.IsNullOrEmpty(name))
@@ -400,7 +408,61 @@ namespace UnityEngine
 				Transform found = go.transformComponent.FindPath(path.Substring(slash + 1), go.placeholder, true);
 				if (found != null && found.gameObjectRef.activeInHierarchy)
 				{
+					if (go.placeholder && found.gameObjectRef.placeholder)
+					{
+						MakeButton(found.gameObjectRef);
+					}
 					return found.gameObjectRef;
+				}
+			}
+			return null;
+		}
+
+		// A blank found by name in a blank prefab is one of its buttons: it gets the collider a button has and, when
+		// it takes no touch yet, the click handler the scene's buttons carry (Placeholders wires it to the script
+		// above, as a window wires its buttons).
+		static void MakeButton(GameObject go)
+		{
+			if (go.GetComponent<Collider>() == null)
+			{
+				go.AddComponent<BoxCollider>();
+			}
+			clickHandler = clickHandler ?? ClickHandler();
+			if (clickHandler != null && !go.components.Exists(c => c is MonoBehaviour && !c.destroyed && Messages.Find(c.GetType(), "OnClick").Length > 0))
+			{
+				go.AddComponent(clickHandler);
+			}
+		}
+
+		static Type clickHandler;
+
+		// The script on a collider object of the scene that takes OnClick and refers to a script on an object above
+		// it (a button's handler that hands the touch to its window).
+		static Type ClickHandler()
+		{
+			foreach (GameObject go in EngineLoop.AllObjects())
+			{
+				if (go.GetComponent<Collider>() == null)
+				{
+					continue;
+				}
+				foreach (Component c in go.components)
+				{
+					if (!(c is MonoBehaviour) || Messages.Find(c.GetType(), "OnClick").Length == 0)
+					{
+						continue;
+					}
+					foreach (FieldInfo f in Cloner.SerializedFields(c.GetType()))
+					{
+						Component target = f.GetValue(c) as Component;
+						for (Transform up = go.transformComponent.parentTransform; target != null && up != null; up = up.parentTransform)
+						{
+							if (up == target.gameObjectRef.transformComponent)
+							{
+								return c.GetType();
+							}
+						}
+					}
 				}
 			}
 			return null;

@@ -4,7 +4,7 @@
 // and gives back what was asked for: a TextAsset (bytes and text), a Texture2D (the file's bytes loaded) or
 // a blank asset; with no file, a blank placeholder (for a GameObject: a prefab named after the last segment
 // that fills itself in, see Placeholders; a text file "<path>.prefab.txt" names the components it carries
-// for fields a blank cannot fill).
+// for fields a blank cannot fill, and the children its code looks for by name).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -98,8 +98,10 @@ namespace UnityEngine
 				{
 					string last = path.Substring(path.LastIndexOf('/') + 1);
 					int dot = last.LastIndexOf('.');
-					prefab = new GameObject(dot > 0 ? last.Substring(0, dot) : last) { placeholder = true, fieldTypes = Placeholders.ReadFieldTypes(FindFile(path + ".prefab")) };
+					string description = FindFile(path + ".prefab");
+					prefab = new GameObject(dot > 0 ? last.Substring(0, dot) : last) { placeholder = true, fieldTypes = Placeholders.ReadFieldTypes(description) };
 					EngineLoop.MakeAsset(prefab);
+					Placeholders.AddChildren(prefab, description);
 					prefabs[path] = prefab;
 				}
 				return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);

@@ -103,7 +103,7 @@ public class MasterTable<TSelf, TElement> : IMasterTable where TSelf : MasterTab
 	protected TElement FindKey(object key)
 	{
 		List<TElement> list;
-		return index.TryGetValue(MasterReader.NormalizeKey(key), out list) ? list[0] : null;
+		return key != null && index.TryGetValue(MasterReader.NormalizeKey(key), out list) ? list[0] : null;
 	}
 
 	protected List<TElement> FindKeyList(object key)

@@ -2,7 +2,8 @@ using UnityEngine;
 
 public partial class CommonUtil
 {
-	/// <summary>The asset bundle folder of this platform under the root URL url (CommonApi.InitAssetBundleManagerStart).</summary>
+	/// <summary>The common asset bundle of this platform under the root URL url, named as the other bundles are
+	/// (CommonApi.InitAssetBundleManagerStart passes it as the common bundle's URL, and the root as the bundles' base).</summary>
 	public static string BuildAssetBundlePatformUrl(string url)
 	{
 		string platform;
@@ -18,6 +19,6 @@ public partial class CommonUtil
 				platform = "Standalone";
 				break;
 		}
-		return url.TrimEnd('/') + "/" + platform + "/";
+		return url.TrimEnd('/') + "/" + platform + AvabelFlagIdDefine.ASSETBUNDLE_SUFFIX;
 	}
 }

@@ -143,8 +143,9 @@ public partial class InitGameSystem
 		shortcuts.name = Module.gwp<string>(527579742u);
 		shortcuts.AddComponent<ShortCutManager>();
 		((GameObject)Instantiate(Resources.Load<GameObject>("ChannelDisp"), uiRoot.transform)).AddComponent<ChannelDisp>();
-		// The mini map the status bar measures itself against.
+		// The mini map the status bar measures itself against, and the quest panel the login fills (its Instance).
 		((GameObject)Instantiate(Resources.Load<GameObject>("MiniMapWindow"), uiRoot.transform)).AddComponent<MiniMapWindow>();
+		((GameObject)Instantiate(Resources.Load<GameObject>("QuestInfoPanelManager"), uiRoot.transform)).AddComponent<QuestInfoPanelManager>();
 		// The field's own player, found by name (NetManager.Awake, once, so before GameSystem), with what its
 		// controller is wired to (its FieldPlayer, the camera that follows it) and the ear, and the camera work
 		// PlayerCamera finds by name. They live through every scene, as GameSystem does.
@@ -163,6 +164,10 @@ public partial class InitGameSystem
 		DontDestroyOnLoad(player);
 		DontDestroyOnLoad(cameraWork);
 		system.AddComponent<GameSystem>();
+		// The guild manager the login asks (GuildManager.m_inst), with the system.
+		new GameObject(typeof(GuildManager).Name, typeof(GuildManager)).transform.SetParent(system.transform, false);
+		// The party manager the mini map finds by name (the same hidden-name call); it keeps itself across scenes.
+		new GameObject(Module.gwo<string>(1650544956u)).AddComponent<PartyManager>();
 		// The assets load beside the terms; wait_for_init_scene waits for their end.
 		StartCoroutine(LoadSystemAssets());
 		yield return DisplayTermsOfService();
