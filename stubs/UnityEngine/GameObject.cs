@@ -15,7 +15,7 @@ namespace UnityEngine
 		// A blank stand-in for a prefab or asset that is not on disk (see Resources): it makes what is asked of it.
 		[NonSerialized] internal bool placeholder;
 		// For a placeholder: the concrete component types its prefab carries for fields a blank cannot fill
-		// ("DeclaringType.field" -> type; see Placeholders.ReadFieldTypes), shared by its clones and blank children.
+		// ("DeclaringType.field" -> type; see Placeholders.Describe), shared by its clones and blank children.
 		[NonSerialized] internal Dictionary<string, Type> fieldTypes;
 		// A prefab loaded from Resources: not part of the scene, never woken.
 		[NonSerialized] internal bool isAsset;

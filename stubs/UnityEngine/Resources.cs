@@ -98,10 +98,9 @@ namespace UnityEngine
 				{
 					string last = path.Substring(path.LastIndexOf('/') + 1);
 					int dot = last.LastIndexOf('.');
-					string description = FindFile(path + ".prefab");
-					prefab = new GameObject(dot > 0 ? last.Substring(0, dot) : last) { placeholder = true, fieldTypes = Placeholders.ReadFieldTypes(description) };
+					prefab = new GameObject(dot > 0 ? last.Substring(0, dot) : last) { placeholder = true };
 					EngineLoop.MakeAsset(prefab);
-					Placeholders.AddChildren(prefab, description);
+					Placeholders.Describe(prefab, FindFile(path + ".prefab"));
 					prefabs[path] = prefab;
 				}
 				return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
