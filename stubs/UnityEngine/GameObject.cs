@@ -383,8 +383,8 @@ namespace UnityEngine
 			return any;
 		}
 
-		// In a blank prefab a missing step of the path is made as one of its buttons (see Transform.FindPath and
-		// MakeButton).
+		// In a blank prefab a missing step of the path is made blank, and the object found is one of its buttons
+		// (see MakeButton).
 		public static GameObject Find(string name)
 		{
 			if (string.IsNullOrEmpty(name))
@@ -405,7 +405,7 @@ namespace UnityEngine
 				{
 					return go;
 				}
-				Transform found = go.transformComponent.FindPath(path.Substring(slash + 1), go.placeholder, true);
+				Transform found = go.transformComponent.FindPath(path.Substring(slash + 1), go.placeholder);
 				if (found != null && found.gameObjectRef.activeInHierarchy)
 				{
 					if (go.placeholder && found.gameObjectRef.placeholder)
@@ -419,26 +419,34 @@ namespace UnityEngine
 		}
 
 		// A blank found by name in a blank prefab is one of its buttons: it gets the collider a button has and, when
-		// it takes no touch yet, the click handler the scene's buttons carry (Placeholders wires it to the script
-		// above, as a window wires its buttons).
+		// it takes no touch yet and a window is above it, the click handler the scene's buttons carry (Placeholders
+		// wires it to that window, as a window wires its buttons).
 		static void MakeButton(GameObject go)
 		{
 			if (go.GetComponent<Collider>() == null)
 			{
 				go.AddComponent<BoxCollider>();
 			}
-			clickHandler = clickHandler ?? ClickHandler();
-			if (clickHandler != null && !go.components.Exists(c => c is MonoBehaviour && !c.destroyed && Messages.Find(c.GetType(), "OnClick").Length > 0))
+			if (clickHandler == null)
+			{
+				FindClickHandler();
+			}
+			bool windowAbove = false;
+			for (Transform up = go.transformComponent.parentTransform; clickHandler != null && up != null; up = up.parentTransform)
+			{
+				windowAbove |= up.gameObjectRef.components.Exists(clickTarget.IsInstanceOfType);
+			}
+			if (windowAbove && !go.components.Exists(c => c is MonoBehaviour && !c.destroyed && Messages.Find(c.GetType(), "OnClick").Length > 0))
 			{
 				go.AddComponent(clickHandler);
 			}
 		}
 
-		static Type clickHandler;
+		static Type clickHandler, clickTarget;
 
 		// The script on a collider object of the scene that takes OnClick and refers to a script on an object above
-		// it (a button's handler that hands the touch to its window).
-		static Type ClickHandler()
+		// it (a button's handler that hands the touch to its window), and the kind of that script.
+		static void FindClickHandler()
 		{
 			foreach (GameObject go in EngineLoop.AllObjects())
 			{
@@ -459,13 +467,14 @@ namespace UnityEngine
 						{
 							if (up == target.gameObjectRef.transformComponent)
 							{
-								return c.GetType();
+								clickHandler = c.GetType();
+								clickTarget = f.FieldType;
+								return;
 							}
 						}
 					}
 				}
 			}
-			return null;
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)

@@ -95,7 +95,8 @@ namespace UnityEngine
 
 	public static class LightmapSettings
 	{
-		public static LightProbes lightProbes { get; set; }
+		// The loaded scene's probes: a blank set (the stand-in's scenes bake none).
+		public static LightProbes lightProbes { get; set; } = new LightProbes();
 	}
 
 	public static class ImageConversion

@@ -134,9 +134,8 @@ namespace UnityEngine
 			return FindPath(n, gameObjectRef.placeholder);
 		}
 
-		// Follows a "a/b/c" path of child names; on a placeholder object a missing step is made (asButton: as a
-		// copy of the blank prefab's first collider child, so a touch on it reaches the same handlers).
-		internal Transform FindPath(string path, bool make, bool asButton = false)
+		// Follows a "a/b/c" path of child names; on a placeholder object a missing step is made blank.
+		internal Transform FindPath(string path, bool make)
 		{
 			Transform t = this;
 			foreach (string part in path.Split('/'))
@@ -160,9 +159,7 @@ namespace UnityEngine
 					{
 						return null;
 					}
-					Transform button = asButton ? t.children.Find(c => !c.destroyed && c.gameObjectRef.GetComponent<Collider>() != null) : null;
-					GameObject go = button != null ? Object.Instantiate(button.gameObjectRef, t) : new GameObject(part) { placeholder = true };
-					go.name = part;
+					GameObject go = new GameObject(part) { placeholder = true };
 					go.transformComponent.SetParent(t, false);
 					next = go.transformComponent;
 				}

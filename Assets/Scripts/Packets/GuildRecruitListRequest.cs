@@ -23,6 +23,7 @@ public class GuildRecruitListRequest : RequestPacket
 [Packet(PacketType.GUILD_RECRUIT_LIST_RES)]
 public class GuildRecruitListRespons : ResponsePacket
 {
+	[System.Serializable]
 	public class GuildRecruitInfo
 	{
 		public int guild_no;
