@@ -1,13 +1,24 @@
 // Runs the game as the engine's player does, and no more: it makes the first scene's object (SceneStart),
 // drives the engine stand-in's frame loop until Application.Quit, and on each scene load makes that scene's
 // root object. Scripts are found by type name in the game assembly, as the engine finds a scene's scripts.
-// Screen and touch are played plainly from stdin, one command a line:
-//   click <object name or path>   NGUI's selection and "OnClick" message to that object
-//   type <text>                   fills the selected UIInput
-//   back                          the back key
-//   screen                        the active windows' object tree, with UILabel texts and UISprite names
-//   quit                          Application.Quit
+// The user's screen, touches and keys are played from stdin, one command a line, through the engine's Input (the
+// UI libraries read it as they do on a device); a command that takes frames (a touch's press and release) ends
+// before the next starts. An object is addressed by name or path as GameObject.Find takes it; a step "name[n]"
+// is the n-th active object of that name (among its siblings; for the first step, anywhere), an empty name an
+// unnamed one (path "a//b", or "[n]"):
+//   click <object>        a touch on that UI object: pressed one frame, released the next (NGUI's OnPress,
+//                         OnSelect, OnClick; a uGUI button's pointer down, up and click)
+//   press <object>        the touch on it, held;   drag <dx> <dy>  the held touch moved by pixels;   release
+//   tap <object>          a touch on the screen point of a world object (a character), through the HUD
+//   key <name>            a key (or input button) pressed one frame, released the next, as the engine names it:
+//                         escape, i, joystick button 0 ...;   keydown <name>, keyup <name>   the key held, let go
+//   back                  the back key (key escape)
+//   type <text>           typed into the open on-screen keyboard (and done), else into the selected UIInput
+//   screen                the UI: the UI roots' objects and the windows (NGUI and uGUI), as addresses, with
+//                         label texts and sprite names
+//   quit                  Application.Quit
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -26,10 +37,10 @@ namespace Player
 		const float FrameTime = 1f / 30f;
 
 		static readonly ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
-		static readonly HashSet<UiPanelControl> windows = new HashSet<UiPanelControl>(ReferenceEqualityComparer.Instance);
+		static readonly HashSet<Component> windows = new HashSet<Component>(ReferenceEqualityComparer.Instance);
 		static Assembly game;
 		static int singleLoads;
-		static GameObject selected;
+		static IEnumerator running;
 
 		public static int Main(string[] args)
 		{
@@ -48,18 +59,7 @@ namespace Player
 			long frame = 0;
 			while (true)
 			{
-				string command;
-				while (commands.TryDequeue(out command))
-				{
-					try
-					{
-						Run(command);
-					}
-					catch (Exception e)
-					{
-						UnityEngine.Debug.LogException(e);
-					}
-				}
+				RunCommands();
 				EngineLoop.Frame(FrameTime);
 				LogNewWindows();
 				if (EngineLoop.QuitRequested)
@@ -166,12 +166,34 @@ namespace Player
 			return obj;
 		}
 
+		// The windows: NGUI panels and uGUI panels that no other panel holds.
+		static List<Component> Windows()
+		{
+			List<Component> list = new List<Component>();
+			foreach (Component w in Object.FindObjectsOfType<Component>())
+			{
+				if (w is UiPanelControl || w is UGUI.UIPanel)
+				{
+					Transform up = w.transform.parent;
+					while (up != null && up.gameObject.GetComponents<UiPanelControl>().Length == 0 && up.gameObject.GetComponents<UGUI.UIPanel>().Length == 0)
+					{
+						up = up.parent;
+					}
+					if (up == null)
+					{
+						list.Add(w);
+					}
+				}
+			}
+			return list;
+		}
+
 		static void LogNewWindows()
 		{
 			windows.RemoveWhere(w => w == null);
-			foreach (UiPanelControl w in Object.FindObjectsOfType<UiPanelControl>())
+			foreach (Component w in Object.FindObjectsOfType<Component>())
 			{
-				if (windows.Add(w))
+				if ((w is UiPanelControl || w is UGUI.UIPanel) && windows.Add(w))
 				{
 					Log("window: " + PathOf(w.transform) + " (" + w.GetType().Name + ")");
 				}
@@ -180,10 +202,125 @@ namespace Player
 
 		static string PathOf(Transform t)
 		{
-			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+			return t.parent == null ? Step(t, true) : PathOf(t.parent) + "/" + Step(t, false);
 		}
 
-		static void Run(string line)
+		// An object's step in an address: its name, with [n] when it is the n-th of several active objects of that
+		// name (its siblings; for a first step, all objects) or when it has no name.
+		static string Step(Transform t, bool first)
+		{
+			List<GameObject> same = Named(first ? null : t.parent, t.name);
+			return same.Count > 1 || t.name.Length == 0 ? t.name + "[" + (same.IndexOf(t.gameObject) + 1) + "]" : t.name;
+		}
+
+		static List<GameObject> Named(Transform parent, string name)
+		{
+			List<GameObject> list = new List<GameObject>();
+			if (parent == null)
+			{
+				list.AddRange(Array.FindAll(Object.FindObjectsOfType<GameObject>(), go => go.name == name));
+				return list;
+			}
+			for (int i = 0; i < parent.childCount; i++)
+			{
+				GameObject go = parent.GetChild(i).gameObject;
+				if (go.activeInHierarchy && go.name == name)
+				{
+					list.Add(go);
+				}
+			}
+			return list;
+		}
+
+		// The object an address names: GameObject.Find's, or with a step "name[n]" or an empty step, that object.
+		// The plain steps after the last such one are GameObject.Find's too (it makes a blank prefab's missing
+		// button), asked from the object found under a name of its own for the moment.
+		static GameObject Resolve(string address)
+		{
+			string[] steps = address.Split('/');
+			int last = Array.FindLastIndex(steps, s => s.Length == 0 || s.EndsWith("]"));
+			if (last < 0 || address.StartsWith("/"))
+			{
+				return GameObject.Find(address);
+			}
+			int n;
+			string name = Parse(steps[0], out n);
+			List<GameObject> firsts = Named(null, name);
+			if (n > 0)
+			{
+				firsts = n <= firsts.Count ? firsts.GetRange(n - 1, 1) : new List<GameObject>();
+			}
+			string rest = string.Join("/", steps, last + 1, steps.Length - last - 1);
+			foreach (GameObject first in firsts)
+			{
+				Transform t = first.transform;
+				for (int i = 1; i <= last && t != null; i++)
+				{
+					name = Parse(steps[i], out n);
+					List<GameObject> same = Named(t, name);
+					int index = Math.Max(n, 1) - 1;
+					t = index < same.Count ? same[index].transform : null;
+				}
+				GameObject found = t?.gameObject;
+				if (t != null && rest.Length > 0)
+				{
+					name = t.name;
+					t.name = "[player]";
+					found = GameObject.Find(t.name + "/" + rest);
+					t.name = name;
+				}
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
+		static string Parse(string step, out int n)
+		{
+			n = 0;
+			int open = step.LastIndexOf('[');
+			if (open >= 0 && step.EndsWith("]") && int.TryParse(step.Substring(open + 1, step.Length - open - 2), out n))
+			{
+				return step.Substring(0, open);
+			}
+			return step;
+		}
+
+		// Runs the commands typed, each to its end; one that waits for frames goes on after the next frame.
+		static void RunCommands()
+		{
+			while (true)
+			{
+				if (running == null)
+				{
+					string command;
+					if (!commands.TryDequeue(out command))
+					{
+						return;
+					}
+					running = Run(command);
+				}
+				bool more;
+				try
+				{
+					more = running.MoveNext();
+				}
+				catch (Exception e)
+				{
+					UnityEngine.Debug.LogException(e);
+					more = false;
+				}
+				if (more)
+				{
+					return;
+				}
+				running = null;
+			}
+		}
+
+		static IEnumerator Run(string line)
 		{
 			line = line.Trim();
 			int space = line.IndexOf(' ');
@@ -192,15 +329,27 @@ namespace Player
 			switch (verb)
 			{
 				case "":
-					break;
+					return Nothing();
 				case "click":
-					Click(arg);
-					break;
+					return Touch(arg, true);
+				case "press":
+					return Touch(arg, false);
+				case "release":
+					return Key("mouse 0", false, true);
+				case "drag":
+					return Drag(arg);
+				case "tap":
+					return Tap(arg);
+				case "key":
+					return Key(arg, true, true);
+				case "keydown":
+					return Key(arg, true, false);
+				case "keyup":
+					return Key(arg, false, true);
+				case "back":
+					return Key("escape", true, true);
 				case "type":
 					TypeText(arg);
-					break;
-				case "back":
-					UiPanelControl.DispatchBackKey();
 					break;
 				case "screen":
 					PrintScreen();
@@ -209,35 +358,109 @@ namespace Player
 					Application.Quit();
 					break;
 				default:
-					Log("unknown command: " + line + " (click, type, back, screen, quit)");
+					Log("unknown command: " + line + " (click, press, drag, release, tap, key, keydown, keyup, back, type, screen, quit)");
 					break;
+			}
+			return Nothing();
+		}
+
+		static IEnumerator Nothing()
+		{
+			yield break;
+		}
+
+		// A key or button held (down) or let go, shown in the next frame; with andRelease, held one frame and let go
+		// the next.
+		static IEnumerator Key(string name, bool down, bool andRelease)
+		{
+			if (name.Length == 0)
+			{
+				Log("which key? (key <name>)");
+				yield break;
+			}
+			if (down)
+			{
+				Input.SetKey(name, true);
+				yield return null;
+			}
+			if (andRelease)
+			{
+				Input.SetKey(name, false);
+				yield return null;
 			}
 		}
 
-		// As NGUI's camera does for a touch: the touched object becomes the selected one (OnSelect), then gets
-		// OnClick.
-		static void Click(string nameOrPath)
+		// A touch (the mouse's left button) on a UI object, at its point on screen as the UI camera shows it.
+		static IEnumerator Touch(string address, bool andRelease)
 		{
-			GameObject target = GameObject.Find(nameOrPath);
+			GameObject target = Resolve(address);
 			if (target == null)
 			{
-				Log("no active object " + nameOrPath);
-				return;
+				Log("no active object " + address);
+				return Nothing();
 			}
-			if (selected != target)
+			Camera camera = UICamera.mainCamera ?? Camera.main;
+			Vector3 point = camera != null ? camera.WorldToScreenPoint(target.transform.position) : new Vector3(Screen.width / 2f, Screen.height / 2f);
+			return Pointer(point, target, andRelease);
+		}
+
+		// A touch on the field: at a world object's point on screen as the field's camera shows it, onto no UI object.
+		static IEnumerator Tap(string address)
+		{
+			GameObject target = Resolve(address);
+			Camera camera = Camera.main;
+			if (target == null || camera == null)
 			{
-				if (selected != null)
-				{
-					selected.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
-				}
-				selected = target;
-				target.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+				Log(target == null ? "no active object " + address : "no camera shows the field");
+				return Nothing();
 			}
-			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Vector3 point = camera.WorldToScreenPoint(target.transform.position);
+			if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x >= Screen.width || point.y >= Screen.height)
+			{
+				Log(address + " is not on screen");
+				return Nothing();
+			}
+			return Pointer(point, null, true);
+		}
+
+		static IEnumerator Pointer(Vector3 point, GameObject target, bool andRelease)
+		{
+			Input.MoveMouse(new Vector3(point.x, point.y, 0f));
+			Input.pointerObject = target;
+			return Key("mouse 0", true, andRelease);
+		}
+
+		static IEnumerator Drag(string arg)
+		{
+			string[] d = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			float dx, dy;
+			if (d.Length != 2 || !float.TryParse(d[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dx) ||
+				!float.TryParse(d[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dy))
+			{
+				Log("drag <dx> <dy>");
+				yield break;
+			}
+			if (!Input.GetMouseButton(0))
+			{
+				Log("no touch is held (press first)");
+				yield break;
+			}
+			// Over a few frames, as a finger moves.
+			Vector3 start = Input.mousePosition;
+			for (int i = 1; i <= 5; i++)
+			{
+				Input.MoveMouse(start + new Vector3(dx, dy, 0f) * (i / 5f));
+				yield return null;
+			}
 		}
 
 		static void TypeText(string text)
 		{
+			if (TouchScreenKeyboard.Type(text))
+			{
+				Log("keyboard: " + text + " (done)");
+				return;
+			}
 			foreach (UIInput input in Object.FindObjectsOfType<UIInput>())
 			{
 				if (input.selected)
@@ -246,22 +469,37 @@ namespace Player
 					return;
 				}
 			}
-			Log("no UIInput is selected (click one first)");
+			Log("no keyboard is open and no UIInput is selected (click one first)");
 		}
 
+		// What the user sees: the objects on the NGUI roots and each window with what holds it below a root (the
+		// HUD object holding its panels), uGUI windows with their canvas.
 		static void PrintScreen()
 		{
-			StringBuilder sb = new StringBuilder();
-			foreach (UiPanelControl w in Object.FindObjectsOfType<UiPanelControl>())
+			List<Transform> tops = new List<Transform>();
+			foreach (UIRoot root in Object.FindObjectsOfType<UIRoot>())
 			{
-				Transform up = w.transform.parent;
-				while (up != null && up.gameObject.GetComponents<UiPanelControl>().Length == 0)
+				for (int i = 0; i < root.transform.childCount; i++)
 				{
-					up = up.parent;
+					tops.Add(root.transform.GetChild(i));
 				}
-				if (up == null)
+			}
+			foreach (Component w in Windows())
+			{
+				Transform t = w.transform;
+				while (t.parent != null && t.parent.parent != null && t.parent.gameObject.GetComponents<UIRoot>().Length == 0)
 				{
-					Tree(sb, w.transform, 0);
+					t = t.parent;
+				}
+				tops.Add(t);
+			}
+			StringBuilder sb = new StringBuilder();
+			HashSet<Transform> done = new HashSet<Transform>(ReferenceEqualityComparer.Instance);
+			foreach (Transform t in tops)
+			{
+				if (done.Add(t))
+				{
+					Tree(sb, t, 0);
 				}
 			}
 			Console.Out.Write(sb.Length == 0 ? "[player] no window is open\n" : sb.ToString());
@@ -274,10 +512,14 @@ namespace Player
 			{
 				return;
 			}
-			sb.Append(' ', depth * 2).Append(go.name);
+			sb.Append(' ', depth * 2).Append(Step(t, depth == 0));
 			foreach (UILabel label in go.GetComponents<UILabel>())
 			{
 				sb.Append(" [label \"").Append(label.text).Append("\"]");
+			}
+			foreach (UnityEngine.UI.Text text in go.GetComponents<UnityEngine.UI.Text>())
+			{
+				sb.Append(" [text \"").Append(text.text).Append("\"]");
 			}
 			foreach (UISprite sprite in go.GetComponents<UISprite>())
 			{

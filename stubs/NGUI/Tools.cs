@@ -1,6 +1,7 @@
-// Stands in for NGUI 2.x UIRoot (scales the UI to its height), UICamera (the event camera registry and the
-// last touch it saw; touches themselves arrive as OnClick/OnPress/... messages on the touched object),
-// UIAnchor (plain) and NGUITools (the helpers the game calls).
+// Stands in for NGUI 2.x UIRoot (scales the UI to its height), UICamera (the event camera registry; the first
+// enabled one reads the mouse from Input each frame and sends OnPress/OnSelect/OnDrag/OnClick to what the touch
+// hit, keeping the last hit and touch position), UIStretch (a collider stretched over the screen), UIAnchor
+// (plain) and NGUITools (the helpers the game calls).
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -84,10 +85,98 @@ public class UICamera : MonoBehaviour
 		return null;
 	}
 
+	/// <summary>Pixels the mouse may travel between press and release for the release to still be a click.</summary>
+	public static float mouseClickThreshold = 10f;
+
+	static GameObject mSel;
+	static GameObject mPressed;
+	static Vector2 mTotalDelta;
+
+	/// <summary>The object the last touch selected; a change sends OnSelect(false) to the old, OnSelect(true) to the new.</summary>
+	public static GameObject selectedObject
+	{
+		get { return mSel; }
+		set
+		{
+			if (mSel == value) return;
+			Notify(mSel, "OnSelect", false);
+			mSel = value;
+			Notify(mSel, "OnSelect", true);
+		}
+	}
+
+	static void Notify(GameObject go, string funcName, object obj)
+	{
+		if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+	}
+
 	void Awake()
 	{
 		if (!mList.Contains(this)) mList.Add(this);
 		if (currentCamera == null) currentCamera = cachedCamera;
+	}
+
+	// As NGUI's camera handles the mouse once a frame (the first enabled UI camera). The touch hits the collider of
+	// the object under the pointer or the nearest one above it; on the field (or a uGUI object) it hits the
+	// collider stretched over the screen. The stand-in lays out no widgets, so Input.pointerObject says what is
+	// under the pointer.
+	void Update()
+	{
+		if (mList.Find(c => c != null && c.enabled && c.gameObject.activeInHierarchy) != this) return;
+		Vector2 pos = Input.mousePosition;
+		Vector2 delta = pos - lastTouchPosition;
+		lastTouchPosition = pos;
+		if (Input.GetMouseButtonDown(0))
+		{
+			currentCamera = cachedCamera;
+			mPressed = Raycast(Input.pointerObject, out lastHit);
+			mTotalDelta = Vector2.zero;
+			Notify(mPressed, "OnPress", true);
+			selectedObject = mPressed;
+		}
+		else if (mPressed != null && Input.GetMouseButton(0) && delta != Vector2.zero)
+		{
+			mTotalDelta += delta;
+			Notify(mPressed, "OnDrag", delta);
+		}
+		if (Input.GetMouseButtonUp(0) && mPressed != null)
+		{
+			GameObject pressed = mPressed;
+			mPressed = null;
+			Notify(pressed, "OnPress", false);
+			if (mTotalDelta.magnitude < mouseClickThreshold) Notify(pressed, "OnClick", null);
+		}
+	}
+
+	static GameObject Raycast(GameObject target, out RaycastHit hit)
+	{
+		hit = default(RaycastHit);
+		bool uGui = false;
+		for (Transform t = target != null ? target.transform : null; t != null; t = t.parent)
+		{
+			Collider c = System.Array.Find(t.gameObject.GetComponents<Collider>(), k => k.enabled);
+			if (c != null)
+			{
+				hit = new RaycastHit { collider = c, point = c.transform.position };
+				return c.gameObject;
+			}
+			uGui |= t.gameObject.GetComponents<UnityEngine.EventSystems.IEventSystemHandler>().Length > 0;
+		}
+		if (target != null && !uGui)
+		{
+			// A UI object with no collider on it or above it (a blank): the touch reaches it alone.
+			return target;
+		}
+		foreach (UIStretch stretch in Object.FindObjectsOfType<UIStretch>())
+		{
+			Collider c = stretch.style == UIStretch.Style.Both ? System.Array.Find(stretch.GetComponents<Collider>(), k => k.enabled) : null;
+			if (c != null)
+			{
+				hit = new RaycastHit { collider = c, point = c.transform.position };
+				return c.gameObject;
+			}
+		}
+		return null;
 	}
 
 	void OnDestroy()
@@ -95,6 +184,19 @@ public class UICamera : MonoBehaviour
 		mList.Remove(this);
 		if (currentCamera != null && currentCamera == cachedCamera) currentCamera = null;
 	}
+}
+
+public class UIStretch : MonoBehaviour
+{
+	public enum Style
+	{
+		None,
+		Horizontal,
+		Vertical,
+		Both,
+	}
+
+	public Style style = Style.None;
 }
 
 public class UIAnchor : MonoBehaviour

@@ -1,5 +1,7 @@
-// Stands in for the Unity engine's UnityEngine.EventSystems: the handler interfaces, event data and the event
-// system object. No input reaches it here; code and tests raise events by calling the handlers.
+// Stands in for the Unity engine's UnityEngine.EventSystems: the handler interfaces, event data, ExecuteEvents and
+// the event system object, which (the current one) does its input module's work once a frame: it reads the mouse
+// from Input and sends pointer down, up and click to the object under the pointer (Input.pointerObject, as the
+// stand-in lays out nothing to cast a ray against) or the nearest one above it that takes them.
 using System;
 using System.Collections.Generic;
 
@@ -77,6 +79,7 @@ namespace UnityEngine.EventSystems
 		public Vector2 delta { get; set; }
 		public Vector2 scrollDelta { get; set; }
 		public InputButton button { get; set; }
+		public GameObject pointerPress { get; set; }
 	}
 
 	public class EventSystem : UIBehaviour
@@ -109,6 +112,90 @@ namespace UnityEngine.EventSystems
 		public void SetSelectedGameObject(GameObject selected)
 		{
 			currentSelectedGameObject = selected;
+		}
+
+		PointerEventData pointer;
+
+		protected virtual void Update()
+		{
+			if (current != this)
+			{
+				return;
+			}
+			GameObject target = Input.pointerObject;
+			if (Input.GetMouseButtonDown(0) && target != null)
+			{
+				pointer = new PointerEventData(this) { position = Input.mousePosition };
+				GameObject down = ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
+				pointer.pointerPress = down ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+			}
+			if (Input.GetMouseButtonUp(0) && pointer != null)
+			{
+				PointerEventData up = pointer;
+				pointer = null;
+				up.position = Input.mousePosition;
+				ExecuteEvents.Execute(up.pointerPress, up, ExecuteEvents.pointerUpHandler);
+				if (up.pointerPress != null && up.pointerPress == ExecuteEvents.GetEventHandler<IPointerClickHandler>(target))
+				{
+					ExecuteEvents.Execute(up.pointerPress, up, ExecuteEvents.pointerClickHandler);
+				}
+			}
+		}
+	}
+
+	public static class ExecuteEvents
+	{
+		public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+		public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown((PointerEventData)d);
+		public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
+		public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
+
+		static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
+		{
+			List<T> list = new List<T>();
+			if (go != null && go.activeInHierarchy)
+			{
+				foreach (T h in go.GetComponents<T>())
+				{
+					if (!(h is Behaviour b) || b.isActiveAndEnabled)
+					{
+						list.Add(h);
+					}
+				}
+			}
+			return list;
+		}
+
+		/// <summary>Sends the event to each handler of it on target; false when there is none.</summary>
+		public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+		{
+			List<T> handlers = Handlers<T>(target);
+			foreach (T h in handlers)
+			{
+				functor(h, eventData);
+			}
+			return handlers.Count > 0;
+		}
+
+		/// <summary>Sends the event to the nearest object from root upwards that takes it; that object, or null.</summary>
+		public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+		{
+			GameObject go = GetEventHandler<T>(root);
+			Execute(go, eventData, callbackFunction);
+			return go;
+		}
+
+		public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+		{
+			for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
+			{
+				if (Handlers<T>(t.gameObject).Count > 0)
+				{
+					return t.gameObject;
+				}
+			}
+			return null;
 		}
 	}
 }

@@ -1,7 +1,14 @@
-// Stands in for the Unity engine's input: no touches, no keys, no buttons, the mouse at the origin; a
-// TouchScreenKeyboard holds its text; Android Java objects hold fields set on them and call nothing.
+// Stands in for the Unity engine's input, as a device gives it: a start program plays the user's keys and mouse
+// (SetKey, MoveMouse); no stick is moved. A change shows in the next frame, the frame whose
+// GetKeyDown/GetKeyUp report it (keys and buttons are named as the engine names them: "escape", "i",
+// "joystick button 0", the mouse's "mouse 0"; a button of the input settings is pressed by its own name). No
+// touch screen: a touch is the mouse's. The stand-in lays out nothing on screen, so the program also names what
+// lies under the pointer (pointerObject: a UI object, or null on the field), which the UI libraries' ray casts
+// take as their hit. The on-screen keyboard shows once opened and takes what the program types (Type). Android
+// Java objects hold fields set on them and call nothing.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -47,30 +54,50 @@ namespace UnityEngine
 
 	public static class Input
 	{
+		// Each key or button held, or let go, with the frame in which that change shows.
+		static readonly Dictionary<string, KeyValuePair<bool, int>> keys = new Dictionary<string, KeyValuePair<bool, int>>(StringComparer.OrdinalIgnoreCase);
+
 		public static int touchCount => 0;
 		public static Touch[] touches => new Touch[0];
 		public static bool touchSupported => false;
-		public static Vector3 mousePosition => Vector3.zero;
-		public static bool anyKey => false;
+		public static Vector3 mousePosition { get; private set; }
+		public static bool anyKey => keys.Keys.Any(Held);
 		public static DeviceOrientation deviceOrientation => DeviceOrientation.Unknown;
+
+		/// <summary>The object under the pointer as the start program names it (null: the field, no UI object).</summary>
+		public static GameObject pointerObject { get; set; }
+
+		public static void SetKey(string name, bool down)
+		{
+			keys[name] = new KeyValuePair<bool, int>(down, Time.frameCount + 1);
+		}
+
+		public static void MoveMouse(Vector3 position)
+		{
+			mousePosition = position;
+		}
 
 		public static Touch GetTouch(int index)
 		{
 			throw new ArgumentException("Index out of bounds.");
 		}
 
-		public static bool GetKey(KeyCode key) => false;
-		public static bool GetKeyDown(KeyCode key) => false;
-		public static bool GetKeyUp(KeyCode key) => false;
-		public static bool GetKey(string name) => false;
-		public static bool GetKeyDown(string name) => false;
-		public static bool GetKeyUp(string name) => false;
-		public static bool GetMouseButton(int button) => false;
-		public static bool GetMouseButtonDown(int button) => false;
-		public static bool GetMouseButtonUp(int button) => false;
-		public static bool GetButton(string buttonName) => false;
-		public static bool GetButtonDown(string buttonName) => false;
-		public static bool GetButtonUp(string buttonName) => false;
+		static bool Held(string name) => keys.TryGetValue(name, out KeyValuePair<bool, int> k) && k.Key && k.Value <= Time.frameCount;
+		static bool Changed(string name, bool down) => keys.TryGetValue(name, out KeyValuePair<bool, int> k) && k.Key == down && k.Value == Time.frameCount;
+		static string Name(KeyCode key) => key.ToString().ToLowerInvariant();
+
+		public static bool GetKey(KeyCode key) => Held(Name(key));
+		public static bool GetKeyDown(KeyCode key) => Changed(Name(key), true);
+		public static bool GetKeyUp(KeyCode key) => Changed(Name(key), false);
+		public static bool GetKey(string name) => Held(name);
+		public static bool GetKeyDown(string name) => Changed(name, true);
+		public static bool GetKeyUp(string name) => Changed(name, false);
+		public static bool GetMouseButton(int button) => Held("mouse " + button);
+		public static bool GetMouseButtonDown(int button) => Changed("mouse " + button, true);
+		public static bool GetMouseButtonUp(int button) => Changed("mouse " + button, false);
+		public static bool GetButton(string buttonName) => Held(buttonName);
+		public static bool GetButtonDown(string buttonName) => Changed(buttonName, true);
+		public static bool GetButtonUp(string buttonName) => Changed(buttonName, false);
 		public static float GetAxis(string axisName) => 0f;
 
 		public static void ResetInputAxes()
@@ -92,22 +119,40 @@ namespace UnityEngine
 
 	public sealed class TouchScreenKeyboard
 	{
-		public static bool visible { get; private set; }
-		public static bool isSupported => false;
+		// The keyboard on screen: the last one opened, until it is done, cancelled or closed (active = false).
+		static TouchScreenKeyboard shown;
+
+		public static bool visible => shown != null && shown.active;
+		public static bool isSupported => true;
 
 		TouchScreenKeyboard(string text)
 		{
 			this.text = text;
 		}
 
+		bool open = true;
+
 		public string text { get; set; }
-		public bool active { get; set; } = true;
+		public bool active { get { return open && !done && !wasCanceled; } set { open = value; } }
 		public bool done { get; set; }
 		public bool wasCanceled { get; set; }
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "")
 		{
-			return new TouchScreenKeyboard(text);
+			shown = new TouchScreenKeyboard(text);
+			return shown;
+		}
+
+		/// <summary>The user types text into the keyboard on screen and presses done; false when none is shown.</summary>
+		public static bool Type(string text)
+		{
+			if (!visible)
+			{
+				return false;
+			}
+			shown.text = text;
+			shown.done = true;
+			return true;
 		}
 	}
 

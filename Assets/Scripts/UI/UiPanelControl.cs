@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the NGUI windows. Children with a collider get a UiComponentControl in Awake, so the
-/// NGUI messages they receive arrive here as OnChildX calls. The back key is handed to every
-/// active panel through OnBackKey (see DispatchBackKey).
+/// NGUI messages they receive arrive here as OnChildX calls. The back key is handed to the panel
+/// in front that takes it, through OnBackKey (see DispatchBackKey).
 /// </summary>
 public class UiPanelControl : MonoBehaviour
 {
@@ -146,39 +146,53 @@ public class UiPanelControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gives the back key to every panel that is active now, newest first. A panel opened by one
-	/// of these calls waits for the next key; one closed by an earlier call is skipped.
+	/// Gives the back key to the panel in front that takes it (overrides OnBackKey or has an
+	/// inputEvent): of the active ones, the nearest to the camera (lowest z, as a window is put in
+	/// front of the others), the newest of those equally near. The windows' isExist guards keep a
+	/// panel behind an overlay from acting when the overlay itself does not take the key.
 	/// </summary>
 	public static void DispatchBackKey()
 	{
 		panels.RemoveAll(p => p == null);
-		UiPanelControl[] targets = panels.ToArray();
-		for (int i = targets.Length - 1; i >= 0; i--)
+		UiPanelControl front = null;
+		foreach (UiPanelControl panel in panels)
 		{
-			UiPanelControl panel = targets[i];
-			if (panel == null || !panel.enabled || !panel.gameObject.activeInHierarchy)
+			if (panel.enabled && panel.gameObject.activeInHierarchy && panel.TakesBackKey() &&
+				(front == null || panel.transform.position.z <= front.transform.position.z))
 			{
-				continue;
+				front = panel;
 			}
-			if (panel.inputEvent != null)
-			{
-				panel.inputEvent();
-			}
-			else
-			{
-				panel.OnBackKey();
-			}
+		}
+		if (front == null)
+		{
+			return;
+		}
+		if (front.inputEvent != null)
+		{
+			front.inputEvent();
+		}
+		else
+		{
+			front.OnBackKey();
 		}
 	}
 
-	/// <summary>Watches for the back key (Escape) once per frame, as the player loop does.</summary>
+	bool TakesBackKey()
+	{
+		return inputEvent != null || GetType().GetMethod("OnBackKey", System.Type.EmptyTypes).DeclaringType != typeof(UiPanelControl);
+	}
+
+	/// <summary>
+	/// Watches for the back key (Escape) once per frame, as the player loop does, while NGUI takes
+	/// input (a uGUI screen turns it off and takes the key itself).
+	/// </summary>
 	sealed class BackKeyWatcher : MonoBehaviour
 	{
 		public static BackKeyWatcher instance;
 
 		void Update()
 		{
-			if (Input.GetKeyUp(KeyCode.Escape))
+			if (Input.GetKeyUp(KeyCode.Escape) && UGUI.UIUtil.enableNGUI)
 			{
 				DispatchBackKey();
 			}
