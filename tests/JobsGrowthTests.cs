@@ -47,12 +47,19 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
-	public void QuestFinishHandsOverTheServersReply()
+	public void AFinishedQuestChecksCleared()
 	{
-		QuestFinishResponse reply = null;
-		CommonApi.QuestFinishStart(r => reply = r, 1001, new long[0], false, 0);
-		RunUntil(() => reply != null);
-		Assert.Equal(ServerApiResult.Success, reply.result);
+		int? before = null;
+		CommonApi.QuestClearCheckStart(r => before = r, 1001);
+		RunUntil(() => before != null);
+		// The finish's reply names it (source and quest) for the quest manager, which this test has not.
+		CommonApi.QuestFinishStart(r => { }, 1001, new long[0], false, 0);
+		int? after = null;
+		CommonApi.QuestClearCheckStart(r => after = r, 1001);
+		RunUntil(() => after != null);
+		// 16: cleared, as QuestManager reads it.
+		Assert.NotEqual(16, before);
+		Assert.Equal(16, after);
 	}
 
 	[Fact]

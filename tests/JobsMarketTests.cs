@@ -22,11 +22,24 @@ public class JobsMarketTests : ServerFixture
 	}
 
 	[Fact]
-	public void TradeExchangeReportsTheServersResult()
+	public void ARefusedTradeOfferIsListedAndRefused()
 	{
-		ServerApiResult? result = null;
-		CommonApi.TradeExchangeStart(r => result = r, 3, 4);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		InventoryListResponsePacket.Bag item = bag.inBag[0];
+		ServerApiResult? offered = null;
+		CommonApi.TradeFirstUploadStart(r => offered = r, 2, false, 0, new[] { new MinimumItemInfo { item_uid = item.itemUniqueNo, item_no = item.itemNo, item_amount = 1 } });
+		RunUntil(() => offered != null);
+		TradeListResponse.TradeDisplayInfo[] mine = null;
+		CommonApi.TradeListStart((list, more) => mine = list, TradeListRequest.ListType.Send, null);
+		RunUntil(() => mine != null);
+		ServerApiResult? refused = null;
+		CommonApi.TradeRefuseStart(r => refused = r, mine[0].display_no);
+		RunUntil(() => refused != null);
+
+		Assert.Equal(ServerApiResult.Success, offered);
+		Assert.Equal(item.itemNo, Assert.Single(Assert.Single(mine).itemS).item_no);
+		Assert.Equal(ServerApiResult.Success, refused);
 	}
 }

@@ -13,12 +13,30 @@ public class JobsSocialTests : ServerFixture
 	}
 
 	[Fact]
-	public void TakingAMailsItemReportsSuccess()
+	public void AnItemSentByMailIsTakenIntoTheBag()
 	{
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		ChrInfoResponsePacket me = null;
+		net.ExchangePacket<ChrInfoResponsePacket>(r => me = r, new ChrInfoRequestPacket());
+		RunUntil(() => bag != null && me != null);
+		InventoryListResponsePacket.Bag item = bag.inBag[0];
+		ServerApiResult? sent = null;
+		CommonApi.MailPostStart(r => sent = r, MailGroup.Friend, me.inPlayerNo, "Gift", "For later", item.itemUniqueNo, 1);
+		RunUntil(() => sent != null);
+		MailInfo[] mails = null;
+		CommonApi.MailLoadListStart((MailInfo[] list) => mails = list, MailGroup.FRIEND_RECEIVE);
+		RunUntil(() => mails != null);
 		ServerApiResult? result = null;
-		CommonApi.MailGainItemStart(r => result = r, MailGroup.FRIEND_RECEIVE, 5L);
+		CommonApi.MailGainItemStart(r => result = r, MailGroup.FRIEND_RECEIVE, mails[0].mail_no);
 		RunUntil(() => result != null);
+		bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+
+		Assert.Equal(item.itemNo, mails[0].appended_item_no);
 		Assert.Equal(ServerApiResult.Success, result);
+		Assert.Contains(bag.inBag, b => b.itemNo == item.itemNo);
 	}
 
 	[Fact]
@@ -48,10 +66,13 @@ public class JobsSocialTests : ServerFixture
 		CommonApi.MakeGuildStart(r => made = r, "Knights", 100);
 		RunUntil(() => made != null);
 		GuildInfo? info = null;
-		CommonApi.GetGuildInfoStart((g, members) => info = g, 9, true);
+		GuildMemberInfo[] members = null;
+		CommonApi.GetGuildInfoStart((g, m) => { info = g; members = m; });
 		RunUntil(() => info != null);
 		Assert.Equal(ServerApiResult.Success, made);
 		Assert.Equal("Knights", info.Value.name);
+		// Its maker leads it.
+		Assert.Equal(Assert.Single(members).charactor_no, info.Value.leader_no);
 	}
 
 	[Fact]

@@ -949,34 +949,30 @@ public partial class CommonApi : CommonUtil {
 
 	static private IEnumerator ListupGarageStartByPage(Action<GarageListResponsePacket> dst)
 	{
-		// Unlike the bag fetch, garage pages are requested three at a time, starting at page 1.
-		// The page counter is capped below 999.
+		// Unlike the bag fetch, garage pages are requested three at a time, starting at page 1,
+		// until a page holds fewer than 200 items (the last one). The page counter is capped below 999.
 		const int page_maxitem = 200;		//1ページあたりのアイテム数
 		const int page_once    = 3;			//同時にリクエストするページ数
 		var itemList = new List<InventoryListResponsePacket.Bag>();
-		int numItemInAllPages = 0;
 		
-		while (true) {
-			//全てのアイテムを3ページ毎に分割して取得
-			var tasks = new Coroutine[page_once];
-			for(int page = 1 ; page < 999 ; ){
-				for(int set = 0 ; set < page_once ; ++set, ++page ){
-					tasks[set] = ListupGarageTask(page, itemList);
-				}
-				while( 0 < NetManager.inst.NumPacketQueue ) yield return 0;
-
-				// finish becomes true only when every entry gathered so far reports 200 or more
-				// items.
-				bool finish = true;
-				foreach(var it in itemList)
-					if( it.anUniqueItemsValue.Length < page_maxitem ) 
-						finish = false;
-				if(finish)	break;
+		//全てのアイテムを3ページ毎に分割して取得
+		var tasks = new Coroutine[page_once];
+		var pages = new List<InventoryListResponsePacket.Bag>[page_once];
+		for(int page = 1 ; page < 999 ; ){
+			for(int set = 0 ; set < page_once ; ++set, ++page ){
+				pages[set] = new List<InventoryListResponsePacket.Bag>();
+				tasks[set] = ListupGarageTask(page, pages[set]);
 			}
 
-			//アイテムが正しく取得できたかの判定
-			if(itemList.Count == numItemInAllPages)
-				break;
+			// Pages are joined in page order; the pages after a short one come back empty.
+			bool finish = false;
+			for(int set = 0 ; set < page_once ; ++set ){
+				yield return tasks[set];
+				itemList.AddRange(pages[set]);
+				if( pages[set].Count < page_maxitem )
+					finish = true;
+			}
+			if(finish)	break;
 		}
 
 		// The packet is built with 0 for both numeric fields, so callers of the Bag[], int
@@ -986,18 +982,15 @@ public partial class CommonApi : CommonUtil {
 	}
 
 	/// <summary>
-	/// The request asks for page idx with a third argument of 3. The trap appends the items of each
-	/// page directly to the shared list and reports whether the page held 200 or more.
+	/// The request asks for page idx with a third argument of 3. The page's items are appended to
+	/// the list once its reply has come.
 	/// </summary>
 	static private Coroutine ListupGarageTask(int idx, List<InventoryListResponsePacket.Bag> itemList)
 	{
 		return NetManager.inst.ExchangePacketWithTrap(
 			(GarageListByPageResponsePacket _) => {
-			}, new MovetoBagRequestByPage(InventoryType.Garage, idx, 3),
-			(GarageListByPageResponsePacket _) => {
 			itemList.AddRange(_.anUniqueItemsValue);
-			// The same 200-item threshold as page_maxitem in ListupGarageStartByPage.
-			return _.anUniqueItemsValue.Length >= 200;
-		});
+			}, new MovetoBagRequestByPage(InventoryType.Garage, idx, 3),
+			(GarageListByPageResponsePacket _) => true);
 	}
 }

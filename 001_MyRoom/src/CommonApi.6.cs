@@ -260,14 +260,15 @@ public partial class CommonApi : CommonUtil {
 
 	/// <summary> サーバ側から現在日時を取得する </summary>
 	static public Coroutine GetServerTime(System.Action<DateTime> dst) {
-		return GameCommandApi.CallCommand(args => dst(PDateTime.Parse(args[1])), "core.now");
+		// The reply's date and time ("yyyy/MM/dd HH:mm:ss") arrive split at the space, as args[1] and args[2].
+		return GameCommandApi.CallCommand(args => dst(PDateTime.Parse(args[1] + " " + args[2])), "core.now");
 	}
 
 	/// <summary> サーバ側から現在日時を取得する </summary>
 	static public Coroutine GetServerTimeOnLocale(System.Action<DateTime> dst) {
 		// Same "core.now" command as GetServerTime. Here the text is parsed with the fixed pattern
 		// "yyyy/MM/dd HH:mm:ss" via ParseOnSystem.
-		return GameCommandApi.CallCommand(args => dst(PDateTime.ParseOnSystem(args[1], "yyyy/MM/dd HH:mm:ss")), "core.now");
+		return GameCommandApi.CallCommand(args => dst(PDateTime.ParseOnSystem(args[1] + " " + args[2], "yyyy/MM/dd HH:mm:ss")), "core.now");
 	}
 
 	/// <summary> サーバー側のセッション有効時間の変更 </summary>

@@ -18,10 +18,9 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate(string[] tag)
 		{
-			// Unity's JsonUtility cannot deserialize a top-level JSON array, so this relies on
-			// whatever shape tag[0] has; changing the reply format affects both this method and
-			// the _WaitDialog variant below.
-			CreationBonusInfo[] param = JsonUtility.FromJson<CreationBonusInfo[]>(tag[0]);
+			// tag[0] is a JSON array (JsonUtility reads no top-level array); the reply format is
+			// shared with the _WaitDialog variant below.
+			CreationBonusInfo[] param = Newtonsoft.Json.JsonConvert.DeserializeObject<CreationBonusInfo[]>(tag[0]);
 			dst(param);
 		}, "user.night_banner_list", new object[0]);
 	}
@@ -35,7 +34,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand_WaitDialog(delegate(string[] tag)
 		{
-			CreationBonusInfo[] param = JsonUtility.FromJson<CreationBonusInfo[]>(tag[0]);
+			CreationBonusInfo[] param = Newtonsoft.Json.JsonConvert.DeserializeObject<CreationBonusInfo[]>(tag[0]);
 			dst(param);
 		}, cancel, "user.night_banner_list", new object[0]);
 	}
@@ -325,7 +324,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate(string[] tag)
 		{
-			ServerApiResult param = JsonUtility.FromJson<ServerApiResult>(tag[0]);
+			ServerApiResult param = PServerApiResult.Parse(tag[0]);
 			dst(param);
 		}, "user.release_uneven_lv", new object[]
 		{
@@ -341,7 +340,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate(string[] tag)
 		{
-			ServerApiResult param = JsonUtility.FromJson<ServerApiResult>(tag[0]);
+			ServerApiResult param = PServerApiResult.Parse(tag[0]);
 			dst(param);
 		}, "user.release_uneven_lv_with_item", new object[]
 		{
@@ -358,7 +357,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return GameCommandApi.CallCommand(delegate(string[] tag)
 		{
-			ServerApiResult param = JsonUtility.FromJson<ServerApiResult>(tag[0]);
+			ServerApiResult param = PServerApiResult.Parse(tag[0]);
 			dst(param);
 		}, "user.reselect_uneven", new object[]
 		{

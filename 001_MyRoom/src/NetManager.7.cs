@@ -707,6 +707,7 @@ public partial class NetManager : MonoBehaviour
 
         /*通知*/
         systemPacketMetaDictionary[PacketType.PACKET_TYPE_EVERYDAYLOGIN_NOTIFY] = new SystemPacketMeta(false, ExcuteSystemPacketEvent_PACKET_TYPE_EVERYDAYLOGIN_NOTIFY);
+        systemPacketMetaDictionary[PacketType.PACKET_TYPE_MAIL_NOTICE] = new SystemPacketMeta(false, ExcuteSystemPacketEvent_PACKET_TYPE_MAIL_NOTICE);
 
         /*対人*/
         systemPacketMetaDictionary[PacketType.PACKET_TYPE_WVW_FORCE_GET_OUT_WEAPON] = new SystemPacketMeta(false, ExcuteSystemPacketEvent_PACKET_TYPE_WVW_FORCE_GET_OUT_WEAPON);

@@ -1,6 +1,11 @@
-// Stands in for the game server's account store: the characters each account has made, kept in memory for as
-// long as the server runs, numbered uniquely across the server. Shared by all connections (each sign-in opens one).
+// Stands in for the game server's store: the accounts and their characters, and what each character owns and
+// has done (bag and warehouses, money, friends, mails, guild, party, home, cleared quests), kept in memory for as
+// long as the server runs, numbered uniquely across the server. Shared by all connections (each sign-in opens one);
+// the connections lock it while they answer.
+using System;
 using System.Collections.Generic;
+using System.IO;
+using Bag = InventoryListResponsePacket.Bag;
 
 namespace GameServer
 {
@@ -13,15 +18,111 @@ namespace GameServer
 		private const byte made = 16;
 		private const byte nameTaken = 1;
 
-		private class Character
+		/// <summary>What a new character starts with: money, and this many rows of the item table in its bag.</summary>
+		private const long startMoney = 10000;
+		private const int startItems = 4;
+
+		/// <summary>Items a bag, and each warehouse, holds.</summary>
+		public const int Capacity = 100;
+
+		public class Guild
+		{
+			public GuildInfo info;
+			public readonly List<Character> members = new List<Character>();
+		}
+
+		public class Party
+		{
+			public long no;
+			public Character leader;
+			public readonly List<Character> members = new List<Character>();
+		}
+
+		/// <summary>A trade offer: what its owner put up, for whom, and how it ended.</summary>
+		public class Trade
+		{
+			public TradeListResponse.TradeDisplayInfo info;
+			public List<Bag> items = new List<Bag>();
+		}
+
+		public class Character
 		{
 			public ChrListResponsePacket.LoginCharacterInfo info;
 			public ChrAvatar2ResponsePacket avatar;
+			/// <summary>The connection playing it; null while it is not in a field.</summary>
+			public Session session;
+			public long money = startMoney;
+			public long bank;
+			/// <summary>Its items by store: the inventory type's name (Bag, Garage...) or, for a store no type names, the request's.</summary>
+			public readonly Dictionary<string, List<Bag>> stores = new Dictionary<string, List<Bag>>();
+			public readonly List<Character> friends = new List<Character>();
+			public readonly List<MailInfo> mails = new List<MailInfo>();
+			public readonly HashSet<int> clearedQuests = new HashSet<int>();
+			public Guild guild;
+			public Party party;
+			public int homeField = startFieldNo;
+			public int homeEntrance;
+			/// <summary>Hits taken since it last stood up (the third fells it).</summary>
+			public int hits;
+			/// <summary>The room it is in (0: none), and the field a field change sent it to (0: none, the lobby).</summary>
+			public long roomUid;
+			public int destination;
+
+			public int No
+			{
+				get { return info.inCharaNo; }
+			}
+
+			public string Name
+			{
+				get { return info.inCharaName; }
+			}
+
+			/// <summary>Its seat in a field: its number, so that every character in the field has its own.</summary>
+			public SeatNo Seat
+			{
+				get { return info.inCharaNo; }
+			}
+
+			public List<Bag> Store(string name)
+			{
+				List<Bag> store;
+				if (!stores.TryGetValue(name, out store))
+				{
+					store = new List<Bag>();
+					stores[name] = store;
+				}
+				return store;
+			}
 		}
 
+		/// <summary>The field every character of this stand-in enters: the shipped data's lobby (SYSTEM_FIELD_LOBY).</summary>
+		public const int startFieldNo = 100;
+
 		private readonly Dictionary<string, List<Character>> characters = new Dictionary<string, List<Character>>();
+		private readonly Dictionary<int, Character> byNo = new Dictionary<int, Character>();
 		private readonly Dictionary<string, int> lastLogin = new Dictionary<string, int>();
+		public readonly List<Guild> guilds = new List<Guild>();
+		public readonly List<Trade> trades = new List<Trade>();
+		public readonly List<PvpRoomDetailInfo> rooms = new List<PvpRoomDetailInfo>();
 		private int lastNo;
+		private long lastUid;
+		private long lastSerial;
+
+		/// <summary>The shipped item table (Assets/Resources/Data), for prices, stacks and the starting bag.</summary>
+		public readonly ItemData items = LoadItems();
+
+		private static ItemData LoadItems()
+		{
+			ItemData table = new ItemData();
+			string file = Path.Combine(Path.GetDirectoryName(LocalWebServer.FindServerFolder()), "Data", "glo_ItemData.bytes");
+			if (File.Exists(file))
+			{
+				byte[] bytes = File.ReadAllBytes(file);
+				table.create(bytes, bytes.Length);
+			}
+			return table;
+		}
 
 		/// <summary>
 		/// The account a sign-in names: its player id, else its device id, else its token ("" when it gives none).
@@ -38,40 +139,143 @@ namespace GameServer
 			return "";
 		}
 
+		/// <summary>A number not given out before (mails, guilds, parties, trades).</summary>
+		public long NextSerial()
+		{
+			return ++lastSerial;
+		}
+
 		/// <summary>
-		/// Makes the character the request describes for the account, at level 1 and in no field yet; a name
-		/// any character already has is refused.
+		/// Makes the character the request describes for the account, at level 1, in no field yet, with the starting
+		/// money and bag; a name any character already has is refused.
 		/// </summary>
 		public void Add(string account, ChrAddRequestPacket request, ChrAddResponsePacket reply)
 		{
-			lock (characters)
+			if (Find(request.name) != null)
 			{
-				foreach (List<Character> list in characters.Values)
-				{
-					if (list.Exists(c => c.info.inCharaName == request.name))
-					{
-						reply.inResult = nameTaken;
-						reply.CharacterNo = 0;
-						return;
-					}
-				}
-				Character character = new Character();
-				character.info.inCharaNo = ++lastNo;
-				character.info.inCharaName = request.name;
-				character.info.inJobNo = (byte)request.jobNo;
-				character.info.inLv = 1;
-				character.avatar = new ChrAvatar2ResponsePacket();
-				character.avatar.inCharactorNumber = character.info.inCharaNo;
-				character.avatar.inName = request.name;
-				character.avatar.inSex_no = request.sexNo;
-				character.avatar.inFace_no = request.faceNo;
-				character.avatar.inHair_no = request.hairType;
-				character.avatar.inHair_color_no = request.hairColorNo;
-				character.avatar.inBody_color_no = request.bodyColorNo;
-				CharactersOf(account).Add(character);
-				reply.inResult = made;
-				reply.CharacterNo = character.info.inCharaNo;
+				reply.inResult = nameTaken;
+				reply.CharacterNo = 0;
+				return;
 			}
+			Character character = NewCharacter(request.name);
+			character.info.inJobNo = (byte)request.jobNo;
+			character.avatar.inSex_no = request.sexNo;
+			character.avatar.inFace_no = request.faceNo;
+			character.avatar.inHair_no = request.hairType;
+			character.avatar.inHair_color_no = request.hairColorNo;
+			character.avatar.inBody_color_no = request.bodyColorNo;
+			CharactersOf(account).Add(character);
+			reply.inResult = made;
+			reply.CharacterNo = character.No;
+		}
+
+		/// <summary>A character of no account: what a connection plays that enters no field of its own.</summary>
+		public Character Guest()
+		{
+			return NewCharacter("");
+		}
+
+		private Character NewCharacter(string name)
+		{
+			Character character = new Character();
+			character.info.inCharaNo = ++lastNo;
+			character.info.inCharaName = name;
+			character.info.inLv = 1;
+			character.avatar = new ChrAvatar2ResponsePacket();
+			character.avatar.inCharactorNumber = character.No;
+			character.avatar.inName = name;
+			for (int i = 0; i < Math.Min(startItems, items.element_count); i++)
+			{
+				ItemElement item = items.elements[i];
+				Give(character.Store(InventoryType.Bag.ToString()), item.itemNo, item.maxStack > 1 ? 5 : 1);
+			}
+			byNo[character.No] = character;
+			return character;
+		}
+
+		/// <summary>Puts amount of the item into the store: onto its stack when it stacks, else as new items.</summary>
+		public void Give(List<Bag> store, int itemNo, int amount)
+		{
+			ItemElement element = items.find(itemNo);
+			int stack = element != null ? Math.Max(1, element.maxStack) : 1;
+			int at = stack > 1 ? store.FindIndex(b => b.itemNo == itemNo && b.itemCount < stack) : -1;
+			while (amount > 0)
+			{
+				if (at < 0)
+				{
+					Bag bag = new Bag();
+					bag.itemNo = itemNo;
+					bag.item_id = itemNo;
+					bag.itemUniqueNo = ++lastUid;
+					bag.itemElement = element;
+					bag.itemName = element != null ? element.jpName : null;
+					bag.index = store.Count;
+					store.Add(bag);
+					at = store.Count - 1;
+				}
+				Bag top = store[at];
+				int put = Math.Min(amount, stack - top.itemCount);
+				top.itemCount += put;
+				store[at] = top;
+				amount -= put;
+				at = -1;
+			}
+		}
+
+		/// <summary>Takes amount of the item (by its unique number) out of the store; false when it holds less.</summary>
+		public static bool Take(List<Bag> store, long uid, int amount, out Bag taken)
+		{
+			int at = store.FindIndex(b => b.itemUniqueNo == uid);
+			taken = at >= 0 ? store[at] : default(Bag);
+			if (at < 0 || amount <= 0 || store[at].itemCount < amount || store[at].locked)
+			{
+				return false;
+			}
+			taken.itemCount = amount;
+			Bag rest = store[at];
+			rest.itemCount -= amount;
+			if (rest.itemCount == 0)
+			{
+				store.RemoveAt(at);
+			}
+			else
+			{
+				store[at] = rest;
+			}
+			return true;
+		}
+
+		public Character Find(int no)
+		{
+			Character character;
+			return byNo.TryGetValue(no, out character) ? character : null;
+		}
+
+		public Character Find(string name)
+		{
+			foreach (Character character in byNo.Values)
+			{
+				if (character.Name == name && !string.IsNullOrEmpty(name))
+				{
+					return character;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>The characters now in a field, in the order they were made.</summary>
+		public List<Character> Online()
+		{
+			List<Character> online = new List<Character>();
+			foreach (Character character in byNo.Values)
+			{
+				if (character.session != null)
+				{
+					online.Add(character);
+				}
+			}
+			online.Sort((a, b) => a.No.CompareTo(b.No));
+			return online;
 		}
 
 		/// <summary>
@@ -80,39 +284,52 @@ namespace GameServer
 		/// </summary>
 		public void List(string account, ChrListResponsePacket reply)
 		{
-			lock (characters)
-			{
-				List<Character> list = CharactersOf(account);
-				reply.inChrNum = (byte)list.Count;
-				reply.inCharaInfo = list.ConvertAll(c => c.info).ToArray();
-				int last;
-				reply.inLastLoginCharacterNo = lastLogin.TryGetValue(account, out last) ? last : list.Count > 0 ? list[0].info.inCharaNo : 0;
-				reply.inChrMax = (byte)System.Math.Max(slots, list.Count);
-			}
+			List<Character> list = CharactersOf(account);
+			reply.inChrNum = (byte)list.Count;
+			reply.inCharaInfo = list.ConvertAll(c => c.info).ToArray();
+			int last;
+			reply.inLastLoginCharacterNo = lastLogin.TryGetValue(account, out last) ? last : list.Count > 0 ? list[0].No : 0;
+			reply.inChrMax = (byte)Math.Max(slots, list.Count);
 		}
 
 		/// <summary>One avatar reply for each of the account's characters, in the order of the list.</summary>
 		public List<object> Avatars(string account)
 		{
-			lock (characters)
-			{
-				return CharactersOf(account).ConvertAll(c => (object)c.avatar);
-			}
+			return CharactersOf(account).ConvertAll(c => (object)c.avatar);
 		}
 
-		/// <summary>The account's character entered a field: it is the last logged in, and the field its own.</summary>
-		public void Entered(string account, int playerNo, int fieldNo)
+		/// <summary>
+		/// The account's character enters a field: it is the last logged in. Null when the account has no such
+		/// character.
+		/// </summary>
+		public Character Entered(string account, int playerNo)
 		{
-			lock (characters)
+			Character character = CharactersOf(account).Find(c => c.No == playerNo);
+			if (character != null)
 			{
-				int index = CharactersOf(account).FindIndex(c => c.info.inCharaNo == playerNo);
-				if (index >= 0)
-				{
-					Character character = CharactersOf(account)[index];
-					character.info.inFieldNo = fieldNo;
-					lastLogin[account] = playerNo;
-				}
+				lastLogin[account] = playerNo;
 			}
+			return character;
+		}
+
+		/// <summary>Deletes the account's character; false when it has none of that number.</summary>
+		public bool Delete(string account, int playerNo)
+		{
+			Character character = CharactersOf(account).Find(c => c.No == playerNo);
+			if (character == null)
+			{
+				return false;
+			}
+			CharactersOf(account).Remove(character);
+			byNo.Remove(playerNo);
+			return true;
+		}
+
+		/// <summary>Renames the character everywhere it is listed.</summary>
+		public static void Rename(Character character, string name)
+		{
+			character.info.inCharaName = name;
+			character.avatar.inName = name;
 		}
 
 		private List<Character> CharactersOf(string account)

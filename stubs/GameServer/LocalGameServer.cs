@@ -3,7 +3,10 @@
 // same-named request fields, else from what earlier requests of the session carried (the last
 // value of a field of that name; the objects of a class, for a list of that class). A frame no
 // request class reads gets a PACKET_TYPE_ERROR reply. The title's and character screens' replies
-// follow the signed-in account's characters (Accounts, region Title).
+// follow the signed-in account's characters (Accounts, region Title); what a character owns and
+// does is kept in Accounts and given back (Session.Items.cs, Session.Social.cs), game commands
+// are answered with the values their callers read (Session.Commands.cs), and the pushes a
+// request implies go out with its reply (Session.Pushes.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -82,7 +85,7 @@ namespace GameServer
 	/// <summary>
 	/// One client connection and what its requests have carried.
 	/// </summary>
-	internal class Session
+	internal partial class Session
 	{
 		private const int fillDepth = 3;
 		private static readonly string[] successNames = { "Success", "SUCCESS", "OK", "Ok", "none", "None" };
@@ -93,6 +96,7 @@ namespace GameServer
 		private readonly Dictionary<Type, List<object>> stored = new Dictionary<Type, List<object>>();
 		private readonly Accounts accounts;
 		private string account = "";
+		private Accounts.Character me;
 
 		public Session(TcpClient client, Accounts accounts)
 		{
@@ -100,6 +104,23 @@ namespace GameServer
 			this.accounts = accounts;
 			client.NoDelay = true;
 			stream = client.GetStream();
+		}
+
+		/// <summary>
+		/// The character this connection plays: the one its account entered a field with, else one of its own
+		/// (a connection that asks without having entered a field still has a bag, friends and mails).
+		/// </summary>
+		private Accounts.Character Me
+		{
+			get
+			{
+				if (me == null)
+				{
+					me = accounts.Guest();
+					me.session = this;
+				}
+				return me;
+			}
 		}
 
 		public void Close()
@@ -127,6 +148,13 @@ namespace GameServer
 			finally
 			{
 				client.Close();
+				lock (accounts)
+				{
+					if (me != null && me.session == this)
+					{
+						me.session = null;
+					}
+				}
 			}
 		}
 
@@ -151,47 +179,69 @@ namespace GameServer
 				SendError(type);
 				return;
 			}
-			foreach (Type replyClass in PacketCodec.RepliesOf(requestClass))
+			lock (accounts)
 			{
-				object reply = New(replyClass);
-				Fill(reply, replyClass, request, 0);
-				AnswerField(reply);
-				foreach (object each in AnswerTitle(request, reply))
+				foreach (Type replyClass in PacketCodec.RepliesOf(requestClass))
 				{
-					Send(PacketCodec.TypeOf(replyClass), PacketCodec.Encode(each));
+					object reply = New(replyClass);
+					Fill(reply, replyClass, request, 0);
+					AnswerField(request, reply);
+					foreach (object each in AnswerTitle(request, reply))
+					{
+						foreach (object answer in AnswerState(request, each))
+						{
+							Send(answer);
+						}
+					}
 				}
+				Pushes(request);
+				Remember(request);
 			}
-			Remember(request);
+		}
+
+		/// <summary>
+		/// What a reply says beyond its copied fields: the store it lists, what the request changed, the values a
+		/// command's caller reads. Empty when the reply waits for another character's answer.
+		/// </summary>
+		private IEnumerable<object> AnswerState(object request, object reply)
+		{
+			AnswerItems(request, reply);
+			if (reply is CommandPacket command)
+			{
+				AnswerCommand(request, command);
+			}
+			AnswerQuest(request, reply);
+			return AnswerSocial(request, reply) ? new[] { reply } : new object[0];
 		}
 
 		#region Field
 		/// <summary>
-		/// The field a character enters: the shipped data's lobby field (SYSTEM_FIELD_LOBY), where every
-		/// character of this stand-in stands.
+		/// What the field needs beyond the copied fields: a character's info describes the character on the seat
+		/// asked about (by default the player's own): its number, name, level, job and guild; the room the player
+		/// is in (room 0) or another is described as it was made.
 		/// </summary>
-		private const int startFieldNo = 100;
-
-		/// <summary>
-		/// What the field needs beyond the copied fields: the map-in reply names the field, and the
-		/// character's info names its player (the number the map-in request carried) and no guild (0).
-		/// </summary>
-		private void AnswerField(object reply)
+		private void AnswerField(object request, object reply)
 		{
-			MobfieldInResponse mapIn = reply as MobfieldInResponse;
-			if (mapIn != null)
+			if (reply is PvpRoomDetailResponsePacket detail)
 			{
-				mapIn.inFieldNumber = startFieldNo;
-				mapIn.inFieldGeometryNumber = startFieldNo;
+				long uid = request is PvpRoomDetailRequest byId ? byId.roomId : ((PvpRoomDetailRequestPacket)request).room_uid;
+				uid = uid != 0 ? uid : Me.roomUid;
+				int at = accounts.rooms.FindIndex(r => r.room_uid == uid);
+				detail.data = at >= 0 ? accounts.rooms[at] : (PvpRoomDetailInfo?)null;
 			}
 			ChrInfoResponsePacket info = reply as ChrInfoResponsePacket;
 			if (info != null)
 			{
-				object playerNo;
-				if (info.inPlayerNo == 0 && lastByName.TryGetValue("playerNo", out playerNo) && playerNo is int)
-				{
-					info.inPlayerNo = (int)playerNo;
-				}
-				info.guild_no = info.guild_no ?? 0;
+				ChrInfoRequestPacket asked = request as ChrInfoRequestPacket;
+				Accounts.Character character = asked != null && asked.inSeatNumber != 0 ? accounts.Find((int)asked.inSeatNumber) : null;
+				character = character ?? Me;
+				info.inPlayerNo = character.No;
+				info.inSeatNumber = character.Seat;
+				info.inCharaName = character.Name;
+				info.level = character.info.inLv;
+				info.inProfession = character.info.inJobNo;
+				info.guild_no = character.guild != null ? character.guild.info.guild_no : 0;
+				info.guild_name = character.guild != null ? character.guild.info.name : null;
 			}
 		}
 		#endregion
@@ -224,7 +274,22 @@ namespace GameServer
 			}
 			else if (reply is MobfieldInResponse mapIn)
 			{
-				accounts.Entered(account, ((MobfieldInRequest)request).playerNo, mapIn.inFieldNumber);
+				// The field a field change sent the character to, else the lobby.
+				Accounts.Character entered = accounts.Entered(account, ((MobfieldInRequest)request).playerNo);
+				if (entered != null)
+				{
+					me = entered;
+					me.session = this;
+				}
+				mapIn.inFieldNumber = mapIn.inFieldGeometryNumber = Me.destination != 0 ? Me.destination : Accounts.startFieldNo;
+				Me.info.inFieldNo = mapIn.inFieldNumber;
+				Me.destination = 0;
+				mapIn.inSeatNumber = Me.Seat;
+			}
+			else if (request is CharaDelRequest deleted)
+			{
+				((PacketResult)reply).code = accounts.Delete(account, deleted.playerNo) ? PacketResult.OK.code : 0;
+				((CharaDelResponse)reply).result = (PacketResult)reply;
 			}
 			else if (reply is MobfieldInfoRespons channels)
 			{
@@ -265,7 +330,25 @@ namespace GameServer
 		private void Send(PacketType type, byte[] body)
 		{
 			byte[] frame = PacketCodec.Frame(type, body);
-			stream.Write(frame, 0, frame.Length);
+			lock (stream)
+			{
+				stream.Write(frame, 0, frame.Length);
+			}
+		}
+
+		/// <summary>Sends a packet on this connection (a reply, or a push another connection's request implies).</summary>
+		public void Send(object packet)
+		{
+			try
+			{
+				Send(PacketCodec.TypeOf(packet.GetType()), PacketCodec.Encode(packet));
+			}
+			catch (IOException)
+			{
+			}
+			catch (ObjectDisposedException)
+			{
+			}
 		}
 
 		/// <summary>
@@ -348,9 +431,10 @@ namespace GameServer
 			}
 			if (type.IsEnum && field.Name.IndexOf("result", StringComparison.OrdinalIgnoreCase) >= 0)
 			{
-				foreach (string name in successNames)
+				// The first success the enum declares (OK before a later SUCCESS).
+				foreach (string name in Enum.GetNames(type))
 				{
-					if (Enum.IsDefined(type, name))
+					if (Array.IndexOf(successNames, name) >= 0)
 					{
 						return Enum.Parse(type, name);
 					}

@@ -12,7 +12,8 @@ using System.Text;
 /// <summary>
 /// Turns packets into bytes and back by reflection. A frame is [int packetType][int bodyLength][body];
 /// numbers are big-endian with the sizes of Avabel.BinaryNullStream (bool 4, byte 1, short 2,
-/// int 4, float 4, long 8, double 8, string = 2-byte length + UTF-8, Vector3 = three floats).
+/// int 4, float 4, long 8, double 8, string = 2-byte length + UTF-8, Vector3 = three floats,
+/// SeatNo = its int).
 /// The body is the packet's public instance fields in declaration order, base class first:
 /// enums as their underlying type, DateTime as long ticks, T? and classes/structs behind a 4-byte
 /// present flag, arrays and List&lt;T&gt; behind an int count (-1 for null).
@@ -297,6 +298,11 @@ public static class PacketCodec
 			}
 			return;
 		}
+		if (type == typeof(SeatNo))
+		{
+			WriteNumber(stream, (uint)(int)(SeatNo)value, 4);
+			return;
+		}
 		Type elementType = ElementTypeOf(type);
 		if (elementType != null)
 		{
@@ -363,6 +369,10 @@ public static class PacketCodec
 				type.GetField(axis).SetValue(vector, ReadValue(body, ref position, typeof(float)));
 			}
 			return vector;
+		}
+		if (type == typeof(SeatNo))
+		{
+			return (SeatNo)(int)(uint)ReadNumber(body, ref position, 4);
 		}
 		Type elementType = ElementTypeOf(type);
 		if (elementType != null)

@@ -1,4 +1,4 @@
-[Packet(PacketType.CHARA_DEL_REQ, typeof(CharaDelResponse), typeof(PacketResult))]
+[Packet(PacketType.CHARA_DEL_REQ, typeof(CharaDelResponse))]
 public class CharaDelRequest : RequestPacket
 {
 	public int playerNo;
@@ -13,8 +13,12 @@ public class CharaDelRequest : RequestPacket
 	}
 }
 
+/// <summary>
+/// The delete's one reply: its own result, and as a PacketResult the code the callers that wait
+/// for a PacketResult compare.
+/// </summary>
 [Packet(PacketType.CHARA_DEL_RES)]
-public class CharaDelResponse : ResponsePacket
+public class CharaDelResponse : PacketResult
 {
 	public PacketResult result;
 }

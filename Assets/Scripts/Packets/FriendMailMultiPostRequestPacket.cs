@@ -1,12 +1,14 @@
 [Packet(PacketType.FRIEND_MAIL_MULTI_POST_REQ, typeof(FriendMailMultiPostResponsePacket))]
 public class FriendMailMultiPostRequestPacket : RequestPacket
 {
-	public int[] destPlayerNoS;
-	public string subject;
-	public string mail;
 	public int[] send_list;
 	public string title;
 	public string message;
+
+	/// <summary>The receivers, title and body under the names the web-style caller sets.</summary>
+	public int[] destPlayerNoS { get { return send_list; } set { send_list = value; } }
+	public string subject { get { return title; } set { title = value; } }
+	public string mail { get { return message; } set { message = value; } }
 
 	public FriendMailMultiPostRequestPacket(int[] send_list, string title, string message)
 	{

@@ -22,14 +22,16 @@ public class GarageListResponsePacket : ResponsePacket
 	}
 
 	public InventoryListResponsePacket.Bag[] dataS;
-	public InventoryListResponsePacket.Bag[] bagList;
 	public int max;
 	public int capacity;
 	public GarageListResponsePacket.Result result;
-	public InventoryListResponsePacket.Bag[] bags;
 	public int max_bags;
 	public int arg1;
 	public int arg2;
+
+	/// <summary>The stored items (dataS), under the names other callers read.</summary>
+	public InventoryListResponsePacket.Bag[] bagList { get { return dataS; } set { dataS = value; } }
+	public InventoryListResponsePacket.Bag[] bags { get { return dataS; } set { dataS = value; } }
 
 	public GarageListResponsePacket(InventoryListResponsePacket.Bag[] bags, int arg1, int arg2)
 	{

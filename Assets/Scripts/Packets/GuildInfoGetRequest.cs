@@ -35,6 +35,8 @@ public class GuildInfoGetRespons : ResponsePacket
 	}
 
 	public GuildInfo info;
-	public GuildMemberInfo[] member_infoS;
 	public MemberInfoSSData memberInfoSS;
+
+	/// <summary>The members (memberInfoSS.value), under the name other callers read.</summary>
+	public GuildMemberInfo[] member_infoS { get { return memberInfoSS != null ? memberInfoSS.value : null; } }
 }

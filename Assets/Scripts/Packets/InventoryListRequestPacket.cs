@@ -34,7 +34,6 @@ public class InventoryListResponsePacket : ResponsePacket
 		public int released_mode;
 		public byte? arousal_count;
 		public InventoryListResponsePacket.AdditionalStatus_New[] additional_status_array;
-		public long[] anUniqueItemsValue;
 		public int weapon_type;
 		public int upgrade_count;
 		public int min_atk;
@@ -96,9 +95,12 @@ public class InventoryListResponsePacket : ResponsePacket
 	public InventoryListResponsePacket.Bag[] inBag;
 	public int inBagFrameCount;
 	public int inBagItemCount;
-	public InventoryListResponsePacket.Bag[] bagList;
 	public int max;
-	public InventoryListResponsePacket.Bag[] anUniqueItems;
+
+	/// <summary>The bag's items (inBag), under the names the list builders and some callers use.</summary>
+	public InventoryListResponsePacket.Bag[] bagList { get { return inBag; } set { inBag = value; } }
+	public InventoryListResponsePacket.Bag[] anUniqueItems { get { return inBag; } set { inBag = value; } }
+
 	public int boosterCarryingLimit;
 	public int bgm;
 	public int voice;

@@ -10,6 +10,13 @@ public class EmotionNoticePacket : ResponsePacket
 	public int emotionNo;
 }
 
+/// <summary>A mail has come for the player: of a friend, the GM or the guild.</summary>
+[Packet(PacketType.PACKET_TYPE_MAIL_NOTICE)]
+public class MailNoticePacket : ResponsePacket
+{
+	public MailNotifyWindow.NotifyType type;
+}
+
 /// <summary>Text the server makes the client show at once.</summary>
 [Packet(PacketType.PACKET_TYPE_FORCE_CLIENT_SHOW_SESSION)]
 public class SessionNoticePacket : ResponsePacket

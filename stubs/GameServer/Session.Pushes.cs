@@ -1,0 +1,78 @@
+// Stands in for what the game server sends unasked, where a request implies it: making or joining a room moves
+// the character to the room's map (a field change, after which the client logs in there and asks what room it is
+// in); an attack outside the lobby draws a counter hit, the third of which fells the attacker (no monster is
+// simulated); returning after death stands the character up again. The mail notice goes out with the mail
+// (Session.Social.cs).
+using System;
+
+namespace GameServer
+{
+	internal partial class Session
+	{
+		/// <summary>Counter hits that fell a character.</summary>
+		private const int fatalHits = 3;
+
+		private void Pushes(object request)
+		{
+			Accounts.Character me = Me;
+			switch (request)
+			{
+			case AttackSkillRequestPacket _:
+			case InvokeSkillRequestPacket _:
+				if (me.info.inFieldNo != Accounts.startFieldNo && me.hits < fatalHits)
+				{
+					me.hits++;
+					Send(new HitSkillResponsePacket { inHitSeatNumber = me.Seat, res_owner_seat_no = 0, inDamage = 1, inHitHpPercent = 100 * (fatalHits - me.hits) / fatalHits, viewDamage = true });
+				}
+				break;
+			case MobfieldDeadReturnRequest _:
+				me.hits = 0;
+				break;
+			case PvpMakeRoomRequestPacket make:
+				PvpRoomDetailInfo room = new PvpRoomDetailInfo();
+				room.room_uid = accounts.NextSerial();
+				room.roomMode = make.pvpRoomMode != PvpRoomMode.ALL && make.pvpRoomMode != PvpRoomMode.Default ? make.pvpRoomMode : ModeOf(make.rule);
+				room.rule = make.rule;
+				room.rule_option = make.rule_option;
+				room.TeamType = make.teamType;
+				room.mission_no = make.mission_no;
+				room.map_no = make.map_no;
+				room.maximum_join = make.maximum_jon;
+				room.limit_lv_min = make.limit_lv_min;
+				room.limit_lv_max = make.limit_lv_max;
+				room.waitTime_sec = make.waitTime_sec;
+				room.duration_sec = make.timeLimit_sec;
+				room.password = make.password;
+				room.roomName = make.comment;
+				room.winTeamIndex = -1;
+				room.playerInfoS = new PvpRoomPalyerInfo[0];
+				room.teamInfoS = new PvpRoomTeamInfo[0];
+				accounts.rooms.Add(room);
+				Join(room);
+				break;
+			case PvpReserveRequestPacket reserve:
+				int at = accounts.rooms.FindIndex(r => r.room_uid == reserve.room_uid);
+				if (at >= 0)
+				{
+					Join(accounts.rooms[at]);
+				}
+				break;
+			}
+		}
+
+		/// <summary>The room mode a rule's room plays (by the same name), else a plain room.</summary>
+		private static PvpRoomMode ModeOf(FieldVsRule rule)
+		{
+			PvpRoomMode mode;
+			return Enum.TryParse(rule.ToString(), true, out mode) ? mode : PvpRoomMode.Normal;
+		}
+
+		/// <summary>Puts the character in the room and sends it to the room's map.</summary>
+		private void Join(PvpRoomDetailInfo room)
+		{
+			Me.roomUid = room.room_uid;
+			Me.destination = room.map_no;
+			Send(new MobfieldChangeResponsePacket { mapNo = room.map_no });
+		}
+	}
+}
