@@ -210,6 +210,9 @@ namespace GameServer
 					bag.itemElement = element;
 					bag.itemName = element != null ? element.jpName : null;
 					bag.index = store.Count;
+					bag.slot_item_no = new int[0];
+					bag.additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[0];
+					bag.common_info = new Bag.CommonInfoData { unique_no = (int)bag.itemUniqueNo };
 					store.Add(bag);
 					at = store.Count - 1;
 				}

@@ -6,7 +6,10 @@
 // this stand-in is). The web API answers as for a current client and an agreeing, unbanned user: not under
 // review, the version current, no browser page to open, access allowed. The sign-in service (the paths of
 // com.GarnorexAuth: game/register, game/login, game/sendVerifyCode, getAuth/<user>, getAsoid/<token>)
-// signs in any phone number and password, with the client's own AESHelper for the enciphered data.
+// signs in any phone number and password, with the client's own AESHelper for the enciphered data. The player web
+// API (api/serialcode, api/player_status) knows no serial code: a code is not taken and the player has used none.
+// The gacha web (payment/api/v1/gacha/status, /auth) is open and has signed in the account its sign-in service
+// signed in last (it keeps no session of its own); billing stays unpaid.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -23,6 +26,7 @@ namespace GameServer
 		private HttpListener listener;
 		private string serverFolder;
 		private readonly ConcurrentDictionary<string, string> tokenUsers = new ConcurrentDictionary<string, string>();
+		private string lastUser = "";
 
 		public int Port { get; private set; }
 
@@ -98,7 +102,7 @@ namespace GameServer
 			string json;
 			try
 			{
-				json = WebApi(path) ?? SignIn(path, context.Request);
+				json = WebApi(path) ?? Gacha(path) ?? SignIn(path, context.Request);
 			}
 			catch (FormatException)
 			{
@@ -166,6 +170,28 @@ namespace GameServer
 				case "":
 					// Access allowed.
 					return "{\"data\":true}";
+				case "api/serialcode":
+					// No code is registered: none is taken.
+					return "{\"code\":\"\"}";
+				case "api/player_status":
+					return "{\"serial_codes\":[]}";
+				default:
+					return null;
+			}
+		}
+
+		/// <summary>The gacha web's answers (WEBAPI replies); null for a path that is not its own.</summary>
+		private string Gacha(string path)
+		{
+			switch (path)
+			{
+				case "payment/api/v1/gacha/status":
+					return "{\"result_code\":0,\"rfc_revision\":\"1\"}";
+				case "payment/api/v1/gacha/auth":
+					Dictionary<string, object> auth = new Dictionary<string, object>();
+					auth["result_code"] = 0;
+					auth["authed"] = lastUser;
+					return MiniJSON.Json.Serialize(auth);
 				default:
 					return null;
 			}
@@ -199,6 +225,7 @@ namespace GameServer
 				}
 				Dictionary<string, object> signature = new Dictionary<string, object>();
 				signature["userid"] = phone.ToString();
+				lastUser = phone.ToString();
 				signature["token"] = Guid.NewGuid().ToString("N");
 				Dictionary<string, object> reply = new Dictionary<string, object>();
 				reply["data"] = AESHelper.Encrypt(MiniJSON.Json.Serialize(signature));
