@@ -2,9 +2,9 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// What a session does is kept by the stand-in game server and given back: two accounts in the field see each other
-// and one mails the other; an item bought is in the bag and can be sold; an item put in the warehouse is listed
-// there; a character deleted is reported deleted.
+// The stand-in game server answers as a server would and keeps what a session does: two accounts in the field see
+// each other and one mails the other; an item bought is in the bag and can be sold; an item put in the warehouse is
+// listed there; a character deleted is reported deleted; the server's time is now.
 public class ServerStateTests : ServerFixture
 {
 	ResponsePacket ByNet(RequestPacket request)
@@ -123,5 +123,14 @@ public class ServerStateTests : ServerFixture
 		CommonApi.DeletePlayerStart(r => deleted = r, no);
 		RunUntil(() => deleted != null);
 		Assert.True(deleted == PacketResult.OK);
+	}
+
+	[Fact]
+	public void TheServersTimeIsNow()
+	{
+		DateTime? now = null;
+		CommonApi.GetServerTime(t => now = t);
+		RunUntil(() => now != null);
+		Assert.InRange(now.Value, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
 	}
 }

@@ -266,13 +266,13 @@ namespace GameServer
 			return null;
 		}
 
-		/// <summary>The characters now in a field, in the order they were made.</summary>
+		/// <summary>The characters of accounts now in a field, in the order they were made.</summary>
 		public List<Character> Online()
 		{
 			List<Character> online = new List<Character>();
 			foreach (Character character in byNo.Values)
 			{
-				if (character.session != null)
+				if (character.session != null && !string.IsNullOrEmpty(character.Name))
 				{
 					online.Add(character);
 				}

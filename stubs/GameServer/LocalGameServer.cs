@@ -278,6 +278,10 @@ namespace GameServer
 				Accounts.Character entered = accounts.Entered(account, ((MobfieldInRequest)request).playerNo);
 				if (entered != null)
 				{
+					if (me != null && me.session == this)
+					{
+						me.session = null;
+					}
 					me = entered;
 					me.session = this;
 				}

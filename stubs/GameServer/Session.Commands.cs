@@ -61,6 +61,9 @@ namespace GameServer
 				int sent = accounts.trades.FindAll(t => t.info.owner_player_no == me.No && t.info.request_display_no == 0).Count;
 				int answered = accounts.trades.FindAll(t => t.info.owner_player_no == me.No && t.info.request_display_no != 0).Count;
 				return Dotted(sent.ToString(CultureInfo.InvariantCulture), answered.ToString(CultureInfo.InvariantCulture));
+			case "guild.id.get":
+				// The character's guild, -1 for none.
+				return Dotted((me.guild != null ? me.guild.info.guild_no : -1).ToString(CultureInfo.InvariantCulture));
 			case "creation.bonus.check":
 				return Dotted("0", "0");
 			case "user.night_banner_list":
