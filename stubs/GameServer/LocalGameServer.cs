@@ -435,13 +435,13 @@ namespace GameServer
 			}
 			if (type.IsEnum && field.Name.IndexOf("result", StringComparison.OrdinalIgnoreCase) >= 0)
 			{
-				// The first success the enum declares (OK before a later SUCCESS).
-				foreach (string name in Enum.GetNames(type))
+				// The first success the enum declares (OK before a later SUCCESS), else its none.
+				string[] names = Enum.GetNames(type);
+				string success = Array.Find(names, n => Array.IndexOf(successNames, n) >= 0 && !n.Equals("none", StringComparison.OrdinalIgnoreCase))
+					?? Array.Find(names, n => Array.IndexOf(successNames, n) >= 0);
+				if (success != null)
 				{
-					if (Array.IndexOf(successNames, name) >= 0)
-					{
-						return Enum.Parse(type, name);
-					}
+					return Enum.Parse(type, success);
 				}
 			}
 			if (request != null)

@@ -1,5 +1,6 @@
-// Stands in for what the game server sends unasked, where a request implies it: making or joining a room moves
-// the character to the room's map (a field change, after which the client logs in there and asks what room it is
+// Stands in for what the game server sends unasked, where a request implies it: a field move (the movement and
+// teleport commands of portals and warps) sends the character to the field it names, and making or joining a room
+// to the room's map (a field change, after which the client logs in there and, in a room, asks what room it is
 // in); an attack outside the lobby draws a counter hit, the third of which fells the attacker (no monster is
 // simulated); returning after death stands the character up again. The mail notice goes out with the mail
 // (Session.Social.cs).
@@ -12,11 +13,22 @@ namespace GameServer
 		/// <summary>Counter hits that fell a character.</summary>
 		private const int fatalHits = 3;
 
+		/// <summary>The commands that move the player to the field named by their first argument.</summary>
+		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter" };
+
 		private void Pushes(object request)
 		{
 			Accounts.Character me = Me;
 			switch (request)
 			{
+			case CommandRequestPacket command:
+				int field;
+				if (Array.IndexOf(fieldMoves, command.command) >= 0 && int.TryParse((command.args_str ?? "").Split(' ')[0], out field) && field > 0)
+				{
+					me.destination = field;
+					Send(new MobfieldChangeResponsePacket { mapNo = field });
+				}
+				break;
 			case AttackSkillRequestPacket _:
 			case InvokeSkillRequestPacket _:
 				if (me.info.inFieldNo != Accounts.startFieldNo && me.hits < fatalHits)
