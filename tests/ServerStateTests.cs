@@ -51,7 +51,7 @@ public class ServerStateTests : ServerFixture
 		Assert.True(net.Connect(new HostAndPort("127.0.0.1", server.Port)));
 		Enter(ByNet, "bee", "Bee", beeNo);
 		MailInfo[] mails = null;
-		CommonApi.MailLoadListStart((MailInfo[] list) => mails = list, MailGroup.FRIEND_RECEIVE);
+		MailMenuWindow.GetMailList((list, group) => mails = list, MailGroup.FRIEND_RECEIVE);
 		RunUntil(() => mails != null);
 		bee.Close();
 

@@ -175,22 +175,29 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static object MailLoadListStartInternal(System.Action<List<MailInfo>> dst, MailGroup group, short pos, short len)
 	{
-		// The ?? chain moves on to the next mailbox request only when the previous ExchangePacket
-		// call returns null. Which request is actually sent therefore depends on what
-		// ExchangePacket returns, not on the group argument, which is never read here.
-		return NetManager.inst.ExchangePacket<FriendMailResponsePacket>(
-			list => dst(list.MailInfos),
-			FriendMailRequestPacket.MailLoad(pos, len)
-		) ?? NetManager.inst.ExchangePacket<GuildMailResponsePacket>(
-			list => dst(list.MailInfos),
-			GuildMailRequestPacket.MailLoad(pos, len)
-		) ?? NetManager.inst.ExchangePacket<FriendSendMailResponsePacket>(
-			list => dst(list.MailInfos),
-			FriendSendMailRequestPacket.MailLoad(pos, len)
-		) ?? NetManager.inst.ExchangePacket<GuildSendMailResponsePacket>(
-			list => dst(list.MailInfos),
-			GuildSendMailRequestPacket.MailLoad(pos, len)
-		);
+		// The group's own mailbox request.
+		switch (group) {
+		case MailGroup.GUILD_RECEIVE:
+			return NetManager.inst.ExchangePacket<GuildMailResponsePacket>(
+				list => dst(list.MailInfos),
+				GuildMailRequestPacket.MailLoad(pos, len)
+			);
+		case MailGroup.FRIEND_TRANSMISSION:
+			return NetManager.inst.ExchangePacket<FriendSendMailResponsePacket>(
+				list => dst(list.MailInfos),
+				FriendSendMailRequestPacket.MailLoad(pos, len)
+			);
+		case MailGroup.GUILD_TRANSMISSION:
+			return NetManager.inst.ExchangePacket<GuildSendMailResponsePacket>(
+				list => dst(list.MailInfos),
+				GuildSendMailRequestPacket.MailLoad(pos, len)
+			);
+		default:
+			return NetManager.inst.ExchangePacket<FriendMailResponsePacket>(
+				list => dst(list.MailInfos),
+				FriendMailRequestPacket.MailLoad(pos, len)
+			);
+		}
 	}
 
 	/// <summary> メール送信 </summary>

@@ -5,11 +5,11 @@ using UnityEngine;
 
 public partial class CommonApi : CommonUtil {
 	/// <summary>
-	/// The body yields once and returns, so dst is never called and none of the arguments are read.
+	/// The group's mails, receiveCountPerPacket at a time up to receiveCountMax (MailLoadListStart).
 	/// </summary>
 	static public IEnumerator MailLoadListStart_Division(System.Action<List<MailInfo>> dst,MailGroup group,short receiveCountPerPacket, int receiveCountMax)
 	{
-		yield return null;
+		return MailLoadListStart(dst, group, receiveCountMax, receiveCountPerPacket);
 	}
 	
 	static public Coroutine MailPostStart(System.Action<ServerApiResult> dst, MailGroup group, int tgt_no, string title, string message, long item_uid, int item_count) {

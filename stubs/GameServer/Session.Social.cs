@@ -212,7 +212,18 @@ namespace GameServer
 			{
 				MailGroup group = GroupOf(request);
 				List<MailInfo> mails = me.mails.FindAll(m => m.group == group);
-				PutAll(reply, mails);
+				// A paged list (pos, len) gets its page; the count is of the whole mailbox.
+				FieldInfo pos = request.GetType().GetField("pos");
+				FieldInfo len = request.GetType().GetField("len");
+				if (pos != null && len != null)
+				{
+					int from = Math.Min((short)pos.GetValue(request), mails.Count);
+					PutAll(reply, mails.GetRange(from, Math.Max(0, Math.Min((short)len.GetValue(request), mails.Count - from))));
+				}
+				else
+				{
+					PutAll(reply, mails);
+				}
 				foreach (string count in new[] { "unread_mail_count", "mails" })
 				{
 					FieldInfo field = reply.GetType().GetField(count);
