@@ -14,12 +14,42 @@ using EngineScenes = UnityEngine.SceneManagement.SceneManager;
 // The start into the field: the logo scene's init (against the web stand-in, the terms agreed by a click) makes
 // the system and the field's own objects; a character made and logged in as the creation screen does
 // (NetManager.StartAuth, the list, NetManager.StartLogin against the game-server stand-in) stands in its field.
-public class StartTests : IDisposable
+[Collection(StartField.Name)]
+public class StartTests
 {
+	readonly StartField field;
+
+	public StartTests(StartField field)
+	{
+		this.field = field;
+	}
+
+	[Fact]
+	public void TheStartEndsWithThePlayerInTheField()
+	{
+		Assert.True(field.entered);
+		Assert.True(NetManager.inst.isLogin);
+		Assert.False(SceneManager.invalidGamePlay);
+		// The lobby, where the game-server stand-in puts every character.
+		Assert.Equal(100, SceneManager.currentField.field_no);
+		Assert.NotNull(GameObject.Find(field.mapScene));
+		Assert.Same(GameObject.Find(SceneManager.MY_PLAYER_NAME).GetComponent<PlayerController>(), PlayerController.inst);
+	}
+}
+
+// The start, made once for the tests that go on in its field: the engine stand-in's statics live as long as the
+// process, so a second start in it would meet the first one's.
+[CollectionDefinition(StartField.Name)]
+public class StartField : IDisposable, ICollectionFixture<StartField>
+{
+	public const string Name = "The field";
+
+	public readonly bool entered;
+
 	readonly GameServer.LocalGameServer server = new GameServer.LocalGameServer();
 	readonly GameServer.LocalWebServer web = new GameServer.LocalWebServer();
 
-	public StartTests()
+	public StartField()
 	{
 		server.Start(0);
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
@@ -33,6 +63,7 @@ public class StartTests : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
 		PlayerPrefs.DeleteAll();
 		EngineScenes.sceneLoaded += OnSceneLoaded;
+		entered = IntoTheField();
 	}
 
 	public void Dispose()
@@ -78,7 +109,7 @@ public class StartTests : IDisposable
 	}
 
 	bool logoMade;
-	string mapScene;
+	public string mapScene;
 
 	static GameObject SceneObject<T>() where T : Component
 	{
@@ -88,7 +119,7 @@ public class StartTests : IDisposable
 		return go;
 	}
 
-	static void RunUntil(Func<bool> done)
+	public static void RunUntil(Func<bool> done)
 	{
 		for (Stopwatch watch = Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 60 && !done();)
 		{
@@ -97,8 +128,8 @@ public class StartTests : IDisposable
 		}
 	}
 
-	[Fact]
-	public void TheStartEndsWithThePlayerInTheField()
+	// The start to its end, with the terms agreed by a click; true once the character made stands in the field.
+	bool IntoTheField()
 	{
 		SceneObject<SceneStart>();
 		RunUntil(() => GameObject.Find("YES_NO_WINDOW_WITH_BUTTON_2/ButtonNo") != null);
@@ -110,14 +141,7 @@ public class StartTests : IDisposable
 		bool entered = false;
 		net.StartCoroutine(Enter(net, () => entered = true));
 		RunUntil(() => entered);
-
-		Assert.True(entered);
-		Assert.True(net.isLogin);
-		Assert.False(SceneManager.invalidGamePlay);
-		// The lobby, where the game-server stand-in puts every character.
-		Assert.Equal(100, SceneManager.currentField.field_no);
-		Assert.NotNull(GameObject.Find(mapScene));
-		Assert.Same(GameObject.Find(SceneManager.MY_PLAYER_NAME).GetComponent<PlayerController>(), PlayerController.inst);
+		return entered;
 	}
 
 	// As CharacterCreateMainWindow makes a character and logs it in (MakeCharaTask, StartLoginTask).

@@ -380,8 +380,6 @@ public class MenuIconDrawer : UiPanelControl {
         // ドロワーの入力を不可にする
         isInputEnable = false;
 
-        // ここで開いた状態を設定
-        isOpen = true;
         // Input is re-enabled immediately, so a click during the opening tween can start Close and
         // a second coroutine, even though DrawExec also re-enables input at the end.
         isInputEnable = true;
@@ -399,8 +397,8 @@ public class MenuIconDrawer : UiPanelControl {
         // マスクパネルを有効化
         maskPanel.enabled = true;
 
-        // DrawExec inverts isOpen before toggling, so after the true set above the flag ends as
-        // false; the tween direction comes only from Toggle.
+        // DrawExec inverts isOpen (closed here) to open before toggling, as Close leaves it open for
+        // DrawExec to invert to closed.
         StartCoroutine(DrawExec());
     }
 

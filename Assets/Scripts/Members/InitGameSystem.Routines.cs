@@ -164,8 +164,18 @@ public partial class InitGameSystem
 		DontDestroyOnLoad(player);
 		DontDestroyOnLoad(cameraWork);
 		system.AddComponent<GameSystem>();
+		// Its Awake has found the UI root by the hidden name; the rest of the code finds the same root under
+		// GameConstants.UI_ROOT_PATH (windows are made under either), so the root takes that path's name now.
+		uiRoot.name = GameConstants.UI_ROOT_PATH.Substring(GameConstants.UI_ROOT_PATH.LastIndexOf('/') + 1);
 		// The guild manager the login asks (GuildManager.m_inst), with the system.
 		new GameObject(typeof(GuildManager).Name, typeof(GuildManager)).transform.SetParent(system.transform, false);
+		// The achievement manager the achievement menu asks (AchievementManager.m_inst) and the popup message queue
+		// the quest menu finds, with the system.
+		new GameObject(typeof(AchievementManager).Name, typeof(AchievementManager)).transform.SetParent(system.transform, false);
+		new GameObject(typeof(PopupMessageQueManager).Name, typeof(PopupMessageQueManager)).transform.SetParent(system.transform, false);
+		// The help book and friend managers the HUD menu asks (m_inst); they keep themselves across scenes.
+		new GameObject(typeof(HelpBookManager).Name).AddComponent<HelpBookManager>();
+		new GameObject(typeof(FriendManager).Name).AddComponent<FriendManager>();
 		// The party manager the mini map finds by name (the same hidden-name call); it keeps itself across scenes.
 		new GameObject(Module.gwo<string>(1650544956u)).AddComponent<PartyManager>();
 		// The assets load beside the terms; wait_for_init_scene waits for their end.
