@@ -159,7 +159,7 @@ namespace UnityEngine
 					{
 						return null;
 					}
-					GameObject go = new GameObject(part) { placeholder = true };
+					GameObject go = new GameObject(part) { placeholder = true, fieldTypes = t.gameObjectRef.fieldTypes };
 					go.transformComponent.SetParent(t, false);
 					next = go.transformComponent;
 				}
