@@ -631,7 +631,7 @@ public partial class FieldPlayerController : MonoBehaviour
 	// ジョブランク番号
 	public int jobNo;
 	// ギルド名
-	public string guildName;
+	public string guildName = string.Empty;
 
 	private int eventstaff_type;
 

@@ -211,6 +211,7 @@ public partial class GlobalResourceLoader
     }
     // The checker is initialised even when the asset is missing, with data that was never parsed.
     AppMain.wordng_chat_checker.init(data);
+    global_resources.wordNGChatData = data;
     dst(1f);
   }
 

@@ -29,7 +29,7 @@ public class PickupEventListExec :  MonoBehaviour {
     /// </summary>
     /// <returns></returns>
     public static bool IsCreateField() {
-        FieldElement fieldElement = null;
+        FieldElement fieldElement = SceneManager.currentField;
         if(ServerInfo.currentServerInfo == null) {
             fieldElement = SceneManager.currentField;
             if(fieldElement == null) {

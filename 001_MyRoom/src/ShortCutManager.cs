@@ -562,9 +562,8 @@ public partial class ShortCutManager : MonoBehaviour
                     {
                         EmotionData elem = GlobalResources.GLOBAL_RESOURCES.emotionData.GetData(myskillno);
                         myCharaShortcut.ShortcutSet<EmotionData>(i, elem);
-                        // Emotions are stored in both containers; the emotion one is offset by
-                        // SHORTCUT_MAX_COUNT, so with a count of 30, slot 2 lands at 32.
-                        m_emoCharaShortcut.ShortcutSet<EmotionData>(i + SHORTCUT_MAX_COUNT, elem);
+                        // Emotions are stored in both containers, at the same slot.
+                        m_emoCharaShortcut.ShortcutSet<EmotionData>(i, elem);
                     }
                     break;
             }

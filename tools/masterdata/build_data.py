@@ -8,6 +8,8 @@ src/Data/<name>.tsv -> Assets/Resources/Data/<name>.bytes (read by MasterReader 
   File layout (little-endian): int16 version, int32 offset-table position, int32 row count,
   uint8 column count, per column (uint8-length UTF-8 name, uint8 type code), the rows, then one
   int32 row offset per row.
+src/Data/<name>.json -> Assets/Resources/Data/<name>.bytes as it is: tables the client reads as JSON
+  (WebViewUrlData).
 src/Records/<name>.tsv -> Assets/Resources/Data/<name>.bytes: files the loader reads in its own fixed record
   layout (GlobalResourceLoader.CreateColorList, CreatePartsList): the same header, offset table and
   int32 row count, but no column list; each row is its cells in column order, typed byte, short,
@@ -154,11 +156,16 @@ def main():
     os.makedirs(os.path.join(OUT, 'Server', 'language'), exist_ok=True)
     built = {}
     for name in sorted(os.listdir(os.path.join(SRC, 'Data'))):
-        if name.endswith('.tsv'):
-            key = name[:-4]
+        key, kind = os.path.splitext(name)
+        if kind == '.tsv':
             built[key] = table(os.path.join(SRC, 'Data', name))
-            with open(os.path.join(OUT, 'Data', key + '.bytes'), 'wb') as f:
-                f.write(built[key])
+        elif kind == '.json':
+            with open(os.path.join(SRC, 'Data', name), 'rb') as f:
+                built[key] = f.read()
+        else:
+            continue
+        with open(os.path.join(OUT, 'Data', key + '.bytes'), 'wb') as f:
+            f.write(built[key])
     system_records = {}
     for name in sorted(os.listdir(os.path.join(SRC, 'Records'))):
         if name.endswith('.tsv'):

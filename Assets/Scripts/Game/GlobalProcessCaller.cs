@@ -44,6 +44,19 @@ public enum FuncType
 	ElementCase = 31,
 	RecyclePoint = 32,
 	WvWConsole = 33,
+	/// <summary>My room: enter one's own room or a friend's (MyRoomEnter).</summary>
+	MyRoomEnter = 34,
+	/// <summary>My room housing menu: room settings and furniture (MyRoom).</summary>
+	MyRoom = 35,
+	/// <summary>Guild room facilities: rental, furniture and crafting (GuildRoom).</summary>
+	GuildRoom = 36,
+	/// <summary>Item exchange of the NPC's shop number.</summary>
+	ItemExchange = 37,
+	/// <summary>The guild room's farm plots, fishing, mining and felling.</summary>
+	GuildFarm = 38,
+	GuildFishing = 39,
+	GuildMining = 40,
+	GuildFelling = 41,
 }
 
 /// <summary>
@@ -204,12 +217,7 @@ public static class GlobalProcessCaller
 			yield return WaitClose(dungeon);
 			break;
 		case FuncType.RescueBoard:
-			bool rescueClosed = false;
-			RescueBoard.Ctrl.RescueBoardController.Create(() => rescueClosed = true);
-			while (!rescueClosed)
-			{
-				yield return null;
-			}
+			yield return WaitDone(done => RescueBoard.Ctrl.RescueBoardController.Create(done));
 			break;
 		case FuncType.StreetStall:
 			yield return WaitClose(StreetStallManager.Create());
@@ -226,6 +234,53 @@ public static class GlobalProcessCaller
 		case FuncType.WvWConsole:
 			yield return WaitClose(WvWConsole.MainWindow2.Create(npc.npcNo));
 			break;
+		case FuncType.MyRoomEnter:
+			yield return WaitDone(done => new MyRoomEnter.UIClient().Start(done));
+			break;
+		case FuncType.MyRoom:
+			yield return WaitDone(done => new MyRoom.UIClient().Start(done));
+			break;
+		case FuncType.GuildRoom:
+			// The client root carries the factory that builds the facility windows.
+			GuildRoom.UIClient guildRoom = CreateClient<GuildRoom.UIClient>();
+			guildRoom.gameObject.AddComponent<GuildRoom.WindowFactory>();
+			yield return WaitClose(guildRoom);
+			break;
+		case FuncType.ItemExchange:
+			yield return WaitDone(done => new ItemExchange.UIClient().Start(done, npc.shopNo));
+			break;
+		case FuncType.GuildFarm:
+			yield return WaitClose(CreateClient<GuildRoomField.UIClient>());
+			break;
+		case FuncType.GuildFishing:
+			yield return WaitClose(CreateClient<GuildRoomFishing.UIClient>());
+			break;
+		case FuncType.GuildMining:
+			yield return WaitClose(CreateClient<GuildRoomMining.UIClient>());
+			break;
+		case FuncType.GuildFelling:
+			yield return WaitClose(CreateClient<GuildRoomFelling.UIClient>());
+			break;
+		}
+	}
+
+	/// <summary>A client that builds its windows itself, on an object of its own under the UI root (as CreateUi finds it).</summary>
+	private static T CreateClient<T>() where T : Component
+	{
+		GameObject client = new GameObject(typeof(T).FullName);
+		GameObject root = GameObject.Find(GameConstants.UI_ROOT_PATH) ?? CommonUtilBase.FindUnityGameObject<UIRoot>();
+		client.transform.SetParent(root.transform, false);
+		return client.AddComponent<T>();
+	}
+
+	/// <summary>Starts a client that reports its end through the action, and waits for that.</summary>
+	private static IEnumerator WaitDone(Action<Action> start)
+	{
+		bool done = false;
+		start(() => done = true);
+		while (!done)
+		{
+			yield return null;
 		}
 	}
 

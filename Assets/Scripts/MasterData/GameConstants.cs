@@ -152,7 +152,6 @@ public static class GameConstants
 		DUNGEON_OPC,
 		ENEMY,
 		EPC,
-		EVENTNPC,
 		FORCE,
 		MOB,
 		MYSTIC,
@@ -175,6 +174,8 @@ public static class GameConstants
 		PvPDefender,
 		SUMMON,
 		kOPC,
+		/// <summary>A field NPC as the tap handler names it: NPCController.Init makes every NPC an NPC.</summary>
+		EVENTNPC = NPC,
 	}
 
 	/// <summary>Label alignment.</summary>

@@ -417,7 +417,7 @@ public static class MasterReader
 		}
 	}
 
-	/// <summary>Converts a column value to a field type (numbers, enums, bool, text, arrays, lists, a Vector3 from x|y|z).</summary>
+	/// <summary>Converts a column value to a field type (numbers, enums, bool, text, arrays, lists, a Vector3 from x|y|z, a rotation from its angles x|y|z, a time from its text; a blank time is none).</summary>
 	public static object Convert(object value, Type type)
 	{
 		if (value == null || type.IsInstanceOfType(value))
@@ -427,7 +427,7 @@ public static class MasterReader
 		Type nullable = Nullable.GetUnderlyingType(type);
 		if (nullable != null)
 		{
-			return Convert(value, nullable);
+			return "".Equals(value) ? null : Convert(value, nullable);
 		}
 		if (type.IsEnum)
 		{
@@ -437,6 +437,14 @@ public static class MasterReader
 		if (array != null && type == typeof(UnityEngine.Vector3) && array.Length == 3)
 		{
 			return new UnityEngine.Vector3(System.Convert.ToSingle(array.GetValue(0)), System.Convert.ToSingle(array.GetValue(1)), System.Convert.ToSingle(array.GetValue(2)));
+		}
+		if (array != null && type == typeof(UnityEngine.Quaternion) && array.Length == 3)
+		{
+			return UnityEngine.Quaternion.Euler(System.Convert.ToSingle(array.GetValue(0)), System.Convert.ToSingle(array.GetValue(1)), System.Convert.ToSingle(array.GetValue(2)));
+		}
+		if (value is string && type == typeof(DateTime))
+		{
+			return ((string)value).Length == 0 ? default(DateTime) : DateTime.Parse((string)value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		if (array != null)
 		{

@@ -127,6 +127,27 @@ public partial class NetManager : MonoBehaviour
 		}
 		string path = string.IsNullOrEmpty(sceneName) ? SceneManager.currentField.landscape : sceneName;
 		yield return CommonApi._LoadPrefab(path, (map) => { fieldMap = map; });
+		// The field's NPCs and portals (its rows of the NPC and portal tables) stand on the new map;
+		// the previous field's NPCs go with it. Each NPC shows once its quest conditions are checked.
+		SceneManager.npcManager.Reset();
+		foreach (NPCElement npc in GlobalResources.GLOBAL_RESOURCES.npcData.FindAll(npc => npc.fieldNo == channelFieldNo))
+		{
+			yield return StartCoroutine(SceneManager.npcManager.AddNPCTask((controller) =>
+			{
+				if (controller != null)
+				{
+					StartCoroutine(SceneManager.npcManager.CheckDisp((NPCController)controller));
+				}
+			}, npc));
+		}
+		foreach (FieldPortalElement portalElement in GlobalResources.GLOBAL_RESOURCES.fieldPortalData.FindFieldIDList(channelFieldNo))
+		{
+			PortalController portal = SceneManager.portalManager.AddNewPortal(portalElement);
+			if (portal != null)
+			{
+				StartCoroutine(portal.UnlockCheck());
+			}
+		}
 		// The mini map takes the new map's image and base point, and builds its icons when it shows again.
 		if (fieldMap != null)
 		{

@@ -10,7 +10,7 @@ public class SecondFeatureSettingData : MasterTable<SecondFeatureSettingData, Se
 public class SecondFeatureSettingElement
 {
 	public bool IsStoneUnlockOk;
-	public List<int> needMasterJobIDList;
-	public Dictionary<int, int> unlockItemDict;
+	public List<int> needMasterJobIDList = new List<int>();
+	public Dictionary<int, int> unlockItemDict = new Dictionary<int, int>();
 	public int unlockLevel;
 }

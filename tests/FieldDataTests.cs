@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Field travel: entering the town (NetManager.ChangeField, at the end of the start) places the town's rows of the
+// NPC, portal and field object tables on its map, and a tap on an NPC (ExecNPCTap, which the tap handler calls)
+// opens the window of the NPC's function after its message.
+public class FieldDataTests : FieldStart
+{
+	[Fact]
+	public void TheTownsNpcsPortalsAndObjectsStandOnItsMapAndATappedNpcOpensItsWindow()
+	{
+		Assert.True(StartIntoTheField());
+		List<int> placed = new List<int>();
+		foreach (NPCController npc in SceneManager.npcManager)
+		{
+			placed.Add(npc.NpcElement.npcNo);
+		}
+		List<NPCElement> town = GlobalResources.GLOBAL_RESOURCES.npcData.FindAll(npc => npc.fieldNo == 100);
+		Assert.Equal(town.ConvertAll(npc => npc.npcNo), placed);
+		Assert.Contains(SceneManager.portalManager.Portal, portal => portal.toFieldNo == 200);
+		// The signpost, the town's object with a mini map icon.
+		RunUntil(() => SceneManager.fieldObjectManager.icon_field_objects.Count > 0);
+		Assert.Single(SceneManager.fieldObjectManager.icon_field_objects);
+
+		NPCController jobMaster = null;
+		foreach (NPCController npc in SceneManager.npcManager)
+		{
+			if (npc.NpcElement.funcType == (int)FuncType.JobChange)
+			{
+				jobMaster = npc;
+			}
+		}
+		jobMaster.ExecNPCTap();
+		RunUntil(() => UGUI.PagedMessageWindow.IsCreated());
+		UGUI.PagedMessageWindow.DestroyWindow();
+		RunUntil(() => Object.FindObjectOfType<JobMenuWindow>() != null);
+		Assert.NotNull(Object.FindObjectOfType<JobMenuWindow>());
+	}
+}

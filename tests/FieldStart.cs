@@ -1,0 +1,129 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+using EngineScenes = UnityEngine.SceneManagement.SceneManager;
+
+// The start into the field, driven in-process: the logo scene's init (against the web stand-in, the terms
+// agreed by a click) makes the system and the field's own objects; a character made and logged in as the
+// creation screen does (NetManager.StartAuth, the list, NetManager.StartLogin against the game-server stand-in)
+// stands in its field.
+public abstract class FieldStart : IDisposable
+{
+	readonly GameServer.LocalGameServer server = new GameServer.LocalGameServer();
+	readonly GameServer.LocalWebServer web = new GameServer.LocalWebServer();
+
+	protected FieldStart()
+	{
+		server.Start(0);
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		web.Start(webPort, GameServer.LocalWebServer.FindServerFolder());
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+		Environment.SetEnvironmentVariable("WEB_PORT", webPort.ToString());
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "WindowsPlayer");
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
+		PlayerPrefs.DeleteAll();
+		// The server addresses are taken once a process (SceneStart): each start takes this one's.
+		ServerInfo.currentServerInfo = null;
+		EngineScenes.sceneLoaded += OnSceneLoaded;
+	}
+
+	public void Dispose()
+	{
+		EngineScenes.sceneLoaded -= OnSceneLoaded;
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+		foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+		{
+			if (go != null && go.transform.parent == null)
+			{
+				Object.DestroyImmediate(go);
+			}
+		}
+		web.Stop();
+		server.Stop();
+	}
+
+	// A scene's objects, as the player makes them: the logo scene's (the first SceneStart loads) UI roots, sound,
+	// fade and the scene itself; a field map's root, named after it, with the mini map's image and base point and
+	// the field's camera.
+	void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+	{
+		if (mode == LoadSceneMode.Additive)
+		{
+			GameObject map = SceneObject<SceneRenderSettings>();
+			map.name = scene.name;
+			new GameObject(Module.gwp<string>(2259725809u)).transform.SetParent(map.transform, false);
+			new GameObject(Module.gwo<string>(564070201u)).transform.SetParent(map.transform, false);
+			GameObject camera = new GameObject("Main Camera", typeof(Camera));
+			camera.tag = "MainCamera";
+			camera.transform.SetParent(map.transform, false);
+			mapScene = scene.name;
+		}
+		else if (!logoMade)
+		{
+			logoMade = true;
+			new GameObject(Module.gwl<string>(2852783885u)).AddComponent<UIRoot>();
+			new GameObject(Module.gwn<string>(3801310531u)).AddComponent<UIRoot>();
+			SceneObject<SoundManager>();
+			SceneObject<FadeView>();
+			SceneObject<GameLogoScene>();
+		}
+	}
+
+	bool logoMade;
+	protected string mapScene;
+
+	protected static GameObject SceneObject<T>() where T : Component
+	{
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Scenes/" + typeof(T).Name));
+		go.name = typeof(T).Name;
+		go.AddComponent<T>();
+		return go;
+	}
+
+	protected static void RunUntil(Func<bool> done)
+	{
+		for (Stopwatch watch = Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 60 && !done();)
+		{
+			EngineLoop.Frame(1f / 30f);
+			Thread.Sleep(1);
+		}
+	}
+
+	/// <summary>The start as a new user makes it: the terms agreed, a character made and logged in; true once in the field.</summary>
+	protected bool StartIntoTheField()
+	{
+		SceneObject<SceneStart>();
+		RunUntil(() => GameObject.Find("YES_NO_WINDOW_WITH_BUTTON_2/ButtonNo") != null);
+		GameObject.Find("YES_NO_WINDOW_WITH_BUTTON_2/ButtonNo").SendMessage("OnClick");
+		// The init's end: the logo scene hands on to the title.
+		RunUntil(() => GameObject.Find("GameLogoScene") == null);
+
+		bool entered = false;
+		NetManager.inst.StartCoroutine(Enter(NetManager.inst, () => entered = true));
+		RunUntil(() => entered);
+		return entered;
+	}
+
+	// As CharacterCreateMainWindow makes a character and logs it in (MakeCharaTask, StartLoginTask).
+	protected static IEnumerator Enter(NetManager net, Action done)
+	{
+		yield return net.StartAuth();
+		yield return CommonApi.MakePlayerStart(r => { }, "Hero", 0, 1, 1, 0, 0, 1, 0);
+		PlayerInfo info = default(PlayerInfo);
+		yield return net.ExchangePacket<ChrListResponsePacket>(list => info.SetInfo(list.inCharaInfo[0]), new ChrListRequestPacket(), 15f, 3);
+		net.EndAuth();
+		yield return net.StartLogin(info, true, 0, 0);
+		done();
+	}
+}
