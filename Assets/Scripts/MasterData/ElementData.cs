@@ -1,10 +1,16 @@
-/// <summary>Damage multipliers between attack and defence elements: elementdamages[attack].multipliers[defence].</summary>
-public class ElementData
+/// <summary>
+/// Damage multipliers between attack and defence elements: elementdamages[attack].multipliers[defence],
+/// a row of the table an attack element (in element order).
+/// </summary>
+public class ElementData : MasterTable<ElementData, ElementData.ElementDamage>
 {
 	public class ElementDamage
 	{
 		public float[] multipliers = new float[0];
 	}
 
-	public ElementDamage[] elementdamages = new ElementDamage[0];
+	public ElementDamage[] elementdamages
+	{
+		get { return elements; }
+	}
 }

@@ -181,7 +181,11 @@ public class GlobalResources
 	public MonsterDropDataList monsterDropDatas = new MonsterDropDataList();
 	public FieldPortalData replaceFieldPortalData;
 	public ElementData elementData;
-	public WeaponCategoryData wepCtgriData;
+	/// <summary>The weapon categories (weaponCategoryData) under the name some callers read them by.</summary>
+	public WeaponCategoryData wepCtgriData
+	{
+		get { return weaponCategoryData; }
+	}
 	public MotionData motionData;
 	public SysmotionData sysMotionData;
 	public FLDData fldDat;

@@ -306,7 +306,8 @@ public static class MasterReader
 
 	/// <summary>
 	/// The members a column name leads to: "a" is the field a, "a.b" the field b of the object in
-	/// field a (made when null). Null when the element has no such member.
+	/// field a (made when null), or of each object of the array in field a (an array column, one
+	/// value an object). Null when the element has no such member.
 	/// </summary>
 	private static MemberInfo[] FindPath(Type type, string name)
 	{
@@ -320,6 +321,7 @@ public static class MasterReader
 				return null;
 			}
 			type = MemberType(path[i]);
+			type = type.IsArray ? type.GetElementType() : type;
 		}
 		return path;
 	}
@@ -393,7 +395,31 @@ public static class MasterReader
 			SetMember(row, path[depth], Convert(value, MemberType(path[depth])));
 			return;
 		}
-		object inner = GetMember(row, path[depth]) ?? Activator.CreateInstance(MemberType(path[depth]));
+		Type type = MemberType(path[depth]);
+		var values = value as Array;
+		if (type.IsArray && values != null)
+		{
+			// "a.b" of an array of objects: value i goes to field b of element i (made when missing).
+			var items = (Array)GetMember(row, path[depth]);
+			if (items == null || items.Length < values.Length)
+			{
+				var grown = Array.CreateInstance(type.GetElementType(), values.Length);
+				if (items != null)
+				{
+					Array.Copy(items, grown, items.Length);
+				}
+				items = grown;
+			}
+			for (int i = 0; i < values.Length; i++)
+			{
+				object item = items.GetValue(i) ?? Activator.CreateInstance(type.GetElementType());
+				Store(item, path, depth + 1, values.GetValue(i));
+				items.SetValue(item, i);
+			}
+			SetMember(row, path[depth], items);
+			return;
+		}
+		object inner = GetMember(row, path[depth]) ?? Activator.CreateInstance(type);
 		Store(inner, path, depth + 1, value);
 		SetMember(row, path[depth], inner);
 	}

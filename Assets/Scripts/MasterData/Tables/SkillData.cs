@@ -7,6 +7,12 @@ public class SkillData : MasterTable<SkillData, SkillElement>
 	public SkillElement GetData(long key) { return find(key); }
 	public SkillElement Element(long key) { return find(key); }
 	public SkillElement GetSkillElement(long key) { return find(key); }
+
+	/// <summary>The skill of a name (the skill items' charge columns name their skills), else of the key.</summary>
+	public new SkillElement find(string key)
+	{
+		return RowData("name", key) ?? base.find(key);
+	}
 }
 
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
@@ -50,6 +56,8 @@ public class SkillElement
 		return skill_motion_by_weapon[0];
 	}
 	public int skill_no;
+	/// <summary>The name skill items give it (SkillItemElement.charge0_normal_skill_id and the other charge columns).</summary>
+	public string name;
 	public int skill_type;
 	public int spellcasting_time;
 	public int stiffen_time;
