@@ -29,6 +29,12 @@ public partial class PlayerController : FieldPlayerController
 				}
 			}
 
+			// The pad's attack button talks to the NPC in front of the player.
+			NPCController talkNPC = GetTalkNPC ();
+			if (talkNPC != null) {
+				talkNPC.ExecNPCTap ();
+			}
+
 			Vector2 vector2;
 			// Taps count only when the last UI hit was the collider named "Freeze".
 			if (TapManager.GetTapPosition (out vector2) &&
