@@ -103,6 +103,8 @@ public class CharacterCreateMainWindow : UiPanelControl
 		// The character list must be known before the first avatar update, because it decides
 		// whether this is the player's first character.
 		yield return this.CheckCharacterExist();
+		// The avatar is updated on the manager's model, which it hands over once its default character is built.
+		while ( this.m_targetPlayr == null ) yield return null;
 	
 		if ( this.m_isNotExistCharacter == true )
 		{
