@@ -9,7 +9,7 @@
 //   click <object>        a touch on that UI object: pressed one frame, released the next (NGUI's OnPress,
 //                         OnSelect, OnClick; a uGUI button's pointer down, up and click)
 //   press <object>        the touch on it, held;   drag <dx> <dy>  the held touch moved by pixels;   release
-//   tap <object>          a touch on the screen point of a world object (a character), through the HUD
+//   tap <object>          a touch on the screen point of a world object's body (a character), through the HUD
 //   key <name>            a key (or input button) pressed one frame, released the next, as the engine names it:
 //                         escape, i, joystick button 0 ...;   keydown <name>, keyup <name>   the key held, let go
 //   back                  the back key (key escape)
@@ -405,6 +405,9 @@ namespace Player
 		}
 
 		// A touch on the field: at a world object's point on screen as the field's camera shows it, onto no UI object.
+		// A touch on a character's body: the point a body's height (1 unit, Body) above where it stands.
+		const float Body = 1f;
+
 		static IEnumerator Tap(string address)
 		{
 			GameObject target = Resolve(address);
@@ -414,7 +417,7 @@ namespace Player
 				Log(target == null ? "no active object " + address : "no camera shows the field");
 				return Nothing();
 			}
-			Vector3 point = camera.WorldToScreenPoint(target.transform.position);
+			Vector3 point = camera.WorldToScreenPoint(target.transform.position + Vector3.up * Body);
 			if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x >= Screen.width || point.y >= Screen.height)
 			{
 				Log(address + " is not on screen");

@@ -609,7 +609,7 @@ public partial class FieldPlayerController : MonoBehaviour
     public float hitHeight;
 	
     protected Cylinder[] damage_area_dataS;
-    private bool damage_area_updated = false;
+    protected bool damage_area_updated = false;
 
 	internal byte equip_weapon_category;
 	internal byte left_weapon_type;

@@ -221,6 +221,9 @@ public partial class NPCController : FieldPlayerController
 
         this.gameObject.transform.position = npcEle.position;
         this.gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, npcEle.directionY, 0));
+        // One touch and talk area at where it stands (damage_areaS), as a field character has.
+        this.damage_area_dataS = new Cylinder[1];
+        this.damage_area_updated = true;
 
         this.talkCount = 0;
         this.talkCountStartTime = 0.0f;
