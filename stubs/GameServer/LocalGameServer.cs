@@ -70,6 +70,11 @@ namespace GameServer
 				{
 					return;
 				}
+				catch (InvalidOperationException)
+				{
+					// Stopped between two accepts: the listener no longer listens.
+					return;
+				}
 				Session session = new Session(client, accounts);
 				lock (sessions)
 				{
