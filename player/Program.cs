@@ -91,7 +91,8 @@ namespace Player
 			Console.Out.WriteLine("[player] " + line);
 		}
 
-		// The first scene SceneStart loads is the logo scene; the others are known by their plain names. A scene
+		// The first scene SceneStart loads is the logo scene; the others are known by their plain names, but the title
+		// that the logout loads under a hidden name (NetManager.16.cs, the same hidden-name call). A scene
 		// loaded on top of another is a field map: its root object, named after it (the map loader finds the map
 		// by that name), carries the map's render settings and holds the map's mini-map image and the point the
 		// mini map is measured from (MiniMapWindow finds them by the ends of their names, the same hidden-name calls)
@@ -125,7 +126,7 @@ namespace Player
 				Object.DontDestroyOnLoad(CreateSceneRoot("FadeView"));
 				root = "GameLogoScene";
 			}
-			else if (name.Contains("title"))
+			else if (name.Contains("title") || scene.name == Module.gwo<string>(3041416384u))
 			{
 				root = "TitleWindowExec";
 			}

@@ -147,12 +147,13 @@ public class HelpContentExec : UGUI.UIPanel
 		// another close.
 		this.UnregistEvent();
 
-		// NGUI is re-enabled here because Create turned it off while this panel is open.
-		UIUtil.enableNGUI = true;
-		
 		this.webViewWindow.CloseWebView();
 
 		yield return UIUtil.Hide(this.dispRoot, 0.4f);
+
+		// NGUI is re-enabled once the panel is hidden (Create turned it off while this panel is open); it
+		// turns the uGUI kit, and this panel's coroutine with it, off.
+		UIUtil.enableNGUI = true;
 
 		// The callback runs only after the hide animation finishes and just before the panel is
 		// destroyed.

@@ -883,6 +883,10 @@ public abstract class IMainMenuManager : UiPanelControl
 				//表示をON
 				UIManager.MainUIVisible = true;
 			}
+			else
+			{
+				NetManager.inst.LogoutStart();
+			}
 		});
 	}
 

@@ -908,6 +908,8 @@ public partial class OptionWindowManager : MonoBehaviour {
 		PlayerPrefs.SetInt( "m_isDisp", (int)m_MiniMapCom.m_Setting.m_isDisp );
 		PlayerPrefs.SetInt( "m_Scale", (int)m_MiniMapCom.m_Setting.m_Scale );
 		PlayerPrefs.SetInt( "m_DispAlpha", (int)m_MiniMapCom.m_Setting.m_DispAlpha );
+		// LoadSetting reads the saved settings once this is set.
+		PlayerPrefs.SetInt( "option_setting_saved", 1 );
 	}
 
 	// 操作(Control)に関すること-通知等

@@ -592,7 +592,7 @@ public static class GameConstants
 	public const string LEAGUE_STAMINA_RECOVER_ITEM = "LEAGUE_STAMINA_RECOVER_ITEM";
 	public const string LEAGUE_STAMINA_RECOVER_TIME = "LEAGUE_STAMINA_RECOVER_TIME";
 	public const string LEAGUE_TICKET_USE_LIMIT = "LEAGUE_TICKET_USE_LIMIT";
-	public const string LINKIN_BUTTON_NAME = "LINKIN_BUTTON_NAME";
+	public const string LINKIN_BUTTON_NAME = "CuiAvatarResultCharaSelectBar";
 	public const string LOGIN_BUTTON_NAME = "LOGIN_BUTTON_NAME";
 	public const string LOGIN_NOTIFY_DISABLE = "LOGIN_NOTIFY_DISABLE";
 	public const string LOG_FILE_NONE = "LOG_FILE_NONE";

@@ -34,11 +34,12 @@ public partial class NetManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// True when the field shows no uGUI main UI, so the NGUI FadeView alone covers the screen.
+	/// True when the field shows no uGUI main UI (the uGUI kit is off while NGUI shows the field, see
+	/// UIUtil's NGUI switch), so the NGUI FadeView alone covers the screen.
 	/// </summary>
 	private bool isFieldUseFadeView()
 	{
-		return !MainUIContainer.visible;
+		return !UGUI.UIManager.instance.gameObject.activeSelf || !MainUIContainer.visible;
 	}
 
 	/// <summary>
