@@ -5,13 +5,17 @@ using Xunit;
 public class JobsEventTests : ServerFixture
 {
 	[Fact]
-	public void LoginBonusDeliversTheDailyAndTotalInfo()
+	public void TheFirstLoginOfADayGetsTheDailyBonusOnce()
 	{
-		LoginBonusGetResponsePacket reply = null;
-		CommonApi.LoginBonusGetStart(r => reply = r, 3);
-		RunUntil(() => reply != null);
-		Assert.False(reply.dailyLoginBonusInfo.isGetBonus);
-		Assert.False(reply.totalLoginBonusInfo.isGetBonus);
+		LoginBonusGetResponsePacket first = null, again = null;
+		CommonApi.LoginBonusGetStart(r => first = r, 3);
+		RunUntil(() => first != null);
+		CommonApi.LoginBonusGetStart(r => again = r, 3);
+		RunUntil(() => again != null);
+		// Day 1 of the chain, as NotifyLoginContinueWindow shows it; the second ask of the day gets nothing.
+		Assert.True(first.dailyLoginBonusInfo.isGetBonus);
+		Assert.Equal(1, LoginBonusUtil.GetGainCount(first.dailyLoginBonusInfo.chainGainCount));
+		Assert.False(again.dailyLoginBonusInfo.isGetBonus);
 	}
 
 	[Fact]

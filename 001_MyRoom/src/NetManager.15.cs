@@ -178,8 +178,8 @@ public partial class NetManager : MonoBehaviour {
 			isGMLogin = authResult == 3 && authIsGM;
 
 			channelLoginState = NetManager.ChannelLoginState.OK;
-			// Channel 0 is requested unless world select is active.
-			requestChannel = ChannelSelectWindow.isWorldSelect ? channelNo : 0;
+			// The channel given (the one chosen in the channel select; 0: any) is requested unless world select is active.
+			requestChannel = ChannelSelectWindow.isWorldSelect ? channelNo : requestChannel;
 
 			int playerNo = 0;
 			if (info.HasValue) {

@@ -67,6 +67,10 @@ namespace GameServer
 			/// <summary>The room it is in (0: none), and the field a field change sent it to (0: none, the lobby).</summary>
 			public long roomUid;
 			public int destination;
+			/// <summary>The day it last got its login bonus and how many days in a row, and the names it had before (oldest first).</summary>
+			public DateTime bonusDay;
+			public int bonusChain;
+			public readonly List<ChangeNameGetHistoryResponse.NameHistory> names = new List<ChangeNameGetHistoryResponse.NameHistory>();
 
 			public int No
 			{
@@ -100,6 +104,8 @@ namespace GameServer
 		public const int startFieldNo = 100;
 
 		private readonly Dictionary<string, List<Character>> characters = new Dictionary<string, List<Character>>();
+		/// <summary>The characters each account deleted, which it can restore.</summary>
+		private readonly Dictionary<string, List<Character>> deleted = new Dictionary<string, List<Character>>();
 		private readonly Dictionary<int, Character> byNo = new Dictionary<int, Character>();
 		private readonly Dictionary<string, int> lastLogin = new Dictionary<string, int>();
 		public readonly List<Guild> guilds = new List<Guild>();
@@ -302,11 +308,13 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The account's character enters a field: it is the last logged in. Null when the account has no such
-		/// character.
+		/// The account's character enters a field: it is the last logged in (a login that names none, as a channel
+		/// change, enters that one again). Null when the account has no such character.
 		/// </summary>
 		public Character Entered(string account, int playerNo)
 		{
+			int last;
+			playerNo = playerNo == 0 && lastLogin.TryGetValue(account, out last) ? last : playerNo;
 			Character character = CharactersOf(account).Find(c => c.No == playerNo);
 			if (character != null)
 			{
@@ -315,7 +323,7 @@ namespace GameServer
 			return character;
 		}
 
-		/// <summary>Deletes the account's character; false when it has none of that number.</summary>
+		/// <summary>Deletes the account's character (kept among its deleted ones); false when it has none of that number.</summary>
 		public bool Delete(string account, int playerNo)
 		{
 			Character character = CharactersOf(account).Find(c => c.No == playerNo);
@@ -325,23 +333,62 @@ namespace GameServer
 			}
 			CharactersOf(account).Remove(character);
 			byNo.Remove(playerNo);
+			CharactersOf(account, deleted).Add(character);
 			return true;
 		}
 
-		/// <summary>Renames the character everywhere it is listed.</summary>
+		/// <summary>The characters the account deleted.</summary>
+		public List<Character> Deleted(string account)
+		{
+			return CharactersOf(account, deleted);
+		}
+
+		/// <summary>
+		/// Gives the account its deleted character back, into a free slot; one whose name another character took
+		/// meanwhile must choose a new one (need_rename). False when it has no such character or no free slot.
+		/// </summary>
+		public bool Restore(string account, int playerNo)
+		{
+			Character character = Deleted(account).Find(c => c.No == playerNo);
+			if (character == null || CharactersOf(account).Count >= slots)
+			{
+				return false;
+			}
+			Deleted(account).Remove(character);
+			character.info.need_rename = Find(character.Name) != null;
+			CharactersOf(account).Add(character);
+			byNo[character.No] = character;
+			return true;
+		}
+
+		/// <summary>Character slots of the account, and how many it uses.</summary>
+		public int Slots
+		{
+			get { return slots; }
+		}
+
+		public int Count(string account)
+		{
+			return CharactersOf(account).Count;
+		}
+
+		/// <summary>Renames the character everywhere it is listed, keeping the name it had.</summary>
 		public static void Rename(Character character, string name)
 		{
+			character.names.Add(new ChangeNameGetHistoryResponse.NameHistory { timestamp = DateTimeOffset.Now.ToUnixTimeSeconds(), old_name = character.Name, new_name = name });
 			character.info.inCharaName = name;
+			character.info.need_rename = false;
 			character.avatar.inName = name;
 		}
 
-		private List<Character> CharactersOf(string account)
+		private List<Character> CharactersOf(string account, Dictionary<string, List<Character>> of = null)
 		{
+			of = of ?? characters;
 			List<Character> list;
-			if (!characters.TryGetValue(account, out list))
+			if (!of.TryGetValue(account, out list))
 			{
 				list = new List<Character>();
-				characters[account] = list;
+				of[account] = list;
 			}
 			return list;
 		}

@@ -255,11 +255,12 @@ namespace GameServer
 		/// <summary>
 		/// What the title and the character screens ask. Replies that depend on the signed-in account
 		/// (Accounts): the sign-in names it; a character made is kept for it; the list holds its characters,
-		/// followed by one avatar reply for each; a character that enters a field keeps it. A field has one
-		/// channel, with room. The server's version is that of the client release it serves.
+		/// followed by one avatar reply for each; a character that enters a field keeps it. Channels, the login bonus, deleted
+		/// characters and renames: Session.Title.cs. The server's version is that of the client release it serves.
 		/// </summary>
 		private IEnumerable<object> AnswerTitle(object request, object reply)
 		{
+			AnswerTitleJobs(request, reply);
 			AuthRequest auth = request as AuthRequest;
 			if (auth != null)
 			{
@@ -299,11 +300,6 @@ namespace GameServer
 			{
 				((PacketResult)reply).code = accounts.Delete(account, deleted.playerNo) ? PacketResult.OK.code : 0;
 				((CharaDelResponse)reply).result = (PacketResult)reply;
-			}
-			else if (reply is MobfieldInfoRespons channels)
-			{
-				channels.info = new[] { new MobfieldInfo { field_no = ((MobfieldInfoRequest)request).field_no, channel = 1 } };
-				channels.infoS = channels.info;
 			}
 			else if (reply is ServerDebug.ServerDebugResponsePacket debug)
 			{

@@ -1,0 +1,116 @@
+// Stands in for the game server's answers around the title and the login beyond the character list (LocalGameServer,
+// region Title): a field has two channels and a character enters the one it asks for; the first login of a day
+// gives the daily login bonus (the day's item of the shipped constant EVERYDAY_LOGIN_BONUS, into the bag); an
+// account's deleted characters are listed and one is restored into a free slot for a restoration item; a name
+// changes for a name-change item, and the names a character had are listed.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Bag = InventoryListResponsePacket.Bag;
+
+namespace GameServer
+{
+	internal partial class Session
+	{
+		/// <summary>The channels of every field.</summary>
+		private const int channelCount = 2;
+
+		/// <summary>The shipped constants (Assets/Resources/Data), for the login bonus items.</summary>
+		private static readonly ConstData constants = LoadConstants();
+
+		private static ConstData LoadConstants()
+		{
+			ConstData table = new ConstData();
+			string file = Path.Combine(Path.GetDirectoryName(LocalWebServer.FindServerFolder()), "Data", "glo_ConstData.bytes");
+			if (File.Exists(file))
+			{
+				byte[] bytes = File.ReadAllBytes(file);
+				table.create(bytes, bytes.Length);
+			}
+			return table;
+		}
+
+		private void AnswerTitleJobs(object request, object reply)
+		{
+			switch (reply)
+			{
+			case MobfieldInfoRespons channels:
+				MobfieldInfo[] info = new MobfieldInfo[channelCount];
+				for (int i = 0; i < channelCount; i++)
+				{
+					info[i] = new MobfieldInfo { field_no = ((MobfieldInfoRequest)request).field_no, channel = i + 1 };
+				}
+				channels.info = channels.infoS = info;
+				break;
+			case MobfieldInResponse mapIn:
+				int asked = ((MobfieldInRequest)request).requestChannel;
+				mapIn.in_world_channel = asked > 0 && asked <= channelCount ? asked : 1;
+				break;
+			case LoginBonusGetResponsePacket bonus:
+				bonus.dailyLoginBonusInfo = new LoginBonusGetResponsePacket.DailyLoginBonusInfoData();
+				bonus.totalLoginBonusInfo = new LoginBonusGetResponsePacket.TotalLoginBonusInfoData();
+				Accounts.Character me = Me;
+				if (me.bonusDay != DateTime.Today)
+				{
+					me.bonusChain = me.bonusDay == DateTime.Today.AddDays(-1) ? me.bonusChain + 1 : 1;
+					me.bonusDay = DateTime.Today;
+					int itemNo = constants.GetEverydayLoginBonus((me.bonusChain - 1) % 7 + 1);
+					if (itemNo != 0)
+					{
+						accounts.Give(Bag(me), itemNo, 1);
+					}
+					bonus.dailyLoginBonusInfo.isGetBonus = true;
+				}
+				bonus.dailyLoginBonusInfo.chainGainCount = me.bonusChain;
+				break;
+			case DeleteChrListResponse list:
+				List<Accounts.Character> gone = accounts.Deleted(account);
+				list.characterInfo = gone.ConvertAll(c => new DeleteChrListResponse.DeleteCharacterInfo
+				{
+					name = c.Name, number = c.No, level = c.info.inLv, reincarnationCount = c.info.reincarnationCount
+				}).ToArray();
+				list.characterNum = gone.Count;
+				list.characterMax = accounts.Slots;
+				list.characterEnableNum = accounts.Count(account);
+				break;
+			case ChangeNameGetHistoryResponse history:
+				Accounts.Character named = accounts.Find(((ChangeNameGetHistoryRequest)request).charNo) ?? Me;
+				history.name_histroy = named.names.ToArray();
+				history.count = named.names.Count;
+				break;
+			}
+
+			switch (request)
+			{
+			case DeleteChrResurrectionRequest restore:
+				bool restored = HasItem(restore.SelectItemUniqueId, e => e.isRestorationCharaItem) && accounts.Restore(account, restore.PlayerNo);
+				if (restored)
+				{
+					Accounts.Take(Bag(Me), restore.SelectItemUniqueId, 1, out Bag _);
+				}
+				SetResult(reply, restored ? ServerApiResult.Success : ServerApiResult.Error);
+				break;
+			case ChangeNameByItemRequest byItem:
+				string name = byItem.changeName ?? "";
+				ServerApiResult result = name == Me.Name ? ServerApiResult.ErrorChangeFirstNameSameName
+					: name.Length == 0 || accounts.Find(name) != null || !HasItem(byItem.itemUniqueNo, e => e.isNameChangeItem) ? ServerApiResult.Error
+					: ServerApiResult.Success;
+				if (result == ServerApiResult.Success)
+				{
+					Accounts.Take(Bag(Me), byItem.itemUniqueNo, 1, out Bag _);
+					Accounts.Rename(Me, name);
+				}
+				SetResult(reply, result);
+				break;
+			}
+		}
+
+		/// <summary>True when the bag holds the item and its kind is the one asked for.</summary>
+		private bool HasItem(long uid, Predicate<ItemElement> kind)
+		{
+			Bag bag = Bag(Me).Find(b => b.itemUniqueNo == uid);
+			ItemElement element = bag.itemUniqueNo != 0 ? accounts.items.find(bag.itemNo) : null;
+			return element != null && kind(element);
+		}
+	}
+}
