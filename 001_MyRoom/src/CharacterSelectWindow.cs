@@ -492,6 +492,8 @@ public partial class CharacterSelectWindow : UiPanelControl
 		if (chrListPacket == null || !isRecieve)
 		{
 			yield return CommonApiBase.MessageBoxStart(StringTable.SystemUI1, true);
+			// The select screen's objects go before the next scene (CharacterSelectWindowManager.CloseAll).
+			m_Mane.CloseAll();
 			yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(GameConstants.TITLE_SCENE_NAME);
 			yield break;
 		}
@@ -923,6 +925,11 @@ public partial class CharacterSelectWindow : UiPanelControl
 		}
 
 		ButtonOn();
+		// Logged in: the field comes on top of the select screen, whose objects go.
+		if (NetManager.inst.isLogin)
+		{
+			m_Mane.CloseAll();
+		}
 	}
 
 	//タイトルに戻る。
@@ -953,6 +960,8 @@ public partial class CharacterSelectWindow : UiPanelControl
 				yield return null;
 			}
 
+			// The select screen's objects go before the next scene (CharacterSelectWindowManager.CloseAll).
+			m_Mane.CloseAll();
 			yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(GameConstants.TITLE_SCENE_NAME);
 		}
 
@@ -1099,6 +1108,8 @@ public partial class CharacterSelectWindow : UiPanelControl
 				yield return null;
 			}
 
+			// The select screen's objects go before the next scene (CharacterSelectWindowManager.CloseAll).
+			m_Mane.CloseAll();
 			yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(GameConstants.CHARACTER_CREATE_SCENE_NAME);
 		}
 		else if (bar.BarType == ChrSelectBarType.Extension)
