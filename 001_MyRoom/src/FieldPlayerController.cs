@@ -14,7 +14,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
 	public List<ReserveSkillInfo> reserveSkills;
 
-	public PlayerConstantData ConstantData;
+	public PlayerConstantData ConstantData = new PlayerConstantData();
 
 	protected GlobalResources gr = GlobalResources.GLOBAL_RESOURCES;
 	protected NetManager netManager;

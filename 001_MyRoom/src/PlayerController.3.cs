@@ -74,6 +74,8 @@ public partial class PlayerController : FieldPlayerController
 					TapManager.Reset ();
 				}
 			}
+
+			WalkByInput ();
 		}
 
 		// Only one of the two flags is cleared per frame, and the dead case is checked first.

@@ -98,7 +98,11 @@ namespace UnityEngine
 		public static bool GetButton(string buttonName) => Held(buttonName);
 		public static bool GetButtonDown(string buttonName) => Changed(buttonName, true);
 		public static bool GetButtonUp(string buttonName) => Changed(buttonName, false);
-		public static float GetAxis(string axisName) => 0f;
+		// The default input settings' axes, by their keys (held at full tilt): Horizontal the arrows left/right and
+		// a/d, Vertical the arrows up/down and w/s; no pad stick is moved.
+		public static float GetAxis(string axisName) => axisName == "Horizontal" ? Axis("right", "d") - Axis("left", "a")
+			: axisName == "Vertical" ? Axis("up", "w") - Axis("down", "s") : 0f;
+		static float Axis(string key, string other) => Held(key) || Held(other) ? 1f : 0f;
 
 		public static void ResetInputAxes()
 		{

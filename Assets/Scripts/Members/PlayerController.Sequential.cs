@@ -15,5 +15,9 @@ public partial class PlayerController
 		SequentialAwake();
 		isCancelStart = false;
 		StartSequential_FPC();
+		// The portals it walks into are the field's; it walks and runs at the players' speeds (PlayerConstantData).
+		portalManager = SceneManager.portalManager;
+		walkSpeed = ConstantData.walkSpeed;
+		SetRunSpeed(ConstantData.runSpeed);
 	}
 }
