@@ -119,8 +119,8 @@ public static class PadInput
 	{
 		{ Axes.Horizontal, "Horizontal" },
 		{ Axes.Vertical, "Vertical" },
-		{ Axes.LX, "Horizontal" },
-		{ Axes.LY, "Vertical" },
+		{ Axes.LX, "LeftStickX" },
+		{ Axes.LY, "LeftStickY" },
 		{ Axes.RX, "RightStickX" },
 		{ Axes.RY, "RightStickY" },
 	};

@@ -355,7 +355,9 @@ public class ShopWindowManager : MonoBehaviour
 				m_SellConfirm.Boot();
 				break;
 			case eState.End:
+				// As the other shops end (AcShopManager): the HUD and play come back.
 				UIManager.MainUIVisible = true;
+				SceneManager.invalidGamePlay = false;
 				Destroy(gameObject);
 				break;
 		}
