@@ -22,6 +22,9 @@ namespace GameServer
 		private const long startMoney = 10000;
 		private const int startItems = 4;
 
+		/// <summary>A new character's level: 1, or the setting GAME_SERVER_START_LEVEL (a character prepared past the level checks).</summary>
+		private static readonly short startLevel = short.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_START_LEVEL"), out short level) ? level : (short)1;
+
 		/// <summary>Items a bag, and each warehouse, holds.</summary>
 		public const int Capacity = 100;
 
@@ -146,7 +149,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Makes the character the request describes for the account, at level 1, in no field yet, with the starting
+		/// Makes the character the request describes for the account, at the start level, in no field yet, with the starting
 		/// money and bag; a name any character already has is refused.
 		/// </summary>
 		public void Add(string account, ChrAddRequestPacket request, ChrAddResponsePacket reply)
@@ -180,7 +183,7 @@ namespace GameServer
 			Character character = new Character();
 			character.info.inCharaNo = ++lastNo;
 			character.info.inCharaName = name;
-			character.info.inLv = 1;
+			character.info.inLv = startLevel;
 			character.avatar = new ChrAvatar2ResponsePacket();
 			character.avatar.inCharactorNumber = character.No;
 			character.avatar.inName = name;

@@ -34,6 +34,9 @@ namespace GameServer
 				stat.inHaveMoney = (int)me.money;
 				stat.inJobNo = me.info.inJobNo;
 				stat.inBaseLv = me.info.inLv;
+				// Its life as the counter hits take it (the client keeps a status only with a maximum).
+				stat.inMaxHP = fatalHits;
+				stat.inHP = fatalHits - me.hits;
 			}
 
 			switch (request)
