@@ -32,6 +32,9 @@ namespace GameServer
 		{
 			public GuildInfo info;
 			public readonly List<Character> members = new List<Character>();
+			/// <summary>Its bulletin board, the newest first, and the characters asking to join (Session.Guild.cs).</summary>
+			public readonly List<GuildMessageElement> messages = new List<GuildMessageElement>();
+			public readonly List<Character> applicants = new List<Character>();
 		}
 
 		public class Party

@@ -290,6 +290,7 @@ namespace GameServer
 		private void AnswerGuild(object request, object reply)
 		{
 			Accounts.Character me = Me;
+			AnswerGuildJobs(request, reply);
 			switch (request)
 			{
 			case GuildCreateRequest create:

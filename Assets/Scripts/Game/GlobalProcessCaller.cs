@@ -122,6 +122,8 @@ public static class GlobalProcessCaller
 		finally
 		{
 			ExtensionPopManager.overlayPopup = false;
+			// The tap marked play invalid (NPCController.ExecNPCTapTask): valid again once the NPC's window is closed.
+			SceneManager.invalidGamePlay = false;
 		}
 	}
 
