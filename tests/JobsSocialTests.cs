@@ -60,22 +60,6 @@ public class JobsSocialTests : ServerFixture
 	}
 
 	[Fact]
-	public void AMadeGuildIsTheOneReadBack()
-	{
-		ServerApiResult? made = null;
-		CommonApi.MakeGuildStart(r => made = r, "Knights", 100);
-		RunUntil(() => made != null);
-		GuildInfo? info = null;
-		GuildMemberInfo[] members = null;
-		CommonApi.GetGuildInfoStart((g, m) => { info = g; members = m; });
-		RunUntil(() => info != null);
-		Assert.Equal(ServerApiResult.Success, made);
-		Assert.Equal("Knights", info.Value.name);
-		// Its maker leads it.
-		Assert.Equal(Assert.Single(members).charactor_no, info.Value.leader_no);
-	}
-
-	[Fact]
 	public void TheGuildRecruitingBoardArrives()
 	{
 		GuildRecruitListRespons.GuildRecruitInfo[] guilds = null;

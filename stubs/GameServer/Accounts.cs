@@ -35,6 +35,8 @@ namespace GameServer
 			/// <summary>Its bulletin board, the newest first, and the characters asking to join (Session.Guild.cs).</summary>
 			public readonly List<GuildMessageElement> messages = new List<GuildMessageElement>();
 			public readonly List<Character> applicants = new List<Character>();
+			/// <summary>Applications answered and not yet seen by their applicant: accepted or refused.</summary>
+			public readonly Dictionary<Character, bool> answers = new Dictionary<Character, bool>();
 		}
 
 		public class Party
