@@ -1237,7 +1237,7 @@ public class ItemDetailWindow : UiPanelControl
 			}
 
 			//回復アイテムの使用確認
-			if (ItemUtil.UseCheckRecoveryItemWithPopUp(m_Element, PlayerController.inst.isHPMax, PlayerController.inst.isSPMax))
+			if (!ItemUtil.UseCheckRecoveryItemWithPopUp(m_Element, PlayerController.inst.isHPMax, PlayerController.inst.isSPMax))
 			{
 				result.Invoke(false);
 				yield break;

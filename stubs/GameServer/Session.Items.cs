@@ -29,6 +29,12 @@ namespace GameServer
 					}
 				}
 			}
+			if (reply is InventoryFullListResponsePacket full)
+			{
+				List<Bag> store = me.Store(StoreOf(request));
+				full.inventoryItemList = store.ConvertAll(b => new InventoryFullListResponsePacket.InventoryItem { bag = b }).ToArray();
+				full.inBag = store.ConvertAll(b => new FullItemInfo(b)).ToArray();
+			}
 			if (reply is ChrStatResponsePacket stat)
 			{
 				stat.inHaveMoney = (int)me.money;

@@ -8,11 +8,17 @@ using UnityEngine;
 /// back key) reports the result and removes it, and the manager then takes the whole bag UI down.
 /// It holds the bag as last loaded (items, equipped list, unique weapon and cloth infos), which
 /// the item detail window reads, and the items shown for the current mode (all items, or in a
-/// slot mode only the equipment the slot item can be used on).
+/// slot mode only the equipment the slot item can be used on), one bar each: a bar's click shows that
+/// item in the detail window.
 /// </summary>
 public class ItemBagWindow : UiPanelControl
 {
 	private const string CLOSE_BUTTON = "CloseButton";
+	private const string BAR_PREFAB = "ItemBag/ItemBagBar";
+
+	[SerializeField]
+	private UIGrid m_Grid;
+	private readonly List<DispItemBarBase> m_Bars = new List<DispItemBarBase>();
 
 	private Action<GameConstants.WindowResult> m_Result;
 
@@ -246,13 +252,39 @@ public class ItemBagWindow : UiPanelControl
 		m_SlotItemNo = windowMode == ItemDetailWindow.ItemDetailWindowMode.Normal ? 0 : itemNo;
 		m_ShowItemList.Clear();
 		m_ShowItemList.AddRange(shown);
+		CreateBars();
 		return true;
+	}
+
+	/// <summary>A bar for each item shown, in the grid.</summary>
+	private void CreateBars()
+	{
+		foreach (DispItemBarBase bar in m_Bars)
+		{
+			DestroyImmediate(bar.gameObject);
+		}
+		m_Bars.Clear();
+		GameObject prefab = (GameObject)Resources.Load(BAR_PREFAB);
+		foreach (InventoryListResponsePacket.Bag bag in m_ShowItemList)
+		{
+			DispItemBarBase bar = NGUITools.AddChild(m_Grid.gameObject, prefab).GetComponent<DispItemBarBase>();
+			bar.SetItemInfo(bag);
+			m_Bars.Add(bar);
+		}
+		m_Grid.Reposition();
+		AddRedirectComponentToChild(m_Grid.gameObject);
 	}
 
 	/// <summary>Shows the detail of the first item shown for the current mode.</summary>
 	public void SelectFrontBar()
 	{
-		if (m_ShowItemList.Count == 0)
+		SelectBar(0);
+	}
+
+	/// <summary>Shows the detail of the item of the given bar.</summary>
+	private void SelectBar(int index)
+	{
+		if (index < 0 || index >= m_ShowItemList.Count)
 		{
 			return;
 		}
@@ -260,7 +292,7 @@ public class ItemBagWindow : UiPanelControl
 		{
 			m_DetailWindow = ItemDetailWindow.Create(this);
 		}
-		m_DetailWindow.SetInfo(m_ShowItemList[0]);
+		m_DetailWindow.SetInfo(m_ShowItemList[index]);
 	}
 
 	private bool IsSlotTarget(ItemDetailWindow.ItemDetailWindowMode windowMode, InventoryListResponsePacket.Bag bag)
@@ -310,6 +342,11 @@ public class ItemBagWindow : UiPanelControl
 		if (component.name == CLOSE_BUTTON)
 		{
 			Close(GameConstants.WindowResult.Back);
+			return;
+		}
+		if (!m_isUseClick)
+		{
+			SelectBar(m_Bars.FindIndex(bar => bar.gameObject == component));
 		}
 	}
 
