@@ -13,13 +13,43 @@ public class EquipSetAvatarPartsController : MonoBehaviour
     private const string ACCE_ICON_NAME = "acce";
 
     /// <summary>部位ごとの初期アイコン名</summary>
-    private readonly CompactDictionary<EquipListResponsePacket.AvatarParts, string> defaultIconNameTable;
+    private readonly CompactDictionary<EquipListResponsePacket.AvatarParts, string> defaultIconNameTable = new CompactDictionary<EquipListResponsePacket.AvatarParts, string> {
+        { EquipListResponsePacket.AvatarParts.RIGHT_WEAPON, WEAPON_ICON_NAME },
+        { EquipListResponsePacket.AvatarParts.LEFT_WEAPON, LWEAPON_ICON_NAME },
+        { EquipListResponsePacket.AvatarParts.HEAD, HEAD_ICON_NAME },
+        { EquipListResponsePacket.AvatarParts.TOPS, TOP_ICON_NAME },
+        { EquipListResponsePacket.AvatarParts.BOTTOMS, BOTTOM_ICON_NAME },
+        { EquipListResponsePacket.AvatarParts.ACCESSORY1, ACCE_ICON_NAME },
+        { EquipListResponsePacket.AvatarParts.ACCESSORY2, ACCE_ICON_NAME },
+        { EquipListResponsePacket.AvatarParts.ACCESSORY3, ACCE_ICON_NAME },
+        { EquipListResponsePacket.AvatarParts.ACCESSORY4, ACCE_ICON_NAME },
+    };
     /// <summary>部位バーの表示順</summary>
-    private readonly EquipListResponsePacket.AvatarParts[] AvatarPartsSort;
+    private readonly EquipListResponsePacket.AvatarParts[] AvatarPartsSort = {
+        EquipListResponsePacket.AvatarParts.RIGHT_WEAPON,
+        EquipListResponsePacket.AvatarParts.LEFT_WEAPON,
+        EquipListResponsePacket.AvatarParts.HEAD,
+        EquipListResponsePacket.AvatarParts.TOPS,
+        EquipListResponsePacket.AvatarParts.BOTTOMS,
+        EquipListResponsePacket.AvatarParts.ACCESSORY1,
+        EquipListResponsePacket.AvatarParts.ACCESSORY2,
+        EquipListResponsePacket.AvatarParts.ACCESSORY3,
+        EquipListResponsePacket.AvatarParts.ACCESSORY4,
+    };
     /// <summary>アクセサリー部位一覧</summary>
-    private readonly EquipListResponsePacket.AvatarParts[] ACCESSORY_KINDS;
+    private readonly EquipListResponsePacket.AvatarParts[] ACCESSORY_KINDS = {
+        EquipListResponsePacket.AvatarParts.ACCESSORY1,
+        EquipListResponsePacket.AvatarParts.ACCESSORY2,
+        EquipListResponsePacket.AvatarParts.ACCESSORY3,
+        EquipListResponsePacket.AvatarParts.ACCESSORY4,
+    };
     /// <summary>複合アバターが占有する部位一覧</summary>
-    public readonly CompactDictionary<ItemElementBase.NewItemSubKind, EquipListResponsePacket.AvatarParts[]> compositeAvatarArrayTable;
+    public readonly CompactDictionary<ItemElementBase.NewItemSubKind, EquipListResponsePacket.AvatarParts[]> compositeAvatarArrayTable = new CompactDictionary<ItemElementBase.NewItemSubKind, EquipListResponsePacket.AvatarParts[]> {
+        { ItemElementBase.NewItemSubKind.AVATAR_COMPOSITE_FULL, new[] { EquipListResponsePacket.AvatarParts.HEAD, EquipListResponsePacket.AvatarParts.TOPS, EquipListResponsePacket.AvatarParts.BOTTOMS } },
+        { ItemElementBase.NewItemSubKind.AVATAR_COMPOSITE_SPECIAL, new[] { EquipListResponsePacket.AvatarParts.HEAD, EquipListResponsePacket.AvatarParts.TOPS, EquipListResponsePacket.AvatarParts.BOTTOMS } },
+        { ItemElementBase.NewItemSubKind.AVATAR_COMPOSITE_HEAD_TOPS, new[] { EquipListResponsePacket.AvatarParts.HEAD, EquipListResponsePacket.AvatarParts.TOPS } },
+        { ItemElementBase.NewItemSubKind.AVATAR_COMPOSITE_TOPS_BOTTOMS, new[] { EquipListResponsePacket.AvatarParts.TOPS, EquipListResponsePacket.AvatarParts.BOTTOMS } },
+    };
 
     /// <summary>装備中の装備品</summary>
     private ItemElement[] equipCacheArray;

@@ -1,6 +1,7 @@
 // Stands in for the game server's item handling: a reply that lists items lists the store its request names (the
 // bag, a warehouse...) from what the character owns (Accounts), and buying, selling, moving, locking, using and
-// dropping items and depositing money change what it owns. Prices are the shipped item table's.
+// dropping items and depositing money change what it owns. Prices are the shipped item table's. A character wears
+// items of its bag at the places of its equipment list and keeps equipment sets.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,6 +36,23 @@ namespace GameServer
 				full.inventoryItemList = store.ConvertAll(b => new InventoryFullListResponsePacket.InventoryItem { bag = b }).ToArray();
 				full.inBag = store.ConvertAll(b => new FullItemInfo(b)).ToArray();
 			}
+			if (request is ItemInfoRequestPacket asked)
+			{
+				// An item's details, from what the store holding it says of it.
+				foreach (List<Bag> store in me.stores.Values)
+				{
+					int at = store.FindIndex(b => b.itemUniqueNo == asked.itemUniqueNo);
+					Bag held = at >= 0 ? store[at] : default(Bag);
+					if (at >= 0 && reply is ItemInfoWeaponResponsePacket weapon)
+					{
+						weapon.SetDisguiseData(ref held);
+					}
+					else if (at >= 0 && reply is ItemInfoClothingResponsePacket cloth)
+					{
+						cloth.SetDisguiseData(ref held);
+					}
+				}
+			}
 			if (reply is ChrStatResponsePacket stat)
 			{
 				stat.inHaveMoney = (int)me.money;
@@ -42,6 +60,7 @@ namespace GameServer
 				stat.inBaseLv = me.info.inLv;
 			}
 
+			AnswerEquip(request, reply, me);
 			switch (request)
 			{
 			case BuyRequestPacket buy:
@@ -105,6 +124,114 @@ namespace GameServer
 				SetResult(reply, Bank(me, -withdraw.withdrawMoney));
 				break;
 			}
+		}
+
+		/// <summary>What a character wears, by the places of its equipment and avatar lists, and the sets it saved.</summary>
+		private class Equipment
+		{
+			public long[] equip = new long[10];
+			public long[] avatar = new long[9];
+			public readonly Dictionary<int, EquipSetSaveRequest> sets = new Dictionary<int, EquipSetSaveRequest>();
+		}
+
+		private static readonly Dictionary<Accounts.Character, Equipment> worn = new Dictionary<Accounts.Character, Equipment>();
+
+		/// <summary>The result code of a put on or take off that succeeded (the callers' 16).</summary>
+		private const byte equipDone = (byte)EquipPutOnResponsePacket.Result.SUCCESS;
+
+		private void AnswerEquip(object request, object reply, Accounts.Character me)
+		{
+			Equipment wears;
+			if (!worn.TryGetValue(me, out wears))
+			{
+				wears = worn[me] = new Equipment();
+			}
+			switch (request)
+			{
+			case EquipPutOnRequestPacket on:
+				int place = EquipPlace(me, on.itemUniqueId);
+				if (place >= 0)
+				{
+					wears.equip[place] = on.itemUniqueId;
+				}
+				((EquipPutOnResponsePacket)reply).inResult = place >= 0 ? equipDone : (byte)0;
+				break;
+			case EquipTakeOffRequestPacket off:
+				bool taken = TakeOff(wears.equip, off.itemUniqueNo) | TakeOff(wears.avatar, off.itemUniqueNo);
+				((EquipTakeOffResponsePacket)reply).inResult = taken ? equipDone : (byte)0;
+				break;
+			case EquipSetSaveRequest save:
+				if (save.equipItemList != null && save.avatarItemList != null)
+				{
+					wears.sets[save.setNo] = save;
+				}
+				break;
+			case EquipSetEquipRequest set:
+				// The set's items that are still in the bag (a set never saved holds none).
+				EquipSetSaveRequest saved;
+				wears.sets.TryGetValue(set.setNo, out saved);
+				if (!set.isAvatarOnly)
+				{
+					wears.equip = Array.ConvertAll(saved != null ? saved.equipItemList : new long[10], uid => Bag(me).Exists(b => b.itemUniqueNo == uid) ? uid : 0);
+				}
+				if (!set.isEquipOnly)
+				{
+					wears.avatar = Array.ConvertAll(saved != null ? saved.avatarItemList : new long[9], uid => Bag(me).Exists(b => b.itemUniqueNo == uid) ? uid : 0);
+				}
+				((EquipSetEquipResponse)reply).failList = new int[0];
+				break;
+			}
+			if (reply is EquipListResponsePacket list)
+			{
+				list.inEquipItemList = (long[])wears.equip.Clone();
+				list.avatarItemList = (long[])wears.avatar.Clone();
+			}
+			EquipSetSaveRequest loaded;
+			if (reply is EquipSetLoadResponse load && wears.sets.TryGetValue(((EquipSetLoadRequest)request).setNo, out loaded))
+			{
+				long[] e = loaded.equipItemList, a = loaded.avatarItemList;
+				Func<long[], int, long> at = (uids, i) => i < uids.Length ? uids[i] : 0;
+				load.Weapon1UID = at(e, 0); load.Weapon2UID = at(e, 1); load.CapsUID = at(e, 2); load.TopsUID = at(e, 3);
+				load.BottomsUID = at(e, 4); load.Accessory1UID = at(e, 5); load.Accessory2UID = at(e, 6);
+				load.Accessory3UID = at(e, 8); load.Accessory4UID = at(e, 9);
+				load.avatarTopsUID = at(a, 0); load.avatarBottomsUID = at(a, 1); load.avatarCapsUID = at(a, 2);
+				load.avatarWeapon1UID = at(a, 3); load.avatarWeapon2UID = at(a, 4); load.avatarAccessory1UID = at(a, 5);
+				load.avatarAccessory2UID = at(a, 6); load.avatarAccessory3UID = at(a, 7); load.avatarAccessory4UID = at(a, 8);
+			}
+		}
+
+		/// <summary>
+		/// Where an item of the bag is worn: a weapon in the right hand (0), a shield (armour sub kind 52) in the
+		/// left (1), head, tops, bottoms and accessory (sub kinds 1 to 4) at 2 to 5; -1 for an item not worn or
+		/// not in the bag, or one above the character's level.
+		/// </summary>
+		private int EquipPlace(Accounts.Character me, long uid)
+		{
+			int at = Bag(me).FindIndex(b => b.itemUniqueNo == uid);
+			ItemElement item = at >= 0 ? accounts.items.find(Bag(me)[at].itemNo) : null;
+			if (item == null || item.equipLv > me.info.inLv)
+			{
+				return -1;
+			}
+			if (item.itemKind == (int)ItemElementBase.NewItemKind.WEAPON)
+			{
+				return 0;
+			}
+			if (item.itemKind != (int)ItemElementBase.NewItemKind.ARMOR)
+			{
+				return -1;
+			}
+			return item.itemsubKind == 52 ? 1 : item.itemsubKind >= 1 && item.itemsubKind <= 4 ? item.itemsubKind + 1 : -1;
+		}
+
+		private static bool TakeOff(long[] places, long uid)
+		{
+			int at = Array.IndexOf(places, uid);
+			if (at >= 0)
+			{
+				places[at] = 0;
+			}
+			return at >= 0 && uid != 0;
 		}
 
 		private static List<Bag> Bag(Accounts.Character me)

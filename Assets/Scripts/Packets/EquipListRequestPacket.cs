@@ -22,11 +22,12 @@ public class EquipListResponsePacket : ResponsePacket
 		EQU_EYE,
 		EQU_SHURIKEN,
 		EQU_ITEM2,
-		RIGHT_WEAPON,
-		LEFT_WEAPON,
-		TOPS,
-		BOTTOMS,
-		HEAD,
+		// The equipment list's places (EquipSetManager.EquipSet): weapons, caps, tops, bottoms.
+		RIGHT_WEAPON = 0,
+		LEFT_WEAPON = 1,
+		HEAD = 2,
+		TOPS = 3,
+		BOTTOMS = 4,
 	}
 
 	public enum AvatarParts
@@ -37,19 +38,21 @@ public class EquipListResponsePacket : ResponsePacket
 		LowerBody,
 		Gloves,
 		Shoes,
-		SEALED,
-		OUTER,
-		PET,
-		HEAD,
-		UNDER,
-		RIGHT_WEAPON,
-		TOPS,
-		BOTTOMS,
-		LEFT_WEAPON,
-		ACCESSORY1,
-		ACCESSORY2,
-		ACCESSORY3,
-		ACCESSORY4,
+		SEALED = 9,
+		PET = 10,
+		// The avatar list's places (EquipSetManager.EquipSet): tops (where an outfit covering several parts is
+		// worn), bottoms, caps, weapons, accessories.
+		TOPS = 0,
+		OUTER = TOPS,
+		BOTTOMS = 1,
+		UNDER = BOTTOMS,
+		HEAD = 2,
+		RIGHT_WEAPON = 3,
+		LEFT_WEAPON = 4,
+		ACCESSORY1 = 5,
+		ACCESSORY2 = 6,
+		ACCESSORY3 = 7,
+		ACCESSORY4 = 8,
 	}
 
 	public long[] inEquipItemList;

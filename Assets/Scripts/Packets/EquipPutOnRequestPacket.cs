@@ -45,7 +45,7 @@ public class EquipPutOnResponsePacket : ResponsePacket
 {
 	public enum Result
 	{
-		SUCCESS,
+		SUCCESS = 16,
 	}
 
 	public byte inResult;

@@ -18,7 +18,7 @@ public class EquipTakeOffResponsePacket : ResponsePacket
 {
 	public enum Result
 	{
-		SUCCESS,
+		SUCCESS = 16,
 	}
 
 	public byte inResult;

@@ -91,6 +91,16 @@ public class EquipSetPartsController : MonoBehaviour
 
 	public void OnChangeUiCategory()
 	{
+		StartCoroutine(ChangeUiCategory());
+	}
+
+	/// <summary>
+	/// Fills and shows the screen a frame after it is asked for, as the avatar screen is: the manager
+	/// hides the windows (DisableWindow) and sets OnClose right after asking.
+	/// </summary>
+	private IEnumerator ChangeUiCategory()
+	{
+		yield return null;
 		equipSetWindow.AllowClick = false;
 
 		equipSetWindow.OnEquipSetNoChangeButtonClick = () => StartCoroutine(SelectButton());
