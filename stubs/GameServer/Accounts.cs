@@ -302,11 +302,21 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The account's character enters a field: it is the last logged in. Null when the account has no such
-		/// character.
+		/// The account's character enters a field: it is the last logged in (a field change logs in again naming no
+		/// character: the one sent to a field whose connection has closed, else the last one). Null when the account
+		/// has no such character.
 		/// </summary>
 		public Character Entered(string account, int playerNo)
 		{
+			Character moving = playerNo == 0 ? CharactersOf(account).Find(c => c.destination != 0 && c.session == null) : null;
+			if (moving != null)
+			{
+				playerNo = moving.No;
+			}
+			else if (playerNo == 0)
+			{
+				lastLogin.TryGetValue(account, out playerNo);
+			}
 			Character character = CharactersOf(account).Find(c => c.No == playerNo);
 			if (character != null)
 			{

@@ -216,6 +216,7 @@ namespace GameServer
 				AnswerCommand(request, command);
 			}
 			AnswerQuest(request, reply);
+			AnswerPvp(request, reply);
 			return AnswerSocial(request, reply) ? new[] { reply } : new object[0];
 		}
 

@@ -19,6 +19,7 @@ namespace GameServer
 		private void Pushes(object request)
 		{
 			Accounts.Character me = Me;
+			StartDueRoom();
 			switch (request)
 			{
 			case CommandRequestPacket command:
@@ -43,7 +44,8 @@ namespace GameServer
 			case PvpMakeRoomRequestPacket make:
 				PvpRoomDetailInfo room = new PvpRoomDetailInfo();
 				room.room_uid = accounts.NextSerial();
-				room.roomMode = make.pvpRoomMode != PvpRoomMode.ALL && make.pvpRoomMode != PvpRoomMode.Default ? make.pvpRoomMode : ModeOf(make.rule);
+				room.roomMode = make.pvpRoomMode == PvpRoomMode.Normal ? FreeRoomMode(make.teamType)
+					: make.pvpRoomMode != PvpRoomMode.ALL && make.pvpRoomMode != PvpRoomMode.Default ? make.pvpRoomMode : ModeOf(make.rule);
 				room.rule = make.rule;
 				room.rule_option = make.rule_option;
 				room.TeamType = make.teamType;
@@ -60,11 +62,22 @@ namespace GameServer
 				room.playerInfoS = new PvpRoomPalyerInfo[0];
 				room.teamInfoS = new PvpRoomTeamInfo[0];
 				accounts.rooms.Add(room);
-				Join(room);
+				if (IsFreeRoom(room))
+				{
+					Wait(room);
+				}
+				else
+				{
+					Join(room);
+				}
 				break;
 			case PvpReserveRequestPacket reserve:
 				int at = accounts.rooms.FindIndex(r => r.room_uid == reserve.room_uid);
-				if (at >= 0)
+				if (at >= 0 && IsFreeRoom(accounts.rooms[at]))
+				{
+					Wait(accounts.rooms[at]);
+				}
+				else if (at >= 0)
 				{
 					Join(accounts.rooms[at]);
 				}
