@@ -4,13 +4,21 @@ using Xunit;
 // battle, and siege.
 public class JobsPvpTests : ServerFixture
 {
+	// A free room made in the lobby (as PvRoomCreateWindow.ClickCreate makes it) is listed for the others to join,
+	// with the player's own room named, as PvRoomWindowManager reads the list.
 	[Fact]
-	public void RoomReservationHandsOverTheServersReply()
+	public void AFreeRoomMadeIsListedWithThePlayersRoom()
 	{
-		PvpReserveResponsePacket reply = null;
-		CommonApi.PvpReserveStart((PvpReserveResponsePacket r) => reply = r, 900L);
-		RunUntil(() => reply != null);
-		Assert.Equal(ServerApiResult.Success, reply.result);
+		ServerApiResult? made = null;
+		CommonApi.PvpMakeRoomStart(r => made = r, 500, 2, 180, 1800, "", "", FieldVsRule.PVP, 1, 1, 1, 100, false, PvRuleElement.TeamType.INDIVIDUAL, false, 0, 8, "Duel");
+		RunUntil(() => made != null);
+		long current = 0;
+		PvpRoomInfo[] rooms = null;
+		CommonApi.PvpListRoomStart((id, list) => { current = id; rooms = list; }, 0, PvRuleElement.TeamType.NONE, false);
+		RunUntil(() => rooms != null);
+		PvpRoomInfo room = Assert.Single(rooms);
+		Assert.Equal(current, room.room_uid);
+		Assert.Equal((500, 2, PvRuleElement.TeamType.INDIVIDUAL), (room.map_no, room.maximum_join, room.teamType));
 	}
 
 	[Fact]

@@ -105,6 +105,9 @@ namespace GameServer
 		public readonly List<Guild> guilds = new List<Guild>();
 		public readonly List<Trade> trades = new List<Trade>();
 		public readonly List<PvpRoomDetailInfo> rooms = new List<PvpRoomDetailInfo>();
+		/// <summary>When each waiting free PvP room starts, and who waits in it (Session.Pvp.cs).</summary>
+		public readonly Dictionary<long, DateTime> roomStarts = new Dictionary<long, DateTime>();
+		public readonly Dictionary<long, List<Character>> roomMembers = new Dictionary<long, List<Character>>();
 		private int lastNo;
 		private long lastUid;
 		private long lastSerial;

@@ -9,10 +9,6 @@ namespace GameServer
 {
 	internal partial class Session
 	{
-		/// <summary>When each waiting free room starts, and who waits in it.</summary>
-		private static readonly Dictionary<long, DateTime> roomStarts = new Dictionary<long, DateTime>();
-		private static readonly Dictionary<long, List<Accounts.Character>> roomMembers = new Dictionary<long, List<Accounts.Character>>();
-
 		/// <summary>A free room (made as a normal room) plays one against one, in teams, or each for oneself.</summary>
 		private static PvpRoomMode FreeRoomMode(PvRuleElement.TeamType teamType)
 		{
@@ -29,15 +25,15 @@ namespace GameServer
 		{
 			Me.roomUid = room.room_uid;
 			List<Accounts.Character> members;
-			if (!roomMembers.TryGetValue(room.room_uid, out members))
+			if (!accounts.roomMembers.TryGetValue(room.room_uid, out members))
 			{
-				roomMembers[room.room_uid] = members = new List<Accounts.Character>();
-				roomStarts[room.room_uid] = DateTime.UtcNow.AddSeconds(room.waitTime_sec);
+				accounts.roomMembers[room.room_uid] = members = new List<Accounts.Character>();
+				accounts.roomStarts[room.room_uid] = DateTime.UtcNow.AddSeconds(room.waitTime_sec);
 			}
 			members.Add(Me);
 			if (members.Count >= room.maximum_join)
 			{
-				roomStarts[room.room_uid] = DateTime.UtcNow;
+				accounts.roomStarts[room.room_uid] = DateTime.UtcNow;
 			}
 			StartDueRoom();
 		}
@@ -47,7 +43,7 @@ namespace GameServer
 		{
 			DateTime start;
 			int at = accounts.rooms.FindIndex(r => r.room_uid == Me.roomUid);
-			if (at < 0 || !roomStarts.TryGetValue(Me.roomUid, out start))
+			if (at < 0 || !accounts.roomStarts.TryGetValue(Me.roomUid, out start))
 			{
 				return;
 			}
@@ -58,13 +54,13 @@ namespace GameServer
 			{
 				return;
 			}
-			roomStarts.Remove(room.room_uid);
-			foreach (Accounts.Character member in roomMembers[room.room_uid])
+			accounts.roomStarts.Remove(room.room_uid);
+			foreach (Accounts.Character member in accounts.roomMembers[room.room_uid])
 			{
 				member.destination = room.map_no;
 				member.session?.Send(new MobfieldChangeResponsePacket { mapNo = room.map_no });
 			}
-			roomMembers.Remove(room.room_uid);
+			accounts.roomMembers.Remove(room.room_uid);
 		}
 
 		/// <summary>The room list: the rooms of the asked mode that still wait for players, with the one the player is in.</summary>
@@ -79,10 +75,10 @@ namespace GameServer
 			List<PvpRoomInfo> rooms = new List<PvpRoomInfo>();
 			foreach (PvpRoomDetailInfo room in accounts.rooms)
 			{
-				bool listed = asked.pvpRoomMode == PvpRoomMode.Normal ? IsFreeRoom(room) && roomStarts.ContainsKey(room.room_uid) : room.roomMode == asked.pvpRoomMode;
+				bool listed = asked.pvpRoomMode == PvpRoomMode.Normal ? IsFreeRoom(room) && accounts.roomStarts.ContainsKey(room.room_uid) : room.roomMode == asked.pvpRoomMode;
 				if (listed)
 				{
-					int joined = roomMembers.ContainsKey(room.room_uid) ? roomMembers[room.room_uid].Count : 0;
+					int joined = accounts.roomMembers.ContainsKey(room.room_uid) ? accounts.roomMembers[room.room_uid].Count : 0;
 					rooms.Add(new PvpRoomInfo { room_uid = room.room_uid, roomName = room.roomName, rule = room.rule, teamType = room.TeamType, mission_no = room.mission_no, current_join = joined, maximum_join = room.maximum_join, has_password = !string.IsNullOrEmpty(room.password), waitTime_sec = room.waitTime_sec, duration_sec = room.duration_sec, map_no = room.map_no });
 				}
 			}
