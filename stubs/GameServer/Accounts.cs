@@ -119,6 +119,9 @@ namespace GameServer
 		public readonly List<Guild> guilds = new List<Guild>();
 		public readonly List<Trade> trades = new List<Trade>();
 		public readonly List<PvpRoomDetailInfo> rooms = new List<PvpRoomDetailInfo>();
+		/// <summary>When each waiting free PvP room starts, and who waits in it (Session.Pvp.cs).</summary>
+		public readonly Dictionary<long, DateTime> roomStarts = new Dictionary<long, DateTime>();
+		public readonly Dictionary<long, List<Character>> roomMembers = new Dictionary<long, List<Character>>();
 		private int lastNo;
 		private long lastUid;
 		private long lastSerial;
@@ -316,13 +319,21 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The account's character enters a field: it is the last logged in (a login that names none, as a channel
-		/// change, enters that one again). Null when the account has no such character.
+		/// The account's character enters a field: it is the last logged in (a field change logs in again naming no
+		/// character: the one sent to a field whose connection has closed, else the last one). Null when the account
+		/// has no such character.
 		/// </summary>
 		public Character Entered(string account, int playerNo)
 		{
-			int last;
-			playerNo = playerNo == 0 && lastLogin.TryGetValue(account, out last) ? last : playerNo;
+			Character moving = playerNo == 0 ? CharactersOf(account).Find(c => c.destination != 0 && c.session == null) : null;
+			if (moving != null)
+			{
+				playerNo = moving.No;
+			}
+			else if (playerNo == 0)
+			{
+				lastLogin.TryGetValue(account, out playerNo);
+			}
 			Character character = CharactersOf(account).Find(c => c.No == playerNo);
 			if (character != null)
 			{
