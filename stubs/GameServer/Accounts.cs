@@ -22,6 +22,9 @@ namespace GameServer
 		private const long startMoney = 10000;
 		private const int startItems = 4;
 
+		/// <summary>A new character's level: 1, or the setting GAME_SERVER_START_LEVEL (a character prepared past the level checks).</summary>
+		private static readonly short startLevel = short.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_START_LEVEL"), out short level) ? level : (short)1;
+
 		/// <summary>Items a bag, and each warehouse, holds.</summary>
 		public const int Capacity = 100;
 
@@ -29,6 +32,11 @@ namespace GameServer
 		{
 			public GuildInfo info;
 			public readonly List<Character> members = new List<Character>();
+			/// <summary>Its bulletin board, the newest first, and the characters asking to join (Session.Guild.cs).</summary>
+			public readonly List<GuildMessageElement> messages = new List<GuildMessageElement>();
+			public readonly List<Character> applicants = new List<Character>();
+			/// <summary>Applications answered and not yet seen by their applicant: accepted or refused.</summary>
+			public readonly Dictionary<Character, bool> answers = new Dictionary<Character, bool>();
 		}
 
 		public class Party
@@ -111,6 +119,9 @@ namespace GameServer
 		public readonly List<Guild> guilds = new List<Guild>();
 		public readonly List<Trade> trades = new List<Trade>();
 		public readonly List<PvpRoomDetailInfo> rooms = new List<PvpRoomDetailInfo>();
+		/// <summary>When each waiting free PvP room starts, and who waits in it (Session.Pvp.cs).</summary>
+		public readonly Dictionary<long, DateTime> roomStarts = new Dictionary<long, DateTime>();
+		public readonly Dictionary<long, List<Character>> roomMembers = new Dictionary<long, List<Character>>();
 		private int lastNo;
 		private long lastUid;
 		private long lastSerial;
@@ -152,7 +163,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Makes the character the request describes for the account, at level 1, in no field yet, with the starting
+		/// Makes the character the request describes for the account, at the start level, in no field yet, with the starting
 		/// money and bag; a name any character already has is refused.
 		/// </summary>
 		public void Add(string account, ChrAddRequestPacket request, ChrAddResponsePacket reply)
@@ -186,7 +197,7 @@ namespace GameServer
 			Character character = new Character();
 			character.info.inCharaNo = ++lastNo;
 			character.info.inCharaName = name;
-			character.info.inLv = 1;
+			character.info.inLv = startLevel;
 			character.avatar = new ChrAvatar2ResponsePacket();
 			character.avatar.inCharactorNumber = character.No;
 			character.avatar.inName = name;
@@ -308,13 +319,21 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The account's character enters a field: it is the last logged in (a login that names none, as a channel
-		/// change, enters that one again). Null when the account has no such character.
+		/// The account's character enters a field: it is the last logged in (a field change logs in again naming no
+		/// character: the one sent to a field whose connection has closed, else the last one). Null when the account
+		/// has no such character.
 		/// </summary>
 		public Character Entered(string account, int playerNo)
 		{
-			int last;
-			playerNo = playerNo == 0 && lastLogin.TryGetValue(account, out last) ? last : playerNo;
+			Character moving = playerNo == 0 ? CharactersOf(account).Find(c => c.destination != 0 && c.session == null) : null;
+			if (moving != null)
+			{
+				playerNo = moving.No;
+			}
+			else if (playerNo == 0)
+			{
+				lastLogin.TryGetValue(account, out playerNo);
+			}
 			Character character = CharactersOf(account).Find(c => c.No == playerNo);
 			if (character != null)
 			{
