@@ -906,8 +906,8 @@ public partial class CharacterSelectWindow : UiPanelControl
 			// is already open.
 			StartCoroutine(ChannelSelectWindow.OverWriteCurrentServerInfo(ChannelSelectWindow.interNationalServerNo));
 
-			//チャンネル選択ウインドウが閉じられるまで待つ
-			while (channelWindowObj.activeSelf)
+			//チャンネル選択ウインドウが閉じられるまで待つ (a login destroys it)
+			while (channelWindowObj != null && channelWindowObj.activeSelf)
 			{
 				yield return null;
 			}
@@ -1420,6 +1420,8 @@ public partial class CharacterSelectWindow : UiPanelControl
 
 		CommonUtilBase.CreateConnectDialog();
 
+		yield return NetManager.inst.StartAuth();
+
 		yield return CommonApi.DeletePlayerStart(
 			(res) => {
 				if (res == PacketResult.OK)
@@ -1427,6 +1429,8 @@ public partial class CharacterSelectWindow : UiPanelControl
 					isSuccess = true;
 				}
 			}, this.m_PlayerInfo[this.m_NowSelectNo].info.PlayerNo);
+
+		NetManager.inst.EndAuth();
 
 		CommonUtilBase.DeleteConnectDialog();
 

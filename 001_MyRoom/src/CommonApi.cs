@@ -331,7 +331,7 @@ public partial class CommonApi : CommonUtil
 	static IEnumerator DeletePlayerTask(Action<PacketResult> act, int playerNo)
 	{
 		NetManager mine = NetManager.inst ?? FindUnityComponent<NetManager>();
-		while (!mine.isLogin)//キャラ選択が完了するまで待つ
+		while (!mine.isAuthLogin)// until signed in (the select screen signs in before it asks)
 		{
 			yield return 0;
 		}
