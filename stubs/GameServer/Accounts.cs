@@ -380,15 +380,16 @@ namespace GameServer
 			return true;
 		}
 
-		/// <summary>Character slots of the account, and how many it uses.</summary>
+		/// <summary>Character slots of an account.</summary>
 		public int Slots
 		{
 			get { return slots; }
 		}
 
-		public int Count(string account)
+		/// <summary>The account's characters.</summary>
+		public List<Character> Kept(string account)
 		{
-			return CharactersOf(account).Count;
+			return CharactersOf(account);
 		}
 
 		/// <summary>Renames the character everywhere it is listed, keeping the name it had.</summary>

@@ -1,8 +1,9 @@
 // Stands in for the game server's answers around the title and the login beyond the character list (LocalGameServer,
 // region Title): a field has two channels and a character enters the one it asks for; the first login of a day
 // gives the daily login bonus (the day's item of the shipped constant EVERYDAY_LOGIN_BONUS, into the bag); an
-// account's deleted characters are listed and one is restored into a free slot for a restoration item; a name
-// changes for a name-change item, and the names a character had are listed.
+// account's deleted characters are listed and one is restored into a free slot for a restoration item, which a
+// deletion hands the account's other characters; a name changes for a name-change item, and the names a character
+// had are listed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,7 +72,7 @@ namespace GameServer
 				}).ToArray();
 				list.characterNum = gone.Count;
 				list.characterMax = accounts.Slots;
-				list.characterEnableNum = accounts.Count(account);
+				list.characterEnableNum = accounts.Kept(account).Count;
 				break;
 			case ChangeNameGetHistoryResponse history:
 				Accounts.Character named = accounts.Find(((ChangeNameGetHistoryRequest)request).charNo) ?? Me;
@@ -82,6 +83,17 @@ namespace GameServer
 
 			switch (request)
 			{
+			case CharaDelRequest deleting:
+				// The account's other characters get the ticket that brings a deleted one back.
+				ItemElement ticket = Array.Find(accounts.items.elements, e => e != null && e.isRestorationCharaItem);
+				foreach (Accounts.Character kept in accounts.Kept(account))
+				{
+					if (kept.No != deleting.playerNo && ticket != null)
+					{
+						accounts.Give(Bag(kept), ticket.itemNo, 1);
+					}
+				}
+				break;
 			case DeleteChrResurrectionRequest restore:
 				bool restored = HasItem(restore.SelectItemUniqueId, e => e.isRestorationCharaItem) && accounts.Restore(account, restore.PlayerNo);
 				if (restored)
