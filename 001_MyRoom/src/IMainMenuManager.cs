@@ -320,6 +320,7 @@ public abstract class IMainMenuManager : UiPanelControl
 					{
 						//ステータスManagerの作成
 						m_NowManagerObj = UnityEngine.Object.Instantiate((GameObject)Resources.Load(""));
+						m_NowManagerObj.GetComponent<StatusWindowManager>();
 						HelpBookManager.m_inst.HelpUpdateMessage(4);
 					}
 					break;
@@ -331,6 +332,7 @@ public abstract class IMainMenuManager : UiPanelControl
 					{
 						//プロフィールManagerの作成
 						m_NowManagerObj = CommonApi.CreateUi("MainMenu", "");
+						m_NowManagerObj.GetComponent<ProfileWindow>();
 					}
 					break;
 				}
@@ -341,6 +343,7 @@ public abstract class IMainMenuManager : UiPanelControl
 					{
 						//スキルManagerの作成
 						m_NowManagerObj = UnityEngine.Object.Instantiate((GameObject)Resources.Load(""));
+						m_NowManagerObj.GetComponent<SkillWindowManager>();
 						HelpBookManager.m_inst.HelpUpdateMessage(5);
 					}
 					break;

@@ -201,9 +201,8 @@ public class ProfileWindow : UiPanelControl
 		// so every close path must go through SaveProfile.
 		UIManager.MainUIVisible = false;
 
-		// Depends on an object with this exact clone name existing in the scene when the window is
-		// created.
-		m_MyPlayerNo = GameObject.Find("FieldPlayer(Clone)").GetComponent<FieldPlayer>().playerNo;
+		// Depends on the player's own object existing in the scene when the window is created.
+		m_MyPlayerNo = GameObject.Find(SceneManager.MY_PLAYER_NAME).GetComponent<FieldPlayer>().playerNo;
 		List<GameObject> focusList = new List<GameObject>();
 		focusList.Add(m_IntroductionInput.gameObject);
 		focusList.Add(m_CloseButton);

@@ -248,7 +248,7 @@ public class SkillWindowManager : MonoBehaviour
 
 			SkillItemElement ownedData = dataSkillItemData.find(baseSkillItemNo);
 
-			if (baseData != null)
+			if (ownedData != null)
 			{
 				// Learned means an owned skill in the same tree at the same or a higher level.
 				if (dataSkillItemData.CompareSkill_Node(baseData.skill_item_no, ownedData.skill_item_no) == true)

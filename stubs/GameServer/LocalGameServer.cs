@@ -211,6 +211,7 @@ namespace GameServer
 		private IEnumerable<object> AnswerState(object request, object reply)
 		{
 			AnswerItems(request, reply);
+			AnswerGrowth(request, reply);
 			if (reply is CommandPacket command)
 			{
 				AnswerCommand(request, command);

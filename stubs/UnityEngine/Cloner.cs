@@ -158,6 +158,12 @@ namespace UnityEngine
 					return arr;
 			}
 			Type type = value.GetType();
+			if (type.IsValueType && Placeholders.IsSerializableData(type) && depth <= 7)
+			{
+				// A serializable struct (a boxed copy): its references pointed at the clones as well.
+				CopyFields(value, value, map, depth + 1);
+				return value;
+			}
 			if (type.IsValueType || depth > 7)
 			{
 				return value;

@@ -178,6 +178,7 @@ namespace UnityEngine
 				{
 					SkinnedMeshRenderer skin = AddComponent<SkinnedMeshRenderer>();
 					skin.sharedMesh = new Mesh { name = name };
+					skin.sharedMaterial = (Material)Placeholders.Asset(typeof(Material), name);
 					return skin;
 				}
 				if (typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)

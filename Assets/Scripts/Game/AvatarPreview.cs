@@ -49,10 +49,10 @@ public class AvatarPreview : MonoBehaviour
 
 	public GameObject resetButton { get { return m_ResetButton; } }
 
-	/// <summary>The model has been built and is shown.</summary>
+	/// <summary>No model is being built: none was asked for yet, or the last one is shown.</summary>
 	public bool ModelLoadEnd
 	{
-		get { return m_previewObj != null && !m_previewObj.isLoading; }
+		get { return m_previewObj == null || !m_previewObj.isLoading; }
 	}
 
 	/// <summary>Shows or hides the model without destroying it.</summary>

@@ -96,8 +96,8 @@ public static class GlobalProcessCaller
 
 	/// <summary>
 	/// Shows the NPC's message (when it has one) and waits for the player to close it, then
-	/// opens the NPC's function and waits until its window is closed. The popup flag set by the
-	/// tap is cleared at the end, so the next NPC can be talked to.
+	/// opens the NPC's function and waits until its window is closed. The popup flag and the
+	/// invalid play the tap set are cleared at the end, so the next NPC can be talked to.
 	/// </summary>
 	public static IEnumerator NPCMessageTask(string message, NPCElement npcElement, GameObject npcObject)
 	{
@@ -122,6 +122,7 @@ public static class GlobalProcessCaller
 		finally
 		{
 			ExtensionPopManager.overlayPopup = false;
+			SceneManager.invalidGamePlay = false;
 		}
 	}
 

@@ -17,7 +17,7 @@ public class SkillBoostInfoResponsePacket : ResponsePacket
 	public SKILLBOOST_STATE SkillBoostState;
 	public float RemainingEnableTime;
 	public float RemainingCoolTime;
-	public List<int> SkillNoList;
+	public List<int> SkillNoList = new List<int>();
 	public float EnableTime;
 	public float CoolTime;
 

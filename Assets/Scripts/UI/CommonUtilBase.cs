@@ -122,11 +122,17 @@ public class CommonUtilBase
 		connectDialog = null;
 	}
 
-	/// <summary>Sets obj and everything under it active or inactive.</summary>
+	/// <summary>
+	/// Shows obj and everything under it, or hides obj: what is under it keeps its own state and is hidden with
+	/// it, so that showing obj alone again shows it as it was.
+	/// </summary>
 	public static void SetActiveRecursively(GameObject obj, bool state)
 	{
 		obj.SetActive(state);
-		SetChildActiveRecursively(obj, state);
+		if (state)
+		{
+			SetChildActiveRecursively(obj, state);
+		}
 	}
 
 	/// <summary>Sets everything under obj, but not obj itself, active or inactive.</summary>

@@ -1,5 +1,5 @@
 /// <summary>One extra buff (course effect) on the character and how long it lasts.</summary>
-public class BuffExInfo
+public struct BuffExInfo
 {
 	public int id;
 	public int item_no;

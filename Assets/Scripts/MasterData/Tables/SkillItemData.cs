@@ -10,11 +10,11 @@ public class SkillItemData : MasterTable<SkillItemData, SkillItemElement>
 	{
 		return Array.Find(elements, e => e.trigger == (int)trigger);
 	}
-	/// <summary>Level one of the skill's line (rows of a line share base_skill_item_no; level in skill_lv).</summary>
+	/// <summary>Level one of the skill's line (rows of a line share base_skill_item_no; level in skill_level).</summary>
 	public SkillItemElement GetLevelOneSkill(long skillItemNo)
 	{
 		SkillItemElement skill = find(skillItemNo);
-		return skill == null ? null : Array.Find(elements, row => row.base_skill_item_no == skill.base_skill_item_no && row.skill_lv == 1);
+		return skill == null ? null : Array.Find(elements, row => row.base_skill_item_no == skill.base_skill_item_no && row.skill_level == 1);
 	}
 
 	/// <summary>Whether two skills sit on the same skill tree node (same base_skill_item_no).</summary>
@@ -73,7 +73,6 @@ public class SkillItemElement
 	}
 
 	public int base_skill_item_no;
-	public int skill_lv;
 	public bool IsActiveSkill;
 	public bool IsDefaultSKill;
 	public int SetSendData;
