@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
@@ -62,13 +63,43 @@ public class JobsGrowthTests : ServerFixture
 		Assert.Equal(16, after);
 	}
 
-	[Fact]
-	public void AchievementGainHandsOverTheServersReply()
+	static void ListUpdate(AchievementManager manager)
 	{
-		AchieveGainResponsePacket reply = null;
-		CommonApi.AchieveGainStart(r => reply = r, 7, true);
-		RunUntil(() => reply != null);
-		Assert.Equal(ServerApiResult.Success, reply.result);
+		bool done = false;
+		manager.StartCoroutine(Then(manager.ListUpdate(), () => done = true));
+		RunUntil(() => done);
+	}
+
+	static IEnumerator Then(IEnumerator task, Action next)
+	{
+		yield return task;
+		next();
+	}
+
+	[Fact]
+	public void AReachedAchievementIsListedClearedAndItsRewardIsTakenOnce()
+	{
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { });
+		while (load.MoveNext())
+		{
+		}
+		AchievementManager manager = new GameObject("AchievementManager").AddComponent<AchievementManager>();
+		Func<AchievementManager.AchievementInfo> newcomer = () => manager.GetAchievementInfoList("Growth").Find(a => a.element.name == "Newcomer");
+		ListUpdate(manager);
+		Assert.True(newcomer().isClear);
+		Assert.False(newcomer().clearInfo.Value.gained);
+		AchieveGainResponsePacket first = null, second = null;
+		CommonApi.AchieveGainStart(r => first = r, newcomer().element.achive_no);
+		RunUntil(() => first != null);
+		CommonApi.AchieveGainStart(r => second = r, newcomer().element.achive_no);
+		RunUntil(() => second != null);
+		ListUpdate(manager);
+		UnityEngine.Object.DestroyImmediate(manager.gameObject);
+
+		Assert.Equal(ServerApiResult.Success, first.result);
+		Assert.Equal(ServerApiResult.AchieveNotClear, second.result);
+		Assert.True(newcomer().clearInfo.Value.gained);
 	}
 
 	[Fact]

@@ -216,9 +216,9 @@ public class AchievementCategoryMenu : UiPanelControl
 	{
 		m_SelectCategoryName = cat_name;
 		UpdateActiveGoogleAchieveButton();
-		// The menu hides while the detail window is open; OK closes this menu, CANCEL reloads the
-		// list from the server, and choosing another category only rebuilds the bars from the data
-		// already held.
+		// The menu hides while the detail window is open; OK closes this menu, Close (the list's
+		// back button) reloads the list from the server, and choosing another category only
+		// rebuilds the bars from the data already held.
 		base.gameObject.SetActive(value: false);
 		return AchievementResult.Create(delegate(GameConstants.WindowResult res)
 		{
@@ -226,7 +226,7 @@ public class AchievementCategoryMenu : UiPanelControl
 			{
 				Close();
 			}
-			else if (res == GameConstants.WindowResult.CANCEL)
+			else if (res == GameConstants.WindowResult.Close)
 			{
 				base.gameObject.SetActive(value: true);
 				UpdateActiveGoogleAchieveButton();

@@ -119,9 +119,8 @@ public sealed partial class QuestUtil : QuestUtilBase
     {
         if (QuestOrderCategoryMenu.instance == null)
         {
-            // The menu component sits on the UI root object, so opening the menu initialises that
-            // root rather than creating a new object.
-            GameObject uiroot = GameObject.Find(GameConstants.UI_ROOT_PATH);
+            // The menu is a window of its own under the UI root (its Awake sets the instance).
+            GameObject uiroot = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "prefab/ui/Menu/QuestOrderCategoryMenu");
             QuestOrderCategoryMenu scpt = uiroot.GetComponent<QuestOrderCategoryMenu>();
             // Set before InitStart so the menu is configured in debug mode or not before it
             // starts.

@@ -216,6 +216,7 @@ namespace GameServer
 				AnswerCommand(request, command);
 			}
 			AnswerQuest(request, reply);
+			AnswerMarket(request, reply);
 			return AnswerSocial(request, reply) ? new[] { reply } : new object[0];
 		}
 

@@ -161,6 +161,11 @@ public class UICamera : MonoBehaviour
 				return c.gameObject;
 			}
 			uGui |= t.gameObject.GetComponents<UnityEngine.EventSystems.IEventSystemHandler>().Length > 0;
+			// A button whose collider is turned off takes no touch (the window behind it does).
+			if (t == target.transform && t.gameObject.GetComponents<Collider>().Length > 0)
+			{
+				return null;
+			}
 		}
 		if (target != null && !uGui)
 		{

@@ -3,6 +3,7 @@
 /// </summary>
 public static class GameObjectID
 {
-	public const string CLOSE_BUTTON_NAME = "CloseButton";
+	/// <summary>The close button of a list window (the NPC shop list finds it at Thumb_YesNo/Button_No).</summary>
+	public const string CLOSE_BUTTON_NAME = "Button_No";
 	public const string BUTTON_HELPBOOK = "HelpBookButton";
 }

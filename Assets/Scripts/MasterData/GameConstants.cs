@@ -85,7 +85,6 @@ public static class GameConstants
 		Reopen,
 		RetryButton,
 		Return,
-		RewardOk,
 		SUCCESS,
 		SelectCancel,
 		SelectNo,
@@ -118,6 +117,8 @@ public static class GameConstants
 		Yes,
 		/// <summary>OK, with nothing in the caller to refresh.</summary>
 		RESULT_OK_NO_REFRESH,
+		/// <summary>A reward taken: the caller reloads, as on Decide (AchievementCategory, AchievementResult).</summary>
+		RewardOk = Decide,
 	}
 
 	/// <summary>Sides of a match.</summary>

@@ -1,0 +1,115 @@
+// Stands in for the game server's achievements, quests and market: what a character has reached is judged from what
+// the stand-in keeps of it (level, money, friends, cleared quests) against the shipped achievement table, and a
+// reward is given once; quests accepted are listed until finished.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Runtime.CompilerServices;
+
+namespace GameServer
+{
+	internal partial class Session
+	{
+		/// <summary>What a character has done here beyond Accounts: achievements whose reward it took.</summary>
+		private class Deeds
+		{
+			public readonly HashSet<int> gained = new HashSet<int>();
+		}
+
+		private static readonly ConditionalWeakTable<Accounts.Character, Deeds> deeds = new ConditionalWeakTable<Accounts.Character, Deeds>();
+		private static readonly AchievementData achievements = Table<AchievementData>("glo_Achievement");
+
+		/// <summary>A table of the shipped master data (Assets/Resources/Data), empty when it is missing.</summary>
+		private static T Table<T>(string name) where T : IMasterTable, new()
+		{
+			T table = new T();
+			string file = Path.Combine(Path.GetDirectoryName(LocalWebServer.FindServerFolder()), "Data", name + ".bytes");
+			if (File.Exists(file))
+			{
+				byte[] bytes = File.ReadAllBytes(file);
+				table.create(bytes, bytes.Length);
+			}
+			return table;
+		}
+
+		private void AnswerMarket(object request, object reply)
+		{
+			Accounts.Character me = Me;
+			Deeds mine = deeds.GetOrCreateValue(me);
+			switch (reply)
+			{
+			case AchieveStatusListResponsePacket status:
+				status.achieve_status = Array.ConvertAll(achievements.elements, a => new AchieveStatus { achive_no = a.achive_no, value_a = Reached(me, a) });
+				break;
+			case AchieveClearListResponsePacket clear:
+				List<AchieveClearInfo> cleared = new List<AchieveClearInfo>();
+				foreach (AchievementElement a in achievements.elements)
+				{
+					if (Cleared(me, a))
+					{
+						cleared.Add(new AchieveClearInfo { achive_no = a.achive_no, gained = mine.gained.Contains(a.achive_no), isEnable = true });
+					}
+				}
+				clear.achieve_clear_info = cleared.ToArray();
+				break;
+			case AchieveGainResponsePacket gain:
+				int no = request is AchieveGainRequestPacket asked ? asked.achieve_id : ((AchieveGainRequest)request).achieveId;
+				AchievementElement achievement = achievements.find(no);
+				gain.result = achievement == null || !Cleared(me, achievement) || mine.gained.Contains(no) ? ServerApiResult.AchieveNotClear : ServerApiResult.Success;
+				if (gain.result == ServerApiResult.Success)
+				{
+					mine.gained.Add(no);
+					Reward(me, achievement);
+				}
+				break;
+			case AchieveGainAllResponsePacket all:
+				foreach (AchievementElement a in achievements.elements)
+				{
+					if (Cleared(me, a) && mine.gained.Add(a.achive_no))
+					{
+						Reward(me, a);
+						all.gain_money += a.reward_money;
+						all.gain_exp += a.reward_exp;
+					}
+				}
+				all.gain_itemS = new MinimumItemInfo[0];
+				break;
+			}
+		}
+
+		/// <summary>The achievement's money and items go to the character (its bag).</summary>
+		private void Reward(Accounts.Character me, AchievementElement achievement)
+		{
+			me.money += achievement.reward_money;
+			foreach (AchievementElement.RewardItemInfo item in achievement.rewardItems ?? new AchievementElement.RewardItemInfo[0])
+			{
+				accounts.Give(Bag(me), item.item_no, item.item_num);
+			}
+		}
+
+		/// <summary>How far the character has come towards the achievement (the kinds the stand-in keeps), else 0.</summary>
+		private static long Reached(Accounts.Character me, AchievementElement achievement)
+		{
+			switch ((AchieveType)achievement.kind)
+			{
+			case AchieveType.ReachLevelOfPlayer:
+				return me.info.inLv;
+			case AchieveType.HasMoney:
+				return me.money;
+			case AchieveType.QuestClear:
+				return me.clearedQuests.Count;
+			case AchieveType.MyFriendCheck:
+				return me.friends.Count;
+			}
+			return 0;
+		}
+
+		private static bool Cleared(Accounts.Character me, AchievementElement achievement)
+		{
+			long goal;
+			return achievement.value != null && achievement.value.Length > 0 && long.TryParse(achievement.value[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out goal)
+				&& Reached(me, achievement) >= goal && Reached(me, achievement) > 0;
+		}
+	}
+}
