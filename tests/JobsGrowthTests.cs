@@ -63,6 +63,15 @@ public class JobsGrowthTests : ServerFixture
 		Assert.Equal(16, after);
 	}
 
+	static void LoadTables()
+	{
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { });
+		while (load.MoveNext())
+		{
+		}
+	}
+
 	static void ListUpdate(AchievementManager manager)
 	{
 		bool done = false;
@@ -79,11 +88,7 @@ public class JobsGrowthTests : ServerFixture
 	[Fact]
 	public void AReachedAchievementIsListedClearedAndItsRewardIsTakenOnce()
 	{
-		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
-		IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { });
-		while (load.MoveNext())
-		{
-		}
+		LoadTables();
 		AchievementManager manager = new GameObject("AchievementManager").AddComponent<AchievementManager>();
 		Func<AchievementManager.AchievementInfo> newcomer = () => manager.GetAchievementInfoList("Growth").Find(a => a.element.name == "Newcomer");
 		ListUpdate(manager);
@@ -103,12 +108,18 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
-	public void CollectBookAnalysisDeliversTheDetail()
+	public void TheMonsterBookOpensTheMonstersWhoseDropsTheCharacterHolds()
 	{
-		CollectBookAnalyzeResponse.Info detail = null;
-		CommonApi.CollectBookAnalyze(d => detail = d, 5001L);
-		RunUntil(() => detail != null);
-		Assert.Equal(ServerApiResult.Success, detail.result);
+		LoadTables();
+		MobBook.MobListAcquisiton book = new MobBook.MobListAcquisiton();
+		bool done = false;
+		book.UpdateStart(() => done = true);
+		RunUntil(() => done);
+
+		// A new character's bag holds the slime's first drop (Healing Potion) and none of the second.
+		MobBook.MobBar.BarMetaData slime = Array.Find(book.mobs, m => m.monster_id == 9001);
+		Assert.True(slime.is_opened);
+		Assert.Equal(new[] { 2001 }, slime.drop_items);
 	}
 
 	[Fact]

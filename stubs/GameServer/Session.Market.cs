@@ -1,6 +1,6 @@
-// Stands in for the game server's achievements, quests and market: what a character has reached is judged from what
-// the stand-in keeps of it (level, money, friends, cleared quests) against the shipped achievement table, and a
-// reward is given once; quests accepted are listed until finished.
+// Stands in for the game server's achievements, books, quests and market: what a character has reached is judged
+// from what the stand-in keeps of it (level, money, friends, cleared quests) against the shipped achievement table,
+// and a reward is given once; the monster book holds the monsters whose drops the character has.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,6 +19,8 @@ namespace GameServer
 
 		private static readonly ConditionalWeakTable<Accounts.Character, Deeds> deeds = new ConditionalWeakTable<Accounts.Character, Deeds>();
 		private static readonly AchievementData achievements = Table<AchievementData>("glo_Achievement");
+		private static readonly MonsterCollectsData bookMonsters = Table<MonsterCollectsData>("glo_MonsterCollectsData");
+		private static readonly MonsterDropTable drops = Table<MonsterDropTable>("glo_MonsterDropTable");
 
 		/// <summary>A table of the shipped master data (Assets/Resources/Data), empty when it is missing.</summary>
 		private static T Table<T>(string name) where T : IMasterTable, new()
@@ -74,6 +76,24 @@ namespace GameServer
 					}
 				}
 				all.gain_itemS = new MinimumItemInfo[0];
+				break;
+			case MobBookListGetResponse book:
+				// A page of the book: each monster with each of its drops the character holds.
+				MobBookListGetRequest page = (MobBookListGetRequest)request;
+				List<MobBookListGetResponse.MobInfo> registered = new List<MobBookListGetResponse.MobInfo>();
+				foreach (MonsterCollectsElement monster in bookMonsters.elements)
+				{
+					MonsterDropElement drop = drops.find(monster.monster_no);
+					foreach (int item in drop == null ? new int[0] : new[] { drop.item_id1, drop.item_id2, drop.item_id3, drop.item_id4, drop.item_id5, drop.item_id6 })
+					{
+						if (item != 0 && Bag(me).Exists(b => b.itemNo == item))
+						{
+							registered.Add(new MobBookListGetResponse.MobInfo { mob_no = monster.monster_no, item_no = item });
+						}
+					}
+				}
+				int from = Math.Min(page.value1, registered.Count);
+				book.PlayerList = new MobBookListGetResponse.MobBookListData { list = registered.GetRange(from, Math.Min(page.value2, registered.Count - from)).ToArray() };
 				break;
 			}
 		}

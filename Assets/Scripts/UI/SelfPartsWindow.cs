@@ -49,6 +49,15 @@ public class SelfPartsWindow : MonoBehaviour
 		StartCoroutine(EquipPutOnTask(ret, item, bagItems, point));
 	}
 
+	/// <summary>
+	/// Runs a listing for its caller: the window is hidden while the bag and storage are listed
+	/// (CommonUtil.GetBagAndGarageItemList), so the work runs on the game's coroutine host.
+	/// </summary>
+	public new Coroutine StartCoroutine(IEnumerator routine)
+	{
+		return CommonUtilBase.StartCoroutine(routine);
+	}
+
 	IEnumerator EquipPutOnTask(Action<EquipPutOnResponsePacket> ret, InventoryListResponsePacket.Bag item, InventoryListResponsePacket.Bag[] bagItems, EquipPutOnRequestPacket.EquipPoint? point)
 	{
 		yield return CommonUtil.AllowedToDuplicateEquip(item, bagItems, ret, point, null);
