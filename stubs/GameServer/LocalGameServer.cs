@@ -218,6 +218,7 @@ namespace GameServer
 			}
 			AnswerQuest(request, reply);
 			AnswerPvp(request, reply);
+			AnswerMarket(request, reply);
 			return AnswerSocial(request, reply) ? new[] { reply } : new object[0];
 		}
 
