@@ -211,12 +211,14 @@ namespace GameServer
 		private IEnumerable<object> AnswerState(object request, object reply)
 		{
 			AnswerItems(request, reply);
+			AnswerGrowth(request, reply);
 			if (reply is CommandPacket command)
 			{
 				AnswerCommand(request, command);
 			}
 			AnswerQuest(request, reply);
 			AnswerPvp(request, reply);
+			AnswerMarket(request, reply);
 			return AnswerSocial(request, reply) ? new[] { reply } : new object[0];
 		}
 
