@@ -361,6 +361,7 @@ public partial class CommonUtil : CommonApiBase
     /**シリアルコードを入力してゲームの特殊コードとして利用する */
     public static IEnumerator SerialCodeInputTask()
     {
+        yield return SerialCodeInputPage.Input();
         UIUtil.LoadingWindowActivate(0);
 
         string serialcode = SerialCodeInputPage.code;

@@ -7,7 +7,8 @@
 // review, the version current, no browser page to open, access allowed. The sign-in service (the paths of
 // com.GarnorexAuth: game/register, game/login, game/sendVerifyCode, getAuth/<user>, getAsoid/<token>)
 // signs in any phone number and password, with the client's own AESHelper for the enciphered data. The player web
-// API (api/serialcode, api/player_status) knows no serial code: a code is not taken and the player has used none.
+// API takes a serial code of the form XXXX-XXXX-XXXX-XXXX (letters and digits) up to three times (api/serialcode,
+// check=1 only checks) and lists the codes taken with the uses each had before its last (api/player_status).
 // The gacha web (payment/api/v1/gacha/status, /auth) is open and has signed in the account its sign-in service
 // signed in last (it keeps no session of its own); billing stays unpaid.
 using System;
@@ -27,6 +28,9 @@ namespace GameServer
 		private string serverFolder;
 		private readonly ConcurrentDictionary<string, string> tokenUsers = new ConcurrentDictionary<string, string>();
 		private string lastUser = "";
+		/// <summary>The serial codes taken, and how often.</summary>
+		private readonly ConcurrentDictionary<string, int> serialCodes = new ConcurrentDictionary<string, int>();
+		private const int serialCodeUses = 3;
 
 		public int Port { get; private set; }
 
@@ -102,7 +106,7 @@ namespace GameServer
 			string json;
 			try
 			{
-				json = WebApi(path) ?? Gacha(path) ?? SignIn(path, context.Request);
+				json = SerialCode(path, context.Request) ?? WebApi(path) ?? Gacha(path) ?? SignIn(path, context.Request);
 			}
 			catch (FormatException)
 			{
@@ -170,14 +174,44 @@ namespace GameServer
 				case "":
 					// Access allowed.
 					return "{\"data\":true}";
-				case "api/serialcode":
-					// No code is registered: none is taken.
-					return "{\"code\":\"\"}";
-				case "api/player_status":
-					return "{\"serial_codes\":[]}";
 				default:
 					return null;
 			}
+		}
+
+		/// <summary>The serial code answers: the code taken (a code not of the form, or used up, is not found); the codes taken.</summary>
+		private string SerialCode(string path, HttpListenerRequest request)
+		{
+			if (path == "api/player_status")
+			{
+				List<object> codes = new List<object>();
+				foreach (KeyValuePair<string, int> taken in serialCodes)
+				{
+					codes.Add(new Dictionary<string, object> { { "code", taken.Key }, { "use_number", serialCodeUses - taken.Value + 1 } });
+				}
+				return MiniJSON.Json.Serialize(new Dictionary<string, object> { { "serial_codes", codes } });
+			}
+			if (path != "api/serialcode")
+			{
+				return null;
+			}
+			string body;
+			using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+			{
+				body = reader.ReadToEnd();
+			}
+			System.Collections.Specialized.NameValueCollection form = System.Web.HttpUtility.ParseQueryString(body);
+			string code = (form["code"] ?? "").ToUpperInvariant();
+			serialCodes.TryGetValue(code, out int used);
+			if (!System.Text.RegularExpressions.Regex.IsMatch(code, "^[A-Z0-9]{4}(-[A-Z0-9]{4}){3}$") || used >= serialCodeUses)
+			{
+				return null;
+			}
+			if (form["check"] != "1")
+			{
+				serialCodes[code] = used + 1;
+			}
+			return MiniJSON.Json.Serialize(new Dictionary<string, object> { { "code", code } });
 		}
 
 		/// <summary>The gacha web's answers (WEBAPI replies); null for a path that is not its own.</summary>

@@ -179,13 +179,36 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		readonly Dictionary<string, object> fields = new Dictionary<string, object>();
+		readonly string className;
+		// The object the device's web view plugin calls back (its Initialize names it).
+		string callbackObject;
 
 		public AndroidJavaObject(string className, params object[] args)
 		{
+			this.className = className;
 		}
 
+		// Of the device's classes, the web view plugin (WebViewAndroid) stands in here: it has no page to show, so a page
+		// made visible is closed, as a user closes it: the next frame tells the object that Initialize named.
 		public void Call(string methodName, params object[] args)
 		{
+			if (className == null || !className.EndsWith(".WebViewPlugin"))
+			{
+				return;
+			}
+			if (methodName == "Initialize")
+			{
+				callbackObject = (string)args[0];
+			}
+			else if (methodName == "LoadURL" || methodName == "PostURL")
+			{
+				Debug.Log("web view: " + args[0]);
+			}
+			else if (methodName == "SetVisibility" && (bool)args[0])
+			{
+				string name = callbackObject;
+				System.Threading.SynchronizationContext.Current?.Post(_ => GameObject.Find(name)?.SendMessage("OnWebviewClose", string.Empty, SendMessageOptions.DontRequireReceiver), null);
+			}
 		}
 
 		public T Call<T>(string methodName, params object[] args) => default(T);
