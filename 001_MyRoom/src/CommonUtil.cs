@@ -56,6 +56,7 @@ public partial class CommonUtil : CommonApiBase
     /**全キャッシュを削除して終了*/
     public static IEnumerator AppQuitAfterCacheDelete()
     {
+        CleanCache();
         // The half-second wait lets the current frame's work finish before the application quits.
         WaitForSeconds wait = new WaitForSeconds(0.5f);
         yield return wait;
