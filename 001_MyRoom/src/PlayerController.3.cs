@@ -76,6 +76,7 @@ public partial class PlayerController : FieldPlayerController
 			}
 
 			WalkByInput ();
+			SkillByInput ();
 		}
 
 		// Only one of the two flags is cleared per frame, and the dead case is checked first.

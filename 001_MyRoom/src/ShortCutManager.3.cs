@@ -466,7 +466,7 @@ public partial class ShortCutManager : MonoBehaviour
 		{
 			shortCutButtons[i1 - start].DataReset();
 		}
-		yield return null;
+		yield return ShortCutChange(EqListPacket,ItemList);
 	}
 
 	//! ショートカットボタンの初期化

@@ -334,10 +334,9 @@ public class StatusBarModern : StatusBar
 		// 持っている効果アイコンを全部破棄
 		foreach (BuffIcon a in effectList)
 		{
-			// The list itself is not cleared here; the stale entries compare equal to null
-			// afterwards.
 			DestroyImmediate(a.obj, true);
 		}
+		effectList.Clear();
 		
 		// アイコン数
 		effectCount = 0;

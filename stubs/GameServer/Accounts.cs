@@ -307,6 +307,9 @@ namespace GameServer
 		/// </summary>
 		public Character Entered(string account, int playerNo)
 		{
+			int last;
+			// A login after a field change names no character: it goes on with the one last logged in.
+			playerNo = playerNo == 0 && lastLogin.TryGetValue(account, out last) ? last : playerNo;
 			Character character = CharactersOf(account).Find(c => c.No == playerNo);
 			if (character != null)
 			{

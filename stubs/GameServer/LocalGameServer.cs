@@ -205,11 +205,17 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// What a reply says beyond its copied fields: the store it lists, what the request changed, the values a
+		/// What a reply says beyond its copied fields (a question about a monster's seat is answered about the monster,
+		/// Session.Field.cs): the store it lists, what the request changed, the values a
 		/// command's caller reads. Empty when the reply waits for another character's answer.
 		/// </summary>
 		private IEnumerable<object> AnswerState(object request, object reply)
 		{
+			object mob = MobInfo(request);
+			if (mob != null)
+			{
+				return new[] { mob };
+			}
 			AnswerItems(request, reply);
 			if (reply is CommandPacket command)
 			{

@@ -19,6 +19,7 @@ namespace GameServer
 		private void Pushes(object request)
 		{
 			Accounts.Character me = Me;
+			FieldPushes(request);
 			switch (request)
 			{
 			case CommandRequestPacket command:

@@ -130,7 +130,10 @@ public class ShortCutTouchButtonController : TouchButtonController
 		m_CallWhenSelected = method_name;
 	}
 
-	/// <summary>Reports the release of a usable slot to the receiver.</summary>
+	/// <summary>
+	/// Reports the release of a usable slot to the receiver (the shortcut registration while it is open); else an
+	/// item slot uses its item, once no item of the bar is being used (the player reads the skill slots' releases).
+	/// </summary>
 	public void ButtonReleaseExec()
 	{
 		bool canceled = CancelFlag;
@@ -143,6 +146,11 @@ public class ShortCutTouchButtonController : TouchButtonController
 		if (m_EventReceiver != null)
 		{
 			m_EventReceiver.SendMessage(m_CallWhenSelected, (object)m_ButtonType, SendMessageOptions.DontRequireReceiver);
+		}
+		else if (ShortCutKind == ShortcutKind.Item && ItemInfo != null && !UsedFlag)
+		{
+			ShortCutManager.m_inst.AllItemUseFlag(true);
+			ShortCutManager.m_inst.StartCoroutine(ShortCutManager.m_inst.ShortCutItemUse(this));
 		}
 	}
 

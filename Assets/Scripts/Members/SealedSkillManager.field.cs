@@ -11,6 +11,6 @@ public partial class SealedSkillManager
 	{
 		int no;
 		SkillItemElement item = int.TryParse(skill_item_no, out no) ? GlobalResources.GLOBAL_RESOURCES.skillItemData.find(no) : null;
-		return item != null ? new ShortCutManager.SkillData(new SkillInstance(item)) : null;
+		return item != null ? new ShortCutManager.SkillData(no) : null;
 	}
 }

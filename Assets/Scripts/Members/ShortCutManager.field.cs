@@ -2,16 +2,10 @@ using System.Collections;
 
 public partial class ShortCutManager
 {
-	/// <summary>Once the scene is ready: fetches the equipment list and shows it on the shortcut buttons.</summary>
+	/// <summary>Once the scene is ready: fetches the bag and the equipment list and shows the slots on the shortcut buttons.</summary>
 	private void LoadEquipShortCut()
 	{
-		StartCoroutine(LoadEquipShortCutTask());
-	}
-
-	private IEnumerator LoadEquipShortCutTask()
-	{
-		yield return StartCoroutine(EquipmentListPacket());
-		ShortCutButtonUpdate(m_EqListPacket, m_ItemList);
+		StartCoroutine(ShortCutDataEquip());
 	}
 
 	/// <summary>True while a skill creation started from a shortcut (CreateMaterialCheckTask) is being processed.</summary>
@@ -34,7 +28,7 @@ public partial class ShortCutManager
 		{
 		}
 
-		public ItemData(long unique_id) : base(unique_id)
+		public ItemData(ItemInfo info) : base(info)
 		{
 		}
 	}
@@ -51,9 +45,10 @@ public partial class ShortCutManager
 		}
 	}
 
+	/// <summary>A skill slot with the skill's info (its icon), as a slot the player set holds it.</summary>
 	public class SkillData : SkillShortcutData
 	{
-		public SkillData(SkillInstance skill) : base(skill)
+		public SkillData(int skill_item_no) : base(skill_item_no)
 		{
 		}
 	}
@@ -72,7 +67,7 @@ public static class ShortcutMasterData
 	public static ShortCutManager.ItemData GetData(this ItemData table, string unique_id)
 	{
 		long id;
-		return long.TryParse(unique_id, out id) ? new ShortCutManager.ItemData(id) : null;
+		return long.TryParse(unique_id, out id) ? new ShortCutManager.ItemData(new ItemInfo(id, 0, 0)) : null;
 	}
 
 	public static ShortCutManager.EquipmentData GetData(this EquipmentData table, string unique_id)

@@ -55,21 +55,22 @@ public class SkillItemElement
 		DualValinsAndMagic,
 	}
 
+	/// <summary>What starts a skill; the special slots' triggers are the numbers SpecialShortcutData reads (7 attack, 8 jump, 9 step, 11 boost).</summary>
 	public enum SkillTrigger
 	{
 		ACTIVE,
 		Active,
 		ActiveMaster,
-		AtkCombo3,
 		Attack,
 		FixedAttack,
-		HikoukiWait,
-		JumpAtk,
 		Passive,
 		Reinforce,
-		Shot,
-		ShotByAll,
-		SkillBoost,
+		AtkCombo3 = 7,
+		JumpAtk = 8,
+		HikoukiWait = 9,
+		Shot = 10,
+		SkillBoost = 11,
+		ShotByAll = 12,
 	}
 
 	public int base_skill_item_no;
