@@ -336,6 +336,7 @@ public class StatusBarModern : StatusBar
 		{
 			DestroyImmediate(a.obj, true);
 		}
+		// The destroyed icons leave the list (the next icon lays out the listed ones).
 		effectList.Clear();
 		
 		// アイコン数

@@ -6,7 +6,6 @@
 // falls dead.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 namespace GameServer
@@ -34,18 +33,6 @@ namespace GameServer
 
 		private readonly List<Mob> mobs = new List<Mob>();
 		private DateTime nextMobReport;
-
-		private static T Table<T>(string name) where T : IMasterTable, new()
-		{
-			T table = new T();
-			string file = Path.Combine(Path.GetDirectoryName(LocalWebServer.FindServerFolder()), "Data", name + ".bytes");
-			if (File.Exists(file))
-			{
-				byte[] bytes = File.ReadAllBytes(file);
-				table.create(bytes, bytes.Length);
-			}
-			return table;
-		}
 
 		/// <summary>What a field request implies, after its reply.</summary>
 		private void FieldPushes(object request)
