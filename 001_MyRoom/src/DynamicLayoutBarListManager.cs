@@ -74,13 +74,14 @@ public class DynamicLayoutBarListManager : BarListManager
 
 		// Bars needed from start_index to the end of the data; 10 items from index 4 need 6 bars,
 		// and a start past the end gives 0.
-		max_bar_count = object_count - start_index;
-		if( max_bar_count <= 0 )
+		// A count of its own: max_bar_count stays the number of lines the list holds, which its owner reads.
+		int bar_count = object_count - start_index;
+		if( bar_count <= 0 )
 		{
-			max_bar_count = 0;
+			bar_count = 0;
 		}
 
-		int difference = max_bar_count - m_dynamic_size_bar_list.Count;
+		int difference = bar_count - m_dynamic_size_bar_list.Count;
 		// New bars are only added, never destroyed, so the pool grows to the largest count ever
 		// needed.
 		if( difference > 0 )
@@ -94,14 +95,14 @@ public class DynamicLayoutBarListManager : BarListManager
 				m_dynamic_size_bar_list.Add( dynamic_size_bar_object );
 			}
 		}
-		else if( max_bar_count + start_index > object_count )
+		else if( bar_count + start_index > object_count )
 		{
-			max_bar_count = object_count;
+			bar_count = object_count;
 		}
 
 		int dynamic_size_bar_count = m_dynamic_size_bar_list.Count - 1;
 		// Pooled bars past the needed count are hidden, not removed, so they can be reused later.
-		while( dynamic_size_bar_count >= max_bar_count )
+		while( dynamic_size_bar_count >= bar_count )
 		{
 			m_dynamic_size_bar_list[dynamic_size_bar_count].gameObject.SetActive( false );
 			--dynamic_size_bar_count;
@@ -109,7 +110,7 @@ public class DynamicLayoutBarListManager : BarListManager
 
 		float y = 0.0f;
 
-		for( int i = 0; i < max_bar_count; ++i )
+		for( int i = 0; i < bar_count; ++i )
 		{
 			int data_index = start_index + i;
 			DynamicSizeBar dynamic_size_barObject = m_dynamic_size_bar_list[i];

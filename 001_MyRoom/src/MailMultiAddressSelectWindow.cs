@@ -162,8 +162,8 @@ public class MailMultiAddressSelectWindow : UiPanelControl
 
         // New friend data drops every earlier selection, and the page is reset to 1 before the
         // left list is drawn from index 0.
-        m_list_selecter.list_datas      = player_infos;
         m_list_selecter.ClearAll();
+        m_list_selecter.list_datas      = player_infos;
 
         CreateFriendListBar(0);
 

@@ -63,6 +63,9 @@ namespace GameServer
 					me.party.members.Add(me);
 				}
 				break;
+			case PartyLeaveRequest _:
+				Leave(me);
+				break;
 			case NearCharacterInfoRequest near:
 				((NearCharacterInfoResponse)reply).infos = accounts.Online().FindAll(c => c != me && c.info.inFieldNo == me.info.inFieldNo).ConvertAll(c => new NearCharacterInfoResponse.NearCharacterInfo { seat_no = c.Seat, player_no = c.No, name = c.Name, level = c.info.inLv, job_no = c.info.inJobNo }).ToArray();
 				break;
@@ -81,6 +84,13 @@ namespace GameServer
 					}
 				}
 				break;
+			}
+			if (reply is GetCharacterProfileRespons profile && request is GetCharacterProfileRequest asked)
+			{
+				// The profile of the character asked for: its name, level, job and guild.
+				Accounts.Character shown = accounts.Find(asked.character_no);
+				profile.player_no = me.No;
+				profile.character_info = profile.info = shown == null ? null : new GetCharacterProfileRespons.CharacterProfileInfo { character_no = shown.No, character_name = shown.Name, level = shown.info.inLv, job_no = shown.info.inJobNo, guild_name = shown.guild != null ? shown.guild.info.name : "", guild_no = shown.guild != null ? shown.guild.info.guild_no : 0 };
 			}
 			if (reply is PartyInfoResponse party)
 			{

@@ -169,12 +169,16 @@ public class BlackListManager : MonoBehaviour
 		ChangeDetailWindow(m_ReportPlayer);
 	}
 
-	/// <summary>Closes every block-list screen and shows again the window that opened them.</summary>
+	/// <summary>Closes every block-list screen and shows again the window that opened them (the main UI, which the list hid, when none did).</summary>
 	public void AllClose()
 	{
 		if (m_CallerWindow != null)
 		{
 			m_CallerWindow.SetActive(true);
+		}
+		else
+		{
+			UIManager.MainUIVisible = true;
 		}
 		Destroy(gameObject);
 	}

@@ -163,6 +163,13 @@ public partial class InitGameSystem
 		GameObject cameraWork = new GameObject("TargetCameraWork_root", typeof(TargetCameraWork));
 		DontDestroyOnLoad(player);
 		DontDestroyOnLoad(cameraWork);
+		// The static UI root (GameConstants.STATIC_UI_ROOT_PATH) with its back layer, where the notices of requests
+		// (TweenMessage) come up.
+		Transform staticRoot = new GameObject(GameConstants.STATIC_UI_ROOT_PATH.TrimEnd('/')).transform;
+		staticRoot.SetParent(system.transform, false);
+		GameObject back = new GameObject("UI_Back");
+		back.transform.SetParent(staticRoot, false);
+		new GameObject("MessageParent").transform.SetParent(back.transform, false);
 		system.AddComponent<GameSystem>();
 		// Its Awake has found the UI root by the hidden name; the rest of the code finds the same root under
 		// GameConstants.UI_ROOT_PATH (windows are made under either), so the root takes that path's name now.
