@@ -37,6 +37,8 @@ namespace GameServer
 			public readonly List<Character> applicants = new List<Character>();
 			/// <summary>Applications answered and not yet seen by their applicant: accepted or refused.</summary>
 			public readonly Dictionary<Character, bool> answers = new Dictionary<Character, bool>();
+			/// <summary>The members its leader asks for (levels, policy, message); null while it asks for none.</summary>
+			public GuildRecruitListRespons.GuildRecruitInfo recruit;
 		}
 
 		public class Party
@@ -172,7 +174,8 @@ namespace GameServer
 			character.avatar.inHair_no = request.hairType;
 			character.avatar.inHair_color_no = request.hairColorNo;
 			character.avatar.inBody_color_no = request.bodyColorNo;
-			CharactersOf(account).Add(character);
+			// The character just made heads the list: the create screen logs in with the list's first.
+			CharactersOf(account).Insert(0, character);
 			reply.inResult = made;
 			reply.CharacterNo = character.No;
 		}

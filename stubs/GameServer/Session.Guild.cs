@@ -1,6 +1,6 @@
 // Stands in for the game server's guild side past making and dissolving a guild (Session.Social.cs): the guild's
-// bulletin board and notice, its recruiting list (every guild but the asker's), one application a character at a time
-// and the leader's answer, which the applicant reads once.
+// bulletin board and notice, the members a leader asks for and the list of the guilds that ask (but the asker's own),
+// one application a character at a time and the leader's answer, which the applicant reads once.
 using System;
 using System.Collections.Generic;
 
@@ -29,16 +29,45 @@ namespace GameServer
 				{
 					page.Add(guild.messages[i]);
 				}
-				((GuildMessageListResponse)reply).info = new GuildMessageListResponse.Info { messages = page.ToArray(), has_next = guild != null && list.limit_start + page.Count < guild.messages.Count && page.Count == count ? 1 : 0 };
+				if (reply is GuildMessageListResponse messages)
+				{
+					messages.info = new GuildMessageListResponse.Info { messages = page.ToArray(), has_next = guild != null && list.limit_start + page.Count < guild.messages.Count && page.Count == count ? 1 : 0 };
+				}
 				break;
 			case GuildRecruitListRequest _:
-				GuildRecruitListRespons recruits = (GuildRecruitListRespons)reply;
+				if (!(reply is GuildRecruitListRespons recruits))
+				{
+					break;
+				}
 				recruits.list = recruits.infoS = Recruiting(me);
 				recruits.remnants = recruits.exist_next = false;
 				break;
 			case GuildRecruitListRecommendedRequestPacket _:
-				GuildRecruitListRecommendedRespons recommended = (GuildRecruitListRecommendedRespons)reply;
+				if (!(reply is GuildRecruitListRecommendedRespons recommended))
+				{
+					break;
+				}
 				recommended.ret = recommended.infoS = Recruiting(me);
+				break;
+			case GuildRecruitSetRequest recruit:
+				if (guild == null || guild.info.leader_no != me.No)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				guild.recruit = new GuildRecruitListRespons.GuildRecruitInfo { guild_no = guild.info.guild_no, name = guild.info.name, min_lv = recruit.lv_min, max_lv = recruit.lv_max, message = recruit.message, policy = recruit.policy ?? 0, guild_master_no = guild.info.leader_no };
+				break;
+			case GuildRecruitGetRequest _:
+				if (!(reply is GuildRecruitGetRespons asking))
+				{
+					break;
+				}
+				GuildRecruitListRespons.GuildRecruitInfo open = guild != null ? guild.recruit : null;
+				asking.open = open != null ? 1 : 0;
+				asking.satisfaction_lv_min = asking.lv_min = (short)(open != null ? open.min_lv : 0);
+				asking.satisfaction_lv_max = asking.lv_max = (short)(open != null ? open.max_lv : 0);
+				asking.message = open != null ? open.message : null;
+				asking.policy = open != null ? open.policy : 0;
 				break;
 			case GuildApplicationSetRequest apply:
 				// One application at a time: a new one (or 0) withdraws the last.
@@ -54,14 +83,20 @@ namespace GameServer
 				}
 				break;
 			case GuildApplicationGetRequest _:
-				GuildApplicationGetRespons state = (GuildApplicationGetRespons)reply;
+				if (!(reply is GuildApplicationGetRespons state))
+				{
+					break;
+				}
 				Accounts.Guild pending = accounts.guilds.Find(g => g.applicants.Contains(me) || g.answers.ContainsKey(me));
 				state.available = state.enable = pending != null && pending.applicants.Contains(me);
 				state.guildNo = state.guild_no = pending != null ? pending.info.guild_no : 0;
 				state.lastResult = state.last_result = pending != null && pending.answers.ContainsKey(me) ? pending.answers[me] : (bool?)null;
 				break;
 			case GuildApplicationListRequest _:
-				GuildApplicationListRespons applications = (GuildApplicationListRespons)reply;
+				if (!(reply is GuildApplicationListRespons applications))
+				{
+					break;
+				}
 				applications.applications = applications.infoS = guild == null ? new GuildApplicationListRespons.GuildApplicationInfo[0] : guild.applicants.ConvertAll(c => new GuildApplicationListRespons.GuildApplicationInfo { name = c.Name, lv = c.info.inLv, charactor_no = c.No, job_no = c.info.inJobNo }).ToArray();
 				break;
 			case GuildMemberAddRequest add:
@@ -88,7 +123,10 @@ namespace GameServer
 				break;
 			case GuildPermissionGetRequest permission:
 				// Its leader may take members in and use the garage.
-				GuildPermissionGetRespons granted = (GuildPermissionGetRespons)reply;
+				if (!(reply is GuildPermissionGetRespons granted))
+				{
+					break;
+				}
 				Accounts.Character asker = accounts.Find(permission.charactor_no != 0 ? permission.charactor_no : permission.character_no) ?? me;
 				granted.charactor_no = asker.No;
 				granted.guild_no = asker.guild != null ? asker.guild.info.guild_no : 0;
@@ -107,10 +145,10 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The guilds that take members, but the asker's own.</summary>
+		/// <summary>The guilds that ask for members, but the asker's own.</summary>
 		private GuildRecruitListRespons.GuildRecruitInfo[] Recruiting(Accounts.Character asker)
 		{
-			return accounts.guilds.FindAll(g => g != asker.guild).ConvertAll(g => new GuildRecruitListRespons.GuildRecruitInfo { guild_no = g.info.guild_no, name = g.info.name, message = g.info.message, guild_master_no = g.info.leader_no }).ToArray();
+			return accounts.guilds.FindAll(g => g != asker.guild && g.recruit != null).ConvertAll(g => g.recruit).ToArray();
 		}
 	}
 }
