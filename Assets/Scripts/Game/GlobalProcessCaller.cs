@@ -171,7 +171,7 @@ public static class GlobalProcessCaller
 			yield return WaitClose(GetGuildManager().GuildBoardMenuCreate());
 			break;
 		case FuncType.GuildGuardian:
-			yield return WaitClose(GuildGuardianWindow.Create(null));
+			yield return WaitClose(GuildGuardianWindow.Create(closed => { }));
 			break;
 		case FuncType.Transporter:
 			yield return WaitClose(TransporterNpcMenu.Create(null, npc.fieldNo, npc.shopNo));
