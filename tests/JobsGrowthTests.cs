@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
@@ -62,22 +63,63 @@ public class JobsGrowthTests : ServerFixture
 		Assert.Equal(16, after);
 	}
 
-	[Fact]
-	public void AchievementGainHandsOverTheServersReply()
+	static void LoadTables()
 	{
-		AchieveGainResponsePacket reply = null;
-		CommonApi.AchieveGainStart(r => reply = r, 7, true);
-		RunUntil(() => reply != null);
-		Assert.Equal(ServerApiResult.Success, reply.result);
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { });
+		while (load.MoveNext())
+		{
+		}
+	}
+
+	static void ListUpdate(AchievementManager manager)
+	{
+		bool done = false;
+		manager.StartCoroutine(Then(manager.ListUpdate(), () => done = true));
+		RunUntil(() => done);
+	}
+
+	static IEnumerator Then(IEnumerator task, Action next)
+	{
+		yield return task;
+		next();
 	}
 
 	[Fact]
-	public void CollectBookAnalysisDeliversTheDetail()
+	public void AReachedAchievementIsListedClearedAndItsRewardIsTakenOnce()
 	{
-		CollectBookAnalyzeResponse.Info detail = null;
-		CommonApi.CollectBookAnalyze(d => detail = d, 5001L);
-		RunUntil(() => detail != null);
-		Assert.Equal(ServerApiResult.Success, detail.result);
+		LoadTables();
+		AchievementManager manager = new GameObject("AchievementManager").AddComponent<AchievementManager>();
+		Func<AchievementManager.AchievementInfo> newcomer = () => manager.GetAchievementInfoList("Growth").Find(a => a.element.name == "Newcomer");
+		ListUpdate(manager);
+		Assert.True(newcomer().isClear);
+		Assert.False(newcomer().clearInfo.Value.gained);
+		AchieveGainResponsePacket first = null, second = null;
+		CommonApi.AchieveGainStart(r => first = r, newcomer().element.achive_no);
+		RunUntil(() => first != null);
+		CommonApi.AchieveGainStart(r => second = r, newcomer().element.achive_no);
+		RunUntil(() => second != null);
+		ListUpdate(manager);
+		UnityEngine.Object.DestroyImmediate(manager.gameObject);
+
+		Assert.Equal(ServerApiResult.Success, first.result);
+		Assert.Equal(ServerApiResult.AchieveNotClear, second.result);
+		Assert.True(newcomer().clearInfo.Value.gained);
+	}
+
+	[Fact]
+	public void TheMonsterBookOpensTheMonstersWhoseDropsTheCharacterHolds()
+	{
+		LoadTables();
+		MobBook.MobListAcquisiton book = new MobBook.MobListAcquisiton();
+		bool done = false;
+		book.UpdateStart(() => done = true);
+		RunUntil(() => done);
+
+		// A new character's bag holds the slime's first drop (Healing Potion) and none of the second.
+		MobBook.MobBar.BarMetaData slime = Array.Find(book.mobs, m => m.monster_id == 9001);
+		Assert.True(slime.is_opened);
+		Assert.Equal(new[] { 2001 }, slime.drop_items);
 	}
 
 	[Fact]
