@@ -10,14 +10,15 @@ public partial class CommonUtil : CommonApiBase
 {
     /// <summary>
     /// Per-index growth rates, in percent of an item's min-to-max attack span, added to the minimum
-    /// attack; the index is FullItemInfo.uneven_reduce.
+    /// attack; the index is FullItemInfo.uneven_reduce, one of the uneven types (UnevenType), none of which the
+    /// shipped data grows.
     /// </summary>
-    static int[] rate_min_delta100S;
+    static int[] rate_min_delta100S = new int[3];
 
     /// <summary>
     /// Same indexing as rate_min_delta100S, but the rate is added to the maximum attack.
     /// </summary>
-    static int[] rate_max_delta100S;
+    static int[] rate_max_delta100S = new int[3];
 
     public static Coroutine LoadResourceListStart(Action<CompactDictionary<string, UnityEngine.Object>> dst, string[] assetPathS)
     {

@@ -413,8 +413,8 @@ public class CrystalCaseManager : MonoBehaviour
     public IEnumerator ReleaseCheck(Action<bool> dst)
     {
         bool result = true;
-        // The NPC name is looked up even in main-menu mode, where m_npcNo is 0.
-        string npcName = GlobalResources.GLOBAL_RESOURCES.npcData.find(m_npcNo).name;
+        // In main-menu mode m_npcNo is 0, which names no NPC: the name is used for an NPC only.
+        string npcName = GlobalResources.GLOBAL_RESOURCES.npcData.find(m_npcNo)?.name;
 
         if (!CrystalCaseUtil.CrystalCaseEnableCheck())
         {

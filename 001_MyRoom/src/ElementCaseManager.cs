@@ -547,9 +547,8 @@ public class ElementCaseManager : MonoBehaviour
 	public IEnumerator ReleaseCheck(Action<bool> dst)
 	{
 		bool result = true;
-		// The npcData lookup runs even in main-menu mode, where m_npcNo is 0, and the name is
-		// dereferenced without a null check.
-		string npcName = GlobalResources.GLOBAL_RESOURCES.npcData.find(m_npcNo).name;
+		// In main-menu mode m_npcNo is 0, which names no NPC: the name is used for an NPC only.
+		string npcName = GlobalResources.GLOBAL_RESOURCES.npcData.find(m_npcNo)?.name;
 
 		if (!ElementCaseUtil.ElementCaseEnableCheck())
 		{

@@ -12,6 +12,9 @@ namespace GameServer
 {
 	internal partial class Session
 	{
+		/// <summary>The store of the crystal case (no inventory type names it).</summary>
+		private const string crystalCase = "CrystalCase";
+
 		/// <summary>Items on a page of a paged list (CommonApi's page_maxitem).</summary>
 		private const int pageItems = 200;
 
@@ -36,6 +39,18 @@ namespace GameServer
 				full.inventoryItemList = store.ConvertAll(b => new InventoryFullListResponsePacket.InventoryItem { bag = b }).ToArray();
 				full.inBag = store.ConvertAll(b => new FullItemInfo(b)).ToArray();
 			}
+			// The cases list their own stores, each a bag's room (the crystal case's size is the second value its
+			// list gives, beside its items).
+			if (reply is CrystalCaseListResponse crystals)
+			{
+				crystals.dataS = me.Store(crystalCase).ToArray();
+				crystals.ret = new CrystalCaseListResponse.CaseList { bag = crystals.dataS, restoration_cost = Accounts.Capacity };
+			}
+			if (reply is ElementCaseListResponse elements)
+			{
+				elements.bags = elements.dataS = me.Store(InventoryType.ElementCase.ToString()).ToArray();
+				elements.maxSlotNum = Accounts.Capacity;
+			}
 			if (request is ItemInfoRequestPacket asked)
 			{
 				// An item's details, from what the store holding it says of it.
@@ -58,6 +73,9 @@ namespace GameServer
 				stat.inHaveMoney = (int)me.money;
 				stat.inJobNo = me.info.inJobNo;
 				stat.inBaseLv = me.info.inLv;
+				// Its life as the counter hits take it (the client keeps a status only with a maximum).
+				stat.inMaxHP = fatalHits;
+				stat.inHP = fatalHits - me.hits;
 			}
 
 			AnswerEquip(request, reply, me);
@@ -116,6 +134,18 @@ namespace GameServer
 				{
 					Fail(reply, "ITEM_NUM_IS_ZERO");
 				}
+				break;
+			case CrystalCaseCrystallizeRequestPacket crystallize:
+				SetResult(reply, Move(me, crystallize.src_inventory.ToString(), crystalCase, crystallize.item_uid, crystallize.amount));
+				break;
+			case CrystalCaseRestoreRequestPacket restore:
+				SetResult(reply, Move(me, crystalCase, restore.dst_inventory.ToString(), restore.item_uid, restore.amount));
+				break;
+			case ElementCaseInRequestPacket put:
+				SetResult(reply, Move(me, put.src_inventory, InventoryType.ElementCase, put.item_uid, put.amount));
+				break;
+			case ElementCaseOutRequestPacket take:
+				SetResult(reply, Move(me, InventoryType.ElementCase, take.dst_inventory, take.item_uid, take.amount));
 				break;
 			case BankDepositRequest deposit:
 				SetResult(reply, Bank(me, deposit.depositMoney));
@@ -286,12 +316,17 @@ namespace GameServer
 
 		private ServerApiResult Move(Accounts.Character me, InventoryType from, InventoryType to, long uid, int amount)
 		{
+			return Move(me, from.ToString(), to.ToString(), uid, amount);
+		}
+
+		private ServerApiResult Move(Accounts.Character me, string from, string to, long uid, int amount)
+		{
 			Bag moved;
-			if (from == to || !Accounts.Take(me.Store(from.ToString()), uid, amount, out moved))
+			if (from == to || !Accounts.Take(me.Store(from), uid, amount, out moved))
 			{
 				return ServerApiResult.Failure;
 			}
-			accounts.Give(me.Store(to.ToString()), moved.itemNo, amount);
+			accounts.Give(me.Store(to), moved.itemNo, amount);
 			return ServerApiResult.Success;
 		}
 

@@ -229,7 +229,8 @@ public enum ServerApiResult
 	NUM,
 	NgGiftReceiverDuplicate,
 	NoParameter,
-	NoParameterTop,
+	// A crystal case restore's success (CrystalCaseItemRestoreMenu).
+	NoParameterTop = Success,
 	NotEnoughLv,
 	NotExistReqCountItem,
 	NotFound,
