@@ -47,13 +47,14 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
-	public void ExchangingAnItemReportsSuccess()
+	public void ExchangingAnItemWithoutItsCostIsRefused()
 	{
+		// Offering 1 costs a barter medal, which a new character has not.
 		ItemExchangeExecResponsePacket exchanged = null;
-		CommonApi.ItemExchangeStart(r => exchanged = r, 4);
+		CommonApi.ItemExchangeStart(r => exchanged = r, 1);
 		RunUntil(() => exchanged != null);
 		Assert.NotNull(exchanged);
-		Assert.Equal(ServerApiResult.Success, exchanged.result);
+		Assert.Equal(ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM, exchanged.result);
 	}
 
 	[Fact]

@@ -1,11 +1,14 @@
 // Stands in for the game server's character growth: a character's status points and base status and their
-// spending, its job experience and learned skills, job changes and reincarnations. A new character has five
+// spending, its job experience and learned skills, job changes and reincarnations, and the item exchange (the shipped
+// lineup's cost items for its goods). A new character has five
 // points to spend on a base status of five each, no job experience and no skill learned. A character made
 // with the name "Vet" is a prepared veteran (one that has played): level 60, with job experience, ten status
-// points, the reincarnation's quest cleared and its cost item in the bag.
+// points, the reincarnation's quest cleared and its cost item in the bag, and barter medals.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.CompilerServices;
+using Bag = InventoryListResponsePacket.Bag;
 
 namespace GameServer
 {
@@ -19,6 +22,12 @@ namespace GameServer
 		/// <summary>The quest a reincarnation needs cleared and its cost item (glo_ReincarnationTriggerData, REINCARNATION_COST_ITEM_NO).</summary>
 		private const int reincarnationQuest = 3;
 		private const int reincarnationItem = 2006;
+
+		/// <summary>The prepared veteran's barter medals (the item exchange's cost item).</summary>
+		private const int barterMedal = 2009;
+
+		/// <summary>The shipped item exchange lineup (Assets/Resources/Data).</summary>
+		private static readonly ItemExchangeLineupData exchangeLineup = Table<ItemExchangeLineupData>();
 
 		private class Growth
 		{
@@ -51,6 +60,7 @@ namespace GameServer
 					GrowthOf(made).statPt = 10;
 					made.clearedQuests.Add(reincarnationQuest);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), reincarnationItem, 2);
+					accounts.Give(made.Store(InventoryType.Bag.ToString()), barterMedal, 10);
 				}
 				break;
 			case ChrStatResponsePacket stat:
@@ -106,6 +116,16 @@ namespace GameServer
 				me.info.inJobNo = (byte)((JobChangeRequest)request).job_id;
 				growth.skills.Clear();
 				break;
+			case ItemExchangeExecResponsePacket exchanged:
+				ItemExchangeLineupElement offer = exchangeLineup.Find(((ItemExchangeExecRequestPacket)request).item_exchagne_id);
+				List<Bag> items = me.Store(InventoryType.Bag.ToString());
+				exchanged.result = offer == null ? ServerApiResult.Error
+					: TakeItems(items, offer.cost_item_id, offer.cost_item_count) ? ServerApiResult.Success : ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM;
+				if (exchanged.result == ServerApiResult.Success)
+				{
+					accounts.Give(items, offer.item_id, 1);
+				}
+				break;
 			case EquipListResponsePacket equipped:
 				// Nothing worn: an empty slot for each equipment and avatar part the readers index (AvatarUtil.SetAvatarTask
 				// after a job change or a reincarnation), when no one else told what is worn.
@@ -116,15 +136,37 @@ namespace GameServer
 				// A reincarnation starts the character again from level 1, paying its cost item.
 				growth.reincarnations++;
 				me.info.inLv = 1;
-				List<InventoryListResponsePacket.Bag> bag = me.Store(InventoryType.Bag.ToString());
-				int at = bag.FindIndex(b => b.itemNo == reincarnationItem);
-				InventoryListResponsePacket.Bag paid;
-				if (at >= 0)
-				{
-					Accounts.Take(bag, bag[at].itemUniqueNo, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount), out paid);
-				}
+				TakeItems(me.Store(InventoryType.Bag.ToString()), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
 				break;
 			}
+		}
+
+		/// <summary>Takes count of the item out of the store, from as many stacks as it needs; false (nothing taken) when it holds fewer.</summary>
+		private static bool TakeItems(List<Bag> store, int itemNo, int count)
+		{
+			int held = 0;
+			store.ForEach(b => held += b.itemNo == itemNo && !b.locked ? b.itemCount : 0);
+			Bag taken;
+			for (int at = store.FindIndex(b => b.itemNo == itemNo && !b.locked); held >= count && count > 0 && at >= 0; at = store.FindIndex(b => b.itemNo == itemNo && !b.locked))
+			{
+				int amount = Math.Min(count, store[at].itemCount);
+				Accounts.Take(store, store[at].itemUniqueNo, amount, out taken);
+				count -= amount;
+			}
+			return count == 0;
+		}
+
+		/// <summary>A table of the shipped master data (Assets/Resources/Data/glo_Name.bytes), empty when it is not there.</summary>
+		private static T Table<T>() where T : IMasterTable, new()
+		{
+			T table = new T();
+			string file = Path.Combine(Path.GetDirectoryName(LocalWebServer.FindServerFolder()), "Data", "glo_" + typeof(T).Name + ".bytes");
+			if (File.Exists(file))
+			{
+				byte[] bytes = File.ReadAllBytes(file);
+				table.create(bytes, bytes.Length);
+			}
+			return table;
 		}
 
 		private static void Describe(Accounts.Character me, Growth growth, ChrStatResponsePacket stat)

@@ -9,6 +9,18 @@ public class UiComponentControl : MonoBehaviour
 {
 	public UiPanelControl panelControll;
 
+	/// <summary>An object hands its input to one panel: a window wiring its own button replaces what its base put there.</summary>
+	void Awake()
+	{
+		foreach (UiComponentControl other in GetComponents<UiComponentControl>())
+		{
+			if (other != this)
+			{
+				Destroy(other);
+			}
+		}
+	}
+
 	void OnClick()
 	{
 		if (panelControll != null)
