@@ -85,7 +85,6 @@ public static class GameConstants
 		Reopen,
 		RetryButton,
 		Return,
-		RewardOk,
 		SUCCESS,
 		SelectCancel,
 		SelectNo,
@@ -118,6 +117,8 @@ public static class GameConstants
 		Yes,
 		/// <summary>OK, with nothing in the caller to refresh.</summary>
 		RESULT_OK_NO_REFRESH,
+		/// <summary>A reward taken: the caller reloads, as on Decide (AchievementCategory, AchievementResult).</summary>
+		RewardOk = Decide,
 	}
 
 	/// <summary>Sides of a match.</summary>
@@ -592,7 +593,7 @@ public static class GameConstants
 	public const string LEAGUE_STAMINA_RECOVER_ITEM = "LEAGUE_STAMINA_RECOVER_ITEM";
 	public const string LEAGUE_STAMINA_RECOVER_TIME = "LEAGUE_STAMINA_RECOVER_TIME";
 	public const string LEAGUE_TICKET_USE_LIMIT = "LEAGUE_TICKET_USE_LIMIT";
-	public const string LINKIN_BUTTON_NAME = "LINKIN_BUTTON_NAME";
+	public const string LINKIN_BUTTON_NAME = "CuiAvatarResultCharaSelectBar";
 	public const string LOGIN_BUTTON_NAME = "LOGIN_BUTTON_NAME";
 	public const string LOGIN_NOTIFY_DISABLE = "LOGIN_NOTIFY_DISABLE";
 	public const string LOG_FILE_NONE = "LOG_FILE_NONE";
