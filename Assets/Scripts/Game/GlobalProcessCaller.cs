@@ -122,8 +122,9 @@ public static class GlobalProcessCaller
 		finally
 		{
 			ExtensionPopManager.overlayPopup = false;
-			// The tap marked play invalid (NPCController.ExecNPCTapTask): valid again once the NPC's window is closed.
+			// The tap marked play invalid and hid the HUD (NPCController.ExecNPCTapTask): both come back once the NPC's window is closed.
 			SceneManager.invalidGamePlay = false;
+			UIManager.MainUIVisible = true;
 		}
 	}
 
