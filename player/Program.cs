@@ -35,6 +35,8 @@ namespace Player
 	public static class Program
 	{
 		const float FrameTime = 1f / 30f;
+		// A slow frame advances the game's time by what it took, up to the engine's longest step (Time.maximumDeltaTime).
+		const float MaximumDeltaTime = 1f / 3f;
 
 		static readonly ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
 		static readonly HashSet<Component> windows = new HashSet<Component>(ReferenceEqualityComparer.Instance);
@@ -57,17 +59,20 @@ namespace Player
 
 			Stopwatch clock = Stopwatch.StartNew();
 			long frame = 0;
+			float last = 0f;
 			while (true)
 			{
 				RunCommands();
-				EngineLoop.Frame(FrameTime);
+				float now = (float)clock.Elapsed.TotalSeconds;
+				EngineLoop.Frame(frame == 0 ? FrameTime : Math.Min(Math.Max(now - last, FrameTime), MaximumDeltaTime));
+				last = now;
 				LogNewWindows();
 				if (EngineLoop.QuitRequested)
 				{
 					break;
 				}
 				frame++;
-				int wait = (int)(frame * FrameTime * 1000f - clock.ElapsedMilliseconds);
+				int wait = (int)((now + FrameTime - (float)clock.Elapsed.TotalSeconds) * 1000f);
 				if (wait > 0)
 				{
 					Thread.Sleep(wait);

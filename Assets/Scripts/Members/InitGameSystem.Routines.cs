@@ -93,8 +93,8 @@ public partial class InitGameSystem
 	/// <summary>
 	/// The start-up steps: the run settings (the version gate and the web checks read them), then in the order
 	/// of InitErrorCode: version gate, review, maintenance (a false answer of the check, when it ran, stops
-	/// here), browser, title gate, data revision, language pack, system data, then the terms while the
-	/// system assets load (LoadSystemAssets), and the wait for those. charaCount is left unknown, which
+	/// here), browser, title gate, data revision, language pack, system data, the system assets
+	/// (LoadSystemAssets), then the terms, and the wait for the scene. charaCount is left unknown, which
 	/// sends the logo scene on to the opening.
 	/// </summary>
 	private IEnumerator StartBody()
@@ -185,8 +185,8 @@ public partial class InitGameSystem
 		new GameObject(typeof(FriendManager).Name).AddComponent<FriendManager>();
 		// The party manager the mini map finds by name (the same hidden-name call); it keeps itself across scenes.
 		new GameObject(Module.gwo<string>(1650544956u)).AddComponent<PartyManager>();
-		// The assets load beside the terms; wait_for_init_scene waits for their end.
-		StartCoroutine(LoadSystemAssets());
+		// The assets (the atlases a touch's effect draws with) are in before the terms take a touch.
+		yield return StartCoroutine(LoadSystemAssets());
 		yield return DisplayTermsOfService();
 		yield return wait_for_init_scene();
 		// The menu window, the last step of the scene's UI initialisation (the player and the shortcut bar
