@@ -365,6 +365,7 @@ public abstract class IMainMenuManager : UiPanelControl
 					{
 						//チャットログ
 						m_NowManagerObj = CommonApi.CreateUi("MainMenu", "");
+						m_NowManagerObj.GetComponent<DetailChatExec>();
 					}
 					break;
 				}
