@@ -353,18 +353,14 @@ public class WarehouseDepositWindow : UiPanelControl
 		m_BagFrameValLabel.text = string.Format( Module.gwl<string>( 3772543096u ) , itemCnt , frame );
 		
 		
-		// Bars are created once; CreateAndSetBar fills m_BarList through its callback. Later calls
-		// to Init only refill the existing bars.
+		// Bars are created once; CreateAndSetBar fills m_BarList through its callback. Each Init then
+		// fills them (the first one too, as the drawer's does).
 		if( m_BarList.Count == 0 ){
 			
 			CreateBar();
 		
 		}
-		else{
-			
-			UpdateBar(true);
-		
-		}
+		UpdateBar(true);
 
 		AddLinkBar();
 		m_Mane.UpdateFocusList();

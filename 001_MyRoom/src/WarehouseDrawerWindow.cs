@@ -270,7 +270,11 @@ public class WarehouseDrawerWindow : UiPanelControl
             CreateBar();
             AddBarLink();
         }
-        m_CategoryPullDownButton.ButtonLabel.text = SortFilterUtil.GetCategoryLabelText(m_sortFilterSettings);
+        // The filter settings exist in the new filter mode only (Start), as in the deposit window.
+        if (m_Mane.IsUseNewFilterSort)
+        {
+            m_CategoryPullDownButton.ButtonLabel.text = SortFilterUtil.GetCategoryLabelText(m_sortFilterSettings);
+        }
         m_SortPullDownButton.SelectBar(m_Mane.GetSortName(m_NowSortKind));
 
         // Clamp the current page after a reload that shrank the list. For example, if the user was
