@@ -19,6 +19,7 @@ namespace GameServer
 		private void Pushes(object request)
 		{
 			Accounts.Character me = Me;
+			FieldPushes(request);
 			StartDueRoom();
 			switch (request)
 			{
