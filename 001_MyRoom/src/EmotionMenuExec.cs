@@ -36,8 +36,7 @@ public class EmotionMenuExec : UiPanelControl
     private HashSet<int>                m_QuestClearNoList;
     private UIFocusableComponent        m_FocusCom;
     private Action<GameConstants.WindowResult>  m_Result;
-    // True while no release check is under way (EmotionReleaseCheckTask clears it until the server's list is applied).
-    private static bool isCheckdEmotionRelease { get; set; } = true;
+    private static bool isCheckdEmotionRelease { get; set; }
     /// <summary>
     /// Number of pooled bars. It is also the page size, so page N starts at element (N-1)*10.
     /// </summary>

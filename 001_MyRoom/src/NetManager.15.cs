@@ -560,8 +560,9 @@ public partial class NetManager : MonoBehaviour {
 					ShortCutManager.m_inst.SetNormalMode();
 					MenuIconManagerBase.inst.ChangeEmotionIconSpriteOnOff(false);
 				}
-				CommonUtilBase.StartCoroutine(EmotionMenuExec.EmotionReleaseCheckTask());
 			}
+			// The emotes the account has unlocked are checked on entering any field (the emote menu waits for it).
+			CommonUtilBase.StartCoroutine(EmotionMenuExec.EmotionReleaseCheckTask());
 
 			MenuIconManagerBase.ChangePlace();
 			// The emotion icon is shown when there is no main menu manager or no window is open.
