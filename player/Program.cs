@@ -469,7 +469,10 @@ namespace Player
 			{
 				if (input.selected)
 				{
-					input.text = text;
+					// As NGUI's camera hands typed text to the selected object (OnInput): the field takes it in place of
+					// its text, and what else the object carries (its panel's relay) hears it.
+					input.text = "";
+					input.gameObject.SendMessage("OnInput", text, SendMessageOptions.DontRequireReceiver);
 					return;
 				}
 			}

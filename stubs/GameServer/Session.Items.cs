@@ -51,6 +51,10 @@ namespace GameServer
 				elements.bags = elements.dataS = me.Store(InventoryType.ElementCase.ToString()).ToArray();
 				elements.maxSlotNum = Accounts.Capacity;
 			}
+			if (reply is BankStatusResponse bankStatus)
+			{
+				bankStatus.money = me.bank;
+			}
 			if (request is ItemInfoRequestPacket asked)
 			{
 				// An item's details, from what the store holding it says of it.
