@@ -26,24 +26,33 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
-	public void DepositingGoldReportsSuccess()
+	public void DepositedGoldIsTheBanksBalance()
 	{
 		BankDepositResponse deposited = null;
 		CommonApi.BankDepositStart(r => deposited = r, 500);
 		RunUntil(() => deposited != null);
-		Assert.NotNull(deposited);
+		BankStatusResponse status = null;
+		CommonApi.BankGetStatusStart(r => status = r);
+		RunUntil(() => status != null);
 		Assert.Equal(ServerApiResult.Success, deposited.result);
+		Assert.Equal(500, status.money);
 	}
 
 	[Fact]
-	public void TheCrystalCaseArrivesWithItsRestorationCost()
+	public void ACrystallizedItemIsListedInTheCrystalCase()
 	{
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		InventoryListResponsePacket.Bag sword = System.Array.Find(bag.inBag, b => b.itemNo == 1001);
+		ServerApiResult? crystallized = null;
+		CommonApi.CrystalCaseCrystallizeStart(r => crystallized = r, sword.itemUniqueNo, 1, InventoryType.BAG, 0);
+		RunUntil(() => crystallized != null);
 		InventoryListResponsePacket.Bag[] crystals = null;
-		int? cost = null;
-		CommonApi.ListupCrystalCaseStart((list, c) => { crystals = list; cost = c; });
+		CommonApi.ListupCrystalCaseStart((list, c) => crystals = list);
 		RunUntil(() => crystals != null);
-		Assert.NotNull(crystals);
-		Assert.NotNull(cost);
+		Assert.Equal(ServerApiResult.Success, crystallized);
+		Assert.Contains(crystals, b => b.itemNo == 1001);
 	}
 
 	[Fact]
