@@ -58,13 +58,15 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
-	public void CraftingReportsSuccess()
+	public void CraftingWithoutItsMaterialsIsRefused()
 	{
+		// Recipe 1 (an iron sword) takes iron ore and timber, which a new character has not.
 		CreationResponsePacket made = null;
-		CommonApi.CreationStart(r => made = r, false, 12, new long[] { 77 });
+		CommonApi.CreationStart(r => made = r, false, 1, new long[] { 77 });
 		RunUntil(() => made != null);
 		Assert.NotNull(made);
-		Assert.Equal(ServerApiResult.Success, made.result);
+		Assert.Equal(ServerApiResult.RESULT_ERR_NO, made.result);
+		Assert.Equal(0, made.item_no);
 	}
 
 	[Fact]

@@ -3,7 +3,7 @@
 // lineup's cost items for its goods). A new character has five
 // points to spend on a base status of five each, no job experience and no skill learned. A character made
 // with the name "Vet" is a prepared veteran (one that has played): level 60, with job experience, ten status
-// points, the reincarnation's quest cleared and its cost item in the bag, and barter medals.
+// points, the reincarnation's quest cleared and its cost item in the bag, barter medals and crafting materials.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,8 +26,14 @@ namespace GameServer
 		/// <summary>The prepared veteran's barter medals (the item exchange's cost item).</summary>
 		private const int barterMedal = 2009;
 
+		/// <summary>The prepared veteran's crafting materials (the smith's recipes).</summary>
+		private const int ironOre = 2022, timber = 2023;
+
 		/// <summary>The shipped item exchange lineup (Assets/Resources/Data).</summary>
 		private static readonly ItemExchangeLineupData exchangeLineup = Table<ItemExchangeLineupData>();
+
+		/// <summary>The shipped crafting recipes.</summary>
+		private static readonly ClientRecipesData recipes = Table<ClientRecipesData>();
 
 		private class Growth
 		{
@@ -61,6 +67,8 @@ namespace GameServer
 					made.clearedQuests.Add(reincarnationQuest);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), reincarnationItem, 2);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), barterMedal, 10);
+					accounts.Give(made.Store(InventoryType.Bag.ToString()), ironOre, 8);
+					accounts.Give(made.Store(InventoryType.Bag.ToString()), timber, 2);
 				}
 				break;
 			case ChrStatResponsePacket stat:
@@ -126,6 +134,22 @@ namespace GameServer
 					accounts.Give(items, offer.item_id, 1);
 				}
 				break;
+			case CreationResponsePacket created:
+				// A recipe takes its materials and cost from the bag and money and gives its first product.
+				ClientRecipesElement recipe = Array.Find(recipes.elements, r => r.recipe_no == ((CreatinRequest)request).recipe_no);
+				List<Bag> bag = me.Store(InventoryType.Bag.ToString());
+				bool enough = recipe != null && me.money >= recipe.create_cost
+					&& Array.TrueForAll(recipe.createMaterialInfos, m => Held(bag, m.item_no) >= m.need_count);
+				created.result = enough ? ServerApiResult.Success : ServerApiResult.RESULT_ERR_NO;
+				if (enough)
+				{
+					Array.ForEach(recipe.createMaterialInfos, m => TakeItems(bag, m.item_no, m.need_count));
+					me.money -= recipe.create_cost;
+					created.item_no = recipe.createProductInfos[0].item_no;
+					created.amount = Math.Max(1, recipe.createProductInfos[0].min_num);
+					accounts.Give(bag, created.item_no, created.amount);
+				}
+				break;
 			case EquipListResponsePacket equipped:
 				// Nothing worn: an empty slot for each equipment and avatar part the readers index (AvatarUtil.SetAvatarTask
 				// after a job change or a reincarnation), when no one else told what is worn.
@@ -144,8 +168,7 @@ namespace GameServer
 		/// <summary>Takes count of the item out of the store, from as many stacks as it needs; false (nothing taken) when it holds fewer.</summary>
 		private static bool TakeItems(List<Bag> store, int itemNo, int count)
 		{
-			int held = 0;
-			store.ForEach(b => held += b.itemNo == itemNo && !b.locked ? b.itemCount : 0);
+			int held = Held(store, itemNo);
 			Bag taken;
 			for (int at = store.FindIndex(b => b.itemNo == itemNo && !b.locked); held >= count && count > 0 && at >= 0; at = store.FindIndex(b => b.itemNo == itemNo && !b.locked))
 			{
@@ -154,6 +177,14 @@ namespace GameServer
 				count -= amount;
 			}
 			return count == 0;
+		}
+
+		/// <summary>How many of the item the store holds unlocked.</summary>
+		private static int Held(List<Bag> store, int itemNo)
+		{
+			int held = 0;
+			store.ForEach(b => held += b.itemNo == itemNo && !b.locked ? b.itemCount : 0);
+			return held;
 		}
 
 		/// <summary>A table of the shipped master data (Assets/Resources/Data/glo_Name.bytes), empty when it is not there.</summary>

@@ -29,13 +29,10 @@ public static class GameConstants
 		Back,
 		BackKey,
 		ButtonOne,
-		ButtonTwo,
 		Buy,
-		CANCEL,
 		CANSEL,
 		CATEGORY_CLICK_OTHER_CATEGORY,
 		CHANGE,
-		CLOSE,
 		CLOSE_ONLY,
 		COMPLETE,
 		Cancel,
@@ -75,7 +72,6 @@ public static class GameConstants
 		REGIST,
 		RESULTCANCEL,
 		RESULTOK,
-		RESULT_OK,
 		RETRY,
 		RETURN,
 		Ration,
@@ -119,6 +115,13 @@ public static class GameConstants
 		RESULT_OK_NO_REFRESH,
 		/// <summary>A reward taken: the caller reloads, as on Decide (AchievementCategory, AchievementResult).</summary>
 		RewardOk = Decide,
+		/// <summary>The crafting windows hand a result on under the next one's name: the success window's second button
+		/// (back to the categories) is its check window's Yes, which the detail window reads as CLOSE and hands the
+		/// category window, which reads RESULT_OK (show the categories anew); the check's No is the detail's CANCEL.</summary>
+		ButtonTwo = Yes,
+		CLOSE = Yes,
+		RESULT_OK = Yes,
+		CANCEL = No,
 	}
 
 	/// <summary>Sides of a match.</summary>
