@@ -1,8 +1,27 @@
 using Xunit;
 
-// Jobs 41-43: the paid shop, the street stall and player-to-player trade.
+// Jobs 36, 41-43: quests, the paid shop, the street stall and player-to-player trade.
 public class JobsMarketTests : ServerFixture
 {
+	[Fact]
+	public void AQuestIsTakenOnButNotBesideOneCollectingTheSameItem()
+	{
+		// Quests 2 and 5 of the master data both ask for healing potions.
+		int? taken = null;
+		CommonApi.QuestAcceptStart(r => taken = r, 2, true);
+		RunUntil(() => taken != null);
+		int? second = null;
+		CommonApi.QuestAcceptStart(r => second = r, 5, true);
+		RunUntil(() => second != null);
+		QuestAcceptListResponse list = null;
+		CommonApi.QuestAcceptListStart(r => list = r);
+		RunUntil(() => list != null);
+
+		Assert.Equal(ServerApiResult.Success, (ServerApiResult)taken);
+		Assert.Equal(ServerApiResult.DUPLICATE_ACCEPT_COLLECT, (ServerApiResult)second);
+		Assert.Equal(2, Assert.Single(list.infoS).quest_id);
+	}
+
 	[Fact]
 	public void ShopCourseAffectReportsTheServersResult()
 	{

@@ -465,7 +465,8 @@ public partial class QuestDetailMenu : UiPanelControl
 	/// </summary>
 	private void OnClickAccept()
 	{
-		if (m_category == QuestUtilInfo.OrderCategory.ORDER)
+		// The accept button is the one of a quest not taken yet (WindowON: NO_ORDER).
+		if (m_category == QuestUtilInfo.OrderCategory.NO_ORDER)
 		{
 			WindowOFF();
 			QuestListMenu.instance.WindowOFF();

@@ -425,6 +425,8 @@ public partial class QuestDetailMenu : UiPanelControl
 			SideMenuMapChangeButton.Instance.SetBtnActive(true);
 			SideMenuMapChangeButton.Instance.SetQuestCategory(true);
 		}));
+		// The buttons and text of the list's category for the quest shown (accept, report...).
+		WindowON();
 	}
 
 	public IEnumerator InitInfo(QuestElement _questElement, QuestUtilInfo.OrderCategory _category, QuestAcceptInfo? _acceptQuestInfo, PvpRoomInfo? _roomInfo, RoutineCampaignElement _campaignElement, Action _finishProc)

@@ -479,6 +479,43 @@ public partial class QuestOrderCategoryMenu : UiPanelControl
 		{
 			achieve = dst;
 		});
+		m_achieve = achieve;
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate(ChrStatResponsePacket response)
+		{
+			m_chrStatus = response;
+		}, new ChrStatRequestPacket());
+		yield return CommonApi.QuestClearListStart(delegate(QuestClearListResponse _obj)
+		{
+			m_questClearInfo = _obj.infoS ?? new QuestClearInfo[0];
+		});
+		yield return CommonApi.GetEquipInfoListStart(delegate(EquipListResponsePacket _obj)
+		{
+			m_EqInfo = _obj;
+		});
+		yield return AcceptOrderCount();
+		// The lists each category shows: quests offered here, cleared ones, accepted ones ready to report.
+		m_noOrderQuestList.Clear();
+		m_clearOrderQuestList.Clear();
+		m_reportQuestList.Clear();
+		foreach (KeyValuePair<int, QuestElement> pair in GlobalResources.GLOBAL_RESOURCES.questData.GetEnumerable())
+		{
+			if (isEnableNoOrderQuest(pair.Value))
+			{
+				m_noOrderQuestList.Add(pair.Value);
+			}
+			if (IsQuestClear(pair.Key))
+			{
+				m_clearOrderQuestList.Add(pair.Value);
+			}
+		}
+		foreach (QuestAcceptInfo item in m_questAcceptInfo)
+		{
+			QuestElement quest = GlobalResources.GLOBAL_RESOURCES.questData.find(item.quest_id);
+			if (quest != null && !quest.isItemUseQuest && QuestUtilBase.isEqualShopNo(quest, m_shopNo) && QuestUtil.GetQuestProgress(quest, item, m_bag, m_EqInfo, m_achieve) >= 100)
+			{
+				m_reportQuestList.Add(quest);
+			}
+		}
 		switch (m_menuType)
 		{
 		case MenuType.NPC:

@@ -1,6 +1,7 @@
 // Stands in for the game server's achievements, books, quests and market: what a character has reached is judged
 // from what the stand-in keeps of it (level, money, friends, cleared quests) against the shipped achievement table,
-// and a reward is given once; the monster book holds the monsters whose drops the character has.
+// and a reward is given once; the monster book holds the monsters whose drops the character has; quests are taken
+// on and reported as the shipped quest table describes them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,16 +12,18 @@ namespace GameServer
 {
 	internal partial class Session
 	{
-		/// <summary>What a character has done here beyond Accounts: achievements whose reward it took.</summary>
+		/// <summary>What a character has done here beyond Accounts: achievements whose reward it took, quests it took on.</summary>
 		private class Deeds
 		{
 			public readonly HashSet<int> gained = new HashSet<int>();
+			public readonly List<int> accepted = new List<int>();
 		}
 
 		private static readonly ConditionalWeakTable<Accounts.Character, Deeds> deeds = new ConditionalWeakTable<Accounts.Character, Deeds>();
 		private static readonly AchievementData achievements = Table<AchievementData>("glo_Achievement");
 		private static readonly MonsterCollectsData bookMonsters = Table<MonsterCollectsData>("glo_MonsterCollectsData");
 		private static readonly MonsterDropTable drops = Table<MonsterDropTable>("glo_MonsterDropTable");
+		private static readonly QuestData quests = Table<QuestData>("glo_QuestData");
 
 		/// <summary>A table of the shipped master data (Assets/Resources/Data), empty when it is missing.</summary>
 		private static T Table<T>(string name) where T : IMasterTable, new()
@@ -41,6 +44,24 @@ namespace GameServer
 			Deeds mine = deeds.GetOrCreateValue(me);
 			switch (reply)
 			{
+			case CommandPacket command when command.command == "quest.accept":
+				int questNo = int.Parse(((CommandRequestPacket)request).args_str.Split(' ')[0], CultureInfo.InvariantCulture);
+				command.all_args = success + " " + (int)Accept(me, mine, questNo);
+				break;
+			case QuestAcceptListResponse accepts:
+				accepts.infoS = mine.accepted.ConvertAll(q => new QuestAcceptInfo { quest_id = q }).ToArray();
+				break;
+			case QuestClearListResponse clears:
+				clears.infoS = new List<int>(me.clearedQuests).ConvertAll(q => new QuestClearInfo { quest_id = q, crear_flag = 1 }).ToArray();
+				break;
+			case QuestFinishResponse finished:
+				// Reported: the quest taken on gives its reward to the bag (the command module keeps it cleared).
+				QuestElement quest = quests.find(((QuestFinishRequest)request).questId);
+				if (quest != null && mine.accepted.Remove(quest.quest_id))
+				{
+					accounts.Give(Bag(me), quest.rewardItem1.id, quest.rewardItem1.num);
+				}
+				break;
 			case AchieveStatusListResponsePacket status:
 				status.achieve_status = Array.ConvertAll(achievements.elements, a => new AchieveStatus { achive_no = a.achive_no, value_a = Reached(me, a) });
 				break;
@@ -96,6 +117,25 @@ namespace GameServer
 				book.PlayerList = new MobBookListGetResponse.MobBookListData { list = registered.GetRange(from, Math.Min(page.value2, registered.Count - from)).ToArray() };
 				break;
 			}
+		}
+
+		/// <summary>
+		/// A quest is taken on once, and not while another taken on asks for the same item (the client's
+		/// DUPLICATE_ACCEPT_COLLECT message).
+		/// </summary>
+		private static ServerApiResult Accept(Accounts.Character me, Deeds mine, int questNo)
+		{
+			QuestElement quest = quests.find(questNo);
+			if (quest == null || mine.accepted.Contains(questNo) || me.clearedQuests.Contains(questNo))
+			{
+				return ServerApiResult.DUPLICATE_ACCEPT;
+			}
+			if (quest.targetItem1.id != 0 && mine.accepted.Exists(q => quests.find(q).targetItem1.id == quest.targetItem1.id))
+			{
+				return ServerApiResult.DUPLICATE_ACCEPT_COLLECT;
+			}
+			mine.accepted.Add(questNo);
+			return ServerApiResult.Success;
 		}
 
 		/// <summary>The achievement's money and items go to the character (its bag).</summary>

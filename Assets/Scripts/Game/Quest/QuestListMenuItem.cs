@@ -4,9 +4,9 @@ namespace Game.UI.QuestMenu
 {
 	/// <summary>
 	/// One entry of the quest list menu: a quest (accepted or not), a map quest recruitment, a
-	/// genre that groups quests, or the empty placeholder. QuestBar shows it.
+	/// genre that groups quests, or the empty placeholder. QuestBar shows it. Lists sort quests by their number.
 	/// </summary>
-	public class QuestListMenuItem
+	public class QuestListMenuItem : System.IComparable<QuestListMenuItem>
 	{
 		public QuestUtilInfo.OrderCategory OrderCategory { get; private set; }
 		/// <summary>The quest; null for a genre entry and for the empty entry.</summary>
@@ -78,6 +78,11 @@ namespace Game.UI.QuestMenu
 		public static QuestListMenuItem CreateForEmpty(QuestUtilInfo.OrderCategory category)
 		{
 			return new QuestListMenuItem(category);
+		}
+
+		public int CompareTo(QuestListMenuItem other)
+		{
+			return (QuestElement != null ? QuestElement.quest_id : 0).CompareTo(other.QuestElement != null ? other.QuestElement.quest_id : 0);
 		}
 	}
 }
