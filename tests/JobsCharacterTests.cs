@@ -2,9 +2,10 @@ using System;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
-// Character jobs: create a character (2), return after death (6), stat points (30), skills (31).
+// Character jobs: create a character (2), return after death (6), stat points (30), skills (31); restore a deleted one.
 public class JobsCharacterTests : ServerFixture
 {
 	[Fact]
@@ -46,5 +47,27 @@ public class JobsCharacterTests : ServerFixture
 		CommonApi.LerningSkillLoadListStart((int[] list) => skills = list);
 		RunUntil(() => skills != null);
 		Assert.NotNull(skills);
+	}
+
+	[Fact]
+	public void AReturnTicketWithNoDeletedCharacterIsRefused()
+	{
+		LoggedIn();
+		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
+		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
+		if (Object.FindObjectOfType<UIRoot>() == null)
+		{
+			new GameObject("UI Root (2D)").AddComponent<UIRoot>();
+		}
+		bool? used = null;
+		RestorationDeletedCharacter.Ctrl.RestorationDeletedCharacterController.Create(r => used = r, 1);
+		OkWindowExec refusal = null;
+		RunUntil(() => (refusal = Object.FindObjectOfType<OkWindowExec>()) != null);
+		// The account deleted none: its refusal shows instead of the list, and the ticket stays unused.
+		Assert.NotNull(refusal);
+		Assert.Null(Object.FindObjectOfType<RestorationDeletedCharacter.UI.RestorationDeletedCharacterWindow>());
+		UiPanelControl.DispatchBackKey();
+		RunUntil(() => used != null);
+		Assert.False(used);
 	}
 }
