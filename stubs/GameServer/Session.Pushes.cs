@@ -14,7 +14,7 @@ namespace GameServer
 		private const int fatalHits = 3;
 
 		/// <summary>The commands that move the player to the field named by their first argument.</summary>
-		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp" };
+		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field" };
 
 		private void Pushes(object request)
 		{
