@@ -168,6 +168,7 @@ public class ReincarnationConfirmationWindow : UiPanelControl
         }, m_triggerElement.quest_no);
 
         CheckReincarnationCondition();
+        res();
     }
 
     void CheckReincarnationCondition()

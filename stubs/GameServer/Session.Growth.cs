@@ -1,8 +1,8 @@
 // Stands in for the game server's character growth: a character's status points and base status and their
-// spending, its job experience and learned skills, job changes and reincarnations, and the item exchange (the shipped
-// lineup's cost items for its goods). A new character has five
+// spending, its job experience and learned skills, job changes and reincarnations, the item exchange (the shipped
+// lineup's cost items for its goods) and crafting (a recipe's materials for its product). A new character has five
 // points to spend on a base status of five each, no job experience and no skill learned. A character made
-// with the name "Vet" is a prepared veteran (one that has played): level 60, with job experience, ten status
+// with the name "Vet" is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
 // points, the reincarnation's quest cleared and its cost item in the bag, barter medals and crafting materials.
 using System;
 using System.Collections.Generic;
@@ -25,6 +25,9 @@ namespace GameServer
 
 		/// <summary>The prepared veteran's barter medals (the item exchange's cost item).</summary>
 		private const int barterMedal = 2009;
+
+		/// <summary>The prepared veteran's money: enough for a reincarnation at its level.</summary>
+		private const long veteranMoney = 50000;
 
 		/// <summary>The prepared veteran's crafting materials (the smith's recipes).</summary>
 		private const int ironOre = 2022, timber = 2023;
@@ -64,6 +67,7 @@ namespace GameServer
 					made.info.inLv = veteranLevel;
 					GrowthOf(made).jobExp = veteranJobExp;
 					GrowthOf(made).statPt = 10;
+					made.money = veteranMoney;
 					made.clearedQuests.Add(reincarnationQuest);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), reincarnationItem, 2);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), barterMedal, 10);

@@ -248,7 +248,7 @@ public partial class CommonApi
 		public enum Result
 		{
 			NotClear = 0,
-			Clear = 1,
+			Clear = 16,
 		}
 	}
 
