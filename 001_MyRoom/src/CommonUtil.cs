@@ -10,14 +10,15 @@ public partial class CommonUtil : CommonApiBase
 {
     /// <summary>
     /// Per-index growth rates, in percent of an item's min-to-max attack span, added to the minimum
-    /// attack; the index is FullItemInfo.uneven_reduce.
+    /// attack; the index is FullItemInfo.uneven_reduce, one of the uneven types (UnevenType), none of which the
+    /// shipped data grows.
     /// </summary>
-    static int[] rate_min_delta100S;
+    static int[] rate_min_delta100S = new int[3];
 
     /// <summary>
     /// Same indexing as rate_min_delta100S, but the rate is added to the maximum attack.
     /// </summary>
-    static int[] rate_max_delta100S;
+    static int[] rate_max_delta100S = new int[3];
 
     public static Coroutine LoadResourceListStart(Action<CompactDictionary<string, UnityEngine.Object>> dst, string[] assetPathS)
     {
@@ -56,6 +57,7 @@ public partial class CommonUtil : CommonApiBase
     /**全キャッシュを削除して終了*/
     public static IEnumerator AppQuitAfterCacheDelete()
     {
+        CleanCache();
         // The half-second wait lets the current frame's work finish before the application quits.
         WaitForSeconds wait = new WaitForSeconds(0.5f);
         yield return wait;
@@ -361,6 +363,7 @@ public partial class CommonUtil : CommonApiBase
     /**シリアルコードを入力してゲームの特殊コードとして利用する */
     public static IEnumerator SerialCodeInputTask()
     {
+        yield return SerialCodeInputPage.Input();
         UIUtil.LoadingWindowActivate(0);
 
         string serialcode = SerialCodeInputPage.code;
