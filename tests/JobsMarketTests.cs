@@ -32,12 +32,25 @@ public class JobsMarketTests : ServerFixture
 	}
 
 	[Fact]
-	public void StallPurchaseReportsTheServersResult()
+	public void GoodsPutOnTheStallAreListedAndTheirOwnerCannotBuyThem()
 	{
-		ServerApiResult? result = null;
-		CommonApi.AuctionBuyStart(r => result = r, (AuctionDisplayNo)42, 1, false, "");
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		InventoryListResponsePacket.Bag item = bag.inBag[0];
+		ServerApiResult? uploaded = null;
+		CommonApi.AuctionUploadStart(r => uploaded = r, false, item.itemUniqueNo, 1, 30, null, null, "", null);
+		RunUntil(() => uploaded != null);
+		AuctionDisplayInfo[] goods = null;
+		CommonApi.AuctionDisplayListRecentStart((list, finished) => goods = list, 10, 0, 0, 0, false, false);
+		RunUntil(() => goods != null);
+		ServerApiResult? bought = null;
+		CommonApi.AuctionBuyStart(r => bought = r, goods[0].display_no, 1, false, "");
+		RunUntil(() => bought != null);
+
+		Assert.Equal(ServerApiResult.Success, uploaded);
+		Assert.Equal(item.itemNo, Assert.Single(goods).item_no);
+		Assert.Equal(ServerApiResult.Error, bought);
 	}
 
 	[Fact]

@@ -666,6 +666,9 @@ public partial class StreetStallManager : MonoBehaviour
         {// プレイヤーレベルが足りていない場合
             CommonUtilBase.SetActiveRecursively(m_SelectCom.gameObject, false);
         }
+        // The panels below are made beside the select window, not in it (a name lookup finds no hidden window), so
+        // that hiding one panel for the next hides no other.
+        m_SelectObj.SetActive(false);
 
         m_SellItemCheckObj = CommonApiBase.CreateUi("MarketWindow", "SellItemCheckWindow");
         m_SellItemCheckCom = m_SellItemCheckObj.GetComponent<StStallSellCheckWindow>();
@@ -712,6 +715,7 @@ public partial class StreetStallManager : MonoBehaviour
         {
             CommonUtilBase.SetActiveRecursively(m_SellItemCheckObj, false);
         }
+        m_SelectObj.SetActive(!m_isLevelLimit);
     }
 
     /// <summary>

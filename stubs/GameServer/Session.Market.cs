@@ -24,6 +24,8 @@ namespace GameServer
 		private static readonly MonsterCollectsData bookMonsters = Table<MonsterCollectsData>("glo_MonsterCollectsData");
 		private static readonly MonsterDropTable drops = Table<MonsterDropTable>("glo_MonsterDropTable");
 		private static readonly QuestData quests = Table<QuestData>("glo_QuestData");
+		/// <summary>The street stall's goods, of every character (kept while the server runs).</summary>
+		private static readonly List<AuctionDisplayInfo> stall = new List<AuctionDisplayInfo>();
 
 		/// <summary>A table of the shipped master data (Assets/Resources/Data), empty when it is missing.</summary>
 		private static T Table<T>(string name) where T : IMasterTable, new()
@@ -60,6 +62,41 @@ namespace GameServer
 				if (quest != null && mine.accepted.Remove(quest.quest_id))
 				{
 					accounts.Give(Bag(me), quest.rewardItem1.id, quest.rewardItem1.num);
+				}
+				break;
+			case AuctionUploadRespons uploaded:
+				// Goods put on the stall leave the bag.
+				AuctionUploadRequest upload = (AuctionUploadRequest)request;
+				InventoryListResponsePacket.Bag goods = default(InventoryListResponsePacket.Bag);
+				uploaded.result = upload.unitprice > 0 && Accounts.Take(Bag(me), upload.uniqueNo, upload.amount, out goods) ? ServerApiResult.Success : ServerApiResult.Error;
+				if (uploaded.result == ServerApiResult.Success)
+				{
+					stall.Add(new AuctionDisplayInfo { display_no = (AuctionDisplayNo)accounts.NextSerial(), owner_no = me.No, item_no = goods.itemNo, item_uid = goods.itemUniqueNo, unitprice = upload.unitprice, first_item_count = upload.amount, current_item_count = upload.amount, has_password = !string.IsNullOrEmpty(upload.password), password_option = upload.password, rest_hour = 72 });
+				}
+				break;
+			case AuctionDisplayListRespons listed:
+				// The character's own goods, or the goods still for sale (of the items asked for).
+				AuctionDisplayListRequest wanted = (AuctionDisplayListRequest)request;
+				listed.display_lists = listed.infoS = stall.FindAll(g => wanted.by_own ? g.owner_no == me.No : g.current_item_count > 0 && (wanted.item_noS == null || wanted.item_noS.Length == 0 || Array.IndexOf(wanted.item_noS, g.item_no) >= 0)).ToArray();
+				listed.is_finished = true;
+				break;
+			case AuctionDownloadRespons bought:
+				// A buy pays the owner; the owner's own goods, too dear or sold out are refused.
+				AuctionDownloadRequest buy = (AuctionDownloadRequest)request;
+				AuctionDisplayInfo sold = stall.Find(g => g.display_no == buy.auction_display_no);
+				bought.result = sold != null && sold.owner_no != me.No && buy.amount > 0 && buy.amount <= sold.current_item_count && me.money >= (long)sold.unitprice * buy.amount
+					&& (!sold.has_password || sold.password_option == buy.password) ? ServerApiResult.Success : ServerApiResult.Error;
+				if (bought.result == ServerApiResult.Success)
+				{
+					sold.current_item_count -= buy.amount;
+					me.money -= (long)sold.unitprice * buy.amount;
+					Accounts.Character owner = accounts.Find(sold.owner_no);
+					if (owner != null)
+					{
+						owner.money += (long)sold.unitprice * buy.amount;
+					}
+					accounts.Give(Bag(me), sold.item_no, buy.amount);
+					bought.unitprice = sold.unitprice;
 				}
 				break;
 			case AchieveStatusListResponsePacket status:
