@@ -40,6 +40,12 @@ public class ItemIcon : UnityEngine.MonoBehaviour
 	/// </summary>
 	public void SetItemInfo(ItemElement itemInfo)
 	{
+		// No item (DispItemBarBase.SetItemDescInfo of an emptied bar): the icon shows none.
+		if (itemInfo == null)
+		{
+			NonItemState();
+			return;
+		}
 		// Re-enables all three sprites in case NonItemState hid them earlier.
 		NormalState();
 

@@ -233,6 +233,12 @@ public class UIInput : MonoBehaviour
 		selected = isSelected;
 	}
 
+	/// <summary>The return key submits the selected input, as a keyboard's return does.</summary>
+	void Update()
+	{
+		if (mSelected && Input.GetKeyDown("return")) Submit();
+	}
+
 	/// <summary>Typed characters: '\b' deletes, '\n' or '\r' submits, the rest is appended up to maxChars.</summary>
 	void OnInput(string input)
 	{
