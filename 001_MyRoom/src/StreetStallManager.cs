@@ -174,7 +174,9 @@ public partial class StreetStallManager : MonoBehaviour
 		ITD_WEIGHT,
 		ITD_EXP,
 		ITD_MAX_LV,
-		ANAT_NAME, BID_BUY_CLOSED, BID_BUY_OK, BID_BUY_REMAIN, BID_BUY_SUCCESS, BID_INFO, BID_MONEY, BID_MONEY_SHORT, BID_SOLD_OUT, BID_TOTAL, BUTTON_BACK, COM_COMMON_MESSAGE_3, COM_ERR_MESSAGE1, COM_ERR_MESSAGE3, COM_WARN_TITLE, INPUT_ITEM_NAME_TITLE, ITEM_NAME_SEARCH, QUEST_SELL, QUEST_ZENY, SCA_AUTOMATIC_RETURN, SCA_CANCELLATION_COMPLETE, SCA_DENOMINATION, SCA_END_RESEMBLE_COMPLETE, SCA_EXCHANGE_COUNT, SCA_MESSAGE, SCA_NOT_RETURN, SCA_OUTPUT_NO, SCA_OUTPUT_YES, SCA_RETURN_COUNT, SCA_SELLING, SCA_SOD_OUT, SECRET_KEY_NAME, SLC_ATENTION_MESSAGE, SLC_COMMISION_MESSAGE, SLC_WAR_MESSAGE,
+		ANAT_NAME, BID_BUY_CLOSED, BID_BUY_OK, BID_BUY_REMAIN, BID_BUY_SUCCESS, BID_INFO, BID_MONEY, BID_MONEY_SHORT, BID_SOLD_OUT, BID_TOTAL, BUTTON_BACK, COM_COMMON_MESSAGE_3, COM_ERR_MESSAGE1, COM_ERR_MESSAGE3, COM_WARN_TITLE, INPUT_ITEM_NAME_TITLE, ITEM_NAME_SEARCH, QUEST_SELL, SCA_AUTOMATIC_RETURN, SCA_CANCELLATION_COMPLETE, SCA_DENOMINATION, SCA_END_RESEMBLE_COMPLETE, SCA_EXCHANGE_COUNT, SCA_MESSAGE, SCA_NOT_RETURN, SCA_OUTPUT_NO, SCA_OUTPUT_YES, SCA_RETURN_COUNT, SCA_SELLING, SCA_SOD_OUT, SECRET_KEY_NAME, SLC_ATENTION_MESSAGE, SLC_COMMISION_MESSAGE, SLC_WAR_MESSAGE,
+		/// <summary>The money suffix of a price; its number is the one StStallBuyItemBar.Price reads.</summary>
+		QUEST_ZENY = 3650,
 	}
 
 	/// <summary>
@@ -353,9 +355,9 @@ public partial class StreetStallManager : MonoBehaviour
     {
         m_TextDict = new CompactDictionary<int, string>();
         int keyCount = 0; 
-        foreach (string key in System.Enum.GetNames(typeof(TEXT_KEY)))
+        foreach (TEXT_KEY key in System.Enum.GetValues(typeof(TEXT_KEY)))
         {
-            m_TextDict.Add(keyCount, string.Empty);
+            m_TextDict.Add((int)key, string.Empty);
             keyCount++;
         }
 
@@ -666,6 +668,9 @@ public partial class StreetStallManager : MonoBehaviour
         {// プレイヤーレベルが足りていない場合
             CommonUtilBase.SetActiveRecursively(m_SelectCom.gameObject, false);
         }
+        // The panels below are made beside the select window, not in it (a name lookup finds no hidden window), so
+        // that hiding one panel for the next hides no other.
+        m_SelectObj.SetActive(false);
 
         m_SellItemCheckObj = CommonApiBase.CreateUi("MarketWindow", "SellItemCheckWindow");
         m_SellItemCheckCom = m_SellItemCheckObj.GetComponent<StStallSellCheckWindow>();
@@ -712,6 +717,7 @@ public partial class StreetStallManager : MonoBehaviour
         {
             CommonUtilBase.SetActiveRecursively(m_SellItemCheckObj, false);
         }
+        m_SelectObj.SetActive(!m_isLevelLimit);
     }
 
     /// <summary>
