@@ -143,6 +143,8 @@ public partial class InitGameSystem
 		shortcuts.name = Module.gwp<string>(527579742u);
 		shortcuts.AddComponent<ShortCutManager>();
 		((GameObject)Instantiate(Resources.Load<GameObject>("ChannelDisp"), uiRoot.transform)).AddComponent<ChannelDisp>();
+		// The voice chat status icon beside it (ChannelDisp places it; a party change refreshes it, VoiceChatStatus.Instance).
+		((GameObject)Instantiate(Resources.Load<GameObject>("VoiceChatStatus"), uiRoot.transform)).AddComponent<VoiceChatStatus>();
 		// The mini map the status bar measures itself against, and the quest panel the login fills (its Instance).
 		((GameObject)Instantiate(Resources.Load<GameObject>("MiniMapWindow"), uiRoot.transform)).AddComponent<MiniMapWindow>();
 		((GameObject)Instantiate(Resources.Load<GameObject>("QuestInfoPanelManager"), uiRoot.transform)).AddComponent<QuestInfoPanelManager>();
