@@ -64,6 +64,8 @@ namespace GameServer
 			/// <summary>Its items by store: the inventory type's name (Bag, Garage...) or, for a store no type names, the request's.</summary>
 			public readonly Dictionary<string, List<Bag>> stores = new Dictionary<string, List<Bag>>();
 			public readonly List<Character> friends = new List<Character>();
+			/// <summary>The characters on its block list.</summary>
+			public readonly List<Character> blocked = new List<Character>();
 			public readonly List<MailInfo> mails = new List<MailInfo>();
 			public readonly HashSet<int> clearedQuests = new HashSet<int>();
 			public Guild guild;

@@ -3,7 +3,7 @@
 // field; a friend or party request is pushed to the character asked, and its answer goes back to the one who
 // asked; friends, party members and a guild's members (its maker leads it) are listed; the characters in the
 // field are the nearby ones; chat goes to everyone in the field, a whisper to its receiver; trade offers are
-// listed for the character they name and exchanged as their owners agree.
+// listed for the character they name and exchanged as their owners agree; each keeps its block list.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -66,6 +66,14 @@ namespace GameServer
 			case PartyLeaveRequest _:
 				Leave(me);
 				break;
+			case BlackListChangeRequestPacket block:
+				Accounts.Character blocked = accounts.Find(block.character_no);
+				me.blocked.Remove(blocked);
+				if (block.enable && blocked != null)
+				{
+					me.blocked.Add(blocked);
+				}
+				break;
 			case NearCharacterInfoRequest near:
 				((NearCharacterInfoResponse)reply).infos = accounts.Online().FindAll(c => c != me && c.info.inFieldNo == me.info.inFieldNo).ConvertAll(c => new NearCharacterInfoResponse.NearCharacterInfo { seat_no = c.Seat, player_no = c.No, name = c.Name, level = c.info.inLv, job_no = c.info.inJobNo }).ToArray();
 				break;
@@ -92,6 +100,10 @@ namespace GameServer
 				profile.player_no = me.No;
 				profile.character_info = profile.info = shown == null ? null : new GetCharacterProfileRespons.CharacterProfileInfo { character_no = shown.No, character_name = shown.Name, level = shown.info.inLv, job_no = shown.info.inJobNo, guild_name = shown.guild != null ? shown.guild.info.name : "", guild_no = shown.guild != null ? shown.guild.info.guild_no : 0 };
 			}
+			if (reply is BlackListGetResponsePacket blockList)
+			{
+				blockList.list = me.blocked.ConvertAll(c => new BlackListElement { charactor_no = c.No, name = c.Name, level = c.info.inLv, job_no = c.info.inJobNo }).ToArray();
+			}
 			if (reply is PartyInfoResponse party)
 			{
 				Accounts.Party mine = me.party;
@@ -107,8 +119,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A friend or party request to the character numbered no: pushed to it when it is in the field and not
-		/// already joined with this one, its reply held until it answers; else answered at once as refused.
+		/// A friend or party request to the character numbered no: pushed to it when it is in the field, not
+		/// already joined with this one and not blocking it, its reply held until it answers; else answered at once as refused.
 		/// </summary>
 		private bool Ask(int no, ResponsePacket reply, Predicate<Accounts.Character> joined, Func<Accounts.Character, ResponsePacket> prompt)
 		{
@@ -116,7 +128,7 @@ namespace GameServer
 			FieldInfo status = reply.GetType().GetField("status");
 			status.SetValue(reply, answered);
 			reply.GetType().GetField("charactor_no").SetValue(reply, no);
-			if (asked == null || asked == Me || asked.session == null || joined(asked))
+			if (asked == null || asked == Me || asked.session == null || joined(asked) || asked.blocked.Contains(Me))
 			{
 				SetResult(reply, ServerApiResult.Error);
 				return true;
