@@ -13,7 +13,7 @@ public class GuildSkillMenu : UiPanelControl
     /// Method name handed to each bar in CreateBar; it must match the selection callback the bars
     /// invoke, or selecting a bar does nothing.
     /// </summary>
-    readonly string SELECT_METHOD_NAME = "SelectSkillCallback";
+    readonly string SELECT_METHOD_NAME = "SelectExec";
 
     [SerializeField]
     private UILabel TitleLabel;			    //　タイトルラベル
