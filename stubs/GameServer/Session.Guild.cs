@@ -1,13 +1,18 @@
 // Stands in for the game server's guild side past making and dissolving a guild (Session.Social.cs): the guild's
 // bulletin board and notice, the members a leader asks for and the list of the guilds that ask (but the asker's own),
-// one application a character at a time and the leader's answer, which the applicant reads once.
+// one application a character at a time and the leader's answer, which the applicant reads once; the guardians its
+// leader employs (as many as the cages hold: the client checks that).
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace GameServer
 {
 	internal partial class Session
 	{
+		private static readonly GuildGuardianData guardianRows = Table<GuildGuardianData>("glo_GuildGuardianData");
+		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuardianData>> guardians = new ConditionalWeakTable<Accounts.Guild, List<GuardianData>>();
+
 		private void AnswerGuildJobs(object request, object reply)
 		{
 			Accounts.Character me = Me;
@@ -131,6 +136,26 @@ namespace GameServer
 				granted.charactor_no = asker.No;
 				granted.guild_no = asker.guild != null ? asker.guild.info.guild_no : 0;
 				granted.scout_permission = granted.permission_scout = granted.garage_permission = granted.permission_garage = asker.guild != null && asker.guild.info.leader_no == asker.No;
+				break;
+			case GuildGuardianGetRequest employ:
+				GuildGuardianElement row = Array.Find(guardianRows.elements ?? new GuildGuardianElement[0], e => e.id == employ.value);
+				if (guild == null || guild.info.leader_no != me.No || row == null)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				List<GuardianData> kept = guardians.GetOrCreateValue(guild);
+				kept.Add(new GuardianData { uid = kept.Count + 1, mob_no = row.mob_no, monster_jname = row.name, charactor_no = me.No });
+				if (reply is GuildGuardianGetResponse employed)
+				{
+					employed.new_guardian = row.mob_no;
+				}
+				break;
+			case GuildGuardianGetInfoRequest _:
+				if (reply is GuildGuardianGetInfoResponse held)
+				{
+					held.list = held.infoS = guild != null ? guardians.GetOrCreateValue(guild).ToArray() : new GuardianData[0];
+				}
 				break;
 			case GuildInfoSetRequest set:
 				if (guild == null)
