@@ -26,44 +26,56 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
-	public void DepositingGoldReportsSuccess()
+	public void DepositedGoldIsTheBanksBalance()
 	{
 		BankDepositResponse deposited = null;
 		CommonApi.BankDepositStart(r => deposited = r, 500);
 		RunUntil(() => deposited != null);
-		Assert.NotNull(deposited);
+		BankStatusResponse status = null;
+		CommonApi.BankGetStatusStart(r => status = r);
+		RunUntil(() => status != null);
 		Assert.Equal(ServerApiResult.Success, deposited.result);
+		Assert.Equal(500, status.money);
 	}
 
 	[Fact]
-	public void TheCrystalCaseArrivesWithItsRestorationCost()
+	public void ACrystallizedItemIsListedInTheCrystalCase()
 	{
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		InventoryListResponsePacket.Bag sword = System.Array.Find(bag.inBag, b => b.itemNo == 1001);
+		ServerApiResult? crystallized = null;
+		CommonApi.CrystalCaseCrystallizeStart(r => crystallized = r, sword.itemUniqueNo, 1, InventoryType.BAG, 0);
+		RunUntil(() => crystallized != null);
 		InventoryListResponsePacket.Bag[] crystals = null;
-		int? cost = null;
-		CommonApi.ListupCrystalCaseStart((list, c) => { crystals = list; cost = c; });
+		CommonApi.ListupCrystalCaseStart((list, c) => crystals = list);
 		RunUntil(() => crystals != null);
-		Assert.NotNull(crystals);
-		Assert.NotNull(cost);
+		Assert.Equal(ServerApiResult.Success, crystallized);
+		Assert.Contains(crystals, b => b.itemNo == 1001);
 	}
 
 	[Fact]
-	public void ExchangingAnItemReportsSuccess()
+	public void ExchangingAnItemWithoutItsCostIsRefused()
 	{
+		// Offering 1 costs a barter medal, which a new character has not.
 		ItemExchangeExecResponsePacket exchanged = null;
-		CommonApi.ItemExchangeStart(r => exchanged = r, 4);
+		CommonApi.ItemExchangeStart(r => exchanged = r, 1);
 		RunUntil(() => exchanged != null);
 		Assert.NotNull(exchanged);
-		Assert.Equal(ServerApiResult.Success, exchanged.result);
+		Assert.Equal(ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM, exchanged.result);
 	}
 
 	[Fact]
-	public void CraftingReportsSuccess()
+	public void CraftingWithoutItsMaterialsIsRefused()
 	{
+		// Recipe 1 (an iron sword) takes iron ore and timber, which a new character has not.
 		CreationResponsePacket made = null;
-		CommonApi.CreationStart(r => made = r, false, 12, new long[] { 77 });
+		CommonApi.CreationStart(r => made = r, false, 1, new long[] { 77 });
 		RunUntil(() => made != null);
 		Assert.NotNull(made);
-		Assert.Equal(ServerApiResult.Success, made.result);
+		Assert.Equal(ServerApiResult.RESULT_ERR_NO, made.result);
+		Assert.Equal(0, made.item_no);
 	}
 
 	[Fact]
