@@ -1,6 +1,6 @@
 using Xunit;
 
-// Guild jobs: guild management (11).
+// Guild jobs: guild management (11), guardian (14).
 public class JobsGuildTests : ServerFixture
 {
 	[Fact]
@@ -26,5 +26,21 @@ public class JobsGuildTests : ServerFixture
 		GuildMessageElement message = Assert.Single(board);
 		Assert.Equal("Meet at noon", message.message);
 		Assert.Equal(leader.name, message.name);
+	}
+
+	[Fact]
+	public void AGuardianTheLeaderEmploysIsListedWithItsMonster()
+	{
+		ServerApiResult? made = null;
+		CommonApi.MakeGuildStart(r => made = r, "Wardens", 100);
+		RunUntil(() => made != null);
+		GuardianGetData? employed = null;
+		CommonApi.GuildGuardianGet(d => employed = d, 1);
+		RunUntil(() => employed != null);
+		GuardianData[] held = null;
+		CommonApi.GuildGuardianGetInfo(list => held = list);
+		RunUntil(() => held != null);
+		Assert.Equal(ServerApiResult.Success, employed.Value.result);
+		Assert.Equal(GlobalResources.GLOBAL_RESOURCES.guildGuardianData.elements[0].mob_no, Assert.Single(held).mob_no);
 	}
 }
