@@ -41,6 +41,7 @@ public class JobsGuildTests : ServerFixture
 		CommonApi.GuildGuardianGetInfo(list => held = list);
 		RunUntil(() => held != null);
 		Assert.Equal(ServerApiResult.Success, employed.Value.result);
-		Assert.Equal(GlobalResources.GLOBAL_RESOURCES.guildGuardianData.elements[0].mob_no, Assert.Single(held).mob_no);
+		Assert.NotEqual(0, employed.Value.mob_no);
+		Assert.Equal(employed.Value.mob_no, Assert.Single(held).mob_no);
 	}
 }
