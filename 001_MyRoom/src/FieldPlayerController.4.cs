@@ -245,10 +245,6 @@ public partial class FieldPlayerController : MonoBehaviour
 				fieldPlayer.SetAlpha(alpha);
 			}
 		}
-		else
-		{
-			remTime = 0f;
-		}
 
 		if (isOPC)
 		{

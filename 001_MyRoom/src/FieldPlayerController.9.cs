@@ -25,6 +25,8 @@ public partial class FieldPlayerController : MonoBehaviour
             return false;
         }
         isMob = true;
+        // A monster is kept this long after its last report (MobManager drops those no longer alive), as InitPC sets it.
+        aliveTime = 30f;
 
         gameObject.layer = AvabelLayerMask.inst.ENEMY;
         monster = inMonster;

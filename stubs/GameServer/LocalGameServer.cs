@@ -211,10 +211,10 @@ namespace GameServer
 		/// </summary>
 		private IEnumerable<object> AnswerState(object request, object reply)
 		{
-			object mob = MobInfo(request);
+			object[] mob = MobInfo(request);
 			if (mob != null)
 			{
-				return new[] { mob };
+				return mob;
 			}
 			AnswerItems(request, reply);
 			AnswerGrowth(request, reply);

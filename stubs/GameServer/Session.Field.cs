@@ -60,7 +60,7 @@ namespace GameServer
 					Send(new MobfieldChangeResponsePacket { mapNo = portal.to_field_no });
 				}
 				break;
-			case InvokeSkillRequestPacket skill:
+			case SkillUseRequestPacket skill:
 				Mob hit = null;
 				foreach (Mob mob in mobs.FindAll(m => m.hp > 0 && Vector3.Distance(m.position, skill.position) <= reach))
 				{
@@ -84,11 +84,15 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The monster on a seat the character asks about (a MobInfo reply in place of a character's), else null.</summary>
-		private object MobInfo(object request)
+		/// <summary>
+		/// The monster on a seat the character asks about (a MobInfo reply in place of a character's, with where it
+		/// stands: the client keeps a monster that long after its last report), else null.
+		/// </summary>
+		private object[] MobInfo(object request)
 		{
 			Mob mob = request is ChrInfoRequestPacket asked ? mobs.Find(m => m.seat == asked.inSeatNumber) : null;
-			return mob == null ? null : new MobInfoResponsePacket { inSeatNumber = mob.seat, inMonsterNumber = mob.monster.monster_no, hp_rate_100 = 100 * mob.hp / mob.monster.status_mhp, teamType = GameConstants.TeamType.MONSTER, moveSpeed = 1f, attackSpeed = 1f, castSpeed = 1f, level = 1 };
+			return mob == null ? null : new object[] { new MobInfoResponsePacket { inSeatNumber = mob.seat, inMonsterNumber = mob.monster.monster_no, hp_rate_100 = 100 * mob.hp / mob.monster.status_mhp, teamType = GameConstants.TeamType.MONSTER, moveSpeed = 1f, attackSpeed = 1f, castSpeed = 1f, level = 1 },
+				new MovePosResponsePacket { inSeatNumber = mob.seat, pos = mob.position } };
 		}
 	}
 }

@@ -19,5 +19,9 @@ public partial class PlayerController
 		portalManager = SceneManager.portalManager;
 		walkSpeed = ConstantData.walkSpeed;
 		SetRunSpeed(ConstantData.runSpeed);
+		// Its skill buttons are the HUD's (GameSystem.CreateMainUI hands them to the pad); its skills look for their
+		// targets among the field's players, whose manager its Awake came before.
+		SetControlPad(UIManager.playerControlPad);
+		skillContoroler = new SkillControler(this);
 	}
 }
