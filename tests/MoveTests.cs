@@ -2,13 +2,58 @@ using UnityEngine;
 using Xunit;
 
 // Moving: the HUD's stick, pressed and dragged up as the engine gives a touch, runs the player ahead as the camera
-// looks (the player's walk reads the stick's value each frame), and letting go stands it still.
+// looks (the player's walk reads the stick's value each frame), and letting go stands it still. Fighting: through
+// the town's portal to the plains, whose two monsters the skill slot and the attack slot fell, and back.
 [Collection(StartField.Name)]
 public class MoveTests
 {
+	readonly StartField field;
+
 	public MoveTests(StartField field)
 	{
 		Assert.True(field.entered);
+		this.field = field;
+	}
+
+	static void Touch(GameObject button)
+	{
+		Input.MoveMouse(UICamera.mainCamera.WorldToScreenPoint(button.transform.position));
+		Input.pointerObject = button;
+		Input.SetKey("mouse 0", true);
+		EngineLoop.RunFrames(2, 1f / 30f);
+		Input.SetKey("mouse 0", false);
+		EngineLoop.RunFrames(60, 1f / 30f);
+	}
+
+	static int Monsters()
+	{
+		int count = 0;
+		foreach (FieldPlayerController mob in SceneManager.mobManager)
+		{
+			count += mob != null && !mob.IsDead ? 1 : 0;
+		}
+		return count;
+	}
+
+	void WalkInto(Vector3 portal, string map)
+	{
+		PlayerController.inst.transform.position = portal;
+		PlayerController.inst.DoWalking(Vector3.zero);
+		StartField.RunUntil(() => field.mapScene == map && !SceneManager.invalidGamePlay);
+	}
+
+	[Fact]
+	public void TheSkillAndAttackSlotsFellThePlainsMonsters()
+	{
+		WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains");
+		StartField.RunUntil(() => Monsters() == 2);
+		Assert.Equal(2, Monsters());
+		Touch(GameObject.Find("MainUI/m_shortcut_button2"));
+		Touch(GameObject.Find("MainUI/m_shortcut_button4"));
+		StartField.RunUntil(() => Monsters() == 0);
+		Assert.Equal(0, Monsters());
+		WalkInto(new Vector3(0f, 0f, 9.5f), "starting_town");
+		PlayerController.inst.transform.position = Vector3.zero;
 	}
 
 	[Fact]
