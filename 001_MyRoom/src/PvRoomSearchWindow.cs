@@ -378,6 +378,8 @@ public partial class PvRoomSearchWindow : UiPanelControl
 		m_ScrollBarPanel.CreateAndSetBar<PvRoomBar>(delegate(PvRoomBar bar, int idx)
 		{
 			bar.BarNo = idx;
+			// A bar's touch comes to ClickTask under this name.
+			bar.name = "UIClickArea";
 		}, delegate(List<PvRoomBar> list)
 		{
 			m_RoomBarList = list;

@@ -49,7 +49,7 @@ namespace GameServer
 				room.rule = make.rule;
 				room.rule_option = make.rule_option;
 				room.TeamType = make.teamType;
-				room.mission_no = make.mission_no;
+				room.mission_no = room.any_master_id = make.mission_no;
 				room.map_no = make.map_no;
 				room.maximum_join = make.maximum_jon;
 				room.limit_lv_min = make.limit_lv_min;
