@@ -26,21 +26,22 @@ public class TechnicalBattleData : MasterTable<TechnicalBattleData, TechnicalBat
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class TechnicalBattleElement
 {
+	// The room making menu's rules come first, in the order its rule button steps through them (modulo 5, None skipped).
 	public enum Type
 	{
+		None,
+		Time,
+		Score,
+		Invincible,
+		SURVIVAL,
 		COMBO_RUN,
 		EVERYTIME,
-		Invincible,
 		KILLER,
 		MULTI,
-		None,
 		Pursuit,
 		QUICK_RUN,
 		SINGLE,
-		SURVIVAL,
-		Score,
 		Speed,
-		Time,
 		TotalDamage,
 		TotalHeal,
 		grade_rank_normal_first,
@@ -54,19 +55,20 @@ public class TechnicalBattleElement
 		ENTER,
 	}
 
+	// The room making menu's courses come first, in the order its course button steps through them (modulo 4, None skipped).
 	public enum Course
 	{
+		None,
+		Easy,
+		Raid,
+		Extreme,
 		Advance,
 		BATTLE_ROYAL,
 		Demon,
-		Easy,
-		Extreme,
 		GUILD,
 		Light,
 		NORMAL,
-		None,
 		PARTY,
-		Raid,
 		SINGLE,
 		SPECIAL,
 	}
