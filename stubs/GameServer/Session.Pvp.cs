@@ -63,9 +63,14 @@ namespace GameServer
 			accounts.roomMembers.Remove(room.room_uid);
 		}
 
-		/// <summary>The room list: the rooms of the asked mode that still wait for players, with the one the player is in.</summary>
+		/// <summary>The room list: the rooms of the asked mode that still wait for players, with the one the player is in; the dungeon points.</summary>
 		private void AnswerPvp(object request, object reply)
 		{
+			// A character's dungeon points (technical battle) stand full.
+			if (reply is ChrStatResponsePacket stat && constants.Find(GameConstants.DP_MAX) != null)
+			{
+				stat.inAdventurePoint = int.Parse(constants.Find(GameConstants.DP_MAX).value[0]);
+			}
 			PvpListRoomRequestPacket asked = request as PvpListRoomRequestPacket;
 			PvpListRoomResponsePacket list = reply as PvpListRoomResponsePacket;
 			if (asked == null || list == null)

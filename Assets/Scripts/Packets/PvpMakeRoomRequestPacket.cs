@@ -25,9 +25,19 @@ public class PvpMakeRoomRequestPacket : RequestPacket
 	public PlayerMatchingPlayerMatchingLoadToStatusObj chooseMap;
 	public int chooseDeck;
 	public long PlayerPower0;
+	/// <summary>A technical battle room's recruiting: the party's members only, the guild's only.</summary>
+	public bool partyOnly;
+	public bool isGuildOnly;
 
 	public PvpMakeRoomRequestPacket()
 	{
+	}
+
+	public PvpMakeRoomRequestPacket(int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, PvpRoomMode pvpRoomMode, int mission_no, int limit_lv_min, int limit_lv_max, bool inspection_ok, PvRuleElement.TeamType teamType, bool countMode, bool partyOnly, bool isGuildOnly, int limit_rein_min, int limit_rein_max, int campaignId)
+		: this(map_no, maximum_jon, timeLimit_sec, waitTime_sec, comment, password, rule, rule_option, pvpRoomMode, mission_no, limit_lv_min, limit_lv_max, inspection_ok, teamType, countMode, limit_rein_min, limit_rein_max, string.Empty, false, campaignId)
+	{
+		this.partyOnly = partyOnly;
+		this.isGuildOnly = isGuildOnly;
 	}
 
 	public PvpMakeRoomRequestPacket(int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, PvpRoomMode pvpRoomMode, int mission_no, int limit_lv_min, int limit_lv_max, bool inspection_ok, PvRuleElement.TeamType teamType, bool countMode, int limit_rein_min, int limit_rein_max, string Empty, bool arg18, int campaignId)
