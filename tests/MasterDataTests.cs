@@ -15,5 +15,7 @@ public class MasterDataTests
 		Assert.Equal("Merchant Tom", gr.npcData.find(102).name);
 		Assert.Equal("Wooden Sword", GlobalResources.GLOBAL_RESOURCES.itemData.find(1001).jpName);
 		Assert.Null(GlobalResources.GLOBAL_RESOURCES.itemData.find(5));
+		// The shortcut bar asks the item file's key column as "item_no".
+		Assert.Equal("Wooden Sword", GlobalResources.GLOBAL_RESOURCES.itemData.RowData("item_no", 1001).jpName);
 	}
 }

@@ -12,6 +12,8 @@ public class ItemData : MasterTable<ItemData, ItemElement>
 	public ItemElement GetItemInfo(long itemNo) { return find(itemNo); }
 	public ItemElement Load(long itemNo) { return find(itemNo); }
 	public ItemElement getInfo(long itemNo) { return find(itemNo); }
+	/// <summary>A row asked by the file's key column, item_no (the shortcut bar), is the row of that item number.</summary>
+	public new ItemElement RowData(string column, object value) { return column == "item_no" ? find(Convert.ToInt64(value)) : base.RowData(column, value); }
 
 	/// <summary>Stars shown per tier of the rank display; a higher rank starts the next tier's star sprite.</summary>
 	public const int LankDispMax = 5;
