@@ -10,7 +10,7 @@
 // API takes a serial code of the form XXXX-XXXX-XXXX-XXXX (letters and digits) up to three times (api/serialcode,
 // check=1 only checks) and lists the codes taken with the uses each had before its last (api/player_status).
 // The gacha web (payment/api/v1/gacha/status, /auth) is open and has signed in the account its sign-in service
-// signed in last (it keeps no session of its own); billing stays unpaid.
+// signed in last, none (null) before a sign-in (it keeps no session of its own); billing stays unpaid.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -27,7 +27,8 @@ namespace GameServer
 		private HttpListener listener;
 		private string serverFolder;
 		private readonly ConcurrentDictionary<string, string> tokenUsers = new ConcurrentDictionary<string, string>();
-		private string lastUser = "";
+		/// <summary>The user the sign-in service signed in last; null while it has signed in none.</summary>
+		private string lastUser;
 		/// <summary>The serial codes taken, and how often.</summary>
 		private readonly ConcurrentDictionary<string, int> serialCodes = new ConcurrentDictionary<string, int>();
 		private const int serialCodeUses = 3;

@@ -42,7 +42,9 @@ namespace PaidShop
 
             /// <summary> 課金サービスとの接続に失敗 </summary>
             Fail_InitBilling,
-            NONE, CONTINUE, BACK_TO_PUBLIC, BACK_TO_TITLE, CLOSE_APP, INTERNAL_ERROR,
+            CONTINUE, BACK_TO_PUBLIC, BACK_TO_TITLE, CLOSE_APP, INTERNAL_ERROR,
+            /// <summary> The start tasks report their success as NONE </summary>
+            NONE = Okay,
         }
 
         private IEnumerator GetTimeLimitResourceList(System.Action<bool> dst)
