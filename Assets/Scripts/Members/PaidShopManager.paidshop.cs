@@ -33,7 +33,7 @@ namespace PaidShop
 
 		/// <summary>
 		/// Before a step is tried again: a step to retry waits a second; a failed one tells the
-		/// player and waits for the dialog to close. Other results go on at once.
+		/// player and waits for the message to be closed. Other results go on at once.
 		/// </summary>
 		private IEnumerator WaitRetryCheck(InitResult result)
 		{
@@ -44,10 +44,12 @@ namespace PaidShop
 					break;
 				case InitResult.BACK_TO_PUBLIC:
 				case InitResult.INTERNAL_ERROR:
-					var dialog = UGUI.OkDialog.Create(null,
+					// The shop is still loading on the NGUI layer (the uGUI one is hidden until its window opens).
+					bool closed = false;
+					OkWindowExec.Create(ok => closed = true,
 						StringTable.GetStringTable(StringTable.TableData.CAP_ERROR),
 						StringTable.GetStringTable(StringTable.TableData.ServerConnectErrorMessage));
-					yield return new WaitWhile(() => dialog);
+					yield return new WaitUntil(() => closed);
 					break;
 			}
 		}
