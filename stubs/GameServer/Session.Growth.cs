@@ -1,7 +1,8 @@
 // Stands in for the game server's character growth: a character's status points and base status and their
 // spending, its job experience and learned skills, job changes and reincarnations, the item exchange (the shipped
-// lineup's cost items for its goods) and crafting (a recipe's materials for its product). A new character has five
-// points to spend on a base status of five each, no job experience and no skill learned. A character made
+// lineup's cost items for its goods), recycle points (items handed in for their points) and crafting (a recipe's
+// materials for its product). A new character has five points to spend on a base status of five each, no job
+// experience and no skill learned. A character made
 // with the name "Vet" is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
 // points, the reincarnation's quest cleared and its cost item in the bag, barter medals and crafting materials.
 using System;
@@ -35,6 +36,10 @@ namespace GameServer
 		/// <summary>The shipped item exchange lineup (Assets/Resources/Data).</summary>
 		private static readonly ItemExchangeLineupData exchangeLineup = Table<ItemExchangeLineupData>();
 
+		/// <summary>The shipped items (their recycle points) and the most recycle points a character holds (glo_ConstData).</summary>
+		private static readonly ItemData itemRows = Table<ItemData>();
+		private const int recyclePointLimit = 100;
+
 		/// <summary>The shipped crafting recipes.</summary>
 		private static readonly ClientRecipesData recipes = Table<ClientRecipesData>();
 
@@ -45,6 +50,7 @@ namespace GameServer
 			public int jobExp;
 			public int reincarnations;
 			public readonly List<int> skills = new List<int>();
+			public int recyclePoints;
 		}
 
 		private static readonly ConditionalWeakTable<Accounts.Character, Growth> growths = new ConditionalWeakTable<Accounts.Character, Growth>();
@@ -152,6 +158,33 @@ namespace GameServer
 					created.item_no = recipe.createProductInfos[0].item_no;
 					created.amount = Math.Max(1, recipe.createProductInfos[0].min_num);
 					accounts.Give(bag, created.item_no, created.amount);
+				}
+				break;
+			case Recycle.RecycleGetInfoResponsePacket held:
+				held.RecyclePiont = growth.recyclePoints;
+				break;
+			case Recycle.RecycleExchageItemForPointResponsePacket recycled:
+				// The items handed in leave the bag or the warehouse for their recycle points, all or none, up to the limit.
+				Recycle.ExchangeItemInfo[] handed = ((Recycle.RecycleExchageItemForPointRequestPacket)request).changeItems ?? new Recycle.ExchangeItemInfo[0];
+				List<Bag> bagged = me.Store(InventoryType.Bag.ToString()), kept = me.Store(InventoryType.Warehouse.ToString());
+				Func<long, List<Bag>> storeOf = uid => bagged.Exists(b => b.itemUniqueNo == uid) ? bagged : kept;
+				int gained = 0;
+				bool found = handed.Length > 0 && Array.TrueForAll(handed, h =>
+				{
+					Bag held = storeOf(h.itemUniqueNo).Find(b => b.itemUniqueNo == h.itemUniqueNo);
+					ItemElement row = itemRows.find(held.itemNo);
+					gained += row != null ? row.recyclePoint * h.count : 0;
+					return row != null && row.recyclePoint > 0 && !held.locked && h.count > 0 && held.itemCount >= h.count;
+				});
+				recycled.result = found && growth.recyclePoints + gained <= recyclePointLimit ? ServerApiResult.Success : ServerApiResult.Error;
+				if (recycled.result == ServerApiResult.Success)
+				{
+					foreach (Recycle.ExchangeItemInfo h in handed)
+					{
+						Bag taken;
+						Accounts.Take(storeOf(h.itemUniqueNo), h.itemUniqueNo, h.count, out taken);
+					}
+					growth.recyclePoints += gained;
 				}
 				break;
 			case EquipListResponsePacket equipped:
