@@ -379,6 +379,7 @@ public class HairSalonMenu : UiPanelControl
 		}
 		switch (text)
 		{
+		case "HairCategoryButton":
 		case "Label_ClassChange":
 			ClickBar(component);
 			break;
