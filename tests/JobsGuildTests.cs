@@ -1,6 +1,7 @@
+using System;
 using Xunit;
 
-// Guild jobs: guild management (11), guardian (14).
+// Guild jobs: guild management (11), skills and donation (12), guardian (14).
 public class JobsGuildTests : ServerFixture
 {
 	[Fact]
@@ -26,6 +27,41 @@ public class JobsGuildTests : ServerFixture
 		GuildMessageElement message = Assert.Single(board);
 		Assert.Equal("Meet at noon", message.message);
 		Assert.Equal(leader.name, message.name);
+	}
+
+	[Fact]
+	public void PotionsGivenToTheGuildPayForTwoSkillsAndNoThird()
+	{
+		ServerApiResult? made = null;
+		CommonApi.MakeGuildStart(r => made = r, "Donors", 100);
+		RunUntil(() => made != null);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		// As the point shop sells for the guild (ShopSellConfirmWindow.SendSellItem): the payment list, then the sale.
+		ServerApiResult? paying = null;
+		CommonApi.PaymentListGuildStart(r => paying = r, new[] { new GuildPaymentListRequest.ListInfo(-1, 0) });
+		RunUntil(() => paying != null);
+		InventoryListResponsePacket.Bag[] potions = Array.FindAll(bag.inBag, b => b.itemNo == 2001 || b.itemNo == 2002);
+		SellSomeItemsResponsePacket sold = null;
+		CommonApi.SelSomeItemsStart(r => sold = r, Array.ConvertAll(potions, b => b.itemUniqueNo), Array.ConvertAll(potions, b => b.itemCount));
+		RunUntil(() => sold != null);
+		ServerApiResult?[] learnt = new ServerApiResult?[3];
+		int[] skills = { 1, 2, 4 };
+		for (int i = 0; i < skills.Length; i++)
+		{
+			int at = i;
+			CommonApi.LerningGuildSkillStart(r => learnt[at] = r, skills[i]);
+			RunUntil(() => learnt[at] != null);
+		}
+		GuildInfo? info = null;
+		CommonApi.GetGuildInfoStart((g, m) => info = g);
+		RunUntil(() => info != null);
+		Assert.Equal(new ServerApiResult?[] { ServerApiResult.Success, ServerApiResult.Success, ServerApiResult.Error }, learnt);
+		// GuildSkillMenu reads these levels and the points left.
+		Assert.Equal(1, info.Value.ability_power_lv);
+		Assert.Equal(1, info.Value.ability_men_lv);
+		Assert.Equal(0, info.Value.deliveryPoint);
 	}
 
 	[Fact]

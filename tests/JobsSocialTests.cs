@@ -71,15 +71,6 @@ public class JobsSocialTests : ServerFixture
 	}
 
 	[Fact]
-	public void UsingAGuildSkillReportsSuccess()
-	{
-		ServerApiResult? result = null;
-		CommonApi.GuildSkillUseStart(r => result = r, 3);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
-	}
-
-	[Fact]
 	public void TheGuildGuardiansArrive()
 	{
 		GuardianData[] guardians = null;

@@ -1,7 +1,8 @@
 // Stands in for the game server's guild side past making and dissolving a guild (Session.Social.cs): the guild's
 // bulletin board and notice, the members a leader asks for and the list of the guilds that ask (but the asker's own),
 // one application a character at a time and the leader's answer, which the applicant reads once; the guardians its
-// leader employs (as many as the cages hold: the client checks that).
+// leader employs (as many as the cages hold: the client checks that); the items a member gives the guild (the sale
+// that follows a payment list: their payment value in points) and the guild skills its leader learns with them.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -12,6 +13,11 @@ namespace GameServer
 	{
 		private static readonly GuildGuardianData guardianRows = Table<GuildGuardianData>("glo_GuildGuardianData");
 		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuardianData>> guardians = new ConditionalWeakTable<Accounts.Guild, List<GuardianData>>();
+		private static readonly GuildSkillData skillRows = Table<GuildSkillData>("glo_GuildSkillData");
+		// The GuildInfo level of each GuildSkillElement.SkillKind, as GuildSkillMenu reads them.
+		private static readonly string[] skillLevels = { "extend_member_lv", "ability_power_lv", "ability_men_lv", "ability_dex_lv", "garage_lv", "ability_gardian_lv", "ability_guard_lv", "ability_int_lv", "ability_mhp_lv", "ability_msp_lv", "ability_facility_lv" };
+		/// <summary>The items the next sale takes go to the guild's points (Sell), not for money.</summary>
+		private bool payingGuild;
 
 		private void AnswerGuildJobs(object request, object reply)
 		{
@@ -156,6 +162,25 @@ namespace GameServer
 				{
 					held.list = held.infoS = guild != null ? guardians.GetOrCreateValue(guild).ToArray() : new GuardianData[0];
 				}
+				break;
+			case GuildPaymentListRequest _:
+				payingGuild = guild != null;
+				SetResult(reply, payingGuild ? ServerApiResult.Success : ServerApiResult.Error);
+				break;
+			case SellSomeItemsRequestPacket _:
+				payingGuild = false;
+				break;
+			case LerningGuildSkillRequest learn:
+				GuildSkillElement skill = skillRows.find(learn.skill_no);
+				if (guild == null || guild.info.leader_no != me.No || skill == null || guild.info.lv < skill.learn_guild_lv || guild.info.deliveryPoint < skill.cost_point)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				object learnt = guild.info;
+				typeof(GuildInfo).GetField(skillLevels[skill.effect_kind]).SetValue(learnt, skill.effect_level);
+				guild.info = (GuildInfo)learnt;
+				guild.info.deliveryPoint -= skill.cost_point;
 				break;
 			case GuildInfoSetRequest set:
 				if (guild == null)

@@ -314,6 +314,11 @@ namespace GameServer
 				return false;
 			}
 			ItemElement item = accounts.items.find(sold.itemNo);
+			if (payingGuild && me.guild != null)
+			{
+				me.guild.info.deliveryPoint += item != null ? item.paymentValue * amount : 0;
+				return true;
+			}
 			me.money += item != null ? (long)item.sellPrice * amount : 0;
 			return true;
 		}
