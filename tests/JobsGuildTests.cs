@@ -73,11 +73,17 @@ public class JobsGuildTests : ServerFixture
 		GuardianGetData? employed = null;
 		CommonApi.GuildGuardianGet(d => employed = d, 1);
 		RunUntil(() => employed != null);
+		// A new guild has no points: the level up (GuildGuardianRaiseLvUpWindow) is refused, the guardian keeps its exp.
+		ServerApiResult? raised = null;
+		CommonApi.GuildGuardianLvUp(r => raised = r, 1);
+		RunUntil(() => raised != null);
 		GuardianData[] held = null;
 		CommonApi.GuildGuardianGetInfo(list => held = list);
 		RunUntil(() => held != null);
 		Assert.Equal(ServerApiResult.Success, employed.Value.result);
 		Assert.NotEqual(0, employed.Value.mob_no);
 		Assert.Equal(employed.Value.mob_no, Assert.Single(held).mob_no);
+		Assert.Equal(ServerApiResult.Error, raised);
+		Assert.Equal(0, held[0].exp);
 	}
 }

@@ -1,7 +1,8 @@
 // Stands in for the game server's guild side past making and dissolving a guild (Session.Social.cs): the guild's
 // bulletin board and notice, the members a leader asks for and the list of the guilds that ask (but the asker's own),
 // one application a character at a time and the leader's answer, which the applicant reads once; the guardians its
-// leader employs (as many as the cages hold: the client checks that); the items a member gives the guild (the sale
+// leader employs (as many as the cages hold: the client checks that) and raises a level for the points the next
+// level's experience asks; the items a member gives the guild (the sale
 // that follows a payment list: their payment value in points) and the guild skills its leader learns with them.
 using System;
 using System.Collections.Generic;
@@ -13,6 +14,7 @@ namespace GameServer
 	{
 		private static readonly GuildGuardianData guardianRows = Table<GuildGuardianData>("glo_GuildGuardianData");
 		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuardianData>> guardians = new ConditionalWeakTable<Accounts.Guild, List<GuardianData>>();
+		private static readonly GuardianLevelsData levelRows = Table<GuardianLevelsData>("glo_GuardianLevelsData");
 		private static readonly GuildSkillData skillRows = Table<GuildSkillData>("glo_GuildSkillData");
 		// The GuildInfo level of each GuildSkillElement.SkillKind, as GuildSkillMenu reads them.
 		private static readonly string[] skillLevels = { "extend_member_lv", "ability_power_lv", "ability_men_lv", "ability_dex_lv", "garage_lv", "ability_gardian_lv", "ability_guard_lv", "ability_int_lv", "ability_mhp_lv", "ability_msp_lv", "ability_facility_lv" };
@@ -181,6 +183,21 @@ namespace GameServer
 				typeof(GuildInfo).GetField(skillLevels[skill.effect_kind]).SetValue(learnt, skill.effect_level);
 				guild.info = (GuildInfo)learnt;
 				guild.info.deliveryPoint -= skill.cost_point;
+				break;
+			case GuildGuardianLvUpRequest up:
+				List<GuardianData> raising = guild != null ? guardians.GetOrCreateValue(guild) : new List<GuardianData>();
+				int at = raising.FindIndex(g => g.uid == up.guardianId);
+				GuardianLevelsElement level = at >= 0 ? levelRows.find(raising[at].exp) : null;
+				GuardianLevelsElement next = level != null ? levelRows.findFromLevel(level.level + 1) : null;
+				if (next == null || guild.info.deliveryPoint < next.exp - raising[at].exp)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				guild.info.deliveryPoint -= next.exp - raising[at].exp;
+				GuardianData raised = raising[at];
+				raised.exp = next.exp;
+				raising[at] = raised;
 				break;
 			case GuildInfoSetRequest set:
 				if (guild == null)
