@@ -1,6 +1,7 @@
+using System;
 using Xunit;
 
-// Guild jobs: guild management (11), guardian (14).
+// Guild jobs: guild management (11), skills and donation (12), guardian (14).
 public class JobsGuildTests : ServerFixture
 {
 	[Fact]
@@ -29,6 +30,41 @@ public class JobsGuildTests : ServerFixture
 	}
 
 	[Fact]
+	public void PotionsGivenToTheGuildPayForTwoSkillsAndNoThird()
+	{
+		ServerApiResult? made = null;
+		CommonApi.MakeGuildStart(r => made = r, "Donors", 100);
+		RunUntil(() => made != null);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		// As the point shop sells for the guild (ShopSellConfirmWindow.SendSellItem): the payment list, then the sale.
+		ServerApiResult? paying = null;
+		CommonApi.PaymentListGuildStart(r => paying = r, new[] { new GuildPaymentListRequest.ListInfo(-1, 0) });
+		RunUntil(() => paying != null);
+		InventoryListResponsePacket.Bag[] potions = Array.FindAll(bag.inBag, b => b.itemNo == 2001 || b.itemNo == 2002);
+		SellSomeItemsResponsePacket sold = null;
+		CommonApi.SelSomeItemsStart(r => sold = r, Array.ConvertAll(potions, b => b.itemUniqueNo), Array.ConvertAll(potions, b => b.itemCount));
+		RunUntil(() => sold != null);
+		ServerApiResult?[] learnt = new ServerApiResult?[3];
+		int[] skills = { 1, 2, 4 };
+		for (int i = 0; i < skills.Length; i++)
+		{
+			int at = i;
+			CommonApi.LerningGuildSkillStart(r => learnt[at] = r, skills[i]);
+			RunUntil(() => learnt[at] != null);
+		}
+		GuildInfo? info = null;
+		CommonApi.GetGuildInfoStart((g, m) => info = g);
+		RunUntil(() => info != null);
+		Assert.Equal(new ServerApiResult?[] { ServerApiResult.Success, ServerApiResult.Success, ServerApiResult.Error }, learnt);
+		// GuildSkillMenu reads these levels and the points left.
+		Assert.Equal(1, info.Value.ability_power_lv);
+		Assert.Equal(1, info.Value.ability_men_lv);
+		Assert.Equal(0, info.Value.deliveryPoint);
+	}
+
+	[Fact]
 	public void AGuardianTheLeaderEmploysIsListedWithItsMonster()
 	{
 		ServerApiResult? made = null;
@@ -37,11 +73,17 @@ public class JobsGuildTests : ServerFixture
 		GuardianGetData? employed = null;
 		CommonApi.GuildGuardianGet(d => employed = d, 1);
 		RunUntil(() => employed != null);
+		// A new guild has no points: the level up (GuildGuardianRaiseLvUpWindow) is refused, the guardian keeps its exp.
+		ServerApiResult? raised = null;
+		CommonApi.GuildGuardianLvUp(r => raised = r, 1);
+		RunUntil(() => raised != null);
 		GuardianData[] held = null;
 		CommonApi.GuildGuardianGetInfo(list => held = list);
 		RunUntil(() => held != null);
 		Assert.Equal(ServerApiResult.Success, employed.Value.result);
 		Assert.NotEqual(0, employed.Value.mob_no);
 		Assert.Equal(employed.Value.mob_no, Assert.Single(held).mob_no);
+		Assert.Equal(ServerApiResult.Error, raised);
+		Assert.Equal(0, held[0].exp);
 	}
 }
