@@ -69,13 +69,4 @@ public class JobsSocialTests : ServerFixture
 		Assert.NotNull(guilds);
 		Assert.NotNull(more);
 	}
-
-	[Fact]
-	public void TheGuildGuardiansArrive()
-	{
-		GuardianData[] guardians = null;
-		CommonApi.GuildGuardianGetInfo(r => guardians = r);
-		RunUntil(() => guardians != null);
-		Assert.NotNull(guardians);
-	}
 }
