@@ -569,6 +569,8 @@ public partial class NetManager : MonoBehaviour {
 			MenuIconExec.IconOnOff(MenuIconDatas.IconKind.EmotionShortCutOn, !UIManager.inst.main_menu_manager || !UIManager.inst.main_menu_manager.IsWindowOpen());
 			if (!mobfieldin.isEnableHomeReturnIcon) {
 				MenuIconExec.DeleteIcon(MenuIconDatas.IconKind.HomeReturn);
+			} else {
+				MenuIconExec.CheckCreateHomeReturnIcon();
 			}
 			if (MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.Quest)
 				&& PlayerPrefs.HasKey(string.Concat(new object[] { "", mainPlayer.playerNo, "", GameSystem.inst.menuIconDatas.questNo }))) {

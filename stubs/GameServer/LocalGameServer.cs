@@ -304,6 +304,7 @@ namespace GameServer
 				Me.info.inFieldNo = mapIn.inFieldNumber;
 				Me.destination = 0;
 				mapIn.inSeatNumber = Me.Seat;
+				mapIn.isEnableHomeReturnIcon = true;
 			}
 			else if (request is CharaDelRequest deleted)
 			{
