@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 // Social jobs: emotes (7), mail items (8), friends (9), party (10), guild (11-14).
@@ -86,5 +87,31 @@ public class JobsSocialTests : ServerFixture
 		CommonApi.GuildGuardianGetInfo(r => guardians = r);
 		RunUntil(() => guardians != null);
 		Assert.NotNull(guardians);
+	}
+}
+
+// Notices: INFORMATION's page opens in the web view (its window reads the URL table), and once closed stays closed.
+[Collection(StartField.Name)]
+public class JobsNoticeTests
+{
+	public JobsNoticeTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	[Fact]
+	public void TheNoticePageOpensAndClosesOnce()
+	{
+		bool closed = false;
+		GameObject.Find("_mainMenuManager").GetComponent<MonoBehaviour>().StartCoroutine(WebViewShopWindow.OpenInformationWebView(() => closed = true));
+		StartField.RunUntil(() => Object.FindObjectOfType<WebViewShopWindow>() != null);
+		Object.FindObjectOfType<WebViewShopWindow>().OnBackKey();
+		StartField.RunUntil(() => closed);
+		for (int i = 0; i < 3; i++)
+		{
+			EngineLoop.Frame(1f / 30f);
+		}
+
+		Assert.Null(Object.FindObjectOfType<WebViewShopWindow>());
 	}
 }

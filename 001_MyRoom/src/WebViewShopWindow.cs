@@ -316,8 +316,7 @@ public class WebViewShopWindow : UiPanelControl
     /// <returns></returns>
     public static IEnumerator OpenInformationWebView(System.Action dst)
     {
-        // The loop never ends on its own. After each close it runs dst and opens the notice page
-        // again, so the caller has to stop the coroutine.
+        // Opens the notice page once: after it closes, the main UI comes back and dst runs.
         while(true)
         {
             UIManager.MainUIVisible = false;
@@ -333,6 +332,7 @@ public class WebViewShopWindow : UiPanelControl
             // never uncovers the main UI during login.
             UIManager.MainUIVisible = !NetManager.inst.isLoginWorking;
             dst();
+            yield break;
         }
     }
 

@@ -189,20 +189,28 @@ namespace UnityEngine
 		}
 
 		// Of the device's classes, the web view plugin (WebViewAndroid) stands in here: it has no page to show, so a page
-		// made visible is closed, as a user closes it: the next frame tells the object that Initialize named.
+		// made visible is closed, as a user closes it: the next frame tells the object that Initialize named. The
+		// in-game web view's plugin (WebViewObject) is told its page loaded; its window's own buttons close it.
 		public void Call(string methodName, params object[] args)
 		{
 			if (className == null || !className.EndsWith(".WebViewPlugin"))
 			{
 				return;
 			}
-			if (methodName == "Initialize")
+			if (methodName == "Initialize" || methodName == "Init")
 			{
 				callbackObject = (string)args[0];
 			}
 			else if (methodName == "LoadURL" || methodName == "PostURL")
 			{
 				Debug.Log("web view: " + args[0]);
+			}
+			else if (methodName == "loadURL" || methodName == "loadUrl")
+			{
+				// The in-game web view (WebViewObject, its calls in lower case) hears the page it asked for has loaded.
+				Debug.Log("web view: " + args[0]);
+				string name = callbackObject, url = (string)args[0];
+				System.Threading.SynchronizationContext.Current?.Post(_ => GameObject.Find(name)?.SendMessage("OnPageFinished", url, SendMessageOptions.DontRequireReceiver), null);
 			}
 			else if (methodName == "SetVisibility" && (bool)args[0])
 			{
