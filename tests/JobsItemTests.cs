@@ -39,6 +39,29 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
+	public void ABoughtAvatarIsListedByTheAvatarWarehouse()
+	{
+		// The festival coat (5001) is an avatar (Outfitter Pia sells it); the new character's other items are not.
+		ServerApiResult? bought = null;
+		CommonApi.BuyItemStart(r => bought = r, 5001, 1);
+		RunUntil(() => bought != null);
+		for (System.Collections.IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { }); load.MoveNext();)
+		{
+		}
+		AvatarWareHouse.AvatarWarehouseManager wardrobe = AvatarWareHouse.AvatarWarehouseManager.Create();
+		bool listed = false;
+		wardrobe.StartCoroutine(Then(wardrobe.UpdateAvatarItemList(), () => listed = true));
+		RunUntil(() => listed);
+		Assert.Equal(new[] { 5001 }, wardrobe.bagItemDic[AvatarWareHouse.AvatarWarehouseManager.AvatarKind.All].ConvertAll(b => b.itemNo));
+	}
+
+	private static System.Collections.IEnumerator Then(System.Collections.IEnumerator task, System.Action done)
+	{
+		yield return task;
+		done();
+	}
+
+	[Fact]
 	public void ACrystallizedItemIsListedInTheCrystalCase()
 	{
 		InventoryListResponsePacket bag = null;

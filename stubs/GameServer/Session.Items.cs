@@ -51,6 +51,11 @@ namespace GameServer
 				elements.bags = elements.dataS = me.Store(InventoryType.ElementCase.ToString()).ToArray();
 				elements.maxSlotNum = Accounts.Capacity;
 			}
+			if (reply is AvatarGarage.AvatarGarageGetInfoResponsePacket avatars)
+			{
+				avatars.GarageItems = me.Store(InventoryType.AvatarGarage.ToString()).ToArray();
+				avatars.Capacity = Accounts.Capacity;
+			}
 			if (reply is BankStatusResponse bankStatus)
 			{
 				bankStatus.money = me.bank;
@@ -150,6 +155,12 @@ namespace GameServer
 				break;
 			case ElementCaseOutRequestPacket take:
 				SetResult(reply, Move(me, InventoryType.ElementCase, take.dst_inventory, take.item_uid, take.amount));
+				break;
+			case AvatarGarage.AvatarGaragePutItemRequestPacket put:
+				SetResult(reply, MoveAll(me, put.type, InventoryType.AvatarGarage, put.avatarInventoryRequestInfos));
+				break;
+			case AvatarGarage.AvatarGarageTakeOutItemRequestPacket take:
+				SetResult(reply, MoveAll(me, InventoryType.AvatarGarage, take.type, take.avatarInventoryRequestInfos));
 				break;
 			case BankDepositRequest deposit:
 				SetResult(reply, Bank(me, deposit.depositMoney));
@@ -332,6 +343,17 @@ namespace GameServer
 			}
 			accounts.Give(me.Store(to), moved.itemNo, amount);
 			return ServerApiResult.Success;
+		}
+
+		/// <summary>Moves the avatars listed, all or (at the first one missing) the rest not.</summary>
+		private ServerApiResult MoveAll(Accounts.Character me, InventoryType from, InventoryType to, AvatarGarage.AvatarInventoryRequestInfo[] avatars)
+		{
+			ServerApiResult result = avatars != null && avatars.Length > 0 ? ServerApiResult.Success : ServerApiResult.Failure;
+			for (int i = 0; avatars != null && i < avatars.Length && result == ServerApiResult.Success; i++)
+			{
+				result = Move(me, from, to, avatars[i].itemUniqueNo, avatars[i].count);
+			}
+			return result;
 		}
 
 		private static int Count(Accounts.Character me, InventoryType store, long uid)
