@@ -56,6 +56,15 @@ namespace GameServer
 				avatars.GarageItems = me.Store(InventoryType.AvatarGarage.ToString()).ToArray();
 				avatars.Capacity = Accounts.Capacity;
 			}
+			// A character owns the first kind of room (the one it is in first in its list).
+			if (reply is MyRoomGetBaseInfoResponsePacket room)
+			{
+				room.data = room.Info = new MyRoomBaseInfo { MyRoomType = Rooms(me)[0], Enable = true, Capacity = Accounts.Capacity };
+			}
+			if (reply is MyRoomGetSelectableTypeResponsePacket selectable)
+			{
+				selectable.data = selectable.TypeIds = Rooms(me).ToArray();
+			}
 			if (reply is BankStatusResponse bankStatus)
 			{
 				bankStatus.money = me.bank;
@@ -162,6 +171,16 @@ namespace GameServer
 			case AvatarGarage.AvatarGarageTakeOutItemRequestPacket take:
 				SetResult(reply, MoveAll(me, InventoryType.AvatarGarage, take.type, take.avatarInventoryRequestInfos));
 				break;
+			case MyRoomChangeTypeRequestPacket change:
+				// Only to a room the character owns.
+				List<int> owned = Rooms(me);
+				SetResult(reply, owned.Contains(change.myroomType) ? ServerApiResult.Success : ServerApiResult.Failure);
+				if (owned.Contains(change.myroomType))
+				{
+					owned.Remove(change.myroomType);
+					owned.Insert(0, change.myroomType);
+				}
+				break;
 			case BankDepositRequest deposit:
 				SetResult(reply, Bank(me, deposit.depositMoney));
 				break;
@@ -177,6 +196,19 @@ namespace GameServer
 			public long[] equip = new long[10];
 			public long[] avatar = new long[9];
 			public readonly Dictionary<int, EquipSetSaveRequest> sets = new Dictionary<int, EquipSetSaveRequest>();
+		}
+
+		/// <summary>The kinds of my room each character owns, the one it is in first.</summary>
+		private static readonly Dictionary<Accounts.Character, List<int>> rooms = new Dictionary<Accounts.Character, List<int>>();
+
+		private static List<int> Rooms(Accounts.Character me)
+		{
+			List<int> owned;
+			if (!rooms.TryGetValue(me, out owned))
+			{
+				owned = rooms[me] = new List<int> { 1 };
+			}
+			return owned;
 		}
 
 		private static readonly Dictionary<Accounts.Character, Equipment> worn = new Dictionary<Accounts.Character, Equipment>();
