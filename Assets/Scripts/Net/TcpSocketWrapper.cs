@@ -85,6 +85,10 @@ public class TcpSocketWrapper : SocketWrapper
 		catch (System.ObjectDisposedException)
 		{
 		}
+		catch (System.InvalidOperationException) when (!input.CanRead)
+		{
+			// The stream this side closed (Close while a read waits).
+		}
 		catch (System.Exception e)
 		{
 			UnityEngine.Debug.LogError("receive stopped: " + e);
