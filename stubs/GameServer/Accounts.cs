@@ -4,7 +4,6 @@
 // the connections lock it while they answer.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Bag = InventoryListResponsePacket.Bag;
 
 namespace GameServer
@@ -131,19 +130,7 @@ namespace GameServer
 		private long lastSerial;
 
 		/// <summary>The shipped item table (Assets/Resources/Data), for prices, stacks and the starting bag.</summary>
-		public readonly ItemData items = LoadItems();
-
-		private static ItemData LoadItems()
-		{
-			ItemData table = new ItemData();
-			string file = Path.Combine(Path.GetDirectoryName(LocalWebServer.FindServerFolder()), "Data", "glo_ItemData.bytes");
-			if (File.Exists(file))
-			{
-				byte[] bytes = File.ReadAllBytes(file);
-				table.create(bytes, bytes.Length);
-			}
-			return table;
-		}
+		public readonly ItemData items = Session.Table<ItemData>("glo_ItemData");
 
 		/// <summary>
 		/// The account a sign-in names: its player id, else its device id, else its token ("" when it gives none).

@@ -7,7 +7,6 @@
 // points, the reincarnation's quest cleared and its cost item in the bag, barter medals and crafting materials.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Runtime.CompilerServices;
 using Bag = InventoryListResponsePacket.Bag;
 
@@ -34,14 +33,13 @@ namespace GameServer
 		private const int ironOre = 2022, timber = 2023;
 
 		/// <summary>The shipped item exchange lineup (Assets/Resources/Data).</summary>
-		private static readonly ItemExchangeLineupData exchangeLineup = Table<ItemExchangeLineupData>();
+		private static readonly ItemExchangeLineupData exchangeLineup = Table<ItemExchangeLineupData>("glo_ItemExchangeLineupData");
 
-		/// <summary>The shipped items (their recycle points) and the most recycle points a character holds (glo_ConstData).</summary>
-		private static readonly ItemData itemRows = Table<ItemData>();
+		/// <summary>The most recycle points a character holds (glo_ConstData).</summary>
 		private const int recyclePointLimit = 100;
 
 		/// <summary>The shipped crafting recipes.</summary>
-		private static readonly ClientRecipesData recipes = Table<ClientRecipesData>();
+		private static readonly ClientRecipesData recipes = Table<ClientRecipesData>("glo_ClientRecipesData");
 
 		private class Growth
 		{
@@ -172,7 +170,7 @@ namespace GameServer
 				bool found = handed.Length > 0 && Array.TrueForAll(handed, h =>
 				{
 					Bag held = storeOf(h.itemUniqueNo).Find(b => b.itemUniqueNo == h.itemUniqueNo);
-					ItemElement row = itemRows.find(held.itemNo);
+					ItemElement row = accounts.items.find(held.itemNo);
 					gained += row != null ? row.recyclePoint * h.count : 0;
 					return row != null && row.recyclePoint > 0 && !held.locked && h.count > 0 && held.itemCount >= h.count;
 				});
@@ -225,18 +223,6 @@ namespace GameServer
 		}
 
 		/// <summary>A table of the shipped master data (Assets/Resources/Data/glo_Name.bytes), empty when it is not there.</summary>
-		private static T Table<T>() where T : IMasterTable, new()
-		{
-			T table = new T();
-			string file = Path.Combine(Path.GetDirectoryName(LocalWebServer.FindServerFolder()), "Data", "glo_" + typeof(T).Name + ".bytes");
-			if (File.Exists(file))
-			{
-				byte[] bytes = File.ReadAllBytes(file);
-				table.create(bytes, bytes.Length);
-			}
-			return table;
-		}
-
 		private static void Describe(Accounts.Character me, Growth growth, ChrStatResponsePacket stat)
 		{
 			stat.inHaveMoney = (int)me.money;

@@ -28,7 +28,7 @@ namespace GameServer
 		private static readonly List<AuctionDisplayInfo> stall = new List<AuctionDisplayInfo>();
 
 		/// <summary>A table of the shipped master data (Assets/Resources/Data), empty when it is missing.</summary>
-		private static T Table<T>(string name) where T : IMasterTable, new()
+		internal static T Table<T>(string name) where T : IMasterTable, new()
 		{
 			T table = new T();
 			string file = Path.Combine(Path.GetDirectoryName(LocalWebServer.FindServerFolder()), "Data", name + ".bytes");

@@ -6,7 +6,6 @@
 // had are listed.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Bag = InventoryListResponsePacket.Bag;
 
 namespace GameServer
@@ -17,19 +16,7 @@ namespace GameServer
 		private const int channelCount = 2;
 
 		/// <summary>The shipped constants (Assets/Resources/Data), for the login bonus items.</summary>
-		private static readonly ConstData constants = LoadConstants();
-
-		private static ConstData LoadConstants()
-		{
-			ConstData table = new ConstData();
-			string file = Path.Combine(Path.GetDirectoryName(LocalWebServer.FindServerFolder()), "Data", "glo_ConstData.bytes");
-			if (File.Exists(file))
-			{
-				byte[] bytes = File.ReadAllBytes(file);
-				table.create(bytes, bytes.Length);
-			}
-			return table;
-		}
+		private static readonly ConstData constants = Table<ConstData>("glo_ConstData");
 
 		private void AnswerTitleJobs(object request, object reply)
 		{
