@@ -64,7 +64,7 @@ namespace Player
 			{
 				RunCommands();
 				float now = (float)clock.Elapsed.TotalSeconds;
-				EngineLoop.Frame(frame == 0 ? FrameTime : Math.Min(Math.Max(now - last, FrameTime), MaximumDeltaTime));
+				EngineLoop.Frame(Math.Min(Math.Max(now - last, FrameTime), MaximumDeltaTime));
 				last = now;
 				LogNewWindows();
 				if (EngineLoop.QuitRequested)

@@ -222,7 +222,6 @@ namespace GameServer
 			return held;
 		}
 
-		/// <summary>A table of the shipped master data (Assets/Resources/Data/glo_Name.bytes), empty when it is not there.</summary>
 		private static void Describe(Accounts.Character me, Growth growth, ChrStatResponsePacket stat)
 		{
 			stat.inHaveMoney = (int)me.money;

@@ -201,22 +201,26 @@ namespace UnityEngine
 			{
 				callbackObject = (string)args[0];
 			}
-			else if (methodName == "LoadURL" || methodName == "PostURL")
+			else if (methodName == "LoadURL" || methodName == "PostURL" || methodName == "loadURL" || methodName == "loadUrl")
 			{
 				Debug.Log("web view: " + args[0]);
-			}
-			else if (methodName == "loadURL" || methodName == "loadUrl")
-			{
-				// The in-game web view (WebViewObject, its calls in lower case) hears the page it asked for has loaded.
-				Debug.Log("web view: " + args[0]);
-				string name = callbackObject, url = (string)args[0];
-				System.Threading.SynchronizationContext.Current?.Post(_ => GameObject.Find(name)?.SendMessage("OnPageFinished", url, SendMessageOptions.DontRequireReceiver), null);
+				if (methodName.StartsWith("load"))
+				{
+					// The in-game web view (WebViewObject, its calls in lower case) hears the page it asked for has loaded.
+					Tell("OnPageFinished", (string)args[0]);
+				}
 			}
 			else if (methodName == "SetVisibility" && (bool)args[0])
 			{
-				string name = callbackObject;
-				System.Threading.SynchronizationContext.Current?.Post(_ => GameObject.Find(name)?.SendMessage("OnWebviewClose", string.Empty, SendMessageOptions.DontRequireReceiver), null);
+				Tell("OnWebviewClose", string.Empty);
 			}
+		}
+
+		// The next frame sends the message to the object that Initialize named.
+		void Tell(string message, string value)
+		{
+			string name = callbackObject;
+			System.Threading.SynchronizationContext.Current?.Post(_ => GameObject.Find(name)?.SendMessage(message, value, SendMessageOptions.DontRequireReceiver), null);
 		}
 
 		public T Call<T>(string methodName, params object[] args) => default(T);
