@@ -5,7 +5,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 
-// Character jobs: create a character (2), return after death (6), stat points (30), skills (31); restore a deleted one.
+// Character jobs: create a character (2), stat points (30), skills (31); restore a deleted one (return after death (6): MoveTests).
 public class JobsCharacterTests : ServerFixture
 {
 	[Fact]
@@ -18,15 +18,6 @@ public class JobsCharacterTests : ServerFixture
 		Assert.NotNull(made);
 		// 16: made, as CharacterCreateMainWindow reads the reply.
 		Assert.Equal(16, made.inResult);
-	}
-
-	[Fact]
-	public void ReturningAfterDeathReportsSuccess()
-	{
-		ServerApiResult? result = null;
-		CommonApi.DoDeadReturnStart(r => result = r, true);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
 	}
 
 	[Fact]

@@ -3,7 +3,8 @@ using Xunit;
 
 // Moving: the HUD's stick, pressed and dragged up as the engine gives a touch, runs the player ahead as the camera
 // looks (the player's walk reads the stick's value each frame), and letting go stands it still. Fighting: through
-// the town's portal to the plains, whose two monsters the skill slot and the attack slot fell, and back.
+// the town's portal to the plains, whose two monsters the skill slot and the attack slot fell, and back. Death: the
+// plains' wolf hits back until the player falls; the death dialog's return takes it home.
 [Collection(StartField.Name)]
 public class MoveTests
 {
@@ -53,6 +54,33 @@ public class MoveTests
 		StartField.RunUntil(() => Monsters() == 0);
 		Assert.Equal(0, Monsters());
 		WalkInto(new Vector3(0f, 0f, 9.5f), "starting_town");
+		PlayerController.inst.transform.position = Vector3.zero;
+	}
+
+	[Fact]
+	public void TheWolfsHitsFellThePlayerAndTheDeathDialogTakesItHome()
+	{
+		ReturnHomePointDialog dialog = null;
+		for (int visit = 0; visit < 2 && dialog == null; visit++)
+		{
+			WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains");
+			StartField.RunUntil(() => Monsters() == 2);
+			Touch(GameObject.Find("MainUI/m_shortcut_button2"));
+			EngineLoop.RunFrames(60, 1f / 30f);
+			dialog = Object.FindObjectOfType<ReturnHomePointDialog>();
+			if (dialog == null)
+			{
+				WalkInto(new Vector3(0f, 0f, 9.5f), "starting_town");
+				// A portal takes the player 5 s after the last one at the earliest.
+				EngineLoop.RunFrames(180, 1f / 30f);
+			}
+		}
+		Assert.NotNull(dialog);
+		Assert.True(PlayerController.inst.IsDead);
+		Touch(dialog.transform.Find("_ReturnButton").gameObject);
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
+		Assert.Equal("starting_town", field.mapScene);
+		Assert.False(PlayerController.inst.IsDead);
 		PlayerController.inst.transform.position = Vector3.zero;
 	}
 

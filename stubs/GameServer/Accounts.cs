@@ -73,7 +73,7 @@ namespace GameServer
 			public Party party;
 			public int homeField = startFieldNo;
 			public int homeEntrance;
-			/// <summary>Hits taken since it last stood up (the third fells it).</summary>
+			/// <summary>Hits taken since it last stood up (the second fells it).</summary>
 			public int hits;
 			/// <summary>The room it is in (0: none), and the field a field change sent it to (0: none, the lobby).</summary>
 			public long roomUid;

@@ -3,7 +3,7 @@
 // field's rows (glo_FieldMonsterData) stand in the middle of their boxes while the character is in that field, each
 // on a seat above the players' (while the character asks anything, where they stand is reported once a second; a
 // question about such a seat is answered with the monster), and a skill the character uses hits the nearest one within reach: its HP falls, at none it
-// falls dead.
+// falls dead; one that stands the hit hits back.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -70,6 +70,12 @@ namespace GameServer
 				{
 					hit.hp = Math.Max(hit.hp - hitDamage, 0);
 					Send(new HitSkillResponsePacket { inHitSeatNumber = hit.seat, res_owner_seat_no = me.Seat, inDamage = hitDamage, inHitHpPercent = 100 * hit.hp / hit.monster.status_mhp, viewDamage = true });
+					if (hit.hp > 0 && me.hits < fatalHits)
+					{
+						// It hits back: the character's life falls by a hit, at none it falls dead (Session.Pushes.cs).
+						me.hits++;
+						Send(new HitSkillResponsePacket { inHitSeatNumber = me.Seat, res_owner_seat_no = hit.seat, inDamage = 1, inHitHpPercent = 100 * (fatalHits - me.hits) / fatalHits, viewDamage = true });
+					}
 				}
 				break;
 			}

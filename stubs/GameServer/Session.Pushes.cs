@@ -1,20 +1,19 @@
 // Stands in for what the game server sends unasked, where a request implies it: a field move (the movement and
 // teleport commands of portals and warps) sends the character to the field it names, and making or joining a room
 // to the room's map (a field change, after which the client logs in there and, in a room, asks what room it is
-// in); an attack outside the lobby draws a counter hit, the third of which fells the attacker (no monster is
-// simulated); returning after death stands the character up again. The mail notice goes out with the mail
-// (Session.Social.cs).
+// in); returning after death stands the character up again, at home (the monsters that fell it:
+// Session.Field.cs). The mail notice goes out with the mail (Session.Social.cs).
 using System;
 
 namespace GameServer
 {
 	internal partial class Session
 	{
-		/// <summary>Counter hits that fell a character.</summary>
-		private const int fatalHits = 3;
+		/// <summary>Hits back from monsters that fell a character.</summary>
+		private const int fatalHits = 2;
 
 		/// <summary>The commands that move the player to the field named by their first argument.</summary>
-		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field" };
+		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon" };
 
 		private void Pushes(object request)
 		{
@@ -31,16 +30,12 @@ namespace GameServer
 					Send(new MobfieldChangeResponsePacket { mapNo = field });
 				}
 				break;
-			case AttackSkillRequestPacket _:
-			case InvokeSkillRequestPacket _:
-				if (me.info.inFieldNo != Accounts.startFieldNo && me.hits < fatalHits)
-				{
-					me.hits++;
-					Send(new HitSkillResponsePacket { inHitSeatNumber = me.Seat, res_owner_seat_no = 0, inDamage = 1, inHitHpPercent = 100 * (fatalHits - me.hits) / fatalHits, viewDamage = true });
-				}
-				break;
-			case MobfieldDeadReturnRequest _:
+			case MobfieldDeadReturnRequest back:
+				// Stands the fallen character up with its whole life: at home when it returns with what it gained, else
+				// where it fell.
 				me.hits = 0;
+				me.destination = back.force_entrance ? me.homeField : me.info.inFieldNo ?? Accounts.startFieldNo;
+				Send(new MobfieldChangeResponsePacket { mapNo = me.destination });
 				break;
 			case PvpMakeRoomRequestPacket make:
 				PvpRoomDetailInfo room = new PvpRoomDetailInfo();

@@ -173,13 +173,14 @@ public static class GameConstants
 		Opc,
 		OtherPlayer,
 		PARTNER,
-		PLAYER,
 		Player,
 		PvPDefender,
 		SUMMON,
 		kOPC,
 		/// <summary>A field NPC as the tap handler names it: NPCController.Init makes every NPC an NPC.</summary>
 		EVENTNPC = NPC,
+		/// <summary>The player's own character, as the hit handler names it: FieldPlayer.Init makes it the MainPlayer.</summary>
+		PLAYER = MainPlayer,
 	}
 
 	/// <summary>Label alignment.</summary>

@@ -136,6 +136,8 @@ public partial class InitGameSystem
 		uiRoot.transform.parent = system.transform;
 		// The root's camera, the UI camera NGUI measures the pad against (the same name EventCameraComponent finds).
 		new GameObject("UICamera", typeof(Camera), typeof(UICamera)).transform.SetParent(uiRoot.transform, false);
+		// The windows' parent that UIManager.AllUIDelete empties (a death dialog clears the screen so).
+		new GameObject("NGUI UIParent").transform.SetParent(uiRoot.transform, false);
 		GameObject pad = (GameObject)Instantiate(Resources.Load<GameObject>("PlayerControlPad"), uiRoot.transform);
 		pad.AddComponent<PlayerControlPad>();
 		// The shortcut bar GameSystem.CreateMainUI finds by name (the same hidden-name call), and the channel label it updates.
