@@ -3,7 +3,8 @@ using Xunit;
 
 // Moving: the HUD's stick, pressed and dragged up as the engine gives a touch, runs the player ahead as the camera
 // looks (the player's walk reads the stick's value each frame), and letting go stands it still. Fighting: through
-// the town's portal to the plains, whose two monsters the skill slot and the attack slot fell, and back.
+// the town's portal to the plains, whose two monsters the skill slot and the attack slot fell, and back. The town's
+// transporter lists its floors and asks before a trip.
 [Collection(StartField.Name)]
 public class MoveTests
 {
@@ -77,5 +78,22 @@ public class MoveTests
 		Vector3 ahead = Camera.main.transform.forward;
 		Assert.True(Vector3.Dot(stopped - start, new Vector3(ahead.x, 0f, ahead.z).normalized) > 3f);
 		Assert.Equal(stopped, player.position);
+	}
+
+	[Fact]
+	public void TheTransporterListsTheTownsFloorsAndAsksBeforeATrip()
+	{
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
+		bool? moved = null;
+		MainTowerTransporterLevelWindow window = MainTowerTransporterLevelWindow.Create(r => moved = r, 100, 1);
+		StartField.RunUntil(() => window.GetComponentsInChildren<MainTowerTransporterLevelBar>().Length == 2);
+		MainTowerTransporterLevelBar[] bars = window.GetComponentsInChildren<MainTowerTransporterLevelBar>();
+		Assert.Equal(new[] { "Green Plains", "Old Mine" }, System.Array.ConvertAll(bars, b => b.TransportLevelInfo.name));
+		Touch(bars[1].gameObject);
+		Assert.NotNull(GameObject.Find("MainTowerTransporterSubmitDialog(Clone)"));
+		Touch(GameObject.Find("MainTowerTransporterSubmitDialog(Clone)/NoButton"));
+		Assert.Null(GameObject.Find("MainTowerTransporterSubmitDialog(Clone)"));
+		window.OnBackKey();
+		Assert.False(moved);
 	}
 }

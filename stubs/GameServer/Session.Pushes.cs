@@ -20,6 +20,7 @@ namespace GameServer
 		{
 			Accounts.Character me = Me;
 			FieldPushes(request);
+			EventPushes(request);
 			StartDueRoom();
 			switch (request)
 			{
