@@ -516,7 +516,7 @@ public partial class NPCController : FieldPlayerController
     /// </summary>
     public void ExecNPCTap()
     {
-        this.StartCoroutine(this.ExecNPCTapTask());
+        this.StartCoroutine(this.NPCTapTask());
     }
 
     /// <summary>
