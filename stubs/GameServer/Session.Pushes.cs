@@ -19,6 +19,7 @@ namespace GameServer
 		{
 			Accounts.Character me = Me;
 			FieldPushes(request);
+			EventPushes(request);
 			StartDueRoom();
 			switch (request)
 			{
