@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Social jobs: emotes (7), mail items (8), friends (9), party (10), guild (11-14).
+// Social jobs: emotes (7), mail items (8), friends (9), party made from the menu (10), guild (11-14).
 public class JobsSocialTests : ServerFixture
 {
 	[Fact]
@@ -50,14 +50,18 @@ public class JobsSocialTests : ServerFixture
 	}
 
 	[Fact]
-	public void ThePartyMemberListArrivesWithItsRecruitingFlag()
+	public void APartyAskingForMembersIsMadeLedByItsMaker()
 	{
+		// As PartyJoinCheckWindow's recruiting does: ask for members, then the member list.
+		ChrInfoResponsePacket me = null;
+		net.ExchangePacket<ChrInfoResponsePacket>(r => me = r, new ChrInfoRequestPacket());
+		net.SendPacket(new PartyChangeAcceptAllChannelRequest(true, 3, 1, 80, "Hunting slimes", "kiwi", 0, 10), true);
 		PartyMemberInfo[] members = null;
-		bool? free = null;
-		CommonApi.GetPartyMemberListStart((PartyMemberInfo[] list, PartyMemberInfo leader, bool f) => { members = list; free = f; }, true);
-		RunUntil(() => members != null);
-		Assert.NotNull(members);
-		Assert.NotNull(free);
+		PartyMemberInfo leader = default(PartyMemberInfo);
+		CommonApi.GetPartyMemberListStart((PartyMemberInfo[] list, PartyMemberInfo l, bool f) => { members = list; leader = l; }, true);
+		RunUntil(() => me != null && members != null);
+		Assert.Equal(me.inPlayerNo, leader.playerNo);
+		Assert.Equal(me.inPlayerNo, Assert.Single(members).playerNo);
 	}
 
 	[Fact]

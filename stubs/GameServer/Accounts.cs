@@ -45,6 +45,8 @@ namespace GameServer
 			public long no;
 			public Character leader;
 			public readonly List<Character> members = new List<Character>();
+			/// <summary>The members its leader asks for (comment, count, levels, password); null while it asks for none.</summary>
+			public PartyAcceptInfo? accept;
 		}
 
 		/// <summary>A trade offer: what its owner put up, for whom, and how it ended.</summary>

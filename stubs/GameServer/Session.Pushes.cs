@@ -21,6 +21,7 @@ namespace GameServer
 			Accounts.Character me = Me;
 			FieldPushes(request);
 			StartDueRoom();
+			Recruit(request);
 			switch (request)
 			{
 			case CommandRequestPacket command:

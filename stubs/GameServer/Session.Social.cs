@@ -66,6 +66,19 @@ namespace GameServer
 			case PartyLeaveRequest _:
 				Leave(me);
 				break;
+			case PartyTakeupAllChannelRequest takeup:
+				// Joins the party asking for members whose leader is named, with its password.
+				Accounts.Character leader = accounts.Find(takeup.leader_no);
+				Accounts.Party joined = leader != null && leader.session != null ? leader.party : null;
+				if (joined == null || joined.accept == null || joined.accept.Value.password != (takeup.text ?? "") || joined.members.Count > joined.accept.Value.amount)
+				{
+					((PartyTakeupAllChannelResponse)reply).result = (int)ServerApiResult.Error;
+					break;
+				}
+				Leave(me);
+				me.party = joined;
+				joined.members.Add(me);
+				break;
 			case BlackListChangeRequestPacket block:
 				Accounts.Character blocked = accounts.Find(block.character_no);
 				me.blocked.Remove(blocked);
@@ -103,6 +116,18 @@ namespace GameServer
 			if (reply is BlackListGetResponsePacket blockList)
 			{
 				blockList.list = me.blocked.ConvertAll(c => new BlackListElement { charactor_no = c.No, name = c.Name, level = c.info.inLv, job_no = c.info.inJobNo }).ToArray();
+			}
+			FieldInfo accepts = reply.GetType().GetField("infoS");
+			if (accepts != null && accepts.FieldType == typeof(PartyAcceptInfo[]))
+			{
+				// The parties asking for members whose leaders are in the field.
+				accepts.SetValue(reply, accounts.Online().FindAll(c => c.party != null && c.party.leader == c && c.party.accept != null).ConvertAll(c => c.party.accept.Value).ToArray());
+			}
+			if (reply is PartyInfoFromPartyNoResponse byNo && request is PartyInfoFromPartyNoRequest asking)
+			{
+				// The members of the party numbered as asked.
+				Accounts.Character member = accounts.Online().Find(c => c.party != null && c.party.no == (asking.party_no != 0 ? asking.party_no : asking.party_id));
+				byNo.MemberInfos = member == null ? new List<PartyInfoFromPartyNoResponse.MemberInfo>() : member.party.members.ConvertAll(c => new PartyInfoFromPartyNoResponse.MemberInfo { info = PartyMemberOf(c) });
 			}
 			if (reply is PartyInfoResponse party)
 			{
@@ -154,6 +179,22 @@ namespace GameServer
 				ask.Key.session.Send(ask.Value);
 			}
 			return ask.Key;
+		}
+
+		/// <summary>A party asking for members (made with this character its leader when it has none), or asking no more: a request with no reply.</summary>
+		private void Recruit(object request)
+		{
+			Accounts.Character me = Me;
+			if (!(request is PartyChangeAcceptAllChannelRequest recruit))
+			{
+				return;
+			}
+			if (me.party == null)
+			{
+				me.party = new Accounts.Party { no = accounts.NextSerial(), leader = me };
+				me.party.members.Add(me);
+			}
+			me.party.accept = !recruit.arg0 ? (PartyAcceptInfo?)null : new PartyAcceptInfo { party_no = (int)me.party.no, seatNo = me.Seat, leader_no = me.No, leader_name = me.Name, channel_no = 1, comment = recruit.Empty, password = recruit.arg5 ?? "", amount = recruit.amountNum, minLv = recruit.limitLevelMin, maxLv = recruit.limitLevelMax, minReincarnation = recruit.limitReincarnationMin, maxReincarnation = recruit.limitReincarnationMax };
 		}
 
 		private static void Leave(Accounts.Character character)

@@ -40,7 +40,7 @@ public class BarListManager : UiPanelControl
 	public int max_bar_count { get; protected set; }
 
 	/// <summary>The bars of the page shown.</summary>
-	public List<BarBase> bar_list { get; protected set; }
+	public List<BarBase> bar_list { get; protected set; } = new List<BarBase>();
 
 	public IBarCommand bar_command { get; set; }
 
