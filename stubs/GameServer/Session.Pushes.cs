@@ -21,6 +21,7 @@ namespace GameServer
 			FieldPushes(request);
 			EventPushes(request);
 			StartDueRoom();
+			Recruit(request);
 			switch (request)
 			{
 			case CommandRequestPacket command:
