@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Guild jobs: guild management (11), skills and donation (12), guardian (14).
+// Guild jobs: guild management (11), skills, donation and the guild's rank (12), guardian (14).
 public class JobsGuildTests : ServerFixture
 {
 	[Fact]
@@ -30,11 +30,15 @@ public class JobsGuildTests : ServerFixture
 	}
 
 	[Fact]
-	public void PotionsGivenToTheGuildPayForTwoSkillsAndNoThird()
+	public void PotionsGivenToTheGuildPayForTwoSkillsAndNoThirdAndTheFirstRaisesItsRank()
 	{
 		ServerApiResult? made = null;
 		CommonApi.MakeGuildStart(r => made = r, "Donors", 100);
 		RunUntil(() => made != null);
+		// Rank 2 asks for skill 1 (GuildLevelUpInfoExec leaves the button off; GuildLevelUpExec shows the refusal).
+		ServerApiResult? early = null;
+		CommonApi.GuildLevelUpStart(r => early = (ServerApiResult)r);
+		RunUntil(() => early != null);
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
 		RunUntil(() => bag != null);
@@ -54,10 +58,20 @@ public class JobsGuildTests : ServerFixture
 			CommonApi.LerningGuildSkillStart(r => learnt[at] = r, skills[i]);
 			RunUntil(() => learnt[at] != null);
 		}
+		ServerApiResult? check = null;
+		CommonApi.GuildLevelUpCheckStart((r, conditions) => check = r);
+		RunUntil(() => check != null);
+		ServerApiResult? raised = null;
+		CommonApi.GuildLevelUpStart(r => raised = (ServerApiResult)r);
+		RunUntil(() => raised != null);
 		GuildInfo? info = null;
 		CommonApi.GetGuildInfoStart((g, m) => info = g);
 		RunUntil(() => info != null);
 		Assert.Equal(new ServerApiResult?[] { ServerApiResult.Success, ServerApiResult.Success, ServerApiResult.Error }, learnt);
+		Assert.Equal(ServerApiResult.Error, early);
+		Assert.Equal(ServerApiResult.GUILD_LEVELUP_SUCCESS, check);
+		Assert.Equal(ServerApiResult.Success, raised);
+		Assert.Equal(2, info.Value.lv);
 		// GuildSkillMenu reads these levels and the points left.
 		Assert.Equal(1, info.Value.ability_power_lv);
 		Assert.Equal(1, info.Value.ability_men_lv);

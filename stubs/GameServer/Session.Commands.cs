@@ -69,6 +69,11 @@ namespace GameServer
 			case "user.night_banner_list":
 				// No recipe has a bonus now (a JSON array).
 				return new[] { "[]" };
+			case GameCommand.ServerCommon.GuildLevelUp:
+				return new[] { GuildLevelUp() };
+			case "gw_notify_opening_guildroom":
+				OpenGuildRoom();
+				return new string[0];
 			case GameCommand.ServerCommon.GetHomeInfo:
 				return new[] { me.homeField.ToString(CultureInfo.InvariantCulture), me.homeEntrance.ToString(CultureInfo.InvariantCulture) };
 			case GameCommand.ServerCommon.ChangeHome:

@@ -3,7 +3,9 @@
 // one application a character at a time and the leader's answer, which the applicant reads once; the guardians its
 // leader employs (as many as the cages hold: the client checks that) and raises a level for the points the next
 // level's experience asks; the items a member gives the guild (the sale
-// that follows a payment list: their payment value in points) and the guild skills its leader learns with them.
+// that follows a payment list: their payment value in points) and the guild skills its leader learns with them;
+// the guild's next level, which asks for the skills its row of the rank-up table names, and the guild room its
+// leader founds at the rank and for the points the constants ask (all members are told it opened).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -16,6 +18,10 @@ namespace GameServer
 		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuardianData>> guardians = new ConditionalWeakTable<Accounts.Guild, List<GuardianData>>();
 		private static readonly GuardianLevelsData levelRows = Table<GuardianLevelsData>("glo_GuardianLevelsData");
 		private static readonly GuildSkillData skillRows = Table<GuildSkillData>("glo_GuildSkillData");
+		private static readonly GuildRankUpData rankRows = Table<GuildRankUpData>("glo_GuildRankUpData");
+		/// <summary>The guilds whose room is open.</summary>
+		private static readonly HashSet<Accounts.Guild> guildRooms = new HashSet<Accounts.Guild>();
+		private static readonly ConstData constRows = Table<ConstData>("glo_ConstData");
 		// The GuildInfo level of each GuildSkillElement.SkillKind, as GuildSkillMenu reads them.
 		private static readonly string[] skillLevels = { "extend_member_lv", "ability_power_lv", "ability_men_lv", "ability_dex_lv", "garage_lv", "ability_gardian_lv", "ability_guard_lv", "ability_int_lv", "ability_mhp_lv", "ability_msp_lv", "ability_facility_lv" };
 		/// <summary>The items the next sale takes go to the guild's points (Sell), not for money.</summary>
@@ -199,6 +205,16 @@ namespace GameServer
 				raised.exp = next.exp;
 				raising[at] = raised;
 				break;
+			case GuildLevelUpCheckRequest _:
+				GuildRankUpElement rank = guild != null ? rankRows.find(guild.info.lv + 1) : null;
+				if (reply is GuildLevelUpCheckResponse check)
+				{
+					// The next level's skills, learnt or not (none past the last level); a condition unmet is no error.
+					check.infoS = rank == null ? new GuildLevelUpCheckResponse.GuildLevelUpCheckInfo[0] : new[] { new GuildLevelUpCheckResponse.GuildLevelUpCheckInfo { condType = GuildLevelUpCondType.SKILL, skillarray = rank.wording_skill_array, member_cnt = guild.members.Count, wordingTitle = rank.wording_table_name } };
+					check.result_count = check.infoS.Length;
+					check.result = guild == null ? ServerApiResult.Error : rank != null && !CanLevelUp(guild) ? ServerApiResult.AchieveNotClear : ServerApiResult.GUILD_LEVELUP_SUCCESS;
+				}
+				break;
 			case GuildInfoSetRequest set:
 				if (guild == null)
 				{
@@ -209,6 +225,49 @@ namespace GameServer
 					guild.info.message = set.message;
 				}
 				break;
+			}
+		}
+
+		/// <summary>The leader raises the guild a level when it has learnt the skills the next level's row names.</summary>
+		private string GuildLevelUp()
+		{
+			Accounts.Guild guild = Me.guild;
+			if (guild == null || guild.info.leader_no != Me.No || !CanLevelUp(guild))
+			{
+				return ((int)ServerApiResult.Error).ToString();
+			}
+			guild.info.lv++;
+			return success;
+		}
+
+		private static bool CanLevelUp(Accounts.Guild guild)
+		{
+			GuildRankUpElement rank = rankRows.find(guild.info.lv + 1);
+			return rank != null && Array.TrueForAll(rank.wording_skill_array ?? new int[0], no =>
+			{
+				GuildSkillElement skill = skillRows.find(no);
+				return skill != null && (int)typeof(GuildInfo).GetField(skillLevels[skill.effect_kind]).GetValue(guild.info) >= skill.effect_level;
+			});
+		}
+
+		/// <summary>
+		/// The leader founds the guild room at the rank and for the points the constants ask; every member in the field
+		/// is told it opened (the client's notice command, under the name the obfuscator stand-in gives it).
+		/// </summary>
+		private void OpenGuildRoom()
+		{
+			Accounts.Guild guild = Me.guild;
+			int rank = int.Parse(constRows.Find(GameConstants.GUILD_ROOM_CREATE_RANK).value[0]);
+			int points = int.Parse(constRows.Find(GameConstants.GUILD_ROOM_CREATE_GP).value[0]);
+			if (guild == null || guildRooms.Contains(guild) || guild.info.leader_no != Me.No || guild.info.lv < rank || guild.info.deliveryPoint < points)
+			{
+				return;
+			}
+			guild.info.deliveryPoint -= points;
+			guildRooms.Add(guild);
+			foreach (Accounts.Character member in guild.members)
+			{
+				member.session?.Send(new CommandPacket { command = "3232119153", all_args = ((int)ServerApiResult.ACCESS_DENIED).ToString() });
 			}
 		}
 
