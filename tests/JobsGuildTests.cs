@@ -100,4 +100,30 @@ public class JobsGuildTests : ServerFixture
 		Assert.Equal(ServerApiResult.Error, raised);
 		Assert.Equal(0, held[0].exp);
 	}
+
+	[Fact]
+	public void AGuardianAskingForItemsIsEmployedOnceTheyAreDelivered()
+	{
+		ServerApiResult? made = null;
+		CommonApi.MakeGuildStart(r => made = r, "Keepers", 100);
+		RunUntil(() => made != null);
+		// Guardian 2 asks for 3 of each potion (GuildGuardianDeliverWindow sends one request an item).
+		GuardianGetData? early = null;
+		CommonApi.GuildGuardianGet(d => early = d, 2);
+		RunUntil(() => early != null);
+		ServerApiResult? delivered = null;
+		CommonApi.GuildGuardianDelive(r => delivered = r, 2, "2001:2002", "3:3", 0, true);
+		RunUntil(() => delivered != null);
+		GuardianDeliveData[] held = null;
+		CommonApi.GuildGuardianGetDelive(d => held = d);
+		RunUntil(() => held != null);
+		GuardianGetData? employed = null;
+		CommonApi.GuildGuardianGet(d => employed = d, 2);
+		RunUntil(() => employed != null);
+		Assert.Equal(ServerApiResult.Error, early.Value.result);
+		Assert.Equal(ServerApiResult.Success, delivered);
+		Assert.Equal(new[] { 3, 3 }, Array.ConvertAll(held, d => d.amout));
+		Assert.Equal(ServerApiResult.Success, employed.Value.result);
+		Assert.Equal(9002, employed.Value.mob_no);
+	}
 }

@@ -1,8 +1,8 @@
 // Stands in for the game server's guild side past making and dissolving a guild (Session.Social.cs): the guild's
 // bulletin board and notice, the members a leader asks for and the list of the guilds that ask (but the asker's own),
 // one application a character at a time and the leader's answer, which the applicant reads once; the guardians its
-// leader employs (as many as the cages hold: the client checks that) and raises a level for the points the next
-// level's experience asks; the items a member gives the guild (the sale
+// leader employs (as many as the cages hold: the client checks that; one that asks for items once the guild's
+// members have delivered them from their bags) and raises a level for the points the next level's experience asks; the items a member gives the guild (the sale
 // that follows a payment list: their payment value in points) and the guild skills its leader learns with them;
 // the guild's next level, which asks for the skills its row of the rank-up table names, and the guild room its
 // leader founds at the rank and for the points the constants ask (all members are told it opened).
@@ -16,6 +16,8 @@ namespace GameServer
 	{
 		private static readonly GuildGuardianData guardianRows = Table<GuildGuardianData>("glo_GuildGuardianData");
 		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuardianData>> guardians = new ConditionalWeakTable<Accounts.Guild, List<GuardianData>>();
+		/// <summary>The items a guild's members have delivered for a guardian not yet employed.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuardianDeliveData>> deliveries = new ConditionalWeakTable<Accounts.Guild, List<GuardianDeliveData>>();
 		private static readonly GuardianLevelsData levelRows = Table<GuardianLevelsData>("glo_GuardianLevelsData");
 		private static readonly GuildSkillData skillRows = Table<GuildSkillData>("glo_GuildSkillData");
 		private static readonly GuildRankUpData rankRows = Table<GuildRankUpData>("glo_GuildRankUpData");
@@ -153,11 +155,14 @@ namespace GameServer
 				break;
 			case GuildGuardianGetRequest employ:
 				GuildGuardianElement row = Array.Find(guardianRows.elements ?? new GuildGuardianElement[0], e => e.id == employ.value);
-				if (guild == null || guild.info.leader_no != me.No || row == null)
+				List<GuardianDeliveData> given = guild != null ? deliveries.GetOrCreateValue(guild) : null;
+				if (guild == null || guild.info.leader_no != me.No || row == null
+					|| !Array.TrueForAll(row.items, i => i.no == 0 || given.Exists(d => d.guardian == row.id && d.item_no == i.no && d.amout >= i.amount)))
 				{
 					SetResult(reply, ServerApiResult.Error);
 					break;
 				}
+				given.RemoveAll(d => d.guardian == row.id);
 				List<GuardianData> kept = guardians.GetOrCreateValue(guild);
 				kept.Add(new GuardianData { uid = kept.Count + 1, mob_no = row.mob_no, monster_jname = row.name, charactor_no = me.No });
 				if (reply is GuildGuardianGetResponse employed)
@@ -169,6 +174,36 @@ namespace GameServer
 				if (reply is GuildGuardianGetInfoResponse held)
 				{
 					held.list = held.infoS = guild != null ? guardians.GetOrCreateValue(guild).ToArray() : new GuardianData[0];
+				}
+				break;
+			case GuildGuardianGetDeliveRequest _:
+				if (reply is GuildGuardianGetDeliveResponse delivered)
+				{
+					delivered.list = delivered.infoS = guild != null ? deliveries.GetOrCreateValue(guild).ToArray() : new GuardianDeliveData[0];
+				}
+				break;
+			case GuildGuardianDeliveRequest deliver:
+				// value1 of the item (value2 of them, from one stack of the bag) for the guardian value3.
+				GuildGuardianElement wanting = Array.Find(guardianRows.elements ?? new GuildGuardianElement[0], e => e.id == deliver.value3);
+				int stack = Bag(me).FindIndex(b => b.itemNo == deliver.value1 && b.itemCount >= deliver.value2);
+				InventoryListResponsePacket.Bag taken;
+				if (guild == null || wanting == null || !Array.Exists(wanting.items, i => i.no == deliver.value1) || deliver.value2 <= 0
+					|| stack < 0 || !Accounts.Take(Bag(me), Bag(me)[stack].itemUniqueNo, deliver.value2, out taken))
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				List<GuardianDeliveData> gifts = deliveries.GetOrCreateValue(guild);
+				int had = gifts.FindIndex(d => d.guardian == wanting.id && d.item_no == deliver.value1);
+				GuardianDeliveData gift = had >= 0 ? gifts[had] : new GuardianDeliveData { guardian = wanting.id, item_no = deliver.value1 };
+				gift.amout += deliver.value2;
+				if (had >= 0)
+				{
+					gifts[had] = gift;
+				}
+				else
+				{
+					gifts.Add(gift);
 				}
 				break;
 			case GuildPaymentListRequest _:

@@ -110,6 +110,8 @@ public class InventoryListResponsePacket : ResponsePacket
 	public InventoryListResponsePacket(InventoryListResponsePacket.Bag[] anUniqueItems, int max, int boosterCarryingLimit, int bgm, int voice, int satisfactionLv, MaximumAttribute maximumAttribute)
 	{
 		this.anUniqueItems = anUniqueItems;
+		// The lists that walk the bag read its count of items.
+		this.inBagItemCount = anUniqueItems != null ? anUniqueItems.Length : 0;
 		this.max = max;
 		this.boosterCarryingLimit = boosterCarryingLimit;
 		this.bgm = bgm;
