@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Guild jobs: guild management (11), skills and donation (12), guardian (14).
+// Guild jobs: guild management (11), skills, donation and the guild's rank (12), guardian (14).
 public class JobsGuildTests : ServerFixture
 {
 	[Fact]
@@ -30,11 +30,15 @@ public class JobsGuildTests : ServerFixture
 	}
 
 	[Fact]
-	public void PotionsGivenToTheGuildPayForTwoSkillsAndNoThird()
+	public void PotionsGivenToTheGuildPayForTwoSkillsAndNoThirdAndTheFirstRaisesItsRank()
 	{
 		ServerApiResult? made = null;
 		CommonApi.MakeGuildStart(r => made = r, "Donors", 100);
 		RunUntil(() => made != null);
+		// Rank 2 asks for skill 1 (GuildLevelUpInfoExec leaves the button off; GuildLevelUpExec shows the refusal).
+		ServerApiResult? early = null;
+		CommonApi.GuildLevelUpStart(r => early = (ServerApiResult)r);
+		RunUntil(() => early != null);
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
 		RunUntil(() => bag != null);
@@ -54,10 +58,20 @@ public class JobsGuildTests : ServerFixture
 			CommonApi.LerningGuildSkillStart(r => learnt[at] = r, skills[i]);
 			RunUntil(() => learnt[at] != null);
 		}
+		ServerApiResult? check = null;
+		CommonApi.GuildLevelUpCheckStart((r, conditions) => check = r);
+		RunUntil(() => check != null);
+		ServerApiResult? raised = null;
+		CommonApi.GuildLevelUpStart(r => raised = (ServerApiResult)r);
+		RunUntil(() => raised != null);
 		GuildInfo? info = null;
 		CommonApi.GetGuildInfoStart((g, m) => info = g);
 		RunUntil(() => info != null);
 		Assert.Equal(new ServerApiResult?[] { ServerApiResult.Success, ServerApiResult.Success, ServerApiResult.Error }, learnt);
+		Assert.Equal(ServerApiResult.Error, early);
+		Assert.Equal(ServerApiResult.GUILD_LEVELUP_SUCCESS, check);
+		Assert.Equal(ServerApiResult.Success, raised);
+		Assert.Equal(2, info.Value.lv);
 		// GuildSkillMenu reads these levels and the points left.
 		Assert.Equal(1, info.Value.ability_power_lv);
 		Assert.Equal(1, info.Value.ability_men_lv);
@@ -85,5 +99,31 @@ public class JobsGuildTests : ServerFixture
 		Assert.Equal(employed.Value.mob_no, Assert.Single(held).mob_no);
 		Assert.Equal(ServerApiResult.Error, raised);
 		Assert.Equal(0, held[0].exp);
+	}
+
+	[Fact]
+	public void AGuardianAskingForItemsIsEmployedOnceTheyAreDelivered()
+	{
+		ServerApiResult? made = null;
+		CommonApi.MakeGuildStart(r => made = r, "Keepers", 100);
+		RunUntil(() => made != null);
+		// Guardian 2 asks for 3 of each potion (GuildGuardianDeliverWindow sends one request an item).
+		GuardianGetData? early = null;
+		CommonApi.GuildGuardianGet(d => early = d, 2);
+		RunUntil(() => early != null);
+		ServerApiResult? delivered = null;
+		CommonApi.GuildGuardianDelive(r => delivered = r, 2, "2001:2002", "3:3", 0, true);
+		RunUntil(() => delivered != null);
+		GuardianDeliveData[] held = null;
+		CommonApi.GuildGuardianGetDelive(d => held = d);
+		RunUntil(() => held != null);
+		GuardianGetData? employed = null;
+		CommonApi.GuildGuardianGet(d => employed = d, 2);
+		RunUntil(() => employed != null);
+		Assert.Equal(ServerApiResult.Error, early.Value.result);
+		Assert.Equal(ServerApiResult.Success, delivered);
+		Assert.Equal(new[] { 3, 3 }, Array.ConvertAll(held, d => d.amout));
+		Assert.Equal(ServerApiResult.Success, employed.Value.result);
+		Assert.Equal(9002, employed.Value.mob_no);
 	}
 }
