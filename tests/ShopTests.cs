@@ -107,4 +107,31 @@ public class ShopTests : ServerFixture
 		// A purchase the server did not answer with success ends on the connection-lost text.
 		Assert.NotEqual(StringTable.SystemUI1, result.transform.Find("Sprite/Msg").GetComponent<UILabel>().text);
 	}
+	[Fact]
+	public void TheArmorersCategoryBarTouchedListsThatCategorysGoods()
+	{
+		NPCElement armorer = GlobalResources.GLOBAL_RESOURCES.npcData.find(143);
+		CommonUtilBase.StartCoroutine(GlobalProcessCaller.NPCMessageTask(armorer.message, armorer, null));
+		Await<UGUI.PagedMessageWindow>();
+		UGUI.PagedMessageWindow.DestroyWindow();
+		Click(Await<ShopBuySellSelectWindow>(), "BuySlctButton");
+		ShopCategorySelectWindow select = Await<ShopCategorySelectWindow>();
+		EngineLoop.RunFrames(2, 0.02f);
+		ShopCategoryBar staffs = Array.Find(select.GetComponentsInChildren<ShopCategoryBar>(), b => b.Category.subKind == (ItemElementBase.NewItemSubKind)2);
+
+		// A touch on the bar as NGUI's camera meets it (the collider under the pointer or the nearest above it).
+		GameObject camera = new GameObject("UICamera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		Input.pointerObject = staffs.gameObject;
+		Input.SetKey("mouse 0", true);
+		EngineLoop.RunFrames(2, 0.02f);
+		Input.SetKey("mouse 0", false);
+		EngineLoop.RunFrames(2, 0.02f);
+		UnityEngine.Object.DestroyImmediate(camera);
+		Click(select, "DECIDE");
+		EngineLoop.RunFrames(2, 0.02f);
+		// Armorer Vic's shop 2 holds one staff, the oak staff.
+		Assert.Equal(new[] { 1004 }, Array.ConvertAll(Await<ShopMainBuyWindow>().GetComponentsInChildren<ShopItemBar>(), b => b.m_ItemNo));
+	}
 }
