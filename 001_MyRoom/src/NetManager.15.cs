@@ -389,6 +389,10 @@ public partial class NetManager : MonoBehaviour {
 				yield return CommonApi.PvpGetRoomDetailStart((detail) => { roomDetailInfo = detail; });
 			}
 
+			// A room's map: the room the change named is set again (the login cleared it); the edit map is its layout map.
+			if (account_room_no != 0) {
+				yield return MyRoomEdit.MyRoomEditManager.GetInstance().SetRoomInfo(() => { }, account_room_no, GlobalResources.GLOBAL_RESOURCES.constData.GetElement("MYROOM_EDIT_FIELD_ID").value[0] == mapNo.ToString());
+			}
 			yield return ChangeField("", mobfieldin, roomDetailInfo);
 
 			// These manager fetches run at the same time. They are awaited together after the

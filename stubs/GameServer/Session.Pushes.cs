@@ -28,7 +28,9 @@ namespace GameServer
 				if (Array.IndexOf(fieldMoves, command.command) >= 0 && int.TryParse((command.args_str ?? "").Split(' ')[0], out field) && field > 0)
 				{
 					me.destination = field;
-					Send(new MobfieldChangeResponsePacket { mapNo = field });
+					// A room's change names the room's character last.
+					string[] args = command.args_str.Split(' ');
+					Send(new MobfieldChangeResponsePacket { mapNo = field, charactor_room_no = command.command == "charactor_room" || command.command == "camp" ? int.Parse(args[args.Length - 1]) : 0 });
 				}
 				break;
 			case AttackSkillRequestPacket _:

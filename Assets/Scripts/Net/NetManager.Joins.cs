@@ -148,6 +148,20 @@ public partial class NetManager : MonoBehaviour
 				StartCoroutine(portal.UnlockCheck());
 			}
 		}
+		// A room's map places the room's furniture; its layout map also sets up the layout edit (and its icon).
+		MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
+		if (room.IsMyRoom(channelFieldNo) && room.is_layout_room)
+		{
+			MyRoomEdit.LayoutMapInTask task = new MyRoomEdit.LayoutMapInTask();
+			yield return task.Init();
+			yield return StartCoroutine(task.Execute());
+		}
+		else if (room.IsMyRoom(channelFieldNo))
+		{
+			MyRoomEdit.MyRoomInTask task = new MyRoomEdit.MyRoomInTask();
+			yield return task.Init();
+			task.Execute();
+		}
 		// The mini map takes the new map's image and base point, and builds its icons when it shows again.
 		if (fieldMap != null)
 		{
