@@ -79,6 +79,30 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
+	public void AnItemTakenOutOfTheElementCaseReturnsToTheBag()
+	{
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		long sword = System.Array.Find(bag.inBag, b => b.itemNo == 1001).itemUniqueNo;
+		ServerApiResult? put = null, taken = null;
+		CommonApi.ElementCaseInStart(r => put = r, sword, 1, InventoryType.BAG);
+		RunUntil(() => put != null);
+		InventoryListResponsePacket.Bag[] kept = null;
+		CommonApi.ListupElementCaseStart((list, capacity) => kept = list);
+		RunUntil(() => kept != null);
+		sword = System.Array.Find(kept, b => b.itemNo == 1001).itemUniqueNo;
+		// As the restore window asks (ElementCaseItemRestoreMenu.ClickOK): the case itself is named.
+		CommonApi.ElementCaseOutStart(r => taken = r, sword, 1, InventoryType.ElementCase);
+		RunUntil(() => taken != null);
+		bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		Assert.Equal(ServerApiResult.Success, taken);
+		Assert.Contains(bag.inBag, b => b.itemNo == 1001);
+	}
+
+	[Fact]
 	public void ExchangingAnItemWithoutItsCostIsRefused()
 	{
 		// Offering 1 costs a barter medal, which a new character has not.

@@ -163,7 +163,8 @@ namespace GameServer
 				SetResult(reply, Move(me, put.src_inventory, InventoryType.ElementCase, put.item_uid, put.amount));
 				break;
 			case ElementCaseOutRequestPacket take:
-				SetResult(reply, Move(me, InventoryType.ElementCase, take.dst_inventory, take.item_uid, take.amount));
+				// The restore window names the case itself: what leaves the case goes to the bag.
+				SetResult(reply, Move(me, InventoryType.ElementCase, take.dst_inventory == InventoryType.ElementCase ? InventoryType.Bag : take.dst_inventory, take.item_uid, take.amount));
 				break;
 			case AvatarGarage.AvatarGaragePutItemRequestPacket put:
 				SetResult(reply, MoveAll(me, put.type, InventoryType.AvatarGarage, put.avatarInventoryRequestInfos));
