@@ -28,12 +28,16 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
-	public void HairSalonReportsTheServersResult()
+	public void TheHairSalonChangesAPaidColourAndRefusesAHairWithoutItsStone()
 	{
-		ServerApiResult? result = null;
-		CommonApi.HairSalonModify(r => result = r, 3, 2, 1, 4);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
+		// Hair colour 2 costs money alone; hair 2 a makeup stone the character lacks (the face -1: unchanged).
+		ServerApiResult? colour = null, hair = null;
+		CommonApi.HairSalonModify(r => colour = r, 0, 2, 0, -1);
+		RunUntil(() => colour != null);
+		CommonApi.HairSalonModify(r => hair = r, 2, 0, 0, -1);
+		RunUntil(() => hair != null);
+		Assert.Equal(ServerApiResult.Success, colour);
+		Assert.NotEqual(ServerApiResult.Success, hair);
 	}
 
 	[Fact]

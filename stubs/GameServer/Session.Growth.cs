@@ -4,7 +4,7 @@
 // materials for its product). A new character has five points to spend on a base status of five each, no job
 // experience and no skill learned. A character made
 // with the name "Vet" is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
-// points, the reincarnation's quest cleared and its cost item in the bag, barter medals and crafting materials.
+// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials and makeup stones.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -32,6 +32,9 @@ namespace GameServer
 		/// <summary>The prepared veteran's crafting materials (the smith's recipes).</summary>
 		private const int ironOre = 2022, timber = 2023;
 
+		/// <summary>The prepared veteran's makeup stones (the salon's cost item of a new hair or face).</summary>
+		private const int makeupStone = 2005;
+
 		/// <summary>The shipped item exchange lineup (Assets/Resources/Data).</summary>
 		private static readonly ItemExchangeLineupData exchangeLineup = Table<ItemExchangeLineupData>("glo_ItemExchangeLineupData");
 
@@ -40,6 +43,13 @@ namespace GameServer
 
 		/// <summary>The shipped crafting recipes.</summary>
 		private static readonly ClientRecipesData recipes = Table<ClientRecipesData>("glo_ClientRecipesData");
+
+		/// <summary>The salon's offers by the request's order (hair type, hair colour, skin colour, face): each one's money and item cost.</summary>
+		private static readonly IHairSatonTypeElement[][] salonOffers =
+		{
+			Table<HairSalonTypeData>("glo_HairSalonTypeData").elements, Table<HairSalonColorData>("glo_HairSalonColorData").elements,
+			Table<HairSalonSkinColorData>("glo_HairSalonSkinColorData").elements, Table<HairSalonFaceTypeData>("glo_HairSalonFaceTypeData").elements,
+		};
 
 		private class Growth
 		{
@@ -77,6 +87,7 @@ namespace GameServer
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), barterMedal, 10);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), ironOre, 8);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), timber, 2);
+					accounts.Give(made.Store(InventoryType.Bag.ToString()), makeupStone, 2);
 				}
 				break;
 			case ChrStatResponsePacket stat:
@@ -190,6 +201,36 @@ namespace GameServer
 				// after a job change or a reincarnation), when no one else told what is worn.
 				equipped.inEquipItemList = equipped.inEquipItemList.Length > 0 ? equipped.inEquipItemList : new long[8];
 				equipped.avatarItemList = equipped.avatarItemList.Length > 0 ? equipped.avatarItemList : new long[9];
+				break;
+			case HairSalonModifyResponse styled:
+				// Each changed part (the face -1 when unchanged, the rest 0) costs its offer's money (unless a makeup stone pays)
+				// and items, all or none; the look is kept.
+				HairSalonModifyRequest look = (HairSalonModifyRequest)request;
+				int[] parts = { look.value1, look.value2, look.value3, look.value4 };
+				List<Bag> purse = me.Store(InventoryType.Bag.ToString());
+				IHairSatonTypeElement[] offers = new IHairSatonTypeElement[4];
+				long price = 0;
+				bool payable = true;
+				for (int i = 0; i < 4; i++)
+				{
+					if (parts[i] != (i == 3 ? -1 : 0))
+					{
+						offers[i] = Array.Find(salonOffers[i], o => o.ID == parts[i]);
+						price += offers[i] != null ? offers[i].Price : 0;
+						payable &= offers[i] != null && (offers[i].ItemNo == 0 || Held(purse, offers[i].ItemNo) >= offers[i].ItemCount);
+					}
+				}
+				payable &= look.flag || me.money >= price;
+				styled.result = payable ? ServerApiResult.Success : ServerApiResult.Error;
+				if (payable)
+				{
+					Array.ForEach(offers, o => { if (o != null && o.ItemNo != 0) TakeItems(purse, o.ItemNo, o.ItemCount); });
+					me.money -= look.flag ? 0 : price;
+					me.avatar.inHair_no = offers[0] != null ? offers[0].ID : me.avatar.inHair_no;
+					me.avatar.inHair_color_no = offers[1] != null ? offers[1].ID : me.avatar.inHair_color_no;
+					me.avatar.inBody_color_no = offers[2] != null ? offers[2].ID : me.avatar.inBody_color_no;
+					me.avatar.inFace_no = offers[3] != null ? offers[3].ID : me.avatar.inFace_no;
+				}
 				break;
 			case ReinCarnationExecResponsePacket reborn:
 				// A reincarnation starts the character again from level 1, paying its cost item.
