@@ -41,14 +41,23 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
-	public void PetMixReportsResultAndNoLevelUp()
+	public void AGiftedPetIsListedAndGoesAlong()
 	{
-		ServerApiResult? result = null;
-		bool levelUp = true;
-		CommonApi.PetMixStart((r, up) => { result = r; levelUp = up; }, 11, new long[] { 12, 13 });
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
-		Assert.False(levelUp);
+		ServerApiResult? given = null;
+		CommonApi.PetDrawFromSpecialEventStart(r => given = r, 1);
+		RunUntil(() => given != null);
+		PetData[] pets = null;
+		CommonApi.PetListingStart(l => pets = l);
+		RunUntil(() => pets != null);
+		long uid = pets[pets.Length - 1].pet_uid;
+		ServerApiResult? along = null;
+		CommonApi.PetChangeTakingStart(r => along = r, uid, true);
+		RunUntil(() => along != null);
+		PetData[] after = null;
+		CommonApi.PetListingStart(l => after = l);
+		RunUntil(() => after != null);
+		Assert.Equal(1, pets[pets.Length - 1].pet_no);
+		Assert.NotEqual(0, Array.Find(after, p => p.pet_uid == uid).taking_mode);
 	}
 
 	[Fact]

@@ -197,11 +197,16 @@ public class PetGiftWindow : UiPanelControl {
     	// While the grant request is in flight, CloseWindow does nothing, so neither the cancel
     	// button nor the back key can destroy the window and call m_Result with CLOSE mid-request.
     	isCanClose = false;
-    	// Every server result, including success, ends in an error window that reports BACK_TITLE
-    	// and destroys this window; INVALID_GC only changes which message is shown.
+    	// A pet given closes this window with OK; any other result ends in an error window that
+    	// reports BACK_TITLE and destroys this window; INVALID_GC only changes which message is shown.
     	yield return CommonApi.PetDrawFromSpecialEventStart(arg1 => {
     		CommonUtilBase.DeleteConnectDialog();
-    		if (arg1 == ServerApiResult.INVALID_GC)
+    		if (arg1 == ServerApiResult.SUCCESS)
+    		{
+    			m_Result(GameConstants.WindowResult.OK);
+    			Destroy(gameObject);
+    		}
+    		else if (arg1 == ServerApiResult.INVALID_GC)
             {
                 OkWindowExec.Create((res) =>
                 {

@@ -157,10 +157,13 @@ public class StatusWindowManager : MonoBehaviour
     {
         _isInitialize = false;
 
-        // No-window mode skips pet and bag loading and window creation, so isInitialize stays
-        // false.
+        // No-window mode skips pet and bag loading and window creation: its caller (the pet
+        // management window) loads the pets itself and waits only for this flag.
         if (isNoWindowMode)
+        {
+            _isInitialize = true;
             yield break;
+        }
 
         // The tutorial step starts only when the tutorial runs and the status-up step has not been
         // viewed; the main UI is hidden until CloseAll.

@@ -51,6 +51,9 @@ namespace GameServer
 			Table<HairSalonSkinColorData>("glo_HairSalonSkinColorData").elements, Table<HairSalonFaceTypeData>("glo_HairSalonFaceTypeData").elements,
 		};
 
+		/// <summary>The shipped pets.</summary>
+		private static readonly PetsData pets = Table<PetsData>("glo_PetsData");
+
 		private class Growth
 		{
 			public short statPt = 5;
@@ -59,6 +62,7 @@ namespace GameServer
 			public int reincarnations;
 			public readonly List<int> skills = new List<int>();
 			public int recyclePoints;
+			public readonly List<PetData> pets = new List<PetData>();
 		}
 
 		private static readonly ConditionalWeakTable<Accounts.Character, Growth> growths = new ConditionalWeakTable<Accounts.Character, Growth>();
@@ -230,6 +234,32 @@ namespace GameServer
 					me.avatar.inHair_color_no = offers[1] != null ? offers[1].ID : me.avatar.inHair_color_no;
 					me.avatar.inBody_color_no = offers[2] != null ? offers[2].ID : me.avatar.inBody_color_no;
 					me.avatar.inFace_no = offers[3] != null ? offers[3].ID : me.avatar.inFace_no;
+				}
+				break;
+			case PetDrawSpecialEventResponse given:
+				// The event's pet (its number) joins the character's pets at level 1.
+				int petNo = (int)((PetDrawSpecialEventRequest)request).kind;
+				given.result = pets.find(petNo) != null ? ServerApiResult.Success : ServerApiResult.Error;
+				if (given.result == ServerApiResult.Success)
+				{
+					growth.pets.Add(new PetData { pet_no = petNo, pet_uid = (int)accounts.NextSerial(), st_lv = 1 });
+				}
+				break;
+			case PetListingResponse listed:
+				listed.pet_list = growth.pets.ToArray();
+				break;
+			case PetChangeStateResponse changedPet:
+				// A lock (flag) or taking along (value: 1 along, 0 back): one pet goes along with its character at a time.
+				PetChangeStateRequest state = (PetChangeStateRequest)request;
+				int at = growth.pets.FindIndex(p => p.pet_uid == state.pet_uid);
+				changedPet.result = at >= 0 ? ServerApiResult.Success : ServerApiResult.Error;
+				for (int i = 0; at >= 0 && i < growth.pets.Count; i++)
+				{
+					PetData pet = growth.pets[i];
+					pet.lock_flg = i == at && state.flag.HasValue ? state.flag.Value : pet.lock_flg;
+					pet.taking_mode = state.value.HasValue ? (i == at ? state.value.Value : 0) : pet.taking_mode;
+					pet.taking_character_no = pet.taking_mode != 0 ? me.No : 0;
+					growth.pets[i] = pet;
 				}
 				break;
 			case ReinCarnationExecResponsePacket reborn:
