@@ -4,7 +4,7 @@
 // materials for its product). A new character has five points to spend on a base status of five each, no job
 // experience and no skill learned. A character made
 // with the name "Vet" is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
-// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials and makeup stones.
+// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones and a gender ticket.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -32,8 +32,8 @@ namespace GameServer
 		/// <summary>The prepared veteran's crafting materials (the smith's recipes).</summary>
 		private const int ironOre = 2022, timber = 2023;
 
-		/// <summary>The prepared veteran's makeup stones (the salon's cost item of a new hair or face).</summary>
-		private const int makeupStone = 2005;
+		/// <summary>The prepared veteran's makeup stones (the salon's cost item of a new hair or face) and gender ticket.</summary>
+		private const int makeupStone = 2005, genderTicket = 2027;
 
 		/// <summary>The shipped item exchange lineup (Assets/Resources/Data).</summary>
 		private static readonly ItemExchangeLineupData exchangeLineup = Table<ItemExchangeLineupData>("glo_ItemExchangeLineupData");
@@ -92,6 +92,7 @@ namespace GameServer
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), ironOre, 8);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), timber, 2);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), makeupStone, 2);
+					accounts.Give(made.Store(InventoryType.Bag.ToString()), genderTicket, 1);
 				}
 				break;
 			case ChrStatResponsePacket stat:
@@ -260,6 +261,24 @@ namespace GameServer
 					pet.taking_mode = state.value.HasValue ? (i == at ? state.value.Value : 0) : pet.taking_mode;
 					pet.taking_character_no = pet.taking_mode != 0 ? me.No : 0;
 					growth.pets[i] = pet;
+				}
+				break;
+			case ChrGenderChangeResponse regendered:
+				// A gender ticket of the bag is used up: the other gender, with its default hair and face.
+				List<Bag> tickets = me.Store(InventoryType.Bag.ToString());
+				int used = tickets.FindIndex(b => b.itemUniqueNo == ((ChrGenderChangeRequestPacket)request).selectItemUID);
+				ItemElement ticketRow = used >= 0 ? accounts.items.find(tickets[used].itemNo) : null;
+				regendered.result = ticketRow != null && ticketRow.isGenderChangeItem && !tickets[used].locked ? ServerApiResult.Success : ServerApiResult.Error;
+				if (regendered.result == ServerApiResult.Success)
+				{
+					Bag ticket;
+					Accounts.Take(tickets, tickets[used].itemUniqueNo, 1, out ticket);
+					me.avatar.inSex_no = me.avatar.inSex_no == 0 ? 1 : 0;
+					me.avatar.inHair_no = AvatarUtilBase.GetDefaultHairId(me.avatar.inSex_no);
+					me.avatar.inFace_no = AvatarUtilBase.GetDefaultFaceId(me.avatar.inSex_no);
+					regendered.gender = me.avatar.inSex_no;
+					regendered.hair_type = me.avatar.inHair_no;
+					regendered.face_type = me.avatar.inFace_no;
 				}
 				break;
 			case ReinCarnationExecResponsePacket reborn:
