@@ -28,23 +28,36 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
-	public void HairSalonReportsTheServersResult()
+	public void TheHairSalonChangesAPaidColourAndRefusesAHairWithoutItsStone()
 	{
-		ServerApiResult? result = null;
-		CommonApi.HairSalonModify(r => result = r, 3, 2, 1, 4);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
+		// Hair colour 2 costs money alone; hair 2 a makeup stone the character lacks (the face -1: unchanged).
+		ServerApiResult? colour = null, hair = null;
+		CommonApi.HairSalonModify(r => colour = r, 0, 2, 0, -1);
+		RunUntil(() => colour != null);
+		CommonApi.HairSalonModify(r => hair = r, 2, 0, 0, -1);
+		RunUntil(() => hair != null);
+		Assert.Equal(ServerApiResult.Success, colour);
+		Assert.NotEqual(ServerApiResult.Success, hair);
 	}
 
 	[Fact]
-	public void PetMixReportsResultAndNoLevelUp()
+	public void AGiftedPetIsListedAndGoesAlong()
 	{
-		ServerApiResult? result = null;
-		bool levelUp = true;
-		CommonApi.PetMixStart((r, up) => { result = r; levelUp = up; }, 11, new long[] { 12, 13 });
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
-		Assert.False(levelUp);
+		ServerApiResult? given = null;
+		CommonApi.PetDrawFromSpecialEventStart(r => given = r, 1);
+		RunUntil(() => given != null);
+		PetData[] pets = null;
+		CommonApi.PetListingStart(l => pets = l);
+		RunUntil(() => pets != null);
+		long uid = pets[pets.Length - 1].pet_uid;
+		ServerApiResult? along = null;
+		CommonApi.PetChangeTakingStart(r => along = r, uid, true);
+		RunUntil(() => along != null);
+		PetData[] after = null;
+		CommonApi.PetListingStart(l => after = l);
+		RunUntil(() => after != null);
+		Assert.Equal(1, pets[pets.Length - 1].pet_no);
+		Assert.NotEqual(0, Array.Find(after, p => p.pet_uid == uid).taking_mode);
 	}
 
 	[Fact]
