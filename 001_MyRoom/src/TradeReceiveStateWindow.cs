@@ -20,7 +20,7 @@ public class TradeReceiveStateWindow : MonoBehaviour
     [SerializeField] private UIGrid Grid;
     [SerializeField] private TradeMenuWindow TradeMenu;
 
-    private List<TradeStateBar> barList;
+    private List<TradeStateBar> barList = new List<TradeStateBar>();
 
     private GameObject barPrefab;
 

@@ -64,6 +64,8 @@ public enum ServerApiResult
 	CREATE_SUCCESS = Success,
 	MoveFromGarage_Success = Success,
 	TradeApplySuccess = Success,
+	// A trade's first offer, put up (TradeContentSelectWindow's success).
+	SentItem = Success,
 	OPvPSecessionResult_Ok = Success,
 	OK_MAILBOX = Success,
 	// codes the callers name by number
@@ -290,7 +292,6 @@ public enum ServerApiResult
 	STACK_OVER,
 	START,
 	SUSPEND_ALREADY,
-	SentItem,
 	ServerErrorActionCancel,
 	ServerItemLost2,
 	Standby,
