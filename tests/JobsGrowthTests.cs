@@ -41,6 +41,18 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
+	public void EachJobsWeaponCategoryHasItsDefaultAttack()
+	{
+		// The model rebuild after a salon change sets the default attack of the category the job left (AvatarUtil.SetAvatarTask).
+		LoadTables();
+		GlobalResources gr = GlobalResources.GLOBAL_RESOURCES;
+		foreach (JobElement job in gr.jobData.elements)
+		{
+			Assert.NotNull(gr.weaponCategoryData.find(job.weaponCategory, 0));
+		}
+	}
+
+	[Fact]
 	public void AGiftedPetIsListedAndGoesAlong()
 	{
 		ServerApiResult? given = null;
