@@ -7,7 +7,7 @@ using System.Linq;
 /// ピックアップ処理
 /// </summary>
 public class PickupEventListExec :  MonoBehaviour {
-    static readonly string OBJECT_NAME = "PickupEventList";
+    static readonly string OBJECT_NAME = "PickupEventListExec";
     static readonly string PERMIT_CONST_NAME = "Pickup_Perm";
     static readonly string PICKUP_DISPLAY_DATE_KEY = "PICKUP_DISPLAY_DATE";
 
