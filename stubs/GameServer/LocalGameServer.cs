@@ -225,6 +225,7 @@ namespace GameServer
 			AnswerQuest(request, reply);
 			AnswerPvp(request, reply);
 			AnswerMarket(request, reply);
+			AnswerEvents(request, reply);
 			return AnswerSocial(request, reply) ? new[] { reply } : new object[0];
 		}
 

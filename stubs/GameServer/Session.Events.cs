@@ -1,6 +1,8 @@
 // Stands in for the game server's field services and events: a transporter takes a floor's price (the shipped
 // glo_MainTowerTransportData row the client asks by its transport id) and sends the character to the floor's field,
 // a moment after the reply (the client's window reads the reply before the field change closes the connection).
+// Field events run in the fields the setting GAME_SERVER_EVENTS names ("Event201509=300 AsfGuildBattle=300
+// NicoTeam=300"; none by default): a character entering one is told of its event.
 using System;
 using System.Threading.Tasks;
 
@@ -8,6 +10,25 @@ namespace GameServer
 {
 	internal partial class Session
 	{
+		private static readonly string events = Environment.GetEnvironmentVariable("GAME_SERVER_EVENTS") ?? "";
+
+		/// <summary>Whether the setting holds the event in the field.</summary>
+		private static bool EventIn(string name, int field)
+		{
+			return Array.IndexOf(events.Split(' ', StringSplitOptions.RemoveEmptyEntries), name + "=" + field) >= 0;
+		}
+
+		/// <summary>What a field entry says of the field's events.</summary>
+		private void AnswerEvents(object request, object reply)
+		{
+			if (reply is MobfieldInResponse mapIn)
+			{
+				mapIn.ExistEvent201509 = EventIn("Event201509", mapIn.inFieldNumber);
+				mapIn.ExistAsfGuildBattle = EventIn("AsfGuildBattle", mapIn.inFieldNumber);
+				mapIn.ExistNicoTeam = EventIn("NicoTeam", mapIn.inFieldNumber);
+			}
+		}
+
 		private static readonly MainTowerTransportData transports = Table<MainTowerTransportData>("glo_MainTowerTransportData");
 
 		/// <summary>What a field service or event request implies, after its reply.</summary>
