@@ -5,7 +5,7 @@ using Xunit;
 public class JobsPvpTests : ServerFixture
 {
 	// A free room made in the lobby (as PvRoomCreateWindow.ClickCreate makes it) is listed for the others to join,
-	// with the player's own room named, as PvRoomWindowManager reads the list.
+	// with the player's own room named and the player waiting in it, as PvRoomWindowManager reads the list.
 	[Fact]
 	public void AFreeRoomMadeIsListedWithThePlayersRoom()
 	{
@@ -18,7 +18,7 @@ public class JobsPvpTests : ServerFixture
 		RunUntil(() => rooms != null);
 		PvpRoomInfo room = Assert.Single(rooms);
 		Assert.Equal(current, room.room_uid);
-		Assert.Equal((500, 2, PvRuleElement.TeamType.INDIVIDUAL), (room.map_no, room.maximum_join, room.teamType));
+		Assert.Equal((500, 2, 1, PvRuleElement.TeamType.INDIVIDUAL), (room.map_no, room.maximum_join, room.current_join, room.teamType));
 	}
 
 	[Fact]
@@ -39,13 +39,15 @@ public class JobsPvpTests : ServerFixture
 		Assert.Equal(ServerApiResult.Success, result);
 	}
 
+	// A league entry (LeagueMenuWindow.EntryStartTask) waits for a match: the wait the match dialog counts down.
 	[Fact]
-	public void LeagueEntryHandsOverTheServersReply()
+	public void LeagueEntryWaitsForAMatch()
 	{
 		LeagueEntryResponse reply = null;
 		CommonApi.LeagueEntryStart(r => reply = r, 1);
 		RunUntil(() => reply != null);
 		Assert.Equal(ServerApiResult.Success, reply.result);
+		Assert.True(reply.waitDuration_sec > 0);
 	}
 
 	[Fact]

@@ -862,7 +862,7 @@ public abstract class DungeonControllerSuperClass : UiPanelControl
 				}
 				UIManager.MainUIVisible = true;
 			}
-			else if (url == "ButtonExit")
+			else if (url == "ExitButton")
 			{
 				UIManager.MainUIVisible = false;
 				// Hidden during the confirmation so it cannot be pressed twice. It is restored

@@ -1,7 +1,7 @@
 // Stands in for what the game server sends unasked, where a request implies it: a field move (the movement and
-// teleport commands of portals and warps) sends the character to the field it names, and making or joining a room
-// to the room's map (a field change, after which the client logs in there and, in a room, asks what room it is
-// in); an attack outside the lobby draws a counter hit, the third of which fells the attacker (no monster is
+// teleport commands of portals and warps) sends the character to the field it names, and entering a room's map
+// (after making or joining a room) to the room's map (a field change, after which the client logs in there and,
+// in a room, asks what room it is in); an attack outside the lobby draws a counter hit, the third of which fells the attacker (no monster is
 // simulated); returning after death stands the character up again. The mail notice goes out with the mail
 // (Session.Social.cs).
 using System;
@@ -29,6 +29,10 @@ namespace GameServer
 				{
 					me.destination = field;
 					Send(new MobfieldChangeResponsePacket { mapNo = field });
+				}
+				else if (command.command == GameCommandApi.RequestCommands.EnterOtherBattleMap)
+				{
+					EnterRoomMap(command.args_str);
 				}
 				break;
 			case AttackSkillRequestPacket _:
@@ -93,12 +97,11 @@ namespace GameServer
 			return Enum.TryParse(rule.ToString(), true, out mode) ? mode : PvpRoomMode.Normal;
 		}
 
-		/// <summary>Puts the character in the room and sends it to the room's map.</summary>
+		/// <summary>Puts the character in the room (among its players); it enters the room's map itself.</summary>
 		private void Join(PvpRoomDetailInfo room)
 		{
 			Me.roomUid = room.room_uid;
-			Me.destination = room.map_no;
-			Send(new MobfieldChangeResponsePacket { mapNo = room.map_no });
+			AddPlayer(room.room_uid);
 		}
 	}
 }

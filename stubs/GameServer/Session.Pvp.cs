@@ -1,9 +1,15 @@
 // Stands in for the game server's PvP rooms: a free PvP room plays one against one, in teams or each for oneself
 // (by its team type); who makes or joins it waits in the lobby until it is full or its wait time (counted down in
-// the room's details) is over, checked at each request, and then all its members are sent to the room's map. The
-// room list lists the rooms of the mode asked for (a free room's when a normal room is asked for) that are not over.
+// the room's details) is over, checked at each request, and then all its members are sent to the room's map. Its
+// members stand in teams by its team type (the first to come leads its team); once its time is over its details
+// say it finished (a member asking hears it), and its members' details give the result. Another room (a dungeon's)
+// starts when its maker forces the start. The room list lists the rooms of the mode asked for (a free room's when
+// a normal room is asked for) that still wait for players. The total point ranking ranks the characters that took
+// part in the running event (of the event table, found through its rooms) by the points they hold.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
 
 namespace GameServer
 {
@@ -23,6 +29,13 @@ namespace GameServer
 		/// <summary>Puts the character in the waiting room; the room starts once full.</summary>
 		private void Wait(PvpRoomDetailInfo room)
 		{
+			Enter(room);
+			StartDueRoom();
+		}
+
+		/// <summary>Puts the character in the waiting room, to start (once full) at the next request's end.</summary>
+		private void Enter(PvpRoomDetailInfo room)
+		{
 			Me.roomUid = room.room_uid;
 			List<Accounts.Character> members;
 			if (!accounts.roomMembers.TryGetValue(room.room_uid, out members))
@@ -31,14 +44,81 @@ namespace GameServer
 				accounts.roomStarts[room.room_uid] = DateTime.UtcNow.AddSeconds(room.waitTime_sec);
 			}
 			members.Add(Me);
+			AddPlayer(room.room_uid);
 			if (members.Count >= room.maximum_join)
 			{
 				accounts.roomStarts[room.room_uid] = DateTime.UtcNow;
 			}
-			StartDueRoom();
 		}
 
-		/// <summary>Counts the character's waiting room down; once it starts, sends its members to its map.</summary>
+		/// <summary>Lists the character among the room's players, on its team (the first to come leads it).</summary>
+		private void AddPlayer(long roomUid)
+		{
+			int at = accounts.rooms.FindIndex(r => r.room_uid == roomUid);
+			PvpRoomDetailInfo room = accounts.rooms[at];
+			GameConstants.TeamType team = TeamOf(room.TeamType, room.playerInfoS.Length);
+			room.playerInfoS = Append(room.playerInfoS, new PvpRoomPalyerInfo { character_no = Me.No, name = Me.Name, base_lv = Me.info.inLv, team_type = team });
+			if (Array.FindIndex(room.teamInfoS, t => t.team_type == team) < 0)
+			{
+				room.teamInfoS = Append(room.teamInfoS, new PvpRoomTeamInfo { team_type = team, leader_character_no = Me.No });
+			}
+			accounts.rooms[at] = room;
+		}
+
+		/// <summary>Sends the character to the map of the room it is in (a room's map number is 2100000000 plus its id), but a free room's, which starts by itself.</summary>
+		private void EnterRoomMap(string map)
+		{
+			long uid;
+			int at = long.TryParse(map, out uid) ? accounts.rooms.FindIndex(r => r.room_uid == uid - 2100000000L) : -1;
+			if (at >= 0 && !IsFreeRoom(accounts.rooms[at]) && Me.roomUid == accounts.rooms[at].room_uid)
+			{
+				Me.destination = accounts.rooms[at].map_no;
+				Send(new MobfieldChangeResponsePacket { mapNo = Me.destination });
+			}
+		}
+
+		/// <summary>
+		/// A league entry waits in the league's waiting room (a team match of two, made when none waits), which starts
+		/// once the second entrant comes; the match's details and result are a free room's.
+		/// </summary>
+		private void EnterLeague()
+		{
+			int at = accounts.rooms.FindIndex(r => r.roomMode == PvpRoomMode.PvTeam && r.any_master_id == leagueMatch && accounts.roomMembers.ContainsKey(r.room_uid));
+			PvpRoomDetailInfo room = at >= 0 ? accounts.rooms[at] : new PvpRoomDetailInfo
+			{
+				room_uid = accounts.NextSerial(), roomMode = PvpRoomMode.PvTeam, rule = FieldVsRule.PVP, TeamType = PvRuleElement.TeamType.TEAM,
+				any_master_id = leagueMatch, map_no = leagueMap, maximum_join = 2, waitTime_sec = leagueWait, duration_sec = leagueTime,
+				winTeamIndex = -1, playerInfoS = new PvpRoomPalyerInfo[0], teamInfoS = new PvpRoomTeamInfo[0]
+			};
+			if (at < 0)
+			{
+				accounts.rooms.Add(room);
+			}
+			Enter(room);
+		}
+
+		/// <summary>In a team room members stand in two teams by turns; in another each stands on its own side (two sides by turns).</summary>
+		private static GameConstants.TeamType TeamOf(PvRuleElement.TeamType teamType, int order)
+		{
+			if (teamType == PvRuleElement.TeamType.TEAM)
+			{
+				return order % 2 == 0 ? GameConstants.TeamType.Red : GameConstants.TeamType.Blue;
+			}
+			return order % 2 == 0 ? GameConstants.TeamType.Team1P : GameConstants.TeamType.Team2P;
+		}
+
+		private static T[] Append<T>(T[] list, T item)
+		{
+			T[] longer = new T[list.Length + 1];
+			list.CopyTo(longer, 0);
+			longer[list.Length] = item;
+			return longer;
+		}
+
+		/// <summary>
+		/// Counts the character's room down; once it starts, sends its members to its map; then counts its play time
+		/// (a wait below zero: the time played) until it is over and the room finished.
+		/// </summary>
 		private void StartDueRoom()
 		{
 			DateTime start;
@@ -48,19 +128,50 @@ namespace GameServer
 				return;
 			}
 			PvpRoomDetailInfo room = accounts.rooms[at];
-			room.waitTime_sec = Math.Max(0, (int)Math.Ceiling((start - DateTime.UtcNow).TotalSeconds));
+			room.waitTime_sec = (int)Math.Ceiling((start - DateTime.UtcNow).TotalSeconds);
+			if (!room.finished && room.waitTime_sec + room.duration_sec <= 0)
+			{
+				room.finished = true;
+				Send(new PvpNotifyResponsePacket { type = PvpNotifyType.FINISH });
+			}
 			accounts.rooms[at] = room;
-			if (room.waitTime_sec > 0)
+			if (room.waitTime_sec > 0 || !accounts.roomMembers.ContainsKey(room.room_uid))
 			{
 				return;
 			}
-			accounts.roomStarts.Remove(room.room_uid);
+			room.waitTime_sec = 0;
+			accounts.rooms[at] = room;
 			foreach (Accounts.Character member in accounts.roomMembers[room.room_uid])
 			{
 				member.destination = room.map_no;
 				member.session?.Send(new MobfieldChangeResponsePacket { mapNo = room.map_no });
 			}
 			accounts.roomMembers.Remove(room.room_uid);
+		}
+
+		/// <summary>The league match's mark (its rooms' master id), its map (the arena), its wait for a second entrant and its play time.</summary>
+		private const int leagueMatch = -1, leagueMap = 500, leagueWait = 300, leagueTime = 60;
+
+		private static readonly TotalPointRankingEventData pointEvents = Table<TotalPointRankingEventData>("glo_TotalPointRankingEventData");
+		private static readonly TotalPointRankingEventRoomData pointEventRooms = Table<TotalPointRankingEventRoomData>("glo_TotalPointRankingEventRoomData");
+		/// <summary>The points of each character that took part in the running event.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> eventPoints = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
+
+		/// <summary>The event running now (0: none).</summary>
+		private static int RunningPointEvent()
+		{
+			TotalPointRankingEventRoomElement room = pointEventRooms.elements.FirstOrDefault(r => pointEvents.find(r.eventID) is TotalPointRankingEventElement e && e.startDate <= DateTime.Now && DateTime.Now < e.endDate);
+			return room != null ? room.eventID : 0;
+		}
+
+		/// <summary>The event's participants by points, highest first; tied points share a rank.</summary>
+		private TotalPointRankingEventRanking[] PointRanking()
+		{
+			List<KeyValuePair<Accounts.Character, StrongBox<int>>> all = eventPoints.ToList();
+			return all.OrderByDescending(e => e.Value.Value).Select(e => new TotalPointRankingEventRanking
+			{
+				characterNo = e.Key.No, characterName = e.Key.Name, rankingPoint = e.Value.Value, rankingRank = 1 + all.Count(o => o.Value.Value > e.Value.Value)
+			}).ToArray();
 		}
 
 		/// <summary>The room list: the rooms of the asked mode that still wait for players, with the one the player is in; the dungeon points.</summary>
@@ -71,6 +182,50 @@ namespace GameServer
 			{
 				stat.inAdventurePoint = int.Parse(constants.Find(GameConstants.DP_MAX).value[0]);
 			}
+			// League: a character's stamina stands full; an entry waits for a match; the wait left is its room's.
+			if (reply is LeagueStatusGetResponse league && constants.Find(GameConstants.LEAGUE_STAMINA_MAX) != null)
+			{
+				league.stamina = int.Parse(constants.Find(GameConstants.LEAGUE_STAMINA_MAX).value[0]);
+			}
+			if (reply is LeagueEntryResponse entry)
+			{
+				EnterLeague();
+				entry.waitDuration_sec = accounts.rooms.Find(r => r.room_uid == Me.roomUid).waitTime_sec;
+			}
+			if (reply is LeagueMatchingInfoResponse matching)
+			{
+				matching.waitDuration_sec = Math.Max(0, accounts.rooms.Find(r => r.room_uid == Me.roomUid).waitTime_sec);
+			}
+			// Total point ranking: the running event, the character's points and rank (taking part), the ranking.
+			if (reply is TotalPointRankingEventStatusGetResponse status && (status.event_id = RunningPointEvent()) != 0)
+			{
+				status.ranking_point = eventPoints.GetValue(Me, c => new StrongBox<int>(0)).Value;
+				status.ranking_rank = Array.Find(PointRanking(), r => r.characterNo == Me.No).rankingRank;
+			}
+			if (reply is TotalPointRankingEventRankingResponse ranking)
+			{
+				ranking.dataS = PointRanking();
+			}
+			if (reply is TotalPointRankingEventMyRankingDataResponse mine)
+			{
+				mine.dataS = Array.FindAll(PointRanking(), r => r.characterNo == Me.No);
+			}
+			// A room's forced start (a dungeon's maker) starts it now.
+			if (request is PvpForceStartRequestPacket && accounts.rooms.Exists(r => r.room_uid == Me.roomUid))
+			{
+				accounts.roomStarts[Me.roomUid] = DateTime.UtcNow;
+				Send(new PvpNotifyResponsePacket { type = PvpNotifyType.START });
+			}
+			// A field move (the way out after the result) leaves the room.
+			if (request is CommandRequestPacket move && Array.IndexOf(fieldMoves, move.command) >= 0)
+			{
+				Me.roomUid = 0;
+			}
+			if (reply is PvpRoomPlayerDetailResponsePacket players)
+			{
+				int at = accounts.rooms.FindIndex(r => r.room_uid == Me.roomUid);
+				players.data = at >= 0 ? accounts.rooms[at].playerInfoS : new PvpRoomPalyerInfo[0];
+			}
 			PvpListRoomRequestPacket asked = request as PvpListRoomRequestPacket;
 			PvpListRoomResponsePacket list = reply as PvpListRoomResponsePacket;
 			if (asked == null || list == null)
@@ -80,10 +235,10 @@ namespace GameServer
 			List<PvpRoomInfo> rooms = new List<PvpRoomInfo>();
 			foreach (PvpRoomDetailInfo room in accounts.rooms)
 			{
-				bool listed = asked.pvpRoomMode == PvpRoomMode.Normal ? IsFreeRoom(room) && accounts.roomStarts.ContainsKey(room.room_uid) : room.roomMode == asked.pvpRoomMode;
+				bool listed = asked.pvpRoomMode == PvpRoomMode.Normal ? IsFreeRoom(room) && accounts.roomMembers.ContainsKey(room.room_uid) : room.roomMode == asked.pvpRoomMode;
 				if (listed)
 				{
-					int joined = accounts.roomMembers.ContainsKey(room.room_uid) ? accounts.roomMembers[room.room_uid].Count : 0;
+					int joined = room.playerInfoS.Length;
 					rooms.Add(new PvpRoomInfo { room_uid = room.room_uid, roomName = room.roomName, rule = room.rule, teamType = room.TeamType, mission_no = room.mission_no, current_join = joined, maximum_join = room.maximum_join, has_password = !string.IsNullOrEmpty(room.password), waitTime_sec = room.waitTime_sec, duration_sec = room.duration_sec, map_no = room.map_no });
 				}
 			}

@@ -261,6 +261,8 @@ public class EvolutionDungeonController : DungeonControllerSuperClass
 			{
 				DestroyImmediate(countObj);
 			}
+			// A single floor: the start is the play.
+			state = PvController.PvState.Playing;
 			BattleStartUICreate();
 			SetCountTime(Time.fixedTime, myRoomDetailInfo.duration_sec);
 			break;

@@ -119,7 +119,11 @@ public partial class NetManager : MonoBehaviour
 	IEnumerator ChangeField(string sceneName, MobfieldInResponse mobfieldin, PvpRoomDetailInfo? roomDetailInfo)
 	{
 		channelFieldNo = mobfieldin.inFieldNumber;
-		LastEnteredFieldNo = mobfieldin.inFieldNumber;
+		// A room's field is left for the field last entered before it (its callers set it on entering).
+		if (!roomDetailInfo.HasValue)
+		{
+			LastEnteredFieldNo = mobfieldin.inFieldNumber;
+		}
 		SceneManager.currentField = GlobalResources.GLOBAL_RESOURCES.fieldData.find(channelFieldNo);
 		if (fieldMap != null)
 		{
