@@ -38,13 +38,15 @@ public class JobsEventTests : ServerFixture
 		Assert.Equal(MapApiResult.Success, mapResult);
 	}
 
+	// The point ranking's status names the running event (glo_TotalPointRankingEventData 1), which
+	// TotalPointRankingManager looks up, and ranks the player taking part.
 	[Fact]
-	public void TotalPointRankingStatusArrives()
+	public void TotalPointRankingStatusNamesTheRunningEvent()
 	{
 		TotalPointRankingEventStatusGetResponse reply = null;
 		CommonApi.TotalPointRankingEventStatusGetStart(r => reply = r);
 		RunUntil(() => reply != null);
-		Assert.NotNull(reply);
+		Assert.Equal((1, 1), (reply.event_id, reply.ranking_rank));
 	}
 
 	[Fact]
