@@ -164,8 +164,8 @@ public class TotalPointRankingMainMenu : UiPanelControl
     private void Close()
     {
         // The callback runs before the object is destroyed, so the caller still sees a live panel
-        // while handling CANCEL.
-        m_result(GameConstants.WindowResult.CANCEL);
+        // while handling CLOSE (the manager closes on it).
+        m_result(GameConstants.WindowResult.CLOSE);
         DestroyImmediate(gameObject);
     }
 

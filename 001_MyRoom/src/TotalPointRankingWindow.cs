@@ -302,8 +302,8 @@ public class TotalPointRankingWindow : UiPanelControl
     /// </summary>
     void Return()
     {
-        //結果通知
-        m_result(GameConstants.WindowResult.CLOSE);
+        //結果通知: back to the menu, as the reward window's return
+        m_result(GameConstants.WindowResult.CANCEL);
         //消滅
         DestroyImmediate(gameObject);
     }
