@@ -1,8 +1,8 @@
 // Stands in for what the game server sends unasked, where a request implies it: a field move (the movement and
-// teleport commands of portals and warps) sends the character to the field it names, and making or joining a room
-// to the room's map (a field change, after which the client logs in there and, in a room, asks what room it is
-// in); returning after death stands the character up again, at home (the monsters that fell it:
-// Session.Field.cs). The mail notice goes out with the mail (Session.Social.cs).
+// teleport commands of portals and warps) sends the character to the field it names, and entering a room's map
+// (after making or joining a room) to the room's map (a field change, after which the client logs in there and,
+// in a room, asks what room it is in); returning after death stands the character up again, at home (the monsters
+// that fell it: Session.Field.cs). The mail notice goes out with the mail (Session.Social.cs).
 using System;
 
 namespace GameServer
@@ -32,6 +32,10 @@ namespace GameServer
 					// A room's change names the room's character last.
 					string[] args = command.args_str.Split(' ');
 					Send(new MobfieldChangeResponsePacket { mapNo = field, charactor_room_no = command.command == "charactor_room" || command.command == "camp" ? int.Parse(args[args.Length - 1]) : 0 });
+				}
+				else if (command.command == GameCommandApi.RequestCommands.EnterOtherBattleMap)
+				{
+					EnterRoomMap(command.args_str);
 				}
 				break;
 			case MobfieldDeadReturnRequest back:
@@ -92,12 +96,11 @@ namespace GameServer
 			return Enum.TryParse(rule.ToString(), true, out mode) ? mode : PvpRoomMode.Normal;
 		}
 
-		/// <summary>Puts the character in the room and sends it to the room's map.</summary>
+		/// <summary>Puts the character in the room (among its players); it enters the room's map itself.</summary>
 		private void Join(PvpRoomDetailInfo room)
 		{
 			Me.roomUid = room.room_uid;
-			Me.destination = room.map_no;
-			Send(new MobfieldChangeResponsePacket { mapNo = room.map_no });
+			AddPlayer(room.room_uid);
 		}
 	}
 }
