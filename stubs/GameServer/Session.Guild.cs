@@ -5,7 +5,8 @@
 // members have delivered them from their bags) and raises a level for the points the next level's experience asks; the items a member gives the guild (the sale
 // that follows a payment list: their payment value in points) and the guild skills its leader learns with them;
 // the guild's next level, which asks for the skills its row of the rank-up table names, and the guild room its
-// leader founds at the rank and for the points the constants ask (all members are told it opened).
+// leader founds at the rank and for the points the constants ask (all members are told it opened), with one section
+// the leader rents a facility into (for the days asked; no points are charged).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -23,6 +24,9 @@ namespace GameServer
 		private static readonly GuildRankUpData rankRows = Table<GuildRankUpData>("glo_GuildRankUpData");
 		/// <summary>The guilds whose room is open.</summary>
 		private static readonly HashSet<Accounts.Guild> guildRooms = new HashSet<Accounts.Guild>();
+		/// <summary>The sections of each guild's room, by index: the facility rented there (0: none) and the seconds left.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuildRoomRentalInfoResponsePacket.InfoData>> sections = new ConditionalWeakTable<Accounts.Guild, List<GuildRoomRentalInfoResponsePacket.InfoData>>();
+		private static readonly GuildRoomFacilityData facilityRows = Table<GuildRoomFacilityData>("glo_GuildRoom_Furniture_CategoryData");
 		private static readonly ConstData constRows = Table<ConstData>("glo_ConstData");
 		// The GuildInfo level of each GuildSkillElement.SkillKind, as GuildSkillMenu reads them.
 		private static readonly string[] skillLevels = { "extend_member_lv", "ability_power_lv", "ability_men_lv", "ability_dex_lv", "garage_lv", "ability_gardian_lv", "ability_guard_lv", "ability_int_lv", "ability_mhp_lv", "ability_msp_lv", "ability_facility_lv" };
@@ -250,6 +254,32 @@ namespace GameServer
 					check.result = guild == null ? ServerApiResult.Error : rank != null && !CanLevelUp(guild) ? ServerApiResult.AchieveNotClear : ServerApiResult.GUILD_LEVELUP_SUCCESS;
 				}
 				break;
+			case GuildRoomRentalInfoRequestPacket _:
+				if (reply is GuildRoomRentalInfoResponsePacket rentals)
+				{
+					rentals.info = guild != null && guildRooms.Contains(guild) ? Sections(guild).ToArray() : new GuildRoomRentalInfoResponsePacket.InfoData[0];
+					rentals.enable_open_section_id = new int[0];
+				}
+				break;
+			case GuildRoomFacilityEnableRentalRequestPacket _:
+				if (reply is GuildRoomFacilityEnableRentalResponsePacket rentable)
+				{
+					GuildRoomFacilityElement[] rows = facilityRows.elements ?? new GuildRoomFacilityElement[0];
+					rentable.house_array = Array.ConvertAll(rows, f => f.id);
+					rentable.guild_array = new int[rows.Length];
+				}
+				break;
+			case GuildRoomFacilityRentalRequestPacket rent:
+				GuildRoomRentalInfoResponsePacket.InfoData section = guild != null && guildRooms.Contains(guild) ? Sections(guild).Find(f => f.index == rent.facility_index) : null;
+				GuildRoomFacilityElement facility = facilityRows.find((int)rent.facility_type);
+				if (section == null || facility == null || guild.info.leader_no != me.No || rent.rental_date < facility.min_rental_day || rent.rental_date > facility.max_rental_day)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				section.facility_type = facility.id;
+				section.left_time = rent.rental_date * 86400;
+				break;
 			case GuildInfoSetRequest set:
 				if (guild == null)
 				{
@@ -304,6 +334,16 @@ namespace GameServer
 			{
 				member.session?.Send(new CommandPacket { command = "3232119153", all_args = ((int)ServerApiResult.ACCESS_DENIED).ToString() });
 			}
+		}
+
+		private static List<GuildRoomRentalInfoResponsePacket.InfoData> Sections(Accounts.Guild guild)
+		{
+			List<GuildRoomRentalInfoResponsePacket.InfoData> held = sections.GetOrCreateValue(guild);
+			if (held.Count == 0)
+			{
+				held.Add(new GuildRoomRentalInfoResponsePacket.InfoData());
+			}
+			return held;
 		}
 
 		/// <summary>The guilds that ask for members, but the asker's own.</summary>

@@ -19,6 +19,7 @@ public class GuildRoomFacilityData : MasterTable<GuildRoomFacilityData, GuildRoo
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class GuildRoomFacilityElement
 {
+	public int id;
 	public int cost;
 	public string description;
 	public bool is_permanent_open;
