@@ -6,7 +6,7 @@
 // that follows a payment list: their payment value in points) and the guild skills its leader learns with them;
 // the guild's next level, which asks for the skills its row of the rank-up table names, and the guild room its
 // leader founds at the rank and for the points the constants ask (all members are told it opened), with one section
-// the leader rents a facility into (for the days asked; no points are charged).
+// the leader rents a facility into for the days asked, paying its cost a day from the guild's GP.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -272,11 +272,13 @@ namespace GameServer
 			case GuildRoomFacilityRentalRequestPacket rent:
 				GuildRoomRentalInfoResponsePacket.InfoData section = guild != null && guildRooms.Contains(guild) ? Sections(guild).Find(f => f.index == rent.facility_index) : null;
 				GuildRoomFacilityElement facility = facilityRows.find((int)rent.facility_type);
-				if (section == null || facility == null || guild.info.leader_no != me.No || rent.rental_date < facility.min_rental_day || rent.rental_date > facility.max_rental_day)
+				if (section == null || facility == null || guild.info.leader_no != me.No || rent.rental_date < facility.min_rental_day || rent.rental_date > facility.max_rental_day
+					|| guild.info.gp < (long)facility.cost * rent.rental_date)
 				{
 					SetResult(reply, ServerApiResult.Error);
 					break;
 				}
+				guild.info.gp -= (long)facility.cost * rent.rental_date;
 				section.facility_type = facility.id;
 				section.left_time = rent.rental_date * 86400;
 				break;
