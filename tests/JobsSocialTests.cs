@@ -65,6 +65,21 @@ public class JobsSocialTests : ServerFixture
 	}
 
 	[Fact]
+	public void ABlockedCharacterIsInTheBlockListTheChatChecks()
+	{
+		// As BlackListDetailWindow.ClickRegist does, then the list NetManager reads before it shows a chat line.
+		ChrInfoResponsePacket me = null;
+		net.ExchangePacket<ChrInfoResponsePacket>(r => me = r, new ChrInfoRequestPacket());
+		RunUntil(() => me != null);
+		ServerApiResult? blocked = null;
+		CommonApi.BlackListChangeStart(r => blocked = r, me.inPlayerNo, true);
+		RunUntil(() => blocked != null);
+		net.StartCoroutine(BlackListManager.GetBlackListInfo());
+		RunUntil(() => BlackListManager.Contains(me.inPlayerNo));
+		Assert.False(BlackListManager.NotContains(me.inPlayerNo));
+	}
+
+	[Fact]
 	public void TheGuildRecruitingBoardArrives()
 	{
 		GuildRecruitListRespons.GuildRecruitInfo[] guilds = null;
