@@ -89,6 +89,16 @@ public class JobsSocialTests : ServerFixture
 		Assert.NotNull(guilds);
 		Assert.NotNull(more);
 	}
+
+	[Fact]
+	public void TheCampaignCrierListsTheCampaignsOfItsTable()
+	{
+		// As UnitCampaignControl.UpdateCampaignList asks (the crier's shop number 1).
+		GetVirtualCurrencyListResponsePacket list = null;
+		CommonApi.VirtualCurrencyListGetSrart(r => list = r, 1);
+		RunUntil(() => list != null);
+		Assert.Contains(list.VirtualCurrencyInfoList, c => c.eventNo == 1 && c.applyCount == 0);
+	}
 }
 
 // Notices: INFORMATION's page opens in the web view (its window reads the URL table), and once closed stays closed.

@@ -15,6 +15,9 @@ namespace GameServer
 		/// <summary>FriendAskRespons / PartyInviteAskRespons.status of the answer the asker waits for (CommonApi.AskApplicationFriend).</summary>
 		private const int answered = 114;
 
+		/// <summary>The campaigns the campaign crier lists (UnitCampaignControl).</summary>
+		private static readonly UnitCampaignData unitCampaigns = Table<UnitCampaignData>("glo_UnitCampaignData");
+
 		/// <summary>Requests waiting for this connection's character to answer: the asker and the reply it waits for.</summary>
 		private readonly List<KeyValuePair<Accounts.Character, ResponsePacket>> asks = new List<KeyValuePair<Accounts.Character, ResponsePacket>>();
 
@@ -128,6 +131,11 @@ namespace GameServer
 				// The members of the party numbered as asked.
 				Accounts.Character member = accounts.Online().Find(c => c.party != null && c.party.no == (asking.party_no != 0 ? asking.party_no : asking.party_id));
 				byNo.MemberInfos = member == null ? new List<PartyInfoFromPartyNoResponse.MemberInfo>() : member.party.members.ConvertAll(c => new PartyInfoFromPartyNoResponse.MemberInfo { info = PartyMemberOf(c) });
+			}
+			if (reply is GetVirtualCurrencyListResponsePacket campaigns)
+			{
+				// The campaigns of the crier's table, each with the entries made to it.
+				campaigns.VirtualCurrencyInfoList = new List<VirtualCurrencyInfo>(Array.ConvertAll(unitCampaigns.elements, c => new VirtualCurrencyInfo { eventNo = c.id, element = c.id }));
 			}
 			if (reply is PartyInfoResponse party)
 			{
