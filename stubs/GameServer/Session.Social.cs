@@ -3,7 +3,8 @@
 // field; a friend or party request is pushed to the character asked, and its answer goes back to the one who
 // asked; friends, party members and a guild's members (its maker leads it) are listed; the characters in the
 // field are the nearby ones; chat goes to everyone in the field, a whisper to its receiver; trade offers are
-// listed for the character they name and exchanged as their owners agree; each keeps its block list.
+// listed for the character they name and exchanged as their owners agree; each keeps its block list; a party
+// asking for members is listed and joined with its password; the campaign crier lists its table's campaigns.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
