@@ -4,7 +4,8 @@ using Xunit;
 // Moving: the HUD's stick, pressed and dragged up as the engine gives a touch, runs the player ahead as the camera
 // looks (the player's walk reads the stick's value each frame), and letting go stands it still. Fighting: through
 // the town's portal to the plains, whose two monsters the skill slot and the attack slot fell, and back. Death: the
-// plains' wolf hits back until the player falls; the death dialog's return takes it home.
+// plains' wolf hits back until the player falls; the death dialog's return takes it home. Home return: a base saved
+// at a town transporter, the Old Mine's drawer holds the home-return icon, whose countdown moves the player home.
 [Collection(StartField.Name)]
 public class MoveTests
 {
@@ -81,6 +82,26 @@ public class MoveTests
 		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
 		Assert.Equal("starting_town", field.mapScene);
 		Assert.False(PlayerController.inst.IsDead);
+		PlayerController.inst.transform.position = Vector3.zero;
+	}
+
+	[Fact]
+	public void TheOldMinesDrawerReturnsToTheSavedBase()
+	{
+		TransporterNpcMenu menu = TransporterNpcMenu.Create(done => { }, 100, 0);
+		Touch(menu.transform.Find("BaseButton").gameObject);
+		Touch(Object.FindObjectOfType<BaseSaveWindow>().transform.Find("1297308349").gameObject);
+		StartField.RunUntil(() => NetManager.inst.homeFieldNo == 100);
+		Touch(GameObject.Find("InformationWindow/Button_OK"));
+		Assert.False(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.HomeReturn));
+		WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains");
+		EngineLoop.RunFrames(180, 1f / 30f);
+		WalkInto(new Vector3(20f, 0f, 0f), "old_mine");
+		Assert.Equal("old_mine", field.mapScene);
+		Assert.True(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.HomeReturn));
+		MenuIconExec.ReturnHome(() => { });
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
+		Assert.Equal("starting_town", field.mapScene);
 		PlayerController.inst.transform.position = Vector3.zero;
 	}
 

@@ -175,7 +175,7 @@ public static class GlobalProcessCaller
 			yield return WaitClose(GuildGuardianWindow.Create(closed => { }));
 			break;
 		case FuncType.Transporter:
-			yield return WaitClose(TransporterNpcMenu.Create(null, npc.fieldNo, npc.shopNo));
+			yield return WaitClose(TransporterNpcMenu.Create(done => { }, npc.fieldNo, npc.shopNo));
 			break;
 		case FuncType.Campaign:
 			yield return WaitClose(UnitCampaignControl.Create(npc));
