@@ -222,6 +222,9 @@ namespace GameServer
 			{
 				case "payment/api/v1/gacha/status":
 					return "{\"result_code\":0,\"rfc_revision\":\"1\"}";
+				case "payment/api/v1/gacha/image_revision":
+					// The gacha images' revision (PaidShopManager's start): the one the status names.
+					return "{\"result_code\":0,\"image_revision\":\"1\"}";
 				case "payment/api/v1/gacha/auth":
 					Dictionary<string, object> auth = new Dictionary<string, object>();
 					auth["result_code"] = 0;
