@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class TradeReceiveStateWindow : MonoBehaviour
 {
-	private readonly string SELECT_METHOD_NAME = "UpdateTradeList";
+	private readonly string SELECT_METHOD_NAME = "SelectExec";
 	private List<TradeListResponse.TradeDisplayInfo> receiveTradeInfos = new List<TradeListResponse.TradeDisplayInfo>();
 
 	public enum ReceiveState

@@ -3,7 +3,7 @@
 // lineup's cost items for its goods), recycle points (items handed in for their points) and crafting (a recipe's
 // materials for its product). A new character has five points to spend on a base status of five each, no job
 // experience and no skill learned. A character made
-// with the name "Vet" is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
+// with a name starting "Vet" (Vet, Vet2) is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
 // points, the reincarnation's quest cleared and its cost item in the bag, barter medals and crafting materials.
 using System;
 using System.Collections.Generic;
@@ -66,7 +66,7 @@ namespace GameServer
 			{
 			case ChrAddResponsePacket added:
 				Accounts.Character made = accounts.Find(added.CharacterNo);
-				if (made != null && made.Name == veteranName && added.CharacterNo != 0)
+				if (made != null && made.Name.StartsWith(veteranName, StringComparison.Ordinal) && added.CharacterNo != 0)
 				{
 					made.info.inLv = veteranLevel;
 					GrowthOf(made).jobExp = veteranJobExp;
