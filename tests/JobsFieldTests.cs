@@ -61,12 +61,16 @@ public class JobsFieldTests : ServerFixture
 	}
 
 	[Fact]
-	public void OpeningAMyRoomReportsSuccess()
+	public void ANoviceIsRefusedTheLargeRoomAndChangesToTheRoomItOwns()
 	{
-		ServerApiResult? result = null;
-		CommonApi.OpenMyRoom(r => result = r, 2);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
+		ServerApiResult? bought = null, changed = null;
+		// The large room (glo_MyRoomTypeData 2) asks level 10 and 50000 money.
+		CommonApi.OpenMyRoom(r => bought = r, 2);
+		RunUntil(() => bought != null);
+		CommonApi.ChangeMyRoomType(r => changed = r, 1);
+		RunUntil(() => changed != null);
+		Assert.Equal(ServerApiResult.Incompletion, bought);
+		Assert.Equal(ServerApiResult.Success, changed);
 	}
 
 	[Fact]

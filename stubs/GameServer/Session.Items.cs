@@ -175,11 +175,23 @@ namespace GameServer
 			case MyRoomChangeTypeRequestPacket change:
 				// Only to a room the character owns.
 				List<int> owned = Rooms(me);
-				SetResult(reply, owned.Contains(change.myroomType) ? ServerApiResult.Success : ServerApiResult.Failure);
-				if (owned.Contains(change.myroomType))
+				int changed = (int)change.myroom_type;
+				SetResult(reply, owned.Contains(changed) ? ServerApiResult.Success : ServerApiResult.Failure);
+				if (owned.Contains(changed))
 				{
-					owned.Remove(change.myroomType);
-					owned.Insert(0, change.myroomType);
+					owned.Remove(changed);
+					owned.Insert(0, changed);
+				}
+				break;
+			case MyRoomOpenRoomRequestPacket open:
+				// A room kind not owned yet, for its level and money.
+				MyRoomTypeElement kind = roomTypes.Find(open.myroom_type);
+				bool affordable = kind != null && !Rooms(me).Contains(kind.myroom_type_id) && me.info.inLv >= kind.cost_level && me.money >= kind.cost_money;
+				SetResult(reply, affordable ? ServerApiResult.Ok : ServerApiResult.Incompletion);
+				if (affordable)
+				{
+					me.money -= kind.cost_money;
+					Rooms(me).Add(kind.myroom_type_id);
 				}
 				break;
 			case BankDepositRequest deposit:
@@ -201,6 +213,8 @@ namespace GameServer
 
 		/// <summary>The kinds of my room each character owns, the one it is in first.</summary>
 		private static readonly Dictionary<Accounts.Character, List<int>> rooms = new Dictionary<Accounts.Character, List<int>>();
+
+		private static readonly MyRoomTypeData roomTypes = Table<MyRoomTypeData>("glo_MyRoomTypeData");
 
 		private static List<int> Rooms(Accounts.Character me)
 		{

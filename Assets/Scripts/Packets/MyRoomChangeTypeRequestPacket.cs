@@ -2,11 +2,10 @@
 public class MyRoomChangeTypeRequestPacket : RequestPacket
 {
 	public MyRoomType myroom_type;
-	public int myroomType;
 
 	public MyRoomChangeTypeRequestPacket(int myroomType)
 	{
-		this.myroomType = myroomType;
+		this.myroom_type = (MyRoomType)myroomType;
 	}
 
 	public MyRoomChangeTypeRequestPacket()
