@@ -41,6 +41,31 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
+	public void TheVeteransGenderTicketChangesTheGenderOnceAndIsRefusedAfter()
+	{
+		// The veteran "Vet" (gender 0) holds one gender ticket (2027); the change uses it up, so a second use is refused.
+		LoggedIn();
+		ChrAddResponsePacket made = null;
+		CommonApi.MakePlayerStart(r => made = r, "Vet", 0, 2, 3, 4, 5, 6, 7);
+		RunUntil(() => made != null);
+		MobfieldInResponse entered = null;
+		net.ExchangePacket<MobfieldInResponse>(r => entered = r, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		RunUntil(() => entered != null);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		long ticket = Array.Find(bag.inBag, b => b.itemNo == 2027).itemUniqueNo;
+		ChrGenderChangeResponse first = null, second = null;
+		net.ExchangePacket<ChrGenderChangeResponse>(r => first = r, new ChrGenderChangeRequestPacket(ticket));
+		RunUntil(() => first != null);
+		net.ExchangePacket<ChrGenderChangeResponse>(r => second = r, new ChrGenderChangeRequestPacket(ticket));
+		RunUntil(() => second != null);
+		Assert.Equal(ServerApiResult.SUCCESS, first.result);
+		Assert.Equal(1, first.gender);
+		Assert.NotEqual(ServerApiResult.SUCCESS, second.result);
+	}
+
+	[Fact]
 	public void EachJobsWeaponCategoryHasItsDefaultAttack()
 	{
 		// The model rebuild after a salon change sets the default attack of the category the job left (AvatarUtil.SetAvatarTask).
