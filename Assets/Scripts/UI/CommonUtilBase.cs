@@ -135,9 +135,16 @@ public class CommonUtilBase
 		}
 	}
 
-	/// <summary>Sets everything under obj, but not obj itself, active or inactive.</summary>
+	/// <summary>
+	/// Sets everything under obj active or inactive; showing also shows obj itself, hiding leaves it active (its
+	/// routines run on).
+	/// </summary>
 	public static void SetChildActiveRecursively(GameObject obj, bool state)
 	{
+		if (state)
+		{
+			obj.SetActive(true);
+		}
 		foreach (Transform child in obj.transform)
 		{
 			SetActiveRecursively(child.gameObject, state);
