@@ -91,13 +91,41 @@ public class JobsSocialTests : ServerFixture
 	}
 
 	[Fact]
-	public void TheCampaignCrierListsTheCampaignsOfItsTable()
+	public void ACampaignTakesOneEntryPaidWithItsItems()
 	{
-		// As UnitCampaignControl.UpdateCampaignList asks (the crier's shop number 1).
+		// As UnitCampaignControl.ApplyTask applies (a set of Welcome Gift's three potions), then again, then lists.
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		long potions = System.Array.Find(bag.inBag, b => b.itemNo == 2001).itemUniqueNo;
+		ServerApiResult? first = null, again = null;
+		CommonApi.VirtualCurrencyApplySrart(r => first = r.Result, 1, potions, 1);
+		RunUntil(() => first != null);
+		CommonApi.VirtualCurrencyApplySrart(r => again = r.Result, 1, potions, 1);
+		RunUntil(() => again != null);
 		GetVirtualCurrencyListResponsePacket list = null;
 		CommonApi.VirtualCurrencyListGetSrart(r => list = r, 1);
 		RunUntil(() => list != null);
-		Assert.Contains(list.VirtualCurrencyInfoList, c => c.eventNo == 1 && c.applyCount == 0);
+		Assert.Equal(ServerApiResult.NO_ERROR, first);
+		Assert.Equal(ServerApiResult.APPLY_VIRTUAL_CURRENCY_APPLYED, again);
+		Assert.Contains(list.VirtualCurrencyInfoList, c => c.eventNo == 1 && c.applyCount == 1);
+	}
+
+	[Fact]
+	public void ACampaignCodeOfTheSerialFormIsKeptAndAnotherRefused()
+	{
+		// As UnitCampaignControl.OnClickRegist sends the typed code, and Start reads it back.
+		ServerApiResult? wrong = null, right = null;
+		CommonApi.AddressVirtualCurrencyRequest(r => wrong = r.Result, "hello");
+		RunUntil(() => wrong != null);
+		CommonApi.AddressVirtualCurrencyRequest(r => right = r.Result, "WELC-0ME2-GIFT-2026");
+		RunUntil(() => right != null);
+		string kept = null;
+		CommonApi.RegisteredAddressVirtualCurrencyRequest(r => kept = r.Address ?? "");
+		RunUntil(() => kept != null);
+		Assert.NotEqual(ServerApiResult.NO_ERROR, wrong);
+		Assert.Equal(ServerApiResult.NO_ERROR, right);
+		Assert.Equal("WELC-0ME2-GIFT-2026", kept);
 	}
 }
 

@@ -82,6 +82,9 @@ namespace GameServer
 			public int destination;
 			/// <summary>The day it last got its login bonus and how many days in a row, and the names it had before (oldest first).</summary>
 			public DateTime bonusDay;
+			/// <summary>The campaigns entered (UnitCampaignControl) with the lots of each, and the campaign code kept.</summary>
+			public readonly Dictionary<int, int> campaigns = new Dictionary<int, int>();
+			public string campaignCode;
 			public int bonusChain;
 			public readonly List<ChangeNameGetHistoryResponse.NameHistory> names = new List<ChangeNameGetHistoryResponse.NameHistory>();
 

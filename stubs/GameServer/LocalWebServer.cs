@@ -180,6 +180,12 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Whether the code has a serial code's form (the campaign codes have it too).</summary>
+		internal static bool IsSerialCode(string code)
+		{
+			return System.Text.RegularExpressions.Regex.IsMatch(code ?? "", "^[A-Za-z0-9]{4}(-[A-Za-z0-9]{4}){3}$");
+		}
+
 		/// <summary>The serial code answers: the code taken (a code not of the form, or used up, is not found); the codes taken.</summary>
 		private string SerialCode(string path, HttpListenerRequest request)
 		{
@@ -204,7 +210,7 @@ namespace GameServer
 			System.Collections.Specialized.NameValueCollection form = System.Web.HttpUtility.ParseQueryString(body);
 			string code = (form["code"] ?? "").ToUpperInvariant();
 			serialCodes.TryGetValue(code, out int used);
-			if (!System.Text.RegularExpressions.Regex.IsMatch(code, "^[A-Z0-9]{4}(-[A-Z0-9]{4}){3}$") || used >= serialCodeUses)
+			if (!IsSerialCode(code) || used >= serialCodeUses)
 			{
 				return null;
 			}

@@ -4,7 +4,8 @@
 // asked; friends, party members and a guild's members (its maker leads it) are listed; the characters in the
 // field are the nearby ones; chat goes to everyone in the field, a whisper to its receiver; trade offers are
 // listed for the character they name and exchanged as their owners agree; each keeps its block list; a party
-// asking for members is listed and joined with its password; the campaign crier lists its table's campaigns.
+// asking for members is listed and joined with its password; the campaign crier lists its table's campaigns, takes
+// one entry to each (paid with its items) and keeps a campaign code of the serial code's form.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -136,7 +137,32 @@ namespace GameServer
 			if (reply is GetVirtualCurrencyListResponsePacket campaigns)
 			{
 				// The campaigns of the crier's table, each with the entries made to it.
-				campaigns.VirtualCurrencyInfoList = new List<VirtualCurrencyInfo>(Array.ConvertAll(unitCampaigns.elements, c => new VirtualCurrencyInfo { eventNo = c.id, element = c.id }));
+				campaigns.VirtualCurrencyInfoList = new List<VirtualCurrencyInfo>(Array.ConvertAll(unitCampaigns.elements, c => new VirtualCurrencyInfo { eventNo = c.id, element = c.id, applyCount = me.campaigns.TryGetValue(c.id, out int lots) ? lots : 0, characterNo = me.No }));
+			}
+			if (request is ApplyVirtualCurrencyRequestPacket entry)
+			{
+				// An entry to a campaign: once each, paid with lots times its item amount of its item.
+				UnitCampaignElement campaign = Array.Find(unitCampaigns.elements, c => c.id == entry.eventNo);
+				int stack = Bag(me).FindIndex(b => b.itemUniqueNo == entry.itemUid);
+				SetResult(reply, campaign == null ? ServerApiResult.APPLY_VIRTUAL_UNIT_NOT_EXIST
+					: me.campaigns.ContainsKey(campaign.id) ? ServerApiResult.APPLY_VIRTUAL_CURRENCY_APPLYED
+					: stack < 0 || Bag(me)[stack].itemNo != campaign.applyItemNo || !Accounts.Take(Bag(me), entry.itemUid, entry.lot * campaign.itemAmount, out InventoryListResponsePacket.Bag _) ? ServerApiResult.APPLY_VIRTUAL_NOT_ITEM_COUNT
+					: ServerApiResult.Success);
+				if (((ApplyVirtualCurrencyResponsePacket)reply).Result == ServerApiResult.Success)
+				{
+					me.campaigns[campaign.id] = entry.lot;
+				}
+			}
+			if (reply is RegisteredAddressVirtualCurrencyResponsePacket registered)
+			{
+				registered.Address = me.campaignCode;
+			}
+			if (request is AddressVirtualCurrencyRequestPacket code)
+			{
+				// A campaign code is kept when it has the serial code's form.
+				bool valid = LocalWebServer.IsSerialCode(code.address);
+				SetResult(reply, valid ? ServerApiResult.Success : ServerApiResult.Error);
+				me.campaignCode = valid ? code.address.ToUpperInvariant() : me.campaignCode;
 			}
 			if (reply is PartyInfoResponse party)
 			{
