@@ -2,7 +2,7 @@
 // teleport commands of portals and warps) sends the character to the field it names, and entering a room's map
 // (after making or joining a room) to the room's map (a field change, after which the client logs in there and,
 // in a room, asks what room it is in); returning after death stands the character up again, at home (the monsters
-// that fell it: Session.Field.cs). The mail notice goes out with the mail (Session.Social.cs).
+// that fell it: Session.Field.cs), as a revival item does where it fell. The mail notice goes out with the mail (Session.Social.cs).
 using System;
 
 namespace GameServer
@@ -44,6 +44,12 @@ namespace GameServer
 				me.hits = 0;
 				me.destination = back.force_entrance ? me.homeField : me.info.inFieldNo ?? Accounts.startFieldNo;
 				Send(new MobfieldChangeResponsePacket { mapNo = me.destination });
+				break;
+			case InventoryUseRequestPacket revive when revive.arg1 && me.hits >= fatalHits:
+				// A revival item used by a fallen character stands it up where it fell with its whole life (the revive
+				// command, named by the id the client's command table gives it: NetManager.4.cs, case 11).
+				me.hits = 0;
+				Send(new CommandPacket { command = "1463373540", all_args = (int)me.Seat + " 100" });
 				break;
 			case PvpMakeRoomRequestPacket make:
 				PvpRoomDetailInfo room = new PvpRoomDetailInfo();
