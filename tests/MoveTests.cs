@@ -4,8 +4,8 @@ using Xunit;
 // Moving: the HUD's stick, pressed and dragged up as the engine gives a touch, runs the player ahead as the camera
 // looks (the player's walk reads the stick's value each frame), and letting go stands it still. Fighting: through
 // the town's portal to the plains, whose two monsters the skill slot and the attack slot fell, and back. Death: the
-// plains' wolf hits back until the player falls; the death dialog's return takes it home. The town's transporter
-// lists its floors and asks before a trip. Home return: a base saved at a town transporter, the Old Mine's drawer
+// plains' wolf hits back until the player falls; the death dialog's return takes it home; in the Old Mine a
+// revival item stands it up where it fell. The town's transporter lists its floors and asks before a trip. Home return: a base saved at a town transporter, the Old Mine's drawer
 // holds the home-return icon, whose countdown moves the player home.
 [Collection(StartField.Name)]
 public class MoveTests
@@ -83,6 +83,22 @@ public class MoveTests
 		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
 		Assert.Equal("starting_town", field.mapScene);
 		Assert.False(PlayerController.inst.IsDead);
+
+		// The Old Mine offers a revival item held: its use stands the player up where it fell.
+		CommonApi.BuyItemStart(res => { }, 2003, 1);
+		EngineLoop.RunFrames(180, 1f / 30f);
+		WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains");
+		EngineLoop.RunFrames(180, 1f / 30f);
+		WalkInto(new Vector3(20f, 0f, 0f), "old_mine");
+		Touch(GameObject.Find("MainUI/m_shortcut_button2"));
+		StartField.RunUntil(() => Object.FindObjectOfType<RevivalItemUseDialog>() != null);
+		Touch(Object.FindObjectOfType<RevivalItemUseDialog>().transform.Find("_UseItemButton").gameObject);
+		Assert.False(PlayerController.inst.IsDead);
+		Assert.Equal("old_mine", field.mapScene);
+		EngineLoop.RunFrames(120, 1f / 30f);
+		WalkInto(new Vector3(0f, 0f, -5f), "green_plains");
+		EngineLoop.RunFrames(180, 1f / 30f);
+		WalkInto(new Vector3(0f, 0f, 9.5f), "starting_town");
 		PlayerController.inst.transform.position = Vector3.zero;
 	}
 
