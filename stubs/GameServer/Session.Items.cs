@@ -59,7 +59,7 @@ namespace GameServer
 			// A character owns the first kind of room (the one it is in first in its list).
 			if (reply is MyRoomGetBaseInfoResponsePacket room)
 			{
-				room.data = room.Info = new MyRoomBaseInfo { MyRoomType = Rooms(me)[0], Enable = true, Capacity = Accounts.Capacity };
+				room.data = room.Info = new MyRoomBaseInfo { MyRoomType = Rooms(me)[0], Enable = true, Capacity = Accounts.Capacity, MaxObjCount = Accounts.Capacity };
 			}
 			if (reply is MyRoomGetSelectableTypeResponsePacket selectable)
 			{

@@ -258,6 +258,11 @@ namespace GuildRoomEdit
         void UpdateFocus()
         {
             var objs = new List<GameObject>();
+            // The bars hand their touches to this window, which runs their commands (OnChildClick).
+            foreach (var bar in m_scroll_panel.bar_list)
+            {
+                bar.gameObject.AddComponent<UiComponentControl>().panelControll = this;
+            }
             objs.AddRange(m_scroll_panel.GetFocusObjects());
             objs.Add(m_close_button_label.transform.parent.gameObject);
             objs.Add(m_move_button_label.transform.parent.gameObject);
