@@ -4,7 +4,7 @@
 // materials for its product). A new character has five points to spend on a base status of five each, no job
 // experience and no skill learned. A character made
 // with a name starting "Vet" (Vet, Vet2) is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
-// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones and a gender ticket.
+// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket and two pieces of furniture.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -34,6 +34,9 @@ namespace GameServer
 
 		/// <summary>The prepared veteran's makeup stones (the salon's cost item of a new hair or face) and gender ticket.</summary>
 		private const int makeupStone = 2005, genderTicket = 2027;
+
+		/// <summary>The prepared veteran's pieces of furniture in its room's store (glo_GuildRoom_FurnitureData).</summary>
+		private const int oakTable = 4001, pineChair = 4002;
 
 		/// <summary>The shipped item exchange lineup (Assets/Resources/Data).</summary>
 		private static readonly ItemExchangeLineupData exchangeLineup = Table<ItemExchangeLineupData>("glo_ItemExchangeLineupData");
@@ -93,6 +96,8 @@ namespace GameServer
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), timber, 2);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), makeupStone, 2);
 					accounts.Give(made.Store(InventoryType.Bag.ToString()), genderTicket, 1);
+					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), oakTable, 1);
+					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), pineChair, 1);
 				}
 				break;
 			case ChrStatResponsePacket stat:

@@ -170,9 +170,6 @@ namespace GuildRoomEdit
 				case 13: {
 					FloorFurniturePlacementWindow window = CreateFloorFurniturePlacementWindow();
 					window.SetWindowFactory(this);
-					// The free floor slot count is worked out from the status limit. For example,
-					// with floor_obj_max 10 and 7 pieces placed, 3 would remain.
-					window.SetPlacementInfo(m_client.edit_manager.floor_pattern, m_client.edit_manager.floor_furnitures, m_client.edit_manager.GetRestFloorFurniturePlacementCount(m_client.status_manager.status.floor_obj_max));
 					window.SetGrid3DConverter(m_client.furniture_move_manager.converter);
 					window.SetMoveCommand(delegate {
 						FurnitureMovementUI ui = FurnitureMovementUI.Create();
@@ -187,6 +184,10 @@ namespace GuildRoomEdit
 						UnityEngine.Object.DestroyImmediate(window.gameObject);
 					});
 					window.SetRemovalManager(m_client.removal_manager);
+					// Set last: it selects the first placed piece, whose command reads the converter and removal manager.
+					// The free floor slot count is worked out from the status limit. For example,
+					// with floor_obj_max 10 and 7 pieces placed, 3 would remain.
+					window.SetPlacementInfo(m_client.edit_manager.floor_pattern, m_client.edit_manager.floor_furnitures, m_client.edit_manager.GetRestFloorFurniturePlacementCount(m_client.status_manager.status.floor_obj_max));
 					break;				
 				}
 				// 天井模様替え選択
