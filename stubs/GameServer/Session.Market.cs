@@ -84,8 +84,9 @@ namespace GameServer
 				// A buy pays the owner; the owner's own goods, too dear or sold out are refused.
 				AuctionDownloadRequest buy = (AuctionDownloadRequest)request;
 				AuctionDisplayInfo sold = stall.Find(g => g.display_no == buy.auction_display_no);
-				bought.result = sold != null && sold.owner_no != me.No && buy.amount > 0 && buy.amount <= sold.current_item_count && me.money >= (long)sold.unitprice * buy.amount
-					&& (!sold.has_password || sold.password_option == buy.password) ? ServerApiResult.Success : ServerApiResult.Error;
+				bought.result = sold != null && sold.owner_no != me.No && buy.amount > 0 && (!sold.has_password || sold.password_option == buy.password)
+					? buy.amount > sold.current_item_count ? ServerApiResult.SOLD_OUT : me.money < (long)sold.unitprice * buy.amount ? ServerApiResult.MONEY_SHORTAGE : ServerApiResult.Success
+					: ServerApiResult.Error;
 				if (bought.result == ServerApiResult.Success)
 				{
 					sold.current_item_count -= buy.amount;
