@@ -210,10 +210,10 @@ public class TradeReplyWindow : UiPanelControl {
 			}
 			else {
 				YesNoExec.Create(res =>{
-					// Answering no leaves the window open with no result reported; ACCEPT is sent
+					// Answering no leaves the window open with no result reported; OK is sent
 					// only on yes.
 					if(res) {
-						result(GameConstants.WindowResult.ACCEPT);
+						result(GameConstants.WindowResult.OK);
 						Destroy(gameObject);
 					}
 				},StringTable.GetStringTable(StringTable.Window.TRADE_WINDOW), StringTable.GetStringTable(StringTable.Window.TRADE_START_RISK));
