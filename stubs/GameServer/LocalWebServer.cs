@@ -180,10 +180,10 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Whether the code has a serial code's form (the campaign codes have it too).</summary>
+		/// <summary>Whether the code (in capitals) has a serial code's form (the campaign codes have it too).</summary>
 		internal static bool IsSerialCode(string code)
 		{
-			return System.Text.RegularExpressions.Regex.IsMatch(code ?? "", "^[A-Za-z0-9]{4}(-[A-Za-z0-9]{4}){3}$");
+			return System.Text.RegularExpressions.Regex.IsMatch(code ?? "", "^[A-Z0-9]{4}(-[A-Z0-9]{4}){3}$");
 		}
 
 		/// <summary>The serial code answers: the code taken (a code not of the form, or used up, is not found); the codes taken.</summary>

@@ -27,7 +27,6 @@ namespace GameServer
 		/// <summary>The sections of each guild's room, by index: the facility rented there (0: none) and the seconds left.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuildRoomRentalInfoResponsePacket.InfoData>> sections = new ConditionalWeakTable<Accounts.Guild, List<GuildRoomRentalInfoResponsePacket.InfoData>>();
 		private static readonly GuildRoomFacilityData facilityRows = Table<GuildRoomFacilityData>("glo_GuildRoom_Furniture_CategoryData");
-		private static readonly ConstData constRows = Table<ConstData>("glo_ConstData");
 		// The GuildInfo level of each GuildSkillElement.SkillKind, as GuildSkillMenu reads them.
 		private static readonly string[] skillLevels = { "extend_member_lv", "ability_power_lv", "ability_men_lv", "ability_dex_lv", "garage_lv", "ability_gardian_lv", "ability_guard_lv", "ability_int_lv", "ability_mhp_lv", "ability_msp_lv", "ability_facility_lv" };
 		/// <summary>The items the next sale takes go to the guild's points (Sell), not for money.</summary>
@@ -324,8 +323,8 @@ namespace GameServer
 		private void OpenGuildRoom()
 		{
 			Accounts.Guild guild = Me.guild;
-			int rank = int.Parse(constRows.Find(GameConstants.GUILD_ROOM_CREATE_RANK).value[0]);
-			int points = int.Parse(constRows.Find(GameConstants.GUILD_ROOM_CREATE_GP).value[0]);
+			int rank = int.Parse(constants.Find(GameConstants.GUILD_ROOM_CREATE_RANK).value[0]);
+			int points = int.Parse(constants.Find(GameConstants.GUILD_ROOM_CREATE_GP).value[0]);
 			if (guild == null || guildRooms.Contains(guild) || guild.info.leader_no != Me.No || guild.info.lv < rank || guild.info.deliveryPoint < points)
 			{
 				return;

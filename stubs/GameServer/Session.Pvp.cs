@@ -57,10 +57,10 @@ namespace GameServer
 			int at = accounts.rooms.FindIndex(r => r.room_uid == roomUid);
 			PvpRoomDetailInfo room = accounts.rooms[at];
 			GameConstants.TeamType team = TeamOf(room.TeamType, room.playerInfoS.Length);
-			room.playerInfoS = Append(room.playerInfoS, new PvpRoomPalyerInfo { character_no = Me.No, name = Me.Name, base_lv = Me.info.inLv, team_type = team });
+			room.playerInfoS = room.playerInfoS.Append(new PvpRoomPalyerInfo { character_no = Me.No, name = Me.Name, base_lv = Me.info.inLv, team_type = team }).ToArray();
 			if (Array.FindIndex(room.teamInfoS, t => t.team_type == team) < 0)
 			{
-				room.teamInfoS = Append(room.teamInfoS, new PvpRoomTeamInfo { team_type = team, leader_character_no = Me.No });
+				room.teamInfoS = room.teamInfoS.Append(new PvpRoomTeamInfo { team_type = team, leader_character_no = Me.No }).ToArray();
 			}
 			accounts.rooms[at] = room;
 		}
@@ -105,14 +105,6 @@ namespace GameServer
 				return order % 2 == 0 ? GameConstants.TeamType.Red : GameConstants.TeamType.Blue;
 			}
 			return order % 2 == 0 ? GameConstants.TeamType.Team1P : GameConstants.TeamType.Team2P;
-		}
-
-		private static T[] Append<T>(T[] list, T item)
-		{
-			T[] longer = new T[list.Length + 1];
-			list.CopyTo(longer, 0);
-			longer[list.Length] = item;
-			return longer;
 		}
 
 		/// <summary>

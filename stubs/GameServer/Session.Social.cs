@@ -160,9 +160,10 @@ namespace GameServer
 			if (request is AddressVirtualCurrencyRequestPacket code)
 			{
 				// A campaign code is kept when it has the serial code's form.
-				bool valid = LocalWebServer.IsSerialCode(code.address);
+				string typed = (code.address ?? "").ToUpperInvariant();
+				bool valid = LocalWebServer.IsSerialCode(typed);
 				SetResult(reply, valid ? ServerApiResult.Success : ServerApiResult.Error);
-				me.campaignCode = valid ? code.address.ToUpperInvariant() : me.campaignCode;
+				me.campaignCode = valid ? typed : me.campaignCode;
 			}
 			if (reply is PartyInfoResponse party)
 			{
