@@ -42,7 +42,7 @@ public class MoveTests
 	{
 		PlayerController.inst.transform.position = portal;
 		PlayerController.inst.DoWalking(Vector3.zero);
-		StartField.RunUntil(() => field.mapScene == map && !SceneManager.invalidGamePlay);
+		StartField.RunUntil(() => field.mapScene == map && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
 	}
 
 	[Fact]
@@ -80,7 +80,7 @@ public class MoveTests
 		Assert.NotNull(dialog);
 		Assert.True(PlayerController.inst.IsDead);
 		Touch(dialog.transform.Find("_ReturnButton").gameObject);
-		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
 		Assert.Equal("starting_town", field.mapScene);
 		Assert.False(PlayerController.inst.IsDead);
 
@@ -117,7 +117,7 @@ public class MoveTests
 		Assert.Equal("old_mine", field.mapScene);
 		Assert.True(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.HomeReturn));
 		MenuIconExec.ReturnHome(() => { });
-		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
 		Assert.Equal("starting_town", field.mapScene);
 		PlayerController.inst.transform.position = Vector3.zero;
 	}
@@ -148,7 +148,7 @@ public class MoveTests
 	[Fact]
 	public void TheTransporterListsTheTownsFloorsAndAsksBeforeATrip()
 	{
-		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
 		bool? moved = null;
 		MainTowerTransporterLevelWindow window = MainTowerTransporterLevelWindow.Create(r => moved = r, 100, 1);
 		StartField.RunUntil(() => window.GetComponentsInChildren<MainTowerTransporterLevelBar>().Length == 2);
