@@ -39,7 +39,8 @@ public class JobsPvpTests : ServerFixture
 		Assert.Equal(ServerApiResult.Success, result);
 	}
 
-	// A league entry (LeagueMenuWindow.EntryStartTask) waits for a match: the wait the match dialog counts down.
+	// A league entry (LeagueMenuWindow.EntryStartTask) waits for a match: the wait the match dialog counts down;
+	// cancelled (LeagueMatchDialog.EntryCancel) and entered again, it waits anew rather than meeting its old entry.
 	[Fact]
 	public void LeagueEntryWaitsForAMatch()
 	{
@@ -47,7 +48,16 @@ public class JobsPvpTests : ServerFixture
 		CommonApi.LeagueEntryStart(r => reply = r, 1);
 		RunUntil(() => reply != null);
 		Assert.Equal(ServerApiResult.Success, reply.result);
-		Assert.True(reply.waitDuration_sec > 0);
+		LeagueEntryCancelResponse cancel = null;
+		CommonApi.LeagueEntryCancelStart(r => cancel = r);
+		RunUntil(() => cancel != null);
+		reply = null;
+		CommonApi.LeagueEntryStart(r => reply = r, 1);
+		RunUntil(() => reply != null);
+		LeagueMatchingInfoResponse matching = null;
+		CommonApi.LeagueGetMatchingInfoStart(r => matching = r);
+		RunUntil(() => matching != null);
+		Assert.True(matching.waitDuration_sec > 0);
 	}
 
 	[Fact]

@@ -184,6 +184,12 @@ namespace GameServer
 				EnterLeague();
 				entry.waitDuration_sec = accounts.rooms.Find(r => r.room_uid == Me.roomUid).waitTime_sec;
 			}
+			// A cancelled entry takes its waiting room (the entrant alone in it) away.
+			if (request is LeagueEntryCancelRequest && accounts.roomMembers.Remove(Me.roomUid))
+			{
+				accounts.rooms.RemoveAll(r => r.room_uid == Me.roomUid);
+				Me.roomUid = 0;
+			}
 			if (reply is LeagueMatchingInfoResponse matching)
 			{
 				matching.waitDuration_sec = Math.Max(0, accounts.rooms.Find(r => r.room_uid == Me.roomUid).waitTime_sec);
