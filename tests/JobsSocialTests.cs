@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,30 +15,26 @@ public class JobsSocialTests : ServerFixture
 	}
 
 	[Fact]
-	public void AnItemSentByMailIsTakenIntoTheBag()
+	public void TheLoginBonusMailsItemIsTakenIntoTheBag()
 	{
-		InventoryListResponsePacket bag = null;
-		CommonApi.GetInventoryItemListStart(r => bag = r);
-		ChrInfoResponsePacket me = null;
-		net.ExchangePacket<ChrInfoResponsePacket>(r => me = r, new ChrInfoRequestPacket());
-		RunUntil(() => bag != null && me != null);
-		InventoryListResponsePacket.Bag item = bag.inBag[0];
-		ServerApiResult? sent = null;
-		CommonApi.MailPostStart(r => sent = r, MailGroup.Friend, me.inPlayerNo, "Gift", "For later", item.itemUniqueNo, 1);
-		RunUntil(() => sent != null);
-		MailInfo[] mails = null;
-		CommonApi.MailLoadListStart((MailInfo[] list) => mails = list, MailGroup.FRIEND_RECEIVE);
-		RunUntil(() => mails != null);
+		// The day's total login bonus comes as a management mail (NoticeMailMenuWindow's list), taken as NoticeAttachMailWindow does.
+		LoginBonusGetResponsePacket bonus = null;
+		CommonApi.LoginBonusGetStart(r => bonus = r, 3);
+		System.Collections.Generic.List<MailInfo> mails = null;
+		net.StartCoroutine(CommonApi.MailLoadListStart_Division(r => mails = r, MailGroup.Manage, 50, 100));
+		RunUntil(() => bonus != null && mails != null);
+		MailInfo mail = Assert.Single(mails);
 		ServerApiResult? result = null;
-		CommonApi.MailGainItemStart(r => result = r, MailGroup.FRIEND_RECEIVE, mails[0].mail_no);
-		RunUntil(() => result != null);
-		bag = null;
-		CommonApi.GetInventoryItemListStart(r => bag = r);
-		RunUntil(() => bag != null);
+		InventoryListResponsePacket before = null, after = null;
+		CommonApi.GetInventoryItemListStart(r => before = r);
+		CommonApi.MailGainItemStart(r => result = r, mail.group, mail.mail_no);
+		CommonApi.GetInventoryItemListStart(r => after = r);
+		RunUntil(() => after != null);
+		System.Func<InventoryListResponsePacket, int> count = bag => System.Array.FindAll(bag.inBag, b => b.itemNo == mail.appended_item_no).Sum(b => b.itemCount);
 
-		Assert.Equal(item.itemNo, mails[0].appended_item_no);
+		Assert.True(bonus.totalLoginBonusInfo.isSendMailBonus);
 		Assert.Equal(ServerApiResult.Success, result);
-		Assert.Contains(bag.inBag, b => b.itemNo == item.itemNo);
+		Assert.Equal(count(before) + mail.appended_item_count, count(after));
 	}
 
 	[Fact]

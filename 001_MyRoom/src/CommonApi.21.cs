@@ -192,11 +192,14 @@ public partial class CommonApi : CommonUtil
 				list => dst(list.MailInfos),
 				GuildSendMailRequestPacket.MailLoad(pos, len)
 			);
-		default:
+		case MailGroup.FRIEND_RECEIVE:
 			return NetManager.inst.ExchangePacket<FriendMailResponsePacket>(
 				list => dst(list.MailInfos),
 				FriendMailRequestPacket.MailLoad(pos, len)
 			);
+		default:
+			// The other groups (the management mails) come whole from the general mail load.
+			return NetManager.inst.ExchangePacket<MailLoadResponse>(list => dst(new List<MailInfo>(list.LoadInfos())), new MailLoadRequest(group));
 		}
 	}
 

@@ -86,6 +86,8 @@ namespace GameServer
 			public readonly Dictionary<int, int> campaigns = new Dictionary<int, int>();
 			public string campaignCode;
 			public int bonusChain;
+			/// <summary>The days it got its login bonus in all (the total login bonus).</summary>
+			public int bonusDays;
 			public readonly List<ChangeNameGetHistoryResponse.NameHistory> names = new List<ChangeNameGetHistoryResponse.NameHistory>();
 
 			public int No

@@ -362,6 +362,25 @@ namespace GameServer
 			return ServerApiResult.Success;
 		}
 
+		/// <summary>The shipped total login bonuses (glo_LoginBonuss), a row for each day logged in.</summary>
+		private static readonly LoginBonussData loginBonuses = Table<LoginBonussData>("glo_LoginBonuss");
+
+		/// <summary>
+		/// Sends the character the total login bonus of its day-th day logged in (the table's days over again) as a
+		/// management mail carrying the day's item; false when the table has no item that day.
+		/// </summary>
+		private bool MailLoginBonus(Accounts.Character to, int day)
+		{
+			LoginBonussElement last = loginBonuses.getFinalDay();
+			LoginBonussElement row = last == null ? null : loginBonuses.find((day - 1) % last.day + 1);
+			if (row == null || row.item_no == 0)
+			{
+				return false;
+			}
+			to.mails.Add(new MailInfo(MailGroup.Manage, accounts.NextSerial(), "Login bonus", string.Empty, 0, "Day " + day + " of your logins.", false, row.item_no, row.item_num, false, DateTime.Now, row.item_no, false, false, false));
+			return true;
+		}
+
 		/// <summary>The mail group a request lists: the one it names, else the one its class is for.</summary>
 		private static MailGroup GroupOf(object request)
 		{

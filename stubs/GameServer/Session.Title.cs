@@ -1,6 +1,7 @@
 // Stands in for the game server's answers around the title and the login beyond the character list (LocalGameServer,
 // region Title): a field has two channels and a character enters the one it asks for; the first login of a day
-// gives the daily login bonus (the day's item of the shipped constant EVERYDAY_LOGIN_BONUS, into the bag); an
+// gives the daily login bonus (the day's item of the shipped constant EVERYDAY_LOGIN_BONUS, into the bag) and
+// the total one (glo_LoginBonuss, by mail: Session.Social); an
 // account's deleted characters are listed and one is restored into a free slot for a restoration item, which a
 // deletion hands the account's other characters; a name changes for a name-change item, and the names a character
 // had are listed.
@@ -48,8 +49,10 @@ namespace GameServer
 						accounts.Give(Bag(me), itemNo, 1);
 					}
 					bonus.dailyLoginBonusInfo.isGetBonus = true;
+					bonus.totalLoginBonusInfo.isGetBonus = bonus.totalLoginBonusInfo.isSendMailBonus = MailLoginBonus(me, ++me.bonusDays);
 				}
 				bonus.dailyLoginBonusInfo.chainGainCount = me.bonusChain;
+				bonus.totalLoginBonusInfo.chainGainCount = me.bonusDays;
 				break;
 			case DeleteChrListResponse list:
 				List<Accounts.Character> gone = accounts.Deleted(account);
