@@ -19,12 +19,16 @@ public class JobsEventTests : ServerFixture
 	}
 
 	[Fact]
-	public void CampaignApplyHandsOverTheServersReply()
+	public void AnAppliedCampaignIsListedAsApplied()
 	{
+		// As CampaignApplyControl (the HUD's bonus entry) applies, then lists again.
 		ApplyCampaignResponsePacket reply = null;
-		CommonApi.CampaignApplySrart(r => reply = r, 8);
-		RunUntil(() => reply != null);
+		GetCampaignListResponsePacket list = null;
+		CommonApi.CampaignApplySrart(r => reply = r, 1);
+		CommonApi.CampaignListGetSrart(r => list = r, 0);
+		RunUntil(() => list != null);
 		Assert.Equal(ServerApiResult.Success, reply.result);
+		Assert.True(list.CampaignInfoList.Find(c => c.CampaignNo == 1).IsApplied);
 	}
 
 	[Fact]

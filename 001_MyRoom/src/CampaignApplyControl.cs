@@ -31,6 +31,8 @@ public class CampaignApplyControl : MonoBehaviour
     IEnumerator Start()
     {
         var barData = default(CampaignApplyBarData[]);
+        // The HUD's bonus entry (Prefabs/Menu/BonusCanpain) opens this with no NPC: the campaigns of no shop.
+        npcElement = npcElement ?? new NPCElement();
 
         CommonUtilBase.CreateConnectDialog();
 

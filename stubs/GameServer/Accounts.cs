@@ -85,6 +85,8 @@ namespace GameServer
 			/// <summary>The campaigns entered (UnitCampaignControl) with the lots of each, and the campaign code kept.</summary>
 			public readonly Dictionary<int, int> campaigns = new Dictionary<int, int>();
 			public string campaignCode;
+			/// <summary>The campaigns applied for (CampaignApplyControl).</summary>
+			public readonly HashSet<int> applied = new HashSet<int>();
 			public int bonusChain;
 			/// <summary>The days it got its login bonus in all (the total login bonus).</summary>
 			public int bonusDays;

@@ -5,7 +5,8 @@
 // field are the nearby ones; chat goes to everyone in the field, a whisper to its receiver; trade offers are
 // listed for the character they name and exchanged as their owners agree; each keeps its block list; a party
 // asking for members is listed and joined with its password; the campaign crier lists its table's campaigns, takes
-// one entry to each (paid with its items) and keeps a campaign code of the serial code's form.
+// one entry to each (paid with its items) and keeps a campaign code of the serial code's form; the campaigns of the
+// HUD's bonus entry are applied for once each.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -19,6 +20,8 @@ namespace GameServer
 
 		/// <summary>The campaigns the campaign crier lists (UnitCampaignControl).</summary>
 		private static readonly UnitCampaignData unitCampaigns = Table<UnitCampaignData>("glo_UnitCampaignData");
+		/// <summary>The campaigns one applies for from the HUD (CampaignApplyControl).</summary>
+		private static readonly CampaignData startCampaigns = Table<CampaignData>("glo_CampaignData");
 
 		/// <summary>Requests waiting for this connection's character to answer: the asker and the reply it waits for.</summary>
 		private readonly List<KeyValuePair<Accounts.Character, ResponsePacket>> asks = new List<KeyValuePair<Accounts.Character, ResponsePacket>>();
@@ -152,6 +155,15 @@ namespace GameServer
 				{
 					me.campaigns[campaign.id] = entry.lot;
 				}
+			}
+			if (reply is GetCampaignListResponsePacket offered)
+			{
+				// The campaigns one may apply for (the HUD's bonus entry), each marked once applied for.
+				offered.CampaignInfoList = new List<CampaignInfo>(Array.ConvertAll(startCampaigns.elements, c => new CampaignInfo { CampaignNo = c.id, IsApplied = me.applied.Contains(c.id) }));
+			}
+			if (request is ApplyCampaignRequestPacket apply)
+			{
+				SetResult(reply, me.applied.Add(apply.campaignNo) ? ServerApiResult.Success : ServerApiResult.ERR_CAMPAIGN_ALREADY_APPLIED);
 			}
 			if (reply is RegisteredAddressVirtualCurrencyResponsePacket registered)
 			{
