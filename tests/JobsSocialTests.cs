@@ -77,6 +77,24 @@ public class JobsSocialTests : ServerFixture
 	}
 
 	[Fact]
+	public void TheReportButtonTakesTouchesOnceAReasonIsSubmitted()
+	{
+		// The report screen as the chat log opens it (BlackListManager.OpenReport): no reason, then one typed and submitted.
+		GameObject root = Object.Instantiate((GameObject)Resources.Load("BLACK_LIST_SEARCH_WINDOW_PATH"));
+		BlackListReportWindow report = root.transform.Find("m_ReportWindow").GetComponent<BlackListReportWindow>();
+		report.Init(new BlackListSearchWindow.OPCInfo { playerNo = 2, name = "Bee" }, string.Empty, "Bee was here");
+		Collider button = report.transform.Find("OKButton").GetComponent<Collider>();
+		bool before = button.enabled;
+		UIInput input = report.transform.Find("m_Input").GetComponent<UIInput>();
+		input.text = "Rude words";
+		input.Submit();
+		Object.DestroyImmediate(root);
+
+		Assert.False(before);
+		Assert.True(button.enabled);
+	}
+
+	[Fact]
 	public void TheGuildRecruitingBoardArrives()
 	{
 		GuildRecruitListRespons.GuildRecruitInfo[] guilds = null;
