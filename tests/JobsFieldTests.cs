@@ -74,13 +74,18 @@ public class JobsFieldTests : ServerFixture
 	}
 
 	[Fact]
-	public void BuyingFurnitureReportsSuccess()
+	public void ABoughtPieceIsInTheRoomsStoreAndOneNotOnSaleIsRefused()
 	{
-		MyRoomPurchaseFurniureResponsePacket bought = null;
-		CommonApi.PurchaseMyRoomItem(r => bought = r, 8, 2);
-		RunUntil(() => bought != null);
-		Assert.NotNull(bought);
+		MyRoomPurchaseFurniureResponsePacket bought = null, refused = null;
+		CommonApi.PurchaseMyRoomItem(r => bought = r, 2, 1);
+		CommonApi.PurchaseMyRoomItem(r => refused = r, 8, 1);
+		RunUntil(() => bought != null && refused != null);
+		MyRoomGetHouseGarageResponsePacket store = null;
+		CommonApi.GetMyRoomGarage(r => store = r);
+		RunUntil(() => store != null);
 		Assert.Equal(ServerApiResult.Success, bought.result);
+		Assert.NotEqual(ServerApiResult.Success, refused.result);
+		Assert.Contains(store.BagItems, piece => piece.itemNo == 4002);
 	}
 
 	[Fact]

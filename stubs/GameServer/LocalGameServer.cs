@@ -217,6 +217,7 @@ namespace GameServer
 				return mob;
 			}
 			AnswerItems(request, reply);
+			AnswerFurniture(request, reply);
 			AnswerGrowth(request, reply);
 			if (reply is CommandPacket command)
 			{
