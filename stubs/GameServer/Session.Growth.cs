@@ -90,12 +90,12 @@ namespace GameServer
 					GrowthOf(made).statPt = 10;
 					made.money = veteranMoney;
 					made.clearedQuests.Add(reincarnationQuest);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), reincarnationItem, 2);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), barterMedal, 10);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), ironOre, 8);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), timber, 2);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), makeupStone, 2);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), genderTicket, 1);
+					accounts.Give(Bag(made), reincarnationItem, 2);
+					accounts.Give(Bag(made), barterMedal, 10);
+					accounts.Give(Bag(made), ironOre, 8);
+					accounts.Give(Bag(made), timber, 2);
+					accounts.Give(Bag(made), makeupStone, 2);
+					accounts.Give(Bag(made), genderTicket, 1);
 					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), oakTable, 1);
 					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), pineChair, 1);
 				}
@@ -155,7 +155,7 @@ namespace GameServer
 				break;
 			case ItemExchangeExecResponsePacket exchanged:
 				ItemExchangeLineupElement offer = exchangeLineup.Find(((ItemExchangeExecRequestPacket)request).item_exchagne_id);
-				List<Bag> items = me.Store(InventoryType.Bag.ToString());
+				List<Bag> items = Bag(me);
 				exchanged.result = offer == null ? ServerApiResult.Error
 					: TakeItems(items, offer.cost_item_id, offer.cost_item_count) ? ServerApiResult.Success : ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM;
 				if (exchanged.result == ServerApiResult.Success)
@@ -166,7 +166,7 @@ namespace GameServer
 			case CreationResponsePacket created:
 				// A recipe takes its materials and cost from the bag and money and gives its first product.
 				ClientRecipesElement recipe = Array.Find(recipes.elements, r => r.recipe_no == ((CreatinRequest)request).recipe_no);
-				List<Bag> bag = me.Store(InventoryType.Bag.ToString());
+				List<Bag> bag = Bag(me);
 				bool enough = recipe != null && me.money >= recipe.create_cost
 					&& Array.TrueForAll(recipe.createMaterialInfos, m => Held(bag, m.item_no) >= m.need_count);
 				created.result = enough ? ServerApiResult.Success : ServerApiResult.RESULT_ERR_NO;
@@ -185,7 +185,7 @@ namespace GameServer
 			case Recycle.RecycleExchageItemForPointResponsePacket recycled:
 				// The items handed in leave the bag or the warehouse for their recycle points, all or none, up to the limit.
 				Recycle.ExchangeItemInfo[] handed = ((Recycle.RecycleExchageItemForPointRequestPacket)request).changeItems ?? new Recycle.ExchangeItemInfo[0];
-				List<Bag> bagged = me.Store(InventoryType.Bag.ToString()), kept = me.Store(InventoryType.Warehouse.ToString());
+				List<Bag> bagged = Bag(me), kept = me.Store(InventoryType.Warehouse.ToString());
 				Func<long, List<Bag>> storeOf = uid => bagged.Exists(b => b.itemUniqueNo == uid) ? bagged : kept;
 				int gained = 0;
 				bool found = handed.Length > 0 && Array.TrueForAll(handed, h =>
@@ -217,7 +217,7 @@ namespace GameServer
 				// and items, all or none; the look is kept.
 				HairSalonModifyRequest look = (HairSalonModifyRequest)request;
 				int[] parts = { look.value1, look.value2, look.value3, look.value4 };
-				List<Bag> purse = me.Store(InventoryType.Bag.ToString());
+				List<Bag> purse = Bag(me);
 				IHairSatonTypeElement[] offers = new IHairSatonTypeElement[4];
 				long price = 0;
 				bool payable = true;
@@ -270,7 +270,7 @@ namespace GameServer
 				break;
 			case ChrGenderChangeResponse regendered:
 				// A gender ticket of the bag is used up: the other gender, with its default hair and face.
-				List<Bag> tickets = me.Store(InventoryType.Bag.ToString());
+				List<Bag> tickets = Bag(me);
 				int used = tickets.FindIndex(b => b.itemUniqueNo == ((ChrGenderChangeRequestPacket)request).selectItemUID);
 				ItemElement ticketRow = used >= 0 ? accounts.items.find(tickets[used].itemNo) : null;
 				regendered.result = ticketRow != null && ticketRow.isGenderChangeItem && !tickets[used].locked ? ServerApiResult.Success : ServerApiResult.Error;
@@ -290,7 +290,7 @@ namespace GameServer
 				// A reincarnation starts the character again from level 1, paying its cost item.
 				growth.reincarnations++;
 				me.info.inLv = 1;
-				TakeItems(me.Store(InventoryType.Bag.ToString()), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
+				TakeItems(Bag(me), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
 				break;
 			}
 		}
