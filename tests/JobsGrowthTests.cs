@@ -44,13 +44,7 @@ public class JobsGrowthTests : ServerFixture
 	public void TheVeteransGenderTicketChangesTheGenderOnceAndIsRefusedAfter()
 	{
 		// The veteran "Vet" (gender 0) holds one gender ticket (2027); the change uses it up, so a second use is refused.
-		LoggedIn();
-		ChrAddResponsePacket made = null;
-		CommonApi.MakePlayerStart(r => made = r, "Vet", 0, 2, 3, 4, 5, 6, 7);
-		RunUntil(() => made != null);
-		MobfieldInResponse entered = null;
-		net.ExchangePacket<MobfieldInResponse>(r => entered = r, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
-		RunUntil(() => entered != null);
+		Veteran();
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
 		RunUntil(() => bag != null);
@@ -63,6 +57,38 @@ public class JobsGrowthTests : ServerFixture
 		Assert.Equal(ServerApiResult.SUCCESS, first.result);
 		Assert.Equal(1, first.gender);
 		Assert.NotEqual(ServerApiResult.SUCCESS, second.result);
+	}
+
+	[Fact]
+	public void TheVeteransTwoPetCoinsDrawTwoPetsAndAThirdDrawIsRefused()
+	{
+		// The pet coin gacha (2) costs one pet coin (2051) a draw and gives a pet's item (isPet) of its lineup.
+		Veteran();
+		GameGachaDoResponse[] draws = new GameGachaDoResponse[3];
+		for (int i = 0; i < 3; i++)
+		{
+			CommonApi.GameGachaDoStart(r => draws[i] = r, 2, false);
+			RunUntil(() => draws[i] != null);
+		}
+		PetData[] pets = null;
+		CommonApi.PetListingStart(l => pets = l);
+		RunUntil(() => pets != null);
+		LoadTables();
+		Assert.True(GlobalResources.GLOBAL_RESOURCES.itemData.find(draws[1].gain_pet_infoS[0].pet_symbol_item_no).isPet);
+		Assert.Equal(ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM, draws[2].result);
+		Assert.Equal(2, pets.Length);
+	}
+
+	/// <summary>Makes the prepared veteran "Vet" and enters the field with it.</summary>
+	void Veteran()
+	{
+		LoggedIn();
+		ChrAddResponsePacket made = null;
+		CommonApi.MakePlayerStart(r => made = r, "Vet", 0, 2, 3, 4, 5, 6, 7);
+		RunUntil(() => made != null);
+		MobfieldInResponse entered = null;
+		net.ExchangePacket<MobfieldInResponse>(r => entered = r, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		RunUntil(() => entered != null);
 	}
 
 	[Fact]

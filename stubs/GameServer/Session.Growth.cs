@@ -4,7 +4,7 @@
 // materials for its product). A new character has five points to spend on a base status of five each, no job
 // experience and no skill learned. A character made
 // with a name starting "Vet" (Vet, Vet2) is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
-// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket and two pieces of furniture.
+// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket, two pet coins and two pieces of furniture. A pet gacha draws the pets of the item table.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -57,6 +57,12 @@ namespace GameServer
 		/// <summary>The shipped pets.</summary>
 		private static readonly PetsData pets = Table<PetsData>("glo_PetsData");
 
+		/// <summary>The shipped game gachas: a pet gacha's lineup is the pets' items (isPet, the pet in generalValue1).</summary>
+		private static readonly GameGachasData gachas = Table<GameGachasData>("glo_GameGachasData");
+
+		/// <summary>The prepared veteran's pet coins (the pet gacha's cost item).</summary>
+		private const int petCoin = 2051;
+
 		private class Growth
 		{
 			public short statPt = 5;
@@ -96,6 +102,7 @@ namespace GameServer
 					accounts.Give(Bag(made), timber, 2);
 					accounts.Give(Bag(made), makeupStone, 2);
 					accounts.Give(Bag(made), genderTicket, 1);
+					accounts.Give(Bag(made), petCoin, 2);
 					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), oakTable, 1);
 					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), pineChair, 1);
 				}
@@ -251,6 +258,26 @@ namespace GameServer
 					growth.pets.Add(new PetData { pet_no = petNo, pet_uid = (int)accounts.NextSerial(), st_lv = 1 });
 				}
 				break;
+			case GameGachaListLineupResponse lineup:
+				lineup.ret = new GameGachaListLineupResponse.LineupList { res = Lineup(((GameGachaListLineupRequestPacket)request).gacha_no).ConvertAll(i => new GameGachaListLineupResponse.LineupData { item_no = i.itemNo, rare = i.rare }).ToArray() };
+				break;
+			case GameGachaDoResponse drawn:
+				// One draw (a set: its count) takes the gacha's cost from the bag; each gives a pet of the lineup at random.
+				GameGachaDoRequest draw = (GameGachaDoRequest)request;
+				GameGachasElement gacha = Array.Find(gachas.elements, g => g.id == draw.value);
+				List<ItemElement> prizes = Lineup(draw.value);
+				drawn.result = gacha != null && prizes.Count > 0 && TakeItems(Bag(me), gacha.cost_item, draw.flag ? gacha.set_cost_amount : gacha.cost_amount) ? ServerApiResult.Success : ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM;
+				List<GameGachaDoResponse.GainPetInfoSData> won = new List<GameGachaDoResponse.GainPetInfoSData>();
+				for (int n = drawn.result == ServerApiResult.Success ? (draw.flag ? gacha.set_count : 1) : 0; n > 0; n--)
+				{
+					ItemElement prize = prizes[Random.Shared.Next(prizes.Count)];
+					growth.pets.Add(new PetData { pet_no = prize.generalValue1, pet_uid = (int)accounts.NextSerial(), st_lv = 1 });
+					won.Add(new GameGachaDoResponse.GainPetInfoSData { pet_symbol_item_no = prize.itemNo });
+				}
+				drawn.gain_pet_infoS = won.ToArray();
+				drawn.gain_item_infoS = new GameGachaDoResponse.GainItemInfo[0];
+				drawn.overflowItemNoS = new int[0];
+				break;
 			case PetListingResponse listed:
 				listed.pet_list = growth.pets.ToArray();
 				break;
@@ -293,6 +320,13 @@ namespace GameServer
 				TakeItems(Bag(me), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
 				break;
 			}
+		}
+
+		/// <summary>A gacha's lineup: for a pet gacha the pets' items, else none.</summary>
+		private List<ItemElement> Lineup(int gachaNo)
+		{
+			GameGachasElement gacha = Array.Find(gachas.elements, g => g.id == gachaNo);
+			return new List<ItemElement>(Array.FindAll(accounts.items.elements, i => gacha != null && gacha.petGachaFlg && i.isPet));
 		}
 
 		/// <summary>Takes count of the item out of the store, from as many stacks as it needs; false (nothing taken) when it holds fewer.</summary>
