@@ -124,6 +124,21 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
+	public void ThePetBookOpensAGiftedPet()
+	{
+		PetCollectionData[] before = null, after = null;
+		CommonApi.PetCollectionListingStart(l => before = l);
+		RunUntil(() => before != null);
+		ServerApiResult? given = null;
+		CommonApi.PetDrawFromSpecialEventStart(r => given = r, 2);
+		RunUntil(() => given != null);
+		CommonApi.PetCollectionListingStart(l => after = l);
+		RunUntil(() => after != null);
+		Assert.Empty(before);
+		Assert.Equal(2, Assert.Single(after).pet_no);
+	}
+
+	[Fact]
 	public void AFinishedQuestChecksCleared()
 	{
 		int? before = null;

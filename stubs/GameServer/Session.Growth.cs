@@ -7,6 +7,7 @@
 // points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket, two pet coins and two pieces of furniture. A pet gacha draws the pets of the item table.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Bag = InventoryListResponsePacket.Bag;
 
@@ -277,6 +278,10 @@ namespace GameServer
 				drawn.gain_pet_infoS = won.ToArray();
 				drawn.gain_item_infoS = new GameGachaDoResponse.GainItemInfo[0];
 				drawn.overflowItemNoS = new int[0];
+				break;
+			case PetCollectionListingResponse book:
+				// The pet book opens each kind of pet the character has had.
+				book.pet_list = growth.pets.ConvertAll(p => p.pet_no).Distinct().Select(n => new PetCollectionData { pet_no = n }).ToArray();
 				break;
 			case PetListingResponse listed:
 				listed.pet_list = growth.pets.ToArray();
