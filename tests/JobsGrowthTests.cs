@@ -79,6 +79,24 @@ public class JobsGrowthTests : ServerFixture
 		Assert.Equal(2, pets.Length);
 	}
 
+	[Fact]
+	public void ASkillBoostPaysItsJobPointsAndASecondWaitsForItsEnd()
+	{
+		// Setting 1 takes 100 of the veteran's 5000 job points; while it runs the stand-in refuses another.
+		Veteran();
+		BoostAllSkillResponsePacket first = null, second = null;
+		net.ExchangePacket<BoostAllSkillResponsePacket>(r => first = r, new BoostAllSkillRequestPacket(1));
+		RunUntil(() => first != null);
+		net.ExchangePacket<BoostAllSkillResponsePacket>(r => second = r, new BoostAllSkillRequestPacket(1));
+		RunUntil(() => second != null);
+		ChrStatResponsePacket stat = null;
+		net.ExchangePacket<ChrStatResponsePacket>(r => stat = r, new ChrStatRequestPacket());
+		RunUntil(() => stat != null);
+		Assert.Equal(ServerApiResult.SKILL_BOOST_RESULT_SUCCESS, first.Result);
+		Assert.Equal(ServerApiResult.SKILL_BOOST_RESULT_ERR_ALREADY_BOOSTED, second.Result);
+		Assert.Equal(4900, stat.inJobNowExp);
+	}
+
 	/// <summary>Makes the prepared veteran "Vet" and enters the field with it.</summary>
 	void Veteran()
 	{

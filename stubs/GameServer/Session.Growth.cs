@@ -61,6 +61,9 @@ namespace GameServer
 		/// <summary>The shipped game gachas: a pet gacha's lineup is the pets' items (isPet, the pet in generalValue1).</summary>
 		private static readonly GameGachasData gachas = Table<GameGachasData>("glo_GameGachasData");
 
+		/// <summary>The shipped skill boosts: the job experience each takes, its seconds of effect and of cool time.</summary>
+		private static readonly SkillBoostTableData skillBoosts = Table<SkillBoostTableData>("glo_SkillBoostTableData");
+
 		/// <summary>The prepared veteran's pet coins (the pet gacha's cost item).</summary>
 		private const int petCoin = 2051;
 
@@ -73,6 +76,8 @@ namespace GameServer
 			public readonly List<int> skills = new List<int>();
 			public int recyclePoints;
 			public readonly List<PetData> pets = new List<PetData>();
+			public SkillBoostTableElement boost;
+			public DateTime boostStart;
 		}
 
 		private static readonly ConditionalWeakTable<Accounts.Character, Growth> growths = new ConditionalWeakTable<Accounts.Character, Growth>();
@@ -279,6 +284,34 @@ namespace GameServer
 				drawn.gain_item_infoS = new GameGachaDoResponse.GainItemInfo[0];
 				drawn.overflowItemNoS = new int[0];
 				break;
+			case BoostAllSkillResponsePacket boosting:
+				// A boost pays its job experience; one at a time, none while its cool time runs.
+				SkillBoostTableElement setting = skillBoosts.Find(((BoostAllSkillRequestPacket)request).skillBoostID);
+				boosting.result = setting == null ? ServerApiResult.Error : BoostState(growth) != SKILLBOOST_STATE.NONE ? ServerApiResult.SKILL_BOOST_RESULT_ERR_ALREADY_BOOSTED
+					: growth.jobExp < setting.needJobExp ? ServerApiResult.SKILL_BOOST_RESULT_ERR_NOT_ENOUGH_ITEMS : ServerApiResult.SKILL_BOOST_RESULT_SUCCESS;
+				if (boosting.result == ServerApiResult.SKILL_BOOST_RESULT_SUCCESS)
+				{
+					growth.jobExp -= setting.needJobExp;
+					growth.boost = setting;
+					growth.boostStart = DateTime.Now;
+				}
+				break;
+			case CancelSkillBoostResponsePacket cancelled:
+				// A boost ended early: its cool time starts now.
+				cancelled.result = BoostState(growth) == SKILLBOOST_STATE.BOOST ? ServerApiResult.SKILL_BOOST_RESULT_SUCCESS : ServerApiResult.SKILL_BOOST_RESULT_ERR_NOT_BOOSTED;
+				growth.boostStart = cancelled.result == ServerApiResult.SKILL_BOOST_RESULT_SUCCESS ? DateTime.Now.AddSeconds(-growth.boost.effectTime) : growth.boostStart;
+				break;
+			case SkillBoostInfoResponsePacket boosted:
+				boosted.SkillBoostState = BoostState(growth);
+				if (growth.boost != null)
+				{
+					float passed = (float)(DateTime.Now - growth.boostStart).TotalSeconds;
+					boosted.EnableTime = growth.boost.effectTime;
+					boosted.CoolTime = growth.boost.coolTime;
+					boosted.RemainingEnableTime = Math.Max(0, growth.boost.effectTime - passed);
+					boosted.RemainingCoolTime = Math.Max(0, Math.Min(growth.boost.coolTime, growth.boost.effectTime + growth.boost.coolTime - passed));
+				}
+				break;
 			case PetCollectionListingResponse book:
 				// The pet book opens each kind of pet the character has had.
 				book.pet_list = growth.pets.ConvertAll(p => p.pet_no).Distinct().Select(n => new PetCollectionData { pet_no = n }).ToArray();
@@ -325,6 +358,13 @@ namespace GameServer
 				TakeItems(Bag(me), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
 				break;
 			}
+		}
+
+		/// <summary>Where the character's last skill boost stands: in effect, in its cool time, or over.</summary>
+		private static SKILLBOOST_STATE BoostState(Growth growth)
+		{
+			double passed = growth.boost != null ? (DateTime.Now - growth.boostStart).TotalSeconds : double.MaxValue;
+			return passed < growth.boost?.effectTime ? SKILLBOOST_STATE.BOOST : passed < growth.boost?.effectTime + growth.boost?.coolTime ? SKILLBOOST_STATE.COOL : SKILLBOOST_STATE.NONE;
 		}
 
 		/// <summary>A gacha's lineup: for a pet gacha the pets' items, else none.</summary>
