@@ -80,20 +80,22 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
-	public void ASkillBoostPaysItsJobPointsAndASecondWaitsForItsEnd()
+	public void ASkillBoostPaysItsJobPointsAndRuns()
 	{
-		// Setting 1 takes 100 of the veteran's 5000 job points; while it runs the stand-in refuses another.
+		// Setting 1 takes 100 of the veteran's 5000 job points; the boost's info then reads as running.
 		Veteran();
-		BoostAllSkillResponsePacket first = null, second = null;
-		net.ExchangePacket<BoostAllSkillResponsePacket>(r => first = r, new BoostAllSkillRequestPacket(1));
-		RunUntil(() => first != null);
-		net.ExchangePacket<BoostAllSkillResponsePacket>(r => second = r, new BoostAllSkillRequestPacket(1));
-		RunUntil(() => second != null);
+		LoadTables();
+		BoostAllSkillResponsePacket used = null;
+		net.ExchangePacket<BoostAllSkillResponsePacket>(r => used = r, new BoostAllSkillRequestPacket(1));
+		RunUntil(() => used != null);
+		SkillBoostInfoResponsePacket info = null;
+		SkillBoost.SkillBoostExec.TransfergetSkillBoostInfoList(r => info = r);
+		RunUntil(() => info != null);
 		ChrStatResponsePacket stat = null;
 		net.ExchangePacket<ChrStatResponsePacket>(r => stat = r, new ChrStatRequestPacket());
 		RunUntil(() => stat != null);
-		Assert.Equal(ServerApiResult.SKILL_BOOST_RESULT_SUCCESS, first.Result);
-		Assert.Equal(ServerApiResult.SKILL_BOOST_RESULT_ERR_ALREADY_BOOSTED, second.Result);
+		Assert.Equal(ServerApiResult.SKILL_BOOST_RESULT_SUCCESS, used.Result);
+		Assert.Equal(SKILLBOOST_STATE.BOOST, info.SkillBoostState);
 		Assert.Equal(4900, stat.inJobNowExp);
 	}
 

@@ -77,6 +77,7 @@ namespace GameServer
 			public int recyclePoints;
 			public readonly List<PetData> pets = new List<PetData>();
 			public SkillBoostTableElement boost;
+			public int boostId;
 			public DateTime boostStart;
 		}
 
@@ -293,6 +294,7 @@ namespace GameServer
 				{
 					growth.jobExp -= setting.needJobExp;
 					growth.boost = setting;
+					growth.boostId = ((BoostAllSkillRequestPacket)request).skillBoostID;
 					growth.boostStart = DateTime.Now;
 				}
 				break;
@@ -302,14 +304,15 @@ namespace GameServer
 				growth.boostStart = cancelled.result == ServerApiResult.SKILL_BOOST_RESULT_SUCCESS ? DateTime.Now.AddSeconds(-growth.boost.effectTime) : growth.boostStart;
 				break;
 			case SkillBoostInfoResponsePacket boosted:
-				boosted.SkillBoostState = BoostState(growth);
-				if (growth.boost != null)
+				Describe(growth, boosted);
+				break;
+			case MessageUpdateSkillBoostResponsePacket field:
+				// The boosts of the field's players by player number: the asker's own.
+				int playerNo = ((MessageUpdateSkillBoostRequestPacket)request).gameID;
+				field.skillboostInfoPacket = new SkillBoostInfoResponsePacket[Math.Max(0, playerNo + 1)];
+				if (playerNo >= 0)
 				{
-					float passed = (float)(DateTime.Now - growth.boostStart).TotalSeconds;
-					boosted.EnableTime = growth.boost.effectTime;
-					boosted.CoolTime = growth.boost.coolTime;
-					boosted.RemainingEnableTime = Math.Max(0, growth.boost.effectTime - passed);
-					boosted.RemainingCoolTime = Math.Max(0, Math.Min(growth.boost.coolTime, growth.boost.effectTime + growth.boost.coolTime - passed));
+					Describe(growth, field.skillboostInfoPacket[playerNo] = new SkillBoostInfoResponsePacket());
 				}
 				break;
 			case PetCollectionListingResponse book:
@@ -358,6 +361,14 @@ namespace GameServer
 				TakeItems(Bag(me), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
 				break;
 			}
+		}
+
+		/// <summary>The character's last skill boost: its setting and start (Unix seconds); none when it is over.</summary>
+		private static void Describe(Growth growth, SkillBoostInfoResponsePacket info)
+		{
+			bool running = BoostState(growth) != SKILLBOOST_STATE.NONE;
+			info.m_skillboostID = running ? growth.boostId : 0;
+			info.m_start = running ? (int)new DateTimeOffset(growth.boostStart).ToUnixTimeSeconds() : 0;
 		}
 
 		/// <summary>Where the character's last skill boost stands: in effect, in its cool time, or over.</summary>
