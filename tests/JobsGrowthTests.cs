@@ -44,13 +44,7 @@ public class JobsGrowthTests : ServerFixture
 	public void TheVeteransGenderTicketChangesTheGenderOnceAndIsRefusedAfter()
 	{
 		// The veteran "Vet" (gender 0) holds one gender ticket (2027); the change uses it up, so a second use is refused.
-		LoggedIn();
-		ChrAddResponsePacket made = null;
-		CommonApi.MakePlayerStart(r => made = r, "Vet", 0, 2, 3, 4, 5, 6, 7);
-		RunUntil(() => made != null);
-		MobfieldInResponse entered = null;
-		net.ExchangePacket<MobfieldInResponse>(r => entered = r, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
-		RunUntil(() => entered != null);
+		Veteran();
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
 		RunUntil(() => bag != null);
@@ -63,6 +57,58 @@ public class JobsGrowthTests : ServerFixture
 		Assert.Equal(ServerApiResult.SUCCESS, first.result);
 		Assert.Equal(1, first.gender);
 		Assert.NotEqual(ServerApiResult.SUCCESS, second.result);
+	}
+
+	[Fact]
+	public void TheVeteransTwoPetCoinsDrawTwoPetsAndAThirdDrawIsRefused()
+	{
+		// The pet coin gacha (2) costs one pet coin (2051) a draw and gives a pet's item (isPet) of its lineup.
+		Veteran();
+		GameGachaDoResponse[] draws = new GameGachaDoResponse[3];
+		for (int i = 0; i < 3; i++)
+		{
+			CommonApi.GameGachaDoStart(r => draws[i] = r, 2, false);
+			RunUntil(() => draws[i] != null);
+		}
+		PetData[] pets = null;
+		CommonApi.PetListingStart(l => pets = l);
+		RunUntil(() => pets != null);
+		LoadTables();
+		Assert.True(GlobalResources.GLOBAL_RESOURCES.itemData.find(draws[1].gain_pet_infoS[0].pet_symbol_item_no).isPet);
+		Assert.Equal(ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM, draws[2].result);
+		Assert.Equal(2, pets.Length);
+	}
+
+	[Fact]
+	public void ASkillBoostPaysItsJobPointsAndRuns()
+	{
+		// Setting 1 takes 100 of the veteran's 5000 job points; the boost's info then reads as running.
+		Veteran();
+		LoadTables();
+		BoostAllSkillResponsePacket used = null;
+		net.ExchangePacket<BoostAllSkillResponsePacket>(r => used = r, new BoostAllSkillRequestPacket(1));
+		RunUntil(() => used != null);
+		SkillBoostInfoResponsePacket info = null;
+		SkillBoost.SkillBoostExec.TransfergetSkillBoostInfoList(r => info = r);
+		RunUntil(() => info != null);
+		ChrStatResponsePacket stat = null;
+		net.ExchangePacket<ChrStatResponsePacket>(r => stat = r, new ChrStatRequestPacket());
+		RunUntil(() => stat != null);
+		Assert.Equal(ServerApiResult.SKILL_BOOST_RESULT_SUCCESS, used.Result);
+		Assert.Equal(SKILLBOOST_STATE.BOOST, info.SkillBoostState);
+		Assert.Equal(4900, stat.inJobNowExp);
+	}
+
+	/// <summary>Makes the prepared veteran "Vet" and enters the field with it.</summary>
+	void Veteran()
+	{
+		LoggedIn();
+		ChrAddResponsePacket made = null;
+		CommonApi.MakePlayerStart(r => made = r, "Vet", 0, 2, 3, 4, 5, 6, 7);
+		RunUntil(() => made != null);
+		MobfieldInResponse entered = null;
+		net.ExchangePacket<MobfieldInResponse>(r => entered = r, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		RunUntil(() => entered != null);
 	}
 
 	[Fact]
@@ -95,6 +141,21 @@ public class JobsGrowthTests : ServerFixture
 		RunUntil(() => after != null);
 		Assert.Equal(1, pets[pets.Length - 1].pet_no);
 		Assert.NotEqual(0, Array.Find(after, p => p.pet_uid == uid).taking_mode);
+	}
+
+	[Fact]
+	public void ThePetBookOpensAGiftedPet()
+	{
+		PetCollectionData[] before = null, after = null;
+		CommonApi.PetCollectionListingStart(l => before = l);
+		RunUntil(() => before != null);
+		ServerApiResult? given = null;
+		CommonApi.PetDrawFromSpecialEventStart(r => given = r, 2);
+		RunUntil(() => given != null);
+		CommonApi.PetCollectionListingStart(l => after = l);
+		RunUntil(() => after != null);
+		Assert.Empty(before);
+		Assert.Equal(2, Assert.Single(after).pet_no);
 	}
 
 	[Fact]

@@ -4,9 +4,10 @@
 // materials for its product). A new character has five points to spend on a base status of five each, no job
 // experience and no skill learned. A character made
 // with a name starting "Vet" (Vet, Vet2) is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
-// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket and two pieces of furniture.
+// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket, two pet coins and two pieces of furniture. A pet gacha draws the pets of the item table.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Bag = InventoryListResponsePacket.Bag;
 
@@ -57,6 +58,15 @@ namespace GameServer
 		/// <summary>The shipped pets.</summary>
 		private static readonly PetsData pets = Table<PetsData>("glo_PetsData");
 
+		/// <summary>The shipped game gachas: a pet gacha's lineup is the pets' items (isPet, the pet in generalValue1).</summary>
+		private static readonly GameGachasData gachas = Table<GameGachasData>("glo_GameGachasData");
+
+		/// <summary>The shipped skill boosts: the job experience each takes, its seconds of effect and of cool time.</summary>
+		private static readonly SkillBoostTableData skillBoosts = Table<SkillBoostTableData>("glo_SkillBoostTableData");
+
+		/// <summary>The prepared veteran's pet coins (the pet gacha's cost item).</summary>
+		private const int petCoin = 2051;
+
 		private class Growth
 		{
 			public short statPt = 5;
@@ -66,6 +76,9 @@ namespace GameServer
 			public readonly List<int> skills = new List<int>();
 			public int recyclePoints;
 			public readonly List<PetData> pets = new List<PetData>();
+			public SkillBoostTableElement boost;
+			public int boostId;
+			public DateTime boostStart;
 		}
 
 		private static readonly ConditionalWeakTable<Accounts.Character, Growth> growths = new ConditionalWeakTable<Accounts.Character, Growth>();
@@ -90,12 +103,13 @@ namespace GameServer
 					GrowthOf(made).statPt = 10;
 					made.money = veteranMoney;
 					made.clearedQuests.Add(reincarnationQuest);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), reincarnationItem, 2);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), barterMedal, 10);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), ironOre, 8);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), timber, 2);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), makeupStone, 2);
-					accounts.Give(made.Store(InventoryType.Bag.ToString()), genderTicket, 1);
+					accounts.Give(Bag(made), reincarnationItem, 2);
+					accounts.Give(Bag(made), barterMedal, 10);
+					accounts.Give(Bag(made), ironOre, 8);
+					accounts.Give(Bag(made), timber, 2);
+					accounts.Give(Bag(made), makeupStone, 2);
+					accounts.Give(Bag(made), genderTicket, 1);
+					accounts.Give(Bag(made), petCoin, 2);
 					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), oakTable, 1);
 					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), pineChair, 1);
 				}
@@ -155,7 +169,7 @@ namespace GameServer
 				break;
 			case ItemExchangeExecResponsePacket exchanged:
 				ItemExchangeLineupElement offer = exchangeLineup.Find(((ItemExchangeExecRequestPacket)request).item_exchagne_id);
-				List<Bag> items = me.Store(InventoryType.Bag.ToString());
+				List<Bag> items = Bag(me);
 				exchanged.result = offer == null ? ServerApiResult.Error
 					: TakeItems(items, offer.cost_item_id, offer.cost_item_count) ? ServerApiResult.Success : ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM;
 				if (exchanged.result == ServerApiResult.Success)
@@ -166,7 +180,7 @@ namespace GameServer
 			case CreationResponsePacket created:
 				// A recipe takes its materials and cost from the bag and money and gives its first product.
 				ClientRecipesElement recipe = Array.Find(recipes.elements, r => r.recipe_no == ((CreatinRequest)request).recipe_no);
-				List<Bag> bag = me.Store(InventoryType.Bag.ToString());
+				List<Bag> bag = Bag(me);
 				bool enough = recipe != null && me.money >= recipe.create_cost
 					&& Array.TrueForAll(recipe.createMaterialInfos, m => Held(bag, m.item_no) >= m.need_count);
 				created.result = enough ? ServerApiResult.Success : ServerApiResult.RESULT_ERR_NO;
@@ -185,7 +199,7 @@ namespace GameServer
 			case Recycle.RecycleExchageItemForPointResponsePacket recycled:
 				// The items handed in leave the bag or the warehouse for their recycle points, all or none, up to the limit.
 				Recycle.ExchangeItemInfo[] handed = ((Recycle.RecycleExchageItemForPointRequestPacket)request).changeItems ?? new Recycle.ExchangeItemInfo[0];
-				List<Bag> bagged = me.Store(InventoryType.Bag.ToString()), kept = me.Store(InventoryType.Warehouse.ToString());
+				List<Bag> bagged = Bag(me), kept = me.Store(InventoryType.Warehouse.ToString());
 				Func<long, List<Bag>> storeOf = uid => bagged.Exists(b => b.itemUniqueNo == uid) ? bagged : kept;
 				int gained = 0;
 				bool found = handed.Length > 0 && Array.TrueForAll(handed, h =>
@@ -217,7 +231,7 @@ namespace GameServer
 				// and items, all or none; the look is kept.
 				HairSalonModifyRequest look = (HairSalonModifyRequest)request;
 				int[] parts = { look.value1, look.value2, look.value3, look.value4 };
-				List<Bag> purse = me.Store(InventoryType.Bag.ToString());
+				List<Bag> purse = Bag(me);
 				IHairSatonTypeElement[] offers = new IHairSatonTypeElement[4];
 				long price = 0;
 				bool payable = true;
@@ -251,6 +265,60 @@ namespace GameServer
 					growth.pets.Add(new PetData { pet_no = petNo, pet_uid = (int)accounts.NextSerial(), st_lv = 1 });
 				}
 				break;
+			case GameGachaListLineupResponse lineup:
+				lineup.ret = new GameGachaListLineupResponse.LineupList { res = Lineup(((GameGachaListLineupRequestPacket)request).gacha_no).ConvertAll(i => new GameGachaListLineupResponse.LineupData { item_no = i.itemNo, rare = i.rare }).ToArray() };
+				break;
+			case GameGachaDoResponse drawn:
+				// One draw (a set: its count) takes the gacha's cost from the bag; each gives a pet of the lineup at random.
+				GameGachaDoRequest draw = (GameGachaDoRequest)request;
+				GameGachasElement gacha = Array.Find(gachas.elements, g => g.id == draw.value);
+				List<ItemElement> prizes = Lineup(draw.value);
+				drawn.result = gacha != null && prizes.Count > 0 && TakeItems(Bag(me), gacha.cost_item, draw.flag ? gacha.set_cost_amount : gacha.cost_amount) ? ServerApiResult.Success : ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM;
+				List<GameGachaDoResponse.GainPetInfoSData> won = new List<GameGachaDoResponse.GainPetInfoSData>();
+				for (int n = drawn.result == ServerApiResult.Success ? (draw.flag ? gacha.set_count : 1) : 0; n > 0; n--)
+				{
+					ItemElement prize = prizes[Random.Shared.Next(prizes.Count)];
+					growth.pets.Add(new PetData { pet_no = prize.generalValue1, pet_uid = (int)accounts.NextSerial(), st_lv = 1 });
+					won.Add(new GameGachaDoResponse.GainPetInfoSData { pet_symbol_item_no = prize.itemNo });
+				}
+				drawn.gain_pet_infoS = won.ToArray();
+				drawn.gain_item_infoS = new GameGachaDoResponse.GainItemInfo[0];
+				drawn.overflowItemNoS = new int[0];
+				break;
+			case BoostAllSkillResponsePacket boosting:
+				// A boost pays its job experience; one at a time, none while its cool time runs.
+				SkillBoostTableElement setting = skillBoosts.Find(((BoostAllSkillRequestPacket)request).skillBoostID);
+				boosting.result = setting == null ? ServerApiResult.Error : BoostState(growth) != SKILLBOOST_STATE.NONE ? ServerApiResult.SKILL_BOOST_RESULT_ERR_ALREADY_BOOSTED
+					: growth.jobExp < setting.needJobExp ? ServerApiResult.SKILL_BOOST_RESULT_ERR_NOT_ENOUGH_ITEMS : ServerApiResult.SKILL_BOOST_RESULT_SUCCESS;
+				if (boosting.result == ServerApiResult.SKILL_BOOST_RESULT_SUCCESS)
+				{
+					growth.jobExp -= setting.needJobExp;
+					growth.boost = setting;
+					growth.boostId = ((BoostAllSkillRequestPacket)request).skillBoostID;
+					growth.boostStart = DateTime.Now;
+				}
+				break;
+			case CancelSkillBoostResponsePacket cancelled:
+				// A boost ended early: its cool time starts now.
+				cancelled.result = BoostState(growth) == SKILLBOOST_STATE.BOOST ? ServerApiResult.SKILL_BOOST_RESULT_SUCCESS : ServerApiResult.SKILL_BOOST_RESULT_ERR_NOT_BOOSTED;
+				growth.boostStart = cancelled.result == ServerApiResult.SKILL_BOOST_RESULT_SUCCESS ? DateTime.Now.AddSeconds(-growth.boost.effectTime) : growth.boostStart;
+				break;
+			case SkillBoostInfoResponsePacket boosted:
+				Describe(growth, boosted);
+				break;
+			case MessageUpdateSkillBoostResponsePacket field:
+				// The boosts of the field's players by player number: the asker's own.
+				int playerNo = ((MessageUpdateSkillBoostRequestPacket)request).gameID;
+				field.skillboostInfoPacket = new SkillBoostInfoResponsePacket[Math.Max(0, playerNo + 1)];
+				if (playerNo >= 0)
+				{
+					Describe(growth, field.skillboostInfoPacket[playerNo] = new SkillBoostInfoResponsePacket());
+				}
+				break;
+			case PetCollectionListingResponse book:
+				// The pet book opens each kind of pet the character has had.
+				book.pet_list = growth.pets.ConvertAll(p => p.pet_no).Distinct().Select(n => new PetCollectionData { pet_no = n }).ToArray();
+				break;
 			case PetListingResponse listed:
 				listed.pet_list = growth.pets.ToArray();
 				break;
@@ -270,7 +338,7 @@ namespace GameServer
 				break;
 			case ChrGenderChangeResponse regendered:
 				// A gender ticket of the bag is used up: the other gender, with its default hair and face.
-				List<Bag> tickets = me.Store(InventoryType.Bag.ToString());
+				List<Bag> tickets = Bag(me);
 				int used = tickets.FindIndex(b => b.itemUniqueNo == ((ChrGenderChangeRequestPacket)request).selectItemUID);
 				ItemElement ticketRow = used >= 0 ? accounts.items.find(tickets[used].itemNo) : null;
 				regendered.result = ticketRow != null && ticketRow.isGenderChangeItem && !tickets[used].locked ? ServerApiResult.Success : ServerApiResult.Error;
@@ -290,9 +358,31 @@ namespace GameServer
 				// A reincarnation starts the character again from level 1, paying its cost item.
 				growth.reincarnations++;
 				me.info.inLv = 1;
-				TakeItems(me.Store(InventoryType.Bag.ToString()), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
+				TakeItems(Bag(me), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
 				break;
 			}
+		}
+
+		/// <summary>The character's last skill boost: its setting and start (Unix seconds); none when it is over.</summary>
+		private static void Describe(Growth growth, SkillBoostInfoResponsePacket info)
+		{
+			bool running = BoostState(growth) != SKILLBOOST_STATE.NONE;
+			info.m_skillboostID = running ? growth.boostId : 0;
+			info.m_start = running ? (int)new DateTimeOffset(growth.boostStart).ToUnixTimeSeconds() : 0;
+		}
+
+		/// <summary>Where the character's last skill boost stands: in effect, in its cool time, or over.</summary>
+		private static SKILLBOOST_STATE BoostState(Growth growth)
+		{
+			double passed = growth.boost != null ? (DateTime.Now - growth.boostStart).TotalSeconds : double.MaxValue;
+			return passed < growth.boost?.effectTime ? SKILLBOOST_STATE.BOOST : passed < growth.boost?.effectTime + growth.boost?.coolTime ? SKILLBOOST_STATE.COOL : SKILLBOOST_STATE.NONE;
+		}
+
+		/// <summary>A gacha's lineup: for a pet gacha the pets' items, else none.</summary>
+		private List<ItemElement> Lineup(int gachaNo)
+		{
+			GameGachasElement gacha = Array.Find(gachas.elements, g => g.id == gachaNo);
+			return new List<ItemElement>(Array.FindAll(accounts.items.elements, i => gacha != null && gacha.petGachaFlg && i.isPet));
 		}
 
 		/// <summary>Takes count of the item out of the store, from as many stacks as it needs; false (nothing taken) when it holds fewer.</summary>
