@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 // Jobs 46-53: free PvP rooms, rankings, the official tournament, league, technical battle, WvW entry and
@@ -77,12 +78,27 @@ public class JobsPvpTests : ServerFixture
 		Assert.Equal(ServerApiResult.Success, result);
 	}
 
+	// A guild's master founds an alliance (SiegeMenuWindowManager.MakeAllianceTask); the captain then finds the guild
+	// in it (GetAllianceNames) and lists the table's forts, none held yet (SiegeMenuWindow).
 	[Fact]
-	public void SiegeAllianceReportsTheServersResult()
+	public void AnAllianceFoundedByAGuildsMasterHoldsItsGuildAndTheFortsAreListed()
 	{
-		ServerApiResult? result = null;
-		CommonApi.SiegeMakeAlliance(r => result = r);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
+		ServerApiResult? made = null, founded = null;
+		CommonApi.MakeGuildStart(r => made = r, "Knights", 100);
+		RunUntil(() => made != null);
+		CommonApi.SiegeMakeAlliance(r => founded = r);
+		RunUntil(() => founded != null);
+		AllianceData[] guilds = null;
+		CommonApi.SiegeGetAllianceGuild(r => guilds = r, 0);
+		RunUntil(() => guilds != null);
+		SiegeFortSimpleInfo[] forts = null;
+		CommonApi.FortInfoListingStart(r => forts = r);
+		RunUntil(() => forts != null);
+		Assert.Equal(ServerApiResult.Success, founded);
+		AllianceData guild = Assert.Single(guilds);
+		Assert.Equal("Knights", guild.guild_name);
+		Assert.True(guild.alli_no > 0);
+		Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(forts, f => f.fort_no));
+		Assert.All(forts, f => Assert.Equal(0, f.owner_allience_no));
 	}
 }

@@ -226,6 +226,7 @@ namespace GameServer
 			AnswerPvp(request, reply);
 			AnswerMarket(request, reply);
 			AnswerEvents(request, reply);
+			AnswerSiege(request, reply);
 			return AnswerSocial(request, reply) ? new[] { reply } : new object[0];
 		}
 
