@@ -49,13 +49,22 @@ public class JobsEventTests : ServerFixture
 		Assert.Equal((1, 1), (reply.event_id, reply.ranking_rank));
 	}
 
+	// A challenge dungeon's room made (ChallengeDungeonCreateMenu.MakeRoom) is found by the list its entry reads
+	// (EnterRoom: the player's room), on the field of the dungeon's first floor.
 	[Fact]
-	public void ChallengeItemListArrives()
+	public void AChallengeRoomMadeIsThePlayersRoomOnItsFirstFloor()
 	{
-		ChallengeItemListResponse reply = null;
-		CommonApi.ChallengeItemListStart(r => reply = r, 3);
-		RunUntil(() => reply != null);
-		Assert.Empty(reply.infoS);
+		MapApiResult? made = null;
+		CommonApi.ChallengeMakeRoomStart(r => made = r, 4, 1800, 1800, "0", "", FieldVsRule.CHALLENGE_DUNGEON, 1, 1, 1, 80, 0);
+		RunUntil(() => made != null);
+		long room = 0;
+		PvpRoomInfo[] rooms = null;
+		CommonApi.ChallengeListRoomStart((id, list) => { room = id; rooms = list; }, CommonApi.PvpRoomSerchOrganizeType.FULL_LEVEL);
+		RunUntil(() => rooms != null);
+		Assert.Equal(MapApiResult.SUCCESS, made);
+		PvpRoomInfo listed = Assert.Single(rooms);
+		Assert.Equal(listed.room_uid, room);
+		Assert.Equal((1, 302), (listed.mission_no, listed.map_no));
 	}
 
 	[Fact]

@@ -60,7 +60,7 @@ namespace GameServer
 				room.rule_option = make.rule_option;
 				room.TeamType = make.teamType;
 				room.mission_no = room.any_master_id = make.mission_no;
-				room.map_no = make.map_no;
+				room.map_no = make.pvpRoomMode == PvpRoomMode.CHALLENGE ? FirstFloorField(make.mission_no) : make.map_no;
 				room.maximum_join = make.maximum_jon;
 				room.limit_lv_min = make.limit_lv_min;
 				room.limit_lv_max = make.limit_lv_max;

@@ -235,8 +235,8 @@ namespace GameServer
 				}
 			}
 			// Callers read the list and the room the player is in under these names.
-			list.roomList = list.data = rooms.ToArray();
-			list.current_room_uid = list.tryAccessToken = Me.roomUid;
+			list.roomList = list.data = list.room_info = rooms.ToArray();
+			list.current_room_uid = list.tryAccessToken = list.nextPageToken = Me.roomUid;
 		}
 	}
 }

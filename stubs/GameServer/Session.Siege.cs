@@ -1,6 +1,7 @@
 // Stands in for the game server's siege: a guild's master founds an alliance (numbered as its guild), which the
 // guild then belongs to (GuildInfo.alli_no); an alliance's info and guilds are those of the guilds that belong to it
 // (alliance 0: the asker's). The forts (glo_FoundationBase) are listed with the alliance holding each: none at first.
+// A challenge dungeon's room is played on its first floor's field.
 using System;
 using System.Linq;
 
@@ -9,6 +10,7 @@ namespace GameServer
 	internal partial class Session
 	{
 		private static readonly SiegeFortsData forts = Table<SiegeFortsData>("glo_FoundationBase");
+		private static readonly ChallengeDungeonFloorData floors = Table<ChallengeDungeonFloorData>("glo_ChallengeDungeonFloorData");
 
 		private void AnswerSiege(object request, object reply)
 		{
@@ -34,6 +36,13 @@ namespace GameServer
 				((FortInfoListResponse)reply).list = forts.elements.Select(f => new SiegeFortSimpleInfo { fort_no = f.fort_no }).ToArray();
 				break;
 			}
+		}
+
+		/// <summary>The field of a challenge dungeon's first floor, where its room is played.</summary>
+		private static int FirstFloorField(int dungeonNo)
+		{
+			ChallengeDungeonFloorElement[] rows = floors.Find(dungeonNo);
+			return rows.Length > 0 ? rows[0].field_no : 0;
 		}
 
 		/// <summary>The guilds of the alliance (0: the asker's), each with the alliance's number and size.</summary>

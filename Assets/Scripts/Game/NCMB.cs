@@ -24,8 +24,8 @@ public static class NCMB
 	{
 		public static class Method
 		{
-			/// <summary>Sent with the bar when a dungeon bar is clicked (ChallengeDungeonMainMenuWindow.ClickDungeonBar).</summary>
-			public static readonly Constant DECIDE = new Constant("ClickDungeonBar");
+			/// <summary>Sent with the bar when a bar is clicked (ChallengeDungeonMainMenuWindow.SelectExec, by the list shown).</summary>
+			public static readonly Constant DECIDE = new Constant("SelectExec");
 		}
 	}
 

@@ -21,7 +21,7 @@ public enum PvpRoomMode
 	Quest = 17,
 	OfficialPv = 18,
 	QuestWorldBoss = 19,
-	CDgn = 20,
+	CDgn = CHALLENGE,
 	TechBattle = 21,
 	Defense = 22,
 	TotalPointRanking = TOTAL_POINT_RANKING,
