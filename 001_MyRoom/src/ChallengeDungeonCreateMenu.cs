@@ -377,7 +377,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
         }
         else if (name == m_BackButton.name)
         {
-            m_Result.Invoke(GameConstants.WindowResult.CANCEL);
+            m_Result.Invoke(GameConstants.WindowResult.TenseiRoomBack);
             Destroy(gameObject);
         }
     }
@@ -437,7 +437,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
         if (!m_isBackKey)
             return;
 
-        m_Result.Invoke(GameConstants.WindowResult.CANCEL);
+        m_Result.Invoke(GameConstants.WindowResult.TenseiRoomBack);
         Destroy(gameObject);
     }
 

@@ -89,7 +89,6 @@ public static class GameConstants
 		SpinErrorClose,
 		SubButton,
 		TYPE1,
-		TenseiRoomBack,
 		UIBTN_NO,
 		UI_BACKKEY,
 		UI_BUTTON_YES,
@@ -122,6 +121,8 @@ public static class GameConstants
 		CLOSE = Yes,
 		RESULT_OK = Yes,
 		CANCEL = No,
+		/// <summary>The challenge dungeon's create menu closed by its back: the main menu reads it as CANCEL.</summary>
+		TenseiRoomBack = CANCEL,
 	}
 
 	/// <summary>Sides of a match.</summary>
