@@ -54,7 +54,7 @@ public class JobsMarketTests : ServerFixture
 	}
 
 	[Fact]
-	public void ARefusedTradeOfferIsListedAndRefused()
+	public void AnAnsweredTradeOfferIsFoundByItsSenderExchangedAndClosed()
 	{
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
@@ -66,12 +66,24 @@ public class JobsMarketTests : ServerFixture
 		TradeListResponse.TradeDisplayInfo[] mine = null;
 		CommonApi.TradeListStart((list, more) => mine = list, TradeListRequest.ListType.Send, null);
 		RunUntil(() => mine != null);
-		ServerApiResult? refused = null;
-		CommonApi.TradeRefuseStart(r => refused = r, mine[0].display_no);
-		RunUntil(() => refused != null);
+		ServerApiResult? answered = null;
+		CommonApi.TradeResponseUploadStart(r => answered = r, mine[0].display_no, false, 50, new MinimumItemInfo[0]);
+		RunUntil(() => answered != null);
+		TradeListResponse.TradeDisplayInfo? answer = null;
+		net.StartCoroutine(TradeMenuWindow.GetRequestTradeInfo(r => answer = r, mine[0].display_no));
+		RunUntil(() => answer != null);
+		ServerApiResult? exchanged = null, downloaded = null;
+		CommonApi.TradeExchangeStart(r => exchanged = r, mine[0].display_no, answer.Value.display_no);
+		RunUntil(() => exchanged != null);
+		CommonApi.TradeDownloaddStart(r => downloaded = r, mine[0].display_no, answer.Value.display_no, false);
+		RunUntil(() => downloaded != null);
+		TradeListResponse.TradeDisplayInfo[] after = null;
+		CommonApi.TradeListStart((list, more) => after = list, TradeListRequest.ListType.Send, null);
+		RunUntil(() => after != null);
 
-		Assert.Equal(ServerApiResult.Success, offered);
-		Assert.Equal(item.itemNo, Assert.Single(Assert.Single(mine).itemS).item_no);
-		Assert.Equal(ServerApiResult.Success, refused);
+		Assert.Equal(50, answer.Value.money);
+		Assert.Equal(ServerApiResult.Success, exchanged);
+		Assert.Equal(ServerApiResult.Success, downloaded);
+		Assert.Equal(answer.Value.display_no, Assert.Single(after).display_no);
 	}
 }

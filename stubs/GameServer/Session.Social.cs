@@ -442,8 +442,9 @@ namespace GameServer
 		#region Trade
 		/// <summary>
 		/// Trade offers: an upload takes its items and money from the owner and names who may answer (or the
-		/// offer it answers); the lists show the offers made to this character, its own, and the answers to
-		/// given offers; an exchange swaps an offer's and its answer's goods, a refusal gives the goods back.
+		/// offer it answers); the lists show the offers made to this character, its own open ones, and the answers
+		/// to given offers; an exchange joins an offer and its answer, a refusal marks the offer; a download hands
+		/// its owner the joined trade's goods (or its own back, with no exchange) and closes the owner's trade.
 		/// </summary>
 		private void AnswerTrade(object request, object reply)
 		{
@@ -490,15 +491,22 @@ namespace GameServer
 				}
 				if (offer == answer)
 				{
-					offer.info.refused = offer.info.finished = true;
-					Hand(offer, accounts.Find(offer.info.owner_player_no));
+					offer.info.refused = true;
 					break;
 				}
-				offer.info.finished = answer.info.finished = true;
 				offer.info.exchange_display_no = answer.info.display_no;
 				answer.info.exchange_display_no = offer.info.display_no;
-				Hand(offer, accounts.Find(answer.info.owner_player_no));
-				Hand(answer, accounts.Find(offer.info.owner_player_no));
+				break;
+			case TradeDownloadRequest download:
+				Accounts.Trade own = accounts.trades.Find(t => t.info.display_no == download.value1 && t.info.owner_player_no == me.No);
+				Accounts.Trade joined = accounts.trades.Find(t => t.info.display_no == download.value2);
+				if (own == null || own.info.finished)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				own.info.finished = true;
+				Hand(joined ?? own, me);
 				break;
 			case TradeListRequest list:
 				long[] nos = list.values ?? new long[0];
@@ -506,16 +514,14 @@ namespace GameServer
 				switch (list.listType)
 				{
 				case TradeListRequest.ListType.Received:
-					listed = t => t.info.limit_player_no == me.No && !t.info.finished;
+					listed = t => t.info.limit_player_no == me.No && !t.info.finished && !t.info.refused;
 					break;
 				case TradeListRequest.ListType.Send:
-					listed = t => t.info.owner_player_no == me.No;
+					listed = t => t.info.owner_player_no == me.No && !t.info.finished;
 					break;
 				case TradeListRequest.ListType.RequestDisplayNo:
+				case TradeListRequest.ListType.SelectDisplayNo:
 					listed = t => Array.IndexOf(nos, t.info.request_display_no) >= 0;
-					break;
-				case TradeListRequest.ListType.EXCHANGE:
-					listed = t => t.info.finished && (t.info.owner_player_no == me.No || t.info.limit_player_no == me.No);
 					break;
 				default:
 					listed = t => Array.IndexOf(nos, t.info.display_no) >= 0;
