@@ -227,6 +227,7 @@ namespace GameServer
 					bag.slot_item_no = new int[0];
 					bag.additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[0];
 					bag.common_info = new Bag.CommonInfoData { unique_no = (int)bag.itemUniqueNo };
+					bag.enable_mail_attach = true;
 					store.Add(bag);
 					at = store.Count - 1;
 				}

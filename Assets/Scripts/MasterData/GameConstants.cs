@@ -17,7 +17,6 @@ public static class GameConstants
 		BACK,
 		BACK_TITLE,
 		BACK_TO_TOP,
-		BTN2,
 		BTN3,
 		BUTTON1,
 		BUTTON_CANCEL,
@@ -122,6 +121,8 @@ public static class GameConstants
 		CLOSE = Yes,
 		RESULT_OK = Yes,
 		CANCEL = No,
+		/// <summary>The item chosen in the bag window for a trade (AttachItemSelectBagWindow; TradeContentSelectWindow reads Yes).</summary>
+		BTN2 = Yes,
 	}
 
 	/// <summary>Sides of a match.</summary>
