@@ -17,7 +17,6 @@ public static class GameConstants
 		BACK,
 		BACK_TITLE,
 		BACK_TO_TOP,
-		BTN2,
 		BTN3,
 		BUTTON1,
 		BUTTON_CANCEL,
@@ -123,6 +122,8 @@ public static class GameConstants
 		CANCEL = No,
 		/// <summary>The challenge dungeon's create menu closed by its back: the main menu reads it as CANCEL.</summary>
 		TenseiRoomBack = CANCEL,
+		/// <summary>The item chosen in the bag window for a trade (AttachItemSelectBagWindow; TradeContentSelectWindow reads Yes).</summary>
+		BTN2 = Yes,
 	}
 
 	/// <summary>Sides of a match.</summary>
