@@ -89,6 +89,31 @@ public class JobsFieldTests : ServerFixture
 	}
 
 	[Fact]
+	public void DeliveredTimberLetsTheOakTableStartInTheOneSlotWhichThenHoldsIt()
+	{
+		// The veteran's Timber (2023) delivered to the Oak Table's recipe (1); its start takes the free slot, a second finds none.
+		Veteran();
+		ServerApiResult? delivered = null, started = null, again = null;
+		bool? slotFree = null;
+		new MyRoom.DeliverManager { recipe_id = 1, item_id = 2023, item_amount = 1 }.DeliverStart(r => delivered = r);
+		RunUntil(() => delivered != null);
+		MyRoom.FurnitureCreateManager create = new MyRoom.FurnitureCreateManager { recipe_id = 1 };
+		create.CreateStart((r, free) => started = r);
+		RunUntil(() => started != null);
+		create.CreateStart((r, free) => { again = r; slotFree = free; });
+		RunUntil(() => again != null);
+		MyRoom.CreatingRecipeListAcquisition creating = new MyRoom.CreatingRecipeListAcquisition();
+		bool listed = false;
+		creating.UpdateStart(() => listed = true);
+		RunUntil(() => listed);
+		Assert.Equal(ServerApiResult.Success, delivered);
+		Assert.Equal(ServerApiResult.Success, started);
+		Assert.False(slotFree);
+		Assert.Equal(1, Assert.Single(creating.creating_recipes).recipe_id);
+		Assert.Equal(1, creating.max);
+	}
+
+	[Fact]
 	public void APlacedPieceIsInTheLayoutReadBack()
 	{
 		ServerApiResult? changed = null;

@@ -99,18 +99,6 @@ public class JobsGrowthTests : ServerFixture
 		Assert.Equal(4900, stat.inJobNowExp);
 	}
 
-	/// <summary>Makes the prepared veteran "Vet" and enters the field with it.</summary>
-	void Veteran()
-	{
-		LoggedIn();
-		ChrAddResponsePacket made = null;
-		CommonApi.MakePlayerStart(r => made = r, "Vet", 0, 2, 3, 4, 5, 6, 7);
-		RunUntil(() => made != null);
-		MobfieldInResponse entered = null;
-		net.ExchangePacket<MobfieldInResponse>(r => entered = r, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
-		RunUntil(() => entered != null);
-	}
-
 	[Fact]
 	public void EachJobsWeaponCategoryHasItsDefaultAttack()
 	{

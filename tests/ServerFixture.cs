@@ -32,6 +32,18 @@ public abstract class ServerFixture : IDisposable
 		typeof(NetManager).GetProperty("isLogined", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(net, true);
 	}
 
+	/// <summary>Makes the prepared veteran "Vet" and enters the field with it.</summary>
+	protected void Veteran()
+	{
+		LoggedIn();
+		ChrAddResponsePacket made = null;
+		CommonApi.MakePlayerStart(r => made = r, "Vet", 0, 2, 3, 4, 5, 6, 7);
+		RunUntil(() => made != null);
+		MobfieldInResponse entered = null;
+		net.ExchangePacket<MobfieldInResponse>(r => entered = r, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		RunUntil(() => entered != null);
+	}
+
 	protected static void RunUntil(Func<bool> done)
 	{
 		for (Stopwatch watch = Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 10 && !done();)
