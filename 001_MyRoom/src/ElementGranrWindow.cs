@@ -154,11 +154,11 @@ public class ElementGranrWindow : UiPanelControl
 
         CommonParts.GetRankIcon(m_SelectItemRankRoot, m_SlashLabel);
 
-        // Runs before any element item is chosen, so the change button starts disabled.
-        ItemBarUpdate();
-
         usedItemIcon = ItemIcon.Create(usedItemIconRoot);
         selectItemIcon = ItemIcon.Create(selectItemIconRoot);
+
+        // Runs before any element item is chosen, so the change button starts disabled.
+        ItemBarUpdate();
 
         if (m_ShopButtonObj != null)
         {

@@ -218,6 +218,7 @@ namespace GameServer
 			}
 			AnswerItems(request, reply);
 			AnswerGrowth(request, reply);
+			AnswerUpgrade(request, reply);
 			if (reply is CommandPacket command)
 			{
 				AnswerCommand(request, command);

@@ -10,17 +10,18 @@ public class StatusUpDefsData : MasterTable<StatusUpDefsData, StatusUpDefsElemen
 /// <summary>A row of master data (fields as callers read them; tools/masterdata writes the columns).</summary>
 public class StatusUpDefsElement
 {
+	/// <summary>The statuses in the order the arousal's lists index them (Str to Vit), then their count.</summary>
 	public enum StatusUpType
 	{
-		Dex,
-		Hp,
-		Int,
-		MAX,
-		Men,
-		Num,
-		Sp,
 		Str,
+		Hp,
+		Dex,
+		Men,
+		Int,
+		Sp,
 		Vit,
+		Num,
+		MAX = Num,
 	}
 
 	public int Dex;
