@@ -1,7 +1,7 @@
 using Xunit;
 
 // Item jobs: bag (22), equipment sets (23), warehouse (24), cases (25), exchange (26), crafting (27),
-// enhancing (28), arousal (29).
+// enhancing (28), arousal (29), type enhance.
 public class JobsItemTests : ServerFixture
 {
 	[Fact]
@@ -143,5 +143,26 @@ public class JobsItemTests : ServerFixture
 		RunUntil(() => result != null);
 		Assert.Equal(ServerApiResult.Success, result);
 		Assert.False(deactivated);
+	}
+
+	[Fact]
+	public void ATypeEnhancePaysItsCostItemsAndMakesThePieceStrongAgainstTheRace()
+	{
+		// Type 1 (glo_ItemTypeEnhance) makes a piece strong against slimes (race 1) for two iron ore.
+		ServerApiResult? bought = null, enhanced = null;
+		CommonApi.BuyItemStart(r => bought = r, 2022, 2);
+		RunUntil(() => bought != null);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		long sword = System.Array.Find(bag.inBag, b => b.itemNo == 1001).itemUniqueNo;
+		CommonApi.ItemTypeEnhances(r => enhanced = r, sword, 1);
+		RunUntil(() => enhanced != null);
+		bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		Assert.Equal(ServerApiResult.SUCCESS, enhanced);
+		Assert.Equal(1, System.Array.Find(bag.inBag, b => b.itemUniqueNo == sword).monster_type);
+		Assert.DoesNotContain(bag.inBag, b => b.itemNo == 2022);
 	}
 }

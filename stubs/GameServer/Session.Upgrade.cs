@@ -1,6 +1,8 @@
-// Stands in for the game server's side of equipment arousal: a character made at the arousal's level (55, e.g.
-// GAME_SERVER_START_LEVEL=55) or above carries an arousal kit: two bronze helms (the first piece of an evolution
-// group, whose pieces are each other's arousal material), an absorb stone and an arousal orb.
+// Stands in for the game server's side of equipment arousal and type enhance. A character made at the arousal's
+// level (55, e.g. GAME_SERVER_START_LEVEL=55) or above carries an upgrade kit: two bronze helms (the first piece of
+// an evolution group, whose pieces are each other's arousal material), an absorb stone, an arousal orb, and two
+// iron ore and a timber (the type enhances' cost items). A type enhance (glo_ItemTypeEnhance) takes its cost items
+// and makes the piece strong against its race (the piece's monster_type); refused without them.
 using System.Collections.Generic;
 using Bag = InventoryListResponsePacket.Bag;
 
@@ -12,16 +14,41 @@ namespace GameServer
 		private const int arousalLevel = 55;
 		private const int bronzeHelm = 1101, absorbStone = 2101, arousalOrb = 2102;
 
+		/// <summary>The shipped type enhances.</summary>
+		private static readonly ItemTypeEnhanceData typeEnhances = Table<ItemTypeEnhanceData>("glo_ItemTypeEnhance");
+
 		private void AnswerUpgrade(object request, object reply)
 		{
-			ChrAddResponsePacket added = reply as ChrAddResponsePacket;
-			Accounts.Character made = added != null && added.CharacterNo != 0 ? accounts.Find(added.CharacterNo) : null;
-			if (made != null && made.info.inLv >= arousalLevel)
+			switch (reply)
 			{
-				List<Bag> kit = made.Store(InventoryType.Bag.ToString());
-				accounts.Give(kit, bronzeHelm, 2);
-				accounts.Give(kit, absorbStone, 1);
-				accounts.Give(kit, arousalOrb, 1);
+			case ChrAddResponsePacket added:
+				Accounts.Character made = added.CharacterNo != 0 ? accounts.Find(added.CharacterNo) : null;
+				if (made != null && made.info.inLv >= arousalLevel)
+				{
+					List<Bag> kit = made.Store(InventoryType.Bag.ToString());
+					accounts.Give(kit, bronzeHelm, 2);
+					accounts.Give(kit, absorbStone, 1);
+					accounts.Give(kit, arousalOrb, 1);
+					accounts.Give(kit, ironOre, 2);
+					accounts.Give(kit, timber, 1);
+				}
+				break;
+			case ItemTypeEnhancesResponse enhanced:
+				ItemTypeEnhancesRequestPacket ask = (ItemTypeEnhancesRequestPacket)request;
+				List<Bag> bag = Me.Store(InventoryType.Bag.ToString());
+				int at = bag.FindIndex(b => b.itemUniqueNo == ask.targetItemUniqueID);
+				ItemTypeEnhanceElement type = System.Array.Find(typeEnhances.elements, e => e != null && e.id == ask.enhanceTypeID);
+				bool done = at >= 0 && type != null && Held(bag, type.cost_item1.id) >= type.cost_item1.num;
+				if (done)
+				{
+					TakeItems(bag, type.cost_item1.id, type.cost_item1.num);
+					at = bag.FindIndex(b => b.itemUniqueNo == ask.targetItemUniqueID);
+					Bag piece = bag[at];
+					piece.monster_type = type.type;
+					bag[at] = piece;
+				}
+				enhanced.result = done ? ServerApiResult.SUCCESS : ServerApiResult.ERROR;
+				break;
 			}
 		}
 	}
