@@ -1,7 +1,7 @@
 using Xunit;
 
 // Item jobs: bag (22), equipment sets (23), warehouse (24), cases (25), exchange (26), crafting (27),
-// enhancing (28), arousal (29), type enhance.
+// enhancing (28), arousal (29), type enhance, buffs.
 public class JobsItemTests : ServerFixture
 {
 	[Fact]
@@ -164,5 +164,26 @@ public class JobsItemTests : ServerFixture
 		Assert.Equal(ServerApiResult.SUCCESS, enhanced);
 		Assert.Equal(1, System.Array.Find(bag.inBag, b => b.itemUniqueNo == sword).monster_type);
 		Assert.DoesNotContain(bag.inBag, b => b.itemNo == 2022);
+	}
+
+	[Fact]
+	public void AUsedBuffItemIsListedAmongTheBuffs()
+	{
+		// The Exp Scroll (2103, Merchant Tom's) gives buff 902 (glo_BuffEx) when used.
+		ServerApiResult? bought = null;
+		CommonApi.BuyItemStart(r => bought = r, 2103, 1);
+		RunUntil(() => bought != null);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		InventoryUseResponsePacket used = null;
+		NetManager.inst.ExchangePacket<InventoryUseResponsePacket>(r => used = r, new InventoryUseRequestPacket(System.Array.Find(bag.inBag, b => b.itemNo == 2103).itemUniqueNo, false));
+		RunUntil(() => used != null);
+		BuffExListResponsePacket buffs = null;
+		NetManager.inst.ExchangePacket<BuffExListResponsePacket>(r => buffs = r, new BuffExListRequestPacket());
+		RunUntil(() => buffs != null);
+		BuffExInfo buff = Assert.Single(buffs.BuffEx);
+		Assert.Equal(902, buff.id);
+		Assert.Equal(2103, buff.item_no);
 	}
 }

@@ -262,6 +262,23 @@ namespace GameServer
 			return true;
 		}
 
+		/// <summary>The item of that unique number in any character's stores; null when none holds it.</summary>
+		public Bag? FindItem(long uid)
+		{
+			foreach (Character character in byNo.Values)
+			{
+				foreach (List<Bag> store in character.stores.Values)
+				{
+					int at = store.FindIndex(b => b.itemUniqueNo == uid);
+					if (at >= 0)
+					{
+						return store[at];
+					}
+				}
+			}
+			return null;
+		}
+
 		public Character Find(int no)
 		{
 			Character character;

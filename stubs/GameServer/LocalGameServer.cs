@@ -23,6 +23,11 @@ namespace GameServer
 	{
 		private readonly List<Session> sessions = new List<Session>();
 		private readonly Accounts accounts = new Accounts();
+		/// <summary>The accounts it keeps (the web stand-in describes their items).</summary>
+		internal Accounts Accounts
+		{
+			get { return accounts; }
+		}
 		private TcpListener listener;
 
 		/// <summary>
@@ -216,6 +221,7 @@ namespace GameServer
 			{
 				return mob;
 			}
+			AnswerBuffItem(request);
 			AnswerItems(request, reply);
 			AnswerGrowth(request, reply);
 			AnswerUpgrade(request, reply);

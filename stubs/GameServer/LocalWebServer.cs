@@ -133,6 +133,11 @@ namespace GameServer
 			{
 				type = "application/octet-stream";
 			}
+			else if (path.EndsWith("uniquedata.php") && (body = UniqueData(context.Request)) != null)
+			{
+				// An item's own values (CommonUtil.GetClothUniqueInfo, GetWeaponUniqueInfo).
+				type = "application/xml";
+			}
 			else
 			{
 				status = 404;
@@ -178,6 +183,30 @@ namespace GameServer
 				default:
 					return null;
 			}
+		}
+
+		/// <summary>The game server's accounts, whose items the unique data describes (Program); none: not answered.</summary>
+		internal Accounts accounts;
+
+		/// <summary>The unique data of the item in_unique_no names, in the fields the item info packets read; null when no character holds it.</summary>
+		private byte[] UniqueData(HttpListenerRequest request)
+		{
+			string form;
+			using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+			{
+				form = reader.ReadToEnd();
+			}
+			long uid;
+			InventoryListResponsePacket.Bag? item = null;
+			if (accounts != null && long.TryParse(System.Web.HttpUtility.ParseQueryString(form)["in_unique_no"], out uid))
+			{
+				lock (accounts)
+				{
+					item = accounts.FindItem(uid);
+				}
+			}
+			return item == null ? null : Encoding.UTF8.GetBytes(string.Format("<item><inUniqueNo>{0}</inUniqueNo><no>{1}</no><inUpgradeCount>{2}</inUpgradeCount><element_no>{3}</element_no></item>",
+				item.Value.itemUniqueNo, item.Value.itemNo, item.Value.upgrade_count, item.Value.element));
 		}
 
 		/// <summary>Whether the code (in capitals) has a serial code's form (the campaign codes have it too).</summary>

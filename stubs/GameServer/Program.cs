@@ -20,6 +20,7 @@ namespace GameServer
 			server.Start(port);
 			Console.WriteLine("listening on 127.0.0.1:" + server.Port);
 			LocalWebServer web = new LocalWebServer();
+			web.accounts = server.Accounts;
 			web.Start(GameConstants.WebPort, LocalWebServer.FindServerFolder());
 			Console.WriteLine("web on 127.0.0.1:" + web.Port);
 			ManualResetEvent stop = new ManualResetEvent(false);

@@ -1,9 +1,12 @@
-// Stands in for the game server's side of equipment arousal and type enhance. A character made at the arousal's
+// Stands in for the game server's side of equipment arousal, type enhance and buffs. A character made at the arousal's
 // level (55, e.g. GAME_SERVER_START_LEVEL=55) or above carries an upgrade kit: two bronze helms (the first piece of
 // an evolution group, whose pieces are each other's arousal material), an absorb stone, an arousal orb, and two
 // iron ore and a timber (the type enhances' cost items). A type enhance (glo_ItemTypeEnhance) takes its cost items
-// and makes the piece strong against its race (the piece's monster_type); refused without them.
+// and makes the piece strong against its race (the piece's monster_type); refused without them. A used item whose
+// value names a buff (glo_BuffEx) gives the character that buff, listed with its time used until it runs out.
+using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Bag = InventoryListResponsePacket.Bag;
 
 namespace GameServer
@@ -17,10 +20,34 @@ namespace GameServer
 		/// <summary>The shipped type enhances.</summary>
 		private static readonly ItemTypeEnhanceData typeEnhances = Table<ItemTypeEnhanceData>("glo_ItemTypeEnhance");
 
+		/// <summary>The shipped buffs, and each character's buffs with the time each was given.</summary>
+		private static readonly BuffExData buffTable = Table<BuffExData>("glo_BuffEx");
+		private static readonly ConditionalWeakTable<Accounts.Character, List<KeyValuePair<BuffExInfo, DateTime>>> buffs =
+			new ConditionalWeakTable<Accounts.Character, List<KeyValuePair<BuffExInfo, DateTime>>>();
+
+		/// <summary>Before the bag answers a use (which takes the item): the buff the used item gives.</summary>
+		private void AnswerBuffItem(object request)
+		{
+			InventoryUseRequestPacket use = request as InventoryUseRequestPacket;
+			int at = use != null ? Me.Store(InventoryType.Bag.ToString()).FindIndex(b => b.itemUniqueNo == use.itemUniqueNo) : -1;
+			ItemElement item = at >= 0 ? accounts.items.find(Me.Store(InventoryType.Bag.ToString())[at].itemNo) : null;
+			BuffExElementList buff = item != null && item.isUseItem ? buffTable.find(item.generalValue1) : null;
+			if (buff != null && buff.list.Count > 0)
+			{
+				BuffExInfo given = new BuffExInfo { id = buff.id, item_no = item.itemNo, isEnable = true, time_end = buff.list[0].effect_time };
+				buffs.GetOrCreateValue(Me).Add(new KeyValuePair<BuffExInfo, DateTime>(given, DateTime.Now));
+			}
+		}
+
 		private void AnswerUpgrade(object request, object reply)
 		{
 			switch (reply)
 			{
+			case BuffExListResponsePacket list:
+				List<KeyValuePair<BuffExInfo, DateTime>> held = buffs.GetOrCreateValue(Me);
+				held.RemoveAll(b => (DateTime.Now - b.Value).TotalSeconds >= b.Key.time_end);
+				list.BuffEx = held.ConvertAll(b => { BuffExInfo info = b.Key; info.time_use = (int)(DateTime.Now - b.Value).TotalSeconds; return info; }).ToArray();
+				break;
 			case ChrAddResponsePacket added:
 				Accounts.Character made = added.CharacterNo != 0 ? accounts.Find(added.CharacterNo) : null;
 				if (made != null && made.info.inLv >= arousalLevel)
