@@ -1,7 +1,7 @@
 using Xunit;
 
 // Item jobs: bag (22), equipment sets (23), warehouse (24), cases (25), exchange (26), crafting (27),
-// enhancing (28), arousal (29), type enhance, buffs.
+// enhancing (28), arousal (29), type enhance, buffs, element granting.
 public class JobsItemTests : ServerFixture
 {
 	[Fact]
@@ -185,5 +185,18 @@ public class JobsItemTests : ServerFixture
 		BuffExInfo buff = Assert.Single(buffs.BuffEx);
 		Assert.Equal(902, buff.id);
 		Assert.Equal(2103, buff.item_no);
+	}
+
+	[Fact]
+	public void GrantingAnElementWithoutItsElementItemIsRefused()
+	{
+		// The fire crystal (2105) grants fire; a new character holds none.
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		ServerApiResult? granted = null;
+		CommonApi.WeaponElementAdd(r => granted = r, System.Array.Find(bag.inBag, b => b.itemNo == 1001).itemUniqueNo, 2105);
+		RunUntil(() => granted != null);
+		Assert.Equal(ServerApiResult.ERROR, granted);
 	}
 }

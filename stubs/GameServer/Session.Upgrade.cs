@@ -1,9 +1,10 @@
 // Stands in for the game server's side of equipment arousal, type enhance and buffs. A character made at the arousal's
 // level (55, e.g. GAME_SERVER_START_LEVEL=55) or above carries an upgrade kit: two bronze helms (the first piece of
 // an evolution group, whose pieces are each other's arousal material), an absorb stone, an arousal orb, and two
-// iron ore and a timber (the type enhances' cost items). A type enhance (glo_ItemTypeEnhance) takes its cost items
+// iron ore and a timber (the type enhances' cost items), two fire crystals and a water crystal (element items). A type enhance (glo_ItemTypeEnhance) takes its cost items
 // and makes the piece strong against its race (the piece's monster_type); refused without them. A used item whose
-// value names a buff (glo_BuffEx) gives the character that buff, listed with its time used until it runs out.
+// value names a buff (glo_BuffEx) gives the character that buff, listed with its time used until it runs out. An
+// element granted takes the element item and gives the piece its element (the item's number, as the piece keeps it).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -15,7 +16,7 @@ namespace GameServer
 	{
 		/// <summary>The level arousal opens at (EquipArousalManager.CheckPlayer's default) and its kit's items.</summary>
 		private const int arousalLevel = 55;
-		private const int bronzeHelm = 1101, absorbStone = 2101, arousalOrb = 2102;
+		private const int bronzeHelm = 1101, absorbStone = 2101, arousalOrb = 2102, fireCrystal = 2105, waterCrystal = 2106;
 
 		/// <summary>The shipped type enhances.</summary>
 		private static readonly ItemTypeEnhanceData typeEnhances = Table<ItemTypeEnhanceData>("glo_ItemTypeEnhance");
@@ -58,7 +59,23 @@ namespace GameServer
 					accounts.Give(kit, arousalOrb, 1);
 					accounts.Give(kit, ironOre, 2);
 					accounts.Give(kit, timber, 1);
+					accounts.Give(kit, fireCrystal, 2);
+					accounts.Give(kit, waterCrystal, 1);
 				}
+				break;
+			case WeaponElementAddResponse granted:
+				WeaponElementAddRequest grant = (WeaponElementAddRequest)request;
+				List<Bag> pieces = Me.Store(InventoryType.Bag.ToString());
+				int worn = pieces.FindIndex(b => b.itemUniqueNo == grant.itemId);
+				bool given = worn >= 0 && TakeItems(pieces, grant.value, 1);
+				if (given)
+				{
+					worn = pieces.FindIndex(b => b.itemUniqueNo == grant.itemId);
+					Bag element = pieces[worn];
+					element.element = grant.value;
+					pieces[worn] = element;
+				}
+				granted.result = given ? ServerApiResult.OK : ServerApiResult.ERROR;
 				break;
 			case ItemTypeEnhancesResponse enhanced:
 				ItemTypeEnhancesRequestPacket ask = (ItemTypeEnhancesRequestPacket)request;

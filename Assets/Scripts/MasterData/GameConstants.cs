@@ -106,7 +106,6 @@ public static class GameConstants
 		WINDOW_RESULT_BACK,
 		WINDOW_STATUS_CANCEL,
 		WR_CLOSE,
-		WR_OK,
 		YES,
 		YES_BUTTON,
 		YOBIDASI,
@@ -122,6 +121,8 @@ public static class GameConstants
 		CLOSE = Yes,
 		RESULT_OK = Yes,
 		CANCEL = No,
+		/// <summary>The element granting's confirmation closes with Ok, which its window reads as WR_OK.</summary>
+		WR_OK = Ok,
 	}
 
 	/// <summary>Sides of a match.</summary>
