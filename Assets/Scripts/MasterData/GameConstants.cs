@@ -104,7 +104,6 @@ public static class GameConstants
 		WINDOW_RESULT_BACK,
 		WINDOW_STATUS_CANCEL,
 		WR_CLOSE,
-		WR_OK,
 		YES,
 		YES_BUTTON,
 		YOBIDASI,
@@ -124,6 +123,8 @@ public static class GameConstants
 		TenseiRoomBack = CANCEL,
 		/// <summary>The item chosen in the bag window for a trade (AttachItemSelectBagWindow; TradeContentSelectWindow reads Yes).</summary>
 		BTN2 = Yes,
+		/// <summary>The element granting's confirmation closes with Ok, which its window reads as WR_OK.</summary>
+		WR_OK = Ok,
 	}
 
 	/// <summary>Sides of a match.</summary>

@@ -1,0 +1,99 @@
+// Stands in for the game server's side of equipment arousal, type enhance and buffs. A character made at the arousal's
+// level (55, e.g. GAME_SERVER_START_LEVEL=55) or above carries an upgrade kit: two bronze helms (the first piece of
+// an evolution group, whose pieces are each other's arousal material), an absorb stone, an arousal orb, and two
+// iron ore and a timber (the type enhances' cost items), two fire crystals and a water crystal (element items). A type enhance (glo_ItemTypeEnhance) takes its cost items
+// and makes the piece strong against its race (the piece's monster_type); refused without them. A used item whose
+// value names a buff (glo_BuffEx) gives the character that buff, listed with its time used until it runs out. An
+// element granted takes the element item and gives the piece its element (the item's number, as the piece keeps it).
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Bag = InventoryListResponsePacket.Bag;
+
+namespace GameServer
+{
+	internal partial class Session
+	{
+		/// <summary>The level arousal opens at (EquipArousalManager.CheckPlayer's default) and its kit's items.</summary>
+		private const int arousalLevel = 55;
+		private const int bronzeHelm = 1101, absorbStone = 2101, arousalOrb = 2102, fireCrystal = 2105, waterCrystal = 2106;
+
+		/// <summary>The shipped type enhances.</summary>
+		private static readonly ItemTypeEnhanceData typeEnhances = Table<ItemTypeEnhanceData>("glo_ItemTypeEnhance");
+
+		/// <summary>The shipped buffs, and each character's buffs with the time each was given.</summary>
+		private static readonly BuffExData buffTable = Table<BuffExData>("glo_BuffEx");
+		private static readonly ConditionalWeakTable<Accounts.Character, List<KeyValuePair<BuffExInfo, DateTime>>> buffs =
+			new ConditionalWeakTable<Accounts.Character, List<KeyValuePair<BuffExInfo, DateTime>>>();
+
+		/// <summary>Before the bag answers a use (which takes the item): the buff the used item gives.</summary>
+		private void AnswerBuffItem(object request)
+		{
+			InventoryUseRequestPacket use = request as InventoryUseRequestPacket;
+			int at = use != null ? Me.Store(InventoryType.Bag.ToString()).FindIndex(b => b.itemUniqueNo == use.itemUniqueNo) : -1;
+			ItemElement item = at >= 0 ? accounts.items.find(Me.Store(InventoryType.Bag.ToString())[at].itemNo) : null;
+			BuffExElementList buff = item != null && item.isUseItem ? buffTable.find(item.generalValue1) : null;
+			if (buff != null && buff.list.Count > 0)
+			{
+				BuffExInfo given = new BuffExInfo { id = buff.id, item_no = item.itemNo, isEnable = true, time_end = buff.list[0].effect_time };
+				buffs.GetOrCreateValue(Me).Add(new KeyValuePair<BuffExInfo, DateTime>(given, DateTime.Now));
+			}
+		}
+
+		private void AnswerUpgrade(object request, object reply)
+		{
+			switch (reply)
+			{
+			case BuffExListResponsePacket list:
+				List<KeyValuePair<BuffExInfo, DateTime>> held = buffs.GetOrCreateValue(Me);
+				held.RemoveAll(b => (DateTime.Now - b.Value).TotalSeconds >= b.Key.time_end);
+				list.BuffEx = held.ConvertAll(b => { BuffExInfo info = b.Key; info.time_use = (int)(DateTime.Now - b.Value).TotalSeconds; return info; }).ToArray();
+				break;
+			case ChrAddResponsePacket added:
+				Accounts.Character made = added.CharacterNo != 0 ? accounts.Find(added.CharacterNo) : null;
+				if (made != null && made.info.inLv >= arousalLevel)
+				{
+					List<Bag> kit = made.Store(InventoryType.Bag.ToString());
+					accounts.Give(kit, bronzeHelm, 2);
+					accounts.Give(kit, absorbStone, 1);
+					accounts.Give(kit, arousalOrb, 1);
+					accounts.Give(kit, ironOre, 2);
+					accounts.Give(kit, timber, 1);
+					accounts.Give(kit, fireCrystal, 2);
+					accounts.Give(kit, waterCrystal, 1);
+				}
+				break;
+			case WeaponElementAddResponse granted:
+				WeaponElementAddRequest grant = (WeaponElementAddRequest)request;
+				List<Bag> pieces = Me.Store(InventoryType.Bag.ToString());
+				int worn = pieces.FindIndex(b => b.itemUniqueNo == grant.itemId);
+				bool given = worn >= 0 && TakeItems(pieces, grant.value, 1);
+				if (given)
+				{
+					worn = pieces.FindIndex(b => b.itemUniqueNo == grant.itemId);
+					Bag element = pieces[worn];
+					element.element = grant.value;
+					pieces[worn] = element;
+				}
+				granted.result = given ? ServerApiResult.OK : ServerApiResult.ERROR;
+				break;
+			case ItemTypeEnhancesResponse enhanced:
+				ItemTypeEnhancesRequestPacket ask = (ItemTypeEnhancesRequestPacket)request;
+				List<Bag> bag = Me.Store(InventoryType.Bag.ToString());
+				int at = bag.FindIndex(b => b.itemUniqueNo == ask.targetItemUniqueID);
+				ItemTypeEnhanceElement type = System.Array.Find(typeEnhances.elements, e => e != null && e.id == ask.enhanceTypeID);
+				bool done = at >= 0 && type != null && Held(bag, type.cost_item1.id) >= type.cost_item1.num;
+				if (done)
+				{
+					TakeItems(bag, type.cost_item1.id, type.cost_item1.num);
+					at = bag.FindIndex(b => b.itemUniqueNo == ask.targetItemUniqueID);
+					Bag piece = bag[at];
+					piece.monster_type = type.type;
+					bag[at] = piece;
+				}
+				enhanced.result = done ? ServerApiResult.SUCCESS : ServerApiResult.ERROR;
+				break;
+			}
+		}
+	}
+}
