@@ -269,11 +269,11 @@ public class EquipArousalSelectMenu : UiPanelControl
         // 2 needs itemLv of at least 8.
         int limitArousalCount = 6 + nextArousalCount;
 
-        // The checks run in a fixed order: an evolution group (the materials are its pieces), arousal
-        // cap, full upgrade, item level. The first one that fails shows its own window, reports false and stops the rest.
+        // The checks run in a fixed order: same evolution group, arousal cap, full upgrade, item
+        // level. The first one that fails shows its own window, reports false and stops the rest.
         bool isExistSameGroup = ItemEvolutionGroupDefList.IsExistSameGroup(tgtItem.itemNo, EquipArousalManager.m_Instance.EvolutionGroupDefList);
 
-        if (!isExistSameGroup)
+        if (isExistSameGroup)
         {
             gameObject.SetActive(false);
             OkWindowExec.Create((res) =>
