@@ -22,30 +22,10 @@ public class JobsFieldTests : ServerFixture
 	}
 
 	[Fact]
-	public void EnteringAGuildRoomFacilityHandsOnItsSection()
-	{
-		ServerApiResult? result = null;
-		GuildRoomSectionInfo section = null;
-		CommonApi.GuildRoomFacilityEntry((r, time, decorations, s) => { result = r; section = s; }, 2);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
-		Assert.NotNull(section);
-	}
-
-	[Fact]
 	public void StartingTheGuildRoomLayoutEditReportsSuccess()
 	{
 		ServerApiResult? result = null;
 		CommonApi.GuildRoomHouseLayoutStart(r => result = r, true);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
-	}
-
-	[Fact]
-	public void PlantingASeedOnTheGuildFarmReportsSuccess()
-	{
-		ServerApiResult? result = null;
-		CommonApi.GuildRoomFarmPlantSeed(r => result = r, 1, 1, 2, 300, 301);
 		RunUntil(() => result != null);
 		Assert.Equal(ServerApiResult.Success, result);
 	}

@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Guild jobs: guild management (11), skills, donation and the guild's rank (12), guardian (14).
+// Guild jobs: guild management (11), skills, donation and the guild's rank (12), guardian (14), the guild farm (17).
 public class JobsGuildTests : ServerFixture
 {
 	[Fact]
@@ -39,17 +39,7 @@ public class JobsGuildTests : ServerFixture
 		ServerApiResult? early = null;
 		CommonApi.GuildLevelUpStart(r => early = (ServerApiResult)r);
 		RunUntil(() => early != null);
-		InventoryListResponsePacket bag = null;
-		CommonApi.GetInventoryItemListStart(r => bag = r);
-		RunUntil(() => bag != null);
-		// As the point shop sells for the guild (ShopSellConfirmWindow.SendSellItem): the payment list, then the sale.
-		ServerApiResult? paying = null;
-		CommonApi.PaymentListGuildStart(r => paying = r, new[] { new GuildPaymentListRequest.ListInfo(-1, 0) });
-		RunUntil(() => paying != null);
-		InventoryListResponsePacket.Bag[] potions = Array.FindAll(bag.inBag, b => b.itemNo == 2001 || b.itemNo == 2002);
-		SellSomeItemsResponsePacket sold = null;
-		CommonApi.SelSomeItemsStart(r => sold = r, Array.ConvertAll(potions, b => b.itemUniqueNo), Array.ConvertAll(potions, b => b.itemCount));
-		RunUntil(() => sold != null);
+		GivePotions();
 		ServerApiResult?[] learnt = new ServerApiResult?[3];
 		int[] skills = { 1, 2, 4 };
 		for (int i = 0; i < skills.Length; i++)
@@ -76,6 +66,61 @@ public class JobsGuildTests : ServerFixture
 		Assert.Equal(1, info.Value.ability_power_lv);
 		Assert.Equal(1, info.Value.ability_men_lv);
 		Assert.Equal(0, info.Value.deliveryPoint);
+	}
+
+	/// <summary>Gives the guild the bag's potions, as the point shop sells for it (ShopSellConfirmWindow.SendSellItem): the payment list, then the sale.</summary>
+	private static void GivePotions()
+	{
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		ServerApiResult? paying = null;
+		CommonApi.PaymentListGuildStart(r => paying = r, new[] { new GuildPaymentListRequest.ListInfo(-1, 0) });
+		RunUntil(() => paying != null);
+		InventoryListResponsePacket.Bag[] potions = Array.FindAll(bag.inBag, b => b.itemNo == 2001 || b.itemNo == 2002);
+		SellSomeItemsResponsePacket sold = null;
+		CommonApi.SelSomeItemsStart(r => sold = r, Array.ConvertAll(potions, b => b.itemUniqueNo), Array.ConvertAll(potions, b => b.itemCount));
+		RunUntil(() => sold != null);
+	}
+
+	[Fact]
+	public void TheRentedFarmIsEnteredAndAPlotSownOnceHoldsItsSeed()
+	{
+		ServerApiResult? made = null;
+		CommonApi.MakeGuildStart(r => made = r, "Farmers", 100);
+		RunUntil(() => made != null);
+		GivePotions();
+		ServerApiResult? learnt = null;
+		CommonApi.LerningGuildSkillStart(r => learnt = r, 1);
+		RunUntil(() => learnt != null);
+		ServerApiResult? raised = null;
+		CommonApi.GuildLevelUpStart(r => raised = (ServerApiResult)r);
+		RunUntil(() => raised != null);
+		CommonApi.GuildRoomOpenStart();
+		// The steward's rental window rents the farm into section 0 for a day (RentalManager), once the room is open.
+		ServerApiResult? rented = null;
+		CommonApi.GuildRoomFacilityRental(r => rented = r, 0, 2, 1, true);
+		RunUntil(() => rented != null);
+		// GoFarmManager: the entry's room and plots, then the seed window's purchase sown (PlantManager) twice on one plot.
+		long room = 0;
+		GuildRoomSectionInfo section = null;
+		CommonApi.GuildRoomFacilityEntry((r, uid, plots, s) => { room = uid; section = s; }, 0);
+		RunUntil(() => section != null);
+		ServerApiResult?[] sown = new ServerApiResult?[2];
+		for (int i = 0; i < sown.Length; i++)
+		{
+			int at = i;
+			CommonApi.GuildRoomFarmPlantSeed(r => sown[at] = r, 2, 0, 0, 3001, 0);
+			RunUntil(() => sown[at] != null);
+		}
+		GuildRoomFarmSingleGetResponsePacket plot = null;
+		CommonApi.GuildRoomFarmSingleGet(r => plot = r, 2, 0, 0);
+		RunUntil(() => plot != null);
+		Assert.Equal(ServerApiResult.Success, rented);
+		Assert.NotEqual(0, room);
+		Assert.Equal(2, section.section_count_field);
+		Assert.Equal(new ServerApiResult?[] { ServerApiResult.Success, ServerApiResult.Error }, sown);
+		Assert.Equal(3001, plot.info.seed_item_id);
 	}
 
 	[Fact]

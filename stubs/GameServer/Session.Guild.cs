@@ -6,7 +6,8 @@
 // that follows a payment list: their payment value in points) and the guild skills its leader learns with them;
 // the guild's next level, which asks for the skills its row of the rank-up table names, and the guild room its
 // leader founds at the rank and for the points the constants ask (all members are told it opened), with one section
-// the leader rents a facility into for the days asked, paying its cost a day from the guild's GP.
+// the leader rents a facility into for the days asked, paying its cost a day from the guild's points (the GP the client
+// shows); a rented farm's room (one a guild, on the farm's map), which members enter, and the seeds sown on its plots.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -27,6 +28,12 @@ namespace GameServer
 		/// <summary>The sections of each guild's room, by index: the facility rented there (0: none) and the seconds left.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuildRoomRentalInfoResponsePacket.InfoData>> sections = new ConditionalWeakTable<Accounts.Guild, List<GuildRoomRentalInfoResponsePacket.InfoData>>();
 		private static readonly GuildRoomFacilityData facilityRows = Table<GuildRoomFacilityData>("glo_GuildRoom_Furniture_CategoryData");
+		private static readonly GuildRoomFarmLevelUpData farmLevels = Table<GuildRoomFarmLevelUpData>("glo_GuildRoom_VallyCulture_LvUpData");
+		private static readonly GuildRoomSeedItemData seedRows = Table<GuildRoomSeedItemData>("glo_GuildRoom_SeedItem");
+		/// <summary>The plots sown on each guild's farm.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuildRoomFacilityInfo>> plots = new ConditionalWeakTable<Accounts.Guild, List<GuildRoomFacilityInfo>>();
+		/// <summary>The map of a guild's farm room (glo_FieldData).</summary>
+		private const int farmMap = 600;
 		// The GuildInfo level of each GuildSkillElement.SkillKind, as GuildSkillMenu reads them.
 		private static readonly string[] skillLevels = { "extend_member_lv", "ability_power_lv", "ability_men_lv", "ability_dex_lv", "garage_lv", "ability_gardian_lv", "ability_guard_lv", "ability_int_lv", "ability_mhp_lv", "ability_msp_lv", "ability_facility_lv" };
 		/// <summary>The items the next sale takes go to the guild's points (Sell), not for money.</summary>
@@ -272,14 +279,57 @@ namespace GameServer
 				GuildRoomRentalInfoResponsePacket.InfoData section = guild != null && guildRooms.Contains(guild) ? Sections(guild).Find(f => f.index == rent.facility_index) : null;
 				GuildRoomFacilityElement facility = facilityRows.find((int)rent.facility_type);
 				if (section == null || facility == null || guild.info.leader_no != me.No || rent.rental_date < facility.min_rental_day || rent.rental_date > facility.max_rental_day
-					|| guild.info.gp < (long)facility.cost * rent.rental_date)
+					|| guild.info.deliveryPoint < facility.cost * rent.rental_date)
 				{
 					SetResult(reply, ServerApiResult.Error);
 					break;
 				}
-				guild.info.gp -= (long)facility.cost * rent.rental_date;
+				guild.info.deliveryPoint -= facility.cost * rent.rental_date;
 				section.facility_type = facility.id;
 				section.left_time = rent.rental_date * 86400;
+				break;
+			case GuildRoomFacilityEntryRequestPacket entry:
+				// The farm rented in the section: its room (one a guild), whose map the member then enters, its plots and their counts.
+				GuildRoomRentalInfoResponsePacket.InfoData rented = guild != null && guildRooms.Contains(guild) ? Sections(guild).Find(f => f.index == entry.facility_index && f.facility_type != 0) : null;
+				GuildRoomFacilityElement farm = rented != null ? facilityRows.find(rented.facility_type) : null;
+				if (farm == null || !(reply is GuildRoomFacilityEntryResponsePacket entered))
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				int room = accounts.rooms.FindIndex(r => r.roomMode == PvpRoomMode.Default && r.any_master_id == guild.info.guild_no);
+				if (room < 0)
+				{
+					accounts.rooms.Add(new PvpRoomDetailInfo { room_uid = accounts.NextSerial(), roomMode = PvpRoomMode.Default, any_master_id = guild.info.guild_no, map_no = farmMap, playerInfoS = new PvpRoomPalyerInfo[0], teamInfoS = new PvpRoomTeamInfo[0] });
+					room = accounts.rooms.Count - 1;
+				}
+				Me.roomUid = entered.TimeStamp = accounts.rooms[room].room_uid;
+				GuildRoomFarmLevelUpElement counts = farmLevels.FindInExp(farm.level_up_table, rented.exp);
+				entered.Section = new GuildRoomSectionInfo { section_count_field = counts.section_count_field, section_count_fish = counts.section_count_fish, section_count_mine = counts.section_count_mine, section_count_tree = counts.section_count_tree };
+				entered.DecorationList = plots.GetOrCreateValue(guild).ToArray();
+				break;
+			case GuildRoomFarmPlantSeedRequestPacket plant:
+				// A seed bought for its price (no item given) or one from the bag, on an empty plot of the guild's farm.
+				GuildRoomSeedItemElement seed = seedRows.find(plant.item_id);
+				List<GuildRoomFacilityInfo> sown = guild != null ? plots.GetOrCreateValue(guild) : null;
+				InventoryListResponsePacket.Bag used;
+				if (seed == null || sown == null || sown.Exists(f => f.farm_kind == (int)plant.farm_kind && f.farm_index == plant.farm_index)
+					|| (plant.item_unique_id == 0 ? me.money < seed.cost : !Accounts.Take(Bag(me), plant.item_unique_id, 1, out used)))
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				me.money -= plant.item_unique_id == 0 ? seed.cost : 0;
+				sown.Add(new GuildRoomFacilityInfo { farm_kind = (int)plant.farm_kind, farm_index = plant.farm_index, seed_item_id = seed.id, time_left = (int)seed.harvest_time.TotalSeconds });
+				break;
+			case GuildRoomFarmSingleGetRequestPacket one:
+				GuildRoomFacilityInfo plot = guild != null ? plots.GetOrCreateValue(guild).Find(f => f.farm_kind == (int)one.farm_kind && f.farm_index == one.farm_index) : null;
+				if (plot == null || !(reply is GuildRoomFarmSingleGetResponsePacket got))
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				got.info = new GuildRoomFarmSingleGetResponsePacket.InfoData { seed_item_id = plot.seed_item_id, time_left = plot.time_left, harvest_flg = plot.harvest_flg, bonus_value = plot.bonus_value };
 				break;
 			case GuildInfoSetRequest set:
 				if (guild == null)
