@@ -19,12 +19,30 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
-	public void ReincarnationHandsOverTheServersReply()
+	public void AReincarnationGrantsABonusSkillThatTheVeteransSkillScrollChanges()
 	{
-		ReinCarnationExecResponsePacket reply = null;
-		CommonApi.ReincarnationExecStart(r => reply = r, 1);
-		RunUntil(() => reply != null);
-		Assert.Equal(ServerApiResult.Success, reply.result);
+		// Reborn, the veteran holds the first bonus skill (Fire Bolt, 5002), which its skill scroll (2054) changes for
+		// Slash (5001), of its group; the bonus skill list (first-commit) lists it each time.
+		Veteran();
+		LoadTables();
+		ReinCarnationExecResponsePacket reborn = null;
+		CommonApi.ReincarnationExecStart(r => reborn = r, 1);
+		RunUntil(() => reborn != null);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		var bonus = new ReincarnationBonusSkillChange.LeaningBonusSkillListAcquisition();
+		bool listed = false;
+		bonus.UpdateStart(() => listed = true);
+		RunUntil(() => listed);
+		Assert.Equal(5002, bonus.skill_items[0].skill_item_id);
+		ReinCarnationChangeBonusSkillResponsePacket changed = null;
+		CommonApi.ReincarnationBonusSkillChangeStart(r => changed = r, Array.Find(bag.inBag, b => b.itemNo == 2054).itemUniqueNo, 5002, 5001);
+		RunUntil(() => changed != null);
+		listed = false;
+		bonus.UpdateStart(() => listed = true);
+		RunUntil(() => listed);
+		Assert.Equal(5001, bonus.skill_items[0].skill_item_id);
 	}
 
 	[Fact]

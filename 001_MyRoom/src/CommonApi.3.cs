@@ -524,20 +524,15 @@ public partial class CommonApi : CommonUtil
 		{
 			if (dst != null)
 			{
-				// The three arrays run in parallel: index i in each refers to the same skill
-				// entry. An empty reply gives three empty arrays.
+				// The learned skills, then those the slots and the reincarnation bonus grant.
 				int[] skillids = new int[res.lerning_skill_skillitem_info.Length];
-				int[] gageMax = new int[res.lerning_skill_skillitem_info.Length];
-				int[] remainggesecs = new int[res.lerning_skill_skillitem_info.Length];
 
 				for (int i = 0; i < res.lerning_skill_skillitem_info.Length; ++i)
 				{
 					skillids[i] = res.lerning_skill_skillitem_info[i].skillitem_no;
-					gageMax[i] = res.lerning_skill_skillitem_info[i].lerning_skill_gage_max;
-					remainggesecs[i] = res.lerning_skill_skillitem_info[i].remaining_secs;
 				}
 
-				dst(skillids, gageMax, remainggesecs);
+				dst(skillids, res.slot_skillitem_noS, res.reincarnation_bonus_skillitem_noS);
 			}
 		}, RequestPacket.CreateLerningSkillLoadList(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => { return obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo; });
 	}
@@ -548,18 +543,7 @@ public partial class CommonApi : CommonUtil
 		{
 			if (dst != null)
 			{
-				// Gauge maximum and remaining seconds are copied out alongside the full info
-				// array, index for index.
-				int[] gageMax = new int[res.lerning_skill_skillitem_info.Length];
-				int[] remainggesecs = new int[res.lerning_skill_skillitem_info.Length];
-
-				for (int i = 0; i < res.lerning_skill_skillitem_info.Length; ++i)
-				{
-					gageMax[i] = res.lerning_skill_skillitem_info[i].lerning_skill_gage_max;
-					remainggesecs[i] = res.lerning_skill_skillitem_info[i].remaining_secs;
-				}
-
-				dst(res.lerning_skill_skillitem_info, gageMax, remainggesecs);
+				dst(res.lerning_skill_skillitem_info, res.slot_skillitem_noS, res.reincarnation_bonus_skillitem_noS);
 			}
 		}, RequestPacket.CreateLerningSkillLoadList(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => { return obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo; });
 	}

@@ -4,7 +4,8 @@
 // materials for its product). A new character has five points to spend on a base status of five each, no job
 // experience and no skill learned. A character made
 // with a name starting "Vet" (Vet, Vet2) is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
-// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket, two pet coins and two pieces of furniture. A pet gacha draws the pets of the item table.
+// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket, two pet coins, two skill scrolls and two pieces of furniture. A pet gacha draws the pets of the item table;
+// a reincarnation grants a bonus skill, which a skill scroll changes for another of its group.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,6 +68,12 @@ namespace GameServer
 		/// <summary>The prepared veteran's pet coins (the pet gacha's cost item).</summary>
 		private const int petCoin = 2051;
 
+		/// <summary>The prepared veteran's skill scrolls (an item that changes a reincarnation bonus skill).</summary>
+		private const int skillScroll = 2054;
+
+		/// <summary>The shipped reincarnation bonus skills: a reincarnation grants the first; one of a group is changed for another.</summary>
+		private static readonly ReincarnationBonusSkillData bonusSkills = Table<ReincarnationBonusSkillData>("glo_ReincarnationBonusSkillData");
+
 		private class Growth
 		{
 			public short statPt = 5;
@@ -74,6 +81,7 @@ namespace GameServer
 			public int jobExp;
 			public int reincarnations;
 			public readonly List<int> skills = new List<int>();
+			public readonly List<int> bonusSkills = new List<int>();
 			public int recyclePoints;
 			public readonly List<PetData> pets = new List<PetData>();
 			public SkillBoostTableElement boost;
@@ -110,6 +118,7 @@ namespace GameServer
 					accounts.Give(Bag(made), makeupStone, 2);
 					accounts.Give(Bag(made), genderTicket, 1);
 					accounts.Give(Bag(made), petCoin, 2);
+					accounts.Give(Bag(made), skillScroll, 2);
 					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), oakTable, 1);
 					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), pineChair, 1);
 				}
@@ -153,6 +162,25 @@ namespace GameServer
 			case LerningSkillLoadResponsePacket learned:
 				learned.lerning_skill_skillitem = growth.skills.ConvertAll(s => (short)s).ToArray();
 				learned.lerning_skill_skillitem_info = growth.skills.ConvertAll(s => new LerningSkillLoadResponsePacket.LerningSkillInfo { skillitem_no = s, enable = true }).ToArray();
+				learned.slot_skillitem_noS = new int[0];
+				learned.reincarnation_bonus_skillitem_noS = growth.bonusSkills.ToArray();
+				break;
+			case ReinCarnationChangeCheckBonusSkillResponsePacket changeable:
+				changeable.result = growth.bonusSkills.Exists(bonusSkills.IsChangeable) ? ServerApiResult.Success : ServerApiResult.Error;
+				break;
+			case ReinCarnationChangeBonusSkillResponsePacket rechosen:
+				// A skill scroll of the bag changes a held bonus skill for another of its group.
+				ReinCarnationChangeBonusSkillRequestPacket change = (ReinCarnationChangeBonusSkillRequestPacket)request;
+				List<Bag> scrolls = Bag(me);
+				int scroll = scrolls.FindIndex(b => b.itemUniqueNo == change.itemUID);
+				bool changes = scroll >= 0 && accounts.items.find(scrolls[scroll].itemNo)?.isChangeReincarnationBonusSkill == true && growth.bonusSkills.Contains(change.srcBonusSkillItemNo)
+					&& change.changeBonusSkillItemNo != change.srcBonusSkillItemNo && Array.Exists(bonusSkills.findSameGroupFromBonusSkillItemNo(change.srcBonusSkillItemNo), e => e.bonus_skillitem_no == change.changeBonusSkillItemNo);
+				rechosen.result = changes ? ServerApiResult.Success : ServerApiResult.Error;
+				if (changes)
+				{
+					Accounts.Take(scrolls, change.itemUID, 1, out Bag _);
+					growth.bonusSkills[growth.bonusSkills.IndexOf(change.srcBonusSkillItemNo)] = change.changeBonusSkillItemNo;
+				}
 				break;
 			case LerningSkillLernResponsePacket learning:
 				int skill = ((LerningSkillLernRequestPacket)request).skillitem_no;
@@ -355,8 +383,12 @@ namespace GameServer
 				}
 				break;
 			case ReinCarnationExecResponsePacket reborn:
-				// A reincarnation starts the character again from level 1, paying its cost item.
+				// A reincarnation starts the character again from level 1, paying its cost item; the first grants the first bonus skill.
 				growth.reincarnations++;
+				if (growth.bonusSkills.Count == 0)
+				{
+					growth.bonusSkills.Add(bonusSkills.elements[0].bonus_skillitem_no);
+				}
 				me.info.inLv = 1;
 				TakeItems(Bag(me), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
 				break;

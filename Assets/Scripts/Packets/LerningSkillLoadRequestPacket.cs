@@ -25,11 +25,11 @@ public class LerningSkillLoadResponsePacket : ResponsePacket
 		public int skillitem_no;
 		public bool? enable;
 		public TimeSpan charged_time;
-		public int lerning_skill_gage_max;
-		public int remaining_secs;
 	}
 
 	public short[] lerning_skill_skillitem;
 	public int player_no;
 	public LerningSkillLoadResponsePacket.LerningSkillInfo[] lerning_skill_skillitem_info;
+	public int[] slot_skillitem_noS;
+	public int[] reincarnation_bonus_skillitem_noS;
 }
