@@ -84,17 +84,37 @@ public class JobsFieldTests : ServerFixture
 	}
 
 	[Fact]
-	public void APlacedPieceIsInTheLayoutReadBack()
+	public void ASavedLayoutPlacesItsPieceAndTheRoomEditReadsItBack()
 	{
-		ServerApiResult? changed = null;
-		CommonApi.ChangeMyRoomLayout(r => changed = r, 1, new MyRoomLayoutInfo(5, 1, 0, 0, 600, 3, 4));
+		// The veteran "Vet" keeps an Oak Table and a Pine Chair in its room's store; the save places the table anew
+		// (PublishManager's change), the finish makes it the layout, and the room edit finds it on the floor.
+		LoggedIn();
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		ChrAddResponsePacket made = null;
+		CommonApi.MakePlayerStart(r => made = r, "Vet", 0, 2, 3, 4, 5, 6, 7);
+		RunUntil(() => made != null);
+		MobfieldInResponse entered = null;
+		net.ExchangePacket<MobfieldInResponse>(r => entered = r, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		RunUntil(() => entered != null);
+		MyRoomGetHouseGarageResponsePacket store = null;
+		CommonApi.GetMyRoomGarage(r => store = r);
+		RunUntil(() => store != null);
+		InventoryListResponsePacket.Bag table = store.BagItems[0];
+		ServerApiResult? changed = null, finished = null;
+		CommonApi.ChangeMyRoomLayout(r => changed = r, (int)MyRoomLayoutChangeType.Placement, new MyRoomLayoutInfo(table.itemUniqueNo, 2, 0, 0, table.itemNo, 3, 4));
 		RunUntil(() => changed != null);
-		MyRoomLayoutInfo[] layout = null;
-		CommonApi.GetMyRoomLayoutInfos((r, list) => layout = list, 42);
-		RunUntil(() => layout != null);
-		Assert.Equal(ServerApiResult.Success, changed);
-		MyRoomLayoutInfo piece = Assert.Single(layout);
-		Assert.Equal(600, piece.ItemNo);
-		Assert.Equal(3, piece.ClientPosX);
+		CommonApi.FinishMyRoomLayoutChange(r => finished = r);
+		RunUntil(() => finished != null);
+		GuildRoomEdit.PlacementData placed = null;
+		new MyRoomEdit.PlacementFurnitureManager(new MyRoomEdit.DefaultPatternManager(), made.CharacterNo).GetPlacementFurniture(d => placed = d);
+		RunUntil(() => placed != null);
+		store = null;
+		CommonApi.GetMyRoomGarage(r => store = r);
+		RunUntil(() => store != null);
+		GuildRoomEdit.FloorPlaceInfo floor = Assert.Single(placed.floors);
+		Assert.Equal(table.itemUniqueNo, floor.furniture.uid);
+		Assert.Equal(3, floor.placement_x);
+		Assert.Equal(4, floor.placement_z);
+		Assert.Single(store.BagItems);
 	}
 }

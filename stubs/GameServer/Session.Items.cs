@@ -97,6 +97,7 @@ namespace GameServer
 			}
 
 			AnswerEquip(request, reply, me);
+			AnswerMyRoom(request, reply, me);
 			switch (request)
 			{
 			case BuyRequestPacket buy:

@@ -30,14 +30,14 @@ namespace MyRoomEdit
         }
 
         /// <summary>
-        /// Fetches the current server layout first. Only items whose uid is already in it are sent;
-        /// the rest, and their accessories, are skipped.
+        /// Fetches the current server layout first, so each item is sent as moved when its uid is
+        /// already in it and as newly placed otherwise.
         /// </summary>
         public IEnumerator PublishTask(Action<ServerApiResult> dst)
         {
             ConnectCounter.GetInstance().PlusCount();
 
-            CommonApi.GetMyRoomLayoutInfos((result, layout_infos) => {
+            yield return CommonApi.GetMyRoomLayoutInfos((result, layout_infos) => {
                 m_layout_infos = layout_infos;
             },
             m_grid_world.character_no);
@@ -62,11 +62,6 @@ namespace MyRoomEdit
 
             //--- 天井
             foreach (GuildRoomEdit.CeilingWallPlaceInfo ceiling in m_edit_manager.ceiling_furnitures) {
-                int index4 = Array.FindIndex(m_layout_infos, info => info.ItemUniqueId == ceiling.furniture.uid);
-                if (index4 < 0) {
-                    continue;
-                }
-
                 // Ceiling pieces are sent with direction 0, no parent, and the slot number as the
                 // second position.
                 layout_requests.Add(new MyRoomLayoutInfo(
@@ -85,11 +80,6 @@ namespace MyRoomEdit
                         continue;
                     }
 
-                    int accessory_index = Array.FindIndex(m_layout_infos, info => info.ItemUniqueId == accessory.furniture.uid);
-                    if (accessory_index < 0) {
-                        continue;
-                    }
-
                     layout_requests.Add(new MyRoomLayoutInfo(
                         accessory.furniture.uid,
                         accessory.angle,
@@ -103,11 +93,6 @@ namespace MyRoomEdit
 
             //--- 壁面
             foreach (GuildRoomEdit.CeilingWallPlaceInfo wall in m_edit_manager.wall_furnitures) {
-                int index5 = Array.FindIndex(m_layout_infos, info => info.ItemUniqueId == wall.furniture.uid);
-                if (index5 < 0) {
-                    continue;
-                }
-
                 // Wall pieces are sent with direction 1.
                 layout_requests.Add(new MyRoomLayoutInfo(
                     wall.furniture.uid,
@@ -120,11 +105,6 @@ namespace MyRoomEdit
 
                 foreach (GuildRoom.Accessory accessory in m_edit_manager.accessorys) {
                     if (accessory.parent_uid != wall.furniture.uid) {
-                        continue;
-                    }
-
-                    int accessory_index = Array.FindIndex(m_layout_infos, info => info.ItemUniqueId == accessory.furniture.uid);
-                    if (accessory_index < 0) {
                         continue;
                     }
 
@@ -141,11 +121,6 @@ namespace MyRoomEdit
 
             //--- 床
             foreach (GuildRoomEdit.FloorPlaceInfo floor in m_edit_manager.floor_furnitures) {
-                int index5 = Array.FindIndex(m_layout_infos, info => info.ItemUniqueId == floor.furniture.uid);
-                if (index5 < 0) {
-                    continue;
-                }
-
                 // Floor pieces are sent with their angle and their x and z as the two positions.
                 layout_requests.Add(new MyRoomLayoutInfo(
                     floor.furniture.uid,
@@ -158,11 +133,6 @@ namespace MyRoomEdit
 
                 foreach (GuildRoom.Accessory accessory in m_edit_manager.accessorys) {
                     if (accessory.parent_uid != floor.furniture.uid) {
-                        continue;
-                    }
-
-                    int accessory_index = Array.FindIndex(m_layout_infos, info => info.ItemUniqueId == accessory.furniture.uid);
-                    if (accessory_index < 0) {
                         continue;
                     }
 
@@ -194,8 +164,7 @@ namespace MyRoomEdit
         }
 
         /// <summary>
-        /// Uses Position when the uid is in the fetched layout and Placement otherwise. PublishTask
-        /// only passes uids found there.
+        /// Uses Position when the uid is in the fetched layout and Placement otherwise.
         /// </summary>
         UnityEngine.Coroutine LayoutChangePlacementRoom(int item_no,
                                                         long uid,

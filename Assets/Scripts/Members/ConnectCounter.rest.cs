@@ -1,8 +1,8 @@
 public partial class ConnectCounter
 {
-	/// <summary>Whether any counted request is still pending.</summary>
+	/// <summary>Whether a request sent on the game connection still waits for its reply (not the count: PublishManager waits on this with its own count raised).</summary>
 	public bool IsConnecting()
 	{
-		return m_count > 0;
+		return NetManager.inst != null && NetManager.inst.NumPacketQueue > 0;
 	}
 }

@@ -1,0 +1,80 @@
+// Stands in for the game server's my-room layouts: a character's room lists the pieces placed in it (taken out of
+// its room's store). A layout edit's changes (a piece placed anew or moved) are kept until the edit finishes, which
+// makes them the room's layout: the pieces it places leave the store, the pieces it leaves out go back there.
+using System.Collections.Generic;
+using Bag = InventoryListResponsePacket.Bag;
+
+namespace GameServer
+{
+	internal partial class Session
+	{
+		/// <summary>The store of the pieces placed in a character's room.</summary>
+		private const string placedPieces = "MyRoomLayout";
+
+		/// <summary>Each character's room layout, and the changes of the edit under way (none before its first change).</summary>
+		private static readonly Dictionary<Accounts.Character, List<MyRoomLayoutInfo>> layouts = new Dictionary<Accounts.Character, List<MyRoomLayoutInfo>>();
+		private static readonly Dictionary<Accounts.Character, List<MyRoomLayoutInfo>> layoutEdits = new Dictionary<Accounts.Character, List<MyRoomLayoutInfo>>();
+
+		private void AnswerMyRoom(object request, object reply, Accounts.Character me)
+		{
+			switch (request)
+			{
+			case MyRoomGetLayoutInfoRequestPacket get:
+				// The room of the character asked about (a friend's), else one's own.
+				MyRoomGetLayoutInfoResponsePacket infos = (MyRoomGetLayoutInfoResponsePacket)reply;
+				infos.table = infos.Infos = Layout(accounts.Find(get.character_no) ?? me).ToArray();
+				break;
+			case MyRoomChangeLayoutRequestPacket change:
+				// A piece of the room's store placed anew, or one of the layout moved.
+				MyRoomLayoutInfo piece = change.layoutInfo;
+				string from = change.changeType == (int)MyRoomLayoutChangeType.Placement ? nameof(MyRoomGetHouseGarageRequestPacket) : placedPieces;
+				bool held = piece != null && me.Store(from).Exists(b => b.itemUniqueNo == piece.ItemUniqueId);
+				SetResult(reply, held ? ServerApiResult.Success : ServerApiResult.Failure);
+				if (held)
+				{
+					List<MyRoomLayoutInfo> edit;
+					if (!layoutEdits.TryGetValue(me, out edit))
+					{
+						edit = layoutEdits[me] = new List<MyRoomLayoutInfo>();
+					}
+					edit.RemoveAll(p => p.ItemUniqueId == piece.ItemUniqueId);
+					edit.Add(piece);
+				}
+				break;
+			case MyRoomFinishLayoutChangeRequestPacket finish:
+				List<MyRoomLayoutInfo> changed;
+				layoutEdits.TryGetValue(me, out changed);
+				layoutEdits.Remove(me);
+				changed = changed ?? new List<MyRoomLayoutInfo>();
+				foreach (MyRoomLayoutInfo left in Layout(me))
+				{
+					if (!changed.Exists(p => p.ItemUniqueId == left.ItemUniqueId))
+					{
+						MovePiece(me, placedPieces, nameof(MyRoomGetHouseGarageRequestPacket), left.ItemUniqueId);
+					}
+				}
+				changed.RemoveAll(p => !me.Store(placedPieces).Exists(b => b.itemUniqueNo == p.ItemUniqueId) && !MovePiece(me, nameof(MyRoomGetHouseGarageRequestPacket), placedPieces, p.ItemUniqueId));
+				layouts[me] = changed;
+				break;
+			}
+		}
+
+		private static List<MyRoomLayoutInfo> Layout(Accounts.Character owner)
+		{
+			List<MyRoomLayoutInfo> layout;
+			return layouts.TryGetValue(owner, out layout) ? layout : new List<MyRoomLayoutInfo>();
+		}
+
+		/// <summary>Moves a piece (the same piece, its unique number kept) from one store to another.</summary>
+		private static bool MovePiece(Accounts.Character me, string from, string to, long uid)
+		{
+			Bag piece;
+			if (!Accounts.Take(me.Store(from), uid, 1, out piece))
+			{
+				return false;
+			}
+			me.Store(to).Add(piece);
+			return true;
+		}
+	}
+}
