@@ -6,7 +6,8 @@ using Xunit;
 // the town's portal to the plains, whose two monsters the skill slot and the attack slot fell, and back. Death: the
 // plains' wolf hits back until the player falls; the death dialog's return takes it home; in the Old Mine a
 // revival item stands it up where it fell. The town's transporter lists its floors and asks before a trip. Home return: a base saved at a town transporter, the Old Mine's drawer
-// holds the home-return icon, whose countdown moves the player home.
+// holds the home-return icon, whose countdown moves the player home. My Tower: the floor's portal the server spawns
+// where the player stands asks to climb or leave, and the answer goes to the server, which moves the player.
 [Collection(StartField.Name)]
 public class MoveTests
 {
@@ -160,5 +161,24 @@ public class MoveTests
 		Assert.Null(GameObject.Find("MainTowerTransporterSubmitDialog(Clone)"));
 		window.OnBackKey();
 		Assert.False(moved);
+	}
+
+	[Fact]
+	public void TheTowerPortalAsksAndTheAnswerMovesThePlayer()
+	{
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
+		Vector3 at = PlayerController.inst.transform.position;
+		// The push as the network hands it on: the floor's portal where the player stands.
+		typeof(NetManager).GetMethod("ExcuteSystemPacketEvent_PACKET_TYPE_PORTAL_SPAWN", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.Invoke(NetManager.inst, new object[] { PacketType.PACKET_TYPE_PORTAL_SPAWN, new PortalSpawnResponsePacket { inX = (int)Mathf.Round(at.x), inY = (int)Mathf.Round(at.y), inZ = (int)Mathf.Round(at.z) } });
+		StartField.RunUntil(() => GameObject.Find("YesNoDialog/m_TitleLabel/m_TitleLabel")?.GetComponent<UILabel>().text == "My Tower");
+		Assert.NotNull(MyTowerPlayingManager.inst);
+		field.mapScene = null;
+		Touch(GameObject.Find("YesNoDialog/ButtonNo"));
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
+		Assert.Equal("starting_town", field.mapScene);
+		Assert.Null(GameObject.Find("YesNoDialog"));
+		MyTowerPlayingManager.DestroyMyTowerPlayingManager();
+		PlayerController.inst.transform.position = Vector3.zero;
 	}
 }

@@ -388,6 +388,7 @@ public partial class NetManager : MonoBehaviour
         PortalSpawnResponsePacket receiver = (PortalSpawnResponsePacket)packet;
 
         portalManager.AddNewMyTowerPortal(new Vector3(receiver.inX, receiver.inY, receiver.inZ));
+        MyTowerPlayingManager.CreateMyTowerPlayingManager(SceneManager.currentField.field_jname, channelFieldNo);
     }
 
     #endregion

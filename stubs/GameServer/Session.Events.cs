@@ -2,7 +2,9 @@
 // glo_MainTowerTransportData row the client asks by its transport id) and sends the character to the floor's field,
 // a moment after the reply (the client's window reads the reply before the field change closes the connection).
 // Field events run in the fields the setting GAME_SERVER_EVENTS names ("Event201509=300 AsfGuildBattle=300
-// NicoTeam=300"; none by default): a character entering one is told of its event.
+// NicoTeam=300"; none by default): a character entering one is told of its event. A field named MyTower is a floor of
+// the character's tower: where it first stands there the floor's portal appears; its answer takes it up a floor (the
+// same field again) or out to the town.
 using System;
 using System.Threading.Tasks;
 
@@ -29,6 +31,9 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Whether the tower floor the character entered still waits for its portal.</summary>
+		private bool towerPortalDue;
+
 		private static readonly MainTowerTransportData transports = Table<MainTowerTransportData>("glo_MainTowerTransportData");
 
 		/// <summary>What a field service or event request implies, after its reply.</summary>
@@ -45,6 +50,17 @@ namespace GameServer
 					me.destination = floor.publish_transport_point;
 					Task.Delay(500).ContinueWith(_ => Send(new MobfieldChangeResponsePacket { mapNo = floor.publish_transport_point }));
 				}
+				break;
+			case MobfieldInRequest _:
+				towerPortalDue = EventIn("MyTower", me.info.inFieldNo ?? 0);
+				break;
+			case PostPositionRequestPacket position when towerPortalDue:
+				towerPortalDue = false;
+				Send(new PortalSpawnResponsePacket { inX = (int)Math.Round(position.position.x), inY = (int)Math.Round(position.position.y), inZ = (int)Math.Round(position.position.z) });
+				break;
+			case MyTowerReplyRequestPacket answer:
+				me.destination = answer.replyCode == MyTowerReplyRequestPacket.ReplyCode.NEXT_FLOOR ? me.info.inFieldNo ?? Accounts.startFieldNo : Accounts.startFieldNo;
+				Send(new MobfieldChangeResponsePacket { mapNo = me.destination });
 				break;
 			}
 		}
