@@ -6,7 +6,7 @@ using System;
 public partial class ShortCutManager : MonoBehaviour
 {
     public static readonly int GM_JOB_ID;          //GMのジョブID
-    public static readonly int POKET_ITEM_COUNT;                        //アイテム保存数
+    public static readonly int POKET_ITEM_COUNT = 6;                    //アイテム保存数
 
     public static readonly float EQLIST_UPDATE_INTERVAL;						//IDLEのステータス要求最低時間（秒）
 

@@ -64,10 +64,16 @@ public partial class ShortCutManager
 /// <summary>Shortcut entries of the master tables, from the ids LoadShortCut saved (null for an id that is not a number or not in the table).</summary>
 public static class ShortcutMasterData
 {
+	/// <summary>An item slot of the saved unique id: the item the slots hold under it (ShortCutInit took it from the bag).</summary>
 	public static ShortCutManager.ItemData GetData(this ItemData table, string unique_id)
 	{
 		long id;
-		return long.TryParse(unique_id, out id) ? new ShortCutManager.ItemData(new ItemInfo(id, 0, 0)) : null;
+		if (!long.TryParse(unique_id, out id))
+		{
+			return null;
+		}
+		ItemShortcutData held = System.Array.Find(ShortCutManager.m_inst.myCharaShortcut.shortcutData, d => d is ItemShortcutData item && item.itemInfo != null && item.itemInfo.m_itemUniqueID == id) as ItemShortcutData;
+		return new ShortCutManager.ItemData(held != null ? held.itemInfo : new ItemInfo(id, 0, 0));
 	}
 
 	public static ShortCutManager.EquipmentData GetData(this EquipmentData table, string unique_id)
