@@ -1,7 +1,7 @@
 using Xunit;
 
 // Item jobs: bag (22), equipment sets (23), warehouse (24), cases (25), exchange (26), crafting (27),
-// enhancing (28), arousal (29), type enhance, buffs, element granting.
+// enhancing (28), arousal (29), type enhance, buffs, element granting, slots.
 public class JobsItemTests : ServerFixture
 {
 	[Fact]
@@ -198,5 +198,32 @@ public class JobsItemTests : ServerFixture
 		CommonApi.WeaponElementAdd(r => granted = r, System.Array.Find(bag.inBag, b => b.itemNo == 1001).itemUniqueNo, 2105);
 		RunUntil(() => granted != null);
 		Assert.Equal(ServerApiResult.ERROR, granted);
+	}
+
+	[Fact]
+	public void AJewelSetInAPieceFillsItsOpenSlotAndASecondIsRefused()
+	{
+		// The Iron Sword (1003) has one slot; the Power Jewel (2107) is a slot item.
+		ServerApiResult? bought = null, first = null, second = null;
+		CommonApi.BuyItemStart(r => bought = r, 1003, 1);
+		RunUntil(() => bought != null);
+		bought = null;
+		CommonApi.BuyItemStart(r => bought = r, 2107, 2);
+		RunUntil(() => bought != null);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		long sword = System.Array.Find(bag.inBag, b => b.itemNo == 1003).itemUniqueNo;
+		CommonApi.WeaponSlotInstalling(r => first = r, sword, 2107, 0, 0);
+		RunUntil(() => first != null);
+		CommonApi.WeaponSlotInstalling(r => second = r, sword, 2107, 0, 0);
+		RunUntil(() => second != null);
+		bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		Assert.Equal(ServerApiResult.OK, first);
+		Assert.Equal(ServerApiResult.ERROR, second);
+		Assert.Equal(new[] { 2107 }, System.Array.Find(bag.inBag, b => b.itemUniqueNo == sword).slot_item_no);
+		Assert.Equal(1, System.Array.Find(bag.inBag, b => b.itemNo == 2107).itemCount);
 	}
 }

@@ -229,6 +229,7 @@ namespace GameServer
 					bag.itemName = element != null ? element.jpName : null;
 					bag.index = store.Count;
 					bag.slot_item_no = new int[0];
+					bag.slot_cap = bag.slot_cnt = element != null ? element.slot_cap : 0;
 					bag.additional_status_array = new InventoryListResponsePacket.AdditionalStatus_New[0];
 					bag.common_info = new Bag.CommonInfoData { unique_no = (int)bag.itemUniqueNo };
 					bag.enable_mail_attach = true;

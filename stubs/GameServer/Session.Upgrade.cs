@@ -5,6 +5,8 @@
 // and makes the piece strong against its race (the piece's monster_type); refused without them. A used item whose
 // value names a buff (glo_BuffEx) gives the character that buff, listed with its time used until it runs out. An
 // element granted takes the element item and gives the piece its element (the item's number, as the piece keeps it).
+// The kit also holds an iron sword and a chain mail, each with its slot open (a piece comes with glo_ItemData's
+// slot_cap open), and three power jewels: a jewel set in a piece goes into its slot's list; refused when the piece has no open slot left.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -17,6 +19,7 @@ namespace GameServer
 		/// <summary>The level arousal opens at (EquipArousalManager.CheckPlayer's default) and its kit's items.</summary>
 		private const int arousalLevel = 55;
 		private const int bronzeHelm = 1101, absorbStone = 2101, arousalOrb = 2102, fireCrystal = 2105, waterCrystal = 2106;
+		private const int ironSword = 1003, chainMail = 1005, powerJewel = 2107;
 
 		/// <summary>The shipped type enhances.</summary>
 		private static readonly ItemTypeEnhanceData typeEnhances = Table<ItemTypeEnhanceData>("glo_ItemTypeEnhance");
@@ -61,6 +64,9 @@ namespace GameServer
 					accounts.Give(kit, timber, 1);
 					accounts.Give(kit, fireCrystal, 2);
 					accounts.Give(kit, waterCrystal, 1);
+					accounts.Give(kit, powerJewel, 3);
+					accounts.Give(kit, ironSword, 1);
+					accounts.Give(kit, chainMail, 1);
 				}
 				break;
 			case WeaponElementAddResponse granted:
@@ -76,6 +82,20 @@ namespace GameServer
 					pieces[worn] = element;
 				}
 				granted.result = given ? ServerApiResult.OK : ServerApiResult.ERROR;
+				break;
+			case WeaponSlotInstallingResponse installed:
+				WeaponSlotInstallingRequest install = (WeaponSlotInstallingRequest)request;
+				List<Bag> store = Me.Store(InventoryType.Bag.ToString());
+				int into = store.FindIndex(b => b.itemUniqueNo == install.itemId);
+				bool set = into >= 0 && install.value1 > 0 && store[into].slot_item_no.Length < store[into].slot_cnt && TakeItems(store, install.value1, 1);
+				if (set)
+				{
+					into = store.FindIndex(b => b.itemUniqueNo == install.itemId);
+					Bag slotted = store[into];
+					slotted.slot_item_no = new List<int>(slotted.slot_item_no) { install.value1 }.ToArray();
+					store[into] = slotted;
+				}
+				installed.result = set ? ServerApiResult.OK : ServerApiResult.ERROR;
 				break;
 			case ItemTypeEnhancesResponse enhanced:
 				ItemTypeEnhancesRequestPacket ask = (ItemTypeEnhancesRequestPacket)request;

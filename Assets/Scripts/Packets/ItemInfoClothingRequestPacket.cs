@@ -47,6 +47,7 @@ public class ItemInfoClothingResponsePacket : ResponsePacket
 		element_no = bag.element;
 		slot_cnt = bag.slot_cnt;
 		slot_cap = bag.slot_cap;
+		slot_item_no = bag.slot_item_no;
 		adjusted_exp = bag.adjusted_exp;
 		Exp = bag.exp;
 		no = bag.itemNo;

@@ -305,9 +305,9 @@ public class ItemBagWindow : UiPanelControl
 		switch (windowMode)
 		{
 			case ItemDetailWindow.ItemDetailWindowMode.SlotAttachItem:
-				return bag.slot_cnt < bag.slot_cap;
+				return bag.slot_item_no != null && Array.FindAll(bag.slot_item_no, no => no > 0).Length < bag.slot_cnt;
 			case ItemDetailWindow.ItemDetailWindowMode.SlotDetachItem:
-				return bag.slot_cnt > 0;
+				return bag.slot_item_no != null && Array.Exists(bag.slot_item_no, no => no > 0);
 			case ItemDetailWindow.ItemDetailWindowMode.SlotUnLockItem:
 				return bag.slot_cap < element.slot_cap;
 		}
