@@ -104,6 +104,10 @@ public partial class StringTable
 		{
 			idTexts[(int)id] = text;
 		}
+		else if (key.StartsWith("TEXT_GET.") && Enum.TryParse(key.Substring(9), false, out TEXT_GET get))
+		{
+			idTexts[(int)get] = text;
+		}
 		namedTexts[key] = text;
 	}
 
