@@ -1,3 +1,7 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using Xunit;
 
 // Jobs 36, 41-43: quests, the paid shop, the street stall and player-to-player trade.
@@ -54,12 +58,26 @@ public class JobsMarketTests : ServerFixture
 	}
 
 	[Fact]
-	public void AnAnsweredTradeOfferIsFoundByItsSenderExchangedAndClosed()
+	public void AnAnsweredTradeOfferIsExchangedAndTheReceivedWeaponNamedFromTheWebsBag()
 	{
+		// Vet offers an item; the answer brings 50 money and Vet's sword, which the download hands back to Vet's bag,
+		// where the trade windows' weapon type lookup (the web's inventory list) finds it.
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		Veteran();
+		GameServer.LocalWebServer web = new GameServer.LocalWebServer();
+		typeof(GameServer.LocalWebServer).GetField("accounts", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(web,
+			typeof(GameServer.LocalGameServer).GetProperty("Accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server));
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		web.Start(port, GameServer.LocalWebServer.FindServerFolder());
+		ServerInfo kept = ServerInfo.currentServerInfo;
+		ServerInfo.currentServerInfo = new ServerInfo { domain = "http://127.0.0.1:" + port + "/" };
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
 		RunUntil(() => bag != null);
-		InventoryListResponsePacket.Bag item = bag.inBag[0];
+		InventoryListResponsePacket.Bag item = bag.inBag[2], sword = Array.Find(bag.inBag, b => b.itemNo == 1001);
 		ServerApiResult? offered = null;
 		CommonApi.TradeFirstUploadStart(r => offered = r, 2, false, 0, new[] { new MinimumItemInfo { item_uid = item.itemUniqueNo, item_no = item.itemNo, item_amount = 1 } });
 		RunUntil(() => offered != null);
@@ -67,7 +85,7 @@ public class JobsMarketTests : ServerFixture
 		CommonApi.TradeListStart((list, more) => mine = list, TradeListRequest.ListType.Send, null);
 		RunUntil(() => mine != null);
 		ServerApiResult? answered = null;
-		CommonApi.TradeResponseUploadStart(r => answered = r, mine[0].display_no, false, 50, new MinimumItemInfo[0]);
+		CommonApi.TradeResponseUploadStart(r => answered = r, mine[0].display_no, false, 50, new[] { new MinimumItemInfo { item_uid = sword.itemUniqueNo, item_no = sword.itemNo, item_amount = 1 } });
 		RunUntil(() => answered != null);
 		TradeListResponse.TradeDisplayInfo? answer = null;
 		net.StartCoroutine(TradeMenuWindow.GetRequestTradeInfo(r => answer = r, mine[0].display_no));
@@ -77,13 +95,18 @@ public class JobsMarketTests : ServerFixture
 		RunUntil(() => exchanged != null);
 		CommonApi.TradeDownloaddStart(r => downloaded = r, mine[0].display_no, answer.Value.display_no, false);
 		RunUntil(() => downloaded != null);
-		TradeListResponse.TradeDisplayInfo[] after = null;
-		CommonApi.TradeListStart((list, more) => after = list, TradeListRequest.ListType.Send, null);
-		RunUntil(() => after != null);
+		bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		string type = null;
+		net.StartCoroutine(CommonUtil.GetWeaponType(t => type = t, Array.Find(bag.inBag, b => b.itemNo == 1001).itemUniqueNo, true));
+		RunUntil(() => type != null);
+		ServerInfo.currentServerInfo = kept;
+		web.Stop();
 
 		Assert.Equal(50, answer.Value.money);
 		Assert.Equal(ServerApiResult.Success, exchanged);
 		Assert.Equal(ServerApiResult.Success, downloaded);
-		Assert.Equal(answer.Value.display_no, Assert.Single(after).display_no);
+		Assert.Equal(GlobalResources.GLOBAL_RESOURCES.wepTypeData.GetWeaponTypeElementUneven(sword.uneven_reduce).name, type);
 	}
 }

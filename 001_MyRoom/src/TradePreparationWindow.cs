@@ -33,7 +33,7 @@ public class TradePreparationWindow : UiPanelControl
     private ItemElement m_PremiumTicketEle;
 
     private bool m_IgnorePremiumTrade;
-    private readonly string SELECT_METHOD_NAME = "OnClickSearchItem";
+    private readonly string SELECT_METHOD_NAME = "SelectExec";
 
     #region UiPanelControl
 
@@ -83,7 +83,7 @@ public class TradePreparationWindow : UiPanelControl
         CommissionLabel.enabled = false;
 
         // Each bar starts empty and not premium, with its index, and reports clicks to
-        // OnClickSearchItem on this object.
+        // SelectExec on this object.
         for (int i = 0; i < selectItemBar.Length; i++)
         {
             selectItemBar[i].Index = i;

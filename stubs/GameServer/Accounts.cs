@@ -128,6 +128,8 @@ namespace GameServer
 		private readonly Dictionary<string, List<Character>> deleted = new Dictionary<string, List<Character>>();
 		private readonly Dictionary<int, Character> byNo = new Dictionary<int, Character>();
 		private readonly Dictionary<string, int> lastLogin = new Dictionary<string, int>();
+		/// <summary>The character that entered a field last, of any account (the web's inventory list answers its bag).</summary>
+		public Character lastEntered;
 		public readonly List<Guild> guilds = new List<Guild>();
 		public readonly List<Trade> trades = new List<Trade>();
 		public readonly List<PvpRoomDetailInfo> rooms = new List<PvpRoomDetailInfo>();
@@ -357,6 +359,7 @@ namespace GameServer
 			if (character != null)
 			{
 				lastLogin[account] = playerNo;
+				lastEntered = character;
 			}
 			return character;
 		}

@@ -138,6 +138,11 @@ namespace GameServer
 				// An item's own values (CommonUtil.GetClothUniqueInfo, GetWeaponUniqueInfo).
 				type = "application/xml";
 			}
+			else if (path.EndsWith("getinventorylist.php") && (body = InventoryList()) != null)
+			{
+				// The bag (CommonUtil.GetWeaponType).
+				type = "application/xml";
+			}
 			else
 			{
 				status = 404;
@@ -207,6 +212,31 @@ namespace GameServer
 			}
 			return item == null ? null : Encoding.UTF8.GetBytes(string.Format("<item><inUniqueNo>{0}</inUniqueNo><no>{1}</no><inUpgradeCount>{2}</inUpgradeCount><element_no>{3}</element_no></item>",
 				item.Value.itemUniqueNo, item.Value.itemNo, item.Value.upgrade_count, item.Value.element));
+		}
+
+		/// <summary>The bag of the character that entered a field last (the call names none), in the fields the inventory list reads; null before one entered.</summary>
+		private byte[] InventoryList()
+		{
+			StringBuilder xml = new StringBuilder("<inventory>");
+			if (accounts == null)
+			{
+				return null;
+			}
+			lock (accounts)
+			{
+				if (accounts.lastEntered == null)
+				{
+					return null;
+				}
+				List<InventoryListResponsePacket.Bag> bag = accounts.lastEntered.Store(InventoryType.Bag.ToString());
+				foreach (InventoryListResponsePacket.Bag item in bag)
+				{
+					xml.AppendFormat("<inBag><itemNo>{0}</itemNo><itemCount>{1}</itemCount><itemUniqueNo>{2}</itemUniqueNo><uneven_reduce>{3}</uneven_reduce></inBag>",
+						item.itemNo, item.itemCount, item.itemUniqueNo, item.uneven_reduce);
+				}
+				xml.AppendFormat("<inBagItemCount>{0}</inBagItemCount></inventory>", bag.Count);
+			}
+			return Encoding.UTF8.GetBytes(xml.ToString());
 		}
 
 		/// <summary>Whether the code (in capitals) has a serial code's form (the campaign codes have it too).</summary>

@@ -39,7 +39,6 @@ public static class GameConstants
 		Close,
 		Completed,
 		Confirmed,
-		Decide,
 		Destroy,
 		END,
 		ERROR,
@@ -121,8 +120,10 @@ public static class GameConstants
 		CANCEL = No,
 		/// <summary>The challenge dungeon's create menu closed by its back: the main menu reads it as CANCEL.</summary>
 		TenseiRoomBack = CANCEL,
-		/// <summary>The item chosen in the bag window for a trade (AttachItemSelectBagWindow; TradeContentSelectWindow reads Yes).</summary>
+		/// <summary>The item chosen in the bag window for a trade (AttachItemSelectBagWindow; TradeContentSelectWindow reads Yes,
+		/// TradePreparationWindow Decide).</summary>
 		BTN2 = Yes,
+		Decide = Yes,
 		/// <summary>The element granting's confirmation closes with Ok, which its window reads as WR_OK.</summary>
 		WR_OK = Ok,
 	}
