@@ -54,7 +54,7 @@ public class JobsEventTests : ServerFixture
 	}
 
 	// A challenge dungeon's room made (ChallengeDungeonCreateMenu.MakeRoom) is found by the list its entry reads
-	// (EnterRoom: the player's room), on the field of the dungeon's first floor.
+	// (EnterRoom: the player's room), played on the dungeon's first floor.
 	[Fact]
 	public void AChallengeRoomMadeIsThePlayersRoomOnItsFirstFloor()
 	{
@@ -69,6 +69,11 @@ public class JobsEventTests : ServerFixture
 		PvpRoomInfo listed = Assert.Single(rooms);
 		Assert.Equal(listed.room_uid, room);
 		Assert.Equal((1, 302), (listed.mission_no, listed.map_no));
+		// Its details name the floor played, which CDgnController finds (NowFloorElement): the first, on that field.
+		PvpRoomDetailInfo? detail = null;
+		CommonApi.PvpGetRoomDetailStart(d => detail = d);
+		RunUntil(() => detail != null);
+		Assert.Equal(302, GlobalResources.GLOBAL_RESOURCES.challeDungeonFloorData.Find(detail.Value.any_master_id, detail.Value.floor_id).field_no);
 	}
 
 	[Fact]

@@ -93,6 +93,7 @@ namespace GameServer
 				}
 				break;
 			}
+			ChallengePushes(request);
 		}
 
 		/// <summary>The room mode a rule's room plays (by the same name), else a plain room.</summary>

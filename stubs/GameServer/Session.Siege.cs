@@ -1,7 +1,7 @@
 // Stands in for the game server's siege: a guild's master founds an alliance (numbered as its guild), which the
 // guild then belongs to (GuildInfo.alli_no); an alliance's info and guilds are those of the guilds that belong to it
 // (alliance 0: the asker's). The forts (glo_FoundationBase) are listed with the alliance holding each: none at first.
-// A challenge dungeon's room is played on its first floor's field.
+// A challenge dungeon's room is played on its first floor's field (its floors: Session.Challenge.cs).
 using System;
 using System.Linq;
 
@@ -15,6 +15,7 @@ namespace GameServer
 		private void AnswerSiege(object request, object reply)
 		{
 			Accounts.Guild guild = Me.guild;
+			AnswerChallenge(request, reply);
 			switch (request)
 			{
 			case SiegeMakeAllianceRequest _:
