@@ -110,11 +110,11 @@ public class JobsGuildTests : ServerFixture
 		for (int i = 0; i < sown.Length; i++)
 		{
 			int at = i;
-			CommonApi.GuildRoomFarmPlantSeed(r => sown[at] = r, 2, 0, 0, 3001, 0);
+			CommonApi.GuildRoomFarmPlantSeed(r => sown[at] = r, 2, (int)Farm_Kind.Farm, 0, 3001, 0);
 			RunUntil(() => sown[at] != null);
 		}
 		GuildRoomFarmSingleGetResponsePacket plot = null;
-		CommonApi.GuildRoomFarmSingleGet(r => plot = r, 2, 0, 0);
+		CommonApi.GuildRoomFarmSingleGet(r => plot = r, 2, (int)Farm_Kind.Farm, 0);
 		RunUntil(() => plot != null);
 		Assert.Equal(ServerApiResult.Success, rented);
 		Assert.NotEqual(0, room);
