@@ -31,12 +31,13 @@ namespace GuildRoomField
 				window.SetWindowFactory(this);
 				window.CloseRightWindow();
 				window.title_text = m_client.text_manager.mightiness_info;
-				window.SetFrameSituations(m_client.frame_manager.situations);
 				window.SetHelpBookElement(UiWindowNameEnum.GuildFrameHelp);
 				window.SetText(m_client.text_manager);
 				window.SetHarvestManager(m_client.harvest_manager);
 				window.SetPlantManager(m_client.plant_manager);
 				window.SetFrameSelectManager(m_client.select_frame_manager);
+				// The first bar's click (FirstBarClick) uses the managers set above.
+				window.SetFrameSituations(m_client.frame_manager.situations);
 				// Seeds arrive asynchronously; the window may have been destroyed by then, and
 				// Unity's overloaded == reports a destroyed component as null, so the check skips
 				// the update.
