@@ -33,8 +33,8 @@ namespace GameServer
 		private void AnswerBuffItem(object request)
 		{
 			InventoryUseRequestPacket use = request as InventoryUseRequestPacket;
-			int at = use != null ? Me.Store(InventoryType.Bag.ToString()).FindIndex(b => b.itemUniqueNo == use.itemUniqueNo) : -1;
-			ItemElement item = at >= 0 ? accounts.items.find(Me.Store(InventoryType.Bag.ToString())[at].itemNo) : null;
+			int at = use != null ? Bag(Me).FindIndex(b => b.itemUniqueNo == use.itemUniqueNo) : -1;
+			ItemElement item = at >= 0 ? accounts.items.find(Bag(Me)[at].itemNo) : null;
 			BuffExElementList buff = item != null && item.isUseItem ? buffTable.find(item.generalValue1) : null;
 			if (buff != null && buff.list.Count > 0)
 			{
@@ -56,7 +56,7 @@ namespace GameServer
 				Accounts.Character made = added.CharacterNo != 0 ? accounts.Find(added.CharacterNo) : null;
 				if (made != null && made.info.inLv >= arousalLevel)
 				{
-					List<Bag> kit = made.Store(InventoryType.Bag.ToString());
+					List<Bag> kit = Bag(made);
 					accounts.Give(kit, bronzeHelm, 2);
 					accounts.Give(kit, absorbStone, 1);
 					accounts.Give(kit, arousalOrb, 1);
@@ -71,7 +71,7 @@ namespace GameServer
 				break;
 			case WeaponElementAddResponse granted:
 				WeaponElementAddRequest grant = (WeaponElementAddRequest)request;
-				List<Bag> pieces = Me.Store(InventoryType.Bag.ToString());
+				List<Bag> pieces = Bag(Me);
 				int worn = pieces.FindIndex(b => b.itemUniqueNo == grant.itemId);
 				bool given = worn >= 0 && TakeItems(pieces, grant.value, 1);
 				if (given)
@@ -85,7 +85,7 @@ namespace GameServer
 				break;
 			case WeaponSlotInstallingResponse installed:
 				WeaponSlotInstallingRequest install = (WeaponSlotInstallingRequest)request;
-				List<Bag> store = Me.Store(InventoryType.Bag.ToString());
+				List<Bag> store = Bag(Me);
 				int into = store.FindIndex(b => b.itemUniqueNo == install.itemId);
 				bool set = into >= 0 && install.value1 > 0 && store[into].slot_item_no.Length < store[into].slot_cnt && TakeItems(store, install.value1, 1);
 				if (set)
@@ -99,9 +99,9 @@ namespace GameServer
 				break;
 			case ItemTypeEnhancesResponse enhanced:
 				ItemTypeEnhancesRequestPacket ask = (ItemTypeEnhancesRequestPacket)request;
-				List<Bag> bag = Me.Store(InventoryType.Bag.ToString());
+				List<Bag> bag = Bag(Me);
 				int at = bag.FindIndex(b => b.itemUniqueNo == ask.targetItemUniqueID);
-				ItemTypeEnhanceElement type = System.Array.Find(typeEnhances.elements, e => e != null && e.id == ask.enhanceTypeID);
+				ItemTypeEnhanceElement type = typeEnhances.Find(ask.enhanceTypeID);
 				bool done = at >= 0 && type != null && Held(bag, type.cost_item1.id) >= type.cost_item1.num;
 				if (done)
 				{
