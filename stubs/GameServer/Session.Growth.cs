@@ -299,7 +299,7 @@ namespace GameServer
 			case GameGachaDoResponse drawn:
 				// One draw (a set: its count) takes the gacha's cost from the bag; each gives a pet of the lineup at random.
 				GameGachaDoRequest draw = (GameGachaDoRequest)request;
-				GameGachasElement gacha = Array.Find(gachas.elements, g => g.id == draw.value);
+				GameGachasElement gacha = gachas.Find(draw.value);
 				List<ItemElement> prizes = Lineup(draw.value);
 				drawn.result = gacha != null && prizes.Count > 0 && TakeItems(Bag(me), gacha.cost_item, draw.flag ? gacha.set_cost_amount : gacha.cost_amount) ? ServerApiResult.Success : ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM;
 				List<GameGachaDoResponse.GainPetInfoSData> won = new List<GameGachaDoResponse.GainPetInfoSData>();
@@ -413,7 +413,7 @@ namespace GameServer
 		/// <summary>A gacha's lineup: for a pet gacha the pets' items, else none.</summary>
 		private List<ItemElement> Lineup(int gachaNo)
 		{
-			GameGachasElement gacha = Array.Find(gachas.elements, g => g.id == gachaNo);
+			GameGachasElement gacha = gachas.Find(gachaNo);
 			return new List<ItemElement>(Array.FindAll(accounts.items.elements, i => gacha != null && gacha.petGachaFlg && i.isPet));
 		}
 
