@@ -8,6 +8,8 @@ using Xunit;
 // revival item stands it up where it fell. The town's transporter lists its floors and asks before a trip. Home return: a base saved at a town transporter, the Old Mine's drawer
 // holds the home-return icon, whose countdown moves the player home. My Tower: the floor's portal the server spawns
 // where the player stands asks to climb or leave, and the answer goes to the server, which moves the player.
+// Tutorial: the login into the town (a tutorial field) made the tutorial's manager; a tutorial quest taken whose
+// item the bag holds is reached at the quest check, whose pop-up runs the quest's step (Jabbawock: 5) to its end.
 [Collection(StartField.Name)]
 public class MoveTests
 {
@@ -121,6 +123,25 @@ public class MoveTests
 		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
 		Assert.Equal("starting_town", field.mapScene);
 		PlayerController.inst.transform.position = Vector3.zero;
+	}
+
+	[Fact]
+	public void ATutorialQuestReachedStepsTheTutorialOn()
+	{
+		Assert.NotNull(TutorialFlowManager.instance);
+		int taken = -1;
+		CommonApi.QuestAcceptStart(r => taken = r, 1000012, true);
+		StartField.RunUntil(() => taken != -1);
+		SceneManager.questProgressManager.ReservationQuestProgressCheck(0f);
+		UnityEngine.UI.Text text = null;
+		StartField.RunUntil(() => (text = GameObject.Find("PagedMessageWindow(Clone)")?.GetComponentInChildren<UnityEngine.UI.Text>()) != null && text.text != "");
+		Assert.Equal("Tuto explanation 05", text.text);
+		Assert.True(SceneManager.invalidGamePlay);
+		UGUI.PagedMessageWindow.DestroyWindow();
+		string done = "KEY_TUTORIAL_DONE_5_" + PlayerController.inst.fieldPlayer.playerNo;
+		StartField.RunUntil(() => PlayerPrefs.GetInt(done, 0) == 1);
+		Assert.Equal(1, PlayerPrefs.GetInt(done, 0));
+		Assert.False(SceneManager.invalidGamePlay);
 	}
 
 	[Fact]
