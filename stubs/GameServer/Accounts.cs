@@ -120,7 +120,7 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The field every character of this stand-in enters: the shipped data's lobby (SYSTEM_FIELD_LOBY).</summary>
+		/// <summary>The field a new character of this stand-in enters: the shipped data's lobby (SYSTEM_FIELD_LOBY).</summary>
 		public const int startFieldNo = 100;
 
 		private readonly Dictionary<string, List<Character>> characters = new Dictionary<string, List<Character>>();

@@ -299,7 +299,7 @@ namespace GameServer
 			}
 			else if (reply is MobfieldInResponse mapIn)
 			{
-				// The field a field change sent the character to, else the lobby.
+				// The field a field change sent the character to, else the one it was last in (a new one: the lobby).
 				Accounts.Character entered = accounts.Entered(account, ((MobfieldInRequest)request).playerNo);
 				if (entered != null)
 				{
@@ -310,7 +310,7 @@ namespace GameServer
 					me = entered;
 					me.session = this;
 				}
-				mapIn.inFieldNumber = mapIn.inFieldGeometryNumber = Me.destination != 0 ? Me.destination : Accounts.startFieldNo;
+				mapIn.inFieldNumber = mapIn.inFieldGeometryNumber = Me.destination != 0 ? Me.destination : Me.info.inFieldNo ?? Accounts.startFieldNo;
 				Me.info.inFieldNo = mapIn.inFieldNumber;
 				Me.destination = 0;
 				mapIn.inSeatNumber = Me.Seat;
