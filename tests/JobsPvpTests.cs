@@ -61,13 +61,20 @@ public class JobsPvpTests : ServerFixture
 		Assert.True(matching.waitDuration_sec > 0);
 	}
 
+	// A trial's room made (TechBattleManager) is played on a room field, whose details the map entry fetches
+	// (NetManager.15.cs), in the mode that makes its TechBattleRoomController.
 	[Fact]
-	public void TechnicalBattleResultArrives()
+	public void ATechnicalBattleRoomMadeIsPlayedByItsController()
 	{
-		TechnicalBattleResult result = null;
-		CommonApi.TechnicalBattleGetResultStart(r => result = r);
-		RunUntil(() => result != null);
-		Assert.NotNull(result);
+		TechnicalBattleElement trial = GlobalResources.GLOBAL_RESOURCES.technicalBattleData.find(1);
+		ServerApiResult? made = null;
+		CommonApi.TechnicalBattleMakeRoomStart(r => made = r, trial.map_no, 1, trial.limit_time, 1800, "", "", trial.id, 1, 100, false, false, 0, 0, 0);
+		RunUntil(() => made != null);
+		PvpRoomDetailInfo? detail = null;
+		CommonApi.PvpGetRoomDetailStart(d => detail = d);
+		RunUntil(() => detail != null);
+		Assert.Equal(FieldVsRule.Pvp, GlobalResources.GLOBAL_RESOURCES.fieldData.find(detail.Value.map_no).field_rule);
+		Assert.Equal(PvpRoomMode.TechBattle, detail.Value.roomMode);
 	}
 
 	[Fact]

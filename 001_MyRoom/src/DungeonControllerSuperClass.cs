@@ -840,7 +840,7 @@ public abstract class DungeonControllerSuperClass : UiPanelControl
 		bool yesNoFlag = false;
 		if (url != null)
 		{
-			if (url == "AutoButton_GUI_019")
+			if (url == "ButtonStart")
 			{
 				UIManager.MainUIVisible = false;
 				if (PlayerController.inst.autoGuideController.IsRunning)

@@ -208,11 +208,11 @@ namespace GameServer
 			{
 				mine.dataS = Array.FindAll(PointRanking(), r => r.characterNo == Me.No);
 			}
-			// A room's forced start (a dungeon's maker) starts it now.
+			// A room's forced start (a dungeon's maker) starts it now (a technical battle hears its battle start).
 			if (request is PvpForceStartRequestPacket && accounts.rooms.Exists(r => r.room_uid == Me.roomUid))
 			{
 				accounts.roomStarts[Me.roomUid] = DateTime.UtcNow;
-				Send(new PvpNotifyResponsePacket { type = PvpNotifyType.START });
+				Send(new PvpNotifyResponsePacket { type = accounts.rooms.Find(r => r.room_uid == Me.roomUid).roomMode == PvpRoomMode.Technical ? PvpNotifyType.BattleStart : PvpNotifyType.START });
 			}
 			// A field move (the way out after the result) leaves the room.
 			if (request is CommandRequestPacket move && Array.IndexOf(fieldMoves, move.command) >= 0)

@@ -22,7 +22,7 @@ public enum PvpRoomMode
 	OfficialPv = 18,
 	QuestWorldBoss = 19,
 	CDgn = CHALLENGE,
-	TechBattle = 21,
+	TechBattle = Technical,
 	Defense = 22,
 	TotalPointRanking = TOTAL_POINT_RANKING,
 	DEFENSE = Defense,
