@@ -1,8 +1,9 @@
 // Stands in for the game server's challenge dungeon floors: a challenge room is played from its dungeon's first
 // floor (glo_ChallengeDungeonFloorData, in file order; the room's floor_id). Once the floor's monsters are all felled
 // the floor is cleared: a portal opens where the character stands toward the next floor (the last, 999, is the
-// reward room), and a touch on it sends the character there. The reward room lists a chest for each cleared floor;
-// paying for a chest opens it.
+// reward room), and a touch on it sends the character there. The reward room (not before) lists a chest for each
+// cleared floor; paying for a chest opens it: the first is free, the next costs the dungeon's open fee, each after
+// that the fee before times its scale (as the open window shows it).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +18,7 @@ namespace GameServer
 
 		/// <summary>The cleared floors of each challenge room, each with whether its chest was opened.</summary>
 		private static readonly Dictionary<long, Dictionary<int, bool>> clearedFloors = new Dictionary<long, Dictionary<int, bool>>();
+		private static readonly ChallengeDungeonData dungeons = Table<ChallengeDungeonData>("glo_ChallengeDungeonData");
 		/// <summary>Where the character's cleared floor opened its portal.</summary>
 		private Vector3 floorPortal;
 
@@ -65,12 +67,16 @@ namespace GameServer
 			{
 				return;
 			}
-			if (reply is ChallengeItemListResponse list)
+			PvpRoomDetailInfo room = accounts.rooms.Find(r => r.room_uid == Me.roomUid);
+			if (reply is ChallengeItemListResponse list && floors.Find(room.any_master_id).Last().floor_id == room.floor_id)
 			{
 				list.infoS = cleared.Select(f => new ChallengeItemListResponse.BoxInfo { floor_id = f.Key, is_opened = f.Value, is_readied = true, itemS = new CatalogItemInfo[0] }).ToArray();
 			}
 			if (request is ChallengeItemPayRequest pay && cleared.ContainsKey(pay.value))
 			{
+				ChallengeDungeonElement dungeon = dungeons.Find(room.any_master_id);
+				int opened = cleared.Count(f => f.Value);
+				Me.money -= opened == 0 ? 0 : (long)(dungeon.open_fee * Math.Pow(dungeon.open_fee_scale, opened - 1));
 				cleared[pay.value] = true;
 			}
 		}

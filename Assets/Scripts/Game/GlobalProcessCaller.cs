@@ -57,6 +57,8 @@ public enum FuncType
 	GuildFishing = 39,
 	GuildMining = 40,
 	GuildFelling = 41,
+	/// <summary>A challenge dungeon's reward chest: the reward of the floor the chest stands for (its GeneralValue).</summary>
+	ChallengeRewardBox = 42,
 }
 
 /// <summary>
@@ -113,7 +115,7 @@ public static class GlobalProcessCaller
 				}
 			}
 			// A talk-only NPC (FuncType.None) opens nothing.
-			IEnumerator function = ExecFunctionTask(npcElement);
+			IEnumerator function = ExecFunctionTask(npcElement, npcObject);
 			while (function.MoveNext())
 			{
 				yield return function.Current;
@@ -128,7 +130,7 @@ public static class GlobalProcessCaller
 		}
 	}
 
-	private static IEnumerator ExecFunctionTask(NPCElement npc)
+	private static IEnumerator ExecFunctionTask(NPCElement npc, GameObject npcObject)
 	{
 		switch ((FuncType)npc.funcType)
 		{
@@ -263,6 +265,9 @@ public static class GlobalProcessCaller
 			break;
 		case FuncType.GuildFelling:
 			yield return WaitClose(CreateClient<GuildRoomFelling.UIClient>());
+			break;
+		case FuncType.ChallengeRewardBox:
+			yield return ChallengeDungeonRewardManager.inst.CreateRewardWindow(npcObject.GetComponent<NPCController>().GeneralValue);
 			break;
 		}
 	}

@@ -93,7 +93,6 @@ public static class GameConstants
 		UI_Back,
 		UI_CANCEL,
 		UI_CLOSE,
-		UI_CLOSED,
 		UI_Forward,
 		UI_OK,
 		UiClose,
@@ -120,6 +119,8 @@ public static class GameConstants
 		CANCEL = No,
 		/// <summary>The challenge dungeon's create menu closed by its back: the main menu reads it as CANCEL.</summary>
 		TenseiRoomBack = CANCEL,
+		/// <summary>A challenge chest's open window closed by its cancel or notice: the chest's window reads it as UI_CLOSED.</summary>
+		UI_CLOSED = CANCEL,
 		/// <summary>The item chosen in the bag window for a trade (AttachItemSelectBagWindow; TradeContentSelectWindow reads Yes,
 		/// TradePreparationWindow Decide).</summary>
 		BTN2 = Yes,
