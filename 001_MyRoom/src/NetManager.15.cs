@@ -39,6 +39,7 @@ public partial class NetManager : MonoBehaviour {
 		NicoEventMenuManager.Delete();
 		mapSpcState = default(NetManager.MapSpecialState);
 		MyRoomEdit.MyRoomEditManager.GetInstance().Clear();
+		CommonApiBase.AllDeleteUIObject();
 		if (SceneManager.portalManager != null) {
 			SceneManager.portalManager.Reset();
 		}
