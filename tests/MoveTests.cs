@@ -49,7 +49,11 @@ public class MoveTests
 	[Fact]
 	public void TheSkillAndAttackSlotsFellThePlainsMonsters()
 	{
+		// A window registered for deletion (the room edit client's way) goes with the map it was made on.
+		GameObject window = new GameObject("window");
+		CommonApiBase.AddDeleteUIObject(window);
 		WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains");
+		Assert.True(window == null);
 		StartField.RunUntil(() => Monsters() == 2);
 		Assert.Equal(2, Monsters());
 		Touch(GameObject.Find("MainUI/m_shortcut_button2"));
