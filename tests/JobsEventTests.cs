@@ -73,6 +73,9 @@ public class JobsEventTests : ServerFixture
 		PvpRoomDetailInfo? detail = null;
 		CommonApi.PvpGetRoomDetailStart(d => detail = d);
 		RunUntil(() => detail != null);
+		for (System.Collections.IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { }); load.MoveNext();)
+		{
+		}
 		Assert.Equal(302, GlobalResources.GLOBAL_RESOURCES.challeDungeonFloorData.Find(detail.Value.any_master_id, detail.Value.floor_id).field_no);
 	}
 
