@@ -420,6 +420,8 @@ public partial class QuestDetailMenu : UiPanelControl
 	{
 		m_select_bar = _select_bar;
 		m_questClearInfo = _questClearInfo;
+		// Shown before its info loads: a report's list (QuestFinishMenu) selects a bar while the detail is hidden.
+		gameObject.SetActive(true);
 		StartCoroutine(InitInfo(_select_bar.QuestElement, _select_bar.OrderCategory, _select_bar.QuestAcceptInfo, _select_bar.RoomInfo, _select_bar.campaignElement, delegate
 		{
 			SideMenuMapChangeButton.Instance.SetBtnActive(true);

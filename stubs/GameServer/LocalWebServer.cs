@@ -193,7 +193,7 @@ namespace GameServer
 		/// <summary>The game server's accounts, whose items the unique data describes (Program); none: not answered.</summary>
 		internal Accounts accounts;
 
-		/// <summary>The unique data of the item in_unique_no names, in the fields the item info packets read; null when no character holds it.</summary>
+		/// <summary>The unique data of the item in_unique_no names, in the fields the item info packets read; null when no character or trade holds it.</summary>
 		private byte[] UniqueData(HttpListenerRequest request)
 		{
 			string form;
@@ -208,6 +208,12 @@ namespace GameServer
 				lock (accounts)
 				{
 					item = accounts.FindItem(uid);
+					// An item put up in a trade has left its owner's stores for the trade.
+					Accounts.Trade held = item == null ? accounts.trades.Find(t => t.items.Exists(b => b.itemUniqueNo == uid)) : null;
+					if (held != null)
+					{
+						item = held.items.Find(b => b.itemUniqueNo == uid);
+					}
 				}
 			}
 			return item == null ? null : Encoding.UTF8.GetBytes(string.Format("<item><inUniqueNo>{0}</inUniqueNo><no>{1}</no><inUpgradeCount>{2}</inUpgradeCount><element_no>{3}</element_no></item>",
