@@ -11,12 +11,12 @@ public static class UIUtility
 	}
 
 	/// <summary>
-	/// Shows the server error message box when the result is not a success and runs until it is
-	/// closed; a success ends at once.
+	/// Shows the server error message box when the result is a failure and runs until it is
+	/// closed; a success, or a result not set (a sale outside a guild passes its unset guild result), ends at once.
 	/// </summary>
 	public static IEnumerator AlertIfFailed(ServerApiResult result)
 	{
-		if (result == ServerApiResult.SUCCESS)
+		if (result == ServerApiResult.SUCCESS || result == ServerApiResult.None)
 		{
 			yield break;
 		}
