@@ -10,12 +10,25 @@ using Xunit;
 public class JobsGrowthTests : ServerFixture
 {
 	[Fact]
-	public void JobChangeReportsTheServersResult()
+	public void AJobChangedToIsUnlockedOnceForItsJobPointsAndListedInTheJobStorage()
 	{
-		ServerApiResult? result = null;
-		CommonApi.JobChangeStart((r, releaseNum) => result = r, 201);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
+		// The veteran becomes a Warrior (2) and unlocks it for its next jobs (the second job master's request): the job
+		// storage lists it; a second unlock is refused.
+		Veteran();
+		ServerApiResult? changed = null, unlocked = null, again = null;
+		CommonApi.JobChangeStart((r, releaseNum) => changed = r, 2);
+		RunUntil(() => changed != null);
+		CommonApi.LiberationJobStart(r => unlocked = r, 2);
+		RunUntil(() => unlocked != null);
+		CommonApi.LiberationJobStart(r => again = r, 2);
+		RunUntil(() => again != null);
+		JobStrageRespons.JobStrageInfo[] stored = null;
+		CommonApi.GetJobStrageList(r => stored = r);
+		RunUntil(() => stored != null);
+		Assert.Equal(ServerApiResult.Success, changed);
+		Assert.Equal(ServerApiResult.Success, unlocked);
+		Assert.NotEqual(ServerApiResult.Success, again);
+		Assert.Contains(stored, j => j.job_no == 2);
 	}
 
 	[Fact]

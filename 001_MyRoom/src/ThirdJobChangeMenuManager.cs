@@ -168,9 +168,9 @@ public class ThirdJobChangeMenuManager : MonoBehaviour {
 
 		yield return LearningBonusSkill();
 
-		CreateWindow();
-
 		CreateChangeJobList();
+
+		CreateWindow();
 
 		EffectManager.inst.StartJob3Effect ();
 	}

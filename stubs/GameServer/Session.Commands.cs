@@ -56,6 +56,8 @@ namespace GameServer
 				}
 				Accounts.Rename(named, name);
 				return Dotted(success);
+			case "char.slotopen":
+				return Dotted(((int)OpenJob(Number(args, 0))).ToString(CultureInfo.InvariantCulture));
 			case "trade.info":
 				// Offers sent today and offers answered today.
 				int sent = accounts.trades.FindAll(t => t.info.owner_player_no == me.No && t.info.request_display_no == 0).Count;

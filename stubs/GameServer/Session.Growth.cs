@@ -5,7 +5,10 @@
 // experience and no skill learned. A character made
 // with a name starting "Vet" (Vet, Vet2) is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
 // points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket, two pet coins, two skill scrolls and two pieces of furniture. A pet gacha draws the pets of the item table;
-// a reincarnation grants a bonus skill, which a skill scroll changes for another of its group.
+// a reincarnation grants a bonus skill, which a skill scroll changes for another of its group. A first job is opened
+// for its second jobs (char.slotopen) from the second job's level on, for the job points it costs; a second or third
+// job once the jobs its setting names are open and mastered (every skill of the job learned): an opened job, and a second or third job changed to, is kept in the
+// character's job storage.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,6 +77,11 @@ namespace GameServer
 		/// <summary>The shipped reincarnation bonus skills: a reincarnation grants the first; one of a group is changed for another.</summary>
 		private static readonly ReincarnationBonusSkillData bonusSkills = Table<ReincarnationBonusSkillData>("glo_ReincarnationBonusSkillData");
 
+		/// <summary>The shipped jobs, and what a second or third job needs to be opened.</summary>
+		private static readonly JobData jobs = Table<JobData>("glo_JobData");
+		private static readonly SecondFeatureSettingData jobSettings = Table<SecondFeatureSettingData>("glo_SecondFeatureSettingData");
+		private static readonly SkillItemData skillItems = Table<SkillItemData>("glo_SkillItemData");
+
 		private class Growth
 		{
 			public short statPt = 5;
@@ -87,6 +95,7 @@ namespace GameServer
 			public SkillBoostTableElement boost;
 			public int boostId;
 			public DateTime boostStart;
+			public readonly List<JobStrageRespons.JobStrageInfo> openJobs = new List<JobStrageRespons.JobStrageInfo>();
 		}
 
 		private static readonly ConditionalWeakTable<Accounts.Character, Growth> growths = new ConditionalWeakTable<Accounts.Character, Growth>();
@@ -194,6 +203,20 @@ namespace GameServer
 				// A job change forgets the skills of the job left.
 				me.info.inJobNo = (byte)((JobChangeRequest)request).job_id;
 				growth.skills.Clear();
+				if (jobs.FindByJobID(me.info.inJobNo)?.jobRank >= 2 && !growth.openJobs.Exists(j => j.job_no == me.info.inJobNo))
+				{
+					growth.openJobs.Add(new JobStrageRespons.JobStrageInfo { job_no = me.info.inJobNo });
+				}
+				break;
+			case JobStrageRespons stored:
+				// A job is mastered once every skill of it is learned.
+				growth.openJobs.ForEach(j => j.is_skill_complete = Mastered(growth, j.job_no));
+				stored.jobStrageInfo = stored.infoS = growth.openJobs.ToArray();
+				break;
+			case ReinCarnationLearningBonusSkillResponsePacket bonusLearned:
+				// No job master bonus skill is waiting to be learned.
+				bonusLearned.result = ServerApiResult.Error;
+				bonusLearned.learningSkillItemNoS = new int[0];
 				break;
 			case ItemExchangeExecResponsePacket exchanged:
 				ItemExchangeLineupElement offer = exchangeLineup.Find(((ItemExchangeExecRequestPacket)request).item_exchagne_id);
@@ -393,6 +416,32 @@ namespace GameServer
 				TakeItems(Bag(me), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
 				break;
 			}
+		}
+
+		/// <summary>Opens the job (char.slotopen): the first job held, at the second job's level, for its job points; a second
+		/// or third job at its setting's level once the jobs the setting names are open and mastered. Error when it is open or may not be.</summary>
+		private ServerApiResult OpenJob(int jobNo)
+		{
+			Accounts.Character me = Me;
+			Growth growth = GrowthOf(me);
+			JobElement job = jobs.FindByJobID(jobNo);
+			SecondFeatureSettingElement setting = jobSettings.find(jobNo);
+			int cost = int.Parse(constants.Find(GameConstants.SECOND_JOBCHANGE_NEED_JEXP).value[0]);
+			bool opens = job != null && !growth.openJobs.Exists(j => j.job_no == jobNo) && (job.jobRank == 1
+				? me.info.inJobNo == jobNo && me.info.inLv >= int.Parse(constants.Find(GameConstants.SECOND_JOBCHANGE_LEVEL).value[0]) && growth.jobExp >= cost
+				: setting != null && me.info.inLv >= setting.unlockLevel && setting.needMasterJobIDList.TrueForAll(n => growth.openJobs.Exists(j => j.job_no == n) && Mastered(growth, n)));
+			if (opens)
+			{
+				growth.jobExp -= job.jobRank == 1 ? cost : 0;
+				growth.openJobs.Add(new JobStrageRespons.JobStrageInfo { job_no = jobNo });
+			}
+			return opens ? ServerApiResult.Success : ServerApiResult.Error;
+		}
+
+		/// <summary>Whether the character has learned every skill of the job.</summary>
+		private static bool Mastered(Growth growth, int jobNo)
+		{
+			return Array.TrueForAll(skillItems.elements, k => k.jobNo != jobNo || growth.skills.Contains(k.skill_item_no));
 		}
 
 		/// <summary>The character's last skill boost: its setting and start (Unix seconds); none when it is over.</summary>

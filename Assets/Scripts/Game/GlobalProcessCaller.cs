@@ -57,6 +57,10 @@ public enum FuncType
 	GuildFishing = 39,
 	GuildMining = 40,
 	GuildFelling = 41,
+	/// <summary>Second job master: unlocks the first job for its second jobs, then lists them (the NPC's texts by number).</summary>
+	SecondJobChange = 42,
+	/// <summary>Third job master: the second job's third jobs, from the third job's level on.</summary>
+	ThirdJobChange = 43,
 }
 
 /// <summary>
@@ -152,6 +156,16 @@ public static class GlobalProcessCaller
 			break;
 		case FuncType.JobChange:
 			yield return WaitClose(JobWindowManager.Create(npc));
+			break;
+		case FuncType.SecondJobChange:
+			SecondJobChangeMenuManager second = CreateClient<SecondJobChangeMenuManager>();
+			second.NPCNo = npc.npcNo;
+			yield return WaitClose(second);
+			break;
+		case FuncType.ThirdJobChange:
+			ThirdJobChangeMenuManager third = ThirdJobChangeMenuManager.Create();
+			third.NPCNo = npc.npcNo;
+			yield return WaitClose(third);
 			break;
 		case FuncType.Reincarnation:
 			yield return WaitClose(ReincarnationManager.Create());
