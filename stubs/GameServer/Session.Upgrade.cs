@@ -7,6 +7,8 @@
 // element granted takes the element item and gives the piece its element (the item's number, as the piece keeps it).
 // The kit also holds an iron sword and a chain mail, each with its slot open (a piece comes with glo_ItemData's
 // slot_cap open), and three power jewels: a jewel set in a piece goes into its slot's list; refused when the piece has no open slot left.
+// A steel sword's second slot comes sealed: a slot chisel (two in the kit) opens it, refused when the piece has none sealed;
+// jewel pliers take a jewel out of a piece's slot, back to the bag.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -20,6 +22,7 @@ namespace GameServer
 		private const int arousalLevel = 55;
 		private const int bronzeHelm = 1101, absorbStone = 2101, arousalOrb = 2102, fireCrystal = 2105, waterCrystal = 2106;
 		private const int ironSword = 1003, chainMail = 1005, powerJewel = 2107;
+		private const int steelSword = 1007, slotChisel = 2108, jewelPliers = 2109;
 
 		/// <summary>The shipped type enhances.</summary>
 		private static readonly ItemTypeEnhanceData typeEnhances = Table<ItemTypeEnhanceData>("glo_ItemTypeEnhance");
@@ -67,6 +70,13 @@ namespace GameServer
 					accounts.Give(kit, powerJewel, 3);
 					accounts.Give(kit, ironSword, 1);
 					accounts.Give(kit, chainMail, 1);
+					accounts.Give(kit, steelSword, 1);
+					int sealedAt = kit.FindIndex(b => b.itemNo == steelSword);
+					Bag sealedSword = kit[sealedAt];
+					sealedSword.slot_cnt = 1;
+					kit[sealedAt] = sealedSword;
+					accounts.Give(kit, slotChisel, 2);
+					accounts.Give(kit, jewelPliers, 1);
 				}
 				break;
 			case WeaponElementAddResponse granted:
@@ -87,15 +97,43 @@ namespace GameServer
 				WeaponSlotInstallingRequest install = (WeaponSlotInstallingRequest)request;
 				List<Bag> store = Bag(Me);
 				int into = store.FindIndex(b => b.itemUniqueNo == install.itemId);
-				bool set = into >= 0 && install.value1 > 0 && store[into].slot_item_no.Length < store[into].slot_cnt && TakeItems(store, install.value1, 1);
+				// A jewel set (value1), or one taken out (value2) with a tool (value3), which goes back to the bag.
+				bool set = into >= 0 && (install.value1 > 0 ? store[into].slot_item_no.Length < store[into].slot_cnt && TakeItems(store, install.value1, 1)
+					: Array.IndexOf(store[into].slot_item_no, install.value2) >= 0 && TakeItems(store, install.value3, 1));
 				if (set)
 				{
 					into = store.FindIndex(b => b.itemUniqueNo == install.itemId);
 					Bag slotted = store[into];
-					slotted.slot_item_no = new List<int>(slotted.slot_item_no) { install.value1 }.ToArray();
+					List<int> jewels = new List<int>(slotted.slot_item_no);
+					if (install.value1 > 0)
+					{
+						jewels.Add(install.value1);
+					}
+					else
+					{
+						jewels.Remove(install.value2);
+						accounts.Give(store, install.value2, 1);
+						into = store.FindIndex(b => b.itemUniqueNo == install.itemId);
+					}
+					slotted.slot_item_no = jewels.ToArray();
 					store[into] = slotted;
 				}
 				installed.result = set ? ServerApiResult.OK : ServerApiResult.ERROR;
+				break;
+			case WeaponSlotLockReleaseResponse released:
+				// A sealed slot of the piece opened with the tool (value).
+				WeaponSlotLockReleaseRequest release = (WeaponSlotLockReleaseRequest)request;
+				List<Bag> owned = Bag(Me);
+				int sealedPiece = owned.FindIndex(b => b.itemUniqueNo == release.itemId);
+				bool opened = sealedPiece >= 0 && owned[sealedPiece].slot_cnt < owned[sealedPiece].slot_cap && TakeItems(owned, release.value, 1);
+				if (opened)
+				{
+					sealedPiece = owned.FindIndex(b => b.itemUniqueNo == release.itemId);
+					Bag unsealed = owned[sealedPiece];
+					unsealed.slot_cnt++;
+					owned[sealedPiece] = unsealed;
+				}
+				released.result = opened ? ServerApiResult.OK : ServerApiResult.ERROR;
 				break;
 			case ItemTypeEnhancesResponse enhanced:
 				ItemTypeEnhancesRequestPacket ask = (ItemTypeEnhancesRequestPacket)request;

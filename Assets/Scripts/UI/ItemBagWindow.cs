@@ -309,7 +309,7 @@ public class ItemBagWindow : UiPanelControl
 			case ItemDetailWindow.ItemDetailWindowMode.SlotDetachItem:
 				return bag.slot_item_no != null && Array.Exists(bag.slot_item_no, no => no > 0);
 			case ItemDetailWindow.ItemDetailWindowMode.SlotUnLockItem:
-				return bag.slot_cap < element.slot_cap;
+				return bag.slot_cnt < bag.slot_cap;
 		}
 		return false;
 	}
