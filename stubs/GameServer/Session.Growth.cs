@@ -8,7 +8,7 @@
 // a reincarnation grants a bonus skill, which a skill scroll changes for another of its group. A first job is opened
 // for its second jobs (char.slotopen) from the second job's level on, for the job points it costs; a second or third
 // job once the jobs its setting names are open and mastered (every skill of the job learned): an opened job, and a second or third job changed to, is kept in the
-// character's job storage.
+// character's job storage. A character's status carries the weight of its bag's items, of 1000 it may carry.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +27,9 @@ namespace GameServer
 		/// <summary>The quest a reincarnation needs cleared and its cost item (glo_ReincarnationTriggerData, REINCARNATION_COST_ITEM_NO).</summary>
 		private const int reincarnationQuest = 3;
 		private const int reincarnationItem = 2006;
+
+		/// <summary>The most weight a character's bag carries.</summary>
+		private const int carryLimit = 1000;
 
 		/// <summary>The prepared veteran's barter medals (the item exchange's cost item).</summary>
 		private const int barterMedal = 2009;
@@ -134,6 +137,9 @@ namespace GameServer
 				break;
 			case ChrStatResponsePacket stat:
 				Describe(me, growth, stat);
+				// The weight the bag's items make, of the most a character carries.
+				stat.inMaxWeight = carryLimit;
+				stat.inNowWeight = Bag(me).Sum(b => (accounts.items.find(b.itemNo)?.weight ?? 0) * b.itemCount);
 				break;
 			case ChrStatCalcResponsePacket calc:
 				// The status the asked points would make, from the base as it is (nothing is spent).

@@ -112,7 +112,8 @@ public class InventoryListResponsePacket : ResponsePacket
 		this.anUniqueItems = anUniqueItems;
 		// The lists that walk the bag read its count of items.
 		this.inBagItemCount = anUniqueItems != null ? anUniqueItems.Length : 0;
-		this.max = max;
+		// The bag's size, which the lists read as its count of frames.
+		this.max = this.inBagFrameCount = max;
 		this.boosterCarryingLimit = boosterCarryingLimit;
 		this.bgm = bgm;
 		this.voice = voice;
