@@ -7,7 +7,7 @@
 // element granted takes the element item and gives the piece its element (the item's number, as the piece keeps it).
 // The kit also holds an iron sword and a chain mail, each with its slot open (a piece comes with glo_ItemData's
 // slot_cap open), and three power jewels: a jewel set in a piece goes into its slot's list; refused when the piece has no open slot left.
-// A steel sword's second slot comes sealed: a slot chisel (two in the kit) opens it, refused when the piece has none sealed;
+// A steel sword's slot comes sealed: a slot chisel (two in the kit) opens it, refused when the piece has none sealed;
 // jewel pliers take a jewel out of a piece's slot, back to the bag.
 using System;
 using System.Collections.Generic;
@@ -73,7 +73,7 @@ namespace GameServer
 					accounts.Give(kit, steelSword, 1);
 					int sealedAt = kit.FindIndex(b => b.itemNo == steelSword);
 					Bag sealedSword = kit[sealedAt];
-					sealedSword.slot_cnt = 1;
+					sealedSword.slot_cnt = 0;
 					kit[sealedAt] = sealedSword;
 					accounts.Give(kit, slotChisel, 2);
 					accounts.Give(kit, jewelPliers, 1);
