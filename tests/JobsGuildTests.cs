@@ -84,7 +84,7 @@ public class JobsGuildTests : ServerFixture
 	}
 
 	[Fact]
-	public void TheRentedFarmIsEnteredAndAPlotSownOnceHoldsItsSeed()
+	public void TheRentedFarmIsEnteredAndAPlotSownOnceGivesItsCropWhenRipe()
 	{
 		ServerApiResult? made = null;
 		CommonApi.MakeGuildStart(r => made = r, "Farmers", 100);
@@ -116,11 +116,31 @@ public class JobsGuildTests : ServerFixture
 		GuildRoomFarmSingleGetResponsePacket plot = null;
 		CommonApi.GuildRoomFarmSingleGet(r => plot = r, 2, (int)Farm_Kind.Farm, 0);
 		RunUntil(() => plot != null);
+		// HarvestManager: the plot's crop (refused until ripe, the seed row's time), taken into the bag, then the plot cleared.
+		GuildRoomFarmHarvestResponsePacket early = null, crop = null;
+		CommonApi.GuildRoomFarmPlantHarvest(r => early = r, 2, (int)Farm_Kind.Farm, 0);
+		RunUntil(() => early != null);
+		System.Threading.Thread.Sleep(plot.info.time_left * 1000);
+		CommonApi.GuildRoomFarmPlantHarvest(r => crop = r, 2, (int)Farm_Kind.Farm, 0);
+		RunUntil(() => crop != null);
+		ServerApiResult? gained = null, cleared = null;
+		CommonApi.GuildRoomFarmPlantHarvestGain(r => gained = r, 2, (int)Farm_Kind.Farm, 0, 0, true, true, 3);
+		RunUntil(() => gained != null);
+		CommonApi.GuildRoomFarmHarvestClear(r => cleared = r, 2, (int)Farm_Kind.Farm, 0);
+		RunUntil(() => cleared != null);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
 		Assert.Equal(ServerApiResult.Success, rented);
 		Assert.NotEqual(0, room);
 		Assert.Equal(2, section.section_count_field);
 		Assert.Equal(new ServerApiResult?[] { ServerApiResult.Success, ServerApiResult.Error }, sown);
 		Assert.Equal(3001, plot.info.seed_item_id);
+		Assert.Equal(ServerApiResult.Error, early.result);
+		GuildRoomHarvestInfo wheat = Assert.Single(crop.harvest_info);
+		Assert.Equal((3002, 3), (wheat.item_id, wheat.item_count));
+		Assert.Equal(3, Array.Find(bag.inBag, b => b.itemNo == 3002).itemCount);
+		Assert.Equal(ServerApiResult.Success, cleared);
 	}
 
 	[Fact]

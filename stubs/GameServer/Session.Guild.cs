@@ -7,7 +7,9 @@
 // the guild's next level, which asks for the skills its row of the rank-up table names, and the guild room its
 // leader founds at the rank and for the points the constants ask (all members are told it opened), with one section
 // the leader rents a facility into for the days asked, paying its cost a day from the guild's points (the GP the client
-// shows); a rented farm's room (one a guild, on the farm's map), which members enter, and the seeds sown on its plots.
+// shows); a rented farm's room (one a guild, on the farm's map), which members enter, and the seeds sown on its plots,
+// ripe after the time of the seed's row, whose crop (the row's stand-in columns) members take into the bag before the
+// plot is cleared.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -29,9 +31,11 @@ namespace GameServer
 		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuildRoomRentalInfoResponsePacket.InfoData>> sections = new ConditionalWeakTable<Accounts.Guild, List<GuildRoomRentalInfoResponsePacket.InfoData>>();
 		private static readonly GuildRoomFacilityData facilityRows = Table<GuildRoomFacilityData>("glo_GuildRoom_Furniture_CategoryData");
 		private static readonly GuildRoomFarmLevelUpData farmLevels = Table<GuildRoomFarmLevelUpData>("glo_GuildRoom_VallyCulture_LvUpData");
-		private static readonly GuildRoomSeedItemData seedRows = Table<GuildRoomSeedItemData>("glo_GuildRoom_SeedItem");
+		private static readonly CropData seedRows = Table<CropData>("glo_GuildRoom_SeedItem");
 		/// <summary>The plots sown on each guild's farm.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuildRoomFacilityInfo>> plots = new ConditionalWeakTable<Accounts.Guild, List<GuildRoomFacilityInfo>>();
+		/// <summary>When each sown plot is ripe and how much of its crop is left to take.</summary>
+		private static readonly ConditionalWeakTable<GuildRoomFacilityInfo, Growing> growing = new ConditionalWeakTable<GuildRoomFacilityInfo, Growing>();
 		/// <summary>The map of a guild's farm room (glo_FieldData).</summary>
 		private const int farmMap = 600;
 		// The GuildInfo level of each GuildSkillElement.SkillKind, as GuildSkillMenu reads them.
@@ -306,11 +310,11 @@ namespace GameServer
 				Me.roomUid = entered.TimeStamp = accounts.rooms[room].room_uid;
 				GuildRoomFarmLevelUpElement counts = farmLevels.FindInExp(farm.level_up_table, rented.exp);
 				entered.Section = new GuildRoomSectionInfo { section_count_field = counts.section_count_field, section_count_fish = counts.section_count_fish, section_count_mine = counts.section_count_mine, section_count_tree = counts.section_count_tree };
-				entered.DecorationList = plots.GetOrCreateValue(guild).ToArray();
+				entered.DecorationList = plots.GetOrCreateValue(guild).ConvertAll(f => { f.time_left = Left(f); return f; }).ToArray();
 				break;
 			case GuildRoomFarmPlantSeedRequestPacket plant:
 				// A seed bought for its price (no item given) or one from the bag, on an empty plot of the guild's farm.
-				GuildRoomSeedItemElement seed = seedRows.find(plant.item_id);
+				CropElement seed = seedRows.find(plant.item_id);
 				List<GuildRoomFacilityInfo> sown = guild != null ? plots.GetOrCreateValue(guild) : null;
 				InventoryListResponsePacket.Bag used;
 				if (seed == null || sown == null || sown.Exists(f => f.farm_kind == (int)plant.farm_kind && f.farm_index == plant.farm_index)
@@ -320,16 +324,52 @@ namespace GameServer
 					break;
 				}
 				me.money -= plant.item_unique_id == 0 ? seed.cost : 0;
-				sown.Add(new GuildRoomFacilityInfo { farm_kind = (int)plant.farm_kind, farm_index = plant.farm_index, seed_item_id = seed.id, time_left = (int)seed.harvest_time.TotalSeconds });
+				GuildRoomFacilityInfo seeded = new GuildRoomFacilityInfo { farm_kind = (int)plant.farm_kind, farm_index = plant.farm_index, seed_item_id = seed.id };
+				sown.Add(seeded);
+				growing.Add(seeded, new Growing { ripe = DateTime.Now + seed.harvest_time, left = seed.crop_count });
 				break;
 			case GuildRoomFarmSingleGetRequestPacket one:
-				GuildRoomFacilityInfo plot = guild != null ? plots.GetOrCreateValue(guild).Find(f => f.farm_kind == (int)one.farm_kind && f.farm_index == one.farm_index) : null;
-				if (plot == null || !(reply is GuildRoomFarmSingleGetResponsePacket got))
+				// A plot not sown (or cleared) is empty: seed 0.
+				GuildRoomFacilityInfo plot = Plot(guild, one.farm_kind, one.farm_index);
+				if (guild == null || !(reply is GuildRoomFarmSingleGetResponsePacket got))
 				{
 					SetResult(reply, ServerApiResult.Error);
 					break;
 				}
-				got.info = new GuildRoomFarmSingleGetResponsePacket.InfoData { seed_item_id = plot.seed_item_id, time_left = plot.time_left, harvest_flg = plot.harvest_flg, bonus_value = plot.bonus_value };
+				got.info = plot == null ? new GuildRoomFarmSingleGetResponsePacket.InfoData() : new GuildRoomFarmSingleGetResponsePacket.InfoData { seed_item_id = plot.seed_item_id, time_left = Left(plot), harvest_flg = plot.harvest_flg, bonus_value = plot.bonus_value };
+				break;
+			case GuildRoomFarmHarvestRequestPacket harvest:
+				// A ripe plot's crop that is left.
+				GuildRoomFacilityInfo grown = Plot(guild, harvest.farm_kind, harvest.farm_index);
+				if (grown == null || Left(grown) > 0 || !(reply is GuildRoomFarmHarvestResponsePacket crop))
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				int left = growing.GetOrCreateValue(grown).left;
+				crop.harvest_info = left > 0 ? new[] { new GuildRoomHarvestInfo { item_id = seedRows.find(grown.seed_item_id).crop_item, item_count = left } } : new GuildRoomHarvestInfo[0];
+				break;
+			case GuildRoomFarmHarvestGainRequestPacket gain:
+				// Some of a ripe plot's crop into the bag.
+				GuildRoomFacilityInfo taking = Plot(guild, gain.farm_kind, gain.farm_index);
+				Growing crops = taking != null && Left(taking) == 0 ? growing.GetOrCreateValue(taking) : null;
+				if (crops == null || gain.gain_count <= 0 || gain.gain_count > crops.left)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				crops.left -= gain.gain_count;
+				accounts.Give(Bag(me), seedRows.find(taking.seed_item_id).crop_item, gain.gain_count);
+				break;
+			case GuildRoomFarmHarvestClearRequestPacket clear:
+				// The plot is empty again (its crop left untaken is lost).
+				GuildRoomFacilityInfo cleared = Plot(guild, clear.farm_kind, clear.farm_index);
+				if (cleared == null || Left(cleared) > 0)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				plots.GetOrCreateValue(guild).Remove(cleared);
 				break;
 			case GuildInfoSetRequest set:
 				if (guild == null)
@@ -385,6 +425,35 @@ namespace GameServer
 			{
 				member.session?.Send(new CommandPacket { command = "3232119153", all_args = ((int)ServerApiResult.ACCESS_DENIED).ToString() });
 			}
+		}
+
+		/// <summary>The guild's sown plot of the kind and index (null: none).</summary>
+		private static GuildRoomFacilityInfo Plot(Accounts.Guild guild, StandGwFacilityFarmKind kind, int index)
+		{
+			return guild != null ? plots.GetOrCreateValue(guild).Find(f => f.farm_kind == (int)kind && f.farm_index == index) : null;
+		}
+
+		/// <summary>The seconds until the plot is ripe (0: ripe).</summary>
+		private static int Left(GuildRoomFacilityInfo plot)
+		{
+			return Math.Max(0, (int)Math.Ceiling((growing.GetOrCreateValue(plot).ripe - DateTime.Now).TotalSeconds));
+		}
+
+		private class Growing
+		{
+			public DateTime ripe;
+			public int left;
+		}
+
+		/// <summary>The seed rows with the crop each gives (the stand-in's columns of the seed table).</summary>
+		private class CropElement : GuildRoomSeedItemElement
+		{
+			public int crop_item;
+			public int crop_count;
+		}
+
+		private class CropData : MasterTable<CropData, CropElement>
+		{
 		}
 
 		private static List<GuildRoomRentalInfoResponsePacket.InfoData> Sections(Accounts.Guild guild)

@@ -443,7 +443,7 @@ public static class MasterReader
 		}
 	}
 
-	/// <summary>Converts a column value to a field type (numbers, enums, bool, text, arrays, lists, a Vector3 from x|y|z, a rotation from its angles x|y|z, a time from its text; a blank time is none).</summary>
+	/// <summary>Converts a column value to a field type (numbers, enums, bool, text, arrays, lists, a Vector3 from x|y|z, a rotation from its angles x|y|z, a time or a span from its text; a blank time is none).</summary>
 	public static object Convert(object value, Type type)
 	{
 		if (value == null || type.IsInstanceOfType(value))
@@ -471,6 +471,10 @@ public static class MasterReader
 		if (value is string && type == typeof(DateTime))
 		{
 			return ((string)value).Length == 0 ? default(DateTime) : DateTime.Parse((string)value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+		if (value is string && type == typeof(TimeSpan))
+		{
+			return ((string)value).Length == 0 ? default(TimeSpan) : TimeSpan.Parse((string)value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		if (array != null)
 		{
