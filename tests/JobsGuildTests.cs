@@ -131,6 +131,10 @@ public class JobsGuildTests : ServerFixture
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
 		RunUntil(() => bag != null);
+		// MiningManager: an ore vein not yet worked stands grown (its seed row's crop).
+		GuildRoomFarmHarvestResponsePacket ore = null;
+		CommonApi.GuildRoomFarmPlantHarvest(r => ore = r, 2, (int)Farm_Kind.Mine, 0);
+		RunUntil(() => ore != null);
 		Assert.Equal(ServerApiResult.Success, rented);
 		Assert.NotEqual(0, room);
 		Assert.Equal(2, section.section_count_field);
@@ -141,6 +145,7 @@ public class JobsGuildTests : ServerFixture
 		Assert.Equal((3002, 3), (wheat.item_id, wheat.item_count));
 		Assert.Equal(3, Array.Find(bag.inBag, b => b.itemNo == 3002).itemCount);
 		Assert.Equal(ServerApiResult.Success, cleared);
+		Assert.Equal(2022, Assert.Single(ore.harvest_info).item_id);
 	}
 
 	[Fact]

@@ -9,7 +9,7 @@
 // the leader rents a facility into for the days asked, paying its cost a day from the guild's points (the GP the client
 // shows); a rented farm's room (one a guild, on the farm's map), which members enter, and the seeds sown on its plots,
 // ripe after the time of the seed's row, whose crop (the row's stand-in columns) members take into the bag before the
-// plot is cleared.
+// plot is cleared; an ore vein or a tree (the first seed row of its kind) stands grown until worked, then grows again.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -362,14 +362,27 @@ namespace GameServer
 				accounts.Give(Bag(me), seedRows.find(taking.seed_item_id).crop_item, gain.gain_count);
 				break;
 			case GuildRoomFarmHarvestClearRequestPacket clear:
-				// The plot is empty again (its crop left untaken is lost).
+				// The plot is empty again (its crop left untaken is lost); a vein or a tree grows again.
 				GuildRoomFacilityInfo cleared = Plot(guild, clear.farm_kind, clear.farm_index);
 				if (cleared == null || Left(cleared) > 0)
 				{
 					SetResult(reply, ServerApiResult.Error);
-					break;
 				}
-				plots.GetOrCreateValue(guild).Remove(cleared);
+				else if (Standing(clear.farm_kind) != null)
+				{
+					growing.AddOrUpdate(cleared, new Growing { ripe = DateTime.Now + seedRows.find(cleared.seed_item_id).harvest_time, left = seedRows.find(cleared.seed_item_id).crop_count });
+				}
+				else
+				{
+					plots.GetOrCreateValue(guild).Remove(cleared);
+				}
+				break;
+			case GuildRoomMaterialInfoRequestPacket _:
+				// The room keeps no materials.
+				if (reply is GuildRoomMaterialInfoResponsePacket materials)
+				{
+					materials.item_array = new GuildRoomMaterialInfo[0];
+				}
 				break;
 			case GuildInfoSetRequest set:
 				if (guild == null)
@@ -427,10 +440,24 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The guild's sown plot of the kind and index (null: none).</summary>
+		/// <summary>The guild's sown plot of the kind and index (null: none); a vein or a tree not yet worked stands grown.</summary>
 		private static GuildRoomFacilityInfo Plot(Accounts.Guild guild, StandGwFacilityFarmKind kind, int index)
 		{
-			return guild != null ? plots.GetOrCreateValue(guild).Find(f => f.farm_kind == (int)kind && f.farm_index == index) : null;
+			List<GuildRoomFacilityInfo> sown = guild != null ? plots.GetOrCreateValue(guild) : null;
+			GuildRoomFacilityInfo plot = sown != null ? sown.Find(f => f.farm_kind == (int)kind && f.farm_index == index) : null;
+			CropElement standing = Standing(kind);
+			if (plot == null && sown != null && standing != null)
+			{
+				sown.Add(plot = new GuildRoomFacilityInfo { farm_kind = (int)kind, farm_index = index, seed_item_id = standing.id });
+				growing.Add(plot, new Growing { ripe = DateTime.Now, left = standing.crop_count });
+			}
+			return plot;
+		}
+
+		/// <summary>What a mine's or a tree's plots grow (the first seed row of the kind, as the client finds it); null for other kinds.</summary>
+		private static CropElement Standing(StandGwFacilityFarmKind kind)
+		{
+			return (int)kind == (int)Farm_Kind.Mine || (int)kind == (int)Farm_Kind.Tree ? Array.Find(seedRows.elements ?? new CropElement[0], e => e.farm_kind == (int)kind) : null;
 		}
 
 		/// <summary>The seconds until the plot is ripe (0: ripe).</summary>

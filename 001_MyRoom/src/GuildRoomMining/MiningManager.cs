@@ -111,19 +111,18 @@ namespace GuildRoomMining
                 }
             });
 
+            // The connect counter is raised only around the status refresh and lowered once it
+            // finishes. The status (its stone_max and wood_max) is read before both materials are
+            // handled: a new status manager holds none.
+            ConnectCounter.GetInstance().PlusCount();
+            yield return m_housing_status_manager.UpdateHousingStatus(() => { });
+            ConnectCounter.GetInstance().MinusCount();
+
             // 拡張素材を採取する
             yield return m_harvest_manager.behaviour.StartCoroutine(AcceptGuildRoomMaterialTask(m_stone_id, stone_amount, m_housing_status_manager.status.stone_max));
             // Stone is handled completely before wood starts, since each call waits for the
             // previous coroutine to finish.
             yield return m_harvest_manager.behaviour.StartCoroutine(AcceptGuildRoomMaterialTask(m_wood_id, wood_amount, m_housing_status_manager.status.wood_max));
-
-            // The connect counter is raised only around the status refresh and lowered once it
-            // finishes.
-            ConnectCounter.GetInstance().PlusCount();
-            // The status is refreshed after both materials are handled, so stone_max and wood_max
-            // above were read before any change.
-            yield return m_housing_status_manager.UpdateHousingStatus(() => { });
-            ConnectCounter.GetInstance().MinusCount();
 
             dst();
 
