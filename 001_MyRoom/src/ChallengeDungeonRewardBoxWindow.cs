@@ -21,7 +21,7 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
     private List<ChallengeDungeonRewardBoxItemBar> m_BarList; // 匯村拝
 
     private readonly Color32 OFF_BUTTON_COLOR = new Color32(81, 81, 81, 255); // 附船危⇔
-    private readonly string SELECT_METHOD_NAME = "infobarCallBack"; // 朔玩函方束
+    private readonly string SELECT_METHOD_NAME = "SelectExec"; // 朔玩函方束
     private readonly Vector3 DEFAULT_PANEL_POS = new Vector3(-15, 0, -1); // 曳匯鷹兆昶
     private readonly Vector4 DEFAULT_PANEL_CLIPRANGE = new Vector4(0, 0, 480, 400); // 曳匯鷹緩田
     private readonly int MAX_BAR_COUNT = 10; // 曳莫戚屎五窒径瞳
