@@ -89,12 +89,13 @@ public class JobsEventTests : ServerFixture
 	}
 
 	[Fact]
-	public void UserRaidAcceptHandsOverTheServersReply()
+	public void UserRaidAcceptOfNoCalledRaidIsNotJoined()
 	{
+		// No raid item called raid 77: UserRaidPortalExec counts only USER_RAID_SUCCESS as joined.
 		UserRaidAcceptResponsePacket reply = null;
 		CommonApi.UserRaidAcceptStart(r => reply = r, 77);
 		RunUntil(() => reply != null);
-		Assert.Equal(ServerApiResult.Success, reply.result);
+		Assert.NotEqual(ServerApiResult.USER_RAID_SUCCESS, reply.result);
 	}
 
 	[Fact]

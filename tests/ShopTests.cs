@@ -97,7 +97,7 @@ public class ShopTests : ServerFixture
 			listed.Add(bar.m_ItemNo);
 		}
 		// Merchant Tom's shop 1 in glo_NpcShopData.
-		Assert.Equal(new[] { 2001, 2002, 2025, 2026, 2601, 2003, 2103, 2104 }, listed);
+		Assert.Equal(new[] { 2001, 2002, 2025, 2026, 2601, 2003, 2103, 2104, 2110 }, listed);
 
 		// The first item is chosen as the list opens: buy one of it and agree to the price.
 		Click(Await<ShopBuyCountInputWindow>(), "btn_Yes");

@@ -190,7 +190,7 @@ public partial class PlayerController : FieldPlayerController
                         UserRaidUtil.UserRaidPortalExec(
                             (res) =>
                             {
-                                SceneManager.invalidGamePlay = true;
+                                SceneManager.invalidGamePlay = res;
                                 DoIdling();
                             }, portalCtrl.UserRaidUID));
                     break;

@@ -222,6 +222,7 @@ namespace GameServer
 				return mob;
 			}
 			AnswerBuffItem(request);
+			AnswerRaidItem(request);
 			AnswerItems(request, reply);
 			AnswerFurniture(request, reply);
 			AnswerGrowth(request, reply);

@@ -4,8 +4,11 @@
 // Field events run in the fields the setting GAME_SERVER_EVENTS names ("Event201509=300 AsfGuildBattle=300
 // NicoTeam=300"; none by default): a character entering one is told of its event. A field named MyTower is a floor of
 // the character's tower: where it first stands there the floor's portal appears; its answer takes it up a floor (the
-// same field again) or out to the town.
+// same field again) or out to the town. A raid item used where a raid may start (its field's userraid_start) calls a
+// raid on the Old Mine's golem: its portal appears a few steps off the character (the second raid's twice as far); who enters it is told of the
+// raid (30 minutes long) and, accepting it while it runs, is sent to the mine.
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace GameServer
@@ -20,9 +23,56 @@ namespace GameServer
 			return Array.IndexOf(events.Split(' ', StringSplitOptions.RemoveEmptyEntries), name + "=" + field) >= 0;
 		}
 
-		/// <summary>What a field entry says of the field's events.</summary>
+		/// <summary>The raids called: each one's reception index and start.</summary>
+		private static readonly Dictionary<int, KeyValuePair<int, DateTime>> raids = new Dictionary<int, KeyValuePair<int, DateTime>>();
+		/// <summary>A raid's field and boss (the Old Mine's golem), its length, and the command that puts up its portal.</summary>
+		private const int raidField = 300, raidBoss = 9003, raidMinutes = 30;
+		private const string raidPortalCommand = "3997339197";
+		private static readonly FieldData fields = Table<FieldData>("glo_FieldData");
+		/// <summary>Where the character last stood.</summary>
+		private UnityEngine.Vector3 standing;
+
+		/// <summary>Before the bag answers a use (which takes the item): a raid item calls a raid where one may start.</summary>
+		private void AnswerRaidItem(object request)
+		{
+			InventoryUseRequestPacket use = request as InventoryUseRequestPacket;
+			int at = use != null ? Bag(Me).FindIndex(b => b.itemUniqueNo == use.itemUniqueNo) : -1;
+			FieldElement field = fields.find(Me.info.inFieldNo ?? 0);
+			if (at < 0 || !accounts.items.find(Bag(Me)[at].itemNo).isUserRaidStart || field == null || field.userraid_start == 0)
+			{
+				return;
+			}
+			int uid = (int)accounts.NextSerial();
+			lock (raids)
+			{
+				raids[uid] = new KeyValuePair<int, DateTime>(raids.Count + 1, DateTime.UtcNow);
+				// The portal's field, its raid, reception index and raid data id (glo_UserRaidData), as the client reads them.
+				Send(new CommandPacket { command = raidPortalCommand, all_args = string.Join(" ", standing.x + 2 * raids.Count, standing.y, standing.z + 3 * raids.Count, raidField, uid, raids.Count, 1) });
+			}
+		}
+
+		/// <summary>What a field entry says of the field's events; a raid's details and its acceptance.</summary>
 		private void AnswerEvents(object request, object reply)
 		{
+			KeyValuePair<int, DateTime> raid = default(KeyValuePair<int, DateTime>);
+			bool running = (request is UserRaidInfoRequestPacket || request is UserRaidAcceptRequestPacket) && raids.TryGetValue(request is UserRaidInfoRequestPacket info ? info.value : ((UserRaidAcceptRequestPacket)request).value, out raid)
+				&& DateTime.UtcNow < raid.Value.AddMinutes(raidMinutes);
+			if (reply is UserRaidInfoResponsePacket details && running)
+			{
+				details.bossMobNo = raidBoss;
+				details.receptionIndex = raid.Key;
+				details.restHpRate = 1f;
+				details.restTime = raid.Value.AddMinutes(raidMinutes) - DateTime.UtcNow;
+			}
+			if (reply is UserRaidAcceptResponsePacket accept)
+			{
+				accept.result = running ? ServerApiResult.USER_RAID_SUCCESS : ServerApiResult.Failure;
+				if (running)
+				{
+					Me.destination = raidField;
+					Task.Delay(500).ContinueWith(_ => Send(new MobfieldChangeResponsePacket { mapNo = raidField }));
+				}
+			}
 			if (reply is MobfieldInResponse mapIn)
 			{
 				mapIn.ExistEvent201509 = EventIn("Event201509", mapIn.inFieldNumber);
@@ -40,6 +90,10 @@ namespace GameServer
 		private void EventPushes(object request)
 		{
 			Accounts.Character me = Me;
+			if (request is PostPositionRequestPacket moved)
+			{
+				standing = moved.position;
+			}
 			switch (request)
 			{
 			case MainTowerTransportRequestPacket transport:
