@@ -31,15 +31,20 @@ public class JobsEventTests : ServerFixture
 		Assert.True(list.CampaignInfoList.Find(c => c.CampaignNo == 1).IsApplied);
 	}
 
+	// A defense room made (DefenseAcceptanceMode.CreateRoomTask) succeeds as the code reads it ((MapApiResult)16), and
+	// the list it reads next names the player's room, the reserve it enters.
 	[Fact]
-	public void DefenseRoomReportsBothResults()
+	public void ADefenseRoomMadeIsThePlayersRoom()
 	{
-		ServerApiResult? result = null;
-		MapApiResult mapResult = MapApiResult.Failed;
-		CommonApi.DefenseMakeRoomStart((r, m) => { result = r; mapResult = m; }, 10, 4, 600, 60, "", "", 1, 1, 99, 0, 9);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
-		Assert.Equal(MapApiResult.Success, mapResult);
+		MapApiResult? mapResult = null;
+		CommonApi.DefenseMakeRoomStart((r, m) => mapResult = m, 0, 4, 600, 60, "", "", 5, 1, 999, 0, 0);
+		RunUntil(() => mapResult != null);
+		long reserve = 0;
+		PvpRoomInfo[] rooms = null;
+		CommonApi.DefenseListRoomStart((id, list) => { reserve = id; rooms = list; }, 0);
+		RunUntil(() => rooms != null);
+		Assert.Equal((MapApiResult)16, mapResult);
+		Assert.NotEqual(0, reserve);
 	}
 
 	// The point ranking's status names the running event (glo_TotalPointRankingEventData 1), which

@@ -31,13 +31,20 @@ public class JobsPvpTests : ServerFixture
 		Assert.Empty(ranking);
 	}
 
+	// A team made at the tournament's entry (OfficialPvMenu.OfficialPvEntryExec) is the player's team when the menu
+	// next looks it up (OfficialPvMenuManager.GetMyTeamData: a team_no above zero), under the name sent.
 	[Fact]
-	public void OfficialTournamentTeamEntryReportsTheServersResult()
+	public void AnOfficialTeamMadeIsThePlayersTeam()
 	{
 		ServerApiResult? result = null;
-		CommonApi.MakeOfficialPvPTeam(r => result = r, "Team", 2);
+		CommonApi.MakeOfficialPvPTeam(r => result = r, "Team", 1);
 		RunUntil(() => result != null);
+		OfficialPvpTeamdata? team = null;
+		CommonApi.OPvPGetTeamInfo(t => team = t, 1, -1);
+		RunUntil(() => team != null);
 		Assert.Equal(ServerApiResult.Success, result);
+		Assert.True(team.Value.team_no > 0);
+		Assert.Equal("Team", team.Value.team_name);
 	}
 
 	// A league entry (LeagueMenuWindow.EntryStartTask) waits for a match: the wait the match dialog counts down;

@@ -170,6 +170,11 @@ public class OfficialPvMenu : UiPanelControl
                 base.gameObject.SetActive(false);
                 switch (res)
                 {
+                    // A team made closes the menu as below, with no error to tell.
+                    case ServerApiResult.Success:
+                        result(GameConstants.WindowResult.OK);
+                        UnityEngine.Object.Destroy(base.gameObject);
+                        break;
                     // Arrooady means the entry already exists. The caller is told OK and the menu
                     // is destroyed, so the parent can reload with the team data.
                     case ServerApiResult.Arrooady:

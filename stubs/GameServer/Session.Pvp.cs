@@ -147,6 +147,7 @@ namespace GameServer
 		private static readonly TotalPointRankingEventData pointEvents = Table<TotalPointRankingEventData>("glo_TotalPointRankingEventData");
 		private static readonly TotalPointRankingEventRoomData pointEventRooms = Table<TotalPointRankingEventRoomData>("glo_TotalPointRankingEventRoomData");
 		/// <summary>The points of each character that took part in the running event.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<OfficialPvpTeamdata>> officialTeams = new ConditionalWeakTable<Accounts.Character, StrongBox<OfficialPvpTeamdata>>();
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> eventPoints = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
 
 		/// <summary>The event running now (0: none).</summary>
@@ -178,6 +179,20 @@ namespace GameServer
 			if (reply is LeagueStatusGetResponse league && constants.Find(GameConstants.LEAGUE_STAMINA_MAX) != null)
 			{
 				league.stamina = int.Parse(constants.Find(GameConstants.LEAGUE_STAMINA_MAX).value[0]);
+			}
+			// Defense: a character's stamina stands full (the stand-in's five).
+			if (reply is DefenseStatusGetResponse defense)
+			{
+				defense.stamina = defense.stamina_max = 5;
+			}
+			// Official tournament: the team a character made (named by it, led by it) is its team.
+			if (request is OfficialPvPTeamEntryRequestPacket entered)
+			{
+				officialTeams.GetValue(Me, c => new StrongBox<OfficialPvpTeamdata>(new OfficialPvpTeamdata { team_no = (int)accounts.NextSerial(), team_name = entered.teamName, leader_no = c.No, leader_name = c.Name, member_num = 1 }));
+			}
+			if (reply is OffisialPvPGetTeaminfoResponse team)
+			{
+				team.infoS = officialTeams.TryGetValue(Me, out StrongBox<OfficialPvpTeamdata> made) ? made.Value : new OfficialPvpTeamdata();
 			}
 			if (reply is LeagueEntryResponse entry)
 			{

@@ -5,7 +5,7 @@
 public enum MapApiResult
 {
 	Failed = 0,
-	Success = 1,
+	Success = 16,
 	SUCCESS = Success,
 	RESULT_OK = Success,
 	MAP_API_RESULT_OK = Success,

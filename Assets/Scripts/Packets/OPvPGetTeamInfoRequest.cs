@@ -1,4 +1,4 @@
-[Packet(PacketType.O_PV_P_GET_TEAM_INFO_REQ)]
+[Packet(PacketType.O_PV_P_GET_TEAM_INFO_REQ, typeof(OffisialPvPGetTeaminfoResponse))]
 public class OPvPGetTeamInfoRequest : RequestPacket
 {
 	public int value1;
