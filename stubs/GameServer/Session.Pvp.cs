@@ -194,6 +194,11 @@ namespace GameServer
 			{
 				team.infoS = officialTeams.TryGetValue(Me, out StrongBox<OfficialPvpTeamdata> made) ? made.Value : new OfficialPvpTeamdata();
 			}
+			// (A clan's tournament looks its team up as a guild's.)
+			if (reply is OGvGGetGuildResponse clan)
+			{
+				clan.info = officialTeams.TryGetValue(Me, out StrongBox<OfficialPvpTeamdata> led) ? led.Value : new OfficialPvpTeamdata();
+			}
 			if (reply is LeagueEntryResponse entry)
 			{
 				EnterLeague();
