@@ -146,8 +146,9 @@ namespace GameServer
 
 		private static readonly TotalPointRankingEventData pointEvents = Table<TotalPointRankingEventData>("glo_TotalPointRankingEventData");
 		private static readonly TotalPointRankingEventRoomData pointEventRooms = Table<TotalPointRankingEventRoomData>("glo_TotalPointRankingEventRoomData");
-		/// <summary>The points of each character that took part in the running event.</summary>
+		/// <summary>The official tournament team each character made.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<OfficialPvpTeamdata>> officialTeams = new ConditionalWeakTable<Accounts.Character, StrongBox<OfficialPvpTeamdata>>();
+		/// <summary>The points of each character that took part in the running event.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> eventPoints = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
 
 		/// <summary>The event running now (0: none).</summary>
