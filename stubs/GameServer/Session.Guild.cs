@@ -326,7 +326,7 @@ namespace GameServer
 				me.money -= plant.item_unique_id == 0 ? seed.cost : 0;
 				GuildRoomFacilityInfo seeded = new GuildRoomFacilityInfo { farm_kind = (int)plant.farm_kind, farm_index = plant.farm_index, seed_item_id = seed.id };
 				sown.Add(seeded);
-				growing.Add(seeded, new Growing { ripe = DateTime.Now + seed.harvest_time, left = seed.crop_count });
+				growing.Add(seeded, Growing.Sown(seed));
 				break;
 			case GuildRoomFarmSingleGetRequestPacket one:
 				// A plot not sown (or cleared) is empty: seed 0.
@@ -370,7 +370,7 @@ namespace GameServer
 				}
 				else if (Standing(clear.farm_kind) != null)
 				{
-					growing.AddOrUpdate(cleared, new Growing { ripe = DateTime.Now + seedRows.find(cleared.seed_item_id).harvest_time, left = seedRows.find(cleared.seed_item_id).crop_count });
+					growing.AddOrUpdate(cleared, Growing.Sown(seedRows.find(cleared.seed_item_id)));
 				}
 				else
 				{
@@ -470,6 +470,12 @@ namespace GameServer
 		{
 			public DateTime ripe;
 			public int left;
+
+			/// <summary>A plot sown now with the seed: ripe after the row's time, with the row's crop.</summary>
+			public static Growing Sown(CropElement seed)
+			{
+				return new Growing { ripe = DateTime.Now + seed.harvest_time, left = seed.crop_count };
+			}
 		}
 
 		/// <summary>The seed rows with the crop each gives (the stand-in's columns of the seed table).</summary>
