@@ -29,7 +29,7 @@ namespace GameServer
 		private void AnswerFurniture(object request, object reply)
 		{
 			Accounts.Character me = Me;
-			List<Bag> store = me.Store(nameof(MyRoomGetHouseGarageRequestPacket));
+			List<Bag> store = me.Store(garage);
 			Workshop shop = workshops.GetValue(me, c => new Workshop());
 			if (reply is MyRoomGetCreateInfoResponsePacket slots)
 			{

@@ -131,8 +131,8 @@ namespace GameServer
 					accounts.Give(Bag(made), genderTicket, 1);
 					accounts.Give(Bag(made), petCoin, 2);
 					accounts.Give(Bag(made), skillScroll, 2);
-					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), oakTable, 1);
-					accounts.Give(made.Store(nameof(MyRoomGetHouseGarageRequestPacket)), pineChair, 1);
+					accounts.Give(made.Store(garage), oakTable, 1);
+					accounts.Give(made.Store(garage), pineChair, 1);
 				}
 				break;
 			case ChrStatResponsePacket stat:

@@ -11,6 +11,9 @@ namespace GameServer
 		/// <summary>The store of the pieces placed in a character's room.</summary>
 		private const string placedPieces = "MyRoomLayout";
 
+		/// <summary>The store of the pieces a character holds for the room, not placed (the garage the client fetches).</summary>
+		private const string garage = nameof(MyRoomGetHouseGarageRequestPacket);
+
 		/// <summary>Each character's room layout, and the changes of the edit under way (none before its first change).</summary>
 		private static readonly Dictionary<Accounts.Character, List<MyRoomLayoutInfo>> layouts = new Dictionary<Accounts.Character, List<MyRoomLayoutInfo>>();
 		private static readonly Dictionary<Accounts.Character, List<MyRoomLayoutInfo>> layoutEdits = new Dictionary<Accounts.Character, List<MyRoomLayoutInfo>>();
@@ -27,7 +30,7 @@ namespace GameServer
 			case MyRoomChangeLayoutRequestPacket change:
 				// A piece of the room's store placed anew, or one of the layout moved.
 				MyRoomLayoutInfo piece = change.layoutInfo;
-				string from = change.changeType == (int)MyRoomLayoutChangeType.Placement ? nameof(MyRoomGetHouseGarageRequestPacket) : placedPieces;
+				string from = change.changeType == (int)MyRoomLayoutChangeType.Placement ? garage : placedPieces;
 				bool held = piece != null && me.Store(from).Exists(b => b.itemUniqueNo == piece.ItemUniqueId);
 				SetResult(reply, held ? ServerApiResult.Success : ServerApiResult.Failure);
 				if (held)
@@ -50,10 +53,10 @@ namespace GameServer
 				{
 					if (!changed.Exists(p => p.ItemUniqueId == left.ItemUniqueId))
 					{
-						MovePiece(me, placedPieces, nameof(MyRoomGetHouseGarageRequestPacket), left.ItemUniqueId);
+						MovePiece(me, placedPieces, garage, left.ItemUniqueId);
 					}
 				}
-				changed.RemoveAll(p => !me.Store(placedPieces).Exists(b => b.itemUniqueNo == p.ItemUniqueId) && !MovePiece(me, nameof(MyRoomGetHouseGarageRequestPacket), placedPieces, p.ItemUniqueId));
+				changed.RemoveAll(p => !me.Store(placedPieces).Exists(b => b.itemUniqueNo == p.ItemUniqueId) && !MovePiece(me, garage, placedPieces, p.ItemUniqueId));
 				layouts[me] = changed;
 				break;
 			}
