@@ -24,6 +24,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -211,12 +212,13 @@ namespace Player
 			return t.parent == null ? Step(t, true) : PathOf(t.parent) + "/" + Step(t, false);
 		}
 
-		// An object's step in an address: its name, with [n] when it is the n-th of several active objects of that
-		// name (its siblings; for a first step, all objects) or when it has no name.
+		// An object's step in an address: its name (a slash in it as "\/"), with [n] when it is the n-th of several
+		// active objects of that name (its siblings; for a first step, all objects) or when it has no name.
 		static string Step(Transform t, bool first)
 		{
 			List<GameObject> same = Named(first ? null : t.parent, t.name);
-			return same.Count > 1 || t.name.Length == 0 ? t.name + "[" + (same.IndexOf(t.gameObject) + 1) + "]" : t.name;
+			string name = t.name.Replace("/", "\\/");
+			return same.Count > 1 || t.name.Length == 0 ? name + "[" + (same.IndexOf(t.gameObject) + 1) + "]" : name;
 		}
 
 		static List<GameObject> Named(Transform parent, string name)
@@ -238,13 +240,14 @@ namespace Player
 			return list;
 		}
 
-		// The object an address names: GameObject.Find's, or with a step "name[n]" or an empty step, that object.
+		// The object an address names: GameObject.Find's, or with a step "name[n]", an empty step or a step "a\/b"
+		// (one object whose name holds the slash), that object.
 		// The plain steps after the last such one are GameObject.Find's too (it makes a blank prefab's missing
 		// button), asked from the object found under a name of its own for the moment.
 		static GameObject Resolve(string address)
 		{
-			string[] steps = address.Split('/');
-			int last = Array.FindLastIndex(steps, s => s.Length == 0 || s.EndsWith("]"));
+			string[] steps = Regex.Split(address, @"(?<!\\)/");
+			int last = Array.FindLastIndex(steps, s => s.Length == 0 || s.EndsWith("]") || s.Contains("\\/"));
 			if (last < 0 || address.StartsWith("/"))
 			{
 				return GameObject.Find(address);
@@ -286,6 +289,7 @@ namespace Player
 		static string Parse(string step, out int n)
 		{
 			n = 0;
+			step = step.Replace("\\/", "/");
 			int open = step.LastIndexOf('[');
 			if (open >= 0 && step.EndsWith("]") && int.TryParse(step.Substring(open + 1, step.Length - open - 2), out n))
 			{

@@ -105,6 +105,24 @@ public class JobsPvpTests : ServerFixture
 		Assert.Equal(ServerApiResult.Success, result);
 	}
 
+	// The world war console (WvWObjectConsoleWindow.OnClickTask at Console Ward Oz) heals its object with the crystals
+	// chosen, then reloads the object's menu info: its life has risen by them (SelectBar_Set's heal limit, the life
+	// missing, shrinks).
+	[Fact]
+	public void TheWvWConsolesHealRaisesItsObjectsLife()
+	{
+		WvWObjectMenuInfoGetResponsePacket before = null, after = null;
+		CommonApi.WvWObjectMenuInfoGetStart(r => before = r);
+		RunUntil(() => before != null);
+		ServerApiResult? healed = null;
+		CommonApi.WvWObjectHealStart(r => healed = r, 134, 3);
+		RunUntil(() => healed != null);
+		CommonApi.WvWObjectMenuInfoGetStart(r => after = r);
+		RunUntil(() => after != null);
+		Assert.Equal(ServerApiResult.Success, healed);
+		Assert.Equal(before.info.hp + 3, after.info.hp);
+	}
+
 	// A guild's master founds an alliance (SiegeMenuWindowManager.MakeAllianceTask); the captain then finds the guild
 	// in it (GetAllianceNames) and lists the table's forts, none held yet (SiegeMenuWindow).
 	[Fact]

@@ -5,7 +5,8 @@
 // say it finished (a member asking hears it), and its members' details give the result. Another room (a dungeon's)
 // starts when its maker forces the start. The room list lists the rooms of the mode asked for (a free room's when
 // a normal room is asked for) that still wait for players. The total point ranking ranks the characters that took
-// part in the running event (of the event table, found through its rooms) by the points they hold.
+// part in the running event (of the event table, found through its rooms) by the points they hold. The world war
+// console's object is healed with the crystals (money) spent on it, and charged for crystals.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -151,6 +152,11 @@ namespace GameServer
 		/// <summary>The points of each character that took part in the running event.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> eventPoints = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
 
+		/// <summary>The world war console's object (one a server): its life, first short of its most, and its last charge.</summary>
+		private static readonly ConditionalWeakTable<Accounts, WvWObjectMenuInfoGetResponsePacket.InfoData> consoles = new ConditionalWeakTable<Accounts, WvWObjectMenuInfoGetResponsePacket.InfoData>();
+		/// <summary>The console object's most life and its life at first; the crystals a charge gives.</summary>
+		private const int consoleLife = 1000, consoleLifeAtFirst = 990, chargeCrystals = 50;
+
 		/// <summary>The event running now (0: none).</summary>
 		private static int RunningPointEvent()
 		{
@@ -228,6 +234,26 @@ namespace GameServer
 			if (reply is TotalPointRankingEventMyRankingDataResponse mine)
 			{
 				mine.dataS = Array.FindAll(PointRanking(), r => r.characterNo == Me.No);
+			}
+			// The world war console: a heal spends the crystals (money) sent, one life each, up to the most (a full
+			// object is refused); a charge gives the charger crystals and is the object's last.
+			WvWObjectMenuInfoGetResponsePacket.InfoData console = consoles.GetValue(accounts, a => new WvWObjectMenuInfoGetResponsePacket.InfoData { mhp = consoleLife, hp = consoleLifeAtFirst, force_infoS = new WvWForceInfo[0] });
+			if (request is WvWObjectHealRequestPacket heal && reply is WvWObjectHealResponsePacket healed)
+			{
+				healed.result = console.hp >= console.mhp ? ServerApiResult.WvWObjectHpFull : ServerApiResult.Success;
+				int used = healed.result == ServerApiResult.Success ? Math.Min(heal.use_crystal, console.mhp - console.hp) : 0;
+				console.hp += used;
+				Me.money -= used;
+			}
+			if (reply is WvWChargeResponsePacket charged)
+			{
+				charged.get_crystal = chargeCrystals;
+				Me.money += chargeCrystals;
+				console.charge_time = DateTime.Now;
+			}
+			if (reply is WvWObjectMenuInfoGetResponsePacket menu)
+			{
+				menu.info = console;
 			}
 			// A room's forced start (a dungeon's maker) starts it now (a technical battle hears its battle start).
 			if (request is PvpForceStartRequestPacket && accounts.rooms.Exists(r => r.room_uid == Me.roomUid))
