@@ -31,20 +31,27 @@ public class JobsPvpTests : ServerFixture
 		Assert.Empty(ranking);
 	}
 
-	// A team made at the tournament's entry (OfficialPvMenu.OfficialPvEntryExec) is the player's team when the menu
-	// next looks it up (OfficialPvMenuManager.GetMyTeamData: a team_no above zero), under the name sent.
+	// A team made at the tournament's entry (OfficialPvMenu.OfficialPvEntryExec) is listed in another player's team
+	// search (OfficialPvTeamSearchWindow, its bars made of OPvPGetCallForJob's teams), under the name sent; that
+	// player's application to it (OfficialPvJoinFormalitiesWindow.TeamApplyExec) is taken, a second refused.
 	[Fact]
-	public void AnOfficialTeamMadeIsThePlayersTeam()
+	public void AnOfficialTeamMadeIsListedForAnotherToApplyTo()
 	{
 		ServerApiResult? result = null;
 		CommonApi.MakeOfficialPvPTeam(r => result = r, "Team", 1);
 		RunUntil(() => result != null);
-		OfficialPvpTeamdata? team = null;
-		CommonApi.OPvPGetTeamInfo(t => team = t, 1, -1);
-		RunUntil(() => team != null);
-		Assert.Equal(ServerApiResult.Success, result);
-		Assert.True(team.Value.team_no > 0);
-		Assert.Equal("Team", team.Value.team_name);
+		Veteran();
+		OfficialPvpTeamdata[] teams = null;
+		CommonApi.OPvPGetCallForJob(t => teams = t, 1);
+		RunUntil(() => teams != null);
+		OfficialPvpTeamdata team = Assert.Single(teams);
+		Assert.Equal("Team", team.team_name);
+		ServerApiResult? first = null, again = null;
+		CommonApi.OPvPApplication(r => first = r, team.team_no, 1);
+		RunUntil(() => first != null);
+		CommonApi.OPvPApplication(r => again = r, team.team_no, 1);
+		RunUntil(() => again != null);
+		Assert.Equal((ServerApiResult.Success, ServerApiResult.NOT_SET_TEAM_YET), (first.Value, again.Value));
 	}
 
 	// A league entry (LeagueMenuWindow.EntryStartTask) waits for a match: the wait the match dialog counts down;

@@ -46,7 +46,7 @@ public class OfficialPvTeamSearchWindow : UiPanelControl
     /// This is handed to each bar together with this gameObject, so a chosen bar can call back into
     /// this window by name.
     /// </summary>
-    readonly string SELECT_METHOD_NAME = "OfficialPvTeamSearchWindow";
+    readonly string SELECT_METHOD_NAME = "SelectExec";
 
     readonly Vector3 DEFAULT_PANEL_POS = new Vector3(445f, -70f, -1f);
 

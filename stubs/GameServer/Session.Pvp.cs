@@ -148,6 +148,8 @@ namespace GameServer
 		private static readonly TotalPointRankingEventRoomData pointEventRooms = Table<TotalPointRankingEventRoomData>("glo_TotalPointRankingEventRoomData");
 		/// <summary>The official tournament team each character made.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<OfficialPvpTeamdata>> officialTeams = new ConditionalWeakTable<Accounts.Character, StrongBox<OfficialPvpTeamdata>>();
+		/// <summary>The official teams each character applied to.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Character, HashSet<int>> officialApplications = new ConditionalWeakTable<Accounts.Character, HashSet<int>>();
 		/// <summary>The points of each character that took part in the running event.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> eventPoints = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
 
@@ -194,6 +196,16 @@ namespace GameServer
 			if (reply is OffisialPvPGetTeaminfoResponse team)
 			{
 				team.infoS = officialTeams.TryGetValue(Me, out StrongBox<OfficialPvpTeamdata> made) ? made.Value : new OfficialPvpTeamdata();
+			}
+			// The entry's team search lists the other characters' teams; an application to one is kept, and a second to
+			// the same team, still unanswered, is refused (its team is not set yet).
+			if (reply is OPvPGetCallForJobListResponse call)
+			{
+				call.call = officialTeams.Where(t => t.Key != Me).Select(t => t.Value.Value).ToArray();
+			}
+			if (request is OPvPAppRequest applied && reply is OPvPAppResponse app && !officialApplications.GetValue(Me, c => new HashSet<int>()).Add(applied.value1))
+			{
+				app.result = ServerApiResult.NOT_SET_TEAM_YET;
 			}
 			// (A clan's tournament looks its team up as a guild's.)
 			if (reply is OGvGGetGuildResponse clan)

@@ -1,4 +1,4 @@
-[Packet(PacketType.O_PV_P_TEAM_MEMBER_REQ)]
+[Packet(PacketType.O_PV_P_TEAM_MEMBER_REQ, typeof(OPvPTeamMemberInfoResponse))]
 public class OPvPTeamMemberRequest : RequestPacket
 {
 	public int value1;
