@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // Jobs 46-53: free PvP rooms, rankings, the official tournament, league, technical battle, WvW entry and
@@ -88,15 +91,6 @@ public class JobsPvpTests : ServerFixture
 	}
 
 	[Fact]
-	public void WorldOverCopyReportsTheServersResult()
-	{
-		ServerApiResult? result = null;
-		CommonApi.WorldOverCharacterCopyStart(r => result = r, new MinimumItemInfo[0], 100);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
-	}
-
-	[Fact]
 	public void WvWRankRegistrationReportsTheServersResult()
 	{
 		ServerApiResult? result = null;
@@ -127,5 +121,51 @@ public class JobsPvpTests : ServerFixture
 		Assert.True(guild.alli_no > 0);
 		Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(forts, f => f.fort_no));
 		Assert.All(forts, f => Assert.Equal(0, f.owner_allience_no));
+	}
+}
+
+// Quartermaster Vy (PvPPresetManager) in a WvW session (gbl_WvWTime): the preset chosen and confirmed is copied, and on
+// the server's success the client logs into the WvW server: the character list is read again and play comes back.
+[Collection(StartField.Name)]
+public class JobsPvpPresetTests
+{
+	public JobsPvpPresetTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	[Fact]
+	public void WorldOverCopyLogsIntoTheWvWServer()
+	{
+		bool done = false;
+		NetManager.inst.StartCoroutine(Flow(() => done = true));
+		StartField.RunUntil(() => Click("OkErrorWindow/Button_OK"));
+		PresetMode mode = null;
+		StartField.RunUntil(() => (mode = UnityEngine.Object.FindObjectOfType<PresetMode>()) != null && mode.selectedPreset != null);
+		PresetPvPElement chosen = GlobalResources.GLOBAL_RESOURCES.presetPvPData.presetList[1];
+		GameObject bar = UnityEngine.Object.FindObjectsOfType<PresetSelectBar>().First(b => b.GetComponentsInChildren<UILabel>().Any(l => l.text == chosen.preset_name)).gameObject;
+		StartField.RunUntil(() => { bar.SendMessage("OnClick"); return mode.selectedPreset == chosen; });
+		StartField.RunUntil(() => { Click("2790573353(Clone)/_buttonPanel/_okayButton"); return !mode; });
+		CharacterSelectWindow.m_ChrListResPacket = null;
+		YesNoExec confirm = null;
+		StartField.RunUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<YesNoExec>()) != null);
+		confirm.OnChildClick(confirm.transform.Find("YesButton").gameObject);
+		StartField.RunUntil(() => done && CharacterSelectWindow.m_ChrListResPacket != null && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
+		Assert.True(done);
+		Assert.True(CharacterSelectWindow.m_ChrListResPacket.inChrNum > 0);
+		Assert.False(SceneManager.invalidGamePlay);
+	}
+
+	static IEnumerator Flow(Action done)
+	{
+		yield return PresetPvP.PvPPresetManager.Exec(GlobalResources.GLOBAL_RESOURCES.npcData.Load(124));
+		done();
+	}
+
+	static bool Click(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		go?.SendMessage("OnClick");
+		return go != null;
 	}
 }
