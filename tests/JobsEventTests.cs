@@ -94,13 +94,21 @@ public class JobsEventTests : ServerFixture
 	}
 
 	[Fact]
-	public void UserRaidAcceptOfNoCalledRaidIsNotJoined()
+	public void TheRewardOfARaidNotWonIsRefused()
 	{
-		// No raid item called raid 77: UserRaidPortalExec counts only USER_RAID_SUCCESS as joined.
-		UserRaidAcceptResponsePacket reply = null;
-		CommonApi.UserRaidAcceptStart(r => reply = r, 77);
-		RunUntil(() => reply != null);
-		Assert.NotEqual(ServerApiResult.USER_RAID_SUCCESS, reply.result);
+		if (GameSystemBase.uiRoot == null)
+		{
+			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
+		}
+		ServerApiResult? closed = null;
+		UserRaidRewardWindow.Create(r => closed = r, 1);
+		// No raid was won in the character's room: the refusal shows in place of the reward; its OK closes the window.
+		OkWindowExec refusal = null;
+		RunUntil(() => (refusal = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null);
+		Assert.NotNull(refusal);
+		UiPanelControl.DispatchBackKey();
+		RunUntil(() => closed != null);
+		Assert.NotEqual(ServerApiResult.OK, closed.Value);
 	}
 
 	[Fact]

@@ -5,8 +5,9 @@
 // NicoTeam=300"; none by default): a character entering one is told of its event. A field named MyTower is a floor of
 // the character's tower: where it first stands there the floor's portal appears; its answer takes it up a floor (the
 // same field again) or out to the town. A raid item used where a raid may start (its field's userraid_start) calls a
-// raid on the Old Mine's golem: its portal appears a few steps off the character (the second raid's twice as far); who enters it is told of the
-// raid (30 minutes long) and, accepting it while it runs, is sent to the mine.
+// raid on the wolf of the Raid Den: its portal appears a few steps off the character (each next raid's further on); who enters it is told of the
+// raid (30 minutes long) and, accepting it while it runs, joins the raid's room and is sent to the den. Once the den's
+// monsters are felled the raid is won; its reward (money), taken once, is the won room's.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -25,8 +26,10 @@ namespace GameServer
 
 		/// <summary>The raids called: each one's reception index and start.</summary>
 		private static readonly Dictionary<int, KeyValuePair<int, DateTime>> raids = new Dictionary<int, KeyValuePair<int, DateTime>>();
-		/// <summary>A raid's field and boss (the Old Mine's golem), its length, and the command that puts up its portal.</summary>
-		private const int raidField = 300, raidBoss = 9003, raidMinutes = 30;
+		/// <summary>The won raids' rooms, each with whether its reward was taken.</summary>
+		private static readonly Dictionary<long, bool> raidRewards = new Dictionary<long, bool>();
+		/// <summary>A raid's field and boss (the Raid Den's wolf), its length, its reward, and the command that puts up its portal.</summary>
+		private const int raidField = 305, raidBoss = 9002, raidMinutes = 30, raidMoney = 500;
 		private const string raidPortalCommand = "3997339197";
 		private static readonly FieldData fields = Table<FieldData>("glo_FieldData");
 		/// <summary>Where the character last stood.</summary>
@@ -69,8 +72,27 @@ namespace GameServer
 				accept.result = running ? ServerApiResult.USER_RAID_SUCCESS : ServerApiResult.Failure;
 				if (running)
 				{
+					int uid = ((UserRaidAcceptRequestPacket)request).value, at = accounts.rooms.FindIndex(r => r.roomMode == PvpRoomMode.UserRaid && r.mission_no == uid);
+					if (at < 0)
+					{
+						at = accounts.rooms.Count;
+						accounts.rooms.Add(new PvpRoomDetailInfo { room_uid = accounts.NextSerial(), roomMode = PvpRoomMode.UserRaid, mission_no = uid, any_master_id = 1, map_no = raidField,
+							duration_sec = (int)(raid.Value.AddMinutes(raidMinutes) - DateTime.UtcNow).TotalSeconds, winTeamIndex = -1, playerInfoS = new PvpRoomPalyerInfo[0], teamInfoS = new PvpRoomTeamInfo[0] });
+					}
+					Join(accounts.rooms[at]);
 					Me.destination = raidField;
 					Task.Delay(500).ContinueWith(_ => Send(new MobfieldChangeResponsePacket { mapNo = raidField }));
+				}
+			}
+			if (reply is UserRaidRewardResponsePacket reward)
+			{
+				bool taken, due = raidRewards.TryGetValue(Me.roomUid, out taken) && !taken;
+				reward.result = due ? ServerApiResult.OK : ServerApiResult.Failure;
+				reward.reward_info = new UserRaidRewardInfo { reward_rank = 1, add_money = raidMoney, item_infoS = new UserRaidItemInfo[0] };
+				if (due)
+				{
+					raidRewards[Me.roomUid] = true;
+					Me.money += raidMoney;
 				}
 			}
 			if (reply is MobfieldInResponse mapIn)
@@ -111,6 +133,11 @@ namespace GameServer
 			case PostPositionRequestPacket position when towerPortalDue:
 				towerPortalDue = false;
 				Send(new PortalSpawnResponsePacket { inX = (int)Math.Round(position.position.x), inY = (int)Math.Round(position.position.y), inZ = (int)Math.Round(position.position.z) });
+				break;
+			case SkillUseRequestPacket _ when me.info.inFieldNo == raidField && mobs.Count > 0 && mobs.TrueForAll(m => m.hp <= 0) && !raidRewards.ContainsKey(me.roomUid)
+				&& accounts.rooms.Exists(r => r.room_uid == me.roomUid && r.roomMode == PvpRoomMode.UserRaid):
+				raidRewards[me.roomUid] = false;
+				Send(new PvpNotifyResponsePacket { type = PvpNotifyType.Clear });
 				break;
 			case MyTowerReplyRequestPacket answer:
 				me.destination = answer.replyCode == MyTowerReplyRequestPacket.ReplyCode.NEXT_FLOOR ? me.info.inFieldNo ?? Accounts.startFieldNo : Accounts.startFieldNo;

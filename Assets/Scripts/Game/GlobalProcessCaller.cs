@@ -63,6 +63,8 @@ public enum FuncType
 	ThirdJobChange = 43,
 	/// <summary>A challenge dungeon's reward chest: the reward of the floor the chest stands for (its GeneralValue).</summary>
 	ChallengeRewardBox = 44,
+	/// <summary>A won user raid's reward NPC: the raid's reward (its userRaidUID).</summary>
+	UserRaidReward = 45,
 }
 
 /// <summary>
@@ -282,6 +284,9 @@ public static class GlobalProcessCaller
 			break;
 		case FuncType.ChallengeRewardBox:
 			yield return ChallengeDungeonRewardManager.inst.CreateRewardWindow(npcObject.GetComponent<NPCController>().GeneralValue);
+			break;
+		case FuncType.UserRaidReward:
+			yield return WaitClose(UserRaidRewardWindow.Create(result => { }, npcObject.GetComponent<NPCController>().userRaidUID));
 			break;
 		}
 	}
