@@ -14,6 +14,10 @@ namespace GameServer
 		/// <summary>ServerApiResult.Success as a command writes it.</summary>
 		private static readonly string success = ((int)ServerApiResult.Success).ToString(CultureInfo.InvariantCulture);
 
+		/// <summary>How far the server's clock ("core.now") stands from this machine's: GAME_SERVER_NOW ("yyyy/MM/dd HH:mm:ss")
+		/// is where it stands at the start (e.g. between two WvW sessions), and it runs on from there; unset, none.</summary>
+		private static readonly TimeSpan clockShift = DateTime.TryParseExact(Environment.GetEnvironmentVariable("GAME_SERVER_NOW"), "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime set) ? set - DateTime.Now : TimeSpan.Zero;
+
 		/// <summary>The pet box's size and its holding (CommonApi.PetGetBoxLimitStart / PetGetBoxAmountStart).</summary>
 		private const string petBoxLimit = "'zj{x}blXVa|cl}Vl{}`xz";
 		private const string petBoxAmount = "XjWzzVkzzbz";
@@ -36,7 +40,7 @@ namespace GameServer
 			switch (command)
 			{
 			case "core.now":
-				DateTime now = DateTime.Now;
+				DateTime now = DateTime.Now + clockShift;
 				return Dotted(now.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture), now.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
 			case "guild.style.use.check":
 				// No guild style is in use: not a success, the style asked about, no effect.
