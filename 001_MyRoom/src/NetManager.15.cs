@@ -620,6 +620,7 @@ public partial class NetManager : MonoBehaviour {
 			}
 
 			asyncProcessOrderQueue.Enqueue(SceneManager.fieldObjectManager.ResetFieldObjects(channelFieldNo));
+			asyncProcessOrderQueue.Enqueue(SetupWvWFieldTask());
 			if (GlobalResources.GLOBAL_RESOURCES.fieldStatusData.IsAdjustStatusField(channelFieldNo)) {
 				SpecifiedSecondDamageAnnul(GetInvincibleTime());
 			}

@@ -366,6 +366,10 @@ namespace GameServer
 			{
 				new AvabelSetting.Data { platform = UnityEngine.Application.platform.ToString(), NotUseHttpsOnWebviewLogin = true },
 			};
+			// The WvW world (Session.WvWWorld) is this machine's game server under the WvW group.
+			ServerInfo wvw = GameConstants.PublicServerInfo;
+			wvw.serverGroupNo = wvw.worldNo = wvw.serverID = wvw.serverMappingInfoList[0].serverGroupNo = Session.WvWWorld;
+			setting.ServerInfoList.Add(wvw);
 			using (MemoryStream stream = new MemoryStream())
 			{
 				new XmlSerializer(typeof(AvabelSetting)).Serialize(stream, setting);

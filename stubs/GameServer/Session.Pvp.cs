@@ -158,6 +158,8 @@ namespace GameServer
 		private static readonly ConditionalWeakTable<Accounts, WvWObjectMenuInfoGetResponsePacket.InfoData> consoles = new ConditionalWeakTable<Accounts, WvWObjectMenuInfoGetResponsePacket.InfoData>();
 		/// <summary>The console object's most life and its life at first; the crystals a charge gives.</summary>
 		private const int consoleLife = 1000, consoleLifeAtFirst = 990, chargeCrystals = 50;
+		/// <summary>The WvW world's server group: this server under another number (the web settings list it).</summary>
+		internal const int WvWWorld = 2;
 
 		/// <summary>The event running now (0: none).</summary>
 		private static int RunningPointEvent()
@@ -266,6 +268,10 @@ namespace GameServer
 			if (reply is WvWObjectMenuInfoGetResponsePacket menu)
 			{
 				menu.info = console;
+			}
+			if (reply is WvWGetServerInfoResponsePacket wvwServer)
+			{
+				wvwServer.group_no = WvWWorld;
 			}
 			// A room's forced start (a dungeon's maker) starts it now (a technical battle hears its battle start).
 			if (request is PvpForceStartRequestPacket && accounts.rooms.Exists(r => r.room_uid == Me.roomUid))

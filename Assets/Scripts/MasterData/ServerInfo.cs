@@ -31,7 +31,6 @@ public class ServerInfo
 	public bool isPvpServer;
 	public ServerStatus status = new ServerStatus();
 	public List<int> playingContents = new List<int>();
-	[System.Xml.Serialization.XmlIgnore]
 	public ServerMappingInfoList serverMappingInfoList = new ServerMappingInfoList();
 
 	/// <summary>Format of the data URL when reached through a proxy ({0}: the data URL).</summary>
