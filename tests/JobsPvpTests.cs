@@ -97,13 +97,16 @@ public class JobsPvpTests : ServerFixture
 		Assert.Equal(PvpRoomMode.TechBattle, detail.Value.roomMode);
 	}
 
+	// The WvW menu's occupation map (WvWMenu.FieldInfoAcquisition, for OccupationWindow's icons and an area's details)
+	// holds each area's force from the server's area info: the town held by blue (2), the plains by red (1).
 	[Fact]
-	public void WvWRankRegistrationReportsTheServersResult()
+	public void TheWvWMenusAreasHoldTheirForces()
 	{
-		ServerApiResult? result = null;
-		CommonApi.WvWRegisterRank(r => result = r, 3);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
+		var areas = new WvWMenu.FieldInfoAcquisition();
+		bool done = false;
+		areas.UpdateStart(() => done = true);
+		RunUntil(() => done);
+		Assert.Equal((2, 1), (areas.GetFieldInfo(100).force_no, areas.GetFieldInfo(200).force_no));
 	}
 
 	// The world war console (WvWObjectConsoleWindow.OnClickTask at Console Ward Oz) heals its object with the crystals

@@ -160,6 +160,7 @@ namespace GameServer
 		private const int consoleLife = 1000, consoleLifeAtFirst = 990, chargeCrystals = 50;
 		/// <summary>The WvW world's server group: this server under another number (the web settings list it).</summary>
 		internal const int WvWWorld = 2;
+		private static readonly WvWFieldData wvwFields = Table<WvWFieldData>("glo_WvWFieldData");
 
 		/// <summary>The event running now (0: none).</summary>
 		private static int RunningPointEvent()
@@ -272,6 +273,12 @@ namespace GameServer
 			if (reply is WvWGetServerInfoResponsePacket wvwServer)
 			{
 				wvwServer.group_no = WvWWorld;
+			}
+			// The world war's areas are the fields of glo_WvWFieldData that are no lobby, each held by its team's force.
+			if (reply is WvWGetAreaInfoResponse areas)
+			{
+				areas.area_info = areas.infoS = fields.elements.Where(f => wvwFields.find(f.field_no) is WvWFieldElement w && !w.is_lobby)
+					.Select((f, i) => new WvWAreaInfo { id = i + 1, field_no = f.field_no, force_no = wvwFields.find(f.field_no).team }).ToArray();
 			}
 			// A room's forced start (a dungeon's maker) starts it now (a technical battle hears its battle start).
 			if (request is PvpForceStartRequestPacket && accounts.rooms.Exists(r => r.room_uid == Me.roomUid))
