@@ -161,6 +161,9 @@ namespace GameServer
 		/// <summary>The WvW world's server group: this server under another number (the web settings list it).</summary>
 		internal const int WvWWorld = 2;
 		private static readonly WvWFieldData wvwFields = Table<WvWFieldData>("glo_WvWFieldData");
+		private static readonly WvWRankData wvwRanks = Table<WvWRankData>("glo_WvWRankData");
+		/// <summary>The world-war rank each character registered.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> wvwRankOf = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
 
 		/// <summary>The event running now (0: none).</summary>
 		private static int RunningPointEvent()
@@ -273,6 +276,16 @@ namespace GameServer
 			if (reply is WvWGetServerInfoResponsePacket wvwServer)
 			{
 				wvwServer.group_no = WvWWorld;
+			}
+			// A rank registered is the character's, paid for with its crystals (money).
+			if (request is WvWRegisterRankRequestPacket registered && wvwRanks.GetOrDefault(registered.rank_id) is WvWRankElement rank)
+			{
+				wvwRankOf.GetValue(Me, c => new StrongBox<int>()).Value = registered.rank_id;
+				Me.money -= rank.CostCrystal;
+			}
+			if (reply is WvWGetRankInfoResponsePacket rankInfo)
+			{
+				rankInfo.RankId = wvwRankOf.GetValue(Me, c => new StrongBox<int>()).Value;
 			}
 			// The world war's areas are the fields of glo_WvWFieldData that are no lobby, each held by its team's force.
 			if (reply is WvWGetAreaInfoResponse areas)
