@@ -103,19 +103,30 @@ public class JobsEventTests : ServerFixture
 		Assert.NotEqual(ServerApiResult.USER_RAID_SUCCESS, reply.result);
 	}
 
+	// A quest map's room (as QuestUtil.MakeInstanceMap makes it) whose player asks for rescue (RescueRequestController's
+	// request) is listed on the rescue board: its quest and players (RescueBoardController.UpdateBarList).
 	[Fact]
-	public void TheRescueBoardOpensAndShowsTheFetchedList()
+	public void TheRescueBoardListsARescueAskedFor()
 	{
+		for (System.Collections.IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { }); load.MoveNext();)
+		{
+		}
 		if (GameSystemBase.uiRoot == null)
 		{
 			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
 		}
+		long room = 0;
+		ReliefSetingsResponsePacket asked = null;
+		CommonApi.MissionMakeRoomStart(r => { }, 301, 4, 0, 600, "", "", FieldVsRule.QUEST, 0, 6, 1, 999);
+		CommonApi.MissionListRoomStart((uid, rooms) => room = uid, 0);
+		RunUntil(() => room != 0);
+		NetManager.inst.ExchangePacket<ReliefSetingsResponsePacket>(r => asked = r, new ReliefSetingsRequestPacket(room, true));
+		RunUntil(() => asked != null);
 		RescueBoard.Ctrl.RescueBoardController.Create(() => { });
 		RescueBoard.UI.RescueBoardWindow window = UnityEngine.Object.FindObjectOfType<RescueBoard.UI.RescueBoardWindow>();
-		RunUntil(() => window.GetComponentInChildren<UIFocusableComponent>() != null);
-		Assert.NotNull(window.GetComponentInChildren<UIFocusableComponent>());
-		Assert.Equal(10, window.ScrollBarPanel.BarList.Count);
-		Assert.All(window.ScrollBarPanel.BarList, bar => Assert.False(bar.activeSelf));
+		RescueBoard.UI.RescueInfoBar bar = null;
+		RunUntil(() => window.ScrollBarPanel.BarList.Count > 0 && (bar = window.ScrollBarPanel.BarList[0].GetComponent<RescueBoard.UI.RescueInfoBar>()).NumLabel.text != "");
+		Assert.Equal(("The Trapped Miner", "1/4"), (bar.RoomNameLabel.text, bar.NumLabel.text));
 	}
 
 	[Fact]

@@ -203,12 +203,16 @@ public class QuestConfirmMenu : UiPanelControl
 	{
 		this.WindowOFF();
 		bool result = false;
-		// result is true only for SUCCESS. On failure the order menu is restored. On success the
-		// panel stays hidden but is not destroyed here.
+		// result is true only for SUCCESS. On failure the order menu is restored; on success the
+		// panel closes (a hidden one left behind would be reused by the next confirmation).
 		yield return QuestUtil.MakeInstanceMap((ServerApiResult _result) => result = _result == ServerApiResult.SUCCESS, this.m_questElement);
 		if (!result)
 		{
 			this.WindowSubmitClose();
+		}
+		else
+		{
+			this.WindowClose();
 		}
 	}
 	private IEnumerator ClickOkButton()

@@ -236,6 +236,7 @@ namespace GameServer
 			AnswerMarket(request, reply);
 			AnswerEvents(request, reply);
 			AnswerSiege(request, reply);
+			AnswerRescue(request, reply);
 			return AnswerSocial(request, reply) ? new[] { reply } : new object[0];
 		}
 

@@ -55,7 +55,7 @@ namespace GameServer
 				PvpRoomDetailInfo room = new PvpRoomDetailInfo();
 				room.room_uid = accounts.NextSerial();
 				room.roomMode = make.pvpRoomMode == PvpRoomMode.Normal ? FreeRoomMode(make.teamType)
-					: make.pvpRoomMode != PvpRoomMode.ALL && make.pvpRoomMode != PvpRoomMode.Default ? make.pvpRoomMode : ModeOf(make.rule);
+					: make.pvpRoomMode != PvpRoomMode.ALL && make.pvpRoomMode != PvpRoomMode.Default && make.pvpRoomMode != PvpRoomMode.Mission ? make.pvpRoomMode : ModeOf(make.rule);
 				room.rule = make.rule;
 				room.rule_option = make.rule_option;
 				room.TeamType = make.teamType;
@@ -94,6 +94,7 @@ namespace GameServer
 				break;
 			}
 			ChallengePushes(request);
+			RescuePushes(request);
 		}
 
 		/// <summary>The room mode a rule's room plays (by the same name), else a plain room.</summary>

@@ -105,6 +105,11 @@ public sealed partial class QuestUtil
 			if (result == ServerApiResult.OK)
 			{
 				yield return EnterInstanceMap(0);
+				// The quest menus that made it close, as after entering the other quest maps.
+				if (QuestOrderCategoryMenu.instance)
+				{
+					ForceAllDeleteQuestMenu();
+				}
 			}
 		}
 	}
