@@ -162,6 +162,10 @@ namespace GameServer
 		internal const int WvWWorld = 2;
 		private static readonly WvWFieldData wvwFields = Table<WvWFieldData>("glo_WvWFieldData");
 		private static readonly WvWRankData wvwRanks = Table<WvWRankData>("glo_WvWRankData");
+		private static readonly WvWControlObjectMenuData wvwMenus = Table<WvWControlObjectMenuData>("glo_WvWControlObjectMenuData");
+		private static readonly WvWWeaponData wvwWeapons = Table<WvWWeaponData>("glo_WvWWeaponData");
+		/// <summary>The seconds a weapon built stands.</summary>
+		private const int weaponLifeTime = 600;
 		/// <summary>The world-war rank each character registered.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> wvwRankOf = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
 
@@ -272,6 +276,21 @@ namespace GameServer
 			if (reply is WvWObjectMenuInfoGetResponsePacket menu)
 			{
 				menu.info = console;
+			}
+			// A weapon built (by its menu row) takes its cost in crystals (money): its mob stands beside the armsmith.
+			if (request is WvWWeapon.WvWWeaponCreateRequestPacket build && reply is WvWWeapon.WvWWeaponCreateResponsePacket built
+				&& Array.Find(wvwMenus.elements, m => m.id == build.createWeaponID) is WvWControlObjectMenuElement weapon)
+			{
+				built.result = Me.money < weapon.summon_need_cost ? ServerApiResult.WvWWeaponResourceShort : ServerApiResult.Success;
+				if (built.result == ServerApiResult.Success)
+				{
+					Me.money -= weapon.summon_need_cost;
+					built.MobSeatNo = firstMobSeat + mobs.Count;
+					built.WvWWeaponId = (int)accounts.NextSerial();
+					built.LifeTime = weaponLifeTime;
+					Monster mob = monsterList.find(wvwWeapons.find(weapon.createWeaponID).GetMobNo(0));
+					mobs.Add(new Mob { seat = built.MobSeatNo, monster = mob, position = new UnityEngine.Vector3(4 + 2 * mobs.Count, 0, 20), hp = mob.status_mhp });
+				}
 			}
 			if (reply is WvWGetServerInfoResponsePacket wvwServer)
 			{

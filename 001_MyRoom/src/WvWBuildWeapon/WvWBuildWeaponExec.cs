@@ -34,6 +34,9 @@ namespace WvWBuildWeapon
             WvWBuildWeaponManager.inst.BuildMenu = objMenu.GetComponent<WvWBuildWeaponMenu>();
 
             WvWBuildWeaponManager.inst.BuildMenu.UpdateDispPossessionCrystal();
+
+            // The manager stays until the menu is closed (or destroyed after a build).
+            while (objMenu != null) yield return null;
         }
 
         static IEnumerator UpdatePossessionCrystal()
@@ -104,8 +107,8 @@ namespace WvWBuildWeapon
 
                 yesNoWindowS.SetButtonLabel(
                     StringTable.GetStringTable(StringTable.TableData.SummonWvWObjInformationWindowTitle),
-                    StringTable.GetStringTable(StringTable.TableData.SummonWvWObjCancelMsg),
-                    StringTable.GetStringTable(StringTable.TableData.Decide));
+                    StringTable.GetStringTable(StringTable.TableData.Decide),
+                    StringTable.GetStringTable(StringTable.TableData.SummonWvWObjCancelMsg));
 
                 // The window reference is polled until it reads as null, which for a Unity object
                 // happens once the window has been destroyed, so select holds the final choice
@@ -115,8 +118,8 @@ namespace WvWBuildWeapon
                     yield return null;
                 }
 
-                // The result 1 is Decide and 0 is Cancel, going by the order of the button labels;
-                // the info button is the third choice.
+                // The result 1 is Decide (the Yes button) and 0 is Cancel (No); the info button is the
+                // third choice.
                 if (select == 1)
                 {
                     dst(true);

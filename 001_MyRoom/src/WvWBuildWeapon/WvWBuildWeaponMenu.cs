@@ -200,7 +200,7 @@ namespace WvWBuildWeapon
 		private IEnumerator ClickBuild()
 		{
 			yield return CommonUtilBase.StartCoroutine(WvWBuildWeaponExec.BuildConfirmExec(delegate (GameConstants.WindowResult wndResult) {
-				if (wndResult == GameConstants.WindowResult.Ok)
+				if (wndResult == GameConstants.WindowResult.OK)
 				{
 					UnityEngine.Object.Destroy(this.gameObject);
 				}

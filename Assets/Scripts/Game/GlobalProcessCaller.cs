@@ -65,6 +65,8 @@ public enum FuncType
 	ChallengeRewardBox = 44,
 	/// <summary>A won user raid's reward NPC: the raid's reward (its userRaidUID).</summary>
 	UserRaidReward = 45,
+	/// <summary>World war: build an installation weapon at the NPC's object (its npcNo is the object id).</summary>
+	WvWBuildWeapon = 46,
 }
 
 /// <summary>
@@ -254,6 +256,9 @@ public static class GlobalProcessCaller
 			break;
 		case FuncType.WvWConsole:
 			yield return WaitClose(WvWConsole.MainWindow2.Create(npc.npcNo));
+			break;
+		case FuncType.WvWBuildWeapon:
+			yield return WvWBuildWeapon.WvWBuildWeaponExec.BuildExec(npc.npcNo);
 			break;
 		case FuncType.MyRoomEnter:
 			yield return WaitDone(done => new MyRoomEnter.UIClient().Start(done));
