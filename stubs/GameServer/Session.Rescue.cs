@@ -22,13 +22,16 @@ namespace GameServer
 		/// <summary>A room's rescue asked for (or taken back); the rescue board's list.</summary>
 		private void AnswerRescue(object request, object reply)
 		{
-			if (request is ReliefSetingsRequestPacket asked && asked.relief)
+			if (request is ReliefSetingsRequestPacket asked)
 			{
-				rescues.Add(asked.roomUid);
-			}
-			else if (request is ReliefSetingsRequestPacket)
-			{
-				rescues.Remove(((ReliefSetingsRequestPacket)request).roomUid);
+				if (asked.relief)
+				{
+					rescues.Add(asked.roomUid);
+				}
+				else
+				{
+					rescues.Remove(asked.roomUid);
+				}
 			}
 			if (reply is ReliefListResponsePacket list)
 			{
