@@ -78,9 +78,7 @@ public class JobsEventTests : ServerFixture
 		PvpRoomDetailInfo? detail = null;
 		CommonApi.PvpGetRoomDetailStart(d => detail = d);
 		RunUntil(() => detail != null);
-		for (System.Collections.IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { }); load.MoveNext();)
-		{
-		}
+		LoadSystemData();
 		Assert.Equal(302, GlobalResources.GLOBAL_RESOURCES.challeDungeonFloorData.Find(detail.Value.any_master_id, detail.Value.floor_id).field_no);
 	}
 
@@ -116,9 +114,7 @@ public class JobsEventTests : ServerFixture
 	[Fact]
 	public void TheRescueBoardListsARescueAskedFor()
 	{
-		for (System.Collections.IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { }); load.MoveNext();)
-		{
-		}
+		LoadSystemData();
 		if (GameSystemBase.uiRoot == null)
 		{
 			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();

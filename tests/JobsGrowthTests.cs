@@ -196,10 +196,7 @@ public class JobsGrowthTests : ServerFixture
 	static void LoadTables()
 	{
 		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
-		IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { });
-		while (load.MoveNext())
-		{
-		}
+		LoadSystemData();
 	}
 
 	static void ListUpdate(AchievementManager manager)

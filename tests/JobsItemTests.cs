@@ -45,9 +45,7 @@ public class JobsItemTests : ServerFixture
 		ServerApiResult? bought = null;
 		CommonApi.BuyItemStart(r => bought = r, 5001, 1);
 		RunUntil(() => bought != null);
-		for (System.Collections.IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { }); load.MoveNext();)
-		{
-		}
+		LoadSystemData();
 		AvatarWareHouse.AvatarWarehouseManager wardrobe = AvatarWareHouse.AvatarWarehouseManager.Create();
 		bool listed = false;
 		wardrobe.StartCoroutine(Then(wardrobe.UpdateAvatarItemList(), () => listed = true));

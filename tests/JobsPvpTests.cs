@@ -83,9 +83,7 @@ public class JobsPvpTests : ServerFixture
 	[Fact]
 	public void ATechnicalBattleRoomMadeIsPlayedByItsController()
 	{
-		for (System.Collections.IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { }); load.MoveNext();)
-		{
-		}
+		LoadSystemData();
 		TechnicalBattleElement trial = GlobalResources.GLOBAL_RESOURCES.technicalBattleData.find(1);
 		ServerApiResult? made = null;
 		CommonApi.TechnicalBattleMakeRoomStart(r => made = r, trial.map_no, 1, trial.limit_time, 1800, "", "", trial.id, 1, 100, false, false, 0, 0, 0);

@@ -44,6 +44,14 @@ public abstract class ServerFixture : IDisposable
 		RunUntil(() => entered != null);
 	}
 
+	/// <summary>Loads the master tables (system data) as the start does, for a test that reads them.</summary>
+	protected static void LoadSystemData()
+	{
+		for (System.Collections.IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { }); load.MoveNext();)
+		{
+		}
+	}
+
 	protected static void RunUntil(Func<bool> done)
 	{
 		for (Stopwatch watch = Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 10 && !done();)

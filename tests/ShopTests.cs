@@ -24,10 +24,7 @@ public class ShopTests : ServerFixture
 	public ShopTests()
 	{
 		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
-		IEnumerator load = GlobalResourceLoader.LoadSystemData(null, null, p => { });
-		while (load.MoveNext())
-		{
-		}
+		LoadSystemData();
 		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
 		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
 		AtlasPearArrayBuilder atlases = new AtlasPearArrayBuilder(new UIAtlas[1], null, null, null);
