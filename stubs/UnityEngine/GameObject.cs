@@ -445,6 +445,16 @@ namespace UnityEngine
 
 		static Type clickHandler, clickTarget;
 
+		// Whether a script is of the kind the scene's buttons hand their touch to (a window).
+		internal static bool IsWindow(Type type)
+		{
+			if (clickHandler == null)
+			{
+				FindClickHandler();
+			}
+			return clickTarget != null && clickTarget.IsAssignableFrom(type);
+		}
+
 		// The script on a collider object of the scene that takes OnClick and refers to a script on an object above
 		// it (a button's handler that hands the touch to its window), and the kind of that script.
 		static void FindClickHandler()
