@@ -169,7 +169,11 @@ namespace Player
 			GameObject obj = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Scenes/" + typeName));
 			obj.name = typeName;
 			Log("object: " + typeName);
-			obj.AddComponent(type);
+			// The script, unless the scene's description already gives it (with the objects it wires).
+			if (obj.GetComponents(type).Length == 0)
+			{
+				obj.AddComponent(type);
+			}
 			return obj;
 		}
 
