@@ -145,6 +145,7 @@ public class JobsSocialTests : ServerFixture
 }
 
 // Notices: INFORMATION's page opens in the web view (its window reads the URL table), and once closed stays closed.
+// Fixed phrases (7): one edited in the options' editor is saved as it closes and is what the fixed-phrase menu loads.
 [Collection(StartField.Name)]
 public class JobsNoticeTests
 {
@@ -167,5 +168,19 @@ public class JobsNoticeTests
 		}
 
 		Assert.Null(Object.FindObjectOfType<WebViewShopWindow>());
+	}
+
+	[Fact]
+	public void AnEditedPhraseIsSavedAndLoadedForTheMenu()
+	{
+		OptionChatSettingInputWindow editor = OptionChatSettingInputWindow.Create();
+		UIInput input = editor.GetComponentsInChildren<UIInput>()[1];
+		input.text = "Meet at the well";
+		input.Submit();
+		editor.OnBackKey();
+		FixedChatListAcquisiton phrases = new FixedChatListAcquisiton();
+		phrases.LoadAllSettings();
+
+		Assert.Equal("Meet at the well", phrases.meta_datas1[1].text);
 	}
 }

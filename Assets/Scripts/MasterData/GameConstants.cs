@@ -506,10 +506,11 @@ public static class GameConstants
 	public const string CHARACTER_SELECT_NOTICE_KEY = "CHARACTER_SELECT_NOTICE_KEY";
 	public const string CHARACTER_SELECT_VISITED_KEY = "CHARACTER_SELECT_VISITED_KEY";
 	public const string CHARA_SETTING_KEY_SUFFIX = "CHARA_SETTING_KEY_SUFFIX";
-	public const string CHAT_COUNTER = "CHAT_COUNTER";
-	public const string CHAT_LIST_0_ONE = "CHAT_LIST_0_ONE";
-	public const string CHAT_LIST_0_THREE = "CHAT_LIST_0_THREE";
-	public const string CHAT_LIST_0_TWO = "CHAT_LIST_0_TWO";
+	/// <summary>The fixed phrases' key and files as FixedChatListAcquisiton reads them (cache path + "/FixedStrings1".."3").</summary>
+	public const string CHAT_COUNTER = Define.TemporarySavePath;
+	public const string CHAT_LIST_0_ONE = "FixedStrings1";
+	public const string CHAT_LIST_0_THREE = "FixedStrings3";
+	public const string CHAT_LIST_0_TWO = "FixedStrings2";
 	public const string CHR_FRAME_EXTENSION_ITEM_NO = "CHR_FRAME_EXTENSION_ITEM_NO";
 	public const string COIN_BUY_WEB_PAGE = "COIN_BUY_WEB_PAGE";
 	public const string COLLECT_BOOK_COPY_PAPER_ITEM_ID = "COLLECT_BOOK_COPY_PAPER_ITEM_ID";
@@ -556,7 +557,7 @@ public static class GameConstants
 	public const string FIRST_GIFT_PET_NO = "FIRST_GIFT_PET_NO";
 	public const string FIRST_JOB_CHANGE_LV = "FIRST_JOB_CHANGE_LV";
 	public const string FIRST_LOGIN_PLEASE_TOUCH = "FIRST_LOGIN_PLEASE_TOUCH";
-	public const string FIXEDSTRING_SYSTEMPATH = "FIXEDSTRING_SYSTEMPATH/";
+	public const string FIXEDSTRING_SYSTEMPATH = "/";
 	public const string FRIEND_MAX_MEMBER_CONST_NAME = "FRIEND_MAX_MEMBER_CONST_NAME";
 	public const string GACHA_RARE_GET_THRESHOLD_ITEM_RANK = "GACHA_RARE_GET_THRESHOLD_ITEM_RANK";
 	public const string GUILD_BULLET_BOARD_LOG_MAX_COUNT = "GUILD_BULLET_BOARD_LOG_MAX_COUNT";

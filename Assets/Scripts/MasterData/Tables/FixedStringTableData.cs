@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>Data the callers read (its fields as they use them).</summary>
+[Serializable]
 public class FixedStringTableData
 {
 	public string fixedString0;
