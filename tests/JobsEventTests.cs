@@ -106,7 +106,7 @@ public class JobsEventTests : ServerFixture
 		Assert.NotNull(refusal);
 		UiPanelControl.DispatchBackKey();
 		RunUntil(() => closed != null);
-		Assert.NotEqual(ServerApiResult.OK, closed.Value);
+		Assert.Equal(ServerApiResult.API_401, closed.Value);
 	}
 
 	// A quest map's room (as QuestUtil.MakeInstanceMap makes it) whose player asks for rescue (RescueRequestController's

@@ -3,7 +3,7 @@ using Xunit;
 
 // Moving: the HUD's stick, pressed and dragged up as the engine gives a touch, runs the player ahead as the camera
 // looks (the player's walk reads the stick's value each frame), and letting go stands it still. Fighting: through
-// the town's portal to the plains, whose two monsters the skill slot and the attack slot fell, and back. Death: the
+// the town's portal to the plains (a field change places the player at the entrance its portal names), whose two monsters the skill slot and the attack slot fell, and back. Death: the
 // plains' wolf hits back until the player falls; the death dialog's return takes it home; in the Old Mine a
 // revival item stands it up where it fell. The town's transporter lists its floors and asks before a trip. Home return: a base saved at a town transporter, the Old Mine's drawer
 // holds the home-return icon, whose countdown moves the player home. My Tower: the floor's portal the server spawns
@@ -41,11 +41,14 @@ public class MoveTests
 		return count;
 	}
 
-	void WalkInto(Vector3 portal, string map)
+	// The field change places the player at the entrance the portal names (the server's warp after the map in).
+	void WalkInto(Vector3 portal, string map, float x, float z)
 	{
 		PlayerController.inst.transform.position = portal;
 		PlayerController.inst.DoWalking(Vector3.zero);
-		StartField.RunUntil(() => field.mapScene == map && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
+		Transform player = PlayerController.inst.transform;
+		StartField.RunUntil(() => field.mapScene == map && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking && player.position.x == x && player.position.z == z);
+		Assert.Equal(new Vector2(x, z), new Vector2(player.position.x, player.position.z));
 	}
 
 	[Fact]
@@ -54,7 +57,8 @@ public class MoveTests
 		// A window registered for deletion (the room edit client's way) goes with the map it was made on.
 		GameObject window = new GameObject("window");
 		CommonApiBase.AddDeleteUIObject(window);
-		WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains");
+		WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains", 0f, 0f);
+		PlayerController.inst.transform.position = new Vector3(0f, 0f, -9.5f);
 		Assert.True(window == null);
 		StartField.RunUntil(() => Monsters() == 2);
 		Assert.Equal(2, Monsters());
@@ -62,7 +66,7 @@ public class MoveTests
 		Touch(GameObject.Find("MainUI/m_shortcut_button4"));
 		StartField.RunUntil(() => Monsters() == 0);
 		Assert.Equal(0, Monsters());
-		WalkInto(new Vector3(0f, 0f, 9.5f), "starting_town");
+		WalkInto(new Vector3(0f, 0f, 9.5f), "starting_town", 10f, 5f);
 		PlayerController.inst.transform.position = Vector3.zero;
 	}
 
@@ -72,14 +76,15 @@ public class MoveTests
 		ReturnHomePointDialog dialog = null;
 		for (int visit = 0; visit < 2 && dialog == null; visit++)
 		{
-			WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains");
+			WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains", 0f, 0f);
+			PlayerController.inst.transform.position = new Vector3(0f, 0f, -9.5f);
 			StartField.RunUntil(() => Monsters() == 2);
 			Touch(GameObject.Find("MainUI/m_shortcut_button2"));
 			EngineLoop.RunFrames(60, 1f / 30f);
 			dialog = Object.FindObjectOfType<ReturnHomePointDialog>();
 			if (dialog == null)
 			{
-				WalkInto(new Vector3(0f, 0f, 9.5f), "starting_town");
+				WalkInto(new Vector3(0f, 0f, 9.5f), "starting_town", 10f, 5f);
 				// A portal takes the player 5 s after the last one at the earliest.
 				EngineLoop.RunFrames(180, 1f / 30f);
 			}
@@ -94,18 +99,19 @@ public class MoveTests
 		// The Old Mine offers a revival item held: its use stands the player up where it fell.
 		CommonApi.BuyItemStart(res => { }, 2003, 1);
 		EngineLoop.RunFrames(180, 1f / 30f);
-		WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains");
+		WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains", 0f, 0f);
 		EngineLoop.RunFrames(180, 1f / 30f);
-		WalkInto(new Vector3(20f, 0f, 0f), "old_mine");
+		WalkInto(new Vector3(20f, 0f, 0f), "old_mine", 0f, 0f);
+		PlayerController.inst.transform.position = new Vector3(17f, 0f, -1f);
 		Touch(GameObject.Find("MainUI/m_shortcut_button2"));
 		StartField.RunUntil(() => Object.FindObjectOfType<RevivalItemUseDialog>() != null);
 		Touch(Object.FindObjectOfType<RevivalItemUseDialog>().transform.Find("_UseItemButton").gameObject);
 		Assert.False(PlayerController.inst.IsDead);
 		Assert.Equal("old_mine", field.mapScene);
 		EngineLoop.RunFrames(120, 1f / 30f);
-		WalkInto(new Vector3(0f, 0f, -5f), "green_plains");
+		WalkInto(new Vector3(0f, 0f, -5f), "green_plains", 16f, 0f);
 		EngineLoop.RunFrames(180, 1f / 30f);
-		WalkInto(new Vector3(0f, 0f, 9.5f), "starting_town");
+		WalkInto(new Vector3(0f, 0f, 9.5f), "starting_town", 10f, 5f);
 		PlayerController.inst.transform.position = Vector3.zero;
 	}
 
@@ -118,9 +124,9 @@ public class MoveTests
 		StartField.RunUntil(() => NetManager.inst.homeFieldNo == 100);
 		Touch(GameObject.Find("InformationWindow/Button_OK"));
 		Assert.False(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.HomeReturn));
-		WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains");
+		WalkInto(new Vector3(0f, 0f, -9.5f), "green_plains", 0f, 0f);
 		EngineLoop.RunFrames(180, 1f / 30f);
-		WalkInto(new Vector3(20f, 0f, 0f), "old_mine");
+		WalkInto(new Vector3(20f, 0f, 0f), "old_mine", 0f, 0f);
 		Assert.Equal("old_mine", field.mapScene);
 		Assert.True(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.HomeReturn));
 		MenuIconExec.ReturnHome(() => { });

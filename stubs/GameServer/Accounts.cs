@@ -80,6 +80,8 @@ namespace GameServer
 			/// <summary>The room it is in (0: none), and the field a field change sent it to (0: none, the lobby).</summary>
 			public long roomUid;
 			public int destination;
+			/// <summary>Where the field change places it (null: the field's entrance; Session.Field.cs).</summary>
+			public UnityEngine.Vector3? arrival;
 			/// <summary>The day it last got its login bonus and how many days in a row, and the names it had before (oldest first).</summary>
 			public DateTime bonusDay;
 			/// <summary>The campaigns entered (UnitCampaignControl) with the lots of each, and the campaign code kept.</summary>

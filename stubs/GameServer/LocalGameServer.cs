@@ -314,6 +314,8 @@ namespace GameServer
 				}
 				mapIn.inFieldNumber = mapIn.inFieldGeometryNumber = Me.destination != 0 ? Me.destination : Me.info.inFieldNo ?? Accounts.startFieldNo;
 				Me.info.inFieldNo = mapIn.inFieldNumber;
+				arrival = Me.arrival ?? (Me.destination != 0 ? Entrance(mapIn.inFieldNumber, 0) : null);
+				Me.arrival = null;
 				Me.destination = 0;
 				mapIn.inSeatNumber = Me.Seat;
 				mapIn.isEnableHomeReturnIcon = true;

@@ -87,7 +87,8 @@ namespace GameServer
 			if (reply is UserRaidRewardResponsePacket reward)
 			{
 				bool taken, due = raidRewards.TryGetValue(Me.roomUid, out taken) && !taken;
-				reward.result = due ? ServerApiResult.OK : ServerApiResult.Failure;
+				// Refused as the reward window tells apart: taken already (324), or no raid won in the room (401).
+				reward.result = due ? ServerApiResult.OK : raidRewards.ContainsKey(Me.roomUid) ? ServerApiResult.API_324 : ServerApiResult.API_401;
 				reward.reward_info = new UserRaidRewardInfo { reward_rank = 1, add_money = raidMoney, item_infoS = new UserRaidItemInfo[0] };
 				if (due)
 				{
@@ -114,7 +115,13 @@ namespace GameServer
 			Accounts.Character me = Me;
 			if (request is PostPositionRequestPacket moved)
 			{
-				standing = moved.position;
+				// The first position posted after a field change: the character is warped where the change placed it.
+				if (arrival.HasValue)
+				{
+					Send(new ForceWarpResponsePacket { inSeatNumber = me.Seat, inPos = arrival });
+				}
+				standing = arrival ?? moved.position;
+				arrival = null;
 			}
 			switch (request)
 			{
@@ -130,9 +137,9 @@ namespace GameServer
 			case MobfieldInRequest _:
 				towerPortalDue = EventIn("MyTower", me.info.inFieldNo ?? 0);
 				break;
-			case PostPositionRequestPacket position when towerPortalDue:
+			case PostPositionRequestPacket _ when towerPortalDue:
 				towerPortalDue = false;
-				Send(new PortalSpawnResponsePacket { inX = (int)Math.Round(position.position.x), inY = (int)Math.Round(position.position.y), inZ = (int)Math.Round(position.position.z) });
+				Send(new PortalSpawnResponsePacket { inX = (int)Math.Round(standing.x), inY = (int)Math.Round(standing.y), inZ = (int)Math.Round(standing.z) });
 				break;
 			case SkillUseRequestPacket _ when me.info.inFieldNo == raidField && mobs.Count > 0 && mobs.TrueForAll(m => m.hp <= 0) && !raidRewards.ContainsKey(me.roomUid)
 				&& accounts.rooms.Exists(r => r.room_uid == me.roomUid && r.roomMode == PvpRoomMode.UserRaid):

@@ -1,5 +1,6 @@
 // Stands in for the game server's field, from the shipped field data (Assets/Resources/Data): a portal the character
-// touches (within its reach in the field it stands in) sends it to the field the portal leads to; the monsters of a
+// touches (within its reach in the field it stands in) sends it to the field the portal leads to, at the entrance the
+// portal names (glo_FieldEntranceData; any other field change at the place it names, else at the field's first); the monsters of a
 // field's rows (glo_FieldMonsterData) stand in the middle of their boxes while the character is in that field, each
 // on a seat above the players' (while the character asks anything, where they stand is reported once a second; a
 // question about such a seat is answered with the monster), and a skill the character uses hits the nearest one within reach: its HP falls, at none it
@@ -21,6 +22,20 @@ namespace GameServer
 		private static readonly FieldPortalData portals = Table<FieldPortalData>("glo_FieldPortalData");
 		private static readonly FieldMonsterData fieldMonsters = Table<FieldMonsterData>("glo_FieldMonsterData");
 		private static readonly MonsterListData monsterList = Table<MonsterListData>("glo_MonsterListData");
+		private static readonly FieldEntranceData entrances = Table<FieldEntranceData>("glo_FieldEntranceData");
+
+		/// <summary>
+		/// Where the field change that led to this connection placed the character (the map in takes it from the
+		/// character; Session.Events.cs warps it there at the first position the client posts), else null.
+		/// </summary>
+		private Vector3? arrival;
+
+		/// <summary>A field's entrance (glo_FieldEntranceData), else null.</summary>
+		private static Vector3? Entrance(int field, int no)
+		{
+			FieldEntranceElement entrance = entrances.find(field, no);
+			return entrance == null ? (Vector3?)null : new Vector3(entrance.position_x, entrance.position_y, entrance.position_z);
+		}
 
 		/// <summary>A monster standing in the character's field.</summary>
 		private class Mob
@@ -57,6 +72,7 @@ namespace GameServer
 				if (portal != null)
 				{
 					me.destination = portal.to_field_no;
+					me.arrival = Entrance(portal.to_field_no, portal.to_spwan_no);
 					Send(new MobfieldChangeResponsePacket { mapNo = portal.to_field_no });
 				}
 				break;

@@ -4,6 +4,7 @@
 // in a room, asks what room it is in); returning after death stands the character up again, at home (the monsters
 // that fell it: Session.Field.cs), as a revival item does where it fell. The mail notice goes out with the mail (Session.Social.cs).
 using System;
+using System.Globalization;
 
 namespace GameServer
 {
@@ -29,9 +30,16 @@ namespace GameServer
 				if (Array.IndexOf(fieldMoves, command.command) >= 0 && int.TryParse((command.args_str ?? "").Split(' ')[0], out field) && field > 0)
 				{
 					me.destination = field;
-					// A room's change names the room's character last.
+					// A room's change names the room's character last; another may name the place after the field.
 					string[] args = command.args_str.Split(' ');
-					Send(new MobfieldChangeResponsePacket { mapNo = field, charactor_room_no = command.command == "charactor_room" || command.command == "camp" ? int.Parse(args[args.Length - 1]) : 0 });
+					bool toRoom = command.command == "charactor_room" || command.command == "camp";
+					float x, y, z;
+					if (!toRoom && args.Length >= 4 && float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+						&& float.TryParse(args[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y) && float.TryParse(args[3], NumberStyles.Float, CultureInfo.InvariantCulture, out z))
+					{
+						me.arrival = new UnityEngine.Vector3(x, y, z);
+					}
+					Send(new MobfieldChangeResponsePacket { mapNo = field, charactor_room_no = toRoom ? int.Parse(args[args.Length - 1]) : 0 });
 				}
 				else if (command.command == GameCommandApi.RequestCommands.EnterOtherBattleMap)
 				{
@@ -43,7 +51,14 @@ namespace GameServer
 				// where it fell.
 				me.hits = 0;
 				me.destination = back.force_entrance ? me.homeField : me.info.inFieldNo ?? Accounts.startFieldNo;
+				me.arrival = back.force_entrance ? Entrance(me.homeField, me.homeEntrance) : standing;
 				Send(new MobfieldChangeResponsePacket { mapNo = me.destination });
+				break;
+			case PresetPvPWorldOverCopyRequestPacket _:
+			case WorldOverCopyRequest _:
+			case WorldOverCopy2Request _:
+				// The copy in the WvW world enters its field (the WvW login) at the field's entrance.
+				me.arrival = Entrance(me.info.inFieldNo ?? Accounts.startFieldNo, 0);
 				break;
 			case InventoryUseRequestPacket revive when revive.arg1 && me.hits >= fatalHits:
 				// A revival item used by a fallen character stands it up where it fell with its whole life (the revive
