@@ -1,5 +1,5 @@
 // Stands in for what the game server sends unasked, where a request implies it: a field move (the movement and
-// teleport commands of portals and warps) sends the character to the field it names, and entering a room's map
+// teleport commands of portals and warps) sends the character to the field it names (at the place it names), and entering a room's map
 // (after making or joining a room) to the room's map (a field change, after which the client logs in there and,
 // in a room, asks what room it is in); returning after death stands the character up again, at home (the monsters
 // that fell it: Session.Field.cs), as a revival item does where it fell. The mail notice goes out with the mail (Session.Social.cs).
