@@ -124,12 +124,27 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
-	public void EnhancingEquipmentReportsSuccess()
+	public void AnEnhanceWithIronOreTakesTheListedSwordToPlusOne()
 	{
-		ServerApiResult? result = null;
-		CommonApi.BuildupItem2Start((r, value, code) => result = r, 77, new long[] { 78 }, new int[] { 1 });
+		// Iron ore (2022) gives 120 experience (glo_ItemData upgExp); the Wooden Sword's first count needs 100.
+		ServerApiResult? bought = null, result = null;
+		CommonApi.BuyItemStart(r => bought = r, 2022, 1);
+		RunUntil(() => bought != null);
+		LoadSystemData();
+		EQUpgradeWindowManager manager = new UnityEngine.GameObject().AddComponent<EQUpgradeWindowManager>();
+		bool listed = false;
+		manager.StartCoroutine(Then(manager.GetItemInfo(), () => listed = true));
+		RunUntil(() => listed);
+		UpgradeItemContainer sword = manager.GetPossibleUpgradeList(false, null, EQUpgradeWindowManager.ITEMLIST_TYPE.BAG).Find(c => c.itemInfo.itemNo == 1001);
+		long ore = manager.bagList.Find(b => b.itemNo == 2022).itemUniqueNo;
+		CommonApi.BuildupItem2Start((r, value, code) => result = r, sword.UniqueNo, new long[] { ore }, new int[] { 1 });
 		RunUntil(() => result != null);
+		listed = false;
+		manager.StartCoroutine(Then(manager.GetItemInfo(), () => listed = true));
+		RunUntil(() => listed);
 		Assert.Equal(ServerApiResult.Success, result);
+		Assert.Equal(1, manager.m_WeaponUniqueDict[sword.UniqueNo].inUpgradeCount);
+		Assert.DoesNotContain(manager.bagList, b => b.itemNo == 2022);
 	}
 
 	[Fact]

@@ -9,6 +9,8 @@
 // slot_cap open), and three power jewels: a jewel set in a piece goes into its slot's list; refused when the piece has no open slot left.
 // A steel sword's slot comes sealed: a slot chisel (two in the kit) opens it, refused when the piece has none sealed;
 // jewel pliers take a jewel out of a piece's slot, back to the bag.
+// An enhance puts its materials' experience (glo_ItemData upgExp) into the piece, a coin a point: the piece counts up
+// as each next upgrade count's experience (glo_ItemLevelData) is reached, to its upgMaxLv; refused with materials or money short.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -26,6 +28,9 @@ namespace GameServer
 
 		/// <summary>The shipped type enhances.</summary>
 		private static readonly ItemTypeEnhanceData typeEnhances = Table<ItemTypeEnhanceData>("glo_ItemTypeEnhance");
+
+		/// <summary>The experience of each upgrade count.</summary>
+		private static readonly ItemLevelData itemLevels = Table<ItemLevelData>("glo_ItemLevelData");
 
 		/// <summary>The shipped buffs, and each character's buffs with the time each was given.</summary>
 		private static readonly BuffExData buffTable = Table<BuffExData>("glo_BuffEx");
@@ -151,7 +156,45 @@ namespace GameServer
 				}
 				enhanced.result = done ? ServerApiResult.SUCCESS : ServerApiResult.ERROR;
 				break;
+			case ItemBuildup2Respons built:
+				built.result = Buildup(Me, (ItemBuildup2Request)request) ? ServerApiResult.SUCCESS : ServerApiResult.ERROR;
+				break;
 			}
+		}
+
+		private bool Buildup(Accounts.Character me, ItemBuildup2Request build)
+		{
+			List<Bag> bag = Bag(me);
+			ItemElement target = accounts.items.find(bag.Find(b => b.itemUniqueNo == build.item_uid).itemNo);
+			int exp = 0;
+			bool held = true;
+			for (int i = 0; i < build.cost_item_uidS.Length; i++)
+			{
+				Bag material = bag.Find(b => b.itemUniqueNo == build.cost_item_uidS[i]);
+				held &= material.itemCount >= build.cost_amountS[i] && !material.locked;
+				exp += held ? accounts.items.find(material.itemNo).upgExp * build.cost_amountS[i] : 0;
+			}
+			if (target == null || !held || exp <= 0 || exp > me.money)
+			{
+				return false;
+			}
+			for (int i = 0; i < build.cost_item_uidS.Length; i++)
+			{
+				Accounts.Take(bag, build.cost_item_uidS[i], build.cost_amountS[i], out Bag _);
+			}
+			me.money -= exp;
+			int at = bag.FindIndex(b => b.itemUniqueNo == build.item_uid);
+			Bag piece = bag[at];
+			piece.exp += exp;
+			for (ItemLevelElement now = itemLevels.find(piece.upgrade_count), next = itemLevels.find(piece.upgrade_count + 1);
+				piece.upgrade_count < target.upgMaxLv && now != null && next != null && piece.exp >= next.exp - now.exp;
+				now = next, next = itemLevels.find(piece.upgrade_count + 1))
+			{
+				piece.exp -= next.exp - now.exp;
+				piece.upgrade_count++;
+			}
+			bag[at] = piece;
+			return true;
 		}
 	}
 }
