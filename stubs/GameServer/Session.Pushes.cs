@@ -12,8 +12,11 @@ namespace GameServer
 		/// <summary>Hits back from monsters that fell a character.</summary>
 		private const int fatalHits = 2;
 
-		/// <summary>The commands that move the player to the field named by their first argument.</summary>
-		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon" };
+		/// <summary>
+		/// The commands that move the player to the field named by their first argument (105668084 and 416539056: the
+		/// hidden names of a move to a field's entrance and to a field, as the client's room exits send them).
+		/// </summary>
+		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon", "105668084", "416539056" };
 
 		private void Pushes(object request)
 		{
@@ -60,7 +63,7 @@ namespace GameServer
 				room.rule_option = make.rule_option;
 				room.TeamType = make.teamType;
 				room.mission_no = room.any_master_id = make.mission_no;
-				room.map_no = make.pvpRoomMode == PvpRoomMode.CHALLENGE ? FirstFloorField(make.mission_no) : make.map_no;
+				room.map_no = make.pvpRoomMode == PvpRoomMode.CHALLENGE ? FirstFloorField(make.mission_no) : make.rule == FieldVsRule.DEFENSE ? defenseField : make.map_no;
 				room.maximum_join = make.maximum_jon;
 				room.limit_lv_min = make.limit_lv_min;
 				room.limit_lv_max = make.limit_lv_max;

@@ -6,7 +6,8 @@
 // starts when its maker forces the start. The room list lists the rooms of the mode asked for (a free room's when
 // a normal room is asked for) that still wait for players. The total point ranking ranks the characters that took
 // part in the running event (of the event table, found through its rooms) by the points they hold. The world war
-// console's object is healed with the crystals (money) spent on it, and charged for crystals.
+// console's object is healed with the crystals (money) spent on it, and charged for crystals. A defense room plays on
+// the Town Gate (field 501).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,9 @@ namespace GameServer
 {
 	internal partial class Session
 	{
+		/// <summary>The field a defense room plays on (the client asks for none: map 0).</summary>
+		private const int defenseField = 501;
+
 		/// <summary>A free room (made as a normal room) plays one against one, in teams, or each for oneself.</summary>
 		private static PvpRoomMode FreeRoomMode(PvRuleElement.TeamType teamType)
 		{
