@@ -5,6 +5,8 @@ StringTable.TableData: every name callers write (TableData.X); the numbers calle
 ((TableData)N) stay free, so named members start above the highest cast number. The other names
 under StringTable (nested enums, key constants) and STRING_CATEGORY are gathered the same way.
 A key constant's value is its own name (the key of its line in the language file).
+Then it names each key a caller reads that the English language file has no text for, and each format text that lacks
+a placeholder its callers fill (string.Format / AppendFormat with the text first).
 Run from the repository root: python3 tools/masterdata/gen_string_names.py
 """
 import os
@@ -12,6 +14,7 @@ import re
 
 PARTS = ('001_MyRoom/src', '002_UGUI/src')
 OUT = 'Assets/Scripts/MasterData/StringTable.Names.cs'
+LANGUAGE = 'tools/masterdata/src/Language/StringTable_English.txt'
 # nested enums: StringTable.<Enum>.<Member>
 ENUMS = ('AbstractName', 'Category', 'CommonButtonText', 'ErrorMessage', 'GENERAL_NPC', 'ID',
          'TEXT_GET', 'TablePartyInfo', 'Type', 'UI', 'Window')
@@ -33,13 +36,77 @@ def sources():
                         yield f.read()
 
 
+def key_of(arg):
+    """The language file's key of a string read's argument (as StringTable reads it), or None."""
+    arg = re.sub(r'\s+|global::|StringTable\.', '', arg)
+    arg = arg[1:-1] if re.fullmatch(r'\(TableData\.\w+\)', arg) else arg
+    m = re.fullmatch(r'(?:\(TableData\)\(?)?(0[xX][0-9a-fA-F]+|\d+)[uUlL]?\)?', arg)
+    if m:
+        return str(int(m.group(1), 16 if m.group(1)[:2].lower() == '0x' else 10))
+    m = re.fullmatch(r'TableData\.(\w+)', arg) or re.fullmatch(r'\(TableData\)(TEXT_GET\.\w+)', arg)
+    if m:
+        return m.group(1)
+    m = re.fullmatch(r'(?:STRING_CATEGORY|TableData)\.(\w+),(?:(\d+)[uUlL]?|"([^"]*)")', arg)
+    if m:
+        return m.group(2) if m.group(1) == 'STRING_TABLE_IGNORE' else m.group(1) + '.' + (m.group(2) or m.group(3))
+    m = re.fullmatch(r'(%s)\.(\w+)(?:,(\d+)[uU]?)?' % '|'.join(e for e in ENUMS if e not in CAST_TO_TABLEDATA), arg)
+    return m and '.'.join(g for g in m.groups() if g)
+
+
+def check(texts, plain):
+    """Prints the keys callers read with no text, and the format texts short of their callers' placeholders."""
+    rows = {}
+    with open(LANGUAGE, encoding='utf-8') as f:
+        for line in f:
+            if '\t' in line and not line.startswith('#'):
+                key, text = line.rstrip('\n').split('\t', 1)
+                rows[key] = text
+    wanted, formats = set(plain), {}
+    for text in texts:
+        for m in re.finditer(r'(\bFormat\s*\(\s*)?StringTable\.(?:GetStringTable|Get|GetText|GetString|GetStringData|LookupTable|GetData)\s*\(', text):
+            end = close(text, m.end())
+            key = key_of(text[m.end():end - 1])
+            if key:
+                wanted.add(key)
+                if m.group(1):
+                    args = text[m.start(1) + len(m.group(1)):close(text, m.start(1) + len(m.group(1)))]
+                    formats[key] = max(formats.get(key, 0), commas(args))
+    for key in sorted(k for k in wanted if not rows.get(k)):
+        print('no text: ' + key)
+    for key, count in sorted(formats.items()):
+        if rows.get(key) and any(not re.search(r'\{%d[}:,]' % i, rows[key]) for i in range(count)):
+            print('format text without {0}..{%d}: %s' % (count - 1, key))
+
+
+def close(text, at):
+    """The index after the parenthesis that closes the one opened before at."""
+    depth = 1
+    while depth and at < len(text):
+        depth += {'(': 1, ')': -1}.get(text[at], 0)
+        at += 1
+    return at
+
+
+def commas(args):
+    """How many arguments follow the first of a call's arguments (commas outside brackets and texts)."""
+    depth, count, quoted = 0, 0, False
+    for i, ch in enumerate(args):
+        if ch == '"' and args[i - 1:i] != '\\':
+            quoted = not quoted
+        elif not quoted:
+            depth += (ch in '([{') - (ch in ')]}')
+            count += ch == ',' and depth == 0
+    return count
+
+
 def main():
     table_names, casts, stcat = set(), set(), set()
     nested = {e: set() for e in ENUMS}
     plain, methods = set(), set()
-    for text in sources():
+    texts = list(sources())
+    for text in texts:
         table_names.update(re.findall(r'\bTableData\s*\.\s*([^\W\d]\w*)', text))
-        casts.update(int(n) for n in re.findall(r'\((?:StringTable\.)?TableData\)\s*\(?\s*(\d+)', text))
+        casts.update(int(n, 16 if n[:2].lower() == '0x' else 10) for n in re.findall(r'\((?:StringTable\.)?TableData\)\s*\(?\s*(0[xX][0-9a-fA-F]+|\d+)', text))
         stcat.update(re.findall(r'\bSTRING_CATEGORY\.([A-Za-z_]\w*)', text))
         for enum, member in re.findall(r'\bStringTable\.([A-Za-z_]\w*)\.([A-Za-z_]\w*)', text):
             if enum in nested:
@@ -78,6 +145,7 @@ def main():
     out += ['}', '']
     with open(OUT, 'w', encoding='utf-8', newline='\n') as f:
         f.write('\n'.join(out))
+    check(texts, plain)
 
 
 if __name__ == '__main__':
