@@ -6,7 +6,7 @@ StringTable.TableData: every name callers write (TableData.X); the numbers calle
 under StringTable (nested enums, key constants) and STRING_CATEGORY are gathered the same way.
 A key constant's value is its own name (the key of its line in the language file).
 Then it names each key a caller reads that the English language file has no text for, and each format text that lacks
-a placeholder its callers fill (string.Format / AppendFormat with the text first).
+a placeholder its callers fill (string.Format / AppendFormat with the text as the format).
 Run from the repository root: python3 tools/masterdata/gen_string_names.py
 """
 import os
@@ -68,7 +68,7 @@ def check(texts, plain):
             key = key_of(text[m.end():end - 1])
             if key:
                 wanted.add(key)
-                if m.group(1):
+                if m.group(1) and text[end:].lstrip()[:1] == ',':
                     args = text[m.start(1) + len(m.group(1)):close(text, m.start(1) + len(m.group(1)))]
                     formats[key] = max(formats.get(key, 0), commas(args))
     for key in sorted(k for k in wanted if not rows.get(k)):
