@@ -1,9 +1,10 @@
 // Stands in for what the game server sends unasked, where a request implies it: a field move (the movement and
-// teleport commands of portals and warps) sends the character to the field it names, and entering a room's map
+// teleport commands of portals and warps) sends the character to the field it names (at the place it names), and entering a room's map
 // (after making or joining a room) to the room's map (a field change, after which the client logs in there and,
 // in a room, asks what room it is in); returning after death stands the character up again, at home (the monsters
 // that fell it: Session.Field.cs), as a revival item does where it fell. The mail notice goes out with the mail (Session.Social.cs).
 using System;
+using System.Globalization;
 
 namespace GameServer
 {
@@ -12,8 +13,11 @@ namespace GameServer
 		/// <summary>Hits back from monsters that fell a character.</summary>
 		private const int fatalHits = 2;
 
-		/// <summary>The commands that move the player to the field named by their first argument.</summary>
-		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon" };
+		/// <summary>
+		/// The commands that move the player to the field named by their first argument (105668084 and 416539056: the
+		/// hidden names of a move to a field's entrance and to a field, as the client's room exits send them).
+		/// </summary>
+		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon", "105668084", "416539056" };
 
 		private void Pushes(object request)
 		{
@@ -29,9 +33,16 @@ namespace GameServer
 				if (Array.IndexOf(fieldMoves, command.command) >= 0 && int.TryParse((command.args_str ?? "").Split(' ')[0], out field) && field > 0)
 				{
 					me.destination = field;
-					// A room's change names the room's character last.
+					// A room's change names the room's character last; another may name the place after the field.
 					string[] args = command.args_str.Split(' ');
-					Send(new MobfieldChangeResponsePacket { mapNo = field, charactor_room_no = command.command == "charactor_room" || command.command == "camp" ? int.Parse(args[args.Length - 1]) : 0 });
+					bool toRoom = command.command == "charactor_room" || command.command == "camp";
+					float x, y, z;
+					if (!toRoom && args.Length >= 4 && float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+						&& float.TryParse(args[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y) && float.TryParse(args[3], NumberStyles.Float, CultureInfo.InvariantCulture, out z))
+					{
+						me.arrival = new UnityEngine.Vector3(x, y, z);
+					}
+					Send(new MobfieldChangeResponsePacket { mapNo = field, charactor_room_no = toRoom ? int.Parse(args[args.Length - 1]) : 0 });
 				}
 				else if (command.command == GameCommandApi.RequestCommands.EnterOtherBattleMap)
 				{
@@ -43,7 +54,14 @@ namespace GameServer
 				// where it fell.
 				me.hits = 0;
 				me.destination = back.force_entrance ? me.homeField : me.info.inFieldNo ?? Accounts.startFieldNo;
+				me.arrival = back.force_entrance ? Entrance(me.homeField, me.homeEntrance) : standing;
 				Send(new MobfieldChangeResponsePacket { mapNo = me.destination });
+				break;
+			case PresetPvPWorldOverCopyRequestPacket _:
+			case WorldOverCopyRequest _:
+			case WorldOverCopy2Request _:
+				// The copy in the WvW world enters its field (the WvW login) at the field's entrance.
+				me.arrival = Entrance(me.info.inFieldNo ?? Accounts.startFieldNo, 0);
 				break;
 			case InventoryUseRequestPacket revive when revive.arg1 && me.hits >= fatalHits:
 				// A revival item used by a fallen character stands it up where it fell with its whole life (the revive
@@ -60,7 +78,7 @@ namespace GameServer
 				room.rule_option = make.rule_option;
 				room.TeamType = make.teamType;
 				room.mission_no = room.any_master_id = make.mission_no;
-				room.map_no = make.pvpRoomMode == PvpRoomMode.CHALLENGE ? FirstFloorField(make.mission_no) : make.map_no;
+				room.map_no = make.pvpRoomMode == PvpRoomMode.CHALLENGE ? FirstFloorField(make.mission_no) : make.rule == FieldVsRule.DEFENSE ? defenseField : make.map_no;
 				room.maximum_join = make.maximum_jon;
 				room.limit_lv_min = make.limit_lv_min;
 				room.limit_lv_max = make.limit_lv_max;
