@@ -35,7 +35,7 @@ public class JobsItemTests : ServerFixture
 		CommonApi.BankGetStatusStart(r => status = r);
 		RunUntil(() => status != null);
 		Assert.Equal(ServerApiResult.Success, deposited.result);
-		Assert.Equal(500, status.money);
+		Assert.Equal(495, status.money); // less the fee of 1% (BANK_DEPOSIT_COMMISSION)
 	}
 
 	[Fact]

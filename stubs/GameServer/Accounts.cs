@@ -64,6 +64,8 @@ namespace GameServer
 			public Session session;
 			public long money = startMoney;
 			public long bank;
+			/// <summary>When it was made (Unix seconds), as its profile tells.</summary>
+			public readonly long created = DateTimeOffset.Now.ToUnixTimeSeconds();
 			/// <summary>Its items by store: the inventory type's name (Bag, Garage...) or, for a store no type names, the request's.</summary>
 			public readonly Dictionary<string, List<Bag>> stores = new Dictionary<string, List<Bag>>();
 			public readonly List<Character> friends = new List<Character>();

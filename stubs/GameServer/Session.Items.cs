@@ -438,7 +438,8 @@ namespace GameServer
 			return false;
 		}
 
-		/// <summary>Moves money into the bank (a negative amount out of it).</summary>
+		/// <summary>Moves money into the bank less the deposit's fee, BANK_DEPOSIT_COMMISSION percent as the client states it
+		/// (a negative amount out of it, with no fee).</summary>
 		private static ServerApiResult Bank(Accounts.Character me, long amount)
 		{
 			if (amount > me.money || -amount > me.bank)
@@ -446,7 +447,7 @@ namespace GameServer
 				return ServerApiResult.NOT_ENOUGH_MONEY;
 			}
 			me.money -= amount;
-			me.bank += amount;
+			me.bank += amount - Math.Max(amount, 0) * int.Parse(constants.Find(GameConstants.BANK_DEPOSIT_COMMISSION).value[0]) / 100;
 			return ServerApiResult.Success;
 		}
 

@@ -119,7 +119,7 @@ namespace GameServer
 				// The profile of the character asked for: its name, level, job and guild.
 				Accounts.Character shown = accounts.Find(asked.character_no);
 				profile.player_no = me.No;
-				profile.character_info = profile.info = shown == null ? null : new GetCharacterProfileRespons.CharacterProfileInfo { character_no = shown.No, character_name = shown.Name, level = shown.info.inLv, job_no = shown.info.inJobNo, guild_name = shown.guild != null ? shown.guild.info.name : "", guild_no = shown.guild != null ? shown.guild.info.guild_no : 0 };
+				profile.character_info = profile.info = shown == null ? null : new GetCharacterProfileRespons.CharacterProfileInfo { character_no = shown.No, character_name = shown.Name, level = shown.info.inLv, job_no = shown.info.inJobNo, create_date = shown.created, guild_name = shown.guild != null ? shown.guild.info.name : "", guild_no = shown.guild != null ? shown.guild.info.guild_no : 0 };
 			}
 			if (reply is BlackListGetResponsePacket blockList)
 			{
