@@ -121,6 +121,14 @@ public class JobsItemTests : ServerFixture
 		Assert.NotNull(made);
 		Assert.Equal(ServerApiResult.RESULT_ERR_NO, made.result);
 		Assert.Equal(0, made.item_no);
+		// The sword's weapon-type change takes iron ore too (WEP_TYPE_CHANGE_ITEM_NO).
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		ServerApiResult? changed = null;
+		CommonApi.ChangeUnevenTypeStart(r => changed = r, System.Array.Find(bag.inBag, b => b.itemNo == 1001).itemUniqueNo, UnevenType.MAGICAL);
+		RunUntil(() => changed != null);
+		Assert.Equal(ServerApiResult.ItemShortage, changed);
 	}
 
 	[Fact]

@@ -114,6 +114,7 @@ public class CreateWepSelectWindow : UiPanelControl
 				continue;
 			}
 			bag = bar.BagItem;
+			break;
 		}
 		CreateWepTypeManager.inst.ChangeTypeSelect(bag, true);
 	}

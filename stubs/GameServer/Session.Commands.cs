@@ -70,6 +70,24 @@ namespace GameServer
 			case "guild.id.get":
 				// The character's guild, -1 for none.
 				return Dotted((me.guild != null ? me.guild.info.guild_no : -1).ToString(CultureInfo.InvariantCulture));
+			case "user.reselect_uneven":
+				// A weapon of the bag takes a new type (CommonApi.ChangeUnevenTypeStart) for the change's items (WEP_TYPE_CHANGE_ITEM_NO,
+				// WEP_TYPE_CHANGE_COST) and half the weapon's cost, as the type window states them.
+				int weapon = Bag(me).FindIndex(b => b.itemUniqueNo.ToString(CultureInfo.InvariantCulture) == Arg(args, 0));
+				int fee = weapon < 0 ? 0 : accounts.items.find(Bag(me)[weapon].itemNo).cost / 2;
+				int changeItem = int.Parse(constants.Find("WEP_TYPE_CHANGE_ITEM_NO").value[0]), changeCount = int.Parse(constants.Find("WEP_TYPE_CHANGE_COST").value[0]);
+				ServerApiResult changing = weapon < 0 ? ServerApiResult.Error : me.money < fee ? ServerApiResult.MoneyShortage
+					: Held(Bag(me), changeItem) < changeCount ? ServerApiResult.ItemShortage : ServerApiResult.Success;
+				if (changing != ServerApiResult.Success)
+				{
+					return new[] { ((int)changing).ToString(CultureInfo.InvariantCulture) };
+				}
+				InventoryListResponsePacket.Bag changed = Bag(me)[weapon];
+				changed.uneven_reduce = Number(args, 1);
+				Bag(me)[weapon] = changed;
+				TakeItems(Bag(me), changeItem, changeCount);
+				me.money -= fee;
+				return Dotted();
 			case "creation.bonus.check":
 				return Dotted("0", "0");
 			case "user.night_banner_list":

@@ -234,6 +234,23 @@ namespace GameServer
 					accounts.Give(items, offer.item_id, 1);
 				}
 				break;
+			case CreationResponsePacket created when ((CreatinRequest)request).mode == CreatinRequest.CreationMode.RECYCLE:
+				// A recycle hands in avatars (one of its gain item, the request's recipe_no, for them) or tickets (one each).
+				CreatinRequest recycle = (CreatinRequest)request;
+				long[] avatarsIn = recycle.cost_item_uidS ?? new long[0];
+				MinimumItemInfo[] ticketsIn = recycle.spc_cost_itemS ?? new MinimumItemInfo[0];
+				bool handedIn = avatarsIn.Length + ticketsIn.Length > 0 && Array.TrueForAll(avatarsIn, uid => Count(me, InventoryType.Bag, uid) > 0)
+					&& Array.TrueForAll(ticketsIn, t => Count(me, InventoryType.Bag, t.item_uid) >= t.item_amount);
+				created.result = handedIn ? ServerApiResult.Success : ServerApiResult.RECYCLE_NOT_ENOUGH_COUNT;
+				if (handedIn)
+				{
+					Array.ForEach(avatarsIn, uid => Drop(me, InventoryType.Bag, uid, 1));
+					Array.ForEach(ticketsIn, t => Drop(me, InventoryType.Bag, t.item_uid, t.item_amount));
+					created.item_no = recycle.recipe_no;
+					created.amount = Math.Min(avatarsIn.Length, 1) + ticketsIn.Sum(t => t.item_amount);
+					accounts.Give(Bag(me), created.item_no, created.amount);
+				}
+				break;
 			case CreationResponsePacket created:
 				// A recipe takes its materials and cost from the bag and money and gives its first product.
 				ClientRecipesElement recipe = Array.Find(recipes.elements, r => r.recipe_no == ((CreatinRequest)request).recipe_no);

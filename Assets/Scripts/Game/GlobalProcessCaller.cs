@@ -155,7 +155,11 @@ public static class GlobalProcessCaller
 			yield return AvatarWareHouse.AvatarWarehouseManager.Exec();
 			break;
 		case FuncType.Creation:
-			yield return WaitClose(CreateWindowManager.CreateWindowManagerCreate(npc.shopNo));
+			// The NPC's first value, where it has one, names its crafting: an event's number (event 1 adds the weapon-type
+			// change) or a kind (CreateWindowManager.CreateType: WEAPON is the custom weapons' and the avatar recycling's).
+			yield return WaitClose(npc.value.Length == 0 ? CreateWindowManager.CreateWindowManagerCreate(npc.shopNo)
+				: int.TryParse(npc.value[0], out int eventNo) ? CreateWindowManager.CreateWindowManagerCreate(npc.shopNo, eventNo)
+				: CreateWindowManager.CreateWindowManagerCreate(Enum.Parse<CreateWindowManager.CreateType>(npc.value[0])));
 			break;
 		case FuncType.Upgrade:
 			yield return WaitClose(CreateMenu<UpgradeUISelectMenu>("UpgradeUISelectMenu"));

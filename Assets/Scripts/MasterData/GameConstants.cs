@@ -732,7 +732,8 @@ public static class GameConstants
 	public const string UI_FIELD_PATH = "UI_FIELD_PATH/";
 	public const string UI_OBJ_ACTIVE_NAME = "UI_OBJ_ACTIVE_NAME";
 	public const string UI_PART_PATH_CREATE_COM_SELECT = "UI_PART_PATH_CREATE_COM_SELECT";
-	public const string UI_PART_PATH_CREATE_SELECT_BAR = "UI_PART_PATH_CREATE_SELECT_BAR";
+	/// <summary>The call a weapon bar makes on its window when touched (CreateWepSelectWindow.BarClick, its SELECT_METHOD_NAME).</summary>
+	public const string UI_PART_PATH_CREATE_SELECT_BAR = "BarClick";
 	public const string UI_PATH_ACHIEV_ALL_GAIN_RESULT_MENU = "UI_PATH_ACHIEV_ALL_GAIN_RESULT_MENU";
 	public const string UI_RECYCLE_BUTTON = "UI_RECYCLE_BUTTON";
 	public const string UI_ROOT_SUB_PATH = "UI_ROOT_SUB_PATH/";

@@ -6,11 +6,12 @@ public class WeaponTypeData : MasterTable<WeaponTypeData, WeaponTypeElement>
 {
 	/// <summary>
 	/// The weapon types are not read from a file: one row per uneven type (0 none, 1 physical,
-	/// 2 magical), so an item's uneven_reduce finds its row.
+	/// 2 magical, and type 3, the last the weapon-type change offers: CreateWepTypeSelectWindow.CreateBar),
+	/// so an item's uneven_reduce finds its row.
 	/// </summary>
 	public bool create()
 	{
-		var rows = new WeaponTypeElement[3];
+		var rows = new WeaponTypeElement[4];
 		var keys = new List<object>();
 		for (int i = 0; i < rows.Length; i++)
 		{
