@@ -336,9 +336,9 @@ public partial class ApplyCheckExec : UiPanelControl
         FriendPromptExec.Create(
             (GameConstants.WindowResult res) =>
             {
-                // Any result other than Cancel counts as answered, so the entry is removed from
-                // the apply list before the refresh.
-                if (res != GameConstants.WindowResult.Cancel)
+                // The prompt closes with Cancel once answered (No keeps it pending), so the entry
+                // is removed from the apply list before the refresh.
+                if (res == GameConstants.WindowResult.Cancel)
                 {
                     FriendManager.m_inst.GetApplyList((FriendManager.ApplyKind)bar.Kind).Remove(bar._ApplyInfo);
                 }

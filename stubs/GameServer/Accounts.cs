@@ -136,6 +136,12 @@ namespace GameServer
 		/// <summary>When each waiting free PvP room starts, and who waits in it (Session.Pvp.cs).</summary>
 		public readonly Dictionary<long, DateTime> roomStarts = new Dictionary<long, DateTime>();
 		public readonly Dictionary<long, List<Character>> roomMembers = new Dictionary<long, List<Character>>();
+		/// <summary>
+		/// Started rooms' members still to be sent to their maps, one at a time (the next once the one before has entered:
+		/// a field change's login names no character, and two of one account would otherwise enter as each other).
+		/// </summary>
+		public readonly Queue<KeyValuePair<Character, int>> roomMoves = new Queue<KeyValuePair<Character, int>>();
+		public Character roomMoving;
 		private int lastNo;
 		private long lastUid;
 		private long lastSerial;

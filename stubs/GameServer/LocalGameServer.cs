@@ -315,6 +315,7 @@ namespace GameServer
 				mapIn.inFieldNumber = mapIn.inFieldGeometryNumber = Me.destination != 0 ? Me.destination : Me.info.inFieldNo ?? Accounts.startFieldNo;
 				Me.info.inFieldNo = mapIn.inFieldNumber;
 				Me.destination = 0;
+				MoveNextMember();
 				mapIn.inSeatNumber = Me.Seat;
 				mapIn.isEnableHomeReturnIcon = true;
 			}

@@ -60,7 +60,7 @@ namespace GameServer
 					Send(new MobfieldChangeResponsePacket { mapNo = portal.to_field_no });
 				}
 				break;
-			case SkillUseRequestPacket skill:
+			case SkillUseRequestPacket skill when !PvpHit(skill):
 				Mob hit = null;
 				foreach (Mob mob in mobs.FindAll(m => m.hp > 0 && Vector3.Distance(m.position, skill.position) <= reach))
 				{

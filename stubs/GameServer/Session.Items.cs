@@ -56,11 +56,6 @@ namespace GameServer
 				avatars.GarageItems = me.Store(InventoryType.AvatarGarage.ToString()).ToArray();
 				avatars.Capacity = Accounts.Capacity;
 			}
-			// A character owns the first kind of room (the one it is in first in its list), at the first housing level.
-			if (reply is MyRoomGetBaseInfoResponsePacket room)
-			{
-				room.data = room.Info = new MyRoomBaseInfo { MyRoomType = Rooms(me)[0], Enable = true, HousingLevel = 1, Capacity = Accounts.Capacity, MaxObjCount = Accounts.Capacity };
-			}
 			if (reply is MyRoomGetSelectableTypeResponsePacket selectable)
 			{
 				selectable.data = selectable.TypeIds = Rooms(me).ToArray();

@@ -1,6 +1,7 @@
 // Stands in for the game server's my-room layouts: a character's room lists the pieces placed in it (taken out of
 // its room's store). A layout edit's changes (a piece placed anew or moved) are kept until the edit finishes, which
-// makes them the room's layout: the pieces it places leave the store, the pieces it leaves out go back there.
+// makes them the room's layout: the pieces it places leave the store, the pieces it leaves out go back there. A room's
+// publish settings (open in its owner's absence, how many may enter from the profile) are kept and described back.
 using System.Collections.Generic;
 using Bag = InventoryListResponsePacket.Bag;
 
@@ -18,10 +19,37 @@ namespace GameServer
 		private static readonly Dictionary<Accounts.Character, List<MyRoomLayoutInfo>> layouts = new Dictionary<Accounts.Character, List<MyRoomLayoutInfo>>();
 		private static readonly Dictionary<Accounts.Character, List<MyRoomLayoutInfo>> layoutEdits = new Dictionary<Accounts.Character, List<MyRoomLayoutInfo>>();
 
+		/// <summary>Each character's room publish settings (by default closed in its absence, open to the most).</summary>
+		private static readonly Dictionary<Accounts.Character, MyRoomBaseInfo> roomSettings = new Dictionary<Accounts.Character, MyRoomBaseInfo>();
+
+		private static MyRoomBaseInfo RoomSettings(Accounts.Character owner)
+		{
+			MyRoomBaseInfo settings;
+			if (!roomSettings.TryGetValue(owner, out settings))
+			{
+				settings = roomSettings[owner] = new MyRoomBaseInfo { CharacterNo = owner.No, Enable = true, HousingLevel = 1, Capacity = Accounts.Capacity, MaxObjCount = Accounts.Capacity };
+			}
+			return settings;
+		}
+
 		private void AnswerMyRoom(object request, object reply, Accounts.Character me)
 		{
 			switch (request)
 			{
+			case MyRoomGetBaseInfoRequestPacket get:
+				// The room of the character asked about (a friend's), else one's own: the first kind of room it owns (the
+				// one it is in first in its list), at the first housing level, with its publish settings.
+				Accounts.Character owner = accounts.Find(get.char_no != 0 ? get.char_no : get.character_no) ?? me;
+				MyRoomBaseInfo settings = RoomSettings(owner);
+				settings.MyRoomType = Rooms(owner)[0];
+				((MyRoomGetBaseInfoResponsePacket)reply).data = ((MyRoomGetBaseInfoResponsePacket)reply).Info = settings;
+				break;
+			case MyRoomChangeOpenStatusRequestPacket open:
+				RoomSettings(me).FriendEnterRoomFlg = open.open_flg;
+				break;
+			case MyRoomRegistCapacityRequestPacket capacity:
+				RoomSettings(me).Capacity = capacity.person;
+				break;
 			case MyRoomGetLayoutInfoRequestPacket get:
 				// The room of the character asked about (a friend's), else one's own.
 				MyRoomGetLayoutInfoResponsePacket infos = (MyRoomGetLayoutInfoResponsePacket)reply;

@@ -39,10 +39,10 @@ namespace GameServer
 				}
 				break;
 			case MobfieldDeadReturnRequest back:
-				// Stands the fallen character up with its whole life: at home when it returns with what it gained, else
-				// where it fell.
+				// Stands the fallen character up with its whole life: in a started room's map, at home when it returns with
+				// what it gained, else where it fell.
 				me.hits = 0;
-				me.destination = back.force_entrance ? me.homeField : me.info.inFieldNo ?? Accounts.startFieldNo;
+				me.destination = PlayingRoomMap(me) != 0 ? PlayingRoomMap(me) : back.force_entrance ? me.homeField : me.info.inFieldNo ?? Accounts.startFieldNo;
 				Send(new MobfieldChangeResponsePacket { mapNo = me.destination });
 				break;
 			case InventoryUseRequestPacket revive when revive.arg1 && me.hits >= fatalHits:

@@ -136,10 +136,73 @@ namespace GameServer
 			accounts.rooms[at] = room;
 			foreach (Accounts.Character member in accounts.roomMembers[room.room_uid])
 			{
-				member.destination = room.map_no;
-				member.session?.Send(new MobfieldChangeResponsePacket { mapNo = room.map_no });
+				accounts.roomMoves.Enqueue(new KeyValuePair<Accounts.Character, int>(member, room.map_no));
 			}
 			accounts.roomMembers.Remove(room.room_uid);
+			MoveNextMember();
+		}
+
+		/// <summary>Sends the next started room's members in the field to the room's map, once the one sent before has entered it.</summary>
+		private void MoveNextMember()
+		{
+			while (accounts.roomMoves.Count > 0 && (accounts.roomMoving == null || accounts.roomMoving.destination == 0))
+			{
+				KeyValuePair<Accounts.Character, int> move = accounts.roomMoves.Dequeue();
+				if (move.Key.session != null)
+				{
+					accounts.roomMoving = move.Key;
+					move.Key.destination = move.Value;
+					move.Key.session.Send(new MobfieldChangeResponsePacket { mapNo = move.Value });
+				}
+			}
+		}
+
+		/// <summary>The points a hit on another team's member scores for its user and its user's team.</summary>
+		private const int hitPoints = 1;
+
+		/// <summary>
+		/// A skill used in a started room hits the nearest standing member of another team within reach (where it last
+		/// stood): its user and its user's team score its points, and the hit that fells it (a life of two hits) counts a
+		/// kill for them and a death for it. False when it hits no member.
+		/// </summary>
+		private bool PvpHit(SkillUseRequestPacket skill)
+		{
+			standing = skill.position;
+			PvpRoomDetailInfo room = accounts.rooms.Find(r => r.room_uid == Me.roomUid);
+			int mine = PlayingRoomMap(Me) != 0 ? Array.FindIndex(room.playerInfoS, p => p.character_no == Me.No) : -1;
+			if (mine < 0)
+			{
+				return false;
+			}
+			Accounts.Character hit = accounts.Online().Where(c => c.roomUid == room.room_uid && c.info.inFieldNo == Me.info.inFieldNo && c.hits < fatalHits
+				&& Array.Exists(room.playerInfoS, p => p.character_no == c.No && p.team_type != room.playerInfoS[mine].team_type)
+				&& UnityEngine.Vector3.Distance(c.session.standing, skill.position) <= reach).OrderBy(c => UnityEngine.Vector3.Distance(c.session.standing, skill.position)).FirstOrDefault();
+			if (hit == null)
+			{
+				return false;
+			}
+			hit.hits++;
+			int felled = hit.hits >= fatalHits ? 1 : 0, theirs = Array.FindIndex(room.playerInfoS, p => p.character_no == hit.No);
+			int team = Array.FindIndex(room.teamInfoS, t => t.team_type == room.playerInfoS[mine].team_type);
+			int hitTeam = Array.FindIndex(room.teamInfoS, t => t.team_type == room.playerInfoS[theirs].team_type);
+			room.playerInfoS[mine].score += hitPoints;
+			room.playerInfoS[mine].all_kill_count += felled;
+			room.playerInfoS[theirs].all_dead_count += felled;
+			room.teamInfoS[team].score += hitPoints;
+			room.teamInfoS[team].all_kill_count += felled;
+			room.teamInfoS[hitTeam].all_dead_count += felled;
+			HitSkillResponsePacket struck = new HitSkillResponsePacket { inHitSeatNumber = hit.Seat, res_owner_seat_no = Me.Seat, inDamage = 1, inHitHpPercent = 100 * (fatalHits - hit.hits) / fatalHits, viewDamage = true };
+			Send(struck);
+			hit.session.Send(struck);
+			return true;
+		}
+
+		/// <summary>The map of the started, unfinished room the character is in (where a fallen member stands up again), else 0.</summary>
+		private int PlayingRoomMap(Accounts.Character member)
+		{
+			PvpRoomDetailInfo room = accounts.rooms.Find(r => r.room_uid == member.roomUid);
+			DateTime start;
+			return room.room_uid != 0 && !room.finished && accounts.roomStarts.TryGetValue(room.room_uid, out start) && start <= DateTime.UtcNow ? room.map_no : 0;
 		}
 
 		/// <summary>The league match's mark (its rooms' master id), its map (the arena), its wait for a second entrant and its play time.</summary>

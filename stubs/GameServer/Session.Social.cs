@@ -71,9 +71,6 @@ namespace GameServer
 					me.party.members.Add(me);
 				}
 				break;
-			case PartyLeaveRequest _:
-				Leave(me);
-				break;
 			case PartyTakeupAllChannelRequest takeup:
 				// Joins the party asking for members whose leader is named, with its password.
 				Accounts.Character leader = accounts.Find(takeup.leader_no);
@@ -229,28 +226,59 @@ namespace GameServer
 			return ask.Key;
 		}
 
-		/// <summary>A party asking for members (made with this character its leader when it has none), or asking no more: a request with no reply.</summary>
+		/// <summary>
+		/// What the party requests with no reply do: a party asking for members (made with this character its leader when
+		/// it has none), or asking no more; a member leaving, or expelled by its leader.
+		/// </summary>
 		private void Recruit(object request)
 		{
 			Accounts.Character me = Me;
-			if (!(request is PartyChangeAcceptAllChannelRequest recruit))
+			switch (request)
 			{
-				return;
+			case PartyChangeAcceptRequest cancel when me.party != null && !cancel.arg0:
+				me.party.accept = null;
+				break;
+			case PartyLeaveRequest _:
+				Leave(me);
+				break;
+			case PartyExpelRequest expel when me.party != null && me.party.leader == me:
+				Accounts.Character expelled = me.party.members.Find(c => c.No == expel.tgt_playerNo && c != me);
+				if (expelled != null)
+				{
+					Leave(expelled);
+				}
+				break;
+			case PartyChangeAcceptAllChannelRequest recruit:
+				if (me.party == null)
+				{
+					me.party = new Accounts.Party { no = accounts.NextSerial(), leader = me };
+					me.party.members.Add(me);
+				}
+				me.party.accept = !recruit.arg0 ? (PartyAcceptInfo?)null : new PartyAcceptInfo { party_no = (int)me.party.no, seatNo = me.Seat, leader_no = me.No, leader_name = me.Name, channel_no = 1, comment = recruit.Empty, password = recruit.arg5 ?? "", amount = recruit.amountNum, minLv = recruit.limitLevelMin, maxLv = recruit.limitLevelMax, minReincarnation = recruit.limitReincarnationMin, maxReincarnation = recruit.limitReincarnationMax };
+				break;
 			}
-			if (me.party == null)
-			{
-				me.party = new Accounts.Party { no = accounts.NextSerial(), leader = me };
-				me.party.members.Add(me);
-			}
-			me.party.accept = !recruit.arg0 ? (PartyAcceptInfo?)null : new PartyAcceptInfo { party_no = (int)me.party.no, seatNo = me.Seat, leader_no = me.No, leader_name = me.Name, channel_no = 1, comment = recruit.Empty, password = recruit.arg5 ?? "", amount = recruit.amountNum, minLv = recruit.limitLevelMin, maxLv = recruit.limitLevelMax, minReincarnation = recruit.limitReincarnationMin, maxReincarnation = recruit.limitReincarnationMax };
 		}
 
+		/// <summary>
+		/// Takes the character out of its party: a party left with one member breaks up, and a leader leaving hands the
+		/// party to the next member, asking for none.
+		/// </summary>
 		private static void Leave(Accounts.Character character)
 		{
-			if (character.party != null)
+			Accounts.Party party = character.party;
+			if (party != null)
 			{
-				character.party.members.Remove(character);
+				party.members.Remove(character);
 				character.party = null;
+				if (party.members.Count == 1)
+				{
+					Leave(party.members[0]);
+				}
+				else if (party.leader == character && party.members.Count > 0)
+				{
+					party.leader = party.members[0];
+					party.accept = null;
+				}
 			}
 		}
 

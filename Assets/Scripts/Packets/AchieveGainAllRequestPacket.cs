@@ -1,4 +1,4 @@
-[Packet(PacketType.ACHIEVE_GAIN_ALL_REQ2)]
+[Packet(PacketType.ACHIEVE_GAIN_ALL_REQ2, typeof(AchieveGainAllResponsePacket))]
 public class AchieveGainAllRequestPacket : RequestPacket
 {
 	public bool to_garage;

@@ -1,4 +1,4 @@
-[Packet(PacketType.O_PV_P_ANS_APP_RESULT_SEND_REQ)]
+[Packet(PacketType.O_PV_P_ANS_APP_RESULT_SEND_REQ, typeof(OPvPAppResSendResponse))]
 public class OPvPAnsAppResultSendRequest : RequestPacket
 {
 	public int value1;

@@ -1,4 +1,4 @@
-[Packet(PacketType.O_PV_P_GET_APP_LIST_REQ)]
+[Packet(PacketType.O_PV_P_GET_APP_LIST_REQ, typeof(OPvPappListResponse))]
 public class OPvPGetAppListRequest : RequestPacket
 {
 	public int value;

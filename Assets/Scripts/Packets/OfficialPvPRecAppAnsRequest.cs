@@ -1,4 +1,4 @@
-[Packet(PacketType.OFFICIAL_PV_P_REC_APP_ANS_REQ)]
+[Packet(PacketType.OFFICIAL_PV_P_REC_APP_ANS_REQ, typeof(OPvPRecAppResponse))]
 public class OfficialPvPRecAppAnsRequest : RequestPacket
 {
 	public int value;

@@ -1,4 +1,4 @@
-[Packet(PacketType.OFFICIAL_PV_P_RECRUIT_ON_OFF_REQ)]
+[Packet(PacketType.OFFICIAL_PV_P_RECRUIT_ON_OFF_REQ, typeof(OffisialPvPRecuitFlgOnOffResponse))]
 public class OfficialPvPRecruitOnOffRequestPacket : RequestPacket
 {
 	public int value;
