@@ -19,6 +19,16 @@ public class JobsEventTests : ServerFixture
 	}
 
 	[Fact]
+	public void ACharacterNotReturningIsOfferedNoComeback()
+	{
+		// LoginBonusReceive tells of a bonus when ComeBackChecks hands any comeback on: one not returning is refused both.
+		ComeBackCheckResponsePacket[] comebacks = null;
+		net.StartCoroutine(CommonApi.ComeBackChecks(r => comebacks = r));
+		RunUntil(() => comebacks != null);
+		Assert.Empty(comebacks);
+	}
+
+	[Fact]
 	public void AnAppliedCampaignIsListedAsApplied()
 	{
 		// As CampaignApplyControl (the HUD's bonus entry) applies, then lists again.

@@ -54,6 +54,20 @@ public class JobsFieldTests : ServerFixture
 	}
 
 	[Fact]
+	public void ThePublishSettingsSetAreReadBack()
+	{
+		// As PublishSettingWindow's decision sends them (open while away, three may enter from the profile), and as
+		// PublishSettingManager reads them when the window opens again.
+		ServerApiResult? open = null, capacity = null;
+		CommonApi.ChangeMyRoomFriendOpen(r => open = r, true);
+		CommonApi.ChangeMyRoomProfileOpen(r => capacity = r, 3);
+		MyRoomBaseInfo info = null;
+		CommonApi.GetMyRoomBaseInfo((r, i) => info = i, 0);
+		RunUntil(() => info != null);
+		Assert.Equal((true, 3), (info.FriendEnterRoomFlg, info.Capacity));
+	}
+
+	[Fact]
 	public void ABoughtPieceIsInTheRoomsStoreAndOneNotOnSaleIsRefused()
 	{
 		MyRoomPurchaseFurniureResponsePacket bought = null, refused = null;

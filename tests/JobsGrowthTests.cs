@@ -34,12 +34,13 @@ public class JobsGrowthTests : ServerFixture
 	[Fact]
 	public void AReincarnationGrantsABonusSkillThatTheVeteransSkillScrollChanges()
 	{
-		// Reborn, the veteran holds the first bonus skill (Fire Bolt, 5002), which its skill scroll (2054) changes for
-		// Slash (5001), of its group; the bonus skill list (first-commit) lists it each time.
+		// Reborn (paying its level's row: both its rebirth tokens, 2006), the veteran holds the first bonus skill (Fire
+		// Bolt, 5002), which its skill scroll (2054) changes for Slash (5001), of its group; the bonus skill list
+		// (first-commit) lists it each time.
 		Veteran();
 		LoadTables();
 		ReinCarnationExecResponsePacket reborn = null;
-		CommonApi.ReincarnationExecStart(r => reborn = r, 1);
+		CommonApi.ReincarnationExecStart(r => reborn = r, 0);
 		RunUntil(() => reborn != null);
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
@@ -49,6 +50,7 @@ public class JobsGrowthTests : ServerFixture
 		bonus.UpdateStart(() => listed = true);
 		RunUntil(() => listed);
 		Assert.Equal(5002, bonus.skill_items[0].skill_item_id);
+		Assert.DoesNotContain(bag.inBag, b => b.itemNo == 2006);
 		ReinCarnationChangeBonusSkillResponsePacket changed = null;
 		CommonApi.ReincarnationBonusSkillChangeStart(r => changed = r, Array.Find(bag.inBag, b => b.itemNo == 2054).itemUniqueNo, 5002, 5001);
 		RunUntil(() => changed != null);

@@ -25,6 +25,34 @@ public class JobsPvpTests : ServerFixture
 		Assert.Equal((500, 2, 1, PvRuleElement.TeamType.INDIVIDUAL), (room.map_no, room.maximum_join, room.current_join, room.teamType));
 	}
 
+	// A fight in a free room scores for its own player: the other player makes a duel and this one joins it, and a skill
+	// of this one's that reaches the other gives the point to the member the player's own character info numbers (as
+	// the result window finds itself, PvBtlRoyalResultDetail) and none to the other.
+	[Fact]
+	public void AFreeRoomsHitScoresForItsOwnPlayer()
+	{
+		Veteran();
+		ChrInfoResponsePacket me = null;
+		net.ExchangePacket<ChrInfoResponsePacket>(r => me = r, new ChrInfoRequestPacket());
+		TcpSocketWrapper other = new TcpSocketWrapper();
+		Assert.True(other.setupSocket("127.0.0.1", server.Port));
+		ChrAddResponsePacket bee = Exchange<ChrAddResponsePacket>(other, new ChrAddRequestPacket("Bee", 0, 2, 3, 4, 5, 6, 0));
+		Exchange<MobfieldInResponse>(other, new MobfieldInRequest(true, true, 1, bee.CharacterNo, 0));
+		Exchange<PvpMakeRoomResponsePacket>(other, new PvpMakeRoomRequestPacket(500, 2, 180, 1800, "", "", FieldVsRule.PVP, 1, PvpRoomMode.Normal, 1, 1, 100, false, PvRuleElement.TeamType.INDIVIDUAL, false, 0, 8, "Duel", false, 0));
+		PvpRoomInfo[] rooms = null;
+		CommonApi.PvpListRoomStart((id, list) => rooms = list, 0, PvRuleElement.TeamType.NONE, false);
+		RunUntil(() => me != null && rooms != null);
+		ServerApiResult? joined = null;
+		CommonApi.PvpReserveStart(r => joined = r, Assert.Single(rooms).room_uid);
+		RunUntil(() => joined != null);
+		net.SendPacket(new CastSpellRequestPacket(5001, Vector3.zero, Vector3.zero, false), true);
+		PvpRoomPalyerInfo[] players = null;
+		CommonApi.PvpGetRoomPlayerDetailStart(p => players = p);
+		RunUntil(() => players != null);
+		other.Close();
+		Assert.Equal((1, 0), (Array.Find(players, p => p.character_no == me.inPlayerNo).score, Array.Find(players, p => p.character_no == bee.CharacterNo).score));
+	}
+
 	[Fact]
 	public void TotalRankingArrivesAsAList()
 	{

@@ -62,6 +62,19 @@ public class JobsSocialTests : ServerFixture
 	}
 
 	[Fact]
+	public void APartyLeftIsLeft()
+	{
+		// A party asking for members, then left as PartyManager.PartySecede leaves (a request with no reply): the member
+		// list (PartyManager.GetPartyInfoExec) holds no one, so the party window gives way to the making page.
+		net.SendPacket(new PartyChangeAcceptAllChannelRequest(true, 3, 1, 80, "Hunting slimes", "kiwi", 0, 10), true);
+		net.SendPacket(new PartyLeaveRequest(), true);
+		PartyMemberInfo[] members = null;
+		CommonApi.GetPartyMemberListStart((PartyMemberInfo[] list, PartyMemberInfo l, bool f) => members = list, true);
+		RunUntil(() => members != null);
+		Assert.Empty(members);
+	}
+
+	[Fact]
 	public void ABlockedCharacterIsInTheBlockListTheChatChecks()
 	{
 		// As BlackListDetailWindow.ClickRegist does, then the list NetManager reads before it shows a chat line.

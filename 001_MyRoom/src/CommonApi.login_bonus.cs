@@ -32,8 +32,8 @@ public partial class CommonApi : CommonUtil
 		yield return NetManager.inst.ExchangePacket<ComeBackCheckResponsePacket>(
 			r => response_check_ws = r, request_check_ws);
 
-		// Array order is WX then WS. An entry stays null if its callback was never invoked.
-		dst(new ComeBackCheckResponsePacket[] {response_check_wx, response_check_ws});
+		// Array order is WX then WS; a check whose callback was never invoked (refused) is left out.
+		dst(Array.FindAll(new ComeBackCheckResponsePacket[] {response_check_wx, response_check_ws}, r => r != null));
 	}
 	
 	/// <summary>

@@ -70,7 +70,7 @@ public class LoginBonusDispExec : MonoBehaviour {
     IEnumerator Start()
     {
         //カムバックのアドバイス、ゲットの処理
-        if (isComeBackChecked == false)
+        if (isComeBackChecked)
         {
             if (comebacks != null)
             {

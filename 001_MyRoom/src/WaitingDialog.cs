@@ -42,7 +42,7 @@ public class WaitingDialog : MonoBehaviour
         return msgDlg;
     }
 
-    void start()
+    void Start()
 	{
 		timer = 0;
 		msgLabel.text = baseText;

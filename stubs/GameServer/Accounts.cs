@@ -88,6 +88,8 @@ namespace GameServer
 			/// <summary>The campaigns applied for (CampaignApplyControl).</summary>
 			public readonly HashSet<int> applied = new HashSet<int>();
 			public int bonusChain;
+			/// <summary>Whether it got the comeback gift (GAME_SERVER_COMEBACK).</summary>
+			public bool welcomedBack;
 			/// <summary>The days it got its login bonus in all (the total login bonus).</summary>
 			public int bonusDays;
 			public readonly List<ChangeNameGetHistoryResponse.NameHistory> names = new List<ChangeNameGetHistoryResponse.NameHistory>();

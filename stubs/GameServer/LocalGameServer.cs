@@ -324,6 +324,12 @@ namespace GameServer
 				((PacketResult)reply).code = accounts.Delete(account, deleted.playerNo) ? PacketResult.OK.code : 0;
 				((CharaDelResponse)reply).result = (PacketResult)reply;
 			}
+			else if ((request is ComeBackCheckRequestPacket || request is ExtraLoginBonusRequestPacket) && !WelcomeBack(request, reply))
+			{
+				// A bonus check with nothing to offer is refused (Session.Title.cs).
+				SendError(PacketCodec.TypeOf(request.GetType()));
+				return new object[0];
+			}
 			else if (reply is ServerDebug.ServerDebugResponsePacket debug)
 			{
 				debug.ServerVersion = UnityEngine.Application.version;

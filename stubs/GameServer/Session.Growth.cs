@@ -79,6 +79,8 @@ namespace GameServer
 
 		/// <summary>The shipped reincarnation bonus skills: a reincarnation grants the first; one of a group is changed for another.</summary>
 		private static readonly ReincarnationBonusSkillData bonusSkills = Table<ReincarnationBonusSkillData>("glo_ReincarnationBonusSkillData");
+		private static readonly ReincarnationTriggerData reincarnationTriggers = Table<ReincarnationTriggerData>("glo_ReincarnationTriggerData");
+		private static readonly ReincarnationLevelCostData reincarnationCosts = Table<ReincarnationLevelCostData>("glo_ReincarnationLevelCostData");
 
 		/// <summary>The shipped jobs, and what a second or third job needs to be opened.</summary>
 		private static readonly JobData jobs = Table<JobData>("glo_JobData");
@@ -412,19 +414,32 @@ namespace GameServer
 				}
 				break;
 			case ReinCarnationExecResponsePacket reborn:
-				// A reincarnation starts the character again from level 1, paying its cost item; the first grants the first bonus skill.
+				// A reincarnation needs the level and cleared quest of its count's row and pays the cost row of the character's
+				// level (at least the needed one, as the client looks it up): its money, less a reduce unit for each token
+				// added to its tokens, and those tokens. It starts the character again from level 1; the first grants the first
+				// bonus skill.
+				ReincarnationTriggerElement trigger = reincarnationTriggers.find(growth.reincarnations);
+				ReincarnationLevelCostElement cost = trigger != null ? reincarnationCosts.find(Math.Max(me.info.inLv, trigger.lower_limit_lv)) : null;
+				int extra = ((ReinCarnationExecRequestPacket)request).reinItemCount;
+				int money = cost != null ? Math.Max(cost.cost_money - extra * (constants.GetIntValueTry(GameConstants.REINCARNATION_REDUCE_UNIT) ?? 500000), 0) : 0;
+				reborn.result = cost != null && me.info.inLv >= trigger.lower_limit_lv && me.clearedQuests.Contains(trigger.quest_no) && me.money >= money
+					&& TakeItems(Bag(me), reincarnationItem, cost.cost_item_num + extra) ? ServerApiResult.Success : ServerApiResult.Error;
+				if (reborn.result != ServerApiResult.Success)
+				{
+					break;
+				}
+				me.money -= money;
 				growth.reincarnations++;
 				if (growth.bonusSkills.Count == 0)
 				{
 					growth.bonusSkills.Add(bonusSkills.elements[0].bonus_skillitem_no);
 				}
 				me.info.inLv = 1;
-				TakeItems(Bag(me), reincarnationItem, Math.Max(1, (int)((ReinCarnationExecRequestPacket)request).reinItemCount));
 				break;
 			}
 		}
 
-		/// <summary>Opens the job (char.slotopen): the first job held, at the second job's level, for its job points; a second
+		/// <summary>Opens the job (char.slotopen): the first job held that has a second job, at the second job's level, for its job points; a second
 		/// or third job at its setting's level once the jobs the setting names are open and mastered. Error when it is open or may not be.</summary>
 		private ServerApiResult OpenJob(int jobNo)
 		{
@@ -434,7 +449,7 @@ namespace GameServer
 			SecondFeatureSettingElement setting = jobSettings.find(jobNo);
 			int cost = int.Parse(constants.Find(GameConstants.SECOND_JOBCHANGE_NEED_JEXP).value[0]);
 			bool opens = job != null && !growth.openJobs.Exists(j => j.job_no == jobNo) && (job.jobRank == 1
-				? me.info.inJobNo == jobNo && me.info.inLv >= int.Parse(constants.Find(GameConstants.SECOND_JOBCHANGE_LEVEL).value[0]) && growth.jobExp >= cost
+				? me.info.inJobNo == jobNo && jobs.FindElementsByFormer(jobNo).Length > 0 && me.info.inLv >= int.Parse(constants.Find(GameConstants.SECOND_JOBCHANGE_LEVEL).value[0]) && growth.jobExp >= cost
 				: setting != null && me.info.inLv >= setting.unlockLevel && setting.needMasterJobIDList.TrueForAll(n => growth.openJobs.Exists(j => j.job_no == n) && Mastered(growth, n)));
 			if (opens)
 			{

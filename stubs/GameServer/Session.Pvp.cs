@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace GameServer
 {
@@ -161,7 +162,7 @@ namespace GameServer
 		private const int hitPoints = 1;
 
 		/// <summary>
-		/// A skill used in a started room hits the nearest standing member of another team within reach (where it last
+		/// A skill used in a started free room (a league's too) hits the nearest standing member of another team within reach (where it last
 		/// stood): its user and its user's team score its points, and the hit that fells it (a life of two hits) counts a
 		/// kill for them and a death for it. False when it hits no member.
 		/// </summary>
@@ -169,7 +170,7 @@ namespace GameServer
 		{
 			standing = skill.position;
 			PvpRoomDetailInfo room = accounts.rooms.Find(r => r.room_uid == Me.roomUid);
-			int mine = PlayingRoomMap(Me) != 0 ? Array.FindIndex(room.playerInfoS, p => p.character_no == Me.No) : -1;
+			int mine = IsFreeRoom(room) && PlayingRoomMap(Me) != 0 ? Array.FindIndex(room.playerInfoS, p => p.character_no == Me.No) : -1;
 			if (mine < 0)
 			{
 				return false;
@@ -340,7 +341,8 @@ namespace GameServer
 			{
 				menu.info = console;
 			}
-			// A weapon built (by its menu row) takes its cost in crystals (money): its mob stands beside the armsmith.
+			// A weapon built (by its menu row) takes its cost in crystals (money): its mob stands beside the armsmith, reported
+			// a moment after the reply (the client waits for it only once it has read the reply).
 			if (request is WvWWeapon.WvWWeaponCreateRequestPacket build && reply is WvWWeapon.WvWWeaponCreateResponsePacket built
 				&& Array.Find(wvwMenus.elements, m => m.id == build.createWeaponID) is WvWControlObjectMenuElement weapon)
 			{
@@ -352,7 +354,15 @@ namespace GameServer
 					built.WvWWeaponId = (int)accounts.NextSerial();
 					built.LifeTime = weaponLifeTime;
 					Monster mob = monsterList.find(wvwWeapons.find(weapon.createWeaponID).GetMobNo(0));
-					mobs.Add(new Mob { seat = built.MobSeatNo, monster = mob, position = new UnityEngine.Vector3(4 + 2 * mobs.Count, 0, 20), hp = mob.status_mhp });
+					Mob stands = new Mob { seat = built.MobSeatNo, monster = mob, position = new UnityEngine.Vector3(4 + 2 * mobs.Count, 0, 20), hp = mob.status_mhp };
+					Task.Delay(500).ContinueWith(_ =>
+					{
+						lock (accounts)
+						{
+							mobs.Add(stands);
+							Send(new MovePosResponsePacket { inSeatNumber = stands.seat, pos = stands.position });
+						}
+					});
 				}
 			}
 			if (reply is WvWGetServerInfoResponsePacket wvwServer)

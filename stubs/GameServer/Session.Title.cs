@@ -1,7 +1,9 @@
 // Stands in for the game server's answers around the title and the login beyond the character list (LocalGameServer,
 // region Title): a field has two channels and a character enters the one it asks for; the first login of a day
 // gives the daily login bonus (the day's item of the shipped constant EVERYDAY_LOGIN_BONUS, into the bag) and
-// the total one (glo_LoginBonuss, by mail: Session.Social); an
+// the total one (glo_LoginBonuss, by mail: Session.Social); with the setting GAME_SERVER_COMEBACK=1 every character
+// counts as returning after long away, and its first comeback check offers the comeback gift (into the bag), once; a
+// bonus check with nothing to offer (the extra login bonus, never) is refused; an
 // account's deleted characters are listed and one is restored into a free slot for a restoration item, which a
 // deletion hands the account's other characters; a name changes for a name-change item, and the names a character
 // had are listed.
@@ -105,6 +107,28 @@ namespace GameServer
 				SetResult(reply, result);
 				break;
 			}
+		}
+
+		/// <summary>Whether characters count as returning after long away (GAME_SERVER_COMEBACK=1).</summary>
+		private static readonly bool returning = Environment.GetEnvironmentVariable("GAME_SERVER_COMEBACK") == "1";
+
+		/// <summary>
+		/// The game server's comeback check of a returning character not yet welcomed back: the gift (the last day's item of
+		/// the daily login bonus) goes into its bag and the reply tells of it. False when there is nothing to offer.
+		/// </summary>
+		private bool WelcomeBack(object request, object reply)
+		{
+			ComeBackCheckRequestPacket check = request as ComeBackCheckRequestPacket;
+			ConstElement daily = constants.Find("EVERYDAY_LOGIN_BONUS");
+			if (check == null || !returning || check.server_type != (int)NetDefine.SERVER_API_TYPE.WX || Me.welcomedBack || daily == null)
+			{
+				return false;
+			}
+			int gift = constants.GetEverydayLoginBonus(daily.value.Length);
+			Me.welcomedBack = true;
+			accounts.Give(Bag(Me), gift, 1);
+			((ComeBackCheckResponsePacket)reply).message = "Welcome back! A " + accounts.items.find(gift).jpName + " is in your bag.";
+			return true;
 		}
 
 		/// <summary>True when the bag holds the item and its kind is the one asked for.</summary>
