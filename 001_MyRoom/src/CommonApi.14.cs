@@ -375,9 +375,8 @@ public partial class CommonApi : CommonUtil
 		{
 			if (dst != null)
 			{
-				// The server time is passed along with the rooms so the caller can measure room
-				// times against the server clock rather than the device clock.
-				dst(recvPacket.serverTime, recvPacket.roomList);
+				// The room the player is in is passed along with the rooms (the caller enters its map).
+				dst(recvPacket.current_room_uid, recvPacket.roomList);
 			}
 		}
 	}

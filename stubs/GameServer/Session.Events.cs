@@ -7,9 +7,11 @@
 // same field again) or out to the town. A raid item used where a raid may start (its field's userraid_start) calls a
 // raid on the wolf of the Raid Den: its portal appears a few steps off the character (each next raid's further on); who enters it is told of the
 // raid (30 minutes long) and, accepting it while it runs, joins the raid's room and is sent to the den. Once the den's
-// monsters are felled the raid is won; its reward (money), taken once, is the won room's.
+// monsters are felled the raid is won; its reward (money), taken once, is the won room's. In a point ranking event's
+// dungeon (Session.Pvp.cs) each monster felled gives the dungeon's subjugation points, and once all have fallen it ends.
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
 namespace GameServer
@@ -138,6 +140,21 @@ namespace GameServer
 				&& accounts.rooms.Exists(r => r.room_uid == me.roomUid && r.roomMode == PvpRoomMode.UserRaid):
 				raidRewards[me.roomUid] = false;
 				Send(new PvpNotifyResponsePacket { type = PvpNotifyType.Clear });
+				break;
+			case SkillUseRequestPacket _ when accounts.rooms.Exists(r => r.room_uid == me.roomUid && r.roomMode == PvpRoomMode.TOTAL_POINT_RANKING && !r.finished && r.map_no == me.info.inFieldNo):
+				// A point ranking dungeon: each monster felled gives the dungeon's subjugation points; once all have fallen the
+				// dungeon ends (its result follows).
+				int at = accounts.rooms.FindIndex(r => r.room_uid == me.roomUid);
+				PvpRoomDetailInfo pointRoom = accounts.rooms[at];
+				int points = pointEventRooms.find(pointRoom.any_master_id).subjugationPoint * mobs.FindAll(m => m.hp <= 0).Count;
+				eventPoints.GetValue(me, c => new StrongBox<int>(0)).Value += points - pointsGained;
+				pointsGained = points;
+				if (mobs.TrueForAll(m => m.hp <= 0))
+				{
+					pointRoom.finished = true;
+					accounts.rooms[at] = pointRoom;
+					Send(new PvpNotifyResponsePacket { type = PvpNotifyType.END });
+				}
 				break;
 			case MyTowerReplyRequestPacket answer:
 				me.destination = answer.replyCode == MyTowerReplyRequestPacket.ReplyCode.NEXT_FLOOR ? me.info.inFieldNo ?? Accounts.startFieldNo : Accounts.startFieldNo;

@@ -13,7 +13,7 @@ namespace GameServer
 		private const int fatalHits = 2;
 
 		/// <summary>The commands that move the player to the field named by their first argument.</summary>
-		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon" };
+		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon", "ReturnField" };
 
 		private void Pushes(object request)
 		{
@@ -60,7 +60,7 @@ namespace GameServer
 				room.rule_option = make.rule_option;
 				room.TeamType = make.teamType;
 				room.mission_no = room.any_master_id = make.mission_no;
-				room.map_no = make.pvpRoomMode == PvpRoomMode.CHALLENGE ? FirstFloorField(make.mission_no) : make.map_no;
+				room.map_no = make.pvpRoomMode == PvpRoomMode.CHALLENGE ? FirstFloorField(make.mission_no) : make.pvpRoomMode == PvpRoomMode.TOTAL_POINT_RANKING ? pointRoomField : make.map_no;
 				room.maximum_join = make.maximum_jon;
 				room.limit_lv_min = make.limit_lv_min;
 				room.limit_lv_max = make.limit_lv_max;

@@ -2,11 +2,13 @@
 // (by its team type); who makes or joins it waits in the lobby until it is full or its wait time (counted down in
 // the room's details) is over, checked at each request, and then all its members are sent to the room's map. Its
 // members stand in teams by its team type (the first to come leads its team); once its time is over its details
-// say it finished (a member asking hears it), and its members' details give the result. Another room (a dungeon's)
-// starts when its maker forces the start. The room list lists the rooms of the mode asked for (a free room's when
-// a normal room is asked for) that still wait for players. The total point ranking ranks the characters that took
-// part in the running event (of the event table, found through its rooms) by the points they hold. The world war
-// console's object is healed with the crystals (money) spent on it, and charged for crystals.
+// say it finished (a member asking hears it), and its members' details give the result: the points and kills its
+// members' hits on the other side scored (PvpHit). Another room (a dungeon's) starts when its maker forces the start.
+// The room list lists the rooms of the mode asked for (a free room's when a normal room is asked for) that still wait
+// for players. The total point ranking ranks the characters that took part in the running event (of the event table,
+// found through its rooms) by the points they hold, which its dungeons give (fought in the Slime Cave); a dungeon's
+// result tells its points. The world war console's object is healed with the crystals (money) spent on it, and
+// charged for crystals.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -233,6 +235,11 @@ namespace GameServer
 		/// <summary>The world-war rank each character registered.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> wvwRankOf = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
 
+		/// <summary>A point ranking dungeon's field (the event's dungeons, glo_TotalPointRankingEventRoomData, are fought in the Slime Cave).</summary>
+		private const int pointRoomField = 302;
+		/// <summary>The points the character's last point ranking dungeon gave.</summary>
+		private int pointsGained;
+
 		/// <summary>The event running now (0: none).</summary>
 		private static int RunningPointEvent()
 		{
@@ -307,11 +314,17 @@ namespace GameServer
 			{
 				matching.waitDuration_sec = Math.Max(0, accounts.rooms.Find(r => r.room_uid == Me.roomUid).waitTime_sec);
 			}
-			// Total point ranking: the running event, the character's points and rank (taking part), the ranking.
+			// Total point ranking: the running event, the character's points and rank (taking part), its stamina (standing
+			// full), the ranking; a dungeon's result: the points its felled monsters gave and the event's total.
 			if (reply is TotalPointRankingEventStatusGetResponse status && (status.event_id = RunningPointEvent()) != 0)
 			{
 				status.ranking_point = eventPoints.GetValue(Me, c => new StrongBox<int>(0)).Value;
 				status.ranking_rank = Array.Find(PointRanking(), r => r.characterNo == Me.No).rankingRank;
+				status.stamina = status.stamina_max = constants.GetIntValueTry(GameConstants.TOTAL_POINT_RANKING_EVENT_STAMINA_MAX) ?? 0;
+			}
+			if (reply is TotalPointRankingEventResultResponsePacket result)
+			{
+				result.info = new TotalPointRankingEventResultResponsePacket.InfoData { damageRate = 1f, rankingPoint = pointsGained, totalRankingPoint = eventPoints.GetValue(Me, c => new StrongBox<int>(0)).Value, pointRewardItemS = new TotalPointRankingEventResultResponsePacket.RewardItem[0] };
 			}
 			if (reply is TotalPointRankingEventRankingResponse ranking)
 			{

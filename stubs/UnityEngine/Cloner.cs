@@ -11,6 +11,25 @@ namespace UnityEngine
 {
 	static class Cloner
 	{
+		/// <summary>
+		/// A new component of the type; one whose class declares no parameterless constructor (the engine calls none of its
+		/// own) gets the nearest base class's.
+		/// </summary>
+		internal static Component New(Type type)
+		{
+			object made = RuntimeHelpers.GetUninitializedObject(type);
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				ConstructorInfo constructor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+				if (constructor != null)
+				{
+					constructor.Invoke(made, null);
+					break;
+				}
+			}
+			return (Component)made;
+		}
+
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
 		internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
@@ -80,7 +99,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+				Component copy = New(c.GetType());
 				clone.Attach(copy);
 				map[c] = copy;
 				made.Add((c, copy));

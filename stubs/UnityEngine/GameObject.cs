@@ -108,7 +108,7 @@ namespace UnityEngine
 			{
 				return MakeRectTransform();
 			}
-			Component c = (Component)Activator.CreateInstance(componentType, true);
+			Component c = Cloner.New(componentType);
 			Attach(c);
 			foreach (RequireComponent req in componentType.GetCustomAttributes<RequireComponent>(true))
 			{
