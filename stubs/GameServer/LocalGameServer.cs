@@ -317,6 +317,7 @@ namespace GameServer
 				arrival = Me.arrival ?? (Me.destination != 0 ? Entrance(mapIn.inFieldNumber, 0) : null);
 				Me.arrival = null;
 				Me.destination = 0;
+				MoveNextMember();
 				mapIn.inSeatNumber = Me.Seat;
 				mapIn.isEnableHomeReturnIcon = true;
 			}
@@ -324,6 +325,12 @@ namespace GameServer
 			{
 				((PacketResult)reply).code = accounts.Delete(account, deleted.playerNo) ? PacketResult.OK.code : 0;
 				((CharaDelResponse)reply).result = (PacketResult)reply;
+			}
+			else if ((request is ComeBackCheckRequestPacket || request is ExtraLoginBonusRequestPacket) && !WelcomeBack(request, reply))
+			{
+				// A bonus check with nothing to offer is refused (Session.Title.cs).
+				SendError(PacketCodec.TypeOf(request.GetType()));
+				return new object[0];
 			}
 			else if (reply is ServerDebug.ServerDebugResponsePacket debug)
 			{

@@ -17,7 +17,7 @@ namespace GameServer
 		/// The commands that move the player to the field named by their first argument (105668084 and 416539056: the
 		/// hidden names of a move to a field's entrance and to a field, as the client's room exits send them).
 		/// </summary>
-		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon", "105668084", "416539056" };
+		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon", "105668084", "416539056", "ReturnField" };
 
 		private void Pushes(object request)
 		{
@@ -50,11 +50,12 @@ namespace GameServer
 				}
 				break;
 			case MobfieldDeadReturnRequest back:
-				// Stands the fallen character up with its whole life: at home when it returns with what it gained, else
-				// where it fell.
+				// Stands the fallen character up with its whole life: in a started room's map, at home when it returns with
+				// what it gained, else where it fell.
 				me.hits = 0;
-				me.destination = back.force_entrance ? me.homeField : me.info.inFieldNo ?? Accounts.startFieldNo;
-				me.arrival = back.force_entrance ? Entrance(me.homeField, me.homeEntrance) : standing;
+				int roomMap = PlayingRoomMap(me);
+				me.destination = roomMap != 0 ? roomMap : back.force_entrance ? me.homeField : me.info.inFieldNo ?? Accounts.startFieldNo;
+				me.arrival = roomMap == 0 && back.force_entrance ? Entrance(me.homeField, me.homeEntrance) : standing;
 				Send(new MobfieldChangeResponsePacket { mapNo = me.destination });
 				break;
 			case PresetPvPWorldOverCopyRequestPacket _:
@@ -78,7 +79,7 @@ namespace GameServer
 				room.rule_option = make.rule_option;
 				room.TeamType = make.teamType;
 				room.mission_no = room.any_master_id = make.mission_no;
-				room.map_no = make.pvpRoomMode == PvpRoomMode.CHALLENGE ? FirstFloorField(make.mission_no) : make.rule == FieldVsRule.DEFENSE ? defenseField : make.map_no;
+				room.map_no = make.pvpRoomMode == PvpRoomMode.CHALLENGE ? FirstFloorField(make.mission_no) : make.pvpRoomMode == PvpRoomMode.TOTAL_POINT_RANKING ? pointRoomField : make.rule == FieldVsRule.DEFENSE ? defenseField : make.map_no;
 				room.maximum_join = make.maximum_jon;
 				room.limit_lv_min = make.limit_lv_min;
 				room.limit_lv_max = make.limit_lv_max;

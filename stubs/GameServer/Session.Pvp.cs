@@ -2,16 +2,18 @@
 // (by its team type); who makes or joins it waits in the lobby until it is full or its wait time (counted down in
 // the room's details) is over, checked at each request, and then all its members are sent to the room's map. Its
 // members stand in teams by its team type (the first to come leads its team); once its time is over its details
-// say it finished (a member asking hears it), and its members' details give the result. Another room (a dungeon's)
-// starts when its maker forces the start. The room list lists the rooms of the mode asked for (a free room's when
-// a normal room is asked for) that still wait for players. The total point ranking ranks the characters that took
-// part in the running event (of the event table, found through its rooms) by the points they hold. The world war
-// console's object is healed with the crystals (money) spent on it, and charged for crystals. A defense room plays on
-// the Town Gate (field 501).
+// say it finished (a member asking hears it), and its members' details give the result: the points and kills its
+// members' hits on the other side scored (PvpHit). Another room (a dungeon's) starts when its maker forces the start.
+// The room list lists the rooms of the mode asked for (a free room's when a normal room is asked for) that still wait
+// for players. The total point ranking ranks the characters that took part in the running event (of the event table,
+// found through its rooms) by the points they hold, which its dungeons give (fought in the Slime Cave); a dungeon's
+// result tells its points. The world war console's object is healed with the crystals (money) spent on it, and
+// charged for crystals. A defense room plays on the Town Gate (field 501).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace GameServer
 {
@@ -140,10 +142,73 @@ namespace GameServer
 			accounts.rooms[at] = room;
 			foreach (Accounts.Character member in accounts.roomMembers[room.room_uid])
 			{
-				member.destination = room.map_no;
-				member.session?.Send(new MobfieldChangeResponsePacket { mapNo = room.map_no });
+				accounts.roomMoves.Enqueue(new KeyValuePair<Accounts.Character, int>(member, room.map_no));
 			}
 			accounts.roomMembers.Remove(room.room_uid);
+			MoveNextMember();
+		}
+
+		/// <summary>Sends the next started room's members in the field to the room's map, once the one sent before has entered it.</summary>
+		private void MoveNextMember()
+		{
+			while (accounts.roomMoves.Count > 0 && (accounts.roomMoving == null || accounts.roomMoving.destination == 0))
+			{
+				KeyValuePair<Accounts.Character, int> move = accounts.roomMoves.Dequeue();
+				if (move.Key.session != null)
+				{
+					accounts.roomMoving = move.Key;
+					move.Key.destination = move.Value;
+					move.Key.session.Send(new MobfieldChangeResponsePacket { mapNo = move.Value });
+				}
+			}
+		}
+
+		/// <summary>The points a hit on another team's member scores for its user and its user's team.</summary>
+		private const int hitPoints = 1;
+
+		/// <summary>
+		/// A skill used in a started free room (a league's too) hits the nearest standing member of another team within reach (where it last
+		/// stood): its user and its user's team score its points, and the hit that fells it (a life of two hits) counts a
+		/// kill for them and a death for it. False when it hits no member.
+		/// </summary>
+		private bool PvpHit(SkillUseRequestPacket skill)
+		{
+			standing = skill.position;
+			PvpRoomDetailInfo room = accounts.rooms.Find(r => r.room_uid == Me.roomUid);
+			int mine = IsFreeRoom(room) && PlayingRoomMap(Me) != 0 ? Array.FindIndex(room.playerInfoS, p => p.character_no == Me.No) : -1;
+			if (mine < 0)
+			{
+				return false;
+			}
+			Accounts.Character hit = accounts.Online().Where(c => c.roomUid == room.room_uid && c.info.inFieldNo == Me.info.inFieldNo && c.hits < fatalHits
+				&& Array.Exists(room.playerInfoS, p => p.character_no == c.No && p.team_type != room.playerInfoS[mine].team_type)
+				&& UnityEngine.Vector3.Distance(c.session.standing, skill.position) <= reach).OrderBy(c => UnityEngine.Vector3.Distance(c.session.standing, skill.position)).FirstOrDefault();
+			if (hit == null)
+			{
+				return false;
+			}
+			hit.hits++;
+			int felled = hit.hits >= fatalHits ? 1 : 0, theirs = Array.FindIndex(room.playerInfoS, p => p.character_no == hit.No);
+			int team = Array.FindIndex(room.teamInfoS, t => t.team_type == room.playerInfoS[mine].team_type);
+			int hitTeam = Array.FindIndex(room.teamInfoS, t => t.team_type == room.playerInfoS[theirs].team_type);
+			room.playerInfoS[mine].score += hitPoints;
+			room.playerInfoS[mine].all_kill_count += felled;
+			room.playerInfoS[theirs].all_dead_count += felled;
+			room.teamInfoS[team].score += hitPoints;
+			room.teamInfoS[team].all_kill_count += felled;
+			room.teamInfoS[hitTeam].all_dead_count += felled;
+			HitSkillResponsePacket struck = new HitSkillResponsePacket { inHitSeatNumber = hit.Seat, res_owner_seat_no = Me.Seat, inDamage = 1, inHitHpPercent = 100 * (fatalHits - hit.hits) / fatalHits, viewDamage = true };
+			Send(struck);
+			hit.session.Send(struck);
+			return true;
+		}
+
+		/// <summary>The map of the started, unfinished room the character is in (where a fallen member stands up again), else 0.</summary>
+		private int PlayingRoomMap(Accounts.Character member)
+		{
+			PvpRoomDetailInfo room = accounts.rooms.Find(r => r.room_uid == member.roomUid);
+			DateTime start;
+			return room.room_uid != 0 && !room.finished && accounts.roomStarts.TryGetValue(room.room_uid, out start) && start <= DateTime.UtcNow ? room.map_no : 0;
 		}
 
 		/// <summary>The league match's mark (its rooms' master id), its map (the arena), its wait for a second entrant and its play time.</summary>
@@ -172,6 +237,11 @@ namespace GameServer
 		private const int weaponLifeTime = 600;
 		/// <summary>The world-war rank each character registered.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> wvwRankOf = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
+
+		/// <summary>A point ranking dungeon's field (the event's dungeons, glo_TotalPointRankingEventRoomData, are fought in the Slime Cave).</summary>
+		private const int pointRoomField = 302;
+		/// <summary>The points the character's last point ranking dungeon gave.</summary>
+		private int pointsGained;
 
 		/// <summary>The event running now (0: none).</summary>
 		private static int RunningPointEvent()
@@ -247,11 +317,17 @@ namespace GameServer
 			{
 				matching.waitDuration_sec = Math.Max(0, accounts.rooms.Find(r => r.room_uid == Me.roomUid).waitTime_sec);
 			}
-			// Total point ranking: the running event, the character's points and rank (taking part), the ranking.
+			// Total point ranking: the running event, the character's points and rank (taking part), its stamina (standing
+			// full), the ranking; a dungeon's result: the points its felled monsters gave and the event's total.
 			if (reply is TotalPointRankingEventStatusGetResponse status && (status.event_id = RunningPointEvent()) != 0)
 			{
 				status.ranking_point = eventPoints.GetValue(Me, c => new StrongBox<int>(0)).Value;
 				status.ranking_rank = Array.Find(PointRanking(), r => r.characterNo == Me.No).rankingRank;
+				status.stamina = status.stamina_max = constants.GetIntValueTry(GameConstants.TOTAL_POINT_RANKING_EVENT_STAMINA_MAX) ?? 0;
+			}
+			if (reply is TotalPointRankingEventResultResponsePacket result)
+			{
+				result.info = new TotalPointRankingEventResultResponsePacket.InfoData { damageRate = 1f, rankingPoint = pointsGained, totalRankingPoint = eventPoints.GetValue(Me, c => new StrongBox<int>(0)).Value, pointRewardItemS = new TotalPointRankingEventResultResponsePacket.RewardItem[0] };
 			}
 			if (reply is TotalPointRankingEventRankingResponse ranking)
 			{
@@ -281,7 +357,8 @@ namespace GameServer
 			{
 				menu.info = console;
 			}
-			// A weapon built (by its menu row) takes its cost in crystals (money): its mob stands beside the armsmith.
+			// A weapon built (by its menu row) takes its cost in crystals (money): its mob stands beside the armsmith, reported
+			// a moment after the reply (the client waits for it only once it has read the reply).
 			if (request is WvWWeapon.WvWWeaponCreateRequestPacket build && reply is WvWWeapon.WvWWeaponCreateResponsePacket built
 				&& Array.Find(wvwMenus.elements, m => m.id == build.createWeaponID) is WvWControlObjectMenuElement weapon)
 			{
@@ -293,7 +370,15 @@ namespace GameServer
 					built.WvWWeaponId = (int)accounts.NextSerial();
 					built.LifeTime = weaponLifeTime;
 					Monster mob = monsterList.find(wvwWeapons.find(weapon.createWeaponID).GetMobNo(0));
-					mobs.Add(new Mob { seat = built.MobSeatNo, monster = mob, position = new UnityEngine.Vector3(4 + 2 * mobs.Count, 0, 20), hp = mob.status_mhp });
+					Mob stands = new Mob { seat = built.MobSeatNo, monster = mob, position = new UnityEngine.Vector3(4 + 2 * mobs.Count, 0, 20), hp = mob.status_mhp };
+					Task.Delay(500).ContinueWith(_ =>
+					{
+						lock (accounts)
+						{
+							mobs.Add(stands);
+							Send(new MovePosResponsePacket { inSeatNumber = stands.seat, pos = stands.position });
+						}
+					});
 				}
 			}
 			if (reply is WvWGetServerInfoResponsePacket wvwServer)
