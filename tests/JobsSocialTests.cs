@@ -144,7 +144,8 @@ public class JobsSocialTests : ServerFixture
 	}
 }
 
-// Notices: INFORMATION's page opens in the web view (its window reads the URL table), and once closed stays closed.
+// Notices: INFORMATION's page opens in the web view (its window reads the URL table), and once closed by its close
+// button stays closed.
 [Collection(StartField.Name)]
 public class JobsNoticeTests
 {
@@ -159,7 +160,7 @@ public class JobsNoticeTests
 		bool closed = false;
 		GameObject.Find("_mainMenuManager").GetComponent<MonoBehaviour>().StartCoroutine(WebViewShopWindow.OpenInformationWebView(() => closed = true));
 		StartField.RunUntil(() => Object.FindObjectOfType<WebViewShopWindow>() != null);
-		Object.FindObjectOfType<WebViewShopWindow>().OnBackKey();
+		GameObject.Find("WEB_VIEW_SHOP_WINDOW_PREFAB_NAME/1957040224").SendMessage("OnClick");
 		StartField.RunUntil(() => closed);
 		for (int i = 0; i < 3; i++)
 		{
