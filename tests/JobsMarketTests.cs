@@ -4,7 +4,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using Xunit;
 
-// Jobs 36, 41-43: quests, the paid shop, the street stall and player-to-player trade.
+// Jobs 36, 42, 43: quests, the street stall and player-to-player trade (the paid shop, 41: HudTests).
 public class JobsMarketTests : ServerFixture
 {
 	[Fact]
@@ -24,15 +24,6 @@ public class JobsMarketTests : ServerFixture
 		Assert.Equal(ServerApiResult.Success, (ServerApiResult)taken);
 		Assert.Equal(ServerApiResult.DUPLICATE_ACCEPT_COLLECT, (ServerApiResult)second);
 		Assert.Equal(2, Assert.Single(list.infoS).quest_id);
-	}
-
-	[Fact]
-	public void ShopCourseAffectReportsTheServersResult()
-	{
-		ServerApiResult? result = null;
-		CommonApi.ShopCourseAffectStart(r => result = r);
-		RunUntil(() => result != null);
-		Assert.Equal(ServerApiResult.Success, result);
 	}
 
 	[Fact]

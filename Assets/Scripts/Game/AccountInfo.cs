@@ -13,9 +13,12 @@ public class AccountInfo
 	/// <summary>The account of this session, as NetManager set it.</summary>
 	public static AccountInfo inst;
 
-	/// <summary>Token and id of the sign-in service's default (anonymous) account.</summary>
+	/// <summary>Token and id of the sign-in service's default (anonymous) account: the id is the one it signed in.</summary>
 	public static string default_garnorex_token;
-	public static string default_garnorex_id;
+	public static string default_garnorex_id
+	{
+		get { return Avabel.Context.AlvotoAuthService.garnorexID; }
+	}
 
 	/// <summary>Sign-in token sent with the game server's authentication.</summary>
 	public string token;

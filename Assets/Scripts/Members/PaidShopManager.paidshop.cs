@@ -33,7 +33,8 @@ namespace PaidShop
 
 		/// <summary>
 		/// Before a step is tried again: a step to retry waits a second; a failed one tells the
-		/// player and waits for the message to be closed. Other results go on at once.
+		/// player and waits for the message to be closed, and one sent back to the field closes
+		/// the shop then. Other results go on at once.
 		/// </summary>
 		private IEnumerator WaitRetryCheck(InitResult result)
 		{
@@ -50,6 +51,12 @@ namespace PaidShop
 						StringTable.GetStringTable(StringTable.TableData.CAP_ERROR),
 						StringTable.GetStringTable(StringTable.TableData.ServerConnectErrorMessage));
 					yield return new WaitUntil(() => closed);
+					if (result == InitResult.BACK_TO_PUBLIC)
+					{
+						// The start's steps end with the shop, at the frame's end.
+						Close();
+						yield return null;
+					}
 					break;
 			}
 		}
