@@ -2,9 +2,9 @@ using UnityEngine;
 using Xunit;
 
 // The field's HUD: a button of a storage-menu tab's sub-menu, clicked as NGUI clicks it, reaches
-// MainMenuManager2.CreateUIManager with its kind, which opens that kind's window. The paid shop (WEB_SHOP, AcShopManager.Create): its web
-// calls carry the account the sign-in service signed in; for an account it never signed in the coins' request is
-// refused, said so, and the shop closes, giving the HUD back.
+// MainMenuManager2.CreateUIManager with its kind, which opens that kind's window. The paid shop (WEB_SHOP, AcShopManager.Create), for
+// the account its sign-in service signed in (a phone number and password, as its login window sends them): the web's gachas and
+// products listed on its pickup page, and the account's coins (none: nothing is ever paid).
 [Collection(StartField.Name)]
 public class HudTests
 {
@@ -25,15 +25,15 @@ public class HudTests
 	}
 
 	[Fact]
-	public void ThePaidShopRefusesAnAccountNotSignedInAndGivesTheHudBack()
+	public void ThePaidShopListsTheWebsGoodsAndTheCoinsOfTheAccountSignedIn()
 	{
+		((com.garnorex.auth.GarnorexAuth.Norvelin)Avabel.Services.alvotoAuthService).XYAuthLogin("13800000001", "secret", false);
+		StartField.RunUntil(() => AccountInfo.default_garnorex_id != null);
 		AcShopManager.Create(r => { }, AcShopTopWindow.AcShopCategory.SALE_ID);
-		StartField.RunUntil(() => GameObject.Find("OkErrorWindow") != null);
-		Assert.False(UIManager.inst.MainMenuVisible);
-		GameObject.Find("OkErrorWindow/Background/Button_OK").SendMessage("OnClick");
-		StartField.RunUntil(() => Object.FindObjectOfType<PaidShop.PaidShopManager>() == null);
+		StartField.RunUntil(() => Object.FindObjectOfType<PaidShop.PaidShopPickupIconCell>() != null);
 
-		Assert.Null(Object.FindObjectOfType<PaidShop.PaidShopManager>());
-		Assert.True(UIManager.inst.MainMenuVisible);
+		Assert.Equal(new[] { "Adventurer Gacha", "Armory Gacha", "Healing Potion", "Revival Feather" },
+			System.Array.ConvertAll(Object.FindObjectsOfType<PaidShop.PaidShopPickupIconCell>(), c => c.gachaDetailInfo != null ? c.gachaDetailInfo.name : c.productData.name));
+		Assert.Equal("0", GameObject.Find("1527442595(Clone)/_frameArea/_gemText/_gemText").GetComponent<UnityEngine.UI.Text>().text);
 	}
 }

@@ -9,8 +9,9 @@
 // signs in any phone number and password, with the client's own AESHelper for the enciphered data. The player web
 // API takes a serial code of the form XXXX-XXXX-XXXX-XXXX (letters and digits) up to three times (api/serialcode,
 // check=1 only checks) and lists the codes taken with the uses each had before its last (api/player_status).
-// The gacha web (payment/api/v1/gacha/status, /auth) is open and has signed in the account its sign-in service
-// signed in last, none (null) before a sign-in (it keeps no session of its own); billing stays unpaid.
+// The gacha web (payment/api/v1/gacha/status, /auth, /info) is open and has signed in the account its sign-in service
+// signed in last, none (null) before a sign-in (it keeps no session of its own); the paid shop's goods are
+// PaidShop.json's; billing stays unpaid.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -26,8 +27,11 @@ namespace GameServer
 	{
 		private HttpListener listener;
 		private string serverFolder;
+		/// <summary>The account ids of the tokens getAuth handed out.</summary>
 		private readonly ConcurrentDictionary<string, string> tokenUsers = new ConcurrentDictionary<string, string>();
-		/// <summary>The user the sign-in service signed in last; null while it has signed in none.</summary>
+		/// <summary>The account ids given to the sign-in's users (distribution/user), ten digits each.</summary>
+		private readonly ConcurrentDictionary<string, string> accountIds = new ConcurrentDictionary<string, string>();
+		/// <summary>The account the sign-in service signed in last; null while it has signed in none.</summary>
 		private string lastUser;
 		/// <summary>The serial codes taken, and how often.</summary>
 		private readonly ConcurrentDictionary<string, int> serialCodes = new ConcurrentDictionary<string, int>();
@@ -107,7 +111,7 @@ namespace GameServer
 			string json;
 			try
 			{
-				json = SerialCode(path, context.Request) ?? WebApi(path) ?? Gacha(path) ?? SignIn(path, context.Request);
+				json = SerialCode(path, context.Request) ?? WebApi(path) ?? Gacha(path) ?? Shop(path, context.Request) ?? SignIn(path, context.Request);
 			}
 			catch (FormatException)
 			{
@@ -296,6 +300,14 @@ namespace GameServer
 				case "payment/api/v1/gacha/image_revision":
 					// The gacha images' revision (PaidShopManager's start): the one the status names.
 					return "{\"result_code\":0,\"image_revision\":\"1\"}";
+				case "payment/api/v1/gacha/info":
+					// The gachas on sale are the web's own, not the in-game version.
+					List<object> usable = new List<object>();
+					foreach (object gacha in (List<object>)ShopCatalog()["gachas"])
+					{
+						usable.Add(new Dictionary<string, object> { { "gacha_id", ((Dictionary<string, object>)gacha)["gacha_id"] }, { "products", new List<object>() } });
+					}
+					return MiniJSON.Json.Serialize(new Dictionary<string, object> { { "result_code", 0 }, { "detail", usable }, { "game_gacha_expired", 0 } });
 				case "payment/api/v1/gacha/auth":
 					Dictionary<string, object> auth = new Dictionary<string, object>();
 					auth["result_code"] = 0;
@@ -306,10 +318,69 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>The paid shop's goods (PaidShop.json beside the program): its gachas and products.</summary>
+		private static Dictionary<string, object> ShopCatalog()
+		{
+			return (Dictionary<string, object>)MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PaidShop.json")));
+		}
+
+		/// <summary>
+		/// The paid shop's web API (WWWUtil.WebAPIRequestTask): its gacha (by category) and product lists, a gacha's sale status, the settling of
+		/// items bought with gems (the shop's start settles none), and the coins of
+		/// the account signed in (b_ver and b_token as the sign-in service handed them out): none, since nothing
+		/// is ever paid; an account it never signed in gets no coins field. Null for a path not its own.
+		/// </summary>
+		private string Shop(string path, HttpListenerRequest request)
+		{
+			if (path != "api/GetGachaList" && path != "api/GetGachaDetailList" && path != "api/GetGachaSaleStatus" && path != "api/GetProductList"
+				&& path != "3814827902" && path != "payment/api/v1/products/items/purchase")
+			{
+				return null;
+			}
+			string body;
+			using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+			{
+				body = reader.ReadToEnd();
+			}
+			System.Collections.Specialized.NameValueCollection form = System.Web.HttpUtility.ParseQueryString(body);
+			switch (path)
+			{
+				case "payment/api/v1/products/items/purchase":
+					// Items bought with gems (a product_id and count, or a list {"items":[...]} to settle): the account
+					// holds none, so a list of none settles (the gems held, none) and any item is refused for want of
+					// gems (res 1).
+					Dictionary<string, object> settle = form["product_id"] == null ? MiniJSON.Json.Deserialize(body) as Dictionary<string, object> : null;
+					List<object> items = settle == null ? null : settle["items"] as List<object>;
+					return items != null && items.Count == 0 ? "{\"result_code\":0,\"gems\":{}}" : "{\"result_code\":1,\"res\":1}";
+				case "api/GetGachaList":
+					// The gachas of the category asked (its number, before the type).
+					string category = (form["category_code"] ?? "").Split('/')[0];
+					return MiniJSON.Json.Serialize(((List<object>)ShopCatalog()["gachas"]).FindAll(g => ((Dictionary<string, object>)g)["category"].ToString() == category));
+				case "api/GetGachaSaleStatus":
+					// The gacha's sets and free draws as on sale; an unknown gacha: none.
+					object sale = ((List<object>)ShopCatalog()["gachas"]).Find(g => ((Dictionary<string, object>)g)["gacha_id"].ToString() == form["gacha_id"]);
+					return sale == null ? "{}" : MiniJSON.Json.Serialize(sale);
+				case "api/GetGachaDetailList":
+					return MiniJSON.Json.Serialize(ShopCatalog()["gachas"]);
+				case "api/GetProductList":
+					return MiniJSON.Json.Serialize(ShopCatalog()["products"]);
+				case "3814827902":
+					string id;
+					if (!tokenUsers.TryGetValue(form["b_token"] ?? "", out id) || id != form["b_ver"])
+					{
+						return "{}";
+					}
+					// Coins, free coins and gacha points, under the names the client reads them by.
+					return "{\"2829407271\":0,\"417623036\":0,\"666247963\":0}";
+				default:
+					return null;
+			}
+		}
+
 		/// <summary>
 		/// The sign-in service's answers; null for a path that is not its own. A register or login gets the
 		/// user id (the phone number) and a session token; getAuth hands out a token for a user, which getAsoid
-		/// turns back into the user.
+		/// turns into the user's account id (ten digits, as the client's web calls take one).
 		/// </summary>
 		private string SignIn(string path, HttpListenerRequest request)
 		{
@@ -334,7 +405,6 @@ namespace GameServer
 				}
 				Dictionary<string, object> signature = new Dictionary<string, object>();
 				signature["userid"] = phone.ToString();
-				lastUser = phone.ToString();
 				signature["token"] = Guid.NewGuid().ToString("N");
 				Dictionary<string, object> reply = new Dictionary<string, object>();
 				reply["data"] = AESHelper.Encrypt(MiniJSON.Json.Serialize(signature));
@@ -347,15 +417,25 @@ namespace GameServer
 			if (path.StartsWith("getAuth/") && path.Length > "getAuth/".Length)
 			{
 				string token = Guid.NewGuid().ToString("N");
-				tokenUsers[token] = path.Substring("getAuth/".Length);
+				tokenUsers[token] = AccountId(path.Substring("getAuth/".Length));
 				return token;
 			}
-			string user;
-			if (path.StartsWith("getAsoid/") && tokenUsers.TryGetValue(path.Substring("getAsoid/".Length), out user))
+			string id;
+			if (path.StartsWith("getAsoid/") && tokenUsers.TryGetValue(path.Substring("getAsoid/".Length), out id))
 			{
-				return user;
+				lastUser = id;
+				return id;
 			}
 			return null;
+		}
+
+		/// <summary>The account id of a sign-in user, given on its first sign-in.</summary>
+		private string AccountId(string user)
+		{
+			lock (accountIds)
+			{
+				return accountIds.GetOrAdd(user, u => (1000000001 + accountIds.Count).ToString());
+			}
 		}
 
 		private static byte[] Settings()

@@ -93,9 +93,9 @@ namespace PaidShop
             }
             else
             {
-                // Non-WebView, non-free gachas count as a course only when they carry an in-game
-                // gacha element; otherwise they are treated as an item.
-                type = info.inGameGachaElement == null ? IconType.Item : IconType.Cource;
+                // Non-WebView, non-free gachas are in-game gachas when they carry an in-game gacha
+                // element; otherwise web gachas.
+                type = info.inGameGachaElement == null ? IconType.Gacha : IconType.GameGacha;
             }
         }
 

@@ -330,6 +330,7 @@ namespace PaidShop
         {
             loadingGauge = LoadingWindow.Create();
             loadingGauge.SetACShopLoadMode();
+            window = PaidShopWindow.Create();
 
             List<System.Func<System.Action<InitResult>, IEnumerator>> task = new List<System.Func<System.Action<InitResult>, IEnumerator>>();
 
@@ -370,7 +371,6 @@ namespace PaidShop
 
             Destroy(loadingGauge.gameObject);
             UIUtil.enableNGUI = false;
-            window = PaidShopWindow.Create();
 
             window.frameArea.SetTitle(StringTable.GetStringTable(StringTable.TableData.Territory_52));
             window.frameArea.SetBackButton(PaidShopFrameArea.ButtonType.Close);

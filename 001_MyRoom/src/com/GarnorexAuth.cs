@@ -16,7 +16,7 @@ namespace com {
 			public class GarnorexAuth : MonoBehaviour {
 				public class Norvelin : GarnorexAuth {
 
-					const string URL_NORVELIN_AUTH_SERVER = "https://account.game-platform.example:4000/game/";
+					static readonly string URL_NORVELIN_AUTH_SERVER = "http://" + GameConstants.WebAPIHttpHost + "game/";
 
 					const string PARAM_USER_ID = "userid";
 
@@ -56,7 +56,7 @@ namespace com {
                     
                     const string HASH_STRING = "YOUR_HASH_STRING";
 
-					const string URL_GARNOREX_AUTH_SERVER = "http://auth.game-platform.example/";
+					static readonly string URL_GARNOREX_AUTH_SERVER = "http://" + GameConstants.WebAPIHttpHost;
 
 					const string URI_PLATFORM_ID = "gid";
 

@@ -13,8 +13,16 @@ public class AccountInfo
 	/// <summary>The account of this session, as NetManager set it.</summary>
 	public static AccountInfo inst;
 
-	/// <summary>Token and id of the sign-in service's default (anonymous) account: the id is the one it signed in.</summary>
-	public static string default_garnorex_token;
+	/// <summary>
+	/// Token and id of the sign-in service's default (anonymous) account: the ones it signed in, the token until
+	/// another (a refreshed one) is set.
+	/// </summary>
+	private static string garnorex_token;
+	public static string default_garnorex_token
+	{
+		get { return garnorex_token ?? Avabel.Context.AlvotoAuthService.garnorexToken; }
+		set { garnorex_token = value; }
+	}
 	public static string default_garnorex_id
 	{
 		get { return Avabel.Context.AlvotoAuthService.garnorexID; }

@@ -260,7 +260,7 @@ public static class GameConstants
 	/// <summary>host:port of the web API.</summary>
 	public static string WebAPIHttpHost
 	{
-		get { return ServerHost + ":" + WebPort; }
+		get { return ServerHost + ":" + WebPort + "/"; }
 	}
 
 	public static string OwnWebAPIHttpHost

@@ -38,8 +38,8 @@ namespace PaidShop
 		}
 
 		/// <summary>
-		/// Drops an entry's picture pack from memory so it is loaded again; done gets whether it
-		/// was cancelled (nothing to refresh) and an error text.
+		/// Drops an entry's picture pack from memory so it is loaded again when shown; done gets whether
+		/// it was cancelled (never) and an error text.
 		/// </summary>
 		public void RefreshImage(GachaDetailInfo info, Action<bool, string> done)
 		{
@@ -53,8 +53,11 @@ namespace PaidShop
 
 		private void RefreshImage(string url, Action<bool, string> done)
 		{
-			bool removed = url != null && stackContainers.Remove(url);
-			done(!removed, null);
+			if (url != null)
+			{
+				stackContainers.Remove(url);
+			}
+			done(false, null);
 		}
 	}
 }

@@ -90,10 +90,16 @@ namespace PaidShop
 			yield return InitState_GetShopInfo(resultAction);
 		}
 
-		/// <summary>The gacha list as the gacha web gives it.</summary>
+		/// <summary>The gacha list and the products as the gacha web gives them (GachaCheck, ProductCheck).</summary>
 		private IEnumerator StartTask_GetGachaListFromGachaRoot(Action<InitResult> resultAction)
 		{
-			yield return InitState_InitGacha(resultAction);
+			bool okay = false;
+			yield return GachaCheck(res => okay = res);
+			if (okay)
+			{
+				yield return ProductCheck(res => okay = res);
+			}
+			resultAction(okay ? InitResult.Okay : InitResult.Fail_GetGachaInfo);
 		}
 
 		/// <summary>

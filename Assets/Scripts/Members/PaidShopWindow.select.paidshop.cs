@@ -18,23 +18,30 @@ namespace PaidShop
 			detailArea.SetActive(visible);
 		}
 
-		/// <summary>Selects a gacha's icon on the current page and waits a frame for it to show.</summary>
+		/// <summary>
+		/// Opens the detail of the gacha chosen (skipSelect: it shows already), waits a frame for it to show and
+		/// takes touches again (its close closes it).
+		/// </summary>
 		public IEnumerator SetSelect(GachaDetailInfo info, bool immediate = false, bool skipSelect = false)
 		{
-			if (!skipSelect && info != null)
-			{
-				SelectProduct(info.gacha_id);
-			}
-			yield return null;
+			yield return OpenDetail(skipSelect ? null : info);
 		}
 
 		public IEnumerator SetSelect(ProductData info)
 		{
+			yield return OpenDetail(info);
+		}
+
+		/// <summary>Opens the detail window on a gacha or product (none: as it is).</summary>
+		private IEnumerator OpenDetail(object info)
+		{
 			if (info != null)
 			{
-				SelectProduct(info.product_id);
+				StartCoroutine(detailWindow.OpenTask());
+				detailWindow.SetProductInfo(info);
 			}
 			yield return null;
+			interactable = true;
 		}
 
 		/// <summary>Back from a draw: the drawn gacha is selected again.</summary>

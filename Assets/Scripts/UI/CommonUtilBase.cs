@@ -399,11 +399,20 @@ public class CommonUtilBase
 		}
 	}
 
+	/// <summary>Writes data as XML (a cache: a type the serializer cannot read back is not written).</summary>
 	public static void SaveToXml<T>(string path, T data)
 	{
-		using (System.IO.FileStream stream = System.IO.File.Create(path))
+		try
 		{
-			new System.Xml.Serialization.XmlSerializer(typeof(T)).Serialize(stream, data);
+			System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+			using (System.IO.FileStream stream = System.IO.File.Create(path))
+			{
+				serializer.Serialize(stream, data);
+			}
+		}
+		catch (InvalidOperationException e)
+		{
+			Debug.LogWarning(e);
 		}
 	}
 

@@ -18,8 +18,9 @@ public class PlayerData
 			if (instance == null)
 			{
 				instance = new PlayerData();
-				instance.accountInfo.accountId = AccountInfo.inst != null ? AccountInfo.inst.unique_id : null;
 			}
+			// The account the web signs in is the one the sign-in service signed in.
+			instance.accountInfo.accountId = AccountInfo.default_garnorex_id;
 			return instance;
 		}
 	}
