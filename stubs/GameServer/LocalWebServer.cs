@@ -9,9 +9,9 @@
 // signs in any phone number and password, with the client's own AESHelper for the enciphered data. The player web
 // API takes a serial code of the form XXXX-XXXX-XXXX-XXXX (letters and digits) up to three times (api/serialcode,
 // check=1 only checks) and lists the codes taken with the uses each had before its last (api/player_status).
-// The gacha web (payment/api/v1/gacha/status, /auth, /info) is open and has signed in the account its sign-in service
-// signed in last, none (null) before a sign-in (it keeps no session of its own); the paid shop's goods are
-// PaidShop.json's; billing stays unpaid.
+// The gacha web (payment/api/v1/gacha/status, /auth, /info, the revision text the settings name) is open and has signed in
+// the account of the client's session, the one its sign-in service signed in (getAsoid sets the session's cookie), none
+// (null) before a sign-in; the paid shop's goods are PaidShop.json's; billing stays unpaid.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -31,8 +31,6 @@ namespace GameServer
 		private readonly ConcurrentDictionary<string, string> tokenUsers = new ConcurrentDictionary<string, string>();
 		/// <summary>The account ids given to the sign-in's users (distribution/user), ten digits each.</summary>
 		private readonly ConcurrentDictionary<string, string> accountIds = new ConcurrentDictionary<string, string>();
-		/// <summary>The account the sign-in service signed in last; null while it has signed in none.</summary>
-		private string lastUser;
 		/// <summary>The serial codes taken, and how often.</summary>
 		private readonly ConcurrentDictionary<string, int> serialCodes = new ConcurrentDictionary<string, int>();
 		private const int serialCodeUses = 3;
@@ -111,7 +109,7 @@ namespace GameServer
 			string json;
 			try
 			{
-				json = SerialCode(path, context.Request) ?? WebApi(path) ?? Gacha(path) ?? Shop(path, context.Request) ?? SignIn(path, context.Request);
+				json = SerialCode(path, context.Request) ?? WebApi(path) ?? Gacha(path, context.Request) ?? Shop(path, context.Request) ?? SignIn(path, context.Request, context.Response);
 			}
 			catch (FormatException)
 			{
@@ -291,12 +289,14 @@ namespace GameServer
 		}
 
 		/// <summary>The gacha web's answers (WEBAPI replies); null for a path that is not its own.</summary>
-		private string Gacha(string path)
+		private string Gacha(string path, HttpListenerRequest request)
 		{
 			switch (path)
 			{
 				case "payment/api/v1/gacha/status":
 					return "{\"result_code\":0,\"rfc_revision\":\"1\"}";
+				case "payment/gacha_revision.txt":
+					return "1";
 				case "payment/api/v1/gacha/image_revision":
 					// The gacha images' revision (PaidShopManager's start): the one the status names.
 					return "{\"result_code\":0,\"image_revision\":\"1\"}";
@@ -311,7 +311,9 @@ namespace GameServer
 				case "payment/api/v1/gacha/auth":
 					Dictionary<string, object> auth = new Dictionary<string, object>();
 					auth["result_code"] = 0;
-					auth["authed"] = lastUser;
+					// The account of the client's session (the cookie the sign-in set), none without one.
+					string session;
+					auth["authed"] = tokenUsers.TryGetValue(request.Cookies["session"]?.Value ?? "", out session) ? session : null;
 					return MiniJSON.Json.Serialize(auth);
 				default:
 					return null;
@@ -382,7 +384,7 @@ namespace GameServer
 		/// user id (the phone number) and a session token; getAuth hands out a token for a user, which getAsoid
 		/// turns into the user's account id (ten digits, as the client's web calls take one).
 		/// </summary>
-		private string SignIn(string path, HttpListenerRequest request)
+		private string SignIn(string path, HttpListenerRequest request, HttpListenerResponse response)
 		{
 			if (path == "game/register" || path == "game/login")
 			{
@@ -423,7 +425,8 @@ namespace GameServer
 			string id;
 			if (path.StartsWith("getAsoid/") && tokenUsers.TryGetValue(path.Substring("getAsoid/".Length), out id))
 			{
-				lastUser = id;
+				// The token is the client's web session from now on (the gacha web's sign-in).
+				response.AppendCookie(new Cookie("session", path.Substring("getAsoid/".Length), "/"));
 				return id;
 			}
 			return null;
@@ -442,6 +445,8 @@ namespace GameServer
 		{
 			AvabelSetting setting = new AvabelSetting();
 			setting.NewClientVersionOnPlatform = UnityEngine.Application.version;
+			// The gacha data's revision is the gacha web's (gacha/status).
+			setting.GachaRevisionTextUrl = "http://" + GameConstants.WebAPIHttpHost + "payment/gacha_revision.txt";
 			setting.platforms = new AvabelSetting.Data[]
 			{
 				new AvabelSetting.Data { platform = UnityEngine.Application.platform.ToString(), NotUseHttpsOnWebviewLogin = true },
