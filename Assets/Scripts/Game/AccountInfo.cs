@@ -13,9 +13,20 @@ public class AccountInfo
 	/// <summary>The account of this session, as NetManager set it.</summary>
 	public static AccountInfo inst;
 
-	/// <summary>Token and id of the sign-in service's default (anonymous) account.</summary>
-	public static string default_garnorex_token;
-	public static string default_garnorex_id;
+	/// <summary>
+	/// Token and id of the sign-in service's default (anonymous) account: the ones it signed in, the token until
+	/// another (a refreshed one) is set.
+	/// </summary>
+	private static string garnorex_token;
+	public static string default_garnorex_token
+	{
+		get { return garnorex_token ?? Avabel.Context.AlvotoAuthService.garnorexToken; }
+		set { garnorex_token = value; }
+	}
+	public static string default_garnorex_id
+	{
+		get { return Avabel.Context.AlvotoAuthService.garnorexID; }
+	}
 
 	/// <summary>Sign-in token sent with the game server's authentication.</summary>
 	public string token;

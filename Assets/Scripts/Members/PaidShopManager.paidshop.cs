@@ -33,7 +33,8 @@ namespace PaidShop
 
 		/// <summary>
 		/// Before a step is tried again: a step to retry waits a second; a failed one tells the
-		/// player and waits for the message to be closed. Other results go on at once.
+		/// player and waits for the message to be closed, and one sent back to the field closes
+		/// the shop then. Other results go on at once.
 		/// </summary>
 		private IEnumerator WaitRetryCheck(InitResult result)
 		{
@@ -50,6 +51,12 @@ namespace PaidShop
 						StringTable.GetStringTable(StringTable.TableData.CAP_ERROR),
 						StringTable.GetStringTable(StringTable.TableData.ServerConnectErrorMessage));
 					yield return new WaitUntil(() => closed);
+					if (result == InitResult.BACK_TO_PUBLIC)
+					{
+						// The start's steps end with the shop, at the frame's end.
+						Close();
+						yield return null;
+					}
 					break;
 			}
 		}
@@ -83,10 +90,16 @@ namespace PaidShop
 			yield return InitState_GetShopInfo(resultAction);
 		}
 
-		/// <summary>The gacha list as the gacha web gives it.</summary>
+		/// <summary>The gacha list and the products as the gacha web gives them (GachaCheck, ProductCheck).</summary>
 		private IEnumerator StartTask_GetGachaListFromGachaRoot(Action<InitResult> resultAction)
 		{
-			yield return InitState_InitGacha(resultAction);
+			bool okay = false;
+			yield return GachaCheck(res => okay = res);
+			if (okay)
+			{
+				yield return ProductCheck(res => okay = res);
+			}
+			resultAction(okay ? InitResult.Okay : InitResult.Fail_GetGachaInfo);
 		}
 
 		/// <summary>
