@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Bag = InventoryListResponsePacket.Bag;
 
 namespace GameServer
@@ -14,6 +15,9 @@ namespace GameServer
 	{
 		/// <summary>The store of the crystal case (no inventory type names it).</summary>
 		private const string crystalCase = "CrystalCase";
+
+		/// <summary>Each guild's garage, which all its members deposit to and draw from.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Guild, List<Bag>> guildGarages = new ConditionalWeakTable<Accounts.Guild, List<Bag>>();
 
 		/// <summary>Items on a page of a paged list (CommonApi's page_maxitem).</summary>
 		private const int pageItems = 200;
@@ -32,6 +36,11 @@ namespace GameServer
 						field.SetValue(reply, Accounts.Capacity);
 					}
 				}
+			}
+			if (reply is GuildGarageListResponsePacket)
+			{
+				// The guild's garage (a character in no guild sees none).
+				PutAll(reply, me.guild != null ? guildGarages.GetOrCreateValue(me.guild) : new List<Bag>());
 			}
 			if (reply is InventoryFullListResponsePacket full)
 			{
@@ -126,6 +135,13 @@ namespace GameServer
 				// The one-item form names the item by uniqueNo and sends it from the store it names to the garage.
 				bool whole = move.uniqueNo != 0;
 				SetResult(reply, Move(me, move.inventoryType, whole ? InventoryType.Garage : move.to_type, whole ? move.uniqueNo : move.item_uid, whole ? Count(me, move.inventoryType, move.uniqueNo) : move.amount));
+				break;
+			case GuildMovetoBagRequest garage:
+				// A negative amount deposits from the bag (CommonApi.MoveToGuildGarageStart), a positive one draws to it; an item
+				// or count not there (another member drew it first) is refused as the client's count check reads it.
+				List<Bag> guildGarage = me.guild != null ? guildGarages.GetOrCreateValue(me.guild) : null;
+				SetResult(reply, guildGarage == null ? ServerApiResult.SERVER_GUILD_INFO_FAIL
+					: Move(garage.amount < 0 ? Bag(me) : guildGarage, garage.amount < 0 ? guildGarage : Bag(me), garage.item_uid, Math.Abs(garage.amount)) ? ServerApiResult.Success : ServerApiResult.INVENTORY_NUM_FAIL);
 				break;
 			case ItemLockRequest lockRequest:
 				SetResult(reply, Lock(me, lockRequest.item_id, lockRequest.locked) ? ServerApiResult.Success : ServerApiResult.Error);
@@ -384,13 +400,18 @@ namespace GameServer
 
 		private ServerApiResult Move(Accounts.Character me, string from, string to, long uid, int amount)
 		{
+			return from != to && Move(me.Store(from), me.Store(to), uid, amount) ? ServerApiResult.Success : ServerApiResult.Failure;
+		}
+
+		private bool Move(List<Bag> from, List<Bag> to, long uid, int amount)
+		{
 			Bag moved;
-			if (from == to || !Accounts.Take(me.Store(from), uid, amount, out moved))
+			if (!Accounts.Take(from, uid, amount, out moved))
 			{
-				return ServerApiResult.Failure;
+				return false;
 			}
-			accounts.Give(me.Store(to), moved.itemNo, amount);
-			return ServerApiResult.Success;
+			accounts.Give(to, moved.itemNo, amount);
+			return true;
 		}
 
 		/// <summary>Moves the avatars listed, all or (at the first one missing) the rest not.</summary>
