@@ -67,6 +67,8 @@ public enum FuncType
 	UserRaidReward = 45,
 	/// <summary>World war: build an installation weapon at the NPC's object (its npcNo is the object id).</summary>
 	WvWBuildWeapon = 46,
+	/// <summary>The guild garage: the bag's items deposited to the guild's garage, and the garage's drawn (GuildGarageManager).</summary>
+	GuildGarage = 47,
 }
 
 /// <summary>
@@ -278,6 +280,10 @@ public static class GlobalProcessCaller
 			break;
 		case FuncType.ItemExchange:
 			yield return WaitDone(done => new ItemExchange.UIClient().Start(done, npc.shopNo));
+			break;
+		case FuncType.GuildGarage:
+			// The manager makes its deposit, drawer and count windows; its close button (AllDelete) destroys it.
+			yield return WaitClose(CreateClient<GuildGarageManager>());
 			break;
 		case FuncType.GuildFarm:
 			yield return WaitClose(CreateClient<GuildRoomField.UIClient>());
