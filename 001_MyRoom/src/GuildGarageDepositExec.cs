@@ -196,11 +196,11 @@ public class GuildGarageDepositExec : MonoBehaviour
 		}
 		// バーの格納数
 		pageMax = in_itemInfoList.Count / maxBarCount;
-		if (pageMax == 0)
+		if ((float)in_itemInfoList.Count % maxBarCount > 0f)
 		{
 			pageMax += 1;
 		}
-		if ((float)in_itemInfoList.Count % maxBarCount > 0f)
+		if (pageMax == 0)
 		{
 			pageMax += 1;
 		}
