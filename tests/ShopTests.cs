@@ -131,4 +131,27 @@ public class ShopTests : ServerFixture
 		// Armorer Vic's shop 2 holds one staff, the oak staff.
 		Assert.Equal(new[] { 1004 }, Array.ConvertAll(Await<ShopMainBuyWindow>().GetComponentsInChildren<ShopItemBar>(), b => b.m_ItemNo));
 	}
+
+	[Fact]
+	public void TheGarageKeeperListsWhatAGuildMemberDeposited()
+	{
+		ServerApiResult? made = null, deposited = null;
+		CommonApi.MakeGuildStart(r => made = r, "Keepers", 100);
+		RunUntil(() => made != null);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		CommonApi.MoveToGuildGarageStart(r => deposited = r, Array.Find(bag.inBag, b => b.itemNo == 1001).itemUniqueNo, 1);
+		RunUntil(() => deposited != null);
+
+		NPCElement keeper = GlobalResources.GLOBAL_RESOURCES.npcData.find(2403);
+		CommonUtilBase.StartCoroutine(GlobalProcessCaller.NPCMessageTask(keeper.message, keeper, null));
+		Await<UGUI.PagedMessageWindow>();
+		UGUI.PagedMessageWindow.DestroyWindow();
+		GuildGarageDrawerExec drawer = Await<GuildGarageDrawerExec>();
+		RunUntil(() => drawer.GetComponentInChildren<GuildGarageBar>() != null);
+		// The guild's garage holds the sword the member deposited (the drawer's first bar).
+		Assert.Equal(1001, drawer.GetComponentInChildren<GuildGarageBar>().m_itemInfo.m_itemNo);
+		GuildGarageManager.m_inst.AllDelete();
+	}
 }
