@@ -36,4 +36,19 @@ public class HudTests
 			System.Array.ConvertAll(Object.FindObjectsOfType<PaidShop.PaidShopPickupIconCell>(), c => c.gachaDetailInfo != null ? c.gachaDetailInfo.name : c.productData.name));
 		Assert.Equal("0", GameObject.Find("1527442595(Clone)/_frameArea/_gemText/_gemText").GetComponent<UnityEngine.UI.Text>().text);
 	}
+
+	// A slot touched on the shortcut registration (ShortCutRegistExec, as the bag's detail opens it) reaches its
+	// handler, whose confirmation saves the item into that slot.
+	[Fact]
+	public void AnItemRegisteredOnAShortcutSlotIsSavedThere()
+	{
+		ItemInfo potion = ((ItemShortcutData)ShortCutManager.m_inst.myCharaShortcut.shortcutData[0]).itemInfo;
+		ShortCutRegistExec.Create(r => { }, potion, ShortcutKind.Item);
+		StartField.RunUntil(() => GameObject.Find("ShortCutRegistExec/m_Grid/m_Grid/ShortcutBar(Clone)") != null);
+		GameObject.Find("ShortCutRegistExec/m_Grid/m_Grid").transform.GetChild(4).gameObject.SendMessage("OnClick");
+		StartField.RunUntil(() => GameObject.Find("ShortCutChangeExec/2459408727") != null);
+		GameObject.Find("ShortCutChangeExec/2459408727").SendMessage("OnClick");
+
+		Assert.Equal(potion.m_itemUniqueID, Assert.IsType<ItemShortcutData>(ShortCutManager.m_inst.myCharaShortcut.shortcutData[4]).itemUniqueID);
+	}
 }

@@ -36,8 +36,8 @@ public class ShortCutRegistExec : UiPanelControl {
 	private GameObject m_barPrefab;
 
 	private int numPage;
-	private readonly string SELECT_METHOD_NAME = "OnSelectCallback";
-	private readonly string SHORTCUT_PRESS_METHOD_NAME = "ShortcutPressCallback";
+	private readonly string SELECT_METHOD_NAME = "SelectExec";
+	private readonly string SHORTCUT_PRESS_METHOD_NAME = "ShortcutPressExec";
 
 	public object shortcutData;
 	private ShortcutKind m_shortCutKind;
