@@ -441,6 +441,7 @@ public partial class QuestDetailMenu : UiPanelControl
 		// The stamina fetch runs alongside the rest of this method. The guerrilla UI is refreshed
 		// again when the fetch finishes.
 		StartCoroutine(FetchDpStatus());
+		yield return StartCoroutine(Display_Impl(_questElement, _category, _acceptQuestInfo, _roomInfo, _campaignElement, _finishProc));
 		// Everything is hidden first so that no panel from the previously shown quest stays
 		// visible.
 		ChangeActiveParent(false, false, false, false, false, false);
