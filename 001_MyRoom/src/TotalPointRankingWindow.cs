@@ -262,8 +262,8 @@ public class TotalPointRankingWindow : UiPanelControl
     /// </summary>
     public override void OnChildClick(GameObject component)
     {
-        //戻るボタン
-        if (component.name == "ReturnButton")
+        //戻るボタン, and the TopRanking/MyRanking tabs: the children that carry a command
+        if (component.GetComponent<ButtonCommandComponent>() != null)
         {
             ButtonCommandComponent buCommand = component.GetComponent<ButtonCommandComponent>();
             Collider collider = component.GetComponent<Collider>();
