@@ -571,6 +571,7 @@ public class ChannelSelectWindow : UiPanelControl
     IEnumerator ChannelChangeLogin()
     {
         ButtonOnOff(false);
+        CommonApiBase.AddDeleteUIObject(gameObject);
 
         yield return NetManager.inst.ChannelChange(m_NowSelectBar.ChannelNo);
 
