@@ -166,8 +166,8 @@ public partial class NetManager : MonoBehaviour
         // 次のステップ
         int currentStep = 0;
 
-        // Step 0 sends and waits for Set; step 1 runs the callback and shows the retry dialog. The
-        // seek time here is reset every pass and never grows, so all waits in this method are 0.1
+        // Step 0 sends and waits for Set; step 1 runs the callback on a reply (Set), else shows the
+        // retry dialog. The seek time here is reset every pass and never grows, so all waits in this method are 0.1
         // seconds.
         while (true)
         {
@@ -214,7 +214,11 @@ public partial class NetManager : MonoBehaviour
             if (currentStep == 1)
             {
                 // コールバックの処理を行う
-                destSuccess?.Invoke((T)requestPaket.responsePacket);
+                if (requestPaket.responseAnalysisType == ResponseAnalysisType.Set)
+                {
+                    destSuccess?.Invoke((T)requestPaket.responsePacket);
+                    yield break;
+                }
 
                 //ダイアログを表示する
                 bool selectOnkey = false;
