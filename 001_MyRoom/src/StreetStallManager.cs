@@ -834,6 +834,7 @@ public partial class StreetStallManager : MonoBehaviour
     {
         m_NowWindow.SetActive(false);
         m_SellCancelObj.SetActive(true);
+        m_SellCheckList = new List<AuctionDisplayInfo> { auc_info };
         m_SellCancelCom.Init(auc_info);
         m_NowWindow = m_SellCancelObj;
     }

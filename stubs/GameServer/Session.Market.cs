@@ -81,9 +81,21 @@ namespace GameServer
 				listed.is_finished = true;
 				break;
 			case AuctionDownloadRespons bought:
-				// A buy pays the owner; the owner's own goods, too dear or sold out are refused.
+				// A buy pays the owner; the owner's own goods, too dear or sold out are refused. The owner's withdrawal
+				// (amount -1) takes the goods off the stall, those left back into its bag (a full bag: the warehouse, when
+				// to_garage allows it, else refused).
 				AuctionDownloadRequest buy = (AuctionDownloadRequest)request;
 				AuctionDisplayInfo sold = stall.Find(g => g.display_no == buy.auction_display_no);
+				if (sold != null && sold.owner_no == me.No && buy.amount == -1)
+				{
+					bool room = Bag(me).Count < Accounts.Capacity;
+					bought.result = room || buy.to_garage ? ServerApiResult.Success : ServerApiResult.Error;
+					if (bought.result == ServerApiResult.Success && stall.Remove(sold))
+					{
+						accounts.Give(room ? Bag(me) : me.Store(InventoryType.Garage.ToString()), sold.item_no, sold.current_item_count);
+					}
+					break;
+				}
 				bought.result = sold != null && sold.owner_no != me.No && buy.amount > 0 && (!sold.has_password || sold.password_option == buy.password)
 					? buy.amount > sold.current_item_count ? ServerApiResult.SOLD_OUT : me.money < (long)sold.unitprice * buy.amount ? ServerApiResult.MONEY_SHORTAGE : ServerApiResult.Success
 					: ServerApiResult.Error;

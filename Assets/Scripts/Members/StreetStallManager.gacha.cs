@@ -13,7 +13,8 @@ public partial class StreetStallManager
 		get { return GetText(TEXT_KEY.QUEST_ZENY); }
 	}
 
-	/// <summary>The player's own listings as last loaded by UpdateAuctionSellList.</summary>
+	/// <summary>The listing the sell check window chose for withdrawal (ChangeSellCancel), which the cancel window's OK
+	/// withdraws.</summary>
 	public List<AuctionDisplayInfo> SellCheckList
 	{
 		get { return m_SellCheckList; }
@@ -21,14 +22,10 @@ public partial class StreetStallManager
 
 	private List<AuctionDisplayInfo> m_SellCheckList = new List<AuctionDisplayInfo>();
 
-	/// <summary>Loads the player's own listings again into SellCheckList.</summary>
+	/// <summary>After a withdrawal: none stays chosen (the sell check window loads the listings left again).</summary>
 	public IEnumerator UpdateAuctionSellList()
 	{
-		List<AuctionDisplayInfo> list = new List<AuctionDisplayInfo>();
-		yield return CommonApi.AuctionDisplayListByOwnStart(delegate(AuctionDisplayInfo[] obj)
-		{
-			list.AddRange(obj);
-		});
-		m_SellCheckList = list;
+		m_SellCheckList = new List<AuctionDisplayInfo>();
+		yield break;
 	}
 }
