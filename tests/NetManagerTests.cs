@@ -42,4 +42,27 @@ public class NetManagerTests : ServerFixture
 		Assert.Equal(PacketType.PACKET_TYPE_ERROR, request.analysisPacketType);
 		Assert.False(called);
 	}
+
+	[Fact]
+	public void AReplyFetchedWithTheDialogEndsTheExchangeWithoutTheRetryQuestion()
+	{
+		// The stall's opening asks the character's status so (StreetStallManager.Start); the exchange ends once the
+		// reply is handed on, as the stall waits for it to.
+		GameSystemBase.anchorCenter = new GameObject("Center").AddComponent<UIAnchor>();
+		ChrStatResponsePacket status = null;
+		bool ended = false;
+		net.StartCoroutine(Exchange(CommonApi.GetCharaStatusStart_WaitDialog(r => status = r, null), () => ended = true));
+		RunUntil(() => ended);
+		YesNoDialogControl retry = UnityEngine.Object.FindObjectOfType<YesNoDialogControl>();
+		UnityEngine.Object.DestroyImmediate(GameSystemBase.anchorCenter.gameObject);
+		Assert.NotNull(status);
+		Assert.True(ended);
+		Assert.Null(retry);
+	}
+
+	static System.Collections.IEnumerator Exchange(Coroutine exchange, Action done)
+	{
+		yield return exchange;
+		done();
+	}
 }
