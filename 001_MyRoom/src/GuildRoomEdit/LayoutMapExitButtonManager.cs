@@ -23,9 +23,9 @@ namespace GuildRoomEdit {
 		{
 			string name = component.name;
 			if(name != null){
-				// Clicks are routed by child object name, so the exit button object must be named
-				// "Exit_button".
-				if(name == "Exit_button"){
+				// Clicks are routed by child object name: the name the main menu gives the exit button
+				// it makes (MainMenuManager2.CreateExitButton).
+				if(name == "ExitButton"){
 					this.OnExitButton();
 					return;
 				}

@@ -103,6 +103,8 @@ namespace GuildRoomEdit
 					yield return LayoutChangePlacementRoom(accessory.uid, info.grid_pos.x, info.grid_pos.y, info.angle, info.uid, 0);
 				}
 			}
+			// The save is done once every piece is sent (the room edit's save menu then leaves for the room).
+			dst(ServerApiResult.OK);
 		}
 		#endregion
 		

@@ -166,6 +166,21 @@ public partial class NetManager : MonoBehaviour
 			yield return task.Init();
 			task.Execute();
 		}
+		// The guild room's map (the constant its entry changes to) places the guild's furniture; its layout map (the
+		// constant its layout button changes to) sets up the layout edit (and its icon). Another field drops them.
+		GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
+		if (IsConstField("editor_map_id"))
+		{
+			GuildRoomEdit.LayoutMapInTask task = new GuildRoomEdit.LayoutMapInTask();
+			yield return task.Init();
+			yield return StartCoroutine(task.Execute());
+		}
+		else if (IsConstField("4mdcDI"))
+		{
+			GuildRoom.GuildRoomInTask task = new GuildRoom.GuildRoomInTask();
+			yield return task.Init();
+			task.Execute();
+		}
 		// The mini map takes the new map's image and base point, and builds its icons when it shows again.
 		if (fieldMap != null)
 		{
@@ -173,6 +188,16 @@ public partial class NetManager : MonoBehaviour
 		}
 		MiniMapWindow.inst.IsCreate = true;
 		UIManager.MainUIVisible = true;
+	}
+
+	/// <summary>
+	/// The field entered is the one the constant names (as CommonApi.MapChangeInConstElement reads it).
+	/// </summary>
+	bool IsConstField(string const_name)
+	{
+		ConstElement element = ConstInfoExec.AcquisitionConst(GlobalResources.GLOBAL_RESOURCES.constData, const_name);
+		int field_no;
+		return element != null && int.TryParse(element.value[0], out field_no) && field_no == channelFieldNo;
 	}
 
 	/// <summary>

@@ -80,6 +80,7 @@ public enum UiWindowNameEnum
 	InspectionRankingWindow = 76,
 	GOLD_WAREHOUSE = 77,
 	MENU_WINDOW = 78,
-	WINDOW_NAME_HOUSING_LIST = 79,
+	/// <summary>The guild room's housing window: its facility window's housing button opens it by this number (GuildRoom.WindowFactory's case 17).</summary>
+	WINDOW_NAME_HOUSING_LIST = 17,
 	WINDOW_NAME_FACILITY = 80,
 }
