@@ -1,7 +1,8 @@
 using System;
 using Xunit;
 
-// Guild jobs: guild management (11), skills, donation and the guild's rank (12), guardian (14), the guild farm (17).
+// Guild jobs: guild management (11), skills, donation and the guild's rank (12), guardian (14), the guild room's housing
+// and its layout (15, 16), the guild farm (17).
 public class JobsGuildTests : ServerFixture
 {
 	[Fact]
@@ -83,11 +84,11 @@ public class JobsGuildTests : ServerFixture
 		RunUntil(() => sold != null);
 	}
 
-	[Fact]
-	public void TheRentedFarmIsEnteredAndAPlotSownOnceGivesItsCropWhenRipe()
+	/// <summary>A guild made, raised to the rank the room asks (potions given for skill 1) and its room founded.</summary>
+	private static void FoundRoom(string name)
 	{
 		ServerApiResult? made = null;
-		CommonApi.MakeGuildStart(r => made = r, "Farmers", 100);
+		CommonApi.MakeGuildStart(r => made = r, name, 100);
 		RunUntil(() => made != null);
 		GivePotions();
 		ServerApiResult? learnt = null;
@@ -97,6 +98,64 @@ public class JobsGuildTests : ServerFixture
 		CommonApi.GuildLevelUpStart(r => raised = (ServerApiResult)r);
 		RunUntil(() => raised != null);
 		CommonApi.GuildRoomOpenStart();
+	}
+
+	/// <summary>
+	/// A piece made in the founded room's crafting slot (FurnitureCreateManager's request: the Tables category for 10 GP),
+	/// taken once done (FurnitureTakeManager) and listed by the housing's store (GarageFurnitureManager).
+	/// </summary>
+	private static GuildRoom.Furniture[] MadePiece()
+	{
+		LoadSystemData();
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		FoundRoom("Builders");
+		ServerApiResult? created = null;
+		CommonApi.GuildRoomHouseCreate(r => created = r, 0, 1, 10, 0, false);
+		RunUntil(() => created != null);
+		System.Threading.Thread.Sleep(10000);
+		CommonApi.GuildRoomTakeFurniture(0);
+		GuildRoom.GarageFurnitureManager store = new GuildRoom.GarageFurnitureManager();
+		bool listed = false;
+		store.UpdateFurniture(() => listed = true);
+		RunUntil(() => listed);
+		Assert.Equal(ServerApiResult.Success, created);
+		return store.furnitures;
+	}
+
+	[Fact]
+	public void AGuildRoomPieceMadeInItsSlotIsTakenIntoTheHousingsStore()
+	{
+		Assert.Equal(4001, Assert.Single(MadePiece()).id);
+	}
+
+	[Fact]
+	public void APieceSavedInTheGuildRoomsLayoutIsPlacedThereOnTheNextEntry()
+	{
+		// The layout map's start (LayoutMapInTask), the save (PublishManager: the floor blocks cleared, the piece new at
+		// 3,4), the way back's end of the edit (GoGuildRoomManager); the room's entry reads it (GuildRoomInTask's placement).
+		GuildRoom.Furniture piece = MadePiece()[0];
+		ServerApiResult? started = null, changed = null, ended = null;
+		CommonApi.GuildRoomHouseLayoutStart(r => started = r, true);
+		RunUntil(() => started != null);
+		ServerApiResult? cleared = null;
+		CommonApi.GuildRoomHouseFloorBlockDelete(r => cleared = r);
+		RunUntil(() => cleared != null);
+		CommonApi.GuildRoomHouseLayoutChange(r => changed = r, piece.uid, GuildRoomLayoutChangeType.LAYOUT_CHANGE_NEW, UnityEngine.Vector3.zero, 0, 0, 0, 3, 4);
+		RunUntil(() => changed != null);
+		CommonApi.GuildRoomHouseLayoutStart(r => ended = r, false);
+		RunUntil(() => ended != null);
+		GuildRoomEdit.PlacementData placed = null;
+		new GuildRoomEdit.PlacementFurnitureManager(new GuildRoomEdit.DefaultPatternManager()).GetPlacementFurniture(d => placed = d);
+		RunUntil(() => placed != null);
+		GuildRoomEdit.FloorPlaceInfo floor = Assert.Single(placed.floors);
+		Assert.Equal(piece.uid, floor.furniture.uid);
+		Assert.Equal((3, 4), (floor.placement_x, floor.placement_z));
+	}
+
+	[Fact]
+	public void TheRentedFarmIsEnteredAndAPlotSownOnceGivesItsCropWhenRipe()
+	{
+		FoundRoom("Farmers");
 		// The steward's rental window rents the farm into section 0 for a day (RentalManager), once the room is open.
 		ServerApiResult? rented = null;
 		CommonApi.GuildRoomFacilityRental(r => rented = r, 0, 2, 1, true);

@@ -98,6 +98,12 @@ namespace GameServer
 			case "gw_notify_opening_guildroom":
 				OpenGuildRoom();
 				return new string[0];
+			case "guildroom.house.floorblock.delete":
+				SaveGuildLayout();
+				return Dotted(success);
+			case "gw_stock_tent":
+				TakeGuildFurniture(Number(args, 0));
+				return new[] { success };
 			case GameCommand.ServerCommon.GetHomeInfo:
 				return new[] { me.homeField.ToString(CultureInfo.InvariantCulture), me.homeEntrance.ToString(CultureInfo.InvariantCulture) };
 			case GameCommand.ServerCommon.ChangeHome:

@@ -10,9 +10,17 @@
 // shows); a rented farm's room (one a guild, on the farm's map), which members enter, and the seeds sown on its plots,
 // ripe after the time of the seed's row, whose crop (the row's stand-in columns) members take into the bag before the
 // plot is cleared; an ore vein or a tree (the first seed row of its kind) stands grown until worked, then grows again.
+// The room's house: its level (the highest of the level table its experience reaches: a new house has none), the guild's
+// store of furniture (the garage the room's windows list) and the layout of the pieces placed in the room. A layout edit
+// starts on the layout map; its save (which first clears the floor blocks) sends each piece placed, and the edit's end
+// makes them the room's layout: the pieces it places leave the store, the pieces it leaves out go back there (an edit
+// left unsaved changes nothing). The members make furniture in the room's crafting slots: a category's recipe (the first
+// whose guild points take in those offered) for those points, finished after the recipe's seconds, then taken into the
+// store as a new piece.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using Bag = InventoryListResponsePacket.Bag;
 
 namespace GameServer
 {
@@ -47,6 +55,7 @@ namespace GameServer
 		{
 			Accounts.Character me = Me;
 			Accounts.Guild guild = me.guild;
+			AnswerGuildRoomHouse(request, reply);
 			switch (request)
 			{
 			case GuildMessagePostRequest post:
@@ -503,6 +512,128 @@ namespace GameServer
 		private GuildRecruitListRespons.GuildRecruitInfo[] Recruiting(Accounts.Character asker)
 		{
 			return accounts.guilds.FindAll(g => g != asker.guild && g.recruit != null).ConvertAll(g => g.recruit).ToArray();
+		}
+
+		private static readonly GuildRoomHouseLevelUpData houseLevels = Table<GuildRoomHouseLevelUpData>("glo_GuildRoom_House_LvUpData");
+		private static readonly HouseRecipes houseRecipes = Table<HouseRecipes>("glo_GuildRoom_House_RecipeData");
+
+		/// <summary>The recipe rows, with the number each is found by.</summary>
+		private class HouseRecipes : MasterTable<HouseRecipes, GuildRoomHouseRecipeElement>
+		{
+			public int IdAt(int index)
+			{
+				return Convert.ToInt32(KeyAt(index));
+			}
+		}
+
+		/// <summary>A guild room's house: its store, its layout, the save of the edit under way (null: none), its slots.</summary>
+		private class GuildHouse
+		{
+			public readonly List<Bag> store = new List<Bag>();
+			public List<GuildRoomLayoutInfo> layout = new List<GuildRoomLayoutInfo>();
+			public List<GuildRoomLayoutInfo> saving;
+			public readonly int[] recipes = new int[1];
+			public readonly DateTime[] finish = new DateTime[1];
+		}
+
+		private static readonly ConditionalWeakTable<Accounts.Guild, GuildHouse> houses = new ConditionalWeakTable<Accounts.Guild, GuildHouse>();
+
+		/// <summary>The house of the character's guild, when its room is open; else null.</summary>
+		private GuildHouse House()
+		{
+			Accounts.Guild guild = Me.guild;
+			return guild != null && guildRooms.Contains(guild) ? houses.GetOrCreateValue(guild) : null;
+		}
+
+		private void AnswerGuildRoomHouse(object request, object reply)
+		{
+			GuildHouse house = House();
+			switch (request)
+			{
+			case GuildRoomHouseGarageGetRequestPacket _:
+				((GuildRoomHouseGarageGetResponsePacket)reply).dataS = house != null ? house.store.ToArray() : new Bag[0];
+				break;
+			case GuildRoomHouseLevelGetRequestPacket _:
+				// The house's level is the highest whose experience it has (a new house has none).
+				GuildRoomHouseLevelUpElement[] reached = Array.FindAll(houseLevels.elements, l => house != null && l.exp <= 0);
+				((GuildRoomHouseLevelGetResponsePacket)reply).level = reached.Length > 0 ? reached[reached.Length - 1].level : 0;
+				break;
+			case GuildRoomHouseLayoutGetRequestPacket _:
+				((GuildRoomHouseLayoutGetResponsePacket)reply).info = house != null ? house.layout.ToArray() : new GuildRoomLayoutInfo[0];
+				break;
+			case GuildRoomHouseLayoutStartRequestPacket start:
+				// The edit's end makes the saved pieces the layout.
+				if (house != null && !start.change_start && house.saving != null)
+				{
+					foreach (GuildRoomLayoutInfo left in house.layout.FindAll(p => !house.saving.Exists(s => s.item_unique_id == p.item_unique_id)))
+					{
+						house.store.Add(new Bag { itemNo = left.item_no, itemCount = 1, itemUniqueNo = left.item_unique_id });
+					}
+					house.store.RemoveAll(b => house.saving.Exists(s => s.item_unique_id == b.itemUniqueNo));
+					house.layout = house.saving;
+				}
+				if (house != null)
+				{
+					house.saving = null;
+				}
+				break;
+			case GuildRoomHouseLayoutChangeRequestPacket change:
+				// A piece of the store or of the layout, placed where the save says.
+				Bag piece = house != null ? house.store.Find(b => b.itemUniqueNo == change.item_no) : default(Bag);
+				GuildRoomLayoutInfo placed = house != null ? house.layout.Find(p => p.item_unique_id == change.item_no) : null;
+				int itemNo = placed != null ? placed.item_no : piece.itemNo;
+				if (house == null || house.saving == null || itemNo == 0)
+				{
+					SetResult(reply, ServerApiResult.Failure);
+					break;
+				}
+				house.saving.RemoveAll(p => p.item_unique_id == change.item_no);
+				house.saving.Add(new GuildRoomLayoutInfo { item_no = itemNo, item_unique_id = change.item_no, parent_item_id = change.parent_item_no, attach_point = change.attach_point, client_position_1 = change.position_1, client_position_2 = change.position_2, direction = change.direction });
+				break;
+			case GuildRoomHouseSlotInfoRequestPacket _:
+				GuildRoomHouseSlotInfo[] slots = new GuildRoomHouseSlotInfo[house != null ? house.recipes.Length : 0];
+				for (int i = 0; i < slots.Length; i++)
+				{
+					int left = (int)Math.Ceiling(Math.Max(0, (house.finish[i] - DateTime.Now).TotalSeconds));
+					slots[i] = new GuildRoomHouseSlotInfo { slot_index = i, recipe_no = house.recipes[i], left_time = left, state = house.recipes[i] == 0 ? GuildRoomHouseSloteState.Empty : left > 0 ? GuildRoomHouseSloteState.Making : GuildRoomHouseSloteState.Complete };
+				}
+				((GuildRoomHouseSlotInfoResponsePacket)reply).house_slot_info = slots;
+				break;
+			case GuildRoomHouseCreateRequestPacket create:
+				int row = Array.FindIndex(houseRecipes.elements, r => r.category == create.category && r.gp_min <= create.use_guild_point && create.use_guild_point <= r.gp_max);
+				if (house == null || row < 0 || create.slot_index < 0 || create.slot_index >= house.recipes.Length || house.recipes[create.slot_index] != 0 || Me.guild.info.deliveryPoint < create.use_guild_point)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				Me.guild.info.deliveryPoint -= create.use_guild_point;
+				house.recipes[create.slot_index] = houseRecipes.IdAt(row);
+				house.finish[create.slot_index] = DateTime.Now.AddSeconds(houseRecipes.elements[row].create_time);
+				break;
+			}
+		}
+
+		/// <summary>A finished piece taken from its slot into the store (the take command's slot).</summary>
+		private void TakeGuildFurniture(int slot)
+		{
+			GuildHouse house = House();
+			if (house == null || slot < 0 || slot >= house.recipes.Length || house.recipes[slot] == 0 || house.finish[slot] > DateTime.Now)
+			{
+				return;
+			}
+			GuildRoomHouseRecipeElement recipe = houseRecipes.find(house.recipes[slot]);
+			house.recipes[slot] = 0;
+			house.store.Add(new Bag { itemNo = recipe.create_furniture_id, itemCount = 1, itemUniqueNo = accounts.NextSerial() });
+		}
+
+		/// <summary>The save of a layout edit begins (it clears the floor blocks): the pieces it sends next are the new layout.</summary>
+		private void SaveGuildLayout()
+		{
+			GuildHouse house = House();
+			if (house != null)
+			{
+				house.saving = new List<GuildRoomLayoutInfo>();
+			}
 		}
 	}
 }
