@@ -98,6 +98,11 @@ namespace GameServer
 			case "gw_notify_opening_guildroom":
 				OpenGuildRoom();
 				return new string[0];
+			case "gw_notify_end_opening_guildroom":
+				// The field entry's check: whether the character's guild room is open (the client's command of it, under the
+				// name the obfuscator stand-in gives it).
+				Send(new CommandPacket { command = "1554479658", all_args = Me.guild != null && guildRooms.Contains(Me.guild) ? "1" : "0" });
+				return new string[0];
 			case "guildroom.house.floorblock.delete":
 				SaveGuildLayout();
 				return Dotted(success);
