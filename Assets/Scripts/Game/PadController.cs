@@ -30,7 +30,8 @@ public class PadController
 
 	public bool PadAttached()
 	{
-		return attached;
+		// A button pressed this frame shows the pad too, so its first press is not lost.
+		return attached || firstInputButtonID >= 0;
 	}
 
 	/// <summary>The lowest-numbered button pressed this frame, or -1.</summary>
