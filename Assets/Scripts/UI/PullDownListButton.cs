@@ -180,6 +180,12 @@ public class PullDownListButton : UiPanelControl
 		}
 	}
 
+	/// <summary>Only an open list takes the back key; a closed one leaves it to its window.</summary>
+	protected override bool TakesBackKey()
+	{
+		return m_ListRoot != null && m_ListRoot.activeSelf;
+	}
+
 	public override void OnBackKey()
 	{
 		if (m_ListRoot != null && m_ListRoot.activeSelf)

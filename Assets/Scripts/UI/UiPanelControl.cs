@@ -177,7 +177,7 @@ public class UiPanelControl : MonoBehaviour
 		}
 	}
 
-	bool TakesBackKey()
+	protected virtual bool TakesBackKey()
 	{
 		return inputEvent != null || GetType().GetMethod("OnBackKey", System.Type.EmptyTypes).DeclaringType != typeof(UiPanelControl);
 	}
