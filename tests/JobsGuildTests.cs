@@ -109,6 +109,24 @@ public class JobsGuildTests : ServerFixture
 		LoadSystemData();
 		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
 		FoundRoom("Builders");
+		// Its stone and wood: the rented farm's ore vein and tree worked into the room (MiningManager, not to the bag), the
+		// farm's day and the piece paid with potions bought at the peddler.
+		ServerApiResult? bought = null;
+		CommonApi.BuyItemStart(r => bought = r, 2001, 5);
+		RunUntil(() => bought != null);
+		GivePotions();
+		ServerApiResult? rented = null;
+		CommonApi.GuildRoomFacilityRental(r => rented = r, 0, 2, 1, true);
+		RunUntil(() => rented != null);
+		foreach (Farm_Kind kind in new[] { Farm_Kind.Mine, Farm_Kind.Tree })
+		{
+			GuildRoomFarmHarvestResponsePacket grown = null;
+			CommonApi.GuildRoomFarmPlantHarvest(r => grown = r, 2, (int)kind, 0);
+			RunUntil(() => grown != null);
+			ServerApiResult? taken = null;
+			CommonApi.GuildRoomFarmPlantHarvestGain(r => taken = r, 2, (int)kind, 0, 0, true, false, 1);
+			RunUntil(() => taken != null);
+		}
 		ServerApiResult? created = null;
 		CommonApi.GuildRoomHouseCreate(r => created = r, 0, 1, 10, 0, false);
 		RunUntil(() => created != null);

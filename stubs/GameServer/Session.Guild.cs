@@ -368,7 +368,16 @@ namespace GameServer
 					break;
 				}
 				crops.left -= gain.gain_count;
-				accounts.Give(Bag(me), seedRows.find(taking.seed_item_id).crop_item, gain.gain_count);
+				int material = seedRows.find(taking.seed_item_id).crop_item;
+				if (gain.is_bag || House() == null)
+				{
+					accounts.Give(Bag(me), material, gain.gain_count);
+				}
+				else
+				{
+					// Not to the bag: the room's materials (the house's stone and wood).
+					House().materials[material] = House().Material(material) + gain.gain_count;
+				}
 				break;
 			case GuildRoomFarmHarvestClearRequestPacket clear:
 				// The plot is empty again (its crop left untaken is lost); a vein or a tree grows again.
@@ -384,13 +393,6 @@ namespace GameServer
 				else
 				{
 					plots.GetOrCreateValue(guild).Remove(cleared);
-				}
-				break;
-			case GuildRoomMaterialInfoRequestPacket _:
-				// The room keeps no materials.
-				if (reply is GuildRoomMaterialInfoResponsePacket materials)
-				{
-					materials.item_array = new GuildRoomMaterialInfo[0];
 				}
 				break;
 			case GuildInfoSetRequest set:
@@ -516,6 +518,10 @@ namespace GameServer
 
 		private static readonly GuildRoomHouseLevelUpData houseLevels = Table<GuildRoomHouseLevelUpData>("glo_GuildRoom_House_LvUpData");
 		private static readonly HouseRecipes houseRecipes = Table<HouseRecipes>("glo_GuildRoom_House_RecipeData");
+		private static readonly GuildRoomHouseCategoryData houseCategories = Table<GuildRoomHouseCategoryData>("glo_GuildRoom_House_CategoryData");
+		/// <summary>The room's stone and wood (the farm's ore and timber).</summary>
+		private static int stoneItem => int.Parse(constants.Find("GUILD_ROOM_MATERIAL_STONE_ITEM_ID").value[0]);
+		private static int woodItem => int.Parse(constants.Find("GUILD_ROOM_MATERIAL_WOOD_ITEM_ID").value[0]);
 
 		/// <summary>The recipe rows, with the number each is found by.</summary>
 		private class HouseRecipes : MasterTable<HouseRecipes, GuildRoomHouseRecipeElement>
@@ -534,6 +540,13 @@ namespace GameServer
 			public List<GuildRoomLayoutInfo> saving;
 			public readonly int[] recipes = new int[1];
 			public readonly DateTime[] finish = new DateTime[1];
+			/// <summary>The room's materials (stone, wood) by item number.</summary>
+			public readonly Dictionary<int, int> materials = new Dictionary<int, int>();
+
+			public int Material(int item)
+			{
+				return materials.TryGetValue(item, out int count) ? count : 0;
+			}
 		}
 
 		private static readonly ConditionalWeakTable<Accounts.Guild, GuildHouse> houses = new ConditionalWeakTable<Accounts.Guild, GuildHouse>();
@@ -590,6 +603,17 @@ namespace GameServer
 				house.saving.RemoveAll(p => p.item_unique_id == change.item_no);
 				house.saving.Add(new GuildRoomLayoutInfo { item_no = itemNo, item_unique_id = change.item_no, parent_item_id = change.parent_item_no, attach_point = change.attach_point, client_position_1 = change.position_1, client_position_2 = change.position_2, direction = change.direction });
 				break;
+			case GuildRoomMaterialInfoRequestPacket _:
+				List<GuildRoomMaterialInfo> held = new List<GuildRoomMaterialInfo>();
+				foreach (KeyValuePair<int, int> m in house != null ? house.materials : new Dictionary<int, int>())
+				{
+					held.Add(new GuildRoomMaterialInfo { item_id = m.Key, item_count = m.Value });
+				}
+				((GuildRoomMaterialInfoResponsePacket)reply).item_array = held.ToArray();
+				break;
+			case GuildRoomHouseCreateCategoryGetRequestPacket _:
+				((GuildRoomHouseCreateCategoryGetResponsePacket)reply).category_list = Array.ConvertAll(houseCategories.elements, c => c.category);
+				break;
 			case GuildRoomHouseSlotInfoRequestPacket _:
 				GuildRoomHouseSlotInfo[] slots = new GuildRoomHouseSlotInfo[house != null ? house.recipes.Length : 0];
 				for (int i = 0; i < slots.Length; i++)
@@ -601,12 +625,16 @@ namespace GameServer
 				break;
 			case GuildRoomHouseCreateRequestPacket create:
 				int row = Array.FindIndex(houseRecipes.elements, r => r.category == create.category && r.gp_min <= create.use_guild_point && create.use_guild_point <= r.gp_max);
-				if (house == null || row < 0 || create.slot_index < 0 || create.slot_index >= house.recipes.Length || house.recipes[create.slot_index] != 0 || Me.guild.info.deliveryPoint < create.use_guild_point)
+				GuildRoomHouseCategoryElement kind = Array.Find(houseCategories.elements, c => c.category == create.category);
+				if (house == null || row < 0 || create.slot_index < 0 || create.slot_index >= house.recipes.Length || house.recipes[create.slot_index] != 0 || Me.guild.info.deliveryPoint < create.use_guild_point
+					|| house.Material(stoneItem) < kind.material_stone || house.Material(woodItem) < kind.material_wood)
 				{
 					SetResult(reply, ServerApiResult.Error);
 					break;
 				}
 				Me.guild.info.deliveryPoint -= create.use_guild_point;
+				house.materials[stoneItem] = house.Material(stoneItem) - kind.material_stone;
+				house.materials[woodItem] = house.Material(woodItem) - kind.material_wood;
 				house.recipes[create.slot_index] = houseRecipes.IdAt(row);
 				house.finish[create.slot_index] = DateTime.Now.AddSeconds(houseRecipes.elements[row].create_time);
 				break;

@@ -63,13 +63,13 @@ namespace GuildRoom
             // The create button switches this window to the category select window type through
             // ChangeWindowComponent; its factory is only filled in by SetWindowFactory.
             m_create_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(gameObject, (int)WindowType.CategorySelect);
-            // The category button hides this window and opens CategorySelectWindow as a child; the
+            // The category button hides this window and opens CategorySelectWindow beside it (a child would hide with it); the
             // window comes back only when that window's callback fires.
             m_category_button_label.transform.parent.gameObject.AddComponent<ActionCommandComponent>().action = () =>
             {
                 gameObject.SetActive(false);
                 var window = CategorySelectWindow.Create();
-                window.transform.parent = this.transform;
+                window.transform.parent = this.transform.parent;
                 window.SetSelectCategoryManager(m_create_manager);
                 window.SetCategories(m_categories);
                 window.callback = () =>
@@ -201,7 +201,7 @@ namespace GuildRoom
             }
             // 家具リストWindowを設定し表示.
             var window = MadePossibleFurnitureListWindow.Create();
-            window.transform.parent = this.transform;
+            window.transform.parent = this.transform.parent;
             window.SetFurnitures(furnitures);
             window.SetBackButtonAction(() =>
             {
