@@ -320,10 +320,13 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The paid shop's goods (PaidShop.json beside the program): its gachas and products.</summary>
+		/// <summary>The paid shop's goods (PaidShop.json beside the program, read once): its gachas and products.</summary>
+		private static readonly Lazy<Dictionary<string, object>> shopCatalog = new Lazy<Dictionary<string, object>>(
+			() => (Dictionary<string, object>)MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PaidShop.json"))));
+
 		private static Dictionary<string, object> ShopCatalog()
 		{
-			return (Dictionary<string, object>)MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PaidShop.json")));
+			return shopCatalog.Value;
 		}
 
 		/// <summary>
