@@ -137,12 +137,14 @@ public class GuildStyleListDetail : UiPanelControl
 
 	IEnumerator WindowClose()
 	{
-		AllWindowOnOff (false);
+		// Only the children are hidden while the status is fetched: hiding this window itself would end this routine.
+		CommonUtilBase.SetChildActiveRecursively (this.gameObject, false);
 		// Bars are destroyed on close, so the next InitInfo builds the list from empty instead of
 		// adding to old bars.
 		DeleteBar ();
 
 		yield return GuildManager.m_inst.guildMenu.guildStatus.InitInfo ();
+		AllWindowOnOff (false);
 		CommonUtilBase.SetActiveRecursively (GuildManager.m_inst.guildMenu.guildStatus.gameObject, true);
 	}
 
