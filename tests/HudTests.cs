@@ -51,4 +51,21 @@ public class HudTests
 
 		Assert.Equal(potion.m_itemUniqueID, Assert.IsType<ItemShortcutData>(ShortCutManager.m_inst.myCharaShortcut.shortcutData[4]).itemUniqueID);
 	}
+
+	// The avatar screen (the HUD's AVATAR, EquipSetManager): an avatar weapon held (Outfitter Pia's parade baton, item
+	// kind 6) is listed for the right hand, the list the screen shows first (EquipSetAvatarPartsController.UpdateAvatarInfo).
+	[Fact]
+	public void TheAvatarScreenListsAHeldAvatarWeaponForTheRightHand()
+	{
+		ServerApiResult? bought = null;
+		CommonApi.BuyItemStart(r => bought = r, 5003, 1);
+		StartField.RunUntil(() => bought != null);
+		GameObject manager = EquipSetManager.Create(EquipSetManager.UI_TYPE.AVATAR);
+		System.Func<AvatarChangeBar> bar = () => Object.FindObjectOfType<AvatarChangeBar>();
+		StartField.RunUntil(() => bar() != null && bar().Item != null);
+
+		Assert.Equal("Parade Baton", bar().Label.text);
+		manager.GetComponent<EquipSetAvatarPartsController>().OnClose();
+		StartField.RunUntil(() => manager == null);
+	}
 }

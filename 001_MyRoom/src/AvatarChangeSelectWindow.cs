@@ -191,7 +191,7 @@ public class AvatarChangeSelectWindow : UiPanelControl
             }
         }
         // A marked (worn) item opens Remove, an unmarked one Equip.
-        this.ctrl.SwitchAvatarPreview(!component.EMark.enabled ? AvatarChangeEquipWindow.WindowMode.Remove : AvatarChangeEquipWindow.WindowMode.Equip, component.Item, component.UID, this.currentSelectParts);
+        this.ctrl.SwitchAvatarPreview(component.EMark.enabled ? AvatarChangeEquipWindow.WindowMode.Remove : AvatarChangeEquipWindow.WindowMode.Equip, component.Item, component.UID, this.currentSelectParts);
     }
 
     public override void OnBackKey()

@@ -254,11 +254,16 @@ namespace GameServer
 			{
 			case EquipPutOnRequestPacket on:
 				int place = EquipPlace(me, on.itemUniqueId);
+				int avatarPlace = AvatarPlace(me, on);
 				if (place >= 0)
 				{
 					wears.equip[place] = on.itemUniqueId;
 				}
-				((EquipPutOnResponsePacket)reply).inResult = place >= 0 ? equipDone : (byte)0;
+				else if (avatarPlace >= 0)
+				{
+					wears.avatar[avatarPlace] = on.itemUniqueId;
+				}
+				((EquipPutOnResponsePacket)reply).inResult = place >= 0 || avatarPlace >= 0 ? equipDone : (byte)0;
 				break;
 			case EquipTakeOffRequestPacket off:
 				bool taken = TakeOff(wears.equip, off.itemUniqueNo) | TakeOff(wears.avatar, off.itemUniqueNo);
@@ -326,6 +331,18 @@ namespace GameServer
 				return -1;
 			}
 			return item.itemsubKind == 52 ? 1 : item.itemsubKind >= 1 && item.itemsubKind <= 4 ? item.itemsubKind + 1 : -1;
+		}
+
+		/// <summary>
+		/// Where an avatar (item kind 6 or 7) of the bag is worn in the avatar list: the place the avatar screen
+		/// asks for, sent as its list place plus one (AvatarChangeEquipWindow.UpdateEquipAvatar); -1 for another item.
+		/// </summary>
+		private int AvatarPlace(Accounts.Character me, EquipPutOnRequestPacket on)
+		{
+			int at = Bag(me).FindIndex(b => b.itemUniqueNo == on.itemUniqueId);
+			ItemElement item = at >= 0 ? accounts.items.find(Bag(me)[at].itemNo) : null;
+			bool avatar = item != null && (item.itemKind == (int)ItemElementBase.NewItemKind.AVATER_WEAPON || item.itemKind == (int)ItemElementBase.NewItemKind.AVATER_CLOATH);
+			return avatar && on.iAvatarParts >= 1 && on.iAvatarParts <= 9 ? on.iAvatarParts - 1 : -1;
 		}
 
 		private static bool TakeOff(long[] places, long uid)
