@@ -149,17 +149,23 @@ public class JobsGuildTests : ServerFixture
 	[Fact]
 	public void APieceSavedInTheGuildRoomsLayoutIsPlacedThereOnTheNextEntry()
 	{
-		// The layout map's start (LayoutMapInTask), the save (PublishManager: the floor blocks cleared, the piece new at
-		// 3,4), the way back's end of the edit (GoGuildRoomManager); the room's entry reads it (GuildRoomInTask's placement).
+		// The layout map's start (LayoutMapInTask), the piece placed at 3,4 (its block in the grid world, as
+		// FurnitureMoveManager adds it) and saved in the new house (PublishManager), the way back's end of the edit
+		// (GoGuildRoomManager); the room's entry reads it (GuildRoomInTask's placement).
 		GuildRoom.Furniture piece = MadePiece()[0];
-		ServerApiResult? started = null, changed = null, ended = null;
+		ServerApiResult? started = null, saved = null, ended = null;
 		CommonApi.GuildRoomHouseLayoutStart(r => started = r, true);
 		RunUntil(() => started != null);
-		ServerApiResult? cleared = null;
-		CommonApi.GuildRoomHouseFloorBlockDelete(r => cleared = r);
-		RunUntil(() => cleared != null);
-		CommonApi.GuildRoomHouseLayoutChange(r => changed = r, piece.uid, GuildRoomLayoutChangeType.LAYOUT_CHANGE_NEW, UnityEngine.Vector3.zero, 0, 0, 0, 3, 4);
-		RunUntil(() => changed != null);
+		GuildRoomEdit.EditManager edit = GuildRoomEdit.EditManager.Create();
+		GridWorld world = new GridWorld();
+		edit.converter = new Grid3DConverter { grid_world = world };
+		edit.PlacementFloorFurniture(() => { }, new GuildRoomEdit.FloorPlaceInfo { furniture = piece, placement_x = 3, placement_z = 4 });
+		world.AddBlock(piece.uid, new GridBlock(1, 1, 3, 4));
+		// The members' notice that the room opened shows over the HUD, which these tests have not: it is dropped, as it
+		// would block the command answers after it (the save's floor-block clearing).
+		typeof(NetManager).GetMethod("ClearResponsePacket", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(net, null);
+		new GuildRoomEdit.PublishManager(edit, edit, world).Publish(r => saved = r);
+		RunUntil(() => saved != null);
 		CommonApi.GuildRoomHouseLayoutStart(r => ended = r, false);
 		RunUntil(() => ended != null);
 		GuildRoomEdit.PlacementData placed = null;

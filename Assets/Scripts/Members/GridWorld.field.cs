@@ -1,13 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Publishing the grid world: its blocks and the floor groups they fall into.</summary>
+/// <summary>Publishing the grid world: its blocks and its floor groups.</summary>
 public partial class GridWorld
 {
-	/// <summary>The blocks of one grid category (GridBlock.category) and the layout id the group is saved under.</summary>
+	/// <summary>A floor group and the layout id it is saved under.</summary>
 	public class FloorGroupLayout
 	{
-		public byte category;
 		public long guid;
 	}
 
@@ -24,32 +23,11 @@ public partial class GridWorld
 		}
 	}
 
-	private List<FloorGroupLayout> m_floor_group_layouts = new List<FloorGroupLayout>();
-
-	/// <summary>One group per grid category in use, in order of first use; a group keeps its guid while its category stays in use.</summary>
-	public List<FloorGroupLayout> floor_group_layouts
-	{
-		get
-		{
-			var categories = new List<byte>();
-			foreach (GridBlock block in m_blocks.Values)
-			{
-				if (!categories.Contains(block.category))
-				{
-					categories.Add(block.category);
-				}
-			}
-			m_floor_group_layouts.RemoveAll(group => !categories.Contains(group.category));
-			foreach (byte category in categories)
-			{
-				if (!m_floor_group_layouts.Exists(group => group.category == category))
-				{
-					m_floor_group_layouts.Add(new FloorGroupLayout { category = category });
-				}
-			}
-			return m_floor_group_layouts;
-		}
-	}
+	/// <summary>
+	/// The floor groups of the room's saved floor, each under a layout id of the old layout (the save gives them those ids
+	/// back); the edit places furniture only, so it makes none.
+	/// </summary>
+	public List<FloorGroupLayout> floor_group_layouts { get; } = new List<FloorGroupLayout>();
 
 	public int floor_group_cnt
 	{
