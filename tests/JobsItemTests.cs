@@ -132,6 +132,20 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
+	public void TheWeaponListOfTheTypeChangeLeavesNoTypeWindowOpen()
+	{
+		// The type change's manager shows its own type window; one open beside its list takes the back key once
+		// the manager has gone (CreateWepTypeSelectWindow.OnBackKey: a NullReferenceException).
+		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
+		{
+			new UnityEngine.GameObject("UI Root (2D)").AddComponent<UIRoot>();
+		}
+		CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.CREATE_WEP_SELECT_WINDOW).GetComponent<CreateWepSelectWindow>();
+		UnityEngine.EngineLoop.Frame(0.02f);
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<CreateWepTypeSelectWindow>(), w => w.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
 	public void AnEnhanceWithIronOreTakesTheListedSwordToPlusOne()
 	{
 		// Iron ore (2022) gives 120 experience (glo_ItemData upgExp); the Wooden Sword's first count needs 100.

@@ -48,7 +48,7 @@ public class CreateWepSelectWindow : UiPanelControl
 
 		// The type-selection window is created once per Awake and kept, not built again each time
 		// this screen opens.
-		m_TypeSel = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "UI_CreateWindow03", true).GetComponent<CreateWepTypeSelectWindow>();
+		m_TypeSel = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "UI_CreateWindow03", true, true).GetComponent<CreateWepTypeSelectWindow>();
 
 		SetFocus();
 	}
