@@ -154,4 +154,15 @@ public class ShopTests : ServerFixture
 		Assert.Equal(1001, drawer.GetComponentInChildren<GuildGarageBar>().m_itemInfo.m_itemNo);
 		GuildGarageManager.m_inst.AllDelete();
 	}
+
+	[Fact]
+	public void TheStallsDetailBlankedByAnEmptySearchTakesNoTouchOnItsBuyButton()
+	{
+		// As StreetStallManager makes it; a search that finds nothing blanks it (StStallBuySearchPageWindow.UpdateBar).
+		StStallBuyDetailWindow detail = CommonApiBase.CreateUi("MarketWindow", "ItemDetailWindow_market").GetComponent<StStallBuyDetailWindow>();
+		detail.ItemNone();
+		bool touchable = GameObject.Find("ItemDetailWindow_market/ButtonBuyBack").GetComponent<Collider>().enabled;
+		UnityEngine.Object.DestroyImmediate(detail.gameObject);
+		Assert.False(touchable);
+	}
 }
