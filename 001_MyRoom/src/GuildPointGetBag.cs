@@ -22,7 +22,7 @@ public class GuildPointGetBag : UiPanelControl
     readonly int MAX_BAR_COUNT = 10;
 
     readonly string SELECT_METHOD_NAME = "SelectClickEvent";  // 選択ボタンのメソッド
-    readonly string EVENT_METHOD_NAME = "OnClickedCategory";  // カテゴリ変更イベントのメソッド
+    readonly string EVENT_METHOD_NAME = "CategorySort";  // カテゴリ変更イベントのメソッド
 
     int m_PageMax = 1;
     int m_NumPage = 1;

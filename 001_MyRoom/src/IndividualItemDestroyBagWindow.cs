@@ -7,7 +7,7 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 {
     // メソッド名
     readonly string SELECT_METHOD_NAME = "OnSelect";
-    readonly string EVENT_METHOD_NAME = "OnSelected";
+    readonly string EVENT_METHOD_NAME = "CategorySort";
 
     // カテゴリ名
     string[] m_CategoryNames = { StringTable.GetStringTable(StringTable.TableData.BAG_CATEGORY_ALL),

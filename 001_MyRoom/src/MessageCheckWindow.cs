@@ -35,7 +35,7 @@ public class MessageCheckWindow : UiPanelControl
     [SerializeField]
     private TweenScale m_TweenScale;
 
-    private string EVENT_METHOD_NAME = "ChatTypeWindow";
+    private string EVENT_METHOD_NAME = "ClickChatType";
 
     private CategoryBar[] m_ChatTypeBar;
 
