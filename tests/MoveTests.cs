@@ -116,6 +116,18 @@ public class MoveTests
 	}
 
 	[Fact]
+	public void OnesRoomsLayoutMapKeepsItsExitButtonOnceEntered()
+	{
+		// The layout button's way (the housing menu's GoLayoutMapManager): the map's exit button outlasts the entry.
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
+		new MyRoom.GoLayoutMapManager().GoLayoutMap(r => { });
+		StartField.RunUntil(() => field.mapScene == "my_room" && !NetManager.inst.isLoginWorking && UIManager.inst.exit_button != null);
+		Assert.NotNull(UIManager.inst.exit_button);
+		MenuIconExec.ReturnHome(() => { });
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
+	}
+
+	[Fact]
 	public void TheOldMinesDrawerReturnsToTheSavedBase()
 	{
 		TransporterNpcMenu menu = TransporterNpcMenu.Create(done => { }, 100, 0);

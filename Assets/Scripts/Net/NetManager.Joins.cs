@@ -152,13 +152,14 @@ public partial class NetManager : MonoBehaviour
 				StartCoroutine(portal.UnlockCheck());
 			}
 		}
-		// A room's map places the room's furniture; its layout map also sets up the layout edit (and its icon).
+		// A room's map places the room's furniture; its layout map also sets up the layout edit (its exit button and icon)
+		// once the field entry is done, as the map's own scene would (the entry resets the exit button).
 		MyRoomEdit.MyRoomEditManager room = MyRoomEdit.MyRoomEditManager.GetInstance();
 		if (room.IsMyRoom(channelFieldNo) && room.is_layout_room)
 		{
 			MyRoomEdit.LayoutMapInTask task = new MyRoomEdit.LayoutMapInTask();
 			yield return task.Init();
-			yield return StartCoroutine(task.Execute());
+			StartCoroutine(AfterFieldEntry(task.Execute()));
 		}
 		else if (room.IsMyRoom(channelFieldNo))
 		{
@@ -167,13 +168,13 @@ public partial class NetManager : MonoBehaviour
 			task.Execute();
 		}
 		// The guild room's map (the constant its entry changes to) places the guild's furniture; its layout map (the
-		// constant its layout button changes to) sets up the layout edit (and its icon). Another field drops them.
+		// constant its layout button changes to) sets up the layout edit, likewise. Another field drops them.
 		GuildRoomEdit.GuildRoomEditManager.GetInstance().Clear();
 		if (IsConstField("editor_map_id"))
 		{
 			GuildRoomEdit.LayoutMapInTask task = new GuildRoomEdit.LayoutMapInTask();
 			yield return task.Init();
-			yield return StartCoroutine(task.Execute());
+			StartCoroutine(AfterFieldEntry(task.Execute()));
 		}
 		else if (IsConstField("4mdcDI"))
 		{
@@ -188,6 +189,15 @@ public partial class NetManager : MonoBehaviour
 		}
 		MiniMapWindow.inst.IsCreate = true;
 		UIManager.MainUIVisible = true;
+	}
+
+	/// <summary>
+	/// Runs the job once the field entry has finished (the login's progress flag cleared at its end).
+	/// </summary>
+	IEnumerator AfterFieldEntry(IEnumerator job)
+	{
+		yield return new WaitUntil(() => !isLoginProgress);
+		yield return StartCoroutine(job);
 	}
 
 	/// <summary>
