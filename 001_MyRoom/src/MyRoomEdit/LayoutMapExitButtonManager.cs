@@ -21,7 +21,7 @@ namespace MyRoomEdit
 			YesNoWindow yesNoWindow;
 
 			// The main UI stays hidden while the confirmation is open and comes back only when the
-			// player answers no.
+			// player answers no (play too, as the guild room's answer brings it back).
 			UIManager.MainUIVisible = false;
 
 			/* サーバアクセスキューの完了を待つと時間がかかるので、 */
@@ -44,6 +44,7 @@ namespace MyRoomEdit
 				else
 				{
 					UIManager.MainUIVisible = true;
+					SceneManager.invalidGamePlay = false;
 				}
 			});
 			yesNoWindow.SetText(StringTable.GetStringTable((StringTable.TableData)5185), StringTable.GetStringTable((StringTable.TableData)5186));
