@@ -110,7 +110,7 @@ public class CreateMaterialSelectWindow : UiPanelControl
     /// <summary>アイテム詳細ウィンドウ</summary>
     private CreateSelectedItemDetailWindow detailWindow;
 
-    private readonly string SELECT_METHOD_NAME = "ItemDetailDialogOpenTask";
+    private readonly string SELECT_METHOD_NAME = "SelectExec";
     private readonly float WINDOW_HALF_SIZE = 200f;
 
     // focus

@@ -40,7 +40,7 @@ public class CreateSkillCheckWindow : UiPanelControl
     private bool isBackKey = false;
 
     // base no methodname
-    private readonly string SELECT_METHOD_NAME = "SelectMaterial";
+    private readonly string SELECT_METHOD_NAME = "SelectExec";
     private readonly float WINDOW_HALF_SIZE = 200.0f;
 
     private UIFocusableComponent m_FocusCom;
@@ -101,7 +101,7 @@ public class CreateSkillCheckWindow : UiPanelControl
         productItemElements = in_productItems;
         for (int i = 0; i < materialItemize.Count; ++i)
         {
-            // The index is passed along so a clicked bar reports it back through SelectMaterial
+            // The index is passed along so a clicked bar reports it back through SelectExec
             // and need counts line up with createMaterialInfos.
             CreateMaterialBar(MaterialItemizeList[i].materialItemElement, MaterialItemizeList[i].allNum, i);
         }

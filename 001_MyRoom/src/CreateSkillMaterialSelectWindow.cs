@@ -42,7 +42,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 
 	private List<CreateMaterialBar> barList;
 
-	private readonly string SELECT_METHOD_NAME = "CallBackSelectMaterial";
+	private readonly string SELECT_METHOD_NAME = "SelectExec";
 
 	private readonly float WINDOW_HALF_SIZE = 200f;
 

@@ -46,7 +46,7 @@ public class SkillProductItemDetailWindow : UiPanelControl
 	/// Must match the method name that bars invoke via InfoUpdate's message target; renaming it
 	/// breaks selection.
 	/// </summary>
-	readonly string SELECT_METHOD_NAME = "BtnClickCallBack";
+	readonly string SELECT_METHOD_NAME = "SelectExec";
 	readonly string NON_SELECT_SPRITE = "com_sh_black_03";
 	readonly string SELECT_SPRITE = "com_sh_green_01";
 	readonly Color SELECT_COLOR = new Color32(84, 255, 0, 80);
