@@ -41,7 +41,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
     OfficialPvRulesElement PvInSessionRuleEle = null;
     OfficialPvMenuManager.OfficialPvState PvState = OfficialPvMenuManager.OfficialPvState.Non;
 
-    private readonly string SELECT_METHOD_NAME = "OnSelectPlayer";
+    private readonly string SELECT_METHOD_NAME = "SelectExec";
     private readonly Vector3 DEFAULT_PANEL_POS = new Vector3(445.0f, -15.0f, -1.0f);
     private readonly Vector4 DEFAULT_PANEL_CLIPRANGE = new Vector4(0.0f, 0.0f, 480.0f, 350.0f);
     private readonly Color32 BUTTON_SELECT_COLOR = new Color32(153, 255, 51, 255);

@@ -220,6 +220,8 @@ namespace GameServer
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<OfficialPvpTeamdata>> officialTeams = new ConditionalWeakTable<Accounts.Character, StrongBox<OfficialPvpTeamdata>>();
 		/// <summary>The official teams each character applied to.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, HashSet<int>> officialApplications = new ConditionalWeakTable<Accounts.Character, HashSet<int>>();
+		/// <summary>The members of the official team each character leads.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Character, List<Accounts.Character>> officialMembers = new ConditionalWeakTable<Accounts.Character, List<Accounts.Character>>();
 		/// <summary>The points of each character that took part in the running event.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> eventPoints = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
 
@@ -296,6 +298,25 @@ namespace GameServer
 			if (request is OPvPAppRequest applied && reply is OPvPAppResponse app && !officialApplications.GetValue(Me, c => new HashSet<int>()).Add(applied.value1))
 			{
 				app.result = ServerApiResult.NOT_SET_TEAM_YET;
+			}
+			// The leader's team lists its members (the leader, then those let in) and the unanswered applications to it;
+			// an answer takes the application away, a yes (1) lets the applicant in.
+			if (officialTeams.TryGetValue(Me, out StrongBox<OfficialPvpTeamdata> own))
+			{
+				List<Accounts.Character> members = officialMembers.GetValue(Me, c => new List<Accounts.Character> { c });
+				if (request is OPvPAnsAppResultSendRequest answered && officialApplications.FirstOrDefault(a => a.Key.No == answered.value1 && a.Value.Remove(own.Value.team_no)).Key is Accounts.Character applicant && answered.value2 == 1)
+				{
+					members.Add(applicant);
+					own.Value.member_num = members.Count;
+				}
+				if (reply is OPvPTeamMemberInfoResponse memberInfo)
+				{
+					memberInfo.mine = members.Select(m => new OfficialPvPteamMemberData { charName = m.Name, char_no = m.No, featureNo = m.info.inJobNo, level = m.info.inLv, team_name = own.Value.team_name }).ToArray();
+				}
+				if (reply is OPvPappListResponse applications)
+				{
+					applications.applist = officialApplications.Where(a => a.Value.Contains(own.Value.team_no)).Select(a => new OfficialPvpAppData { char_no = a.Key.No }).ToArray();
+				}
 			}
 			// (A clan's tournament looks its team up as a guild's.)
 			if (reply is OGvGGetGuildResponse clan)
