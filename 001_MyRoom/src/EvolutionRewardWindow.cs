@@ -26,7 +26,7 @@ public class EvolutionRewardWindow : UiPanelControl
 
     private EvolutionBagWindow m_EvolutionBag;
 
-    private readonly string SELECT_METHOD_NAME = "SelectButtonClicked";
+    private readonly string SELECT_METHOD_NAME = "SelectExec";
     private readonly Vector3 DEFAULT_PANEL_POS = new Vector3(-15, 0f, -1f);
     private readonly Vector4 DEFAULT_PANEL_CLIPRANGE = new Vector4(0f, 0f, 480f, 400f);
     private readonly Color32 OFF_BUTTON_COLOR = new Color32(81, 81, 81, 255);

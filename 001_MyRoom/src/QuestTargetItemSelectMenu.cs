@@ -24,7 +24,7 @@ public class QuestTargetItemSelectMenu : UiPanelControl
     private bool m_backEventSkip;
     private bool m_end;
     private long[] m_finishItemSelect = new long[3];
-    private readonly string SELECT_METHOD_NAME = "UpdateItemSelect";
+    private readonly string SELECT_METHOD_NAME = "SelectExec";
     private List<QuestTargetItemSelectBar> m_targetItemSelectBarList;
     private GameObject m_barPrefab;
     private QuestTargetItemListMenu m_listMenu;
