@@ -38,7 +38,7 @@ public class TradeApplyingCheckWindow : UiPanelControl
 
     private Action<GameConstants.WindowResult> result;
 
-    private readonly  String  SELECT_METHOD_NAME = "SelectItemBarOnClick";
+    private readonly  String  SELECT_METHOD_NAME = "SelectExec";
     private readonly UnityEngine.Color32 OFF_BUTTON_COLOR  = new UnityEngine.Color32 (121, 121, 121, 255);
 
     #endregion

@@ -41,7 +41,7 @@ public class TradeEstablishedWindow : UiPanelControl {
 	/// <summary>依頼された時の情報.</summary>
 	private TradeListResponse.TradeDisplayInfo requestTradeInfo;
 	/// <summary>メソッド選択比.</summary>
-	private readonly string SELECT_METHOD_NAME = "InventoryUiDelegate_ItemDescriptionSingleFrame";
+	private readonly string SELECT_METHOD_NAME = "SelectExec";
 	/// <summary>受付ボタン文字色.</summary>
 	private readonly Color32 OFF_BUTTON_COLOR = new Color32( 121, 121, 121, 255 );
 	/// <summary>フォーカスコンポーネント.</summary>

@@ -40,7 +40,7 @@ public class TradeReplyWindow : UiPanelControl {
 	// ------------------------------------------------------------
 	// private member
 	// ------------------------------------------------------------
-	readonly string SELECT_METHOD_NAME = "OnSelectResponse";
+	readonly string SELECT_METHOD_NAME = "SelectExec";
 	readonly Color32 OFF_BUTTON_COLOR = new Color32(121, 121, 121, 255);
 
 	private TradeListResponse.TradeDisplayInfo tradeInfo = default;

@@ -90,6 +90,14 @@ namespace GameServer
 					}
 				}
 			}
+			if (request is AuctionItemDetailRequest offered)
+			{
+				// An offered item (out of the stores): its details from the trade's copy of it, else its unique number alone.
+				Accounts.Trade holding = accounts.trades.Find(t => t.items.Exists(b => b.itemUniqueNo == offered.UniqueNo));
+				Bag held = holding != null ? holding.items.Find(b => b.itemUniqueNo == offered.UniqueNo) : new Bag { itemUniqueNo = offered.UniqueNo };
+				(reply as ItemInfoWeaponResponsePacket)?.SetDisguiseData(ref held);
+				(reply as ItemInfoClothingResponsePacket)?.SetDisguiseData(ref held);
+			}
 			if (reply is ChrStatResponsePacket stat)
 			{
 				stat.inHaveMoney = (int)me.money;

@@ -1,4 +1,4 @@
-[Packet(PacketType.AUCTION_ITEM_DETAIL_REQ)]
+[Packet(PacketType.AUCTION_ITEM_DETAIL_REQ, typeof(ItemInfoClothingResponsePacket), typeof(ItemInfoWeaponResponsePacket))]
 public class AuctionItemDetailRequest : RequestPacket
 {
 	public long UniqueNo;
