@@ -14,7 +14,7 @@ public class GuildStyleListDetail : UiPanelControl
 
 	private List<GuildStyleBar> m_styleBarList;
 	private GameObject m_barPrefab;
-	private readonly string SELECT_METHOD_NAME = "NowSelect";
+	private readonly string SELECT_METHOD_NAME = "SelectExec";
 	private GuildStyleStatusInfo[] m_styleStatusInfo;
 	private bool m_scrollUpdate;
 	private float m_scrollValue;
