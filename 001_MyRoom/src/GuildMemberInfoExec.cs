@@ -35,7 +35,7 @@ public class GuildMemberInfoExec : UiPanelControl
     private int memberMax = 10;
     private System.Action<GuildManager.Result> result;
     private GuildMenuExec guildMenu;
-    private readonly string SELECT_METHOD_NAME = "GuildMemberSelect";
+    private readonly string SELECT_METHOD_NAME = "SelectExec";
 
     
     private UIFocusableComponent m_FocusCom;

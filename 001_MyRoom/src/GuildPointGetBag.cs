@@ -21,7 +21,7 @@ public class GuildPointGetBag : UiPanelControl
 
     readonly int MAX_BAR_COUNT = 10;
 
-    readonly string SELECT_METHOD_NAME = "SelectClickEvent";  // 選択ボタンのメソッド
+    readonly string SELECT_METHOD_NAME = "SelectExec";  // 選択ボタンのメソッド
     readonly string EVENT_METHOD_NAME = "OnClickedCategory";  // カテゴリ変更イベントのメソッド
 
     int m_PageMax = 1;
