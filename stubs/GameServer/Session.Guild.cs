@@ -369,14 +369,15 @@ namespace GameServer
 				}
 				crops.left -= gain.gain_count;
 				int material = seedRows.find(taking.seed_item_id).crop_item;
-				if (gain.is_bag || House() == null)
+				GuildHouse house = House();
+				if (gain.is_bag || house == null)
 				{
 					accounts.Give(Bag(me), material, gain.gain_count);
 				}
 				else
 				{
 					// Not to the bag: the room's materials (the house's stone and wood).
-					House().materials[material] = House().Material(material) + gain.gain_count;
+					house.materials[material] = house.Material(material) + gain.gain_count;
 				}
 				break;
 			case GuildRoomFarmHarvestClearRequestPacket clear:

@@ -304,10 +304,14 @@ namespace GameServer
 			if (officialTeams.TryGetValue(Me, out StrongBox<OfficialPvpTeamdata> own))
 			{
 				List<Accounts.Character> members = officialMembers.GetValue(Me, c => new List<Accounts.Character> { c });
-				if (request is OPvPAnsAppResultSendRequest answered && officialApplications.FirstOrDefault(a => a.Key.No == answered.value1 && a.Value.Remove(own.Value.team_no)).Key is Accounts.Character applicant && answered.value2 == 1)
+				if (request is OPvPAnsAppResultSendRequest answered)
 				{
-					members.Add(applicant);
-					own.Value.member_num = members.Count;
+					KeyValuePair<Accounts.Character, HashSet<int>> application = officialApplications.FirstOrDefault(a => a.Key.No == answered.value1 && a.Value.Contains(own.Value.team_no));
+					if (application.Key != null && application.Value.Remove(own.Value.team_no) && answered.value2 == 1)
+					{
+						members.Add(application.Key);
+						own.Value.member_num = members.Count;
+					}
 				}
 				if (reply is OPvPTeamMemberInfoResponse memberInfo)
 				{
