@@ -68,4 +68,18 @@ public class HudTests
 		manager.GetComponent<EquipSetAvatarPartsController>().OnClose();
 		StartField.RunUntil(() => manager == null);
 	}
+
+	// A dungeon's start banner (DungeonControllerSuperClass.BattleUICreate, as a room's start makes it on the UI root)
+	// fades in, and its TweenColorOutReceiver, called when the fade ends, holds it 2 s, fades it out and removes it.
+	[Fact]
+	public void ADungeonsStartBannerIsGoneAfterItsHold()
+	{
+		object controller = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(TotalPointRankingController));
+		typeof(TotalPointRankingController).GetMethod("BattleStartUICreate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, null);
+		UISprite banner = System.Array.Find(Object.FindObjectsOfType<UISprite>(), s => s.spriteName == "GetCaption_26");
+		Assert.NotNull(banner);
+		EngineLoop.RunFrames(150, 1f / 30f);
+
+		Assert.True(banner == null);
+	}
 }

@@ -538,7 +538,7 @@ public abstract class DungeonControllerSuperClass : UiPanelControl
 		fade.style = UITweener.Style.Once;
 		fade.ignoreTimeScale = true;
 		fade.eventReceiver = back.gameObject;
-		fade.callWhenFinished = "OnPingPongColor";
+		fade.callWhenFinished = "End";
 		var eventReceiver = back.gameObject.AddComponent<TweenColorOutReceiver>();
 		eventReceiver.endToDestroy = true;
 		eventReceiver.stillTime = 2;

@@ -422,7 +422,7 @@ public class NicoEventMenuManager : UiPanelControl
         // second, unaffected by time scale.
         tween.from.a = 0f;
         tween.eventReceiver = effectSprite.gameObject;
-        tween.callWhenFinished = "OnFinishScoreAsync";
+        tween.callWhenFinished = "End";
         tween.delay = 0.0f;
         tween.duration = 1f;
     }

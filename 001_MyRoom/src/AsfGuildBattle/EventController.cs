@@ -166,7 +166,7 @@ namespace AsfGuildBattle
 
             tweenColor.ignoreTimeScale = true;
             tweenColor.eventReceiver = effectSprite.gameObject;
-            tweenColor.callWhenFinished = "OnTweenColorFinished";
+            tweenColor.callWhenFinished = "End";
             // Fades in from fully transparent over one second, ignoring time scale so pausing does
             // not freeze it.
             tweenColor.from.a = 0;

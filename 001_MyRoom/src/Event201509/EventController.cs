@@ -199,7 +199,7 @@ namespace Event201509
             tc.eventReceiver = sprite.gameObject;
             tc.ignoreTimeScale = true;
             tc.method = UITweener.Method.EaseInOut;
-            tc.callWhenFinished = "TweenColorOut";
+            tc.callWhenFinished = "End";
             TweenColorOutReceiver tcor = sprite.gameObject.AddComponent<TweenColorOutReceiver>();
             tcor.stillTime = 2.0f;
             tcor.endToDestroy = true;
