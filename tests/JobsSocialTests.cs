@@ -160,6 +160,7 @@ public class JobsSocialTests : ServerFixture
 // Notices: INFORMATION's page opens in the web view (its window reads the URL table), and once closed by its close
 // button stays closed.
 // Fixed phrases (7): one edited in the options' editor is saved as it closes and is what the fixed-phrase menu loads.
+// Block list (9): the HUD's list still closes by back after the chat log's block opened over it has closed.
 [Collection(StartField.Name)]
 public class JobsNoticeTests
 {
@@ -182,6 +183,23 @@ public class JobsNoticeTests
 		}
 
 		Assert.Null(Object.FindObjectOfType<WebViewShopWindow>());
+	}
+
+	[Fact]
+	public void TheHudsBlockListClosesByBackOnceTheChatLogsBlockOverItHasClosed()
+	{
+		// The HUD's list (IMainMenuManager, BLACK_LIST), then the chat log's block over it (ChatLogMenuWindow.ClickBlackListButton),
+		// whose screens close first (BlackListMainWindow.OnBackKey); back on the HUD's list then closes that one.
+		GameObject hud = Object.Instantiate((GameObject)Resources.Load("BLACK_LIST_SEARCH_WINDOW_PATH"));
+		hud.GetComponent<BlackListManager>().OpenMain();
+		GameObject chat = Object.Instantiate((GameObject)Resources.Load("BLACK_LIST_SEARCH_WINDOW_PATH"));
+		chat.GetComponent<BlackListManager>().OpenRegist(2, "Bee", null);
+		BlackListManager.inst.AllClose();
+		StartField.RunUntil(() => chat == null);
+		hud.transform.Find("m_MainWindow").GetComponent<BlackListMainWindow>().OnBackKey();
+		StartField.RunUntil(() => hud == null);
+
+		Assert.True(hud == null);
 	}
 
 	[Fact]

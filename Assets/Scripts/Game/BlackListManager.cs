@@ -31,6 +31,8 @@ public class BlackListManager : MonoBehaviour
 	// The report was opened directly from outside rather than from the player detail screen.
 	private bool m_IsExternalReport;
 	private BlackListSearchWindow.OPCInfo m_ReportPlayer;
+	// The manager open before this one (the HUD's list under the chat log's block); inst again when this one closes.
+	private BlackListManager m_Previous;
 
 	/// <summary>The blocked characters, as last fetched from the server.</summary>
 	public static BlackListElement[] BlackList
@@ -81,6 +83,7 @@ public class BlackListManager : MonoBehaviour
 
 	void Awake()
 	{
+		m_Previous = inst;
 		inst = this;
 		HideAll();
 	}
@@ -89,7 +92,7 @@ public class BlackListManager : MonoBehaviour
 	{
 		if (inst == this)
 		{
-			inst = null;
+			inst = m_Previous;
 		}
 	}
 
