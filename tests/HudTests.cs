@@ -68,4 +68,24 @@ public class HudTests
 		manager.GetComponent<EquipSetAvatarPartsController>().OnClose();
 		StartField.RunUntil(() => manager == null);
 	}
+
+	// A part's bar touched on the avatar screen lists the held avatars of that part: the head's, Outfitter Pia's parade
+	// hat (item kind 7), once EquipSetWindow.OnChildClick knows the bar by its name (a hidden path's prefab, 3145538304).
+	[Fact]
+	public void AnAvatarPartTouchedListsTheHeldAvatarsOfThatPart()
+	{
+		ServerApiResult? bought = null;
+		CommonApi.BuyItemStart(r => bought = r, 5002, 1);
+		StartField.RunUntil(() => bought != null);
+		GameObject manager = EquipSetManager.Create(EquipSetManager.UI_TYPE.AVATAR);
+		System.Func<AvatarChangePartsBar> head = () => System.Array.Find(Object.FindObjectsOfType<AvatarChangePartsBar>(), b => b.parts == EquipListResponsePacket.AvatarParts.HEAD);
+		StartField.RunUntil(() => head() != null);
+		head().gameObject.SendMessage("OnClick");
+		System.Func<AvatarChangeBar> bar = () => Object.FindObjectOfType<AvatarChangeBar>();
+		StartField.RunUntil(() => bar() != null && bar().Item != null && bar().Item.itemNo == 5002);
+
+		Assert.Equal("Parade Hat", bar().Label.text);
+		manager.GetComponent<EquipSetAvatarPartsController>().OnClose();
+		StartField.RunUntil(() => manager == null);
+	}
 }
