@@ -39,12 +39,17 @@ public class JobsMarketTests : ServerFixture
 		AuctionDisplayInfo[] goods = null;
 		CommonApi.AuctionDisplayListRecentStart((list, finished) => goods = list, 10, 0, 0, 0, false, false);
 		RunUntil(() => goods != null);
+		ItemInfoWeaponResponsePacket detail = null;
+		CommonUtilBase.StartCoroutine(CommonUtil.GetAuctionWeaponUniqueInfo(goods[0].item_uid, (long)goods[0].display_no, (uid, packet) => detail = packet));
+		RunUntil(() => detail != null);
 		ServerApiResult? bought = null;
 		CommonApi.AuctionBuyStart(r => bought = r, goods[0].display_no, 1, false, "");
 		RunUntil(() => bought != null);
 
 		Assert.Equal(ServerApiResult.Success, uploaded);
 		Assert.Equal(item.itemNo, Assert.Single(goods).item_no);
+		// The goods' detail is the item as the bag held it (the starting sword), not its unique number alone.
+		Assert.Equal(item.itemNo, detail.no);
 		Assert.Equal(ServerApiResult.Error, bought);
 	}
 

@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Bag = InventoryListResponsePacket.Bag;
@@ -92,9 +93,8 @@ namespace GameServer
 			}
 			if (request is AuctionItemDetailRequest offered)
 			{
-				// An offered item (out of the stores): its details from the trade's copy of it, else its unique number alone.
-				Accounts.Trade holding = accounts.trades.Find(t => t.items.Exists(b => b.itemUniqueNo == offered.UniqueNo));
-				Bag held = holding != null ? holding.items.Find(b => b.itemUniqueNo == offered.UniqueNo) : new Bag { itemUniqueNo = offered.UniqueNo };
+				// An offered item (out of the stores): its details from the trade's or the stall's copy of it, else its unique number alone.
+				Bag held = accounts.trades.SelectMany(t => t.items).Concat(stallGoods).Where(b => b.itemUniqueNo == offered.UniqueNo).DefaultIfEmpty(new Bag { itemUniqueNo = offered.UniqueNo }).First();
 				(reply as ItemInfoWeaponResponsePacket)?.SetDisguiseData(ref held);
 				(reply as ItemInfoClothingResponsePacket)?.SetDisguiseData(ref held);
 			}

@@ -26,6 +26,8 @@ namespace GameServer
 		private static readonly QuestData quests = Table<QuestData>("glo_QuestData");
 		/// <summary>The street stall's goods, of every character (kept while the server runs).</summary>
 		private static readonly List<AuctionDisplayInfo> stall = new List<AuctionDisplayInfo>();
+		/// <summary>The items on the stall as the sellers' bags held them (their details).</summary>
+		private static readonly List<InventoryListResponsePacket.Bag> stallGoods = new List<InventoryListResponsePacket.Bag>();
 
 		/// <summary>A table of the shipped master data (Assets/Resources/Data), empty when it is missing.</summary>
 		internal static T Table<T>(string name) where T : IMasterTable, new()
@@ -71,6 +73,7 @@ namespace GameServer
 				uploaded.result = upload.unitprice > 0 && Accounts.Take(Bag(me), upload.uniqueNo, upload.amount, out goods) ? ServerApiResult.Success : ServerApiResult.Error;
 				if (uploaded.result == ServerApiResult.Success)
 				{
+					stallGoods.Add(goods);
 					stall.Add(new AuctionDisplayInfo { display_no = (AuctionDisplayNo)accounts.NextSerial(), owner_no = me.No, item_no = goods.itemNo, item_uid = goods.itemUniqueNo, unitprice = upload.unitprice, first_item_count = upload.amount, current_item_count = upload.amount, has_password = !string.IsNullOrEmpty(upload.password), password_option = upload.password, rest_hour = 72 });
 				}
 				break;
