@@ -45,12 +45,20 @@ public class JobsMarketTests : ServerFixture
 		ServerApiResult? bought = null;
 		CommonApi.AuctionBuyStart(r => bought = r, goods[0].display_no, 1, false, "");
 		RunUntil(() => bought != null);
+		// The owner's withdrawal gives back the piece listed, not a fresh one of its item.
+		ServerApiResult? withdrawn = null;
+		CommonApi.AuctionBuyStart(r => withdrawn = r, goods[0].display_no, -1, false, "");
+		bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
 
 		Assert.Equal(ServerApiResult.Success, uploaded);
 		Assert.Equal(item.itemNo, Assert.Single(goods).item_no);
 		// The goods' detail is the item as the bag held it (the starting sword), not its unique number alone.
 		Assert.Equal(item.itemNo, detail.no);
 		Assert.Equal(ServerApiResult.Error, bought);
+		Assert.Equal(ServerApiResult.Success, withdrawn);
+		Assert.Contains(bag.inBag, b => b.itemUniqueNo == item.itemUniqueNo);
 	}
 
 	[Fact]

@@ -259,6 +259,18 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Puts amount of a piece taken out before (onto a stall, into a trade) into the store: as it was, or onto its stack when it stacks.</summary>
+		public void Give(List<Bag> store, Bag piece, int amount)
+		{
+			if (amount <= 0 || piece.itemElement == null || piece.itemElement.maxStack > 1)
+			{
+				Give(store, piece.itemNo, amount);
+				return;
+			}
+			piece.index = store.Count;
+			store.Add(piece);
+		}
+
 		/// <summary>Takes amount of the item (by its unique number) out of the store; false when it holds less.</summary>
 		public static bool Take(List<Bag> store, long uid, int amount, out Bag taken)
 		{

@@ -73,6 +73,7 @@ namespace GameServer
 				uploaded.result = upload.unitprice > 0 && Accounts.Take(Bag(me), upload.uniqueNo, upload.amount, out goods) ? ServerApiResult.Success : ServerApiResult.Error;
 				if (uploaded.result == ServerApiResult.Success)
 				{
+					stallGoods.RemoveAll(b => b.itemUniqueNo == goods.itemUniqueNo);
 					stallGoods.Add(goods);
 					stall.Add(new AuctionDisplayInfo { display_no = (AuctionDisplayNo)accounts.NextSerial(), owner_no = me.No, item_no = goods.itemNo, item_uid = goods.itemUniqueNo, unitprice = upload.unitprice, first_item_count = upload.amount, current_item_count = upload.amount, has_password = !string.IsNullOrEmpty(upload.password), password_option = upload.password, rest_hour = 72 });
 				}
@@ -86,7 +87,7 @@ namespace GameServer
 			case AuctionDownloadRespons bought:
 				// A buy pays the owner; the owner's own goods, too dear or sold out are refused. The owner's withdrawal
 				// (amount -1) takes the goods off the stall, those left back into its bag (a full bag: the warehouse, when
-				// to_garage allows it, else refused).
+				// to_garage allows it, else refused). Either gets the piece as the seller's bag held it.
 				AuctionDownloadRequest buy = (AuctionDownloadRequest)request;
 				AuctionDisplayInfo sold = stall.Find(g => g.display_no == buy.auction_display_no);
 				if (sold != null && sold.owner_no == me.No && buy.amount == -1)
@@ -95,7 +96,7 @@ namespace GameServer
 					bought.result = room || buy.to_garage ? ServerApiResult.Success : ServerApiResult.Error;
 					if (bought.result == ServerApiResult.Success && stall.Remove(sold))
 					{
-						accounts.Give(room ? Bag(me) : me.Store(InventoryType.Garage.ToString()), sold.item_no, sold.current_item_count);
+						accounts.Give(room ? Bag(me) : me.Store(InventoryType.Garage.ToString()), stallGoods.Find(b => b.itemUniqueNo == sold.item_uid), sold.current_item_count);
 					}
 					break;
 				}
@@ -111,7 +112,7 @@ namespace GameServer
 					{
 						owner.money += (long)sold.unitprice * buy.amount;
 					}
-					accounts.Give(Bag(me), sold.item_no, buy.amount);
+					accounts.Give(Bag(me), stallGoods.Find(b => b.itemUniqueNo == sold.item_uid), buy.amount);
 					bought.unitprice = sold.unitprice;
 				}
 				break;

@@ -601,7 +601,7 @@ namespace GameServer
 			}
 			foreach (InventoryListResponsePacket.Bag item in trade.items)
 			{
-				accounts.Give(Bag(to), item.itemNo, item.itemCount);
+				accounts.Give(Bag(to), item, item.itemCount);
 			}
 			to.money += trade.info.money;
 			trade.items.Clear();
