@@ -259,6 +259,24 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
+	public void AWeaponsUniqueInfoCarriesItsOwnReply()
+	{
+		// Element granting keys a worn weapon's bar by the reply's unique number (ElementGranrWindow.Init).
+		LoadSystemData();
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		CharacterSelectWindow.m_ChrListResPacket = null;
+		NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null && CharacterSelectWindow.m_ChrListResPacket != null);
+		InventoryListResponsePacket.Bag sword = System.Array.Find(bag.inBag, b => b.itemNo == 1001);
+		CommonUtilBase.WeaponUniqueInfos? info = null;
+		CommonUtilBase.StartCoroutine(CommonUtil.GetWeaponUniqueInfo(sword, w => info = w));
+		RunUntil(() => info != null);
+		Assert.Equal(sword.itemUniqueNo, info.Value.wepPacket.inUniqueNo);
+	}
+
+	[Fact]
 	public void AJewelSetInAPieceFillsItsOpenSlotAndASecondIsRefused()
 	{
 		// The Iron Sword (1003) has one slot; the Power Jewel (2107) is a slot item.

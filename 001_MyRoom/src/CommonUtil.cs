@@ -636,10 +636,11 @@ public partial class CommonUtil : CommonApiBase
     public static IEnumerator GetWeaponUniqueInfo(InventoryListResponsePacket.Bag bag, Action<CommonUtilBase.WeaponUniqueInfos> dst)
     {
 
-        // The callback fills the shared UniqueInfos from the bag's token counts and hands that
-        // same object to dst.
+        // The callback fills the shared UniqueInfos from the reply and the bag's token counts and
+        // hands that same object to dst.
         return GetWeaponUniqueInfo(bag.itemUniqueNo, (itemId, temp) =>
         {
+            GetWeaponUniqueInfo(bag, temp, info => UniqueInfos = info);
             ItemUpgradeManager.ItemUpgradeDataRow itemUpgradeItems = ItemUpgradeManager.GetItemUpgradeData(GlobalResources.GLOBAL_RESOURCES.ItemMaster, itemId);
 
             // ビルド初期値計算
