@@ -307,8 +307,8 @@ public class EquipSetPartsController : MonoBehaviour
 		SwitchEquipChange();
 		changeWindow.SetPartsName(parts);
 		changeWindow.SetCompareItem(equippedIndex < 0 ? 0 : Mane.BagItemList[equippedIndex].itemNo);
-		changeWindow.SetKind(uid == equipped ? EquipChangeConformWindow.ChangeKind.Remove : EquipChangeConformWindow.ChangeKind.Equip);
 		changeWindow.SetItem(Mane.BagItemList[index]);
+		changeWindow.SetKind(uid == equipped ? EquipChangeConformWindow.ChangeKind.Remove : EquipChangeConformWindow.ChangeKind.Equip);
 		changeWindow.Init();
 		UpdateFocus();
 		focusCom.selectedObject = changeWindow.DecideButton;
