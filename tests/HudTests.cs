@@ -102,4 +102,23 @@ public class HudTests
 		manager.GetComponent<EquipSetAvatarPartsController>().OnClose();
 		StartField.RunUntil(() => manager == null);
 	}
+
+	// Refiner Cass's avatar recycle (AvatarRecycleSelectWindow, in the crafting manager) lists the bag's avatars of
+	// kind 8: Outfitter Pia's Carnival Mask.
+	[Fact]
+	public void TheAvatarRecycleListsAHeldAvatarOfTheKindItTakes()
+	{
+		ServerApiResult? bought = null;
+		CommonApi.BuyItemStart(r => bought = r, 5004, 1);
+		StartField.RunUntil(() => bought != null);
+		CreateWindowManager.CreateWindowManagerCreate(CreateWindowManager.CreateType.WEAPON);
+		StartField.RunUntil(() => CreateWindowManager.m_inst.LoadEndFlag);
+		AvatarRecycleSelectWindow window = AvatarRecycleSelectWindow.Create(r => { });
+		System.Func<ItemInfoBar[]> bars = () => Object.FindObjectsOfType<ItemInfoBar>();
+		StartField.RunUntil(() => System.Array.Exists(bars(), b => b.Bag.itemNo == 5004));
+
+		Assert.Contains(bars(), b => b.Bag.itemNo == 5004);
+		window.OnBackKey();
+		CreateWindowManager.m_inst.Delete();
+	}
 }

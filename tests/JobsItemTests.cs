@@ -132,29 +132,6 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
-	public void TheAvatarRecycleListsAHeldAvatarOfTheKindItTakes()
-	{
-		// Refiner Cass's avatar recycle (AvatarRecycleSelectWindow, in the crafting manager) lists the bag's avatars of
-		// kind 8: Outfitter Pia's Carnival Mask.
-		ServerApiResult? bought = null;
-		CommonApi.BuyItemStart(r => bought = r, 5004, 1);
-		RunUntil(() => bought != null);
-		LoadSystemData();
-		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
-		{
-			new UnityEngine.GameObject("UI Root (2D)").AddComponent<UIRoot>();
-		}
-		CreateWindowManager.CreateWindowManagerCreate(CreateWindowManager.CreateType.WEAPON);
-		RunUntil(() => CreateWindowManager.m_inst.LoadEndFlag);
-		AvatarRecycleSelectWindow window = AvatarRecycleSelectWindow.Create(r => { });
-		System.Func<ItemInfoBar[]> bars = () => UnityEngine.Object.FindObjectsOfType<ItemInfoBar>();
-		RunUntil(() => System.Array.Exists(bars(), b => b.Bag.itemNo == 5004));
-		Assert.Contains(bars(), b => b.Bag.itemNo == 5004);
-		window.OnBackKey();
-		CreateWindowManager.m_inst.Delete();
-	}
-
-	[Fact]
 	public void TheWeaponListOfTheTypeChangeLeavesNoTypeWindowOpen()
 	{
 		// The type change's manager shows its own type window; one open beside its list takes the back key once
