@@ -216,3 +216,30 @@ public class JobsNoticeTests
 		Assert.Equal("Meet at the well", phrases.meta_datas1[1].text);
 	}
 }
+
+// The block list's search of the players around (BlackListSearchWindow.CreatePcList reads OPCManager's list) in the field.
+[Collection(StartField.Name)]
+public class JobsSocialFieldTests
+{
+	public JobsSocialFieldTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	[Fact]
+	public void AnotherPlayerShownStaysPastTheLivenessCheck()
+	{
+		// As NetManager's PACKET_TYPE_CHRINFO handler adds another player, then OPCManager's once-a-second check.
+		SeatNo seat = 7;
+		Vector3 at = PlayerController.inst.transform.position;
+		int no = 7, alliance = 0;
+		string name = "Bee";
+		FieldPlayerController bee = SceneManager.opcManager.AddNewOPC(ref seat, GameConstants.PlayerType.OPC, ref at, ref no, ref name, 0, ref alliance);
+		bee.ResetAliveTime();
+		SceneManager.opcManager.UpdateExistOPCIdList();
+		bool kept = SceneManager.opcManager.GetOPCList().Contains(bee);
+		SceneManager.opcManager.Remove(bee);
+
+		Assert.True(kept);
+	}
+}

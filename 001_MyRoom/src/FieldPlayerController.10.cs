@@ -26,6 +26,8 @@ public partial class FieldPlayerController : MonoBehaviour
 		// 指定に応じて、自PCの際に、そのLayerに自身を収める
 		UnityUtil.SetLayerRecursively(this.gameObject, playerLayer.Value);
 		isOPC = true;
+		// Another player is kept this long after its last report (OPCManager drops those no longer alive), as InitPC sets it.
+		aliveTime = 30f;
 
 		// ステータス
 		SetRunBaseSpeed(GlobalResources.GLOBAL_RESOURCES.fixedCameraSettingsData[NetManager.inst.channelFieldNo]);

@@ -243,7 +243,7 @@ namespace GameServer
 		#region Field
 		/// <summary>
 		/// What the field needs beyond the copied fields: a character's info describes the character on the seat
-		/// asked about (by default the player's own): its number, name, level, job and guild; the room the player
+		/// asked about (by default the player's own): its number, name, level, job, guild, life and team (none); the room the player
 		/// is in (room 0) or another is described as it was made.
 		/// </summary>
 		private void AnswerField(object request, object reply)
@@ -266,6 +266,8 @@ namespace GameServer
 				info.inCharaName = character.Name;
 				info.level = character.info.inLv;
 				info.inProfession = character.info.inJobNo;
+				info.hp_rate_100 = 100 * (fatalHits - character.hits) / fatalHits;
+				info.teamType = GameConstants.TeamType.None;
 				info.guild_no = character.guild != null ? character.guild.info.guild_no : 0;
 				info.guild_name = character.guild != null ? character.guild.info.name : null;
 			}

@@ -2,8 +2,8 @@
 // touches (within its reach in the field it stands in) sends it to the field the portal leads to, at the entrance the
 // portal names (glo_FieldEntranceData; any other field change at the place it names, else at the field's first); the monsters of a
 // field's rows (glo_FieldMonsterData) stand in the middle of their boxes while the character is in that field, each
-// on a seat above the players' (while the character asks anything, where they stand is reported once a second; a
-// question about such a seat is answered with the monster), and a skill the character uses hits the nearest one within reach: its HP falls, at none it
+// on a seat above the players' (while the character asks anything, where they and the other characters in the field
+// stand is reported once a second; a question about a monster's seat is answered with the monster), and a skill the character uses hits the nearest one within reach: its HP falls, at none it
 // falls dead; one that stands the hit hits back.
 using System;
 using System.Collections.Generic;
@@ -95,13 +95,17 @@ namespace GameServer
 				}
 				break;
 			}
-			// Where the living monsters stand, at most once a second, while the character asks anything.
+			// Where the living monsters and the other characters in the field stand, at most once a second, while the character asks anything.
 			if (DateTime.UtcNow >= nextMobReport)
 			{
 				nextMobReport = DateTime.UtcNow.AddSeconds(1);
 				foreach (Mob mob in mobs.FindAll(m => m.hp > 0))
 				{
 					Send(new MovePosResponsePacket { inSeatNumber = mob.seat, pos = mob.position });
+				}
+				foreach (Accounts.Character other in accounts.Online().FindAll(c => c != me && c.info.inFieldNo == me.info.inFieldNo))
+				{
+					Send(new MovePosResponsePacket { inSeatNumber = other.Seat, pos = other.session.standing });
 				}
 			}
 		}
