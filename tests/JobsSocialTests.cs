@@ -160,7 +160,8 @@ public class JobsSocialTests : ServerFixture
 // Notices: INFORMATION's page opens in the web view (its window reads the URL table), and once closed by its close
 // button stays closed.
 // Fixed phrases (7): one edited in the options' editor is saved as it closes and is what the fixed-phrase menu loads.
-// Block list (9): the HUD's list still closes by back after the chat log's block opened over it has closed.
+// Block list (9): the HUD's list still closes by back after the chat log's block opened over it has closed; another player
+// shown (the list's search of the players around reads OPCManager's list) stays past the liveness check.
 [Collection(StartField.Name)]
 public class JobsNoticeTests
 {
@@ -214,16 +215,6 @@ public class JobsNoticeTests
 		phrases.LoadAllSettings();
 
 		Assert.Equal("Meet at the well", phrases.meta_datas1[1].text);
-	}
-}
-
-// The block list's search of the players around (BlackListSearchWindow.CreatePcList reads OPCManager's list) in the field.
-[Collection(StartField.Name)]
-public class JobsSocialFieldTests
-{
-	public JobsSocialFieldTests(StartField field)
-	{
-		Assert.True(field.entered);
 	}
 
 	[Fact]
