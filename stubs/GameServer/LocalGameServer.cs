@@ -266,7 +266,7 @@ namespace GameServer
 				info.inCharaName = character.Name;
 				info.level = character.info.inLv;
 				info.inProfession = character.info.inJobNo;
-				info.hp_rate_100 = 100 * (fatalHits - character.hits) / fatalHits;
+				info.hp_rate_100 = HpPercent(character);
 				info.teamType = GameConstants.TeamType.None;
 				info.guild_no = character.guild != null ? character.guild.info.guild_no : 0;
 				info.guild_name = character.guild != null ? character.guild.info.name : null;

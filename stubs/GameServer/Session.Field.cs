@@ -37,6 +37,12 @@ namespace GameServer
 			return entrance == null ? (Vector3?)null : new Vector3(entrance.position_x, entrance.position_y, entrance.position_z);
 		}
 
+		/// <summary>The other characters online in the character's field.</summary>
+		private List<Accounts.Character> OthersInField()
+		{
+			return accounts.Online().FindAll(c => c != me && c.info.inFieldNo == me.info.inFieldNo);
+		}
+
 		/// <summary>A monster standing in the character's field.</summary>
 		private class Mob
 		{
@@ -90,7 +96,7 @@ namespace GameServer
 					{
 						// It hits back: the character's life falls by a hit, at none it falls dead (Session.Pushes.cs).
 						me.hits++;
-						Send(new HitSkillResponsePacket { inHitSeatNumber = me.Seat, res_owner_seat_no = hit.seat, inDamage = 1, inHitHpPercent = 100 * (fatalHits - me.hits) / fatalHits, viewDamage = true });
+						Send(new HitSkillResponsePacket { inHitSeatNumber = me.Seat, res_owner_seat_no = hit.seat, inDamage = 1, inHitHpPercent = HpPercent(me), viewDamage = true });
 					}
 				}
 				break;
@@ -103,7 +109,7 @@ namespace GameServer
 				{
 					Send(new MovePosResponsePacket { inSeatNumber = mob.seat, pos = mob.position });
 				}
-				foreach (Accounts.Character other in accounts.Online().FindAll(c => c != me && c.info.inFieldNo == me.info.inFieldNo))
+				foreach (Accounts.Character other in OthersInField())
 				{
 					Send(new MovePosResponsePacket { inSeatNumber = other.Seat, pos = other.session.standing });
 				}

@@ -13,6 +13,12 @@ namespace GameServer
 		/// <summary>Hits back from monsters that fell a character.</summary>
 		private const int fatalHits = 2;
 
+		/// <summary>A character's life, in percent of the most (the hits it can take before it falls).</summary>
+		private static int HpPercent(Accounts.Character character)
+		{
+			return 100 * (fatalHits - character.hits) / fatalHits;
+		}
+
 		/// <summary>
 		/// The commands that move the player to the field named by their first argument (105668084 and 416539056: the
 		/// hidden names of a move to a field's entrance and to a field, as the client's room exits send them).

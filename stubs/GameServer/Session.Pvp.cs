@@ -197,7 +197,7 @@ namespace GameServer
 			room.teamInfoS[team].score += hitPoints;
 			room.teamInfoS[team].all_kill_count += felled;
 			room.teamInfoS[hitTeam].all_dead_count += felled;
-			HitSkillResponsePacket struck = new HitSkillResponsePacket { inHitSeatNumber = hit.Seat, res_owner_seat_no = Me.Seat, inDamage = 1, inHitHpPercent = 100 * (fatalHits - hit.hits) / fatalHits, viewDamage = true };
+			HitSkillResponsePacket struck = new HitSkillResponsePacket { inHitSeatNumber = hit.Seat, res_owner_seat_no = Me.Seat, inDamage = 1, inHitHpPercent = HpPercent(hit), viewDamage = true };
 			Send(struck);
 			hit.session.Send(struck);
 			return true;

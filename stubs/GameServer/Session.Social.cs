@@ -93,7 +93,7 @@ namespace GameServer
 				}
 				break;
 			case NearCharacterInfoRequest near:
-				((NearCharacterInfoResponse)reply).infos = accounts.Online().FindAll(c => c != me && c.info.inFieldNo == me.info.inFieldNo).ConvertAll(c => new NearCharacterInfoResponse.NearCharacterInfo { seat_no = c.Seat, player_no = c.No, name = c.Name, level = c.info.inLv, job_no = c.info.inJobNo }).ToArray();
+				((NearCharacterInfoResponse)reply).infos = OthersInField().ConvertAll(c => new NearCharacterInfoResponse.NearCharacterInfo { seat_no = c.Seat, player_no = c.No, name = c.Name, level = c.info.inLv, job_no = c.info.inJobNo }).ToArray();
 				break;
 			case ChatRequestPacket chat:
 				ChatResponsePacket said = (ChatResponsePacket)reply;
