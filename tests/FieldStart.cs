@@ -104,10 +104,24 @@ public class StartField : IDisposable, ICollectionFixture<StartField>
 		}
 	}
 
-	// The start to its end, with the terms agreed by a click; true once the character made stands in the field.
+	/// <summary>Whether the terms came up while the sign-in window waited (a few seconds) for its user.</summary>
+	public bool termsBeforeSignIn;
+
+	// The start to its end, signed in and the terms agreed by clicks; true once the character made stands in the field.
 	bool IntoTheField()
 	{
 		SceneObject<SceneStart>();
+		// The sign-in window, as a user signs in: login, a phone number and a password, OK.
+		RunUntil(() => GameObject.Find("xy_auth_ui/user_select/login") != null);
+		for (int i = 0; i < 90; i++)
+		{
+			EngineLoop.Frame(1f / 30f);
+		}
+		termsBeforeSignIn = GameObject.Find("YES_NO_WINDOW_WITH_BUTTON_2") != null;
+		GameObject.Find("xy_auth_ui/user_select/login").SendMessage("OnClick");
+		GameObject.Find("xy_auth_ui/user_login/name").GetComponent<UIInput>().text = "13800000001";
+		GameObject.Find("xy_auth_ui/user_login/password").GetComponent<UIInput>().text = "secret";
+		GameObject.Find("xy_auth_ui/user_login/button_OK").SendMessage("OnClick");
 		RunUntil(() => GameObject.Find("YES_NO_WINDOW_WITH_BUTTON_2/ButtonNo") != null);
 		GameObject.Find("YES_NO_WINDOW_WITH_BUTTON_2/ButtonNo").SendMessage("OnClick");
 		// The init's end: the logo scene hands on to the title.

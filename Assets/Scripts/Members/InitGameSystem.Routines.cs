@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Avabel.Context;
+using com.garnorex.auth;
 using UnityEngine;
 
 /// <summary>
@@ -94,8 +96,8 @@ public partial class InitGameSystem
 	/// The start-up steps: the run settings (the version gate and the web checks read them), then in the order
 	/// of InitErrorCode: version gate, review, maintenance (a false answer of the check, when it ran, stops
 	/// here), browser, title gate, data revision, language pack, system data, the system assets
-	/// (LoadSystemAssets), then the terms, and the wait for the scene. charaCount is left unknown, which
-	/// sends the logo scene on to the opening.
+	/// (LoadSystemAssets), then the sign-in and the terms, and the wait for the scene. charaCount is left
+	/// unknown, which sends the logo scene on to the opening.
 	/// </summary>
 	private IEnumerator StartBody()
 	{
@@ -189,8 +191,18 @@ public partial class InitGameSystem
 		new GameObject(typeof(FriendManager).Name).AddComponent<FriendManager>();
 		// The party manager the mini map finds by name (the same hidden-name call); it keeps itself across scenes.
 		new GameObject(Module.gwo<string>(1650544956u)).AddComponent<PartyManager>();
-		// The assets (the atlases a touch's effect draws with) are in before the terms take a touch.
+		// The assets (the atlases a touch's effect draws with) are in before the sign-in and the terms take a touch.
 		yield return StartCoroutine(LoadSystemAssets());
+		// The account's sign-in (the service's login window, or the account it saved, by itself) before the terms,
+		// whose check is the start's first game-server sign-in; a failed one asks to retry (registerUUID), as the
+		// web checks do.
+		AuthResultCode signIn = AuthResultCode.UNKNOWN;
+		yield return AlvotoAuthService.Login((code, change) => signIn = code, null, null);
+		while (!AlvotoAuthService.isSuccess(signIn))
+		{
+			yield return ShowOfficialSiteDialog(StringTable.SystemUI1, ((int)InitErrorCode.registerUUID).ToString(), signIn.ToString(), true);
+			yield return AlvotoAuthService.Login((code, change) => signIn = code, null, null);
+		}
 		yield return DisplayTermsOfService();
 		yield return wait_for_init_scene();
 		// The menu window, the last step of the scene's UI initialisation (the player and the shortcut bar
