@@ -162,6 +162,7 @@ public class JobsSocialTests : ServerFixture
 // Fixed phrases (7): one edited in the options' editor is saved as it closes and is what the fixed-phrase menu loads.
 // Block list (9): the HUD's list still closes by back after the chat log's block opened over it has closed; another player
 // shown (the list's search of the players around reads OPCManager's list) stays past the liveness check.
+// Emotes (3, 7): an emote's shortcut slot touched plays the emote, which ends once played.
 [Collection(StartField.Name)]
 public class JobsNoticeTests
 {
@@ -232,5 +233,21 @@ public class JobsNoticeTests
 		SceneManager.opcManager.Remove(bee);
 
 		Assert.True(kept);
+	}
+
+	// An emote's shortcut slot (the new character's slot 3 holds the default one, Wave), touched and let go as NGUI
+	// gives the HUD's button a touch, plays the emote until its time (glo_Emotion motion1_playTime) has passed.
+	[Fact]
+	public void AnEmotesSlotTouchedPlaysTheEmote()
+	{
+		GameObject slot = GameObject.Find("MainUI/m_shortcut_button3");
+		slot.SendMessage("OnPress", true);
+		EngineLoop.Frame(1f / 30f);
+		slot.SendMessage("OnPress", false);
+		StartField.RunUntil(() => PlayerController.inst.getIsEmotioning());
+
+		Assert.True(PlayerController.inst.getIsEmotioning());
+		StartField.RunUntil(() => !PlayerController.inst.getIsEmotioning());
+		Assert.False(PlayerController.inst.getIsEmotioning());
 	}
 }

@@ -2,7 +2,7 @@
 // teleport commands of portals and warps) sends the character to the field it names (at the place it names), and entering a room's map
 // (after making or joining a room) to the room's map (a field change, after which the client logs in there and,
 // in a room, asks what room it is in); returning after death stands the character up again, at home (the monsters
-// that fell it: Session.Field.cs), as a revival item does where it fell. The mail notice goes out with the mail (Session.Social.cs).
+// that fell it: Session.Field.cs), as a revival item does where it fell; an emote goes to the others in the field. The mail notice goes out with the mail (Session.Social.cs).
 using System;
 using System.Globalization;
 
@@ -75,6 +75,13 @@ namespace GameServer
 				// command, named by the id the client's command table gives it: NetManager.4.cs, case 11).
 				me.hits = 0;
 				Send(new CommandPacket { command = "1463373540", all_args = (int)me.Seat + " 100" });
+				break;
+			case EmotionNoticeRequestPacket emote:
+				// An emote started (or ended: 0) is shown to the others in the field.
+				foreach (Accounts.Character other in OthersInField())
+				{
+					other.session.Send(new EmotionNoticePacket { seatNo = me.Seat, emotionNo = emote.emotion_no });
+				}
 				break;
 			case PvpMakeRoomRequestPacket make:
 				PvpRoomDetailInfo room = new PvpRoomDetailInfo();

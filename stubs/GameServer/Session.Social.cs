@@ -2,8 +2,9 @@
 // back. Mails sent are listed for their recipients (and the sender), with a notice pushed to a recipient in the
 // field; a friend or party request is pushed to the character asked, and its answer goes back to the one who
 // asked; friends, party members and a guild's members (its maker leads it) are listed; the characters in the
-// field are the nearby ones; chat goes to everyone in the field, a whisper to its receiver; trade offers are
-// listed for the character they name and exchanged as their owners agree; each keeps its block list; a party
+// field are the nearby ones; chat goes to everyone in the field, a whisper to its receiver; an account has the emotes
+// of the items its character holds; trade offers are listed for the character they name and exchanged as their
+// owners agree; each keeps its block list; a party
 // asking for members is listed and joined with its password; the campaign crier lists its table's campaigns, takes
 // one entry to each (paid with its items) and keeps a campaign code of the serial code's form; the campaigns of the
 // HUD's bonus entry are applied for once each.
@@ -22,6 +23,8 @@ namespace GameServer
 		private static readonly UnitCampaignData unitCampaigns = Table<UnitCampaignData>("glo_UnitCampaignData");
 		/// <summary>The campaigns one applies for from the HUD (CampaignApplyControl).</summary>
 		private static readonly CampaignData startCampaigns = Table<CampaignData>("glo_CampaignData");
+		/// <summary>The emotes, each given by an item (glo_Emotion item_no).</summary>
+		private static readonly EmotionData emotions = Table<EmotionData>("glo_Emotion");
 
 		/// <summary>Requests waiting for this connection's character to answer: the asker and the reply it waits for.</summary>
 		private readonly List<KeyValuePair<Accounts.Character, ResponsePacket>> asks = new List<KeyValuePair<Accounts.Character, ResponsePacket>>();
@@ -91,6 +94,13 @@ namespace GameServer
 				{
 					me.blocked.Add(blocked);
 				}
+				break;
+			case AccountEmotionListRequestPacket _:
+				// The emotes of the items the character holds, in any of its stores (as ret, which the emote menu reads, and
+				// emotion_id, which the event API's callers read).
+				AccountEmotionListResponsePacket emotes = (AccountEmotionListResponsePacket)reply;
+				emotes.ret = emotes.emotion_id = Array.ConvertAll(Array.FindAll(emotions.elements, e => e.item_no != 0
+					&& new List<List<InventoryListResponsePacket.Bag>>(me.stores.Values).Exists(store => store.Exists(b => b.itemNo == e.item_no))), e => e.emotion_no);
 				break;
 			case NearCharacterInfoRequest near:
 				((NearCharacterInfoResponse)reply).infos = OthersInField().ConvertAll(c => new NearCharacterInfoResponse.NearCharacterInfo { seat_no = c.Seat, player_no = c.No, name = c.Name, level = c.info.inLv, job_no = c.info.inJobNo }).ToArray();

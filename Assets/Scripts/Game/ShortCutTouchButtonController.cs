@@ -132,7 +132,8 @@ public class ShortCutTouchButtonController : TouchButtonController
 
 	/// <summary>
 	/// Reports the release of a usable slot to the receiver (the shortcut registration while it is open); else an
-	/// item slot uses its item, once no item of the bar is being used (the player reads the skill slots' releases).
+	/// item slot uses its item, once no item of the bar is being used (the player reads the skill, attack and emotion
+	/// slots' releases).
 	/// </summary>
 	public void ButtonReleaseExec()
 	{

@@ -1,13 +1,15 @@
 /// <summary>
 /// The player's skills by the shortcut buttons, as BoardingSkillExec does aboard a weapon: the skill of a released
 /// skill button (the job's default attack for an attack button), or the one the auto guide puts in, is booked
-/// (BookingSkill: a chain while attacking) and started (StartSkill, which sends it).
+/// (BookingSkill: a chain while attacking) and started (StartSkill, which sends it). A released emotion button plays
+/// its emotion when no action is under way (SetEmotionStartFrom) and sends it to the others (SendStartEmotion).
 /// </summary>
 public partial class PlayerController
 {
 	void SkillByInput()
 	{
 		SkillInstance touchSkill = null;
+		EmotionElement touchEmotion = null;
 		float touchTime = 0f;
 		for (int i = 0; i < shortcutButtonS.Length; i++)
 		{
@@ -23,8 +25,20 @@ public partial class PlayerController
 				touchSkill = skill;
 				touchTime = button.TouchedTime;
 			}
+			else if (button.ShortCutKind == ShortcutKind.Emotion && TouchButtonManager.Off((TouchButtonManager.ButtonType)(1 + i)) && !button.CancelFlag)
+			{
+				touchEmotion = button.EmotionEle;
+			}
 		}
 		TouchButtonManager.ButtonRefresh();
+		if (touchEmotion != null && !isAnyAction())
+		{
+			SetEmotionStartFrom(touchEmotion.emotion_no, UnityEngine.Random.Range(0, int.MaxValue));
+			if (isEmotioning)
+			{
+				SendStartEmotion(emotionEle);
+			}
+		}
 		if (autoGuideController.IsRunning && autoGuideController.SimulateInputSkill != null)
 		{
 			touchSkill = autoGuideController.SimulateInputSkill;
