@@ -38,6 +38,11 @@ public class StartField : IDisposable, ICollectionFixture<StartField>
 		PlayerPrefs.DeleteAll();
 		// The server addresses are taken once a process (SceneStart): the start takes this one's.
 		ServerInfo.currentServerInfo = null;
+		// So are the services (the sign-in's among them, with its window): an earlier test's are left without their window.
+		if (GameObject.Find("Services") != null)
+		{
+			Object.DestroyImmediate(GameObject.Find("Services"));
+		}
 		EngineScenes.sceneLoaded += OnSceneLoaded;
 		entered = IntoTheField();
 	}
