@@ -4,7 +4,7 @@ using Xunit;
 // The field's HUD: a button of a storage-menu tab's sub-menu, clicked as NGUI clicks it, reaches
 // MainMenuManager2.CreateUIManager with its kind, which opens that kind's window. The paid shop (WEB_SHOP, AcShopManager.Create), for
 // the account its sign-in service signed in (a phone number and password, as its login window sends them): the web's gachas and
-// products listed on its pickup page, and the account's coins (none: nothing is ever paid).
+// products listed on its pickup page, the account's coins (none: nothing is ever paid), and a gacha's draw refused.
 [Collection(StartField.Name)]
 public class HudTests
 {
@@ -35,6 +35,30 @@ public class HudTests
 		Assert.Equal(new[] { "Adventurer Gacha", "Armory Gacha", "Healing Potion", "Revival Feather" },
 			System.Array.ConvertAll(Object.FindObjectsOfType<PaidShop.PaidShopPickupIconCell>(), c => c.gachaDetailInfo != null ? c.gachaDetailInfo.name : c.productData.name));
 		Assert.Equal("0", GameObject.Find("1527442595(Clone)/_frameArea/_gemText/_gemText").GetComponent<UnityEngine.UI.Text>().text);
+	}
+
+	// A gacha's draw (its detail's first button) for the account signed in, which holds no coins: the gacha web refuses it
+	// (GACHA_MISS) and the shop says so in its own message (PaidShopManager.SpinGachaTask).
+	[Fact]
+	public void AGachaDrawWithNoCoinsIsRefusedInTheShopsMessage()
+	{
+		((com.garnorex.auth.GarnorexAuth.Norvelin)Avabel.Services.alvotoAuthService).XYAuthLogin("13800000001", "secret", false);
+		StartField.RunUntil(() => AccountInfo.default_garnorex_id != null);
+		AcShopManager.Create(r => { }, AcShopTopWindow.AcShopCategory.SALE_ID);
+		System.Func<PaidShop.PaidShopPickupIconCell> gacha = () => System.Array.Find(Object.FindObjectsOfType<PaidShop.PaidShopPickupIconCell>(), c => c.gachaDetailInfo != null);
+		StartField.RunUntil(() => { gacha()?.OnPointerClick(null); return GameObject.Find("gachaButton1/_button") != null; });
+		PaidShop.PaidShopDetailWindow detail = Object.FindObjectOfType<PaidShop.PaidShopDetailWindow>();
+		StartField.RunUntil(() => !detail.isBusy && !detail.isManagerBusy());
+		GameObject.Find("gachaButton1").GetComponent<PaidShop.PaidShopGachaButton>().OnPointerClick(null);
+		StartField.RunUntil(() => Object.FindObjectOfType<UGUI.OkDialog>() != null);
+
+		Assert.Contains("The gacha could not be drawn.", System.Array.ConvertAll(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text));
+		foreach (UGUI.OkDialog dialog in Object.FindObjectsOfType<UGUI.OkDialog>())
+		{
+			dialog.OnBackKey();
+		}
+		detail.onClickKill.Invoke();
+		StartField.RunUntil(() => Object.FindObjectOfType<UGUI.OkDialog>() == null && Object.FindObjectOfType<PaidShop.PaidShopManager>() == null);
 	}
 
 	// A slot touched on the shortcut registration (ShortCutRegistExec, as the bag's detail opens it) reaches its

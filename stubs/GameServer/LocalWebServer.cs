@@ -11,7 +11,7 @@
 // check=1 only checks) and lists the codes taken with the uses each had before its last (api/player_status).
 // The gacha web (payment/api/v1/gacha/status, /auth, /info, the revision text the settings name) is open and has signed in
 // the account of the client's session, the one its sign-in service signed in (getAsoid sets the session's cookie), none
-// (null) before a sign-in; the paid shop's goods are PaidShop.json's; billing stays unpaid.
+// (null) before a sign-in; the paid shop's goods are PaidShop.json's; billing stays unpaid (a draw, /act, is refused).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -308,6 +308,9 @@ namespace GameServer
 						usable.Add(new Dictionary<string, object> { { "gacha_id", ((Dictionary<string, object>)gacha)["gacha_id"] }, { "products", new List<object>() } });
 					}
 					return MiniJSON.Json.Serialize(new Dictionary<string, object> { { "result_code", 0 }, { "detail", usable }, { "game_gacha_expired", 0 } });
+				case "payment/api/v1/gacha/act":
+					// A draw is paid with gems, which no account holds (nothing is ever paid): refused (GACHA_MISS).
+					return "{\"result_code\":6}";
 				case "payment/api/v1/gacha/auth":
 					Dictionary<string, object> auth = new Dictionary<string, object>();
 					auth["result_code"] = 0;

@@ -444,7 +444,7 @@ public static class GameConstants
 
 	public static void displayMessageS(string title, string message)
 	{
-		Debug.LogWarning(title + ": " + message);
+		UGUI.OkDialog.Create(null, title, message ?? string.Empty);
 	}
 
 	public static void displayResultS(object result)

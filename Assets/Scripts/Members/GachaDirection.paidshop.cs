@@ -26,6 +26,12 @@ namespace GachaDirection
 		{
 			isBackButtonTapped = false;
 			isEnabledOneMore = false;
+			if (data.purchase == null)
+			{
+				// A draw refused has no result to show: it is over, as if closed.
+				isBackButtonTapped = true;
+				yield break;
+			}
 			bool answered = false;
 			UnityEngine.Events.UnityAction onClose = () =>
 			{
