@@ -3,7 +3,7 @@ using Xunit;
 
 // The field's HUD: a button of a storage-menu tab's sub-menu, clicked as NGUI clicks it, reaches
 // MainMenuManager2.CreateUIManager with its kind, which opens that kind's window. The paid shop (WEB_SHOP, AcShopManager.Create), for
-// the account its sign-in service signed in (a phone number and password, as its login window sends them): the web's gachas and
+// the account the start signed in (a phone number and password, as its sign-in window sends them): the web's gachas and
 // products listed on its pickup page, the account's coins (none: nothing is ever paid), and a gacha's draw refused.
 [Collection(StartField.Name)]
 public class HudTests
@@ -27,8 +27,6 @@ public class HudTests
 	[Fact]
 	public void ThePaidShopListsTheWebsGoodsAndTheCoinsOfTheAccountSignedIn()
 	{
-		((com.garnorex.auth.GarnorexAuth.Norvelin)Avabel.Services.alvotoAuthService).XYAuthLogin("13800000001", "secret", false);
-		StartField.RunUntil(() => AccountInfo.default_garnorex_id != null);
 		AcShopManager.Create(r => { }, AcShopTopWindow.AcShopCategory.SALE_ID);
 		StartField.RunUntil(() => Object.FindObjectOfType<PaidShop.PaidShopPickupIconCell>() != null);
 
@@ -42,8 +40,6 @@ public class HudTests
 	[Fact]
 	public void AGachaDrawWithNoCoinsIsRefusedInTheShopsMessage()
 	{
-		((com.garnorex.auth.GarnorexAuth.Norvelin)Avabel.Services.alvotoAuthService).XYAuthLogin("13800000001", "secret", false);
-		StartField.RunUntil(() => AccountInfo.default_garnorex_id != null);
 		AcShopManager.Create(r => { }, AcShopTopWindow.AcShopCategory.SALE_ID);
 		System.Func<PaidShop.PaidShopPickupIconCell> gacha = () => System.Array.Find(Object.FindObjectsOfType<PaidShop.PaidShopPickupIconCell>(), c => c.gachaDetailInfo != null);
 		StartField.RunUntil(() => { gacha()?.OnPointerClick(null); return GameObject.Find("gachaButton1/_button") != null; });
