@@ -202,6 +202,25 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
+	public void TheTypeEnhancePieceMenuWithNoPieceClosesByItsCloseButton()
+	{
+		// No piece worn: the list holds its notice bar alone and ignores the back key; the close button shown (its
+		// label's parent) is the one OnClickTask knows by name, not a bar, so the job ends.
+		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
+		{
+			new UnityEngine.GameObject("UI Root (2D)").AddComponent<UIRoot>();
+		}
+		LoadSystemData();
+		EquipTypeEnhanceManager.Create();
+		EquipTypeEnhanceItemSelectMenu menu = null;
+		RunUntil(() => (menu = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectMenu>()) != null && menu.gameObject.activeSelf);
+		UILabel close = (UILabel)typeof(EquipTypeEnhanceItemSelectMenu).GetField("m_closeButtonLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+		close.transform.parent.gameObject.SendMessage("OnClick");
+		RunUntil(() => EquipTypeEnhanceManager.inst == null);
+		Assert.Null(EquipTypeEnhanceManager.inst);
+	}
+
+	[Fact]
 	public void AUsedBuffItemIsListedAmongTheBuffs()
 	{
 		// The Exp Scroll (2103, Merchant Tom's) gives buff 902 (glo_BuffEx) when used.
