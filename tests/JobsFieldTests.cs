@@ -142,3 +142,29 @@ public class JobsFieldTests : ServerFixture
 		Assert.Single(store.BagItems);
 	}
 }
+
+// My room's publish settings (19), in the field (their manager asks for the room of the player there): the profile's
+// entry refused and decided (no one, as the decision sends it) reads back refused when the window opens again.
+[Collection(StartField.Name)]
+public class JobsMyRoomSettingsTests
+{
+	public JobsMyRoomSettingsTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	[Fact]
+	public void AProfileEntryRefusedReadsBackRefused()
+	{
+		ServerApiResult? sent = null;
+		new MyRoom.PublishSettingManager().ReflectionProfileStart(r => sent = r, 0);
+		StartField.RunUntil(() => sent != null);
+		MyRoom.PublishSettingWindow window = MyRoom.PublishSettingWindow.Create();
+		window.SetPublishSettingManager(new MyRoom.PublishSettingManager());
+		UITextButton profile = window.transform.Find("m_profile_permission_button").GetComponent<UITextButton>();
+		string refused = StringTable.GetStringTable(StringTable.TableData.NO_ALTOW);
+		StartField.RunUntil(() => profile.label_text == refused);
+		UnityEngine.Object.Destroy(window.gameObject);
+		Assert.Equal(refused, profile.label_text);
+	}
+}

@@ -19,7 +19,7 @@ namespace GameServer
 		private static readonly Dictionary<Accounts.Character, List<MyRoomLayoutInfo>> layouts = new Dictionary<Accounts.Character, List<MyRoomLayoutInfo>>();
 		private static readonly Dictionary<Accounts.Character, List<MyRoomLayoutInfo>> layoutEdits = new Dictionary<Accounts.Character, List<MyRoomLayoutInfo>>();
 
-		/// <summary>Each character's room publish settings (by default closed in its absence, open to the most).</summary>
+		/// <summary>Each character's room publish settings (by default closed in its absence, open to the most the profile lets in, glo_ConstData).</summary>
 		private static readonly Dictionary<Accounts.Character, MyRoomBaseInfo> roomSettings = new Dictionary<Accounts.Character, MyRoomBaseInfo>();
 
 		private static MyRoomBaseInfo RoomSettings(Accounts.Character owner)
@@ -27,7 +27,7 @@ namespace GameServer
 			MyRoomBaseInfo settings;
 			if (!roomSettings.TryGetValue(owner, out settings))
 			{
-				settings = roomSettings[owner] = new MyRoomBaseInfo { CharacterNo = owner.No, Enable = true, HousingLevel = 1, Capacity = Accounts.Capacity, MaxObjCount = Accounts.Capacity };
+				settings = roomSettings[owner] = new MyRoomBaseInfo { CharacterNo = owner.No, Enable = true, HousingLevel = 1, Capacity = int.Parse(constants.Find(GameConstants.MY_ROOM_MAX_USER_FROM_PROFILE).value[0]), MaxObjCount = Accounts.Capacity };
 			}
 			return settings;
 		}

@@ -88,11 +88,8 @@ namespace MyRoom {
 			var game_object = gameObject;
 			m_publish_setting_manager.UpdateStart(()=>{
 				if (game_object == null) return;
-				// A zero or negative reply leaves the local value at 1, so profile entry shows as
-				// allowed.
-				if(m_publish_setting_manager.maxPerson > 0 ) {
-					currentPerson = m_publish_setting_manager.maxPerson;
-				}
+				// The reply's capacity is the profile entry: zero or below, refused (as the manager reads it).
+				currentPerson = m_publish_setting_manager.maxPerson;
 				UpdatePermissionButton();
 				UpdatePermissionFromProfileButton(currentPerson > 0);
 			});
