@@ -152,3 +152,58 @@ public class JobsEventTests : ServerFixture
 		Assert.NotNull(reply.info);
 	}
 }
+
+// Tallyman Bo (npc 127, job 55) in the field: a dungeon's room made and entered ends his session (his manager closes,
+// which GlobalProcessCaller waits for), and the slime felled in it ends the dungeon, whose result tells its points.
+[Collection(StartField.Name)]
+public class JobsTotalPointRankingTests(StartField field)
+{
+	[Fact]
+	public void ADungeonEnteredClosesBosMenuAndItsResultTellsThePoints()
+	{
+		Assert.True(field.entered);
+		bool closed = false;
+		NetManager.inst.StartCoroutine(Talk(() => closed = true));
+		Click("TotalPointRankingMainMenu/m_makeRoomButton");
+		// The dungeon list's first bar (the Slime Cave), clicked as its list clicks it.
+		StartField.RunUntil(() => UnityEngine.GameObject.Find("TotalPointRankingSelectDungeon/m_dungeonBarList") != null);
+		UnityEngine.EngineLoop.RunFrames(15, 1f / 30f);
+		UnityEngine.GameObject.Find("TotalPointRankingSelectDungeon/m_dungeonBarList").GetComponent<BarListManager>().BarClick(0);
+		foreach (string button in new[] { "3927616386/m_createButton", "3436975689/Button_OK", "Wait Time/ButtonStart", "YESNO_Window/YesButton" })
+		{
+			Click(button);
+		}
+		Assert.True(closed);
+		Assert.Equal("old_mine", field.mapScene);
+		// Slash beside the slime (11,0,27): it falls, and the dungeon ends.
+		PlayerController.inst.transform.position = new UnityEngine.Vector3(11f, 0f, 25f);
+		Click("MainUI/m_shortcut_button2", 0);
+		string points = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_TOTAL_GET_POINT), 10);
+		System.Func<string[]> shown = () => System.Array.ConvertAll(UnityEngine.Object.FindObjectOfType<TotalPointRankingResultWindow>()?.GetComponentsInChildren<UILabel>() ?? new UILabel[0], l => l.text);
+		StartField.RunUntil(() => System.Array.IndexOf(shown(), points) >= 0);
+		Assert.Contains(points, shown());
+		// It stays over the town's load (the player at the start), and its close gives play back.
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !NetManager.inst.isLoginWorking);
+		Click("2990032644/m_closeButton");
+		StartField.RunUntil(() => !SceneManager.invalidGamePlay);
+		PlayerController.inst.transform.position = UnityEngine.Vector3.zero;
+	}
+
+	static System.Collections.IEnumerator Talk(System.Action done)
+	{
+		NPCElement bo = GlobalResources.GLOBAL_RESOURCES.npcData.Load(127);
+		yield return GlobalProcessCaller.NPCMessageTask(null, bo, PlayerController.inst.gameObject);
+		done();
+	}
+
+	// A user's touch on a button once the window showing it has settled (the shortcut's at once).
+	static void Click(string path, int settle = 15)
+	{
+		StartField.RunUntil(() => UnityEngine.GameObject.Find(path) != null);
+		UnityEngine.EngineLoop.RunFrames(settle, 1f / 30f);
+		UnityEngine.Input.pointerObject = UnityEngine.GameObject.Find(path);
+		UnityEngine.Input.SetKey("mouse 0", true);
+		UnityEngine.EngineLoop.RunFrames(2, 1f / 30f);
+		UnityEngine.Input.SetKey("mouse 0", false);
+	}
+}

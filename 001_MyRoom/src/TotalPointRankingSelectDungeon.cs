@@ -108,9 +108,9 @@ public class TotalPointRankingSelectDungeon : UiPanelControl {
 		m_focus.gameObject.SetActive(false);
 
 		make = TotalPointRankingMakeRoom.Create((res) =>{
-			// CLOSE returns to this dungeon list; any other result removes the make-room panel
-			// without restoring focus, and only UIBTN_NO is passed on to the caller.
-			if (res == GameConstants.WindowResult.CLOSE)
+			// The make-room's return (Cancel) comes back to this dungeon list; its Return (the room
+			// entered) ends the flow: the menu is told OK and this list closes too.
+			if (res == GameConstants.WindowResult.Cancel)
 			{
 
                 DestroyImmediate(make.gameObject);
@@ -120,8 +120,9 @@ public class TotalPointRankingSelectDungeon : UiPanelControl {
 				return;
 			}
 
-			if (res == GameConstants.WindowResult.UIBTN_NO) {
-				m_result(GameConstants.WindowResult.UIBTN_NO);
+			if (res == GameConstants.WindowResult.Return) {
+				m_result(GameConstants.WindowResult.OK);
+				DestroyImmediate(gameObject);
 			}
 			
 			DestroyImmediate(make.gameObject);
@@ -166,8 +167,8 @@ public class TotalPointRankingSelectDungeon : UiPanelControl {
 	//戻る処理
 	private void Return()
 	{
-		// The caller is told first, then this panel is destroyed at once.
-		m_result(GameConstants.WindowResult.CLOSE);
+		// The caller is told first (CANCEL: back to the menu), then this panel is destroyed at once.
+		m_result(GameConstants.WindowResult.CANCEL);
 		DestroyImmediate (this.gameObject);        
 	}
 

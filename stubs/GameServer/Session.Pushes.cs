@@ -5,6 +5,7 @@
 // that fell it: Session.Field.cs), as a revival item does where it fell. The mail notice goes out with the mail (Session.Social.cs).
 using System;
 using System.Globalization;
+using System.Threading.Tasks;
 
 namespace GameServer
 {
@@ -48,7 +49,17 @@ namespace GameServer
 					{
 						me.arrival = new UnityEngine.Vector3(x, y, z);
 					}
-					Send(new MobfieldChangeResponsePacket { mapNo = field, charactor_room_no = toRoom ? int.Parse(args[args.Length - 1]) : 0 });
+					MobfieldChangeResponsePacket change = new MobfieldChangeResponsePacket { mapNo = field, charactor_room_no = toRoom ? int.Parse(args[args.Length - 1]) : 0 };
+					// The point ranking's forced exit (ReturnField, at its dungeon's end) asks for the dungeon's result just
+					// after it: the field change, on which the client closes this connection, follows a moment later.
+					if (command.command == "ReturnField")
+					{
+						Task.Delay(500).ContinueWith(_ => Send(change));
+					}
+					else
+					{
+						Send(change);
+					}
 				}
 				else if (command.command == GameCommandApi.RequestCommands.EnterOtherBattleMap)
 				{

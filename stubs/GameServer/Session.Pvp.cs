@@ -252,10 +252,11 @@ namespace GameServer
 			return room != null ? room.eventID : 0;
 		}
 
-		/// <summary>The event's participants by points, highest first; tied points share a rank.</summary>
+		/// <summary>The event's participants by points, highest first; tied points share a rank (this server's characters: the
+		/// points' table is the process's, which may run more than one server).</summary>
 		private TotalPointRankingEventRanking[] PointRanking()
 		{
-			List<KeyValuePair<Accounts.Character, StrongBox<int>>> all = eventPoints.ToList();
+			List<KeyValuePair<Accounts.Character, StrongBox<int>>> all = eventPoints.Where(e => accounts.Find(e.Key.No) == e.Key).ToList();
 			return all.OrderByDescending(e => e.Value.Value).Select(e => new TotalPointRankingEventRanking
 			{
 				characterNo = e.Key.No, characterName = e.Key.Name, rankingPoint = e.Value.Value, rankingRank = 1 + all.Count(o => o.Value.Value > e.Value.Value)
