@@ -29,10 +29,11 @@ public class GuildSkillElement
 		SKILL_KIND_SHIELD,
 	}
 
+	// skill_type 1 is the active skill, with a cost, a cooldown and a use (GuildSkillBar.InfoUpdate, GuildSkillDetail.InfoUpdate).
 	public enum SkillType
 	{
-		SKILL_TYPE_ACTIVE,
 		SKILL_TYPE_PASSIVE,
+		SKILL_TYPE_ACTIVE,
 	}
 
 	public int available_loguin_num;
