@@ -69,6 +69,42 @@ public class JobsGuildTests : ServerFixture
 		Assert.Equal(0, info.Value.deliveryPoint);
 	}
 
+	[Fact]
+	public void AnActiveSkillsUseTakesItsPointsAndGivesTheMembersItsBuffAndIsRefusedWithThePointsShort()
+	{
+		ServerApiResult? made = null;
+		CommonApi.MakeGuildStart(r => made = r, "Fortunes", 100);
+		RunUntil(() => made != null);
+		GivePotions();
+		ServerApiResult? learnt = null;
+		CommonApi.LerningGuildSkillStart(r => learnt = r, 6);
+		RunUntil(() => learnt != null);
+		// GuildSkillDetail.UseSkillTask: 100 points left of 200, the use asks for 150; more potions bought and given, then 200.
+		ServerApiResult?[] used = new ServerApiResult?[2];
+		CommonApi.GuildSkillUseStart(r => used[0] = r, 6);
+		RunUntil(() => used[0] != null);
+		ServerApiResult? bought = null;
+		CommonApi.BuyItemStart(r => bought = r, 2001, 5);
+		RunUntil(() => bought != null);
+		GivePotions();
+		CommonApi.GuildSkillUseStart(r => used[1] = r, 6);
+		RunUntil(() => used[1] != null);
+		GuildInfo? info = null;
+		CommonApi.GetGuildInfoStart((g, m) => info = g);
+		RunUntil(() => info != null);
+		GuildSkillInfo[] skills = null;
+		CommonApi.GuildSkillListStart(list => skills = list);
+		RunUntil(() => skills != null);
+		BuffExListResponsePacket buffs = null;
+		NetManager.inst.ExchangePacket<BuffExListResponsePacket>(r => buffs = r, new BuffExListRequestPacket());
+		RunUntil(() => buffs != null);
+		Assert.Equal(new ServerApiResult?[] { ServerApiResult.Error, ServerApiResult.Success }, used);
+		Assert.Equal(50, info.Value.deliveryPoint);
+		// GuildSkillBar shows the effect's minutes left; MyPagestatusEffectWindow lists the buff (the skill's effect_value).
+		Assert.InRange((Assert.Single(skills).enable_time - DateTime.Now).TotalSeconds, 1790, 1800);
+		Assert.Equal(902, Assert.Single(buffs.BuffEx).id);
+	}
+
 	/// <summary>Gives the guild the bag's potions, as the point shop sells for it (ShopSellConfirmWindow.SendSellItem): the payment list, then the sale.</summary>
 	private static void GivePotions()
 	{

@@ -3,7 +3,10 @@
 // one application a character at a time and the leader's answer, which the applicant reads once; the guardians its
 // leader employs (as many as the cages hold: the client checks that; one that asks for items once the guild's
 // members have delivered them from their bags) and raises a level for the points the next level's experience asks; the items a member gives the guild (the sale
-// that follows a payment list: their payment value in points) and the guild skills its leader learns with them;
+// that follows a payment list: their payment value in points) and the guild skills its leader learns with them (a passive
+// one raises the guild's level of its kind, an active one joins the guild's skill list); a member uses an active skill
+// for its use cost in points (refused when they are short or its effect still lasts): every member gets its row's buff
+// (glo_BuffEx) and the skill list tells when the effect ends;
 // the guild's next level, which asks for the skills its row of the rank-up table names, and the guild room its
 // leader founds at the rank and for the points the constants ask (all members are told it opened), with one section
 // the leader rents a facility into for the days asked, paying its cost a day from the guild's points (the GP the client
@@ -32,6 +35,8 @@ namespace GameServer
 		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuardianDeliveData>> deliveries = new ConditionalWeakTable<Accounts.Guild, List<GuardianDeliveData>>();
 		private static readonly GuardianLevelsData levelRows = Table<GuardianLevelsData>("glo_GuardianLevelsData");
 		private static readonly GuildSkillData skillRows = Table<GuildSkillData>("glo_GuildSkillData");
+		/// <summary>The active skills each guild has learnt and when each one's effect ends.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Guild, List<GuildSkillInfo>> activeSkills = new ConditionalWeakTable<Accounts.Guild, List<GuildSkillInfo>>();
 		private static readonly GuildRankUpData rankRows = Table<GuildRankUpData>("glo_GuildRankUpData");
 		/// <summary>The guilds whose room is open.</summary>
 		private static readonly HashSet<Accounts.Guild> guildRooms = new HashSet<Accounts.Guild>();
@@ -244,9 +249,38 @@ namespace GameServer
 					break;
 				}
 				object learnt = guild.info;
-				typeof(GuildInfo).GetField(skillLevels[skill.effect_kind]).SetValue(learnt, skill.effect_level);
+				if (skill.skill_type == (int)GuildSkillElement.SkillType.SKILL_TYPE_ACTIVE)
+				{
+					activeSkills.GetOrCreateValue(guild).Add(new GuildSkillInfo { skill_no = skill.skill_no });
+				}
+				else
+				{
+					typeof(GuildInfo).GetField(skillLevels[skill.effect_kind]).SetValue(learnt, skill.effect_level);
+				}
 				guild.info = (GuildInfo)learnt;
 				guild.info.deliveryPoint -= skill.cost_point;
+				break;
+			case GuildSkillListRequest _:
+				// An effect over is told as none (GuildStatusExec counts any end time as in effect).
+				List<GuildSkillInfo> known = guild != null ? activeSkills.GetOrCreateValue(guild) : new List<GuildSkillInfo>();
+				((GuildSkillListResponse)reply).list = known.ConvertAll(s => s.enable_time > DateTime.Now ? s : new GuildSkillInfo { skill_no = s.skill_no }).ToArray();
+				break;
+			case GuildSkillUseRequest use:
+				List<GuildSkillInfo> usable = guild != null ? activeSkills.GetOrCreateValue(guild) : new List<GuildSkillInfo>();
+				int inUse = usable.FindIndex(s => s.skill_no == use.skill_no);
+				GuildSkillElement active = inUse >= 0 ? skillRows.find(use.skill_no) : null;
+				BuffExElementList effect = active != null ? buffTable.find(active.effect_value) : null;
+				if (effect == null || usable[inUse].enable_time > DateTime.Now || guild.info.deliveryPoint < active.use_cost_point)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				guild.info.deliveryPoint -= active.use_cost_point;
+				usable[inUse] = new GuildSkillInfo { skill_no = use.skill_no, enable_time = DateTime.Now.AddSeconds(effect.list[0].effect_time) };
+				foreach (Accounts.Character member in guild.members)
+				{
+					buffs.GetOrCreateValue(member).Add(new KeyValuePair<BuffExInfo, DateTime>(new BuffExInfo { id = effect.id, isEnable = true, time_end = effect.list[0].effect_time }, DateTime.Now));
+				}
 				break;
 			case GuildGuardianLvUpRequest up:
 				List<GuardianData> raising = guild != null ? guardians.GetOrCreateValue(guild) : new List<GuardianData>();
