@@ -341,7 +341,7 @@ namespace GameServer
 		private string Shop(string path, HttpListenerRequest request)
 		{
 			if (path != "api/GetGachaList" && path != "api/GetGachaDetailList" && path != "api/GetGachaSaleStatus" && path != "api/GetProductList"
-				&& path != "3814827902" && path != "payment/api/v1/products/items/purchase")
+				&& path != "3814827902" && path != "payment/api/v1/products/items/purchase" && path != "webAPIGetCourseType")
 			{
 				return null;
 			}
@@ -372,6 +372,9 @@ namespace GameServer
 					return MiniJSON.Json.Serialize(ShopCatalog()["gachas"]);
 				case "api/GetProductList":
 					return MiniJSON.Json.Serialize(ShopCatalog()["products"]);
+				case "webAPIGetCourseType":
+					// The account's paid courses (MyPageCourseInfo): none, as nothing is ever paid.
+					return "[]";
 				case "3814827902":
 					string id;
 					if (!tokenUsers.TryGetValue(form["b_token"] ?? "", out id) || id != form["b_ver"])
