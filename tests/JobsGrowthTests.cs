@@ -275,3 +275,42 @@ public class JobsGrowthTests : ServerFixture
 		Assert.True(answer);
 	}
 }
+
+// Pets (35): a pet taken along is the pet along that the status manager keeps (StatusWindowManager.GetPetInfo, which
+// the pet management window's food button reads), made as the management window makes it.
+[Collection(StartField.Name)]
+public class JobsPetTests
+{
+	public JobsPetTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	[Fact]
+	public void APetTakenAlongIsThePetAlong()
+	{
+		ServerApiResult? given = null, along = null;
+		CommonApi.PetDrawFromSpecialEventStart(r => given = r, 1);
+		StartField.RunUntil(() => given != null);
+		PetData[] pets = null;
+		CommonApi.PetListingStart(l => pets = l);
+		StartField.RunUntil(() => pets != null);
+		int uid = pets[pets.Length - 1].pet_uid;
+		CommonApi.PetChangeTakingStart(r => along = r, uid, true);
+		StartField.RunUntil(() => along != null);
+		StatusWindowManager manager = StatusWindowManager.Create(true);
+		bool listed = false;
+		manager.StartCoroutine(List(manager, () => listed = true));
+		StartField.RunUntil(() => listed);
+		PetData? taken = manager.TakingPetData;
+		UnityEngine.Object.DestroyImmediate(manager.gameObject);
+
+		Assert.Equal(uid, taken.Value.pet_uid);
+	}
+
+	static IEnumerator List(StatusWindowManager manager, Action done)
+	{
+		yield return manager.GetPetInfo();
+		done();
+	}
+}

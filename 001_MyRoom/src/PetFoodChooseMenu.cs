@@ -437,6 +437,8 @@ public class PetFoodChooseMenu : UiPanelControl
         {
             switch (res)
             {
+                // A fed pet (its result window closed) is NOT_RESULT: handed on as OK is.
+                case GameConstants.WindowResult.NOT_RESULT:
                 case GameConstants.WindowResult.OK:
 
                     // On OK or BACK_TO_TOP the result goes to the caller, and this window is not

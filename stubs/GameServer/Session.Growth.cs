@@ -4,7 +4,7 @@
 // materials for its product). A new character has five points to spend on a base status of five each, no job
 // experience and no skill learned. A character made
 // with a name starting "Vet" (Vet, Vet2) is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
-// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket, two pet coins, two skill scrolls and two pieces of furniture. A pet gacha draws the pets of the item table;
+// points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket, two pet coins, two pet biscuits, two skill scrolls and two pieces of furniture. A pet gacha draws the pets of the item table;
 // a reincarnation grants a bonus skill, which a skill scroll changes for another of its group. A first job is opened
 // for its second jobs (char.slotopen) from the second job's level on, for the job points it costs; a second or third
 // job once the jobs its setting names are open and mastered (every skill of the job learned): an opened job, and a second or third job changed to, is kept in the
@@ -71,8 +71,12 @@ namespace GameServer
 		/// <summary>The shipped skill boosts: the job experience each takes, its seconds of effect and of cool time.</summary>
 		private static readonly SkillBoostTableData skillBoosts = Table<SkillBoostTableData>("glo_SkillBoostTableData");
 
-		/// <summary>The prepared veteran's pet coins (the pet gacha's cost item).</summary>
-		private const int petCoin = 2051;
+		/// <summary>The prepared veteran's pet coins (the pet gacha's cost item) and pet biscuits (a pet's food).</summary>
+		private const int petCoin = 2051, petBiscuit = 2024;
+
+		/// <summary>The shipped pet foods (the experience each gives a pet) and pet levels (the experience each needs).</summary>
+		private static readonly PetFoodItemData petFoods = Table<PetFoodItemData>("glo_PetFoodItemData");
+		private static readonly PetLevelsData petLevels = Table<PetLevelsData>("glo_PetLevelsData");
 
 		/// <summary>The prepared veteran's skill scrolls (an item that changes a reincarnation bonus skill).</summary>
 		private const int skillScroll = 2054;
@@ -132,6 +136,7 @@ namespace GameServer
 					accounts.Give(Bag(made), makeupStone, 2);
 					accounts.Give(Bag(made), genderTicket, 1);
 					accounts.Give(Bag(made), petCoin, 2);
+					accounts.Give(Bag(made), petBiscuit, 2);
 					accounts.Give(Bag(made), skillScroll, 2);
 					accounts.Give(made.Store(garage), oakTable, 1);
 					accounts.Give(made.Store(garage), pineChair, 1);
@@ -410,6 +415,26 @@ namespace GameServer
 					pet.taking_mode = state.value.HasValue ? (i == at ? state.value.Value : 0) : pet.taking_mode;
 					pet.taking_character_no = pet.taking_mode != 0 ? me.No : 0;
 					growth.pets[i] = pet;
+				}
+				break;
+			case PetFeedResponse fed:
+				// The foods (each its amount) are taken from the bag and give the pet their experience; its level follows, up to its max_lv.
+				PetFeedRequest feed = (PetFeedRequest)request;
+				int eater = growth.pets.FindIndex(p => p.pet_uid == feed.petId);
+				PetData eating = eater >= 0 ? growth.pets[eater] : default(PetData);
+				fed.result = eater >= 0 && feed.items != null && feed.items.All(f => petFoods.Find(f.item_no, eating.pet_no) != null && Held(Bag(me), f.item_no) >= f.item_amount) ? ServerApiResult.Success : ServerApiResult.Error;
+				foreach (MinimumItemInfo food in fed.result == ServerApiResult.Success ? feed.items : new MinimumItemInfo[0])
+				{
+					TakeItems(Bag(me), food.item_no, food.item_amount);
+					eating.st_exp += petFoods.Find(food.item_no, eating.pet_no).exp * food.item_amount;
+				}
+				for (PetsElement kind = pets.find(eating.pet_no); kind != null && eating.st_lv < kind.max_lv && petLevels.find(kind.exp_table_no, eating.st_lv + 1)?.total_exp <= eating.st_exp;)
+				{
+					eating.st_lv++;
+				}
+				if (eater >= 0)
+				{
+					growth.pets[eater] = eating;
 				}
 				break;
 			case ChrGenderChangeResponse regendered:

@@ -4,9 +4,10 @@ using System.Collections.Generic;
 /// <summary>Data the callers read (its fields as they use them).</summary>
 public struct PetData
 {
+	/// <summary>Where a pet is (taking_mode): 1 along with its character (the value a taking along sends), 0 home.</summary>
 	public enum EnLocation
 	{
-		ONHAND,
+		ONHAND = 1,
 	}
 
 	public class SyncStatusSnapshot
