@@ -23,7 +23,8 @@ public class StringTableTests
 	}
 
 	// Every string a caller reads has a text: each id named by a caller (TableData), each key constant or text
-	// property, and each number a caller casts to an id (read from the two parts' sources, as the generator reads them).
+	// property, each number a caller casts to an id and each name read through StringMaster (read from the two parts'
+	// sources, as the generator reads them).
 	[Fact]
 	public void EveryStringACallerReadsHasAText()
 	{
@@ -59,7 +60,15 @@ public class StringTableTests
 		{
 			foreach (string file in Directory.GetFiles(Path.Combine(root, part), "*.cs", SearchOption.AllDirectories))
 			{
-				foreach (Match cast in Regex.Matches(File.ReadAllText(file), @"\((?:StringTable\.)?TableData\)\s*\(?\s*(0[xX][0-9a-fA-F]+|\d+)"))
+				string source = File.ReadAllText(file);
+				foreach (Match name in Regex.Matches(source, @"StringMaster\.GetString\(""([^""]+)""\)"))
+				{
+					if (StringTable.StringTableGetValue(name.Groups[1].Value) == "")
+					{
+						missing.Add(name.Groups[1].Value);
+					}
+				}
+				foreach (Match cast in Regex.Matches(source, @"\((?:StringTable\.)?TableData\)\s*\(?\s*(0[xX][0-9a-fA-F]+|\d+)"))
 				{
 					string n = cast.Groups[1].Value;
 					int id = n.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? Convert.ToInt32(n.Substring(2), 16) : int.Parse(n);

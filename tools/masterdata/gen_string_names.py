@@ -50,11 +50,15 @@ def key_of(arg):
     if m:
         return m.group(2) if m.group(1) == 'STRING_TABLE_IGNORE' else m.group(1) + '.' + (m.group(2) or m.group(3))
     m = re.fullmatch(r'(%s)\.(\w+)(?:,(\d+)[uU]?)?' % '|'.join(e for e in ENUMS if e not in CAST_TO_TABLEDATA), arg)
-    return m and '.'.join(g for g in m.groups() if g)
+    if m:
+        return '.'.join(g for g in m.groups() if g)
+    m = re.fullmatch(r'"([^"\\]+)"', arg)
+    return m and m.group(1)
 
 
 def check(texts, plain):
-    """Prints the keys callers read with no text, and the format texts short of their callers' placeholders."""
+    """Prints the keys callers read with no text, and the format texts short of the placeholders every caller fills or
+    holding one past the fewest arguments a caller gives (string.Format throws there)."""
     rows = {}
     with open(LANGUAGE, encoding='utf-8') as f:
         for line in f:
@@ -63,19 +67,21 @@ def check(texts, plain):
                 rows[key] = text
     wanted, formats = set(plain), {}
     for text in texts:
-        for m in re.finditer(r'(\bFormat\s*\(\s*)?StringTable\.(?:GetStringTable|Get|GetText|GetString|GetStringData|LookupTable|GetData)\s*\(', text):
+        for m in re.finditer(r'(\bFormat\s*\(\s*)?(?:StringTable\.(?:GetStringTable|Get|GetText|GetString|GetStringData|LookupTable|GetData)|StringMaster\.GetString)\s*\(', text):
             end = close(text, m.end())
             key = key_of(text[m.end():end - 1])
             if key:
                 wanted.add(key)
                 if m.group(1) and text[end:].lstrip()[:1] == ',':
                     args = text[m.start(1) + len(m.group(1)):close(text, m.start(1) + len(m.group(1)))]
-                    formats[key] = max(formats.get(key, 0), commas(args))
+                    formats[key] = min(formats.get(key, commas(args)), commas(args))
     for key in sorted(k for k in wanted if not rows.get(k)):
         print('no text: ' + key)
     for key, count in sorted(formats.items()):
         if rows.get(key) and any(not re.search(r'\{%d[}:,]' % i, rows[key]) for i in range(count)):
             print('format text without {0}..{%d}: %s' % (count - 1, key))
+        if rows.get(key) and any(int(n) >= count for n in re.findall(r'\{(\d+)[}:,]', rows[key])):
+            print('format text with a placeholder past {%d}: %s' % (count - 1, key))
 
 
 def close(text, at):
