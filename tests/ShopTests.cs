@@ -113,6 +113,7 @@ public class ShopTests : ServerFixture
 		UGUI.PagedMessageWindow.DestroyWindow();
 		Click(Await<ShopBuySellSelectWindow>(), "BuySlctButton");
 		ShopCategorySelectWindow select = Await<ShopCategorySelectWindow>();
+		foreach (var w in UnityEngine.Object.FindObjectsOfType<ShopWindowManager>()) Console.WriteLine("DBG " + typeof(ShopWindowManager).GetField("m_State", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(w) + " " + w.IsUseItemShop + " " + w.NpcType);
 		EngineLoop.RunFrames(2, 0.02f);
 		ShopCategoryBar staffs = Array.Find(select.GetComponentsInChildren<ShopCategoryBar>(), b => b.Category.subKind == (ItemElementBase.NewItemSubKind)2);
 
@@ -130,6 +131,35 @@ public class ShopTests : ServerFixture
 		EngineLoop.RunFrames(2, 0.02f);
 		// Armorer Vic's shop 2 holds one staff, the oak staff.
 		Assert.Equal(new[] { 1004 }, Array.ConvertAll(Await<ShopMainBuyWindow>().GetComponentsInChildren<ShopItemBar>(), b => b.m_ItemNo));
+	}
+
+	[Fact]
+	public void AShopOpenedAfterAnotherListsItsOwnGoods()
+	{
+		// Outfitter Pia's shop (shop 3) opened and closed, then Armorer Vic's (shop 2): his categories hold his goods alone.
+		foreach (int npc in new[] { 2402, 143 })
+		{
+			NPCElement seller = GlobalResources.GLOBAL_RESOURCES.npcData.find(npc);
+			CommonUtilBase.StartCoroutine(GlobalProcessCaller.NPCMessageTask(seller.message, seller, null));
+			Await<UGUI.PagedMessageWindow>();
+			UGUI.PagedMessageWindow.DestroyWindow();
+			Await<ShopBuySellSelectWindow>();
+			if (npc == 2402)
+			{
+				UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<ShopWindowManager>().gameObject);
+				EngineLoop.RunFrames(2, 0.02f);
+			}
+		}
+		Click(Await<ShopBuySellSelectWindow>(), "BuySlctButton");
+		ShopCategorySelectWindow select = Await<ShopCategorySelectWindow>();
+		EngineLoop.RunFrames(2, 0.02f);
+		List<int> listed = new List<int>();
+		foreach (ShopCategoryBar bar in select.GetComponentsInChildren<ShopCategoryBar>())
+		{
+			listed.AddRange(UnityEngine.Object.FindObjectOfType<ShopWindowManager>().m_CategoryItemDic[bar.Category]);
+		}
+		listed.Sort();
+		Assert.Equal(new[] { 1001, 1003, 1004, 1005, 1006 }, listed);
 	}
 
 	[Fact]

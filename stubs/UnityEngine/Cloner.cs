@@ -1,5 +1,6 @@
 // Stands in for the Unity engine's Instantiate: a GameObject hierarchy is cloned with its components, their
-// serialized fields copied (public or [SerializeField], not [NonSerialized]); references to objects inside
+// serialized fields copied (public or [SerializeField], not [NonSerialized]; one of a type the engine does not
+// serialize, a dictionary, keeps the clone's own value); references to objects inside
 // the cloned hierarchy are pointed at the clones. The clones are woken (Awake, OnEnable) once all are made.
 using System;
 using System.Collections;
@@ -148,11 +149,19 @@ namespace UnityEngine
 			}
 		}
 
+		// A value of a type the engine does not serialize (a dictionary, a class not [Serializable]): the copy keeps its
+		// own, as the engine's clone does (the engine's own types, their state, are copied).
+		static readonly object Unserialized = new object();
+
 		static void CopyFields(object from, object to, Dictionary<object, object> map, int depth)
 		{
 			foreach (FieldInfo f in SerializedFields(from.GetType()))
 			{
-				f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
+				object value = CopyValue(f.GetValue(from), map, depth);
+				if (value != Unserialized)
+				{
+					f.SetValue(to, value);
+				}
 			}
 		}
 
@@ -171,7 +180,8 @@ namespace UnityEngine
 					{
 						for (int i = 0; i < arr.Length && arr.Rank == 1; i++)
 						{
-							arr.SetValue(CopyValue(arr.GetValue(i), map, depth + 1), i);
+							object element = CopyValue(arr.GetValue(i), map, depth + 1);
+							arr.SetValue(element == Unserialized ? arr.GetValue(i) : element, i);
 						}
 					}
 					return arr;
@@ -192,7 +202,8 @@ namespace UnityEngine
 				IList list = (IList)Activator.CreateInstance(type);
 				foreach (object item in (IList)value)
 				{
-					list.Add(CopyValue(item, map, depth + 1));
+					object element = CopyValue(item, map, depth + 1);
+					list.Add(element == Unserialized ? item : element);
 				}
 				return list;
 			}
@@ -207,7 +218,7 @@ namespace UnityEngine
 				CopyFields(value, copy, map, depth + 1);
 				return copy;
 			}
-			return value;
+			return type.Assembly == typeof(Object).Assembly ? value : Unserialized;
 		}
 	}
 }
