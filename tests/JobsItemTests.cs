@@ -214,6 +214,12 @@ public class JobsItemTests : ServerFixture
 		EquipTypeEnhanceManager.Create();
 		EquipTypeEnhanceItemSelectMenu menu = null;
 		RunUntil(() => (menu = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectMenu>()) != null && menu.gameObject.activeSelf);
+		// The pad's submit reaches the first part focused, the description's collider, which is no bar: no type menu opens.
+		UnityEngine.Input.SetKey("joystick button 0", true);
+		UnityEngine.EngineLoop.RunFrames(2, 0.02f);
+		UnityEngine.Input.SetKey("joystick button 0", false);
+		UnityEngine.EngineLoop.RunFrames(2, 0.02f);
+		Assert.True(menu.gameObject.activeSelf);
 		UILabel close = (UILabel)typeof(EquipTypeEnhanceItemSelectMenu).GetField("m_closeButtonLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
 		close.transform.parent.gameObject.SendMessage("OnClick");
 		RunUntil(() => EquipTypeEnhanceManager.inst == null);
