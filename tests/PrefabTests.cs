@@ -4,7 +4,7 @@ using Object = UnityEngine.Object;
 
 // Windows made from prefabs the engine stand-in knows only by their descriptions (Assets/Resources/*.prefab.txt):
 // the title's sub window gets its script from its description and closes by its named button; the kit's yes/no
-// dialog reports the button clicked.
+// dialog reports the button clicked; a trial bar of the technical battle takes its own touch.
 public class PrefabTests : ServerFixture
 {
 	readonly GameObject root = new GameObject("UI Root (2D)", typeof(UIRoot));
@@ -44,5 +44,47 @@ public class PrefabTests : ServerFixture
 		Click("YesNoDialog/ButtonNo");
 		Assert.False(answer);
 		Assert.Null(GameObject.Find("YesNoDialog"));
+	}
+}
+
+// The technical battle's trial list (Trainer Zed's TechBattleManager, its make-room list): a touch on a trial's bar,
+// as NGUI's camera meets it, opens that trial's settings.
+[Collection(StartField.Name)]
+public class TechBattleTrialListTests
+{
+	public TechBattleTrialListTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	[Fact]
+	public void TheSecondTrialsBarOpensTheSecondTrialsSettings()
+	{
+		TechBattleManager.Create(GlobalResources.GLOBAL_RESOURCES.npcData.find(123));
+		StartField.RunUntil(() => GameObject.Find("PREFAB_PATH_UI_MENU_TECH_BATTLE_ROOM_SELECT/createBtn") != null);
+		Touch(GameObject.Find("PREFAB_PATH_UI_MENU_TECH_BATTLE_ROOM_SELECT/createBtn"));
+		TechBattleRoomCreateBar[] bars = null;
+		StartField.RunUntil(() => (bars = Object.FindObjectsOfType<TechBattleRoomCreateBar>()).Length == 2);
+		TechBattleRoomCreateMenu list = Object.FindObjectOfType<TechBattleRoomCreateMenu>();
+		Touch(System.Array.Find(bars, b => b.Idx == 1).gameObject);
+		TechBattleRoomCreateSettingMenu settings = null;
+		StartField.RunUntil(() => (settings = Object.FindObjectOfType<TechBattleRoomCreateSettingMenu>()) != null);
+		TechnicalBattleElement trial = (TechnicalBattleElement)typeof(TechBattleRoomCreateSettingMenu).GetField("selectTechBattleInfo",
+			System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(settings);
+		Object.DestroyImmediate(settings.gameObject);
+		Object.DestroyImmediate(list.gameObject);
+		TechBattleManager.Inst.Close();
+		EngineLoop.RunFrames(2, 0.02f);
+		Assert.Equal("Goblin Trial", trial.name);
+	}
+
+	// As NGUI's camera takes a touch on the object under the pointer.
+	static void Touch(GameObject target)
+	{
+		Input.pointerObject = target;
+		Input.SetKey("mouse 0", true);
+		EngineLoop.RunFrames(2, 0.02f);
+		Input.SetKey("mouse 0", false);
+		EngineLoop.RunFrames(2, 0.02f);
 	}
 }
