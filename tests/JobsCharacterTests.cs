@@ -1,11 +1,12 @@
 using System;
+using System.Collections;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 
-// Character jobs: create a character (2), stat points (30), skills (31); restore a deleted one (return after death (6): MoveTests).
+// Character jobs: create and rename a character (2), stat points (30), skills (31); restore a deleted one (return after death (6): MoveTests).
 public class JobsCharacterTests : ServerFixture
 {
 	[Fact]
@@ -18,6 +19,28 @@ public class JobsCharacterTests : ServerFixture
 		Assert.NotNull(made);
 		// 16: made, as CharacterCreateMainWindow reads the reply.
 		Assert.Equal(16, made.inResult);
+	}
+
+	// A name change by item (CharacterNameChange) to the name of another character is refused, and the job's error
+	// dialog tells the player the name is taken (its answer for ErrorChangeFirstNameAlready).
+	[Fact]
+	public void ARenameToATakenNameIsRefusedAsTaken()
+	{
+		Veteran();
+		ChrAddResponsePacket other = null;
+		CommonApi.MakePlayerStart(r => other = r, "Bee", 0, 2, 3, 4, 5, 6, 7);
+		RunUntil(() => other != null);
+		ChangeNameByItemResponse renamed = null;
+		net.ExchangePacket<ChangeNameByItemResponse>(r => renamed = r, new ChangeNameByItemRequest(0, "Bee"));
+		RunUntil(() => renamed != null);
+		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
+		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
+		new GameObject("UI Root (2D)").AddComponent<UIRoot>();
+		CharacterNameChange change = new GameObject().AddComponent<CharacterNameChange>();
+		change.StartCoroutine((IEnumerator)typeof(CharacterNameChange).GetMethod("ShowErrorDialog", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(change, new object[] { "Rename", renamed.result, 0 }));
+		OKWindow window = null;
+		RunUntil(() => (window = Object.FindObjectOfType<OKWindow>()) != null);
+		Assert.Equal(StringTable.GetStringTable(StringTable.TableData.common170), window.transform.Find("Sprite/Msg").GetComponent<UILabel>().text);
 	}
 
 	[Fact]

@@ -5,8 +5,8 @@
 // counts as returning after long away, and its first comeback check offers the comeback gift (into the bag), once; a
 // bonus check with nothing to offer (the extra login bonus, never) is refused; an
 // account's deleted characters are listed and one is restored into a free slot for a restoration item, which a
-// deletion hands the account's other characters; a name changes for a name-change item, and the names a character
-// had are listed.
+// deletion hands the account's other characters; a name changes for a name-change item (a name taken is refused as
+// taken), and the names a character had are listed.
 using System;
 using System.Collections.Generic;
 using Bag = InventoryListResponsePacket.Bag;
@@ -97,7 +97,8 @@ namespace GameServer
 			case ChangeNameByItemRequest byItem:
 				string name = byItem.changeName ?? "";
 				ServerApiResult result = name == Me.Name ? ServerApiResult.ErrorChangeFirstNameSameName
-					: name.Length == 0 || accounts.Find(name) != null || !HasItem(byItem.itemUniqueNo, e => e.isNameChangeItem) ? ServerApiResult.Error
+					: accounts.Find(name) != null ? ServerApiResult.ErrorChangeFirstNameAlready
+					: name.Length == 0 || !HasItem(byItem.itemUniqueNo, e => e.isNameChangeItem) ? ServerApiResult.Error
 					: ServerApiResult.Success;
 				if (result == ServerApiResult.Success)
 				{
