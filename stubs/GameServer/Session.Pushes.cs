@@ -21,10 +21,10 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The commands that move the player to the field named by their first argument (105668084 and 416539056: the
-		/// hidden names of a move to a field's entrance and to a field, as the client's room exits send them).
+		/// The commands that move the player to the field named by their first argument (105668084 and 416539056, 10688381
+		/// and 2258767226: the hidden names of a move to a field's entrance and to a field, as the client's room exits send them).
 		/// </summary>
-		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon", "105668084", "416539056", "ReturnField" };
+		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon", "105668084", "416539056", "10688381", "2258767226", "ReturnField" };
 
 		private void Pushes(object request)
 		{
