@@ -27,7 +27,7 @@ public class JobsPvpTests : ServerFixture
 
 	// A fight in a free room scores for its own player: the other player makes a duel and this one joins it, and a skill
 	// of this one's that reaches the other gives the point to the member the player's own character info numbers (as
-	// the result window finds itself, PvBtlRoyalResultDetail) and none to the other.
+	// the result window finds itself, PvBtlRoyalResultDetail) and none to the other; the PvP ranking ranks them by it.
 	[Fact]
 	public void AFreeRoomsHitScoresForItsOwnPlayer()
 	{
@@ -51,16 +51,16 @@ public class JobsPvpTests : ServerFixture
 		RunUntil(() => players != null);
 		other.Close();
 		Assert.Equal((1, 0), (Array.Find(players, p => p.character_no == me.inPlayerNo).score, Array.Find(players, p => p.character_no == bee.CharacterNo).score));
+		// The ranking (PvRanking's overall list, and the player's own score under it) ranks the two by those points.
+		PvpTotalRanking[] ranking = null;
+		int score = -1;
+		CommonApi.PvpGetTotalRankingStart(r => ranking = r, PvpTotalRankingCorse.TOTAL, 0, GameConstants.FEATURE_ID_NOVICE);
+		CommonApi.GetPvpScoreStart(s => score = s);
+		RunUntil(() => ranking != null && score >= 0);
+		Assert.Equal(new[] { ("Vet", 1, 1), ("Bee", 0, 2) }, ranking.Select(r => (r.name, r.pvp_point, r.rankingRank)));
+		Assert.Equal(1, score);
 	}
 
-	[Fact]
-	public void TotalRankingArrivesAsAList()
-	{
-		PvpTotalRanking[] ranking = null;
-		CommonApi.PvpGetTotalRankingStart(r => ranking = r, PvpTotalRankingCorse.PVP);
-		RunUntil(() => ranking != null);
-		Assert.Empty(ranking);
-	}
 
 	// A team made at the tournament's entry (OfficialPvMenu.OfficialPvEntryExec) is listed in another player's team
 	// search (OfficialPvTeamSearchWindow, its bars made of OPvPGetCallForJob's teams), under the name sent; that

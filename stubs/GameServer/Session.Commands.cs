@@ -119,8 +119,11 @@ namespace GameServer
 				me.info.inJobNo = (byte)Number(args, 0);
 				return new[] { success, "0", Arg(args, 0) };
 			case GameCommand.ClambakeCommon.GetRoomTeamName:
-				return new[] { "Team" + Arg(args, 0) };
+				// The rooms' sides have no names of their own (the result windows name them by their players).
+				return new[] { "" };
 			case GameCommand.ClambakeCommon.GetPvpScore:
+				// The points the character scored in rooms (its place in the PvP ranking).
+				return new[] { Array.Find(PvpRanking(), r => r.character_no == me.No).pvp_point.ToString(CultureInfo.InvariantCulture) };
 			case GameCommand.ClambakeCommon.GetGuildPvpScore:
 				return new[] { "0" };
 			case petBoxLimit:

@@ -3,7 +3,7 @@
 // the room's details) is over, checked at each request, and then all its members are sent to the room's map. Its
 // members stand in teams by its team type (the first to come leads its team); once its time is over its details
 // say it finished (a member asking hears it), and its members' details give the result: the points and kills its
-// members' hits on the other side scored (PvpHit). Another room (a dungeon's) starts when its maker forces the start.
+// members' hits on the other side scored (PvpHit); the PvP ranking ranks by them the characters that played such rooms. Another room (a dungeon's) starts when its maker forces the start.
 // The room list lists the rooms of the mode asked for (a free room's when a normal room is asked for) that still wait
 // for players. The total point ranking ranks the characters that took part in the running event (of the event table,
 // found through its rooms) by the points they hold, which its dungeons give (fought in the Slime Cave); a dungeon's
@@ -263,6 +263,23 @@ namespace GameServer
 			}).ToArray();
 		}
 
+		/// <summary>The PvP ranking's courses of characters (the others rank guilds or a tournament's teams); of them, those by job.</summary>
+		private static readonly PvpTotalRankingCorse[] characterCourses = { PvpTotalRankingCorse.PVP, PvpTotalRankingCorse.TRAINING, PvpTotalRankingCorse.TOTAL, PvpTotalRankingCorse.FEATURE, PvpTotalRankingCorse.MIDDLE, PvpTotalRankingCorse.HIGH };
+		private static readonly PvpTotalRankingCorse[] jobCourses = { PvpTotalRankingCorse.TRAINING, PvpTotalRankingCorse.FEATURE, PvpTotalRankingCorse.HIGH };
+
+		/// <summary>The characters that played a free room (a league's too) by the points they scored in rooms, highest first;
+		/// tied points share a rank.</summary>
+		private PvpTotalRanking[] PvpRanking()
+		{
+			List<KeyValuePair<Accounts.Character, int>> all = accounts.rooms.Where(IsFreeRoom).SelectMany(r => r.playerInfoS).GroupBy(p => p.character_no)
+				.Select(g => new KeyValuePair<Accounts.Character, int>(accounts.Find(g.Key), g.Sum(p => p.score))).Where(e => e.Key != null).ToList();
+			return all.OrderByDescending(e => e.Value).Select((e, i) => new PvpTotalRanking
+			{
+				character_no = e.Key.No, name = e.Key.Name, level = e.Key.info.inLv, job_no = e.Key.info.inJobNo, guild_no = e.Key.guild != null ? e.Key.guild.info.guild_no : 0,
+				pvp_point = e.Value, rankingRank = 1 + all.Count(o => o.Value > e.Value), sort_index = i + 1
+			}).ToArray();
+		}
+
 		/// <summary>The room list: the rooms of the asked mode that still wait for players, with the one the player is in; the dungeon points.</summary>
 		private void AnswerPvp(object request, object reply)
 		{
@@ -358,6 +375,11 @@ namespace GameServer
 			if (reply is TotalPointRankingEventRankingResponse ranking)
 			{
 				ranking.dataS = PointRanking();
+			}
+			// The PvP ranking of characters (by job where the course is a job's).
+			if (request is PvpTotalRankingRequestPacket course && reply is PvpTotalRankingResponsePacket pvpRanking && Array.IndexOf(characterCourses, course.corse) >= 0)
+			{
+				pvpRanking.data = Array.FindAll(PvpRanking(), r => Array.IndexOf(jobCourses, course.corse) < 0 || r.job_no == course.featureNo);
 			}
 			if (reply is TotalPointRankingEventMyRankingDataResponse mine)
 			{
