@@ -179,7 +179,8 @@ public class JobsPvpTests : ServerFixture
 }
 
 // Quartermaster Vy (PvPPresetManager) in a WvW session (gbl_WvWTime): the preset chosen and confirmed is copied, and on
-// the server's success the client logs into the WvW server: the character list is read again and play comes back.
+// the server's success the client logs into the WvW server: the character list is read again, the character of the
+// preset's job (the Warrior's, whose skills are the start's), and play comes back.
 [Collection(StartField.Name)]
 public class JobsPvpPresetTests
 {
@@ -196,7 +197,7 @@ public class JobsPvpPresetTests
 		StartField.RunUntil(() => Click("OkErrorWindow/Button_OK"));
 		PresetMode mode = null;
 		StartField.RunUntil(() => (mode = UnityEngine.Object.FindObjectOfType<PresetMode>()) != null && mode.selectedPreset != null);
-		PresetPvPElement chosen = GlobalResources.GLOBAL_RESOURCES.presetPvPData.presetList[1];
+		PresetPvPElement chosen = GlobalResources.GLOBAL_RESOURCES.presetPvPData.presetList[0];
 		GameObject bar = UnityEngine.Object.FindObjectsOfType<PresetSelectBar>().First(b => b.GetComponentsInChildren<UILabel>().Any(l => l.text == chosen.preset_name)).gameObject;
 		StartField.RunUntil(() => { bar.SendMessage("OnClick"); return mode.selectedPreset == chosen; });
 		StartField.RunUntil(() => { Click("2790573353(Clone)/_buttonPanel/_okayButton"); return !mode; });
@@ -206,7 +207,7 @@ public class JobsPvpPresetTests
 		confirm.OnChildClick(confirm.transform.Find("YesButton").gameObject);
 		StartField.RunUntil(() => done && CharacterSelectWindow.m_ChrListResPacket != null && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
 		Assert.True(done);
-		Assert.True(CharacterSelectWindow.m_ChrListResPacket.inChrNum > 0);
+		Assert.Contains(CharacterSelectWindow.m_ChrListResPacket.inCharaInfo, c => c.inJobNo == chosen.job_id);
 		Assert.False(SceneManager.invalidGamePlay);
 	}
 

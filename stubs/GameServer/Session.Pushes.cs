@@ -26,6 +26,8 @@ namespace GameServer
 		/// </summary>
 		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon", "105668084", "416539056", "10688381", "2258767226", "ReturnField" };
 
+		private static readonly PresetPvPData presets = Table<PresetPvPData>("glo_CombatPowerPresets");
+
 		private void Pushes(object request)
 		{
 			Accounts.Character me = Me;
@@ -78,7 +80,12 @@ namespace GameServer
 			case PresetPvPWorldOverCopyRequestPacket _:
 			case WorldOverCopyRequest _:
 			case WorldOverCopy2Request _:
-				// The copy in the WvW world enters its field (the WvW login) at the field's entrance.
+				// The copy in the WvW world (the character itself here) takes the job of the PvP preset chosen (glo_CombatPowerPresets),
+				// and enters its field (the WvW login) at the field's entrance.
+				if (request is PresetPvPWorldOverCopyRequestPacket copy && presets.find(copy.id) is PresetPvPElement preset)
+				{
+					me.info.inJobNo = (byte)preset.job_id;
+				}
 				me.arrival = Entrance(me.info.inFieldNo ?? Accounts.startFieldNo, 0);
 				break;
 			case InventoryUseRequestPacket revive when revive.arg1 && me.hits >= fatalHits:
