@@ -27,7 +27,7 @@ public class JobsPvpTests : ServerFixture
 
 	// A fight in a free room scores for its own player: the other player makes a duel and this one joins it, and a skill
 	// of this one's that reaches the other gives the point to the member the player's own character info numbers (as
-	// the result window finds itself, PvBtlRoyalResultDetail) and none to the other.
+	// the result window finds itself, PvBtlRoyalResultDetail) and none to the other; the PvP ranking ranks them by it.
 	[Fact]
 	public void AFreeRoomsHitScoresForItsOwnPlayer()
 	{
@@ -51,16 +51,16 @@ public class JobsPvpTests : ServerFixture
 		RunUntil(() => players != null);
 		other.Close();
 		Assert.Equal((1, 0), (Array.Find(players, p => p.character_no == me.inPlayerNo).score, Array.Find(players, p => p.character_no == bee.CharacterNo).score));
+		// The ranking (PvRanking's overall list, and the player's own score under it) ranks the two by those points.
+		PvpTotalRanking[] ranking = null;
+		int score = -1;
+		CommonApi.PvpGetTotalRankingStart(r => ranking = r, PvpTotalRankingCorse.TOTAL, 0, GameConstants.FEATURE_ID_NOVICE);
+		CommonApi.GetPvpScoreStart(s => score = s);
+		RunUntil(() => ranking != null && score >= 0);
+		Assert.Equal(new[] { ("Vet", 1, 1), ("Bee", 0, 2) }, ranking.Select(r => (r.name, r.pvp_point, r.rankingRank)));
+		Assert.Equal(1, score);
 	}
 
-	[Fact]
-	public void TotalRankingArrivesAsAList()
-	{
-		PvpTotalRanking[] ranking = null;
-		CommonApi.PvpGetTotalRankingStart(r => ranking = r, PvpTotalRankingCorse.PVP);
-		RunUntil(() => ranking != null);
-		Assert.Empty(ranking);
-	}
 
 	// A team made at the tournament's entry (OfficialPvMenu.OfficialPvEntryExec) is listed in another player's team
 	// search (OfficialPvTeamSearchWindow, its bars made of OPvPGetCallForJob's teams), under the name sent; that
@@ -179,7 +179,8 @@ public class JobsPvpTests : ServerFixture
 }
 
 // Quartermaster Vy (PvPPresetManager) in a WvW session (gbl_WvWTime): the preset chosen and confirmed is copied, and on
-// the server's success the client logs into the WvW server: the character list is read again and play comes back.
+// the server's success the client logs into the WvW server: the character list is read again, the character of the
+// preset's job (the Warrior's, whose skills are the start's), and play comes back.
 [Collection(StartField.Name)]
 public class JobsPvpPresetTests
 {
@@ -196,7 +197,7 @@ public class JobsPvpPresetTests
 		StartField.RunUntil(() => Click("OkErrorWindow/Button_OK"));
 		PresetMode mode = null;
 		StartField.RunUntil(() => (mode = UnityEngine.Object.FindObjectOfType<PresetMode>()) != null && mode.selectedPreset != null);
-		PresetPvPElement chosen = GlobalResources.GLOBAL_RESOURCES.presetPvPData.presetList[1];
+		PresetPvPElement chosen = GlobalResources.GLOBAL_RESOURCES.presetPvPData.presetList[0];
 		GameObject bar = UnityEngine.Object.FindObjectsOfType<PresetSelectBar>().First(b => b.GetComponentsInChildren<UILabel>().Any(l => l.text == chosen.preset_name)).gameObject;
 		StartField.RunUntil(() => { bar.SendMessage("OnClick"); return mode.selectedPreset == chosen; });
 		StartField.RunUntil(() => { Click("2790573353(Clone)/_buttonPanel/_okayButton"); return !mode; });
@@ -206,7 +207,7 @@ public class JobsPvpPresetTests
 		confirm.OnChildClick(confirm.transform.Find("YesButton").gameObject);
 		StartField.RunUntil(() => done && CharacterSelectWindow.m_ChrListResPacket != null && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
 		Assert.True(done);
-		Assert.True(CharacterSelectWindow.m_ChrListResPacket.inChrNum > 0);
+		Assert.Contains(CharacterSelectWindow.m_ChrListResPacket.inCharaInfo, c => c.inJobNo == chosen.job_id);
 		Assert.False(SceneManager.invalidGamePlay);
 	}
 
