@@ -207,3 +207,48 @@ public class JobsTotalPointRankingTests(StartField field)
 		UnityEngine.Input.SetKey("mouse 0", false);
 	}
 }
+
+// Event201509 in the plains (GAME_SERVER_EVENTS): the slime the player fells there (a Slash beside it) is counted in the
+// event's result, whose window (ResultWindowDirector, as the event's timer makes it) shows the player's rank and kills.
+public class JobsFieldEventTests : ServerFixture
+{
+	[Fact]
+	public void ASlimeFelledInTheEventsFieldIsCountedInItsResult()
+	{
+		System.Environment.SetEnvironmentVariable("GAME_SERVER_EVENTS", "Event201509=200");
+		try
+		{
+			LoadSystemData();
+			if (GameSystemBase.uiRoot == null)
+			{
+				GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
+			}
+			// The town's portal touched on another connection (its push of the field change is the client's to follow): the
+			// player enters the plains here.
+			LoggedIn();
+			TcpSocketWrapper other = new TcpSocketWrapper();
+			Assert.True(other.setupSocket("127.0.0.1", server.Port));
+			ChrAddResponsePacket hero = Exchange<ChrAddResponsePacket>(other, new ChrAddRequestPacket("Hero", 0, 2, 3, 4, 5, 6, 0));
+			Exchange<MobfieldInResponse>(other, new MobfieldInRequest(true, true, 1, hero.CharacterNo, 0));
+			other.Write(new PortalTouchRequestPacket(0f, 0f, -10f), true);
+			Exchange<ChrInfoResponsePacket>(other, new ChrInfoRequestPacket());
+			other.Close();
+			MobfieldInResponse plains = null;
+			net.ExchangePacket<MobfieldInResponse>(r => plains = r, new MobfieldInRequest(true, true, 1, hero.CharacterNo, 0));
+			RunUntil(() => plains != null);
+			Assert.True(plains.ExistEvent201509);
+			net.SendInvokeSkill(1, 3f, 0f, -11f, 3f, 0f, -11f, false, UnityEngine.Vector3.forward);
+			Event201509GetResultResponse result = null;
+			CommonApi.Event201509GetResultStart(r => result = r);
+			RunUntil(() => result != null);
+			Event201509.ResultWindow window = new Event201509.ResultWindowDirector().CreateWindow(new Event201509.ResultWindowBuilderInEvent201509GetResultResponse(result));
+			string[] shown = System.Array.ConvertAll(window.GetComponentsInChildren<UILabel>(), l => l.text);
+			Assert.Contains("1", shown);
+			Assert.Contains(string.Format(StringTable.GetStringTable(StringTable.TableData.EVENT201509_KILL), 1), shown);
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("GAME_SERVER_EVENTS", null);
+		}
+	}
+}

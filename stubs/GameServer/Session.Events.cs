@@ -2,7 +2,9 @@
 // glo_MainTowerTransportData row the client asks by its transport id) and sends the character to the floor's field,
 // a moment after the reply (the client's window reads the reply before the field change closes the connection).
 // Field events run in the fields the setting GAME_SERVER_EVENTS names ("Event201509=300 AsfGuildBattle=300
-// NicoTeam=300"; none by default): a character entering one is told of its event. A field named MyTower is a floor of
+// NicoTeam=300"; none by default): a character entering one is told of its event and takes part in it; what it fells
+// there is kept in the field's tally, from which the event's score and result are answered (Event201509: its kills and
+// rank; the guild battle: the cores, its felled monsters, of its guild, else its own, and their rank). A field named MyTower is a floor of
 // the character's tower: where it first stands there the floor's portal appears; its answer takes it up a floor (the
 // same field again) or out to the town. A raid item used where a raid may start (its field's userraid_start) calls a
 // raid on the wolf of the Raid Den: its portal appears a few steps off the character (each next raid's further on); who enters it is told of the
@@ -11,6 +13,7 @@
 // dungeon (Session.Pvp.cs) each monster felled gives the dungeon's subjugation points, and once all have fallen it ends.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
@@ -18,12 +21,43 @@ namespace GameServer
 {
 	internal partial class Session
 	{
-		private static readonly string events = Environment.GetEnvironmentVariable("GAME_SERVER_EVENTS") ?? "";
+		private static string events => Environment.GetEnvironmentVariable("GAME_SERVER_EVENTS") ?? "";
 
 		/// <summary>Whether the setting holds the event in the field.</summary>
 		private static bool EventIn(string name, int field)
 		{
 			return Array.IndexOf(events.Split(' ', StringSplitOptions.RemoveEmptyEntries), name + "=" + field) >= 0;
+		}
+
+		/// <summary>Each event field's tally: what each character that entered it felled there.</summary>
+		private static readonly Dictionary<int, Dictionary<Accounts.Character, int>> eventKills = new Dictionary<int, Dictionary<Accounts.Character, int>>();
+		/// <summary>The monsters felled in the field since the character entered it that its tally holds.</summary>
+		private int felledTallied;
+
+		/// <summary>The tally of the event in the field, else null.</summary>
+		private static Dictionary<Accounts.Character, int> Tally(int field)
+		{
+			Dictionary<Accounts.Character, int> tally = null;
+			if ((EventIn("Event201509", field) || EventIn("AsfGuildBattle", field)) && !eventKills.TryGetValue(field, out tally))
+			{
+				eventKills[field] = tally = new Dictionary<Accounts.Character, int>();
+			}
+			return tally;
+		}
+
+		/// <summary>The guild battle's sides in the field (a character's guild, else itself), the most cores first, with their ranks.</summary>
+		private static List<AsfGuildBattleGetResultResponsePacket.InfoSData> AsfSides(int field)
+		{
+			List<AsfGuildBattleGetResultResponsePacket.InfoSData> sides = (Tally(field) ?? new Dictionary<Accounts.Character, int>())
+				.GroupBy(t => t.Key.guild != null ? t.Key.guild.info.guild_no : -t.Key.No, t => t)
+				.Select(g => new AsfGuildBattleGetResultResponsePacket.InfoSData { leaderGuildNo = g.Key, leaderGuildName = g.First().Key.guild?.info.name ?? g.First().Key.Name, totalCoreKillCount = g.Sum(t => t.Value) })
+				.OrderByDescending(s => s.totalCoreKillCount).ToList();
+			foreach (AsfGuildBattleGetResultResponsePacket.InfoSData side in sides)
+			{
+				side.rank = 1 + sides.Count(s => s.totalCoreKillCount > side.totalCoreKillCount);
+				side.guildData = new[] { new EventPacketDefine.AsfGuildBattleGuildInfo { guildName = side.leaderGuildName, coreKillCount = side.totalCoreKillCount } };
+			}
+			return sides;
 		}
 
 		/// <summary>The raids called: each one's reception index and start.</summary>
@@ -104,6 +138,35 @@ namespace GameServer
 				mapIn.ExistAsfGuildBattle = EventIn("AsfGuildBattle", mapIn.inFieldNumber);
 				mapIn.ExistNicoTeam = EventIn("NicoTeam", mapIn.inFieldNumber);
 			}
+			int field = Me.info.inFieldNo ?? 0;
+			Dictionary<Accounts.Character, int> tally = Tally(field) ?? new Dictionary<Accounts.Character, int>();
+			int kills = tally.GetValueOrDefault(Me), rank = 1 + tally.Values.Count(k => k > kills);
+			if (reply is Event201509GetScoreResponse score)
+			{
+				score.info = new Event201509GetScoreResponse.InfoData { kill_cnt = kills, rank = rank, rest_player_num = OthersInField().Count + 1 };
+			}
+			if (reply is Event201509GetResultResponse result)
+			{
+				result.myInfo = new Event201509GetResultResponse.MyInfoData { rank = rank, name = Me.Name, level = Me.info.inLv, kill_cnt = kills };
+				result.InfoS = tally.OrderByDescending(t => t.Value).Take(10).Select(t => new Event201509GetResultResponse.InfoSData
+					{ rank = 1 + tally.Values.Count(k => k > t.Value), name = t.Key.Name, level = t.Key.info.inLv, kill_cnt = t.Value }).ToArray();
+			}
+			List<AsfGuildBattleGetResultResponsePacket.InfoSData> sides = reply is AsfGuildBattleGetScoreResponsePacket || reply is AsfGuildBattleGetResultResponsePacket ? AsfSides(field) : null;
+			AsfGuildBattleGetResultResponsePacket.InfoSData mine = sides?.Find(s => s.leaderGuildNo == (Me.guild != null ? Me.guild.info.guild_no : -Me.No)) ?? new AsfGuildBattleGetResultResponsePacket.InfoSData();
+			if (reply is AsfGuildBattleGetScoreResponsePacket asfScore)
+			{
+				asfScore.totalCoreKill = mine.totalCoreKillCount;
+				asfScore.rank = mine.rank;
+				asfScore.leaderGuildName = mine.leaderGuildName;
+			}
+			if (reply is AsfGuildBattleGetResultResponsePacket asfResult)
+			{
+				asfResult.infoS = sides.ToArray();
+				asfResult.myLeaderGuildNo = mine.leaderGuildNo;
+				asfResult.myRank = mine.rank;
+				asfResult.myTotalCoreKill = mine.totalCoreKillCount;
+				asfResult.myLeaderGuildName = mine.leaderGuildName;
+			}
 		}
 
 		/// <summary>Whether the tower floor the character entered still waits for its portal.</summary>
@@ -124,6 +187,19 @@ namespace GameServer
 				}
 				standing = arrival ?? moved.position;
 				arrival = null;
+			}
+			Dictionary<Accounts.Character, int> tally = Tally(me.info.inFieldNo ?? 0);
+			if (request is MobfieldInRequest)
+			{
+				felledTallied = 0;
+				tally?.TryAdd(me, 0);
+			}
+			if (request is SkillUseRequestPacket && tally != null)
+			{
+				// The monsters felled since the last use (Session.Field.cs fells them) go to the character's tally.
+				int felled = mobs.Count(m => m.hp <= 0);
+				tally[me] = tally.GetValueOrDefault(me) + felled - felledTallied;
+				felledTallied = felled;
 			}
 			switch (request)
 			{
