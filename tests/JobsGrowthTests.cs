@@ -274,4 +274,29 @@ public class JobsGrowthTests : ServerFixture
 		dialog.OnChildClick(new GameObject("YesButton"));
 		Assert.True(answer);
 	}
+
+	[Fact]
+	public void LearningASkillTakesItsJobPointsAndIsRefusedWithoutThem()
+	{
+		// Whirlwind (5006) costs 100 job points (its costPoint): the veteran keeps 4900 of 5000; a new character, with
+		// none, is refused it (the skill window's LearnTask then tells the learning failed).
+		Veteran();
+		ServerApiResult? learned = null, refused = null;
+		CommonApi.LerningSkillLernStart(r => learned = r, 5006);
+		RunUntil(() => learned != null);
+		ChrStatResponsePacket stat = null;
+		net.ExchangePacket<ChrStatResponsePacket>(r => stat = r, new ChrStatRequestPacket());
+		RunUntil(() => stat != null);
+		ChrAddResponsePacket made = null;
+		CommonApi.MakePlayerStart(r => made = r, "Hero", 0, 2, 3, 4, 5, 6, 7);
+		RunUntil(() => made != null);
+		MobfieldInResponse entered = null;
+		net.ExchangePacket<MobfieldInResponse>(r => entered = r, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		RunUntil(() => entered != null);
+		CommonApi.LerningSkillLernStart(r => refused = r, 5006);
+		RunUntil(() => refused != null);
+		Assert.Equal(ServerApiResult.Success, learned);
+		Assert.Equal(4900, stat.inJobNowExp);
+		Assert.NotEqual(ServerApiResult.Success, refused);
+	}
 }

@@ -2,7 +2,7 @@
 // spending, its job experience and learned skills, job changes and reincarnations, the item exchange (the shipped
 // lineup's cost items for its goods), recycle points (items handed in for their points) and crafting (a recipe's
 // materials for its product). A new character has five points to spend on a base status of five each, no job
-// experience and no skill learned. A character made
+// experience and no skill learned; learning a skill takes its job points. A character made
 // with a name starting "Vet" (Vet, Vet2) is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
 // points, the reincarnation's quest cleared and its cost item in the bag, barter medals, crafting materials, makeup stones, a gender ticket, two pet coins, two skill scrolls and two pieces of furniture. A pet gacha draws the pets of the item table;
 // a reincarnation grants a bonus skill, which a skill scroll changes for another of its group. A first job is opened
@@ -200,11 +200,13 @@ namespace GameServer
 				}
 				break;
 			case LerningSkillLernResponsePacket learning:
-				int skill = ((LerningSkillLernRequestPacket)request).skillitem_no;
-				learning.result = growth.skills.Contains(skill) ? ServerApiResult.Error : ServerApiResult.Success;
-				if (!growth.skills.Contains(skill))
+				// Learning takes the skill's job points (its costPoint, as the skill window reads it): refused when short.
+				int skill = ((LerningSkillLernRequestPacket)request).skillitem_no, skillCost = skillItems.find(skill)?.costPoint ?? 0;
+				learning.result = growth.skills.Contains(skill) || growth.jobExp < skillCost ? ServerApiResult.Error : ServerApiResult.Success;
+				if (learning.result == ServerApiResult.Success)
 				{
 					growth.skills.Add(skill);
+					growth.jobExp -= skillCost;
 				}
 				break;
 			case JobChangeRespons changed:
