@@ -298,4 +298,45 @@ public class JobsItemTests : ServerFixture
 		Assert.Equal(new[] { 2107 }, System.Array.Find(bag.inBag, b => b.itemUniqueNo == sword).slot_item_no);
 		Assert.Equal(1, System.Array.Find(bag.inBag, b => b.itemNo == 2107).itemCount);
 	}
+
+	[Fact]
+	public void APieceKeepsItsEnhanceSlotAndElementThroughTheCases()
+	{
+		// The Wooden Sword enhanced (+1, iron ore), the Astra Blade with a jewel in its slot and the fire element, through the
+		// crystal case (both) and the element case (the astra blade): the bag holds the same pieces as they were.
+		foreach (int item in new[] { 1006, 2107, 2105, 2022 })
+		{
+			Ask(done => CommonApi.BuyItemStart(r => done(), item, 1));
+		}
+		long sword = Piece(1001).itemUniqueNo, blade = Piece(1006).itemUniqueNo;
+		Ask(done => CommonApi.BuildupItem2Start((r, v, c) => done(), sword, new[] { Piece(2022).itemUniqueNo }, new[] { 1 }));
+		Ask(done => CommonApi.WeaponSlotInstalling(r => done(), blade, 2107, 0, 0));
+		Ask(done => CommonApi.WeaponElementAdd(r => done(), blade, 2105));
+		foreach (long piece in new[] { sword, blade })
+		{
+			Ask(done => CommonApi.CrystalCaseCrystallizeStart(r => done(), piece, 1, InventoryType.BAG, 0));
+			Ask(done => CommonApi.CrystalCaseRestoreStart(r => done(), piece, 1, InventoryType.BAG, 0));
+		}
+		Ask(done => CommonApi.ElementCaseInStart(r => done(), blade, 1, InventoryType.BAG));
+		Ask(done => CommonApi.ElementCaseOutStart(r => done(), blade, 1, InventoryType.ElementCase));
+		InventoryListResponsePacket.Bag kept = Piece(1006);
+		Assert.Equal((sword, 1), (Piece(1001).itemUniqueNo, Piece(1001).upgrade_count));
+		Assert.Equal((blade, 2105), (kept.itemUniqueNo, kept.element));
+		Assert.Equal(new[] { 2107 }, kept.slot_item_no);
+	}
+
+	private static void Ask(System.Action<System.Action> request)
+	{
+		bool done = false;
+		request(() => done = true);
+		RunUntil(() => done);
+	}
+
+	private static InventoryListResponsePacket.Bag Piece(int itemNo)
+	{
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		return System.Array.Find(bag.inBag, b => b.itemNo == itemNo);
+	}
 }

@@ -435,7 +435,8 @@ namespace GameServer
 			{
 				return false;
 			}
-			accounts.Give(to, moved.itemNo, amount);
+			// The piece itself moves, as it is (its number, enhance, slots and element); a stacking item joins the store's stack.
+			accounts.Give(to, moved, amount);
 			return true;
 		}
 
