@@ -138,6 +138,11 @@ namespace GameServer
 				mapIn.ExistAsfGuildBattle = EventIn("AsfGuildBattle", mapIn.inFieldNumber);
 				mapIn.ExistNicoTeam = EventIn("NicoTeam", mapIn.inFieldNumber);
 			}
+			if (!(reply is Event201509GetScoreResponse || reply is Event201509GetResultResponse || reply is AsfGuildBattleGetScoreResponsePacket || reply is AsfGuildBattleGetResultResponsePacket))
+			{
+				return;
+			}
+			// An event's score or result, from the tally of the character's field.
 			int field = Me.info.inFieldNo ?? 0;
 			Dictionary<Accounts.Character, int> tally = Tally(field) ?? new Dictionary<Accounts.Character, int>();
 			int kills = tally.GetValueOrDefault(Me), rank = 1 + tally.Values.Count(k => k > kills);
@@ -151,8 +156,8 @@ namespace GameServer
 				result.InfoS = tally.OrderByDescending(t => t.Value).Take(10).Select(t => new Event201509GetResultResponse.InfoSData
 					{ rank = 1 + tally.Values.Count(k => k > t.Value), name = t.Key.Name, level = t.Key.info.inLv, kill_cnt = t.Value }).ToArray();
 			}
-			List<AsfGuildBattleGetResultResponsePacket.InfoSData> sides = reply is AsfGuildBattleGetScoreResponsePacket || reply is AsfGuildBattleGetResultResponsePacket ? AsfSides(field) : null;
-			AsfGuildBattleGetResultResponsePacket.InfoSData mine = sides?.Find(s => s.leaderGuildNo == (Me.guild != null ? Me.guild.info.guild_no : -Me.No)) ?? new AsfGuildBattleGetResultResponsePacket.InfoSData();
+			List<AsfGuildBattleGetResultResponsePacket.InfoSData> sides = AsfSides(field);
+			AsfGuildBattleGetResultResponsePacket.InfoSData mine = sides.Find(s => s.leaderGuildNo == (Me.guild != null ? Me.guild.info.guild_no : -Me.No)) ?? new AsfGuildBattleGetResultResponsePacket.InfoSData();
 			if (reply is AsfGuildBattleGetScoreResponsePacket asfScore)
 			{
 				asfScore.totalCoreKill = mine.totalCoreKillCount;
