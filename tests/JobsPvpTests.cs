@@ -198,8 +198,14 @@ public class JobsPvpPresetTests
 		PresetMode mode = null;
 		StartField.RunUntil(() => (mode = UnityEngine.Object.FindObjectOfType<PresetMode>()) != null && mode.selectedPreset != null);
 		PresetPvPElement chosen = GlobalResources.GLOBAL_RESOURCES.presetPvPData.presetList[0];
-		GameObject bar = UnityEngine.Object.FindObjectsOfType<PresetSelectBar>().First(b => b.GetComponentsInChildren<UILabel>().Any(l => l.text == chosen.preset_name)).gameObject;
-		StartField.RunUntil(() => { bar.SendMessage("OnClick"); return mode.selectedPreset == chosen; });
+		// A touch on the second preset's bar, then on the first's (as NGUI's camera meets the bar's collider).
+		foreach (PresetPvPElement preset in new[] { GlobalResources.GLOBAL_RESOURCES.presetPvPData.presetList[1], chosen })
+		{
+			Input.pointerObject = UnityEngine.Object.FindObjectsOfType<PresetSelectBar>().First(b => b.GetComponentsInChildren<UILabel>().Any(l => l.text == preset.preset_name)).gameObject;
+			StartField.RunUntil(() => { Input.SetKey("mouse 0", !Input.GetKey("mouse 0")); return mode.selectedPreset == preset; });
+			Input.SetKey("mouse 0", false);
+			Assert.Same(preset, mode.selectedPreset);
+		}
 		StartField.RunUntil(() => { Click("2790573353(Clone)/_buttonPanel/_okayButton"); return !mode; });
 		CharacterSelectWindow.m_ChrListResPacket = null;
 		YesNoExec confirm = null;
