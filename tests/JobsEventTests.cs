@@ -109,12 +109,17 @@ public class JobsEventTests : ServerFixture
 			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
 		}
 		ServerApiResult? closed = null;
+		// An OK window an earlier test left would be taken for the refusal (and reused by it).
+		foreach (OkWindowExec earlier in UnityEngine.Object.FindObjectsOfType<OkWindowExec>())
+		{
+			UnityEngine.Object.DestroyImmediate(earlier.gameObject);
+		}
 		UserRaidRewardWindow.Create(r => closed = r, 1);
 		// No raid was won in the character's room: the refusal shows in place of the reward; its OK closes the window.
 		OkWindowExec refusal = null;
 		RunUntil(() => (refusal = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null);
 		Assert.NotNull(refusal);
-		UiPanelControl.DispatchBackKey();
+		refusal.OnBackKey();
 		RunUntil(() => closed != null);
 		Assert.Equal(ServerApiResult.API_401, closed.Value);
 	}
@@ -245,6 +250,8 @@ public class JobsFieldEventTests : ServerFixture
 			string[] shown = System.Array.ConvertAll(window.GetComponentsInChildren<UILabel>(), l => l.text);
 			Assert.Contains("1", shown);
 			Assert.Contains(string.Format(StringTable.GetStringTable(StringTable.TableData.EVENT201509_KILL), 1), shown);
+			// Left open, the window would take the back key meant for a later test's window.
+			UnityEngine.Object.Destroy(window.gameObject);
 		}
 		finally
 		{

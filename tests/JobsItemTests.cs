@@ -140,9 +140,12 @@ public class JobsItemTests : ServerFixture
 		{
 			new UnityEngine.GameObject("UI Root (2D)").AddComponent<UIRoot>();
 		}
-		CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.CREATE_WEP_SELECT_WINDOW).GetComponent<CreateWepSelectWindow>();
+		CreateWepSelectWindow list = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.CREATE_WEP_SELECT_WINDOW).GetComponent<CreateWepSelectWindow>();
 		UnityEngine.EngineLoop.Frame(0.02f);
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<CreateWepTypeSelectWindow>(), w => w.gameObject.activeInHierarchy);
+		// Left open, the list would take the back key meant for a later test's window.
+		UnityEngine.Object.Destroy(list.gameObject);
+		UnityEngine.EngineLoop.Frame(0.02f);
 	}
 
 	[Fact]
