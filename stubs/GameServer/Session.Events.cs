@@ -45,11 +45,17 @@ namespace GameServer
 			return tally;
 		}
 
-		/// <summary>The guild battle's sides in the field (a character's guild, else itself), the most cores first, with their ranks.</summary>
-		private static List<AsfGuildBattleGetResultResponsePacket.InfoSData> AsfSides(int field)
+		/// <summary>The guild battle's side of a character: its guild's number, else its own (negative).</summary>
+		private static int AsfSide(Accounts.Character character)
 		{
-			List<AsfGuildBattleGetResultResponsePacket.InfoSData> sides = (Tally(field) ?? new Dictionary<Accounts.Character, int>())
-				.GroupBy(t => t.Key.guild != null ? t.Key.guild.info.guild_no : -t.Key.No, t => t)
+			return character.guild != null ? character.guild.info.guild_no : -character.No;
+		}
+
+		/// <summary>The guild battle's sides in a field's tally, the most cores first, with their ranks.</summary>
+		private static List<AsfGuildBattleGetResultResponsePacket.InfoSData> AsfSides(Dictionary<Accounts.Character, int> tally)
+		{
+			List<AsfGuildBattleGetResultResponsePacket.InfoSData> sides = tally
+				.GroupBy(t => AsfSide(t.Key), t => t)
 				.Select(g => new AsfGuildBattleGetResultResponsePacket.InfoSData { leaderGuildNo = g.Key, leaderGuildName = g.First().Key.guild?.info.name ?? g.First().Key.Name, totalCoreKillCount = g.Sum(t => t.Value) })
 				.OrderByDescending(s => s.totalCoreKillCount).ToList();
 			foreach (AsfGuildBattleGetResultResponsePacket.InfoSData side in sides)
@@ -156,8 +162,8 @@ namespace GameServer
 				result.InfoS = tally.OrderByDescending(t => t.Value).Take(10).Select(t => new Event201509GetResultResponse.InfoSData
 					{ rank = 1 + tally.Values.Count(k => k > t.Value), name = t.Key.Name, level = t.Key.info.inLv, kill_cnt = t.Value }).ToArray();
 			}
-			List<AsfGuildBattleGetResultResponsePacket.InfoSData> sides = AsfSides(field);
-			AsfGuildBattleGetResultResponsePacket.InfoSData mine = sides.Find(s => s.leaderGuildNo == (Me.guild != null ? Me.guild.info.guild_no : -Me.No)) ?? new AsfGuildBattleGetResultResponsePacket.InfoSData();
+			List<AsfGuildBattleGetResultResponsePacket.InfoSData> sides = AsfSides(tally);
+			AsfGuildBattleGetResultResponsePacket.InfoSData mine = sides.Find(s => s.leaderGuildNo == AsfSide(Me)) ?? new AsfGuildBattleGetResultResponsePacket.InfoSData();
 			if (reply is AsfGuildBattleGetScoreResponsePacket asfScore)
 			{
 				asfScore.totalCoreKill = mine.totalCoreKillCount;

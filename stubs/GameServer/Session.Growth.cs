@@ -425,19 +425,21 @@ namespace GameServer
 				int eater = growth.pets.FindIndex(p => p.pet_uid == feed.petId);
 				PetData eating = eater >= 0 ? growth.pets[eater] : default(PetData);
 				fed.result = eater >= 0 && feed.items != null && feed.items.All(f => petFoods.Find(f.item_no, eating.pet_no) != null && Held(Bag(me), f.item_no) >= f.item_amount) ? ServerApiResult.Success : ServerApiResult.Error;
-				foreach (MinimumItemInfo food in fed.result == ServerApiResult.Success ? feed.items : new MinimumItemInfo[0])
+				if (fed.result != ServerApiResult.Success)
+				{
+					break;
+				}
+				foreach (MinimumItemInfo food in feed.items)
 				{
 					TakeItems(Bag(me), food.item_no, food.item_amount);
 					eating.st_exp += petFoods.Find(food.item_no, eating.pet_no).exp * food.item_amount;
 				}
-				for (PetsElement kind = pets.find(eating.pet_no); kind != null && eating.st_lv < kind.max_lv && petLevels.find(kind.exp_table_no, eating.st_lv + 1)?.total_exp <= eating.st_exp;)
+				PetsElement kind = pets.find(eating.pet_no);
+				while (kind != null && eating.st_lv < kind.max_lv && petLevels.find(kind.exp_table_no, eating.st_lv + 1)?.total_exp <= eating.st_exp)
 				{
 					eating.st_lv++;
 				}
-				if (eater >= 0)
-				{
-					growth.pets[eater] = eating;
-				}
+				growth.pets[eater] = eating;
 				break;
 			case ChrGenderChangeResponse regendered:
 				// A gender ticket of the bag is used up: the other gender, with its default hair and face.
