@@ -29,7 +29,7 @@ namespace GameServer
 			if (ListsOf(reply.GetType(), typeof(Bag)))
 			{
 				PutAll(reply, Page(request, me.Store(StoreOf(request))));
-				foreach (string count in new[] { "max", "capacity", "max_bags" })
+				foreach (string count in new[] { "max", "capacity", "max_bags", "Capaciy" })
 				{
 					FieldInfo field = reply.GetType().GetField(count);
 					if (field != null && field.FieldType == typeof(int))
