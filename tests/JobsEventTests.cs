@@ -180,10 +180,10 @@ public class JobsTotalPointRankingTests(StartField field)
 		}
 		Assert.True(closed);
 		Assert.Equal("old_mine", field.mapScene);
-		// Slash beside the slime (11,0,27): it falls, and the dungeon ends.
+		// Slash beside the slime (11,0,27): it falls, and the dungeon ends (its 10 points and the clear's 1).
 		PlayerController.inst.transform.position = new UnityEngine.Vector3(11f, 0f, 25f);
 		Click("MainUI/m_shortcut_button2", 0);
-		string points = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_TOTAL_GET_POINT), 10);
+		string points = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_TOTAL_GET_POINT), 11);
 		System.Func<string[]> shown = () => System.Array.ConvertAll(UnityEngine.Object.FindObjectOfType<TotalPointRankingResultWindow>()?.GetComponentsInChildren<UILabel>() ?? new UILabel[0], l => l.text);
 		StartField.RunUntil(() => System.Array.IndexOf(shown(), points) >= 0);
 		Assert.Contains(points, shown());

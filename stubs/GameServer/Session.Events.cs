@@ -10,7 +10,8 @@
 // raid on the wolf of the Raid Den: its portal appears a few steps off the character (each next raid's further on); who enters it is told of the
 // raid (30 minutes long) and, accepting it while it runs, joins the raid's room and is sent to the den. Once the den's
 // monsters are felled the raid is won; its reward (money), taken once, is the won room's. In a point ranking event's
-// dungeon (Session.Pvp.cs) each monster felled gives the dungeon's subjugation points, and once all have fallen it ends.
+// dungeon (Session.Pvp.cs) each monster felled gives the dungeon's subjugation points, and once all have fallen it ends
+// and gives its rate points.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -237,10 +238,11 @@ namespace GameServer
 				break;
 			case SkillUseRequestPacket _ when accounts.rooms.Exists(r => r.room_uid == me.roomUid && r.roomMode == PvpRoomMode.TOTAL_POINT_RANKING && !r.finished && r.map_no == me.info.inFieldNo):
 				// A point ranking dungeon: each monster felled gives the dungeon's subjugation points; once all have fallen the
-				// dungeon ends (its result follows).
+				// dungeon ends (its result follows) and its clear gives its rate points too, as its room window counts them.
 				int at = accounts.rooms.FindIndex(r => r.room_uid == me.roomUid);
 				PvpRoomDetailInfo pointRoom = accounts.rooms[at];
-				int points = pointEventRooms.find(pointRoom.any_master_id).subjugationPoint * mobs.FindAll(m => m.hp <= 0).Count;
+				TotalPointRankingEventRoomElement dungeon = pointEventRooms.find(pointRoom.any_master_id);
+				int points = dungeon.subjugationPoint * mobs.FindAll(m => m.hp <= 0).Count + (mobs.TrueForAll(m => m.hp <= 0) ? dungeon.ratePoint : 0);
 				eventPoints.GetValue(me, c => new StrongBox<int>(0)).Value += points - pointsGained;
 				pointsGained = points;
 				if (mobs.TrueForAll(m => m.hp <= 0))
