@@ -244,7 +244,7 @@ namespace GameServer
 		/// <summary>
 		/// What the field needs beyond the copied fields: a character's info describes the character on the seat
 		/// asked about (by default the player's own): its number, name, level, job, guild, life and team (none); the room the player
-		/// is in (room 0) or another is described as it was made.
+		/// is in (room 0) or another is described as it was made, its wait counted to the time asked.
 		/// </summary>
 		private void AnswerField(object request, object reply)
 		{
@@ -253,7 +253,7 @@ namespace GameServer
 				long uid = request is PvpRoomDetailRequest byId ? byId.roomId : ((PvpRoomDetailRequestPacket)request).room_uid;
 				uid = uid != 0 ? uid : Me.roomUid;
 				int at = accounts.rooms.FindIndex(r => r.room_uid == uid);
-				detail.data = at >= 0 ? accounts.rooms[at] : (PvpRoomDetailInfo?)null;
+				detail.data = at >= 0 ? CountedDown(accounts.rooms[at]) : (PvpRoomDetailInfo?)null;
 			}
 			ChrInfoResponsePacket info = reply as ChrInfoResponsePacket;
 			if (info != null)

@@ -128,6 +128,8 @@ namespace GameServer
 				}
 				else
 				{
+					// It starts when its wait is over (or when its maker starts it), so its wait counts down from now.
+					accounts.roomStarts[room.room_uid] = DateTime.UtcNow.AddSeconds(room.waitTime_sec);
 					Join(room);
 				}
 				break;

@@ -126,8 +126,7 @@ namespace GameServer
 			{
 				return;
 			}
-			PvpRoomDetailInfo room = accounts.rooms[at];
-			room.waitTime_sec = (int)Math.Ceiling((start - DateTime.UtcNow).TotalSeconds);
+			PvpRoomDetailInfo room = CountedDown(accounts.rooms[at]);
 			if (!room.finished && room.waitTime_sec + room.duration_sec <= 0)
 			{
 				room.finished = true;
@@ -146,6 +145,15 @@ namespace GameServer
 			}
 			accounts.roomMembers.Remove(room.room_uid);
 			MoveNextMember();
+		}
+
+		/// <summary>The room with its wait as of now, from its start where it has one (the room's detail answers it so, before the
+		/// pushes' StartDueRoom keeps it).</summary>
+		private PvpRoomDetailInfo CountedDown(PvpRoomDetailInfo room)
+		{
+			DateTime start;
+			room.waitTime_sec = accounts.roomStarts.TryGetValue(room.room_uid, out start) ? (int)Math.Ceiling((start - DateTime.UtcNow).TotalSeconds) : room.waitTime_sec;
+			return room;
 		}
 
 		/// <summary>Sends the next started room's members in the field to the room's map, once the one sent before has entered it.</summary>
