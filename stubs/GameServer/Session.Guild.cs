@@ -56,6 +56,20 @@ namespace GameServer
 		/// <summary>The items the next sale takes go to the guild's points (Sell), not for money.</summary>
 		private bool payingGuild;
 
+		/// <summary>
+		/// Sends the character's status unasked, where the server took its money with no status asked after (a guild's
+		/// founding): the reply a status request gets, which the client keeps wherever it comes from (NetManager's
+		/// PACKET_TYPE_CHRSTAT), as it keeps the one a shop asks for after a buy.
+		/// </summary>
+		private void SendStatus()
+		{
+			ChrStatRequestPacket asked = new ChrStatRequestPacket();
+			ChrStatResponsePacket stat = (ChrStatResponsePacket)New(typeof(ChrStatResponsePacket));
+			Fill(stat, typeof(ChrStatResponsePacket), asked, 0);
+			AnswerState(asked, stat);
+			Send(stat);
+		}
+
 		private void AnswerGuildJobs(object request, object reply)
 		{
 			Accounts.Character me = Me;

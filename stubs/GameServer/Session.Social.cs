@@ -478,6 +478,7 @@ namespace GameServer
 				made.members.Add(me);
 				me.guild = made;
 				accounts.guilds.Add(made);
+				SendStatus();
 				break;
 			case GuildDeleteRequest _:
 				if (me.guild == null || me.guild.info.leader_no != me.No)
