@@ -167,4 +167,25 @@ public class JobsMyRoomSettingsTests
 		UnityEngine.Object.Destroy(window.gameObject);
 		Assert.Equal(refused, profile.label_text);
 	}
+
+	// The menus' tabs sit on the menu they close: the housing menu's permission tab, then the permission menu's housing
+	// tab leave no menu behind, and the housing menu made again has its tabs (its close tab ends the menus).
+	[Fact]
+	public void ATabClosesItsMenuAndTheNextMenuHasItsTabs()
+	{
+		bool finished = false;
+		new MyRoom.UIClient().Start(() => finished = true);
+		foreach (string tab in new[] { "1648703691/m_permission_button", "PermissionMenuWindow/m_housing_button", "1648703691/m_close_button" })
+		{
+			StartField.RunUntil(() => UnityEngine.GameObject.Find(tab) != null);
+			UnityEngine.Input.pointerObject = UnityEngine.GameObject.Find(tab);
+			UnityEngine.Input.SetKey("mouse 0", true);
+			UnityEngine.EngineLoop.RunFrames(2, 1f / 30f);
+			UnityEngine.Input.SetKey("mouse 0", false);
+			UnityEngine.EngineLoop.RunFrames(2, 1f / 30f);
+		}
+		Assert.True(finished);
+		Assert.Null(UnityEngine.GameObject.Find("PermissionMenuWindow"));
+		Assert.Null(UnityEngine.GameObject.Find("1648703691"));
+	}
 }
