@@ -338,6 +338,8 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
         yield return EnterRoom();
 
         m_isBackKey = true;
+        m_Result.Invoke(GameConstants.WindowResult.OK);
+        Destroy(gameObject);
     }
 
     //入室

@@ -82,7 +82,7 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
 
         ChallengeDungeonMainMenuWindow.Create(res =>
         {
-            if (!isEvoDunBlockLang && res == GameConstants.WindowResult.OK)
+            if (!isEvoDunBlockLang && res == GameConstants.WindowResult.CANCEL)
             {
                 DungeonSelectMenu menu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "menu/DungeonSelect").GetComponent<DungeonSelectMenu>();
                 menu.npcElement = this.npcElement;
@@ -90,8 +90,8 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
             }
             else
             {
-                // On cancel, or when the language blocks this dungeon type, the main UI is
-                // restored and the singleton is cleared before the object goes away.
+                // Once a room is entered (OK), or when the language blocks the dungeon select, the
+                // main UI is restored and the singleton is cleared before the object goes away.
                 SceneManager.invalidGamePlay = false;
                 UIManager.MainUIVisible = true;
                 ChallengeDungeonMenuManager.inst = null;
