@@ -134,6 +134,8 @@ namespace GameServer
 		private readonly Dictionary<string, List<Character>> deleted = new Dictionary<string, List<Character>>();
 		private readonly Dictionary<int, Character> byNo = new Dictionary<int, Character>();
 		private readonly Dictionary<string, int> lastLogin = new Dictionary<string, int>();
+		/// <summary>When each account agreed to the terms (the server's clock); an account not in it has not agreed.</summary>
+		public readonly Dictionary<string, string> termsAgreed = new Dictionary<string, string>();
 		/// <summary>The character that entered a field last, of any account (the web's inventory list answers its bag).</summary>
 		public Character lastEntered;
 		public readonly List<Guild> guilds = new List<Guild>();

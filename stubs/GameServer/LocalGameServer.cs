@@ -277,7 +277,7 @@ namespace GameServer
 		#region Title
 		/// <summary>
 		/// What the title and the character screens ask. Replies that depend on the signed-in account
-		/// (Accounts): the sign-in names it; a character made is kept for it; the list holds its characters,
+		/// (Accounts): the sign-in names it and hears when it agreed to the terms; a character made is kept for it; the list holds its characters,
 		/// followed by one avatar reply for each; a character that enters a field keeps it. Channels, the login bonus, deleted
 		/// characters and renames: Session.Title.cs. The server's version is that of the client release it serves.
 		/// </summary>
@@ -288,6 +288,13 @@ namespace GameServer
 			if (auth != null)
 			{
 				account = Accounts.Of(auth.accinfo);
+				// The time the account agreed to the terms ("": not yet, and the start asks them), kept once it agrees; a
+				// sign-in that names no account ("") has none kept.
+				((AuthResponse)reply).tosAgreeTime = accounts.termsAgreed.TryGetValue(account, out string agreed) ? agreed : "";
+			}
+			if (request is TosAgreeRequestPacket && account != "")
+			{
+				accounts.termsAgreed[account] = (DateTime.Now + clockShift).ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 			}
 			if (reply is ChrAddResponsePacket added)
 			{
