@@ -106,6 +106,39 @@ public class JobsPvpTests : ServerFixture
 		Assert.True(matching.waitDuration_sec > 0);
 	}
 
+	// A league match (Bee enters, then the player: the match starts, Bee listed first) gives, once its minute is over, each
+	// side the points of its result as its result window reads them (LeagueBattleResultDetail: the player details, then the
+	// league status): the player's hit on Bee wins it +1, Bee loses -1; the totals kept: the player's 1, Bee's none.
+	[Fact]
+	public void ALeagueMatchGivesEachSideThePointsOfItsResult()
+	{
+		Veteran();
+		TcpSocketWrapper other = new TcpSocketWrapper();
+		Assert.True(other.setupSocket("127.0.0.1", server.Port));
+		ChrAddResponsePacket bee = Exchange<ChrAddResponsePacket>(other, new ChrAddRequestPacket("Bee", 0, 2, 3, 4, 5, 6, 0));
+		Exchange<MobfieldInResponse>(other, new MobfieldInRequest(true, true, 1, bee.CharacterNo, 0));
+		Exchange<LeagueEntryResponse>(other, new LeagueEntryRequest(1));
+		LeagueEntryResponse entry = null;
+		CommonApi.LeagueEntryStart(r => entry = r, 1);
+		RunUntil(() => entry != null);
+		net.SendPacket(new CastSpellRequestPacket(5001, Vector3.zero, Vector3.zero, false), true);
+		PvpRoomPalyerInfo[] players = null;
+		for (System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 75 && (players == null || players[0].leagueExtention.getTotalLP == 0);)
+		{
+			System.Threading.Thread.Sleep(2000);
+			players = null;
+			CommonApi.PvpGetRoomPlayerDetailStart(p => players = p);
+			RunUntil(() => players != null);
+		}
+		LeagueStatusGetResponse status = null;
+		CommonApi.LeagueStatusGetStart(r => status = r);
+		RunUntil(() => status != null);
+		LeagueStatusGetResponse beeStatus = Exchange<LeagueStatusGetResponse>(other, new LeagueStatusGetRequest(-1));
+		other.Close();
+		Assert.Equal(new[] { ("Bee", -1, -1), ("Vet", 1, 1) }, players.Select(p => (p.name, p.leagueExtention.getBaseLP, p.leagueExtention.getTotalLP)));
+		Assert.Equal((1, 0), (status.rank_point, beeStatus.rank_point));
+	}
+
 	// A trial's room made (TechBattleManager) is played on a room field, whose details the map entry fetches
 	// (NetManager.15.cs), in the mode that makes its TechBattleRoomController.
 	[Fact]

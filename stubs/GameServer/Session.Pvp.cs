@@ -7,7 +7,8 @@
 // The room list lists the rooms of the mode asked for (a free room's when a normal room is asked for) that still wait
 // for players. The total point ranking ranks the characters that took part in the running event (of the event table,
 // found through its rooms) by the points they hold, which its dungeons give (fought in the Slime Cave); a dungeon's
-// result tells its points. The world war console's object is healed with the crystals (money) spent on it, and
+// result tells its points. A finished league match gives each member its team's score beyond the other's as league points,
+// added to its total. The world war console's object is healed with the crystals (money) spent on it, and
 // charged for crystals. A defense room plays on the Town Gate (field 501).
 using System;
 using System.Collections.Generic;
@@ -213,6 +214,27 @@ namespace GameServer
 
 		/// <summary>The league match's mark (its rooms' master id), its map (the arena), its wait for a second entrant and its play time.</summary>
 		private const int leagueMatch = -1, leagueMap = 500, leagueWait = 300, leagueTime = 60;
+		/// <summary>The league points each character holds: its matches' points added up, never below none.</summary>
+		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> leaguePoints = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
+
+		/// <summary>
+		/// Settles a finished league match once (its winning team then stands in it): each member's points are its team's score
+		/// beyond the other team's (a loss: below it), no bonus, added to the member's total; a draw gives none and stays unsettled.
+		/// </summary>
+		private void SettleLeague(int at)
+		{
+			PvpRoomDetailInfo room = accounts.rooms[at];
+			for (int i = 0; i < room.playerInfoS.Length; i++)
+			{
+				int own = room.teamInfoS.Where(t => t.team_type == room.playerInfoS[i].team_type).Sum(t => t.score);
+				int gained = own - room.teamInfoS.Where(t => t.team_type != room.playerInfoS[i].team_type).Sum(t => t.score);
+				room.playerInfoS[i].leagueExtention = new PvpRoomPalyerInfo.LeagueExtention { getBaseLP = gained, getTotalLP = gained, personNumBonus = 1f, chanceBonus = 1f };
+				StrongBox<int> total = accounts.Find(room.playerInfoS[i].character_no) is Accounts.Character member ? leaguePoints.GetValue(member, c => new StrongBox<int>(0)) : new StrongBox<int>();
+				total.Value = Math.Max(0, total.Value + gained);
+			}
+			room.winTeamIndex = Array.FindIndex(room.teamInfoS, t => room.teamInfoS.All(o => o.team_type == t.team_type || o.score < t.score));
+			accounts.rooms[at] = room;
+		}
 
 		private static readonly TotalPointRankingEventData pointEvents = Table<TotalPointRankingEventData>("glo_TotalPointRankingEventData");
 		private static readonly TotalPointRankingEventRoomData pointEventRooms = Table<TotalPointRankingEventRoomData>("glo_TotalPointRankingEventRoomData");
@@ -288,10 +310,14 @@ namespace GameServer
 			{
 				stat.inAdventurePoint = int.Parse(constants.Find(GameConstants.DP_MAX).value[0]);
 			}
-			// League: a character's stamina stands full; an entry waits for a match; the wait left is its room's.
+			// League: a character's stamina stands full and its points are its total; an entry waits for a match; the wait left is its room's.
 			if (reply is LeagueStatusGetResponse league && constants.Find(GameConstants.LEAGUE_STAMINA_MAX) != null)
 			{
 				league.stamina = int.Parse(constants.Find(GameConstants.LEAGUE_STAMINA_MAX).value[0]);
+			}
+			if (reply is LeagueStatusGetResponse points)
+			{
+				points.rank_point = leaguePoints.GetValue(Me, c => new StrongBox<int>(0)).Value;
 			}
 			// Defense: a character's stamina stands full (the stand-in's five).
 			if (reply is DefenseStatusGetResponse defense)
@@ -463,6 +489,10 @@ namespace GameServer
 			if (reply is PvpRoomPlayerDetailResponsePacket players)
 			{
 				int at = accounts.rooms.FindIndex(r => r.room_uid == Me.roomUid);
+				if (at >= 0 && accounts.rooms[at].any_master_id == leagueMatch && accounts.rooms[at].finished && accounts.rooms[at].winTeamIndex < 0)
+				{
+					SettleLeague(at);
+				}
 				players.data = at >= 0 ? accounts.rooms[at].playerInfoS : new PvpRoomPalyerInfo[0];
 			}
 			PvpListRoomRequestPacket asked = request as PvpListRoomRequestPacket;
