@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
@@ -331,6 +332,65 @@ public class JobsPetTests
 		UnityEngine.Object.DestroyImmediate(manager.gameObject);
 
 		Assert.Equal(uid, taken.Value.pet_uid);
+	}
+
+	[Fact]
+	public void AFeedReloadsThePetManagementWindow()
+	{
+		// A veteran (Vet2, on its own connection) mails one of its pet biscuits, taken into the bag; the pet along eats
+		// it from the management window's food menu (detail off): the food menu's answer reaches the management window,
+		// which reloads and shows the pet's new experience.
+		TcpSocketWrapper vet = new TcpSocketWrapper();
+		Assert.True(vet.setupSocket("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"))));
+		ChrAddResponsePacket made = ServerFixture.Exchange<ChrAddResponsePacket>(vet, new ChrAddRequestPacket("Vet2", 0, 2, 3, 4, 5, 6, 0));
+		ServerFixture.Exchange<MobfieldInResponse>(vet, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		InventoryListResponsePacket.Bag biscuit = Array.Find(ServerFixture.Exchange<InventoryListResponsePacket>(vet, new InventoryListRequestPacket()).inBag, b => b.itemNo == 2024);
+		ServerFixture.Exchange<MailPostResponse>(vet, new MailPostRequest(MailGroup.FRIEND_RECEIVE, PlayerController.inst.fieldPlayer.playerNo, "Food", "For your pet", biscuit.itemUniqueNo, 1));
+		vet.Close();
+		List<MailInfo> mails = null;
+		NetManager.inst.StartCoroutine(CommonApi.MailLoadListStart_Division(r => mails = r, MailGroup.FRIEND_RECEIVE, 50, 100));
+		StartField.RunUntil(() => mails != null);
+		ServerApiResult? taken = null, given = null, along = null;
+		CommonApi.MailGainItemStart(r => taken = r, MailGroup.FRIEND_RECEIVE, mails.Find(m => m.appended_item_no == 2024).mail_no);
+		CommonApi.PetDrawFromSpecialEventStart(r => given = r, 1);
+		PetData[] pets = null;
+		CommonApi.PetListingStart(l => pets = l);
+		StartField.RunUntil(() => pets != null);
+		CommonApi.PetChangeTakingStart(r => along = r, pets[pets.Length - 1].pet_uid, true);
+		StartField.RunUntil(() => along != null);
+		PetManageWindow window = PetManageWindow.Create(r => { });
+		ItemDescPanel status = window.transform.Find("m_StateDescPanel").GetComponent<ItemDescPanel>();
+		StartField.RunUntil(() => status.DescText != "" && StatusWindowManager.Inst.isInitialize);
+		string before = status.DescText;
+
+		Touch(window.transform.Find("FoodButton").gameObject);
+		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() != null);
+		Transform food = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>().transform;
+		Touch(food.Find("checkboxOpenDetail/checkboxOpenDetail").gameObject);
+		Touch(GameObject.Find("UiFullWindowPetFoodChooseMenu/m_LeftBarPabel/m_BarRoot/m_BarRoot/PetFoodBar"));
+		Touch(food.Find("buttonDecide").gameObject);
+		Touch(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>().transform.Find("Button_OK").gameObject);
+		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<PetSynthesisResultWindow>() != null);
+		GameObject ok = new GameObject("OkButton");
+		UnityEngine.Object.FindObjectOfType<PetSynthesisResultWindow>().OnChildClick(ok);
+		StartField.RunUntil(() => status.DescText != before);
+		string after = status.DescText;
+		UnityEngine.Object.DestroyImmediate(ok);
+		UnityEngine.Object.DestroyImmediate(window.gameObject);
+		UnityEngine.Object.DestroyImmediate(StatusWindowManager.Inst.gameObject);
+
+		Assert.Equal(ServerApiResult.Success, taken);
+		Assert.NotEqual(before, after);
+	}
+
+	// A user's touch on a button (NGUI's press and click on its collider).
+	static void Touch(GameObject button)
+	{
+		Input.pointerObject = button;
+		Input.SetKey("mouse 0", true);
+		EngineLoop.RunFrames(2, 1f / 30f);
+		Input.SetKey("mouse 0", false);
+		EngineLoop.RunFrames(15, 1f / 30f);
 	}
 
 	static IEnumerator List(StatusWindowManager manager, Action done)

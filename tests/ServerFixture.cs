@@ -53,7 +53,7 @@ public abstract class ServerFixture : IDisposable
 	}
 
 	/// <summary>Another player's request, on that player's own connection (the client's socket), answered before it returns.</summary>
-	protected static T Exchange<T>(TcpSocketWrapper other, RequestPacket request) where T : ResponsePacket
+	internal static T Exchange<T>(TcpSocketWrapper other, RequestPacket request) where T : ResponsePacket
 	{
 		T reply = null;
 		for (System.Collections.IEnumerator exchange = other.exchangePaketTask<T>((r, e) => reply = r, request, 10); exchange.MoveNext();)

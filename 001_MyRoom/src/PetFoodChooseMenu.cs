@@ -437,8 +437,10 @@ public class PetFoodChooseMenu : UiPanelControl
         {
             switch (res)
             {
-                // A fed pet (its result window closed) is NOT_RESULT: handed on as OK is.
+                // A fed pet (its result window closed) is NOT_RESULT: handed on as OK, which the management window reloads on.
                 case GameConstants.WindowResult.NOT_RESULT:
+                    res = GameConstants.WindowResult.OK;
+                    goto case GameConstants.WindowResult.OK;
                 case GameConstants.WindowResult.OK:
 
                     // On OK or BACK_TO_TOP the result goes to the caller, and this window is not

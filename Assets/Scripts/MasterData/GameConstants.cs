@@ -64,7 +64,6 @@ public static class GameConstants
 		OK,
 		OTHER,
 		OUTPUT_RESULT,
-		Ok,
 		OkExec,
 		PET_SYNTHESIS,
 		REGIST,
@@ -127,6 +126,8 @@ public static class GameConstants
 		Decide = Yes,
 		/// <summary>The element granting's confirmation closes with Ok, which its window reads as WR_OK.</summary>
 		WR_OK = Ok,
+		/// <summary>The pet food menu closes a feed with OK, which the pet management window reads as Ok (it reloads).</summary>
+		Ok = OK,
 	}
 
 	/// <summary>Sides of a match.</summary>
