@@ -42,6 +42,11 @@ public class ReturnHomePointDialog : UiPanelControl
 	private void Init(Action<NetManager.ReturnType> in_action)
 	{
 		action = in_action;
+
+		m_ReturnButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.STR_ToResult);
+		m_Message1Label.text = StringTable.GetStringTable("STR_ReturnHomePoint_Info");
+		m_Message2Label.text = StringTable.GetStringTable("STR_ReturnHomePoint_Info2");
+
 		m_FieldEle = GlobalResources.GLOBAL_RESOURCES.fieldData.find(NetManager.inst.channelFieldNo);
 
 		var constData = GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry(GameConstants.DEATH_WAIT_SECOND);
