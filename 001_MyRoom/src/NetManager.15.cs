@@ -314,7 +314,8 @@ public partial class NetManager : MonoBehaviour {
 						leftWepCategory);
 				}
 				// fixedAvatarType 0 is the normal avatar path. Any other value applies a pending
-				// temporary avatar display first, then updates.
+				// temporary avatar display first, then updates. The job's default look stands in only
+				// when no look is held or coming from the login info.
 				if (playerCtrl.fixedAvatarType == 0) {
 					if (playerCtrl.GetAvatar != null) {
 						if (isAvaUpdate) {
@@ -322,7 +323,7 @@ public partial class NetManager : MonoBehaviour {
 						} else {
 							playerCtrl.UpdateGraphicsQualityByOptionSetting(detailAccess);
 						}
-					} else {
+					} else if (!info.HasValue) {
 						avatarTask = StartCoroutine(AvatarUtil.SetVariousTask(playerCtrl, 1, 0));
 					}
 				} else {
