@@ -37,3 +37,43 @@ public class StartTests
 	}
 }
 
+
+// The terms agreed are the account's: the game server's sign-in names the account by the sign-in service's token
+// (AuthServer), and a later sign-in of that account hears when it agreed (tosAgreeTime); another account's has not.
+public class TermsTests : ServerFixture
+{
+	// A sign-in as the start's (NetManager.StartAuthInternalNoDialog) after the sign-in service gave token; the time heard.
+	string SignIn(string token)
+	{
+		AccountInfo.SetGarnorexToken(token);
+		net.EndAuth();
+		int result = 0;
+		net.StartCoroutine(net.StartAuthInternalNoDialog((r, gm) => result = r, new[] { new HostAndPort("127.0.0.1", server.Port) }));
+		RunUntil(() => result != 0);
+		return net.termAgreeTime;
+	}
+
+	[Fact]
+	public void TheTermsAgreedAreKeptForTheAccountThatAgreed()
+	{
+		ServerInfo kept = ServerInfo.currentServerInfo;
+		ServerInfo.currentServerInfo = kept ?? new ServerInfo();
+		try
+		{
+			string first = SignIn("token-of-ann");
+			TosAgreeResponsePacket agreed = null;
+			CommonApi.TermsAgreeReportStart(r => agreed = r);
+			RunUntil(() => agreed != null);
+
+			Assert.Equal("", first);
+			Assert.Equal(ServerApiResult.Success, agreed.result);
+			Assert.NotEmpty(SignIn("token-of-ann"));
+			Assert.Equal("", SignIn("token-of-bee"));
+		}
+		finally
+		{
+			AccountInfo.SetGarnorexToken(null);
+			ServerInfo.currentServerInfo = kept;
+		}
+	}
+}

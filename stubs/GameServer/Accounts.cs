@@ -158,7 +158,8 @@ namespace GameServer
 		public readonly ItemData items = Session.Table<ItemData>("glo_ItemData");
 
 		/// <summary>
-		/// The account a sign-in names: its player id, else its device id, else its token ("" when it gives none).
+		/// The account a sign-in names: its player id, else its device id, else its token ("" when it gives none); a token the
+		/// sign-in service gave (LocalWebServer) names the account it gave it for (the phone number's).
 		/// </summary>
 		public static string Of(AccountInfo info)
 		{
@@ -166,7 +167,7 @@ namespace GameServer
 			{
 				if (!string.IsNullOrEmpty(id))
 				{
-					return id;
+					return LocalWebServer.tokenUsers.TryGetValue(id, out string user) ? user : id;
 				}
 			}
 			return "";

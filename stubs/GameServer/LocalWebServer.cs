@@ -27,8 +27,8 @@ namespace GameServer
 	{
 		private HttpListener listener;
 		private string serverFolder;
-		/// <summary>The account ids of the tokens getAuth handed out.</summary>
-		private readonly ConcurrentDictionary<string, string> tokenUsers = new ConcurrentDictionary<string, string>();
+		/// <summary>The account ids of the tokens getAuth handed out (the game server's sign-in names its account by one: Accounts.Of).</summary>
+		internal static readonly ConcurrentDictionary<string, string> tokenUsers = new ConcurrentDictionary<string, string>();
 		/// <summary>The account ids given to the sign-in's users (distribution/user), ten digits each.</summary>
 		private readonly ConcurrentDictionary<string, string> accountIds = new ConcurrentDictionary<string, string>();
 		/// <summary>The serial codes taken, and how often.</summary>

@@ -54,6 +54,8 @@ public class AuthServer
 			error = new IOException("not connected");
 			yield break;
 		}
+		// The account's token is the sign-in service's, which names the account to the game server (as connectServer sends it).
+		NetManager.inst.accinfo.token = AccountInfo.default_garnorex_token;
 		AuthRequest request = new AuthRequest(NetManager.inst.accinfo, ServerInfo.currentServerInfo.proxyWebSiteCode);
 		yield return sock.exchangePaketTask<AuthResponse>((response, e) =>
 		{
