@@ -131,7 +131,7 @@ public class ElementGranrWindow : UiPanelControl
         base.Awake();
         m_LeftTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_TABLE_DATA_3404);
         m_GranrButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_TABLE_DATA_3405);
-        m_CloseButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_TABLE_DATA_NONE);
+        m_CloseButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.CLOSE);
 
         // The shop label may not be assigned, so it is checked for null.
         if (m_ShopButtonLabel != null)
