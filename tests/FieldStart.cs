@@ -100,6 +100,16 @@ public class StartField : IDisposable, ICollectionFixture<StartField>
 		return go;
 	}
 
+	/// <summary>A user's touch on a UI object (NGUI's press and click on its collider), then settle frames.</summary>
+	public static void Touch(GameObject target, int settle)
+	{
+		Input.pointerObject = target;
+		Input.SetKey("mouse 0", true);
+		EngineLoop.RunFrames(2, 1f / 30f);
+		Input.SetKey("mouse 0", false);
+		EngineLoop.RunFrames(settle, 1f / 30f);
+	}
+
 	public static void RunUntil(Func<bool> done)
 	{
 		for (Stopwatch watch = Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 60 && !done();)

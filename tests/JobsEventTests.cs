@@ -206,10 +206,7 @@ public class JobsTotalPointRankingTests(StartField field)
 	{
 		StartField.RunUntil(() => UnityEngine.GameObject.Find(path) != null);
 		UnityEngine.EngineLoop.RunFrames(settle, 1f / 30f);
-		UnityEngine.Input.pointerObject = UnityEngine.GameObject.Find(path);
-		UnityEngine.Input.SetKey("mouse 0", true);
-		UnityEngine.EngineLoop.RunFrames(2, 1f / 30f);
-		UnityEngine.Input.SetKey("mouse 0", false);
+		StartField.Touch(UnityEngine.GameObject.Find(path), 0);
 	}
 }
 

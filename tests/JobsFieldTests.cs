@@ -178,11 +178,7 @@ public class JobsMyRoomSettingsTests
 		foreach (string tab in new[] { "1648703691/m_permission_button", "PermissionMenuWindow/m_housing_button", "1648703691/m_close_button" })
 		{
 			StartField.RunUntil(() => UnityEngine.GameObject.Find(tab) != null);
-			UnityEngine.Input.pointerObject = UnityEngine.GameObject.Find(tab);
-			UnityEngine.Input.SetKey("mouse 0", true);
-			UnityEngine.EngineLoop.RunFrames(2, 1f / 30f);
-			UnityEngine.Input.SetKey("mouse 0", false);
-			UnityEngine.EngineLoop.RunFrames(2, 1f / 30f);
+			StartField.Touch(UnityEngine.GameObject.Find(tab), 2);
 		}
 		Assert.True(finished);
 		Assert.Null(UnityEngine.GameObject.Find("PermissionMenuWindow"));

@@ -363,13 +363,13 @@ public class JobsPetTests
 		StartField.RunUntil(() => status.DescText != "" && StatusWindowManager.Inst.isInitialize);
 		string before = status.DescText;
 
-		Touch(window.transform.Find("FoodButton").gameObject);
+		StartField.Touch(window.transform.Find("FoodButton").gameObject, 15);
 		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() != null);
 		Transform food = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>().transform;
-		Touch(food.Find("checkboxOpenDetail/checkboxOpenDetail").gameObject);
-		Touch(GameObject.Find("UiFullWindowPetFoodChooseMenu/m_LeftBarPabel/m_BarRoot/m_BarRoot/PetFoodBar"));
-		Touch(food.Find("buttonDecide").gameObject);
-		Touch(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>().transform.Find("Button_OK").gameObject);
+		StartField.Touch(food.Find("checkboxOpenDetail/checkboxOpenDetail").gameObject, 15);
+		StartField.Touch(GameObject.Find("UiFullWindowPetFoodChooseMenu/m_LeftBarPabel/m_BarRoot/m_BarRoot/PetFoodBar"), 15);
+		StartField.Touch(food.Find("buttonDecide").gameObject, 15);
+		StartField.Touch(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>().transform.Find("Button_OK").gameObject, 15);
 		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<PetSynthesisResultWindow>() != null);
 		GameObject ok = new GameObject("OkButton");
 		UnityEngine.Object.FindObjectOfType<PetSynthesisResultWindow>().OnChildClick(ok);
@@ -381,16 +381,6 @@ public class JobsPetTests
 
 		Assert.Equal(ServerApiResult.Success, taken);
 		Assert.NotEqual(before, after);
-	}
-
-	// A user's touch on a button (NGUI's press and click on its collider).
-	static void Touch(GameObject button)
-	{
-		Input.pointerObject = button;
-		Input.SetKey("mouse 0", true);
-		EngineLoop.RunFrames(2, 1f / 30f);
-		Input.SetKey("mouse 0", false);
-		EngineLoop.RunFrames(15, 1f / 30f);
 	}
 
 	static IEnumerator List(StatusWindowManager manager, Action done)

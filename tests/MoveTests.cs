@@ -24,11 +24,7 @@ public class MoveTests
 	static void Touch(GameObject button)
 	{
 		Input.MoveMouse(UICamera.mainCamera.WorldToScreenPoint(button.transform.position));
-		Input.pointerObject = button;
-		Input.SetKey("mouse 0", true);
-		EngineLoop.RunFrames(2, 1f / 30f);
-		Input.SetKey("mouse 0", false);
-		EngineLoop.RunFrames(60, 1f / 30f);
+		StartField.Touch(button, 60);
 	}
 
 	static int Monsters()
