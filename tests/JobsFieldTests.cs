@@ -68,18 +68,19 @@ public class JobsFieldTests : ServerFixture
 	}
 
 	[Fact]
-	public void ABoughtPieceIsInTheRoomsStoreAndOneNotOnSaleIsRefused()
+	public void EachBoughtPieceIsItsOwnInTheRoomsStoreAndOneNotOnSaleIsRefused()
 	{
-		MyRoomPurchaseFurniureResponsePacket bought = null, refused = null;
+		MyRoomPurchaseFurniureResponsePacket bought = null, again = null, refused = null;
 		CommonApi.PurchaseMyRoomItem(r => bought = r, 2, 1);
+		CommonApi.PurchaseMyRoomItem(r => again = r, 2, 1);
 		CommonApi.PurchaseMyRoomItem(r => refused = r, 8, 1);
-		RunUntil(() => bought != null && refused != null);
+		RunUntil(() => bought != null && again != null && refused != null);
 		MyRoomGetHouseGarageResponsePacket store = null;
 		CommonApi.GetMyRoomGarage(r => store = r);
 		RunUntil(() => store != null);
 		Assert.Equal(ServerApiResult.Success, bought.result);
 		Assert.NotEqual(ServerApiResult.Success, refused.result);
-		Assert.Contains(store.BagItems, piece => piece.itemNo == 4002);
+		Assert.Equal(2, System.Array.FindAll(store.BagItems, piece => piece.itemNo == 4002).Length);
 	}
 
 	[Fact]
