@@ -106,7 +106,8 @@ public class JobsPvpTests : ServerFixture
 		Assert.True(matching.waitDuration_sec > 0);
 	}
 
-	// A league match (Bee enters, then the player: the match starts, Bee listed first) gives, once its minute is over, each
+	// A league match (Bee enters, then the player: the match starts, Bee listed first, and the match dialog's matching info
+	// finds no entry waiting, which closes it: LeagueMatchDialog.UpdateMatchStatus) gives, once its minute is over, each
 	// side the points of its result as its result window reads them (LeagueBattleResultDetail: the player details, then the
 	// league status): the player's hit on Bee wins it +1, Bee loses -1; the totals kept: the player's 1, Bee's none.
 	[Fact]
@@ -121,6 +122,9 @@ public class JobsPvpTests : ServerFixture
 		LeagueEntryResponse entry = null;
 		CommonApi.LeagueEntryStart(r => entry = r, 1);
 		RunUntil(() => entry != null);
+		LeagueMatchingInfoResponse matching = null;
+		CommonApi.LeagueGetMatchingInfoStart(r => matching = r);
+		RunUntil(() => matching != null);
 		net.SendPacket(new CastSpellRequestPacket(5001, Vector3.zero, Vector3.zero, false), true);
 		PvpRoomPalyerInfo[] players = null;
 		for (System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 75 && (players == null || players[0].leagueExtention.getTotalLP == 0);)
@@ -137,6 +141,7 @@ public class JobsPvpTests : ServerFixture
 		other.Close();
 		Assert.Equal(new[] { ("Bee", -1, -1), ("Vet", 1, 1) }, players.Select(p => (p.name, p.leagueExtention.getBaseLP, p.leagueExtention.getTotalLP)));
 		Assert.Equal((1, 0), (status.rank_point, beeStatus.rank_point));
+		Assert.Equal(ServerApiResult._434_NO_KOUMA_DATA, matching.result);
 	}
 
 	// A trial's room made (TechBattleManager) is played on a room field, whose details the map entry fetches

@@ -318,7 +318,8 @@ namespace GameServer
 			{
 				stat.inAdventurePoint = int.Parse(constants.Find(GameConstants.DP_MAX).value[0]);
 			}
-			// League: a character's stamina stands full and its points are its total; an entry waits for a match; the wait left is its room's.
+			// League: a character's stamina stands full and its points are its total; an entry waits for a match; the wait left is its room's
+			// (an entry no longer waiting, its match made, has no matching data).
 			if (reply is LeagueStatusGetResponse league && constants.Find(GameConstants.LEAGUE_STAMINA_MAX) != null)
 			{
 				league.stamina = int.Parse(constants.Find(GameConstants.LEAGUE_STAMINA_MAX).value[0]);
@@ -393,6 +394,7 @@ namespace GameServer
 			if (reply is LeagueMatchingInfoResponse matching)
 			{
 				matching.waitDuration_sec = Math.Max(0, accounts.rooms.Find(r => r.room_uid == Me.roomUid).waitTime_sec);
+				matching.result = accounts.roomMembers.ContainsKey(Me.roomUid) ? matching.result : ServerApiResult._434_NO_KOUMA_DATA;
 			}
 			// Total point ranking: the running event, the character's points and rank (taking part), its stamina (standing
 			// full), the ranking; a dungeon's result: the points its felled monsters gave and the event's total.
