@@ -72,6 +72,24 @@ public class HudTests
 		Assert.Equal(potion.m_itemUniqueID, Assert.IsType<ItemShortcutData>(ShortCutManager.m_inst.myCharaShortcut.shortcutData[4]).itemUniqueID);
 	}
 
+	// Slots saved through ShortcutSave come back at a later start of the install, which makes the character's shortcuts
+	// (ShortCutInit) and then loads the saved slots (LoadShortCut), in NetManager.LoadShortCuts' order.
+	[Fact]
+	public void SavedShortcutSlotsComeBackAtTheNextStart()
+	{
+		ShortCutManager shortcuts = ShortCutManager.m_inst;
+		ItemShortcutData potion = (ItemShortcutData)shortcuts.myCharaShortcut.shortcutData[0];
+		shortcuts.ShortcutSave(potion, ShortcutKind.Item, 5, potion.itemUniqueID.ToString());
+		bool loaded = false;
+		shortcuts.StartCoroutine(shortcuts.ShortCutInit(shortcuts.loginCharaNo, () => shortcuts.StartCoroutine(shortcuts.LoadShortCut(() => loaded = true, shortcuts.loginCharaNo))));
+		StartField.RunUntil(() => loaded);
+
+		ItemShortcutData slot = Assert.IsAssignableFrom<ItemShortcutData>(shortcuts.myCharaShortcut.shortcutData[5]);
+		Assert.Equal(potion.itemInfo.m_itemUniqueID, slot.itemInfo.m_itemUniqueID);
+		Assert.Equal(potion.itemInfo.m_itemNo, slot.itemInfo.m_itemNo);
+		Assert.Equal(ShortcutKind.Attack, shortcuts.myCharaShortcut.shortcutData[3].kind);
+	}
+
 	// The avatar screen (the HUD's AVATAR, EquipSetManager): an avatar weapon held (Outfitter Pia's parade baton, item
 	// kind 6) is listed for the right hand, the list the screen shows first (EquipSetAvatarPartsController.UpdateAvatarInfo).
 	[Fact]

@@ -66,15 +66,13 @@ public partial class ShortCutManager : MonoBehaviour {
         }
 
         var emptyCount = 0;
-        // The first-time check reads "SHORTCUT_DATA", while the confirmation callback writes
-        // "OPTION_FIRST_SHORTCUT".
-        var isFirst = (PlayerPrefs.GetInt("SHORTCUT_DATA") <= 0);
+        var isFirst = (PlayerPrefs.GetInt("OPTION_FIRST_SHORTCUT") <= 0);
         var skillInstances = new List<SkillInstance>();
 
         // キャラ保存から配置データを呼んで配置する
         for (int i = 0; i < SHORTCUT_MAX_COUNT; i++) {
-            var kind = (ShortcutKind)PlayerPrefs.GetInt(in_charaNo + "_SHORTCUT_" + i);
-            var strNo = PlayerPrefs.GetString(in_charaNo + "_SHORTCUT_NO_" + i);
+            var kind = (ShortcutKind)PlayerPrefs.GetInt(in_charaNo + "_SHORTCUT_kind" + i);
+            var strNo = PlayerPrefs.GetString(in_charaNo + "_SHORTCUT_id" + i);
 
             switch (kind) {
                 case ShortcutKind.Skill: {
@@ -172,9 +170,7 @@ public partial class ShortCutManager : MonoBehaviour {
                     if (!int.TryParse(strNo, out specialNo)) {
                         specialNo = 0;
                     }
-                    // The lookup key is narrowed to a byte, so a saved number above 255 wraps
-                    // before the search.
-                    var itemEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find((byte)specialNo);
+                    var itemEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(specialNo);
                     if (itemEle != null) {
                         var specialShortcut = new SpecialShortcutData(itemEle);
                         myCharaShortcut.ShortcutSet(i, specialShortcut);

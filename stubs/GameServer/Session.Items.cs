@@ -70,6 +70,10 @@ namespace GameServer
 			{
 				selectable.data = selectable.TypeIds = Rooms(me).ToArray();
 			}
+			if (reply is InventoryListResponsePacket bagList)
+			{
+				bagList.inBagItemCount = bagList.inBag.Length;
+			}
 			if (reply is BankStatusResponse bankStatus)
 			{
 				bankStatus.money = me.bank;
