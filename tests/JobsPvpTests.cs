@@ -25,7 +25,8 @@ public class JobsPvpTests : ServerFixture
 		Assert.Equal((500, 2, 1, PvRuleElement.TeamType.INDIVIDUAL), (room.map_no, room.maximum_join, room.current_join, room.teamType));
 	}
 
-	// A fight in a free room scores for its own player: the other player makes a duel and this one joins it, and a skill
+	// A fight in a free room scores for its own player: the other player makes a duel and this one joins it (reserves, then
+	// enters it, the command CommonApi.PvpEnterMap sends on the join question's yes, its answer taken), and a skill
 	// of this one's that reaches the other gives the point to the member the player's own character info numbers (as
 	// the result window finds itself, PvBtlRoyalResultDetail) and none to the other; the PvP ranking ranks them by it.
 	[Fact]
@@ -45,6 +46,9 @@ public class JobsPvpTests : ServerFixture
 		ServerApiResult? joined = null;
 		CommonApi.PvpReserveStart(r => joined = r, Assert.Single(rooms).room_uid);
 		RunUntil(() => joined != null);
+		bool entered = false;
+		GameCommandApi.CallCommand(a => entered = true, GameCommandApi.RequestCommands.EnterOtherBattleMap, 2100000000 + (int)rooms[0].room_uid);
+		RunUntil(() => entered);
 		net.SendPacket(new CastSpellRequestPacket(5001, Vector3.zero, Vector3.zero, false), true);
 		PvpRoomPalyerInfo[] players = null;
 		CommonApi.PvpGetRoomPlayerDetailStart(p => players = p);

@@ -135,11 +135,7 @@ namespace GameServer
 				break;
 			case PvpReserveRequestPacket reserve:
 				int at = accounts.rooms.FindIndex(r => r.room_uid == reserve.room_uid);
-				if (at >= 0 && IsFreeRoom(accounts.rooms[at]))
-				{
-					Wait(accounts.rooms[at]);
-				}
-				else if (at >= 0)
+				if (at >= 0 && !IsFreeRoom(accounts.rooms[at]))
 				{
 					Join(accounts.rooms[at]);
 				}

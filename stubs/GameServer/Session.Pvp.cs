@@ -73,7 +73,8 @@ namespace GameServer
 			accounts.rooms[at] = room;
 		}
 
-		/// <summary>Sends the character to the map of the room it is in (a room's map number is 2100000000 plus its id), but a free room's, which starts by itself.</summary>
+		/// <summary>Sends the character to the map of the room it is in (a room's map number is 2100000000 plus its id); who enters a
+		/// free room still waiting (its joiner, once it answered yes) waits in it, the room starting by itself.</summary>
 		private void EnterRoomMap(string map)
 		{
 			long uid;
@@ -82,6 +83,10 @@ namespace GameServer
 			{
 				Me.destination = accounts.rooms[at].map_no;
 				Send(new MobfieldChangeResponsePacket { mapNo = Me.destination });
+			}
+			else if (at >= 0 && Me.roomUid != accounts.rooms[at].room_uid && accounts.roomMembers.ContainsKey(accounts.rooms[at].room_uid))
+			{
+				Wait(accounts.rooms[at]);
 			}
 		}
 
