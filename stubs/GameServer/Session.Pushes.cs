@@ -22,9 +22,10 @@ namespace GameServer
 
 		/// <summary>
 		/// The commands that move the player to the field named by their first argument (105668084 and 416539056, 10688381
-		/// and 2258767226: the hidden names of a move to a field's entrance and to a field, as the client's room exits send them).
+		/// and 2258767226: the hidden names of a move to a field's entrance and to a field, as the client's room exits send them;
+		/// 1260571226: the siege's move to a fort's field).
 		/// </summary>
-		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon", "105668084", "416539056", "10688381", "2258767226", "ReturnField" };
+		private static readonly string[] fieldMoves = { GameCommand.MOVEMENT_FIELD, GameCommand.TeleportToMap, "mapchange.randompos", "/map-change-to-quest-field-no-venter", "charactor_room", "camp", "Field", "MoveCommon", "105668084", "416539056", "10688381", "2258767226", "1260571226", "ReturnField" };
 
 		private static readonly PresetPvPData presets = Table<PresetPvPData>("glo_CombatPowerPresets");
 
