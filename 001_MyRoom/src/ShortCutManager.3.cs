@@ -254,12 +254,11 @@ public partial class ShortCutManager : MonoBehaviour
 				}
 				// Matching uses the unique instance number, so two stacks of the same item number
 				// are told apart.
-				if(((IList<long>)in_uniqueID).IndexOf(iData.itemInfo.m_itemUniqueID) == -1)
+				usedPoket = ((IList<long>)in_uniqueID).IndexOf(iData.itemInfo.m_itemUniqueID);
+				if(usedPoket == -1)
 				{
 					continue;
 				}
-
-				usedPoket = usedNo % POKET_ITEM_COUNT;
 
 				//ショートカットナンバーで使うスロットが違う場合
 				if(in_uniqueID[usedPoket] == 0)
