@@ -107,10 +107,14 @@ public class JobsGrowthTests : ServerFixture
 		PetData[] pets = null;
 		CommonApi.PetListingStart(l => pets = l);
 		RunUntil(() => pets != null);
+		int held = -1;
+		CommonApi.PetGetBoxAmountStart((num, max) => held = num);
+		RunUntil(() => held >= 0);
 		LoadTables();
 		Assert.True(GlobalResources.GLOBAL_RESOURCES.itemData.find(draws[1].gain_pet_infoS[0].pet_symbol_item_no).isPet);
 		Assert.Equal(ServerApiResult.ERROR_NOT_ENOUGH_COST_ITEM, draws[2].result);
 		Assert.Equal(2, pets.Length);
+		Assert.Equal(2, held);
 	}
 
 	[Fact]

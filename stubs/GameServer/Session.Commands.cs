@@ -129,7 +129,7 @@ namespace GameServer
 			case petBoxLimit:
 				return new[] { petBoxSize.ToString(CultureInfo.InvariantCulture) };
 			case petBoxAmount:
-				return new[] { "0", petBoxSize.ToString(CultureInfo.InvariantCulture) };
+				return new[] { GrowthOf(me).pets.Count.ToString(CultureInfo.InvariantCulture), petBoxSize.ToString(CultureInfo.InvariantCulture) };
 			case offlineRevive:
 				return new[] { "1" };
 			}
