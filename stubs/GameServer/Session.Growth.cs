@@ -419,6 +419,18 @@ namespace GameServer
 					growth.pets[i] = pet;
 				}
 				break;
+			case PetSellResponse sold:
+				// The pets named leave the box and pay the character their sell price (glo_PetsData).
+				long[] selling = ((PetSellRequest)request).petUid ?? new long[0];
+				List<PetData> leaving = growth.pets.FindAll(p => selling.Contains(p.pet_uid));
+				sold.result = leaving.Count > 0 && leaving.Count == selling.Length ? ServerApiResult.Success : ServerApiResult.Error;
+				if (sold.result == ServerApiResult.Success)
+				{
+					growth.pets.RemoveAll(leaving.Contains);
+					sold.itemPrice = leaving.Sum(p => pets.find(p.pet_no)?.sell_price ?? 0);
+					me.money += sold.itemPrice;
+				}
+				break;
 			case PetFeedResponse fed:
 				// The foods (each its amount) are taken from the bag and give the pet their experience; its level follows, up to its max_lv.
 				PetFeedRequest feed = (PetFeedRequest)request;
