@@ -325,13 +325,13 @@ namespace GameServer
 			}
 			// League: a character's stamina stands full and its points are its total; an entry waits for a match; the wait left is its room's
 			// (an entry no longer waiting, its match made, has no matching data).
-			if (reply is LeagueStatusGetResponse league && constants.Find(GameConstants.LEAGUE_STAMINA_MAX) != null)
+			if (reply is LeagueStatusGetResponse league)
 			{
-				league.stamina = int.Parse(constants.Find(GameConstants.LEAGUE_STAMINA_MAX).value[0]);
-			}
-			if (reply is LeagueStatusGetResponse points)
-			{
-				points.rank_point = leaguePoints.GetValue(Me, c => new StrongBox<int>(0)).Value;
+				if (constants.Find(GameConstants.LEAGUE_STAMINA_MAX) != null)
+				{
+					league.stamina = int.Parse(constants.Find(GameConstants.LEAGUE_STAMINA_MAX).value[0]);
+				}
+				league.rank_point = leaguePoints.GetValue(Me, c => new StrongBox<int>(0)).Value;
 			}
 			// Defense: a character's stamina stands full (the stand-in's five).
 			if (reply is DefenseStatusGetResponse defense)
