@@ -185,19 +185,31 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
-	public void AFinishedQuestChecksCleared()
+	public void AFinishedQuestTakesTheItemsItAsksForAndChecksCleared()
 	{
-		int? before = null;
-		CommonApi.QuestClearCheckStart(r => before = r, 1001);
-		RunUntil(() => before != null);
+		// Tonic for the Smith (4) asks for two of the new character's five tonics (2002): the finish hands in the
+		// piece the quest menu picks from the bag (QuestFinishMenu), which then holds three.
+		LoadTables();
+		int? before = null, accepted = null;
+		CommonApi.QuestClearCheckStart(r => before = r, 4);
+		CommonApi.QuestAcceptStart(r => accepted = r, 4, false);
+		InventoryListResponsePacket bag = null;
+		EquipListResponsePacket equip = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		CommonApi.GetEquipInfoListStart(r => equip = r);
+		RunUntil(() => before != null && accepted != null && bag != null && equip != null);
+		long[] handed = QuestUtil.CreateFinishItemUniqueID(GlobalResources.GLOBAL_RESOURCES.questData.find(4), bag.inBag, equip);
 		// The finish's reply names it (source and quest) for the quest manager, which this test has not.
-		CommonApi.QuestFinishStart(r => { }, 1001, new long[0], false, 0);
+		CommonApi.QuestFinishStart(r => { }, 4, handed, false, 0);
 		int? after = null;
-		CommonApi.QuestClearCheckStart(r => after = r, 1001);
-		RunUntil(() => after != null);
+		InventoryListResponsePacket left = null;
+		CommonApi.QuestClearCheckStart(r => after = r, 4);
+		CommonApi.GetInventoryItemListStart(r => left = r);
+		RunUntil(() => after != null && left != null);
 		// 16: cleared, as QuestManager reads it.
 		Assert.NotEqual(16, before);
 		Assert.Equal(16, after);
+		Assert.Equal(3, Array.Find(left.inBag, b => b.itemUniqueNo == handed[0]).itemCount);
 	}
 
 	static void LoadTables()

@@ -59,10 +59,31 @@ namespace GameServer
 				clears.infoS = new List<int>(me.clearedQuests).ConvertAll(q => new QuestClearInfo { quest_id = q, crear_flag = 1 }).ToArray();
 				break;
 			case QuestFinishResponse finished:
-				// Reported: the quest taken on gives its reward to the bag (the command module keeps it cleared).
-				QuestElement quest = quests.find(((QuestFinishRequest)request).questId);
-				if (quest != null && mine.accepted.Remove(quest.quest_id))
+				// Reported: the quest taken on takes the items it asks for out of the pieces the request names (one a
+				// target, QuestUtil.CreateFinishItemUniqueID) and gives its reward to the bag (the command module keeps it
+				// cleared); a piece missing or short of them refuses it, the quest kept taken and not cleared.
+				QuestFinishRequest report = (QuestFinishRequest)request;
+				QuestElement quest = quests.find(report.questId);
+				if (quest != null && mine.accepted.Contains(quest.quest_id))
 				{
+					QuestTargetInfo[] targets = { quest.targetItem1, quest.targetItem2, quest.targetItem3 };
+					long[] pieces = report.values ?? new long[0];
+					Predicate<int> held = i => targets[i].id == 0 || i < pieces.Length && Bag(me).Exists(b => b.itemUniqueNo == pieces[i] && b.itemNo == targets[i].id && b.itemCount >= targets[i].num && !b.locked);
+					if (!(held(0) && held(1) && held(2)))
+					{
+						finished.result = ServerApiResult.Error;
+						me.clearedQuests.Remove(quest.quest_id);
+						break;
+					}
+					for (int i = 0; i < targets.Length; i++)
+					{
+						InventoryListResponsePacket.Bag handed;
+						if (targets[i].id != 0)
+						{
+							Accounts.Take(Bag(me), pieces[i], targets[i].num, out handed);
+						}
+					}
+					mine.accepted.Remove(quest.quest_id);
 					accounts.Give(Bag(me), quest.rewardItem1.id, quest.rewardItem1.num);
 				}
 				break;
