@@ -112,6 +112,35 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
+	public void RecyclePointsFromTimberBuyATravelStoneAndFallShortOfAFeather()
+	{
+		// The veteran hands in its timber (10 points each), trades 20 points for a Travel Stone (product 3); the
+		// Revival Feather (product 2, 50 points) is then refused.
+		Veteran();
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		InventoryListResponsePacket.Bag timber = System.Array.Find(bag.inBag, b => b.itemNo == 2023);
+		Recycle.RecycleExchageItemForPointResponsePacket handed = null;
+		CommonApi.RecyclePointConvertPoint(r => handed = r, new[] { new Recycle.ExchangeItemInfo(timber.itemUniqueNo, (byte)timber.itemCount) });
+		RunUntil(() => handed != null);
+		Recycle.RecycleExchagePointForItemResponsePacket traded = null, refused = null;
+		CommonApi.RecyclePointTradeItem(r => traded = r, 3, 1);
+		RunUntil(() => traded != null);
+		CommonApi.RecyclePointTradeItem(r => refused = r, 2, 1);
+		RunUntil(() => refused != null);
+		Recycle.RecycleGetInfoResponsePacket held = null;
+		CommonApi.RecyclePointGetPoint(r => held = r);
+		bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => held != null && bag != null);
+		Assert.Equal(ServerApiResult.Success, traded.Result);
+		Assert.Equal(ServerApiResult.FailureRecyclePointLack, refused.Result);
+		Assert.Equal(timber.itemCount * 10 - 20, held.RecyclePiont);
+		Assert.Contains(bag.inBag, b => b.itemNo == 2004);
+	}
+
+	[Fact]
 	public void CraftingWithoutItsMaterialsIsRefused()
 	{
 		// Recipe 1 (an iron sword) takes iron ore and timber, which a new character has not.

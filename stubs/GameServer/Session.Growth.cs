@@ -1,6 +1,6 @@
 // Stands in for the game server's character growth: a character's status points and base status and their
 // spending, its job experience and learned skills, job changes and reincarnations, the item exchange (the shipped
-// lineup's cost items for its goods), recycle points (items handed in for their points) and crafting (a recipe's
+// lineup's cost items for its goods), recycle points (items handed in for their points, spent on the recycle shop's goods) and crafting (a recipe's
 // materials for its product). A new character has five points to spend on a base status of five each, no job
 // experience and no skill learned; learning a skill takes its job points. A character made
 // with a name starting "Vet" (Vet, Vet2) is a prepared veteran (one that has played): level 60, 50000 money, with job experience, ten status
@@ -51,6 +51,9 @@ namespace GameServer
 
 		/// <summary>The most recycle points a character holds (glo_ConstData).</summary>
 		private const int recyclePointLimit = 100;
+
+		/// <summary>The shipped recycle shop: the goods recycle points buy.</summary>
+		private static readonly RecycleShopData recycleShop = Table<RecycleShopData>("glo_RecycleShopData");
 
 		/// <summary>The shipped crafting recipes.</summary>
 		private static readonly ClientRecipesData recipes = Table<ClientRecipesData>("glo_ClientRecipesData");
@@ -301,6 +304,19 @@ namespace GameServer
 						Accounts.Take(storeOf(h.itemUniqueNo), h.itemUniqueNo, h.count, out taken);
 					}
 					growth.recyclePoints += gained;
+				}
+				break;
+			case Recycle.RecycleExchagePointForItemResponsePacket traded:
+				// A good of the shop costs its points per piece, spent as the pieces go to the bag; short of them, refused.
+				Recycle.RecycleExchagePointForItemRequestPacket trade = (Recycle.RecycleExchagePointForItemRequestPacket)request;
+				RecycleShopElement good = recycleShop.find(trade.shopItemID);
+				int spent = good != null ? good.needPoint * trade.tradeCount : 0;
+				traded.result = good == null || trade.tradeCount == 0 ? ServerApiResult.Error
+					: growth.recyclePoints < spent ? ServerApiResult.FailureRecyclePointLack : ServerApiResult.Success;
+				if (traded.result == ServerApiResult.Success)
+				{
+					growth.recyclePoints -= spent;
+					accounts.Give(Bag(me), good.itemID, trade.tradeCount);
 				}
 				break;
 			case EquipListResponsePacket equipped:
