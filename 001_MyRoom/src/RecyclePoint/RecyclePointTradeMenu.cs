@@ -590,7 +590,7 @@ namespace RecyclePoint
 			var nowTime = SceneManager.serverTimeManager.SeverTime;
 			for (int i = 0; i < barList.Count; ++i)
 			{
-				if (barList[i].ShopElement != null && barList[i].ShopElement.isLimitedTime)
+				if (barList[i].ShopElement.isLimitedTime)
 				{
 					barList[i].UpdateLimitedLabel(nowTime);
 				}
