@@ -113,7 +113,8 @@ public class JobsPvpTests : ServerFixture
 	// A league match (Bee enters, then the player: the match starts, Bee listed first, and the match dialog's matching info
 	// finds no entry waiting, which closes it: LeagueMatchDialog.UpdateMatchStatus) gives, once its minute is over, each
 	// side the points of its result as its result window reads them (LeagueBattleResultDetail: the player details, then the
-	// league status): the player's hit on Bee wins it +1, Bee loses -1; the totals kept: the player's 1, Bee's none.
+	// league status): the player's hit on Bee wins it +1, Bee loses -1; the totals kept: the player's 1, Bee's none; the
+	// record the league menu reads (LeagueMenuWindow.UpdateLeagueStatus): the player's one win, Bee's one loss, one match each.
 	[Fact]
 	public void ALeagueMatchGivesEachSideThePointsOfItsResult()
 	{
@@ -142,10 +143,15 @@ public class JobsPvpTests : ServerFixture
 		CommonApi.LeagueStatusGetStart(r => status = r);
 		RunUntil(() => status != null);
 		LeagueStatusGetResponse beeStatus = Exchange<LeagueStatusGetResponse>(other, new LeagueStatusGetRequest(-1));
+		LeagueResultGetResponse record = null;
+		CommonApi.LeagueResultGetStart(r => record = r);
+		RunUntil(() => record != null);
+		LeagueResultGetResponse beeRecord = Exchange<LeagueResultGetResponse>(other, new LeagueResultGetRequest(-1));
 		other.Close();
 		Assert.Equal(new[] { ("Bee", -1, -1), ("Vet", 1, 1) }, players.Select(p => (p.name, p.leagueExtention.getBaseLP, p.leagueExtention.getTotalLP)));
 		Assert.Equal((1, 0), (status.rank_point, beeStatus.rank_point));
 		Assert.Equal(ServerApiResult._434_NO_KOUMA_DATA, matching.result);
+		Assert.Equal(new[] { (1, 0, 0, 1), (0, 1, 0, 1) }, new[] { record, beeRecord }.Select(r => (r.rankMatchSeasonWin, r.rankMatchSeasonLose, r.rankMatchSeasonDraw, r.rankMatchSeasonTotalPlay)));
 	}
 
 	// A trial's room made (TechBattleManager) is played on a room field, whose details the map entry fetches

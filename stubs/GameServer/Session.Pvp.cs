@@ -8,7 +8,7 @@
 // for players. The total point ranking ranks the characters that took part in the running event (of the event table,
 // found through its rooms) by the points they hold, which its dungeons give (fought in the Slime Cave); a dungeon's
 // result tells its points. A finished league match gives each member its team's score beyond the other's as league points,
-// added to its total. The world war console's object is healed with the crystals (money) spent on it, and
+// added to its total, and counts as a win, loss or draw in its league record. The world war console's object is healed with the crystals (money) spent on it, and
 // charged for crystals. A defense room plays on the Town Gate (field 501).
 using System;
 using System.Collections.Generic;
@@ -230,22 +230,29 @@ namespace GameServer
 		/// <summary>The league points each character holds: its matches' points added up, never below none.</summary>
 		private static readonly ConditionalWeakTable<Accounts.Character, StrongBox<int>> leaguePoints = new ConditionalWeakTable<Accounts.Character, StrongBox<int>>();
 
+		/// <summary>Each character's league record: its matches won, lost and drawn (the stand-in runs one season).</summary>
+		private static readonly ConditionalWeakTable<Accounts.Character, int[]> leagueRecords = new ConditionalWeakTable<Accounts.Character, int[]>();
+
 		/// <summary>
 		/// Settles a finished league match once (its winning team then stands in it): each member's points are its team's score
-		/// beyond the other team's (a loss: below it), no bonus, added to the member's total; a draw gives none and stays unsettled.
+		/// beyond the other team's (a loss: below it), no bonus, added to the member's total, and the match counts in its record
+		/// (won, lost or drawn) when it first gets them; a draw gives none and stays unsettled.
 		/// </summary>
 		private void SettleLeague(int at)
 		{
 			PvpRoomDetailInfo room = accounts.rooms[at];
+			room.winTeamIndex = Array.FindIndex(room.teamInfoS, t => room.teamInfoS.All(o => o.team_type == t.team_type || o.score < t.score));
 			for (int i = 0; i < room.playerInfoS.Length; i++)
 			{
 				int own = room.teamInfoS.Where(t => t.team_type == room.playerInfoS[i].team_type).Sum(t => t.score);
 				int gained = own - room.teamInfoS.Where(t => t.team_type != room.playerInfoS[i].team_type).Sum(t => t.score);
+				Accounts.Character member = accounts.Find(room.playerInfoS[i].character_no);
+				int[] record = member != null ? leagueRecords.GetValue(member, c => new int[3]) : new int[3];
+				record[room.winTeamIndex < 0 ? 2 : room.teamInfoS[room.winTeamIndex].team_type == room.playerInfoS[i].team_type ? 0 : 1] += room.playerInfoS[i].leagueExtention.personNumBonus == 0f ? 1 : 0;
 				room.playerInfoS[i].leagueExtention = new PvpRoomPalyerInfo.LeagueExtention { getBaseLP = gained, getTotalLP = gained, personNumBonus = 1f, chanceBonus = 1f };
-				StrongBox<int> total = accounts.Find(room.playerInfoS[i].character_no) is Accounts.Character member ? leaguePoints.GetValue(member, c => new StrongBox<int>(0)) : new StrongBox<int>();
+				StrongBox<int> total = member != null ? leaguePoints.GetValue(member, c => new StrongBox<int>(0)) : new StrongBox<int>();
 				total.Value = Math.Max(0, total.Value + gained);
 			}
-			room.winTeamIndex = Array.FindIndex(room.teamInfoS, t => room.teamInfoS.All(o => o.team_type == t.team_type || o.score < t.score));
 			accounts.rooms[at] = room;
 		}
 
@@ -384,6 +391,16 @@ namespace GameServer
 			if (reply is OGvGGetGuildResponse clan)
 			{
 				clan.info = officialTeams.TryGetValue(Me, out StrongBox<OfficialPvpTeamdata> led) ? led.Value : new OfficialPvpTeamdata();
+			}
+			// The league record of the character asked for (-1: the player's own), as its matches were settled.
+			if (request is LeagueResultGetRequest recordAsked && reply is LeagueResultGetResponse record
+				&& (recordAsked.arg0 == -1 ? Me : accounts.Find(recordAsked.arg0)) is Accounts.Character recorded)
+			{
+				int[] counts = leagueRecords.GetValue(recorded, c => new int[3]);
+				record.rankMatchTotalWin = record.rankMatchSeasonWin = counts[0];
+				record.rankMatchTotalLose = record.rankMatchSeasonLose = counts[1];
+				record.rankMatchTotalDraw = record.rankMatchSeasonDraw = counts[2];
+				record.rankMatchTotalTotalPlay = record.rankMatchSeasonTotalPlay = counts.Sum();
 			}
 			if (reply is LeagueEntryResponse entry)
 			{
