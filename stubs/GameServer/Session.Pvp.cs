@@ -8,8 +8,8 @@
 // for players. The total point ranking ranks the characters that took part in the running event (of the event table,
 // found through its rooms) by the points they hold, which its dungeons give (fought in the Slime Cave); a dungeon's
 // result tells its points. A finished league match gives each member its team's score beyond the other's as league points,
-// added to its total, and counts as a win, loss or draw in its league record. The world war console's object is healed with the crystals (money) spent on it, and
-// charged for crystals. A defense room plays on the Town Gate (field 501).
+// added to its total, and counts as a win, loss or draw in its league record. The world war console's object is healed
+// with the crystals (money) spent on it, and charged for crystals. A defense room plays on the Town Gate (field 501).
 using System;
 using System.Collections.Generic;
 using System.Linq;
