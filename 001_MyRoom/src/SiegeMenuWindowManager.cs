@@ -363,6 +363,7 @@ public class SiegeMenuWindowManager : MonoBehaviour {
 				fieldEntranceElement.angle
 			}
 		);
+		Destroy();
 	}
 
 	bool isFortOwner(int fort_no, int allianceNo)
