@@ -112,13 +112,19 @@ public class MoveTests
 	}
 
 	[Fact]
-	public void OnesRoomsLayoutMapKeepsItsExitButtonOnceEntered()
+	public void OnesRoomsLayoutMapKeepsItsExitButtonOnceEnteredAndTheRoomBuildsItsPiecesOnce()
 	{
 		// The layout button's way (the housing menu's GoLayoutMapManager): the map's exit button outlasts the entry.
 		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
 		new MyRoom.GoLayoutMapManager().GoLayoutMap(r => { });
 		StartField.RunUntil(() => field.mapScene == "my_room" && !NetManager.inst.isLoginWorking && UIManager.inst.exit_button != null);
 		Assert.NotNull(UIManager.inst.exit_button);
+		// The save's way into the room (GoMyRoomManager): the room builds its pieces, the map's went with it.
+		GuildRoomEdit.EditManager map = Object.FindObjectOfType<GuildRoomEdit.EditManager>();
+		new MyRoomEdit.GoMyRoomManager().GoGuildRoom();
+		StartField.RunUntil(() => map == null && !NetManager.inst.isLoginWorking && Object.FindObjectOfType<GuildRoomEdit.EditManager>() != null);
+		Assert.True(map == null);
+		Assert.Single(Object.FindObjectsOfType<GuildRoomEdit.EditManager>());
 		MenuIconExec.ReturnHome(() => { });
 		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
 	}

@@ -129,6 +129,11 @@ public partial class NetManager : MonoBehaviour
 		{
 			Destroy(fieldMap);
 		}
+		// A room's pieces (its edit manager, made beside the map, holds them) go with its map.
+		foreach (GuildRoomEdit.EditManager pieces in FindObjectsOfType<GuildRoomEdit.EditManager>())
+		{
+			Destroy(pieces.gameObject);
+		}
 		string path = string.IsNullOrEmpty(sceneName) ? SceneManager.currentField.landscape : sceneName;
 		yield return CommonApi._LoadPrefab(path, (map) => { fieldMap = map; });
 		// The field's NPCs and portals (its rows of the NPC and portal tables) stand on the new map;
