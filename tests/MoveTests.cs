@@ -112,7 +112,7 @@ public class MoveTests
 	}
 
 	[Fact]
-	public void OnesRoomsLayoutMapKeepsItsExitButtonOnceEnteredAndTheRoomBuildsItsPiecesOnce()
+	public void OnesRoomsLayoutMapKeepsItsExitButtonOnceEntered()
 	{
 		// The layout button's way (the housing menu's GoLayoutMapManager): the map's exit button outlasts the entry.
 		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
