@@ -119,6 +119,12 @@ public class MoveTests
 		new MyRoom.GoLayoutMapManager().GoLayoutMap(r => { });
 		StartField.RunUntil(() => field.mapScene == "my_room" && !NetManager.inst.isLoginWorking && UIManager.inst.exit_button != null);
 		Assert.NotNull(UIManager.inst.exit_button);
+		// The save's way into the room (GoMyRoomManager): the room builds its pieces, the map's went with it.
+		GuildRoomEdit.EditManager map = Object.FindObjectOfType<GuildRoomEdit.EditManager>();
+		new MyRoomEdit.GoMyRoomManager().GoGuildRoom();
+		StartField.RunUntil(() => map == null && !NetManager.inst.isLoginWorking && Object.FindObjectOfType<GuildRoomEdit.EditManager>() != null);
+		Assert.True(map == null);
+		Assert.Single(Object.FindObjectsOfType<GuildRoomEdit.EditManager>());
 		MenuIconExec.ReturnHome(() => { });
 		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay && !NetManager.inst.isLoginWorking);
 	}
