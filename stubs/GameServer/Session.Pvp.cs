@@ -162,7 +162,8 @@ namespace GameServer
 			return room;
 		}
 
-		/// <summary>Sends the next started room's members in the field to the room's map, once the one sent before has entered it.</summary>
+		/// <summary>Sends the next started room's members in the field to the room's map, once the one sent before has entered it
+		/// (a league entrant's matching ended first).</summary>
 		private void MoveNextMember()
 		{
 			while (accounts.roomMoves.Count > 0 && (accounts.roomMoving == null || accounts.roomMoving.destination == 0))
@@ -172,6 +173,12 @@ namespace GameServer
 				{
 					accounts.roomMoving = move.Key;
 					move.Key.destination = move.Value;
+					// A league entrant's matching ends (the client's command of it closes its match dialog) before the move,
+					// which drops the connection: a matching check sent then would wait for ever.
+					if (accounts.rooms.Find(r => r.room_uid == move.Key.roomUid).any_master_id == leagueMatch)
+					{
+						move.Key.session.Send(new CommandPacket { command = "259561881", all_args = "" });
+					}
 					move.Key.session.Send(new MobfieldChangeResponsePacket { mapNo = move.Value });
 				}
 			}
