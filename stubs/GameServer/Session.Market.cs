@@ -77,10 +77,9 @@ namespace GameServer
 					}
 					for (int i = 0; i < targets.Length; i++)
 					{
-						InventoryListResponsePacket.Bag handed;
 						if (targets[i].id != 0)
 						{
-							Accounts.Take(Bag(me), pieces[i], targets[i].num, out handed);
+							Accounts.Take(Bag(me), pieces[i], targets[i].num, out InventoryListResponsePacket.Bag _);
 						}
 					}
 					mine.accepted.Remove(quest.quest_id);
