@@ -102,7 +102,7 @@ def commas(args):
         elif not quoted:
             depth += (ch in '([{') - (ch in ')]}')
             count += ch == ',' and depth == 0
-    return count
+    return count - bool(re.search(r',\s*new\s+object\s*\[\s*0\s*\]\s*\)?$', args))
 
 
 def main():
