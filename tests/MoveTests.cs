@@ -159,7 +159,7 @@ public class MoveTests
 		SceneManager.questProgressManager.ReservationQuestProgressCheck(0f);
 		UnityEngine.UI.Text text = null;
 		StartField.RunUntil(() => (text = GameObject.Find("PagedMessageWindow(Clone)")?.GetComponentInChildren<UnityEngine.UI.Text>()) != null && text.text != "");
-		Assert.Equal("Tuto explanation 05", text.text);
+		Assert.Equal("Tap a monster to attack it.", text.text);
 		Assert.True(SceneManager.invalidGamePlay);
 		UGUI.PagedMessageWindow.DestroyWindow();
 		string done = "KEY_TUTORIAL_DONE_5_" + PlayerController.inst.fieldPlayer.playerNo;
