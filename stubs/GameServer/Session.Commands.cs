@@ -56,7 +56,7 @@ namespace GameServer
 				string name = args.Length > 1 ? args[1] : "";
 				if (name.Length == 0 || accounts.Find(name) != null)
 				{
-					return Dotted(((int)ServerApiResult.Error).ToString(CultureInfo.InvariantCulture));
+					return Dotted(((int)ServerApiResult.InvalidInput).ToString(CultureInfo.InvariantCulture));
 				}
 				Accounts.Rename(named, name);
 				return Dotted(success);

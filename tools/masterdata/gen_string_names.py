@@ -15,6 +15,11 @@ import re
 PARTS = ('001_MyRoom/src', '002_UGUI/src')
 OUT = 'Assets/Scripts/MasterData/StringTable.Names.cs'
 LANGUAGE = 'tools/masterdata/src/Language/StringTable_English.txt'
+# GameDefine.message.MessageText_C_ElementID: callers cast its members to TableData; each member's key (its number, or
+# the TableData name it is set to)
+with open('Assets/Scripts/Game/GameDefine.cs', encoding='utf-8') as f:
+    ELEMENT_IDS = dict(re.findall(r'\b(\w+) = (?:\(int\)StringTable\.TableData\.)?(\w+),', re.search(
+        r'enum MessageText_C_ElementID\s*{([^}]*)}', f.read()).group(1)))
 # nested enums: StringTable.<Enum>.<Member>
 ENUMS = ('AbstractName', 'Category', 'CommonButtonText', 'ErrorMessage', 'GENERAL_NPC', 'ID',
          'TEXT_GET', 'TablePartyInfo', 'Type', 'UI', 'Window')
@@ -43,6 +48,9 @@ def key_of(arg):
     m = re.fullmatch(r'(?:\(TableData\)\(?)?(0[xX][0-9a-fA-F]+|\d+)[uUlL]?\)?', arg)
     if m:
         return str(int(m.group(1), 16 if m.group(1)[:2].lower() == '0x' else 10))
+    m = re.fullmatch(r'\(TableData\)(?:GameDefine\.message\.)?MessageText_C_ElementID\.(\w+)', arg)
+    if m:
+        return ELEMENT_IDS.get(m.group(1))
     m = re.fullmatch(r'TableData\.(\w+)', arg) or re.fullmatch(r'\(TableData\)(TEXT_GET\.\w+)', arg)
     if m:
         return m.group(1)
