@@ -68,7 +68,10 @@ public class JobsPvpTests : ServerFixture
 
 	// A team made at the tournament's entry (OfficialPvMenu.OfficialPvEntryExec) is listed in another player's team
 	// search (OfficialPvTeamSearchWindow, its bars made of OPvPGetCallForJob's teams), under the name sent; that
-	// player's application to it (OfficialPvJoinFormalitiesWindow.TeamApplyExec) is taken, a second refused.
+	// player's application to it (OfficialPvJoinFormalitiesWindow.TeamApplyExec) is taken, a second refused; its members
+	// (SetTeamMemberInfos) are that team's. The player's own team: another player applies, is let in
+	// (OfficialPvTeamInfoWindow.ReqruitApplyReplyExec) and removed (OfficialPvProfileWindow.ForcedLeaveExec), and
+	// the members (UpdateTeamMemberInfos) and their count (UpdateTeamStatus) are the leader's alone again.
 	[Fact]
 	public void AnOfficialTeamMadeIsListedForAnotherToApplyTo()
 	{
@@ -87,6 +90,31 @@ public class JobsPvpTests : ServerFixture
 		CommonApi.OPvPApplication(r => again = r, team.team_no, 1);
 		RunUntil(() => again != null);
 		Assert.Equal((ServerApiResult.Success, ServerApiResult.NOT_SET_TEAM_YET), (first.Value, again.Value));
+		OfficialPvPteamMemberData[] members = null;
+		CommonApi.OPvPGetMemberinfo(m => members = m, 1, team.team_no);
+		RunUntil(() => members != null);
+		Assert.Equal(team.leader_no, Assert.Single(members).char_no);
+		CommonApi.MakeOfficialPvPTeam(r => result = r, "Vets", 1);
+		OfficialPvpTeamdata mine = default;
+		CommonApi.OPvPGetTeamInfo(t => mine = t, 1, -1);
+		RunUntil(() => mine.team_no > 0);
+		TcpSocketWrapper other = new TcpSocketWrapper();
+		Assert.True(other.setupSocket("127.0.0.1", server.Port));
+		ChrAddResponsePacket bee = Exchange<ChrAddResponsePacket>(other, new ChrAddRequestPacket("Bee", 0, 2, 3, 4, 5, 6, 0));
+		Exchange<MobfieldInResponse>(other, new MobfieldInRequest(true, true, 1, bee.CharacterNo, 0));
+		Exchange<OPvPAppResponse>(other, new OPvPAppRequest(mine.team_no, 1));
+		ServerApiResult? letIn = null, removed = null;
+		CommonApi.OPvPAppResSend(r => letIn = r, bee.CharacterNo, 1, 1);
+		CommonApi.OPvPForcedSecession(r => removed = r, "Vets", bee.CharacterNo, "Bee", 1);
+		members = null;
+		OfficialPvpTeamdata? after = null;
+		CommonApi.OPvPGetMemberinfo(m => members = m, 1);
+		CommonApi.OPvPGetTeamInfo(t => after = t, 1, -1);
+		RunUntil(() => letIn != null && removed != null && members != null && after != null);
+		other.Close();
+		Assert.Equal((ServerApiResult.Success, ServerApiResult.OPvPSecessionResult_Ok), (letIn.Value, removed.Value));
+		Assert.Equal(new[] { "Vet" }, members.Select(m => m.charName));
+		Assert.Equal(1, after.Value.member_num);
 	}
 
 	// A league entry (LeagueMenuWindow.EntryStartTask) waits for a match: the wait the match dialog counts down;

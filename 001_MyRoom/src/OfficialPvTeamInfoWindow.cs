@@ -624,7 +624,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
         }
 
         // Only a leader outside the final selection may act on another member from the profile
-        // window. A YES result then triggers a refresh.
+        // window. A BUTTON1 result (a removal or a friend request done) then triggers a refresh.
         bool playerTeamBelongsTo = isLeader && PvState != OfficialPvMenuManager.OfficialPvState.FinalSelection;
 
         // This window is hidden while the child window is open and shown again in that window's
@@ -633,7 +633,7 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
         OfficialPvProfileWindow.Create((GameConstants.WindowResult res) =>
         {
           gameObject.SetActive(true);
-          if (res == GameConstants.WindowResult.YES)
+          if (res == GameConstants.WindowResult.BUTTON1)
           {
             StartCoroutine(SetMode(selectMode));
           }

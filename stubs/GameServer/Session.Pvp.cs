@@ -371,8 +371,14 @@ namespace GameServer
 			{
 				app.result = ServerApiResult.NOT_SET_TEAM_YET;
 			}
-			// The leader's team lists its members (the leader, then those let in) and the unanswered applications to it;
-			// an answer takes the application away, a yes (1) lets the applicant in.
+			// A team's members (the leader, then those let in): the team the request names by its number, else the player's own.
+			if (request is OPvPTeamMemberRequest membersAsked && reply is OPvPTeamMemberInfoResponse memberInfo
+				&& officialTeams.FirstOrDefault(t => membersAsked.value2 == 0 ? t.Key == Me : t.Value.Value.team_no == membersAsked.value2) is var named && named.Key != null)
+			{
+				memberInfo.mine = officialMembers.GetValue(named.Key, c => new List<Accounts.Character> { c }).Select(m => new OfficialPvPteamMemberData { charName = m.Name, char_no = m.No, featureNo = m.info.inJobNo, level = m.info.inLv, team_name = named.Value.Value.team_name }).ToArray();
+			}
+			// The leader's team lists the unanswered applications to it; an answer takes the application away, a yes (1)
+			// lets the applicant in; a member the leader removes leaves it (one not a member is refused).
 			if (officialTeams.TryGetValue(Me, out StrongBox<OfficialPvpTeamdata> own))
 			{
 				List<Accounts.Character> members = officialMembers.GetValue(Me, c => new List<Accounts.Character> { c });
@@ -385,9 +391,10 @@ namespace GameServer
 						own.Value.member_num = members.Count;
 					}
 				}
-				if (reply is OPvPTeamMemberInfoResponse memberInfo)
+				if (request is OPvPForcedSecessionRequest removing && reply is OPvPForcedSecessionResponse removed)
 				{
-					memberInfo.mine = members.Select(m => new OfficialPvPteamMemberData { charName = m.Name, char_no = m.No, featureNo = m.info.inJobNo, level = m.info.inLv, team_name = own.Value.team_name }).ToArray();
+					removed.result = members.RemoveAll(m => m != Me && m.No == removing.value1) > 0 ? ServerApiResult.OPvPSecessionResult_Ok : ServerApiResult.Error;
+					own.Value.member_num = members.Count;
 				}
 				if (reply is OPvPappListResponse applications)
 				{
