@@ -160,10 +160,9 @@ public class ResultPetBar : MonoBehaviour
             argPetData.pet_no,
             argPetData.st_lv);
 
-        // The BtlPetGetResultPetStatus format here takes name, level, exp percent and the status
-        // lines as arguments 0 to 3. SetResultPetData passes the same key eight arguments with
-        // colors between them, so the two calls depend on different layouts of that table string.
-        var desc = string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetGetResultPetStatus), petElement.pet_name, this.petData.st_lv, expPer, statusStr);
+        // The same layout as SetResultPetData fills (name, a color and value for level, a reset color,
+        // a color and value for exp, a reset color, the status lines); nothing compared here, all white.
+        var desc = string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetGetResultPetStatus), petElement.pet_name, "#FFFFFF", this.petData.st_lv, "#FFFFFF", "#FFFFFF", expPer, "#FFFFFF", statusStr);
         this.panelStatusDesc.SetDescText(desc);
     }
 
