@@ -138,10 +138,9 @@ public class OptionNameDispSettingWindow : UiPanelControl
 	
 	private void ClickDispOtherNameButton()
 	{
-		// This steps the enum value and wraps modulo 4, so 3 goes back to 0. It assumes NameNum
-		// has four consecutive values starting at 0.
+		// This steps the enum value and wraps modulo 4; NameNum starts at 1 (NON), so the 0 after ALL becomes NON.
 		setting.name = (OptionGraphicSettingWindow.NameNum)(int)((int)(setting.name + 1) % 4);
-		if(setting.name == OptionGraphicSettingWindow.NameNum.NON)
+		if((int)setting.name == 0)
 		{
 			setting.name = OptionGraphicSettingWindow.NameNum.NON;
 		}

@@ -57,6 +57,9 @@ def key_of(arg):
     m = re.fullmatch(r'(?:STRING_CATEGORY|TableData)\.(\w+),(?:(\d+)[uUlL]?|"([^"]*)")', arg)
     if m:
         return m.group(2) if m.group(1) == 'STRING_TABLE_IGNORE' else m.group(1) + '.' + (m.group(2) or m.group(3))
+    m = re.fullmatch(r'Category\.(\w+),AbstractName\.(\w+)', arg)
+    if m:
+        return m.group(1) + '.' + m.group(2)
     m = re.fullmatch(r'(%s)\.(\w+)(?:,(\d+)[uU]?)?' % '|'.join(e for e in ENUMS if e not in CAST_TO_TABLEDATA), arg)
     if m:
         return '.'.join(g for g in m.groups() if g)
