@@ -237,7 +237,7 @@ public class ShopBoxDetailWindow :UiPanelControl
 				{
 					StartCoroutine(shopBoxWindow.InfoUpdate());
 				}, StringTable.GetStringTable(StringTable.TableData._2547),
-				string.Format(StringTable.GetStringTable(StringTable.TableData._2571), element.jpName,false,true));
+				string.Format(StringTable.GetStringTable(StringTable.TableData._2571), element.jpName),false,true);
 		}
 		else if (element.isPet)
 		{
