@@ -20,11 +20,18 @@ LANGUAGE = 'tools/masterdata/src/Language/StringTable_English.txt'
 with open('Assets/Scripts/Game/GameDefine.cs', encoding='utf-8') as f:
     ELEMENT_IDS = dict(re.findall(r'\b(\w+) = (?:\(int\)StringTable\.TableData\.)?(\w+),', re.search(
         r'enum MessageText_C_ElementID\s*{([^}]*)}', f.read()).group(1)))
+# eTEXT_ID: the shop texts' numbers its members name (counted on from the first's)
+with open('Assets/Scripts/Game/eTEXT_ID.cs', encoding='utf-8') as f:
+    members = re.findall(r'(\w+)(?:\s*=\s*(\d+))?', re.search(r'enum eTEXT_ID\s*{([^}]*)}', f.read()).group(1))
+    SHOP_TEXT_IDS = {m: int(members[0][1] or 0) + i for i, (m, _) in enumerate(members)}
 # nested enums: StringTable.<Enum>.<Member>
 ENUMS = ('AbstractName', 'Category', 'CommonButtonText', 'ErrorMessage', 'GENERAL_NPC', 'ID',
          'TEXT_GET', 'TablePartyInfo', 'Type', 'UI', 'Window')
 # nested enums whose members callers cast to TableData
 CAST_TO_TABLEDATA = ('TEXT_GET',)
+# nested enums whose members key texts in a dictionary next to numbered ones (ShopWindowManager.m_TextDict holds
+# SHOP_TEXT_0..200 and GENERAL_NPC's): numbered after the TableData ids too
+NUMBERED_APART = ('GENERAL_NPC',)
 # members written by hand in StringTable.cs
 HANDWRITTEN = {'TableData', 'UIName', 'languageType', 'XlsDataDictionary', 'WordingDataDictionary',
                'MENU', 'SETTOBOX', 'MLD_COMMON', 'MLD_UIITEM', 'STRING_TAG', 'Table_Folder_Local_Language',
@@ -86,6 +93,11 @@ def check(texts, plain):
                 if m.group(1) and text[end:].lstrip()[:1] == ',':
                     args = text[m.start(1) + len(m.group(1)):close(text, m.start(1) + len(m.group(1)))]
                     formats[key] = min(formats.get(key, commas(args)), commas(args))
+        if re.search(r'\bShopWindowManager\b', text):
+            # the shop windows' reads of ShopWindowManager.m_TextDict: SHOP_TEXT_<n>, eTEXT_ID's, its enums' rows
+            wanted.update('SHOP_TEXT_' + n for n in re.findall(r'\bm_Man(?:e|ager)\.m_TextDict\[\s*(\d+)\s*\]', text))
+            wanted.update('SHOP_TEXT_%d' % SHOP_TEXT_IDS[m] for m in re.findall(r'm_TextDict\[\s*\(int\)\s*eTEXT_ID\.(\w+)', text))
+            wanted.update(re.findall(r'm_TextDict\[\s*\(\s*int\s*\)\s*(?:StringTable|ShopWindowManager)\.(\w+\.\w+)', text))
     for key in sorted(k for k in wanted if not rows.get(k)):
         print('no text: ' + key)
     for key, count in sorted(formats.items()):
@@ -144,8 +156,8 @@ def main():
     next_id = start + len(table_names)
     for enum in ENUMS:
         out += ['', '\tpublic enum %s' % enum, '\t{']
-        if enum in CAST_TO_TABLEDATA:
-            # cast to TableData by callers: ids after the named TableData ids
+        if enum in CAST_TO_TABLEDATA + NUMBERED_APART:
+            # cast to TableData by callers, or numbered apart: ids after the named TableData ids
             out += ['\t\t%s = %d,' % (m, next_id + i) for i, m in enumerate(sorted(nested[enum]))]
             next_id += len(nested[enum])
         else:

@@ -147,6 +147,11 @@ public class ShopWindowManager : MonoBehaviour
 		{
 			m_TextDict[(int)index] = StringTable.GetStringTable(index);
 		}
+		// The buy/sell select's texts, keyed by StringTable.GENERAL_NPC's members (numbered apart from these).
+		foreach (StringTable.GENERAL_NPC index in System.Enum.GetValues(typeof(StringTable.GENERAL_NPC)))
+		{
+			m_TextDict[(int)index] = StringTable.GetStringTable(index);
+		}
 	}
 
 	/// <summary>
