@@ -183,6 +183,29 @@ public class JobsGuildTests : ServerFixture
 	}
 
 	[Fact]
+	public void AGuildPieceSoldLeavesTheStoreAndItsSaleGpGoToTheGuild()
+	{
+		// The housing window's sale (FilterSortFurnitureSaleWindow's manager) of the made piece; the sale window's store
+		// (GarageFurnitureManager) and GP (GuildDataManager) read again after it.
+		GuildRoom.Furniture[] pieces = MadePiece();
+		GuildRoom.GuildDataManager guild = new GuildRoom.GuildDataManager();
+		GuildRoom.GuildInfo before = null, after = null;
+		guild.GetGuildInfo(i => before = i);
+		RunUntil(() => before != null);
+		ServerApiResult? sold = null;
+		new GuildRoom.FurnitureSaleManager(net) { furnitures = pieces }.Sell(r => sold = r);
+		RunUntil(() => sold != null);
+		GuildRoom.GarageFurnitureManager store = new GuildRoom.GarageFurnitureManager();
+		bool listed = false;
+		store.UpdateFurniture(() => listed = true);
+		RunUntil(() => listed);
+		guild.GetGuildInfo(i => after = i);
+		RunUntil(() => after != null);
+		Assert.Empty(store.furnitures);
+		Assert.Equal(before.gp + 10, after.gp);
+	}
+
+	[Fact]
 	public void APieceSavedInTheGuildRoomsLayoutIsPlacedThereOnTheNextEntry()
 	{
 		// The layout map's start (LayoutMapInTask), the piece placed at 3,4 (its block in the grid world, as

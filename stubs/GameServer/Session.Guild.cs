@@ -19,7 +19,7 @@
 // makes them the room's layout: the pieces it places leave the store, the pieces it leaves out go back there (an edit
 // left unsaved changes nothing). The members make furniture in the room's crafting slots: a category's recipe (the first
 // whose guild points take in those offered) for those points, finished after the recipe's seconds, then taken into the
-// store as a new piece.
+// store as a new piece; a piece of the store sold leaves it for its row's sale GP, added to the guild's points.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -568,6 +568,7 @@ namespace GameServer
 		private static readonly GuildRoomHouseLevelUpData houseLevels = Table<GuildRoomHouseLevelUpData>("glo_GuildRoom_House_LvUpData");
 		private static readonly HouseRecipes houseRecipes = Table<HouseRecipes>("glo_GuildRoom_House_RecipeData");
 		private static readonly GuildRoomHouseCategoryData houseCategories = Table<GuildRoomHouseCategoryData>("glo_GuildRoom_House_CategoryData");
+		private static readonly FurnitureData furnitureRows = Table<FurnitureData>("glo_GuildRoom_FurnitureData");
 		/// <summary>The room's stone and wood (the farm's ore and timber).</summary>
 		private static int stoneItem => int.Parse(constants.Find("GUILD_ROOM_MATERIAL_STONE_ITEM_ID").value[0]);
 		private static int woodItem => int.Parse(constants.Find("GUILD_ROOM_MATERIAL_WOOD_ITEM_ID").value[0]);
@@ -686,6 +687,17 @@ namespace GameServer
 				house.materials[woodItem] = house.Material(woodItem) - kind.material_wood;
 				house.recipes[create.slot_index] = houseRecipes.IdAt(row);
 				house.finish[create.slot_index] = DateTime.Now.AddSeconds(houseRecipes.elements[row].create_time);
+				break;
+			case GuildRoomFurnitureSelRequestPacket sell:
+				// A piece of the store sold: it leaves the store, and its row's sale GP go to the guild's points.
+				int sold = house != null ? house.store.FindIndex(b => b.itemUniqueNo == sell.item_no) : -1;
+				if (sold < 0)
+				{
+					SetResult(reply, ServerApiResult.Error);
+					break;
+				}
+				Me.guild.info.deliveryPoint += furnitureRows.Find(house.store[sold].itemNo)?.sale_gp ?? 0;
+				house.store.RemoveAt(sold);
 				break;
 			}
 		}
