@@ -24,6 +24,11 @@ with open('Assets/Scripts/Game/GameDefine.cs', encoding='utf-8') as f:
 with open('Assets/Scripts/Game/eTEXT_ID.cs', encoding='utf-8') as f:
     members = re.findall(r'(\w+)(?:\s*=\s*(\d+))?', re.search(r'enum eTEXT_ID\s*{([^}]*)}', f.read()).group(1))
     SHOP_TEXT_IDS = {m: int(members[0][1] or 0) + i for i, (m, _) in enumerate(members)}
+# StringTablePack: the room delivery window's string ids, cast to TableData; each member's key is its number (counted
+# on from the first's)
+with open('Assets/Scripts/Game/StringTablePack.cs', encoding='utf-8') as f:
+    members = re.findall(r'(\w+)(?:\s*=\s*(\d+))?', re.search(r'enum StringTablePack\s*{([^}]*)}', f.read()).group(1))
+    PACK_IDS = {m: str(int(members[0][1] or 0) + i) for i, (m, _) in enumerate(members)}
 # nested enums: StringTable.<Enum>.<Member>
 ENUMS = ('AbstractName', 'Category', 'CommonButtonText', 'ErrorMessage', 'GENERAL_NPC', 'ID',
          'TEXT_GET', 'TablePartyInfo', 'Type', 'UI', 'Window')
@@ -58,6 +63,9 @@ def key_of(arg):
     m = re.fullmatch(r'\(TableData\)(?:GameDefine\.message\.)?MessageText_C_ElementID\.(\w+)', arg)
     if m:
         return ELEMENT_IDS.get(m.group(1))
+    m = re.fullmatch(r'\(TableData\)StringTablePack\.(\w+)', arg)
+    if m:
+        return PACK_IDS.get(m.group(1))
     m = re.fullmatch(r'TableData\.(\w+)', arg) or re.fullmatch(r'\(TableData\)(TEXT_GET\.\w+)', arg)
     if m:
         return m.group(1)
