@@ -160,6 +160,7 @@ public class JobsSocialTests : ServerFixture
 // Notices: INFORMATION's page opens in the web view (its window reads the URL table), and once closed by its close
 // button stays closed.
 // Fixed phrases (7): one edited in the options' editor is saved as it closes and is what the fixed-phrase menu loads.
+// Options (61): a life-bar setting the graphics tab saves is what the life-bar readers load.
 // Block list (9): the HUD's list still closes by back after the chat log's block opened over it has closed; another player
 // shown (the list's search of the players around reads OPCManager's list) stays past the liveness check.
 // Emotes (3, 7): an emote's shortcut slot touched plays the emote, which ends once played.
@@ -216,6 +217,22 @@ public class JobsNoticeTests
 		phrases.LoadAllSettings();
 
 		Assert.Equal("Meet at the well", phrases.meta_datas1[1].text);
+	}
+
+	[Fact]
+	public void ALifeBarSettingTheGraphicsTabSavesIsReadBack()
+	{
+		OptionGraphicSettingWindow graphic = CommonApi.CreateUi("PAGE16", "OptionGraphicSettingWindow").GetComponent<OptionGraphicSettingWindow>();
+		graphic.LoadSetting();
+		graphic.m_Setting.showLifeBarIconEnable = false;
+		graphic.SaveSetting();
+		bool icon = CommonApi.LoadLifeBarIconEnable();
+		graphic.m_Setting.showLifeBarIconEnable = true;
+		graphic.SaveSetting();
+		Object.DestroyImmediate(graphic.gameObject);
+
+		Assert.False(icon);
+		Assert.True(CommonApi.LoadLifeBarIconEnable());
 	}
 
 	[Fact]

@@ -14,6 +14,8 @@ public static class GlobalSettingsManager
 	public const string DAMAGE_PREFS_KEY = "DamageDraw";
 	public const string MENU_TYPE = "MenuType";
 	public const string MENU_TYPE_LOCK = "MenuTypeLock";
-	public const string MY_LIFEBAR_NAME_PREFS_KEY = "MyLifeBarAndNameEnable";
-	public const string LIFE_BAAR_ICON_PREFS_KEY = "ShowLifeBarIconEnable";
+	// The life-bar keys are those CommonApi.LoadMyLifeBarEnable / LoadLifeBarIconEnable read: the hidden strings
+	// 958660446 and 2509740474, each named by its id's text.
+	public const string MY_LIFEBAR_NAME_PREFS_KEY = "958660446";
+	public const string LIFE_BAAR_ICON_PREFS_KEY = "2509740474";
 }
