@@ -24,6 +24,9 @@ with open('Assets/Scripts/Game/GameDefine.cs', encoding='utf-8') as f:
 with open('Assets/Scripts/Game/eTEXT_ID.cs', encoding='utf-8') as f:
     members = re.findall(r'(\w+)(?:\s*=\s*(\d+))?', re.search(r'enum eTEXT_ID\s*{([^}]*)}', f.read()).group(1))
     SHOP_TEXT_IDS = {m: int(members[0][1] or 0) + i for i, (m, _) in enumerate(members)}
+# ShopWindowManager.TextIndex's numbered members: the shop's own rows for those numbers, read in place of SHOP_TEXT_<n>
+with open('Assets/Scripts/UI/ShopWindowManager.cs', encoding='utf-8') as f:
+    SHOP_OWN_TEXTS = {n: 'TextIndex.' + m for m, n in re.findall(r'(\w+) = (\d+),', re.search(r'enum TextIndex\s*{([^}]*)}', f.read()).group(1))}
 # nested enums: StringTable.<Enum>.<Member>
 ENUMS = ('AbstractName', 'Category', 'CommonButtonText', 'ErrorMessage', 'GENERAL_NPC', 'ID',
          'TEXT_GET', 'TablePartyInfo', 'Type', 'UI', 'Window')
@@ -95,7 +98,7 @@ def check(texts, plain):
                     formats[key] = min(formats.get(key, commas(args)), commas(args))
         if re.search(r'\bShopWindowManager\b', text):
             # the shop windows' reads of ShopWindowManager.m_TextDict: SHOP_TEXT_<n>, eTEXT_ID's, its enums' rows
-            wanted.update('SHOP_TEXT_' + n for n in re.findall(r'\bm_Man(?:e|ager)\.m_TextDict\[\s*(\d+)\s*\]', text))
+            wanted.update(SHOP_OWN_TEXTS.get(n, 'SHOP_TEXT_' + n) for n in re.findall(r'\bm_Man(?:e|ager)\.m_TextDict\[\s*(\d+)\s*\]', text))
             wanted.update('SHOP_TEXT_%d' % SHOP_TEXT_IDS[m] for m in re.findall(r'm_TextDict\[\s*\(int\)\s*eTEXT_ID\.(\w+)', text))
             wanted.update(re.findall(r'm_TextDict\[\s*\(\s*int\s*\)\s*(?:StringTable|ShopWindowManager)\.(\w+\.\w+)', text))
     for key in sorted(k for k in wanted if not rows.get(k)):

@@ -11,7 +11,10 @@ using UnityEngine;
 /// </summary>
 public class ShopWindowManager : MonoBehaviour
 {
-	/// <summary>Keys of the confirm window's texts in m_TextDict (after the numbered shop texts).</summary>
+	/// <summary>
+	/// Keys of the confirm window's texts in m_TextDict (after the numbered shop texts), and the shop's own texts for
+	/// the numbers whose SHOP_TEXT row ShopSellItemCountWindow's material texts read (the row's words do not fit here).
+	/// </summary>
 	public enum TextIndex
 	{
 		KAITORI = TEXT_NO_MAX + 1,
@@ -22,6 +25,10 @@ public class ShopWindowManager : MonoBehaviour
 		WINDOW_CANCEL,
 		WINDOW_KAITORI,
 		WINDOW_OK,
+		BUY_TOTAL_PRICE = 31,
+		BUY_RESULT_TITLE = 36,
+		BUY_LIMIT_AT_ONE_TIME = 40,
+		SELL_COUNT = 72,
 	}
 
 	/// <summary>A buy category: the item kind and sub kind (sub kind 0 is "all").</summary>
@@ -72,7 +79,7 @@ public class ShopWindowManager : MonoBehaviour
 	/// <summary>Guild points are counted in units of this many delivery points.</summary>
 	public const int GUILD_POINT_CONVERT_RATE = 1000;
 	private const string PREFAB_PATH = "Prefabs/PointGetWindow/ShopWindow/ShopWindow";
-	// The numbered shop texts are the string table's SHOP_TEXT_<n> entries.
+	// The numbered shop texts are the string table's SHOP_TEXT_<n> entries (TextIndex's numbered members read rows of their own).
 	private const int TEXT_NO_MAX = 200;
 	private const string SHOP_TEXT_KEY = "SHOP_TEXT_";
 
