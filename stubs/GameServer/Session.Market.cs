@@ -140,12 +140,14 @@ namespace GameServer
 				status.achieve_status = Array.ConvertAll(achievements.elements, a => new AchieveStatus { achive_no = a.achive_no, value_a = Reached(me, a) });
 				break;
 			case AchieveClearListResponsePacket clear:
+				// a profile's list names its character (no number: the asker's own)
+				Accounts.Character whose = accounts.Find(((AchieveClearListRequestPacket)request).character_no) ?? me;
 				List<AchieveClearInfo> cleared = new List<AchieveClearInfo>();
 				foreach (AchievementElement a in achievements.elements)
 				{
-					if (Cleared(me, a))
+					if (Cleared(whose, a))
 					{
-						cleared.Add(new AchieveClearInfo { achive_no = a.achive_no, gained = mine.gained.Contains(a.achive_no), isEnable = true });
+						cleared.Add(new AchieveClearInfo { achive_no = a.achive_no, gained = deeds.GetOrCreateValue(whose).gained.Contains(a.achive_no), isEnable = true });
 					}
 				}
 				clear.achieve_clear_info = cleared.ToArray();
