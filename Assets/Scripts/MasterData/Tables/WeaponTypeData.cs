@@ -7,7 +7,8 @@ public class WeaponTypeData : MasterTable<WeaponTypeData, WeaponTypeElement>
 	/// <summary>
 	/// The weapon types are not read from a file: one row per uneven type (0 none, 1 physical,
 	/// 2 magical, and type 3, the last the weapon-type change offers: CreateWepTypeSelectWindow.CreateBar),
-	/// so an item's uneven_reduce finds its row.
+	/// so an item's uneven_reduce finds its row. A row's name is the string table's WEAPON_TYPE.n, which
+	/// callers put after the item's name as it is.
 	/// </summary>
 	public bool create()
 	{
@@ -15,7 +16,7 @@ public class WeaponTypeData : MasterTable<WeaponTypeData, WeaponTypeElement>
 		var keys = new List<object>();
 		for (int i = 0; i < rows.Length; i++)
 		{
-			rows[i] = new WeaponTypeElement { type = i, name = ((UnevenType)i).ToString() };
+			rows[i] = new WeaponTypeElement { type = i, name = StringTable.GetStringTable(StringTable.TableData.WEAPON_TYPE, i) };
 			keys.Add(i);
 		}
 		SetElements(rows, keys);
