@@ -6,7 +6,7 @@ public class WeaponTypeData : MasterTable<WeaponTypeData, WeaponTypeElement>
 {
 	/// <summary>
 	/// The weapon types are not read from a file: one row per uneven type (0 none, 1 physical,
-	/// 2 magical, and type 3, the last the weapon-type change offers: CreateWepTypeSelectWindow.CreateBar),
+	/// 2 magical, 3 hybrid, the last the weapon-type change offers: CreateWepTypeSelectWindow.CreateBar),
 	/// so an item's uneven_reduce finds its row. A row's name is the string table's WEAPON_TYPE.n, which
 	/// callers put after the item's name as it is.
 	/// </summary>
