@@ -424,7 +424,7 @@ public class ShopWindowManager : MonoBehaviour
 				AddSellItem(bag, bag.itemCount);
 				continue;
 			}
-			m_SellCount.Boot(bag.itemNo, bag.itemUniqueNo, bag.itemCount, bag.released_character_no, ItemKindOf(bag.itemNo), bag);
+			m_SellCount.Boot(bag.itemNo, bag.itemUniqueNo, bag.itemCount, bag.released_character_no, bag.uneven_reduce, bag);
 			return;
 		}
 		if (m_SellItemInfoList.Count > 0)
@@ -435,12 +435,6 @@ public class ShopWindowManager : MonoBehaviour
 		{
 			ChangeState(IsGuildPointGet && m_IsBulkSale ? eState.End : eState.BuySellSelect);
 		}
-	}
-
-	private static int ItemKindOf(int itemNo)
-	{
-		ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
-		return item != null ? item.itemKind : 0;
 	}
 
 	private void AddSellItem(InventoryListResponsePacket.Bag bag, int count)
