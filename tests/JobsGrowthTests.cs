@@ -254,6 +254,26 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
+	public void AProfilesAchievementsAreItsCharactersNotTheAskers()
+	{
+		// Another character's profile asks for that character's clears: the veteran takes Newcomer's (3) reward, a
+		// novice's Newcomer stays untaken.
+		Veteran();
+		ChrAddResponsePacket novice = null;
+		AchieveGainResponsePacket gained = null;
+		CommonApi.MakePlayerStart(r => novice = r, "Novice", 0, 2, 3, 4, 5, 6, 7);
+		CommonApi.AchieveGainStart(r => gained = r, 3);
+		RunUntil(() => novice != null && gained != null);
+		AchieveClearInfo[] mine = null, its = null;
+		CommonApi.AchieveGetClearInfoListStart(r => mine = r);
+		CommonApi.AchieveGetClearInfoListStart(r => its = r, novice.CharacterNo);
+		RunUntil(() => mine != null && its != null);
+
+		Assert.True(Array.Find(mine, c => c.achive_no == 3).gained);
+		Assert.False(Array.Find(its, c => c.achive_no == 3).gained);
+	}
+
+	[Fact]
 	public void TheMonsterBookOpensTheMonstersWhoseDropsTheCharacterHolds()
 	{
 		LoadTables();
