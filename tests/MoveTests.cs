@@ -59,6 +59,9 @@ public class MoveTests
 		StartField.RunUntil(() => Monsters() == 2);
 		Assert.Equal(2, Monsters());
 		Touch(GameObject.Find("MainUI/m_shortcut_button2"));
+		// Standing, the skill's stop ends by itself (a skill cast again and the auto guide wait for it).
+		StartField.RunUntil(() => !PlayerController.inst.isAnyAction());
+		Assert.False(PlayerController.inst.isAnyAction());
 		Touch(GameObject.Find("MainUI/m_shortcut_button4"));
 		StartField.RunUntil(() => Monsters() == 0);
 		Assert.Equal(0, Monsters());
