@@ -20,15 +20,19 @@ LANGUAGE = 'tools/masterdata/src/Language/StringTable_English.txt'
 with open('Assets/Scripts/Game/GameDefine.cs', encoding='utf-8') as f:
     ELEMENT_IDS = dict(re.findall(r'\b(\w+) = (?:\(int\)StringTable\.TableData\.)?(\w+),', re.search(
         r'enum MessageText_C_ElementID\s*{([^}]*)}', f.read()).group(1)))
-# eTEXT_ID: the shop texts' numbers its members name (counted on from the first's)
-with open('Assets/Scripts/Game/eTEXT_ID.cs', encoding='utf-8') as f:
-    members = re.findall(r'(\w+)(?:\s*=\s*(\d+))?', re.search(r'enum eTEXT_ID\s*{([^}]*)}', f.read()).group(1))
-    SHOP_TEXT_IDS = {m: int(members[0][1] or 0) + i for i, (m, _) in enumerate(members)}
-# StringTablePack: the room delivery window's string ids, cast to TableData; each member's key is its number (counted
-# on from the first's)
-with open('Assets/Scripts/Game/StringTablePack.cs', encoding='utf-8') as f:
-    members = re.findall(r'(\w+)(?:\s*=\s*(\d+))?', re.search(r'enum StringTablePack\s*{([^}]*)}', f.read()).group(1))
-    PACK_IDS = {m: str(int(members[0][1] or 0) + i) for i, (m, _) in enumerate(members)}
+
+
+def enum_numbers(path, enum):
+    """An enum's members and their numbers (counted on from the first's)."""
+    with open(path, encoding='utf-8') as f:
+        members = re.findall(r'(\w+)(?:\s*=\s*(\d+))?', re.search(r'enum %s\s*{([^}]*)}' % enum, f.read()).group(1))
+    return {m: int(members[0][1] or 0) + i for i, (m, _) in enumerate(members)}
+
+
+# eTEXT_ID: the shop texts' numbers its members name
+SHOP_TEXT_IDS = enum_numbers('Assets/Scripts/Game/eTEXT_ID.cs', 'eTEXT_ID')
+# StringTablePack: the room delivery window's string ids, cast to TableData; each member's key is its number
+PACK_IDS = {m: str(n) for m, n in enum_numbers('Assets/Scripts/Game/StringTablePack.cs', 'StringTablePack').items()}
 # ShopWindowManager.TextIndex's numbered members: the shop's own rows for those numbers, read in place of SHOP_TEXT_<n>
 with open('Assets/Scripts/UI/ShopWindowManager.cs', encoding='utf-8') as f:
     SHOP_OWN_TEXTS = {n: 'TextIndex.' + m for m, n in re.findall(r'(\w+) = (\d+),', re.search(r'enum TextIndex\s*{([^}]*)}', f.read()).group(1))}
