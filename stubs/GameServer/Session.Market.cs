@@ -142,12 +142,13 @@ namespace GameServer
 			case AchieveClearListResponsePacket clear:
 				// a profile's list names its character (no number: the asker's own)
 				Accounts.Character whose = accounts.Find(((AchieveClearListRequestPacket)request).character_no) ?? me;
+				Deeds itsDeeds = deeds.GetOrCreateValue(whose);
 				List<AchieveClearInfo> cleared = new List<AchieveClearInfo>();
 				foreach (AchievementElement a in achievements.elements)
 				{
 					if (Cleared(whose, a))
 					{
-						cleared.Add(new AchieveClearInfo { achive_no = a.achive_no, gained = deeds.GetOrCreateValue(whose).gained.Contains(a.achive_no), isEnable = true });
+						cleared.Add(new AchieveClearInfo { achive_no = a.achive_no, gained = itsDeeds.gained.Contains(a.achive_no), isEnable = true });
 					}
 				}
 				clear.achieve_clear_info = cleared.ToArray();
