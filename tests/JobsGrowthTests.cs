@@ -374,8 +374,8 @@ public class JobsPetTests
 	public void AFeedReloadsThePetManagementWindow()
 	{
 		// A veteran (Vet2, on its own connection) mails one of its pet biscuits, taken into the bag; the pet along eats
-		// it from the management window's food menu (detail off): the food menu's answer reaches the management window,
-		// which reloads and shows the pet's new experience.
+		// it from the management window's food menu (detail off; its decide button takes no touch before a food is chosen):
+		// the food menu's answer reaches the management window, which reloads and shows the pet's new experience.
 		TcpSocketWrapper vet = new TcpSocketWrapper();
 		Assert.True(vet.setupSocket("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"))));
 		ChrAddResponsePacket made = ServerFixture.Exchange<ChrAddResponsePacket>(vet, new ChrAddRequestPacket("Vet2", 0, 2, 3, 4, 5, 6, 0));
@@ -403,6 +403,8 @@ public class JobsPetTests
 		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>() != null);
 		Transform food = UnityEngine.Object.FindObjectOfType<PetFoodChooseMenu>().transform;
 		StartField.Touch(food.Find("checkboxOpenDetail/checkboxOpenDetail").gameObject, 15);
+		StartField.Touch(food.Find("buttonDecide").gameObject, 15);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>());
 		StartField.Touch(GameObject.Find("UiFullWindowPetFoodChooseMenu/m_LeftBarPabel/m_BarRoot/m_BarRoot/PetFoodBar"), 15);
 		StartField.Touch(food.Find("buttonDecide").gameObject, 15);
 		StartField.Touch(UnityEngine.Object.FindObjectOfType<PetFoodUseConfirmMenu>().transform.Find("Button_OK").gameObject, 15);
