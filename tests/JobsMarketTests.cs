@@ -64,8 +64,8 @@ public class JobsMarketTests : ServerFixture
 	[Fact]
 	public void AnAnsweredTradeOfferIsExchangedAndTheReceivedWeaponNamedFromTheWebsBag()
 	{
-		// Vet offers an item; the answer brings 50 money and Vet's sword, which the download hands back to Vet's bag,
-		// where the trade windows' weapon type lookup (the web's inventory list) finds it.
+		// Vet offers an item; the answer brings 50 money and Vet's sword, its type changed, which the download hands back
+		// to Vet's bag, where the trade windows' weapon type lookup (the web's inventory list) finds it.
 		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
 		Veteran();
 		GameServer.LocalWebServer web = new GameServer.LocalWebServer();
@@ -82,6 +82,9 @@ public class JobsMarketTests : ServerFixture
 		CommonApi.GetInventoryItemListStart(r => bag = r);
 		RunUntil(() => bag != null);
 		InventoryListResponsePacket.Bag item = bag.inBag[2], sword = Array.Find(bag.inBag, b => b.itemNo == 1001);
+		ServerApiResult? changed = null;
+		CommonApi.ChangeUnevenTypeStart(r => changed = r, sword.itemUniqueNo, UnevenType.MAGICAL);
+		RunUntil(() => changed != null);
 		ServerApiResult? offered = null;
 		CommonApi.TradeFirstUploadStart(r => offered = r, 2, false, 0, new[] { new MinimumItemInfo { item_uid = item.itemUniqueNo, item_no = item.itemNo, item_amount = 1 } });
 		RunUntil(() => offered != null);
@@ -91,6 +94,11 @@ public class JobsMarketTests : ServerFixture
 		ServerApiResult? answered = null;
 		CommonApi.TradeResponseUploadStart(r => answered = r, mine[0].display_no, false, 50, new[] { new MinimumItemInfo { item_uid = sword.itemUniqueNo, item_no = sword.itemNo, item_amount = 1 } });
 		RunUntil(() => answered != null);
+		// The trade windows take the offered weapon's type (their bar's uneven_reduce) from the web's lookup of the item the
+		// trade holds.
+		ItemInfoWeaponResponsePacket offeredWeapon = null;
+		net.StartCoroutine(CommonUtil.GetWeaponUniqueInfoInAuction(sword.itemUniqueNo, 0L, (uid, res) => offeredWeapon = res));
+		RunUntil(() => offeredWeapon != null);
 		TradeListResponse.TradeDisplayInfo? answer = null;
 		net.StartCoroutine(TradeMenuWindow.GetRequestTradeInfo(r => answer = r, mine[0].display_no));
 		RunUntil(() => answer != null);
@@ -111,6 +119,7 @@ public class JobsMarketTests : ServerFixture
 		Assert.Equal(50, answer.Value.money);
 		Assert.Equal(ServerApiResult.Success, exchanged);
 		Assert.Equal(ServerApiResult.Success, downloaded);
-		Assert.Equal(GlobalResources.GLOBAL_RESOURCES.wepTypeData.GetWeaponTypeElementUneven(sword.uneven_reduce).name, type);
+		Assert.Equal((int)UnevenType.MAGICAL, offeredWeapon.weapon_type);
+		Assert.Equal(GlobalResources.GLOBAL_RESOURCES.wepTypeData.GetWeaponTypeElementUneven((long)UnevenType.MAGICAL).name, type);
 	}
 }

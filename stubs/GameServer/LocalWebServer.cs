@@ -135,9 +135,9 @@ namespace GameServer
 			{
 				type = "application/octet-stream";
 			}
-			else if (path.EndsWith("uniquedata.php") && (body = UniqueData(context.Request)) != null)
+			else if ((path.EndsWith("uniquedata.php") || path.EndsWith("uniquedataineea.php")) && (body = UniqueData(context.Request)) != null)
 			{
-				// An item's own values (CommonUtil.GetClothUniqueInfo, GetWeaponUniqueInfo).
+				// An item's own values (CommonUtil.GetClothUniqueInfo, GetWeaponUniqueInfo, GetWeaponUniqueInfoInAuction).
 				type = "application/xml";
 			}
 			else if (path.EndsWith("getinventorylist.php") && (body = InventoryList()) != null)
@@ -218,8 +218,8 @@ namespace GameServer
 					}
 				}
 			}
-			return item == null ? null : Encoding.UTF8.GetBytes(string.Format("<item><inUniqueNo>{0}</inUniqueNo><no>{1}</no><inUpgradeCount>{2}</inUpgradeCount><element_no>{3}</element_no></item>",
-				item.Value.itemUniqueNo, item.Value.itemNo, item.Value.upgrade_count, item.Value.element));
+			return item == null ? null : Encoding.UTF8.GetBytes(string.Format("<item><inUniqueNo>{0}</inUniqueNo><no>{1}</no><inUpgradeCount>{2}</inUpgradeCount><element_no>{3}</element_no><weapon_type>{4}</weapon_type></item>",
+				item.Value.itemUniqueNo, item.Value.itemNo, item.Value.upgrade_count, item.Value.element, item.Value.uneven_reduce));
 		}
 
 		/// <summary>The bag of the character that entered a field last (the call names none), in the fields the inventory list reads; null before one entered.</summary>
