@@ -41,6 +41,9 @@ public class JobsCharacterTests : ServerFixture
 		OKWindow window = null;
 		RunUntil(() => (window = Object.FindObjectOfType<OKWindow>()) != null);
 		Assert.Equal(StringTable.GetStringTable(StringTable.TableData.common170), window.transform.Find("Sprite/Msg").GetComponent<UILabel>().text);
+		// Closed by its back key, so that it is not left over a later test's windows.
+		window.OnBackKey();
+		RunUntil(() => window == null);
 		// The character select's rename (a restored character's) to that name: InvalidInput, which its switch shows as RENAME_ERROR.
 		ServerApiResult? refused = null;
 		CommonApi.RenameSelfStart(r => refused = r, 0, "Bee");
