@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -121,5 +122,74 @@ public class JobsMarketTests : ServerFixture
 		Assert.Equal(ServerApiResult.Success, downloaded);
 		Assert.Equal((int)UnevenType.MAGICAL, offeredWeapon.weapon_type);
 		Assert.Equal(GlobalResources.GLOBAL_RESOURCES.wepTypeData.GetWeaponTypeElementUneven((long)UnevenType.MAGICAL).name, type);
+	}
+}
+
+// Job 43, the answering side: its answered offer's readiness window (TradeReceiveStateWindow's Step3) lists the answer,
+// and its stop takes the answer back and refuses the offer.
+[Collection(StartField.Name)]
+public class TradeReadinessTests
+{
+	public TradeReadinessTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	[Fact]
+	public void TheReadinessWindowsStopTakesTheAnswerBackAndTheOfferCanNoLongerBeExchanged()
+	{
+		// A veteran (Vetra, on its own connection) offers a tonic and 100 money; the field's player answers two potions
+		// and 50 money, then stops the trade from the readiness window (Stop, Yes, the result's OK).
+		TcpSocketWrapper vet = new TcpSocketWrapper();
+		Assert.True(vet.setupSocket("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"))));
+		ChrAddResponsePacket made = ServerFixture.Exchange<ChrAddResponsePacket>(vet, new ChrAddRequestPacket("Vetra", 0, 2, 3, 4, 5, 6, 0));
+		ServerFixture.Exchange<MobfieldInResponse>(vet, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		InventoryListResponsePacket.Bag tonic = ServerFixture.Exchange<InventoryListResponsePacket>(vet, new InventoryListRequestPacket()).inBag[1];
+		ServerFixture.Exchange<TradeUploadResponse>(vet, new TradeUploadRequest(0L, PlayerController.inst.fieldPlayer.playerNo, false, 100,
+			new[] { new MinimumItemInfo { item_uid = tonic.itemUniqueNo, item_no = tonic.itemNo, item_amount = 1 } }, null));
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		StartField.RunUntil(() => bag != null);
+		InventoryListResponsePacket.Bag potion = Array.Find(bag.inBag, b => b.itemCount > 2);
+		TradeListResponse.TradeDisplayInfo[] offers = null;
+		CommonApi.TradeListStart((list, more) => offers = list, TradeListRequest.ListType.Received, null);
+		StartField.RunUntil(() => offers != null);
+		TradeListResponse.TradeDisplayInfo offer = Assert.Single(offers);
+		ServerApiResult? answered = null;
+		CommonApi.TradeResponseUploadStart(r => answered = r, offer.display_no, false, 50, new[] { new MinimumItemInfo { item_uid = potion.itemUniqueNo, item_no = potion.itemNo, item_amount = 2 } });
+		StartField.RunUntil(() => answered != null);
+		TradeListResponse.TradeDisplayInfo? answer = null;
+		NetManager.inst.StartCoroutine(TradeMenuWindow.GetRequestTradeInfo(r => answer = r, offer.display_no));
+		StartField.RunUntil(() => answer != null);
+		GameConstants.WindowResult? result = null;
+		TradeReadinessWindow window = TradeReadinessWindow.Create(r => result = r, offer, answer.Value, "Vetra", made.CharacterNo);
+		TradeItemBar listed = window.transform.Find("ItemBar1").GetComponent<TradeItemBar>();
+		StartField.RunUntil(() => listed.Bag.HasValue);
+		StartField.Touch(window.transform.Find("1262118007").gameObject, 5);
+		YesNoExec confirm = null;
+		StartField.RunUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<YesNoExec>()) != null);
+		confirm.OnChildClick(confirm.transform.Find("YesButton").gameObject);
+		TradeResultWindow done = null;
+		StartField.RunUntil(() => (done = UnityEngine.Object.FindObjectOfType<TradeResultWindow>()) != null);
+		UnityEngine.GameObject ok = new UnityEngine.GameObject("OK");
+		done.OnChildClick(ok);
+		StartField.RunUntil(() => result != null);
+		UnityEngine.Object.DestroyImmediate(ok);
+		InventoryListResponsePacket after = null;
+		CommonApi.GetInventoryItemListStart(r => after = r);
+		StartField.RunUntil(() => after != null);
+		TradeExchangeResponse exchanged = ServerFixture.Exchange<TradeExchangeResponse>(vet, new TradeExchangeRequest(offer.display_no, answer.Value.display_no));
+		vet.Close();
+
+		Assert.Equal(potion.itemNo, listed.Bag.Value.itemNo);
+		Assert.Equal(2, listed.SelectItemCount);
+		Assert.Equal(GameConstants.WindowResult.Ok, result);
+		Assert.Equal(Held(bag, potion.itemNo), Held(after, potion.itemNo));
+		Assert.Equal(ServerApiResult.Error, exchanged.result);
+	}
+
+	static int Held(InventoryListResponsePacket bag, int itemNo)
+	{
+		return Array.FindAll(bag.inBag, b => b.itemNo == itemNo).Sum(b => b.itemCount);
 	}
 }
