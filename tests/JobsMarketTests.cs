@@ -138,15 +138,15 @@ public class TradeReadinessTests
 	[Fact]
 	public void TheReadinessWindowsStopTakesTheAnswerBackAndTheOfferCanNoLongerBeExchanged()
 	{
-		// A veteran (Vetra, on its own connection) offers a tonic and 100 money; the field's player answers two potions
+		// A veteran (Vetra, on its own connection) offers an item and 100 money; the field's player answers two potions
 		// and 50 money, then stops the trade from the readiness window (Stop, Yes, the result's OK).
 		TcpSocketWrapper vet = new TcpSocketWrapper();
 		Assert.True(vet.setupSocket("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"))));
 		ChrAddResponsePacket made = ServerFixture.Exchange<ChrAddResponsePacket>(vet, new ChrAddRequestPacket("Vetra", 0, 2, 3, 4, 5, 6, 0));
 		ServerFixture.Exchange<MobfieldInResponse>(vet, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
-		InventoryListResponsePacket.Bag tonic = ServerFixture.Exchange<InventoryListResponsePacket>(vet, new InventoryListRequestPacket()).inBag[1];
+		InventoryListResponsePacket.Bag offered = ServerFixture.Exchange<InventoryListResponsePacket>(vet, new InventoryListRequestPacket()).inBag[1];
 		ServerFixture.Exchange<TradeUploadResponse>(vet, new TradeUploadRequest(0L, PlayerController.inst.fieldPlayer.playerNo, false, 100,
-			new[] { new MinimumItemInfo { item_uid = tonic.itemUniqueNo, item_no = tonic.itemNo, item_amount = 1 } }, null));
+			new[] { new MinimumItemInfo { item_uid = offered.itemUniqueNo, item_no = offered.itemNo, item_amount = 1 } }, null));
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
 		StartField.RunUntil(() => bag != null);
