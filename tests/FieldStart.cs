@@ -26,9 +26,7 @@ public class StartField : IDisposable, ICollectionFixture<StartField>
 	public StartField()
 	{
 		server.Start(0);
-		// As the stand-ins' Program joins them: the web answers from the game server's accounts.
-		typeof(GameServer.LocalWebServer).GetField("accounts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(web,
-			typeof(GameServer.LocalGameServer).GetProperty("Accounts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server));
+		ServerFixture.JoinWeb(web, server);
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
 		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using Xunit;
 
 // Jobs 36, 42, 43: quests, the street stall and player-to-player trade (the paid shop, 41: HudTests).
@@ -70,8 +69,7 @@ public class JobsMarketTests : ServerFixture
 		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
 		Veteran();
 		GameServer.LocalWebServer web = new GameServer.LocalWebServer();
-		typeof(GameServer.LocalWebServer).GetField("accounts", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(web,
-			typeof(GameServer.LocalGameServer).GetProperty("Accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server));
+		JoinWeb(web, server);
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
 		int port = ((IPEndPoint)free.LocalEndpoint).Port;

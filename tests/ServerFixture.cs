@@ -44,6 +44,13 @@ public abstract class ServerFixture : IDisposable
 		RunUntil(() => entered != null);
 	}
 
+	/// <summary>Joins the web stand-in to the game server's accounts, as the stand-ins' Program does.</summary>
+	internal static void JoinWeb(GameServer.LocalWebServer web, GameServer.LocalGameServer server)
+	{
+		typeof(GameServer.LocalWebServer).GetField("accounts", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(web,
+			typeof(GameServer.LocalGameServer).GetProperty("Accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server));
+	}
+
 	/// <summary>Loads the master tables (system data) as the start does, for a test that reads them.</summary>
 	protected static void LoadSystemData()
 	{
