@@ -199,8 +199,9 @@ public class JobsItemTests : ServerFixture
 		Assert.Equal(ServerApiResult.Success, result);
 		Assert.Equal(1, manager.m_WeaponUniqueDict[sword.UniqueNo].inUpgradeCount);
 		Assert.DoesNotContain(manager.bagList, b => b.itemNo == 2022);
-		// Closed with the list window its Start makes where the HUD is, as AllClose does: left open, the list (placed in
-		// front of the windows open when it came) would take a later test's back key.
+		// Closed with the list window its Start makes where the HUD is, as AllClose does (not AllClose itself: its
+		// MainUIVisible needs a main UI, which this fixture has not made in every test order): left open, the list
+		// (placed in front of the windows open when it came) would take a later test's back key.
 		foreach (EQUpgradeSelectWindow list in UnityEngine.Object.FindObjectsOfType<EQUpgradeSelectWindow>())
 		{
 			UnityEngine.Object.Destroy(list.gameObject);
