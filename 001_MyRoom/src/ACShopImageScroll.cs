@@ -503,7 +503,7 @@ public class ACShopImageScroll : UiPanelControl {
     /// </summary>
     public void SetImage( ACShopImageClass img, int index ) {
         // An index outside the list, or a null image, is ignored. If the index is the one now
-        // showing, the image is drawn in slot 1 at once and its loading marker is hidden.
+        // showing, the image is drawn in the slot now showing at once and its loading marker is hidden.
         if ( m_ACShopImgs == null ) {
             return;
         }
@@ -523,10 +523,19 @@ public class ACShopImageScroll : UiPanelControl {
         m_ACShopImgs[ index ] = img;
 
         if ( index == m_NowImageIdx ) {
-            m_ScrollImgs[ 1 ].atlas = img.Atlas;
-            m_ScrollImgs[ 1 ].spriteName = img.SpriteName;
-            m_ScrollImgs[ 1 ].enabled = true;
-            m_LoadingSprites[ 1 ].SetActive( false );
+            int slot = 1;
+            if ( m_ImageScrollState == IMAGE_SCROLL_STATE.END ) {
+                float y = m_Grid.transform.localPosition.y;
+                if ( y < m_Grid.cellHeight * 0.5f ) {
+                    slot = 0;
+                } else if ( m_Grid.cellHeight * 1.5f < y ) {
+                    slot = 2;
+                }
+            }
+            m_ScrollImgs[ slot ].atlas = img.Atlas;
+            m_ScrollImgs[ slot ].spriteName = img.SpriteName;
+            m_ScrollImgs[ slot ].enabled = true;
+            m_LoadingSprites[ slot ].SetActive( false );
         }
     }
 }
