@@ -165,7 +165,7 @@ public  class ACShopMainWindow : UiPanelControl
 						this.gameObject.SetActive(true);
 						this.StartCoroutine(GetAC());
 					},
-					(int?)this.m_AdsImagesWeb[this.m_ClickBar.ID].images[arg1].product_id
+					(int?)GetWebAdsImage(this.m_ClickBar.ID).images[arg1].product_id
 				);
 				break;
 				case EQUIP_GACHA:
@@ -175,7 +175,7 @@ public  class ACShopMainWindow : UiPanelControl
 						this.gameObject.SetActive(true);
 						this.StartCoroutine(GetAC());
 					},
-					(int?)this.m_AdsImagesWeb[this.m_ClickBar.ID].images[arg1].product_id
+					(int?)GetWebAdsImage(this.m_ClickBar.ID).images[arg1].product_id
 				);
 				break;
 				case ITEM_GACHA:
@@ -185,7 +185,7 @@ public  class ACShopMainWindow : UiPanelControl
 						this.gameObject.SetActive(true);
 						this.StartCoroutine(GetAC());
 					},
-					(int?)this.m_AdsImagesWeb[this.m_ClickBar.ID].images[arg1].product_id
+					(int?)GetWebAdsImage(this.m_ClickBar.ID).images[arg1].product_id
 				);
 				break;
 				case FREE_GACHA:
@@ -196,13 +196,13 @@ public  class ACShopMainWindow : UiPanelControl
 				});
 				break;
 				case ITEM_SHOP:
-				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(this.m_ClickBar.Cat,this.m_AdsImagesWeb[this.m_ClickBar.ID].images[arg1].product_id, ACShopItemBuyWindow.WINDOW_MODE.ALL );
+				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(this.m_ClickBar.Cat,GetWebAdsImage(this.m_ClickBar.ID).images[arg1].product_id, ACShopItemBuyWindow.WINDOW_MODE.ALL );
 				break;
 				case COURCE_ENTRY:
 				GameSystem.inst.StartCoroutine( ClickCource() );
 				break;
 				case CAMPAIGN_ITEM_SHOP:
-				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(this.m_ClickBar.Cat,this.m_AdsImagesWeb[this.m_ClickBar.ID].images[arg1].product_id, ACShopItemBuyWindow.WINDOW_MODE.CAMPAIGN);
+				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(this.m_ClickBar.Cat,GetWebAdsImage(this.m_ClickBar.ID).images[arg1].product_id, ACShopItemBuyWindow.WINDOW_MODE.CAMPAIGN);
 				break;
 				case CAMPAIGN_GACHA:
 				{
@@ -214,7 +214,7 @@ public  class ACShopMainWindow : UiPanelControl
 				}
 				break;
 				case BEGINNER_ITEM_SHOP:
-				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(this.m_ClickBar.Cat,this.m_AdsImagesWeb[this.m_ClickBar.ID].images[arg1].product_id, ACShopItemBuyWindow.WINDOW_MODE.BEGINNER);
+				ACShopWindowManager.Inst.ChangeItemBuyWinwdow(this.m_ClickBar.Cat,GetWebAdsImage(this.m_ClickBar.ID).images[arg1].product_id, ACShopItemBuyWindow.WINDOW_MODE.BEGINNER);
 				break;
 				}
 		};
@@ -822,14 +822,14 @@ public  class ACShopMainWindow : UiPanelControl
 				var order2 = data.GetAvatarGachaDetailIndexToIconID(item2.product_id);
 				// Products with a negative icon index sort to the end. The rest are ordered by
 				// ascending index.
-				if(order1 < 0) return 1;
+				if(order1 < 0) return (order2 < 0) ? 0 : 1;
 				if(order2 < 0) return -1;
 				return order1 - order2;
 			});
 
 			image_paths = temp0.ToArray();
 			// 配列セット
-			m_AdsImagesWeb[bar_id].images = image_paths;
+			web_image.images = image_paths;
 		}
 
 		int cnt = 0;
@@ -891,7 +891,7 @@ public  class ACShopMainWindow : UiPanelControl
 			temp0.Sort((ACShopAdsImagePath item1, ACShopAdsImagePath item2)=>{
 				var order1 = data.GetAvatarGachaDetailIndexToIconID(item1.product_id);
 				var order2 = data.GetAvatarGachaDetailIndexToIconID(item2.product_id);
-				if(order1 < 0) return 1;
+				if(order1 < 0) return (order2 < 0) ? 0 : 1;
 				if(order2 < 0) return -1;
 				return order1 - order2;
 			});
@@ -900,7 +900,7 @@ public  class ACShopMainWindow : UiPanelControl
 			// 配列セット
 			if(m_AdsImagesWeb != null)
 			{
-				m_AdsImagesWeb[bar_id].images = image_paths;
+				web_image.images = image_paths;
 			}
 		}
 
@@ -1026,6 +1026,7 @@ public  class ACShopMainWindow : UiPanelControl
 	/// <param name="id">IDで取得するかバーのIDで取得するか</param>
 	public ACShopAdsImages GetWebAdsImage(int id)
 	{
+		if(m_AdsImagesWeb == null) return null;
 		foreach(ACShopAdsImages temp in m_AdsImagesWeb)
 		{
 			if(temp.id == id) return temp;
@@ -1487,6 +1488,10 @@ public  class ACShopMainWindow : UiPanelControl
 			atlas = GetAtlas("AC_ATLAS" + info.id + "_" + info.index);
 		}
 		if(null == atlas)
+		{
+			return;
+		}
+		if(null == m_ClickBar || m_ClickBar.ID != info.id)
 		{
 			return;
 		}
