@@ -68,7 +68,7 @@ using UnityEngine;
                 // string all give false.
                 if (dictionary.ContainsKey("new_flg")) new_flg = (CommonApiBase.GetWebAPIResponseText(dictionary["new_flg"]) == "1");
                 if (dictionary.ContainsKey("campaign_flg")) campaign_flg = (CommonApiBase.GetWebAPIResponseText(dictionary["campaign_flg"]) == "1");
-                if (dictionary.ContainsKey("recommend_flg")) popular_flg = (CommonApiBase.GetWebAPIResponseText(dictionary["recommend_flg"]) == "1");
+                if (dictionary.ContainsKey("recommend_flg")) recommend_flg = (CommonApiBase.GetWebAPIResponseText(dictionary["recommend_flg"]) == "1");
                 if (dictionary.ContainsKey("price")) int.TryParse(dictionary["price"], out price);
                 if (dictionary.ContainsKey("stack")) int.TryParse(dictionary["stack"], out stack);
 
