@@ -444,6 +444,7 @@ public class AcShopBannerScroll : UiPanelControl
     /// <param name="scroll_idx">スクロール用のインデックス</param>
     private void ImgCheck(int list_idx, int scroll_idx)
     {
+        m_ScrollImgs[scroll_idx].enabled = true;
         // 事前ロードの場合.
         if (m_AcShopImgs[list_idx].is_loading)
         {
@@ -509,6 +510,10 @@ public class AcShopBannerScroll : UiPanelControl
     {
         // 現在画像と違う場合.
         if (m_NowImageIdx == id)
+            return;
+
+        // スクロール中は受け付けない.
+        if (m_ImageScrollState != IMAGE_SCROLL_STATE.END)
             return;
 
         // 何個差があるか.
