@@ -233,7 +233,6 @@ public class AcShopGachaWindow : UiPanelControl
 						m_GachaDetailInfo.gacha_set[i].price_gacha_point = status.price_gacha_point;
 					}
 
-					m_GachaDetailInfo.category_no = 4;
 					AcShopManager.Inst.IsTarnedFreeGacha = status.free_remaining <= 0;
 				}, m_GachaDetailInfo.gacha_status_path, m_GachaDetailInfo.gacha_id, this);
 		CommonUtilBase.DeleteConnectDialog();
