@@ -171,7 +171,7 @@ public class AcShopLineupWindow : UiPanelControl
 
 		m_IsPet = false;
 
-		m_IsVoice = select_data.category == AcTopWindow.ShopCategory.Characters.ToString();
+		m_IsVoice = select_data != null && select_data.category == AcTopWindow.ShopCategory.Characters.ToString();
 
 		if( m_SelectProductData != null )
 		{
@@ -994,7 +994,7 @@ public class AcShopLineupWindow : UiPanelControl
 
 		// The model stays hidden while the gacha result window is up, so it does not draw over the
 		// result.
-		m_PreviewCtrl.ModelDisp = !m_GachaWindow.IsGachaResultWindowActive;
+		m_PreviewCtrl.ModelDisp = m_GachaWindow == null || !m_GachaWindow.IsGachaResultWindowActive;
 		m_PetViewer.EnableModel = false;
 		m_furniture_viewer.is_enabled_preview = false;
 
@@ -1017,7 +1017,7 @@ public class AcShopLineupWindow : UiPanelControl
 
 		yield return m_PetViewer.InitTask( ele );
 
-		m_PetViewer.EnableModel = !m_GachaWindow.IsGachaResultWindowActive;
+		m_PetViewer.EnableModel = m_GachaWindow == null || !m_GachaWindow.IsGachaResultWindowActive;
 
 		// コネクトダイアログの削除
 		CommonUtilBase.DeleteConnectDialog();
@@ -1039,8 +1039,8 @@ public class AcShopLineupWindow : UiPanelControl
 		m_PreviewCtrl.ModelDisp = false;
 		m_PetViewer.EnableModel = false;
 
-		if( m_preview_reset_button != null ) m_preview_reset_button.gameObject.SetActive( !m_GachaWindow.IsGachaResultWindowActive );
-		m_furniture_viewer.is_enabled_preview = !m_GachaWindow.IsGachaResultWindowActive;
+		if( m_preview_reset_button != null ) m_preview_reset_button.gameObject.SetActive( m_GachaWindow == null || !m_GachaWindow.IsGachaResultWindowActive );
+		m_furniture_viewer.is_enabled_preview = m_GachaWindow == null || !m_GachaWindow.IsGachaResultWindowActive;
 	}
 
 	private IEnumerator DownloadVoiceResource( int itemNumber )
@@ -1346,13 +1346,13 @@ public class AcShopLineupWindow : UiPanelControl
 
 				switch( index )
 				{
-				case( 0 ): status.add_hp += val; break;
-				case( 1 ): status.add_sp += val; break;
-				case( 2 ): status.add_str += val; break;
-				case( 3 ): status.add_vit += val; break;
-				case( 4 ): status.add_int += val; break;
-				case( 5 ): status.add_men += val; break;
-				case( 6 ): status.add_dex += val; break;
+				case( 0 ): status.add_sp += val; break;
+				case( 1 ): status.add_str += val; break;
+				case( 2 ): status.add_int += val; break;
+				case( 3 ): status.add_men += val; break;
+				case( 4 ): status.add_dex += val; break;
+				case( 5 ): status.add_vit += val; break;
+				case( 6 ): status.add_hp += val; break;
 				}
 			}
 		}
