@@ -351,6 +351,10 @@ public class AcShopManager : MonoBehaviour
     {
         yield return m_myroom_open_status.UpdateStart(() => { });
         yield return Init();
+        if (m_AcShopTopWindow == null)
+        {
+            yield break;
+        }
         yield return AccountingInitTask();
     }
 
