@@ -86,11 +86,11 @@ public class AchievementCategory : UiPanelControl
 		}
 		if (this.m_SelectInfo.element.reward_exp > 0)
 		{
-			// Experience is joined to an earlier money part with a slash. It takes a different
+			// Experience is joined to an earlier money part with a slash. It takes the same
 			// suffix when it is the first entry.
 			if (str != string.Empty)
 			{
-				string[] textArray2 = new string[] { "/", this.m_SelectInfo.element.reward_exp.ToString(), StringTable.GetStringTable((StringTable.TableData)0x402) };
+				string[] textArray2 = new string[] { "/", this.m_SelectInfo.element.reward_exp.ToString(), StringTable.GetStringTable((StringTable.TableData)0x405) };
 				str = str + string.Concat(textArray2);
 			}
 			else
