@@ -319,9 +319,14 @@ public class AchievementManager : MonoBehaviour
 		yield return ListUpdate();
 		// Returns null if the category was dropped as empty or the entry was filtered out by
 		// ListUpdate.
-		AchievementManager.AchievementInfo info = GetAchievementInfoList(ele.categoryName).Find((AchievementManager.AchievementInfo obj) => obj.element.achive_no == ele.achive_no);
+		List<AchievementInfo> infoList = GetAchievementInfoList(ele.categoryName);
+		AchievementManager.AchievementInfo info = (infoList == null) ? null : infoList.Find((AchievementManager.AchievementInfo obj) => obj.element.achive_no == ele.achive_no);
 		AchievementCategoryMenu cMenu = AchievementCategoryMenu.Create();
 		AchievementResult result = cMenu.SelectExec(ele.categoryName);
+		if (info == null)
+		{
+			yield break;
+		}
 		AchievementCategory category = result.SelectExec(info);
 		category.WillCloseAll = true;
 	}
