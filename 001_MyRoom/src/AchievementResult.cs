@@ -71,6 +71,10 @@ public class AchievementResult : UiPanelControl
 		m_TitleLabel.text = m_CategoryName;
 
 		m_AchievementInfoList = AchievementManager.m_inst.GetAchievementInfoList(m_CategoryName);
+		if (m_AchievementInfoList == null)
+		{
+			m_AchievementInfoList = new List<AchievementManager.AchievementInfo>();
+		}
 
 		// 実績情報更新
 		InfoUpdate(m_AchievementInfoList);
