@@ -51,6 +51,7 @@ public class AppMovieSystem : MonoBehaviour
     }
 
     private List<PlayList> MovieList = new List<PlayList>();
+    private bool isMoviePlaying;
 
     #region 動画再生仕様
     public static AppMovieSystem GetInstance()
@@ -338,11 +339,10 @@ public class AppMovieSystem : MonoBehaviour
         //iOS以外なら
         if (Application.platform != RuntimePlatform.IPhonePlayer)
         {
-            if (!SceneManager.invalidGamePlay)
+            if (!SceneManager.invalidGamePlay && !isMoviePlaying)
             {
-                // This can start once per frame while play is allowed. CompulsionMoviePlay sets
-                // invalidGamePlay once the shop is closed, which stops further starts until the
-                // movie ends.
+                // This starts only while no playback coroutine is running, so one movie is
+                // handled at a time until it ends.
                 StartCoroutine(CompulsionMoviePlay());
             }
         }
@@ -359,6 +359,7 @@ public class AppMovieSystem : MonoBehaviour
         AppTutorialMovieElement element;
         #endregion
 
+        isMoviePlaying = true;
         element = GlobalResources.GLOBAL_RESOURCES.appTutorialMovieData.find(MovieList[0].id);
 
         //放置レベルに達している、または日本語以外なら再生済み扱いにする
@@ -381,6 +382,7 @@ public class AppMovieSystem : MonoBehaviour
 
             CommonUtilBase.Seialize<AppMovieData>(serializeDataPath, appMovieData);
             MovieList.RemoveAt(0);
+            isMoviePlaying = false;
             yield break;
         }
 
@@ -448,6 +450,7 @@ public class AppMovieSystem : MonoBehaviour
         UIManager.MainUIVisible = true;
 
         SceneManager.invalidGamePlay = false;
+        isMoviePlaying = false;
     }
 
     /// <summary>
@@ -584,7 +587,8 @@ public class AppMovieSystem : MonoBehaviour
                     AddMovieSetting(element);
                     // NPC talk tries to play right away instead of waiting for Update, which never
                     // starts playback on iOS.
-                    StartCoroutine(CompulsionMoviePlay());
+                    if (!isMoviePlaying && MovieList.Count > 0)
+                        StartCoroutine(CompulsionMoviePlay());
                 }
             }
         }, MovieSystem.Phenomenon.NpcTalk, number));
