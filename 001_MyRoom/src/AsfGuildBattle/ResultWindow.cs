@@ -145,7 +145,7 @@ namespace AsfGuildBattle
             ResultBar.BarMetaData myTeamData = new ResultBar.BarMetaData();
             // No break, so if several entries share the leader guild number the last one wins; if
             // none match, guildData stays unset and clicking the own bar shows nothing.
-            for (int i = 0; i < responsePacket.infoS.Length; i++)
+            for (int i = 0; responsePacket.infoS != null && i < responsePacket.infoS.Length; i++)
             {
                 if (responsePacket.myLeaderGuildNo == responsePacket.infoS[i].leaderGuildNo)
                 {
