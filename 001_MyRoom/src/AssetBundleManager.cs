@@ -637,7 +637,7 @@ public partial class AssetBundleManager : MonoBehaviour
             {
                 if (string.IsNullOrEmpty(www.error))
                 {
-                    bundle = www.assetBundle;
+                    bundle = AvabelSetting.Instance.isEncryption ? AssetBundle.LoadFromMemory(CommonUtilBase.DecryptAssetBundle(www.bytes)) : www.assetBundle;
                 }
                 else
                 {
