@@ -102,14 +102,17 @@ public class AtlasPearArray
     }
 
     /// <summary>
-    /// Unlike the UISprite overload, the default atlas is never chosen for a found image: an
-    /// unknown sprite name leaves the atlas null.
+    /// Like the UISprite overload, an unknown sprite name falls back to the default atlas and
+    /// name and returns false.
     /// </summary>
     public bool SetColorSpriteAtlas( UGUI.AtlasImage sprite, string sprite_name, UIAtlas default_atlas, string default_sprite_name )
     {
-        if (sprite != null)
+        if (sprite == null)
+            return false;
+        UIAtlas atlas = GetColorAtlas( sprite_name );
+        if (atlas != null)
         {
-            sprite.atlas        = GetColorAtlas( sprite_name );
+            sprite.atlas        = atlas;
             sprite.spriteName   = sprite_name;
             return true;
         }
@@ -122,9 +125,12 @@ public class AtlasPearArray
     }
     public bool SetMonotoneSpriteAtlas( UGUI.AtlasImage sprite, string sprite_name, UIAtlas default_atlas, string default_sprite_name )
     {
-        if (sprite != null)
+        if (sprite == null)
+            return false;
+        UIAtlas atlas = GetMonotoneAtlas( sprite_name );
+        if (atlas != null)
         {
-            sprite.atlas        = GetMonotoneAtlas( sprite_name );
+            sprite.atlas        = atlas;
             sprite.spriteName   = sprite_name;
             return true;
         }
