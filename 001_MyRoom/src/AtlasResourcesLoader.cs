@@ -123,15 +123,16 @@ public class AtlasResourcesLoader : MonoBehaviour
 				                      if(!string.IsNullOrEmpty(errMsg))
 					                      {
 					                      err_msg = errMsg;
+					                      endedDlCount++;
 					                      return;
 				                      }
 				                      atlases[index] = (resources as GameObject).GetComponent<UIAtlas>();
 				                      endedDlCount++;
 			                      }, i, name_ar[i]);
 		}
-		// Wait until all twelve loads have reported, or stop early at the first error; loads that
-		// fail never bump endedDlCount, so without the err_msg check a failure would spin forever.
-		while (endedDlCount < count && err_msg == null)
+		// Wait until all twelve loads have reported; loads that fail also bump endedDlCount, so a
+		// failure does not spin forever.
+		while (endedDlCount < count)
 		{
 			yield return null;
 		}
