@@ -61,6 +61,7 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 		{
 			// Caps the count at both the held amount and one stack, e.g. 250 held with maxStack 99
 			// gives 99.
+			m_CountInput.MinCnt = 1;
 			m_CountInput.MaxCnt = Mathf.Min(m_Bag.itemCount, itemElem.maxStack);
 			m_CountInput.NowCnt = Mathf.Min(m_Bag.itemCount, itemElem.maxStack);
 		}
@@ -117,8 +118,8 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 		if (component.name == Module.gwl<string>(1871320167u))
 		{
 			m_AttachItemBag.AttachSelect(m_Bag, m_CountInput.NowCnt);
-			m_isTask = false;
 		}
+		m_isTask = false;
 		yield break;
 	}
 
