@@ -363,6 +363,10 @@ public class AutoQuestManager : MonoBehaviour
         // dialog.
         if (targetManager.isTargetComplete)
         {
+            PlayerCamera.inst.TargetCameraWork.isEnabled = prevCameraAssist;
+            SceneManager.mobManager.SetMeshObstacleEnable(false);
+            Destroy(agent.gameObject);
+            agent = null;
             EndAutoQuest();
             yield return QuestCompleteExec();
             yield break;
