@@ -37,6 +37,8 @@ public class AutoQuestMapManager
 
 	private int cacheCurMapIdx = -1;
 
+	private List<int> checkMapVisited = new List<int>();
+
 	public List<int> possibleTramsitionMapNoList => _possibleTramsitionMapNoList;
 
 	public AutoQuestMapManager(AutoQuestManager manager)
@@ -127,9 +129,9 @@ public class AutoQuestMapManager
 			{
 				CreateMapList(portalList[portal_idx].to_field_no, checkMapNo, questClearList, mapInfoList);
 			}
-			else if (!mapInfoList[num].portalToField.Contains(portalList[portal_idx].to_field_no))
+			else if (!mapInfoList[num].portalToField.Contains(checkMapNo))
 			{
-				mapInfoList[num].portalToField.Add(portalList[portal_idx].to_field_no);
+				mapInfoList[num].portalToField.Add(checkMapNo);
 			}
 		}
 	}
@@ -166,6 +168,7 @@ public class AutoQuestMapManager
 		{
 			return -1;
 		}
+		checkMapVisited.Clear();
 		if (CheckMap(curMap, -1, ref targetMapNo, list))
 		{
 			return list.Count;
@@ -176,11 +179,14 @@ public class AutoQuestMapManager
 	public void CreateRoute(int currentMapNo, int destinateMapNo)
 	{
 		targetMapRoute.Clear();
+		cacheCurMapNo = -1;
+		cacheCurMapIdx = -1;
 		// Find returns a default MapInfo with mapNo 0 when the map is absent, hence the mapNo > 0
 		// test.
 		MapInfo mapInfo = possibleTramsitionMapList.Find((MapInfo check) => check.mapNo == currentMapNo);
 		if (mapInfo.mapNo > 0)
 		{
+			checkMapVisited.Clear();
 			CheckMap(mapInfo, -1, ref destinateMapNo, targetMapRoute);
 			// CheckMap fills the list destination-first, so reversing puts the current map at
 			// index 0.
@@ -190,7 +196,7 @@ public class AutoQuestMapManager
 
 	/// <summary>
 	/// Returns true once destinateMapNo is reached, appending maps while unwinding: the destination
-	/// first, the starting map last. Only the directly previous map is skipped.
+	/// first, the starting map last. Maps already visited in this search are skipped.
 	/// </summary>
 	private bool CheckMap(MapInfo curMap, int prevMapNo, ref int destinateMapNo, List<int> addList)
 	{
@@ -199,6 +205,11 @@ public class AutoQuestMapManager
 			addList.Add(destinateMapNo);
 			return true;
 		}
+		if (checkMapVisited.Contains(curMap.mapNo))
+		{
+			return false;
+		}
+		checkMapVisited.Add(curMap.mapNo);
 		if (curMap.portalToField != null && curMap.portalToField.Count > 0)
 		{
 			for (int i = 0; i < curMap.portalToField.Count; i++)
