@@ -112,6 +112,7 @@ public class AutoQuestTargetManager
 			}
 
 			infoList.Add(SetDefeatTargetInfo(targetMob[i], acceptMob[i]));
+			infoList[infoList.Count - 1].slotIdx = i;
 		}
 
 		//回収クエスト
@@ -127,6 +128,7 @@ public class AutoQuestTargetManager
 			}
 
 			infoList.Add(SetCollectTargetInfo(targetItem[i], ref bag, equipPacket));
+			infoList[infoList.Count - 1].slotIdx = i;
 		}
 		return infoList;
 	}
@@ -287,7 +289,7 @@ public class AutoQuestTargetManager
 	}
 
 	/// <summary>
-	/// Each positive value in targetArray is written to every goal of the matching kind; zero or
+	/// Each positive value in targetArray is written to the goal of the matching kind in the same slot; zero or
 	/// negative entries leave progress unchanged. The index is recomputed afterwards, so completion
 	/// shows up on the next isTargetComplete read.
 	/// </summary>
@@ -307,6 +309,9 @@ public class AutoQuestTargetManager
 				if (targetArray[i] <= 0) {
 					continue;
 				}
+				if (targetInfoList[j].slotIdx != i) {
+					continue;
+				}
 
 				targetInfoList[j].num = targetArray[i];
 			}
@@ -320,6 +325,7 @@ public class AutoQuestTargetManager
 	{
 		public List<int> mobIDList = new List<int>();
 		public int requiredNum;
+		public int slotIdx;
 
 		public int collectionItemID;
 		public int num;
