@@ -55,15 +55,16 @@ namespace Avabel.AutoGuide.ActionNode
                     }
 
                     //デフォモンスター
-                    if (questElement.targetMob1 != null && questElement.targetMob1.num > 0)
+                    bool noPendingMob = monsters.Count == 0;
+                    if (noPendingMob && questElement.targetMob1 != null && questElement.targetMob1.num > 0)
                         monsters.Add(questElement.targetMob1.id);
 
-                    // Any slot with num > 0 is added whatever the progress, so the set never ends
+                    // When no slot is pending, any slot with num > 0 is added, so the set never ends
                     // up empty while such a slot exists.
-                    if (questElement.targetMob2 != null && questElement.targetMob2.num > 0)
+                    if (noPendingMob && questElement.targetMob2 != null && questElement.targetMob2.num > 0)
                         monsters.Add(questElement.targetMob2.id);
 
-                    if (questElement.targetMob3 != null && questElement.targetMob3.num > 0)
+                    if (noPendingMob && questElement.targetMob3 != null && questElement.targetMob3.num > 0)
                         monsters.Add(questElement.targetMob3.id);
 
                 }
