@@ -19,8 +19,8 @@ namespace Avabel.AutoGuide.ActionNode
 
         public void OnStart()
         {
-            // Already home: the node stays unfinished and OnUpdate ends it once the field changes
-            // or play becomes invalid.
+            // Already home: the node stays unfinished and OnUpdate ends it on its next check, as
+            // the current field is already the home field.
             if (NetManager.inst.homeFieldNo == SceneManager.currentField.field_no)
             {
                 return;
@@ -71,7 +71,7 @@ namespace Avabel.AutoGuide.ActionNode
                 return;
             }
 
-            if (NetManager.inst.homeFieldNo != SceneManager.currentField.field_no || SceneManager.invalidGamePlay)
+            if (NetManager.inst.homeFieldNo == SceneManager.currentField.field_no || SceneManager.invalidGamePlay)
             {
                 IsFinish = true;
             }
