@@ -183,7 +183,7 @@ namespace Avabel.AutoGuide
 		{
 			while (GLOBAL_PARAMETER_PATTERN.IsMatch(inputString))
 			{
-				var parameterString = $"{GLOBAL_PARAMETER_PATTERN_GREP.Match(inputString)}";
+				var parameterString = $"{GLOBAL_PARAMETER_PATTERN_GREP.Match(inputString).Groups[1].Value}";
 				var parameterType = (ParameterType) Enum.Parse(typeof(ParameterType), parameterString);
 				inputString = inputString.Replace(string.Format(GLOBAL_PARAMETER_FORMAT, parameterString), $"{GlobalParameter.Get(parameterType)}");
 			}
@@ -226,7 +226,7 @@ namespace Avabel.AutoGuide
 			{
 				if (inputValue != null && GLOBAL_PARAMETER_PATTERN.IsMatch($"{inputValue}"))
 				{
-					var parameterString = $"{GLOBAL_PARAMETER_PATTERN_GREP.Match($"{inputValue}")}";
+					var parameterString = $"{GLOBAL_PARAMETER_PATTERN_GREP.Match($"{inputValue}").Groups[1].Value}";
 					var parameterType = (ParameterType) Enum.Parse(typeof(ParameterType), parameterString);
 					inputValue = GlobalParameter.Get(parameterType);
 				}
