@@ -44,10 +44,10 @@ namespace Avabel
         public override void DeleteAll() => UnityEngine.PlayerPrefs.DeleteAll();
 
         /// <summary>
-        /// Delete and HasKey use the key exactly as passed, without the block prefix, unlike Get
-        /// and Set.
+        /// HasKey uses the key exactly as passed, without the block prefix, unlike Get, Set and
+        /// Delete.
         /// </summary>
-        public override void Delete(string key) => UnityEngine.PlayerPrefs.DeleteKey(key);
+        public override void Delete(string key) => UnityEngine.PlayerPrefs.DeleteKey(this.ToFullKey(key));
 
         public override void Save() => UnityEngine.PlayerPrefs.Save();
 
@@ -199,10 +199,9 @@ namespace Avabel
       }
 
       /// <summary>
-      /// HasKey is passed the key without the prefix, but the value is read with it. In a prefixed
-      /// block the default can be returned even when a value is stored.
+      /// HasKey is passed the full key with the prefix, the same key the value is read with.
       /// </summary>
-      public virtual T Get<T>(string key, Enum defaultValue) => (T) Enum.ToObject(typeof (T), this.HasKey(key) ? this.Get(key, Convert.ToInt32((object) defaultValue)) : Convert.ToInt32((object) defaultValue));
+      public virtual T Get<T>(string key, Enum defaultValue) => (T) Enum.ToObject(typeof (T), this.HasKey(this.ToFullKey(key)) ? this.Get(key, Convert.ToInt32((object) defaultValue)) : Convert.ToInt32((object) defaultValue));
 
       public virtual void Set(string key, Enum value) => this.Set(key, Convert.ToInt32((object) value));
 
@@ -210,11 +209,11 @@ namespace Avabel
       /// The deserializer runs only when the key exists; otherwise defaultValue is returned without
       /// calling it.
       /// </summary>
-      public virtual T Get<T>(string key, Func<string, T> deserializer, T defaultValue) => !this.HasKey(key) ? defaultValue : deserializer(this.Get(key, string.Empty));
+      public virtual T Get<T>(string key, Func<string, T> deserializer, T defaultValue) => !this.HasKey(this.ToFullKey(key)) ? defaultValue : deserializer(this.Get(key, string.Empty));
 
       public virtual void Set<T>(string key, T value, Func<T, string> serializer) => this.Set(key, serializer(value));
 
-      public virtual T Get<T>(string key, Func<int, T> deserializer, T defaultValue) => !this.HasKey(key) ? defaultValue : deserializer(this.Get(key, 0));
+      public virtual T Get<T>(string key, Func<int, T> deserializer, T defaultValue) => !this.HasKey(this.ToFullKey(key)) ? defaultValue : deserializer(this.Get(key, 0));
 
       public virtual void Set<T>(string key, T value, Func<T, int> serializer) => this.Set(key, serializer(value));
       
