@@ -413,14 +413,14 @@ public class AvabelShaders
 			}
 		});
 		// The NPC skin shader is found by its shader path, not loaded from Resources. It is stored
-		// under its own name, so a request for "ProxyHQNpcSkin" matches the table only if the
-		// names agree.
+		// under its own name and under "ProxyHQNpcSkin", so a request by either matches the table.
 		loadActionDictionary.Add("ProxyHQNpcSkin", delegate
 		{
 			if (!(hqNpcSkinShader != null))
 			{
 				hqNpcSkinShader = Shader.Find("Proxy/LightProbesColorHQNPCSkin");
 				shaderDictionary.Add(hqNpcSkinShader.name, hqNpcSkinShader);
+				shaderDictionary.Add("ProxyHQNpcSkin", hqNpcSkinShader);
 			}
 		});
 		unloadActionList.Add(delegate
@@ -428,10 +428,12 @@ public class AvabelShaders
 			if (!(hqNpcSkinShader == null))
 			{
 				shaderDictionary.Remove(hqNpcSkinShader.name);
+				shaderDictionary.Remove("ProxyHQNpcSkin");
 				Resources.UnloadAsset(hqNpcSkinShader);
 				hqNpcSkinShader = null;
 			}
 		});
+		loadActionDictionary.Add("Proxy/LightProbesColorHQNPCSkin", delegate { GetShaderFromDic("ProxyHQNpcSkin"); });
 		// Only one progress step is reported across the final preview load and all three on-demand
 		// registrations.
 		progress();
@@ -443,6 +445,7 @@ public class AvabelShaders
 			{
 				hqMonsterShader = Shader.Find("Proxy/LightProbesColorHQMonster");
 				shaderDictionary.Add(hqMonsterShader.name, hqMonsterShader);
+				shaderDictionary.Add("ProxyHQMonster", hqMonsterShader);
 			}
 		});
 		unloadActionList.Add(delegate
@@ -450,10 +453,12 @@ public class AvabelShaders
 			if (!(hqMonsterShader == null))
 			{
 				shaderDictionary.Remove(hqMonsterShader.name);
+				shaderDictionary.Remove("ProxyHQMonster");
 				Resources.UnloadAsset(hqMonsterShader);
 				hqMonsterShader = null;
 			}
 		});
+		loadActionDictionary.Add("Proxy/LightProbesColorHQMonster", delegate { GetShaderFromDic("ProxyHQMonster"); });
 	}
 
 	/// <summary>
