@@ -84,7 +84,7 @@ public class AvatarChangeBar : MonoBehaviour
 		this.m_Label.text = StringTable.GetStringTable(StringTable.TableData.RaidPresentIcon);
 		this.m_EMark.enabled = false;
 		this.centerLabel.enabled = false;
-		// The register mark is optional on this prefab; every access except in NotExist checks it
+		// The register mark is optional on this prefab; every access checks it
 		// for null.
 		if (this.m_RegisterMark != null)
 		{
@@ -142,7 +142,7 @@ public class AvatarChangeBar : MonoBehaviour
 
 	/// <summary>
 	/// Turns the row into a message-only row. Disabling the collider stops it taking input, and the
-	/// register mark is touched without the null check used elsewhere.
+	/// register mark is hidden when present.
 	/// </summary>
 	public void NotExist(string str)
 	{
@@ -153,7 +153,10 @@ public class AvatarChangeBar : MonoBehaviour
 		this.m_EMark.enabled = false;
 		this.m_Col.enabled = false;
 		this.m_Waku.enabled = false;
-		this.m_RegisterMark.enabled = false;
+		if (this.m_RegisterMark != null)
+		{
+			this.m_RegisterMark.enabled = false;
+		}
 	}
 
 	[SerializeField]
