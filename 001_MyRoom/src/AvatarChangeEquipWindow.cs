@@ -43,6 +43,8 @@ public class AvatarChangeEquipWindow : UiPanelControl
 
     private string m_ErrMsg;
 
+    private bool m_UpdateFailed;
+
     private bool m_isBackKey;
 
     private bool isDetailMode;
@@ -237,7 +239,7 @@ public class AvatarChangeEquipWindow : UiPanelControl
 
     /// <summary>
     /// The back key is blocked while the server exchange runs. It is turned back on only when ctrl
-    /// is gone, either after the exchange or when the OK callback fires.
+    /// is gone, either after the exchange or when the OK callback fires, or when the exchange fails.
     /// </summary>
     IEnumerator ClickOK()
     {
@@ -245,11 +247,12 @@ public class AvatarChangeEquipWindow : UiPanelControl
 
         CommonUtilBase.CreateConnectDialog();
 
+        m_UpdateFailed = false;
         yield return UpdateEquipAvatar();
 
         CommonUtilBase.DeleteConnectDialog();
 
-        if (!ctrl)
+        if (!ctrl || m_UpdateFailed)
         {
             this.m_isBackKey = true;
             yield break;
@@ -310,6 +313,7 @@ public class AvatarChangeEquipWindow : UiPanelControl
 
             if (inResult == 0)
             {
+                m_UpdateFailed = true;
                 CommonUtilBase.DeleteConnectDialog();
                 yield break;
             }
@@ -362,6 +366,7 @@ public class AvatarChangeEquipWindow : UiPanelControl
 
             if (inResult == 0)
             {
+                m_UpdateFailed = true;
                 CommonUtilBase.DeleteConnectDialog();
                 yield break;
             }
