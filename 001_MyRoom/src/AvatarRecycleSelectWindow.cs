@@ -457,6 +457,7 @@ public class AvatarRecycleSelectWindow : UiPanelControl {
 		// together.
 		isBagList = !isBagList;
 		DestroyNotExistBar();
+		prevCurrentItemCount	 = -1;
 
 		if( isBagList )
 			m_ReferencesButtonLabel.text	 = StringTable.GetStringTable ( (StringTable.TableData)1603);
