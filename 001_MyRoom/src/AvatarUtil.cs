@@ -348,6 +348,11 @@ public partial class AvatarUtil : AvatarUtilBase
 			obj = arg1;
 		}, ava, targetPlayer.gameObject, false, load_prio);
 		yield return coroutine;
+		if (targetPlayer == null || !targetPlayer.gameObject.activeInHierarchy)
+		{
+			UnityEngine.Object.Destroy(obj);
+			yield break;
+		}
 		targetPlayer.equip_weapon_category = equip_weapon_category;
 		targetPlayer.SetAvatar(obj, ava);
 		if (targetPlayer.isOwnPC)
