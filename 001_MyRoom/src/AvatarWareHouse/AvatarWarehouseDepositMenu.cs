@@ -191,6 +191,7 @@ namespace AvatarWareHouse
                 if (script == null) return;
                 // Bars showing Emark (equipped items) cannot be selected.
                 if (script.Emark.enabled) return;
+                if (script.KeySprite.enabled) return;
                 // isTask is set only for an unlocked bar, and it is cleared again right after the
                 // coroutine starts, so it holds only until ClickBar first yields or finishes.
                 if (!script.KeySprite.enabled)
