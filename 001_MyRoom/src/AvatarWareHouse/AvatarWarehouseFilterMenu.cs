@@ -163,6 +163,7 @@ namespace AvatarWareHouse
             nameInput.AddComponent<UiComponentControl>().panelControll = this;
             searchTypeButton.AddComponent<UiComponentControl>().panelControll = this;
             sortButton.AddComponent<UiComponentControl>().panelControll = this;
+            closeButton.AddComponent<UiComponentControl>().panelControll = this;
 
             // フィルターデータセット
             SetFilterData();
