@@ -44,11 +44,14 @@ namespace AvatarWareHouse {
             ItemAllocation(bagItemDic, itemList);
             // ItemAllocation must run first, because it fills in itemElement, which the weight
             // loop reads. Example: 3 items of weight 2 plus 1 item of weight 5 gives 11. Items
-            // skipped by allocation are still counted.
+            // skipped by allocation are still counted when they have master data.
             weight = 0;
 
             for (int i = 0; i < itemList.Length; i++) {
                 // アイテムの重量計算
+                if (itemList[i].itemElement == null) {
+                    continue;
+                }
                 weight += itemList[i].itemElement.weight * itemList[i].itemCount;
             }
         }
