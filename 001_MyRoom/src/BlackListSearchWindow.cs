@@ -152,9 +152,9 @@ public class BlackListSearchWindow : UiPanelControl {
 			}
 			this.m_ScrollBarPanel.ScrollReset();
 		}else {
-			// The first shown entry is NowPageAsIdx * 10 - 1. Page index 0 gives -1, which is
-			// clamped to 0. Page index 1 gives 9.
-			int nowPcIdx = this.m_PageCtrl.NowPageAsIdx * MAX_BAR_COUNT - 1;
+			// The first shown entry is NowPageAsIdx * 10. Page index 0 gives 0.
+			// Page index 1 gives 10.
+			int nowPcIdx = this.m_PageCtrl.NowPageAsIdx * MAX_BAR_COUNT;
 			if(nowPcIdx == -1) nowPcIdx = 0;
 			
 			int nowOpcLv = -1;
