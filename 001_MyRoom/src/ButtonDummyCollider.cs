@@ -13,8 +13,8 @@ public class ButtonDummyCollider : MonoBehaviour {
 
     private void OnPress(bool isPress)
     {
-        // Finger tracking is skipped while there is no player or the player is dead.
-        if (PlayerController.inst != null && !PlayerController.inst.IsDead)
+        // Claiming a finger is skipped while there is no player or the player is dead.
+        if (!isPress || (PlayerController.inst != null && !PlayerController.inst.IsDead))
         {
             if (isPress)
             {
