@@ -81,7 +81,7 @@ public class CDgnController : DungeonControllerSuperClass {
 			dgn.Init(in_roomDetailInfo);
 		}
 		//
-		if (in_roomDetailInfo.waitTime_sec > 0) {
+		if (in_roomDetailInfo.floor_id == 999 && in_roomDetailInfo.waitTime_sec > 0) {
 			CommonApi.PvpForceStart(OnForceStart);
 		}
 		//
