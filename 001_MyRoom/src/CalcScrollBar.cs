@@ -39,6 +39,7 @@ public class CalcScrollBar : UiPanelControl
 		m_SliderCom = m_SliderObj.GetComponent<UISlider>();
 		m_Thumb.AddComponent<UiComponentControl>().panelControll = this;
 		m_isInit = false;
+		m_TargetStartPosY = m_TargetObj.transform.localPosition.y;
 	}
 
 	private void Start()
