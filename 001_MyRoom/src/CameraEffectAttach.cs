@@ -37,17 +37,13 @@ public class CameraEffectAttach : MonoBehaviour
 
 	public float fixedDistanceMax { get; set; }
 
-	private void Awake()
+	protected void OnEnable()
 	{
 		if (effectAttachCounter == 0)
 		{
 			PlayerCamera.inst.SaveCurrentDistance();
 		}
 		effectAttachCounter++;
-	}
-
-	protected void OnEnable()
-	{
 		PlayerCamera.inst.SetEventTarget(target);
 		// The limits are read here, so set them before the component is enabled.
 		PlayerCamera.inst.SetFixedCameraData(fixedDistance, fixedRotateXMin, fixedRotateXMax, fixedDistanceMin, fixedDistanceMax);
