@@ -412,6 +412,7 @@ public class CameraEffectController : MonoBehaviour
             this.fadeOutTween.to = fadeColor;
             this.fadeInTween.enabled = false;
             this.fadeOutTween.Reset(false);
+            this.fadeOutTween.Play(true);
         }
     }
 
