@@ -285,7 +285,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
         int organizeType = m_PopupList.items.FindIndex((item) => item == m_PopupList.selection);
 
         if (m_ChalleDunElement.isGuildOnly)
-            organizeType += PopupStrings.Length;
+            organizeType += 1;
 
         int campaignId = this.campaignElement == null ? 0 : campaignElement.id;
 
@@ -330,8 +330,8 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
         // entry.
         CDgnController.m_IsAuthorFirstEnter = true;
 
-        // Organize type 1 is the first PopupStrings entry only when the free entry is present;
-        // after the guild-only shift this value cannot be 1.
+        // Organize type 1 is the first PopupStrings entry, whether or not the free entry is
+        // present.
         if (organizeType == 1)
             CommonApi.ChatSay(3, StringTable.GetStringTable(3689));
 
