@@ -706,9 +706,9 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
 	public void SelectCategoryBar(CategoryBar bar)
 	{
 		m_selectCategory = (ChallengeDungeonElement.Category)bar.CategoryNo;
-		// A category with no dungeons the player can try has no key, so its count is treated as
+		// A category with no recruit list has no key, so its count is treated as
 		// zero here instead of reading the dictionary directly.
-		int deCount = GenericDictionaryExtention.ContainsKey(m_tryDungeonInfoDic, m_selectCategory) ? m_tryDungeonInfoDic[m_selectCategory].Count : 0;
+		int deCount = GenericDictionaryExtention.ContainsKey(m_RecruitInfoDic, m_selectCategory) ? m_RecruitInfoDic[m_selectCategory].Count : 0;
 		ChangeShowList(deCount);
 
 		//ラベル等変更処理
