@@ -123,6 +123,7 @@ public class ChallengeDungeonRewardBoxItemBar : MonoBehaviour
         // The mode is cleared before anything else, so a row that was in the empty state can show
         // an item again.
         m_IsOffMode = false;
+        this.gameObject.GetComponent<Collider>().enabled = true;
         m_RewardItemInfo = in_item;
 
         m_Element = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_item.item_no);
