@@ -137,8 +137,8 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl {
 	private IEnumerator RewardOpenTask()
 	{
 		CommonUtilBase.CreateConnectDialog();
-		// Starts as Success so a callback that never fires takes the else branch.
-		ServerApiResult result = ServerApiResult.Success;
+		// Starts as Failed so a callback that never fires takes the else branch.
+		ServerApiResult result = ServerApiResult.Failed;
 		yield return CommonApi.ChallengeItemPayStart(
 			(_result) =>
 			{
@@ -151,9 +151,9 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl {
 		// m_ToFloorNo and destroy this object only when the next window closes.
 		gameObject.SetActive(false);
 		
-		if (result == ServerApiResult.ChallengeBoxGetError)
+		if (result == ServerApiResult.Success || result == ServerApiResult.ChallengeBoxGetError)
 		{
-			var ok_window_ = OkWindowExec.Create(
+			var ok_window_ = result != ServerApiResult.ChallengeBoxGetError ? null : OkWindowExec.Create(
 				(res) =>
 				{
 				},
@@ -168,8 +168,8 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl {
 				yield return null;
 			}
 			
-			// After this result the bag is still shown and the caller gets OK; every other result,
-			// success included, reports CANCEL through the second message.
+			// After success or this result the bag is shown and the caller gets OK; every other
+			// result reports CANCEL through the second message.
 			ChallengeDungeonRewardBagWindow.Create(
 				(res) =>
 				{
