@@ -239,7 +239,7 @@ public class ChatWindow2 : IChatWindow
 			{
 				return;
 			}
-			if (this.m_storage_ui.is_forward)
+			if (!this.m_storage_ui.is_forward)
 			{
 				this.m_storage_ui.ClickStorageButton();
 			}
