@@ -14,7 +14,7 @@ public class CheckAndroidPermission : MonoBehaviour,ICheckPermission {
 
 	IEnumerator Start() {
 		yield return StartCoroutine (CheckStart ());
-		IsAllowed = true;
+		IsAllowed = state == PROCESS_STATE.SUCCESS;
 	}
 
 	IEnumerator CheckStart() {
@@ -39,8 +39,8 @@ public class CheckAndroidPermission : MonoBehaviour,ICheckPermission {
 					root.gameObject
 				)
 			);
-			// Any callback ends the wait, including a denial, so Start then sets IsAllowed to true
-			// whatever the answer was.
+			// Any callback ends the wait, including a denial; Start then sets IsAllowed
+			// from the answer.
 			yield return new WaitWhile (()=> state == PROCESS_STATE.WAIT );
 			// Runs only after a callback has changed state away from WAIT.
 			obj.CallStatic(MethodName.DISABLED_ALERT_WINDOW_PERMISSION_ALERT);
