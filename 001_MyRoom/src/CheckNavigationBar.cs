@@ -30,8 +30,8 @@ public class CheckNavigationBar : MonoBehaviour
 		}
 		int screenResolutionType = PlayerPrefs.GetInt(OptionGraphicSettingWindow.GRA_SCREEN_SIZE_PREFS_KEY, (int)ScreenResolution.GetDefaultScreenSizeType());
 		var screenSizeType = (ScreenResolution.ScreenSizeType)screenResolutionType;
-		// A saved HIGH_PERFORMANC size needs no reset, so only the other sizes continue.
-		if(screenSizeType == ScreenResolution.ScreenSizeType.HIGH_PERFORMANC)
+		// Only a saved HIGH_PERFORMANC size needs re-applying, so the other sizes stop here.
+		if(screenSizeType != ScreenResolution.ScreenSizeType.HIGH_PERFORMANC)
 		{
 			return;
 		}
