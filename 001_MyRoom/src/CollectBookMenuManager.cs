@@ -629,14 +629,15 @@ public class CollectBookMenuManager : MonoBehaviour {
 			if( 100 <= afterAnalysis ){
 				afterAnalysis = 100;
 			}
+			UpdateAssortItemAnalysis( registItem.itemNo, afterAnalysis );
 			yield return AnalysisResult( registItem, preAnalysis, afterAnalysis );
 
 			CommonUtilBase.CreateConnectDialog();
 			yield return CreateMyBagItemList();
 			CommonUtilBase.DeleteConnectDialog();
 
-			// TotalCompItemNum only changes when CreateRegistItemList runs, so this label shows
-			// the count built when the book opened.
+			// TotalCompItemNum includes items completed in this session, so this label shows
+			// the current count.
 			m_MainMenu.TotalRegistValLabelText = TotalCompItemNum.ToString();
 			m_MainMenu.UpdateBar();
 			isLoop = false;
@@ -741,6 +742,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 			if( 100 <= afterAnalysis ){
 				afterAnalysis = 100;
 			}
+			UpdateAssortItemAnalysis( registItem.itemNo, afterAnalysis );
 			yield return AnalysisResult( registItem, preAnalysis, afterAnalysis );
 
 			CommonUtilBase.CreateConnectDialog();
@@ -870,6 +872,29 @@ public class CollectBookMenuManager : MonoBehaviour {
 		okWnd.SetText( msg, msg2 );
 		while( okWnd.gameObject.activeSelf ){
 			yield return null;
+		}
+	}
+
+	// 解析後の解析率を図鑑データに反映する
+	private void UpdateAssortItemAnalysis( int itemNo, int analysisVal ){
+		CollectBookItemElement element = GlobalResources.GLOBAL_RESOURCES.collectBookItemData.find( itemNo );
+		if( null == element || false == m_AssortItemDic.ContainsKey( element.cat1_name ) ||
+		   false == m_AssortItemDic[element.cat1_name].ContainsKey( element.cat2_name ) ){
+			return;
+		}
+		List<CollectBookUI.CollectBookItemInfo> list = m_AssortItemDic[element.cat1_name][element.cat2_name];
+		int idx = list.FindIndex( ( e ) => e.itemNo == itemNo );
+		CollectBookUI.CollectBookItemInfo info = ( 0 <= idx ) ? list[idx] : new CollectBookUI.CollectBookItemInfo();
+		info.itemNo = itemNo;
+		info.analysisVal = analysisVal;
+		if( 0 <= idx ){
+			list[idx] = info;
+		}
+		else{
+			list.Add( info );
+		}
+		if( 100 <= analysisVal && false == m_RegistCompItemNoList.Contains( itemNo ) ){
+			m_RegistCompItemNoList.Add( itemNo );
 		}
 	}
 
