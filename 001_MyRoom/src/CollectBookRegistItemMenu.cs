@@ -335,8 +335,7 @@ public class CollectBookRegistItemMenu : UiPanelControl
 
         if (result)
         {
-            // The bookmark is stored locally as the item number; 0 is read back as "no bookmark"
-            // in SetComp.
+            // The bookmark is stored locally as the item number; 0 means "no bookmark".
             PlayerPrefs.SetInt(BOOKMARK_ITEM_NO_KEY, m_NowSelectBar.ItemInfo.itemNo);
             OKWindow okWindow = OKWindow.Create();
             string okMsg = string.Format(StringTable.GetStringTable((StringTable.TableData)3677), item.jpName);
@@ -466,9 +465,8 @@ public class CollectBookRegistItemMenu : UiPanelControl
                 break;
         }
 
-        // Bookmark button only for the owner, when a stored value other than 0 exists, and never
-        // in paper use mode.
-        if (m_Mane.IsOwn && PlayerPrefs.GetInt(BOOKMARK_ITEM_NO_KEY, 0) != 0 && !m_Mane.IsUsePaperMode)
+        // Bookmark button only for the owner, and never in paper use mode.
+        if (m_Mane.IsOwn && !m_Mane.IsUsePaperMode)
         {
             m_BookMarkButtonLabel.transform.parent.gameObject.SetActive(true);
         }
