@@ -208,7 +208,10 @@ public partial class CommonApi : CommonUtil
 			dst.Invoke(packet.result);
 		}, new BuyRequestPacket());
 
-		net.EndAuth();
+		if (!isLogin)
+		{
+			net.EndAuth();
+		}
 	}
 	#endregion
 
@@ -229,7 +232,10 @@ public partial class CommonApi : CommonUtil
 			dst.Invoke(packet.result);
 		}, new SelRequestPacket());
 
-		net.EndAuth();
+		if (!isLogin)
+		{
+			net.EndAuth();
+		}
 	}
 	#endregion
 
@@ -250,7 +256,10 @@ public partial class CommonApi : CommonUtil
             dst.Invoke(packet);
         }, new SellSomeItemsRequestPacket());
 
-        net.EndAuth();
+        if (!isLogin)
+        {
+            net.EndAuth();
+        }
     }
     #endregion
 
@@ -273,7 +282,10 @@ public partial class CommonApi : CommonUtil
             dst.Invoke(packet);
         }, new SellSomeItemsRequestPacket(num, win));
 
-        net.EndAuth();
+        if (!isLogin)
+        {
+            net.EndAuth();
+        }
     }
     #endregion
 
@@ -298,7 +310,10 @@ public partial class CommonApi : CommonUtil
 		new KpiEventRequest(kpi_type),
 		10f, 3, int.MaxValue, connectTo);
 
-		net.EndAuth();
+		if (!isLogin)
+		{
+			net.EndAuth();
+		}
 
 		if (dst != null)
 		{
