@@ -245,6 +245,7 @@ public partial class CommonApi : CommonUtil
 
         TcpSocketWrapper wrapper;
         AuthResponse authResult;
+        bool connected = false;
         
         while (true)
         {
@@ -279,6 +280,7 @@ public partial class CommonApi : CommonUtil
                     case 0:
 
                         wrapper = evt.wrapper;
+                        connected = true;
 
                         AccountInfo accinfo = GlobalResources.GLOBAL_RESOURCES.accountInfo;
                         // On authentication the result and the socket wrapper go to the caller,
@@ -324,11 +326,9 @@ public partial class CommonApi : CommonUtil
 
             /* busy-waiting */
             timeout = ConstValue.SUCCESS;
-            // Polls each frame until the connect callback sets a nonzero error code or eachTimeout
-            // (3.2 seconds of frame time) passes. A successful connect leaves error_code at
-            // SUCCESS, so the success path also waits out the full timeout and then moves to the
-            // next host.
-            while (error_code == ConstValue.SUCCESS)
+            // Polls each frame until the connect callback sets a nonzero error code, reports a
+            // successful connect, or eachTimeout (3.2 seconds of frame time) passes.
+            while (error_code == ConstValue.SUCCESS && !connected)
             {
                 timeout += Time.deltaTime;
                 if (eachTimeout < timeout)
@@ -337,10 +337,10 @@ public partial class CommonApi : CommonUtil
                 yield return null;
             }
 
-            // Only a nonzero error code (reset-login or retry) ends the host loop here. A timeout
-            // or a success with code zero goes round again and disconnects before trying the next
+            // A nonzero error code (reset-login or retry) or a successful connect ends the host
+            // loop here. A timeout goes round again and disconnects before trying the next
             // address.
-            if (error_code != ConstValue.SUCCESS)
+            if (error_code != ConstValue.SUCCESS || connected)
                 break;
         }
 
