@@ -49,12 +49,9 @@ public partial class CommonApi : CommonUtil{
         yield return HUDText.isBooting;
         bool complete = false;
         _api.GetTencentAccess((int res) => {
-          if( res == 0) {
-            complete = true;
-          }
+          complete = true;
         });
-        // Polls once per frame until the callback reports 0; any other result code leaves the loop
-        // waiting.
+        // Polls once per frame until the callback reports a result code.
         while(complete == false) {
           yield return HUDText.isBooting;
         }
@@ -116,12 +113,15 @@ public partial class CommonApi : CommonUtil{
         // the request is already queued when the socket opens.
         StartCoroutine(cur_socket.exchangePaketTask<AuthResponse>((obj, e) => {
           authResult = obj;
-        }, new AuthRequest(accinfo, ProxyWebSiteCode.tencent), time_limit));
+        }, new AuthRequest(accinfo, ServerInfo.currentServerInfo.proxyWebSiteCode), time_limit));
         yield return null;
 
-        // A successful setup leaves the host loop at once; authResult may still be null here, and
-        // the outer check decides whether to retry.
+        // A successful setup waits for the reply until the time limit, then leaves the host loop;
+        // authResult may still be null here, and the outer check decides whether to retry.
         if (cur_socket.setupSocket(host_port.host, host_port.port)) {
+          while (authResult == null && Time.time - time_start < time_limit) {
+            yield return null;
+          }
           break;
         }
         else {
@@ -183,11 +183,10 @@ public partial class CommonApi : CommonUtil{
     }
 
     // On miss with a refresh token available, the token is refreshed and the whole sign-in runs
-    // again recursively; each round retries while the server keeps answering miss and a token is
-    // still stored.
-    if (authResult.inResult == DeserializeError.miss && AccountInfo.default_garnorex_token != null)
+    // again recursively, once per sign-in call.
+    if (authResult.inResult == DeserializeError.miss && AccountInfo.default_garnorex_token != null && !isRefreshingAuth)
     {
-      accinfo.token = AccountInfo.default_garnorex_token;
+      cur_socket.closeSocket();
       yield return AlvotoAuthService.RefreshToken((res) =>
       {
         if (res)
@@ -195,7 +194,10 @@ public partial class CommonApi : CommonUtil{
           AccountInfo.default_garnorex_token = AlvotoAuthService.garnorexToken;//承認時に取得したリフレッシュトークンを設定する。
         }
       });
+      accinfo.token = AccountInfo.default_garnorex_token;
+      isRefreshingAuth = true;
       yield return connectServer(type, resultCallback);
+      isRefreshingAuth = false;
       yield break;
     }
 
@@ -624,6 +626,7 @@ public partial class CommonApi : CommonUtil{
   }
 
   bool debug_flag_wait = false;
+  private bool isRefreshingAuth = false;
   #region private
   private IEnumerator waitingTower() {
     yield return new WaitForSeconds(0.1f + debug_wait_time);
