@@ -548,14 +548,13 @@ public partial class CommonApi : CommonUtil {
 		var result = false;
 		yield return GuildManager.CreateYesNoWindowTask((flag) => result = flag, StringTable.GetStringTable(StringTable.TableData.FIELD_EXIT_TITLE), message);
 		if(result) {
-			// This reads field.field_rule without a null check, so confirming the exit on an
-			// unknown field throws here.
-			if(field.field_rule == FieldVsRule.PVP) {
+			// An unknown field (null) is treated as a field that is not PVP.
+			if(field != null && field.field_rule == FieldVsRule.PVP) {
 				MapchangeRandomPos(FieldSpecialInfo.SystemFieldPvpReception.fieldId, PvController.PV_RETURN_CENTER_POS);
 			} else {
 				// This line runs only when the field is not PVP, so the dungeon entrance number is
 				// always used.
-				var entrance_no = field.field_rule == FieldVsRule.PVP ? GameConstants.GetPvPEntranceNo() : GameConstants.GetDungeonEntranceNo();
+				var entrance_no = field != null && field.field_rule == FieldVsRule.PVP ? GameConstants.GetPvPEntranceNo() : GameConstants.GetDungeonEntranceNo();
 				var entrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(NetManager.inst.LastEnteredFieldNo, entrance_no);
 				// If no entrance is found, only the field number is sent, without a position or
 				// angle.
