@@ -14,9 +14,9 @@ public partial class CommonApi : CommonUtil {
 
 	//指定したマップに移動する
 	public static void MapChange( int map_no, int entrance_no = 0 ){
-		// Always looks up entrance 0, whatever entrance_no is. When no entrance data exists, only
+		// Looks up the entrance given by entrance_no. When no entrance data exists, only
 		// the map number is sent.
-		FieldEntranceElement fieldEntranceElement = DataCatalogExec.LinqFieldEntrance( GlobalResources.GLOBAL_RESOURCES.fieldEntranceData, map_no, 0 );
+		FieldEntranceElement fieldEntranceElement = DataCatalogExec.LinqFieldEntrance( GlobalResources.GLOBAL_RESOURCES.fieldEntranceData, map_no, entrance_no );
 		if( null != fieldEntranceElement ){
 			GameCommandApi.RequestCommand("Field", new object[]{map_no,fieldEntranceElement.position_x,fieldEntranceElement.position_y,fieldEntranceElement.position_z});
 		}else{
