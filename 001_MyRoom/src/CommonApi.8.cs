@@ -88,6 +88,7 @@ public partial class CommonApi : CommonUtil
             if (AvabelSetting.Instance.IgnoreAssetLoad)
             {
                 dst(list);
+                yield break;
             }
             else
             {
