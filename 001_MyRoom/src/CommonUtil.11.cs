@@ -99,6 +99,10 @@ public partial class CommonUtil : CommonApiBase {
 			yield return null;
 		}
 
+		if (ynw != null)
+			UnityEngine.Object.Destroy(ynw.gameObject);
+		if (okw != null)
+			UnityEngine.Object.Destroy(okw.gameObject);
 		// Cancellation is checked first, so it wins even when every reply has arrived. Only one of
 		// cancel or dst is ever called.
 		if (isCancel) {
@@ -187,6 +191,10 @@ public partial class CommonUtil : CommonApiBase {
 		} else {
 			dst(wepDic, clothDic);
 		}
+		if (ynw != null)
+			UnityEngine.Object.Destroy(ynw.gameObject);
+		if (okw != null)
+			UnityEngine.Object.Destroy(okw.gameObject);
 		ynw = null;
 		okw = null;
 		yield break;
