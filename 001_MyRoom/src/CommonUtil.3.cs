@@ -292,7 +292,7 @@ public partial class CommonUtil : CommonApiBase
     public static IEnumerator WaitGetEquipUniqueInfo(int cnt, CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic, CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic)
     {
         // カウントまで待つ.
-        while (cnt > 0)
+        while (wepDic.Count + clothDic.Count < cnt)
         {
             yield return null;
         }
@@ -407,6 +407,7 @@ public partial class CommonUtil : CommonApiBase
             // The weapon category whose id list contains "120" is searched for. If no category has
             // it, index stays 0 and the first category is used.
             var uniqueInfos_List = new List<ItemInfoWeaponResponsePacket>(TmpDataType.wep.Values);
+            var uniqueKeys_List = new List<long>(TmpDataType.wep.Keys);
 
             var wepCtgri_ColList = new List<WeaponCategoryElement>(GlobalResources.GLOBAL_RESOURCES.wepCtgriData.ctgryDic.Values);
 
@@ -450,9 +451,9 @@ public partial class CommonUtil : CommonApiBase
                             win.staMaxAdv = uniqueInfos.staMaxAdv;
                         }
 
-                        if (!wepUniqueInfo_Dict.ContainsKey(itemList[i].itemUniqueNo))
+                        if (!wepUniqueInfo_Dict.ContainsKey(uniqueKeys_List[j]))
                         {
-                            wepUniqueInfo_Dict.Add(itemList[i].itemUniqueNo, win);
+                            wepUniqueInfo_Dict.Add(uniqueKeys_List[j], win);
                         }
                     }
                 }
@@ -463,6 +464,7 @@ public partial class CommonUtil : CommonApiBase
         var clothUniqueInfo_Dict = new CompactDictionary<long, CommonUtilBase.ClothUniqueInfos>();
         {
             var uniqueInfos_List = new List<ItemInfoClothingResponsePacket>(TmpDataType.cloth.Values);
+            var uniqueKeys_List = new List<long>(TmpDataType.cloth.Keys);
             for (int i = 0; i < uniqueInfos_List.Count; i++)
             {
                 var uniqueInfos = uniqueInfos_List[i];
@@ -478,9 +480,9 @@ public partial class CommonUtil : CommonApiBase
                     win.sectionSkill = uniqueInfos.sectionSkill;
                 }
 
-                if (!clothUniqueInfo_Dict.ContainsKey(itemList[i].itemUniqueNo))
+                if (!clothUniqueInfo_Dict.ContainsKey(uniqueKeys_List[i]))
                 {
-                    clothUniqueInfo_Dict.Add(itemList[i].itemUniqueNo, win);
+                    clothUniqueInfo_Dict.Add(uniqueKeys_List[i], win);
                 }
             }
         }
