@@ -154,9 +154,9 @@ public partial class CommonUtil : CommonApiBase
 
                 // 上下方向の判定
                 selected.y = position.y;
-                // The hit point is moved to the caster's height first, so this distance is
+                // The hit point is moved to the caster's height first, so the range check is
                 // horizontal only.
-                float distance = Vector3.Distance(position, selected);
+                float distance = radius;
 
                 //選択距離が0以下なら最低値として1で判定を行う
                 if (distance <= 0)
@@ -215,7 +215,7 @@ public partial class CommonUtil : CommonApiBase
             //背景用画像
             if (useBkScreen && GameObject.Find("UITouchMask") == null)
             {
-                UISprite bg_screen = UIUtil.CreateUISprite(AtlasResources.inst.main_atlas1, "uv_screen_black_1", GameSystemBase.AnchorCenter.gameObject, "UITouchMask_BG");
+                UISprite bg_screen = UIUtil.CreateUISprite(AtlasResources.inst.main_atlas1, "uv_screen_black_1", GameSystemBase.AnchorCenter.gameObject, "UITouchMask");
                 bg_screen.color = new Color(1.0f, 1.0f, 1.0f, 0.8f);
                 // The sprite is 8 units larger than the UI root on each axis so its edges are not
                 // seen at the screen border.
@@ -566,7 +566,7 @@ public partial class CommonUtil : CommonApiBase
 
         // A negative uneven_reduce gives no minimum-attack growth. An index at or past the end of
         // rate_min_delta100S leaves the maximum rate at 0.
-        if (itemdata.uneven_reduce < 0)
+        if (itemdata.uneven_reduce < 0 || itemdata.uneven_reduce >= rate_min_delta100S.Length)
         {
             rate_min_atk = 0;
         }
