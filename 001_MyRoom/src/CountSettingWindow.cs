@@ -158,6 +158,7 @@ public class CountSettingWindow : UiPanelControl
 		// Every press or release restarts both timers, so the fast rate needs one unbroken hold.
 		isHoldPress = _isPressed;
 		timeCountUp = timeHoldPress = 0.0f;
+		addCount = 0;
 		string name = _component.name;
 		// On release isHoldPress is false, so addCount left over from the last press has no
 		// effect.
