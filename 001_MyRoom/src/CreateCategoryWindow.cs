@@ -41,6 +41,8 @@ public class CreateCategoryWindow : UiPanelControl
 
 	private readonly Color32 OFF_BUTTON_COLOR = new Color32(121,
 		121, 121, 255);
+	private Color enterLabelDefaultColor;
+	private Color enterButtonBackDefaultColor;
 
 	private readonly int AVA_RECYCLE_CAT_NO = 19999999;
 	private readonly int AVA_RECYCLE2_CAT_NO = 29999999;
@@ -116,6 +118,8 @@ public class CreateCategoryWindow : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
+		enterLabelDefaultColor = EnterLabel.color;
+		enterButtonBackDefaultColor = EnterButtonBack.color;
 		TitleLabel.text = StringTable.GetStringTable(
 			StringTable.TableData.ST_CR_CATEGORY);
 		RecipeTitleLabel.text = StringTable.GetStringTable(
@@ -364,8 +368,7 @@ public class CreateCategoryWindow : UiPanelControl
 				CreateItemBar emptyBar = emptyBarObj
 					.GetComponent<CreateItemBar>();
 
-				// The "none" bar gets index -1, which no branch of CategorySelect handles, so
-				// clicking it indexes categoryNames with -1 and throws.
+				// The "none" bar gets index -1, for which CreateItemBar.OnClick sends nothing.
 				emptyBar.SetInfo(gameObject,
 					"CategorySelect",
 					StringTable.GetStringTable(
@@ -518,6 +521,14 @@ public class CreateCategoryWindow : UiPanelControl
 		// Bar indices share one int with the category list: real categories use 0..Count-1 and the
 		// sentinels 9999999, 19999999 and 29999999 sit far above, so categoryNames must stay much
 		// shorter than the smallest sentinel or a real index would be routed to a special pane.
+		if (!RecipeListWindow.activeSelf) {
+			CommonUtilBase.SetActiveRecursively(RecipeListWindow, true);
+		}
+
+		EnterButton.GetComponent<Collider>().enabled = true;
+		EnterLabel.color = enterLabelDefaultColor;
+		EnterButtonBack.color = enterButtonBackDefaultColor;
+
 		if (index == CUSTOM_CAT_NO) {
 			selectCategoryIndex = index;
 			SelectCustomBar();
