@@ -532,12 +532,12 @@ public class CreateCheckWindow : UiPanelControl
 	public override void OnBackKey()
 	{
 		// Ignored while an overlay panel is open, so the back key closes that first.
-		if (OverlayUiPanelControl.isExist)
+		if (OverlayUiPanelControl.isExist || isBackKey)
 		{
 			return;
 		}
 		Destroy(detailWindow.gameObject);
-		// The callback always gets No, but the window itself is kept while a request is running.
+		// The callback gets No; the back key is ignored while a request is running.
 		result.Invoke(GameConstants.WindowResult.No);
 		if (!isBackKey)
 		{
