@@ -273,7 +273,7 @@ public class CreateItemDetailWindow : UiPanelControl
 			string minmax = info.min_num == info.max_num ? info.min_num.ToString() : string.Format("{0}～{1}", info.min_num, info.max_num);
 			
 			ProductItemLabel.text = ProductItemLabel.text + productItemElements[i].jpName + GetItemRankText(itemElement) + "\n[FFFFFF]" + minmax + "[-]\n";
-			ProbabilityLabel.text = ProbabilityLabel.text + info.probability.ToString() + "[-]%";
+			ProbabilityLabel.text = ProbabilityLabel.text + info.probability.ToString() + "[-]%\n";
 
 			// 加工アイテムの行数に確率の行を合わせる
 			Vector2 itemLabelSize = ProductItemLabel.relativeSize;
@@ -338,6 +338,7 @@ public class CreateItemDetailWindow : UiPanelControl
 			// 必要素材の行数に所持数の行を合わせる
 			Vector2 needLabelSize = NeedMaterialLabel.relativeSize;
 			int num_line = Mathf.FloorToInt(needLabelSize.y) - material_line;
+			material_line = Mathf.FloorToInt(needLabelSize.y);
 			if(num_line >= 2)
 			{
 				for (int j = 0; j < num_line - 1; j++)
