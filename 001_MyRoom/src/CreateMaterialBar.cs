@@ -100,9 +100,9 @@ public partial class CreateMaterialBar : MonoBehaviour
 				Background.color = SELECT_COLOR;
 			}
 		}
-		else if (Background.spriteName != "windowFrameWhite")
+		else if (Background.spriteName != "windowFrameBlack")
 		{
-			Background.spriteName = "windowFrameWhite";
+			Background.spriteName = "windowFrameBlack";
 			Background.color = NON_SELECT_COLOR;
 		}
 	}
