@@ -1014,8 +1014,8 @@ public class CreateMaterialSelectWindow : UiPanelControl
         }
 
         // The flag is set while the craft request is pending and cleared once a success window is
-        // up. A back press in that state closes everything and reports a cancel.
-        if (isBackKey)
+        // up. A back press in that state is ignored; otherwise it closes everything and reports a cancel.
+        if (!isBackKey)
         {
             result(GameConstants.WindowResult.SelectCancel);
 
