@@ -284,7 +284,7 @@ public class CreateSkillCheckWindow : UiPanelControl
     private IEnumerator ItemCreateExec()
     {
         ServerApiResult res;
-        isBackKey = false;
+        isBackKey = true;
         CreationResponsePacket resPacket = null;
         long[] usedUniqID = UsedMaterialID();
         object task_obj = null;
