@@ -244,7 +244,7 @@ public class CreateSkillItemDetailWindow : UiPanelControl
 			bool iscreate_ok = MaterialItemizes[s].allNum >= m_recipe.createMaterialInfos[s].need_count;
             NeedMaterialLabel.text += iscreate_ok ?
               "・[c][000000]" + materials[s].jpName + GetItemLevelText(materials[s], m_recipe.createMaterialInfos[s].item_level) + GetItemRankText(materials[s]) + "[-]×" + m_recipe.createMaterialInfos[s].need_count + "[-][/c]" :
-              "・[c][S000000]" + materials[s].jpName + GetItemLevelText(materials[s], m_recipe.createMaterialInfos[s].item_level) + GetItemRankText(materials[s]) + "[-]×" + m_recipe.createMaterialInfos[s].need_count + "[-][/c]";
+              "・[c][FF0000]" + materials[s].jpName + GetItemLevelText(materials[s], m_recipe.createMaterialInfos[s].item_level) + GetItemRankText(materials[s]) + "[-]×" + m_recipe.createMaterialInfos[s].need_count + "[-][/c]";
 			NumMaterialLabel.text +=
 				(iscreate_ok ? (
 					"[c][000000]" + MaterialItemizes[s].allNum + "[-][/c]"
