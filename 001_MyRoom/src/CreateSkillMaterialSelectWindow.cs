@@ -286,7 +286,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		KeyValuePair<int, int> keyValuePair = SortedIndexDict.FirstOrDefault((KeyValuePair<int, int> x) => x.Value == index);
 		int key = keyValuePair.Key;
 		InventoryListResponsePacket.Bag[] materialItems = CreateWindowManager.m_inst.GetMaterialItems(material.itemNo, m_recipe.createMaterialInfos[key].item_level, flag, false);
-		if (material.itemKind == 3)
+		if (material.itemKind == 2)
 		{
 			List<CreateMaterialSelectWindow.WeaponItemInfo> list = new List<CreateMaterialSelectWindow.WeaponItemInfo>();
 			InventoryListResponsePacket.Bag[] array = materialItems;
@@ -307,7 +307,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 			// GetInfoCount depends on this order to find a material's array.
 			WeaponItemInfoArrays.Add(list.ToArray());
 		}
-		else if (material.itemKind == 2)
+		else if (material.itemKind == 3)
 		{
 			List<CreateMaterialSelectWindow.ArmorItemInfo> list2 = new List<CreateMaterialSelectWindow.ArmorItemInfo>();
 			InventoryListResponsePacket.Bag[] array2 = materialItems;
@@ -363,7 +363,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 	public void SelectExec(int in_no)
 	{
 		ItemElement material = materials[in_no].materialItemElement;
-		if (material.itemKind == 2)
+		if (material.itemKind == 3)
 		{
 			int infoCount = GetInfoCount(in_no, MaterialSelectItemBagWindow.SelectType.Armor);
 			selectBagWindow.SetInfo(ArmorItemInfoArrays[infoCount], in_no, SelectItemIdArray);
@@ -395,8 +395,8 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 			}
 			if (type == SelectType.Weapon)
 			{
-				// The kind checks look reversed compared with SelectExec, which uses kind 2 for
-				// armor. The counts match the array order only while the kinds are not mixed.
+				// Kind 2 is weapon and kind 3 is armor, as MaterialInfoCreate fills the candidate
+				// arrays.
 				if (materials[i].materialItemElement.itemKind == 2)
 				{
 					num++;
