@@ -379,14 +379,14 @@ public class CreateWepTypeSelectWindow : UiPanelControl
         // フォーカスコンポーネント
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
             GetFocusObjList().ToArray() , UIFocusableComponent.OperationMode.LOOP, gameObject);
-        // Submitting on an object named "OK" hands input to the right-hand focus group.
+        // Submitting on any object other than "Back" hands input to the right-hand focus group.
         m_FocusCom.onSubmitKeyAction =
             (GameObject obj) =>
             {
                 if (obj != null)
                 {
                     string lstrObjName = obj.name;
-                    if (lstrObjName != null && lstrObjName == "OK")
+                    if (lstrObjName != null && lstrObjName != "Back")
                     {
                         m_RightFocusCom.enabled = true;
                     }
