@@ -228,6 +228,8 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 		{
 			// なにもなかったらバーを空にする
 			CreateNoneItemBar();
+
+			m_backEventSkip = false;
 		}
 
 		// ClickOK moved the panel to y 1000 to hide it; this puts it back at its base height.
@@ -391,12 +393,14 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 
 			if (itemInfo[startIndex] == null)
 			{
+				startIndex += 1;
 				continue;
 			}
 			var bag = itemInfo[startIndex].Bag;
 			var data = bag.Value;
 			if (data.itemNo == 0)
 			{
+				startIndex += 1;
 				continue;
 			}
 
@@ -443,8 +447,8 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 				}, itemInfo[index].Bag.Value, null);
 			}
 
-			// Move to the next item for each bar handled; bars that are skipped by continue also
-			// skip this step.
+			// Move to the next item for each bar handled; skipped items advance the index before
+			// continue.
 			startIndex += 1;
 		}
 	}
@@ -472,12 +476,14 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 
 			if (itemInfo[startIndex] == null)
 			{
+				startIndex += 1;
 				continue;
 			}
 			var bag = itemInfo[startIndex].Bag;
 			var data = bag.Value;
 			if (data.itemNo == 0)
 			{
+				startIndex += 1;
 				continue;
 			}
 
@@ -1057,7 +1063,14 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 
 		m_NowCategory = nextCat;
 
-		StartCoroutine(ReLoadItemList());
+		StartCoroutine(ReLoadAndSort());
+	}
+
+	private IEnumerator ReLoadAndSort()
+	{
+		yield return ReLoadItemList();
+
+		Sort(m_CurrentSortKind, true);
 	}
 
 	private void Sort(string name)
