@@ -151,9 +151,12 @@ public class CrystalCaseManager : MonoBehaviour
 
     void OnDestroy()
     {
-        // The static slot is cleared first. A later Create call then sees null and does not
-        // destroy this instance a second time.
-        inst = null;
+        // The static slot is cleared first if it still holds this instance. A later Create call
+        // then sees null and does not destroy this instance a second time.
+        if (inst == this)
+        {
+            inst = null;
+        }
 
         if (m_CrystalCaseSelectMenu != null)
         {
