@@ -361,38 +361,33 @@ public class DefaultMenuSelectUI : TweenStoragePanel, IAutoGuideFocusable
 	{
 		int menuIndex = parameter / 10;
 		int buttonIndex = parameter % 10;
-		// With isMain false the method falls through to the chat marker as well, even when a
-		// sub-menu is given.
+		// With isMain true the marker goes on the tab; with isMain false it goes on the sub-menu
+		// button.
 		if (isMain.HasValue)
 		{
 			MenuType menu = (MenuType)(1 << menuIndex - 1);
 			TweenStoragePanel subMenu = GetSubMenu(menu);
-			if (isMain.Value)
+			// A button index beyond the sub-menu's button count falls back to the tab marker.
+			if (!isMain.Value && 0 < buttonIndex)
 			{
-				CustomButton customButton = GetCustomButton(menu);
-				UIAutoGuideFocus tabFocus = UIAutoGuideFocus.Create(customButton.transform);
-				tabFocus.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
-				tabFocus.transform.localScale = new Vector3(0.6f, 0.6f, 1f);
-				tabFocus.DestroyWhenHidden = false;
-				tabFocus.Duration = -1f;
-				// A button index beyond the sub-menu's button count falls back to the tab marker.
-				// When the button marker is returned, the tab marker just created is not kept in
-				// any field.
-				if (0 < buttonIndex)
+				MenuButton[] menuButtons = subMenu.GetComponentsInChildren<MenuButton>();
+				if (buttonIndex <= menuButtons.Length)
 				{
-					MenuButton[] menuButtons = subMenu.GetComponentsInChildren<MenuButton>();
-					if (buttonIndex <= menuButtons.Length)
-					{
-						UIAutoGuideFocus buttonFocus = UIAutoGuideFocus.Create(menuButtons[buttonIndex - 1].transform);
-						buttonFocus.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
-						buttonFocus.transform.localScale = new Vector3(0.6f, 0.6f, 1f);
-						buttonFocus.DestroyWhenHidden = false;
-						buttonFocus.Duration = -1f;
-						return buttonFocus;
-					}
+					UIAutoGuideFocus buttonFocus = UIAutoGuideFocus.Create(menuButtons[buttonIndex - 1].transform);
+					buttonFocus.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+					buttonFocus.transform.localScale = new Vector3(0.6f, 0.6f, 1f);
+					buttonFocus.DestroyWhenHidden = false;
+					buttonFocus.Duration = -1f;
+					return buttonFocus;
 				}
-				return tabFocus;
 			}
+			CustomButton customButton = GetCustomButton(menu);
+			UIAutoGuideFocus tabFocus = UIAutoGuideFocus.Create(customButton.transform);
+			tabFocus.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+			tabFocus.transform.localScale = new Vector3(0.6f, 0.6f, 1f);
+			tabFocus.DestroyWhenHidden = false;
+			tabFocus.Duration = -1f;
+			return tabFocus;
 		}
 		UIAutoGuideFocus chatFocus = UIAutoGuideFocus.Create(ChatMenuSelectUI.inst.DefaultMenuButton.transform);
 		chatFocus.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
@@ -418,7 +413,7 @@ public class DefaultMenuSelectUI : TweenStoragePanel, IAutoGuideFocusable
 		}
 		if (tutorialFocus != null && tutorialFocus.FocusTarget == ChatMenuSelectUI.inst.DefaultMenuButton.gameObject)
 		{
-			SetTutorialGuideFocus(savedFocusParameter);
+			SetTutorialGuideFocus(tutorialFocusParameter);
 		}
 	}
 
