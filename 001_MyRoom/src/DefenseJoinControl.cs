@@ -55,6 +55,7 @@ public class DefenseJoinControl : MonoBehaviour
 
 	public void Continue()
 	{
+		isExecuting = false;
 		window.gameObject.SetActive(true);
 	}
 
