@@ -58,7 +58,7 @@ public class DefenseRankingControl : MonoBehaviour
         window.SetWeek(currentWeek);                    // 週の更新
 
         // 要素が存在しないので次のカテゴリへ
-        if (dispElements.Length <= 0)
+        if (dispElements == null || dispElements.Length <= 0)
         {
             // The first category has nothing to show, so the search moves on to the next category.
             // UpdateCategory then resets the page and starts the bar load.
@@ -390,9 +390,11 @@ public class DefenseRankingControl : MonoBehaviour
         // 無効データの場合、次のカテゴリの情報を取得する
         if (dispElements == null)
         {
-            // A null result recurses with no check against startCategory. It only ends when some
-            // category returns a non-null array.
-            UpdateCategory(startCategory);
+            // A null result moves on to the next category until the start category is reached.
+            if (startCategory != currentCategory)
+            {
+                UpdateCategory(startCategory);
+            }
             return;
         }
 
@@ -536,10 +538,10 @@ public class DefenseRankingControl : MonoBehaviour
         }
 
         // A response without member data still updates the window, clearing the member list with
-        // null.
-        if(detailPacket.dataS == null)
+        // an empty array.
+        if(detailPacket == null || detailPacket.dataS == null)
         {
-            detailWindow.SetMemberInfos(null);
+            detailWindow.SetMemberInfos(new DefenseRanking.CharaInfo[0]);
         }
         else
         {
