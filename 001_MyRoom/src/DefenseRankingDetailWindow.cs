@@ -402,8 +402,11 @@ public class DefenseRankingDetailWindow : UiPanelControl
         rankerDragPanel.SetDragAmount(0, 0, false);
 
         // Reapplies the remembered selection to the new page. selectData is null until a team is
-        // selected, and SetSelectTeamBar then throws on element.dataNo.
-        SetSelectTeamBar(selectData);
+        // selected, and the selection is then left unset.
+        if (selectData != null)
+        {
+            SetSelectTeamBar(selectData);
+        }
     }
     private UIFocusableComponent currentFocusCom { get; set; }
 
