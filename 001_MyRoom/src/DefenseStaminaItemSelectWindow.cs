@@ -118,7 +118,7 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl
 				m_ItemBarList.Add(component);
 				// The first merged entry becomes the default selection, so OK always has a bar to
 				// read when the list is not empty. With an empty list no bar is selected and
-				// ClickOKButton or a bar click would dereference null.
+				// ClickOKButton returns without sending a result.
 				if (m_NowSelectBar == null)
 				{
 					m_NowSelectBar = component;
@@ -203,6 +203,10 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl
 	/// </summary>
 	private IEnumerator ClickOKButton()
 	{
+		if (m_NowSelectBar == null)
+		{
+			yield break;
+		}
 		InventoryListResponsePacket.Bag selectItem = m_NowSelectBar.Item;
 		if (selectItem.locked)
 		{
