@@ -59,7 +59,8 @@ namespace Designer
             for (int i = 0; i < UVAnimationClips.Length; i++) {
 
                 // A clip with no material, or with no matching renderer material, leaves its slot
-                // null, and this line then throws every frame.
+                // null, and that clip is then skipped.
+                if (instancedMaterials[i] == null) continue;
                 instancedMaterials[i].SetTextureOffset(
                     UVAnimationClips[i].TextureProperty,
                     new Vector2(UVAnimationClips[i].FadeCurve_U.Evaluate(elapsedTime), 
