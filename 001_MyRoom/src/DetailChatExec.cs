@@ -79,17 +79,16 @@ public class DetailChatExec : UiPanelControl
     {
 		DispButtonReset();
         CreateLogBar(); // ログバーを生成
-        var max_count = m_barList.Count - DISP_BAR_MAX;
+        var max_count = Mathf.Max(0, m_barList.Count - DISP_BAR_MAX);
         // Scroll the panel so the newest bars are in view: each bar beyond the five visible ones
         // lifts the panel by 90 units. With 8 bars, max_count is 3 and y becomes 50 + 270 = 320.
-        // With fewer than five bars, max_count is negative and the panel is lowered instead.
+        // With five bars or fewer, max_count is zero and the panel stays at its default position.
         parentDraggablePanel.transform.localPosition = new Vector3(DEFAULT_PANEL_POS.x, DEFAULT_PANEL_POS.y + max_count * BAR_SIZE, 0);
         if (m_barList.Count > DISP_BAR_MAX)
         {
             // The clip range is moved down by the same amount the panel was lifted, so the visible
             // window stays on screen. With 8 bars the clip y is 0 - 270 = -270. This only happens
-            // past five bars, so a short list keeps the default clip while its position may still
-            // move.
+            // past five bars, so a short list keeps the default clip and the default position.
             parentDraggablePanel.panel.clipRange = new Vector4(DEFAULT_PANEL_CLIPRANGE.x, DEFAULT_PANEL_CLIPRANGE.y - max_count * BAR_SIZE,
                 DEFAULT_PANEL_CLIPRANGE.z, DEFAULT_PANEL_CLIPRANGE.w);
         }
@@ -200,12 +199,16 @@ public class DetailChatExec : UiPanelControl
 
 		yield return null;
 		// Waits for the scale tween to disable itself when it finishes, then hides the list
-		// children. The loop ends early if the tween object has been destroyed.
+		// children if the list is no longer open. The loop ends early if the tween object has
+		// been destroyed.
 		while(m_TweenScale != null)
 		{
 			if(m_TweenScale.enabled == false)
 			{
-				DispButtonEnable(false);
+				if(m_dispListOpenFlag == false)
+				{
+					DispButtonEnable(false);
+				}
 				break;
 			}
 			yield return null;
