@@ -60,7 +60,7 @@ public class DungeonRepairMenu : MonoBehaviour
 		}
 		DungeonRepairItemBuyDialog.Create(delegate(GameConstants.WindowResult res)
 		{
-			if (res == GameConstants.WindowResult.OK)
+			if (res != GameConstants.WindowResult.CANCEL && res != GameConstants.WindowResult.CLOSE)
 			{
 				// After a purchase the item may still sit in the mailbox, so ownership is checked
 				// again rather than assuming success.
