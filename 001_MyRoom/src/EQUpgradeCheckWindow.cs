@@ -16,7 +16,7 @@ public class EQUpgradeCheckWindow : UiPanelControl
     private const string EMPTY_SLOT_ICON = "Jewel_space";
 	
     private readonly string RED_COLOR = "FF\">4c";
-    private readonly string WHITE_COLOR = "FFFFFF";
+    private readonly string WHITE_COLOR = "[FFFFFF]";
 	
     #region Editor
     [SerializeField]
