@@ -1258,6 +1258,8 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 			// 運営が設定したフィルター条件を適用する
 			if ( isSortFilter && !settings.isEnableItemKindFilter( ie ) ) continue;
 
+			// 素材に選択済みの個数を除く.
+			item.itemCount -= SellItem_GetCount( item.itemUniqueNo );
 			m_CurrentItemList.Add( item );
 		}
 
