@@ -983,9 +983,9 @@ public partial class EffectManager : MonoBehaviour
         // ダウンロード済み数
         int doneDownloadCount = 0;
 
-        // Each call to dst, whether it reports success or failure, also raises the finished count.
-        // The fixed paths below call the same dst, so they count too.
-        dst = (Action<string>)Delegate.Combine(dst, new Action<string>((string result) => { ++doneDownloadCount; }));
+        // Each call to elementDst, whether it reports success or failure, also raises the finished count.
+        // The fixed paths below call dst directly, so they do not count.
+        var elementDst = (Action<string>)Delegate.Combine(dst, new Action<string>((string result) => { ++doneDownloadCount; }));
 
         if(progress == null)
         {
@@ -1000,7 +1000,7 @@ public partial class EffectManager : MonoBehaviour
         {
             for (int i = 0; i < num; ++i)
             {
-                this.StartCoroutine(_PrepareSystemEffectObject(dst, system_effect_elements[i]));
+                this.StartCoroutine(_PrepareSystemEffectObject(elementDst, system_effect_elements[i]));
             }
         }
 
@@ -1613,10 +1613,11 @@ public partial class EffectManager : MonoBehaviour
             message = StringTable.SystemUI4 + Environment.NewLine + StringTable.SystemUI1;
         }
 
-        yield return EffectManager.BackgroundLoadSystemEffectStart((string obj) => { err_text = obj; }, null);
+        err_text = null;
+        yield return EffectManager.BackgroundLoadSystemEffectStart((string obj) => { if (obj != null) { err_text = obj; } }, null);
 
-        // err_text holds only the last error reported by the background load, because each call to
-        // dst overwrites it.
+        // err_text holds only the last error reported by the background load, because each error
+        // passed to dst overwrites it.
         if (err_text != null)
         {
             err_text = "速度移動効果ロード失敗" + Environment.NewLine + err_text;
