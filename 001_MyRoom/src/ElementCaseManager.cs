@@ -127,8 +127,8 @@ public class ElementCaseManager : MonoBehaviour
 		if (inst != null)
 		{
 			// Destroy is passed the component, not its GameObject, so the old UI object can remain
-			// in the scene. The old component's OnDestroy still clears inst, but it runs at end of
-			// frame, after inst has been reassigned here.
+			// in the scene. The old component's OnDestroy runs at end of frame, after inst has been
+			// reassigned here, and leaves the new reference in place.
 			Destroy(inst);
 		}
 
@@ -188,8 +188,11 @@ public class ElementCaseManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		// Clears the static reference even if a newer manager has already been assigned to inst.
-		inst = null;
+		// Clears the static reference only if no newer manager has been assigned to inst.
+		if (inst == this)
+		{
+			inst = null;
+		}
 
 		if (this.m_ElementCaseSelectMenu != null)
 		{
