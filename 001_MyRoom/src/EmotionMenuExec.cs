@@ -75,10 +75,10 @@ public class EmotionMenuExec : UiPanelControl
             {
                 foreach (var bar in m_BarList)
                 {
-                    if (null != m_SelectBar)
+                    if (null != m_SelectBar && m_FocusCom.selectedObject == bar.gameObject)
                     {
-                        // The previous highlight is cleared on every pass, so only the matching
-                        // bar ends up lit.
+                        // The previous highlight is cleared when the matching bar is found, so
+                        // only the matching bar ends up lit.
                         m_SelectBar.ChangeColor(false);
                     }
                     if (m_FocusCom.selectedObject == bar.gameObject)
@@ -238,6 +238,10 @@ public class EmotionMenuExec : UiPanelControl
                 // Called once for each emotion id the account has unlocked.
                 GlobalResources.GLOBAL_RESOURCES.emotionData.IsReleaseCheck(emotionId);
             });
+            isCheckdEmotionRelease = true;
+        }
+        else
+        {
             isCheckdEmotionRelease = true;
         }
     }
