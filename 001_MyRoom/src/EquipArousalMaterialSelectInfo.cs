@@ -583,10 +583,13 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 						}
 						m_StateItems[_bar] = item;
 						m_DispItems.Remove(item);
-						// The material-equip slot mirrors the last pick. In equip mode _bar is
-						// that slot itself.
-						m_StateItems[m_MaterialEquip.gameObject] = item;
-						SetMaterialEquip(item);
+						// In equip mode the material-equip slot mirrors the last pick, and _bar
+						// is that slot itself.
+						if (windowMode == WindowMode.MaterialEquip)
+						{
+							m_StateItems[m_MaterialEquip.gameObject] = item;
+							SetMaterialEquip(item);
+						}
 					}
 					else if (windowMode == WindowMode.MaterialOrb)
 					{
