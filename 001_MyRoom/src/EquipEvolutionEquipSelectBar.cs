@@ -52,9 +52,9 @@ public class EquipEvolutionEquipSelectBar : HighlightBarBase
 		set
 		{
 			m_meta_data = (BarMetaData)value;
-			// A level of 0 takes the empty-row branch, so an item whose upgrade count is 0 is
-			// shown as "no select" too.
-			if (m_meta_data.item_level > 0)
+			// A row with no weapon or clothing info takes the empty-row branch and is shown as
+			// "no select".
+			if (m_meta_data.weapon_info != null || m_meta_data.clothing_info != null)
 			{
 				m_item_bar.SetItem(m_meta_data.item_info);
 				if (m_meta_data.weapon_info != null)
