@@ -202,8 +202,12 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 			},
 			m_DispItemList.Count,Module.gwo<System.String>(483838319u), this);
 
-		// Indexes bar 0 unconditionally, so this relies on at least one bar existing after the
-		// callback has filled m_BarList.
+		// With no bars there is nothing to select, so the selection and description are left unset.
+		if (m_BarList.Count == 0)
+		{
+			m_NowSelectBar = null;
+			return;
+		}
 		m_NowSelectBar = m_BarList[0];
 		m_BarList[0].ChangeSelectColor();
 		SetItemInfo();
@@ -238,6 +242,7 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 	}
 	private void ClickOKButton()
 	{
+		if (m_NowSelectBar == null) return;
 		// The material is recorded before the index moves on, so the next slot's Init already sees
 		// it in selectedItemUniqueId.
 		_manager.AddEquipMaterialItem(m_NowSelectBar.ItemInfo,m_select_index);
