@@ -481,15 +481,15 @@ public class EquipEvolutionMenuManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Always requests an amount of 1. Takes the first bag or garage entry matching the chosen
-    /// boost item.
+    /// Always requests an amount of 1. Takes the first bag, garage, crystal case or element case
+    /// entry matching the chosen boost item.
     /// </summary>
     public MinimumItemInfo GetUseSucesccItemInfo()
     {
         MinimumItemInfo useItem = new MinimumItemInfo();
         useItem.item_amount = 1;
 
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < 4; i++)
         {
             for (int j = 0; j < this.m_BagList[i].Count; j++)
             {
