@@ -168,11 +168,15 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
         }
 
         //   初期のSelectバーを決定
-        m_SelectBar = m_BarList[0];
-        m_SelectBar.ChangeSelectColor();
+        if (m_BarList.Count > 0)
+        {
+            m_SelectBar = m_BarList[0];
+            m_SelectBar.ChangeSelectColor();
+        }
 
         m_ScrollBarPanel.ScrollReset(false);
-        SetInfo(m_SelectBar.ItemInfo);
+        if (m_SelectBar != null)
+            SetInfo(m_SelectBar.ItemInfo);
     }
 
     #endregion
@@ -191,7 +195,7 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
         {
             ClickBar(component);
         }
-        else if (objectName == "OKButton")
+        else if (objectName == "OKButton" && m_SelectBar != null)
         {
             StartCoroutine(ClickOK());
         }
@@ -329,7 +333,7 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
         }
         Destroy(okWindow.gameObject);
 
-        if (result != ServerApiResult.NO_MATERIAL)
+        if (result != ServerApiResult.SUCCESS)
         {
             m_isBackKey = true;
             yield break;
