@@ -141,16 +141,17 @@ public class EquipPartsBar : MonoBehaviour
     {
 		UpdateItemSpecialBuffRemainingTime();
 
-        // A jewel timer runs while m_TimeCnt is positive. When it reaches zero this frame returns
-        // at once, and the next frame's else branch clears the label.
+        // A jewel timer runs while m_TimeCnt is positive. When it reaches zero this frame clears
+        // the label and returns at once.
         if (0 < m_TimeCnt)
         {
             m_TimeCnt -= Time.deltaTime;
-            // TimeSpan.Hours leaves out whole days. For example, 90061 s is shown as 1:01:01.
+            // Whole days are counted into the hours. For example, 90061 s is shown as 25:01:01.
             TimeSpan time = TimeSpan.FromSeconds(m_TimeCnt);
             if (0 >= m_TimeCnt)
             {
                 m_TimeCnt = 0;
+                m_EffectLabel.text = string.Empty;
                 return;
             }
 
@@ -158,13 +159,7 @@ public class EquipPartsBar : MonoBehaviour
                 Module.gwp<string>(447291878u) +
                 StringTable.GetStringTable((StringTable.TableData)2859) +
                 Module.gwl<string>(3024808584u),
-                time.Hours, time.Minutes, time.Seconds);
-        }
-        else
-        {
-            // While no jewel time runs, the effect label is emptied every frame. That includes
-            // text written by SetInfo or ChangeNotExtend.
-            m_EffectLabel.text = string.Empty;
+                (int)time.TotalHours, time.Minutes, time.Seconds);
         }
 
     }
