@@ -219,7 +219,7 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 
 		{
 			int money = GetCostMoney();
-			dst = string.Format("所持金:{1}円 {0}", (isEnableCostMoney() == false)?"<color=red>(不足してます)</color>" : "<color=blue>(購入可能です)</color>", money);
+			dst = string.Format("必要金額:{1}円 {0}", (isEnableCostMoney() == false)?"<color=red>(不足してます)</color>" : "<color=blue>(購入可能です)</color>", money);
 		}
 		return dst;
 	}
@@ -292,8 +292,8 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 			if( count >= cost_item.num ) color = "<color=blue>";
 			else dst_flag = false;
 	
-			count_dst += string.Format( "{0}{1}必要:{2}</color>","".Equals(count_dst)?"":"\n", color, count );
-			dst += string.Format( "{0}{2} {1}すでに{3}持っている</color>", "".Equals(dst)?"":"\n", color, e.jpName, cost_item.num );
+			count_dst += string.Format( "{0}{1}必要:{2}</color>","".Equals(count_dst)?"":"\n", color, cost_item.num );
+			dst += string.Format( "{0}{2} {1}すでに{3}持っている</color>", "".Equals(dst)?"":"\n", color, e.jpName, count );
 		}
 
 		desc_text = dst;
