@@ -47,7 +47,7 @@ public class EventCollaboGachaManager : MonoBehaviour
 	{
 		if(m_GachaWnd)
 		{
-			Destroy(m_GachaWnd);
+			Destroy(m_GachaWnd.gameObject);
 		}
 
 		Destroy(this.gameObject);
