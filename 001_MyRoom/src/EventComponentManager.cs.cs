@@ -46,7 +46,7 @@ public class EventComponentManager : MonoBehaviour
 
 	public float startEventStartTime = 0f;
 
-	private float eventStartTime = 0f;
+	private float eventStartTime = float.MaxValue;
 
 	public GameObject startTrigerKeyObj = null;
 	public string startJudgObjName;
