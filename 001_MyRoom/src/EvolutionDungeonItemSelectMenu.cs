@@ -138,6 +138,7 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl
 					continue;
 				}
 				EvolutionDungeonItemBar component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EvolutionDungeonItemBar", true).GetComponent<EvolutionDungeonItemBar>();
+				component.Item = inventoryData;
 				// The first bar created becomes the default selection and fills the icon, name and
 				// description panel, so the panel is never blank while at least one item is shown.
 				if (m_NowSelectBar == null)
