@@ -109,6 +109,9 @@ public class EvolutionRewardItemBar : MonoBehaviour
 		}
 
 		ItemNameLabel.text = element.jpName;
+		ItemNumLabel.enabled = true;
+		ItemEffectLabel.enabled = true;
+		ItemNumTextLabel.enabled = true;
 		ItemNumLabel.text = bagData.Value.itemCount.ToString();
 		ItemEffectLabel.text = ItemBagUIManager.ItemEffectGet(element);
 	}
