@@ -84,7 +84,7 @@ public class FadeView : MonoBehaviour
 	{
 		isFading = true;
 		fadeOutStartTime = Time.time;
-		// Clearing the fade-in start makes Update take the fade-out branch; a zero start time
+		// The Fadeout state makes Update take the fade-out branch; a zero start time
 		// means inactive.
 		fadeInStartTime = 0.0f;
 		fadeOutDuration = duration;
@@ -119,8 +119,8 @@ public class FadeView : MonoBehaviour
 
 			if (isFading)
 			{
-				// A start time of 0 marks an inactive phase, so a fade started at Time.time 0 is
-				// treated as not running.
+				// A fade-out start time of 0 marks an inactive fade-out, so a fade-out started at
+				// Time.time 0 is treated as not running; the fade-in follows the Fadein state.
 				if (fadeOutStartTime > 0.0f) {
 					if( Time.time > fadeOutStartTime + fadeOutDuration ) {
 						fadeOutStartTime = 0.0f;
@@ -128,7 +128,7 @@ public class FadeView : MonoBehaviour
 					}
 				}
 
-				if (fadeInStartTime > 0.0f) {
+				if (fadeState == FadeState.Fadein) {
 					// With duration 2 and 0.5 seconds elapsed, alpha is 0.75; a zero duration
 					// divides by zero before the end check clears it.
 					alpha = 1.0f - ( Time.time - fadeInStartTime ) / fadeInDuration;
