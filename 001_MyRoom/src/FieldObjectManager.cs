@@ -150,11 +150,13 @@ public class FieldObjectManager
 		}
 		for (int i2 = mightObjectList.Count - 1; i2 >= 0; i2--) {
 			if (!mightObjectList [i2].SetNowTime (SceneManager.serverTimeManager.SeverTime)) {
-				// This assumes the hidden object has finished loading; controller stays null until
-				// its load callback runs.
-				mightObjectList [i2].controller.Delete ();
+				// The hidden object may not have loaded; controller stays null until its load
+				// callback runs.
+				if (mightObjectList [i2].controller != null) {
+					mightObjectList [i2].controller.Delete ();
+				}
 				mightObjectList.RemoveAt (i2);
-			} else if (mightObjectList [i2].is_clear_conditions) {
+			} else if (mightObjectList [i2].is_clear_conditions && mightObjectList [i2].controller != null) {
 				var control = mightObjectList [i2].controller;
 				control.Appear ();
 				fieldObjectList.Add (control);
@@ -182,7 +184,9 @@ public class FieldObjectManager
 		while (i >= 0) {
 			var control = mightObjectList [i];
 			if (!control.SetQuestState (quest_id, is_cleard)) {
-				control.controller.Delete ();
+				if (control.controller != null) {
+					control.controller.Delete ();
+				}
 				mightObjectList.RemoveAt (i);
 			}
 			i--;
