@@ -310,10 +310,10 @@ public partial class FieldPlayerController : MonoBehaviour
 			// すり抜け防止
 			if (tgtObj.monster != null && tgtObj.monster.not_slip_through_by_skill == false)
 			{
-				// A negative dot means the proposed movement points away from the target's
+				// A positive dot means the proposed movement points toward the target's
 				// cylinder centre, and only then is horizontal movement stopped. Vertical speed is
 				// always kept.
-				if (Vector3.Dot(cDirecPos, vel) < 0)
+				if (Vector3.Dot(cDirecPos, vel) > 0)
 				{
 					vel.x = 0;
 					vel.z = 0;
