@@ -91,16 +91,23 @@ public partial class FieldPlayerController : MonoBehaviour
         AnimCrossFadeWrapper(sysmotion);
 
         string sheatheAnimationName = sysmotion != null ? sysmotion.motion_name : null;
-        this.sheatheMotionLength = (float)this.charAnim[sheatheAnimationName].length;
+        AnimationState sheatheState = sheatheAnimationName != null ? this.charAnim[sheatheAnimationName] : null;
+        this.sheatheMotionLength = sheatheState != null ? (float)sheatheState.length : 0f;
         SheatheSettingsElement setting = GlobalResources.GLOBAL_RESOURCES.sheatheSettingsData[
           rightAvatarWeaponType,
           leftAvatarWeaponType,
           dualAvatarWeaponType];
-        var sheatheDatas = setting.sheath_datas;
-        this.sheatheRightWeaponHideTime = sheatheDatas[0].set_start_time;
-        this.sheatheLeftWeaponHideTime = sheatheDatas[1].set_start_time;
+        SheatheSettingsElement.SheatheData rightSheatheData = new SheatheSettingsElement.SheatheData();
+        SheatheSettingsElement.SheatheData leftSheatheData = new SheatheSettingsElement.SheatheData();
+        if (setting != null)
+        {
+            rightSheatheData = setting.sheath_datas[0];
+            leftSheatheData = setting.sheath_datas[1];
+        }
+        this.sheatheRightWeaponHideTime = rightSheatheData.set_start_time;
+        this.sheatheLeftWeaponHideTime = leftSheatheData.set_start_time;
 
-        if (sheatheDatas[1].storage_name == string.Empty || this.sheatheLeftWeaponHideTime <= 0f)
+        if (leftSheatheData.storage_name == string.Empty || this.sheatheLeftWeaponHideTime <= 0f)
         {
             this.isLeftWeaponsheathe = true;
         }
@@ -316,8 +323,14 @@ public partial class FieldPlayerController : MonoBehaviour
             return;
         }
 
+        EmotionElement element = GetMimesisEmotionElement(emotionNo);
+        if (element == null)
+        {
+            return;
+        }
+
         this.emotionID = emotionNo;
-        this.emotionEle = GetMimesisEmotionElement(emotionNo);
+        this.emotionEle = element;
 
         //感情表現中
         this.isEmotionEnding = false;
