@@ -108,7 +108,7 @@ public partial class FieldPlayerController : MonoBehaviour {
 				if(waterSplashViewModelPrePosTime + checkTime < Time.time)
 				{
 					float deltaTime	= Time.time - waterSplashViewModelPrePosTime;
-					Vector3 posDiff	= waterSplashViewModelPrePos - viewModelTrans.position;
+					Vector3 posDiff	= waterSplashViewModelPrePos - (viewModelTrans != null ? viewModelTrans.position : transform.position);
 					float diff		= Mathf.Abs(posDiff.sqrMagnitude);
 
 					// Squared distance is compared with the squared allowed distance, meaning
