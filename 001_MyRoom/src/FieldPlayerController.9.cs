@@ -105,7 +105,7 @@ public partial class FieldPlayerController : MonoBehaviour
 
         foreach (AnimationState state in charAnim)
         {
-            if (state.clip.name.Contains("wait"))
+            if (state.clip.name.Contains("turn"))
             {
                 hasTurnAnim = true;
                 break;
