@@ -89,9 +89,13 @@ public class FilterSortBarList : PullDownBarList
 			{
 				comparison_algorithm = sort_infos[selected_num].comparison_algorithm;
 			}
-			// With no match or a null comparison, the list is left as it is and no change event
+			// With no match or a null comparison, the data is passed on unsorted and no change event
 			// fires.
-			if( comparison_algorithm == null ) return;
+			if( comparison_algorithm == null )
+			{
+				MetaDatasHack( all_datas );
+				return;
+			}
 
 			object[] temp_data = all_datas;
 			// This sorts all_datas in place, because temp_data is the same array.
