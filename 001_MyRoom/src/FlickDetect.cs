@@ -49,6 +49,7 @@ public class FlickDetect : MonoBehaviour
 	protected virtual void OnDragStart()
 	{
 		this.touchStartPos = UICamera.lastTouchPosition * uiPosRatio;
+		this.mousePoint = (Vector2)this.touchStartPos;
 	}
 
 	protected virtual void OnDrag( Vector2 delta )
