@@ -102,6 +102,7 @@ public class FriendApplyPlayerBar : MonoBehaviour
                 // Shows m_Label again, since the same row can earlier have been hidden by a
                 // profile with no job.
                 m_Label.enabled = true;
+                m_DeleteFlag = false;
             }
         }
     }
