@@ -119,6 +119,7 @@ public partial class FriendManager : MonoBehaviour
         }
 
         ApplyList[(int)ApplyKind.Guild] = guildlist;
+        m_guild_master_trust = false;
     }
 
     /// <summary>
@@ -467,7 +468,7 @@ public partial class FriendManager : MonoBehaviour
         }
         else if (okWindow != null)
         {
-            DestroyImmediate(okWindow);
+            DestroyImmediate(okWindow.gameObject);
         }
         /* 申請登録を消しておく */
         ApplySendPlayer.Remove(in_playerNo);
