@@ -428,7 +428,7 @@ public class FriendProfileExec : UiPanelControl
 		// This runs after every branch above, so on a WvW server group the apply button stays
 		// disabled whatever the branch set, including the party-based state chosen for the friend
 		// menu.
-		ChangeFriendApplyButtonActive(!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo));
+		ChangeFriendApplyButtonActive(!GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) && (kind != FriendProfileKind.FriendMenu || partyFlag));
 	}
 
 	/// <summary>
