@@ -119,19 +119,19 @@ namespace FriendPushNotifications
         }
 
         /// <summary>
-        /// The send button is greyed and disabled only when bars are already selected at Start;
-        /// with no selection its state is left as the prefab has it until the first bar click.
+        /// The send button is greyed and disabled only when no bars are selected at Start;
+        /// with a selection its state is left as the prefab has it until the first bar click.
         /// </summary>
         void Start()
         {
             // バーに変更が生じたときの処理を登録する
             m_bar_manager.list_chagne_event = UpdateFocus;
 
-            // 選択中のバーがある場合
-            if( m_bar_command.selected_infos.Length != 0 ) {
+            // 選択中のバーがない場合
+            if( m_bar_command.selected_infos.Length == 0 ) {
                 // 送信ボタンの色の初期化
                 m_send_button_label.color = Color.gray;
-                // This disables the button even though a selection exists;
+                // This disables the button while no selection exists;
                 // FriendBarCommand.Execute re-enables it on the next bar change.
                 m_send_button_label.transform.parent.gameObject.GetComponent<UIButton>().isEnabled = false;
 
