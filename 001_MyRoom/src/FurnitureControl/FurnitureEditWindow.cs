@@ -152,7 +152,7 @@ namespace FurnitureControl
             }
 
             // 配置カテゴリで移動できるかどうか
-            m_move_button_label.transform.parent.gameObject.SetActive((furniture_element.placement_category & 3) == 0);
+            m_move_button_label.transform.parent.gameObject.SetActive(furniture_element != null && (furniture_element.placement_category & 3) == 0);
 
             // 移動できるかどうか
             if (m_move_button_label.transform.parent.gameObject.activeSelf)
