@@ -22,7 +22,7 @@ public class GachaEventComponentManager : MonoBehaviour {
 	private bool eventInstructing = false;
 
 	//次のイベント開始時間
-	private float	eventStartTime = 0;
+	private float	eventStartTime = float.MaxValue;
 
 	public enum EventStartCondition{
 		Time	= 0,	//時間
@@ -64,7 +64,7 @@ public class GachaEventComponentManager : MonoBehaviour {
 	public bool isAllEventEnd()
 	{
 		// isEventedIndex starts at -1, so this is true only after the last step has finished.
-		return isEventedIndex >= eventClassArray.Length;
+		return isEventedIndex >= eventClassArray.Length - 1;
 	}
 	//現状更新インデックス 照会用
 	public int IsEventedIndex()
@@ -247,7 +247,7 @@ public class GachaEventComponentManager : MonoBehaviour {
 
 					//キューのデータが有れば更に再生
 					if( actionObj.queuedAnimationName != string.Empty ){
-						GetComponent<Animation>().CrossFadeQueued( actionObj.queuedAnimationName );
+						animation.CrossFadeQueued( actionObj.queuedAnimationName );
 					}
 				}
 				break;
