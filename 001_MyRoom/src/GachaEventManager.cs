@@ -170,7 +170,8 @@ public class GachaEventManager : MonoBehaviour
 		CommonUtilBase.DeleteConnectDialog();
 		if (currentPrefab == null)
 		{
-			GachaResultCreate(GameConstants.UI_ROOT_PATH);
+			GachaResultWindow gachaResultObj = GachaResultCreate(GameConstants.UI_ROOT_PATH);
+			NGUITools.SetLayer(gachaResultObj.gameObject, AvabelLayerMask.inst.BACKGROUND);
 			yield break;
 		}
 
