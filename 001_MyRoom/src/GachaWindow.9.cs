@@ -105,7 +105,7 @@ public partial class GachaWindow:UiPanelControl
                 {
                     m_GachaDetailInfo.gacha_prize = new List<GachaPrize>();
                 }
-                else if (isAll)
+                else if (isAll || Count == 1)
                 {
                     m_GachaDetailInfo.gacha_prize.Clear();
                 }
