@@ -922,6 +922,7 @@ public class GachaWindowManager : MonoBehaviour
         SaveXmlSetting(dataPath, this.loadXmlText, langDir);
 
         this.gachaImagesClass = DeserializeAdsPathClass(this.loadXmlText);
+        this.isXmlLoadSuccess = this.gachaImagesClass != null;
     }
 
     private void SaveXmlSetting(string path, string text, string end)
