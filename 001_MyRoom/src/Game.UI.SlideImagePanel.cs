@@ -224,8 +224,10 @@ public class SlideImagePanel : UiPanelControl
     /// </summary>
     public void ReturnToCenterStart()
     {
-        // Snapping back keeps m_next_sprite as it was; OnFinishedTween still runs when this tween
-        // ends and swaps images if m_next_sprite was left set.
+        // Snapping back clears m_next_sprite, so OnFinishedTween runs when this tween ends without
+        // swapping images.
+        m_next_sprite = null;
+        m_prev_sprite = null;
         m_slide_tween.from = m_slide_tween.transform.localPosition;
         m_slide_tween.to = Vector3.zero;
         m_slide_tween.Reset(false);
