@@ -27,6 +27,8 @@ public class GameFieldScreenshot {
 		GameSystem.inst.game_system_panel_enabled = false;
 
 		// 表示制御状態を保存しておく
+		var prev_npc_name_visible = GameSystem.inst.npc_name_panel_enabled;
+		var prev_mob_name_visible = GameSystem.inst.mob_name_panel_enabled;
 		{
 			// NPC名表示状態
 			GameSystem.inst.npc_name_panel_enabled = npc_name_visible;
@@ -41,6 +43,8 @@ public class GameFieldScreenshot {
 			(bool result, string text) => {
 				// UI表示復帰.
 				GameSystem.inst.game_system_panel_enabled = true;
+				GameSystem.inst.npc_name_panel_enabled = prev_npc_name_visible;
+				GameSystem.inst.mob_name_panel_enabled = prev_mob_name_visible;
 
 				// DEVメニュー復帰
 				SetDevMenuVisible (true);

@@ -69,11 +69,13 @@ public partial class GameSystem : GameSystemBase
 
     public bool npc_name_panel_enabled
     {
+        get { return ((UIPanel)GameSystemBase.npcNameAnchor.GetComponent(typeof(UIPanel))).enabled; }
         set { ((UIPanel)GameSystemBase.npcNameAnchor.GetComponent(typeof(UIPanel))).enabled = value; }
     }
 
     public bool mob_name_panel_enabled
     {
+        get { return ((UIPanel)GameSystemBase.mobNameAnchor.GetComponent(typeof(UIPanel))).enabled; }
         set
         {
             // Compares against the root anchor's panel only, so child panels are left untouched
