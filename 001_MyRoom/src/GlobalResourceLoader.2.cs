@@ -564,6 +564,10 @@ public partial class GlobalResourceLoader
 
     loadObj = null;
     yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, file_path, parent: task), "Data/glo_RandomFieldMonster.bcsv", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+    if (loadObj == null)
+    {
+      yield break;
+    }
     ByteArrayInputStream stream = new ByteArrayInputStream((loadObj as TextAsset).bytes, (loadObj as TextAsset).bytes.Length);
 
     AppMain.random_field_monster = RandomFieldMonster.CreateList(stream);
@@ -598,6 +602,11 @@ public partial class GlobalResourceLoader
 
     loadObj = null;
     yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, file_path, parent: task), "localization/WebViewUrlData.json", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+
+    if (loadObj == null)
+    {
+      yield break;
+    }
 
     // Both WebView URL holders parse the same bytes into separate instances. Only the second one
     // gets a translation file path.
