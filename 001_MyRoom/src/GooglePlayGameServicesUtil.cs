@@ -462,14 +462,14 @@ public class GooglePlayGameServicesUtil
 			data.achieveElement = achieveEle;
 			//クリア済みか
 			for (var j = 0 ; j < gameAchieveClearInfoList.Length ; j++) {
-				if (gameAchieveClearInfoList [j].achive_no != data.achieveElement.achive_no)
+				if (data.achieveElement == null || gameAchieveClearInfoList [j].achive_no != data.achieveElement.achive_no)
 					continue;
 				data.isUnlockedGameAchieve = true;
 				break;
 			}
 			//進捗ステータスを取得
 			for (int j = 0 ; j < gameAchieveStatusList.Length ; j++) {
-				if (gameAchieveStatusList [j].achive_no != (int)data.achieveElement.achive_no)
+				if (data.achieveElement == null || gameAchieveStatusList [j].achive_no != (int)data.achieveElement.achive_no)
 					continue;
 				data.currentStepsGameAchive = gameAchieveStatusList [j].value_a;
 				break;
@@ -514,6 +514,7 @@ public class GooglePlayGameServicesUtil
 			yield return null;
 
 		isRunningSyncGoogleAchievementTask = true;
+		try {
 
 		if (!GooglePlayGameServicesUtil.isLoggedIn (ignoreGameLoginCheck)) {
 			isRunningSyncGoogleAchievementTask = false;
@@ -578,7 +579,9 @@ public class GooglePlayGameServicesUtil
 			achieveInfoSyncData = null;
 			achieveInfoSyncDataOwnerPlayerId = null;
 		}
-		isRunningSyncGoogleAchievementTask = false;
+		} finally {
+			isRunningSyncGoogleAchievementTask = false;
+		}
 		dst (true);
 	}
 
