@@ -14,7 +14,7 @@ public partial class GridWorld
     public int field_top { set { m_field_top = value; } }
     public int field_bottom { set { m_field_bottom = value; } }
 
-    public int field_width { get { return m_field_right - m_field_left; } }
+    public int field_width { get { return m_field_right - m_field_left + 1; } }
 
     public bool AddBlock(long key, GridBlock block)
     {
@@ -66,8 +66,8 @@ public partial class GridWorld
             int begin, end;
             if (block.x < m_field_left)
             {
-                begin = m_field_right + 1;
-                end = block.right + 1;
+                begin = block.x;
+                end = m_field_left;
             }
             else
             {
@@ -182,7 +182,7 @@ public partial class GridWorld
             {
                 //y要素で超過が見つかった
                 //内側に戻す量にする
-                over_y = (y < block.bottom) ? y - begin : -(y - begin + 1);
+                over_y = (y < block.y) ? begin - y : -(y - begin + 1);
                 break;
             }
         }
