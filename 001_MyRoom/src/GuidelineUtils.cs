@@ -84,6 +84,26 @@ public static class GuidelineUtils
     }
   }
 
+  private static float StartPortalCost(FieldPortalElement portal, Vector3 fromPosition, TargetFieldPosition target)
+  {
+    float cost = (portal.position - fromPosition).magnitude;
+    if (portal.to_field_no == target.TargetFieldNo && target.TargetPosition.HasValue)
+    {
+      Vector3 currentPos = portal.to_position;
+      if (portal.to_spwan_no >= 0)
+      {
+        var entrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(portal.to_field_no,
+          (byte) portal.to_spwan_no);
+        if (entrance != null)
+          currentPos = new Vector3(entrance.position_x, entrance.position_y, entrance.position_z);
+      }
+
+      cost += (target.TargetPosition.Value - currentPos).magnitude;
+    }
+
+    return cost;
+  }
+
   /// <summary>
   /// Returns -1 when toFieldNo cannot be reached through the portal data.
   /// </summary>
@@ -105,8 +125,11 @@ public static class GuidelineUtils
     {
       // The first leg costs the straight-line distance from fromPosition to each portal, and later
       // visits in the recursion can lower it again.
+      var startCost = StartPortalCost(conf[i], fromPosition, target);
+      if (costMap.ContainsKey(conf[i].to_field_no) && costMap[conf[i].to_field_no].TotalCost <= startCost)
+        continue;
       costMap[conf[i].to_field_no] = new LinkedPortalCost()
-        {TotalCost = (conf[i].position - fromPosition).magnitude, LinkedPortal = conf[i]};
+        {TotalCost = startCost, LinkedPortal = conf[i]};
       CalculateFieldPathCost(ref costMap, conf[i], target);
     }
 
@@ -138,7 +161,7 @@ public static class GuidelineUtils
         portal.to_spwan_no = -1;//ここでマジックナンバーを使用してます
         FieldPortalElement conf2 = portal;
         costMap[fieldNo] = new LinkedPortalCost()
-          {TotalCost = (conf2.position - fromPosition).magnitude, LinkedPortal = conf2};
+          {TotalCost = StartPortalCost(conf2, fromPosition, target), LinkedPortal = conf2};
         CalculateFieldPathCost(ref costMap, conf2, target);
       }
     }
@@ -185,8 +208,8 @@ public static class GuidelineUtils
       }
       
       // Once a path list was filled, map is no longer the target entry. What comes back is the
-      // cost of the first-hop entry, not the full route.
-      return map.TotalCost;
+      // cost of the target entry, the full route.
+      return costMap[toFieldNo].TotalCost;
     }
     return -1;
   }
