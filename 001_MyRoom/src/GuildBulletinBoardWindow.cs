@@ -240,11 +240,12 @@ public class GuildBulletinBoardWindow : UiPanelControl {
 		yield return CommonApi.GuildMessagePostStart(resultHandler, m_text);
 		CommonUtilBase.DeleteConnectDialog();
 
-		// Only a banned-word rejection reloads the board. Every other result, including OK, shows
-		// the second message with no reload.
-		if (result == ServerApiResult.NG_WORD_CHECK_ERROR) {
-			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.GUILD_BULLET_TITLE),StringTable.GetStringTable(StringTable.TableData.GUILD_BULLET_ERR1));
+		// Only a successful post reloads the board. A banned-word rejection shows the first
+		// message, and every other result shows the second message, with no reload.
+		if (result == ServerApiResult.OK) {
 			yield return BulletinBoardUpdate ();
+		} else if (result == ServerApiResult.NG_WORD_CHECK_ERROR) {
+			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.GUILD_BULLET_TITLE),StringTable.GetStringTable(StringTable.TableData.GUILD_BULLET_ERR1));
 		} else {
 			yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.GUILD_BULLET_TITLE),StringTable.GetStringTable(StringTable.TableData.GUILD_BULLET_ERR2));
 		}
