@@ -483,9 +483,18 @@ public class GuildDedicatedMapMenu : UiPanelControl
 	//-----------------------------------------------
 	private void CreateBar()
 	{
-		// Bars are only ever appended here and m_BarList is never cleared, so each call to
-		// UpdateData (for example after using a repair item) adds another full set of bars to the
-		// grid and to the focus list.
+		// Bars from an earlier call are destroyed and m_BarList is cleared first, so each call to
+		// UpdateData (for example after using a repair item) leaves a single set of bars in the
+		// grid and in the focus list.
+		foreach (var oldBar in m_BarList)
+		{
+			if (oldBar != null)
+			{
+				GameObject.DestroyImmediate(oldBar.gameObject);
+			}
+		}
+		m_BarList.Clear();
+
 		foreach (var tranceportData in m_TransportList)
 		{
 			//バーの生成
