@@ -57,7 +57,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
 		m_equipBarList = new CompactDictionary<long, GuildGarageBar>();
 
 		m_itemList = new List<List<ItemInfo>>();
-		// Ten category lists are created. ListCategory writes to indices 0, 1 and 6, and
+		// Ten category lists are created. ListCategory writes to indices 0, 1, 2 and 3, and
 		// AllListClear clears exactly ten, so the count here and there must stay equal.
 		for (i = 0; 10 > i; i++)
 		{
@@ -289,11 +289,15 @@ public class GuildGarageDrawerExec : MonoBehaviour
 
 		switch (in_itemInfo.m_itemKind)
 		{
-			case 1:
+			case 2:
 				m_itemList[1].Add(in_itemInfo);
 				break;
+			case 3:
+				m_itemList[2].Add(in_itemInfo);
+				break;
+			case 1:
 			case 4:
-				m_itemList[6].Add(in_itemInfo);
+				m_itemList[3].Add(in_itemInfo);
 				break;
 		}
 	}
@@ -399,6 +403,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
 			LabelUpdate();
 			m_barParent.localPosition = new Vector3(0, 148f, -1);
 
+			m_equipBarList.Clear();
 			CreateExec(m_itemList[(int)m_categoryIndex]);
 
 			m_leftPageObj.GetComponent<Collider>().enabled = true;
