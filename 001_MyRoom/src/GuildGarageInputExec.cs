@@ -256,6 +256,18 @@ public class GuildGarageInputExec : MonoBehaviour
                     CommonUtilBase.SetActiveRecursively(downButton, false);
                 }
             }
+            else
+            {
+                // 範囲内なので両方のボタンを表示
+                if (upButton.activeInHierarchy == false)
+                {
+                    CommonUtilBase.SetActiveRecursively(upButton, true);
+                }
+                if (downButton.activeInHierarchy == false)
+                {
+                    CommonUtilBase.SetActiveRecursively(downButton, true);
+                }
+            }
 
             // 値を代入
             itemNum = result;
