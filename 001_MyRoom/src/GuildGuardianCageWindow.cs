@@ -296,7 +296,7 @@ public class GuildGuardianCageWindow : UiPanelControl
 
 		CommonUtilBase.DeleteConnectDialog();
 
-		if( m_MenuUseFlag )
+		if( m_MenuUseFlag && m_GuardianData.Length > 0 )
 		{
 			m_AppointButtonCol.enabled = true;
 			m_AppointButtonLabel.color = Color.white;
