@@ -233,8 +233,8 @@ public class GuildGuardianFacilitiesWindow : UiPanelControl
 		}
 		GuildGuardianFacilityElement guildGuardianFacilityElement3;
 		// A facility only moves on to the next element of its type once its stored exp reaches the
-		// current element's exp_long; otherwise the bar falls back to the first element of the
-		// type and the current element is dropped.
+		// current element's exp_long; otherwise the bar keeps the current element, or the first
+		// element of the type when the guild owns none.
 		if (guildGuardianFacilityElement != null && exp_long >= guildGuardianFacilityElement.exp_long)
 		{
 			guildGuardianFacilityElement3 = null;
@@ -251,8 +251,7 @@ public class GuildGuardianFacilitiesWindow : UiPanelControl
 		}
 		else
 		{
-			guildGuardianFacilityElement = null;
-			guildGuardianFacilityElement3 = listFromType[0];
+			guildGuardianFacilityElement3 = (guildGuardianFacilityElement != null) ? guildGuardianFacilityElement : listFromType[0];
 		}
 		if (guildGuardianFacilityElement3 != null && guildInfo != null)
 		{
