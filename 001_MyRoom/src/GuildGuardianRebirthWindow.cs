@@ -46,6 +46,12 @@ public class GuildGuardianRebirthWindow : UiPanelControl
         window.m_YesButtonLabel.text = yes;
         window.m_NoButtonLabel.text = no;
         window.m_YesDisable = yesDisable;
+        if (yesDisable)
+        {
+            window.m_YesButtonCol.enabled = false;
+            window.m_YesButtonSprite.color = new Color32(121, 121, 121, 255);
+            window.m_YesButtonLabel.color = new Color32(121, 121, 121, 255);
+        }
         window.m_TitleLabel.text = title;
         window.m_Msg1Label.text = msg1;
         window.m_Msg2Label.text = msg2;
