@@ -226,7 +226,7 @@ public class GuildGuardianWindow : UiPanelControl
 		string str		= string.Empty;
 		// Passing the current points as the previous points makes every comparison equal, so no
 		// stat line is coloured as changed.
-		return GetGuardianStatusString( null, mobNo, exp, hpPoint, atkPoint, matkPoint, defPoint, mdefPoint, criPoint, datas, hpPoint, atkPoint, matkPoint, defPoint, mdefPoint, criPoint );
+		return GetGuardianStatusString( proxy_text, mobNo, exp, hpPoint, atkPoint, matkPoint, defPoint, mdefPoint, criPoint, datas, hpPoint, atkPoint, matkPoint, defPoint, mdefPoint, criPoint );
 	}
 
 	public class FacilityBuffStatus
