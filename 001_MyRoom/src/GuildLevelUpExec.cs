@@ -126,11 +126,11 @@ public class GuildLevelUpExec : UiPanelControl
 
 		// Only these two tables take the skill list as a format argument; any other table text is
 		// used as is.
-		if( _table_name == StringTable.GetStringTable( StringTable.TableData.ST_GUILD_SKILL_USE_POINT ) )
+		if( _table_name == StringTable.TableData.ST_GUILD_SKILL_USE_POINT.ToString() )
 		{
 			_ret_string = string.Format( _working_string, GuildUtil.ConvertGuildSkillString( _skill_array, HEADER, FOOTER ) );
 		}
-		else if( _table_name == StringTable.GetStringTable( StringTable.TableData.ST_GUILD_SKILL_NEXT_SIZE ) )
+		else if( _table_name == StringTable.TableData.ST_GUILD_SKILL_NEXT_SIZE.ToString() )
 		{
 			_ret_string = string.Format( _working_string, GuildUtil.ConvertGuildSkillString( _skill_array, HEADER, FOOTER ) );
 		}
