@@ -246,6 +246,7 @@ public partial class GuildPointGetDetail : UiPanelControl {
 
 		m_CountTime					= 0.0f;
 		m_SpeadUpTime				= 0.0f;
+		m_IntervalTime				= COUNT_INTERVAL_TIME_NORMAL;
 
 	}
 
