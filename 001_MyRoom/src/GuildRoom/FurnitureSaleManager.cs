@@ -33,22 +33,27 @@ namespace GuildRoom {
 			// Takes a reference to the current array, so assigning a new array to furnitures
 			// during the loop does not change which items are sold.
 			Furniture[] sell_targets = m_furnitures;
+			ServerApiResult sell_result = ServerApiResult.Success;
 
 			// 家具の個数分だけ売却
 			for(int i = 0; i < sell_targets.Length; ++i) {
 				Furniture furniture = sell_targets[i];
 
 				// Each sale is awaited before the next one starts, so requests go out one at a
-				// time in array order. The per-item result is ignored.
+				// time in array order. The first failing result stops the remaining sales.
 				yield return CommonApi.GuildRoomFirnitureSel((result) => {
+					sell_result = result;
 				}, furniture.uid);
+				if(sell_result != ServerApiResult.Success) {
+					break;
+				}
 			}
 
 			ConnectCounter.GetInstance().MinusCount();
 
-			// Reports Success whatever the individual sale calls returned. An empty array still
+			// Reports Success only if every individual sale call succeeded. An empty array still
 			// sends this callback.
-			dst(ServerApiResult.Success);
+			dst(sell_result);
 		}
 	}
 }
