@@ -237,9 +237,8 @@ namespace GuildRoom
                 // whatever the earlier max was.
                 m_gp_counter.now_value = min;
                 // Caps the recipe maximum at the house level's GP limit, e.g. a recipe max of 500
-                // at a level limit of 300 gives 300. This line reads m_housing_level_up_element
-                // without the null check used above.
-                max = max > m_housing_level_up_element.use_gp_max ? m_housing_level_up_element.use_gp_max : max;
+                // at a level limit of 300 gives 300. With no level entry the maximum is zero, as above.
+                max = m_housing_level_up_element == null ? 0 : (max > m_housing_level_up_element.use_gp_max ? m_housing_level_up_element.use_gp_max : max);
                 m_gp_counter.max = max;
 
                 // リストボタンを活性化..
