@@ -328,7 +328,7 @@ namespace GuildRoomEdit
             }
             if (m_floors.ContainsKey(uid))
             {
-                if (m_floors[uid] != null)
+                if (m_floors[uid] != null && m_floors[uid].game_object != null)
                 {
                     return m_floors[uid].game_object.GetComponent<FurnitureObject>();
                 }
@@ -630,8 +630,8 @@ namespace GuildRoomEdit
                     game_object = null
                 });
             }
-            // When the model already exists, accessories are attached to its root transform. After
-            // a fresh load, they are attached to GetLocation(placement_no) instead.
+            // Whether the model already exists or is freshly loaded, accessories are attached to
+            // GetLocation(placement_no).
             if (gameObject != null)
             {
                 gameObject.transform.localPosition = info.GetPosition(m_converter);
@@ -639,7 +639,7 @@ namespace GuildRoomEdit
                 foreach (Accessory accessory in info.furniture.accessorys)
                 {
                     PlacementAccessory(delegate
-                    { }, gameObject.transform, accessory);
+                    { }, gameObject.GetComponent<FurnitureObject>().GetLocation(accessory.placement_no), accessory);
                 }
             }
             else
