@@ -59,15 +59,18 @@ namespace GuildRoomEdit {
 
 				// PreviewSetting sets the camera's base position. It is then scaled by 1.5 and
 				// shifted onto the item, so an offset of (0,2,-4) becomes (0,3,-6) above the
-				// item's centre. Without a preview element the scale and shift apply to whatever
-				// position the camera already holds.
+				// item's centre. Without a preview element the camera is left where it is.
 				if (null != preview_element) preview_element.PreviewSetting(m_preview_camera);
 
 				m_name_label.text = furniture_element.name;
 
-				m_preview_camera.transform.position *= 1.5f;
+				if (null != preview_element) {
 
-				m_preview_camera.transform.position +=  meta_data.place_info.GetPosition(m_converter);
+					m_preview_camera.transform.position *= 1.5f;
+
+					m_preview_camera.transform.position +=  meta_data.place_info.GetPosition(m_converter);
+
+				}
 
 			}
 
