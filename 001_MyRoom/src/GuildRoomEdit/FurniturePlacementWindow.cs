@@ -91,8 +91,8 @@ namespace GuildRoomEdit
 
 				// show next window.
 				var element = meta_data.furniture.furniture_element;
-				// With no element the next window type is left as it was, and the preview lookup
-				// below is still called with null.
+				// With no element the next window type is left as it was, and no preview setting
+				// is applied.
 				if(element != null)
 				{
 					int window_type = 0;
@@ -114,7 +114,7 @@ namespace GuildRoomEdit
 					m_placement_button_command.next_window_type = window_type;
 				}
 
-				var furniture_preview_setting = GetPreviewSettingElement(element);
+				var furniture_preview_setting = element != null ? GetPreviewSettingElement(element) : null;
 
 				if(furniture_preview_setting != null)
 				{
