@@ -7,7 +7,7 @@ namespace GuildRoomEdit
 	public class GridLoader
 	{
 		/// <summary>
-		/// Calls dst once, after every grid image has arrived, or at once when furniture_data lists
+		/// Calls dst once, after every grid image request has finished, or at once when furniture_data lists
 		/// no grid paths.
 		/// </summary>
 		public void LoadGridStart(Action dst)
@@ -28,9 +28,12 @@ namespace GuildRoomEdit
 				furniture_data.grid_loading_count = furniture_data.grid_loading_count + 1;
 				AssetBundleManager.inst.StartCoroutine(WWWUtil.LoadWWW(delegate(string error_message, byte[] bytes)
 				{
-					Texture2D texture2D = new Texture2D(1, 1);
-					ImageConversion.LoadImage(texture2D, bytes);
-					furniture_data.SetGridFromTexture2D(path, texture2D);
+					if (string.IsNullOrEmpty(error_message) && bytes != null)
+					{
+						Texture2D texture2D = new Texture2D(1, 1);
+						ImageConversion.LoadImage(texture2D, bytes);
+						furniture_data.SetGridFromTexture2D(path, texture2D);
+					}
 					int grid_loading_count = furniture_data.grid_loading_count - 1;
 					furniture_data.grid_loading_count = grid_loading_count;
 					if (grid_loading_count != 0)
