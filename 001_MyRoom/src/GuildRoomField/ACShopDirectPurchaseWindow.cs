@@ -151,7 +151,8 @@ namespace GuildRoomField
                     {
                         object request_num_req = GetProduct(count, (data, isOK) =>
                         {
-                            json = data;
+                            if (json == null) json = data;
+                            else if (data != null) json.list.AddRange(data.list);
                             get_res = isOK;
                         });
 
