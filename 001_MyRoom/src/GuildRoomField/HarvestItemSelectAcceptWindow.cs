@@ -49,7 +49,7 @@ namespace GuildRoomField
 			CommonUtilBase.DeleteConnectDialog();
 
 			if( accept_result == ServerApiResult.SUCCESS ) {
-				window_result( GameConstants.WindowResult.NONE ) ;
+				window_result( GameConstants.WindowResult.OK ) ;
 
 				// 最後は、必ず削除
 				Destroy( this.gameObject ) ;
