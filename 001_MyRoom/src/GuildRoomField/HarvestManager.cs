@@ -71,6 +71,12 @@ namespace GuildRoomField
 			{
 				ConnectCounter.GetInstance().MinusCount();
 				
+				if (response.result != ServerApiResult.Success)
+				{
+					dst(response.result);
+					return;
+				}
+				
 				// リストの更新
 				m_select_frame_manager.situation.harvest_items.Clear();
 				// The local list is replaced wholesale by the server's reply, so entries collected
@@ -197,6 +203,7 @@ namespace GuildRoomField
 			// released in the clear callback.
 			ConnectCounter.GetInstance().PlusCount();
 			// The clear result is ignored; the state is fetched again next regardless of success.
+			ConnectCounter.GetInstance().PlusCount();
 			object coroutine = CommonApi.GuildRoomFarmHarvestClear((result) => 
 			{
 				ConnectCounter.GetInstance().MinusCount();
