@@ -189,9 +189,9 @@ namespace GuildRoom
 
                 if (in_bag)
                 {
-                    // Uses every item of this kind found in the bag, not just the claimed count,
-                    // and stops at the first failure.
-                    for (int j = 0; j < item.itemCount; j++)
+                    // Uses the items of this kind found in the bag, but never more than
+                    // m_use_amount - i, and stops at the first failure.
+                    for (int j = 0; j < item.itemCount && j < m_use_amount - i; j++)
                     {
                         //==== ショートニング処理 ====
                         yield return CommonApi.GuildRoomHouseTimeItem((ServerApiResult result) => shorten_result = result, m_select_frame_manager.situation.frame_index, item.itemUniqueNo);

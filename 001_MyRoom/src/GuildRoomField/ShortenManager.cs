@@ -88,9 +88,9 @@ namespace GuildRoomField
                     }
                 });
                 if (in_bag) {
-                    // Every unit now found in the bag is used, even if that is more than
+                    // Units now found in the bag are used, but never more than
                     // use_amount - i.
-                    for (int j = 0; j < item.itemCount; j++) {
+                    for (int j = 0; j < item.itemCount && i < m_select_shortening_item_manager.use_amount; j++) {
                         yield return CommonApi.GuildRoomFarmTimeItem((a) => shorten_result = a, m_status_manager.facility_id, m_status_manager.kind, m_select_frame_manager.situation.id, item.itemUniqueNo);
                         if (shorten_result != ServerApiResult.Success) {
                             break;
