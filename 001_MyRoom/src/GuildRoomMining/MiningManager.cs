@@ -196,10 +196,10 @@ namespace GuildRoomMining
 
                 m_success_guild_room_materials.Add(harvest_info);
 
-                // After a successful take, the method re-runs itself with the same now_amount and
-                // max_amount, so the fresh accept_items are searched again; the chain ends only
-                // when no entry for item_no remains.
-                yield return m_harvest_manager.behaviour.StartCoroutine(AcceptGuildRoomMaterialTask(item_no, now_amount, max_amount));
+                // After a successful take, the method re-runs itself with now_amount raised by the
+                // taken amount and the same max_amount, so the fresh accept_items are searched again;
+                // the chain ends only when no entry for item_no remains.
+                yield return m_harvest_manager.behaviour.StartCoroutine(AcceptGuildRoomMaterialTask(item_no, now_amount + harvest_info.amount, max_amount));
             }
 
             // 破棄する農作物の選択肢を取得する
