@@ -82,10 +82,8 @@ public class GuildSkillDetail : UiPanelControl {
 			//クールタイム終了
 			if (countTime <= 0) {
 				SkillEffectLabel.text = string.Format (StringTable.GetStringTable (StringTable.TableData.cost_point) , element.use_cost_point);
-				// The learn cost (cost_point) is compared here, while InfoUpdate compares
-				// use_cost_point, so the two paths can enable the button under different
-				// conditions.
-				if (menu.GetGuildPoint () >= element.cost_point && menu.GetLoginMemberNum () >= element.available_loguin_num) {
+				// The use cost (use_cost_point) is compared here, as in InfoUpdate.
+				if (menu.GetGuildPoint () >= element.use_cost_point && menu.GetLoginMemberNum () >= element.available_loguin_num) {
 					UseButtonObj.GetComponent<Collider> ().enabled = true;
 					UseButtonLabel.color = Color.white;
 					UseButtonSprite.color = Color.white;
@@ -386,6 +384,9 @@ public class GuildSkillDetail : UiPanelControl {
 		if (enable) {
 			if (element.skill_type != 1 || !learnFlag) {
 				CommonUtilBase.SetActiveRecursively (UseButtonObj , false);
+			}
+			if (nextLevelElement == null && !(element.effect_kind == 19 && element.effect_level == 1 && !learnFlag)) {
+				CommonUtilBase.SetActiveRecursively (LearnButtonObj , false);
 			}
 		}
 
