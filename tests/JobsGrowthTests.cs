@@ -253,6 +253,33 @@ public class JobsGrowthTests : ServerFixture
 		Assert.True(newcomer().clearInfo.Value.gained);
 	}
 
+	// An achievement's detail, opened from its category's list in the achievement menu, names its rewards: Newcomer's
+	// money and experience (100 G and 10 EXP), the experience with the experience unit.
+	[Fact]
+	public void AnAchievementsDetailNamesItsExperienceRewardInExperience()
+	{
+		LoadTables();
+		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
+		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
+		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
+		{
+			new GameObject("UI Root (2D)").AddComponent<UIRoot>();
+		}
+		AchievementManager manager = new GameObject("AchievementManager").AddComponent<AchievementManager>();
+		ListUpdate(manager);
+		AchievementManager.AchievementInfo newcomer = manager.GetAchievementInfoList("Growth").Find(a => a.element.name == "Newcomer");
+		AchievementCategoryMenu menu = AchievementCategoryMenu.Create();
+		AchievementResult list = menu.SelectExec("Growth");
+		AchievementCategory detail = list.SelectExec(newcomer);
+		string reward = ((UILabel)typeof(AchievementCategory).GetField("m_RewardLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(detail)).text;
+		foreach (MonoBehaviour window in new MonoBehaviour[] { detail, list, menu, manager })
+		{
+			UnityEngine.Object.DestroyImmediate(window.gameObject);
+		}
+
+		Assert.Contains(" G/10 EXP\n", reward);
+	}
+
 	[Fact]
 	public void AProfilesAchievementsAreItsCharactersNotTheAskers()
 	{
