@@ -159,4 +159,52 @@ public class HudTests
 		window.OnBackKey();
 		CreateWindowManager.m_inst.Delete();
 	}
+
+	// The avatar recycle's list switched from the bag to the warehouse (its ReferencesButton, BagKindChange) when the
+	// warehouse holds one avatar fewer than the bag: the list is cut to the warehouse's avatars and shows them.
+	[Fact]
+	public void TheAvatarRecycleListSwitchedToAWarehouseOfOneAvatarFewerShowsIt()
+	{
+		System.Func<InventoryListResponsePacket.Bag, bool> listed = b => b.itemNo > 0 && b.itemUniqueNo > 0 && !b.locked
+			&& GlobalResources.GLOBAL_RESOURCES.itemData.find(b.itemNo) is ItemElement e && !e.isRecycle
+			&& (e.itemKind == (int)GameConstants.ITEM_KIND.AVATAR || e.itemKind == (int)GameConstants.ITEM_KIND.AVATAR_SET);
+		System.Func<InventoryListResponsePacket.Bag[]> bag = () => System.Array.FindAll(CreateWindowManager.m_inst.GetBagItems(), b => listed(b) && !CreateWindowManager.m_inst.IsEquip(b.itemUniqueNo));
+		System.Func<InventoryListResponsePacket.Bag[]> warehouse = () => System.Array.FindAll(CreateWindowManager.m_inst.GetWarehouseItems(), b => listed(b));
+		CreateWindowManager.CreateWindowManagerCreate(CreateWindowManager.CreateType.WEAPON);
+		StartField.RunUntil(() => CreateWindowManager.m_inst.LoadEndFlag);
+		// Outfitter Pia's Carnival Masks bought, and some put in the warehouse, till it holds one avatar fewer than the bag.
+		int deposit = Mathf.Max(Mathf.Max(1 - warehouse().Length, bag().Length - warehouse().Length - 1), 0);
+		int buy = warehouse().Length + deposit + 1 - bag().Length;
+		for (int i = 0; i < buy + deposit; i++)
+		{
+			ServerApiResult? bought = null;
+			CommonApi.BuyItemStart(r => bought = r, 5004, 1);
+			StartField.RunUntil(() => bought != null);
+		}
+		CreateWindowManager.m_inst.Delete();
+		CreateWindowManager.CreateWindowManagerCreate(CreateWindowManager.CreateType.WEAPON);
+		StartField.RunUntil(() => CreateWindowManager.m_inst.LoadEndFlag);
+		foreach (InventoryListResponsePacket.Bag mask in System.Linq.Enumerable.Take(System.Array.FindAll(bag(), b => b.itemNo == 5004), deposit))
+		{
+			ServerApiResult? moved = null;
+			CommonApi.MoveToGarageStart(r => moved = r, mask.itemUniqueNo, 1);
+			StartField.RunUntil(() => moved != null);
+		}
+		CreateWindowManager.m_inst.Delete();
+		CreateWindowManager.CreateWindowManagerCreate(CreateWindowManager.CreateType.WEAPON);
+		StartField.RunUntil(() => CreateWindowManager.m_inst.LoadEndFlag);
+		Assert.Equal(bag().Length - 1, warehouse().Length);
+		AvatarRecycleSelectWindow window = AvatarRecycleSelectWindow.Create(r => { });
+		System.Func<ItemInfoBar[]> bars = () => System.Array.FindAll(Object.FindObjectsOfType<ItemInfoBar>(), b => b.gameObject.activeInHierarchy && b.Bag.itemUniqueNo > 0);
+		StartField.RunUntil(() => bars().Length == bag().Length);
+
+		window.OnChildClick(new GameObject("ReferencesButton"));
+
+		long[] held = System.Array.ConvertAll(warehouse(), b => b.itemUniqueNo), shown = System.Array.ConvertAll(bars(), b => b.Bag.itemUniqueNo);
+		System.Array.Sort(held);
+		System.Array.Sort(shown);
+		Assert.Equal(held, shown);
+		window.OnBackKey();
+		CreateWindowManager.m_inst.Delete();
+	}
 }
