@@ -205,6 +205,23 @@ public class JobsNoticeTests
 		Assert.True(hud == null);
 	}
 
+	// Chat (7): the HUD's chat log collapsed (ChatWindowDrawChange(0)); a touch on its resize handle expands it, as
+	// ChatWindowDrawChange(1) leaves it.
+	[Fact]
+	public void TheChatLogsHandleExpandsTheCollapsedLog()
+	{
+		ChatWindow2 chat = (ChatWindow2)UIManager.inst.mainUi.chat_window;
+		chat.ChatWindowDrawChange(0);
+		TweenStorageUI storage = GameObject.Find("m_chat_window/m_storage_ui").GetComponent<TweenStorageUI>();
+		GameObject.Find("m_chat_window/m_transform_button").SendMessage("OnClick");
+		StartField.RunUntil(() => !storage.tween_enable);
+		bool expanded = storage.is_forward;
+		// Collapsed again for the tests after it.
+		chat.ChatWindowDrawChange(0);
+
+		Assert.True(expanded);
+	}
+
 	[Fact]
 	public void AnEditedPhraseIsSavedAndLoadedForTheMenu()
 	{
