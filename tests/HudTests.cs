@@ -207,4 +207,22 @@ public class HudTests
 		window.OnBackKey();
 		CreateWindowManager.m_inst.Delete();
 	}
+
+	// Smith shop 1's Iron Sword (glo_ClientRecipesData) takes iron ore and timber, each named on two lines of the
+	// crafting detail's material column: the held counts beside them keep to the same two lines a material.
+	[Fact]
+	public void TheCraftingDetailShowsEachHeldCountBesideItsMaterial()
+	{
+		CreateWindowManager.CreateWindowManagerCreate(1);
+		StartField.RunUntil(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.LoadEndFlag);
+		CreateItemSelectWindow list = CreateItemSelectWindow.Create(r => { }, new System.Collections.Generic.List<ClientRecipesElement> { GlobalResources.GLOBAL_RESOURCES.clientRecipesData.find(1) }, "Weapons");
+		CreateItemDetailWindow detail = Object.FindObjectOfType<CreateItemDetailWindow>();
+		System.Func<string, string[]> lines = name => ((UILabel)typeof(CreateItemDetailWindow).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(detail)).text.Split('\n');
+
+		Assert.Equal(5, lines("NeedMaterialLabel").Length);
+		Assert.Equal(lines("NeedMaterialLabel").Length, lines("NumMaterialLabel").Length);
+		Object.Destroy(list.gameObject);
+		Object.Destroy(detail.gameObject);
+		CreateWindowManager.m_inst.Delete();
+	}
 }
