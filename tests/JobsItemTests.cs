@@ -211,6 +211,57 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
+	public void IronOrePartlyChosenAsMaterialListsOnlyTheRestAfterTheListIsShownAgain()
+	{
+		ServerApiResult? bought = null;
+		CommonApi.BuyItemStart(r => bought = r, 2022, 3);
+		RunUntil(() => bought != null);
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		LoadSystemData();
+		EQUpgradeWindowManager manager = new UnityEngine.GameObject().AddComponent<EQUpgradeWindowManager>();
+		bool listed = false;
+		manager.StartCoroutine(Then(manager.GetItemInfo(), () => listed = true));
+		// The character list the login leaves, which the equipment names read.
+		CharacterSelectWindow.m_ChrListResPacket = null;
+		NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
+		RunUntil(() => listed && CharacterSelectWindow.m_ChrListResPacket != null);
+		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
+		{
+			new UnityEngine.GameObject("UI Root (2D)").AddComponent<UIRoot>();
+		}
+		// The sprite atlases the start leaves (as ShopTests makes them): the window's bars show item icons.
+		AtlasPearArrayBuilder atlases = new AtlasPearArrayBuilder(new UIAtlas[1], null, null, null);
+		AtlasResourcesDesc desc = new AtlasResourcesDesc();
+		desc.main_atlases = new AtlasPearArrayDirector().Create(atlases);
+		desc.item_atlases = new AtlasPearArrayDirector().Create(atlases);
+		AtlasResources.inst.Initialize(desc);
+		// The Wooden Sword's materials, as the target list opens them (EQUpgradeSelectWindow).
+		manager.upgradeTargetItem = manager.bagList.Find(b => b.itemNo == 1001);
+		manager.ChangeItemSelectWindow(false);
+		UnityEngine.EngineLoop.Frame(0.02f);
+		// One of the stack chosen, as the count window's OK gives it (EQUpgradeCountWindow.ClickOK).
+		InventoryListResponsePacket.Bag ore = manager.bagList.Find(b => b.itemNo == 2022);
+		InventoryListResponsePacket.Bag one = ore;
+		one.itemCount = 1;
+		manager.ItemSelectWindow.MaterialAdd(one);
+		manager.ItemSelectWindow.WindowUpdate();
+		// The storage shown, then the bag again: the list is made anew.
+		UnityEngine.GameObject bagButton = new UnityEngine.GameObject("IconButtonLabel");
+		manager.ItemSelectWindow.OnChildClick(bagButton);
+		manager.ItemSelectWindow.OnChildClick(bagButton);
+		System.Collections.Generic.List<InventoryListResponsePacket.Bag> shown = (System.Collections.Generic.List<InventoryListResponsePacket.Bag>)typeof(EQUpgradeItemSelectWindow).GetField("m_CurrentItemList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager.ItemSelectWindow);
+		Assert.Equal(ore.itemCount - 1, shown.Find(b => b.itemNo == 2022).itemCount);
+		foreach (EQUpgradeSelectWindow list in UnityEngine.Object.FindObjectsOfType<EQUpgradeSelectWindow>())
+		{
+			UnityEngine.Object.Destroy(list.gameObject);
+		}
+		UnityEngine.Object.Destroy(bagButton);
+		UnityEngine.Object.Destroy(manager.ItemSelectWindow.gameObject);
+		UnityEngine.Object.Destroy(manager.gameObject);
+		UnityEngine.EngineLoop.Frame(0.02f);
+	}
+
+	[Fact]
 	public void ArousingEquipmentReportsSuccessWithTheTargetStillActive()
 	{
 		ServerApiResult? result = null;
