@@ -171,6 +171,24 @@ public class MoveTests
 		Assert.False(SceneManager.invalidGamePlay);
 	}
 
+	// Tutorial step 7 points at the Character tab's third button (TutorialFlowManager.RecommendEquipSetTask); the tab
+	// opened, the marker moves onto that button of its sub-menu.
+	[Fact]
+	public void TheTutorialsMarkerMovesOntoTheSubMenuButtonWhenItsTabIsOpened()
+	{
+		DefaultMenuSelectUI menu = DefaultMenuSelectUI.inst;
+		menu.SetTutorialGuideFocus(13);
+		GameObject tab = GameObject.Find("_mainMenuManager/m_default_menu/m_character_button");
+		tab.SendMessage("OnClick");
+		Avabel.AutoGuide.UIAutoGuideFocus focus = (Avabel.AutoGuide.UIAutoGuideFocus)typeof(DefaultMenuSelectUI).GetField("tutorialFocus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+		Assert.NotEqual(ChatMenuSelectUI.inst.DefaultMenuButton.gameObject, focus.FocusTarget);
+		Assert.NotNull(focus.FocusTarget.GetComponent<MenuButton>());
+		menu.DestroyTutorialGuideFocus();
+		EngineLoop.RunFrames(30, 1f / 30f);
+		tab.SendMessage("OnClick");
+		EngineLoop.RunFrames(30, 1f / 30f);
+	}
+
 	[Fact]
 	public void TheStickRunsThePlayerAheadAndLettingGoStopsIt()
 	{
