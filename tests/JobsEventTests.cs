@@ -92,6 +92,50 @@ public class JobsEventTests : ServerFixture
 		Assert.Equal(302, GlobalResources.GLOBAL_RESOURCES.challeDungeonFloorData.Find(detail.Value.any_master_id, detail.Value.floor_id).field_no);
 	}
 
+	// The challenge dungeon's DP repair (ChallengeDungeonMenuManager.CreateRepairWindow, then the repair window's bar:
+	// ChangeDPItemSelectWindow) lists the repair items held (glo_ConstData DUNGEON_POINT_REPAIR_ITEM) and shows the first
+	// one chosen: the Healing Potion (2001) a new character carries.
+	[Fact]
+	public void TheDungeonPointRepairItemMenuShowsTheFirstRepairItemHeld()
+	{
+		if (GameSystemBase.uiRoot == null)
+		{
+			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
+		}
+		LoadSystemData();
+		// The item atlases the start loads (as ShopTests leaves them).
+		AtlasPearArrayBuilder atlases = new AtlasPearArrayBuilder(new UIAtlas[1], null, null, null);
+		AtlasResourcesDesc desc = new AtlasResourcesDesc();
+		desc.main_atlases = new AtlasPearArrayDirector().Create(atlases);
+		desc.item_atlases = new AtlasPearArrayDirector().Create(atlases);
+		AtlasResources.inst.Initialize(desc);
+		ChallengeDungeonMenuManager manager = new UnityEngine.GameObject("ChallengeDungeonMenu").AddComponent<ChallengeDungeonMenuManager>();
+		bool bagRead = false;
+		manager.StartCoroutine(ReadBag(manager, () => bagRead = true));
+		RunUntil(() => bagRead);
+		UnityEngine.GameObject from = new UnityEngine.GameObject("ChallengeDungeonMainMenu");
+		manager.StartCoroutine(manager.CreateRepairWindow(from, false));
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<ChallengeDungeonTryFailMenu>() != null);
+		manager.ChangeDPItemSelectWindow(false);
+		EvolutionDungeonItemSelectMenu menu = UnityEngine.Object.FindObjectOfType<EvolutionDungeonItemSelectMenu>();
+		UILabel name = (UILabel)typeof(EvolutionDungeonItemSelectMenu).GetField("m_ItemNameLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+		Assert.Equal("Healing Potion", name.text);
+		manager.DeleteDPRepairWindow();
+		UnityEngine.Object.DestroyImmediate(from);
+		foreach (ChallengeDungeonMainMenuWindow opened in UnityEngine.Object.FindObjectsOfType<ChallengeDungeonMainMenuWindow>())
+		{
+			UnityEngine.Object.DestroyImmediate(opened.gameObject);
+		}
+		UnityEngine.Object.DestroyImmediate(manager.gameObject);
+		ChallengeDungeonMenuManager.inst = null;
+	}
+
+	private static System.Collections.IEnumerator ReadBag(ChallengeDungeonMenuManager manager, System.Action done)
+	{
+		yield return manager.GetBagItem();
+		done();
+	}
+
 	[Fact]
 	public void EvolutionDungeonRoomListArrives()
 	{
