@@ -293,6 +293,30 @@ public class JobsItemTests : ServerFixture
 		Assert.DoesNotContain(bag.inBag, b => b.itemNo == 2022);
 	}
 
+	// A type's material line (EquipTypeEnhanceManager.GetCostItemString, as the type menu's bar fills it): the count
+	// panel tells the amount needed, the description the amount held. Type 1 needs two iron ore; one is held.
+	[Fact]
+	public void TheTypeEnhanceMaterialLineTellsTheAmountNeededAndTheAmountHeld()
+	{
+		ServerApiResult? bought = null;
+		CommonApi.BuyItemStart(r => bought = r, 2022, 1);
+		RunUntil(() => bought != null);
+		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
+		{
+			new UnityEngine.GameObject("UI Root (2D)").AddComponent<UIRoot>();
+		}
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		LoadSystemData();
+		EquipTypeEnhanceManager manager = EquipTypeEnhanceManager.Create();
+		EquipTypeEnhanceItemSelectMenu menu = null;
+		RunUntil(() => (menu = UnityEngine.Object.FindObjectOfType<EquipTypeEnhanceItemSelectMenu>()) != null && menu.gameObject.activeSelf);
+		string held = string.Empty, needed = string.Empty;
+		manager.GetCostItemString(GlobalResources.GLOBAL_RESOURCES.itemTypeEnhanceData.find(1), ref held, ref needed);
+		Assert.Equal("<color=red>必要:2</color>", needed);
+		Assert.Equal("Iron Ore <color=red>すでに1持っている</color>", held);
+		UnityEngine.Object.DestroyImmediate(manager.gameObject);
+	}
+
 	[Fact]
 	public void TheTypeEnhancePieceMenuWithNoPieceClosesByItsCloseButton()
 	{
