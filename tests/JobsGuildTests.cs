@@ -31,6 +31,37 @@ public class JobsGuildTests : ServerFixture
 	}
 
 	[Fact]
+	public void ACommentSentFromTheBoardWindowIsListedThereWithNoRefusal()
+	{
+		LoadSystemData();
+		// The stand-in's tables have no NG word list (glo_WordNGChatData); the board's send masks the comment by it.
+		GlobalResources.GLOBAL_RESOURCES.wordNGChatData ??= new WordNGChatData();
+		if (GameSystemBase.uiRoot == null)
+		{
+			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
+		}
+		foreach (OkWindowExec earlier in UnityEngine.Object.FindObjectsOfType<OkWindowExec>())
+		{
+			UnityEngine.Object.DestroyImmediate(earlier.gameObject);
+		}
+		ServerApiResult? made = null, posted = null;
+		CommonApi.MakeGuildStart(r => made = r, "Heralds", 100);
+		RunUntil(() => made != null);
+		CommonApi.GuildMessagePostStart(r => posted = r, "First");
+		RunUntil(() => posted != null);
+		// GuildInfoExec's board: its list loads, then the comment button's keyboard sends a second post.
+		GuildBulletinBoardWindow window = GuildBulletinBoardWindow.Create(c => { });
+		RunUntil(() => window.GetComponentsInChildren<BulletinBoradLogBar>().Length == 1);
+		window.OnChildClick(window.transform.Find("CommentButton").gameObject);
+		Assert.True(UnityEngine.TouchScreenKeyboard.Type("Meet at noon"));
+		RunUntil(() => window.GetComponentsInChildren<BulletinBoradLogBar>().Length == 2 || UnityEngine.Object.FindObjectOfType<OkWindowExec>() != null);
+		// The accepted post reloads the board, and no "could not be posted" window shows.
+		Assert.Null(UnityEngine.Object.FindObjectOfType<OkWindowExec>());
+		Assert.Equal(2, window.GetComponentsInChildren<BulletinBoradLogBar>().Length);
+		UnityEngine.Object.DestroyImmediate(window.gameObject);
+	}
+
+	[Fact]
 	public void PotionsGivenToTheGuildPayForTwoSkillsAndNoThirdAndTheFirstRaisesItsRank()
 	{
 		ServerApiResult? made = null;
