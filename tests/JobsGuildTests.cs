@@ -237,6 +237,21 @@ public class JobsGuildTests : ServerFixture
 	}
 
 	[Fact]
+	public void AGuildPieceSoldAgainFromAListReadBeforeItsSaleIsReportedAsFailed()
+	{
+		// Two sale windows (FurnitureSaleWindow) listed the same made piece; the second sells it after the first did: the
+		// store has it no more, and the window is to say the sale failed.
+		GuildRoom.Furniture[] pieces = MadePiece();
+		ServerApiResult? first = null, again = null;
+		new GuildRoom.FurnitureSaleManager(net) { furnitures = pieces }.Sell(r => first = r);
+		RunUntil(() => first != null);
+		new GuildRoom.FurnitureSaleManager(net) { furnitures = pieces }.Sell(r => again = r);
+		RunUntil(() => again != null);
+		Assert.Equal(ServerApiResult.Success, first);
+		Assert.Equal(ServerApiResult.Error, again);
+	}
+
+	[Fact]
 	public void APieceSavedInTheGuildRoomsLayoutIsPlacedThereOnTheNextEntry()
 	{
 		// The layout map's start (LayoutMapInTask), the piece placed at 3,4 (its block in the grid world, as
