@@ -157,7 +157,6 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl
 					}));
 				}
 				m_ScrollBarPannel.AddBar(component.gameObject, this);
-				component.Item = inventoryData;
 				m_ItemBarList.Add(component);
 				// Stops after the first matching id, so a duplicate id in the repair list still
 				// yields only one bar.

@@ -48,9 +48,7 @@ public class GuildGuardianRebirthWindow : UiPanelControl
         window.m_YesDisable = yesDisable;
         if (yesDisable)
         {
-            window.m_YesButtonCol.enabled = false;
-            window.m_YesButtonSprite.color = new Color32(121, 121, 121, 255);
-            window.m_YesButtonLabel.color = new Color32(121, 121, 121, 255);
+            window.DisableYes();
         }
         window.m_TitleLabel.text = title;
         window.m_Msg1Label.text = msg1;
@@ -61,16 +59,21 @@ public class GuildGuardianRebirthWindow : UiPanelControl
         return window;
     }
 
+    void DisableYes()
+    {
+        m_YesButtonCol.enabled = false;
+        // Sprite and label share the same grey so the disabled Yes button reads as one unit.
+        m_YesButtonSprite.color = new Color32(121, 121, 121, 255);
+        m_YesButtonLabel.color = new Color32(121, 121, 121, 255);
+    }
+
     protected override void Awake()
     {
         base.Awake();
 
         if (m_YesDisable)
         {
-            m_YesButtonCol.enabled = false;
-            // Sprite and label share the same grey so the disabled Yes button reads as one unit.
-            m_YesButtonSprite.color = new Color32(121, 121, 121, 255);
-            m_YesButtonLabel.color = new Color32(121, 121, 121, 255);
+            DisableYes();
         }
 
         // Twice the UI root size so the collider covers the whole screen from its centre and
