@@ -103,15 +103,10 @@ public class JobsEventTests : ServerFixture
 			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
 		}
 		LoadSystemData();
-		// The item atlases the start loads (as ShopTests leaves them).
-		AtlasPearArrayBuilder atlases = new AtlasPearArrayBuilder(new UIAtlas[1], null, null, null);
-		AtlasResourcesDesc desc = new AtlasResourcesDesc();
-		desc.main_atlases = new AtlasPearArrayDirector().Create(atlases);
-		desc.item_atlases = new AtlasPearArrayDirector().Create(atlases);
-		AtlasResources.inst.Initialize(desc);
+		LoadAtlases();
 		ChallengeDungeonMenuManager manager = new UnityEngine.GameObject("ChallengeDungeonMenu").AddComponent<ChallengeDungeonMenuManager>();
 		bool bagRead = false;
-		manager.StartCoroutine(ReadBag(manager, () => bagRead = true));
+		manager.StartCoroutine(Then(manager.GetBagItem(), () => bagRead = true));
 		RunUntil(() => bagRead);
 		UnityEngine.GameObject from = new UnityEngine.GameObject("ChallengeDungeonMainMenu");
 		manager.StartCoroutine(manager.CreateRepairWindow(from, false));
@@ -128,12 +123,6 @@ public class JobsEventTests : ServerFixture
 		}
 		UnityEngine.Object.DestroyImmediate(manager.gameObject);
 		ChallengeDungeonMenuManager.inst = null;
-	}
-
-	private static System.Collections.IEnumerator ReadBag(ChallengeDungeonMenuManager manager, System.Action done)
-	{
-		yield return manager.GetBagItem();
-		done();
 	}
 
 	[Fact]

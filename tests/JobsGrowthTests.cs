@@ -225,12 +225,6 @@ public class JobsGrowthTests : ServerFixture
 		RunUntil(() => done);
 	}
 
-	static IEnumerator Then(IEnumerator task, Action next)
-	{
-		yield return task;
-		next();
-	}
-
 	[Fact]
 	public void AReachedAchievementIsListedClearedAndItsRewardIsTakenOnce()
 	{

@@ -34,8 +34,8 @@ public class JobsGuildTests : ServerFixture
 	public void ACommentSentFromTheBoardWindowIsListedThereWithNoRefusal()
 	{
 		LoadSystemData();
-		// The stand-in's tables have no NG word list (glo_WordNGChatData); the board's send masks the comment by it.
-		GlobalResources.GLOBAL_RESOURCES.wordNGChatData ??= new WordNGChatData();
+		// The start's tables, with the NG word list the board's send masks the comment by.
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
 		if (GameSystemBase.uiRoot == null)
 		{
 			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();

@@ -53,12 +53,6 @@ public class JobsItemTests : ServerFixture
 		Assert.Equal(new[] { 5001 }, wardrobe.bagItemDic[AvatarWareHouse.AvatarWarehouseManager.AvatarKind.All].ConvertAll(b => b.itemNo));
 	}
 
-	private static System.Collections.IEnumerator Then(System.Collections.IEnumerator task, System.Action done)
-	{
-		yield return task;
-		done();
-	}
-
 	[Fact]
 	public void ACrystallizedItemIsListedInTheCrystalCase()
 	{
@@ -229,12 +223,8 @@ public class JobsItemTests : ServerFixture
 		{
 			new UnityEngine.GameObject("UI Root (2D)").AddComponent<UIRoot>();
 		}
-		// The sprite atlases the start leaves (as ShopTests makes them): the window's bars show item icons.
-		AtlasPearArrayBuilder atlases = new AtlasPearArrayBuilder(new UIAtlas[1], null, null, null);
-		AtlasResourcesDesc desc = new AtlasResourcesDesc();
-		desc.main_atlases = new AtlasPearArrayDirector().Create(atlases);
-		desc.item_atlases = new AtlasPearArrayDirector().Create(atlases);
-		AtlasResources.inst.Initialize(desc);
+		// The window's bars show item icons.
+		LoadAtlases();
 		// The Wooden Sword's materials, as the target list opens them (EQUpgradeSelectWindow).
 		manager.upgradeTargetItem = manager.bagList.Find(b => b.itemNo == 1001);
 		manager.ChangeItemSelectWindow(false);

@@ -59,6 +59,24 @@ public abstract class ServerFixture : IDisposable
 		}
 	}
 
+	/// <summary>The sprite atlases the start leaves (one blank atlas for the main and the item sprites), for windows that
+	/// show item icons.</summary>
+	protected static void LoadAtlases()
+	{
+		AtlasPearArrayBuilder atlases = new AtlasPearArrayBuilder(new UIAtlas[1], null, null, null);
+		AtlasResourcesDesc desc = new AtlasResourcesDesc();
+		desc.main_atlases = new AtlasPearArrayDirector().Create(atlases);
+		desc.item_atlases = new AtlasPearArrayDirector().Create(atlases);
+		AtlasResources.inst.Initialize(desc);
+	}
+
+	/// <summary>Runs task, then done, as one coroutine.</summary>
+	protected static System.Collections.IEnumerator Then(System.Collections.IEnumerator task, Action done)
+	{
+		yield return task;
+		done();
+	}
+
 	/// <summary>Another player's request, on that player's own connection (the client's socket), answered before it returns.</summary>
 	internal static T Exchange<T>(TcpSocketWrapper other, RequestPacket request) where T : ResponsePacket
 	{

@@ -27,11 +27,7 @@ public class ShopTests : ServerFixture
 		LoadSystemData();
 		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
 		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
-		AtlasPearArrayBuilder atlases = new AtlasPearArrayBuilder(new UIAtlas[1], null, null, null);
-		AtlasResourcesDesc desc = new AtlasResourcesDesc();
-		desc.main_atlases = new AtlasPearArrayDirector().Create(atlases);
-		desc.item_atlases = new AtlasPearArrayDirector().Create(atlases);
-		AtlasResources.inst.Initialize(desc);
+		LoadAtlases();
 		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
 		{
 			new GameObject("UI Root (2D)").AddComponent<UIRoot>();
