@@ -109,6 +109,7 @@ public class GuildSkillLevelUp : UiPanelControl
 		{
 			result(GuildManager.Result.Back);
 			DestroyImmediate(gameObject);
+			yield break;
 		}
 		
 		//覚えるボタンを押した
