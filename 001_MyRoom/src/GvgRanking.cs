@@ -463,6 +463,7 @@ public class GvgRanking : UiPanelControl {
 			m_FocusCom.onSubmitKeyAction = ( obj ) => {
 				if( obj != null ) {
 					PvPopUpList popList = obj.GetComponent<PvPopUpList>();
+					if( popList == null ) { return; }
 					UILabel[] labels = popList.mChild.GetComponentsInChildren<UILabel>();
 					List<GameObject> focusObjs = new List<GameObject>();
 					foreach( UILabel l in labels ) {
