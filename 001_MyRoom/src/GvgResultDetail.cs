@@ -132,6 +132,7 @@ public class GvgResultDetail : UiPanelControl
 				}
 			}
 		});
+		CommonUtilBase.DeleteConnectDialog();
 		// The player may be absent from the room detail, in which case the own-player labels keep
 		// whatever text they already hold.
 		if (myInfo.HasValue)
