@@ -780,7 +780,7 @@ public abstract class IMainMenuManager : UiPanelControl
 					return false;
 				}
 				// WvWではロビー以外不可
-				if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo) &&
+				if (GameConstants.IsWvWServer(ServerInfo.currentServerInfo.serverGroupNo) &&
 					!GlobalResources.GLOBAL_RESOURCES.wvwFieldData.IsLobbyField(NetManager.inst.channelFieldNo))
 				{
 					return false;
