@@ -40,8 +40,6 @@ public class ImageEffectDistortion : ImageEffectFoundation
     //===============================
     protected override void AwakeImageEffect()
     {
-        // Values are copied to the material only here; later changes through Setup reach the
-        // material only if Awake runs after them.
         EffectMaterial.SetFloat("_PowerX", PowerX);
         EffectMaterial.SetFloat("_WidthX", WidthX);
         EffectMaterial.SetFloat("_SpeedX", SpeedX);
@@ -52,11 +50,17 @@ public class ImageEffectDistortion : ImageEffectFoundation
 
     protected override void RenderImageEffect()
     {
-
+        EffectMaterial.SetFloat("_PowerX", PowerX);
+        EffectMaterial.SetFloat("_WidthX", WidthX);
+        EffectMaterial.SetFloat("_SpeedX", SpeedX);
+        EffectMaterial.SetFloat("_PowerY", PowerY);
+        EffectMaterial.SetFloat("_WidthY", WidthY);
+        EffectMaterial.SetFloat("_SpeedY", SpeedY);
     }
 
     /// <summary>
-    /// Stores the six values and clears animation state; it does not write them to the material.
+    /// Stores the six values and clears animation state; RenderImageEffect writes them to the
+    /// material.
     /// </summary>
     public void Setup(float power_x, float width_x, float speed_x, float power_y, float width_y, float speed_y)
     {

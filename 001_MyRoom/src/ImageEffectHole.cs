@@ -92,6 +92,9 @@ public class ImageEffectHole : ImageEffectFoundation
     /// </summary>
     protected override void RenderImageEffect()
     {
+        // 中心位置設定.
+        EffectMaterial.SetVector("_Center", this.Center);
+
         // 内側縁サイズ設定.
         EffectMaterial.SetFloat("_InSize", this.InSize);
 

@@ -35,13 +35,12 @@ public class ImageEffectRubbedGlass : ImageEffectFoundation
 	}
 	override protected void AwakeImageEffect ()
 	{
-        // ScreenSize is only sent here, not every frame, so later changes to it do not reach the
-        // shader.
         EffectMaterial.SetVector("_ScreenSize", ScreenSize);
     }
 
 	override protected void RenderImageEffect ()
     {
+        EffectMaterial.SetVector("_ScreenSize", ScreenSize);
         EffectMaterial.SetFloat("_Power", Power);
     }
 

@@ -47,6 +47,9 @@ public class ImageEffectSwirl : ImageEffectFoundation
 
 	override protected void RenderImageEffect ()
     {
+        EffectMaterial.SetVector("_ScreenSize", ScreenSize);
+        EffectMaterial.SetVector("_Center", Center);
+        EffectMaterial.SetFloat("_Radius", Radius);
         EffectMaterial.SetFloat("_Power", Power);
     }
 
