@@ -67,6 +67,9 @@ public class ImageEffectLattice : ImageEffectFoundation
     /// </summary>
     protected override void RenderImageEffect()
     {
+        // 格子サイズ・背景色設定.
+        EffectMaterial.SetFloat("_Size", this.Size);
+        EffectMaterial.SetColor("_FillColor", this.FillColor);
         // 暗転値設定.
         EffectMaterial.SetFloat("_Fade", this.Fade);
     }
@@ -81,8 +84,7 @@ public class ImageEffectLattice : ImageEffectFoundation
     /// <param name="to_fade">遷移終了時の暗転値.</param>
     public void Setup(float time, float size, Color fill_color, float from_fade, float to_fade)
     {
-        // Size and FillColor are stored here but not sent to the material in this class, so
-        // changing them only has an effect if something else reads them.
+        // Size and FillColor are stored here and sent to the material in RenderImageEffect.
         this.Size = size;
         this.FillColor = fill_color;
         // The fade range becomes the base animation range and is read back through GetAnimState()
