@@ -773,10 +773,11 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
                     bool isReceivable = false;
                     ItemElement itemEle = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
                     // This compares the bag weight after the discard with the weight at which a
-                    // revival item still fits: it holds when the discarded weight is at least the
-                    // revival item's weight. For example, with revival weight 5, discarding 3
-                    // items of weight 2 frees 6 and passes, and discarding 2 frees 4 and fails.
-                    if (m_Wight - itemEle.weight * selectNum <= m_Wight - m_RevivalItemEle.weight)
+                    // revival item still fits: the player's maximum weight less the revival
+                    // item's weight. For example, with maximum weight 20, revival weight 5 and bag
+                    // weight 21, discarding 3 items of weight 2 leaves 15 and passes, and
+                    // discarding 2 leaves 17 and fails.
+                    if (m_Wight - itemEle.weight * selectNum <= PlayerController.inst.playerStatus.maxWeight - m_RevivalItemEle.weight)
                     {
                         // A free slot was already there before the discard, so the revival item
                         // has a place.
