@@ -32,17 +32,30 @@ public partial class InitGameSystem : MonoBehaviour {
 		avabelSettingDefErr            = 60    ,
 	}
 
+	// A failed or empty download shows the error dialog and is requested again, as in
+	// LoadXlsDatRevisionInfo.
+	IEnumerator LoadZipData( string zipPath, InitErrorCode errorCode, System.Action<byte[]> dst ) {
+		while (true) {
+			string wwwError = null;
+			byte[] data = null;
+			var loadWWWTask = StartCoroutine( WWWUtil.LoadWWW(
+				( error, bytes ) => { wwwError = error; data = bytes; },
+				zipPath,
+				null,
+				new Dictionary<string, string>(){{ "cache-control", "no-cache" }}) );
+			yield return loadWWWTask;
+			if (wwwError == null && data != null && data.Length > 0) {
+				dst( data );
+				yield break;
+			}
+			yield return ShowOfficialSiteDialog(StringTable.SystemUI12, ((int)errorCode).ToString(), wwwError, true);
+		}
+	}
+
 	IEnumerator LoadMultilingualTask() {
 		string zipPath = GameConstants.GetSystemWWWPath ( ServerInfo.currentServerInfo.ResourceServerDataUrl + GameConstants.MultilingualResourcesPath ) + StringTable.GetLanguageZipName ();
 		byte[] data = null;
-		var loadWWWTask = StartCoroutine( WWWUtil.LoadWWW(
-			( error, bytes ) => { data = bytes; },
-			zipPath,
-			null,
-			new Dictionary<string, string>(){{ "cache-control", "no-cache" }}) );
-		yield return loadWWWTask;
-		// When the download fails, the callback leaves data null and the MemoryStream constructor
-		// throws. The method never retries, unlike LoadXlsDatRevisionInfo.
+		yield return LoadZipData( zipPath, InitErrorCode.loadMultilingual, ( bytes ) => { data = bytes; } );
 		MemoryStream stream = new MemoryStream( data );
 		ZipFile zipFile = new ZipFile( stream );
 		int zipFileMax = (int)zipFile.Count;
@@ -79,12 +92,7 @@ public partial class InitGameSystem : MonoBehaviour {
 	IEnumerator LoadDatZipTask() {
 		string zipPath = GameConstants.GetSystemWWWPath ( ServerInfo.currentServerInfo.ResourceServerDataUrl + GameConstants.DatResourcesPath) + GameConstants.GetDatZipName();
 		byte[] data = null;
-		var loadWWWTask = StartCoroutine( WWWUtil.LoadWWW(
-			( error, bytes ) => { data = bytes; },
-			zipPath,
-			null,
-			new Dictionary<string, string>(){{ "cache-control", "no-cache" }}) );
-		yield return loadWWWTask;
+		yield return LoadZipData( zipPath, InitErrorCode.loadDatZip, ( bytes ) => { data = bytes; } );
 		MemoryStream stream = new MemoryStream( data );
 		ZipFile zipFile = new ZipFile( stream );
 		int zipFileMax = (int)zipFile.Count;
