@@ -421,10 +421,9 @@ public class ItemBarBase : ScrollBarBase
                                     m_ElementIcon.enabled = false;
                                 }
 
-                                // Clearing m_ElementIcon makes every later null-guarded element
-                                // step on this row skip it, even after a new item is set; an item
-                                // that needs the icon will then throw at the enable below.
-                                m_ElementIcon = null;
+                                // Clearing the element flag keeps SwitchStatusDetail from showing
+                                // the hidden icon for this item.
+                                m_isElemant = false;
                             }
                             else
                             {
@@ -829,9 +828,8 @@ public class ItemBarBase : ScrollBarBase
 
 
     /// <summary>
-    /// Clears the unique info, text and marks and puts in an empty Bag. m_isElemant is left as it
-    /// was, so callers who set an item without an element rely on the switch or the callbacks to
-    /// reset it.
+    /// Clears the unique info, text and marks and puts in an empty Bag. m_isElemant is cleared as
+    /// well, so only the switch or the callbacks set it again for an item with an element.
     /// </summary>
     public void Reset()
     {
@@ -863,6 +861,8 @@ public class ItemBarBase : ScrollBarBase
         {
             m_ElementIcon.enabled = false;
         }
+
+        m_isElemant = false;
 
         m_ItemInfo = new InventoryListResponsePacket.Bag();
 
