@@ -172,7 +172,7 @@ public struct ItemBarCommonParts {
     /// </summary>
     /// <param name="dec"></param>
     public void SetSlotIcon(ItemDescription.ItemDescInfo dec) {
-        InternalSetSlotIcon(dec.slotCap, dec.slotCnt, dec.slotInfo.ToArray(),dec.raceType);
+        InternalSetSlotIcon(dec.slotCap, dec.slotCnt, dec.slotInfo != null ? dec.slotInfo.ToArray() : null,dec.raceType);
     }
 
     public void SetSlotIcon(ItemInfoClothingResponsePacket data, int raceType, int slotCap) {
@@ -288,11 +288,11 @@ public struct ItemBarCommonParts {
     /// </summary>
     /// <param name="info"></param>
     public void SetInfoEx(InventoryListResponsePacket.Bag? info, int slotCap, int slotCnt, int[] slotInfo) {
-        // The nullable Bag is read before the HasValue check, so a null Bag fails here.
-        m_ArosalCount = info.Value.arousal_count ?? 0;
+        // An empty Bag gives no awakening count and no master item.
+        m_ArosalCount = info.HasValue ? (info.Value.arousal_count ?? 0) : 0;
 
         // 覚醒の何ランク目かも出すので
-        ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(info.Value.itemNo);
+        ItemElement item = info.HasValue ? GlobalResources.GLOBAL_RESOURCES.itemData.find(info.Value.itemNo) : null;
         InternalSetRank((item != null && item.isEquipUniqueInfo) ? item.itemLv : 0);
 
         int raceType = 0;
