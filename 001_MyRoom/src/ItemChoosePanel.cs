@@ -256,7 +256,7 @@ public class ItemChoosePanel : MonoBehaviour
     {
         var chosenS = this.GetChosenInfoList();
 
-        var filterInfo  = m_FilterMenuOption.GetSelectedBarData<FilterInfo>();
+        var filterInfo  = ((this.m_FilterMenuOption != null) ? m_FilterMenuOption.GetSelectedBarData<FilterInfo>() : last_filter);
         InventoryType inveType  = ((this.m_InventoryMenuOption != null) ? m_InventoryMenuOption.GetSelectedBarData<InventoryType>() : last_inve_type);
 
         // The page range is inclusive. With m_PageSize 10, page 2 shows indices 10..19. Without
@@ -314,7 +314,7 @@ public class ItemChoosePanel : MonoBehaviour
     private int     last_page_no  = 0;
     void    Update()
     {
-        var filterInfo  = this.m_FilterMenuOption.GetSelectedBarData<FilterInfo>();
+        var filterInfo  = ((this.m_FilterMenuOption != null) ? this.m_FilterMenuOption.GetSelectedBarData<FilterInfo>() : last_filter);
         // Without an inventory menu, the last value is reused, so this term never triggers a
         // rebuild.
         var inveType  = ((this.m_InventoryMenuOption != null) ? m_InventoryMenuOption.GetSelectedBarData<InventoryType>() : last_inve_type);
