@@ -37,7 +37,7 @@ public static partial class ItemDescription
 					var t = TimeSpan.FromSeconds(descInfo.attRemainTime.TotalSeconds - deltaTime);
 					// Example: attRemainTime of 3725 s with deltaTime of 5 s leaves 3720 s, shown
 					// as 1:02:00. The hours are not padded and days are dropped.
-					var attDesc = string.Format("\n[4CCCFF]{0}[-]\nあと{1}{2}:{3:00}:{4:00}"
+					var attDesc = string.Format("\n[4CCCFF]{0}[-]\n{1}あと{2}{3}:{4:00}:{5:00}"
 						, StringTable.GetStringTable(StringTable.TableData.ATTRIBUTE_UPGRADE), descInfo.attName, StringTable.GetStringTable(StringTable.TableData.REMAIN), t.Hours, t.Minutes, t.Seconds
 					);
 					// Desc holds the text built without the element line, so each frame rebuilds
@@ -397,7 +397,9 @@ public static partial class ItemDescription
 			if (!string.IsNullOrEmpty(randomStatus))
 			{
 				originalInfo.desc = randomStatus + "\n" + originalInfo.desc;
+				nowDesc = randomStatus + "\n" + nowDesc;
 			}
+			randamStatusText = string.Empty;
 		}
 		else if (CheckAttUpgrade(originalInfo.attribute))
 		{
