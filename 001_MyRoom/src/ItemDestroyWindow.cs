@@ -136,9 +136,10 @@ public class ItemDestroyWindow : UiPanelControl
 			yield break;
 		}
 		// Any other non-success result ends the coroutine without calling m_Result or destroying
-		// the window.
+		// the window; the back key is allowed again so the player can still close it.
 		if (result != InventoryDumpResponsePacket.Result.eSUCCESS)
 		{
+			isWindowDisp = true;
 			yield break;
 		}
 		ShortcutData[] shortcutData = ShortCutManager.m_inst.myCharaShortcut.shortcutData;
@@ -207,7 +208,7 @@ public class ItemDestroyWindow : UiPanelControl
 				{
 					// The contents stay hidden after a yes, because the valuable-item check and
 					// the server exchange follow.
-					isWindowDisp = true;
+					isWindowDisp = false;
 					StartCoroutine(CheckValuableItem());
 				}
 				else
