@@ -271,9 +271,8 @@ public class ItemInfoBar : MonoBehaviour
 		if(m_ElementIcon != null){
 			m_ElementIcon.color = col;
 		}
-		// The count label is recolored here with no null check, even though the lines above check
-		// it.
-		m_ItemNameLabel.color = m_ItemNumLabel.color = m_ItemEffectLabel.color = m_SlashLabel.color = col;
+		// The count label is recolored above, behind its null check.
+		m_ItemNameLabel.color = m_ItemEffectLabel.color = m_SlashLabel.color = col;
 
 		CommonParts.ChangeColor(col);
 	}
@@ -361,8 +360,9 @@ public class ItemInfoBar : MonoBehaviour
 		if (weapon.ElementIconPath == string.Empty)
 		{
 			m_ElementIcon.enabled = false;
-			// With no element icon, this overload returns early and skips the shared info setup,
-			// unlike the one-argument overload.
+			// With no element icon, this overload sets the shared info and returns early, skipping
+			// the glow.
+			CommonParts.SetInfoEx(weapon);
 			return;
 		}
 
