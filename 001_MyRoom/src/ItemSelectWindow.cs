@@ -377,9 +377,12 @@ public class ItemSelectWindow : UiPanelControl
         m_ScrollBarPanel.ScrollReset(false);
 
         // 最初のバー選択
-        m_BarList[0].ChangeSelectColor();
-        m_NowSelectBar = m_BarList[0];
-        SetDesc();
+        if (m_BarList[0].gameObject.activeSelf)
+        {
+            m_BarList[0].ChangeSelectColor();
+            m_NowSelectBar = m_BarList[0];
+            SetDesc();
+        }
     }
 
     /// <summary>
@@ -431,6 +434,10 @@ public class ItemSelectWindow : UiPanelControl
     {
         // m_ReturnFunc must be set by Init, InitMsgWnd or RetAction before any button is pressed;
         // the window itself does not close here, so the caller decides what to do.
+        if (m_NowSelectBar == null)
+        {
+            return;
+        }
         m_ReturnFunc(true, m_NowSelectBar.ItemInfo);
     }
 
@@ -439,9 +446,9 @@ public class ItemSelectWindow : UiPanelControl
     /// </summary>
     protected virtual void ClickBack()
     {
-        // Cancel still passes the currently selected item, so callers must check the bool rather
-        // than the item.
-        m_ReturnFunc(false, m_NowSelectBar.ItemInfo);
+        // Cancel still passes the currently selected item, or the default value when no bar is
+        // selected, so callers must check the bool rather than the item.
+        m_ReturnFunc(false, m_NowSelectBar != null ? m_NowSelectBar.ItemInfo : default(InventoryListResponsePacket.Bag));
     }
 
     /// <summary>
