@@ -246,11 +246,9 @@ public class ItemSelectWithPreviewWindow : UiPanelControl
         if (m_DispItemList.Count > 0)
         {
             m_ItemDescPanel.DescText = string.Empty;
-            // Bar 0 is first forced into the empty-item state and the title is set to the "no
-            // item" text. ClickBar then replaces them, because UpdateBar has already filled bar 0
-            // with the first item of the page.
+            // The title is first set to the "no item" text. ClickBar then replaces it, because
+            // UpdateBar has already filled bar 0 with the first item of the page.
             m_BarList[0].gameObject.SetActive(true);
-            m_BarList[0].NoItemMode();
             m_RightTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.SELECT_ITEM_NO_ITEM); //"何も持っていない"
             ClickBar(m_BarList[0].gameObject);
         }
@@ -344,6 +342,10 @@ public class ItemSelectWithPreviewWindow : UiPanelControl
     /// </summary>
     protected virtual void ClickOK()
     {
+        if (m_NowSelectBar == null)
+        {
+            return;
+        }
         // @@ 2014/07/23 アバター統合に伴いスクロールバーの値を保存
         PrevScrollValue = m_ScrollBarPanel.ScrollBar.scrollValue;
         // The scroll position is stored before the callback so the caller can restore it through
@@ -356,8 +358,8 @@ public class ItemSelectWithPreviewWindow : UiPanelControl
     /// </summary>
     protected virtual void ClickBack()
     {
-        // Back also passes the current bar's item, so it relies on a bar having been selected.
-        m_ReturnFunc(false, m_NowSelectBar.ItemInfo);
+        // Back also passes the current bar's item, or the default value when no bar is selected.
+        m_ReturnFunc(false, m_NowSelectBar != null ? m_NowSelectBar.ItemInfo : default(InventoryListResponsePacket.Bag));
     }
 
     /// <summary>
@@ -377,14 +379,13 @@ public class ItemSelectWithPreviewWindow : UiPanelControl
         SelectBarCnt = m_BarList.FindIndex((it) => {
             return it.ItemInfo.itemUniqueNo == bar.ItemInfo.itemUniqueNo ;
         });
-        bar.ChangeSelectColor();
-
-        // The previous bar's highlight is cleared after the new bar is coloured. When the same bar
-        // is clicked twice it ends up in its normal colour.
+        // The previous bar's highlight is cleared before the new bar is coloured. When the same bar
+        // is clicked twice it keeps its selected colour.
         if (m_NowSelectBar != null)
         {
             m_NowSelectBar.ChangeNormalColor();
         }
+        bar.ChangeSelectColor();
 
         m_NowSelectBar = bar;
 
