@@ -462,6 +462,10 @@ public partial class ItemSortFilterWindow : UiPanelControl
 				m_searchType = str == StringTable.GetStringTable((StringTable.TableData)4593) ? SortFilterSettings.SearchType.KeyWord : SortFilterSettings.SearchType.Match;
 			});
 
+			//	保持していた検索種別をセット
+			m_searchType = initSettings.searchType;
+			searchTypePullDownButton.SelectBar(m_searchType == SortFilterSettings.SearchType.KeyWord ? searchTypeList[0] : searchTypeList[1]);
+
 			//	キーワード検索設定
 			nameInputCom.text				= initSettings.searchWord;
 			// The hint label shows only while the restored word is null or empty.
