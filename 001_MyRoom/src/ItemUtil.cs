@@ -40,8 +40,6 @@ public class ItemUtil
 		case ItemElementBase.NewItemSubKind.TWO_HAND_SWORD:
 		case ItemElementBase.NewItemSubKind.TWO_HAND_AXE:
 		case ItemElementBase.NewItemSubKind.TWO_HAND_BLUNT:
-		// One-hand canes are counted as two-handed here despite the name.
-		case ItemElementBase.NewItemSubKind.ONE_HAND_CANE:
 		case ItemElementBase.NewItemSubKind.SPEAR:
 		case ItemElementBase.NewItemSubKind.BOW:
 		case ItemElementBase.NewItemSubKind.MASTER_RIFLE:
