@@ -75,9 +75,9 @@ public class JobBackgroundScaler
 			this.cameraTra.position,
 			this.targetTra.position
 		);
-		// Scale follows default/current distance; for example default 10 and current 20 halves the
-		// scale. A distance of 0 gives an infinite scale.
-		this.backgroundTra.localScale = this.defaultScale * (this.defaultDistance / distance);
+		// Scale follows current/default distance; for example default 10 and current 20 doubles the
+		// scale. A default distance of 0 gives an infinite scale.
+		this.backgroundTra.localScale = this.defaultScale * (distance / this.defaultDistance);
 	}
 
 }
