@@ -78,8 +78,7 @@ public class JobChangeSkillListWindow : UiPanelControl
 	public override void OnChildClick(GameObject component)
 	{
 		// isClick stops a second click or back key from acting while one is being handled. Every
-		// path that sets it must clear it again, and a click on an unknown name returns with it
-		// still set.
+		// path that sets it must clear it again, including a click on an unknown name.
 		if (!isClick)
 		{
 			isClick = true;
@@ -89,6 +88,10 @@ public class JobChangeSkillListWindow : UiPanelControl
 				if (name == "ScrollBarOffsetPlayingChange")
 				{
 					ClickBar(component);
+				}
+				else
+				{
+					isClick = false;
 				}
 				return;
 			}
