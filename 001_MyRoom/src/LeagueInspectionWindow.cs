@@ -71,7 +71,7 @@ public class LeagueInspectionWindow : UiPanelControl
     /// </summary>
     public static LeagueInspectionWindow Create(System.Action<bool> result)
     {
-        // The result callback is stored but closing the window never calls it.
+        // The result callback is stored and called when the window closes.
         var ui = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwl<string>(2856055533u)).GetComponent<LeagueInspectionWindow>();
         ui.m_result = result;
         return ui;
@@ -230,6 +230,7 @@ public class LeagueInspectionWindow : UiPanelControl
     /// <param name="b">バトル呼び出しかどうか</param>
     private void CloseWindow(bool b)
     {
+        m_result?.Invoke(b);
         Destroy(this.gameObject);
     }
 
