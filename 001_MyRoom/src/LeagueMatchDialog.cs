@@ -185,7 +185,7 @@ public class LeagueMatchDialog : UiPanelControl
 		{
 			// リトライボタンが押された。
 			m_cancelRequest = true;
-			StartCoroutine(EntryCancel(false));
+			StartCoroutine(EntryCancel(true));
 			return;
 		}
 
