@@ -162,12 +162,12 @@ public class LeagueMenuWindow : UiPanelControl
 		m_isBackKey = true;
 		m_isProcessing = false;
 
-		// With the shop ignored, the recover button is destroyed. Unity's overloaded null check
-		// then makes it compare equal to null, which UpdateLeagueStatus depends on.
+		// With the shop ignored, the recover button is destroyed and its field cleared, which
+		// UpdateLeagueStatus, SetFocus and GetFocusObjList depend on.
 		if (AvabelSetting.Instance.GetDataOnPlatform().IgnoreACShop || AcShopManager.ignore_ac_shop)
 		{
 			if (m_staminaRecoverButton != null) {
-				Destroy(m_staminaRecoverButton);
+				Destroy(m_staminaRecoverButton); m_staminaRecoverButton = null;
 			}
 		}
 		// The field is set to null explicitly so that later null checks (layout, focus links,
@@ -816,7 +816,9 @@ public class LeagueMenuWindow : UiPanelControl
 		GameObject closeButton = m_closeButton;
 
 		//スタミナ回復
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(staminaRecoverButton, closeButton, rankMatchButton, rankMatchButton, rankingButton));
+		if (staminaRecoverButton != null) {
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(staminaRecoverButton, closeButton, rankMatchButton, rankMatchButton, rankingButton));
+		}
 
 		//ランキング
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(rankingButton, staminaRecoverButton, (checkButton != null) ? checkButton : rewardButton, ruleDescButton, ruleDescButton));
@@ -847,7 +849,9 @@ public class LeagueMenuWindow : UiPanelControl
 		List<GameObject> focusObjList = new List<GameObject>();
 
 		// スタミナ回復
-		focusObjList.Add(m_staminaRecoverButton);
+		if (m_staminaRecoverButton != null) {
+			focusObjList.Add(m_staminaRecoverButton);
+		}
 		// ランキング
 		focusObjList.Add(m_rankingButton);
 		// ランクマッチ
