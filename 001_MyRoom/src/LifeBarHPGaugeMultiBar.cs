@@ -91,7 +91,7 @@ public class LifeBarHPGaugeMultiBar : LifeBarHPGauge
         // instead of empty.
         if (rate <= 0 && base_rate > 0)
         {
-            rate = 1f;
+            rate = rate_per_one_range;
         }
         // Rescales the remainder within one segment to 0..1. In the example, (0.5 - 1/3) * 3 =
         // 0.5.
