@@ -66,6 +66,7 @@ public class LifeBarIconCtrl : MonoBehaviour
     private UILabel m_NameLabel;
     private float fontWidthRatio = 1f;
     private string prevName = string.Empty;
+    private bool m_IsPvPDataLoading;
     #endregion
 
     #region static_member
@@ -512,15 +513,17 @@ public class LifeBarIconCtrl : MonoBehaviour
 		if ( m_IsPvPDataLoaded )
 		{
 			// The flag is static and set before loading, so a second caller waits here until both
-			// result tables are published instead of starting another load. If the first load
-			// never finishes, every later caller waits forever.
-			while ( m_PvPDataList == null || m_GvGDataList == null )
+			// result tables are published instead of starting another load. If the loading life
+			// bar is disabled first, the flag is cleared and a waiting caller starts the load itself.
+			while ( m_IsPvPDataLoaded && ( m_PvPDataList == null || m_GvGDataList == null ) )
 				yield return null;
-			yield break;
+			if ( m_PvPDataList != null && m_GvGDataList != null )
+				yield break;
 		}
 		// The flag is set before the first yield so that coroutines started in the same frame see
 		// it and wait.
 		m_IsPvPDataLoaded = true;
+		m_IsPvPDataLoading = true;
 
 		//	ログインするまで待つ
 		while ( NetManager.inst == null || !NetManager.inst.isLogin )
@@ -597,6 +600,17 @@ public class LifeBarIconCtrl : MonoBehaviour
 		// result.
 		m_PvPDataList = pvpDataList;
 		m_GvGDataList = gvgDataList;
+		m_IsPvPDataLoading = false;
+	}
+
+	//	読み込み中に無効化された場合は読み込み状態を戻す
+	private void OnDisable()
+	{
+		if ( !m_IsPvPDataLoading )
+			return;
+		m_IsPvPDataLoading = false;
+		if ( m_PvPDataList == null || m_GvGDataList == null )
+			m_IsPvPDataLoaded = false;
 	}
 
 	// pvp順位アイコン更新
