@@ -611,7 +611,7 @@ public class LifeBarPanel : MonoBehaviour
 			opcVisible = false;
 			m_gauge.visible = false;
 		}
-		nameLabel.gameObject.SetActive(opcVisible);
+		nameLabel.gameObject.SetActive(opcVisible && optionEnable && !is_camera_man);
 		StatusEffectSetActive(opcVisible);
 		if (leaderMark != null)
 		{
@@ -906,7 +906,7 @@ public class LifeBarPanel : MonoBehaviour
 		// only hide, never show.
 		m_gauge.visible = m_gauge.visible && optionEnable && !is_camera_man;
 		// This is combined with the label's active state at the moment of the call. OpcUpdateDisp
-		// sets that state afterwards from opcVisible.
+		// sets that state afterwards from opcVisible and the same masks.
 		nameLabel.gameObject.SetActive(nameLabel.gameObject.activeSelf && optionEnable && !is_camera_man);
 	}
 	
