@@ -479,7 +479,7 @@ public class LoginBonus : UiPanelControl
             m_RightTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.Str379);
 
             // メッセージ
-            m_MessageLabel.text = StringTable.GetStringTable(StringTable.TableData.Str380) + "{0}" + StringTable.GetStringTable(StringTable.TableData.Str381);
+            m_MessageLabel.text = StringTable.GetStringTable(StringTable.TableData.Str380) + m_RawTotalLoginGainCnt + StringTable.GetStringTable(StringTable.TableData.Str381);
             m_MessageFrameSp.transform.SetLocalScaleY(LOGIN_TOTAL_MESSAGE_BAR_SIZE);
 
             //最終ページから表示
