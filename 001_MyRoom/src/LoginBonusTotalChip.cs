@@ -65,7 +65,7 @@ public class LoginBonusTotalChip : MonoBehaviour
 
             // The amount label only appears for amounts above one, so a single item shows no
             // number.
-            m_CountLabel.gameObject.SetActive(value > 1);
+            if (m_CountLabel != null) m_CountLabel.gameObject.SetActive(value > 1);
         }
     }
 
