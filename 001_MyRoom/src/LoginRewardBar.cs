@@ -94,8 +94,8 @@ public class LoginRewardBar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The end callback fires only after the 0.75 s effect countdown in Update. With no effect
-	/// object the countdown never starts, so the callback is never called.
+	/// The end callback fires after the 0.75 s effect countdown in Update. With no effect
+	/// object the countdown never starts, so the callback is called at once.
 	/// </summary>
 	private void OnTweenScaleFinish()
 	{
@@ -103,6 +103,10 @@ public class LoginRewardBar : MonoBehaviour
 		{
 			this.m_effectObject.SetActive(true);
 			this.m_effectTime = 0.75f;
+		}
+		else if (null != this.m_animationEndProc)
+		{
+			this.m_animationEndProc();
 		}
 		UISoundManager.PlaySound(UISoundManager.SoundType.LoginBonus);
 	}
