@@ -267,6 +267,9 @@ public class MailAddressSelectWindow : UiPanelControl {
 			if (m_FriendInfoArray[m_SortIndex[index + i]].inCharaNo == m_NowSelectNo) {
 				m_BarList[i].IsNotSelect = true;
 			}
+			else {
+				m_BarList[i].IsNotSelect = false;
+			}
 
 			// Friends below level 10 are highlighted. Every other bar is reset explicitly, because
 			// bars are reused across pages and sorts.
