@@ -658,12 +658,12 @@ public class MailMenuWindow : UiPanelControl
             _mailGroup = MailGroup.GUILD_TRANSMISSION;
         }
 
-        int _count = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "Conserve");
+        int _count = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "Failed");
         int _failedCount = 0;
 
         for (int i = 0; i < _count; i++)
         {
-            int _groupInt = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "Group" + (i + 1), (int)MailGroup.FRIEND_TRANSMISSION);
+            int _groupInt = PlayerPrefs.GetInt(PlayerController.inst.fieldPlayer.playerNo + "FailedGroup" + (i + 1), (int)MailGroup.FRIEND_TRANSMISSION);
 
             if (_groupInt == (int)_mailGroup)
             {
