@@ -99,8 +99,8 @@ public class MailMultiAddressSelectWindow : UiPanelControl
 	{
 		set
 		{
-			// Only the selecter's cap changes here; the pager stride and the message text set in
-			// Awake keep the earlier value.
+			// Only the selecter's cap changes here; the message text set in Awake keeps the
+			// earlier value.
 			m_list_selecter.max_select_amount = value;
 		}
 	}
@@ -110,8 +110,8 @@ public class MailMultiAddressSelectWindow : UiPanelControl
         base.Awake();
 
         m_list_selecter                     = new ListSelecter<MailMultiAddressSelectBar.BarMetaData>();
-        // This value doubles as the selection cap and the page stride, so changing it changes
-        // both.
+        // This value is the selection cap only; the page stride is m_max_bar_amount, the same
+        // count of bars each page shows.
         m_list_selecter.max_select_amount   = 10;
 
         m_left_title_label.text				= StringTable.GetStringTable((StringTable.TableData)2503);
@@ -125,7 +125,7 @@ public class MailMultiAddressSelectWindow : UiPanelControl
         {
             // Pages are 1-based here, so page 1 starts at index 0 and page 3 at index 20 when the
             // stride is 10.
-            CreateFriendListBar((page - 1) * m_list_selecter.max_select_amount);
+            CreateFriendListBar((page - 1) * m_max_bar_amount);
         };
 
         m_left_list.BarClickFunc            = (GameObject bar) => 
@@ -134,7 +134,7 @@ public class MailMultiAddressSelectWindow : UiPanelControl
 
             // NowPageAsIdx is used unshifted, so it is taken as the 0-based page; the left list is
             // rebuilt so it matches the new selection state.
-            CreateFriendListBar(m_bar_page_control.NowPageAsIdx * m_list_selecter.max_select_amount);
+            CreateFriendListBar(m_bar_page_control.NowPageAsIdx * m_max_bar_amount);
             CreateSelectListBar();
 
             UpdateFocus();
@@ -143,7 +143,7 @@ public class MailMultiAddressSelectWindow : UiPanelControl
 		{
 			m_list_selecter.RemoveSelect((MailMultiAddressSelectBar.BarMetaData)bar.GetComponent<BarBase>().MetaData);
 
-            CreateFriendListBar(m_bar_page_control.NowPageAsIdx * m_list_selecter.max_select_amount);
+            CreateFriendListBar(m_bar_page_control.NowPageAsIdx * m_max_bar_amount);
             CreateSelectListBar();
 			
             UpdateFocus();
@@ -152,9 +152,9 @@ public class MailMultiAddressSelectWindow : UiPanelControl
 
     public void SetPlayerInfos(MailMultiAddressSelectBar.BarMetaData[] player_infos)
     {
-        // Page count is a ceiling division by max_select_amount, the same value the page callbacks
+        // Page count is a ceiling division by m_max_bar_amount, the same value the page callbacks
         // use as stride; e.g. 23 friends with 10 per page gives 2 + 1 = 3 pages.
-        m_bar_page_control.MaxPage      = (player_infos.Length / m_list_selecter.max_select_amount) + (player_infos.Length % m_list_selecter.max_select_amount == 0 ? 0 : 1);
+        m_bar_page_control.MaxPage      = (player_infos.Length / m_max_bar_amount) + (player_infos.Length % m_max_bar_amount == 0 ? 0 : 1);
         // An empty friend list still gets one page, so the pager never shows zero pages.
         if (m_bar_page_control.MaxPage <= 0)
             m_bar_page_control.MaxPage  = 1;
