@@ -198,6 +198,7 @@ public class MainMenuManager : IMainMenuManager
                 if (m_MainMenuWindow.IsOpenFlag == true || m_SubMenuWindow.IsOpenFlag == true)
                 {
                     Init();
+                    ShowPartsHiddenByMenu();
                 }
 
                 // The menu button collider stays off until the player is alive again, which also
@@ -353,27 +354,37 @@ public class MainMenuManager : IMainMenuManager
                 }
 
                 m_IsClosing = false;
-                MenuIconExec.IconOnOff(MenuIconDatas.IconKind.All, true);
-                SceneManager.noticeSaleExec.NoticeSaleIconVisible(true);
-                if (PickupEventListExec.Instance)
-                {
-                    if (PickupEventListExec.Instance.IsCraetedIcon())
-                    {
-                        PickupEventListExec.Instance.SetIconVisible(true);
-                    }
-                }
-
-                // The mark comes back only if it was requested while the menu was open.
-                m_InventoryFullInformMarkSprite.enabled = IsInventoryFullInformMarkDisp;
+                ShowPartsHiddenByMenu();
 
                 m_MenuButtonBack.color = Color.white;
                 m_MenuButtonColl.enabled = true;
-                MiniMapWindow.inst.IsEnableOpenBig = true;
-                if (NicoEventMenuManager.m_instance != null)
-                {//ニコニコイベント用アイコン表示
-                    NicoEventMenuManager.m_instance.Visible = true;
-                }
             }
+        }
+    }
+
+    /// <summary>
+    /// Shows again what opening the menu hid: the menu icons, the sale and pickup icons, the
+    /// full-bag mark, the large map and the event icon.
+    /// </summary>
+    private void ShowPartsHiddenByMenu()
+    {
+        MenuIconExec.IconOnOff(MenuIconDatas.IconKind.All, true);
+        SceneManager.noticeSaleExec.NoticeSaleIconVisible(true);
+        if (PickupEventListExec.Instance)
+        {
+            if (PickupEventListExec.Instance.IsCraetedIcon())
+            {
+                PickupEventListExec.Instance.SetIconVisible(true);
+            }
+        }
+
+        // The mark comes back only if it was requested while the menu was open.
+        m_InventoryFullInformMarkSprite.enabled = IsInventoryFullInformMarkDisp;
+
+        MiniMapWindow.inst.IsEnableOpenBig = true;
+        if (NicoEventMenuManager.m_instance != null)
+        {//ニコニコイベント用アイコン表示
+            NicoEventMenuManager.m_instance.Visible = true;
         }
     }
 
