@@ -171,7 +171,7 @@ public class MainMenuManager2 : IMainMenuManager
 
 			// This mirrors noticeSaleIconPos: the pickup icon takes the 430 slot only while the
 			// sale icon is absent, and takes the 550 slot once it exists.
-			if (!SceneManager.noticeSaleExec.IsIconCreated())
+			if (SceneManager.noticeSaleExec.IsIconCreated())
 			{
 				base_width = 550.0f;
 			}
