@@ -106,9 +106,9 @@ public class MainMenuWindow : UiPanelControl
 			this.transform.localScale = new Vector3(fScaleWidth, 1.0f, 1.0f);
 		}
 
-		m_Button1Label.text = StringTable.GetStringTable(StringTable.MAINMENU_COMMUNITY);
-		m_Button2Label.text = StringTable.GetStringTable(StringTable.MAINMENU_CHARACTER);
-		m_Button3Label.text = StringTable.GetStringTable(StringTable.MAINMENU_ITEM);
+		m_Button1Label.text = StringTable.GetStringTable(StringTable.MAINMENU_CHARACTER);
+		m_Button2Label.text = StringTable.GetStringTable(StringTable.MAINMENU_ITEM);
+		m_Button3Label.text = StringTable.GetStringTable(StringTable.MAINMENU_COMMUNITY);
 		m_Button4Label.text = StringTable.GetStringTable(StringTable.MAINMENU_JOURNAL);
 		m_Button5Label.text = StringTable.GetStringTable(StringTable.MAINMENU_OPTION);
 		m_AcShopButtonLabel.text = StringTable.GetStringTable(StringTable.MAINMENU_SHOP);
