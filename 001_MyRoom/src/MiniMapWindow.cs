@@ -621,9 +621,9 @@ public class MiniMapWindow : MonoBehaviour
 		}
 		
 		// The stack root is forced inactive again after the recursive activation, and m_isCreate
-		// is cleared so the creation runs once.
+		// is cleared once shown so the creation runs once.
 		iconStackRoot.SetActive(false);
-		m_isCreate = false;
+		if(in_switchFlag){	m_isCreate = false;	}
 	}
 	
 	//アイコンの更新
