@@ -64,8 +64,8 @@ public class MissionQuestProgressUI : QuestInfoPanelManager
 			}
 			// The outer object stays active while the mission panel is shown, even when the quest
 			// panel is hidden.
-			m_visible = isMissionField || isAdjustVisible;
-			m_display_object.SetActive( m_visible );
+			m_visible = value;
+			m_display_object.SetActive( isMissionField || isAdjustVisible );
 
 			// Must follow the SetActive calls, since it reads the quest panel's current active
 			// state.
