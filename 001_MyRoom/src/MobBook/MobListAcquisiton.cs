@@ -27,8 +27,8 @@ namespace MobBook
 		}
 
 		/// <summary>
-		/// Runs as a coroutine; the connect counter is raised before the request and lowered only
-		/// after every row is built, then the callback runs.
+		/// Runs as a coroutine; the connect counter is raised before the request and lowered
+		/// after every row is built, or as soon as the request yields no records, then the callback runs.
 		/// </summary>
 		public IEnumerator UpdateTask(System.Action dst)
 		{
@@ -39,6 +39,13 @@ namespace MobBook
 			yield return CommonUtilBase.StartCoroutine(CommonApi.MobBookListGetAll((result, infos)=> {
 				mob_inofs = infos;
 			}));
+
+			if (mob_inofs == null)
+			{
+				ConnectCounter.GetInstance().MinusCount();
+				dst();
+				yield break;
+			}
 
 			// Groups the server records by monster number, so one monster with several collected
 			// items gets one list of item numbers.
@@ -96,8 +103,8 @@ namespace MobBook
 				m_mobs[num] = new MobBar.BarMetaData(monster_no, data, have_mob);
 			}
 
-			// If the request fails to fill the records, the loop above throws first and this
-			// decrement and the callback never run.
+			// If the request fails to fill the records, the early return above has already run
+			// this decrement and the callback.
 			ConnectCounter.GetInstance().MinusCount();
 			dst();
 		}
