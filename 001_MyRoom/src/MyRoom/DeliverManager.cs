@@ -71,7 +71,7 @@ namespace MyRoom
 				{
 					int item_count = bag.itemCount;
 					// Only stacks of the target item with at least one unit are used.
-					if((bag.itemNo == m_item_id) && (1 <= item_count))
+					if((bag.itemNo == m_item_id) && (1 <= item_count) && (deliver_count < m_item_amount))
 					{
 						// Taking the smaller of the amount still owed and the stack size keeps the
 						// total at or below m_item_amount. E.g. with an amount of 5 and bag stacks
@@ -93,7 +93,7 @@ namespace MyRoom
 					foreach(InventoryListResponsePacket.Bag garage_item in obj)
 					{
 						int item_count = garage_item.itemCount;
-						if((garage_item.itemNo == m_item_id) && (1 <= item_count))
+						if((garage_item.itemNo == m_item_id) && (1 <= item_count) && (deliver_count < m_item_amount))
 						{
 							item_count = Mathf.Min(m_item_amount - deliver_count, item_count);
 							deliver_count += item_count;
