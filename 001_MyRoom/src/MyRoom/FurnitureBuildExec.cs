@@ -376,9 +376,11 @@ namespace MyRoom
 			// ーー 購入したアイテムを受け取る
 			yield return this.DrawerShorteningItemShopBox( (res) => { isOK = res; } );
 
-			// If no matching mail is found, the connect dialog is removed and the flow stops here.
+			// If no matching mail is found, the connect dialog is removed and the flow ends here.
 			if (!isOK) {
 				CommonUtilBase.DeleteConnectDialog ();
+				this.dst ();
+				Destroy( this.gameObject );
 				yield break;
 			}
 
