@@ -256,10 +256,11 @@ namespace MyRoom
             {
                 string message = StringTable.GetStringTable((StringTable.TableData)5161);  // success
                 string caption = StringTable.GetStringTable((StringTable.TableData)5163);  // PermissionSettingUpdate
-                // Only FAILED switches the caption; any other result keeps the update caption, and
-                // the success message text is shown in both cases.
+                // The message is passed as the dialog's title and the caption as its text. Only
+                // FAILED drops the success message and switches the caption to the failure text.
                 if (result == ServerApiResult.FAILED)
                 {
+                    message = string.Empty;
                     caption = StringTable.GetStringTable((StringTable.TableData)5162);    // PermissionSettingFailed
                 }
 
