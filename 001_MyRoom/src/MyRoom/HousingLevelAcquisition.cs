@@ -23,8 +23,11 @@ namespace MyRoom
 				(result, info) =>
 				{
 					ConnectCounter.GetInstance().MinusCount();
-					// Stored whatever the result value is; the callback does not check it.
-					m_level = info.HousingLevel;
+					// Stored whatever the result value is, whenever info is returned.
+					if (info != null)
+					{
+						m_level = info.HousingLevel;
+					}
 					dst();
 				},
 				PlayerController.inst.fieldPlayer.playerNo

@@ -22,7 +22,10 @@ namespace MyRoom
 					ConnectCounter.GetInstance().MinusCount();
 					// The friend limit comes from the level-up table for the housing level, not
 					// straight from the server.
-					m_max_friend_count = GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData.GetFriendCount(info.HousingLevel);
+					if (info != null)
+					{
+						m_max_friend_count = GlobalResources.GLOBAL_RESOURCES.myRoomLevelUpTableData.GetFriendCount(info.HousingLevel);
+					}
 					dst();
 				},
 				PlayerController.inst.fieldPlayer.playerNo
