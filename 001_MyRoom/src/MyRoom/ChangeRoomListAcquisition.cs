@@ -23,6 +23,7 @@ namespace MyRoom
 			int selected_room_type = 0;
 			object task = CommonApi.GetMyRoomBaseInfo( ( result, info ) =>
 			{
+				if ( info == null ) return;
 				selected_room_type = info.MyRoomType;
 			}, PlayerController.inst.fieldPlayer.playerNo );
 
@@ -32,6 +33,7 @@ namespace MyRoom
 			// first request is not counted.
 			ConnectCounter.GetInstance().PlusCount();
 			task = CommonApi.GetSelectableMyRoomTypes(( result, room_types ) => {
+				if ( room_types == null ) return;
 				int length = room_types.Length;
 				m_rooms = new RoomBar.BarMetaData[length];
 				for ( int i = 0; i < length; ++i )

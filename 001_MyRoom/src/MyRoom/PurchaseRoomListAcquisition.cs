@@ -28,15 +28,16 @@ namespace MyRoom
 				//通信
 				ConnectCounter.GetInstance().PlusCount();
 				yield return CommonApi.GetMyRoomBaseInfo((result, my_room_base_info) => {
-					// Unlike the category list, the result is not checked here, so the info fields
-					// are read even on failure.
+					// Unlike the category list, the result is not checked here; the info fields
+					// are read whenever info is returned.
+					if(my_room_base_info == null) return;
 					housing_level = my_room_base_info.HousingLevel;
 					// The current room type is added first, so the room already owned counts as
 					// selectable even if the server list leaves it out.
 					selectable_room_types.Add(my_room_base_info.MyRoomType);
 				}, PlayerController.inst.fieldPlayer.playerNo);
 				yield return CommonApi.GetSelectableMyRoomTypes((result, room_types) => {
-					selectable_room_types.AddRange(room_types);
+					if(room_types != null) selectable_room_types.AddRange(room_types);
 				});
 				ConnectCounter.GetInstance().MinusCount();
 				// Every room type in the table gets a row; the server lists only decide the locked
