@@ -70,6 +70,11 @@ namespace MyRoom
 					delivery_infos = response.DeliveryInfoArray;
 				});
 
+			if( delivery_infos == null)
+			{
+				delivery_infos = new MyRoomDeliveryInfo[0];
+			}
+
 			// Despite the name, this holds the recipe IDs that already have delivery progress.
 			int[] simple_amounts = new int[delivery_infos.Length];
 			for( int i = 0; i < delivery_infos.Length; ++i)
