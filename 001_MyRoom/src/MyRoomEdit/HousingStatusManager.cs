@@ -42,6 +42,7 @@ namespace MyRoomEdit
                     this.m_status.exp           = my_room_base_info.HousingExp;
                     this.m_status.level         = my_room_base_info.HousingLevel;
                     this.m_status.floor_obj_max = my_room_base_info.MaxObjCount;
+                    dst();
                 },
                 PlayerController.inst.fieldPlayer.playerNo
             );
