@@ -32,7 +32,7 @@ public partial class NPCController : FieldPlayerController
 			if (state != null && state.clip != null)
 			{
 				charAnim.AddClip(state.clip, mosion_name);
-				motion_name = state.clip.name;
+				motion_name = mosion_name;
 				time = state.length;
 				wrapMode = state.wrapMode;
 			}
