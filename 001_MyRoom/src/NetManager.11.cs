@@ -549,6 +549,7 @@ public partial class NetManager : MonoBehaviour
             {
                 useServerInfo = ServerInfo.FindServerInfo(int.Parse(info.serverno) + ServerInfo.s_develop_server_diff);
             }
+            ServerInfo.currentServerInfo = useServerInfo;
             var playerNo = int.Parse(info.playerno);
 
             var taskTitle = StringTable.Get(STRING_CATEGORY.WORLD_SELECT, 3110);
