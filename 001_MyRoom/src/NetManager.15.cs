@@ -124,8 +124,8 @@ public partial class NetManager : MonoBehaviour {
 			bool authIsGM = false;
 
 			// retryRound only rises after more than five failed auth attempts in a row, so this
-			// dialog shows after four full rounds of six failures each. Closing it ends the
-			// coroutine without any relogin or logout.
+			// dialog shows after four full rounds of six failures each. Closing it removes the
+			// loading window and starts a relogin.
 			if (retryRound > 3) {
 				GameObject retryWindowObj = CommonApiBase.CreateUi("", "");
 				OKWindow retryWindow = retryWindowObj.AddComponent<OKWindow>();
@@ -142,6 +142,8 @@ public partial class NetManager : MonoBehaviour {
 				if (0d < closedElapsed && closedElapsed < 0.7) {
 					yield return new WaitForSeconds(fadeTime - (int)closedElapsed);
 				}
+				DestroyLoadingWindowNow();
+				yield return ReloginStart();
 				yield break;
 			}
 
@@ -356,8 +358,8 @@ public partial class NetManager : MonoBehaviour {
 
 			mainPlayer.playerNo = playerInfo.inPlayerNo;
 			mainPlayer.playerName = playerInfo.inCharaName;
-			// Value on a nullable guild_no throws if the server sends none.
-			mainPlayer.guildNo = playerInfo.guild_no.Value;
+			// A missing guild_no falls back to the default value.
+			mainPlayer.guildNo = playerInfo.guild_no.GetValueOrDefault();
 			mainPlayer.alliNo = playerInfo.alli_no;
 			if (info.HasValue) {
 				playerCtrl.playerStatus.charaNo = info.Value.PlayerNo;
