@@ -749,7 +749,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.transform.rotation = Quaternion.FromToRotation(Vector3.zero, new Vector3(float.Parse(argS[1]), float.Parse(argS[2]), float.Parse(argS[3])));
+                        fieldPlayerBySeatId.transform.rotation = Quaternion.LookRotation(new Vector3(float.Parse(argS[1]), float.Parse(argS[2]), float.Parse(argS[3])));
                     }
                     break;
                 }
