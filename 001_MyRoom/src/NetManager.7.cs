@@ -242,8 +242,7 @@ public partial class NetManager : MonoBehaviour
                         () =>
                         {
                             // Resetting the step to 0 and discarding the packet happen inside the
-                            // callback, but the coroutine still ends after the delay below, so no
-                            // resend follows from this method.
+                            // callback; after the delay below the request is sent again.
                             selectOnkey = true;
 
                             // 次のステップに進む
@@ -262,6 +261,11 @@ public partial class NetManager : MonoBehaviour
                 }
                 //遅延
                 yield return new WaitForSeconds(waitAddTime == null ? 2f : (float)waitAddTime);
+                // リトライの場合は再送信する
+                if (currentStep == 0)
+                {
+                    continue;
+                }
                 // 終了する
                 yield break;
             }
