@@ -133,7 +133,10 @@ public class NoticeSaleExec : MonoBehaviour
 		if(manager.saleIcon == null) return;
 
 		// バナー上部のアイコンの登録解除
-		UIManager.inst.mainUi.shop_shortcut.UnregisterIcon(manager.saleIcon.gameObject);
+		if(UIManager.inst.mainUi.shop_shortcut != null)
+		{
+			UIManager.inst.mainUi.shop_shortcut.UnregisterIcon(manager.saleIcon.gameObject);
+		}
 
 		Destroy(manager.saleIcon.gameObject);
 		manager.saleIcon = null;
@@ -192,7 +195,7 @@ public class NoticeSaleExec : MonoBehaviour
 
 		// トップ部分に表示させる。
 		icon.type = noticeType;
-		// Registration is skipped when there is no shortcut bar, yet ResetIcon always unregisters.
+		// Registration is skipped when there is no shortcut bar, and ResetIcon then skips unregistering.
 		if(UIManager.inst.mainUi.shop_shortcut != null)
 		{
 			UIManager.inst.mainUi.shop_shortcut.RegisterIcon(icon.gameObject);
