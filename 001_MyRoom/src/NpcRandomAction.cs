@@ -72,7 +72,7 @@ public class NpcRandomAction : MonoBehaviour
 			if (Time.fixedTime > m_nextActionTime)
 			{
 				// 無造作にモーションを指定
-				int motionNo = rnd.Next(m_actionMotionNames.Length - 1);
+				int motionNo = rnd.Next(m_actionMotionNames.Length);
 				string actionName = m_actionMotionNames[motionNo];
 				Animation ani = GetComponent<Animation>();
 				ani.CrossFade(actionName);
