@@ -480,10 +480,10 @@ public class OPCManager : MonoBehaviour, System.Collections.IEnumerable, System.
     // フィールドの状態を読み取って、どんな状態かを計算する。
     public void CheckPvField (FieldElement ele) {
         if (ele != null) {
-            // Any field rule other than CONFLICT, or a siege field, counts as PvP here. The
+            // A CONFLICT field rule, or a siege field, counts as PvP here. The
             // server-side display cap is raised to the PvP maximum and the rest of the checks are
             // skipped.
-            if (ele.field_rule != FieldVsRule.CONFLICT || TowerAttackController.CheckSiegeField (ele.field_no)) {
+            if (ele.field_rule == FieldVsRule.CONFLICT || TowerAttackController.CheckSiegeField (ele.field_no)) {
                 NetManager.inst.opcDispMaxCount = MAX_PVP_PERSON_NUM;
                 m_isPvpField = true;
                 return;
