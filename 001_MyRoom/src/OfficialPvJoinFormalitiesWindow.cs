@@ -77,7 +77,7 @@ public class OfficialPvJoinFormalitiesWindow : UiPanelControl
 		MemberLabel.text = selectTeamData.member_num.ToString();
 
 		// Rival view drops the apply button, so afterwards ApplyButtonLabel is gone and
-		// GetFocusObjList must not be called again on this instance.
+		// GetFocusObjList leaves it out of the list.
 		Destroy(ApplyButtonLabel.transform.parent.gameObject);
 
 		Vector3 pos = BackButtonLabel.transform.parent.localPosition;
@@ -280,7 +280,8 @@ public class OfficialPvJoinFormalitiesWindow : UiPanelControl
 	{
 		List<GameObject> list = new List<GameObject>();
 
-		list.Add(ApplyButtonLabel.transform.parent.gameObject);
+		if (ApplyButtonLabel != null)
+			list.Add(ApplyButtonLabel.transform.parent.gameObject);
 		list.Add(BackButtonLabel.transform.parent.gameObject);
 
 		foreach (var bar in barList)
