@@ -133,6 +133,7 @@ public class OfficialPvResultWindow : UiPanelControl
             if(list[c].team_type == 0)
             {
                 list.Remove(list[c]);
+                i--;
             }
         }
 
