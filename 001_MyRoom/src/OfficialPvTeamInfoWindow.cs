@@ -395,11 +395,19 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
           selectSearchMode = SearchButtonMode.WantedStop;
 
           // While recruiting is on and the team already has 6 or more members, the recruit flag is
-          // toggled on the server. The result is discarded, and the label and selectSearchMode set
-          // above still show the recruiting state until the next refresh.
+          // toggled on the server. On success the label and selectSearchMode are switched to the
+          // not-recruiting state.
           if (myTeamData.member_num >= 6)
           {
-            yield return CommonApi.OPvPRecruitFlgOnOff((ServerApiResult res) => { }, PvInSessionEle.tournament_no);
+            yield return CommonApi.OPvPRecruitFlgOnOff((ServerApiResult res) =>
+            {
+              if (res == ServerApiResult.SUCCESS)
+              {
+                isRecruiting = false;
+                TeamSearchButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3275);
+                selectSearchMode = SearchButtonMode.Recruit;
+              }
+            }, PvInSessionEle.tournament_no);
           }
         }
         else
