@@ -183,8 +183,7 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 		m_CloseButtonLabel.text = StringTable.GetStringTable(0u);
 		m_NextBattleTextLabel.enabled = false;
 		m_NextBattleTextPanel.SetActive(false);
-		// This label may be missing in some layouts; GetFocusObjList still dereferences it without
-		// a check.
+		// This label may be missing in some layouts; GetFocusObjList skips it when it is absent.
 		if (m_TeamDetailButtonLabel != null)
 		{
 			m_TeamDetailButtonLabel.text = StringTable.GetStringTable(3321u);
@@ -719,7 +718,14 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 						}
 						else
 						{
-							m_Result(GameConstants.WindowResult.OK);
+							if (m_Result != null)
+							{
+								m_Result(GameConstants.WindowResult.OK);
+							}
+							else
+							{
+								OfficialPvMenuManager.Delete();
+							}
 							Destroy(gameObject);
 						}
 					}, m_PvInSessionEle, m_PvInSessionRule, m_MyTeamData);
@@ -821,7 +827,10 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 		list.Add(m_RankingButtonLabel.transform.parent.gameObject);
 		list.Add(m_RankingButton02Label.transform.parent.gameObject);
 		list.Add(m_CloseButtonLabel.transform.parent.gameObject);
-		list.Add(m_TeamDetailButtonLabel.transform.parent.gameObject);
+		if (m_TeamDetailButtonLabel != null)
+		{
+			list.Add(m_TeamDetailButtonLabel.transform.parent.gameObject);
+		}
 		foreach (PlayerInfoBar bar in m_BarList)
 		{
 			list.Add(bar.gameObject);
