@@ -42,9 +42,9 @@ public class OfficialPvWatchingBar : MonoBehaviour
         if (isWaiting == true && m_Time <= 0.0f)
         {
             isWaiting = false;
-            // waitTime_sec is at most zero here in the normal path, so duration plus wait is the
-            // battle time left, e.g. 180 + (-30) = 150 seconds.
-            m_Time = roomInfo.duration_sec + roomInfo.waitTime_sec;
+            // The wait has fully elapsed here, so the battle time left is the whole duration,
+            // e.g. 180 seconds.
+            m_Time = roomInfo.duration_sec;
             StateLabel.text = "による戦闘" + StringTable.GetStringTable(3367);
         }
         else if (m_Time < 0.0f)
