@@ -110,6 +110,8 @@ public class OptionNotifySettingWindow : UiPanelControl
 		m_pushNotifyButton.AddComponent<UiComponentControl>().panelControll = this;
 		// 点検表示
 		m_InspectionDispButton.AddComponent<UiComponentControl>().panelControll = this;
+		// 閉じるボタン
+		m_closeButton.AddComponent<UiComponentControl>().panelControll = this;
 	}
 
 	private void Start()
