@@ -310,13 +310,13 @@ public class OptionSoundSettingWindow : UiPanelControl
 		GameSystem.inst.voiceConfig.SetDefault();
 		GameSystem.inst.uiSoundConfig.SetDefault();
 		ConstElement constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DEFAULT_VOICE_PACK);
-		if (constElement != null)
+		if (NetManager.inst.mainPlayer != null && constElement != null)
 		{
 			// The constant's value list is indexed by sex_no, so it needs an entry for every
 			// sex_no a player can have.
 			this.m_Setting.voicePack = constElement.value[NetManager.inst.mainPlayer.FieldPlayerCtrl.GetAvatar.sex_no];
 		}
-		else
+		else if (NetManager.inst.mainPlayer != null)
 		{
 			// Used only when the default-pack constant is absent. sex_no 1 gets the first id and
 			// every other value gets the second.
@@ -349,8 +349,11 @@ public class OptionSoundSettingWindow : UiPanelControl
 		FieldPlayer mainPlayer = NetManager.inst.mainPlayer;
 		// This key must match the one read in LoadSetting. The controller's VoiceID is also
 		// updated, so it becomes the fallback the next time no key is found.
-		PlayerPrefs.SetString(mainPlayer.playerNo + "vpack", this.m_Setting.voicePack);
-		mainPlayer.FieldPlayerCtrl.VoiceID = this.m_Setting.voicePack;
+		if (mainPlayer != null)
+		{
+			PlayerPrefs.SetString(mainPlayer.playerNo + "vpack", this.m_Setting.voicePack);
+			mainPlayer.FieldPlayerCtrl.VoiceID = this.m_Setting.voicePack;
+		}
 	}
 	public void ChangeDispObj()
 	{
