@@ -87,11 +87,10 @@ public class PadConfigPanel : UiPanelControl
 			curFunction = PadInput.Axes.ButtonStart;
 			break;
 		}
-		// The first four characters of the clicked button's name form the prefix of the key label
-		// to update. A name shorter than four characters throws, and a missing child makes Find
-		// return null, so GetComponent then throws.
-		string text2 = _button_obj.name.Substring(0, 4);
-		clickKeyLabel = base.transform.Find(text2 + "_ひだりButton").GetComponent<UILabel>();
+		// The clicked button's name without its "_Button" part forms the prefix of the key label
+		// to update. A missing child makes Find return null, so GetComponent then throws.
+		string text2 = _button_obj.name.Replace("_Button", string.Empty);
+		clickKeyLabel = base.transform.Find(text2 + "_左Button").GetComponent<UILabel>();
 		selectButtonLabel = _button_obj.transform.Find("SelectButton").GetComponent<UILabel>();
 		Owner.enableConfirm = true;
 	}
