@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Text.RegularExpressions;
 
 namespace PaidShop
 {
@@ -93,7 +94,7 @@ public class GachaPrize
         j = json.GetField("name");
         if (j != null)
         {
-            product_name = PaidShopUtil.EnterReplace(System.Uri.UnescapeDataString(j.str.Replace("\\u", "%u")));
+            product_name = PaidShopUtil.EnterReplace(System.Uri.UnescapeDataString(UnescapeUnicode(j.str)));
         }
 
         j = json.GetField("game_product_id");
@@ -110,7 +111,7 @@ public class GachaPrize
         j = json.GetField("explain1");
         if (j != null)
         {
-            explain1 = PaidShopUtil.EnterReplace(System.Uri.UnescapeDataString(j.str.Replace("\\u", "%u")));
+            explain1 = PaidShopUtil.EnterReplace(System.Uri.UnescapeDataString(UnescapeUnicode(j.str)));
         }
 
         j = json.GetField("prize_id");
@@ -153,6 +154,15 @@ public class GachaPrize
         // Empty strings rather than null, so callers can use these texts without null checks.
         explain1 = string.Empty;
         product_type = string.Empty;
+    }
+
+    /// <summary>
+    /// \uXXXX 形式の文字を実際の文字に変換
+    /// </summary>
+    internal static string UnescapeUnicode(string s)
+    {
+        return Regex.Replace(s, @"\\u([0-9a-fA-F]{4})",
+            m => ((char)System.Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
     }
 }
 }

@@ -67,7 +67,7 @@ public class GachaProductObtain
         if (j != null) product_id = (int)j.n;
 
         j = json.GetField("name");
-        if (j != null) product_name = PaidShopUtil.EnterReplace(System.Uri.UnescapeDataString(j.str.Replace("\\u", "%u")));
+        if (j != null) product_name = PaidShopUtil.EnterReplace(System.Uri.UnescapeDataString(GachaPrize.UnescapeUnicode(j.str)));
 
         j = json.GetField("game_product_id");
         if (j != null)
