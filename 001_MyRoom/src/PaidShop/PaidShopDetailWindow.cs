@@ -304,13 +304,13 @@ namespace PaidShop
 			else
 			{
 				// With two or more sets, only sets 0 and 1 are shown. Button 0's spin type is
-				// chosen from set 1's coin flag, while its price set is set 0.
+				// chosen from set 0's coin flag, and its price set is set 0.
 				bool isInGame = gachaDetailInfo.inGameGachaElement != null;
 				bool isSubcoin = gachaDetailInfo.gacha_set[ 1 ].is_coin_available;
 				bool isWithSubTicket = AvabelSetting.Instance.GetDataOnPlatform().EnableGachaTicket && gachaDetailInfo.gacha_set[ 1 ].is_ticket_available;
 
 				gachaButtons[ 0 ].SetGachaSet( isInGame ? SpinType.Super :
-                                        ( isSubcoin ? SpinType.Normal : SpinType.Ticket ),
+                                        ( gachaDetailInfo.gacha_set[ 0 ].is_coin_available ? SpinType.Normal : SpinType.Ticket ),
                                         gachaDetailInfo.gacha_set[ 0 ] );
 				gachaButtons[ 0 ].gameObject.SetActive( true );
 
@@ -421,18 +421,15 @@ namespace PaidShop
 		/// </summary>
 		public void ReleaseInfo( PaidShopImageManager imageManager )
 		{
-			// Only one request is cancelled per entry: the banner when its URL is set, otherwise
-			// the icon. Data fields are nulled before UpdateTag so that call hides all tags.
+			// The banner request is cancelled when its URL is set, and the icon request is always
+			// cancelled. Data fields are nulled before UpdateTag so that call hides all tags.
 			if( gachaDetailInfo != null )
 			{
 				if( !string.IsNullOrEmpty( gachaDetailInfo.banner_img_url ) )
 				{
 					imageManager.CancelRequestImage( OnLoadedImage, PaidShopImageInfo.ImageType.Banner, gachaDetailInfo.banner_img_url );
 				}
-				else
-				{
-					imageManager.CancelRequestImage( OnLoadedImage, PaidShopImageInfo.ImageType.Icon, gachaDetailInfo.icon_img_url );
-				}
+				imageManager.CancelRequestImage( OnLoadedImage, PaidShopImageInfo.ImageType.Icon, gachaDetailInfo.icon_img_url );
 
 				gachaDetailInfo = null;
 			}
@@ -443,10 +440,7 @@ namespace PaidShop
 				{
 					imageManager.CancelRequestImage( OnLoadedImage, PaidShopImageInfo.ImageType.Banner, productData.detail_img_url );
 				}
-				else
-				{
-					imageManager.CancelRequestImage( OnLoadedImage, PaidShopImageInfo.ImageType.Icon, productData.icon_img_url );
-				}
+				imageManager.CancelRequestImage( OnLoadedImage, PaidShopImageInfo.ImageType.Icon, productData.icon_img_url );
 
 				productData = null;
 			}
