@@ -68,6 +68,12 @@ namespace PaidShop
         {
             Debug.Log("is on fail callback :" + reason);
 
+            if (window == null)
+            {
+                StartCoroutine(CloseTask());
+                yield break;
+            }
+
             window.SetCallback(() =>
             {
                 StartCoroutine(CloseTask());
@@ -137,6 +143,7 @@ namespace PaidShop
             if (dstData != null)
             {
                 shopData = dstData;
+                if (dst != null) dst(true);
                 yield break;
             }
             //リソースデータタイムを取得
@@ -273,7 +280,7 @@ namespace PaidShop
                                 continue;
                             }
                             var boxGacha = resData.gachaList[info.dId];
-                            if (boxGacha != null)
+                            if (boxGacha != null && tmp.dId == info.dId)
                             {
                                 tmp.boxGachaData = boxGacha;
                             }
