@@ -146,10 +146,9 @@ namespace PaidShop
                                                 {
                                                     if (arg1.acquired_gacha_prize != null)
                                                     {
-                                                        // Each acquired id is compared in turn, so a later
-                                                        // acquired id that does not match overwrites the
-                                                        // zero with the stock value. The final stack depends
-                                                        // on the last entry of acquired_gacha_prize. If the
+                                                        // Each acquired id is compared in turn until one
+                                                        // matches, which sets stack to zero and ends the
+                                                        // search. Otherwise stack holds the stock value. If the
                                                         // list is empty, stack is never touched.
                                                         for (int k = 0; k < arg1.acquired_gacha_prize.Length; k++)
                                                         {
@@ -157,6 +156,7 @@ namespace PaidShop
                                                             {
                                                                 closeCount++;
                                                                 info.gacha_prize[i].stack = 0;
+                                                                break;
                                                             }
                                                             else
                                                             {
