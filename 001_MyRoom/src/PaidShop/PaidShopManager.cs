@@ -384,7 +384,7 @@ namespace PaidShop
 
                 // リトライの確認
                 yield return WaitRetryCheck(result);
-                if (result == InitResult.CLOSE_APP || result == InitResult.BACK_TO_TITLE)
+                if (result == InitResult.CLOSE_APP || result == InitResult.BACK_TO_TITLE || result == InitResult.BACK_TO_PUBLIC)
                 { 
                     resultAction?.Invoke(result);
                     yield break; 
@@ -1540,7 +1540,7 @@ namespace PaidShop
 
             // 演出終了を待つ
             var isBackButton = false;
-            yield return new WaitUntil(() => spinAPITerninated && (isBackButton = direction.isBackButtonTapped));
+            yield return new WaitUntil(() => spinAPITerninated || (isBackButton = direction.isBackButtonTapped));
             yield return new WaitUntil(() => spinAPITerninated);
             yield return direction.EndDirectionTask(createData);
 
