@@ -300,13 +300,10 @@ namespace PaidShop
 			num = 0;
 			while (num < packet.gain_pet_infoS.Length)
 			{
-				GameGachaDoResponse.GainItemInfo gainPetInfo = packet.gain_item_infoS[num];
-				for (int j = 0; j < gainPetInfo.amount; j++)
-				{
-					GachaProductObtain gachaProductObtain2 = new GachaProductObtain();
-					gachaProductObtain2.SetData(gainPetInfo);
-					this.gacha_prize.Add(gachaProductObtain2);
-				}
+				GameGachaDoResponse.GainPetInfoSData gainPetInfo = packet.gain_pet_infoS[num];
+				GachaProductObtain gachaProductObtain2 = new GachaProductObtain();
+				gachaProductObtain2.SetData(new GameGachaDoResponse.GainPetInfo { pet_symbol_item_no = gainPetInfo.pet_symbol_item_no });
+				this.gacha_prize.Add(gachaProductObtain2);
 				num++;
 			}
 		}
