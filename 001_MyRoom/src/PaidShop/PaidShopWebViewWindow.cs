@@ -323,7 +323,7 @@ namespace PaidShop
 			// The frame's inset from its anchors, converted to pixels, shifts the view so it sits
 			// inside the frame.
 			Vector2 offset = (rect.offsetMin + rect.offsetMax) * scale;
-			Vector2 msgDelta = frameSize.size * scale;
+			Vector2 msgDelta = rect.sizeDelta * scale;
 
 			// This maps the safe-area centre into a position measured from the screen centre,
 			// scaled by two. For example, on a 1000x2000 screen with the safe area centred at
