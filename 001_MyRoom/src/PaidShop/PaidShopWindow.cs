@@ -406,15 +406,17 @@ namespace PaidShop
                 // one page fewer. A category with any item stays visible.
                 int gachaCount = gachaDetailInfos != null ? gachaDetailInfos.Count : 0;
                 int productCount = productDatas1 != null ? productDatas1.Count : 0;
-                if (gachaCount + productCount <= 0)
+                bool visible = gachaCount + productCount > 0;
+                if (categoryCell.gameObject.activeSelf != visible)
                 {
-                    categoryCell.gameObject.SetActive(false);
-                    item.gameObject.SetActive(false);
-                    pageScroll.hPageNum--;
+                    categoryCell.gameObject.SetActive(visible);
+                    item.gameObject.SetActive(visible);
+                    pageScroll.hPageNum += visible ? 1 : -1;
                 }
             }
 
             // 表示可能なカテゴリを保持する
+            activeCategories.Clear();
             activeCategories.AddRange(Array.FindAll(categoryArea.categoryList, cate => cate.gameObject.activeSelf));
 
             // ピックアップのバッジ表示を更新する
