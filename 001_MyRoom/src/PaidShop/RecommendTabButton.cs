@@ -219,10 +219,10 @@ namespace PaidShop
                 {
                     break;
                 }
-                // This branch is taken only while iconCells holds more entries than the gacha
-                // cells counted by i. That count includes any cells it held before this page was
-                // built.
-                if (iconCells.Count - i > 0)
+                // This branch is taken while iconCells holds more entries than the gacha cells
+                // counted by i (a count that includes any cells it held before this page was
+                // built), or once the products are used up.
+                if (iconCells.Count - i > 0 || k >= productInfos.Count)
                 {
                     // On each pass, at most one in-game gacha and then one product are added, so
                     // the two kinds alternate until one list ends.
@@ -283,8 +283,8 @@ namespace PaidShop
                     }
                     else
                     {
-                        // The loop ends here once products run out, even if in-game gachas are
-                        // still unplaced.
+                        // Not reached: with the products used up the branch above places the
+                        // in-game gachas.
                         break;
                     }
                 }
