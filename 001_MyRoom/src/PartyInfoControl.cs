@@ -30,12 +30,12 @@ public class PartyInfoControl : UiPanelControl
         partyMane = PartyManager.inst;
 
         //parent左下ローカル座標.
-        v3.x = 0 - Camera.main.pixelWidth / 2 / (rootScript.manualHeight / 2);
+        v3.x = 0 - Camera.main.pixelWidth / 2f / (rootScript.manualHeight / 2f);
         ts.position = v3;
 
         //グループ情報.
         v3 = ts.position;
-        v3.y = (Camera.main.pixelHeight / 2) / (rootScript.manualHeight / 2);
+        v3.y = (Camera.main.pixelHeight / 2f) / (rootScript.manualHeight / 2f);
         ts.position = v3;
     }
 
