@@ -322,7 +322,8 @@ public class PetChooseMenu : UiPanelControl {
 					this.gameObject.SetActive(true);
 
 					// 選ばれた
-					if( m_RightPetList.Contains(selectBar.PetData) == false) {
+					if( m_RightPetList.Contains(selectBar.PetData) == false
+						&& !( m_MenuMode == MenuMode.FUSION_SELECT && m_RightPetList.Count >= m_FusionLimitNum)) {
 						m_RightPetList.Add( selectBar.PetData);
 					}
 
@@ -344,7 +345,8 @@ public class PetChooseMenu : UiPanelControl {
 			if( m_RightPetList.Count >= m_FusionLimitNum) menu.ToFeedButtonObj.gameObject.SetActive(false);
 		} else {
 			// 選ばれた
-			if( m_RightPetList.Contains(selectBar.PetData) == false) {
+			if( m_RightPetList.Contains(selectBar.PetData) == false
+				&& !( m_MenuMode == MenuMode.FUSION_SELECT && m_RightPetList.Count >= m_FusionLimitNum)) {
 				m_RightPetList.Add( selectBar.PetData);
 			}
 
