@@ -316,9 +316,9 @@ public class PetFoodBar : MonoBehaviour
     public void EnableSelect()
     {
         ChangeNormal();
-        // The description text stays set while hidden, so EnableStatusInfo still exits early until
-        // it is cleared.
+        // The description text is cleared along with hiding it, so EnableStatusInfo works again.
         labelDesc.enabled = false;
+        labelDesc.text = string.Empty;
     }
 
 	/// <summary>
