@@ -659,7 +659,7 @@ public class PetFoodChooseMenu : UiPanelControl
         // 末尾を超える場合は表示位置を詰める
         if (m_CurrentItemList.Count <= startIndex + m_LeftScrollBarList.listCount)
         {
-            startIndex = m_CurrentItemList.Count - m_LeftScrollBarList.listCount;
+            startIndex = Mathf.Max(0, m_CurrentItemList.Count - m_LeftScrollBarList.listCount);
         }
 
         // 素材の選択上限に達しているか
