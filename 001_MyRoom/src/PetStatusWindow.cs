@@ -335,14 +335,13 @@ public class PetStatusWindow : UiPanelControl
         if (table == null)
         {
             ret += string.Format("Lv. {0}\n", data.st_lv);
+            ret += "経験値 最大";
         }
         else
         {
-            GetLvPer(data);
-            ret = string.Format("経験値 {0}", data);
+            var per = GetLvPer(data);
+            ret += string.Format("Lv. {0}\n経験値 {1}", data.st_lv, per);
         }
-
-        ret = "経験値 最大";
 
         return ret;
     }
