@@ -170,7 +170,7 @@ public class PetSynEvoMenuWindow : UiPanelControl
         // The callback rebuilds both lists, and SetMode below redraws the window from them.
         yield return PetManageWindow.GetPetList((List<PetData> arg1, PetData? arg2) =>
         {
-            m_EvolutionList = arg1;
+            m_PetDatas = arg1.ToArray();
             foreach (var data in arg1)
             {
                 var check = GlobalResources.GLOBAL_RESOURCES.petsData.find(data.pet_no);
