@@ -238,7 +238,8 @@ public class PetSynthesisMenu : UiPanelControl
 			}
 		}
 
-		CreateNotExistBar();
+		if(listHavingPetData.Count <= 0)
+			CreateNotExistBar();
 		CreateNoSelectedBar();
 
 		// The first pull-down entry, name order, is the initial sort.
