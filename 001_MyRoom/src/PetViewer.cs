@@ -437,7 +437,7 @@ public class PetViewer : UiPanelControl
         if (updatePinchState())
         {
             // UIViewportのfullSizeを補正する
-            m_ViewPort.fullSize = Mathf.Clamp(m_ViewPort.fullSize + GetPinchDistanceDiff(), m_ZoomInLimit, m_ZoomOutLimit);
+            m_ViewPort.fullSize = Mathf.Clamp(m_ViewPort.fullSize + GetPinchDistanceDiff() / Screen.height * m_ViewPort.fullSize, m_ZoomInLimit, m_ZoomOutLimit);
         }
     }
 
@@ -489,8 +489,8 @@ public class PetViewer : UiPanelControl
             float   curL = curV.magnitude;                    // 長さ(px)
 
             // Fingers moving apart give a negative value, which shrinks fullSize and zooms in. For
-            // example, 100 px becoming 120 px adds -20 directly to fullSize before clamping, so
-            // the result usually snaps to a limit.
+            // example, 100 px becoming 120 px gives -20, which PinchZoom scales by the screen
+            // height and the current fullSize before adding it and clamping.
             diff = prevL - curL;
         }
 
