@@ -115,7 +115,7 @@ public class PlayerCamera : MonoBehaviour
 		trCameraWork = GameObject.Find("TargetCameraWork_root").GetComponent<TargetCameraWork>();
 
 		//カメラの移動速度
-		rotateSpeedOption = (float)PlayerPrefs.GetInt(OptionWindow.CAMERA_MOVE, 200) * 0.01f;
+		RotateSpeedChange((float)PlayerPrefs.GetInt(OptionWindow.CAMERA_MOVE, 200) * 0.01f);
 	}
 	
 	void LateUpdate() 
@@ -623,6 +623,7 @@ public class PlayerCamera : MonoBehaviour
 		distance = fixedDistance;
 		Vector3 rotation = Camera.main.transform.localEulerAngles;
 		rotation.Set(0 , Camera.main.transform.localEulerAngles.y , Camera.main.transform.localEulerAngles.z);
+		Camera.main.transform.localEulerAngles = rotation;
 	}
 	
 	
