@@ -255,6 +255,7 @@ public class PlayerControlPad : MonoBehaviour {
         // A new array is filled with 0. Since IsControling treats every id of 0 or more as active,
         // slots must be set negative to count as free.
         fingerIds = new int[BUTTON_NUM];
+        for (int i = 0; i < fingerIds.Length; i++) { fingerIds[i] = -1; }
 
         // The pad starts hidden and disabled until a scene shows it.
         Visible = false;
