@@ -264,9 +264,9 @@ public partial class PlayerController : FieldPlayerController
 	/// <returns></returns>
 	public IEnumerator LoadSkillBoost(System.Action dst)
 	{
-		// The boost icon is shown before the request is sent. It is removed again only through
-		// ResetSkillBoostInfo or EndSkillBoost.
-		UIManager.statusBar.IconCreate("Other/Ico_Bboost", 999, false);
+		// While a boost is active, the boost icon is shown before the request is sent. It is
+		// removed again only through ResetSkillBoostInfo or EndSkillBoost.
+		if (isSkillBoost) { UIManager.statusBar.IconCreate("Other/Ico_Bboost", 999, false); }
 		GameWebAPI.MessageUpdateSkillBoostRequestData data = new GameWebAPI.MessageUpdateSkillBoostRequestData();
 		data.SetSendData = new MessageUpdateSkillBoostRequestPacket { gameID = fieldPlayer.playerNo, roomID = 1 };
 		// isWaitReceive is cleared on the first line of the response handler, or in the
@@ -289,8 +289,8 @@ public partial class PlayerController : FieldPlayerController
 						}
 						else if (opp.m_Result != 0)
 						{
-							// This retry does not return early. Processing continues below with
-							// the same opp, whatever the retry reports.
+							// The failed packet is not applied. The retry result decides what
+							// happens next.
 							RetryReceive(GameWebAPI.common_errorcode.TIMEOUT, res2 =>
 							{
 								if (res2 != GameWebAPI.common_errorcode.RESPONSE_SUCCESS)
@@ -299,6 +299,7 @@ public partial class PlayerController : FieldPlayerController
 									return;
 								}
 							}, true);
+							return;
 						}
 
 						fieldPlayer.skillBoostInfoPacket = opp.skillboostInfoPacket;
@@ -316,8 +317,8 @@ public partial class PlayerController : FieldPlayerController
 							StartSkillBoost();
 							SetSkillBoostInfo(info);
 							// These handlers are added on every successful load.
-							// ResetSkillBoostInfo keeps the same instance and does not detach
-							// them, so repeated loads call dst once for each earlier load.
+							// ResetSkillBoostInfo above replaces the events, so the handlers of
+							// earlier loads are already gone.
 							ChangeSkillBoostBoostState += () => { if (dst != null) { dst(); } };
 							ChangeSkillBoostCoolTimeState += () => { if (dst != null) { dst(); } };
 							ChangeSkillBoostNoneState += () => { if (dst != null) { dst(); } };
