@@ -418,8 +418,10 @@ public class PortalController : MonoBehaviour
 			Destroy( m_effectObject );
 		}
 		GameObject effect = EffectManager.GetPortalObjectToPath( path );
-		// Unlike SetPortalEffect, no null check is made on the result before its transform is
-		// used.
+		// As in SetPortalEffect, a failed lookup leaves the portal with no effect.
+		if (effect == null) {
+			return;
+		}
 		m_effectObject = effect;
 		m_effectObject.transform.parent = transform;
 		m_effectObject.transform.localPosition = Vector3.zero;
