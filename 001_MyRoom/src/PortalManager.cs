@@ -344,11 +344,11 @@ public class PortalManager : MonoBehaviour
 			return;
 		}
 		// The replacement keeps only the destination field, spawn and position; id, name and
-		// effects of the old gate are not carried over. The old transform is read after
+		// effects of the old gate are not carried over. The old gate is read before
 		// DestroyImmediate.
+		AddNewPortal(portal.toFieldNo, portal.toEntransNo, portal.transform.position, new_typr);
 		GameObject.DestroyImmediate(portal.gameObject);
 		portalList.Remove(portal);
-		AddNewPortal(portal.toFieldNo, portal.toEntransNo, portal.transform.position, new_typr);
 	}
 
 	public PortalController AddNewMyTowerPortal(Vector3 pos)
@@ -597,9 +597,9 @@ public class PortalManager : MonoBehaviour
 			obj = portalList[index];
 			if (obj != null)
 			{
-				// Destroy is given the component, not its GameObject, so the gate object itself
-				// stays in the scene while the list entry is dropped.
-				GameObject.Destroy(obj);
+				// Destroy is given the gate's GameObject, so the gate and its effect leave the
+				// scene while the list entry is dropped.
+				GameObject.Destroy(obj.gameObject);
 			}
 			portalList.RemoveAt(index);
 			--index;
