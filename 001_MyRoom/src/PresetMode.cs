@@ -340,8 +340,12 @@ public class PresetMode : MonoBehaviour
         }
 
         // Auto-cycling and input stay blocked until the first skill's effects are in the loaded
-        // list; only then is isExecuting cleared here.
-        if(effectLoadedSkillList.Contains(skillList[0]))
+        // list; only then, or when the job has no skills, is isExecuting cleared here.
+        if(skillList.Count == 0)
+        {
+            isExecuting = false;
+        }
+        else if(effectLoadedSkillList.Contains(skillList[0]))
         {
             InvokeSkill(skillPanel.selectedSkillElement);
             isExecuting = false;
