@@ -152,7 +152,7 @@ namespace PresetPvP
 			}
 
 			// ※ 복제 정보 설정
-			CommonApi.WorldOverCharacterInfoSetStart((res) => result = res, null, null);
+			yield return CommonApi.WorldOverCharacterInfoSetStart((res) => result = res, null, null);
 			if(result != ServerApiResult.Success)
 			{
 				OkWindowExec.Create((res) => CommonUtilBase.DeleteConnectDialog(), StringTable.GetStringTable((StringTable.TableData)4019), StringTable.GetStringTable((StringTable.TableData)2084));
@@ -160,8 +160,13 @@ namespace PresetPvP
 			}
 
 			// ※ 복제 정보 가져오기
-			yield return CommonApi.WorldOverCharacterInfoGetStart((res, info) => { });
+			yield return CommonApi.WorldOverCharacterInfoGetStart((res, info) => result = res);
 			CommonUtilBase.DeleteConnectDialog();
+			if(result != ServerApiResult.Success)
+			{
+				OkWindowExec.Create((res) => { }, StringTable.GetStringTable((StringTable.TableData)4019), StringTable.GetStringTable((StringTable.TableData)2084));
+				yield break;
+			}
 
 			// Authentication is ended only after every step has succeeded, just before moving into
 			// world-versus-world mode.

@@ -584,7 +584,7 @@ namespace WvW
 			}
 
 			/* キャラクター情報設定 */
-			CommonApi.WorldOverCharacterInfoSetStart(
+			yield return CommonApi.WorldOverCharacterInfoSetStart(
 				(res) => {
 					result = res;
 				}
