@@ -215,9 +215,9 @@ namespace PvPRanking
 			{
 				return;
 			}
-			if (m_ranking_type_button.GetSelection() != value)
+			if (m_search_type_button.GetSelection() != value)
 			{
-				m_ranking_type_button.SelectBar(value);
+				m_search_type_button.SelectBar(value);
 			}
 		}
 
@@ -230,9 +230,9 @@ namespace PvPRanking
 			{
 				return;
 			}
-			if (m_ranking_type_button.GetSelection() != value)
+			if (m_job_type_button.GetSelection() != value)
 			{
-				m_ranking_type_button.SelectBar(value);
+				m_job_type_button.SelectBar(value);
 			}
 		}
 
@@ -246,9 +246,9 @@ namespace PvPRanking
 			{
 				return;
 			}
-			if (m_ranking_type_button.GetSelection() != value)
+			if (m_period_type_button.GetSelection() != value)
 			{
-				m_ranking_type_button.SelectBar(value);
+				m_period_type_button.SelectBar(value);
 			}
 		}
 
