@@ -108,10 +108,13 @@ public class PvResult : UiPanelControl
         // 通信が完了するまで待つ
         yield return res;
 
-        // With no match, the coroutine ends without DeleteConnectDialog, so the connect dialog
-        // stays up and the points label keeps its old text.
+        // With no match, the coroutine clears the points label, removes the connect dialog and ends.
         if (!myInfo.HasValue)
+        {
+            getPointLabel.text = string.Empty;
+            CommonUtilBase.DeleteConnectDialog();
             yield break;
+        }
 
         // Runs even when the points label was hidden for a non-ranking rule; only the display is
         // skipped.
