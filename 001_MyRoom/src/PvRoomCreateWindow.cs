@@ -196,7 +196,7 @@ public class PvRoomCreateWindow : UiPanelControl
 			}
 			case "Btn_Main":
 			{
-				if( !m_isBackKey )
+				if( !m_isBackKey || m_NowSelectBar == null )
 				{
 					yield break;
 				}
@@ -1037,9 +1037,9 @@ public class PvRoomCreateWindow : UiPanelControl
 				var focusCom = UIFocusableComponent.CreateAndSetFocus( childList.ToArray(), UIFocusableComponent.OperationMode.EXTEND_SCROLL, child.gameObject );
 				focusCom.onSubmitKeyAction = ( GameObject obj2 ) =>
 				{
-					if( obj != null )
+					if( obj2 != null )
 					{
-						obj.SendMessage( "OnClick" );
+						obj2.SendMessage( "OnClick" );
 					}
 				};
 			};
