@@ -969,11 +969,10 @@ public partial class PvRoomSearchWindow : UiPanelControl
 				UIFocusableComponent uIFocusableComponent = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Key_Cancel, transform.gameObject);
 				uIFocusableComponent.onSubmitKeyAction = delegate(GameObject obj2)
 				{
-					// This checks and sends OnClick to the outer obj, the popup, and not to the
-					// focused bar obj2.
-					if (obj != null)
+					// This checks and sends OnClick to the focused bar obj2.
+					if (obj2 != null)
 					{
-						obj.SendMessage("OnClick");
+						obj2.SendMessage("OnClick");
 					}
 				};
 			}
