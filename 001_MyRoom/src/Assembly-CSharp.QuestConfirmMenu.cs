@@ -490,19 +490,24 @@ public class QuestConfirmMenu : UiPanelControl
 			foreach (MainTowerTransportElement targetField in enumerable)
 			{
 				// A transport row with no unlock quests unlocks at once. Otherwise quest 1 and
-				// then quest 2 must both be cleared when they are set. The value kept is the one
-				// from the last row checked.
+				// quest 2 must both be cleared when they are set. Any row that passes unlocks
+				// the map.
 				if (targetField.unlock_quest_id1 <= 0 && targetField.unlock_quest_id2 <= 0)
 				{
 					return true;
 				}
+				bool entryFlag = true;
 				if (targetField.unlock_quest_id1 > 0)
 				{
-					flag = this.m_questClearInfo.Any((QuestClearInfo m) => m.quest_id == targetField.unlock_quest_id1);
+					entryFlag &= this.m_questClearInfo.Any((QuestClearInfo m) => m.quest_id == targetField.unlock_quest_id1);
 				}
-				if (targetField.unlock_quest_id2 > 0 && flag)
+				if (targetField.unlock_quest_id2 > 0)
 				{
-					flag = this.m_questClearInfo.Any((QuestClearInfo m) => m.quest_id == targetField.unlock_quest_id2);
+					entryFlag &= this.m_questClearInfo.Any((QuestClearInfo m) => m.quest_id == targetField.unlock_quest_id2);
+				}
+				if (entryFlag)
+				{
+					return true;
 				}
 			}
 		}

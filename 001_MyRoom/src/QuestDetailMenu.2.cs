@@ -27,16 +27,16 @@ public partial class QuestDetailMenu : UiPanelControl
 		case QuestUtilInfo.OrderCategory.NPC_REPORT_ORDER:
 		case QuestUtilInfo.OrderCategory.PC_REPORT_OREDR:
 		{
-			bool isEqualShop = QuestUtilBase.isEqualShopNo(m_questElement, QuestOrderCategoryMenu.instance.ShopNo);
+			bool isEqualShop = m_questElement != null && QuestUtilBase.isEqualShopNo(m_questElement, QuestOrderCategoryMenu.instance.ShopNo);
 			bool isNpcOrder = m_category == QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER || m_category == QuestUtilInfo.OrderCategory.NPC_REPORT_ORDER;
 			// An open quest needs an NPC order category, the current shop to match the quest, and
 			// the quest to allow opening.
 			bool isOpenQuest = isNpcOrder && isEqualShop && m_questElement.isEnableOpenQuest;
-			int progress = QuestUtil.GetQuestProgress(m_questElement, m_acceptQuestInfo, Bag, EqInfo, achieve);
+			int progress = m_questElement != null ? QuestUtil.GetQuestProgress(m_questElement, m_acceptQuestInfo, Bag, EqInfo, achieve) : 0;
 			// Progress is treated as a percentage, so 100 or more counts as complete.
 			bool isComplete = progress >= 100;
 
-			if (m_questElement.isGuerrillaRaidQuest)
+			if (m_questElement != null && m_questElement.isGuerrillaRaidQuest)
 			{
 				ChangeGuerrillaDetailView();
 			}
@@ -299,13 +299,18 @@ public partial class QuestDetailMenu : UiPanelControl
 			{
 				return true;
 			}
+			bool entryFlag = true;
 			if (targetField.unlock_quest_id1 > 0)
 			{
-				flag = m_questClearInfo.Any((QuestClearInfo v) => v.quest_id == targetField.unlock_quest_id1);
+				entryFlag &= m_questClearInfo.Any((QuestClearInfo v) => v.quest_id == targetField.unlock_quest_id1);
 			}
 			if (targetField.unlock_quest_id2 > 0)
 			{
-				flag &= m_questClearInfo.Any((QuestClearInfo v) => v.quest_id == targetField.unlock_quest_id2);
+				entryFlag &= m_questClearInfo.Any((QuestClearInfo v) => v.quest_id == targetField.unlock_quest_id2);
+			}
+			if (entryFlag)
+			{
+				return true;
 			}
 		}
 		return flag;
