@@ -25,9 +25,9 @@ public partial class QuestDetailMenu : UiPanelControl
         );
 
         string room_text = "";
-        // _roomInfoS stays null unless the room list callback ran, and a null array throws here;
-        // the create-room path checks for null, this one does not.
-        foreach (var info in _roomInfoS)
+        // _roomInfoS stays null unless the room list callback ran, so an empty list stands in here;
+        // the create-room path checks for null instead.
+        foreach (var info in _roomInfoS ?? new PvpRoomInfo[0])
         {
             room_text += string.Format("", info.room_uid, info.mission_no, info.current_join, info.maximum_join);
         }
