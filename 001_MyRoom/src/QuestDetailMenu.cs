@@ -524,6 +524,7 @@ public partial class QuestDetailMenu : UiPanelControl
 						else
 						{
 							result = m_questElement.castData.IsRaidJoin;
+							flabel_result = result;
 							m_mapQuestCancelLabel.text = StringMaster.GetString("MapSystemCancel");
 						}
 					}
@@ -531,6 +532,7 @@ public partial class QuestDetailMenu : UiPanelControl
 					{
 						// A PvP raid can never be joined from this panel.
 						result = false;
+						flabel_result = false;
 					}
 				}));
 			}
@@ -548,8 +550,8 @@ public partial class QuestDetailMenu : UiPanelControl
 			GameObject item_pos_obj = submenu_obj.transform.Find("ItemPos").gameObject;
 			GameObject mitem_pos_obj = submenu_obj.transform.Find("MItemPos").gameObject;
 			GameObject rec_obj = m_MapQuestObjectParent.transform.Find("RecommendedItem").gameObject;
-			// The join button is enabled only when both the join check and the label check passed.
-			UpdateMapUI(item_pos_obj, mitem_pos_obj, rec_obj, result && flabel_result, isFull);
+			// The join button is enabled when either the join check or the label check passed.
+			UpdateMapUI(item_pos_obj, mitem_pos_obj, rec_obj, result || flabel_result, isFull);
 			// When both evolution entries exist, the second one goes to the MItemPos slot. When
 			// only the dungeon entry exists, it takes the main ItemPos slot.
 			if (m_select_bar.evolution_id != 0)
@@ -713,7 +715,7 @@ public partial class QuestDetailMenu : UiPanelControl
 				// Server time is the local base time plus the stored offset. That way the end
 				// check does not depend on the device clock.
 				DateTime serverDateTime = UpdateTime.GetOriginalTime().Add(UpdateTime.OffsetTime);
-				DateTime questEndTime = quest2.QuestElement.mapBossData.openSchedule.end_at;
+				DateTime questEndTime = (quest2.QuestElement.mapBossData != null) ? quest2.QuestElement.mapBossData.openSchedule.end_at : DateTime.MaxValue;
 				// After the end time has passed, both buttons stay disabled whatever the earlier
 				// branches decided. The finish button is shown only if the deliver button is
 				// hidden.
