@@ -222,8 +222,8 @@ public class QuestFinishMenu : UiPanelControl
 			List<long> uniqueLists = new List<long>();
 			long[] rewardUniqueIDs = new long[] { _rewardInfo.reward1_unique, _rewardInfo.reward2_unique, _rewardInfo.reward3_unique };
 			// On the event-collection path finishItemUniqueIDs stays null when no open item is
-			// used, so this loop relies on that branch not reaching success with a null array.
-			foreach (long unique in finishItemUniqueIDs)
+			// used, so an empty array stands in for it here.
+			foreach (long unique in finishItemUniqueIDs ?? new long[0])
 			{
 				if (unique > 0)
 					uniqueLists.Add(unique);
@@ -423,7 +423,7 @@ public class QuestFinishMenu : UiPanelControl
 		// only when one is configured.
 		if (m_Quest.AutoAcceptQuestID > 0 && (m_Quest.isNormalQuest || m_Quest.isEventQuest || m_Quest.isAccountQuest))
 		{
-			// The panel is hidden rather than destroyed, because the coroutine below still runs on
+			// The panel is hidden rather than destroyed, because the coroutine below still uses
 			// this object.
 			gameObject.SetActive(false);
 
@@ -437,14 +437,14 @@ public class QuestFinishMenu : UiPanelControl
 			// normal OK flow runs instead.
 			if (QuestOrderCategoryMenu.instance.AcceptQuestNum >= temp)
 			{
-				StartCoroutine(OKTask());
+				CommonUtilBase.StartCoroutine(OKTask());
 			}
 			else
 			{
 				QuestElement questElement = GlobalResources.GLOBAL_RESOURCES.questData.find(m_Quest.AutoAcceptQuestID);
 				if (questElement == null)
 				{
-					StartCoroutine(OKTask());
+					CommonUtilBase.StartCoroutine(OKTask());
 				}
 				else
 				{
