@@ -79,7 +79,7 @@ public class QuestOpenMenu : MonoBehaviour
                 QuestOpenItemBuyDialog.Create(
                     res =>
                     {
-                        if( res == GameConstants.WindowResult.OK ) {
+                        if( res == GameConstants.WindowResult.OK || res == GameConstants.WindowResult.BUY_YES ) {
                             // After a confirmed purchase, the mailbox and bag are checked again,
                             // because the bought item may arrive by mail. The window closes with
                             // the result of that check.
@@ -95,7 +95,9 @@ public class QuestOpenMenu : MonoBehaviour
                             ));
                         } else if( res == GameConstants.WindowResult.Receive){
                             WindowClose(false);
-                        } else if( res == GameConstants.WindowResult.Yes) {
+                        } else if( res == GameConstants.WindowResult.Yes
+                                || res == GameConstants.WindowResult.BUY_NO
+                                || res == GameConstants.WindowResult.BUY_CLOSE) {
                             WindowClose(false);
                         }
                     },
