@@ -120,6 +120,7 @@ public class QuestProgressManager : MonoBehaviour
         }
 
         isCheckNow = true;
+        CheckQuestProgressTask startedTask = CheckTask;
         // The list is cleared before the fetch, so during the request QuestAcceptList is empty and
         // FindQuestAcceptInfo returns null.
         currentQuestAcceptList.Clear();
@@ -141,7 +142,10 @@ public class QuestProgressManager : MonoBehaviour
             yield return CheckTask.Invoke(currentQuestAcceptList, reserveType);
         }
 
-        CheckTask = null;
+        if (ReferenceEquals(CheckTask, startedTask))
+        {
+            CheckTask = null;
+        }
         isCheckNow = false;
         yield break;
     }
