@@ -77,7 +77,7 @@ public class QuestTargetItemSelectMenu : UiPanelControl
         m_barPrefab = (GameObject)Resources.Load("UI/HeaderMenu/QuestSystem/QuestTargetItemSelectBar");
         // Creates the companion list menu that shows the candidate items for whichever bar is
         // selected.
-        GameObject uiPrefab = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "UI/HeaderMenu/QuestSystem/QuestTargetItemSelectMenu");
+        GameObject uiPrefab = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "UI/HeaderMenu/QuestSystem/QuestTargetItemListMenu");
         m_listMenu = uiPrefab.GetComponent<QuestTargetItemListMenu>();
 
         m_titleLabel.text = StringTable.GetStringTable(StringTable.TableData.QUEST_353);
