@@ -153,8 +153,8 @@ public class QuestWorldItemCountMenu : UiPanelControl
 		//テキスト入力中はコライダーを無効にしておく
 		if (m_textInputSkip == true)
 		{
-			// Runs every frame while text input is pending; the collider is not turned back on
-			// here when input ends.
+			// Runs every frame while text input is pending; OnInputItemCount turns the collider
+			// back on when input ends.
 			m_countKeyInputObject.GetComponent<Collider>().enabled = false;
 		}
 	}
@@ -315,6 +315,7 @@ public class QuestWorldItemCountMenu : UiPanelControl
 		if (charArray.Length == 0)
 		{
 			m_textInputSkip = false;
+			m_countKeyInputObject.GetComponent<Collider>().enabled = true;
 			return;
 		}
 
@@ -343,6 +344,7 @@ public class QuestWorldItemCountMenu : UiPanelControl
 		}
 
 		m_textInputSkip = false;
+		m_countKeyInputObject.GetComponent<Collider>().enabled = true;
 	}
 
 	/// <summary>
@@ -360,8 +362,8 @@ public class QuestWorldItemCountMenu : UiPanelControl
 		// The list order is the focus order for up/down key moves.
 		objs.Add(transform.Find("RefKeyInput/CountKeyInput").gameObject);
 		objs.Add(transform.Find("RefKeyInput/BtnNum_02").gameObject);
+		objs.Add(transform.Find("RefKeyInput/BtnNum_03").gameObject);
 		objs.Add(m_cancelLabel.transform.parent.gameObject);
-		objs.Add(transform.Find("RefKeyInput/Ok_Btn").gameObject);
 		objs.Add(m_okLabel.transform.parent.gameObject);
 		var focusableComponent = UIFocusableComponent.CreateAndSetFocus(objs.ToArray(), UIFocusableComponent.OperationMode.UpDownOnly, gameObject);
 
@@ -374,8 +376,8 @@ public class QuestWorldItemCountMenu : UiPanelControl
 				//アイテム数アップボタン
 				if (name == "BtnNum_02")
 				{
-					// Key submit steps the count by one and clamps it, but does not refresh the
-					// count label or the button visibility.
+					// Key submit steps the count by one, clamps it, and refreshes the
+					// count label and the button visibility.
 					ClickUpButton();
 				}
 				//アイテム数ダウンボタン
@@ -398,6 +400,7 @@ public class QuestWorldItemCountMenu : UiPanelControl
 			tCount = m_CountMax;
 		}
 		m_Count = tCount;
+		RefreshCountDisplay();
 	}
 	private void ClickDownButton()
 	{
@@ -409,5 +412,13 @@ public class QuestWorldItemCountMenu : UiPanelControl
 			tCount = m_CountMin;
 		}
 		m_Count = tCount;
+		RefreshCountDisplay();
+	}
+
+	private void RefreshCountDisplay()
+	{
+		CommonUtilBase.SetActiveRecursively(m_countUpBtnObject, m_Count < m_CountMax);
+		CommonUtilBase.SetActiveRecursively(m_countDownBtnObject, m_Count > m_CountMin);
+		m_itemCountLabel.text = m_Count.ToString();
 	}
 }
