@@ -513,7 +513,7 @@ namespace RecyclePoint
             }
 
             // リサイクルポイントの獲得上限を超える場合はポップアップを表示して終了
-            if (RecyclePointManager.instance.RecyclePointLimit <= currentRecyclePoint + ((ItemElementBase)itemElement).recyclePoint * selectedNum)
+            if (RecyclePointManager.instance.RecyclePointLimit < RecyclePointManager.instance.PossessionRecyclePoint + currentRecyclePoint + ((ItemElementBase)itemElement).recyclePoint * selectedNum)
             {
                 // The lock is not released here; the popup's ClickAction clears it when the player
                 // closes the window. This is started on the panel itself, so the popup's coroutine
