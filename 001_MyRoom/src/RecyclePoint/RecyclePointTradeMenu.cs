@@ -302,6 +302,7 @@ namespace RecyclePoint
 					gameObject.SetActive(true);
 					dispComparTime = SceneManager.serverTimeManager.SeverTime;
 					UpdateBar();
+					if (selectedBar == null) return;
 					SetNumInputInfo(ref selectedBar);
 					if (!isDetailMode)
 					{
@@ -343,7 +344,7 @@ namespace RecyclePoint
 			{
 				previewRootObj.SetActive(false);
 				avatarPreviewObject.SetActive(false);
-				furnitureViewer.is_enabled_preview = false;
+				if (furnitureViewer != null) furnitureViewer.is_enabled_preview = false;
 				petViewer.gameObject.SetActive(false);
 				detailRootObj.SetActive(true);
 				if (selectedBar != null)
@@ -549,7 +550,7 @@ namespace RecyclePoint
 			{
 				avatarPreview.PreviewEnd();
 				avatarPreviewObject.SetActive(false);
-				furnitureViewer.is_enabled_preview = false;
+				if (furnitureViewer != null) furnitureViewer.is_enabled_preview = false;
 				petViewer.gameObject.SetActive(false);
 			}
 
