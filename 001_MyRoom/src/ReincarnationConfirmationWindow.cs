@@ -91,7 +91,7 @@ public class ReincarnationConfirmationWindow : UiPanelControl
         m_okButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.CommonOk);
         m_cancelButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ButtonTextCancel);
 
-        m_shopButtonLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.ReincarnationConditionShop), m_costItemEle.jpName);
+        m_shopButtonLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.ReincarnationConditionShop), m_costItemEle?.jpName ?? string.Empty);
     }
 
     public IEnumerator CanDoReincarnation(Action<bool> canRein)
