@@ -40,6 +40,11 @@ namespace RescueBoard.Ctrl
         //--------------------------------------------------------------
         private bool doProcess = false;
 
+        /// <summary>
+        /// Counts bar list redraws; only the latest redraw writes to the bars.
+        /// </summary>
+        private int barListVersion = 0;
+
         //--------------------------------------------------------------
         /// <summary>
         /// 一応入れといた
@@ -239,6 +244,7 @@ namespace RescueBoard.Ctrl
         {
             // リストの参照だよー
             BarPageControl BarPageCtrl = boardWindow.BarPageCtrl;
+            int version = ++barListVersion;
 
             ScrollBarPanel_lambda ScrollPanel = boardWindow.ScrollBarPanel;
 
@@ -272,9 +278,16 @@ namespace RescueBoard.Ctrl
                         // each one. The name label is filled in the callback.
                         yield return CommonApi.GetCharacterProfileStart( ( GetCharacterProfileRespons.CharacterProfileInfo dst ) =>
                                                                          {
-                                                                             info.RoomCreateNameLabel.text = dst.character_name;
+                                                                             if ( version == barListVersion )
+                                                                             {
+                                                                                 info.RoomCreateNameLabel.text = dst.character_name;
+                                                                             }
                                                                          },
                                                                          rescueinfo.createCharacterNo );
+                        if ( version != barListVersion )
+                        {
+                            yield break;
+                        }
                     }
 
                     info.gameObject.SetActive( true );
