@@ -225,6 +225,8 @@ public class ResourceDownload : MonoBehaviour
                     continue;
                 }
 
+                list.Add(path);
+
                 // Time slicing. Once more than 10 ms of work has run this frame, yield one frame
                 // and restart the stopwatch. The check happens after an item, so a frame can run
                 // slightly over the limit.
@@ -266,6 +268,7 @@ public class ResourceDownload : MonoBehaviour
                 }
 
                 var path = targetDir + string.Format("M_{0}", id) + "/" + string.Format("M_{0}", id) + assetExtension;
+                list.Add(path);
                 checkCountCurrent += 1;
 
                 // Same 10 ms per-frame slicing as the field check.
