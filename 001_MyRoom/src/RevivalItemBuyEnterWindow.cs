@@ -237,9 +237,9 @@ public class RevivalItemBuyEnterWindow : UiPanelControl {
 					m_IsItemBuy = false;	
 					GameObject.Destroy(gameObject);
 				}, StringTable.GetStringTable(StringTable.TableData.ERROR_TITLE), StringTable.GetStringTable(StringTable.TableData.ERROR_SHOP_01),true,false);
-				// This clears the flag at once while the error window is still open, so the Back
-				// key can start the flow again before the OK callback runs.
-				m_IsItemBuy = false;
+				// The flag stays set while the error window is still open, so the Back
+				// key cannot start the flow again before the OK callback runs.
+				m_IsItemBuy = true;
 			}
 			else {
 				// The flag is set before Revival so that Update, seeing the player alive, does not
