@@ -142,17 +142,17 @@ public class RevivalItemUseDialog : ReturnHomePointDialog
     {
         InventoryUseResponsePacket.Result result = InventoryUseResponsePacket.Result.Failed;
 
-        // The result stays Failed unless the response handler sets it. Only AlreadyUsed is handled
-        // separately; every other result falls through to the revive path.
+        // The result stays Failed unless the response handler sets it. Failed and AlreadyUsed are
+        // handled separately; every other result falls through to the revive path.
         var rp = NetManager.inst.ExchangePacket<InventoryUseResponsePacket>((packet) => result = packet.inResult, new InventoryUseRequestPacket(m_SelectItem.itemUniqueNo, true));
         if(rp) {
             yield return rp;
         }
 
-        if (result == InventoryUseResponsePacket.Result.AlreadyUsed) {
+        if (result == InventoryUseResponsePacket.Result.AlreadyUsed || result == InventoryUseResponsePacket.Result.Failed) {
             CommonUtilBase.CreateConnectDialog ();
-            // On AlreadyUsed the caller is asked to retry and the dialog closes once the error
-            // window is acknowledged.
+            // On Failed or AlreadyUsed the caller is asked to retry and the dialog closes once the
+            // error window is acknowledged.
             OkWindowExec exec = OkWindowExec.Create((res) => {
                 action.Invoke(NetManager.ReturnType.Retry);
                 Exit();
