@@ -322,7 +322,7 @@ public class RoomMemberListExec : UiPanelControl
 			}
 			// Up from the first bar goes to the sort pull-down, down from the last bar goes to the
 			// page left arrow; other bars link to their neighbours.
-			downObj = ((i >= m_BarList.Count - 1) ? m_BarPageCtrl.LeftArrowObject : m_BarList[i].gameObject);
+			downObj = ((i >= m_BarList.Count - 1) ? m_BarPageCtrl.LeftArrowObject : m_BarList[i + 1].gameObject);
 			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarList[i].gameObject, gameObject, downObj, null, null));
 		}
 		// Page input, left and right arrows form a horizontal loop; up goes to the last bar and
