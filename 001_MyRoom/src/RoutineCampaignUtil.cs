@@ -309,7 +309,7 @@ public static partial class RoutineCampaignUtil {
 					if (!element.disp_flg)										continue;
 					if (time > element.dispEndDate)								continue;
 					//特定の曜日を含まないならスルー
-					if ((int) time.DayOfWeek != element.special_trigger - 1)	continue;
+					if (element.special_trigger > 0 && (int) time.DayOfWeek != element.special_trigger - 1)	continue;
 					//shop_numがこのnpcだったら大丈夫。
 					if (QuestUtilBase.isEqualShopNo(element, new int[] { npcElement.shopNo })) {
 						return routineCampaignTextLine;
