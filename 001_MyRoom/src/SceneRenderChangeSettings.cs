@@ -97,7 +97,7 @@ public class SceneRenderChangeSettings : MonoBehaviour
         {
             AddRenderSetting(secondsChangeVar);
 
-            // When the time is up, snap to the next preset's exact values so per-frame rounding
+            // When the time is up, snap to the finished preset's exact values so per-frame rounding
             // does not drift. The new rates are measured from those values.
             if (secondsChangeVar.changeTime <= cntTimer)
             {
@@ -106,7 +106,7 @@ public class SceneRenderChangeSettings : MonoBehaviour
                 // Past the last preset, stop here. The next step wraps to 0.
                 if (renderSetting.Count <= nowSelect)
                     return;
-                SetRenderSetting(renderSetting[nowSelect]);
+                SetRenderSetting(renderSetting[nowSelect - 1]);
 
                 secondsChangeVar.fogColor = (renderSetting[nowSelect].fogColor - RenderSettings.fogColor) / renderSetting[nowSelect].changeTime;
                 secondsChangeVar.fogStartDistance = (renderSetting[nowSelect].fogStartDistance - RenderSettings.fogStartDistance) / renderSetting[nowSelect].changeTime;
@@ -153,16 +153,17 @@ public class SceneRenderChangeSettings : MonoBehaviour
         for (int i = 0; i < renderSetting.Count; i++)
         {
             times += renderSetting[i].changeTime;
-            if (totalTime <= times)
+            if (totalTime < times)
             {
                 nowSelect = i;
 
-                // The chosen preset's values are applied before the rates are taken, so rates are
+                // The previous preset's values are applied before the rates are taken, so rates are
                 // measured from them.
-                SetRenderSetting(renderSetting[nowSelect]);
+                if (nowSelect > 0)
+                    SetRenderSetting(renderSetting[nowSelect - 1]);
 
-                // cng is the seconds left in this preset. It is zero when totalTime falls exactly
-                // on a boundary.
+                // cng is the seconds left in this preset. A totalTime exactly on a boundary selects
+                // the following preset.
                 var cng = times - totalTime;
 
                 secondsChangeVar.fogColor = (renderSetting[nowSelect].fogColor - RenderSettings.fogColor) / cng;
