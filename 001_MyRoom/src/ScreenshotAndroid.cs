@@ -82,7 +82,7 @@ public class ScreenshotAndroid : Screenshot
 	public IEnumerator ScreenshotTask(Action<bool, string> dst)
 	{
 		// Android デバイスならギャラリーに登録
-		string filePath = Application.persistentDataPath + "Pictures/";
+		string filePath = Application.persistentDataPath + "/Pictures/";
 		filePath += m_save_directory;
 
 		// フォルダがなければ作成
@@ -94,7 +94,7 @@ public class ScreenshotAndroid : Screenshot
 		// スクリーンショットを保存
 		string now = DateTime.Now.ToString("yyyyMMddHHmmss");
 		// The format receives the timestamp as {0} and the index as {1}; a format without {1}
-		// yields the same name every pass and the loop below never ends.
+		// gets the index appended to the timestamp instead.
 		string fileName = string.Format(m_file_name_format, now, 0);
 		string path = filePath + "/" + fileName;
 
@@ -103,7 +103,7 @@ public class ScreenshotAndroid : Screenshot
 		while (File.Exists(path))
 		{
 			index++;
-			fileName = string.Format(m_file_name_format, now, index);
+			fileName = string.Format(m_file_name_format, m_file_name_format.Contains("{1}") ? now : now + "_" + index, index);
 			path = filePath + "/" + fileName;
 		}
 
@@ -143,7 +143,7 @@ public class ScreenshotAndroid : Screenshot
 			{
 				var externalStoragePath = externalStorageDirectory.Call<string>("getAbsolutePath");
 				// 絶対パス
-				string newPath = externalStoragePath + "/" + m_save_directory + "/" + fileName;
+				string newPath = path;
 
 				// スキャンしてギャラリーに反映されるようにする
 				mdsClass.CallStatic("scanFile", context, new string[] { newPath }, new string[] { "image/png" }, null);
