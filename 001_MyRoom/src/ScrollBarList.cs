@@ -118,10 +118,13 @@ public class ScrollBarList<T> : UiPanelControl where T : MonoBehaviour
 
         // The spacer always spans every logical row, so with barNum = 20 and 120-high cells it is
         // 2400 high even though only 6 objects exist.
-        m_BarSpace.Height = barNum * barSize;
+        if (panel.isHorizontal)
+            m_BarSpace.Width = barNum * barSize;
+        else
+            m_BarSpace.Height = barNum * barSize;
         // The spacer is shown only when the rows overflow the pool, so a short list does not
         // scroll.
-        m_BarSpace.gameObject.SetActive(m_BarSpace.Height / barSize > maxViewBarCount);
+        m_BarSpace.gameObject.SetActive(barNum > maxViewBarCount);
         ScrollReset();
     }
 
@@ -227,7 +230,6 @@ public class ScrollBarList<T> : UiPanelControl where T : MonoBehaviour
             DestroyImmediate(destroyObject.gameObject);
 
             m_BarList.RemoveAt(find);
-            ScrollReset();
 
             if (panel.isHorizontal)
                 viewMax = m_BarSpace.Width / barSize;
