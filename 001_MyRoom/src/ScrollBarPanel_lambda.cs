@@ -249,7 +249,7 @@ public class ScrollBarPanel_lambda : UiPanelControl
 
 			// When the removed bar lies within the last scrollThreshold entries, the bars before
 			// it move down instead of the bars after it moving up.
-			if (BarList.Count - scrollThreshold < idx)
+			if (BarList.Count - scrollThreshold <= idx)
 				moveBarIdx = -1;
 
 			// moveSize is the step from the removed bar to its neighbour in the chosen direction,
