@@ -513,13 +513,20 @@ public class SecondJobChangeMenu : UiPanelControl
 					}
 				}
 			}
-			// Every base bar is selected in turn as the loop advances, so the last job in
-			// DispJobInfoList ends up selected and shown. This runs after any rank 1 bar is added,
-			// so the base bar's own state is forced to Unlock.
+			// Every base bar is selected in turn as the loop advances, the previous one deselected,
+			// so the last job in DispJobInfoList ends up selected and is shown after the loop. This
+			// runs after any rank 1 bar is added, so the base bar's own state is forced to Unlock.
+			if (m_NowSelectBar != null)
+			{
+				m_NowSelectBar.NonSelect();
+			}
 			m_NowSelectBar = secondJobChangeMenuBar;
 			m_NowSelectBar.Select();
 			secondJobChangeMenuBar.JobState = SecondJobChangeMenuBar.SecondJobState.Unlock;
-			SetJobInfo(secondJobChangeMenuBar.JobState, secondJobChangeMenuBar.JobInfo);
+		}
+		if (m_NowSelectBar != null)
+		{
+			SetJobInfo(m_NowSelectBar.JobState, m_NowSelectBar.JobInfo);
 		}
 		// Focus parts are reset after the bars exist, because GetFocusObjList reads m_JobBarList;
 		// in Awake that list is still empty.
