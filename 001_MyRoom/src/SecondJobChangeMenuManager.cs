@@ -443,10 +443,11 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 				MarkMasterRegistMsgAsRead(job.id);
 				return true;
 			}
-			// Otherwise the message appears until it has been marked read. Only the master-bonus
-			// path above ever marks it.
+			// Otherwise the message appears until it has been marked read, and it is marked read
+			// the first time it is shown.
 			if (!IsMasterRegistMsgRead(job.id)) {
 				// 一度も見たことがない場合は出す
+				MarkMasterRegistMsgAsRead(job.id);
 				return true;
 			}
 		}
