@@ -372,12 +372,12 @@ public class ShopBoxWindow : UiPanelControl
 
 	private void RegistNewArrivalsItem(ref List<ShopBoxItemInfo> newArrivals, ShopBoxItemInfo item)
 	{
-		// Only the first entry per item number is kept; a later duplicate only overwrites its
+		// Only the first entry per id is kept; a later duplicate only overwrites its
 		// timestamp and its count and mail id are dropped.
 		for (int i = 0; i < newArrivals.Count; i++)
 		{
 			ShopBoxItemInfo shopBoxItemInfo = newArrivals[i];
-			if (shopBoxItemInfo.element.itemNo == item.element.itemNo)
+			if (shopBoxItemInfo.id == item.id)
 			{
 				ShopBoxItemInfo shopBoxItemInfo2 = newArrivals[i];
 				shopBoxItemInfo2.timeStamp = item.timeStamp;
@@ -492,7 +492,7 @@ public class ShopBoxWindow : UiPanelControl
 			{
 				OnClickHelpBook();
 			}
-			if (text == "ShopBoxItemBar" && !m_Detail.isReceiving && !isUpdatingInfo)
+			if (component == m_CloseButtonLabel.transform.parent.gameObject && !m_Detail.isReceiving && !isUpdatingInfo)
 			{
 				CommonUtilBase.StartCoroutine(UpdateRelease());
 			}
