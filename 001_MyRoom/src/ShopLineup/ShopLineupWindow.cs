@@ -274,6 +274,7 @@ namespace ShopLineup
 			ItemElement find = GlobalResources.GLOBAL_RESOURCES.itemData.find(prize.game_id);
 			if (find == null)
 			{
+				bar.gameObject.SetActive(false);
 				return;
 			}
 
