@@ -104,6 +104,7 @@ namespace ShopPreview
                 // Started without waiting, so list building below runs while the canvas fades in.
                 StartCoroutine(UIUtil.Wakeup(privateCanvas.UIBaseObj,0.4f)); // 0.4秒かけてWakeup
 
+                ClearAvatarItemList();
                 UpdateAvatarSetInfo(gachaDetailInfo);
                 PreviewSetting();
             }
@@ -114,6 +115,7 @@ namespace ShopPreview
         private void PreviewSetting()
         {
             isAvatarChange = false;
+            isDefaultAva = false;
             avatarViewer.LightsActive = true;
 
             // A logged-in player always previews on their own name, so the character switch button
