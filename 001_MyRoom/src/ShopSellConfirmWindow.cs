@@ -393,6 +393,7 @@ public class ShopSellConfirmWindow : UiPanelControl
             // On failure the window goes back to Main so the user can try again or cancel; the
             // list stays as it was.
             m_ExecState = eExecState.Main;
+            this.transform.localScale = Vector3.one;
 
             switch (DataContainer.INSTANCE.deviceType)
             {
