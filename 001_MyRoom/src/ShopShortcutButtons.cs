@@ -62,6 +62,9 @@ public class ShopShortcutButtons : MonoBehaviour, IAutoGuideFocusable {
 		// buttonMenuList stays index-aligned with buttonList, so both lists are always removed
 		// from together.
 		buttonMenuList.RemoveAt(idx);
+		for (int i = idx; i < buttonList.Count; ++i) {
+			buttonList[i].transform.parent.localPosition = new Vector3(60.0f + 120 * i, -149.0f, 0.0f);
+		}
 	}
 
 	private byte visibleMask = 0xff;
