@@ -17,7 +17,7 @@ public static class ShopUtil
 	{
 		// The bonus is rounded up per unit before multiplying by amount, e.g. price 100, rate
 		// 0.15, amount 3 gives (100 + 15) * 3 = 345.
-		int bonus = Mathf.CeilToInt( sellPrice * styleBonusRate );	// 変換分を加算
+		int bonus = (int)decimal.Ceiling( (decimal)sellPrice * (decimal)styleBonusRate );	// 変換分を加算
 		int result = sellPrice + bonus;
 
 		// The int product can overflow for large prices or amounts.
