@@ -164,15 +164,16 @@ public class ShortCutBar : MonoBehaviour
 
 				// ユニークスキルはレベルを表示しない
 				m_skillLevelLabel.enabled = !skillEle.unique_flg;
-				// The level label and value are enabled or disabled here on every skill call, but
-				// the Item branch never re-enables them, so a bar reused for an item after an
-				// emote or action keeps them hidden.
+				// The level label and value are enabled or disabled here on every skill call; the
+				// Item branch re-enables them to show its count.
 				m_skillLevel.enabled = !skillEle.unique_flg;
 				break;
 			case ShortcutKind.Item:
 
 				// 個数見出し
 				m_skillLevelLabel.text = Module.gwl<string>(1340707937u);
+				m_skillLevelLabel.enabled = true;
+				m_skillLevel.enabled = true;
 				// 必要SPは表示ないので隠しておく
 				m_skillUseSp.enabled = false;
 
