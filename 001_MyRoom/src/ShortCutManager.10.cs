@@ -42,42 +42,35 @@ public partial class ShortCutManager : MonoBehaviour
             {
                 var info = data.createMaterialInfos[i];
                 if (info.item_no <= 0) continue;
-                bool flag = false;
+                int total = 0;
+                int lockedCount = 0;
                 for (int j = 0; j < materials.Length; j++)
                 {
                     var m = materials[j];
 
                     if (info.item_no == m.itemNo)
                     {
-                        flag = true;
-                        // A matching stack that is too small fails at once, even if another stack
-                        // of the same item would be large enough.
-                        if (info.need_count <= m.itemCount)
+                        // Stacks of the same item are added up, so several stacks can together
+                        // cover need_count. Locked stacks are not used; a lack that only they could
+                        // make up is reported as Material_Lock.
+                        if (m.locked)
                         {
-                            if (m.locked)
-                            {
-                                res(CreateSkillResult.Material_Lock, 0, 0, null);
-                                yield break;
-                            }
-                            // Example: 25 owned with need_count 4 gives 6, so the count becomes
-                            // min(10, 6) = 6.
-                            maxCreateCount = Math.Min(maxCreateCount, m.itemCount / info.need_count);
-                            // Every matching stack large enough adds its unique number, so one
-                            // material can add several entries.
-                            itemUniqueNo.Add(m.itemUniqueNo);
+                            lockedCount += m.itemCount;
+                            continue;
                         }
-                        else
-                        {
-                            res(CreateSkillResult.Not_Possess, 0, 0, null);
-                            yield break;
-                        }
+                        total += m.itemCount;
+                        // Every matching unlocked stack adds its unique number, so one material
+                        // can add several entries.
+                        itemUniqueNo.Add(m.itemUniqueNo);
                     }
                 }
-                if (!flag)
+                if (total < info.need_count)
                 {
-                    res(CreateSkillResult.Not_Possess, 0, 0, null);
+                    res(total + lockedCount >= info.need_count ? CreateSkillResult.Material_Lock : CreateSkillResult.Not_Possess, 0, 0, null);
                     yield break;
                 }
+                // Example: 25 owned with need_count 4 gives 6, so the count becomes min(10, 6) = 6.
+                maxCreateCount = Math.Min(maxCreateCount, total / info.need_count);
             }
             // The quantity dialog is shown only when more than one can be made; a single craft
             // skips it.
@@ -143,9 +136,9 @@ public partial class ShortCutManager : MonoBehaviour
                     {
                         exists = true;
                         int maxStack = GlobalResources.GLOBAL_RESOURCES.itemData.find(m.itemNo).maxStack;
-                        // Compares against the recipe's max_num, not scaled by the chosen craft
+                        // Compares against the recipe's max_num, scaled by the chosen craft
                         // count.
-                        if (m.itemCount + info.max_num > maxStack)
+                        if (m.itemCount + info.max_num * maxCreateCount > maxStack)
                         {
                             res(CreateSkillResult.Stack_Over, 0, 0, null);
                             yield break;
