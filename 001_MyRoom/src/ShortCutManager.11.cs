@@ -125,14 +125,13 @@ public partial class ShortCutManager : MonoBehaviour {
 			}
 		}
 
-		// Highlighting is only rebuilt when bags were passed in and the time is positive; fetched
-		// inventory alone never triggers it.
-		if( bags != null && use_eqlist_time_skillbtn > 0f ){
+		// Highlighting is rebuilt when an item list is available, passed in or fetched, and the time is positive.
+		if( m_ItemList != null && use_eqlist_time_skillbtn > 0f ){
 			//使用中の武器、防具、シールドの情報からスキルライトアップテーブルを生成する
-			SetUsedWeaponCheckEqlistInfo( m_EqListPacket , bags ,use_eqlist_time_skillbtn );
+			SetUsedWeaponCheckEqlistInfo( m_EqListPacket , m_ItemList ,use_eqlist_time_skillbtn );
 
 			//更新
-			ShortCutButtonUpdate( m_EqListPacket , bags );
+			ShortCutButtonUpdate( m_EqListPacket , m_ItemList );
 		}
 
 		ResetForceNotUseSkill();
