@@ -88,7 +88,7 @@ public partial class ShortCutManager : MonoBehaviour
 		// slot 13 gives button 3; a slot on another page gives a value outside the button array.
 		int num = usedNo - POKET_ITEM_COUNT*shortCutIndex;
 		//アイテムのショートカットボタンの場合クールタイム設定を行う
-		if(shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
+		if(num >= 0 && num < shortCutButtons.Length && shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
 		{
 			// The save runs before the button update, so the stored cool window matches what the
 			// button shows.
@@ -164,7 +164,7 @@ public partial class ShortCutManager : MonoBehaviour
 
 				int num = usedNo - POKET_ITEM_COUNT * shortCutIndex;
 				//アイテムのショートカットボタンの場合クールタイム設定を行う
-				if(shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
+				if(num >= 0 && num < shortCutButtons.Length && shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
 				{
 					ShortcutSave(iData, iData.kind, usedNo, iData.itemUniqueID.ToString(), iData.coolStartTime, iData.coolEndTime);
 					shortCutButtons[num].SetCoolTime(stime, iData.coolEndTime);
@@ -223,7 +223,7 @@ public partial class ShortCutManager : MonoBehaviour
 
 		int num = usedNo - POKET_ITEM_COUNT * shortCutIndex;
 		//アイテムのショートカットボタンの場合クールタイム設定を行う
-		if(shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
+		if(num >= 0 && num < shortCutButtons.Length && shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
 		{
 			ShortcutSave(iData, iData.kind, usedNo, iData.itemUniqueID.ToString(), iData.coolStartTime, iData.coolEndTime);
 			shortCutButtons[num].SetCoolTime(stime, iData.coolEndTime);
@@ -286,7 +286,7 @@ public partial class ShortCutManager : MonoBehaviour
 
 				int num = usedNo - POKET_ITEM_COUNT * shortCutIndex;
 				//アイテムのショートカットボタンの場合クールタイム設定を行う
-				if(shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
+				if(num >= 0 && num < shortCutButtons.Length && shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
 				{
 					ShortcutSave(iData, iData.kind, usedNo, iData.itemUniqueID.ToString(), iData.coolStartTime, iData.coolEndTime);
 					shortCutButtons[num].SetCoolTime(stime, iData.coolEndTime);
