@@ -226,9 +226,9 @@ public partial class ShortCutManager : MonoBehaviour {
 		{
 			for (int i = 0; i < shortCutButtons.Length; i++)
 			{
-				// Buttons are indexed in step with shortcutData here, so only buttons whose slot
-				// holds skill data receive the stop time.
-				if (myCharaShortcut.shortcutData[i] is SkillShortcutData)
+				// Each button maps to shortcutData at the current page start plus its index, so only
+				// buttons whose slot holds skill data receive the stop time.
+				if (myCharaShortcut.shortcutData[shortCutIndex * shortCutButtons.Length + i] is SkillShortcutData)
 				{
 					shortCutButtons[i].SetForceNotUseSkill(forceNotUseSkillTime);
 				}
