@@ -79,7 +79,7 @@ public partial class ShortCutManager : MonoBehaviour{
         {
             data = weaponSkill.shortcutData[count] as SkillShortcutData;
 
-            if(weaponSkill.shortcutData[count] != null)
+            if(data != null)
             {
                 // Every slot holding this skill number gets the new instance, so duplicate entries
                 // all see the same cooldown.
