@@ -578,23 +578,23 @@ public partial class ShortCutManager : MonoBehaviour
         {
             //現在選んだ項目の種類
             if (PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_kind" + i)
-                && PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_data1" + i.ToString()))
+                || PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_id" + i.ToString()))
             {
-                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_data2" + i.ToString());
-                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_data3" + i.ToString());
+                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_kind" + i.ToString());
+                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_id" + i.ToString());
             }
 
-            if (PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_data4" + i))
+            if (PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_coolStartTime" + i))
             {
-                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_data5" + i.ToString());
+                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_coolStartTime" + i.ToString());
             }
 
             if (PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_coolEndTime" + i.ToString()))
             {
-                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_data6" + i.ToString());
+                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_coolEndTime" + i.ToString());
             }
 
-            if (PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_data7" + i.ToString()))
+            if (PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_techStartTime" + i.ToString()))
             {
                 PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_techStartTime" + i.ToString());
             }
