@@ -425,12 +425,21 @@ public class ShortCutRegistExec : UiPanelControl {
 	/// <param name="type"></param>
 	private void ShortcutPressExec(TouchButtonManager.ButtonType type) {
 		// Button type 0 is the page button and pages to the manager's current index; any other
-		// type maps to bar slot type-1 on the current page, so type 1 picks the first bar.
+		// type maps to slot type-1 on the current page, so type 1 picks the bar of the first slot.
 		if(type == 0) {
 			PageUpdate(ShortCutManager.m_inst.ShortCutIndex);
 		} else {
-			int index = ((int)type - 1);
-			SelectExec(barList[index]);
+			int index = numPage*ShortCutManager.POKET_ITEM_COUNT + (int)type;
+			for(int b=0; b<barList.Count; ++b) {
+				int barIndex = -1;
+				barList[b].GetShortcutData(delegate (ShortcutKind k, object d, int n, string s) {
+					barIndex = n;
+				});
+				if(barIndex == index) {
+					SelectExec(barList[b]);
+					break;
+				}
+			}
 		}
 	}
 
@@ -589,8 +598,13 @@ public class ShortCutRegistExec : UiPanelControl {
 		};
 	}
 	private void init_focus_items_link() {
-		// Reads the first and last bar of the current page, so it relies on CreateExec having
-		// built at least one bar.
+		// Reads the first and last bar of the current page; with no bars only the old links are
+		// cleared.
+		if(barList.Count == 0) {
+			barlist_count = 0;
+			m_FocusCom.ResetItemLinkElem();
+			return;
+		}
 		var bar_head = barList[0].gameObject;
 		var bar_tail = barList[barList.Count - 1].gameObject;
 
