@@ -189,15 +189,14 @@ public class Shortcut
 	}
 
 	/// <summary>
-	/// Reads kind on every slot, so all slots must be non-null here, unlike the other lookups which
-	/// skip nulls.
+	/// Reads kind on every non-null slot, skipping nulls like the other lookups.
 	/// </summary>
 	public List<int> GetSkillBoostList()
 	{
 		List<int> list = new List<int>();
 		for (int i = 0; i < this.shortcutData.Length; i++)
 		{
-			if (this.shortcutData[i].kind == ShortcutKind.SkillBoost)
+			if (this.shortcutData[i] != null && this.shortcutData[i].kind == ShortcutKind.SkillBoost)
 			{
 				list.Add(i);
 			}
