@@ -198,18 +198,22 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
         // Member lists are cached per guild number, so switching back to a guild already viewed
         // sends no request. The callback writes into the cache, and the lookup below reads back
         // from it.
-        if(!m_SelectedGuildMemInfos.ContainsKey(m_SelectAllianceData.Value.guild_no))
+        int guildNo = m_SelectAllianceData.Value.guild_no;
+        if(!m_SelectedGuildMemInfos.ContainsKey(guildNo))
         {
             CommonUtilBase.CreateConnectDialog();
-            // The callback captures m_SelectAllianceData by field, not by value. If another guild
-            // is clicked while this request is pending, the list is stored under whichever guild
-            // is selected when the callback runs.
-            yield return CommonApi.GetGuildInfoStart((GuildInfo arg1, GuildMemberInfo[] arg2) => { m_SelectGuildMemInfo = arg2; m_SelectedGuildMemInfos.Add(m_SelectAllianceData.Value.guild_no, arg2); }, m_SelectAllianceData.Value.guild_no, true, false, false);
+            // The callback uses the guild number captured before the request, so the list is
+            // always stored under the guild it was requested for.
+            yield return CommonApi.GetGuildInfoStart((GuildInfo arg1, GuildMemberInfo[] arg2) => { if(m_SelectAllianceData.HasValue && m_SelectAllianceData.Value.guild_no == guildNo) { m_SelectGuildMemInfo = arg2; } if(!m_SelectedGuildMemInfos.ContainsKey(guildNo)) { m_SelectedGuildMemInfos.Add(guildNo, arg2); } }, guildNo, true, false, false);
             CommonUtilBase.DeleteConnectDialog();
+            if(!m_SelectAllianceData.HasValue || m_SelectAllianceData.Value.guild_no != guildNo)
+            {
+                yield break;
+            }
         }
         // This lookup throws if the request did not invoke the callback, since no entry was added
         // for this guild.
-        m_SelectGuildMemInfo = m_SelectedGuildMemInfos[m_SelectAllianceData.Value.guild_no];
+        m_SelectGuildMemInfo = m_SelectedGuildMemInfos[guildNo];
         // The page count is recalculated for the new guild's member count, and the view is reset
         // to page 1 so the page index stays in range.
         m_BarPageCtrl.CalcMaxPage((int)m_SelectGuildMemInfo.Length, MAX_BAR_COUNT);
