@@ -186,7 +186,7 @@ namespace SkillBoost
 
 			dst(res);
 
-			return res != null;
+			return res.Count > 0;
 		}
 
 		public float GetStartTime()
