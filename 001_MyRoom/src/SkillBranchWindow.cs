@@ -143,11 +143,11 @@ public class SkillBranchWindow : UiPanelControl
 			{
 				text++;
 			}
-			format = format + text;
+			format = string.Format(format, text);
 		}
 		else
 		{
-			format = format + ele.branchType;
+			format = string.Format(format, ele.branchType);
 		}
 		return format;
 	}
