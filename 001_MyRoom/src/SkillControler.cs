@@ -269,7 +269,7 @@ public class SkillControler {
     }
 
     AvatarUtilBase.GraphicsQualityType type = AvatarUtilBase.GraphicsQualityType.NORMAL;
-    if (playerController != null) {
+    if (playerController != null && SceneManager.inst != null) {
       type = SceneManager.inst.GetEffectQualityType(playerController.fieldPlayer.playerNo);
     } else {
       type = AvatarUtilBase.GraphicsQualityType.SIMPLE;
@@ -649,9 +649,9 @@ public class SkillControler {
     float angle = 90f;             // 前方扇の広さ
     float height = (UsingSkillElement.skill_type == 3) ? 60 : 2; // 上下方向の有効判定範囲
     Vector3 forward = transform.rotation * Vector3.forward; // 前方方向
-    // Math.Cos takes radians, so this is the cosine of 45 radians, not 45 degrees; targets with a
+    // Math.Cos takes radians, so the half angle is converted from degrees; targets with a
     // forward dot product below it are skipped.
-    float cos = (float)Math.Cos(angle / 2f);  // 判定に内積で使用するCOS値
+    float cos = (float)Math.Cos(angle / 2f * Mathf.Deg2Rad);  // 判定に内積で使用するCOS値
 
     List<FieldPlayerController> targetControllers = fldPlManager.GetTargets(playerController.fieldPlayer, adjustTgt);
 
