@@ -220,9 +220,10 @@ public class SkillDetailWindow : UiPanelControl
         ChangeSkillBoostDispState(isSkillBoost);
 
         // These defaults are reset before the switch, so each trigger case only turns on what it
-        // needs. The level-up button is therefore always hidden after this point.
+        // needs. The level-up button is shown only when a next level exists or the skill is not yet learned.
         m_ShortCutButton.SetActive(false);
-        m_LevelUpButton.SetActive(false);
+        m_LevelUpButton.SetActive(((m_NextLvSkills != null && 0 < m_NextLvSkills.Count) && !m_IsMaster) || !m_IsLearnFlag);
+        m_SkillLevelLabel.enabled = true;
         m_NormalSkillDispRoot.SetActive(true);
         m_SkillBoostDispRoot.SetActive(false);
         switch ((SkillItemElement.SkillTrigger)setSkillItem.trigger)
