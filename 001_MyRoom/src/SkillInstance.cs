@@ -131,7 +131,7 @@ public class SkillInstance
 	//溜めレベルxの発動までの累積必要時間
 	public float GetSumChargeTime( int chargeLv ){
 		float r = 0;
-		for( int i=0; i<=chargeLv; ++i ){
+		for( int i=0; i<chargeLv; ++i ){
 			r += chargeTimes[ i ];
 		}
 		return r;
