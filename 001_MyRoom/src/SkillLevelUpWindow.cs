@@ -299,16 +299,12 @@ public class SkillLevelUpWindow : UiPanelControl
             OkWindowExec.Create(success =>
             {
                 gameObject.SetActive(true);
+                // isClickEnable is reset after the error dialog so LearnButton and BackButton
+                // clicks are handled again.
+                this.isClickEnable = false;
                 if (m_OnOffEvent != null)
                 {
                     m_OnOffEvent(true);
-                }
-                else
-                {
-                    // isClickEnable is reset only when no open/close listener is attached; with a
-                    // listener, the flag stays set after the error dialog, so LearnButton and
-                    // BackButton clicks are ignored from then on.
-                    this.isClickEnable = false;
                 }
             },
             StringTable.GetStringTable(StringTable.TableData.COMMON_INFO_TEXT_WARNING),
@@ -407,16 +403,19 @@ public class SkillLevelUpWindow : UiPanelControl
 
 
         #region ショートカット登録、セーブ！
-        // Unlike InfoUpdate, this does not check elem for null. A skill with no entry in skillData
-        // throws here, after the server has already accepted the learn.
+        // As in InfoUpdate, elem may be null. A skill with no entry in skillData gets no
+        // shortcut update here.
         SkillElement elem = GlobalResources.GLOBAL_RESOURCES.skillData.find(m_SelectSkill.charge0_normal_skill_id);
-        SkillInfo skillInfo = new SkillInfo(m_SelectSkill.japanese_name, m_SelectSkill.limitLv, elem.consume_skill_point, m_SelectSkill.icon_texture_name);
-        skillInfo.skillNo = elem.skill_no;
-        skillInfo.skillItemNo = m_SelectSkill.skill_item_no;
-        SkillShortcutData skillShortcutData = new SkillShortcutData(new SkillInstance(m_SelectSkill), skillInfo);
-        foreach (var skillIndex in skillIndexs)
+        if (elem != null)
         {
-            ShortCutManager.m_inst.ShortcutSave<SkillShortcutData>(skillShortcutData, ShortcutKind.Skill, skillIndex, m_SelectSkill.skill_item_no.ToString());
+            SkillInfo skillInfo = new SkillInfo(m_SelectSkill.japanese_name, m_SelectSkill.limitLv, elem.consume_skill_point, m_SelectSkill.icon_texture_name);
+            skillInfo.skillNo = elem.skill_no;
+            skillInfo.skillItemNo = m_SelectSkill.skill_item_no;
+            SkillShortcutData skillShortcutData = new SkillShortcutData(new SkillInstance(m_SelectSkill), skillInfo);
+            foreach (var skillIndex in skillIndexs)
+            {
+                ShortCutManager.m_inst.ShortcutSave<SkillShortcutData>(skillShortcutData, ShortcutKind.Skill, skillIndex, m_SelectSkill.skill_item_no.ToString());
+            }
         }
         ShortCutManager.m_inst.ShortCutButtonUpdate();
         #endregion
