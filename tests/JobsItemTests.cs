@@ -366,6 +366,25 @@ public class JobsItemTests : ServerFixture
 		Assert.Equal(ServerApiResult.ERROR, granted);
 	}
 
+	// An upgraded element's countdown, as the item detail window refreshes it each frame (ItemDescription.AttributeTimeUpdate):
+	// 3725 s left, 5 s of them counted, reads hours, minutes and seconds.
+	[Fact]
+	public void AnUpgradedElementsCountdownReadsHoursMinutesAndSeconds()
+	{
+		UnityEngine.TextAsset strings = (UnityEngine.TextAsset)UnityEngine.Resources.Load("Language/StringTable_English");
+		StringTable.StringTableLoad(strings.bytes, strings.bytes.Length);
+		ItemDescription.ItemDescInfo info = new ItemDescription.ItemDescInfo();
+		info.Init();
+		info.defaultAttribute = ElementType.Fire;
+		info.attribute = ElementType.ATT_UP_2;
+		info.attRemainTime = System.TimeSpan.FromSeconds(3725.5);
+		float counted = 5f;
+		UILabel label = new UnityEngine.GameObject().AddComponent<UILabel>();
+		ItemDescription.AttributeTimeUpdate(ref info, ref counted, label);
+		Assert.Contains("1:02:00", label.text);
+		UnityEngine.Object.Destroy(label.gameObject);
+	}
+
 	[Fact]
 	public void AWeaponsUniqueInfoCarriesItsOwnReply()
 	{
