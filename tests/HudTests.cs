@@ -24,6 +24,22 @@ public class HudTests
 		Assert.NotNull(Object.FindObjectOfType<MailMenuWindow>());
 	}
 
+	// A mail whose sending failed is kept as MailMultiTransmissionConfirmationWindow keeps it, and the mail window counts it
+	// on its sent-box button (MailMenuWindow.GetFailedMailNum), from the failed mails rather than the saved drafts.
+	[Fact]
+	public void AFailedMailIsCountedOnTheMailWindowsSentButton()
+	{
+		MailMenuWindow.SetConserveMail(MailMenuWindow.ConserveType.Failed, "Subject", "Message", MailGroup.FRIEND_TRANSMISSION);
+		MailMenuWindow window = MailMenuWindow.Create(r => { });
+		UILabel sent = window.transform.Find("m_TransmissionButtonLabel/m_TransmissionButtonLabel").GetComponent<UILabel>();
+		StartField.RunUntil(() => sent.text.EndsWith("]"));
+		string shown = sent.text;
+		window.OnBackKey();
+		MailMenuWindow.DeleteConserveMail(MailMenuWindow.ConserveType.Failed, 1);
+
+		Assert.Equal(StringTable.GetStringTable(StringTable.TableData.MAIL_000_TITLE_FRIEND) + "[1]", shown);
+	}
+
 	[Fact]
 	public void ThePaidShopListsTheWebsGoodsAndTheCoinsOfTheAccountSignedIn()
 	{
