@@ -118,6 +118,21 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
+	public void APetCoinDrawReadInThePaidShopsResultListsThePetWon()
+	{
+		// The paid shop reads an in-game draw's reply into its result (PaidShopManager's in-game spin): the pet won is
+		// its prize, by its symbol item.
+		Veteran();
+		GameGachaDoResponse draw = null;
+		CommonApi.GameGachaDoStart(r => draw = r, 2, false);
+		RunUntil(() => draw != null);
+		LoadTables();
+		PaidShop.GachaPurchaseInfo result = new PaidShop.GachaPurchaseInfo();
+		result.SetData(draw);
+		Assert.Equal(new[] { draw.gain_pet_infoS[0].pet_symbol_item_no }, result.gacha_prize.ConvertAll(p => p.game_id).ToArray());
+	}
+
+	[Fact]
 	public void ASkillBoostPaysItsJobPointsAndRuns()
 	{
 		// Setting 1 takes 100 of the veteran's 5000 job points; the boost's info then reads as running.
