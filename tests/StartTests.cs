@@ -35,6 +35,19 @@ public class StartTests
 		Assert.False(field.termsBeforeSignIn);
 		Assert.Equal("1000000001", Avabel.Context.AlvotoAuthService.garnorexID);
 	}
+
+	// The title menu's resource download (TitleWindowExec, button 14): the field and monster images it checks are
+	// queued, so the confirmation that follows the check counts them.
+	[Fact]
+	public void TheResourceDownloadQueuesTheImagesItChecks()
+	{
+		ResourceDownload download = ResourceDownload.Create();
+		YesNoWindow confirm = null;
+		StartField.RunUntil(() => (confirm = Object.FindObjectOfType<YesNoWindow>()) != null);
+		Assert.True(download.downloadCountMax > 0);
+		download.Cancel();
+		Object.DestroyImmediate(confirm.gameObject);
+	}
 }
 
 
