@@ -106,6 +106,21 @@ public class HudTests
 		Assert.Equal(ShortcutKind.Attack, shortcuts.myCharaShortcut.shortcutData[3].kind);
 	}
 
+	// A deleted character's saved slots (DeleteShortCutData, as CharacterSelectWindow's delete calls it for its player
+	// number) are gone from the install, so a later character given that number does not load them.
+	[Fact]
+	public void ADeletedCharactersSavedShortcutSlotsAreGone()
+	{
+		ShortCutManager shortcuts = ShortCutManager.m_inst;
+		ItemShortcutData potion = (ItemShortcutData)shortcuts.myCharaShortcut.shortcutData[0];
+		int deleted = shortcuts.loginCharaNo + 1000;
+		shortcuts.ShortcutSave(potion, ShortcutKind.Item, 5, potion.itemUniqueID.ToString(), deleted);
+		shortcuts.DeleteShortCutData(deleted);
+
+		Assert.False(PlayerPrefs.HasKey(deleted + "_SHORTCUT_kind5"));
+		Assert.False(PlayerPrefs.HasKey(deleted + "_SHORTCUT_id5"));
+	}
+
 	// The avatar screen (the HUD's AVATAR, EquipSetManager): an avatar weapon held (Outfitter Pia's parade baton, item
 	// kind 6) is listed for the right hand, the list the screen shows first (EquipSetAvatarPartsController.UpdateAvatarInfo).
 	[Fact]
