@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 public class AcShopLineupWindow : UiPanelControl
@@ -316,7 +317,7 @@ public class AcShopLineupWindow : UiPanelControl
 		ConstElement emotionStartTime = GlobalResources.GLOBAL_RESOURCES.constData.Find("EMOTION_START_TIME");
 		if (emotionStartTime != null) {
 			// float.Parse throws when the constant's value is not a number.
-			m_emotionStartTime = float.Parse(emotionStartTime.value[0]);
+			m_emotionStartTime = float.Parse(emotionStartTime.value[0], CultureInfo.InvariantCulture);
 		}
 
 		// クリック時のコールバック先
@@ -1422,12 +1423,12 @@ public class AcShopLineupWindow : UiPanelControl
 
 				if( arrayA.Length > 0 )
 				{
-					if( !float.TryParse( arrayA[ 0 ] , out val1 ) ){ val1 = 0 ; }
+					if( !float.TryParse( arrayA[ 0 ] , NumberStyles.Float, CultureInfo.InvariantCulture, out val1 ) ){ val1 = 0 ; }
 				}
 
 				if( arrayA.Length > 1 )
 				{
-					if( !float.TryParse( arrayA[ 1 ] , out val2 ) ){ val2 = 0 ; }
+					if( !float.TryParse( arrayA[ 1 ] , NumberStyles.Float, CultureInfo.InvariantCulture, out val2 ) ){ val2 = 0 ; }
 				}
 
 				return Mathf.FloorToInt( val1 + val2 );
@@ -1439,12 +1440,12 @@ public class AcShopLineupWindow : UiPanelControl
 
 				if( arrayB.Length > 0 )
 				{
-					if( !float.TryParse( arrayB[ 0 ] , out val3 ) ){ val3 = 0 ; }
+					if( !float.TryParse( arrayB[ 0 ] , NumberStyles.Float, CultureInfo.InvariantCulture, out val3 ) ){ val3 = 0 ; }
 				}
 
 				if( arrayB.Length > 1 )
 				{
-					if( !float.TryParse( arrayB[ 1 ] , out val4 ) ){ val4 = 0 ; }
+					if( !float.TryParse( arrayB[ 1 ] , NumberStyles.Float, CultureInfo.InvariantCulture, out val4 ) ){ val4 = 0 ; }
 				}
 
 				return Mathf.FloorToInt( val3 - val4 );
@@ -1456,12 +1457,12 @@ public class AcShopLineupWindow : UiPanelControl
 
 				if( arrayC.Length > 0 )
 				{
-					if( !float.TryParse( arrayC[ 0 ] , out val5 ) ){ val5 = 0 ; }
+					if( !float.TryParse( arrayC[ 0 ] , NumberStyles.Float, CultureInfo.InvariantCulture, out val5 ) ){ val5 = 0 ; }
 				}
 
 				if( arrayC.Length > 1 )
 				{
-					if( !float.TryParse( arrayC[ 1 ] , out val6 ) ){ val6 = 0 ; }
+					if( !float.TryParse( arrayC[ 1 ] , NumberStyles.Float, CultureInfo.InvariantCulture, out val6 ) ){ val6 = 0 ; }
 				}
 
 				return Mathf.FloorToInt( val5 * val6 );
@@ -1473,12 +1474,12 @@ public class AcShopLineupWindow : UiPanelControl
 
 				if( arrayD.Length > 0 )
 				{
-					if( !float.TryParse( arrayD[ 0 ] , out val7 ) ){ val7 = 0 ; }
+					if( !float.TryParse( arrayD[ 0 ] , NumberStyles.Float, CultureInfo.InvariantCulture, out val7 ) ){ val7 = 0 ; }
 				}
 
 				if( arrayD.Length > 1 )
 				{
-					if( !float.TryParse( arrayD[ 1 ] , out val8 ) ){ val8 = 0 ; }
+					if( !float.TryParse( arrayD[ 1 ] , NumberStyles.Float, CultureInfo.InvariantCulture, out val8 ) ){ val8 = 0 ; }
 				}
 
 				return Mathf.FloorToInt( val7 / val8 );

@@ -724,7 +724,7 @@ public partial class AssetBundleManager : MonoBehaviour
 
         matchAssetsVersion = regexAssetsVersion.Match(Application.unityVersion);
 
-        return Single.Parse(matchAssetsVersion.Value);
+        return Single.Parse(matchAssetsVersion.Value, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class CameraEffectController : MonoBehaviour
@@ -136,7 +137,7 @@ public class CameraEffectController : MonoBehaviour
                 }
                 // Only as many entries as the table holds are read, and extra config values are
                 // ignored.
-                shakeScaleValues[i] = float.Parse(element.value[i]);
+                shakeScaleValues[i] = float.Parse(element.value[i], CultureInfo.InvariantCulture);
             }
         }
         // This falls back to Lv1 when the player has not saved a setting.
@@ -449,11 +450,11 @@ public class CameraEffectController : MonoBehaviour
         // フェードの初期化
         InitFade();
         ConstElement element = GlobalResources.GLOBAL_RESOURCES.constData.Find("CAMERA_SHAKE_FADE_TIME");
-        fadeTime = element != null ? float.Parse(element.value[0]) : defaultFadeTime;
+        fadeTime = element != null ? float.Parse(element.value[0], CultureInfo.InvariantCulture) : defaultFadeTime;
         element = GlobalResources.GLOBAL_RESOURCES.constData.Find("CAMERA_SHAKE_RETURN_TIME");
-        zoomReturnTime = element != null ? float.Parse(element.value[0]) : defaultZoomReturnTime;
+        zoomReturnTime = element != null ? float.Parse(element.value[0], CultureInfo.InvariantCulture) : defaultZoomReturnTime;
         element = GlobalResources.GLOBAL_RESOURCES.constData.Find("CAMERA_ZOOM_MIN_DISTANCE");
-        zoomMinDistance = element != null ? float.Parse(element.value[0]) : defaultZoomMinDistance;
+        zoomMinDistance = element != null ? float.Parse(element.value[0], CultureInfo.InvariantCulture) : defaultZoomMinDistance;
 
         // 揺れの初期化
         InitShake();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class ChallengeDungeonRewardManager : MonoBehaviour
@@ -100,9 +101,9 @@ public class ChallengeDungeonRewardManager : MonoBehaviour
         {
             string[] values = data.value[0].Split(',');
 
-            m_BoxSpace.x = float.Parse(values[0]); 
-            m_BoxSpace.y = float.Parse(values[1]); 
-            m_BoxSpace.z = float.Parse(values[2]); 
+            m_BoxSpace.x = float.Parse(values[0], CultureInfo.InvariantCulture); 
+            m_BoxSpace.y = float.Parse(values[1], CultureInfo.InvariantCulture); 
+            m_BoxSpace.z = float.Parse(values[2], CultureInfo.InvariantCulture); 
         }
     }
 
@@ -317,17 +318,17 @@ public class ChallengeDungeonRewardManager : MonoBehaviour
         float boxSpaceZ = 5f;
 
         if (constData != null)
-            boxSpaceX = float.Parse(constData.value[0]);
+            boxSpaceX = float.Parse(constData.value[0], CultureInfo.InvariantCulture);
 
         constData = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.CHALLE_DUN_REWARD_SPACE_Y);
 
         if (constData != null)
-            boxSpaceY = float.Parse(constData.value[0]);
+            boxSpaceY = float.Parse(constData.value[0], CultureInfo.InvariantCulture);
 
         constData = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.CHALLE_DUN_REWARD_SPACE_Z);
 
         if (constData != null)
-            boxSpaceZ = float.Parse(constData.value[0]);
+            boxSpaceZ = float.Parse(constData.value[0], CultureInfo.InvariantCulture);
 
         for (int z = 0; z < roudRowCount; z++)
         {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public partial class CommonApi : CommonUtil {
 
@@ -124,7 +125,7 @@ public partial class CommonApi : CommonUtil {
 		// reset to 70, because TryParse writes 0 on failure.
 		float limit_favorable_days = 70;
 		ConstElement constElement = ConstInfoExec.AcquisitionConst( GlobalResources.GLOBAL_RESOURCES.constData, GameConstants.GUIlD_ROOM_RENTAL_COST_BASE_VALUE );
-		if( constElement != null && !string.IsNullOrEmpty(constElement.value[0]) && !float.TryParse( constElement.value[0], out limit_favorable_days  ) ){
+		if( constElement != null && !string.IsNullOrEmpty(constElement.value[0]) && !float.TryParse( constElement.value[0], NumberStyles.Float, CultureInfo.InvariantCulture, out limit_favorable_days  ) ){
 			limit_favorable_days = 70;
 		}
 		// Discount grows with the square of the days: at 100 GP/day for 7 days with 70, favorable

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Yellow hint icon that deletes itself through MenuIconExec after a configured delay;
@@ -47,7 +48,7 @@ public class DescriptionIcon : MenuIcon
         {
             // The first constant value is parsed as seconds; a malformed value makes float.Parse
             // throw and the icon is never deleted.
-            yield return new WaitForSeconds(float.Parse(deleteTime.value[0]));
+            yield return new WaitForSeconds(float.Parse(deleteTime.value[0], CultureInfo.InvariantCulture));
         }
         else
         {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public partial class FieldPlayerController : MonoBehaviour
 {
@@ -280,7 +281,7 @@ public partial class FieldPlayerController : MonoBehaviour
 				if (constElement != null)
 				{
 					// float.Parse throws if the const value is not a number.
-					FieldPlayerController.scaleAddUpperLimit = new float?(float.Parse(constElement.value[0]) / 100f);
+					FieldPlayerController.scaleAddUpperLimit = new float?(float.Parse(constElement.value[0], CultureInfo.InvariantCulture) / 100f);
 				}
 				else
 				{
@@ -300,7 +301,7 @@ public partial class FieldPlayerController : MonoBehaviour
 				ConstElement constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("avatar_scale_add_lower");
 				if (constElement != null)
 				{
-					FieldPlayerController.scaleAddLowerLimit = new float?(float.Parse(constElement.value[0]) / 100f);
+					FieldPlayerController.scaleAddLowerLimit = new float?(float.Parse(constElement.value[0], CultureInfo.InvariantCulture) / 100f);
 				}
 				else
 				{

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using static GameConstants;
 
 public class FieldPlayerManager : MonoBehaviour {
@@ -45,7 +46,7 @@ public class FieldPlayerManager : MonoBehaviour {
 		if(elem == null) {
 			return;
 		}
-		SHADOW_DRAW_DISTANCE = float.Parse( elem.value[0] );
+		SHADOW_DRAW_DISTANCE = float.Parse( elem.value[0], CultureInfo.InvariantCulture );
 	}
 	
 	// Use this for initialization

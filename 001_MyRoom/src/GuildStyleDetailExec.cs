@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -26,12 +27,12 @@ public class GuildStyleDetailExec : UiPanelControl {
 		// throws when the stored text is not a number.
 		_const = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_STYLE_SECOND_CHOICE_RATE);
 		if (_const != null) {
-			m_secondChoiceRate = float.Parse(_const.value[0]);
+			m_secondChoiceRate = float.Parse(_const.value[0], CultureInfo.InvariantCulture);
 		}
 
 		_const = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.GUILD_STYLE_THIRD_CHOICE_RATE);
 		if (_const != null) {
-			m_thirdChoiceRate = float.Parse(_const.value[0]);
+			m_thirdChoiceRate = float.Parse(_const.value[0], CultureInfo.InvariantCulture);
 		}
 
 		// 子コンポーネントに一括でリダイレクトを追加

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class JobNPCJampManager{
@@ -151,22 +152,22 @@ public class JobNPCJampManager{
 
 		if ( fieldNo == FieldSpecialInfo.SystemFieldLoby.fieldId) {
 			string[] jumpDat = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.NOVICE_CHANGE_JOB_POSITION_A).value[1].Split(',');
-			ret.x = float.Parse(jumpDat[0]);
-			ret.y = float.Parse(jumpDat[1]);
-			ret.z = float.Parse(jumpDat[2]);
-			ret.w = float.Parse(jumpDat[3]);
+			ret.x = float.Parse(jumpDat[0], CultureInfo.InvariantCulture);
+			ret.y = float.Parse(jumpDat[1], CultureInfo.InvariantCulture);
+			ret.z = float.Parse(jumpDat[2], CultureInfo.InvariantCulture);
+			ret.w = float.Parse(jumpDat[3], CultureInfo.InvariantCulture);
 		} else if( fieldNo == FieldSpecialInfo.SystemFieldLobyB.fieldId ) {
 			string[] jumpDat = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.NOVICE_CHANGE_JOB_POSITION_B).value[1].Split(',');
-			ret.x = float.Parse(jumpDat[0]);
-			ret.y = float.Parse(jumpDat[1]);
-			ret.z = float.Parse(jumpDat[2]);
-			ret.w = float.Parse(jumpDat[3]);
+			ret.x = float.Parse(jumpDat[0], CultureInfo.InvariantCulture);
+			ret.y = float.Parse(jumpDat[1], CultureInfo.InvariantCulture);
+			ret.z = float.Parse(jumpDat[2], CultureInfo.InvariantCulture);
+			ret.w = float.Parse(jumpDat[3], CultureInfo.InvariantCulture);
 		} else if( fieldNo == FieldSpecialInfo.SystemFieldLobyC.fieldId ) {
 			string[] jumpDat = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.NOVICE_CHANGE_JOB_POSITION_C).value[1].Split(',');
-			ret.x = float.Parse(jumpDat[0]);
-			ret.y = float.Parse(jumpDat[1]);
-			ret.z = float.Parse(jumpDat[2]);
-			ret.w = float.Parse(jumpDat[3]);
+			ret.x = float.Parse(jumpDat[0], CultureInfo.InvariantCulture);
+			ret.y = float.Parse(jumpDat[1], CultureInfo.InvariantCulture);
+			ret.z = float.Parse(jumpDat[2], CultureInfo.InvariantCulture);
+			ret.w = float.Parse(jumpDat[3], CultureInfo.InvariantCulture);
 		}
 
 		return ret;

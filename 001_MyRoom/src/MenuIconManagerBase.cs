@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public abstract class MenuIconManagerBase : MonoBehaviour
 {
@@ -132,8 +133,8 @@ public abstract class MenuIconManagerBase : MonoBehaviour
                 // the UI root's centre origin. With a root width of 1280 and a value of 100, x
                 // becomes 100 - 640 = -540. If the value is not a valid number, float.Parse throws
                 // and the icon is not added.
-                float posX = float.Parse(element.value[0]) - (GameSystemBase.UIRootWidth * 0.5f);
-                float posY = float.Parse(element.value[1]) + (GameSystemBase.UIRootHeight * 0.5f);
+                float posX = float.Parse(element.value[0], CultureInfo.InvariantCulture) - (GameSystemBase.UIRootWidth * 0.5f);
+                float posY = float.Parse(element.value[1], CultureInfo.InvariantCulture) + (GameSystemBase.UIRootHeight * 0.5f);
                 Vector2? pos = new Vector2(posX, posY);
                 AddIconInternal(kind, false, pos);
                 return;

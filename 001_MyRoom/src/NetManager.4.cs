@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public partial class NetManager : MonoBehaviour
@@ -108,7 +109,7 @@ public partial class NetManager : MonoBehaviour
         // case below (0, 68, 69, 71 and 72, for example) also does nothing. The cases trust the
         // server's argument count and format: a missing element throws IndexOutOfRangeException,
         // and int.Parse or float.Parse throws FormatException on text they cannot read.
-        // float.Parse uses the current culture.
+        // float.Parse reads dot decimals whatever the device's culture.
         if (!cpyt.TryGetValue(command, out arg))
         {
             return;
@@ -148,12 +149,12 @@ public partial class NetManager : MonoBehaviour
                 {
                     GameConstants.TeamType teamType = (GameConstants.TeamType)int.Parse(argS[0]);
                     SeatNo seatNo = (SeatNo)int.Parse(argS[1]);
-                    Vector3 pos = new Vector3(float.Parse(argS[2]), float.Parse(argS[3]), float.Parse(argS[4]));
+                    Vector3 pos = new Vector3(float.Parse(argS[2], CultureInfo.InvariantCulture), float.Parse(argS[3], CultureInfo.InvariantCulture), float.Parse(argS[4], CultureInfo.InvariantCulture));
                     SkillElement skillElement = GlobalResources.GLOBAL_RESOURCES.skillData.GetSkillElement(int.Parse(argS[5]));
                     // The offset is read only when at least ten arguments are sent, and it comes
                     // from indices 7 to 9. Index 6 is never read in this case. With fewer
                     // arguments the offset falls back to Vector3.forward.
-                    Vector3 enemyOffset = (argS.Length >= 10) ? new Vector3(float.Parse(argS[7]), float.Parse(argS[8]), float.Parse(argS[9])) : Vector3.forward;
+                    Vector3 enemyOffset = (argS.Length >= 10) ? new Vector3(float.Parse(argS[7], CultureInfo.InvariantCulture), float.Parse(argS[8], CultureInfo.InvariantCulture), float.Parse(argS[9], CultureInfo.InvariantCulture)) : Vector3.forward;
                     FieldPlayerController userPlayer = null;
                     // Only these two command strings attach the user's own field player to the
                     // generated collisions. The other strings that share case 4 pass null as the
@@ -172,7 +173,7 @@ public partial class NetManager : MonoBehaviour
                 {
                     GameConstants.TeamType teamType = (GameConstants.TeamType)int.Parse(argS[0]);
                     SeatNo seatNo = (SeatNo)int.Parse(argS[1]);
-                    Vector3 pos = new Vector3(float.Parse(argS[2]), float.Parse(argS[3]), float.Parse(argS[4]));
+                    Vector3 pos = new Vector3(float.Parse(argS[2], CultureInfo.InvariantCulture), float.Parse(argS[3], CultureInfo.InvariantCulture), float.Parse(argS[4], CultureInfo.InvariantCulture));
                     SeatNo enemySeatNo = (SeatNo)int.Parse(argS[5]);
                     SkillElement skillElement = GlobalResources.GLOBAL_RESOURCES.skillData.find(int.Parse(argS[6]));
                     FieldPlayerController enemyPlayer = FieldPlayerManager.inst.GetFieldPlayerBySeatId(enemySeatNo);
@@ -180,7 +181,7 @@ public partial class NetManager : MonoBehaviour
                     // The explicit offset needs eleven arguments, read from indices 8 to 10, and
                     // index 7 is skipped. Without it the enemy's facing is used, or Vector3.zero
                     // if the enemy seat is not found.
-                    Vector3 enemyOffset = (argS.Length >= 11) ? new Vector3(float.Parse(argS[8]), float.Parse(argS[9]), float.Parse(argS[10])) : enemyDirection;
+                    Vector3 enemyOffset = (argS.Length >= 11) ? new Vector3(float.Parse(argS[8], CultureInfo.InvariantCulture), float.Parse(argS[9], CultureInfo.InvariantCulture), float.Parse(argS[10], CultureInfo.InvariantCulture)) : enemyDirection;
                     if (skillElement != null)
                     {
                         // The collision origin follows the enemy's current position when that
@@ -212,11 +213,11 @@ public partial class NetManager : MonoBehaviour
             case 7:
                 {
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
-                    float rate = float.Parse(argS[1]);
+                    float rate = float.Parse(argS[1], CultureInfo.InvariantCulture);
                     // The server sends the duration in scaled units. Dividing by
                     // displayPriorityOverThreshold turns it into the unit
                     // SetBuf_HideRestTimeWalkRate expects. The rate is passed through unscaled.
-                    float duration = float.Parse(argS[2]) / displayPriorityOverThreshold;
+                    float duration = float.Parse(argS[2], CultureInfo.InvariantCulture) / displayPriorityOverThreshold;
                     if (fieldPlayerBySeatId != null)
                     {
                         fieldPlayerBySeatId.SetBuf_HideRestTimeWalkRate(rate, duration);
@@ -229,9 +230,9 @@ public partial class NetManager : MonoBehaviour
                     // needs at least 3 arguments, an id needs 4, a look-at point needs 7 (indices
                     // 4 to 6), and a portal type needs 9, read from index 8. Index 7 is never
                     // read.
-                    Vector3 pos = (argS.Length <= 2) ? Vector3.zero : new Vector3(float.Parse(argS[0]), float.Parse(argS[1]), float.Parse(argS[2]));
+                    Vector3 pos = (argS.Length <= 2) ? Vector3.zero : new Vector3(float.Parse(argS[0], CultureInfo.InvariantCulture), float.Parse(argS[1], CultureInfo.InvariantCulture), float.Parse(argS[2], CultureInfo.InvariantCulture));
                     int portalId = (argS.Length <= 3) ? 0 : int.Parse(argS[3]);
-                    Vector3? lookAt = (argS.Length <= 6) ? default(Vector3?) : new Vector3(float.Parse(argS[4]), float.Parse(argS[5]), float.Parse(argS[6]));
+                    Vector3? lookAt = (argS.Length <= 6) ? default(Vector3?) : new Vector3(float.Parse(argS[4], CultureInfo.InvariantCulture), float.Parse(argS[5], CultureInfo.InvariantCulture), float.Parse(argS[6], CultureInfo.InvariantCulture));
                     int portalType = (argS.Length <= 8) ? 0 : int.Parse(argS[8]);
                     // Inside a challenge dungeon the look-at point and the portal type are
                     // ignored.
@@ -247,7 +248,7 @@ public partial class NetManager : MonoBehaviour
                 }
             case 9:
                 {
-                    Vector3 pos = new Vector3(float.Parse(argS[0]), float.Parse(argS[1]), float.Parse(argS[2]));
+                    Vector3 pos = new Vector3(float.Parse(argS[0], CultureInfo.InvariantCulture), float.Parse(argS[1], CultureInfo.InvariantCulture), float.Parse(argS[2], CultureInfo.InvariantCulture));
                     // The position is snapped to the ground before the reserved portal is
                     // registered.
                     CommonUtilBase.AdjustHeight(ref pos, GameConstants.GROUND_ADJUST_Y);
@@ -278,7 +279,7 @@ public partial class NetManager : MonoBehaviour
                         fieldPlayerBySeatId.live();
                         if (fieldPlayerBySeatId is PlayerController)
                         {
-                            float hpRate = float.Parse(argS[1]);
+                            float hpRate = float.Parse(argS[1], CultureInfo.InvariantCulture);
                             // A rate of 0 revives at exactly 1 HP instead of 0, so the player is
                             // not left dead. Otherwise the rate is scaled by
                             // displayPriorityOverThreshold and the result is truncated by the int
@@ -304,7 +305,7 @@ public partial class NetManager : MonoBehaviour
                         // The buff rate arrives scaled and is divided by
                         // displayPriorityOverThreshold. The second value, the duration, is passed
                         // as is. Cases 13 to 15 follow the same convention.
-                        fieldPlayerBySeatId.SetCastSpeedBuf(float.Parse(argS[1]) / displayPriorityOverThreshold, float.Parse(argS[2]));
+                        fieldPlayerBySeatId.SetCastSpeedBuf(float.Parse(argS[1], CultureInfo.InvariantCulture) / displayPriorityOverThreshold, float.Parse(argS[2], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -313,7 +314,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetAttackSpeedBuf(float.Parse(argS[1]) / displayPriorityOverThreshold, float.Parse(argS[2]));
+                        fieldPlayerBySeatId.SetAttackSpeedBuf(float.Parse(argS[1], CultureInfo.InvariantCulture) / displayPriorityOverThreshold, float.Parse(argS[2], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -322,7 +323,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetSpeedBuf(float.Parse(argS[1]) / displayPriorityOverThreshold, float.Parse(argS[2]));
+                        fieldPlayerBySeatId.SetSpeedBuf(float.Parse(argS[1], CultureInfo.InvariantCulture) / displayPriorityOverThreshold, float.Parse(argS[2], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -331,7 +332,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetScalseBuf(float.Parse(argS[1]) / displayPriorityOverThreshold, float.Parse(argS[2]));
+                        fieldPlayerBySeatId.SetScalseBuf(float.Parse(argS[1], CultureInfo.InvariantCulture) / displayPriorityOverThreshold, float.Parse(argS[2], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -340,7 +341,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.StartBlowed(new Vector3(float.Parse(argS[1]), float.Parse(argS[2]), float.Parse(argS[3])), float.Parse(argS[4]));
+                        fieldPlayerBySeatId.StartBlowed(new Vector3(float.Parse(argS[1], CultureInfo.InvariantCulture), float.Parse(argS[2], CultureInfo.InvariantCulture), float.Parse(argS[3], CultureInfo.InvariantCulture)), float.Parse(argS[4], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -351,7 +352,7 @@ public partial class NetManager : MonoBehaviour
                     {
                         // Unlike case 14, the rate here is not scaled, and float.MaxValue makes
                         // the speed buff last for the rest of the session in practice.
-                        fieldPlayerBySeatId.SetSpeedBuf(float.Parse(argS[1]), float.MaxValue);
+                        fieldPlayerBySeatId.SetSpeedBuf(float.Parse(argS[1], CultureInfo.InvariantCulture), float.MaxValue);
                     }
                     break;
                 }
@@ -361,7 +362,7 @@ public partial class NetManager : MonoBehaviour
                     if (fieldPlayerBySeatId != null)
                     {
                         // One unit is added to the server's Y value before the player is placed.
-                        Vector3 pos = new Vector3(float.Parse(argS[1]), 1f + float.Parse(argS[2]), float.Parse(argS[3]));
+                        Vector3 pos = new Vector3(float.Parse(argS[1], CultureInfo.InvariantCulture), 1f + float.Parse(argS[2], CultureInfo.InvariantCulture), float.Parse(argS[3], CultureInfo.InvariantCulture));
                         fieldPlayerBySeatId.transform.position = pos;
                         // The nearby portal is refreshed only when the moved player is the local
                         // player and only for this one of the two strings that share case 18.
@@ -375,7 +376,7 @@ public partial class NetManager : MonoBehaviour
                 }
             case 19:
                 {
-                    EffectManager.inst.MakeEffect(argS[0], new Vector3(float.Parse(argS[1]), float.Parse(argS[2]), float.Parse(argS[3])), Quaternion.identity);
+                    EffectManager.inst.MakeEffect(argS[0], new Vector3(float.Parse(argS[1], CultureInfo.InvariantCulture), float.Parse(argS[2], CultureInfo.InvariantCulture), float.Parse(argS[3], CultureInfo.InvariantCulture)), Quaternion.identity);
                     break;
                 }
             case 20:
@@ -392,7 +393,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.StartInvincible(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.StartInvincible(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -410,7 +411,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetPassib_moveSpeed(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetPassib_moveSpeed(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -439,7 +440,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetFinalStatus_SpCostAddRate(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetFinalStatus_SpCostAddRate(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -448,7 +449,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetFinalStatus_RollingInvincibleTimeAdd(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetFinalStatus_RollingInvincibleTimeAdd(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -457,7 +458,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetFinalStatus_RollingCoolTimeAdd(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetFinalStatus_RollingCoolTimeAdd(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -479,8 +480,8 @@ public partial class NetManager : MonoBehaviour
                 }
             case 30:
                 {
-                    Vector3 pos = new Vector3(float.Parse(argS[0]), float.Parse(argS[1]), float.Parse(argS[2]));
-                    float range = float.Parse(argS[3]);
+                    Vector3 pos = new Vector3(float.Parse(argS[0], CultureInfo.InvariantCulture), float.Parse(argS[1], CultureInfo.InvariantCulture), float.Parse(argS[2], CultureInfo.InvariantCulture));
+                    float range = float.Parse(argS[3], CultureInfo.InvariantCulture);
                     // Any nonzero flag counts as true. Every portal within the range of the
                     // position is affected.
                     SceneManager.portalManager.SetPortalDisableNear(pos, range, int.Parse(argS[4]) != 0);
@@ -488,8 +489,8 @@ public partial class NetManager : MonoBehaviour
                 }
             case 31:
                 {
-                    Vector3 pos = new Vector3(float.Parse(argS[0]), float.Parse(argS[1]), float.Parse(argS[2]));
-                    float range = float.Parse(argS[3]);
+                    Vector3 pos = new Vector3(float.Parse(argS[0], CultureInfo.InvariantCulture), float.Parse(argS[1], CultureInfo.InvariantCulture), float.Parse(argS[2], CultureInfo.InvariantCulture));
+                    float range = float.Parse(argS[3], CultureInfo.InvariantCulture);
                     SceneManager.portalManager.SetPortalFloorIdNear(pos, range, int.Parse(argS[4]));
                     break;
                 }
@@ -500,8 +501,8 @@ public partial class NetManager : MonoBehaviour
                 }
             case 33:
                 {
-                    Vector3 pos = new Vector3(float.Parse(argS[0]), float.Parse(argS[1]), float.Parse(argS[2]));
-                    float range = float.Parse(argS[3]);
+                    Vector3 pos = new Vector3(float.Parse(argS[0], CultureInfo.InvariantCulture), float.Parse(argS[1], CultureInfo.InvariantCulture), float.Parse(argS[2], CultureInfo.InvariantCulture));
+                    float range = float.Parse(argS[3], CultureInfo.InvariantCulture);
                     // Only the single portal that GetNear returns is removed, even if several lie
                     // within the range.
                     PortalController portal = SceneManager.portalManager.GetNear(pos, range);
@@ -564,7 +565,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetServerStatus_attackSpeed(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetServerStatus_attackSpeed(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -573,7 +574,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetServerStatus_castSpeed(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetServerStatus_castSpeed(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -582,7 +583,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetServerStatus_chargeSpeed(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetServerStatus_chargeSpeed(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -591,7 +592,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetServerStatus_coolSpeed(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetServerStatus_coolSpeed(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -600,7 +601,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetServerStatus_collisionRate(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetServerStatus_collisionRate(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -619,7 +620,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetServerStatus_moveSpeed(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetServerStatus_moveSpeed(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -628,7 +629,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetServerStatus_rangeRate(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetServerStatus_rangeRate(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -682,7 +683,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetFinalStatus_vipCharaScaleAdd(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetFinalStatus_vipCharaScaleAdd(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -691,7 +692,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.SetServerStatus_avatarScale(float.Parse(argS[1]));
+                        fieldPlayerBySeatId.SetServerStatus_avatarScale(float.Parse(argS[1], CultureInfo.InvariantCulture));
                     }
                     break;
                 }
@@ -729,7 +730,7 @@ public partial class NetManager : MonoBehaviour
             case 55:
                 {
                     NetManager.gnq rewardContext = new NetManager.gnq();
-                    rewardContext.pos = new Vector3(float.Parse(argS[0]), float.Parse(argS[1]), float.Parse(argS[2]));
+                    rewardContext.pos = new Vector3(float.Parse(argS[0], CultureInfo.InvariantCulture), float.Parse(argS[1], CultureInfo.InvariantCulture), float.Parse(argS[2], CultureInfo.InvariantCulture));
                     rewardContext.raid_uid = int.Parse(argS[3]);
                     // The reward NPC number is the first value of the USER_RAID_REWARD_NPC_NO
                     // constant. A value of 0 or less, or an unknown NPC, means nothing spawns.
@@ -749,7 +750,7 @@ public partial class NetManager : MonoBehaviour
                     FieldPlayerController fieldPlayerBySeatId = FieldPlayerManager.inst.GetFieldPlayerBySeatId((SeatNo)int.Parse(argS[0]));
                     if (fieldPlayerBySeatId != null)
                     {
-                        fieldPlayerBySeatId.transform.rotation = Quaternion.LookRotation(new Vector3(float.Parse(argS[1]), float.Parse(argS[2]), float.Parse(argS[3])));
+                        fieldPlayerBySeatId.transform.rotation = Quaternion.LookRotation(new Vector3(float.Parse(argS[1], CultureInfo.InvariantCulture), float.Parse(argS[2], CultureInfo.InvariantCulture), float.Parse(argS[3], CultureInfo.InvariantCulture)));
                     }
                     break;
                 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class OPCManager : MonoBehaviour, System.Collections.IEnumerable, System.Collections.Generic.IEnumerable<FieldPlayerController> {
@@ -87,7 +88,7 @@ public class OPCManager : MonoBehaviour, System.Collections.IEnumerable, System.
 		elem = constData.Find("MAX_PVP_DRAW_DISTANCE");
 		// The PvP distance keeps its default of 40 unless constData supplies one.
 		if( elem != null ){
-			MAX_PVP_DRAW_DISTANCE = float.Parse(elem.value[0]);
+			MAX_PVP_DRAW_DISTANCE = float.Parse(elem.value[0], CultureInfo.InvariantCulture);
 		}
 
         m_isBlackListUnDisp = CommonApi.LoadBlackListDispSettingEnable();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class PetChooseMenu : UiPanelControl {
@@ -101,7 +102,7 @@ public class PetChooseMenu : UiPanelControl {
 
 		element = GlobalResources.GLOBAL_RESOURCES.constData.Find( GameConstants.PET_FUSION_CAMPAIGN_VALUE);
 		if (element != null) {
-			m_FusionCampaign = float.Parse(element.value[0]);
+			m_FusionCampaign = float.Parse(element.value[0], CultureInfo.InvariantCulture);
 		}
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// ピックアップ一覧バナー用
@@ -150,7 +151,7 @@ public class PickupEventListBanner : MonoBehaviour
         if (false == string.IsNullOrEmpty(setSize))
         {
             //文字列変換 変換できなければ変更しない
-            if (false == float.TryParse(setSize, out size))
+            if (false == float.TryParse(setSize, NumberStyles.Float, CultureInfo.InvariantCulture, out size))
             {
                 return;
             }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// ピックアップイベント画面.
@@ -201,7 +202,7 @@ public class PickupEventWindow : UiPanelControl
 
 		float maxSize = 0f;
 		// A size that is not a number leaves the title, panel and clip range unchanged.
-		if (!float.TryParse (setSize, out maxSize)) {
+		if (!float.TryParse (setSize, NumberStyles.Float, CultureInfo.InvariantCulture, out maxSize)) {
 			return;
 		}
 

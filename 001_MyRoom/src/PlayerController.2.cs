@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public partial class PlayerController : FieldPlayerController
 {
@@ -81,11 +82,11 @@ public partial class PlayerController : FieldPlayerController
         fieldPlayer.Init(this);
 
         // The rate is only replaced when the setting exists; float.Parse throws if its first value
-        // is not a number in the current culture.
+        // is not a dot-decimal number.
         var param = GlobalResources.GLOBAL_RESOURCES.constData.GetValue("PARAM_00_COOLTIME_ADJUST_RATE");
         if (param != null)
         {
-            COOLTIME_ADJUST_RATE = float.Parse(param.value[0]);
+            COOLTIME_ADJUST_RATE = float.Parse(param.value[0], CultureInfo.InvariantCulture);
         }
 
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public partial class ShortCutManager : MonoBehaviour
 {
@@ -298,19 +299,19 @@ public partial class ShortCutManager : MonoBehaviour
         // Each cool time keeps its field default when its constant is missing.
         ConstElement cel = GlobalResources.GLOBAL_RESOURCES.constData.GetData(GameConstants.ITEM_USED_COOL_TIME);
         if (cel != null)
-            m_ItemUsedCoolTime = float.Parse(cel.value[0]);
+            m_ItemUsedCoolTime = float.Parse(cel.value[0], CultureInfo.InvariantCulture);
 
         cel = GlobalResources.GLOBAL_RESOURCES.constData.GetData(GameConstants.PV_ITEM_USED_COOL_TIME);
         if (cel != null)
-            m_PvItemUsedCoolTime = float.Parse(cel.value[0]);
+            m_PvItemUsedCoolTime = float.Parse(cel.value[0], CultureInfo.InvariantCulture);
 
         cel = GlobalResources.GLOBAL_RESOURCES.constData.GetData(GameConstants.SIEGE_ITEM_USED_COOL_TIME);
         if (cel != null)
-            m_SiegeItemUsedCoolTime = float.Parse(cel.value[0]);
+            m_SiegeItemUsedCoolTime = float.Parse(cel.value[0], CultureInfo.InvariantCulture);
 
         cel = GlobalResources.GLOBAL_RESOURCES.constData.GetData(GameConstants.SHORTCUT_EQUIP_COOL_TIME);
         if (cel != null)
-            m_ShortCutEquipCoolTime = float.Parse(cel.value[0]);
+            m_ShortCutEquipCoolTime = float.Parse(cel.value[0], CultureInfo.InvariantCulture);
 
 
         //これはPlayerPrefsから。前回入力されているページ数を使用するので既存の使い方の通り

@@ -1,4 +1,5 @@
 using System.Collections.Generic;using UnityEngine;
+using System.Globalization;
 
 public class TweenMessage : MonoBehaviour
 {
@@ -88,7 +89,7 @@ public class TweenMessage : MonoBehaviour
 
         // The display time is read once at Awake from the first value of the InspMessageDispTime
         // constant; float.Parse throws if it is not a number.
-        InspMessageDispTime = float.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find("InspMessageDispTime").value[0]);
+        InspMessageDispTime = float.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find("InspMessageDispTime").value[0], CultureInfo.InvariantCulture);
     }
 
     void Update()

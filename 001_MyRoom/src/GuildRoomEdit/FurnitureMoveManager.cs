@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GuildRoom;
 using UnityEngine;
 
@@ -41,7 +42,7 @@ namespace  GuildRoomEdit
 			{
 				int.TryParse(const_element.value[0], out num_w);
 				int.TryParse(const_element.value[1], out num_h);
-				float.TryParse(const_element.value[2], out grid_size);
+				float.TryParse(const_element.value[2], NumberStyles.Float, CultureInfo.InvariantCulture, out grid_size);
 			}
 
 			// Field bounds are inclusive and centred on zero, e.g. a width of 24 gives -12..12
@@ -70,9 +71,9 @@ namespace  GuildRoomEdit
 			var offset_pos		= new Vector3();
 			if (const_element != null)
 			{
-				float.TryParse(const_element.value[0], out offset_pos.x);
-				float.TryParse(const_element.value[1], out offset_pos.y);
-				float.TryParse(const_element.value[2], out offset_pos.z);
+				float.TryParse(const_element.value[0], NumberStyles.Float, CultureInfo.InvariantCulture, out offset_pos.x);
+				float.TryParse(const_element.value[1], NumberStyles.Float, CultureInfo.InvariantCulture, out offset_pos.y);
+				float.TryParse(const_element.value[2], NumberStyles.Float, CultureInfo.InvariantCulture, out offset_pos.z);
 			}
 			m_3d_converter.grid_size 		= grid_size;
 			m_3d_converter.first_gird_position = offset_pos;

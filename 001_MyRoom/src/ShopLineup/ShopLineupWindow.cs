@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -144,7 +145,7 @@ namespace ShopLineup
 			if (content != null)
 			{
 				// On parse failure TryParse sets emotionStartTime to 0, not the default of 2.
-				float.TryParse(content.value[0], out emotionStartTime);
+				float.TryParse(content.value[0], NumberStyles.Float, CultureInfo.InvariantCulture, out emotionStartTime);
 			}
 		}
 
@@ -1255,12 +1256,12 @@ namespace ShopLineup
 						plus = text.Split(new char[] { '+' });
 						if (plus.Length > 0)
 						{
-							float.TryParse(plus[0], out left);
+							float.TryParse(plus[0], NumberStyles.Float, CultureInfo.InvariantCulture, out left);
 						}
 
 						if (plus.Length > 1)
 						{
-							float.TryParse(plus[1], out right);
+							float.TryParse(plus[1], NumberStyles.Float, CultureInfo.InvariantCulture, out right);
 						}
 
 						return Mathf.FloorToInt(left + right);
@@ -1271,12 +1272,12 @@ namespace ShopLineup
 						minus = text.Split(new char[] { '-' });
 						if (minus.Length > 0)
 						{
-							float.TryParse(minus[0], out biggerValue);
+							float.TryParse(minus[0], NumberStyles.Float, CultureInfo.InvariantCulture, out biggerValue);
 						}
 
 						if (minus.Length > 1)
 						{
-							float.TryParse(minus[1], out lowerValue);
+							float.TryParse(minus[1], NumberStyles.Float, CultureInfo.InvariantCulture, out lowerValue);
 						}
 
 						// A leading minus such as "-5" splits into an empty left side and gives 0
@@ -1289,12 +1290,12 @@ namespace ShopLineup
 						multi = text.Split(new char[] { '*' });
 						if (multi.Length > 0)
 						{
-							float.TryParse(multi[0], out leftVal);
+							float.TryParse(multi[0], NumberStyles.Float, CultureInfo.InvariantCulture, out leftVal);
 						}
 
 						if (multi.Length > 1)
 						{
-							float.TryParse(multi[1], out rightVal);
+							float.TryParse(multi[1], NumberStyles.Float, CultureInfo.InvariantCulture, out rightVal);
 						}
 
 						return Mathf.FloorToInt(leftVal * rightVal);
@@ -1305,12 +1306,12 @@ namespace ShopLineup
 						combine = text.Split(new char[] { '/' });
 						if (combine.Length > 0)
 						{
-							float.TryParse(combine[0], out dividee);
+							float.TryParse(combine[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dividee);
 						}
 
 						if (combine.Length > 1)
 						{
-							float.TryParse(combine[1], out divider);
+							float.TryParse(combine[1], NumberStyles.Float, CultureInfo.InvariantCulture, out divider);
 						}
 
 						// Dividing by a zero or missing divisor gives infinity or NaN for floats,

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 namespace WvW
 {
@@ -30,7 +31,7 @@ namespace WvW
             ConstElement data = GlobalResources.GLOBAL_RESOURCES.constData.Find(STR.CRYSTAL_RATE_CONST);
             if (data != null) {
                 // A value that fails to parse leaves the rate at 0, which makes crystals free.
-                float.TryParse(data.value[0], out m_exchange_crystal_rate);
+                float.TryParse(data.value[0], NumberStyles.Float, CultureInfo.InvariantCulture, out m_exchange_crystal_rate);
             }
         }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace WvW
 {
@@ -80,7 +81,7 @@ namespace WvW
 			if (const_element != null)
 			{
 				// A failed parse leaves the rate at 0, because TryParse writes 0 on failure.
-				float.TryParse(const_element.value[0], out m_exchange_crystal_rate);
+				float.TryParse(const_element.value[0], NumberStyles.Float, CultureInfo.InvariantCulture, out m_exchange_crystal_rate);
 			}
 
 			m_crystal_count_manager = new CrystalCountManager();

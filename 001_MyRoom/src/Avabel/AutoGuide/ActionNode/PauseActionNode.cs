@@ -41,7 +41,7 @@ namespace Avabel.AutoGuide.ActionNode
             if (constElementForPauseTime != null)
             {
                 // float.Parse throws on a value that is not a number.
-                CONST_AUTOGUIDE_PAUSE_TIME = float.Parse(constElementForPauseTime.value[0]);
+                CONST_AUTOGUIDE_PAUSE_TIME = float.Parse(constElementForPauseTime.value[0], System.Globalization.CultureInfo.InvariantCulture);
             }
 
             IsLoadedConst = true;

@@ -3,6 +3,7 @@ using Avabel.AutoGuide.ActionNode;
 using UnityEngine;
 using UnityEngine.AI;
 using System;
+using System.Globalization;
 
 namespace Torrelix.AutoGuide.ActionNode
 {
@@ -83,31 +84,31 @@ namespace Torrelix.AutoGuide.ActionNode
             ConstElement element = GlobalResources.GLOBAL_RESOURCES.constData.Find("MELEE_TYPE_MIN_DISTANCE");
             if (element != null)
             {
-                CONST_MELEE_TYPE_MIN_DISTANCE = float.Parse(element.value[0]);
+                CONST_MELEE_TYPE_MIN_DISTANCE = float.Parse(element.value[0], CultureInfo.InvariantCulture);
             }
 
             ConstElement e = GlobalResources.GLOBAL_RESOURCES.constData.Find("MELEE_TYPE_MAX_DISTANCE");
             if (e != null)
             {
-                CONST_MELEE_TYPE_MAX_DISTANCE = float.Parse(e.value[0]);
+                CONST_MELEE_TYPE_MAX_DISTANCE = float.Parse(e.value[0], CultureInfo.InvariantCulture);
             }
 
             ConstElement f = GlobalResources.GLOBAL_RESOURCES.constData.Find("RANGED_TYPE_MIN_DISTANCE");
             if (f != null)
             {
-                CONST_RANGED_TYPE_MIN_DISTANCE = float.Parse(f.value[0]);
+                CONST_RANGED_TYPE_MIN_DISTANCE = float.Parse(f.value[0], CultureInfo.InvariantCulture);
             }
 
             ConstElement g = GlobalResources.GLOBAL_RESOURCES.constData.Find("RANGED_TYPE_MAX_DISTANCE");
             if (g != null)
             {
-                CONST_RANGED_TYPE_MAX_DISTANCE = float.Parse(g.value[0]);
+                CONST_RANGED_TYPE_MAX_DISTANCE = float.Parse(g.value[0], CultureInfo.InvariantCulture);
             }
 
             ConstElement h = GlobalResources.GLOBAL_RESOURCES.constData.Find("CONSUME_SKILL_INTERVAL");
             if (h != null)
             {
-                CONST_CONSUME_SKILL_INTERVAL = float.Parse(h.value[0]);
+                CONST_CONSUME_SKILL_INTERVAL = float.Parse(h.value[0], CultureInfo.InvariantCulture);
             }
             IsLoadedConst = true;
         }
