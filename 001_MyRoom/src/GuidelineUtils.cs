@@ -30,14 +30,7 @@ public static class GuidelineUtils
       return;
     }
 
-    var previousPos = enteredPortal.to_position;
-    if (enteredPortal.to_spwan_no >= 0)
-    {
-      var enteredEntrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(enteredPortal.to_field_no,
-        (byte) enteredPortal.to_spwan_no);
-      if (enteredEntrance != null)
-        previousPos = new Vector3(enteredEntrance.position_x, enteredEntrance.position_y, enteredEntrance.position_z);
-    }
+    var previousPos = ArrivalPosition(enteredPortal);
 
     // The entered field must already have an entry: every caller writes costMap for to_field_no
     // before making this call.
@@ -84,22 +77,27 @@ public static class GuidelineUtils
     }
   }
 
+  /// <summary>
+  /// Where a portal puts the player: its spawn entrance when it names one that exists, else its
+  /// to_position.
+  /// </summary>
+  private static Vector3 ArrivalPosition(FieldPortalElement portal)
+  {
+    if (portal.to_spwan_no >= 0)
+    {
+      var entrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(portal.to_field_no,
+        (byte) portal.to_spwan_no);
+      if (entrance != null)
+        return new Vector3(entrance.position_x, entrance.position_y, entrance.position_z);
+    }
+    return portal.to_position;
+  }
+
   private static float StartPortalCost(FieldPortalElement portal, Vector3 fromPosition, TargetFieldPosition target)
   {
     float cost = (portal.position - fromPosition).magnitude;
     if (portal.to_field_no == target.TargetFieldNo && target.TargetPosition.HasValue)
-    {
-      Vector3 currentPos = portal.to_position;
-      if (portal.to_spwan_no >= 0)
-      {
-        var entrance = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(portal.to_field_no,
-          (byte) portal.to_spwan_no);
-        if (entrance != null)
-          currentPos = new Vector3(entrance.position_x, entrance.position_y, entrance.position_z);
-      }
-
-      cost += (target.TargetPosition.Value - currentPos).magnitude;
-    }
+      cost += (target.TargetPosition.Value - ArrivalPosition(portal)).magnitude;
 
     return cost;
   }

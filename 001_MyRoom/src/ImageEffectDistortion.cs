@@ -50,12 +50,9 @@ public class ImageEffectDistortion : ImageEffectFoundation
 
     protected override void RenderImageEffect()
     {
-        EffectMaterial.SetFloat("_PowerX", PowerX);
-        EffectMaterial.SetFloat("_WidthX", WidthX);
-        EffectMaterial.SetFloat("_SpeedX", SpeedX);
-        EffectMaterial.SetFloat("_PowerY", PowerY);
-        EffectMaterial.SetFloat("_WidthY", WidthY);
-        EffectMaterial.SetFloat("_SpeedY", SpeedY);
+        // The six values are sent again each frame, so those given later through Setup reach
+        // the material.
+        AwakeImageEffect();
     }
 
     /// <summary>

@@ -104,38 +104,7 @@ public class QuestWorldItemCountMenu : UiPanelControl
 				// the count at that limit.
 				m_Count = Mathf.Clamp(m_Count + m_countDelta, m_CountMin, m_CountMax);
 
-				//任意数アップボタン機能切り替え処理
-				if (m_Count >= m_CountMax)
-				{
-					if (m_countUpBtnObject.activeInHierarchy == true)
-					{
-						CommonUtilBase.SetActiveRecursively(m_countUpBtnObject, false);
-					}
-				}
-				else
-				{
-					if (m_countUpBtnObject.activeInHierarchy == false)
-					{
-						CommonUtilBase.SetActiveRecursively(m_countUpBtnObject, true);
-					}
-				}
-				if (m_Count > m_CountMin)
-				{
-					if (m_countDownBtnObject.activeInHierarchy == false)
-					{
-						CommonUtilBase.SetActiveRecursively(m_countDownBtnObject, true);
-					}
-				}
-				else
-				{
-					if (m_countDownBtnObject.activeInHierarchy == true)
-					{
-						CommonUtilBase.SetActiveRecursively(m_countDownBtnObject, false);
-					}
-				}
-
-				//アイテム数表示テキスト再設定
-				m_itemCountLabel.text = m_Count.ToString();
+				RefreshCountDisplay();
 
 				//10回行うと倍率早くなる
 				if ((m_pressCount + 1) % 10 == 0)
@@ -417,8 +386,37 @@ public class QuestWorldItemCountMenu : UiPanelControl
 
 	private void RefreshCountDisplay()
 	{
-		CommonUtilBase.SetActiveRecursively(m_countUpBtnObject, m_Count < m_CountMax);
-		CommonUtilBase.SetActiveRecursively(m_countDownBtnObject, m_Count > m_CountMin);
+		//任意数アップボタン機能切り替え処理
+		if (m_Count >= m_CountMax)
+		{
+			if (m_countUpBtnObject.activeInHierarchy == true)
+			{
+				CommonUtilBase.SetActiveRecursively(m_countUpBtnObject, false);
+			}
+		}
+		else
+		{
+			if (m_countUpBtnObject.activeInHierarchy == false)
+			{
+				CommonUtilBase.SetActiveRecursively(m_countUpBtnObject, true);
+			}
+		}
+		if (m_Count > m_CountMin)
+		{
+			if (m_countDownBtnObject.activeInHierarchy == false)
+			{
+				CommonUtilBase.SetActiveRecursively(m_countDownBtnObject, true);
+			}
+		}
+		else
+		{
+			if (m_countDownBtnObject.activeInHierarchy == true)
+			{
+				CommonUtilBase.SetActiveRecursively(m_countDownBtnObject, false);
+			}
+		}
+
+		//アイテム数表示テキスト再設定
 		m_itemCountLabel.text = m_Count.ToString();
 	}
 }
