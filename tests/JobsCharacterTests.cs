@@ -33,8 +33,7 @@ public class JobsCharacterTests : ServerFixture
 		ChangeNameByItemResponse renamed = null;
 		net.ExchangePacket<ChangeNameByItemResponse>(r => renamed = r, new ChangeNameByItemRequest(0, "Bee"));
 		RunUntil(() => renamed != null);
-		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
-		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
+		LoadEnglishStrings();
 		new GameObject("UI Root (2D)").AddComponent<UIRoot>();
 		CharacterNameChange change = new GameObject().AddComponent<CharacterNameChange>();
 		change.StartCoroutine((IEnumerator)typeof(CharacterNameChange).GetMethod("ShowErrorDialog", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(change, new object[] { "Rename", renamed.result, 0 }));
@@ -75,8 +74,7 @@ public class JobsCharacterTests : ServerFixture
 	public void AReturnTicketWithNoDeletedCharacterIsRefused()
 	{
 		LoggedIn();
-		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
-		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
+		LoadEnglishStrings();
 		if (Object.FindObjectOfType<UIRoot>() == null)
 		{
 			new GameObject("UI Root (2D)").AddComponent<UIRoot>();

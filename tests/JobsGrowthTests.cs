@@ -268,8 +268,7 @@ public class JobsGrowthTests : ServerFixture
 	public void AnAchievementsDetailNamesItsExperienceRewardInExperience()
 	{
 		LoadTables();
-		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
-		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
+		LoadEnglishStrings();
 		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
 		{
 			new GameObject("UI Root (2D)").AddComponent<UIRoot>();

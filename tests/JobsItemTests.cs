@@ -371,8 +371,7 @@ public class JobsItemTests : ServerFixture
 	[Fact]
 	public void AnUpgradedElementsCountdownReadsHoursMinutesAndSeconds()
 	{
-		UnityEngine.TextAsset strings = (UnityEngine.TextAsset)UnityEngine.Resources.Load("Language/StringTable_English");
-		StringTable.StringTableLoad(strings.bytes, strings.bytes.Length);
+		LoadEnglishStrings();
 		ItemDescription.ItemDescInfo info = new ItemDescription.ItemDescInfo();
 		info.Init();
 		info.defaultAttribute = ElementType.Fire;

@@ -59,6 +59,13 @@ public abstract class ServerFixture : IDisposable
 		}
 	}
 
+	/// <summary>The English string table (the shipped language's texts), for windows that show them.</summary>
+	protected static void LoadEnglishStrings()
+	{
+		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
+		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
+	}
+
 	/// <summary>The sprite atlases the start leaves (one blank atlas for the main and the item sprites), for windows that
 	/// show item icons.</summary>
 	protected static void LoadAtlases()

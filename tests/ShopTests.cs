@@ -25,8 +25,7 @@ public class ShopTests : ServerFixture
 	{
 		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
 		LoadSystemData();
-		TextAsset text = (TextAsset)Resources.Load("Language/StringTable_English");
-		StringTable.StringTableLoad(text.bytes, text.bytes.Length);
+		LoadEnglishStrings();
 		LoadAtlases();
 		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
 		{
