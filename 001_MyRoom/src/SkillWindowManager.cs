@@ -113,9 +113,10 @@ public class SkillWindowManager : MonoBehaviour
 			// Counts down by the frame time.
 			TimeSpan time = rSkill.charged_time - TimeSpan.FromSeconds((double)Time.deltaTime);
 
-			// A countdown that would drop below zero is not written.
-			if (time < TimeSpan.FromMilliseconds(0))
+			// A countdown that would reach zero or drop below it is not written; it completes.
+			if (time <= TimeSpan.FromMilliseconds(0))
 			{
+				m_IsRefreshSkillUpdate = true;
 				return;
 			}
 
@@ -125,9 +126,8 @@ public class SkillWindowManager : MonoBehaviour
 			// into both m_RefreshSkill and the list slot. m_RefreshSkillIndex must still point at
 			// that slot.
 			m_LearnSkills[m_RefreshSkillIndex] = rSkill;
-			// Once set, this flag stops any further countdown until LearnSkillUpdate reloads the
-			// data and clears it at the end.
-			m_IsRefreshSkillUpdate = true;
+			// The flag is set once the countdown completes; it stops any further countdown until
+			// LearnSkillUpdate reloads the data and clears it at the end.
 		}
 	}
 
@@ -530,8 +530,8 @@ public class SkillWindowManager : MonoBehaviour
 		//スロットなし.
 		if (m_LearnSkillsFromSlot.Length <= 0)
 		{
-			// With an empty slot array, every skill counts as coming from a slot.
-			return true;
+			// With an empty slot array, no skill counts as coming from a slot.
+			return false;
 		}
 		for (int i = 0; i < m_LearnSkillsFromSlot.Length; i++)
 		{
