@@ -207,7 +207,7 @@ public sealed class SortFilterUtil
 				{
 					return ((InventoryListResponsePacket.Bag)obj1.metaData).index - ((InventoryListResponsePacket.Bag)obj2.metaData).index;
 				}
-				return 1;
+				return obj1.index.CompareTo(obj2.index);
 			});
 			break;
 		case ItemSortFilterWindow.SortFilterSettings.SortKind.Category:
