@@ -259,6 +259,7 @@ public partial class SoundManager : MonoBehaviour
 			{
 				// BGM の音量.
 				m_BgmAudioSource.volume = soundConfig.bgmVolume * (1.0f - rate);
+				m_BgmAudioSource2.volume = Mathf.Min(m_BgmAudioSource2.volume, soundConfig.bgmVolume * (1.0f - rate));
 			}
 			else if (m_BgmState == BgmState.FadeIn)
 			{
@@ -288,6 +289,9 @@ public partial class SoundManager : MonoBehaviour
 					m_BgmState = BgmState.Wait;
 					m_BgmAudioSource.Stop();
 					m_BgmAudioSource.clip = null;
+					m_BgmAudioSource2.Stop();
+					m_BgmAudioSource2.clip = null;
+					m_BgmCallingName = string.Empty;
 				}
 			}
 		}
