@@ -420,9 +420,10 @@ public class StStallBuyDetailWindow : UiPanelControl
             yield return null;
         }
 
-        // A declined confirmation returns without turning the back key back on.
+        // A declined confirmation turns the back key back on and returns.
         if ( isConf == false )
         {
+            StreetStallManager.inst.ChangeBuyBackKeyFlag(true);
             yield break;
         }
 
