@@ -144,29 +144,30 @@ public class StStallBuySearchSelectWindow : UiPanelControl
 	}
 
 	/// <summary>
-	/// An empty field resets both the text and the stored minimum to MONEY_MIN.
+	/// An empty or non-numeric field resets both the text and the stored minimum to MONEY_MIN.
 	/// </summary>
 	private void OnSubmitPriceMin()
 	{
 		string text = m_PriceMinKeyInput.text;
 		long result = 0L;
-		if (string.IsNullOrEmpty(text))
+		if (string.IsNullOrEmpty(text) || !long.TryParse(text, out result))
 		{
 			m_PriceMinKeyInput.text = GameConstants.MONEY_MIN.ToString();
 			StreetStallManager.inst.SearchMinMoney = GameConstants.MONEY_MIN;
 		}
 		else
 		{
-			StreetStallManager.inst.SearchMinMoney = int.Parse(m_PriceMinKeyInput.text);
+			StreetStallManager.inst.SearchMinMoney = (int)System.Math.Min(System.Math.Max(result, int.MinValue), int.MaxValue);
 		}
-		// If the typed minimum is above the current maximum, only the field text is pulled down to
-		// it; e.g. max 500, typed 800 shows 500.
+		// If the typed minimum is above the current maximum, the field text and the stored minimum
+		// are pulled down to it; e.g. max 500, typed 800 shows 500.
 		if (long.TryParse(text, out result))
 		{
 			long searchMaxMoney = StreetStallManager.inst.SearchMaxMoney;
 			if (result > searchMaxMoney)
 			{
 				m_PriceMinKeyInput.text = searchMaxMoney.ToString();
+				StreetStallManager.inst.SearchMinMoney = StreetStallManager.inst.SearchMaxMoney;
 			}
 		}
 	}
@@ -192,8 +193,12 @@ public class StStallBuySearchSelectWindow : UiPanelControl
 			{
 				result = searchMinMoney;
 			}
+			if (result > int.MaxValue)
+			{
+				result = int.MaxValue;
+			}
 			m_PriceMaxKeyInput.text = result.ToString();
-			StreetStallManager.inst.SearchMaxMoney = int.Parse(m_PriceMaxKeyInput.text);
+			StreetStallManager.inst.SearchMaxMoney = (int)result;
 		}
 	}
 

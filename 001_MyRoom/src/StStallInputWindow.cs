@@ -294,8 +294,12 @@ public class StStallInputWindow : UiPanelControl
 			return;
 		}
 		// Reparsing and writing the number back normalises the text, so "007" is shown as "7". A
-		// digit string too long for an int makes int.Parse throw here.
-		int num = int.Parse(this.m_PriceKeyInput.text);
+		// digit string too long for an int is taken as int.MaxValue.
+		int num;
+		if (!int.TryParse(this.m_PriceKeyInput.text, out num))
+		{
+			num = int.MaxValue;
+		}
 		m_PriceKeyInput.text =  num.ToString();
 		m_GLabel.SetActive(true);
 		m_Price = int.Parse(this.m_PriceKeyInput.text);
