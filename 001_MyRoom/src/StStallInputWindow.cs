@@ -291,6 +291,11 @@ public class StStallInputWindow : UiPanelControl
 		{
 			m_TapMessage.SetActive(true);
 			m_GLabel.SetActive(false);
+			m_Price = 0;
+			m_SellOKCol.enabled =  false;
+			m_SellOKLabel.color = Color.gray;
+			m_SellOKSprite.color =  Color.gray;
+			m_MoneyInputMsg.enabled = true;
 			return;
 		}
 		// Reparsing and writing the number back normalises the text, so "007" is shown as "7". A
