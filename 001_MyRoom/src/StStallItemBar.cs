@@ -176,6 +176,7 @@ public class StStallItemBar : MonoBehaviour
 
         this.m_EffectInputLabel.text = string.Empty;
         this.m_CountInput.text       = string.Empty;
+        CommonUtilBase.SetActiveRecursively(this.m_CountInput.gameObject, true);
         m_BuildCount                 = 0;                      //作成件数
         m_ElementIcon.enabled        = false;
         
@@ -514,8 +515,7 @@ public class StStallItemBar : MonoBehaviour
         m_NameInput.text      = StreetStallManager.inst.m_TextDict[132]; //出品空き
 
         this.m_EffectInputLabel.text = string.Empty;
-        // The count label is only hidden here and nothing in this class shows it again, so a row
-        // reused after being made empty keeps the count hidden.
+        // The count label is hidden here; SetItemInfo shows it again when the row is reused.
         CommonUtilBase.SetActiveRecursively(this.m_CountInput.gameObject, false);
         CommonParts.Reset();
         // Item number zero marks this row as an empty slot; m_Item must already be set or this
