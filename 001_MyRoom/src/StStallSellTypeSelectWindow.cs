@@ -66,6 +66,7 @@ public class StStallSellTypeSelectWindow : UiPanelControl
 				// Start, skips it and does not touch a destroyed object.
 				m_ShopButtonLabel = null;
 				Object.Destroy(m_ShopButton);
+				m_ShopButton = null;
 			}
 		}
 		// Focus is built after the shop button may have been destroyed, so GetFocusObjList leaves
