@@ -21,15 +21,15 @@ public class StandardItemChooseWindow : UiPanelControl
 	{
 		set
 		{
-			// The setter writes one child toggle but the getter reads a different one, so the
-			// value read back may not be the value just set.
+			// The setter and the getter use the same child toggle, so the value read back is the
+			// value just set.
 			UIUtil.SetUiChildBoolValue( this.gameObject , "input_payment_window" , value );
 			// True selects buy-count movement and false selects user-input movement in the panel.
 			m_ItemChoosePanel.ParamMoveMode = value ? ItemChoosePanel.MoveModes.BuyCount : ItemChoosePanel.MoveModes.UserInput;
 		}
 		get
 		{
-			return UIUtil.GetUiChildBoolValue( this.gameObject , "detail_window" );
+			return UIUtil.GetUiChildBoolValue( this.gameObject , "input_payment_window" );
 		}
 	}
 
