@@ -632,7 +632,7 @@ public partial class StreetStallManager : MonoBehaviour
         // m_isLevelLimit stays false.
         if (limit != null)
         {
-            PlayerController.LimitLv = 10; 
+            PlayerController.LimitLv = int.Parse(limit.value[0]); 
             // ConnectCancelAction is passed here, so cancelling this status request closes the
             // whole market.
             yield return CommonApi.GetCharaStatusStart_WaitDialog(delegate (ChrStatResponsePacket obj) {
@@ -722,7 +722,7 @@ public partial class StreetStallManager : MonoBehaviour
 
     /// <summary>
     /// Tears down every panel, restores the main UI and clears the singleton. m_BuyDetailWindow is
-    /// dereferenced without a null check, so this must not run before CreateWindow has finished.
+    /// checked for null, so this may also run before CreateWindow has finished.
     /// </summary>
     public void AllClose()
     {
@@ -734,7 +734,7 @@ public partial class StreetStallManager : MonoBehaviour
         Destroy(m_SellInputObj);
         Destroy(m_SellConfirmObj);
         Destroy(m_BuySearchWindowObj);
-        Destroy(m_BuyDetailWindow.gameObject);
+        if (m_BuyDetailWindow != null) Destroy(m_BuyDetailWindow.gameObject);
         Destroy(m_SellCancelObj);
         Destroy(m_SellTypeSelectObj);
         Destroy(m_BuySearchSelectObj);
@@ -857,7 +857,7 @@ public partial class StreetStallManager : MonoBehaviour
         m_NowWindow = m_NameInputObj;
     }	
     /// <summary>
-    /// If the current panel's name is empty, the list is reinitialised without fetching. Otherwise
+    /// If isUpdateList is false, the list is reinitialised without fetching. Otherwise
     /// a full Init runs.
     /// </summary>
     public void ChangeBuySearch(bool isUpdateList)
@@ -865,7 +865,7 @@ public partial class StreetStallManager : MonoBehaviour
             m_NowWindow.SetActive(false);
             m_BuySearchWindowObj.SetActive(true);
             m_BuyDetailWindow.gameObject.SetActive(true);
-        if (m_NowWindow.name == string.Empty)
+        if (!isUpdateList)
         {
             m_BuySearchWindowCom.NoUpdateListInit();
         } 
