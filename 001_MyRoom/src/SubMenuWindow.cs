@@ -45,6 +45,7 @@ public partial class SubMenuWindow : UiPanelControl
 	private MainMenuWindow.MainMenuKind	m_MenuKind		= MainMenuWindow.MainMenuKind.NON;
 	private bool						m_isOpenFlag	= false;
 	private bool						m_IsOpening		= false;
+	private int							m_ToggleCount	= 0;
 	private UIFocusableComponent m_FocusCom;
 
 	#region PROPERTY
@@ -260,6 +261,8 @@ public partial class SubMenuWindow : UiPanelControl
 		// the whole slide; a second call with the same value returns at once and does not restart
 		// the tween.
 		this.m_isOpenFlag = toggle;
+		this.m_IsOpening = false;
+		int toggleId = ++this.m_ToggleCount;
 
 		if ( this.m_isOpenFlag )
 		{
@@ -282,9 +285,14 @@ public partial class SubMenuWindow : UiPanelControl
 		// Waits for the tween's onFinished callback, but stops early once NetManager.inst.isLogin
 		// is false, so on logout the close or open steps below still run without waiting for the
 		// slide to end.
-		while ( finishedTween == null && NetManager.inst.isLogin )
+		while ( finishedTween == null && toggleId == this.m_ToggleCount && NetManager.inst.isLogin )
 		{
 			yield return null;
+		}
+
+		if ( toggleId != this.m_ToggleCount )
+		{
+			yield break;
 		}
 
 		((UITweener)this.m_TweenPos).onFinished = null;
