@@ -528,6 +528,8 @@ public class TechBattleManager : MonoBehaviour {
 
 	public void CreateDPRepairWindow_UseItem( InventoryListResponsePacket.Bag bag )
 	{
+		if( DPRepairMenu != null ) UnityEngine.Object.Destroy( DPRepairMenu.gameObject );
+		if( this.DPRepairItemSelectMenu != null ) UnityEngine.Object.Destroy( this.DPRepairItemSelectMenu.gameObject );
 		DPRepairMenu         = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, Module.gwl<string>(2776973097u) ).GetComponent<TechBattleTryFailMenu>();
 		this.DPRepairItemSelectMenu = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, Module.gwm<string>(2363253251u) ).GetComponent<EvolutionDungeonItemSelectMenu>();
 		DPRepairMenu.Init_UseItem( bag );
@@ -584,16 +586,15 @@ public class TechBattleManager : MonoBehaviour {
 		for( int i = 0; i < baseList.Count; ++i )
 		{
 			// First pass: when the NPC has a shop number, keeps only dungeons whose shop the NPC
-			// contains. Otherwise keeps every entry.
-			if( this.npcElement != null && this.npcElement.shopNo != 0 && !this.npcElement.ContainShopNo(baseList[i].shop_no))
+			// contains. Otherwise adds nothing.
+			if( this.npcElement == null || this.npcElement.shopNo == 0 || !this.npcElement.ContainShopNo(baseList[i].shop_no))
 			{
 				continue;
 			}
 			list.Add( baseList[ i ] );
 		}
 
-		// Second pass over the same base list adds entries again. An entry that passes both
-		// filters appears twice in the result.
+		// Second pass over the same base list adds the entries the first pass did not take.
 		foreach( var item in baseList )
 		{
 			if( (this.npcElement != null && this.npcElement.shopNo == 0) || this.npcElement == null)
