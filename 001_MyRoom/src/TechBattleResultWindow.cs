@@ -493,7 +493,7 @@ public class TechBattleResultWindow : UiPanelControl
 		// array are hidden rather than cleared.
 		int startIdx = ( m_RankingPageCtrl.NowPageAsIdx ) * m_RankingBarList.Count;
 
-		if( m_TechBattleElement.course == 1 )
+		if( m_TechBattleElement != null && m_TechBattleElement.course == 1 )
 		{
 			// シングル順位.
 			if( m_RankingSingle != null )
@@ -515,7 +515,7 @@ public class TechBattleResultWindow : UiPanelControl
 				}
 			}
 		}
-		else if( m_TechBattleElement.course == 2 )
+		else if( m_TechBattleElement != null && m_TechBattleElement.course == 2 )
 		{
 			// マルチ順位
 			if( m_RankingMulti != null )
@@ -538,7 +538,7 @@ public class TechBattleResultWindow : UiPanelControl
 				}
 			}
 		}
-		else if( m_TechBattleElement.course == 3 )
+		else if( m_TechBattleElement != null && m_TechBattleElement.course == 3 )
 		{
 			// ギルド順位
 			if( m_RankingGuild != null )
