@@ -164,6 +164,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
     IEnumerator GetRoomList()
     {
         CommonUtilBase.CreateConnectDialog();
+        m_RoomList.Clear();
         List<PvpRoomInfo> pvpRoomInfoList = new List<PvpRoomInfo>();
         List<long> uidList = new List<long>();
         // Level and rebirth count are read once, so every room in this pass is judged against the
@@ -371,7 +372,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
                         break;
                      //DP回復ボタン
                     case 5:
-                        StartCoroutine(TechBattleManager.Inst.CreateDPRepairWindow(this.gameObject, false, () => {
+                        TechBattleManager.Inst.StartCoroutine(TechBattleManager.Inst.CreateDPRepairWindow(this.gameObject, false, () => {
                             isRepairButton();
                         }));
                         gameObject.SetActive(false);
