@@ -476,8 +476,8 @@ public class SecondJobChangeMenu : UiPanelControl
 			m_ScrollBarPanel.AddBar(secondJobChangeMenuBar.gameObject, this);
 			m_JobBarList.Add(secondJobChangeMenuBar);
 			// Only rank 1 jobs get a follow-up bar. Below the unlock level it is a question bar;
-			// otherwise it is a job bar whose state is Unlock if storage has the job, else Master
-			// if the manager reports it mastered, else Lock. A missing setting row adds no second
+			// otherwise it is a job bar whose state is Master if the manager reports it mastered,
+			// else Unlock if storage has the job, else Lock. A missing setting row adds no second
 			// bar.
 			if (dispJobInfo.jobRank == 1)
 			{
@@ -495,7 +495,7 @@ public class SecondJobChangeMenu : UiPanelControl
 					{
 						SecondJobChangeMenuBar secondJobChangeMenuBar2 = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "SecondJobChangeMenu/MasterJobChangeBar", true).GetComponent<SecondJobChangeMenuBar>();
 						secondJobChangeMenuBar2.ReincarnationIconEnable = false;
-						if (isUnlock(dispJobInfo.id))
+						if (isUnlock(dispJobInfo.id) && !SecondJobChangeMenuManager.Inst.isMaster(dispJobInfo.id))
 						{
 							secondJobChangeMenuBar2.JobState = SecondJobChangeMenuBar.SecondJobState.Unlock;
 						}
@@ -536,7 +536,7 @@ public class SecondJobChangeMenu : UiPanelControl
 
 	/// <summary>
 	/// A job counts as unlocked whenever the storage list holds an entry for it; CreateBar checks
-	/// this before the mastered check.
+	/// a mastered job as Master instead.
 	/// </summary>
 	private bool isUnlock(int jobID)
 	{

@@ -317,9 +317,9 @@ public class ThirdJobChangeMenu : UiPanelControl
 			m_MasterSkillNameLabel.text = StringTable.GetStringTable(StringTable.TableData.STATUP_NO_SELECT);
 		}
 
-		// Only the current job can be confirmed. For any other job the button is grayed, its
-		// collider is off, and the label shows the current job's experience instead.
-		if (jobInfo.id != ThirdJobChangeMenuManager.Inst.NowJobNo)
+		// The current job cannot be confirmed. For it the button is grayed, its collider is off,
+		// and the label shows the current job's experience instead.
+		if (jobInfo.id == ThirdJobChangeMenuManager.Inst.NowJobNo)
 		{
 			m_OKButton.GetComponent<Collider>().enabled = false;
 			m_OKButtonLabel.color = Color.gray;
@@ -431,7 +431,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 			nowJobStrage = strageInfo;
 		}
 
-		if (jobInfo.id != ThirdJobChangeMenuManager.Inst.NowJobNo)
+		if (jobInfo.id == ThirdJobChangeMenuManager.Inst.NowJobNo)
 		{
 			m_OKButton.GetComponent<Collider>().enabled = false;
 			m_OKButtonLabel.color = Color.gray;
@@ -610,7 +610,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 			m_JobBarList.Add(jobBarScript);
 				
 			//習得しているかどうか、Masterかどうかを検証
-			if (IsUnlock(jobInfo.id))
+			if (IsUnlock(jobInfo.id) && !ThirdJobChangeMenuManager.Inst.IsMaster(jobInfo.id))
 			{
 				//習得済みのジョブの場合
 				jobBarScript.JobState = ThirdJobChangeMenuBar.ThirdJobState.Unlock;
