@@ -151,6 +151,13 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
         // The request sends the highest learned level in the selected node's group, not the node's
         // own skill item number.
         var skillItem = this.GetSkillLearningMaxLevel(m_NowSelectBar.SkillNode.skillItem.skill_item_no);
+        if (skillItem == null)
+        {
+            CommonUtilBase.DeleteConnectDialog();
+            this.gameObject.SetActive(true);
+            m_isBackKey = true;
+            yield break;
+        }
         int skillItemNo = skillItem.skill_item_no;
 
         // res keeps ERROR unless the callback reports otherwise, so a request that never calls
@@ -245,7 +252,7 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
         AtlasResources.inst.SetSkillSpriteAtlas(m_SkillIconSprite, ele.skillItem.icon_texture_name);
         m_SkillFrameSprite.atlas = m_SkillIconSprite.atlas;
         m_SkillFrameSprite.spriteName = GameConstants.UI_COMMON_EFFECT_FRAME_SPRITE_NAME;
-        m_OKButton.SetActive(false);
+        m_OKButton.SetActive(true);
     }
 
     private List<SkillTreeNodeElement> GetDispSkillList()
