@@ -232,7 +232,7 @@ public class TitleWindowExec : UiPanelControl
 		yield return AssetBundleManager.LoadResourceStart(
 			(arg1, arg2) => {
 				// On an error or an empty asset, mapObj stays null. The logo lookup below then
-				// dereferences it for non-Japanese languages.
+				// skips it.
 				if (!string.IsNullOrEmpty (arg1) || arg2 == null) {
 					return;
 				}
@@ -243,7 +243,7 @@ public class TitleWindowExec : UiPanelControl
 			, AssetBundleManager.UnloadTiming.SceneLoad, AssetBundleManager.LOAD_PRIORITY.HIGH);
 
 		// 日本語以外ではタイトルロゴを非表示
-		if (StringTable.languageType != LanguageType.JAPANESE)
+		if (StringTable.languageType != LanguageType.JAPANESE && mapObj != null)
 		{
 			Transform logo = mapObj.transform.Find (TITLE_LOGO_OBJECT_NAME);
 			if (logo != null)
