@@ -211,6 +211,8 @@ namespace Torrelix.AutoGuide.ActionNode
 		public void OnStart()
 		{
 			IsFinish = false;
+			nextTargetIndex = 0;
+			findTimeout = 3f;
 			targetGameObjectList = new GameObject[TargetDialogList.Length];
 		}
 
