@@ -202,12 +202,6 @@ namespace Torrelix.AutoGuide.ActionNode
             var player = AutoGuideStatus.Current.Owner;
             var moveTargetPosition = player.transform.position;
 
-            if (moveFieldPath.Count == 0)
-            {
-                SetFinish();
-                return;
-            }
-
             // Nothing moves while the delay is positive; it is set to 1 s when no field is loaded.
             if (inputDelay > 0.0f) return;
 
@@ -216,6 +210,12 @@ namespace Torrelix.AutoGuide.ActionNode
             {
                 RefreshPath();
                 refreshFieldPathTime = 0.5f;
+            }
+
+            if (moveFieldPath.Count == 0)
+            {
+                SetFinish();
+                return;
             }
 
             Vector3 targetPosition = Vector3.zero;
@@ -374,9 +374,9 @@ namespace Torrelix.AutoGuide.ActionNode
                                                     break;
                                                 }
 
-                                                passThroughVector = (c1 - c2).normalized;
+                                                var reverseVector = (c1 - c2).normalized;
                                                 halfExtent = new Vector3(GameManager.defines.defaultNpcBodySize.width * 0.5f, GameManager.defines.defaultNpcBodySize.height * 0.5f, (c2 - c1).magnitude * 0.5f);
-                                                if (shapeProvider.Collision.CheckBoxCast(center, halfExtent, Quaternion.LookRotation(passThroughVector), FixedPointVector3.forward, layerMask, 1.0f, out _, fieldPlayerController.gameObject))
+                                                if (shapeProvider.Collision.CheckBoxCast(center, halfExtent, Quaternion.LookRotation(reverseVector), FixedPointVector3.forward, layerMask, 1.0f, out _, fieldPlayerController.gameObject))
                                                 {
                                                     break;
                                                 }
