@@ -76,6 +76,7 @@ public partial class TotalPointRankingController : DungeonControllerSuperClass
 	{
 		roomElement = GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventRoomData.find(_detailInfo.any_master_id);
 		myRoomDetailInfo = _detailInfo;
+		m_endStateStart = false;
 
 		// With no wait time the room goes straight to Playing and skips the Create and Waiting
 		// states along with their start and exit prompts.
@@ -103,6 +104,7 @@ public partial class TotalPointRankingController : DungeonControllerSuperClass
 	private void ParticipantListSet(PvpRoomDetailInfo _roomDetailInfo)
 	{
 		var _array = _roomDetailInfo.playerInfoS;
+		participantList.Clear();
 		for (int i = 0; i < _array.Length; ++i)
 		{
 			PvpRoomPalyerInfo _data = _array[i];
@@ -228,7 +230,7 @@ public partial class TotalPointRankingController : DungeonControllerSuperClass
 	protected override void EndStateExec()
 	{
 		// The flag starts the result coroutine only once, although EndStateExec runs every fixed
-		// step. It is never reset on this instance.
+		// step. It is reset when Init runs for a new room.
 		if (!m_endStateStart)
 		{
 			m_endStateStart = true;
