@@ -368,6 +368,10 @@ public class TotalPointRankingEventDebug : MonoBehaviour {
 
 				CommonApi.PvpEnterMap(room_uid);
 			}
+			else
+			{
+				CommonUtilBase.DeleteConnectDialog();
+			}
 		}
 	}
 
@@ -427,16 +431,13 @@ public class TotalPointRankingEventDebug : MonoBehaviour {
 		for (int i = 0; i < dataS.Length; ++i)
 		{
 			log = log + dataS[i].ToString() + "\n";
+			line_end = false;
 
 			if ((i + 1) % 10 == 0)
 			{
-				log = string.Empty;
-			}
-
-			if (i < 1)
-			{
 				line_end = true;
 				Chat.AddMessage("<DebugMode>", log + "\n", 16, 0, false, 0);
+				log = string.Empty;
 			}
 		}
 
