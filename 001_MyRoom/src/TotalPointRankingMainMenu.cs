@@ -100,16 +100,11 @@ public class TotalPointRankingMainMenu : UiPanelControl
             SetStatusPanelText();
             SetDateText();
         }
-        else
-        {
-            //値が入ってない時はすべて非表示であるのでそのうえでCloseボタンだけ有効にしたい
-            //他ボタンはStart
-            m_closeButton.label_text = StringTable.GetStringTable(StringTable.TableData.TPR_UI_010);
-            m_makeRoomButton.label_text = StringTable.GetStringTable(StringTable.TableData.TPR_UI_003);
-            m_rankingButton.label_text = StringTable.GetStringTable(StringTable.TableData.TPR_UI_004);
-            m_rankingRewardButton.label_text = StringTable.GetStringTable(StringTable.TableData.TPR_UI_005);
-        }
-        // This label is set whether or not event data exists.
+        // The button labels are set whether or not event data exists.
+        m_closeButton.label_text = StringTable.GetStringTable(StringTable.TableData.TPR_UI_010);
+        m_makeRoomButton.label_text = StringTable.GetStringTable(StringTable.TableData.TPR_UI_003);
+        m_rankingButton.label_text = StringTable.GetStringTable(StringTable.TableData.TPR_UI_004);
+        m_rankingRewardButton.label_text = StringTable.GetStringTable(StringTable.TableData.TPR_UI_005);
         m_totalPointRewardButton.label_text = StringTable.GetStringTable(StringTable.TableData.TPR_UI_009);
     }
 
