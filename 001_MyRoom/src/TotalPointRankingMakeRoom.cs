@@ -314,6 +314,8 @@ public class TotalPointRankingMakeRoom : UiPanelControl
 				{
 					yield return null;
 				}
+
+				ChangeChildActive(true);
 			}
 		}
 		else
@@ -325,8 +327,8 @@ public class TotalPointRankingMakeRoom : UiPanelControl
 				yield return null;
 			}
 
-			// Children are hidden while the stamina window is open and restored only when the
-			// result is not Charged.
+			// Children are hidden while the stamina window is open and restored when the result is
+			// not Charged, or by the retry once its error window closes.
 			ChangeChildActive(false);
 
 			var task = this.StaminaWindowTask((res) =>
