@@ -75,9 +75,8 @@ public class TotalPointRankingStaminaControl : MonoBehaviour
 
         // The use limit is checked before full stamina, so a player at the limit sees the limit
         // message even when stamina is full.
-        if (status.item_use_count_max > 0)
         {
-            if (status.item_use_count >= status.item_use_count_max)
+            if (status.item_use_count_max > 0 && status.item_use_count >= status.item_use_count_max)
             {
                 // 回復回数MAX
                 StartCoroutine(this.ReachRecoverMaxCountTask());
