@@ -153,8 +153,8 @@ public class TouchButton : MonoBehaviour
             isReleased = true;
             // ended is -1 unless an Ended or Canceled touch matched, so a slide-off release or key
             // release clears the finger here.
-            touchFingerId = ended;
             TouchManager.RemoveUsedFingerId(touchFingerId);
+            touchFingerId = ended;
             touched = true;
         }
 
@@ -169,7 +169,7 @@ public class TouchButton : MonoBehaviour
                 {
                     TouchManager.RemoveUsedFingerId(touchFingerId);
                 }
-                TouchManager.AddUsedFingerId(touchFingerId);
+                TouchManager.AddUsedFingerId(began);
             }
 
             touchFingerId = began;
