@@ -101,15 +101,17 @@ public class TouchButtonController : MonoBehaviour
 
         if(isPress)
         {
+            m_TapState = state;
+
             if (state == TapState.Tap)
             {
                 Vector2 size = (Vector2)GetComponent<BoxCollider>().size;
                 Vector3 pos = UICamera.mainCamera.WorldToScreenPoint(transform.position);
-                // The rectangle's left edge is two collider widths left of the button's screen
+                // The rectangle's left edge is one collider width left of the button's screen
                 // point, its width is two collider widths, and it spans one collider height above
-                // and below. With size (50, 40) at screen point (300, 200), x runs 200..300 and y
+                // and below. With size (50, 40) at screen point (300, 200), x runs 250..350 and y
                 // runs 160..240.
-                Rect collider_area = new Rect(pos.x - size.x * 2, pos.y - size.y, size.x * 2, size.y * 2);
+                Rect collider_area = new Rect(pos.x - size.x, pos.y - size.y, size.x * 2, size.y * 2);
                 TouchFingerCheck(ref m_FingerId, collider_area);
             }
 
