@@ -251,8 +251,8 @@ public class TouchScreenController : MonoBehaviour
 		float num = Time.time - m_BeforeTouchTime;
 		// Scales the position change to a nominal frame of 0.03 s, so a slow frame does not
 		// inflate the delta. E.g. 0.06 s since the last sample gives a factor of 0.5. If no time
-		// has passed, the divide gives an infinite factor.
-		float num2 = ONE_FRAME_SECONDS / num;
+		// has passed, the change is taken as one nominal frame with a factor of 1.
+		float num2 = ((num > 0f) ? (ONE_FRAME_SECONDS / num) : 1f);
 		m_TouchingPos = nullable.Value;
 		m_vDelta = (m_TouchingPos - m_BeforeTouchPos) * num2;
 		// The result is in units of a tenth of the screen. E.g. a 96 px move on a 960 px wide
