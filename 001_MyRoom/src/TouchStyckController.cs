@@ -215,7 +215,7 @@ public class TouchStyckController : MonoBehaviour
         var boxCenterPos = UICamera.mainCamera.WorldToScreenPoint(this.transform.position);
 
         // This Rect is built from the min corner and the max corner.
-        var boxRect = new Rect(boxCenterPos.x - pSize.x, boxCenterPos.y - pSize.y, boxCenterPos.x + pSize.x, boxCenterPos.y + pSize.y);
+        var boxRect = Rect.MinMaxRect(boxCenterPos.x - pSize.x, boxCenterPos.y - pSize.y, boxCenterPos.x + pSize.x, boxCenterPos.y + pSize.y);
 
         TouchButtonController.TouchFingerCheck(ref m_FingerId, boxRect);
 
