@@ -494,13 +494,17 @@ public class TradeReceiveStateWindow : MonoBehaviour
             case ReceiveState.Complete :
 				{
                     TradeListResponse.TradeDisplayInfo tradeInfo2 = tradeInfo;
-                    // The indexer throws if exchange_display_no was never stored; GetReceiveState
-                    // returns Complete for any non-zero exchange number regardless of that.
-                    TradeListResponse.TradeDisplayInfo exchange_info = RequestTradeInfos[tradeInfo.exchange_display_no];
+                    // exchange_display_no may never have been stored; GetReceiveState returns
+                    // Complete for any non-zero exchange number regardless of that.
+                    TradeListResponse.TradeDisplayInfo? exchange_info = null;
+                    if (RequestTradeInfos.ContainsKey(tradeInfo.exchange_display_no))
+                    {
+                        exchange_info = RequestTradeInfos[tradeInfo.exchange_display_no];
+                    }
 
                     // When the exchange entry belongs to the local player, the displayed items
                     // come from the trade's own stored entry, otherwise from the exchange entry.
-                    if (exchange_info.owner_player_no == PlayerController.inst.fieldPlayer.playerNo && RequestTradeInfos.ContainsKey(tradeInfo.display_no))
+                    if (exchange_info.HasValue && exchange_info.Value.owner_player_no == PlayerController.inst.fieldPlayer.playerNo && RequestTradeInfos.ContainsKey(tradeInfo.display_no))
                     {
                         tradeInfo2 = RequestTradeInfos[tradeInfo.display_no];
                     }
