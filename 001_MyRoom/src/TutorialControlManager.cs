@@ -123,35 +123,32 @@ public class TutorialControlManager : MonoBehaviour
                 // 確認ウィンドウ破棄
                 Destroy(confirmObject);
 
-                if (!result)
+                if (result)
                 {
-                    Destroy(gameObject);
+                    msg = TutorialPagedMessageWindow.Create();
+                    msg.SetMessage(GlobalResources.GLOBAL_RESOURCES.tutorialTextData.find("TXT_TUTORIAL_SKIP").text);
+
+                    // テキスト&位置設定
+                    Vector3 pos = msg.transform.localPosition;
+                    msg.transform.localPosition = new Vector3(pos.x, pos.y, gameObject.transform.localPosition.z - 10);
+
+                    while (msg != null)
+                    {
+                        yield return null;
+                    }
+
+                    // マップ移動
+                    GameCommandApi.RequestCommand("field/move", new object[]
+                    {
+                        FieldSpecialInfo.SystemFieldLoby.fieldId,
+                                                                 -4,
+                                                                 4,
+                                                                 40,
+                                                                 180
+                    });
+
                     yield break;
                 }
-
-                msg = TutorialPagedMessageWindow.Create();
-                msg.SetMessage("TXT_TUTORIAL_SKIP");
-
-                // テキスト&位置設定
-                Vector3 pos = msg.transform.localPosition;
-                msg.transform.localPosition = new Vector3(pos.x, pos.y, gameObject.transform.localPosition.z - 10);
-
-                while (msg != null)
-                {
-                    yield return null;
-                }
-
-                // マップ移動
-                GameCommandApi.RequestCommand("field/move", new object[]
-                {
-                    FieldSpecialInfo.SystemFieldLoby.fieldId,
-                                                             -4,
-                                                             4,
-                                                             40,
-                                                             180
-                });
-
-                yield break;
             }
         }
 
