@@ -395,7 +395,8 @@ public class TutorialMovieMenu : UiPanelControl
 		if (System.IO.File.Exists(fileName) == false)
 		{
 			// bLoadWait is reused to wait for the download prompt. Declining clears it at once.
-			// Otherwise the download callback decides when the wait ends.
+			// Otherwise the wait ends once the file is written, or when the download's callback
+			// reports a failure or interruption (its only call).
 			bLoadWait = true;
 
 			yield return YesNoExec.Create((bool result) =>
@@ -404,7 +405,7 @@ public class TutorialMovieMenu : UiPanelControl
 				   {
 					   CommonUtilBase.StartCoroutine(WWWUtil.LoadWWWInterruption
 						(
-								(bool complete) => { bLoadWait = complete; },
+								(bool complete) => { bLoadWait = false; },
 							  url,
 							  fileName,
 							  true,
@@ -423,7 +424,7 @@ public class TutorialMovieMenu : UiPanelControl
 
 			while (true)
 			{
-				if (bLoadWait == false)
+				if (bLoadWait == false || System.IO.File.Exists(fileName))
 					break;
 
 				yield return null;
