@@ -54,16 +54,16 @@ public class TweenStorageUI : UiPanelControl {
 
 	protected void OnFinishedTween(UITweener t) {
 
-		// With ShowAllways, visibility follows m_is_forward; ForwardIsShow keeps the content
-		// always active.
-		bool state = m_is_forward;
+		// ShowAllways keeps the content always active; with ForwardIsShow, visibility follows
+		// m_is_forward.
+		bool state = true;
 		m_storage_button.is_on = m_is_forward;
 		switch (m_display_type) {
 			case DisplayType.ForwardIsHide:
 				state = !m_is_forward;
 				break;
 			case DisplayType.ForwardIsShow:
-				state = true;
+				state = m_is_forward;
 				break;
 			default:
 				break;
@@ -91,6 +91,7 @@ public class TweenStorageUI : UiPanelControl {
 		// Plays only when the requested direction is the one the next click would play. Returns
 		// false if it started, true if nothing changed.
 		if (m_is_forward == is_forward_animation) {
+			m_tween.gameObject.SetActive(true);
 			m_tween.Play (is_forward_animation);
 			m_is_forward = !is_forward_animation;
 			result = false;
