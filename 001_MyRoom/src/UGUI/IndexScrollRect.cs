@@ -149,6 +149,8 @@ namespace UGUI
 
 				index = sign > 0 ? before : after;
 				index = Mathf.Clamp(index, 0, children.Count - 1);
+				if (sign < 0)
+					break;
 			}
 
 			pageIndex = Mathf.Clamp(index, 0, children.Count - 1);
