@@ -117,9 +117,8 @@ namespace UGUI {
 
 			// Arosalの画像を取得
 			string objName = "Arousal";
-			// rankRoot is used here without a null check, so GetRankIcon must have been given a
-			// root before any setter runs.
-			Transform child = rankRoot.transform.Find(objName);
+			// Without a rankRoot there is no Arosal image to look up.
+			Transform child = rankRoot != null ? rankRoot.transform.Find(objName) : null;
 			if (child != null)
 				arosalIcon = child.GetComponent<AtlasImage>();
 			else
@@ -188,7 +187,7 @@ namespace UGUI {
 		}
 
 		public void SetSlotIcon(ItemDescription.ItemDescInfo dec) {
-			InternalSetSlotIcon(dec.slotCap, dec.slotCnt, dec.slotInfo.ToArray(), dec.raceType);
+			InternalSetSlotIcon(dec.slotCap, dec.slotCnt, dec.slotInfo == null ? null : dec.slotInfo.ToArray(), dec.raceType);
 		}
 
 		public void SetSlotIcon(ItemInfoClothingResponsePacket data, int raceType, int slotCap) {
