@@ -48,10 +48,6 @@ namespace UGUI
 
         protected override bool OnBeginDragExec(PointerEventData eventData)
         {
-            // Parents always receive begin-drag before routing is decided, so later drag and
-            // end-drag calls reach a handler that has already started.
-            this.transform.DoParentEventSystemHandler((IBeginDragHandler parent) => { parent.OnBeginDrag(eventData); });
-
             routeToParent = false;
             if (isNested)
             {
@@ -65,8 +61,13 @@ namespace UGUI
                 }
             }
             // The route chosen at begin-drag holds for the whole gesture, until the next
-            // begin-drag.
-            if (routeToParent) return false;
+            // begin-drag. Parents receive begin-drag only when the drag is routed to them, so
+            // they also get the matching drag and end-drag calls.
+            if (routeToParent)
+            {
+                this.transform.DoParentEventSystemHandler((IBeginDragHandler parent) => { parent.OnBeginDrag(eventData); });
+                return false;
+            }
 
             return base.OnBeginDragExec(eventData);
         }
