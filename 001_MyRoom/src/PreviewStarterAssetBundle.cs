@@ -41,9 +41,9 @@ public class PreviewStarterAssetBundle : IPreviewStarter
     //==========================================================================
     public void PreviewStart(Action<GameObject> dst, ModelViewer viewer)
     {
-        // Stopping by name only affects coroutines started by name, so the task started below by
-        // enumerator is not stopped by this call; a repeated call can run two loads at once.
-        viewer.StopCoroutine("PreviewStartTask");
+        // Any earlier load is stopped first. Each request comes with a new starter and the viewer
+        // runs no coroutine but these loads, so all of the viewer's coroutines are stopped.
+        viewer.StopAllCoroutines();
         if (string.IsNullOrEmpty(m_resource_path) )             return ;
         viewer.StartCoroutine(PreviewStartTask(dst, viewer));
     }

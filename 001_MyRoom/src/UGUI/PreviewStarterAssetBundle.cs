@@ -119,8 +119,9 @@ namespace UGUI
         public void PreviewStart(System.Action<GameObject> dst, FurnitureViewer viewer)
         {
             // Any earlier load is stopped first, so only the most recent request goes on to set up
-            // a model.
-            viewer.StopCoroutine("PreviewStartTask");
+            // a model. Each request comes with a new starter and the viewer runs no coroutine but
+            // these loads, so all of the viewer's coroutines are stopped.
+            viewer.StopAllCoroutines();
 
             // With no resource path, no load starts and dst is never called, so the viewer keeps
             // no model after its Clear.
