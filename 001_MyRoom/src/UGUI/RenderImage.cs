@@ -34,8 +34,10 @@ namespace UGUI
 
                     _targetObject = value;
                     // Parenting to the camera with worldPositionStays false places the object at
-                    // the camera's local origin, inside the 0 to 10 clip range.
+                    // the camera's local origin; it is then moved forward to the middle of the
+                    // 0 to 10 clip range.
                     _targetObject.transform.SetParent(renderCamera.transform, false);
+                    _targetObject.transform.localPosition = new Vector3(0, 0, renderCamera.farClipPlane * 0.5f);
                 }
                 else
                 {
