@@ -45,7 +45,7 @@ public class UVScroller : MonoBehaviour
         if(MaterialInstantiate)
         {
             // Reading .materials copies them, and each copy is named after its source with
-            // "(Instance)" added. That is why the lookup below compares against that suffix.
+            // " (Instance)" added. That is why the lookup below compares against that suffix.
             Material[] materials = gameObject.GetComponent<Renderer>().materials;
 
             for (int i = 0; i < materials.Length; i++)
@@ -55,7 +55,7 @@ public class UVScroller : MonoBehaviour
                 // A data entry whose TargetMaterial is null throws here, because its name is read
                 // without a check.
                 MaterialScrollData data = MaterialScrollDatas.Find((d) 
-                    => d.TargetMaterial.name + "(Instance)" == material.name);
+                    => d.TargetMaterial.name + " (Instance)" == material.name);
 
                 if (data != null)
                 {
