@@ -474,6 +474,10 @@ public class VoiceChatManager : Photon.MonoBehaviour {
 		int playerNo = 0;
 
 		foreach(PhotonView photonView in this.photonViewList.Values) {
+			// The local view carries a recorder rather than a speaker, so it is skipped.
+			if(photonView == this.ownView)
+				continue;
+
 			AudioSource source = photonView.GetComponent<AudioSource>();
 
 			// Owners whose nickname is not a number skip both checks and always end up audible.
