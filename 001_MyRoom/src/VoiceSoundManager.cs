@@ -855,9 +855,12 @@ public class VoiceSoundManager
         string folderName = keyInfo.SubstringByTextElements(0, 3) + Module.gwn<string>(1026807145u);
         string pathName = rootPath + folderName + key;
         yield return CommonUtilBase.StartCoroutine(DownloadResourceCoroutine(pathName, packID));
-        // Play runs after the download attempt even if it failed; in that case it starts another
-        // redownload through the not-found path.
-        Play(key, characterId, pos, delay, isDelaySet);
+        // Play runs only once the download has put the key in place; a failed or skipped
+        // download plays nothing.
+        if (IsResourceCheck(key))
+        {
+            Play(key, characterId, pos, delay, isDelaySet);
+        }
     }
 
     /// <summary>
