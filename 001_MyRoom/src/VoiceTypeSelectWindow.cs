@@ -161,6 +161,9 @@ public class VoiceTypeSelectWindow : UiPanelControl {
 	/// </summary>
 	private void ChangeWindow(MODE mode) {
 		m_mode = mode;
+		if(mode == MODE.VOICE_TYPE) {
+			GetVoiceTypes();
+		}
 		// Switching mode always returns to page 1 and selects the first bar, so in pack mode the
 		// current pack id becomes the one at the top of page 1.
 		m_BarPageCtrl.NowPage = 1;
@@ -229,9 +232,8 @@ public class VoiceTypeSelectWindow : UiPanelControl {
 		m_middleButtonLabel.text	= StringTable.GetStringTable( StringTable.TableData.boosterVoice_backButton );
 		m_middleButtonLabel.color = Color.white;
 
-		// The voice types are loaded after UpdateBar has already run for this mode, so the bars
-		// drawn by ChangeWindow reflect the list from the previous load.
-		GetVoiceTypes();
+		// The voice types are loaded by ChangeWindow before UpdateBar runs for this mode, so the
+		// bars it draws reflect the selected pack.
 	}
 
 	/// <summary>
