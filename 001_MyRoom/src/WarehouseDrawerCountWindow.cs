@@ -262,11 +262,10 @@ public class WarehouseDrawerCountWindow : UiPanelControl
 				break;
 			}
 
-			if (cnt < m_CountInput.NowCnt + bag_item.itemCount)
+			if (bag_item.itemCount < cnt && cnt < m_CountInput.NowCnt + bag_item.itemCount)
 			{
 				CountInput input = m_CountInput;
-				// If the bag entry already holds the full cap or more, this sets the maximum to
-				// zero or below, under the minimum of 1.
+				// A bag entry that already holds the full cap or more leaves the limit at one stack.
 				m_CountInput.MaxCnt = cnt - bag_item.itemCount;
 				input.NowCnt = cnt - bag_item.itemCount;
 			}
