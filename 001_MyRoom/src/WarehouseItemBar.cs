@@ -361,6 +361,7 @@ public class WarehouseItemBar : MonoBehaviour
 		m_IconSprite.spriteName = "pt_icon_equip_jewel_space";
 
 		m_EMark.SetActive(false);
+		m_KeySprite.enabled = false;
 		CommonParts.Reset();
 	}
 #endregion
