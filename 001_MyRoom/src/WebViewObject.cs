@@ -120,7 +120,7 @@ public class WebViewObject : MonoBehaviour
     {
         // The whole URL is unescaped first, so only the part after the scheme and the part after
         // "|" are escaped again.
-        url = url.Replace("\\/", string.Empty);
+        url = url.Replace("\\/", "/");
         url = WWW.UnEscapeURL(url);
 
         var exec = "garnorexbrowser://";
