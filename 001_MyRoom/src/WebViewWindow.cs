@@ -58,7 +58,7 @@ public class WebViewWindow : MonoBehaviour
         if (m_isOpenStart) { OpenWebView(m_URL); }
 	}
 
-    void OnDestory()
+    void OnDestroy()
     {
         CommonUtilBase.DeleteConnectDialog();
         CloseWebView();
@@ -207,8 +207,8 @@ public class WebViewWindow : MonoBehaviour
     {
 		if (m_isSizeParCtrl)
 		{
-			m_size.x = 1 - (left + right);
-			m_size.y = 1 - (top + bottom);
+			m_size.x = 1 - (left + right) / ScreenResolution.GetScreenWidthForWebView();
+			m_size.y = 1 - (top + bottom) / ScreenResolution.GetScreenHeightForWebView();
 		}
 		else
 		{
@@ -218,6 +218,11 @@ public class WebViewWindow : MonoBehaviour
 
 		m_pos.x = left - right;
 		m_pos.y = bottom - top;
+		if (m_isPosParCtrl)
+		{
+			m_pos.x = m_pos.x / ScreenResolution.GetScreenWidthForWebView();
+			m_pos.y = m_pos.y / ScreenResolution.GetScreenHeightForWebView();
+		}
 
 		var margin = GetMargins();
 		if (m_webViewObject != null) { m_webViewObject.SetMargins(margin.left, margin.top, margin.right, margin.bottom); }
