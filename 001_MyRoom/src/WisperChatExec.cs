@@ -430,6 +430,8 @@ public class WisperChatExec : UiPanelControl
         }
 
         friendInfo = tNewFriendList.ToArray();
+        LabelUpdate();
+        CreateExec();
         UpdateBar();
     }
 
