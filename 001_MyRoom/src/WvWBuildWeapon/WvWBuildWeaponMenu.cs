@@ -225,6 +225,10 @@ namespace WvWBuildWeapon
 			{
 				this.SwitchDetailOrPreview(true);
 				this.isDispDetail = true;
+				if (this.selectedBar != null)
+				{
+					this.UpdateDispSelectedWeaponInfo(this.selectedBar.Data);
+				}
 			}
 			this.isClickTask = false;
 			return;
@@ -506,10 +510,28 @@ namespace WvWBuildWeapon
 				}
 			}
 			// Every bar was reset to normal color above, so the selected bar gets its highlight
-			// back, even if it now shows a different weapon after a page change.
+			// back, and its shown info and build state follow the weapon it now holds.
 			if (this.selectedBar != null)
 			{
-				this.selectedBar.ChangeSelectColor();
+				if (this.selectedBar.gameObject.activeSelf)
+				{
+					this.selectedBar.ChangeSelectColor();
+					if (this.isDispDetail)
+					{
+						this.UpdateDispSelectedWeaponInfo(this.selectedBar.Data);
+					}
+					else
+					{
+						this.SetPreviewInfo(this.selectedBar.Data);
+					}
+					this.SetBuildButtonEnable(WvWBuildWeaponManager.inst.CheckEnoughCrystal(this.selectedBar.Data.summon_need_cost));
+				}
+				else
+				{
+					this.selectedBar = null;
+					this.NoneSelectedWeaponBar();
+					this.SetBuildButtonEnable(false);
+				}
 			}
 			return;
 		}
