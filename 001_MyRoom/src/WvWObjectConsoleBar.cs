@@ -113,9 +113,9 @@ public class WvWObjectConsoleBar : ScrollBarBase {
             // When objectMenuInfo is present, the cristal argument is subtracted from
             // charge_interval; e.g. an interval of 30 with 30 passed gives 0.
             int left_time = data.charge_interval - cristal;
-            // At zero or below, the charge-time string replaces whatever the switch above wrote
+            // Above zero, the charge-time string replaces whatever the switch above wrote
             // for every menu type.
-            if (left_time <= 0) {
+            if (left_time > 0) {
                 m_PriceLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.WVW_CONSOLE_CHARGE_TIME), left_time);// "{0}S"を追加
             }
         }
