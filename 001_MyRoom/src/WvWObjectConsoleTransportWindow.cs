@@ -91,13 +91,15 @@ public class WvWObjectConsoleTransportWindow : UiPanelControl
 			// 領域情報が取得できていない場合も一旦とばす
 			if (areaInfos == null) continue;
 			// 移動先フィールドが自チームだった場合もとばす
+			bool isOwnField = false;
 			for (int areaInfoIdx = 0; areaInfoIdx < areaInfos.Length; ++areaInfoIdx)
 			{
 				// チームクラスが一致しなかったらとばす
 				if ((int)NetManager.inst.mainPlayer.teamType != areaInfos[areaInfoIdx].force_no) continue;
 				// マップ情報フィールドが一致したらとばす
-				if (transportElemArray[i].trans_field == areaInfos[areaInfoIdx].field_no) continue;
+				if (transportElemArray[i].trans_field == areaInfos[areaInfoIdx].field_no) { isOwnField = true; break; }
 			}
+			if (isOwnField) continue;
 			transportList.Add(transportElemArray[i]);
 		}
 		// バーリスト生成
@@ -176,7 +178,7 @@ public class WvWObjectConsoleTransportWindow : UiPanelControl
 		// 輸送コンソールを使用ボタンを押した
 		else if (name == "UseButton")
 		{
-			WvWObjectConsoleTransportBar bar = component.GetComponent<WvWObjectConsoleTransportBar>();
+			WvWObjectConsoleTransportBar bar = m_SelectBar;
 			if (bar != null)
 			{
 				SelectBar_Set(bar);
