@@ -423,7 +423,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
             {
                 CheckFocusMove();
             }
-            else if (click_obj_name == "EditorAllChange1/J_FRAME_W40002")
+            else if (click_obj_name == "EditorAllChange1/J_FRAME_W40002" && m_SelectSkillBar != null)
             {
                 WvWControlObjectMenuElement.CONTROL_MENU_TYPE type = (WvWControlObjectMenuElement.CONTROL_MENU_TYPE)m_SelectSkillBar.Data.type;
                 if (type == WvWControlObjectMenuElement.CONTROL_MENU_TYPE.HealMenu)
