@@ -270,12 +270,13 @@ public class WvWPrepareMenuWindow : MonoBehaviour
 			result = res;
 		}, m_CopyChara.CopyCharaInfo.Value.team_no, field);
 		// On failure the connect dialog stays up until the error window is dismissed, and the menu
-		// stays hidden from the confirm dialog.
+		// is shown again once it closes.
 		if (result != ServerApiResult.OK)
 		{
 			OkWindowExec.Create(delegate
 			{
 				CommonUtilBase.DeleteConnectDialog();
+				SetWindowType(WindowType.Information);
 			}, StringTable.GetStringTable(StringTable.TableData.NET_NET_ERRORSTR), StringTable.GetStringTable(StringTable.TableData.BUTTON_CLOSE));
 		}
 		else
