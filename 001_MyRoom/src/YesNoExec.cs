@@ -85,9 +85,9 @@ public class YesNoExec : OverlayUiPanelControl
 		}
 		// The field is never cleared here, so a second call with a disabled or unknown name still
 		// shows the button if an earlier call found an element.
-		if (m_helpBookElement != null)
+		if (m_helpBookElement != null && m_helpBookButton != null)
 		{
-			// This assumes the help-book button is assigned whenever a help element is found.
+			// The help-book button is shown only when the prefab provides it.
 			m_helpBookButton.SetActive(true);
 		}
 	}
