@@ -82,7 +82,7 @@ public class YesNoWindowWithCheckBox : UiPanelControl
     public UILabel Msg { get { return m_Msg; } }
     public BoxCollider Col { get { return m_Col; } }
     public UISprite BackSprite { get { return m_BackSprite; } }
-    public UISprite TitleBack { get { return m_BackSprite; } }
+    public UISprite TitleBack { get { return m_TitleBack; } }
 
 
 

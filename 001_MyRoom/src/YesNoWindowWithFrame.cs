@@ -87,7 +87,7 @@ public class YesNoWindowWithFrame : UiPanelControl
     public BoxCollider Col { get { return m_Col; } }
     public UISprite BackSprite { get { return m_BackSprite; } }
     public UISprite FrameSprite { get { return m_FrmaeSprite; } }
-    public UISprite TitleBack { get { return m_BackSprite; } }
+    public UISprite TitleBack { get { return m_TitleBack; } }
 
 
 
