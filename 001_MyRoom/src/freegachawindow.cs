@@ -462,6 +462,12 @@ public class FreeGachaWindow : UiPanelControl
         else
         {
             // ラインナップ用
+            // アイテム情報がないバーは選択しない
+            if (tmp == null)
+            {
+                return;
+            }
+
             // 選択中のアイテムを変えた場合のみ情報更新
             if (m_SelectElement == null
                 || m_SelectElement.itemNo != tmp.itemNo
