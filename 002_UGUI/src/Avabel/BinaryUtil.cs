@@ -185,9 +185,9 @@ namespace Avabel
 			for ( int cnt = 0; cnt < arraySize; ++cnt )
 			{
 				// Reverses each block in place, for example a 4-byte block ABCD becomes DCBA.
-				// Blocks are indexed from 0. The buffer is changed in place and the same array is
-				// returned.
-				for( int i = blockSize * cnt , j = blockSize * cnt + blockSize - 1 ; i < j ; i++, j-- )
+				// Block cnt starts at offset + blockSize * cnt. The buffer is changed in place and the
+				// same array is returned.
+				for( int i = offset + blockSize * cnt , j = offset + blockSize * cnt + blockSize - 1 ; i < j ; i++, j-- )
 				{
 					byte tmp     = buffer[i];
 					buffer[i] = buffer[j];
