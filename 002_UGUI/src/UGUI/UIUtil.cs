@@ -243,7 +243,7 @@ namespace UGUI
 			if ( value.Length > visibleCount )
 			{
 				// Keeps three characters fewer than fit, which leaves room for the three dots.
-				retString = value.Substring( 0, visibleCount - 3 );
+				retString = value.Substring( 0, Mathf.Max( visibleCount - 3, 0 ) );
 				retString += "...";
 			}
 			
@@ -276,6 +276,10 @@ namespace UGUI
 				// Page length comes from layout, so it depends on the font, size and rect at call
 				// time.
 				int visibleCount = GetTextCountVisible( text, remainingValue );
+				if ( visibleCount <= 0 )
+				{
+					break;
+				}
 				
 				// 切り出し開始
 				string addString = remainingValue.Substring( 0, visibleCount );
