@@ -42,12 +42,13 @@ namespace UGUI
         /// <param name="parent"></param>
         protected void AddRedirectComponentToAllChild(GameObject parent)
         {
-            // Searches this panel, not the parameter, including inactive buttons; calling it after
-            // Awake adds a second redirector to direct children, doubling their non-click events.
-            var buttons = GetComponentsInChildren<Button>(true);
+            // Searches the given object, including inactive buttons; buttons that already have a
+            // redirector are skipped.
+            var buttons = parent.GetComponentsInChildren<Button>(true);
             
             foreach (var c in buttons)
             {
+                if (c.gameObject.GetComponent<UiComponentControl>() != null) continue;
                 var com = c.gameObject.AddComponent<UiComponentControl>();
                 com.panelControll = this;
             }
