@@ -256,4 +256,18 @@ public class HudTests
 		Object.Destroy(detail.gameObject);
 		CreateWindowManager.m_inst.Delete();
 	}
+
+	// A crossfade to another track (a switch's, as SwitchActionFactory starts it) that a fade-out cuts short, as a map change's does
+	// (NetManager's BgmFadeOut): once the fade-out has run its time, neither the new track nor the outgoing one plays on.
+	[Fact]
+	public void AFadeOutDuringACrossfadeLeavesNoTrackPlaying()
+	{
+		SoundManager.inst.PlayBgm(new AudioClip { name = "town", length = 60f }, false);
+		SoundManager.inst.BgmCrossFade(new AudioClip { name = "switch", length = 60f });
+		EngineLoop.RunFrames(10, 1f / 30f);
+		SoundManager.inst.BgmFadeOut(1.5f);
+		EngineLoop.RunFrames(60, 1f / 30f);
+
+		Assert.DoesNotContain(SoundManager.inst.GetComponents<AudioSource>(), s => s.isPlaying);
+	}
 }
