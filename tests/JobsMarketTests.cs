@@ -191,3 +191,41 @@ public class TradeReadinessTests
 		return Array.FindAll(bag.inBag, b => b.itemNo == itemNo).Sum(b => b.itemCount);
 	}
 }
+
+// Job 42, the seller's side in the stall's windows: the price input window (StStallInputWindow).
+[Collection(StartField.Name)]
+public class StallPriceInputTests
+{
+	public StallPriceInputTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	[Fact]
+	public void APriceRetypedWithALetterTurnsTheSellButtonOffAgain()
+	{
+		// A price is typed and submitted (the sell button comes on), then retyped with a letter: the field is cleared,
+		// and the sell button must go off with it, or OK would list the goods at the price no longer shown.
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		StartField.RunUntil(() => bag != null);
+		StreetStallManager manager = StreetStallManager.Create();
+		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null || UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null);
+		manager.ChangeSellInput(false, bag.inBag[0]);
+		StStallInputWindow window = UnityEngine.Object.FindObjectOfType<StStallInputWindow>();
+		UIInput price = window.transform.Find("InputButton").GetComponent<UIInput>();
+		UnityEngine.BoxCollider sell = window.transform.Find("OKButton").GetComponent<UnityEngine.BoxCollider>();
+		price.text = "30";
+		price.Submit();
+		bool onForAPrice = sell.enabled;
+		price.text = "3a";
+		price.Submit();
+		bool onAfterALetter = sell.enabled;
+		manager.AllClose();
+		StartField.RunUntil(() => StreetStallManager.inst == null);
+
+		Assert.True(onForAPrice);
+		Assert.Equal("", price.text);
+		Assert.False(onAfterALetter);
+	}
+}
