@@ -78,6 +78,40 @@ public class TechBattleTrialListTests
 		Assert.Equal("Goblin Trial", trial.name);
 	}
 
+	// The room list's update button (TechBattleRoomSelectMenu.GetRoomList) fetches the rooms anew: a trial's room another
+	// player made is listed as often after a second update as after the first.
+	[Fact]
+	public void UpdatingTheRoomListAgainListsTheSameRooms()
+	{
+		TcpSocketWrapper other = new TcpSocketWrapper();
+		Assert.True(other.setupSocket("127.0.0.1", int.Parse(System.Environment.GetEnvironmentVariable("GAME_SERVER_PORT"))));
+		ChrAddResponsePacket made = ServerFixture.Exchange<ChrAddResponsePacket>(other, new ChrAddRequestPacket("Trainee", 0, 2, 3, 4, 5, 6, 0));
+		ServerFixture.Exchange<MobfieldInResponse>(other, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		TechnicalBattleElement trial = GlobalResources.GLOBAL_RESOURCES.technicalBattleData.find(1);
+		ServerFixture.Exchange<PvpMakeRoomResponsePacket>(other, new PvpMakeRoomRequestPacket(trial.map_no, 6, trial.limit_time, 1800, "Trainee's room", "",
+			FieldVsRule.Technical, 0, PvpRoomMode.Technical, trial.id, 1, 100, false, PvRuleElement.TeamType.Normal, false, false, false, 0, 0, 0));
+		other.Close();
+		TechBattleManager.Create(GlobalResources.GLOBAL_RESOURCES.npcData.find(123));
+		StartField.RunUntil(() => Object.FindObjectsOfType<TechBattleRoomBar>().Length > 0);
+		int first = Updated(), second = Updated();
+		TechBattleManager.Inst.Close();
+		EngineLoop.RunFrames(2, 0.02f);
+		Assert.NotEqual(0, first);
+		Assert.Equal(first, second);
+	}
+
+	// The update button touched, the bars of the room made once the list is fetched anew (behind the connecting dialog).
+	static int Updated()
+	{
+		System.Reflection.FieldInfo dialog = typeof(CommonUtilBase).GetField("connectDialog", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		Touch(GameObject.Find("PREFAB_PATH_UI_MENU_TECH_BATTLE_ROOM_SELECT/updateBtn"));
+		StartField.RunUntil(() => (GameObject)dialog.GetValue(null) != null);
+		StartField.RunUntil(() => (GameObject)dialog.GetValue(null) == null);
+		EngineLoop.RunFrames(3, 0.02f);
+		return System.Array.FindAll(Object.FindObjectsOfType<TechBattleRoomBar>(),
+			b => b.gameObject.activeInHierarchy && b.RoomInfo.HasValue && b.RoomInfo.Value.roomName == "Trainee's room").Length;
+	}
+
 	// As NGUI's camera takes a touch on the object under the pointer.
 	static void Touch(GameObject target)
 	{
