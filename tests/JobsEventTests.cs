@@ -227,6 +227,22 @@ public class JobsTotalPointRankingTests(StartField field)
 		PlayerController.inst.transform.position = UnityEngine.Vector3.zero;
 	}
 
+	// Bo's menu, the running event's (its data as the server gives it), names what each of its buttons opens.
+	[Fact]
+	public void BosMenuLabelsItsButtons()
+	{
+		Assert.True(field.entered);
+		bool closed = false;
+		NetManager.inst.StartCoroutine(Talk(() => closed = true));
+		string[] buttons = { "m_closeButton", "m_makeRoomButton", "m_rankingButton", "m_rankingRewardButton", "m_totalPointRewardButton" };
+		StartField.RunUntil(() => UnityEngine.GameObject.Find("TotalPointRankingMainMenu/m_closeButton") != null);
+		string[] shown = System.Array.ConvertAll(buttons, b => UnityEngine.GameObject.Find("TotalPointRankingMainMenu/" + b).GetComponent<UITextButton>().label_text);
+		Click("TotalPointRankingMainMenu/m_closeButton");
+		StartField.RunUntil(() => closed);
+		Assert.True(closed);
+		Assert.Equal(new[] { "Close", "Make a room", "Ranking", "Ranking rewards", "Point rewards" }, shown);
+	}
+
 	static System.Collections.IEnumerator Talk(System.Action done)
 	{
 		NPCElement bo = GlobalResources.GLOBAL_RESOURCES.npcData.Load(127);
