@@ -73,6 +73,31 @@ public class HudTests
 		StartField.RunUntil(() => Object.FindObjectOfType<UGUI.OkDialog>() == null && Object.FindObjectOfType<PaidShop.PaidShopManager>() == null);
 	}
 
+	// A list dragged up and down on a gacha page of the paid shop (its IndexScrollRect, inside the page scroll) takes the
+	// whole drag, as the event system gives it to the list alone: the page scroll is left idle, so a category touched
+	// afterwards still turns the page (PaidShopWindow.SwitchPage).
+	[Fact]
+	public void ACategoryTouchedAfterAPagesListIsDraggedTurnsThePaidShopsPage()
+	{
+		AcShopManager.Create(r => { }, AcShopTopWindow.AcShopCategory.SALE_ID);
+		StartField.RunUntil(() => Object.FindObjectOfType<PaidShop.PaidShopPickupIconCell>() != null);
+		PaidShop.PaidShopWindow window = Object.FindObjectOfType<PaidShop.PaidShopWindow>();
+		StartField.RunUntil(() => window.GetComponent<CanvasGroup>().blocksRaycasts);
+		UGUI.IndexScrollRect list = window.pageScroll.content.GetComponentInChildren<UGUI.IndexScrollRect>();
+		UnityEngine.EventSystems.PointerEventData drag = new UnityEngine.EventSystems.PointerEventData(null) { delta = new Vector2(0f, -20f) };
+		list.OnInitializePotentialDrag(drag);
+		list.OnBeginDrag(drag);
+		list.OnDrag(drag);
+		list.OnEndDrag(drag);
+		PaidShop.PaidShopCategoryCell category = System.Array.Find(window.categoryArea.categoryList, c => c.gameObject.activeSelf && c.type != window.currentCategory);
+		category.OnPointerClick(null);
+		PaidShop.PaidShopCategory shown = window.currentCategory;
+		window.frameArea.onClickKill.Invoke();
+		StartField.RunUntil(() => Object.FindObjectOfType<PaidShop.PaidShopManager>() == null);
+
+		Assert.Equal(category.type, shown);
+	}
+
 	// A slot touched on the shortcut registration (ShortCutRegistExec, as the bag's detail opens it) reaches its
 	// handler, whose confirmation saves the item into that slot.
 	[Fact]
