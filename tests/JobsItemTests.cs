@@ -470,3 +470,64 @@ public class JobsItemTests : ServerFixture
 		return System.Array.Find(bag.inBag, b => b.itemNo == itemNo);
 	}
 }
+
+// The warehouse (24) in the field the start reaches, with its HUD (the warehouse manager hides and shows it).
+[Collection(StartField.Name)]
+public class JobsWarehouseTests
+{
+	public JobsWarehouseTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	// A warehouse item drawn in the detail view (as WarehouseDrawerWindow hands it to ChangeToDrawer) while the bag already
+	// holds a full stack of it: the count window opens at a count the withdrawal can send (1 or more), not at 0.
+	[Fact]
+	public void AWarehouseItemWhoseBagStackIsFullOpensTheDrawCountAtOneOrMore()
+	{
+		// Revival Feathers (2003, a stack of 20): 5 put in the warehouse, then the bag's stack filled to 20 or more.
+		System.Func<InventoryListResponsePacket.Bag[]> bag = () =>
+		{
+			InventoryListResponsePacket list = null;
+			CommonApi.GetInventoryItemListStart(r => list = r);
+			StartField.RunUntil(() => list != null);
+			return list.inBag;
+		};
+		System.Action<int> buy = count =>
+		{
+			ServerApiResult? bought = null;
+			CommonApi.BuyItemStart(r => bought = r, 2003, count);
+			StartField.RunUntil(() => bought != null);
+		};
+		buy(5);
+		ServerApiResult? moved = null;
+		CommonApi.MoveToGarageStart(r => moved = r, System.Array.Find(bag(), b => b.itemNo == 2003).itemUniqueNo, 5);
+		StartField.RunUntil(() => moved != null);
+		int held = System.Array.Find(bag(), b => b.itemNo == 2003).itemCount;
+		if (held < 20)
+		{
+			buy(20 - held);
+		}
+		// The character list the login leaves, which the warehouse's item names read.
+		if (CharacterSelectWindow.m_ChrListResPacket == null)
+		{
+			NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
+			StartField.RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
+		}
+		WarehouseWindowManager manager = WarehouseWindowManager.Create();
+		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>() != null && UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>().IsInit
+			&& UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit && ConnectingDialogBase.Inst == null);
+		InventoryListResponsePacket.Bag[] stored = null;
+		CommonApi.ListupGarageStart((list, max) => stored = list);
+		StartField.RunUntil(() => stored != null);
+		InventoryListResponsePacket.Bag[] bags = bag();
+
+		manager.ChangeToDrawer(System.Array.Find(stored, b => b.itemNo == 2003), ref bags);
+
+		CountInput count = (CountInput)typeof(WarehouseDrawerCountWindow).GetField("m_CountInput", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(UnityEngine.Object.FindObjectOfType<WarehouseDrawerCountWindow>());
+		int shown = count.NowCnt;
+		manager.CloseAll();
+		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>() == null);
+		Assert.InRange(shown, 1, System.Array.Find(stored, b => b.itemNo == 2003).itemCount);
+	}
+}
