@@ -30,8 +30,11 @@ namespace WvW
         public void Initialize(){
             ConstElement data = GlobalResources.GLOBAL_RESOURCES.constData.Find(STR.CRYSTAL_RATE_CONST);
             if (data != null) {
-                // A value that fails to parse leaves the rate at 0, which makes crystals free.
-                float.TryParse(data.value[0], NumberStyles.Float, CultureInfo.InvariantCulture, out m_exchange_crystal_rate);
+                // A value that fails to parse leaves the rate at its default.
+                float rate;
+                if (float.TryParse(data.value[0], NumberStyles.Float, CultureInfo.InvariantCulture, out rate)) {
+                    m_exchange_crystal_rate = rate;
+                }
             }
         }
 
