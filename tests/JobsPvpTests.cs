@@ -306,3 +306,26 @@ public class JobsPvpPresetTests
 		return go != null;
 	}
 }
+
+// The world war console (WvWConsole.MainWindow2, as Console Ward Oz opens it) in the field: its bars (WvWObjectConsoleBar)
+// show the time left to the next charge only while one waits; the heal and the charge never made show none.
+[Collection(StartField.Name)]
+public class JobsPvpConsoleTests
+{
+	public JobsPvpConsoleTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	[Fact]
+	public void TheWvWConsolesBarsShowNoChargeTimeBeforeACharge()
+	{
+		WvWConsole.MainWindow2 console = WvWConsole.MainWindow2.Create(134);
+		WvWObjectConsoleBar[] bars = null;
+		StartField.RunUntil(() => (bars = console.GetComponentsInChildren<WvWObjectConsoleBar>()).Length == 2);
+		string[] shown = Array.ConvertAll(bars, b => b.PriceLabel.text);
+		console.OnBackKey();
+		StartField.RunUntil(() => !console);
+		Assert.Equal(new[] { "", "" }, shown);
+	}
+}
