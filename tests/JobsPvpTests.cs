@@ -307,8 +307,7 @@ public class JobsPvpPresetTests
 	}
 }
 
-// The world war console (WvWConsole.MainWindow2, as Console Ward Oz opens it) in the field: its bars (WvWObjectConsoleBar)
-// show the time left to the next charge only while one waits; the heal and the charge never made show none.
+// The world war's console and armsmith menus in the field.
 [Collection(StartField.Name)]
 public class JobsPvpConsoleTests
 {
@@ -317,6 +316,8 @@ public class JobsPvpConsoleTests
 		Assert.True(field.entered);
 	}
 
+	// The world war console (WvWConsole.MainWindow2, as Console Ward Oz opens it): its bars (WvWObjectConsoleBar) show the
+	// time left to the next charge only while one waits; the heal and the charge never made show none.
 	[Fact]
 	public void TheWvWConsolesBarsShowNoChargeTimeBeforeACharge()
 	{
@@ -327,5 +328,33 @@ public class JobsPvpConsoleTests
 		console.OnBackKey();
 		StartField.RunUntil(() => !console);
 		Assert.Equal(new[] { "", "" }, shown);
+	}
+
+	// Armsmith Rook's weapon menu (WvWBuildWeaponMenu, as he opens it): a weapon chosen while its preview shows, Catapult
+	// (after the first, Ballista), is the one whose details show when the details come back.
+	[Fact]
+	public void TheArmsmithsDetailsShowTheWeaponChosenInThePreview()
+	{
+		bool done = false;
+		NetManager.inst.StartCoroutine(Then(WvWBuildWeapon.WvWBuildWeaponExec.BuildExec(146), () => done = true));
+		WvWBuildWeapon.WvWBuildWeaponMenu menu = null;
+		StartField.RunUntil(() => (menu = UnityEngine.Object.FindObjectOfType<WvWBuildWeapon.WvWBuildWeaponMenu>()) != null && menu.GetComponentsInChildren<WvWObjectConsoleBar>().Length == 3);
+		UILabel name = (UILabel)typeof(WvWBuildWeapon.WvWBuildWeaponMenu).GetField("selectedWeaponNameLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+		StartField.RunUntil(() => name.text == "Ballista");
+		menu.transform.Find("ButtonPrev").SendMessage("OnClick");
+		StartField.RunUntil(() => !menu.transform.Find("detailRoot").gameObject.activeSelf);
+		menu.GetComponentsInChildren<WvWObjectConsoleBar>()[1].SendMessage("OnClick");
+		menu.transform.Find("ButtonDetail").SendMessage("OnClick");
+		StartField.RunUntil(() => menu.transform.Find("detailRoot").gameObject.activeSelf);
+		string shown = name.text;
+		menu.transform.Find("ButtonClose").SendMessage("OnClick");
+		StartField.RunUntil(() => done);
+		Assert.Equal("Catapult", shown);
+	}
+
+	static IEnumerator Then(IEnumerator task, Action done)
+	{
+		yield return task;
+		done();
 	}
 }
