@@ -336,7 +336,7 @@ public class JobsPvpConsoleTests
 	public void TheArmsmithsDetailsShowTheWeaponChosenInThePreview()
 	{
 		bool done = false;
-		NetManager.inst.StartCoroutine(Then(WvWBuildWeapon.WvWBuildWeaponExec.BuildExec(146), () => done = true));
+		NetManager.inst.StartCoroutine(ServerFixture.Then(WvWBuildWeapon.WvWBuildWeaponExec.BuildExec(146), () => done = true));
 		WvWBuildWeapon.WvWBuildWeaponMenu menu = null;
 		StartField.RunUntil(() => (menu = UnityEngine.Object.FindObjectOfType<WvWBuildWeapon.WvWBuildWeaponMenu>()) != null && menu.GetComponentsInChildren<WvWObjectConsoleBar>().Length == 3);
 		UILabel name = (UILabel)typeof(WvWBuildWeapon.WvWBuildWeaponMenu).GetField("selectedWeaponNameLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
@@ -350,11 +350,5 @@ public class JobsPvpConsoleTests
 		menu.transform.Find("ButtonClose").SendMessage("OnClick");
 		StartField.RunUntil(() => done);
 		Assert.Equal("Catapult", shown);
-	}
-
-	static IEnumerator Then(IEnumerator task, Action done)
-	{
-		yield return task;
-		done();
 	}
 }

@@ -78,7 +78,7 @@ public abstract class ServerFixture : IDisposable
 	}
 
 	/// <summary>Runs task, then done, as one coroutine.</summary>
-	protected static System.Collections.IEnumerator Then(System.Collections.IEnumerator task, Action done)
+	internal static System.Collections.IEnumerator Then(System.Collections.IEnumerator task, Action done)
 	{
 		yield return task;
 		done();
