@@ -411,10 +411,7 @@ public class JobsPetTests
 		// A veteran (Vet2, on its own connection) mails one of its pet biscuits, taken into the bag; the pet along eats
 		// it from the management window's food menu (detail off; its decide button takes no touch before a food is chosen):
 		// the food menu's answer reaches the management window, which reloads and shows the pet's new experience.
-		TcpSocketWrapper vet = new TcpSocketWrapper();
-		Assert.True(vet.setupSocket("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"))));
-		ChrAddResponsePacket made = ServerFixture.Exchange<ChrAddResponsePacket>(vet, new ChrAddRequestPacket("Vet2", 0, 2, 3, 4, 5, 6, 0));
-		ServerFixture.Exchange<MobfieldInResponse>(vet, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		TcpSocketWrapper vet = ServerFixture.OtherPlayerInField("Vet2", out _);
 		InventoryListResponsePacket.Bag biscuit = Array.Find(ServerFixture.Exchange<InventoryListResponsePacket>(vet, new InventoryListRequestPacket()).inBag, b => b.itemNo == 2024);
 		ServerFixture.Exchange<MailPostResponse>(vet, new MailPostRequest(MailGroup.FRIEND_RECEIVE, PlayerController.inst.fieldPlayer.playerNo, "Food", "For your pet", biscuit.itemUniqueNo, 1));
 		vet.Close();

@@ -138,10 +138,7 @@ public class TradeReadinessTests
 	{
 		// A veteran (Vetra, on its own connection) offers an item and 100 money; the field's player answers two potions
 		// and 50 money, then stops the trade from the readiness window (Stop, Yes, the result's OK).
-		TcpSocketWrapper vet = new TcpSocketWrapper();
-		Assert.True(vet.setupSocket("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"))));
-		ChrAddResponsePacket made = ServerFixture.Exchange<ChrAddResponsePacket>(vet, new ChrAddRequestPacket("Vetra", 0, 2, 3, 4, 5, 6, 0));
-		ServerFixture.Exchange<MobfieldInResponse>(vet, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		TcpSocketWrapper vet = ServerFixture.OtherPlayerInField("Vetra", out int vetra);
 		InventoryListResponsePacket.Bag offered = ServerFixture.Exchange<InventoryListResponsePacket>(vet, new InventoryListRequestPacket()).inBag[1];
 		ServerFixture.Exchange<TradeUploadResponse>(vet, new TradeUploadRequest(0L, PlayerController.inst.fieldPlayer.playerNo, false, 100,
 			new[] { new MinimumItemInfo { item_uid = offered.itemUniqueNo, item_no = offered.itemNo, item_amount = 1 } }, null));
@@ -160,7 +157,7 @@ public class TradeReadinessTests
 		NetManager.inst.StartCoroutine(TradeMenuWindow.GetRequestTradeInfo(r => answer = r, offer.display_no));
 		StartField.RunUntil(() => answer != null);
 		GameConstants.WindowResult? result = null;
-		TradeReadinessWindow window = TradeReadinessWindow.Create(r => result = r, offer, answer.Value, "Vetra", made.CharacterNo);
+		TradeReadinessWindow window = TradeReadinessWindow.Create(r => result = r, offer, answer.Value, "Vetra", vetra);
 		TradeItemBar listed = window.transform.Find("ItemBar1").GetComponent<TradeItemBar>();
 		StartField.RunUntil(() => listed.Bag.HasValue);
 		StartField.Touch(window.transform.Find("1262118007").gameObject, 5);

@@ -83,10 +83,7 @@ public class TechBattleTrialListTests
 	[Fact]
 	public void UpdatingTheRoomListAgainListsTheSameRooms()
 	{
-		TcpSocketWrapper other = new TcpSocketWrapper();
-		Assert.True(other.setupSocket("127.0.0.1", int.Parse(System.Environment.GetEnvironmentVariable("GAME_SERVER_PORT"))));
-		ChrAddResponsePacket made = ServerFixture.Exchange<ChrAddResponsePacket>(other, new ChrAddRequestPacket("Trainee", 0, 2, 3, 4, 5, 6, 0));
-		ServerFixture.Exchange<MobfieldInResponse>(other, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		TcpSocketWrapper other = ServerFixture.OtherPlayerInField("Trainee", out _);
 		TechnicalBattleElement trial = GlobalResources.GLOBAL_RESOURCES.technicalBattleData.find(1);
 		ServerFixture.Exchange<PvpMakeRoomResponsePacket>(other, new PvpMakeRoomRequestPacket(trial.map_no, 6, trial.limit_time, 1800, "Trainee's room", "",
 			FieldVsRule.Technical, 0, PvpRoomMode.Technical, trial.id, 1, 100, false, PvRuleElement.TeamType.Normal, false, false, false, 0, 0, 0));

@@ -95,6 +95,18 @@ public abstract class ServerFixture : IDisposable
 		return reply;
 	}
 
+	/// <summary>Another player, named name, signed in on its own connection (the client's socket) and entered into the field
+	/// as the character characterNo.</summary>
+	internal static TcpSocketWrapper OtherPlayerInField(string name, out int characterNo)
+	{
+		TcpSocketWrapper other = new TcpSocketWrapper();
+		Assert.True(other.setupSocket("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"))));
+		ChrAddResponsePacket made = Exchange<ChrAddResponsePacket>(other, new ChrAddRequestPacket(name, 0, 2, 3, 4, 5, 6, 0));
+		Exchange<MobfieldInResponse>(other, new MobfieldInRequest(true, true, 1, made.CharacterNo, 0));
+		characterNo = made.CharacterNo;
+		return other;
+	}
+
 	protected static void RunUntil(Func<bool> done)
 	{
 		for (Stopwatch watch = Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 10 && !done();)
