@@ -363,10 +363,7 @@ public class AutoQuestManager : MonoBehaviour
         // dialog.
         if (targetManager.isTargetComplete)
         {
-            PlayerCamera.inst.TargetCameraWork.isEnabled = prevCameraAssist;
-            SceneManager.mobManager.SetMeshObstacleEnable(false);
-            Destroy(agent.gameObject);
-            agent = null;
+            ReleaseAutoQuestResources();
             EndAutoQuest();
             yield return QuestCompleteExec();
             yield break;
@@ -410,8 +407,14 @@ public class AutoQuestManager : MonoBehaviour
         targetManager.End();
         controller.AutoQuestEnd();
         controller = null;
-        PlayerCamera.inst.TargetCameraWork.isEnabled = prevCameraAssist;
+        ReleaseAutoQuestResources();
         prevCameraAssist = false;
+        isAutoQuestEnable = false;
+    }
+
+    private void ReleaseAutoQuestResources()
+    {
+        PlayerCamera.inst.TargetCameraWork.isEnabled = prevCameraAssist;
         SceneManager.mobManager.SetMeshObstacleEnable(false);
         if (agent != null)
         {
@@ -420,7 +423,6 @@ public class AutoQuestManager : MonoBehaviour
             Destroy(agent.gameObject);
             agent = null;
         }
-        isAutoQuestEnable = false;
     }
 
     /// <summary>
