@@ -44,20 +44,19 @@ namespace Avabel
         public override void DeleteAll() => UnityEngine.PlayerPrefs.DeleteAll();
 
         /// <summary>
-        /// HasKey uses the key exactly as passed, without the block prefix, unlike Get, Set and
-        /// Delete.
+        /// Delete and HasKey add the block prefix to the key, the same as Get and Set.
         /// </summary>
         public override void Delete(string key) => UnityEngine.PlayerPrefs.DeleteKey(this.ToFullKey(key));
 
         public override void Save() => UnityEngine.PlayerPrefs.Save();
 
-        public override bool HasKey(string key) => UnityEngine.PlayerPrefs.HasKey(key);
+        public override bool HasKey(string key) => UnityEngine.PlayerPrefs.HasKey(this.ToFullKey(key));
 
         /// <summary>
         /// PlayerPrefs has no native bool, long or double, so these are stored as strings. HasKey
         /// is checked because a missing key would give an empty string that cannot be converted.
         /// </summary>
-        public override bool Get(string key, bool defaultValue) => !this.HasKey(this.ToFullKey(key)) ? defaultValue : Convert.ToBoolean(UnityEngine.PlayerPrefs.GetString(this.ToFullKey(key)));
+        public override bool Get(string key, bool defaultValue) => !this.HasKey(key) ? defaultValue : Convert.ToBoolean(UnityEngine.PlayerPrefs.GetString(this.ToFullKey(key)));
 
         public override void Set(string key, bool value) => UnityEngine.PlayerPrefs.SetString(this.ToFullKey(key), value.ToString());
 
@@ -76,7 +75,7 @@ namespace Avabel
 
         public override void Set(string key, int value) => UnityEngine.PlayerPrefs.SetInt(this.ToFullKey(key), value);
 
-        public override long Get(string key, long defaultValue) => !this.HasKey(this.ToFullKey(key)) ? defaultValue : Convert.ToInt64(UnityEngine.PlayerPrefs.GetString(this.ToFullKey(key)));
+        public override long Get(string key, long defaultValue) => !this.HasKey(key) ? defaultValue : Convert.ToInt64(UnityEngine.PlayerPrefs.GetString(this.ToFullKey(key)));
 
         public override void Set(string key, long value) => UnityEngine.PlayerPrefs.SetString(this.ToFullKey(key), value.ToString());
 
@@ -84,7 +83,7 @@ namespace Avabel
 
         public override void Set(string key, float value) => UnityEngine.PlayerPrefs.SetFloat(this.ToFullKey(key), value);
 
-        public override double Get(string key, double defaultValue) => !this.HasKey(this.ToFullKey(key)) ? defaultValue : Convert.ToDouble(UnityEngine.PlayerPrefs.GetString(this.ToFullKey(key)));
+        public override double Get(string key, double defaultValue) => !this.HasKey(key) ? defaultValue : Convert.ToDouble(UnityEngine.PlayerPrefs.GetString(this.ToFullKey(key)));
 
         /// <summary>
         /// Written with the current culture, so reading back under a culture with a different
@@ -199,9 +198,9 @@ namespace Avabel
       }
 
       /// <summary>
-      /// HasKey is passed the full key with the prefix, the same key the value is read with.
+      /// HasKey checks the key with the prefix, the same key the value is read with.
       /// </summary>
-      public virtual T Get<T>(string key, Enum defaultValue) => (T) Enum.ToObject(typeof (T), this.HasKey(this.ToFullKey(key)) ? this.Get(key, Convert.ToInt32((object) defaultValue)) : Convert.ToInt32((object) defaultValue));
+      public virtual T Get<T>(string key, Enum defaultValue) => (T) Enum.ToObject(typeof (T), this.HasKey(key) ? this.Get(key, Convert.ToInt32((object) defaultValue)) : Convert.ToInt32((object) defaultValue));
 
       public virtual void Set(string key, Enum value) => this.Set(key, Convert.ToInt32((object) value));
 
@@ -209,11 +208,11 @@ namespace Avabel
       /// The deserializer runs only when the key exists; otherwise defaultValue is returned without
       /// calling it.
       /// </summary>
-      public virtual T Get<T>(string key, Func<string, T> deserializer, T defaultValue) => !this.HasKey(this.ToFullKey(key)) ? defaultValue : deserializer(this.Get(key, string.Empty));
+      public virtual T Get<T>(string key, Func<string, T> deserializer, T defaultValue) => !this.HasKey(key) ? defaultValue : deserializer(this.Get(key, string.Empty));
 
       public virtual void Set<T>(string key, T value, Func<T, string> serializer) => this.Set(key, serializer(value));
 
-      public virtual T Get<T>(string key, Func<int, T> deserializer, T defaultValue) => !this.HasKey(this.ToFullKey(key)) ? defaultValue : deserializer(this.Get(key, 0));
+      public virtual T Get<T>(string key, Func<int, T> deserializer, T defaultValue) => !this.HasKey(key) ? defaultValue : deserializer(this.Get(key, 0));
 
       public virtual void Set<T>(string key, T value, Func<T, int> serializer) => this.Set(key, serializer(value));
       
