@@ -478,7 +478,6 @@ public class QuestConfirmMenu : UiPanelControl
 	}
 	private bool CheckUnlockQuestClear(int transferMap)
 	{
-		bool flag = false;
 		IEnumerable<MainTowerTransportElement> enumerable = GlobalResources.GLOBAL_RESOURCES.mainTowerTransportData.elements.Where((MainTowerTransportElement m) => m.mapId == transferMap);
 		// With no clear info at all, every map counts as unlocked.
 		if (this.m_questClearInfo == null)
@@ -511,7 +510,7 @@ public class QuestConfirmMenu : UiPanelControl
 				}
 			}
 		}
-		return flag;
+		return false;
 	}
 	private IEnumerator CheckCollectQuestClear(System.Action<bool, bool> res)
 	{
