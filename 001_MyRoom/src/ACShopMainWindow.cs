@@ -1500,10 +1500,7 @@ public  class ACShopMainWindow : UiPanelControl
 		m_AdsImageList[info.index].IsLoading = false;
 
 		//選択状態の画像にのみ反映
-		if(null != m_ClickBar && m_ClickBar.ID == info.id)
-		{
-			m_ImageScroll.SetImage(m_AdsImageList[info.index], info.index);
-		}
+		m_ImageScroll.SetImage(m_AdsImageList[info.index], info.index);
 
 		if(m_LoadFailLabel.enabled == true)
 		m_LoadFailLabel.enabled = false;
