@@ -898,10 +898,7 @@ public  class ACShopMainWindow : UiPanelControl
 
 			image_paths = temp0.ToArray();
 			// 配列セット
-			if(m_AdsImagesWeb != null)
-			{
-				web_image.images = image_paths;
-			}
+			web_image.images = image_paths;
 		}
 
 		int cnt = 0;
