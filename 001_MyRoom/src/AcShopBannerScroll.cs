@@ -544,10 +544,7 @@ public class AcShopBannerScroll : UiPanelControl
         }
 
         // ボタンをクリックした場合も画像スクロールと、同じように画像を並び変えて表示させる.
-        if (m_ImageScrollState == IMAGE_SCROLL_STATE.END)
-        {
-            ImgScrollInit();
-            m_AutoScrollCnt = 0f;
-        }
+        ImgScrollInit();
+        m_AutoScrollCnt = 0f;
     }
 }
