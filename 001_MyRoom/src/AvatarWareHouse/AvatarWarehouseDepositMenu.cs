@@ -192,12 +192,9 @@ namespace AvatarWareHouse
                 // Bars showing Emark (equipped items) cannot be selected.
                 if (script.Emark.enabled) return;
                 if (script.KeySprite.enabled) return;
-                // isTask is set only for an unlocked bar, and it is cleared again right after the
-                // coroutine starts, so it holds only until ClickBar first yields or finishes.
-                if (!script.KeySprite.enabled)
-                {
-                    isTask = true;
-                }
+                // isTask is cleared again right after the coroutine starts, so it holds only until
+                // ClickBar first yields or finishes.
+                isTask = true;
                 // The coroutine runs on the manager rather than this object because ClickBar
                 // deactivates this GameObject while the detail window is open, which would stop a
                 // coroutine started here.
