@@ -531,18 +531,15 @@ public class CreateCheckWindow : UiPanelControl
 	/// </summary>
 	public override void OnBackKey()
 	{
-		// Ignored while an overlay panel is open, so the back key closes that first.
+		// Ignored while an overlay panel is open, so the back key closes that first, and while a
+		// create request is running.
 		if (OverlayUiPanelControl.isExist || isBackKey)
 		{
 			return;
 		}
 		Destroy(detailWindow.gameObject);
-		// The callback gets No; the back key is ignored while a request is running.
 		result.Invoke(GameConstants.WindowResult.No);
-		if (!isBackKey)
-		{
-			Destroy(this.gameObject);
-		}
+		Destroy(this.gameObject);
 	}
 
 	private void SetFocus()
