@@ -155,7 +155,6 @@ public class BlackListSearchWindow : UiPanelControl {
 			// The first shown entry is NowPageAsIdx * 10. Page index 0 gives 0.
 			// Page index 1 gives 10.
 			int nowPcIdx = this.m_PageCtrl.NowPageAsIdx * MAX_BAR_COUNT;
-			if(nowPcIdx == -1) nowPcIdx = 0;
 			
 			int nowOpcLv = -1;
 			string nowOpcJobName = "";
