@@ -706,10 +706,7 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
 	public void SelectCategoryBar(CategoryBar bar)
 	{
 		m_selectCategory = (ChallengeDungeonElement.Category)bar.CategoryNo;
-		// A category with no recruit list has no key, so its count is treated as
-		// zero here instead of reading the dictionary directly.
-		int deCount = GenericDictionaryExtention.ContainsKey(m_RecruitInfoDic, m_selectCategory) ? m_RecruitInfoDic[m_selectCategory].Count : 0;
-		ChangeShowList(deCount);
+		ChangeShowList(m_RecruitInfoDic[m_selectCategory].Count);
 
 		//ラベル等変更処理
 		m_categoryButtonLabel.text = bar.CategoryName;
