@@ -70,6 +70,9 @@ public class CDgnController : DungeonControllerSuperClass {
 			if (!fixedCamera.IsFixedCameraMap(in_roomDetailInfo.map_no)) {
 				SceneManager.ReserveMapNamePlateShow(StringTable.GetStringTable(StringTable.TableData.TABLE_DATA_CHALLE_DUNGEON), 1.7f);
 			}
+			if (in_roomDetailInfo.waitTime_sec > 0) {
+				CommonApi.PvpForceStart(OnForceStart);
+			}
 		} else {
 			if (!fixedCamera.IsFixedCameraMap(in_roomDetailInfo.map_no)) {
 				SceneManager.ReserveMapNamePlateShow(string.Format(StringTable.GetStringTable(StringTable.TableData.TABLE_DATA_CHALLE_DUNGEON_FLOOR), SceneManager.currentField.field_jname, in_roomDetailInfo.floor_id), 1.7f);
@@ -79,10 +82,6 @@ public class CDgnController : DungeonControllerSuperClass {
 			var dgn						= go.AddComponent<CDgnController>();
 			//
 			dgn.Init(in_roomDetailInfo);
-		}
-		//
-		if (in_roomDetailInfo.floor_id == 999 && in_roomDetailInfo.waitTime_sec > 0) {
-			CommonApi.PvpForceStart(OnForceStart);
 		}
 		//
 		ChallengeDungeonRewardManager.Create(in_roomDetailInfo.any_master_id);
