@@ -70,15 +70,15 @@ public class AchievementResult : UiPanelControl
 
 		m_TitleLabel.text = m_CategoryName;
 
-		m_AchievementInfoList = AchievementManager.m_inst.GetAchievementInfoList(m_CategoryName);
-		if (m_AchievementInfoList == null)
-		{
-			m_AchievementInfoList = new List<AchievementManager.AchievementInfo>();
-		}
+		m_AchievementInfoList = LoadInfoList();
 
 		// 実績情報更新
 		InfoUpdate(m_AchievementInfoList);
 	}
+
+	// A category with no data is treated as an empty list, so later code never has to handle
+	// null.
+	private List<AchievementManager.AchievementInfo> LoadInfoList() => AchievementManager.m_inst.GetAchievementInfoList(m_CategoryName) ?? new List<AchievementManager.AchievementInfo>();
 
 	/// <summary>
 	/// 項目名を変更する
@@ -134,14 +134,7 @@ public class AchievementResult : UiPanelControl
 
 		// After the server update the category filter is applied again through CategorySort, so
 		// the list the player chose survives the refresh.
-		m_AchievementInfoList = AchievementManager.m_inst.GetAchievementInfoList(m_CategoryName);
-
-		// A category with no data is treated as an empty list, so later code never has to handle
-		// null.
-		if (m_AchievementInfoList == null)
-		{
-			m_AchievementInfoList = new List<AchievementManager.AchievementInfo>();
-		}
+		m_AchievementInfoList = LoadInfoList();
 		m_SelectList = m_AchievementInfoList;
 
 		// The page count comes from the entry count in groups of ten, and the view always returns
