@@ -57,19 +57,18 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 		// itemElem is also captured by the description callback, so a null lookup is passed on to
 		// the item bar as well.
 		ItemElement itemElem = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Bag.itemNo);
+		// MinCnt is set here because SetOffMode leaves it at 0.
+		m_CountInput.MinCnt = 1;
 		if (itemElem != null)
 		{
 			// Caps the count at both the held amount and one stack, e.g. 250 held with maxStack 99
 			// gives 99.
-			m_CountInput.MinCnt = 1;
 			m_CountInput.MaxCnt = Mathf.Min(m_Bag.itemCount, itemElem.maxStack);
 			m_CountInput.NowCnt = Mathf.Min(m_Bag.itemCount, itemElem.maxStack);
 		}
 		else
 		{
-			// Without item data the cap falls back to the whole held count, and MinCnt is set here
-			// because SetOffMode leaves it at 0.
-			m_CountInput.MinCnt = 1;
+			// Without item data the cap falls back to the whole held count.
 			m_CountInput.MaxCnt = m_Bag.itemCount;
 			m_CountInput.NowCnt = m_Bag.itemCount;
 		}
