@@ -107,39 +107,11 @@ public class AtlasPearArray
     /// </summary>
     public bool SetColorSpriteAtlas( UGUI.AtlasImage sprite, string sprite_name, UIAtlas default_atlas, string default_sprite_name )
     {
-        if (sprite == null)
-            return false;
-        UIAtlas atlas = GetColorAtlas( sprite_name );
-        if (atlas != null)
-        {
-            sprite.atlas        = atlas;
-            sprite.spriteName   = sprite_name;
-            return true;
-        }
-        else
-        {
-            sprite.atlas        = default_atlas;
-            sprite.spriteName   = default_sprite_name;
-            return false;
-        }
+        return sprite != null && sprite.SetSpriteAtlas( GetColorAtlas( sprite_name ), sprite_name, default_atlas, default_sprite_name );
     }
     public bool SetMonotoneSpriteAtlas( UGUI.AtlasImage sprite, string sprite_name, UIAtlas default_atlas, string default_sprite_name )
     {
-        if (sprite == null)
-            return false;
-        UIAtlas atlas = GetMonotoneAtlas( sprite_name );
-        if (atlas != null)
-        {
-            sprite.atlas        = atlas;
-            sprite.spriteName   = sprite_name;
-            return true;
-        }
-        else
-        {
-            sprite.atlas        = default_atlas;
-            sprite.spriteName   = default_sprite_name;
-            return false;
-        }
+        return sprite != null && sprite.SetSpriteAtlas( GetMonotoneAtlas( sprite_name ), sprite_name, default_atlas, default_sprite_name );
     }
 
     /// <summary>

@@ -27,4 +27,23 @@ public static class UISpriteExtend
             return false;
         }
     }
+
+    /// <summary>
+    /// The same as the UISprite overload above, for a UGUI.AtlasImage.
+    /// </summary>
+    public static bool SetSpriteAtlas(this UGUI.AtlasImage self, UIAtlas atlas, string sprite_name, UIAtlas default_atlas, string default_sprite_name)
+    {
+        if (atlas != null)
+        {
+            self.atlas = atlas;
+            self.spriteName = sprite_name;
+            return true;
+        }
+        else
+        {
+            self.atlas = default_atlas;
+            self.spriteName = default_sprite_name;
+            return false;
+        }
+    }
 }
