@@ -125,7 +125,8 @@ public class AvabelShaders
 	public Shader proxyPrevModelEquipShader { get; private set; }
 
 	/// <summary>
-	/// Main lookup table, keyed by each shader's own name. GetShaderFromDic falls back to
+	/// Main lookup table, keyed by each shader's own name; the NPC skin and monster shaders are
+	/// also stored under their request names. GetShaderFromDic falls back to
 	/// proxyLightProbesColorShader when a name is not found here.
 	/// </summary>
 	private CompactDictionary<string, Shader> shaderDictionary { get; set; }
@@ -414,7 +415,7 @@ public class AvabelShaders
 		});
 		// The NPC skin shader is found by its shader path, not loaded from Resources. It is stored
 		// under its own name and under "ProxyHQNpcSkin", so a request by either matches the table.
-		loadActionDictionary.Add("ProxyHQNpcSkin", delegate
+		Action loadNpcSkin = delegate
 		{
 			if (!(hqNpcSkinShader != null))
 			{
@@ -422,7 +423,8 @@ public class AvabelShaders
 				shaderDictionary.Add(hqNpcSkinShader.name, hqNpcSkinShader);
 				shaderDictionary.Add("ProxyHQNpcSkin", hqNpcSkinShader);
 			}
-		});
+		};
+		loadActionDictionary.Add("ProxyHQNpcSkin", loadNpcSkin);
 		unloadActionList.Add(delegate
 		{
 			if (!(hqNpcSkinShader == null))
@@ -433,13 +435,13 @@ public class AvabelShaders
 				hqNpcSkinShader = null;
 			}
 		});
-		loadActionDictionary.Add("Proxy/LightProbesColorHQNPCSkin", delegate { GetShaderFromDic("ProxyHQNpcSkin"); });
+		loadActionDictionary.Add("Proxy/LightProbesColorHQNPCSkin", loadNpcSkin);
 		// Only one progress step is reported across the final preview load and all three on-demand
 		// registrations.
 		progress();
 		// The monster shader follows the same find, guard and register pattern as the NPC skin
 		// shader, under its own request key.
-		loadActionDictionary.Add("ProxyHQMonster", delegate
+		Action loadMonster = delegate
 		{
 			if (!(hqMonsterShader != null))
 			{
@@ -447,7 +449,8 @@ public class AvabelShaders
 				shaderDictionary.Add(hqMonsterShader.name, hqMonsterShader);
 				shaderDictionary.Add("ProxyHQMonster", hqMonsterShader);
 			}
-		});
+		};
+		loadActionDictionary.Add("ProxyHQMonster", loadMonster);
 		unloadActionList.Add(delegate
 		{
 			if (!(hqMonsterShader == null))
@@ -458,7 +461,7 @@ public class AvabelShaders
 				hqMonsterShader = null;
 			}
 		});
-		loadActionDictionary.Add("Proxy/LightProbesColorHQMonster", delegate { GetShaderFromDic("ProxyHQMonster"); });
+		loadActionDictionary.Add("Proxy/LightProbesColorHQMonster", loadMonster);
 	}
 
 	/// <summary>
