@@ -40,6 +40,7 @@ public class AcShopLineupWindow : UiPanelControl
 	private GachaPrize					m_SelectPrize;
 
 	private AcShopGachaWindow			m_GachaWindow;
+	private bool IsResultWindowHidden => m_GachaWindow == null || !m_GachaWindow.IsGachaResultWindowActive;
 	private	int							m_SelectPlayerIdx;
 	private string						m_packIdLabel;
 	private int							m_selectItemNumber;
@@ -995,7 +996,7 @@ public class AcShopLineupWindow : UiPanelControl
 
 		// The model stays hidden while the gacha result window is up, so it does not draw over the
 		// result.
-		m_PreviewCtrl.ModelDisp = m_GachaWindow == null || !m_GachaWindow.IsGachaResultWindowActive;
+		m_PreviewCtrl.ModelDisp = IsResultWindowHidden;
 		m_PetViewer.EnableModel = false;
 		m_furniture_viewer.is_enabled_preview = false;
 
@@ -1018,7 +1019,7 @@ public class AcShopLineupWindow : UiPanelControl
 
 		yield return m_PetViewer.InitTask( ele );
 
-		m_PetViewer.EnableModel = m_GachaWindow == null || !m_GachaWindow.IsGachaResultWindowActive;
+		m_PetViewer.EnableModel = IsResultWindowHidden;
 
 		// コネクトダイアログの削除
 		CommonUtilBase.DeleteConnectDialog();
@@ -1040,8 +1041,8 @@ public class AcShopLineupWindow : UiPanelControl
 		m_PreviewCtrl.ModelDisp = false;
 		m_PetViewer.EnableModel = false;
 
-		if( m_preview_reset_button != null ) m_preview_reset_button.gameObject.SetActive( m_GachaWindow == null || !m_GachaWindow.IsGachaResultWindowActive );
-		m_furniture_viewer.is_enabled_preview = m_GachaWindow == null || !m_GachaWindow.IsGachaResultWindowActive;
+		if( m_preview_reset_button != null ) m_preview_reset_button.gameObject.SetActive( IsResultWindowHidden );
+		m_furniture_viewer.is_enabled_preview = IsResultWindowHidden;
 	}
 
 	private IEnumerator DownloadVoiceResource( int itemNumber )
