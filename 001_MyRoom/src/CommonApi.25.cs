@@ -81,7 +81,7 @@ public partial class CommonApi : CommonUtil{
   }
 
 
-  public IEnumerator connectServer(AuthRequest.RequestType type, System.Action<object> resultCallback = null) {
+  public IEnumerator connectServer(AuthRequest.RequestType type, System.Action<object> resultCallback = null, bool isRetry = false) {
     if (GameSystemBase.EnableDebugLog) {
       Debug.Log("オブジェクトデータ保存処理=" + type);
     }
@@ -184,7 +184,7 @@ public partial class CommonApi : CommonUtil{
 
     // On miss with a refresh token available, the token is refreshed and the whole sign-in runs
     // again recursively, once per sign-in call.
-    if (authResult.inResult == DeserializeError.miss && AccountInfo.default_garnorex_token != null && !isRefreshingAuth)
+    if (authResult.inResult == DeserializeError.miss && AccountInfo.default_garnorex_token != null && !isRetry)
     {
       cur_socket.closeSocket();
       yield return AlvotoAuthService.RefreshToken((res) =>
@@ -195,9 +195,7 @@ public partial class CommonApi : CommonUtil{
         }
       });
       accinfo.token = AccountInfo.default_garnorex_token;
-      isRefreshingAuth = true;
-      yield return connectServer(type, resultCallback);
-      isRefreshingAuth = false;
+      yield return connectServer(type, resultCallback, true);
       yield break;
     }
 
@@ -626,7 +624,6 @@ public partial class CommonApi : CommonUtil{
   }
 
   bool debug_flag_wait = false;
-  private bool isRefreshingAuth = false;
   #region private
   private IEnumerator waitingTower() {
     yield return new WaitForSeconds(0.1f + debug_wait_time);
