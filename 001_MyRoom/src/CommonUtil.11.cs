@@ -99,10 +99,7 @@ public partial class CommonUtil : CommonApiBase {
 			yield return null;
 		}
 
-		if (ynw != null)
-			UnityEngine.Object.Destroy(ynw.gameObject);
-		if (okw != null)
-			UnityEngine.Object.Destroy(okw.gameObject);
+		DestroyWaitPrompts(ynw, okw);
 		// Cancellation is checked first, so it wins even when every reply has arrived. Only one of
 		// cancel or dst is ever called.
 		if (isCancel) {
@@ -191,12 +188,16 @@ public partial class CommonUtil : CommonApiBase {
 		} else {
 			dst(wepDic, clothDic);
 		}
+		DestroyWaitPrompts(ynw, okw);
+		ynw = null;
+		okw = null;
+		yield break;
+	}
+
+	private static void DestroyWaitPrompts(YesNoExec ynw, OkWindowExec okw) {
 		if (ynw != null)
 			UnityEngine.Object.Destroy(ynw.gameObject);
 		if (okw != null)
 			UnityEngine.Object.Destroy(okw.gameObject);
-		ynw = null;
-		okw = null;
-		yield break;
 	}
 }
