@@ -154,8 +154,8 @@ public partial class CommonUtil : CommonApiBase
 
                 // 上下方向の判定
                 selected.y = position.y;
-                // The hit point is moved to the caster's height first, so the range check is
-                // horizontal only.
+                // The hit point is moved to the caster's height, so AdjustHeight below looks for
+                // ground within SKILL_TARGETING_DIF_Y_MAX of it. The allowed range is the radius.
                 float distance = radius;
 
                 //選択距離が0以下なら最低値として1で判定を行う
