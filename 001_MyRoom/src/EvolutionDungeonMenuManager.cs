@@ -166,17 +166,9 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
             while (bagWindow)
                 yield return null;
 
-            // This mirrors AllClose. The global flags must be restored here, or gameplay and the
-            // main UI stay disabled after leaving.
-            Destroy(m_MainMenu.gameObject);
-            Destroy(m_DetailMenu.gameObject);
-            Destroy(m_RecruitMenu.gameObject);
-            Destroy(m_TryFailMenu.gameObject);
-            Destroy(m_RepairItemSelect.gameObject);
-            inst = null;
-            Destroy(gameObject);
-            SceneManager.invalidGamePlay = false;
-            UIManager.MainUIVisible = true;
+            // AllClose also restores the global flags, or gameplay and the main UI stay disabled
+            // after leaving.
+            AllClose();
             yield break;
         }
 
