@@ -286,6 +286,9 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			// なにもなかったらバーを空にする
 			CreateNoneItemBar();
 		}
+
+		// Force the sort again, because the reload has replaced the order with the base order.
+		Sort(m_CurrentSortKind, true);
 	}
 
 	/// <summary>
@@ -800,9 +803,6 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 		itemInfo = new List<CrystalCaseManager.CostItemInfo>(isBag ? CrystalCaseManager.inst.BagCostItemList : CrystalCaseManager.inst.WareHouseCostItemList);
 
 		yield return ReLoadItemList();
-
-		// Force the sort again, because the reload has replaced the order with the base order.
-		Sort(m_CurrentSortKind, true);
 	}
 
 	/// <summary>
@@ -1063,14 +1063,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 
 		m_NowCategory = nextCat;
 
-		StartCoroutine(ReLoadAndSort());
-	}
-
-	private IEnumerator ReLoadAndSort()
-	{
-		yield return ReLoadItemList();
-
-		Sort(m_CurrentSortKind, true);
+		StartCoroutine(ReLoadItemList());
 	}
 
 	private void Sort(string name)
