@@ -221,16 +221,14 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 
 			//選択状態の復元
 			ClickBar(barList.list[m_selectBarIndex].gameObject);
-
-			m_backEventSkip = false;
 		}
 		else
 		{
 			// なにもなかったらバーを空にする
 			CreateNoneItemBar();
-
-			m_backEventSkip = false;
 		}
+
+		m_backEventSkip = false;
 
 		// ClickOK moved the panel to y 1000 to hide it; this puts it back at its base height.
 		TransformExtend.SetLocalPosY(transform, basePosition.y);
