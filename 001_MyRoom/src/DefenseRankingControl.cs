@@ -388,19 +388,11 @@ public class DefenseRankingControl : MonoBehaviour
         dispElements = DefenseAcceptanceMode.FindDispDefenseData(currentCategory, currentWeek, npcElement);
 
         // 無効データの場合、次のカテゴリの情報を取得する
-        if (dispElements == null)
-        {
-            // A null result moves on to the next category until the start category is reached.
-            if (startCategory != currentCategory)
-            {
-                UpdateCategory(startCategory);
-            }
-            return;
-        }
-
-        if (dispElements.Length == 0)
+        if (dispElements == null || dispElements.Length == 0)
         {
             // 取得できるまでループ
+            // A null or empty result moves on to the next category until the start category is
+            // reached.
             if (startCategory != currentCategory)
             {
                 UpdateCategory(startCategory);
