@@ -34,18 +34,16 @@ public class GuildGuardianRebirthWindow : UiPanelControl
     private BoxCollider m_YesButtonCol;
 
     bool m_IsClickDisable;
-    bool m_YesDisable;
 
     Action<bool> m_Result;
 
     public static GuildGuardianRebirthWindow Create(Action<bool> result, string title, string msg1, string msg2, string frameMsg, string yes, string no, bool yesDisable)
     {
-        // Labels, flags and the callback are assigned after the prefab is instantiated.
+        // Labels, the Yes button state and the callback are set after the prefab is instantiated.
         var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "GuildGuardianRebirthWindow").GetComponent<GuildGuardianRebirthWindow>();
 
         window.m_YesButtonLabel.text = yes;
         window.m_NoButtonLabel.text = no;
-        window.m_YesDisable = yesDisable;
         if (yesDisable)
         {
             window.DisableYes();
@@ -70,11 +68,6 @@ public class GuildGuardianRebirthWindow : UiPanelControl
     protected override void Awake()
     {
         base.Awake();
-
-        if (m_YesDisable)
-        {
-            DisableYes();
-        }
 
         // Twice the UI root size so the collider covers the whole screen from its centre and
         // catches clicks meant for anything behind the dialog.
