@@ -84,9 +84,6 @@ public class FadeView : MonoBehaviour
 	{
 		isFading = true;
 		fadeOutStartTime = Time.time;
-		// The Fadeout state makes Update take the fade-out branch; a zero start time
-		// means inactive.
-		fadeInStartTime = 0.0f;
 		fadeOutDuration = duration;
 
 		fadeState = FadeState.Fadeout;
@@ -135,7 +132,6 @@ public class FadeView : MonoBehaviour
 					if( Time.time > fadeInStartTime + fadeInDuration ) {
 						isFading = false;
 						alpha = 0.0f;
-						fadeInStartTime = 0.0f;
 						fadeState = FadeState.Ready;
 						// The sprite is disabled only after the fade-in, so it no longer draws
 						// once the screen is clear.
