@@ -57,14 +57,14 @@ namespace GuildRoomEdit {
 
 				PreviewSettingElement preview_element = furniture_element.preview_element;
 
+				m_name_label.text = furniture_element.name;
+
 				// PreviewSetting sets the camera's base position. It is then scaled by 1.5 and
 				// shifted onto the item, so an offset of (0,2,-4) becomes (0,3,-6) above the
 				// item's centre. Without a preview element the camera is left where it is.
-				if (null != preview_element) preview_element.PreviewSetting(m_preview_camera);
-
-				m_name_label.text = furniture_element.name;
-
 				if (null != preview_element) {
+
+					preview_element.PreviewSetting(m_preview_camera);
 
 					m_preview_camera.transform.position *= 1.5f;
 
