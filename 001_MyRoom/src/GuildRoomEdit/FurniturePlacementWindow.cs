@@ -112,13 +112,13 @@ namespace GuildRoomEdit
 					}
 
 					m_placement_button_command.next_window_type = window_type;
-				}
 
-				var furniture_preview_setting = element != null ? GetPreviewSettingElement(element) : null;
+					var furniture_preview_setting = GetPreviewSettingElement(element);
 
-				if(furniture_preview_setting != null)
-				{
-					furniture_preview_setting.PreviewSetting(m_preview_camera);
+					if(furniture_preview_setting != null)
+					{
+						furniture_preview_setting.PreviewSetting(m_preview_camera);
+					}
 				}
 			}
 
