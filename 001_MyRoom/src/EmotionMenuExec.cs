@@ -75,14 +75,14 @@ public class EmotionMenuExec : UiPanelControl
             {
                 foreach (var bar in m_BarList)
                 {
-                    if (null != m_SelectBar && m_FocusCom.selectedObject == bar.gameObject)
+                    if (m_FocusCom.selectedObject == bar.gameObject)
                     {
                         // The previous highlight is cleared when the matching bar is found, so
                         // only the matching bar ends up lit.
-                        m_SelectBar.ChangeColor(false);
-                    }
-                    if (m_FocusCom.selectedObject == bar.gameObject)
-                    {
+                        if (null != m_SelectBar)
+                        {
+                            m_SelectBar.ChangeColor(false);
+                        }
                         m_SelectBar = bar;
                         DetailUpdate(bar.Element);
                         bar.ChangeColor(true);
@@ -238,12 +238,8 @@ public class EmotionMenuExec : UiPanelControl
                 // Called once for each emotion id the account has unlocked.
                 GlobalResources.GLOBAL_RESOURCES.emotionData.IsReleaseCheck(emotionId);
             });
-            isCheckdEmotionRelease = true;
         }
-        else
-        {
-            isCheckdEmotionRelease = true;
-        }
+        isCheckdEmotionRelease = true;
     }
 
     private void CreateBar()
