@@ -150,6 +150,11 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 			{
 				m_MobName = data.monster_jname;
 			}
+			// A blank monster stands in when the table has no entry, so the base values below are 0.
+			if ( data == null )
+			{
+				data = new Monster();
+			}
 
 			GuildGuardianInfoListElement dataG2 = GlobalResources.GLOBAL_RESOURCES.guildGuardianInfoListData.find( m_SelectGuardianData.Value.mob_no );
 			// A blank element stands in when no per-point table entry exists, so the value
@@ -190,12 +195,12 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 			// base value plus points times the per-point multiplier. For example, a base of 100
 			// with 5 points at a multiplier of 10 shows 150. The cast to int truncates any
 			// fraction.
-			m_HpBar.SetValue( m_DefaultHp, (int)( ( data != null ? data.status_mhp : 0 ) + m_DefaultHp * dataG2.hp ) );
-			m_AtkBar.SetValue( m_DefaultAtk, (int)( ( data != null ? data.weapon_min_atk : 0 ) + m_DefaultAtk * dataG2.atk ) );
-			m_MatkBar.SetValue( m_DefaultMatk, (int)( ( data != null ? data.weapon_min_magatk : 0 ) + m_DefaultMatk * dataG2.matk ) );
-			m_DefBar.SetValue( m_DefaultDef, (int)( ( data != null ? data.protector_phydef : 0 ) + m_DefaultDef * dataG2.def ) );
-			m_MdefBar.SetValue( m_DefaultMdef, (int)( ( data != null ? data.protector_magdef : 0 ) + m_DefaultMdef * dataG2.mdef ) );
-			m_CriBar.SetValue( m_DefaultCri, (int)( ( data != null ? data.status_dex : 0 ) + m_DefaultCri * dataG2.cri ) );
+			m_HpBar.SetValue( m_DefaultHp, (int)( data.status_mhp + m_DefaultHp * dataG2.hp ) );
+			m_AtkBar.SetValue( m_DefaultAtk, (int)( data.weapon_min_atk + m_DefaultAtk * dataG2.atk ) );
+			m_MatkBar.SetValue( m_DefaultMatk, (int)( data.weapon_min_magatk + m_DefaultMatk * dataG2.matk ) );
+			m_DefBar.SetValue( m_DefaultDef, (int)( data.protector_phydef + m_DefaultDef * dataG2.def ) );
+			m_MdefBar.SetValue( m_DefaultMdef, (int)( data.protector_magdef + m_DefaultMdef * dataG2.mdef ) );
+			m_CriBar.SetValue( m_DefaultCri, (int)( data.status_dex + m_DefaultCri * dataG2.cri ) );
 
 			ChangeStatusPoint();
 		}
