@@ -636,10 +636,11 @@ namespace GuildRoomEdit
             {
                 gameObject.transform.localPosition = info.GetPosition(m_converter);
                 gameObject.transform.eulerAngles = new Vector3(0f, info.angle, 0f);
+                var furniture_object = gameObject.GetComponent<FurnitureObject>();
                 foreach (Accessory accessory in info.furniture.accessorys)
                 {
                     PlacementAccessory(delegate
-                    { }, gameObject.GetComponent<FurnitureObject>().GetLocation(accessory.placement_no), accessory);
+                    { }, furniture_object.GetLocation(accessory.placement_no), accessory);
                 }
             }
             else
