@@ -1197,7 +1197,8 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 			// ロック中のアイテム.
 			if ( item.locked ) continue;
 			// 全て素材に選択済み.
-			if ( SellItem_GetCount( item.itemUniqueNo ) == item.itemCount ) continue;
+			int selectedCount = SellItem_GetCount( item.itemUniqueNo );
+			if ( selectedCount == item.itemCount ) continue;
 			if ( item.monster_type > 0 ) continue;
 
 			ItemElement ie = itemData.find( item.itemNo );
@@ -1259,7 +1260,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 			if ( isSortFilter && !settings.isEnableItemKindFilter( ie ) ) continue;
 
 			// 素材に選択済みの個数を除く.
-			item.itemCount -= SellItem_GetCount( item.itemUniqueNo );
+			item.itemCount -= selectedCount;
 			m_CurrentItemList.Add( item );
 		}
 
