@@ -291,7 +291,6 @@ public partial class QuestDetailMenu : UiPanelControl
 		{
 			return true;
 		}
-		bool flag = false;
 		foreach (MainTowerTransportElement targetField in source)
 		{
 			// An entry with neither unlock quest id set unlocks the point straight away.
@@ -313,6 +312,6 @@ public partial class QuestDetailMenu : UiPanelControl
 				return true;
 			}
 		}
-		return flag;
+		return false;
 	}
 }
