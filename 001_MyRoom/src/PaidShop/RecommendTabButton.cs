@@ -214,7 +214,7 @@ namespace PaidShop
             for (int b = 0; ; b++)
             {
                 // The loop runs until both the in-game gacha list and the product list are used
-                // up, or until the product-only branch runs out.
+                // up.
                 if (j >= inGameGachaList.Count && k >= productInfos.Count)
                 {
                     break;
@@ -264,28 +264,19 @@ namespace PaidShop
                 {
                     /* 상품 */
 
-                    if (k < productInfos.Count)
-                    {
-                        // In this branch, products are built from the grid-cell prefab, not the
-                        // icon-cell prefab used above.
-                        GameObject gridGo = Instantiate(gridIconPrefab_1, cell.gridRoot.transform); // Icon Grid
-                        PaidShopPickupIconCell gridIconCell = gridGo.GetComponent<PaidShopPickupIconCell>();
+                    // In this branch, products are built from the grid-cell prefab, not the
+                    // icon-cell prefab used above.
+                    GameObject gridGo = Instantiate(gridIconPrefab_1, cell.gridRoot.transform); // Icon Grid
+                    PaidShopPickupIconCell gridIconCell = gridGo.GetComponent<PaidShopPickupIconCell>();
 
-                        gridIconCell.SetInfo(productInfos[k]);
-                        gridIconCell.onClick.AddListener(onClickIcon.Invoke);
-                        iconCells.Add(gridIconCell);
+                    gridIconCell.SetInfo(productInfos[k]);
+                    gridIconCell.onClick.AddListener(onClickIcon.Invoke);
+                    iconCells.Add(gridIconCell);
 
-                        k++;
-                        if (k >= productInfos.Count)
-                        {
-                            continue;
-                        }
-                    }
-                    else
+                    k++;
+                    if (k >= productInfos.Count)
                     {
-                        // Not reached: with the products used up the branch above places the
-                        // in-game gachas.
-                        break;
+                        continue;
                     }
                 }
             }
