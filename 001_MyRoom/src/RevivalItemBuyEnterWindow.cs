@@ -237,9 +237,8 @@ public class RevivalItemBuyEnterWindow : UiPanelControl {
 					m_IsItemBuy = false;	
 					GameObject.Destroy(gameObject);
 				}, StringTable.GetStringTable(StringTable.TableData.ERROR_TITLE), StringTable.GetStringTable(StringTable.TableData.ERROR_SHOP_01),true,false);
-				// The flag stays set while the error window is still open, so the Back
-				// key cannot start the flow again before the OK callback runs.
-				m_IsItemBuy = true;
+				// The flag set in ReviveTask stays set while the error window is still open, so the
+				// Back key cannot start the flow again before the OK callback clears it.
 			}
 			else {
 				// The flag is set before Revival so that Update, seeing the player alive, does not
