@@ -318,7 +318,6 @@ namespace PaidShop
 			float scale = ScreenResolution.DeviceScreenWidth / canvasSize.x;
 
 			RectTransform rect = frameObject.RectTransform();
-			Rect frameSize = rect.rect;
 
 			// The frame's inset from its anchors, converted to pixels, shifts the view so it sits
 			// inside the frame.
