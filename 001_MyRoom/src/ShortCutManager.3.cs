@@ -84,6 +84,13 @@ public partial class ShortCutManager : MonoBehaviour
 		//新規ショートカットデータを設定
 		myCharaShortcut.ShortcutSet(usedNo,iData);
 
+		ApplyItemButtonCoolTime(iData, usedNo, stime);
+
+		yield return null;
+	}
+
+	private void ApplyItemButtonCoolTime(ItemShortcutData iData, int usedNo, float stime)
+	{
 		// Maps the absolute slot to a button on the visible page, e.g. with 10 pockets on page 1,
 		// slot 13 gives button 3; a slot on another page gives a value outside the button array.
 		int num = usedNo - POKET_ITEM_COUNT*shortCutIndex;
@@ -95,8 +102,6 @@ public partial class ShortCutManager : MonoBehaviour
 			ShortcutSave(iData,iData.kind,usedNo,iData.itemUniqueID.ToString(),iData.coolStartTime,iData.coolEndTime);
 			shortCutButtons[num].SetCoolTime(stime,iData.coolEndTime);
 		}
-
-		yield return null;
 	}
 
 	//! アイテムを使用した際のクールタイム更新処理
@@ -162,13 +167,7 @@ public partial class ShortCutManager : MonoBehaviour
 				//新規ショートカットデータを設定
 				myCharaShortcut.ShortcutSet(usedNo, iData);
 
-				int num = usedNo - POKET_ITEM_COUNT * shortCutIndex;
-				//アイテムのショートカットボタンの場合クールタイム設定を行う
-				if(num >= 0 && num < shortCutButtons.Length && shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
-				{
-					ShortcutSave(iData, iData.kind, usedNo, iData.itemUniqueID.ToString(), iData.coolStartTime, iData.coolEndTime);
-					shortCutButtons[num].SetCoolTime(stime, iData.coolEndTime);
-				}
+				ApplyItemButtonCoolTime(iData, usedNo, stime);
 			}
 		}
 		yield return null;
@@ -221,13 +220,7 @@ public partial class ShortCutManager : MonoBehaviour
 		//新規ショートカットデータを設定
 		myCharaShortcut.ShortcutSet(usedNo, iData);
 
-		int num = usedNo - POKET_ITEM_COUNT * shortCutIndex;
-		//アイテムのショートカットボタンの場合クールタイム設定を行う
-		if(num >= 0 && num < shortCutButtons.Length && shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
-		{
-			ShortcutSave(iData, iData.kind, usedNo, iData.itemUniqueID.ToString(), iData.coolStartTime, iData.coolEndTime);
-			shortCutButtons[num].SetCoolTime(stime, iData.coolEndTime);
-		}
+		ApplyItemButtonCoolTime(iData, usedNo, stime);
 
 		yield return null;
 	}
@@ -284,13 +277,7 @@ public partial class ShortCutManager : MonoBehaviour
 				//ショートカットスロットを使用中に変更
 				iData.useWait = true;
 
-				int num = usedNo - POKET_ITEM_COUNT * shortCutIndex;
-				//アイテムのショートカットボタンの場合クールタイム設定を行う
-				if(num >= 0 && num < shortCutButtons.Length && shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
-				{
-					ShortcutSave(iData, iData.kind, usedNo, iData.itemUniqueID.ToString(), iData.coolStartTime, iData.coolEndTime);
-					shortCutButtons[num].SetCoolTime(stime, iData.coolEndTime);
-				}
+				ApplyItemButtonCoolTime(iData, usedNo, stime);
 			}
 		}
 		yield return null;
