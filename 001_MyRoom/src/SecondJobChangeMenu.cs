@@ -495,13 +495,13 @@ public class SecondJobChangeMenu : UiPanelControl
 					{
 						SecondJobChangeMenuBar secondJobChangeMenuBar2 = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "SecondJobChangeMenu/MasterJobChangeBar", true).GetComponent<SecondJobChangeMenuBar>();
 						secondJobChangeMenuBar2.ReincarnationIconEnable = false;
-						if (isUnlock(dispJobInfo.id) && !SecondJobChangeMenuManager.Inst.isMaster(dispJobInfo.id))
-						{
-							secondJobChangeMenuBar2.JobState = SecondJobChangeMenuBar.SecondJobState.Unlock;
-						}
-						else if (SecondJobChangeMenuManager.Inst.isMaster(dispJobInfo.id))
+						if (SecondJobChangeMenuManager.Inst.isMaster(dispJobInfo.id))
 						{
 							secondJobChangeMenuBar2.JobState = SecondJobChangeMenuBar.SecondJobState.Master;
+						}
+						else if (isUnlock(dispJobInfo.id))
+						{
+							secondJobChangeMenuBar2.JobState = SecondJobChangeMenuBar.SecondJobState.Unlock;
 						}
 						else
 						{
