@@ -439,13 +439,9 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 			JobStrageRespons.JobStrageInfo target = m_JobStrageInfo.Find(inf => inf.job_no == m_NowJobNo);
 			// A nonzero master_skillitem_no marks the read flag at once and still returns true, so
 			// the message appears this time but the flag is already set for later checks.
-			if (target.master_skillitem_no != 0) {		// マスターボーナスでの転生の場合は即時記録する。（次のメッセージはその他の転職先が選択可能であることを示しているメッセージである）
-				MarkMasterRegistMsgAsRead(job.id);
-				return true;
-			}
 			// Otherwise the message appears until it has been marked read, and it is marked read
 			// the first time it is shown.
-			if (!IsMasterRegistMsgRead(job.id)) {
+			if (target.master_skillitem_no != 0 || !IsMasterRegistMsgRead(job.id)) {		// マスターボーナスでの転生の場合は即時記録する。（次のメッセージはその他の転職先が選択可能であることを示しているメッセージである）
 				// 一度も見たことがない場合は出す
 				MarkMasterRegistMsgAsRead(job.id);
 				return true;
