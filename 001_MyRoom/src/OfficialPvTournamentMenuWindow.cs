@@ -384,14 +384,7 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 		{
 			OkWindowExec.Create(delegate(bool res)
 			{
-				if (m_Result != null)
-				{
-					m_Result(GameConstants.WindowResult.OK);
-				}
-				else
-				{
-					OfficialPvMenuManager.Delete();
-				}
+				ReportResult(GameConstants.WindowResult.OK);
 				Destroy(gameObject);
 			}, StringTable.SystemUI38, StringTable.GetStringTable(1995u));
 			yield break;
@@ -718,14 +711,7 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 						}
 						else
 						{
-							if (m_Result != null)
-							{
-								m_Result(GameConstants.WindowResult.OK);
-							}
-							else
-							{
-								OfficialPvMenuManager.Delete();
-							}
+							ReportResult(GameConstants.WindowResult.OK);
 							Destroy(gameObject);
 						}
 					}, m_PvInSessionEle, m_PvInSessionRule, m_MyTeamData);
@@ -766,14 +752,7 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 						}
 						else
 						{
-							if (m_Result != null)
-							{
-								m_Result(GameConstants.WindowResult.OK);
-							}
-							else
-							{
-								OfficialPvMenuManager.Delete();
-							}
+							ReportResult(GameConstants.WindowResult.OK);
 							Destroy(gameObject);
 						}
 					}, m_MyTeamData, m_PvInSessionEle);
@@ -781,14 +760,7 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 				case 6:
 					// Closing reports INVALID to the caller; with no caller callback, the menu
 					// manager is deleted instead. OnBackKey does the same.
-					if (m_Result != null)
-					{
-						m_Result(GameConstants.WindowResult.INVALID);
-					}
-					else
-					{
-						OfficialPvMenuManager.Delete();
-					}
+					ReportResult(GameConstants.WindowResult.INVALID);
 					Destroy(base.gameObject);
 					break;
 				}
@@ -799,15 +771,20 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 
 	public override void OnBackKey()
 	{
+		ReportResult(GameConstants.WindowResult.INVALID);
+		Destroy(base.gameObject);
+	}
+
+	private void ReportResult(GameConstants.WindowResult r)
+	{
 		if (m_Result != null)
 		{
-			m_Result(GameConstants.WindowResult.INVALID);
+			m_Result(r);
 		}
 		else
 		{
 			OfficialPvMenuManager.Delete();
 		}
-		Destroy(base.gameObject);
 	}
 
 	private void SetFocus()
