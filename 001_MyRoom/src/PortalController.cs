@@ -396,20 +396,13 @@ public class PortalController : MonoBehaviour
     /// ポータルエフェクト生成
     /// </summary>
     public void SetPortalEffect( string eff_name ) {
-        GameObject effect = null;
         // The previous effect is destroyed before the lookup, so a failed lookup leaves the portal
         // with no effect rather than the old one.
         if (m_effectObject != null) {
 			Destroy( m_effectObject );
 		}
 
-		effect = EffectManager.GetPortalObject( eff_name );
-		if (effect == null) {
-			return;
-		}
-		m_effectObject = effect;
-		m_effectObject.transform.parent = transform;
-		m_effectObject.transform.localPosition = Vector3.zero;
+		AttachEffect( EffectManager.GetPortalObject( eff_name ) );
 	}
 
 	public void SetPortalEffectToPath( string path )
@@ -417,8 +410,11 @@ public class PortalController : MonoBehaviour
 		if (m_effectObject != null) {
 			Destroy( m_effectObject );
 		}
-		GameObject effect = EffectManager.GetPortalObjectToPath( path );
 		// As in SetPortalEffect, a failed lookup leaves the portal with no effect.
+		AttachEffect( EffectManager.GetPortalObjectToPath( path ) );
+	}
+
+	private void AttachEffect( GameObject effect ) {
 		if (effect == null) {
 			return;
 		}
