@@ -323,10 +323,7 @@ public class PetChooseMenu : UiPanelControl {
 					this.gameObject.SetActive(true);
 
 					// 選ばれた
-					if( m_RightPetList.Contains(selectBar.PetData) == false
-						&& !( m_MenuMode == MenuMode.FUSION_SELECT && m_RightPetList.Count >= m_FusionLimitNum)) {
-						m_RightPetList.Add( selectBar.PetData);
-					}
+					AddRightPet( selectBar.PetData);
 
 					UpdateInfo();
 					Destroy( menu.gameObject);
@@ -346,13 +343,17 @@ public class PetChooseMenu : UiPanelControl {
 			if( m_RightPetList.Count >= m_FusionLimitNum) menu.ToFeedButtonObj.gameObject.SetActive(false);
 		} else {
 			// 選ばれた
-			if( m_RightPetList.Contains(selectBar.PetData) == false
-				&& !( m_MenuMode == MenuMode.FUSION_SELECT && m_RightPetList.Count >= m_FusionLimitNum)) {
-				m_RightPetList.Add( selectBar.PetData);
-			}
+			AddRightPet( selectBar.PetData);
 
 			UpdateInfo();
 		}
+	}
+
+	private void AddRightPet(PetData pet)
+	{
+		if( m_RightPetList.Contains(pet) == true) return;
+		if( m_MenuMode == MenuMode.FUSION_SELECT && m_RightPetList.Count >= m_FusionLimitNum) return;
+		m_RightPetList.Add( pet);
 	}
 
 
