@@ -526,8 +526,8 @@ public class PetSynthesisMenu : UiPanelControl
 			notExistPetBar = CommonApiBase.CreateUi(barlistHavingPet.BarRoot.name, MaterialPetBar.BAR_RES_PATH, true).GetComponent<MaterialPetBar>();
 
 			notExistPetBar.gameObject.name = "notExistPetBar";
-			// Shown only when there really are no pets.
-			notExistPetBar.gameObject.SetActive(listHavingPetData.Count <= 0);
+			// Both callers create it only when there are no pets, so it is always shown.
+			notExistPetBar.gameObject.SetActive(true);
 			notExistPetBar.NotExist(StringTable.GetStringTable(StringTable.TableData.MEIT_3938));
 
 			barlistHavingPet.AddBar(notExistPetBar);
