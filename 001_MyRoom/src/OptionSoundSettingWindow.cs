@@ -310,17 +310,14 @@ public class OptionSoundSettingWindow : UiPanelControl
 		GameSystem.inst.voiceConfig.SetDefault();
 		GameSystem.inst.uiSoundConfig.SetDefault();
 		ConstElement constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DEFAULT_VOICE_PACK);
-		if (NetManager.inst.mainPlayer != null && constElement != null)
+		FieldPlayer mainPlayer = NetManager.inst.mainPlayer;
+		if (mainPlayer != null)
 		{
+			int sex = mainPlayer.FieldPlayerCtrl.GetAvatar.sex_no;
 			// The constant's value list is indexed by sex_no, so it needs an entry for every
-			// sex_no a player can have.
-			this.m_Setting.voicePack = constElement.value[NetManager.inst.mainPlayer.FieldPlayerCtrl.GetAvatar.sex_no];
-		}
-		else if (NetManager.inst.mainPlayer != null)
-		{
-			// Used only when the default-pack constant is absent. sex_no 1 gets the first id and
-			// every other value gets the second.
-			this.m_Setting.voicePack = ((NetManager.inst.mainPlayer.FieldPlayerCtrl.GetAvatar.sex_no == 1) ? "74001" : "74011");
+			// sex_no a player can have. When the default-pack constant is absent, sex_no 1 gets
+			// the first id and every other value gets the second.
+			this.m_Setting.voicePack = (constElement != null) ? constElement.value[sex] : ((sex == 1) ? "74001" : "74011");
 		}
 		// The configs were reset above, so the sliders and labels must be refreshed to show the
 		// defaults.
