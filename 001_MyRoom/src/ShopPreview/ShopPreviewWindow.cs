@@ -98,17 +98,16 @@ namespace ShopPreview
         // アバター更新タスク
         private void UpdateTask()
         {
+            ClearAvatarItemList();
             if(privateCanvas)
             {
                 privateCanvas.gameObject.SetActive(true);
                 // Started without waiting, so list building below runs while the canvas fades in.
                 StartCoroutine(UIUtil.Wakeup(privateCanvas.UIBaseObj,0.4f)); // 0.4秒かけてWakeup
 
-                ClearAvatarItemList();
                 UpdateAvatarSetInfo(gachaDetailInfo);
                 PreviewSetting();
             }
-            else ClearAvatarItemList();
         }
 
         // プレビューの設定
