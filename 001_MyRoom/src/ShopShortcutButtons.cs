@@ -38,8 +38,7 @@ public class ShopShortcutButtons : MonoBehaviour, IAutoGuideFocusable {
 		root = i_icon.transform;
 		root.SetParent(transform, false);
 		root.localScale = Vector3.one;
-		// Icons are laid out left to right 120 units apart: index 0 at x=60, index 2 at x=300.
-		root.localPosition = new Vector3(60.0f + 120 * buttonList.Count, -149.0f, 0.0f);
+		root.localPosition = SlotPosition(buttonList.Count);
 
 		icon.transform.SetParent(root, false);
 		icon.transform.localPosition = Vector3.zero;
@@ -63,8 +62,13 @@ public class ShopShortcutButtons : MonoBehaviour, IAutoGuideFocusable {
 		// from together.
 		buttonMenuList.RemoveAt(idx);
 		for (int i = idx; i < buttonList.Count; ++i) {
-			buttonList[i].transform.parent.localPosition = new Vector3(60.0f + 120 * i, -149.0f, 0.0f);
+			buttonList[i].transform.parent.localPosition = SlotPosition(i);
 		}
+	}
+
+	private static Vector3 SlotPosition(int index) {
+		// Icons are laid out left to right 120 units apart: index 0 at x=60, index 2 at x=300.
+		return new Vector3(60.0f + 120 * index, -149.0f, 0.0f);
 	}
 
 	private byte visibleMask = 0xff;
