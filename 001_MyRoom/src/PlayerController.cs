@@ -66,8 +66,8 @@ public partial class PlayerController : FieldPlayerController
 	public event System.Action ChangeSkillBoostBoostState
 	{
 		// Forwards to the current skillBoostInfo instance, so InitSkillBoost must run before
-		// anything subscribes. Handlers added here stay attached across ResetSkillBoostInfo,
-		// because that keeps the same instance.
+		// anything subscribes. ResetSkillBoostInfo replaces the events, so handlers added here
+		// are dropped by each reset.
 		add
 		{
 			skillBoostInfo.changeBoostStateAction += value;
