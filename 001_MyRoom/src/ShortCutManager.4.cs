@@ -224,11 +224,12 @@ public partial class ShortCutManager : MonoBehaviour {
 
 		if (shortCutButtons != null)
 		{
+			int pageStart = ShortCutGetIndex();
 			for (int i = 0; i < shortCutButtons.Length; i++)
 			{
 				// Each button maps to shortcutData at the current page start plus its index, so only
 				// buttons whose slot holds skill data receive the stop time.
-				if (myCharaShortcut.shortcutData[shortCutIndex * shortCutButtons.Length + i] is SkillShortcutData)
+				if (myCharaShortcut.shortcutData[pageStart + i] is SkillShortcutData)
 				{
 					shortCutButtons[i].SetForceNotUseSkill(forceNotUseSkillTime);
 				}
