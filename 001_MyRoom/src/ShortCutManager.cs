@@ -575,30 +575,15 @@ public partial class ShortCutManager : MonoBehaviour
     //ショートカットの保存データ削除
     public void DeleteShortCutData(int in_charaNo)
     {
+        string prefix = in_charaNo.ToString() + "_SHORTCUT_";
         for (int i = 0; i < SHORTCUT_MAX_COUNT; i++)
         {
             //現在選んだ項目の種類
-            if (PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_kind" + i)
-                || PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_id" + i.ToString()))
-            {
-                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_kind" + i.ToString());
-                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_id" + i.ToString());
-            }
-
-            if (PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_coolStartTime" + i))
-            {
-                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_coolStartTime" + i.ToString());
-            }
-
-            if (PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_coolEndTime" + i.ToString()))
-            {
-                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_coolEndTime" + i.ToString());
-            }
-
-            if (PlayerPrefs.HasKey(in_charaNo.ToString() + "_SHORTCUT_techStartTime" + i.ToString()))
-            {
-                PlayerPrefs.DeleteKey(in_charaNo.ToString() + "_SHORTCUT_techStartTime" + i.ToString());
-            }
+            PlayerPrefs.DeleteKey(prefix + "kind" + i.ToString());
+            PlayerPrefs.DeleteKey(prefix + "id" + i.ToString());
+            PlayerPrefs.DeleteKey(prefix + "coolStartTime" + i.ToString());
+            PlayerPrefs.DeleteKey(prefix + "coolEndTime" + i.ToString());
+            PlayerPrefs.DeleteKey(prefix + "techStartTime" + i.ToString());
         }
     }
 
