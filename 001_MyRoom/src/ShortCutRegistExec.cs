@@ -600,18 +600,16 @@ public class ShortCutRegistExec : UiPanelControl {
 	private void init_focus_items_link() {
 		// Reads the first and last bar of the current page; with no bars only the old links are
 		// cleared.
+		barlist_count = barList.Count;
+		// Links are cleared before they are added again, because the bar objects are recreated on
+		// every page change.
+		m_FocusCom.ResetItemLinkElem();
 		if(barList.Count == 0) {
-			barlist_count = 0;
-			m_FocusCom.ResetItemLinkElem();
 			return;
 		}
 		var bar_head = barList[0].gameObject;
 		var bar_tail = barList[barList.Count - 1].gameObject;
 
-		barlist_count = barList.Count;
-		// Links are cleared before they are added again, because the bar objects are recreated on
-		// every page change.
-		m_FocusCom.ResetItemLinkElem();
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(
 			CancelButtonLabel.transform.parent.gameObject, m_LeftPageObj, bar_head, null, null
 		));
