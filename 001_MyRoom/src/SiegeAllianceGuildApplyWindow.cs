@@ -204,7 +204,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
             CommonUtilBase.CreateConnectDialog();
             // The callback uses the guild number captured before the request, so the list is
             // always stored under the guild it was requested for.
-            yield return CommonApi.GetGuildInfoStart((GuildInfo arg1, GuildMemberInfo[] arg2) => { if(m_SelectAllianceData.HasValue && m_SelectAllianceData.Value.guild_no == guildNo) { m_SelectGuildMemInfo = arg2; } if(!m_SelectedGuildMemInfos.ContainsKey(guildNo)) { m_SelectedGuildMemInfos.Add(guildNo, arg2); } }, guildNo, true, false, false);
+            yield return CommonApi.GetGuildInfoStart((GuildInfo arg1, GuildMemberInfo[] arg2) => { if(!m_SelectedGuildMemInfos.ContainsKey(guildNo)) { m_SelectedGuildMemInfos.Add(guildNo, arg2); } }, guildNo, true, false, false);
             CommonUtilBase.DeleteConnectDialog();
             if(!m_SelectAllianceData.HasValue || m_SelectAllianceData.Value.guild_no != guildNo)
             {
