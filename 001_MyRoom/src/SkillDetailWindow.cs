@@ -193,11 +193,8 @@ public class SkillDetailWindow : UiPanelControl
         // record that may be out of date.
         int refreshMin = SkillWindowManager.m_inst.IsRefreshSkillUpdate ? 0 : GetRefreshSkillRestTime();
 
-        m_LevelUpButton.SetActive((m_NextLvSkills != null && 0 < m_NextLvSkills.Count) && !m_IsMaster);
-
         {
             CheckSKillLevelUp(setSkillItem.skill_item_no);
-            m_LevelUpButton.SetActive((m_NextLvSkills != null && 0 < m_NextLvSkills.Count) && !m_IsMaster);
         }
 
         if (!m_IsLearnFlag)
@@ -220,7 +217,8 @@ public class SkillDetailWindow : UiPanelControl
         ChangeSkillBoostDispState(isSkillBoost);
 
         // These defaults are reset before the switch, so each trigger case only turns on what it
-        // needs. The level-up button is shown only when a next level exists or the skill is not yet learned.
+        // needs. The level-up button is shown only when a next level exists and the skill is not mastered,
+        // or the skill is not yet learned.
         m_ShortCutButton.SetActive(false);
         m_LevelUpButton.SetActive(((m_NextLvSkills != null && 0 < m_NextLvSkills.Count) && !m_IsMaster) || !m_IsLearnFlag);
         m_SkillLevelLabel.enabled = true;
