@@ -158,16 +158,13 @@ public class StStallBuySearchSelectWindow : UiPanelControl
 		else
 		{
 			StreetStallManager.inst.SearchMinMoney = (int)System.Math.Min(System.Math.Max(result, int.MinValue), int.MaxValue);
-		}
-		// If the typed minimum is above the current maximum, the field text and the stored minimum
-		// are pulled down to it; e.g. max 500, typed 800 shows 500.
-		if (long.TryParse(text, out result))
-		{
+			// If the typed minimum is above the current maximum, the field text and the stored minimum
+			// are pulled down to it; e.g. max 500, typed 800 shows 500.
 			long searchMaxMoney = StreetStallManager.inst.SearchMaxMoney;
 			if (result > searchMaxMoney)
 			{
 				m_PriceMinKeyInput.text = searchMaxMoney.ToString();
-				StreetStallManager.inst.SearchMinMoney = StreetStallManager.inst.SearchMaxMoney;
+				StreetStallManager.inst.SearchMinMoney = (int)searchMaxMoney;
 			}
 		}
 	}
