@@ -214,10 +214,7 @@ public class StStallInputWindow : UiPanelControl
 		Clear();
 		m_PriceLabel.GetComponent<UILabel>().text = string.Empty;
 		m_Price = 0;
-		m_SellOKCol.enabled = false;
-		m_SellOKLabel.color = Color.gray;
-		m_SellOKSprite.color =  Color.gray;
-		m_MoneyInputMsg.enabled = true;
+		SetSellOkEnabled(false);
 		m_Item = bag;
 		// This value only stands if the item is missing from itemData. In that case Init returns
 		// early and isInitialized stays false, so OK and market checks stay inert.
@@ -260,6 +257,14 @@ public class StStallInputWindow : UiPanelControl
 		}));
 	}
 
+	private void SetSellOkEnabled(bool on)
+	{
+		m_SellOKCol.enabled = on;
+		m_SellOKLabel.color = on ? Color.white : Color.gray;
+		m_SellOKSprite.color = on ? Color.white : Color.gray;
+		m_MoneyInputMsg.enabled = !on;
+	}
+
 	private void OnPriceSubmit()
 	{
 		// Empty text cannot be parsed, so it resets the screen to the prompt state and keeps the
@@ -269,10 +274,7 @@ public class StStallInputWindow : UiPanelControl
 		{
 			m_TapMessage.SetActive(true);
 			m_GLabel.SetActive(false);
-			m_SellOKCol.enabled =  false;
-			m_SellOKLabel.color = Color.gray;
-			m_SellOKSprite.color =  Color.gray;
-			m_MoneyInputMsg.enabled = true;
+			SetSellOkEnabled(false);
 			return;
 		}
 		bool flag = true;
@@ -292,10 +294,7 @@ public class StStallInputWindow : UiPanelControl
 			m_TapMessage.SetActive(true);
 			m_GLabel.SetActive(false);
 			m_Price = 0;
-			m_SellOKCol.enabled =  false;
-			m_SellOKLabel.color = Color.gray;
-			m_SellOKSprite.color =  Color.gray;
-			m_MoneyInputMsg.enabled = true;
+			SetSellOkEnabled(false);
 			return;
 		}
 		// Reparsing and writing the number back normalises the text, so "007" is shown as "7". A
@@ -312,18 +311,12 @@ public class StStallInputWindow : UiPanelControl
 		// greyed out and its collider off.
 		if (m_Price > 0)
 		{
-			m_SellOKCol.enabled =  true;
-			m_SellOKLabel.color =  Color.white;
-			m_SellOKSprite.color =  Color.white;
-			m_MoneyInputMsg.enabled = false;
+			SetSellOkEnabled(true);
 			m_TapMessage.SetActive(false);
 		}
 		else
 		{
-			m_SellOKCol.enabled =  false;
-			m_SellOKLabel.color = Color.gray;
-			m_SellOKSprite.color =  Color.gray;
-			m_MoneyInputMsg.enabled = true;
+			SetSellOkEnabled(false);
 			m_TapMessage.SetActive(false);
 		}
 	}
