@@ -492,8 +492,9 @@ public class TechBattleResultWindow : UiPanelControl
 		// With 10 bars, page 2 starts at entry 10. On the last page, bars past the end of the
 		// array are hidden rather than cleared.
 		int startIdx = ( m_RankingPageCtrl.NowPageAsIdx ) * m_RankingBarList.Count;
+		int course = m_TechBattleElement != null ? m_TechBattleElement.course : 0;
 
-		if( m_TechBattleElement != null && m_TechBattleElement.course == 1 )
+		if( course == 1 )
 		{
 			// シングル順位.
 			if( m_RankingSingle != null )
@@ -515,7 +516,7 @@ public class TechBattleResultWindow : UiPanelControl
 				}
 			}
 		}
-		else if( m_TechBattleElement != null && m_TechBattleElement.course == 2 )
+		else if( course == 2 )
 		{
 			// マルチ順位
 			if( m_RankingMulti != null )
@@ -538,7 +539,7 @@ public class TechBattleResultWindow : UiPanelControl
 				}
 			}
 		}
-		else if( m_TechBattleElement != null && m_TechBattleElement.course == 3 )
+		else if( course == 3 )
 		{
 			// ギルド順位
 			if( m_RankingGuild != null )
