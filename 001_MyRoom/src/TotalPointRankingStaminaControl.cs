@@ -75,30 +75,25 @@ public class TotalPointRankingStaminaControl : MonoBehaviour
 
         // The use limit is checked before full stamina, so a player at the limit sees the limit
         // message even when stamina is full.
+        if (status.item_use_count_max > 0 && status.item_use_count >= status.item_use_count_max)
         {
-            if (status.item_use_count_max > 0 && status.item_use_count >= status.item_use_count_max)
-            {
-                // 回復回数MAX
-                StartCoroutine(this.ReachRecoverMaxCountTask());
-            }
-            else
-            {
-                if (status.stamina >= status.stamina_max)
-                {
-                    // スタミナが満タン
-                    StartCoroutine(this.AlreadyStaminaMaxTask());
-                }
-                else if (recoverItemList.Count > 0)
-                {
-                    // 回復が可能
-                    StartCoroutine(this.HasItemRecoverTask());
-                }
-                else
-                {
-                    // 回復アイテムを持っていない
-                    StartCoroutine(this.NotHaveItemRecoverTask());
-                }
-            }
+            // 回復回数MAX
+            StartCoroutine(this.ReachRecoverMaxCountTask());
+        }
+        else if (status.stamina >= status.stamina_max)
+        {
+            // スタミナが満タン
+            StartCoroutine(this.AlreadyStaminaMaxTask());
+        }
+        else if (recoverItemList.Count > 0)
+        {
+            // 回復が可能
+            StartCoroutine(this.HasItemRecoverTask());
+        }
+        else
+        {
+            // 回復アイテムを持っていない
+            StartCoroutine(this.NotHaveItemRecoverTask());
         }
     }
 
