@@ -427,15 +427,12 @@ public class TotalPointRankingEventDebug : MonoBehaviour {
 		string log = string.Empty;
 		log += string.Format("{0}\n", title);
 
-		bool line_end = false;
 		for (int i = 0; i < dataS.Length; ++i)
 		{
 			log = log + dataS[i].ToString() + "\n";
-			line_end = false;
 
 			if ((i + 1) % 10 == 0)
 			{
-				line_end = true;
 				Chat.AddMessage("<DebugMode>", log + "\n", 16, 0, false, 0);
 				log = string.Empty;
 			}
@@ -443,10 +440,7 @@ public class TotalPointRankingEventDebug : MonoBehaviour {
 
 		if (log != string.Empty)
 		{
-			if (!line_end)
-			{
-				Chat.AddMessage("<System>", log + "\n", 16, 0, false, 0);
-			}
+			Chat.AddMessage("<System>", log + "\n", 16, 0, false, 0);
 		}
 	}
 
