@@ -395,8 +395,8 @@ public class TutorialMovieMenu : UiPanelControl
 		if (System.IO.File.Exists(fileName) == false)
 		{
 			// bLoadWait is reused to wait for the download prompt. Declining clears it at once.
-			// Otherwise the wait ends once the file is written, or when the download's callback
-			// reports a failure or interruption (its only call).
+			// Otherwise the download's callback clears it once the file is written, or after a
+			// failure or interruption notice has been closed.
 			bLoadWait = true;
 
 			yield return YesNoExec.Create((bool result) =>
@@ -424,7 +424,7 @@ public class TutorialMovieMenu : UiPanelControl
 
 			while (true)
 			{
-				if (bLoadWait == false || System.IO.File.Exists(fileName))
+				if (bLoadWait == false)
 					break;
 
 				yield return null;

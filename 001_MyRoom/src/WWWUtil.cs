@@ -148,8 +148,9 @@ public partial class WWWUtil
 	}
 
 	/// <summary>
-	/// Only kindStore 0 writes the bytes. Any other value leaves an empty file. dst is called, with
-	/// false, only after an interruption or failure notice has been closed.
+	/// Only kindStore 0 writes the bytes. Any other value leaves an empty file. dst is called with
+	/// true once the file is written, or with false after an interruption or failure notice has
+	/// been closed.
 	/// </summary>
 	public static IEnumerator LoadWWWInterruption(Action<bool> dst, string url, string fileName, bool progress, int kindStore = 0)
 	{
@@ -282,6 +283,10 @@ public partial class WWWUtil
 			yield return new WaitWhile(() => wnd);
 			wnd = null;
 			dst(false);
+		}
+		else
+		{
+			dst(true);
 		}
 	}
 
