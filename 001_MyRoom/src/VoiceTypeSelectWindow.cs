@@ -161,6 +161,7 @@ public class VoiceTypeSelectWindow : UiPanelControl {
 	/// </summary>
 	private void ChangeWindow(MODE mode) {
 		m_mode = mode;
+		// Type mode needs the selected pack id before GetVoiceTypes runs.
 		if(mode == MODE.VOICE_TYPE) {
 			GetVoiceTypes();
 		}
@@ -175,7 +176,7 @@ public class VoiceTypeSelectWindow : UiPanelControl {
 		}
 
 		// Pack mode reads m_voicePackId in SettingVoicePackWindow after the selection above has
-		// set it. Type mode needs the selected pack id before GetVoiceTypes runs.
+		// set it.
 		if(mode ==MODE.VOICE_PACK) {
 			SettingVoicePackWindow();
 		} else if(mode == MODE.VOICE_TYPE) {
@@ -231,9 +232,6 @@ public class VoiceTypeSelectWindow : UiPanelControl {
 		m_middleButtonLabel.transform.parent.gameObject.SetActive(true);
 		m_middleButtonLabel.text	= StringTable.GetStringTable( StringTable.TableData.boosterVoice_backButton );
 		m_middleButtonLabel.color = Color.white;
-
-		// The voice types are loaded by ChangeWindow before UpdateBar runs for this mode, so the
-		// bars it draws reflect the selected pack.
 	}
 
 	/// <summary>
