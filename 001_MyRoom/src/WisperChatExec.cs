@@ -328,20 +328,6 @@ public class WisperChatExec : UiPanelControl
     /// </summary>
     private void UpdateBar()
     {
-        int iNow;
-        int hitNo;
-
-        // Bars are reused in place; a bar past the end of the list keeps its old data.
-        iNow = (numPage - 1) * maxBarCount;
-        for (int i = 0; i < m_barList.Count; i++)
-        {
-            hitNo = iNow + i;
-            if (hitNo < friendNum)
-            {
-                m_barList[i].SetInfo(gameObject, SELECT_METHOD_NAME, friendInfo[hitNo]);
-            }
-        }
-
         // Reapplies the highlight, because rows now show different friends after a sort.
         SelectFriend(selectFriend);
 
