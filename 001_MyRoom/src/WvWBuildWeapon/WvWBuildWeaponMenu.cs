@@ -176,8 +176,15 @@ namespace WvWBuildWeapon
 			{
 				this.selectedBar.ChangeNormalColor();
 			}
-			bar.ChangeSelectColor();
 			this.selectedBar = bar;
+			this.ShowSelectedBar();
+			this.isClickTask = false;
+			yield break;
+		}
+
+		private void ShowSelectedBar()
+		{
+			this.selectedBar.ChangeSelectColor();
 			if (this.isDispDetail)
 			{
 				this.UpdateDispSelectedWeaponInfo(this.selectedBar.Data);
@@ -189,8 +196,6 @@ namespace WvWBuildWeapon
 			// Build is enabled only when the held crystal count covers this weapon's
 			// summon_need_cost; this is re-evaluated on every selection change.
 			this.SetBuildButtonEnable(WvWBuildWeaponManager.inst.CheckEnoughCrystal(this.selectedBar.Data.summon_need_cost));
-			this.isClickTask = false;
-			yield break;
 		}
 
 		/// <summary>
@@ -225,10 +230,6 @@ namespace WvWBuildWeapon
 			{
 				this.SwitchDetailOrPreview(true);
 				this.isDispDetail = true;
-				if (this.selectedBar != null)
-				{
-					this.UpdateDispSelectedWeaponInfo(this.selectedBar.Data);
-				}
 			}
 			this.isClickTask = false;
 			return;
@@ -453,7 +454,8 @@ namespace WvWBuildWeapon
 
 		/// <summary>
 		/// The viewer's object and its model are switched on together so the 3D preview only
-		/// renders in preview mode. Entering preview reloads the model for the current selection.
+		/// renders in preview mode. Entering preview reloads the model for the current selection,
+		/// and entering detail reloads its info.
 		/// </summary>
 		private void SwitchDetailOrPreview(bool isDetail)
 		{
@@ -463,6 +465,10 @@ namespace WvWBuildWeapon
 				this.viewer.gameObject.SetActive(false);
 				this.viewer.EnableModel = false;
 				this.detailRoot.SetActive(true);
+				if (this.selectedBar != null)
+				{
+					this.UpdateDispSelectedWeaponInfo(this.selectedBar.Data);
+				}
 				return;
 			}
 			this.detailRoot.SetActive(false);
@@ -515,16 +521,7 @@ namespace WvWBuildWeapon
 			{
 				if (this.selectedBar.gameObject.activeSelf)
 				{
-					this.selectedBar.ChangeSelectColor();
-					if (this.isDispDetail)
-					{
-						this.UpdateDispSelectedWeaponInfo(this.selectedBar.Data);
-					}
-					else
-					{
-						this.SetPreviewInfo(this.selectedBar.Data);
-					}
-					this.SetBuildButtonEnable(WvWBuildWeaponManager.inst.CheckEnoughCrystal(this.selectedBar.Data.summon_need_cost));
+					this.ShowSelectedBar();
 				}
 				else
 				{
