@@ -178,10 +178,8 @@ public class WvWObjectConsoleTransportWindow : UiPanelControl
 		// 輸送コンソールを使用ボタンを押した
 		else if (name == "UseButton")
 		{
-			WvWObjectConsoleTransportBar bar = m_SelectBar;
-			if (bar != null)
+			if (m_SelectBar != null)
 			{
-				SelectBar_Set(bar);
 				m_Result.Invoke(m_SelectBar.TransportElem);
 				Delete();
 			}
