@@ -496,15 +496,11 @@ public class TradeReceiveStateWindow : MonoBehaviour
                     TradeListResponse.TradeDisplayInfo tradeInfo2 = tradeInfo;
                     // exchange_display_no may never have been stored; GetReceiveState returns
                     // Complete for any non-zero exchange number regardless of that.
-                    TradeListResponse.TradeDisplayInfo? exchange_info = null;
-                    if (RequestTradeInfos.ContainsKey(tradeInfo.exchange_display_no))
-                    {
-                        exchange_info = RequestTradeInfos[tradeInfo.exchange_display_no];
-                    }
+                    TradeListResponse.TradeDisplayInfo exchange_info;
 
                     // When the exchange entry belongs to the local player, the displayed items
                     // come from the trade's own stored entry, otherwise from the exchange entry.
-                    if (exchange_info.HasValue && exchange_info.Value.owner_player_no == PlayerController.inst.fieldPlayer.playerNo && RequestTradeInfos.ContainsKey(tradeInfo.display_no))
+                    if (RequestTradeInfos.TryGetValue(tradeInfo.exchange_display_no, out exchange_info) && exchange_info.owner_player_no == PlayerController.inst.fieldPlayer.playerNo && RequestTradeInfos.ContainsKey(tradeInfo.display_no))
                     {
                         tradeInfo2 = RequestTradeInfos[tradeInfo.display_no];
                     }
