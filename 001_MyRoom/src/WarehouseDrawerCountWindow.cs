@@ -262,10 +262,10 @@ public class WarehouseDrawerCountWindow : UiPanelControl
 				break;
 			}
 
+			// A bag entry that already holds the full cap or more leaves the limit at one stack.
 			if (bag_item.itemCount < cnt && cnt < m_CountInput.NowCnt + bag_item.itemCount)
 			{
 				CountInput input = m_CountInput;
-				// A bag entry that already holds the full cap or more leaves the limit at one stack.
 				m_CountInput.MaxCnt = cnt - bag_item.itemCount;
 				input.NowCnt = cnt - bag_item.itemCount;
 			}
