@@ -206,9 +206,8 @@ public class ItemDestroyWindow : UiPanelControl
 			{
 				if (res)
 				{
-					// The contents stay hidden after a yes, because the valuable-item check and
-					// the server exchange follow.
-					isWindowDisp = false;
+					// The contents stay hidden and isWindowDisp stays false after a yes, because the
+					// valuable-item check and the server exchange follow.
 					StartCoroutine(CheckValuableItem());
 				}
 				else
