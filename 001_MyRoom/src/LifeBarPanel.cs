@@ -902,12 +902,9 @@ public class LifeBarPanel : MonoBehaviour
 		{
 			m_gauge.visible = opcVisible;
 		}
-		// These final masks apply whichever branch ran above. optionEnable and camera-man mode can
-		// only hide, never show.
+		// This final mask applies whichever branch ran above. optionEnable and camera-man mode can
+		// only hide, never show. OpcUpdateDisp applies the same masks to the name label.
 		m_gauge.visible = m_gauge.visible && optionEnable && !is_camera_man;
-		// This is combined with the label's active state at the moment of the call. OpcUpdateDisp
-		// sets that state afterwards from opcVisible and the same masks.
-		nameLabel.gameObject.SetActive(nameLabel.gameObject.activeSelf && optionEnable && !is_camera_man);
 	}
 	
 	public void SetNormalMode()
