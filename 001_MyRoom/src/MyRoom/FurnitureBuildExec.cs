@@ -376,15 +376,9 @@ namespace MyRoom
 			// ーー 購入したアイテムを受け取る
 			yield return this.DrawerShorteningItemShopBox( (res) => { isOK = res; } );
 
-			// If no matching mail is found, the connect dialog is removed and the flow ends here.
-			if (!isOK) {
-				CommonUtilBase.DeleteConnectDialog ();
-				this.dst ();
-				Destroy( this.gameObject );
-				yield break;
-			}
-
-			{
+			// If no matching mail is found, nothing is used: the connect dialog is removed and the
+			// flow ends below, with no error dialog.
+			if (isOK) {
 				// ーー 購入数で終了する。
 				this.manager.buyUseShorteningAmount = 0;
 					
