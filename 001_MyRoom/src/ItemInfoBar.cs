@@ -360,27 +360,25 @@ public class ItemInfoBar : MonoBehaviour
 		if (weapon.ElementIconPath == string.Empty)
 		{
 			m_ElementIcon.enabled = false;
-			// With no element icon, this overload sets the shared info and returns early, skipping
-			// the glow.
-			CommonParts.SetInfoEx(weapon);
-			return;
 		}
-
-		m_ElementIcon.enabled = true;
-		m_ElementIcon.spriteName = weapon.ElementIconPath;
-		if(isEffCreate){
-			if(ItemBagUIManager.m_inst != null){
-				// The glow is made inside the callback, so the remaining time is set just before
-				// it; if the result is false, nothing changes.
-				ItemBagUIManager.m_inst.GetElementUpgradeType(weapon.uid, (res, type, time) =>{
-					if (res)
-					{
-						// The remaining time is set before EffectCreate, and Update counts it down
-						// afterward.
-						m_BuffRemainingTime = time;
-						EffectCreate(type);
-					}
-				});
+		else
+		{
+			m_ElementIcon.enabled = true;
+			m_ElementIcon.spriteName = weapon.ElementIconPath;
+			if(isEffCreate){
+				if(ItemBagUIManager.m_inst != null){
+					// The glow is made inside the callback, so the remaining time is set just before
+					// it; if the result is false, nothing changes.
+					ItemBagUIManager.m_inst.GetElementUpgradeType(weapon.uid, (res, type, time) =>{
+						if (res)
+						{
+							// The remaining time is set before EffectCreate, and Update counts it down
+							// afterward.
+							m_BuffRemainingTime = time;
+							EffectCreate(type);
+						}
+					});
+				}
 			}
 		}
 
