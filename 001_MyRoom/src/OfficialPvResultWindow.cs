@@ -126,16 +126,8 @@ public class OfficialPvResultWindow : UiPanelControl
         List<PvpRoomTeamInfo> list = new List<PvpRoomTeamInfo>(myRoomDetailInfo.teamInfoS);
 
         // チーム未所属の情報は除く
-        for(int i = 0; i < list.Count; i++)
-        {
-            // Rows with team_type 0 have no team and get no bar.
-            int c = i;
-            if(list[c].team_type == 0)
-            {
-                list.Remove(list[c]);
-                i--;
-            }
-        }
+        // Rows with team_type 0 have no team and get no bar.
+        list.RemoveAll(info => info.team_type == 0);
 
         list.Sort((item1, item2) => {
             // Sorts by descending score: for scores 30 and 50, 50 - 30 is positive, so 50 comes
