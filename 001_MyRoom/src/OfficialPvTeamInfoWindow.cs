@@ -403,7 +403,6 @@ public class OfficialPvTeamInfoWindow : UiPanelControl
             {
               if (res == ServerApiResult.SUCCESS)
               {
-                isRecruiting = false;
                 TeamSearchButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)3275);
                 selectSearchMode = SearchButtonMode.Recruit;
               }
