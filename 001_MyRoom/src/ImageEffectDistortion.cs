@@ -39,20 +39,18 @@ public class ImageEffectDistortion : ImageEffectFoundation
     // Function
     //===============================
     protected override void AwakeImageEffect()
+    { }
+
+    protected override void RenderImageEffect()
     {
+        // The six values are sent each frame, so those given later through Setup reach the
+        // material.
         EffectMaterial.SetFloat("_PowerX", PowerX);
         EffectMaterial.SetFloat("_WidthX", WidthX);
         EffectMaterial.SetFloat("_SpeedX", SpeedX);
         EffectMaterial.SetFloat("_PowerY", PowerY);
         EffectMaterial.SetFloat("_WidthY", WidthY);
         EffectMaterial.SetFloat("_SpeedY", SpeedY);
-    }
-
-    protected override void RenderImageEffect()
-    {
-        // The six values are sent again each frame, so those given later through Setup reach
-        // the material.
-        AwakeImageEffect();
     }
 
     /// <summary>

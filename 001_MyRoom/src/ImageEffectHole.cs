@@ -82,10 +82,7 @@ public class ImageEffectHole : ImageEffectFoundation
     /// エフェクト固有の初期化.
     /// </summary>
     protected override void AwakeImageEffect()
-    {
-        // 中心位置設定.
-        EffectMaterial.SetVector("_Center", this.Center);
-    }
+    { }
 
     /// <summary>
     /// エフェクト固有の描画設定.

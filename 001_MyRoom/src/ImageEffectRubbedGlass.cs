@@ -34,9 +34,7 @@ public class ImageEffectRubbedGlass : ImageEffectFoundation
 		}
 	}
 	override protected void AwakeImageEffect ()
-	{
-        EffectMaterial.SetVector("_ScreenSize", ScreenSize);
-    }
+	{ }
 
 	override protected void RenderImageEffect ()
     {

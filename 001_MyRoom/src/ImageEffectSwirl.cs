@@ -35,15 +35,8 @@ public class ImageEffectSwirl : ImageEffectFoundation
             yield return null;
         }
     }
-	/// <summary>
-	/// The centre, radius and size are sent only here, never per frame.
-	/// </summary>
 	override protected void AwakeImageEffect ()
-	{
-        EffectMaterial.SetVector("_ScreenSize", ScreenSize);
-        EffectMaterial.SetVector("_Center", Center);
-        EffectMaterial.SetFloat("_Radius", Radius);
-    }
+	{ }
 
 	override protected void RenderImageEffect ()
     {
