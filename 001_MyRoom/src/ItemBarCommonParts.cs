@@ -288,18 +288,19 @@ public struct ItemBarCommonParts {
     /// </summary>
     /// <param name="info"></param>
     public void SetInfoEx(InventoryListResponsePacket.Bag? info, int slotCap, int slotCnt, int[] slotInfo) {
-        // An empty Bag gives no awakening count and no master item.
-        m_ArosalCount = info.HasValue ? (info.Value.arousal_count ?? 0) : 0;
-
-        // 覚醒の何ランク目かも出すので
-        ItemElement item = info.HasValue ? GlobalResources.GLOBAL_RESOURCES.itemData.find(info.Value.itemNo) : null;
-        InternalSetRank((item != null && item.isEquipUniqueInfo) ? item.itemLv : 0);
-
+        // An empty Bag gives no awakening count, no master item and race type 0.
+        m_ArosalCount = 0;
+        ItemElement item = null;
         int raceType = 0;
         if (info.HasValue)
         {
+            m_ArosalCount = info.Value.arousal_count ?? 0;
+
+            // 覚醒の何ランク目かも出すので
+            item = GlobalResources.GLOBAL_RESOURCES.itemData.find(info.Value.itemNo);
             raceType = info.Value.monster_type;
         }
+        InternalSetRank((item != null && item.isEquipUniqueInfo) ? item.itemLv : 0);
 
         if (item != null && item.slot_cap == 0) {
             slotCap = 0;
