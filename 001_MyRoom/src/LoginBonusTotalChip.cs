@@ -61,11 +61,14 @@ public class LoginBonusTotalChip : MonoBehaviour
     {
         set
         {
-            if (m_CountLabel != null) m_CountLabel.text = value.ToString();
+            if (m_CountLabel != null)
+            {
+                m_CountLabel.text = value.ToString();
 
-            // The amount label only appears for amounts above one, so a single item shows no
-            // number.
-            if (m_CountLabel != null) m_CountLabel.gameObject.SetActive(value > 1);
+                // The amount label only appears for amounts above one, so a single item shows no
+                // number.
+                m_CountLabel.gameObject.SetActive(value > 1);
+            }
         }
     }
 
