@@ -55,8 +55,8 @@ public partial class PlayerController : FieldPlayerController
 			skillBoostInfo.changeBoostStateAction += StartSkillBoost;
 		}
 		// Runs on every call, including the first, so a reused instance starts from a clear state.
-		// The handlers above are attached only when the instance is first created, which keeps
-		// them from stacking on repeated resets.
+		// It replaces the instance's events, so the handlers attached above when the instance is
+		// first created are dropped here as well.
 		skillBoostInfo.ResetSkillBoostInfo();
 	}
 
