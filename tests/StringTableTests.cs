@@ -52,30 +52,27 @@ public class StringTableTests
 			}
 		}
 		string root = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(root, "001_MyRoom")))
+		while (!Directory.Exists(Path.Combine(root, "Assets", "Scripts")))
 		{
 			root = Path.GetDirectoryName(root);
 		}
-		foreach (string part in new[] { "001_MyRoom", "002_UGUI" })
+		foreach (string file in Directory.GetFiles(Path.Combine(root, "Assets", "Scripts"), "*.cs", SearchOption.AllDirectories))
 		{
-			foreach (string file in Directory.GetFiles(Path.Combine(root, part), "*.cs", SearchOption.AllDirectories))
+			string source = File.ReadAllText(file);
+			foreach (Match name in Regex.Matches(source, @"StringMaster\.GetString\(""([^""]+)""\)"))
 			{
-				string source = File.ReadAllText(file);
-				foreach (Match name in Regex.Matches(source, @"StringMaster\.GetString\(""([^""]+)""\)"))
+				if (StringTable.StringTableGetValue(name.Groups[1].Value) == "")
 				{
-					if (StringTable.StringTableGetValue(name.Groups[1].Value) == "")
-					{
-						missing.Add(name.Groups[1].Value);
-					}
+					missing.Add(name.Groups[1].Value);
 				}
-				foreach (Match cast in Regex.Matches(source, @"\((?:StringTable\.)?TableData\)\s*\(?\s*(0[xX][0-9a-fA-F]+|\d+)"))
+			}
+			foreach (Match cast in Regex.Matches(source, @"\((?:StringTable\.)?TableData\)\s*\(?\s*(0[xX][0-9a-fA-F]+|\d+)"))
+			{
+				string n = cast.Groups[1].Value;
+				int id = n.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? Convert.ToInt32(n.Substring(2), 16) : int.Parse(n);
+				if (StringTable.GetStringTable(id) == "")
 				{
-					string n = cast.Groups[1].Value;
-					int id = n.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? Convert.ToInt32(n.Substring(2), 16) : int.Parse(n);
-					if (StringTable.GetStringTable(id) == "")
-					{
-						missing.Add(n);
-					}
+					missing.Add(n);
 				}
 			}
 		}

@@ -12,7 +12,7 @@ Run from the repository root: python3 tools/masterdata/gen_string_names.py
 import os
 import re
 
-PARTS = ('001_MyRoom/src', '002_UGUI/src')
+SCRIPTS = 'Assets/Scripts'
 OUT = 'Assets/Scripts/MasterData/StringTable.Names.cs'
 LANGUAGE = 'tools/masterdata/src/Language/StringTable_English.txt'
 # GameDefine.message.MessageText_C_ElementID: callers cast its members to TableData; each member's key (its number, or
@@ -52,12 +52,11 @@ TEXT_PROPERTY = re.compile(r'^(SystemUI\d+|LoginUI\d+|LoginUI_Error|ErrorUI\d+|R
 
 
 def sources():
-    for part in PARTS:
-        for folder, _, files in os.walk(part):
-            for name in files:
-                if name.endswith('.cs'):
-                    with open(os.path.join(folder, name), encoding='utf-8', errors='replace') as f:
-                        yield f.read()
+    for folder, _, files in os.walk(SCRIPTS):
+        for name in files:
+            if name.endswith('.cs') and os.path.join(folder, name) != OUT:
+                with open(os.path.join(folder, name), encoding='utf-8', errors='replace') as f:
+                    yield f.read()
 
 
 def key_of(arg):

@@ -1,5 +1,5 @@
 /// <summary>
-/// String ids of the room delivery window, cast to StringTable.TableData. They sit above the
+/// String ids of the room delivery window, cast to StringTable.TableData; they sit above the
 /// numbered groups of StringTable (MENU ... MLD_UIITEM), so a language file gives their texts by
 /// number.
 /// </summary>
