@@ -98,7 +98,7 @@ namespace Player
 		}
 
 		// The first scene SceneStart loads is the logo scene; the others are known by their plain names, but the title
-		// that the logout loads under a hidden name (NetManager.16.cs, the same hidden-name call). A scene
+		// that the logout loads under a hidden name (NetManager.ReturnToTitleAndHomeDialog.cs, the same hidden-name call). A scene
 		// loaded on top of another is a field map: its root object, named after it (the map loader finds the map
 		// by that name), carries the map's render settings and holds the map's mini-map image and the point the
 		// mini map is measured from (MiniMapWindow finds them by the ends of their names, the same hidden-name calls)

@@ -183,7 +183,7 @@ public class JobsPvpTests : ServerFixture
 	}
 
 	// A trial's room made (TechBattleManager) is played on a room field, whose details the map entry fetches
-	// (NetManager.15.cs), in the mode that makes its TechBattleRoomController.
+	// (NetManager.StartLoginInternal.cs), in the mode that makes its TechBattleRoomController.
 	[Fact]
 	public void ATechnicalBattleRoomMadeIsPlayedByItsController()
 	{

@@ -1,381 +1,456 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Stage list window: one bar per defense stage showing that stage's best score, plus close and
-/// reward buttons. Clicks are forwarded through the public events rather than handled here.
+/// Ranking list window: raises events for close, course, week, detail, bar and page changes, and
+/// leaves the data handling to whoever listens.
 /// </summary>
 public class DefenseRankingTopWindow : UiPanelControl
 {
-    /// <summary>
-    /// Resolved through the manager on every access, so the manager's instance must exist before
-    /// Awake runs.
-    /// </summary>
-    private DefenseRankingDetailWindow detailWindow {
-        get
-        {
-            return DefenseRankingManager.instance.detailWindow;
-        }
-    }
+	public class ClickEvent : UnityEvent {}
+	public class BarClickEvent : UnityEvent<DefenseElement, DefenseRankingResponsePacket> {}
+	public class UpdatePageEvent : UnityEvent<int> { }
 
-    [SerializeField]
-    private UILabel _titleLabel;
-    [SerializeField]
-    private UILabel _usedTotalCoinLabel;
-    [SerializeField]
-    private UILabel _usedTotalCoin;
-    [SerializeField]
-    private UILabel _turnCountLabel;
-    [SerializeField]
-    private UILabel _turnCount;
-    [SerializeField]
-    private UILabel _totalBestScoreLabel;
-    [SerializeField]
-    private UILabel _totalBestScore;
-    [SerializeField]
-    private UILabel _closeButtonLabel;
-    [SerializeField]
-    private UILabel _rewardButtonLabel;
-    [SerializeField]
-    private GameObject _rewardButton;
-    [SerializeField]
-    private GameObject _closeButton;
-    [SerializeField]
-    private UIGrid _barRoot;
-	[SerializeField]
-	private BarPageControl _pageInput;
-    [SerializeField]
-    private UIDraggablePanel _dragPanel;
+	// UI参照設定用フィールド
+	[SerializeField] private UILabel				_leftTitleLabel;
+	[SerializeField] private UILabel				_rightTitleLabel;
+	[SerializeField] private UILabel				_closeButtonLabel;
+	[SerializeField] private UILabel				_courseLabel;
+	[SerializeField] private UILabel				_courseValueLabel;
+	[SerializeField] private UILabel				_spanLabel;
+	[SerializeField] private UILabel				_spanValueLabel;
+	[SerializeField] private UILabel				_descriptionLabel;
+	[SerializeField] private UILabel				_descriptionButtonLabel;
+	[SerializeField] private UILabel				_roomNameLabel;
+	[SerializeField] private UILabel				_roomScoreLabel;
 
-    private UILabel titleLabel
-    {
-        get
-        {
-            return this._titleLabel;
-        }
-    }
+	[SerializeField] private GameObject				_courseButton;
+	[SerializeField] private GameObject				_spanButton;
+	[SerializeField] private GameObject				_descriptionButton;
+	[SerializeField] private GameObject				_closeButton;
 
-    private UILabel usedTotalCoinLabel
-    {
-        get
-        {
-            return this._usedTotalCoinLabel;
-        }
-    }
+	[SerializeField] private UIGrid					_barRoot;
+	[SerializeField] private UIDraggablePanel		_dragCom;
+	[SerializeField] private BarPageControl			_barPageControl;
 
-    private UILabel usedTotalCoin
-    {
-        get
-        {
-            return this._usedTotalCoin;
-        }
-    }
+	private readonly ClickEvent							_onClickClose		= new ClickEvent();
+	private readonly ClickEvent							_onClickWeek		= new ClickEvent();
+	private readonly ClickEvent							_onClickScale		= new ClickEvent();
+	private readonly ClickEvent							_onClickDetail		= new ClickEvent();
+	private readonly BarClickEvent						_onClickBar			= new BarClickEvent();
+	private readonly UpdatePageEvent					_onUpdatePage		= new UpdatePageEvent();
+	private DefenseRankingKindBar[]						roomBars			{ get; set; }
 
-    private UILabel turnCountLabel
-    {
-        get
-        {
-            return this._turnCountLabel;
-        }
-    }
-
-    private UILabel turnCount
-    {
-        get
-        {
-            return this._turnCount;
-        }
-    }
-
-    private UILabel totalBestScoreLabel
-    {
-        get
-        {
-            return this._totalBestScoreLabel;
-        }
-    }
-
-    private UILabel totalBestScore
-    {
-        get
-        {
-            return this._totalBestScore;
-        }
-    }
-
-    private UILabel closeButtonLabel
-    {
-        get
-        {
-            return this._closeButtonLabel;
-        }
-    }
-
-    private UILabel rewardButtonLabel
-    {
-        get
-        {
-            return this._rewardButtonLabel;
-        }
-    }
-
-    private GameObject rewardButton
-    {
-        get
-        {
-            return this._rewardButton;
-        }
-    }
-
-    private GameObject closeButton
-    {
-        get
-        {
-            return this._closeButton;
-        }
-    }
-
-    private UIGrid barRoot
-    {
-        get
-        {
-            return this._barRoot;
-        }
-    }
-
-	private BarPageControl pageInput
+	/// <summary>
+	/// Number of bars built once in Awake; SetElements shows at most this many entries, so a longer
+	/// array is cut off rather than paged here.
+	/// </summary>
+	public virtual int MaxBarCount
 	{
 		get
 		{
-			return this._pageInput;
+			return 10;
 		}
 	}
 
-    private UIDraggablePanel dragPanel
-    {
-        get
-        {
-            return this._dragPanel;
-        }
-    }
+	private UILabel leftTitleLabel
+	{
+		get
+		{
+			return _leftTitleLabel;
+		}
+	}
 
-    public class LabelData
-    {
-        public string titleLabel
-        {
-            get;
-            set;
-        }
+	private UILabel rightTitleLabel
+	{
+		get
+		{
+			return _rightTitleLabel;
+		}
+	}
 
-        public string usedTotalCoinLabel
-        {
-            get;
-            set;
-        }
+	private UILabel closeButtonLabel
+	{
+		get
+		{
+			return _closeButtonLabel;
+		}
+	}
 
-        public string usedTotalCoin
-        {
-            get;
-            set;
-        }
+	private UILabel courseLabel
+	{
+		get
+		{
+			return _courseLabel;
+		}
+	}
 
-        public string turnCountLabel
-        {
-            get;
-            set;
-        }
+	private UILabel courseValueLabel
+	{
+		get
+		{
+			return _courseValueLabel;
+		}
+	}
 
-        public string turnCount
-        {
-            get;
-            set;
-        }
+	private UILabel spanLabel
+	{
+		get
+		{
+			return _spanLabel;
+		}
+	}
 
-        public string totalBestScoreLabel
-        {
-            get;
-            set;
-        }
+	private UILabel spanValueLabel
+	{
+		get
+		{
+			return _spanValueLabel;
+		}
+	}
 
-        public string totalBestScore
-        {
-            get;
-            set;
-        }
+	private UILabel descriptionLabel
+	{
+		get
+		{
+			return _descriptionLabel;
+		}
+	}
 
-        public string closeButtonLabel
-        {
-            get;
-            set;
-        }
+	private UILabel descriptionButtonLabel
+	{
+		get
+		{
+			return _descriptionButtonLabel;
+		}
+	}
 
-        public string rewardButtonLabel
-        {
-            get;
-            set;
-        }
-    }
+	private UILabel roomNameLabel
+	{
+		get
+		{
+			return _roomNameLabel;
+		}
+	}
 
-    public class ClickEvent : UnityEvent
-    {
+	private UILabel roomScoreLabel
+	{
+		get
+		{
+			return _roomScoreLabel;
+		}
+	}
 
-    }
+	private GameObject courseButton
+	{
+		get
+		{
+			return _courseButton;
+		}
+	}
 
-    public class BarClickEvent : UnityEvent<DefenseElement, DefenseRankingResponsePacket>
-    {
+	private GameObject spanButton
+	{
+		get
+		{
+			return _spanButton;
+		}
+	}
 
-    }
+	private GameObject descriptionButton
+	{
+		get
+		{
+			return _descriptionButton;
+		}
+	}
+		
+	private GameObject closeButton
+	{
+		get
+		{
+			return _closeButton;
+		}
+	}
 
-    public BarClickEvent onClickBar
-    {
-        get
-        {
-            return this._onClickBar;
-        }
-    }
+	public ClickEvent onClickClose
+	{
+		get
+		{
+			return _onClickClose;
+		}
+	}
 
-    private ClickEvent _onClickClose = new ClickEvent();
+	public ClickEvent onClickWeek
+	{
+		get
+		{
+			return _onClickWeek;
+		}
+	}
 
-    public ClickEvent onClickClose
-    {
-        get
-        {
-            return this._onClickClose;
-        }
-    }
+	public ClickEvent onClickScale
+	{
+		get
+		{
+			return _onClickScale;
+		}
+	}
 
-    private ClickEvent _onClickReward = new ClickEvent();
+	public ClickEvent onClickDetail
+	{
+		get
+		{
+			return _onClickDetail;
+		}
+	}
 
-    public ClickEvent onClickReward
-    {
-        get
-        {
-            return this._onClickReward;
-        }
-    }
+	public BarClickEvent onClickBar
+	{
+		get
+		{
+			return _onClickBar;
+		}
+	}
 
-    private BarClickEvent _onClickBar = new BarClickEvent();
+	public UpdatePageEvent onUpdatePage
+	{
+		get
+		{
+			return _onUpdatePage;
+		}
+	}
 
-    /// <summary>
-    /// Labels are filled once, in Awake, so turn count and total score show the user data as it
-    /// stood when the window was created, not later changes.
-    /// </summary>
-    protected override void Awake()
-    {
-        base.Awake();
+	private UIGrid barRoot
+	{
+		get
+		{
+			return _barRoot;
+		}
+	}
 
-        this.titleLabel.text = StringTable.GetStringTable((StringTable.TableData) 5696);
-        this.usedTotalCoinLabel.text = StringTable.GetStringTable((StringTable.TableData) 5669);
-        turnCountLabel.text = StringTable.GetStringTable((StringTable.TableData) 5668);
-        // The turn count is followed by a string-table suffix, so the label text is the number
-        // plus the looked-up text.
-        turnCount.text = (DefenseGameManager.instance.defenseUserData.turn_count).ToString() + StringTable.GetStringTable((StringTable.TableData) 5683);
-        totalBestScoreLabel.text = StringTable.GetStringTable((StringTable.TableData) 5658);
-        totalBestScore.text = DefenseGameManager.instance.defenseUserData.total_score.ToString();
-        this.closeButtonLabel.text = StringTable.GetStringTable((StringTable.TableData) 0);
-        this.rewardButtonLabel.text = StringTable.GetStringTable((StringTable.TableData) 5672);
+	private UIDraggablePanel dragCom
+	{
+		get
+		{
+			return _dragCom;
+		}
+	}
 
-        LoadServer();
-    }
-
-    public override void OnChildClick(GameObject component)
-    {
-        if (component == this.closeButton)
-        {
-            this.onClickClose.Invoke();
-        }
-        else
-        {
-            if (component == this.rewardButton)
-            {
-                this.onClickReward.Invoke();
-            }
-        }
-
-        return;
-    }
-
-    public override void OnBackKey()
-    {
-        this.onClickClose.Invoke();
-    }
-
-    /// <summary>
-    /// Only sets the detail window's ignore flag to true; no request is sent from here.
-    /// </summary>
-    private void LoadServer()
-    {
-        detailWindow.SetIgnoreFlg(true);
-    }
-
-    /// <summary>
-    /// Adds one StageButton bar per element to the existing ones without clearing them, so calling
-    /// this twice duplicates the stage bars.
-    /// </summary>
-    public void SetElements(DefenseElement[] elements, DefenseElementPacketData[] bestPackets)
-    {
-        foreach(DefenseElement element in elements)
-        {
-            // The prefab is loaded from Resources on each pass through the loop; a missing asset
-            // makes the cast result null and CreatePreUI receives null.
-            var bar = CommonApiBase.CreatePreUI((GameObject)Resources.Load("DefenseRanking/StageButton"), this.barRoot.transform).GetComponent<DefenseRankingKindBar>();
-            bar.element = element;
-            // Matched by data_no. A stage with no matching packet gets null, and the bar then
-            // shows "----".
-            bar.packet = Array.Find(bestPackets, p => p.data_no == element.dataNo);
-            // Each bar's click is relayed straight to onClickBar, so listeners receive that bar's
-            // element and packet.
-            bar.onClick.AddListener(this.onClickBar.Invoke);
-        }
-        // Rebuilt after the bars exist so focus navigation includes them.
-        ResetFocus();
-    }
-
-    /// <summary>
-    /// The argument is ignored; the modal type is always Background.
-    /// </summary>
-    public void SetModalBackground(bool isModalBackground)
-    {
-        this.SetModal(UIPanel.ModalType.Background);
-    }
+	private BarPageControl barPageControl
+	{
+		get
+		{
+			return _barPageControl;
+		}
+	}
 
 	/// <summary>
-	/// Focus order is close, reward, each stage bar in child order, then the page control's own
-	/// items.
+	/// Reads and writes go straight through to the page control, so setting this may make it call
+	/// its UpdateFunc, which raises onUpdatePage.
 	/// </summary>
-	private List<GameObject> GetFocusObjList()
+	public int currentPage
 	{
-		var list = new List<GameObject>
+		get
 		{
-			this.closeButton,
-			this.rewardButton,
-		};
-		foreach(var bar in barRoot.GetComponentsInChildren<DefenseRankingKindBar>())
-		{
-			list.Add(bar.gameObject);
+			return barPageControl.NowPage;
 		}
-		list.AddRange(this.pageInput.GetFocusObjList());
-		return list;
+		set
+		{
+			barPageControl.NowPage = value;
+		}
 	}
 
-    private UIFocusableComponent currentFocusCom;
+	public int maxPage
+	{
+		get
+		{
+			return barPageControl.MaxPage;
+		}
+	}
 
-    /// <summary>
-    /// The first call creates the focus component; later calls only replace its parts, so the same
-    /// focus component is kept.
-    /// </summary>
-    private void ResetFocus()
-    {
-        if (currentFocusCom)
-        {
-            currentFocusCom.SetParts(GetFocusObjList(), false);
-        }
-        else
-        {
-            currentFocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LeftRight, this.gameObject);
-        }
-    }
+	/// <summary>
+	/// Passes the total entry count and bars per page to the page control, which works out MaxPage
+	/// from them.
+	/// </summary>
+	public void CalcMaxPage(int length, int barCount)
+	{
+		barPageControl.CalcMaxPage(length, barCount);
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+
+		leftTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSE_RANKING_TITLE_LEFT);
+		rightTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSE_RANKING_TITLE_RIGHT);
+		closeButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.CLOSE_BUTTON);
+		courseLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSE_RANKING_COURSE);
+		spanLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSE_RANKING_WEEK);
+		descriptionLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSE_RANKING_DESC);
+		descriptionButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSE_RANKING_DESC_BUTTON);
+		roomNameLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSE_RANKING_TABLE_NAME);
+		roomScoreLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSE_RANKING_TABLE_SCORE);
+
+		// Bars have to exist before SetFocus, because the focus list includes every bar's
+		// GameObject.
+		this.CreateBar();
+
+		// Page changes from the page control are sent out as onUpdatePage with the new page
+		// number.
+		barPageControl.UpdateFunc = onUpdatePage.Invoke;
+
+		// Called last, after the labels, bars and page hook are in place, so the focus list is
+		// complete.
+		SetFocus();
+	}
+
+	/// <summary>
+	/// The back key behaves the same as the close button.
+	/// </summary>
+	public override void OnBackKey()
+	{
+		onClickClose.Invoke();
+	}
+		
+	/// <summary>
+	/// Clicks on any object other than these four buttons are ignored here; bar clicks arrive
+	/// through each bar's own onClick.
+	/// </summary>
+	public override void OnChildClick(GameObject component)
+	{
+		if (component == closeButton)
+		{
+			onClickClose.Invoke();
+		}
+		else if (component == courseButton)
+		{
+			onClickScale.Invoke();
+		}
+		else if (component == spanButton)
+		{
+			onClickWeek.Invoke();
+		}
+		else if (component == descriptionButton)
+		{
+			onClickDetail.Invoke();
+		}
+	}
+
+	/// <summary>
+	/// Builds MaxBarCount hidden bars under the grid once and reuses them for every page, so
+	/// nothing is created or destroyed when the page changes.
+	/// </summary>
+	private void CreateBar()
+	{
+		GameObject prefab = Resources.Load(PathUtil.UiDefenseRankingBarPath) as GameObject;
+
+		roomBars = new DefenseRankingKindBar[MaxBarCount];
+		for (int n = 0; n < MaxBarCount; ++n)
+		{
+			GameObject go = CommonApiBase.CreatePreUI(prefab, barRoot.transform);
+			roomBars[n] = go.GetComponent<DefenseRankingKindBar>();
+			roomBars[n].gameObject.SetActive(false);
+			// Every bar forwards its click, with its element and packet, to the window's single
+			// onClickBar event.
+			roomBars[n].onClick.AddListener(onClickBar.Invoke);
+		}
+	}
+		
+	/// <summary>
+	/// Hides every bar and clears its data, so a hidden bar never keeps a stale element or packet.
+	/// </summary>
+	public void DisableBars()
+	{
+		foreach (var bar in roomBars)
+		{
+			bar.gameObject.SetActive(false);
+			bar.element = null;
+			bar.packet = null;
+		}
+	}
+
+	/// <summary>
+	/// Fills bars in order from index 0. Example: 3 entries with 10 bars shows bars 0 to 2 and
+	/// clears 3 to 9. An empty array hides all bars.
+	/// </summary>
+	public void SetElements(KeyValuePair<DefenseElement, DefenseRankingResponsePacket>[] elements)
+	{
+		for (int n = 0; n < MaxBarCount; ++n)
+		{
+			var bar = roomBars[n];
+			if (n < elements.Length)
+			{
+				bar.element = elements[n].Key;
+				bar.packet = elements[n].Value;
+				bar.gameObject.SetActive(true);
+			}
+			else
+			{
+				bar.gameObject.SetActive(false);
+				bar.element = null;
+				bar.packet = null;
+			}
+		}
+
+		// The grid lays the active bars out again, and the scroll goes back to the top so a new
+		// page starts from its first bar.
+		barRoot.repositionNow = true;
+		dragCom.SetDragAmount(0f, 0f, false);
+	}
+
+	/// <summary>
+	/// Any category other than All, Record or Challenge leaves the label as it was.
+	/// </summary>
+	public void SetCategory(DefenseElement.Category category)
+	{
+		if (category == DefenseElement.Category.All)
+		{
+			courseValueLabel.text = StringTable.GetStringTable(StringTable.TableData.SELECT_ALL);
+		}
+		else if (category == DefenseElement.Category.Record)
+		{
+			courseValueLabel.text = StringTable.GetStringTable(StringTable.TableData.RECORD_DEFENSE_COURSE_NAME);
+		}
+		else if (category == DefenseElement.Category.Challenge)
+		{
+			courseValueLabel.text = StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DEFENSE_COURSE_NAME);
+		}
+	}
+
+	/// <summary>
+	/// Any week other than This or Last leaves the label as it was.
+	/// </summary>
+	public void SetWeek(DefenseAcceptanceMode.Week week)
+	{
+		if (week == DefenseAcceptanceMode.Week.This)
+		{
+			spanValueLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSE_RANKING_WEEK_THIS);
+		}
+		else if (week == DefenseAcceptanceMode.Week.Last)
+		{
+			spanValueLabel.text = StringTable.GetStringTable(StringTable.TableData.DEFENSE_RANKING_WEEK_LAST);
+		}
+	}
+
+	private void SetFocus()
+	{
+		// Focus moves through the list in order: the four buttons, then the bars, then the page
+		// controls, and it starts on the close button.
+		var firstFocus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.FOCUS_SERIAL, gameObject);
+		firstFocus.SelectObject(closeButton, false);
+	}
+
+	private List<GameObject> GetFocusObjList()
+	{
+		var objList = new List<GameObject>();
+		objList.Add(courseButton);
+		objList.Add(spanButton);
+		objList.Add(descriptionButton);
+		objList.Add(closeButton);
+		objList.AddRange(System.Array.ConvertAll(roomBars, bar => bar.gameObject));
+		objList.AddRange(barPageControl.GetFocusObjList());
+		return objList;
+	}
 }

@@ -1,291 +1,429 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-
-
-/// <summary>
-/// One selectable row in the invite list, showing a friend's name, level and job; selection is
-/// reported back by name through SendMessage.
-/// </summary>
-public class PartyInviteBar : MonoBehaviour
+public class PartyJoinCheckWindow : UiPanelControl
 {
-	[SerializeField]	//	メンバー名
-	private UILabel NameLabel;
-	[SerializeField]	//	レベル
-	private UILabel LevelLabel;
-	[SerializeField]	//	職業名
-	private UILabel JobLabel;
-
-	/// <summary>
-	/// 制御オブジェクト
-	/// </summary>
-	private GameObject eventReceiver;
-	/// <summary>
-	/// 情報取得抽外メソッド名
-	/// </summary>
-	private string callWhenSelected;
-	/// <summary>
-	/// フレンド情報
-	/// </summary>
-	global::FriendInfo friendInfo;
-
-	private UIPanel m_panel;
-	private Transform parent = null;
-
-	readonly int WINDOW_HALF_SIZE = 200;
-
-
-	void Start()
+	private enum Mode
 	{
-		parent = transform.parent;
-		m_panel = parent.parent.GetComponent<UIPanel>();
+		Join,
+		Recruit
 	}
 
-	void Update()
+	[SerializeField] UILabel TitleLabel;
+	[SerializeField] UILabel JoinButtonLabel;
+	[SerializeField] UILabel BackButtonLabel;
+
+	[SerializeField] UILabel CommentTextLabel;
+	[SerializeField] UILabel CountTextLabel;
+	[SerializeField] UILabel LimitTextLabel;
+	[SerializeField] UILabel PasswordTextLabel;
+
+	[SerializeField] UILabel CommentLabel;
+	[SerializeField] UILabel CountLabel;
+	[SerializeField] UILabel LimitMinLabel;
+	[SerializeField] UILabel LimitMaxLabel;
+
+	[SerializeField] InputCheck m_PasswordInput;
+
+	[SerializeField] GameObject JoinButtonObj;
+
+	[SerializeField] UISprite KeySprite;
+	[SerializeField] UISlicedSprite JoinButtonBack;
+	[SerializeField] UISlicedSprite PasswordInputBack;
+
+	private readonly string NON_SELECT_SPRITE = "SCWN_com_button_01_01";
+	private readonly Color32 OFF_BUTTON_COLOR = new Color32(121, 121, 121, 255);
+
+	private string comment = string.Empty;
+	private int amountNum;
+	private int limitLevelMin = 1;
+	private int limitLevelMax = 100;
+
+	private int limitReincarnationMin;
+	private int limitReincarnationMax = 10;
+
+	private string password = string.Empty;
+
+	private PartyAcceptInfo acceptInfo;
+
+	private Action<bool> result;
+
+	protected override void Awake()
 	{
+		base.Awake();
+		SetFocus();
 	}
 
-	/// <summary>
-	/// Must run before the row is clicked, since OnClick sends to eventReceiver and
-	/// callWhenSelected as set here.
-	/// </summary>
-	public void SetInfo(GameObject in_eventReceiver, string callName, global::FriendInfo info)
+	protected GameObject join_button
 	{
-		eventReceiver = in_eventReceiver;
-		callWhenSelected = callName;
-
-		friendInfo = info;
-
-		NameLabel.text = friendInfo.inCharaName;
-		LevelLabel.text = friendInfo.inLevel.ToString();
-		JobLabel.text = GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName( friendInfo.inJobNo );
+		get { return JoinButtonLabel.transform.parent.gameObject; }
 	}
 
-	/// <summary>
-	/// Called by NGUI on click; DontRequireReceiver means a receiver lacking the method is silently
-	/// ignored rather than logging an error.
-	/// </summary>
-	private void OnClick()
+	protected GameObject back_button
 	{
-		//	制御オブジェクトへ通知
-		eventReceiver.SendMessage(callWhenSelected, friendInfo, SendMessageOptions.DontRequireReceiver);
+		get { return BackButtonLabel.transform.parent.gameObject; }
 	}
-}
 
-public class PartyInviteWindow : UiPanelControl
-{
-	[SerializeField]	//	WindowTitle
-	UILabel		TitleLabel;
-	[SerializeField]	//	×
-	UILabel		CloseButtonLabel;
-	[SerializeField]	//	表示に関するメッセージ
-	UILabel		MessageLabel;
-	[SerializeField]	//	フレンド数
-	UILabel		FriendCountLabel;
-	[SerializeField]	//	中身
-	UIGrid		m_Grid;
-	[SerializeField]
-	UIDraggablePanel	m_ParentDraggablePanel;
-
-	List<GameObject>	barList;
-	GameObject barPrefab;
-
-	//	戻り値を返すためのAction
-	Action<bool> result = null;
-
-
-	readonly string		SELECT_METHOD_NAME = "SelectExec";
-
-	UIFocusableComponent	m_FocusCom;
-
-	/// <summary>
-	/// Loads the window prefab and starts the friend listing coroutine; res receives true only
-	/// after an invitation is sent, false on close or back.
-	/// </summary>
-	public static PartyInviteWindow Create( Action<bool> res, PartyMemberInfo[] memberInfo )
+	protected GameObject password_input_button
 	{
-		PartyInviteWindow window = CommonApiBase.CreateUi( "UI/PartyJoinCheckWindow_new", "PartyJoinCheckWindow_new" ).GetComponent<PartyInviteWindow>();
-		window.Init(res, memberInfo);
+		get { return m_PasswordInput.gameObject; }
+	}
 
+	public static PartyJoinCheckWindow Create(Action<bool> res, PartyAcceptInfo info)
+	{
+		var window = CommonApiBase.CreateUi("Prefabs/UI/Window/", "PartyJoinCheckWindow").GetComponent<PartyJoinCheckWindow>();
+		window.SetInfo(res, info);
 		return window;
 	}
 
-
-    /// <summary>
-    /// Focus is registered here with only the close button, because bars are created later by the
-    /// coroutine and added through SetParts.
-    /// </summary>
-    protected override void Awake() 
+	public static PartyJoinCheckWindow Create(Action<bool> res,
+		string in_comment, int in_amount, int in_minLimit, int in_maxLimit, int incarmationMin, int incarmationMax,
+		string in_password)
 	{
-		base.Awake();
-		barList = new List<GameObject>();
-		barPrefab = (GameObject)Resources.Load("UI/PartyInviteBar");
-
-		//	文字適用
-		TitleLabel.text = StringTable.GetStringTable( StringTable.TableData.Friend );
-		CloseButtonLabel.text = StringTable.GetStringTable( StringTable.TableData.CloseWindow );
-		MessageLabel.text = StringTable.GetStringTable( StringTable.TableData.PartyInviteMessage );
-
-		SetFocus();
-    }
-
-	Coroutine Init( Action<bool> res, PartyMemberInfo[] memberInfo )
-	{
-		return StartCoroutine( init( res, memberInfo ) );
+		var window = CommonApiBase.CreateUi("UI/Window/", "PartyJoinCheckWindow").GetComponent<PartyJoinCheckWindow>();
+		window.SetInfo(res, in_comment, in_amount, in_minLimit, in_maxLimit, incarmationMin, incarmationMax, in_password);
+		return window;
 	}
 
-	/// <summary>
-	/// Shows a connection dialog while the friend list is refreshed, then builds one bar per online
-	/// friend who is not already a party member.
-	/// </summary>
-	IEnumerator init( Action<bool> res, PartyMemberInfo[] memberInfo )
+	private bool m_IsButtonTap = false;
+	private UIFocusableComponent m_FocusCom = null;
+	private Mode m_Mode = Mode.Join;
+
+	private void SetLabel()
+	{
+		switch (m_Mode)
+		{
+			case Mode.Join:
+				TitleLabel.text = StringTable.GetStringTable(565);
+				JoinButtonLabel.text = StringTable.GetStringTable(608);
+				BackButtonLabel.text = StringTable.GetStringTable(561);
+				PasswordTextLabel.text = (password == string.Empty)
+					? StringTable.GetStringTable(537)
+					: StringTable.GetStringTable(571);
+				break;
+			default:
+				TitleLabel.text = StringTable.GetStringTable(607);
+				JoinButtonLabel.text = StringTable.GetStringTable(609);
+				BackButtonLabel.text = StringTable.GetStringTable(573);
+				PasswordTextLabel.text = StringTable.GetStringTable(537);
+				break;
+		}
+
+		CommentTextLabel.text = StringTable.GetStringTable(534);
+		CountTextLabel.text = StringTable.GetStringTable(535);
+		LimitTextLabel.text = StringTable.GetStringTable(536);
+		PasswordTextLabel.text = StringTable.GetStringTable(537);
+		m_PasswordInput.m_placeholderText = StringTable.GetStringTable(542);
+	}
+
+	protected virtual void SetInfo(Action<bool> res, PartyAcceptInfo info)
 	{
 		result = res;
+		m_Mode = Mode.Join;
 
-		//-----コネクションウインドウ
+		acceptInfo = info;
+		comment = acceptInfo.comment;
+		amountNum = acceptInfo.amount;
+		limitLevelMin = acceptInfo.minLv;
+		limitLevelMax = acceptInfo.maxLv;
+		limitReincarnationMin = acceptInfo.minReincarnation;
+		limitReincarnationMax = acceptInfo.maxReincarnation;
+		password = acceptInfo.password;
+		CommentLabel.text = comment;
+		CountLabel.text = amountNum.ToString();
+		LimitMinLabel.text = limitLevelMin.ToString();
+		LimitMaxLabel.text = limitLevelMax.ToString();
+		m_PasswordInput.text = string.Empty;
+
+		if (password != string.Empty)
+		{
+			PasswordTextLabel.enabled = true;
+			PasswordTextLabel.text = StringTable.GetStringTable(571);
+			m_PasswordInput.enabled = true;
+			PasswordInputBack.enabled = true;
+			KeySprite.enabled = true;
+			CommonUtilBase.SetActiveRecursively(m_PasswordInput.gameObject, true);
+
+			JoinButtonObj.GetComponent<Collider>().enabled = false;
+			JoinButtonLabel.color = OFF_BUTTON_COLOR;
+			JoinButtonBack.color = OFF_BUTTON_COLOR;
+			KeySprite.color = OFF_BUTTON_COLOR;
+		}
+		else
+		{
+			PasswordTextLabel.enabled = false;
+			m_PasswordInput.enabled = false;
+			PasswordInputBack.enabled = false;
+			KeySprite.enabled = false;
+			CommonUtilBase.SetActiveRecursively(m_PasswordInput.gameObject, false);
+
+			JoinButtonLabel.pivot = UIWidget.Pivot.Center;
+			JoinButtonLabel.lineWidth = 200;
+			JoinButtonLabel.transform.localPosition = new Vector3(0, 0, -1f);
+		}
+
+		SetLabel();
+	}
+
+	private void SetInfo(Action<bool> res,
+		string in_comment, int in_amount, int in_minLimit, int in_maxLimit, int incarmationMin, int incarmationMax,
+		string in_password
+	)
+	{
+		result = res;
+		comment = in_comment;
+		amountNum = in_amount;
+		limitLevelMin = in_minLimit;
+		limitLevelMax = in_maxLimit;
+		limitReincarnationMin = incarmationMin;
+		limitReincarnationMax = incarmationMax;
+
+		password = in_password;
+		CommentLabel.text = comment;
+		CountLabel.text = amountNum.ToString();
+		LimitMinLabel.text = limitLevelMin.ToString();
+		LimitMaxLabel.text = limitLevelMax.ToString();
+
+		m_Mode = Mode.Recruit;
+
+		m_PasswordInput.label.text = password;
+		m_PasswordInput.text = password;
+
+		PasswordTextLabel.enabled = true;
+		PasswordTextLabel.text = StringTable.GetStringTable(550);
+
+		JoinButtonLabel.pivot = UIWidget.Pivot.Center;
+		JoinButtonLabel.lineWidth = 200;
+		JoinButtonLabel.transform.localPosition = new Vector3(0, 0, -1f);
+		JoinButtonObj.GetComponent<Collider>().enabled = true;
+		JoinButtonLabel.color = Color.white;
+		JoinButtonBack.color = Color.white;
+
+		KeySprite.enabled = false;
+		PasswordInputBack.spriteName = NON_SELECT_SPRITE;
+		CommonUtilBase.SetActiveRecursively(m_PasswordInput.gameObject, true);
+		m_PasswordInput.gameObject.GetComponent<Collider>().enabled = false;
+
+		SetLabel();
+	}
+
+	private IEnumerator ApplyExec()
+	{
+		string caption;
+		string desc;
+		int errCode;
+
+		// 通信
 		CommonUtilBase.CreateConnectDialog();
-		//-----
+		errCode = 255;
+		yield return NetManager.inst.ExchangePacket<PartyTakeupAllChannelResponse>(
+			(obj) =>
+			{
+				errCode = obj.result;
+			},
+			new PartyTakeupAllChannelRequest(acceptInfo.seatNo, m_PasswordInput.text, acceptInfo.leader_no),
+			7f
+		);
 
-		FriendInfo[] FriendInfos = new FriendInfo[0];
+		caption = StringTable.GetStringTable(565);
+		desc = StringTable.GetStringTable(566);
 
-		//	Listを強制更新
-		yield return CommonApi.ListingFriend((infos)=>{
-			FriendInfos = infos;
-		}, true);
+		// エラーハンドリング
+		if (errCode == 0)
+		{
+			PartyManager.inst.GetPartyInfoExec();
+		}
+		else
+		{
+			caption = StringTable.GetStringTable(567);
+			if (errCode == 290 && PartyManager.inst.leaderInfo.HasValue)
+			{
+				var leader = PartyManager.inst.leaderInfo.Value;
+				desc = string.Format(StringTable.GetStringTable(1008), leader.name);
+			}
+			else
+			{
+				desc = StringTable.GetStringTable(568);
+			}
+		}
 
-		//-----コネクションウインドウ
 		CommonUtilBase.DeleteConnectDialog();
-		//-----
-
-		//	作成
-		foreach( FriendInfo info in FriendInfos )
+		CommonUtilBase.SetActiveRecursively(gameObject, false);
+		OkWindowExec.Create((res) =>
 		{
-			//	オンライン状態の人に限り
-			if( !info.inLogined )
-			{
-				continue;
-			}
-
-			//	a.パーティメンバー
-			bool isInvitable = false;
-			// Despite its name, isInvitable is true when the friend already belongs to the party,
-			// and such friends are skipped.
-			foreach( PartyMemberInfo member in memberInfo )
-			{
-				if( member.playerNo == info.inCharaNo )
-				{
-					isInvitable = true;
-					break;
-				}
-			}
-
-			//	aで引っかかるメンバーは
-			if( isInvitable )
-			{
-				continue;
-			}
-
-			CreateBar( info );
-		}
-
-		// Grid layout and focus targets are refreshed only after every bar exists, so rows created
-		// above are positioned and navigable together.
-		m_Grid.Reposition();
-
-		//	フレンド数更新
-		FriendCountLabel.text = StringTable.GetStringTable(StringTable.TableData.FriendCount)+"："+barList.Count+"/"+FriendManager.FRIEND_MEMBER_MAX;
-		m_FocusCom.SetParts( GetFocusObjList(), true );
+			result(true);
+			GameObject.Destroy(gameObject);
+		}, caption, desc);
 	}
 
-	void CreateBar( FriendInfo info )
+	private IEnumerator AcceptExec()
 	{
-		GameObject obj = ChatWindowExec.CreatePreUI( barPrefab, m_Grid.transform );
-		if( obj != null )
+		CommonUtilBase.CreateConnectDialog();
+
+		string replacedComment = CommonUtilBase.ReplaceInvalidChars(
+			GlobalResources.GLOBAL_RESOURCES.wordNGChatData.changeString(comment));
+		yield return null;
+
+		yield return CommonApi.GetPartyMemberListStart((infos, leader, isArea) =>
 		{
-			PartyInviteBar bar = obj.GetComponent<PartyInviteBar>();
-			bar.SetInfo(gameObject, SELECT_METHOD_NAME, info);
+			PartyManager.inst.SetPartyInfo(infos, leader, isArea);
+		}, false);
 
-			UIDragPanelContents contents = obj.AddComponent<UIDragPanelContents>();
-			contents.draggablePanel = m_ParentDraggablePanel;
+		PartyManager.inst.recruitFlag = true;
+		yield return PartyManager.GetPartyAccept((infos) =>
+		{
+			PartyManager.inst.SetAcceptInfo(infos);
+			if (PartyManager.inst.myPartyAcceptInfo.HasValue)
+			{
+				PartyManager.inst.AddPartyButton(PartyManager.inst.myPartyAcceptInfo.Value);
+			}
+		});
 
-			barList.Add(obj);
-		}
-	}
-
-	/// <summary>
-	/// Hides the window while the message input is open; a cancelled input shows it again, a
-	/// confirmed one destroys it after the apply task completes.
-	/// </summary>
-	void SelectExec(global::FriendInfo info)
-	{
+		CommonUtilBase.DeleteConnectDialog();
 		CommonUtilBase.SetActiveRecursively(gameObject, false);
 
-		//	申請
-		FriendInputExec.Create
-		(
-			(bool res, string message) =>{
-				if( !res )
-				{
-					//	失敗時のみウィンドウを閉じない
-					CommonUtilBase.SetActiveRecursively(gameObject, true);
-					return;
-				}
+		NetManager.inst.SendPacket(
+			new PartyChangeAcceptAllChannelRequest(
+				true, amountNum, limitLevelMin, limitLevelMax,
+				replacedComment, password, limitReincarnationMin, limitReincarnationMax
+			)
+		, true);
 
-				FriendManager.m_inst.PartyApplyTask(
-				info.inCharaNo, 
-				info.inCharaName, 
-				CommonUtilBase.ReplaceInvalidChars(message), 
-				()=>{
-					result(true);
-					DestroyImmediate(gameObject);
-				});
-			},
-			StringTable.GetStringTable( StringTable.TableData.PartyApplyTitle ),
-			string.Format(StringTable.GetStringTable( StringTable.TableData.PartyApplyMessage ), info.inCharaName),
-			StringTable.GetStringTable( StringTable.TableData.ApplyMessage )+"：",
-			StringTable.GetStringTable( StringTable.TableData.PartyApply )
-		);
+		// 完了ダイアログ
+		OkWindowExec.Create((res) =>
+		{
+			result(true);
+			GameObject.Destroy(gameObject);
+		}, StringTable.GetStringTable(607), StringTable.GetStringTable(610));
 	}
 
-	/// <summary>
-	/// Any child click closes the window, but result is reported as false only for the close
-	/// button.
-	/// </summary>
-	public override void OnChildClick( GameObject component )
+	private bool IsLimitLevelCheck()
 	{
-		//	終了させるのみ
-		string name = component.name;
-		if( name == "CloseButton" )
+		var level = PlayerController.inst.playerStatus.level;
+		return (limitLevelMin <= level && level <= limitLevelMax);
+	}
+
+	private bool IsPasswordCheck()
+	{
+		return (password == m_PasswordInput.text);
+	}
+
+	public override void OnChildClick(GameObject component)
+	{
+		StartCoroutine(OnClickTask(component));
+	}
+
+	private IEnumerator OnClickTask(GameObject component)
+	{
+		if (m_IsButtonTap) { yield break; }
+
+		var name = component.name;
+
+		switch (name)
 		{
-			result(false);
+			case "BackButton":
+				m_IsButtonTap = true;
+				result(false);
+				GameObject.Destroy(gameObject);
+				break;
+
+			case "ApplyButton":
+				m_IsButtonTap = true;
+
+				if (m_Mode == Mode.Join)
+				{
+					if (!IsLimitLevelCheck())
+					{
+						CommonUtilBase.SetActiveRecursively(this.gameObject, false);
+						OkWindowExec.Create(
+							(res) =>
+							{
+								CommonUtilBase.SetActiveRecursively(this.gameObject, true);
+							}
+							, StringTable.GetStringTable(562)
+							, StringTable.GetStringTable(563));
+						m_IsButtonTap = false;
+					}
+					else if (password != string.Empty && !IsPasswordCheck())
+					{
+						CommonUtilBase.SetActiveRecursively(this.gameObject, false);
+						OkWindowExec.Create(
+							(res) =>
+							{
+								CommonUtilBase.SetActiveRecursively(this.gameObject, true);
+							}
+							, StringTable.GetStringTable(574)
+							, StringTable.GetStringTable(575));
+						m_IsButtonTap = false;
+					}
+					else
+					{
+						yield return ApplyExec();
+					}
+				}
+				else
+				{
+					yield return AcceptExec();
+				}
+				break;
 		}
-		DestroyImmediate(gameObject);
+	}
+
+	public override void OnChildSubmit(GameObject component)
+	{
+		string value = component.name;
+
+		if (value != "PasswordInput") { return; }
+
+		if (m_PasswordInput.text != string.Empty)
+		{
+			JoinButtonObj.GetComponent<Collider>().enabled = true;
+			JoinButtonLabel.color = Color.white;
+			JoinButtonBack.color = Color.white;
+			KeySprite.color = Color.white;
+		}
+		else
+		{
+			JoinButtonObj.GetComponent<Collider>().enabled = false;
+			JoinButtonLabel.color = OFF_BUTTON_COLOR;
+			JoinButtonBack.color = OFF_BUTTON_COLOR;
+			KeySprite.color = OFF_BUTTON_COLOR;
+		}
 	}
 
 	public override void OnBackKey()
 	{
 		result(false);
-		DestroyImmediate( gameObject );
+
+		Destroy(gameObject);
 	}
 
-	void SetFocus()
+	protected virtual GameObject[] GetFocusObjects()
 	{
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SCROLLABLE_VERTICAL, gameObject );
-	}
-
-	List<GameObject>	GetFocusObjList()
-	{
-		List<GameObject>	dest = new List<GameObject>();
-
-		foreach( GameObject obj in barList )
+		return new GameObject[]
 		{
-			dest.Add( obj.gameObject );
+			JoinButtonLabel.transform.parent.gameObject,
+			BackButtonLabel.transform.parent.gameObject,
+		};
+	}
+
+	protected void SetFocus()
+	{
+		if (m_FocusCom != null)
+		{
+			GameObject.Destroy(m_FocusCom.gameObject);
 		}
 
-		dest.Add( CloseButtonLabel.transform.parent.gameObject );
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(
+			GetFocusObjects(), // 所持フォーカス
+			UIFocusableComponent.OperationMode.Cursor, // カーソル操作
+			gameObject  // 所持しているUIパネル
+		);
 
-		return dest;
+		m_FocusCom.onCancelKeyAction = () =>
+		{
+			m_FocusCom.SelectObject(BackButtonLabel.transform.parent.gameObject, false);
+		};
 	}
 }

@@ -13,7 +13,7 @@ namespace GameServer
 {
 	internal partial class Session
 	{
-		/// <summary>The commands that set the floor a challenge portal near a place leads to and release it (NetManager.4.cs, cases 31, 30).</summary>
+		/// <summary>The commands that set the floor a challenge portal near a place leads to and release it (NetManager.DoCommand.cs, cases 31, 30).</summary>
 		private const string floorPortalCommand = "2234616950", portalReleaseCommand = "1149308450";
 
 		/// <summary>The cleared floors of each challenge room, each with whether its chest was opened.</summary>

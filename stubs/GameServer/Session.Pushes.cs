@@ -91,7 +91,7 @@ namespace GameServer
 				break;
 			case InventoryUseRequestPacket revive when revive.arg1 && me.hits >= fatalHits:
 				// A revival item used by a fallen character stands it up where it fell with its whole life (the revive
-				// command, named by the id the client's command table gives it: NetManager.4.cs, case 11).
+				// command, named by the id the client's command table gives it: NetManager.DoCommand.cs, case 11).
 				me.hits = 0;
 				Send(new CommandPacket { command = "1463373540", all_args = (int)me.Seat + " 100" });
 				break;

@@ -34,7 +34,7 @@ import struct
 import zipfile
 
 SRC = 'tools/masterdata/src'
-LOADER = 'Assets/Scripts/GlobalResourceLoader.2.cs'
+LOADER = 'Assets/Scripts/GlobalResourceLoader.TableLoaders.cs'
 OUT = 'Assets/Resources'
 VERSION = 1
 TYPES = {'byte': 1, 'short': 2, 'int': 3, 'long': 4, 'float': 5, 'double': 6, 'bool': 7, 'string': 8,

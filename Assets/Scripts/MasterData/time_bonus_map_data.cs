@@ -1,6 +1,6 @@
 namespace MasterData
 {
-	/// <summary>Named by CommonApi.27.cs (an alias); no caller reads it.</summary>
+	/// <summary>Named by CommonApi.GameCommandRequests.cs (an alias); no caller reads it.</summary>
 	public class time_bonus_map_data
 	{
 	}

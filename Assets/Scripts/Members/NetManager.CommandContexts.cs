@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// State the server commands of NetManager.4.cs (DoCommand) hand to their callbacks.
+/// State the server commands of NetManager.DoCommand.cs (DoCommand) hand to their callbacks.
 /// </summary>
 public partial class NetManager : MonoBehaviour
 {

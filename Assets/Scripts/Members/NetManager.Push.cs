@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Handlers of the pushes NetManager.7.cs registers in systemPacketMetaDictionary that no part of
+/// Handlers of the pushes NetManager.ExchangePacket.cs registers in systemPacketMetaDictionary that no part of
 /// NetManager declares.
 /// </summary>
 public partial class NetManager : MonoBehaviour

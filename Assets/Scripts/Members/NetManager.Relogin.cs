@@ -74,7 +74,7 @@ public partial class NetManager
 }
 
 /// <summary>
-/// World change state (NetManager.11.cs).
+/// World change state (NetManager.NotifyPacketsAndSendActions.cs).
 /// </summary>
 public partial class NetManager
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>Kinds of the files the client fetches by key (CommonApi.27.cs).</summary>
+/// <summary>Kinds of the files the client fetches by key (CommonApi.GameCommandRequests.cs).</summary>
 public class KeyData
 {
 	/// <summary>
@@ -43,7 +43,7 @@ public class KeyData
 		}
 	}
 
-	/// <summary>Named by an alias in CommonApi.27.cs; nothing reads it.</summary>
+	/// <summary>Named by an alias in CommonApi.GameCommandRequests.cs; nothing reads it.</summary>
 	public static class Serializable
 	{
 		public static class DateUtil
