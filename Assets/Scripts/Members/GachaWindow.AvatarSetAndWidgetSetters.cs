@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Small widget helpers of the gacha window (gachaWindow.2.cs), the item numbers of an avatar set
+/// Small widget helpers of the gacha window (GachaWindow.PurchaseResultAndBackKey.cs), the item numbers of an avatar set
 /// and the avatar set tied to a gacha image.
 /// </summary>
 public partial class GachaWindow
