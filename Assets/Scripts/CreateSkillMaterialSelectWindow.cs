@@ -109,7 +109,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 	/// </summary>
 	private int GetMaterialDataAfterIndex(int in_index, bool[] flags)
 	{
-		int num = in_index;
+		int sortedIndex = in_index;
 		// For a flagged entry, every unflagged entry before it is moved behind it, so its position
 		// drops by one for each of them.
 		if (flags[in_index])
@@ -118,7 +118,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 			{
 				if (!flags[i] && in_index > i)
 				{
-					num--;
+					sortedIndex--;
 				}
 			}
 		}
@@ -130,11 +130,11 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 			{
 				if (flags[j])
 				{
-					num++;
+					sortedIndex++;
 				}
 			}
 		}
-		return num;
+		return sortedIndex;
 	}
 
 	public void SetInfo(ClientRecipesElement recipe, List<CreateItemDetailWindow.MaterialItemize> materialItemize, ItemElement[] in_productItems, bool[] flags)
@@ -146,41 +146,41 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		SetProductLabels();
 		MaterialItemizeList = materialItemize;
 		changeItemFlags = flags;
-		List<long> list = new List<long>();
-		List<CreateItemDetailWindow.MaterialItemize> list2 = new List<CreateItemDetailWindow.MaterialItemize>();
-		List<CreateItemDetailWindow.MaterialItemize> list3 = new List<CreateItemDetailWindow.MaterialItemize>();
+		List<long> fixedUniqueIDs = new List<long>();
+		List<CreateItemDetailWindow.MaterialItemize> sortedMaterials = new List<CreateItemDetailWindow.MaterialItemize>();
+		List<CreateItemDetailWindow.MaterialItemize> fixedMaterials = new List<CreateItemDetailWindow.MaterialItemize>();
 		for (int i = 0; i < changeItemFlags.Length; i++)
 		{
 			if (changeItemFlags[i])
 			{
-				list2.Add(MaterialItemizeList[i]);
+				sortedMaterials.Add(MaterialItemizeList[i]);
 			}
 			else
 			{
-				list3.Add(MaterialItemizeList[i]);
+				fixedMaterials.Add(MaterialItemizeList[i]);
 				// Fixed materials carry their single preset item, so only its unique ID is kept.
-				// It lines up with materials[j] through j - num, because list holds the unflagged
-				// entries in the same order as list3.
-				list.Add(MaterialItemizeList[i].materialInfos[0].uniqueID);
+				// It lines up with materials[j] through j - selectableCount, because fixedUniqueIDs holds
+				// the unflagged entries in the same order as fixedMaterials.
+				fixedUniqueIDs.Add(MaterialItemizeList[i].materialInfos[0].uniqueID);
 			}
 			// SortedIndexDict keeps this original-to-sorted mapping. MaterialInfoCreate and
 			// SetRecipeMaterialItemize depend on it, so an entry is added for every material,
 			// flagged or not. A second SetInfo call on the same window would add duplicate keys.
 			SortedIndexDict.Add(i, GetMaterialDataAfterIndex(i, changeItemFlags));
 		}
-		int num = list2.Count;
-		list2.AddRange(list3);
-		materials = list2.ToArray();
-		list2.Clear();
-		list3.Clear();
-		// Only the selectable materials get a slot, so indices 0..num-1 of materials line up with
+		int selectableCount = sortedMaterials.Count;
+		sortedMaterials.AddRange(fixedMaterials);
+		materials = sortedMaterials.ToArray();
+		sortedMaterials.Clear();
+		fixedMaterials.Clear();
+		// Only the selectable materials get a slot, so indices 0..selectableCount-1 of materials line up with
 		// SelectItemIdArray and with the bar indices passed to CreateMaterialBar.
-		SelectItemIdArray = new long[num];
+		SelectItemIdArray = new long[selectableCount];
 		for (int j = 0; j < materials.Length; j++)
 		{
-			if (j >= num)
+			if (j >= selectableCount)
 			{
-				CreateNonSelectMaterialBar(materials[j].materialItemElement, materials[j].allNum, list[j - num]);
+				CreateNonSelectMaterialBar(materials[j].materialItemElement, materials[j].allNum, fixedUniqueIDs[j - selectableCount]);
 				continue;
 			}
 			CreateMaterialBar(materials[j].materialItemElement, j);
@@ -200,21 +200,21 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 			// that a name that wraps can be matched by extra newlines in the probability column.
 			// Example: a product that takes 3 lines adds 2 blank lines after its percentage.
 			Vector2 vector = ProductItemLabel.relativeSize;
-			int num = Mathf.FloorToInt(vector.y);
+			int linesBefore = Mathf.FloorToInt(vector.y);
 			ClientRecipesElement.CreateProductInfo createProductInfo = m_recipe.createProductInfos[i];
 			UILabel productItemLabel = ProductItemLabel;
-			string text = productItemLabel.text;
-			string text2 = ((createProductInfo.min_num == createProductInfo.max_num) ? createProductInfo.min_num.ToString() : (createProductInfo.min_num + "~" + createProductInfo.max_num));
-			productItemLabel.text = text + productItems[i].jpName + " × " + text2 + "\n";
+			string productText = productItemLabel.text;
+			string amountText = ((createProductInfo.min_num == createProductInfo.max_num) ? createProductInfo.min_num.ToString() : (createProductInfo.min_num + "~" + createProductInfo.max_num));
+			productItemLabel.text = productText + productItems[i].jpName + " × " + amountText + "\n";
 			UILabel probabilityLabel = ProbabilityLabel;
 			probabilityLabel.text = probabilityLabel.text + createProductInfo.probability + "%\n";
 			vector = ProductItemLabel.relativeSize;
-			int num2 = Mathf.FloorToInt(vector.y) - num;
-			if (num2 < 2)
+			int addedLines = Mathf.FloorToInt(vector.y) - linesBefore;
+			if (addedLines < 2)
 			{
 				continue;
 			}
-			for (int j = 0; j < num2 - 1; j++)
+			for (int j = 0; j < addedLines - 1; j++)
 			{
 				probabilityLabel.text = probabilityLabel.text + "\n";
 			}
@@ -255,23 +255,23 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 			CreateMaterialBar component = gameObject.GetComponent<CreateMaterialBar>();
 			int materialNeedCount = GetMaterialNeedCount(ele);
 			InventoryListResponsePacket.Bag? itemInfo = CreateWindowManager.m_inst.GetItemInfo(uniqueID);
-			bool flag = ((itemInfo.HasValue && (CommonUtil.GetUnlockEquipLvItemCharaName(itemInfo.Value) != string.Empty || CommonUtil.GetItemTypeEnhanced(itemInfo.Value))) ? true : false);
+			bool isReleased = ((itemInfo.HasValue && (CommonUtil.GetUnlockEquipLvItemCharaName(itemInfo.Value) != string.Empty || CommonUtil.GetItemTypeEnhanced(itemInfo.Value))) ? true : false);
 			if (ele.itemKind == 3 && itemInfo.HasValue)
 			{
-				CreateMaterialSelectWindow.WeaponItemInfo effect = default(CreateMaterialSelectWindow.WeaponItemInfo);
-				effect.bag = itemInfo.Value;
-				effect.effect = CreateWindowManager.m_inst.GetWeaponUniqueInfo(uniqueID);
-				component.SetWeaponInfo(effect, ele, haveItemNum);
+				CreateMaterialSelectWindow.WeaponItemInfo weaponInfo = default(CreateMaterialSelectWindow.WeaponItemInfo);
+				weaponInfo.bag = itemInfo.Value;
+				weaponInfo.effect = CreateWindowManager.m_inst.GetWeaponUniqueInfo(uniqueID);
+				component.SetWeaponInfo(weaponInfo, ele, haveItemNum);
 			}
 			else if (ele.itemKind == 2 && itemInfo.HasValue)
 			{
-				CreateMaterialSelectWindow.ArmorItemInfo effect2 = new CreateMaterialSelectWindow.ArmorItemInfo();
-				effect2.bag = itemInfo.Value;
-				effect2.effect = CreateWindowManager.m_inst.GetArmorUniqueInfo(uniqueID);
-				component.SetArmorInfo(effect2, ele, haveItemNum);
+				CreateMaterialSelectWindow.ArmorItemInfo armorInfo = new CreateMaterialSelectWindow.ArmorItemInfo();
+				armorInfo.bag = itemInfo.Value;
+				armorInfo.effect = CreateWindowManager.m_inst.GetArmorUniqueInfo(uniqueID);
+				component.SetArmorInfo(armorInfo, ele, haveItemNum);
 			}
 			// Index -1 marks this bar as fixed, so its callbacks don't refer to a selection slot.
-			component.SetInfo(base.gameObject, SELECT_METHOD_NAME, ele, -1, materialNeedCount, haveItemNum, WINDOW_HALF_SIZE, flag);
+			component.SetInfo(base.gameObject, SELECT_METHOD_NAME, ele, -1, materialNeedCount, haveItemNum, WINDOW_HALF_SIZE, isReleased);
 			UIDragPanelContents uIDragPanelContents = gameObject.AddComponent<UIDragPanelContents>();
 			uIDragPanelContents.draggablePanel = parentDraggablePanel;
 			barList.Add(component);
@@ -280,49 +280,47 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 
 	private void MaterialInfoCreate(ItemElement material, CreateMaterialBar bar, int index)
 	{
-		bool flag = CreateWindowManager.m_inst.createType != CreateWindowManager.CreateType.SKILL;
+		bool garageInclude = CreateWindowManager.m_inst.createType != CreateWindowManager.CreateType.SKILL;
 		// Converts the sorted index back to the recipe index, because createMaterialInfos follows
 		// the caller's original order. If there is no match, the default pair gives key 0.
 		KeyValuePair<int, int> keyValuePair = SortedIndexDict.FirstOrDefault((KeyValuePair<int, int> x) => x.Value == index);
 		int key = keyValuePair.Key;
-		InventoryListResponsePacket.Bag[] materialItems = CreateWindowManager.m_inst.GetMaterialItems(material.itemNo, m_recipe.createMaterialInfos[key].item_level, flag, false);
+		InventoryListResponsePacket.Bag[] materialItems = CreateWindowManager.m_inst.GetMaterialItems(material.itemNo, m_recipe.createMaterialInfos[key].item_level, garageInclude, false);
 		if (material.itemKind == 2)
 		{
-			List<CreateMaterialSelectWindow.WeaponItemInfo> list = new List<CreateMaterialSelectWindow.WeaponItemInfo>();
-			InventoryListResponsePacket.Bag[] array = materialItems;
-			for (int i = 0; i < array.Length; i++)
+			List<CreateMaterialSelectWindow.WeaponItemInfo> weaponInfos = new List<CreateMaterialSelectWindow.WeaponItemInfo>();
+			for (int i = 0; i < materialItems.Length; i++)
 			{
-				InventoryListResponsePacket.Bag bag = array[i];
+				InventoryListResponsePacket.Bag bag = materialItems[i];
 				// Items already assigned to any material in the list are left out, so one item is
 				// never offered for two slots.
 				if (!IsUsedMaterialItem(bag.itemUniqueNo))
 				{
-					CreateMaterialSelectWindow.WeaponItemInfo item = default(CreateMaterialSelectWindow.WeaponItemInfo);
-					item.bag = bag;
-					item.effect = CreateWindowManager.m_inst.GetWeaponUniqueInfo(bag.itemUniqueNo);
-					list.Add(item);
+					CreateMaterialSelectWindow.WeaponItemInfo weaponInfo = default(CreateMaterialSelectWindow.WeaponItemInfo);
+					weaponInfo.bag = bag;
+					weaponInfo.effect = CreateWindowManager.m_inst.GetWeaponUniqueInfo(bag.itemUniqueNo);
+					weaponInfos.Add(weaponInfo);
 				}
 			}
 			// One candidate array is added per weapon material, in the order of the bars.
 			// GetInfoCount depends on this order to find a material's array.
-			WeaponItemInfoArrays.Add(list.ToArray());
+			WeaponItemInfoArrays.Add(weaponInfos.ToArray());
 		}
 		else if (material.itemKind == 3)
 		{
-			List<CreateMaterialSelectWindow.ArmorItemInfo> list2 = new List<CreateMaterialSelectWindow.ArmorItemInfo>();
-			InventoryListResponsePacket.Bag[] array2 = materialItems;
-			for (int j = 0; j < array2.Length; j++)
+			List<CreateMaterialSelectWindow.ArmorItemInfo> armorInfos = new List<CreateMaterialSelectWindow.ArmorItemInfo>();
+			for (int j = 0; j < materialItems.Length; j++)
 			{
-				InventoryListResponsePacket.Bag bag2 = array2[j];
-				if (!IsUsedMaterialItem(bag2.itemUniqueNo))
+				InventoryListResponsePacket.Bag bag = materialItems[j];
+				if (!IsUsedMaterialItem(bag.itemUniqueNo))
 				{
-					CreateMaterialSelectWindow.ArmorItemInfo item2 = new CreateMaterialSelectWindow.ArmorItemInfo();
-					item2.bag = bag2;
-					item2.effect = CreateWindowManager.m_inst.GetArmorUniqueInfo(bag2.itemUniqueNo);
-					list2.Add(item2);
+					CreateMaterialSelectWindow.ArmorItemInfo armorInfo = new CreateMaterialSelectWindow.ArmorItemInfo();
+					armorInfo.bag = bag;
+					armorInfo.effect = CreateWindowManager.m_inst.GetArmorUniqueInfo(bag.itemUniqueNo);
+					armorInfos.Add(armorInfo);
 				}
 			}
-			ArmorItemInfoArrays.Add(list2.ToArray());
+			ArmorItemInfoArrays.Add(armorInfos.ToArray());
 		}
 		else
 		{
@@ -365,13 +363,13 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		ItemElement material = materials[in_no].materialItemElement;
 		if (material.itemKind == 3)
 		{
-			int infoCount = GetInfoCount(in_no, MaterialSelectItemBagWindow.SelectType.Armor);
-			selectBagWindow.SetInfo(ArmorItemInfoArrays[infoCount], in_no, SelectItemIdArray);
+			int armorIndex = GetInfoCount(in_no, MaterialSelectItemBagWindow.SelectType.Armor);
+			selectBagWindow.SetInfo(ArmorItemInfoArrays[armorIndex], in_no, SelectItemIdArray);
 		}
 		else
 		{
-			int infoCount2 = GetInfoCount(in_no, MaterialSelectItemBagWindow.SelectType.Weapon);
-			selectBagWindow.SetInfo(WeaponItemInfoArrays[infoCount2], in_no, SelectItemIdArray);
+			int weaponIndex = GetInfoCount(in_no, MaterialSelectItemBagWindow.SelectType.Weapon);
+			selectBagWindow.SetInfo(WeaponItemInfoArrays[weaponIndex], in_no, SelectItemIdArray);
 		}
 		foreach (CreateMaterialBar bar in barList)
 		{
@@ -386,7 +384,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 	/// </summary>
 	private int GetInfoCount(int materialIndex, SelectType type)
 	{
-		int num = 0;
+		int kindIndex = 0;
 		for (int i = 0; i < materials.Length; i++)
 		{
 			if (i >= materialIndex)
@@ -399,15 +397,15 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 				// arrays.
 				if (materials[i].materialItemElement.itemKind == 2)
 				{
-					num++;
+					kindIndex++;
 				}
 			}
 			else if (materials[i].materialItemElement.itemKind == 3)
 			{
-				num++;
+				kindIndex++;
 			}
 		}
-		return num;
+		return kindIndex;
 	}
 
 	public void MaterialSet(int materialIndex, long selectUniqueID, SelectType type)
@@ -435,12 +433,12 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		SelectExec(materialIndex);
 	}
 
-	private CreateMaterialSelectWindow.WeaponItemInfo? GetWeaponInfo(CreateMaterialSelectWindow.WeaponItemInfo[] array, long uniqueID)
+	private CreateMaterialSelectWindow.WeaponItemInfo? GetWeaponInfo(CreateMaterialSelectWindow.WeaponItemInfo[] infos, long uniqueID)
 	{
 		CreateMaterialSelectWindow.WeaponItemInfo weaponItemInfo = default(CreateMaterialSelectWindow.WeaponItemInfo);
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < infos.Length; i++)
 		{
-			weaponItemInfo = array[i];
+			weaponItemInfo = infos[i];
 			if (weaponItemInfo.bag.itemUniqueNo == uniqueID)
 			{
 				return weaponItemInfo;
@@ -449,12 +447,12 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 		return null;
 	}
 
-	private CreateMaterialSelectWindow.ArmorItemInfo? GetArmorInfo(CreateMaterialSelectWindow.ArmorItemInfo[] array, long uniqueID)
+	private CreateMaterialSelectWindow.ArmorItemInfo? GetArmorInfo(CreateMaterialSelectWindow.ArmorItemInfo[] infos, long uniqueID)
 	{
 		CreateMaterialSelectWindow.ArmorItemInfo armorItemInfo = default(CreateMaterialSelectWindow.ArmorItemInfo);
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < infos.Length; i++)
 		{
-			armorItemInfo = array[i];
+			armorItemInfo = infos[i];
 			if (armorItemInfo.bag.itemUniqueNo == uniqueID)
 			{
 				return armorItemInfo;
@@ -489,12 +487,12 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 				// Entries that combine several stacks are kept as they are.
 				if (MaterialItemizeList[i].materialInfos.Count > 0 && MaterialItemizeList[i].materialInfos.Count <= 1)
 				{
-					int num = SortedIndexDict[i];
+					int sortedIndex = SortedIndexDict[i];
 					// Fixed materials map to sorted positions past the selectable ones and have no
 					// slot, so they keep their preset item.
-					if (num < SelectItemIdArray.Length)
+					if (sortedIndex < SelectItemIdArray.Length)
 					{
-						MaterialItemizeList[i].materialInfos[0] = new CreateItemDetailWindow.MaterialInfo(1, SelectItemIdArray[num]);
+						MaterialItemizeList[i].materialInfos[0] = new CreateItemDetailWindow.MaterialInfo(1, SelectItemIdArray[sortedIndex]);
 					}
 				}
 			}
@@ -512,23 +510,23 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 
 	private long[] UsedMaterialID()
 	{
-		List<long> list = new List<long>();
+		List<long> usedIDs = new List<long>();
 		for (int i = 0; i < MaterialItemizeList.Count; i++)
 		{
-			int num = 0;
+			int coveredCount = 0;
 			foreach (CreateItemDetailWindow.MaterialInfo materialInfo in MaterialItemizeList[i].materialInfos)
 			{
 				// Stops adding stacks once the need_count from the recipe is covered. This assumes
 				// MaterialItemizeList follows the same order as createMaterialInfos.
-				if (num >= m_recipe.createMaterialInfos[i].need_count)
+				if (coveredCount >= m_recipe.createMaterialInfos[i].need_count)
 				{
 					break;
 				}
-				num += materialInfo.num;
-				list.Add(materialInfo.uniqueID);
+				coveredCount += materialInfo.num;
+				usedIDs.Add(materialInfo.uniqueID);
 			}
 		}
-		return list.ToArray();
+		return usedIDs.ToArray();
 	}
 
 	private IEnumerator ItemCreateExec()
@@ -559,7 +557,7 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 			{
 				Chat.AddMessage("運営からのお知らせ", StringTable.GetStringTable(StringTable.TableData.SYS_ERROR), ChatType.SYSTEM);
 			}
-			List<long> list = new List<long>();
+			List<long> shortCutIDs = new List<long>();
 			foreach (CreateItemDetailWindow.MaterialItemize materialItemize in MaterialItemizeList)
 			{
 				// Only materials flagged as shortcut items get refreshed, because they were used
@@ -570,12 +568,12 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 				}
 				foreach (CreateItemDetailWindow.MaterialInfo materialInfo in materialItemize.materialInfos)
 				{
-					list.Add(materialInfo.uniqueID);
+					shortCutIDs.Add(materialInfo.uniqueID);
 				}
 			}
-			if (list.Count > 0)
+			if (shortCutIDs.Count > 0)
 			{
-				yield return ShortCutManager.m_inst.ItemShortCutUpdate(list.ToArray());
+				yield return ShortCutManager.m_inst.ItemShortCutUpdate(shortCutIDs.ToArray());
 			}
 		}
 		else if (apiResult == ServerApiResult.HeroSkillCreateExcess)
@@ -615,9 +613,9 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 			// UsedMaterialID reads them from there.
 			SetRecipeMaterialItemize();
 			yes_no_Flag = false;
-			yield return GuildManager.CreateYesNoWindowTask(delegate(bool flag)
+			yield return GuildManager.CreateYesNoWindowTask(delegate(bool yes)
 			{
-				yes_no_Flag = flag;
+				yes_no_Flag = yes;
 			}, StringTable.GetStringTable(StringTable.TableData.CRE_028), StringTable.GetStringTable(StringTable.TableData.CRE_037));
 			if (yes_no_Flag)
 			{
@@ -655,20 +653,20 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 
 	private void UpdateFocus()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.AddRange(GetFocusObjList());
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.AddRange(GetFocusObjList());
 		// The focus list has to be rebuilt after each selection, because the bag window's entries
 		// change.
-		list.AddRange(selectBagWindow.GetFocusObjList());
-		m_FocusCom.SetParts(list, false);
+		focusObjs.AddRange(selectBagWindow.GetFocusObjList());
+		m_FocusCom.SetParts(focusObjs, false);
 	}
 
 	private void SetFocus()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.AddRange(GetFocusObjList());
-		list.AddRange(selectBagWindow.GetFocusObjList());
-		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Vertical, base.gameObject);
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.AddRange(GetFocusObjList());
+		focusObjs.AddRange(selectBagWindow.GetFocusObjList());
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.Vertical, base.gameObject);
 		m_FocusCom.onCancelKeyAction = delegate
 		{
 			// Cancel moves focus to the No button rather than closing the window.
@@ -678,18 +676,18 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(ProductDetailWindow);
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(ProductDetailWindow);
 		using (List<CreateMaterialBar>.Enumerator enumerator = barList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				CreateMaterialBar current = enumerator.Current;
-				list.Add(current.gameObject);
+				focusObjs.Add(current.gameObject);
 			}
 		}
-		list.Add(YesLabel.transform.parent.gameObject);
-		list.Add(NoLabel.transform.parent.gameObject);
-		return list;
+		focusObjs.Add(YesLabel.transform.parent.gameObject);
+		focusObjs.Add(NoLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 }
