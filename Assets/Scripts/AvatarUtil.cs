@@ -18,16 +18,16 @@ public partial class AvatarUtil : AvatarUtilBase
 		// avatar slot is 0. The index pairs are avatar 0/equip 2 for head, 1/3 for tops, 2/4 for
 		// bottoms, 3/0 for the right weapon and 4/1 for the left weapon. Accessories (avatar 5..8)
 		// have no fallback.
-		long num = (eqInfo.avatarItemList[0] != 0L) ? eqInfo.avatarItemList[0] : eqInfo.inEquipItemList[2];
-		int equipHead = GetItemNo(num, Bag);
-		num = (eqInfo.avatarItemList[1] != 0L) ? eqInfo.avatarItemList[1] : eqInfo.inEquipItemList[3];
-		int equipTops = GetItemNo(num, Bag);
-		num = (eqInfo.avatarItemList[2] != 0L) ? eqInfo.avatarItemList[2] : eqInfo.inEquipItemList[4];
-		int equipBottoms = GetItemNo(num, Bag);
-		num = (eqInfo.avatarItemList[3] != 0L) ? eqInfo.avatarItemList[3] : eqInfo.inEquipItemList[0];
-		int equipWeaponR = GetItemNo(num, Bag);
-		num = (eqInfo.avatarItemList[4] != 0L) ? eqInfo.avatarItemList[4] : eqInfo.inEquipItemList[1];
-		int equipWeaponL = GetItemNo(num, Bag);
+		long itemUID = (eqInfo.avatarItemList[0] != 0L) ? eqInfo.avatarItemList[0] : eqInfo.inEquipItemList[2];
+		int equipHead = GetItemNo(itemUID, Bag);
+		itemUID = (eqInfo.avatarItemList[1] != 0L) ? eqInfo.avatarItemList[1] : eqInfo.inEquipItemList[3];
+		int equipTops = GetItemNo(itemUID, Bag);
+		itemUID = (eqInfo.avatarItemList[2] != 0L) ? eqInfo.avatarItemList[2] : eqInfo.inEquipItemList[4];
+		int equipBottoms = GetItemNo(itemUID, Bag);
+		itemUID = (eqInfo.avatarItemList[3] != 0L) ? eqInfo.avatarItemList[3] : eqInfo.inEquipItemList[0];
+		int equipWeaponR = GetItemNo(itemUID, Bag);
+		itemUID = (eqInfo.avatarItemList[4] != 0L) ? eqInfo.avatarItemList[4] : eqInfo.inEquipItemList[1];
+		int equipWeaponL = GetItemNo(itemUID, Bag);
 		int equipAcce = GetItemNo(eqInfo.avatarItemList[5], Bag);
 		int equipAcce2 = GetItemNo(eqInfo.avatarItemList[6], Bag);
 		int equipAcce3 = GetItemNo(eqInfo.avatarItemList[7], Bag);
@@ -49,13 +49,12 @@ public partial class AvatarUtil : AvatarUtilBase
 		{
 			return 0;
 		}
-		InventoryListResponsePacket.Bag[] array = bag;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < bag.Length; i++)
 		{
-			InventoryListResponsePacket.Bag bag2 = array[i];
-			if (bag2.itemUniqueNo == itemUID)
+			InventoryListResponsePacket.Bag bagItem = bag[i];
+			if (bagItem.itemUniqueNo == itemUID)
 			{
-				return bag2.itemNo;
+				return bagItem.itemNo;
 			}
 		}
 		return 0;
@@ -106,12 +105,12 @@ public partial class AvatarUtil : AvatarUtilBase
 
 	/// <summary>
 	/// Central avatar build coroutine; every other SetAvatarTask overload ends here. Low and Mid
-	/// quality place a temporary model in obj before generation starts, and the generator callback
+	/// quality place a temporary model in avatarModel before generation starts, and the generator callback
 	/// replaces it with the finished model when it fires.
 	/// </summary>
 	public static IEnumerator SetAvatarTask(FieldPlayerController targetPlayer, AvatarDisplay ava, byte equip_weapon_category, byte dual_weapon_type, GraphicsQualityType gQuality)
 	{
-		GameObject obj = null;
+		GameObject avatarModel = null;
 		bool isEventStaff = targetPlayer.EventstaffType != 0;
 		AssetBundleManager.LOAD_PRIORITY load_prio = (targetPlayer.isOPC && !isEventStaff) ? AssetBundleManager.LOAD_PRIORITY.LOW : AssetBundleManager.LOAD_PRIORITY.NORMAL;
 		if (!isEventStaff)
@@ -119,16 +118,16 @@ public partial class AvatarUtil : AvatarUtilBase
 			switch (gQuality)
 			{
 			case GraphicsQualityType.Low:
-				obj = avatargen.GetTempAvatarModel((ava != null) ? ava.sex_no : (-1));
+				avatarModel = avatargen.GetTempAvatarModel((ava != null) ? ava.sex_no : (-1));
 				break;
 			case GraphicsQualityType.Mid:
-				obj = avatargen.InstantiateLOD();
+				avatarModel = avatargen.InstantiateLOD();
 				break;
 			}
 		}
 		object coroutine = avatargen.AvatarGenerateStart(delegate(GameObject arg1, AvatarDisplay arg2)
 		{
-			obj = arg1;
+			avatarModel = arg1;
 		}, ava, targetPlayer.gameObject, gQuality == GraphicsQualityType.High, load_prio);
 		// The player may be destroyed or deactivated while the bundle loads, so everything after
 		// this yield rechecks targetPlayer before touching it.
@@ -140,14 +139,14 @@ public partial class AvatarUtil : AvatarUtilBase
 			// only destroyed, so their shared assets stay loaded.
 			if (gQuality != GraphicsQualityType.Mid && gQuality != GraphicsQualityType.Low)
 			{
-				UnloadAvatar(obj);
+				UnloadAvatar(avatarModel);
 			}
-			UnityEngine.Object.Destroy(obj);
+			UnityEngine.Object.Destroy(avatarModel);
 			yield break;
 		}
 		// A failed generation removes the player from OPCManager rather than leaving it without a
 		// model.
-		if (!obj)
+		if (!avatarModel)
 		{
 			OPCManager.inst.Remove(targetPlayer);
 			yield break;
@@ -174,7 +173,7 @@ public partial class AvatarUtil : AvatarUtilBase
 		{
 			((PlayerController)targetPlayer).SetDefaultSkill(equip_weapon_category, targetPlayer.dual_weapon_type, targetPlayer.left_weapon_type);
 		}
-		targetPlayer.SetAvatar(obj, ava, gQuality);
+		targetPlayer.SetAvatar(avatarModel, ava, gQuality);
 		targetPlayer.fixedAvatarType = FieldPlayerController.FixedAvatarType.None;
 	}
 
@@ -205,7 +204,7 @@ public partial class AvatarUtil : AvatarUtilBase
 		{
 			((PlayerController)targetPlayer).tempAvatarDisplay = (AvatarDisplay)targetPlayer.GetAvatar.Clone();
 		}
-		GameObject obj = null;
+		GameObject monsterModel = null;
 		bool isEventStaff = targetPlayer.EventstaffType != 0;
 		AssetBundleManager.LOAD_PRIORITY load_prio = (targetPlayer.isOPC && !isEventStaff) ? AssetBundleManager.LOAD_PRIORITY.LOW : AssetBundleManager.LOAD_PRIORITY.NORMAL;
 		// Any quality other than the enum's default value loads the low-poly mob prefab with
@@ -225,13 +224,13 @@ public partial class AvatarUtil : AvatarUtilBase
 		// is not inspected.
 		if ((bool)prefabs)
 		{
-			obj = UnityEngine.Object.Instantiate(prefabs);
+			monsterModel = UnityEngine.Object.Instantiate(prefabs);
 			if (targetPlayer == null || !targetPlayer.gameObject.activeInHierarchy)
 			{
-				UnityEngine.Object.Destroy(obj);
+				UnityEngine.Object.Destroy(monsterModel);
 				yield break;
 			}
-			if (!obj)
+			if (!monsterModel)
 			{
 				OPCManager.inst.Remove(targetPlayer);
 				yield break;
@@ -240,7 +239,7 @@ public partial class AvatarUtil : AvatarUtilBase
 			// AvatarDisplay.
 			targetPlayer.equip_weapon_category = 1;
 			targetPlayer.dual_weapon_type = 0;
-			targetPlayer.SetAvatar(obj, (AvatarDisplay)null);
+			targetPlayer.SetAvatar(monsterModel, (AvatarDisplay)null);
 			targetPlayer.fixedAvatarType = FieldPlayerController.FixedAvatarType.Monster;
 		}
 	}
@@ -290,9 +289,9 @@ public partial class AvatarUtil : AvatarUtilBase
 		}
 	}
 
-	private static void DestroyAsset(UnityEngine.Object obj)
+	private static void DestroyAsset(UnityEngine.Object asset)
 	{
-		UnityEngine.Object.DestroyImmediate(obj, true);
+		UnityEngine.Object.DestroyImmediate(asset, true);
 	}
 
 	public static IEnumerator SetVariousTask(FieldPlayerController targetPlayer, int jobNo, int sexNo)
@@ -308,53 +307,53 @@ public partial class AvatarUtil : AvatarUtilBase
 	{
 		GlobalResources gr = GlobalResources.GLOBAL_RESOURCES;
 		// Any id not found falls back to entry 0 of each list, so each list must not be empty.
-		int faceListIdx = gr.charaFaceTypeList.FindIndex((CharactorPartsInfo obj) => obj.id == face_id);
+		int faceListIdx = gr.charaFaceTypeList.FindIndex((CharactorPartsInfo info) => info.id == face_id);
 		CharactorPartsInfo charaFace = gr.charaFaceTypeList[(faceListIdx >= 0) ? faceListIdx : 0];
-		string face_id2 = AvatarDisplay.PartIdToName(charaFace.resourceId);
-		int hairListIdx = gr.charaHairTypeList.FindIndex((CharactorPartsInfo obj) => obj.id == hair_id);
+		string faceName = AvatarDisplay.PartIdToName(charaFace.resourceId);
+		int hairListIdx = gr.charaHairTypeList.FindIndex((CharactorPartsInfo info) => info.id == hair_id);
 		CharactorPartsInfo charaHair = gr.charaHairTypeList[(hairListIdx >= 0) ? hairListIdx : 0];
-		string hair_id2 = AvatarDisplay.PartIdToName(charaHair.resourceId);
-		int colorListIdx = gr.charaSkinColorList.FindIndex((CharactorColorInfo obj) => obj.id == bodyColor_id);
+		string hairName = AvatarDisplay.PartIdToName(charaHair.resourceId);
+		int colorListIdx = gr.charaSkinColorList.FindIndex((CharactorColorInfo info) => info.id == bodyColor_id);
 		CharactorColorInfo color = gr.charaSkinColorList[(colorListIdx >= 0) ? colorListIdx : 0];
 		Color bodyColor = color.color;
-		int hairColorListIdx = gr.charaHairColorList.FindIndex((CharactorColorInfo obj) => obj.id == hairColor_id);
+		int hairColorListIdx = gr.charaHairColorList.FindIndex((CharactorColorInfo info) => info.id == hairColor_id);
 		color = gr.charaHairColorList[(hairColorListIdx >= 0) ? hairColorListIdx : 0];
 		Color hairColor = color.color;
-		return SetVariousTask(targetPlayer, jobNo, sexNo, face_id2, hair_id2, bodyColor, hairColor);
+		return SetVariousTask(targetPlayer, jobNo, sexNo, faceName, hairName, bodyColor, hairColor);
 	}
 
 	private static IEnumerator SetVariousTask(FieldPlayerController targetPlayer, int jobNo, int sexNo, string face_id, string hair_id, Color bodyColor, Color hairColor)
 	{
 		GlobalResources gr = GlobalResources.GLOBAL_RESOURCES;
 		JobElement jobElement = gr.jobData.FindByJobID(jobNo);
-		SkillTreeNodeList list = GlobalResources.GLOBAL_RESOURCES.skillTreeNodeList;
-		int[] skillButtonNums = ((List<SkillTreeNodeElement>)list).FindAll((SkillTreeNodeElement item) => item.jobNo == jobNo).ConvertAll((SkillTreeNodeElement item) => item.skillItem.skill_item_no).ToArray();
+		SkillTreeNodeList skillTreeNodes = GlobalResources.GLOBAL_RESOURCES.skillTreeNodeList;
+		int[] skillButtonNums = ((List<SkillTreeNodeElement>)skillTreeNodes).FindAll((SkillTreeNodeElement item) => item.jobNo == jobNo).ConvertAll((SkillTreeNodeElement item) => item.skillItem.skill_item_no).ToArray();
 		// The job's basic look is cloned so the per-call face, hair and colours do not overwrite
 		// the job data.
-		AvatarDisplay item2 = ((sexNo != 0) ? jobElement.basicAvatarDisplayWoman : jobElement.basicAvatarDisplayMan).Clone() as AvatarDisplay;
-		item2.face_id = AvatarDisplay.PartIdFromName(face_id);
-		item2.hair_id = AvatarDisplay.PartIdFromName(hair_id);
-		item2.body_color = bodyColor;
-		item2.hair_color = hairColor;
-		return SetVariousTask(targetPlayer, jobElement.defAttackSkillNo, skillButtonNums, jobElement.weaponCategory, item2);
+		AvatarDisplay avatarDisplay = ((sexNo != 0) ? jobElement.basicAvatarDisplayWoman : jobElement.basicAvatarDisplayMan).Clone() as AvatarDisplay;
+		avatarDisplay.face_id = AvatarDisplay.PartIdFromName(face_id);
+		avatarDisplay.hair_id = AvatarDisplay.PartIdFromName(hair_id);
+		avatarDisplay.body_color = bodyColor;
+		avatarDisplay.hair_color = hairColor;
+		return SetVariousTask(targetPlayer, jobElement.defAttackSkillNo, skillButtonNums, jobElement.weaponCategory, avatarDisplay);
 	}
 
 	private static IEnumerator SetVariousTask(FieldPlayerController targetPlayer, int defAttackSkillNo, int[] skillButtonNums, byte equip_weapon_category, AvatarDisplay ava)
 	{
-		GameObject obj = null;
+		GameObject avatarModel = null;
 		AssetBundleManager.LOAD_PRIORITY load_prio = targetPlayer.isOPC ? AssetBundleManager.LOAD_PRIORITY.LOW : AssetBundleManager.LOAD_PRIORITY.NORMAL;
 		object coroutine = avatargen.AvatarGenerateStart(delegate(GameObject arg1, AvatarDisplay arg2)
 		{
-			obj = arg1;
+			avatarModel = arg1;
 		}, ava, targetPlayer.gameObject, false, load_prio);
 		yield return coroutine;
 		if (targetPlayer == null || !targetPlayer.gameObject.activeInHierarchy)
 		{
-			UnityEngine.Object.Destroy(obj);
+			UnityEngine.Object.Destroy(avatarModel);
 			yield break;
 		}
 		targetPlayer.equip_weapon_category = equip_weapon_category;
-		targetPlayer.SetAvatar(obj, ava);
+		targetPlayer.SetAvatar(avatarModel, ava);
 		if (targetPlayer.isOwnPC)
 		{
 			((PlayerController)targetPlayer).SetSkillItem(defAttackSkillNo, skillButtonNums);
@@ -409,11 +408,11 @@ public partial class AvatarUtil : AvatarUtilBase
 		SetWeapon(all_bones, weaponObj, boneIdx, true);
 	}
 
-	private static void RotateChildEffectObject(GameObject obj)
+	private static void RotateChildEffectObject(GameObject weaponObj)
 	{
-		for (int i = 0; i < obj.transform.childCount; i++)
+		for (int i = 0; i < weaponObj.transform.childCount; i++)
 		{
-			Transform child = obj.transform.GetChild(i);
+			Transform child = weaponObj.transform.GetChild(i);
 			if (child.name == "efc_180")
 			{
 				child.transform.Rotate(Vector3.up, 180f, Space.World);
@@ -437,7 +436,7 @@ public partial class AvatarUtil : AvatarUtilBase
 		}
 		Transform transform = acceObj.transform;
 		int newBoneIdx = defaultBoneIdx;
-		bool flag = false;
+		bool boneFound = false;
 		// The first direct child whose name matches a bone name picks the parent bone. TryGetValue
 		// clears the out value on a miss, so the default index is restored when nothing matched.
 		// Scale is left unchanged, unlike SetWeapon.
@@ -446,11 +445,11 @@ public partial class AvatarUtil : AvatarUtilBase
 			Transform child = transform.GetChild(i);
 			if (boneNameDic.TryGetValue(child.name, out newBoneIdx))
 			{
-				flag = true;
+				boneFound = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!boneFound)
 		{
 			newBoneIdx = defaultBoneIdx;
 		}
@@ -500,14 +499,14 @@ public partial class AvatarUtil : AvatarUtilBase
 			{
 				continue;
 			}
-			Transform transform2 = all_bones[boneIdx];
+			Transform bone = all_bones[boneIdx];
 			// Children are moved while index 0 is read each time, because reparenting shrinks
 			// childCount; an index loop would skip every other child. worldPositionStays = false
 			// keeps each child's local offset relative to its bone.
 			while (child.childCount > 0)
 			{
-				Transform child2 = child.GetChild(0);
-				child2.SetParent(transform2, false);
+				Transform effectPart = child.GetChild(0);
+				effectPart.SetParent(bone, false);
 			}
 		}
 	}
