@@ -165,30 +165,30 @@ public class AchievementManager : MonoBehaviour
 	{
 		if (!(ele.buff == string.Empty))
 		{
-			// Buff text is "kind value minutes", for example "HP 10 30": array[1] fills the chat
-			// text and array[2] gives 30 * 60 = 1800 seconds.
-			string[] array = ele.buff.Split(' ');
-			string empty = string.Empty;
+			// Buff text is "kind value minutes", for example "HP 10 30": buffParams[1] fills the chat
+			// text and buffParams[2] gives 30 * 60 = 1800 seconds.
+			string[] buffParams = ele.buff.Split(' ');
+			string message = string.Empty;
 			BuffIconElement.Target target = BuffIconElement.Target.NONE;
-			string text = array[0];
-			if (text == "Freelance")
+			string buffKind = buffParams[0];
+			if (buffKind == "Freelance")
 			{
-				empty = string.Format(StringTable.GetStringTable(StringTable.TableData.COMMON_20100_ACHIEVEMENT_TEXT2000), array[1]);
+				message = string.Format(StringTable.GetStringTable(StringTable.TableData.COMMON_20100_ACHIEVEMENT_TEXT2000), buffParams[1]);
 			}
-			else if (text == "HP")
+			else if (buffKind == "HP")
 			{
-				empty = string.Format(StringTable.GetStringTable(StringTable.TableData.COMMON_20100_ACHIEVEMENT_TEXT2001), array[1]);
+				message = string.Format(StringTable.GetStringTable(StringTable.TableData.COMMON_20100_ACHIEVEMENT_TEXT2001), buffParams[1]);
 				target = BuffIconElement.Target.HP;
 			}
-			else if (text == "ReviveTime")
+			else if (buffKind == "ReviveTime")
 			{
-				empty = string.Format(StringTable.GetStringTable(StringTable.TableData.COMMON_20100_ACHIEVEMENT_TEXT2002), array[1]);
+				message = string.Format(StringTable.GetStringTable(StringTable.TableData.COMMON_20100_ACHIEVEMENT_TEXT2002), buffParams[1]);
 				target = BuffIconElement.Target.REVIVE_TIME;
 			}
 			// An unknown kind still posts an empty system message and applies the buff with target
 			// NONE.
-			Chat.AddMessage(string.Empty, empty, ChatType.SYSTEM);
-			PlayerController.inst.SetLoginBornusBuf((float)(int.Parse(array[2]) * 60), effCreate: true, target);
+			Chat.AddMessage(string.Empty, message, ChatType.SYSTEM);
+			PlayerController.inst.SetLoginBornusBuf((float)(int.Parse(buffParams[2]) * 60), effCreate: true, target);
 		}
 	}
 
@@ -215,21 +215,18 @@ public class AchievementManager : MonoBehaviour
 			serverTime = t;
 		});
 		string[] categoryNames = GlobalResources.GLOBAL_RESOURCES.achievementData.AllCategoryNames;
-		string[] array = categoryNames;
-		foreach (string category in array)
+		foreach (string category in categoryNames)
 		{
 			// Add fails on a duplicate key, so this relies on the reset above leaving the
 			// dictionary empty and on category names being distinct.
 			AchievementInfoList.Add(category, new List<AchievementInfo>());
 		}
 		AchievementElement[] iArray = GlobalResources.GLOBAL_RESOURCES.achievementData.elements;
-		AchievementElement[] array2 = iArray;
-		foreach (AchievementElement ele in array2)
+		foreach (AchievementElement ele in iArray)
 		{
 			AchievementInfo achievementInfo = new AchievementInfo();
 			achievementInfo.element = ele;
-			AchieveStatus[] array3 = aInfos;
-			foreach (AchieveStatus ai in array3)
+			foreach (AchieveStatus ai in aInfos)
 			{
 				if (ai.achive_no == ele.achive_no)
 				{
@@ -237,10 +234,9 @@ public class AchievementManager : MonoBehaviour
 					break;
 				}
 			}
-			AchieveClearInfo[] array4 = clearAchives;
-			for (int j = 0; j < array4.Length; j++)
+			for (int j = 0; j < clearAchives.Length; j++)
 			{
-				AchieveClearInfo clr = array4[j];
+				AchieveClearInfo clr = clearAchives[j];
 				if (clr.achive_no == ele.achive_no)
 				{
 					achievementInfo.clearInfo = clr;
@@ -281,17 +277,17 @@ public class AchievementManager : MonoBehaviour
 		}
 		// Empty categories are gathered first and removed after the loop, since removing during
 		// enumeration would change the dictionary being walked.
-		List<string> list = new List<string>();
-		foreach (KeyValuePair<string, List<AchievementInfo>> item in AchievementInfoList.GetEnumerable())
+		List<string> emptyCategories = new List<string>();
+		foreach (KeyValuePair<string, List<AchievementInfo>> entry in AchievementInfoList.GetEnumerable())
 		{
-			if (item.Value.Count <= 0)
+			if (entry.Value.Count <= 0)
 			{
-				list.Add(item.Key);
+				emptyCategories.Add(entry.Key);
 			}
 		}
-		foreach (string item2 in list)
+		foreach (string category in emptyCategories)
 		{
-			AchievementInfoList.Remove(item2);
+			AchievementInfoList.Remove(category);
 		}
 		CommonUtilBase.DeleteConnectDialog();
 	}
@@ -320,7 +316,7 @@ public class AchievementManager : MonoBehaviour
 		// Returns null if the category was dropped as empty or the entry was filtered out by
 		// ListUpdate.
 		List<AchievementInfo> infoList = GetAchievementInfoList(ele.categoryName);
-		AchievementManager.AchievementInfo info = (infoList == null) ? null : infoList.Find((AchievementManager.AchievementInfo obj) => obj.element.achive_no == ele.achive_no);
+		AchievementManager.AchievementInfo info = (infoList == null) ? null : infoList.Find((AchievementManager.AchievementInfo candidate) => candidate.element.achive_no == ele.achive_no);
 		AchievementCategoryMenu cMenu = AchievementCategoryMenu.Create();
 		AchievementResult result = cMenu.SelectExec(ele.categoryName);
 		if (info == null)
