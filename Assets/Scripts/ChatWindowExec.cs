@@ -180,11 +180,10 @@ public partial class ChatWindowExec : IChatWindow
         float uIRootWidth = GameSystemBase.UIRootWidth;
         Vector3 localScale = this.m_Window.transform.localScale;
         Vector3 localPosition = parent.localPosition;
-        Vector3 vector3 = parent.localPosition;
         // The panel's right edge is placed relative to the UI root width. For example, with a root
         // width of 1280 and a window scale x of 400, x = 640 − 200 − 230 = 210. y moves down by 40
         // and z is kept.
-        parent.localPosition = new Vector3((uIRootWidth * 0.5f) - (localScale.x * 0.5f) - 230f, localPosition.y - 40f, vector3.z);
+        parent.localPosition = new Vector3((uIRootWidth * 0.5f) - (localScale.x * 0.5f) - 230f, localPosition.y - 40f, localPosition.z);
         TransformExtend.AddLocalPosZ(this.m_Window.transform, 28f);
         this.m_HarvestButtonObjOriginalPossition = this.m_HarvestButtonObj.transform.localPosition;
         // Focus sets are built from the list children as they are at this point. Children added to
@@ -470,7 +469,7 @@ public partial class ChatWindowExec : IChatWindow
     /// lists are numbered 1 to 10, 11 to 20 and 21 to 30. stringData must hold at least
     /// m_BarItemMax entries.
     /// </summary>
-    private void RegistSettingBar(ref ScrollBarPanel_lambda scrollBarPanel, ref string[] stringData, ref List<FixedChatBar> list, ref int number, ref GameObject prefab)
+    private void RegistSettingBar(ref ScrollBarPanel_lambda scrollBarPanel, ref string[] stringData, ref List<FixedChatBar> barList, ref int number, ref GameObject prefab)
     {
         int i = 0;
         while (true)
@@ -481,12 +480,12 @@ public partial class ChatWindowExec : IChatWindow
             }
             GameObject go = CommonApiBase.CreatePreUI(prefab, scrollBarPanel.BarRoot.transform);
             go.gameObject.AddComponent<UiComponentControl>().panelControll = this;
-            FixedChatBar component = go.GetComponent<FixedChatBar>();
-            component.CountLabel = number.ToString();
-            component.SetFixedString(stringData[i]);
+            FixedChatBar bar = go.GetComponent<FixedChatBar>();
+            bar.CountLabel = number.ToString();
+            bar.SetFixedString(stringData[i]);
             scrollBarPanel.AddBar(go.gameObject);
             go.gameObject.SetActive(true);
-            list.Add(component);
+            barList.Add(bar);
             number++;
             i++;
         }
@@ -770,10 +769,10 @@ public partial class ChatWindowExec : IChatWindow
 
     public void ObjectColliderChange(GameObject in_Object, bool in_activeFlag)
     {
-        Collider component = in_Object.GetComponent<Collider>();
-        if (component)
+        Collider objectCollider = in_Object.GetComponent<Collider>();
+        if (objectCollider)
         {
-            component.enabled = in_activeFlag;
+            objectCollider.enabled = in_activeFlag;
         }
     }
 
@@ -859,10 +858,10 @@ public partial class ChatWindowExec : IChatWindow
             // Hiding the window can happen while WindowOpenClose has the harvest button collider
             // off. Turning it back on here keeps the button from staying dead after the window is
             // shown again.
-            Collider component = this.m_HarvestButtonObj.GetComponent<Collider>();
-            if (!component.enabled)
+            Collider harvestCollider = this.m_HarvestButtonObj.GetComponent<Collider>();
+            if (!harvestCollider.enabled)
             {
-                component.enabled = true;
+                harvestCollider.enabled = true;
             }
             // Only closed lists are deactivated. Lists whose flag is set keep their objects, so
             // the flags still match what a later toggle expects.
@@ -971,28 +970,28 @@ public partial class ChatWindowExec : IChatWindow
 
     private List<GameObject> GetSayListObj()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
         for (int i = 0; i < this.m_SayListTweenScale.transform.childCount; i++)
         {
-            list.Add(this.m_SayListTweenScale.transform.GetChild(i).gameObject);
+            focusObjs.Add(this.m_SayListTweenScale.transform.GetChild(i).gameObject);
         }
         // Sorts top to bottom (higher y first), so focus moves down the list in screen order. The
         // difference is truncated to int, so items less than one unit apart count as equal.
-        list.Sort((a, b) => ((int) (b.transform.localPosition.y - a.transform.localPosition.y)));
-        return list;
+        focusObjs.Sort((a, b) => ((int) (b.transform.localPosition.y - a.transform.localPosition.y)));
+        return focusObjs;
     }
 
     private List<GameObject> GetDispListObj()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
         for (int i = 0; i < this.m_DispListTweenScale.transform.childCount; i++)
         {
             Transform child = this.m_DispListTweenScale.transform.GetChild(i);
-            list.Add(child.gameObject);
+            focusObjs.Add(child.gameObject);
         }
         // Sorts top to bottom by y, the same way as the say list.
-        list.Sort((a, b) => ((int) (b.transform.localPosition.y - a.transform.localPosition.y)));
-        return list;
+        focusObjs.Sort((a, b) => ((int) (b.transform.localPosition.y - a.transform.localPosition.y)));
+        return focusObjs;
     }
 
     private IEnumerator OneButtonFocus()
