@@ -76,28 +76,28 @@ public class ChatWindow2 : IChatWindow
 	{
 		get
 		{
-			float num = 0f;
-			GameObject gameObject = UIManager.inst.exit_button;
-			if (gameObject)
+			float exitButtonSpace = 0f;
+			GameObject exitButton = UIManager.inst.exit_button;
+			if (exitButton)
 			{
 				// Space from the exit button's centre to the right edge of the root, plus the
 				// button's collider width, or 160 when it has no collider. Example: root 1280,
 				// button x 600, collider 80 at scale 1 gives 40 + 80 = 120.
-				float num2 = GameSystemBase.UIRootWidth * 0.5f;
-				Vector3 localPosition = gameObject.transform.localPosition;
-				float num3 = num2 - Mathf.Abs(localPosition.x);
-				float num4 = 160f;
-				BoxCollider component = gameObject.GetComponent<BoxCollider>();
-				if (component)
+				float halfRootWidth = GameSystemBase.UIRootWidth * 0.5f;
+				Vector3 localPosition = exitButton.transform.localPosition;
+				float rightSpace = halfRootWidth - Mathf.Abs(localPosition.x);
+				float colliderWidth = 160f;
+				BoxCollider buttonCollider = exitButton.GetComponent<BoxCollider>();
+				if (buttonCollider)
 				{
-					Vector3 size = component.size;
-					Vector3 localScale = gameObject.transform.localScale;
-					num4 = size.x * localScale.x;
+					Vector3 size = buttonCollider.size;
+					Vector3 localScale = exitButton.transform.localScale;
+					colliderWidth = size.x * localScale.x;
 				}
-				num = num3 + num4;
+				exitButtonSpace = rightSpace + colliderWidth;
 			}
 			// Without an exit button only the status bar width counts.
-			return UIManager.inst.GetStatusBarWidth() + num;
+			return UIManager.inst.GetStatusBarWidth() + exitButtonSpace;
 		}
 	}
 
@@ -245,22 +245,22 @@ public class ChatWindow2 : IChatWindow
 			}
 			return;
 		}
-		ButtonCommandComponent component2 = component.GetComponent<ButtonCommandComponent>();
-		Collider component3 = component.GetComponent<Collider>();
+		ButtonCommandComponent command = component.GetComponent<ButtonCommandComponent>();
+		Collider childCollider = component.GetComponent<Collider>();
 		// Only children with a command component and an enabled collider execute.
-		if (component2 == null)
+		if (command == null)
 		{
 			return;
 		}
-		if (component3 == null)
+		if (childCollider == null)
 		{
 			return;
 		}
-		if (!component3.enabled)
+		if (!childCollider.enabled)
 		{
 			return;
 		}
-		component2.Execute();
+		command.Execute();
 	}
 
 	public override void OnChildDrag(GameObject component, Vector2 delta)
@@ -320,44 +320,44 @@ public class ChatWindow2 : IChatWindow
 		{
 			return;
 		}
-		Vector2 zero = Vector2.zero;
+		Vector2 reach = Vector2.zero;
 		// Vertical reach is measured up to a fixed top line of 390 in local units, less this
 		// panel's height and the scaled minimum window height.
-		zero.y = 390f - (this.transform.localPosition.y + this.m_window_min_size.y);
-		float num = GameSystemBase.UIRootWidth;
+		reach.y = 390f - (this.transform.localPosition.y + this.m_window_min_size.y);
+		float rootWidth = GameSystemBase.UIRootWidth;
 		Vector3 localPosition = this.m_chat_log_window.transform.localPosition;
 		// Horizontal reach left for the drag handle is the root width minus the window's offset,
 		// its minimum width, the status bar and a 20 margin. Example: root 1280, window x at -600,
 		// min width 300, status bar 200 gives 1280 - (600 + 300 + 200 + 20) = 160. A negative
 		// result is clamped to 0 so the clip area never gets a negative width.
-		zero.x = num - (Mathf.Abs(localPosition.x) + this.m_window_min_size.x + this.statusBarWidth + 20f);
-		if (zero.x < 0f)
+		reach.x = rootWidth - (Mathf.Abs(localPosition.x) + this.m_window_min_size.x + this.statusBarWidth + 20f);
+		if (reach.x < 0f)
 		{
-			zero.x = 0f;
+			reach.x = 0f;
 		}
-		Vector3 vector = this.m_transform_button_sprite.localPosition;
+		Vector3 spritePosition = this.m_transform_button_sprite.localPosition;
 		Vector3 localScale = this.m_transform_button_sprite.localScale;
 		Vector4 clipRange = new Vector4();
 		// The clip size adds the handle sprite's scale so the sprite stays fully visible at the
 		// farthest reach.
-		clipRange.z = zero.x + localScale.x;
-		clipRange.w = zero.y + localScale.y;
+		clipRange.z = reach.x + localScale.x;
+		clipRange.w = reach.y + localScale.y;
 		// The clip centre sits past the minimum window corner by half the reach, offset by the
 		// sprite position, so the area starts at the window's minimum size and grows outward.
-		clipRange.x = -(this.m_window_min_size.x + clipRange.z * 0.5f - localScale.x) + vector.x;
-		clipRange.y = -(this.m_window_min_size.y + clipRange.w * 0.5f - localScale.y) + vector.y;
+		clipRange.x = -(this.m_window_min_size.x + clipRange.z * 0.5f - localScale.x) + spritePosition.x;
+		clipRange.y = -(this.m_window_min_size.y + clipRange.w * 0.5f - localScale.y) + spritePosition.y;
 		this.m_transform_area.clipRange = clipRange;
 		// The restrict rect is the clip area shrunk by the sprite offset and size, so clamping the
 		// handle keeps its whole sprite inside the clipped area.
 		Rect restrictRect = new Rect(clipRange.x - clipRange.z * 0.5f, clipRange.y - clipRange.w * 0.5f, clipRange.z, clipRange.w);
-		restrictRect.xMax -= vector.x + localScale.x;
-		restrictRect.xMin -= vector.x;
-		restrictRect.yMax -= vector.y + localScale.y;
-		restrictRect.yMin -= vector.y;
-		Vector3 localPosition2 = this.m_transform_button.transform.localPosition;
-		localPosition2.x = Mathf.Clamp(localPosition2.x, restrictRect.xMin, restrictRect.xMax);
-		localPosition2.y = Mathf.Clamp(localPosition2.y, restrictRect.yMin, restrictRect.yMax);
-		this.m_transform_button.transform.localPosition = localPosition2;
+		restrictRect.xMax -= spritePosition.x + localScale.x;
+		restrictRect.xMin -= spritePosition.x;
+		restrictRect.yMax -= spritePosition.y + localScale.y;
+		restrictRect.yMin -= spritePosition.y;
+		Vector3 buttonPosition = this.m_transform_button.transform.localPosition;
+		buttonPosition.x = Mathf.Clamp(buttonPosition.x, restrictRect.xMin, restrictRect.xMax);
+		buttonPosition.y = Mathf.Clamp(buttonPosition.y, restrictRect.yMin, restrictRect.yMax);
+		this.m_transform_button.transform.localPosition = buttonPosition;
 		// Re-applies the clamped handle position to the log window size, so a shrunken area also
 		// shrinks the window.
 		this.OnChildDrag(this.m_transform_button, Vector2.zero);
