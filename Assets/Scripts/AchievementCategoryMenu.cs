@@ -144,22 +144,21 @@ public class AchievementCategoryMenu : UiPanelControl
 		// added.
 		DeleteBar();
 		string[] allCategoryNames = GlobalResources.GLOBAL_RESOURCES.achievementData.AllCategoryNames;
-		List<string> list = new List<string>();
-		string[] array = allCategoryNames;
+		List<string> otherCategories = new List<string>();
 		AchievementCategoryBar achievementCategoryBar;
-		foreach (string text in array)
+		foreach (string categoryName in allCategoryNames)
 		{
 			// Categories with an unclaimed reward are built first and the rest are queued, so
 			// rewarded bars always sit above the others while keeping the AllCategoryNames order
 			// within each group.
-			if (AchievementManager.m_inst.GetAchievementInfoList(text) == null || !IsReward(AchievementManager.m_inst.GetAchievementInfoList(text)))
+			if (AchievementManager.m_inst.GetAchievementInfoList(categoryName) == null || !IsReward(AchievementManager.m_inst.GetAchievementInfoList(categoryName)))
 			{
-				list.Add(text);
+				otherCategories.Add(categoryName);
 				continue;
 			}
 			achievementCategoryBar = ChatWindowExec.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<AchievementCategoryBar>();
-			achievementCategoryBar.CategoryName = text;
-			achievementCategoryBar.NewFlag = AchievementManager.m_inst.newCategoryList.Contains(text);
+			achievementCategoryBar.CategoryName = categoryName;
+			achievementCategoryBar.NewFlag = AchievementManager.m_inst.newCategoryList.Contains(categoryName);
 			achievementCategoryBar.RewardFlag = true;
 			m_ScrollBarPanel.AddBar(achievementCategoryBar.gameObject);
 			m_BarList.Add(achievementCategoryBar);
@@ -168,11 +167,11 @@ public class AchievementCategoryMenu : UiPanelControl
 				achievementCategoryBar.BackColorCheck(base.name);
 			}
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < otherCategories.Count; j++)
 		{
 			achievementCategoryBar = ChatWindowExec.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<AchievementCategoryBar>();
-			achievementCategoryBar.CategoryName = list[j];
-			achievementCategoryBar.NewFlag = AchievementManager.m_inst.newCategoryList.Contains(list[j]);
+			achievementCategoryBar.CategoryName = otherCategories[j];
+			achievementCategoryBar.NewFlag = AchievementManager.m_inst.newCategoryList.Contains(otherCategories[j]);
 			achievementCategoryBar.RewardFlag = false;
 			m_ScrollBarPanel.AddBar(achievementCategoryBar.gameObject);
 			m_BarList.Add(achievementCategoryBar);
@@ -197,19 +196,19 @@ public class AchievementCategoryMenu : UiPanelControl
 		}
 	}
 
-	private AchievementResult ClickBar(GameObject obj)
+	private AchievementResult ClickBar(GameObject barObject)
 	{
-		AchievementCategoryBar component = obj.GetComponent<AchievementCategoryBar>();
-		foreach (AchievementCategoryBar barList in m_BarList)
+		AchievementCategoryBar clickedBar = barObject.GetComponent<AchievementCategoryBar>();
+		foreach (AchievementCategoryBar bar in m_BarList)
 		{
-			barList.BackColorCheck(component.CategoryName);
+			bar.BackColorCheck(clickedBar.CategoryName);
 		}
 		// Opening a category clears its new mark, so the next CreateBar shows it without one.
-		if (component.NewFlag)
+		if (clickedBar.NewFlag)
 		{
-			AchievementManager.m_inst.newCategoryList.Remove(component.CategoryName);
+			AchievementManager.m_inst.newCategoryList.Remove(clickedBar.CategoryName);
 		}
-		return SelectExec(component.CategoryName);
+		return SelectExec(clickedBar.CategoryName);
 	}
 
 	public AchievementResult SelectExec(string cat_name)
@@ -314,8 +313,8 @@ public class AchievementCategoryMenu : UiPanelControl
 		{
 			// The button's active state follows its parent's, and it is refreshed whenever the
 			// menu is shown or hidden or the sign-in state changes.
-			bool flag = m_GoogleAchieveButton.transform.parent.gameObject.activeInHierarchy;
-			CommonUtilBase.SetActiveRecursively(m_GoogleAchieveButton, flag);
+			bool parentActive = m_GoogleAchieveButton.transform.parent.gameObject.activeInHierarchy;
+			CommonUtilBase.SetActiveRecursively(m_GoogleAchieveButton, parentActive);
 		}
 	}
 
@@ -339,22 +338,22 @@ public class AchievementCategoryMenu : UiPanelControl
 		m_FocusCom.SetCancelButtonChange(m_CloseButtonLabel.transform.parent.parent.gameObject);
 		m_FocusCom.SetParts(GetFocusObjList(), true);
 		m_FocusCom.ResetItemLinkElem();
-		GameObject gameObject4 = m_GetButtonLabel.transform.parent.parent.gameObject;
-		GameObject gameObject = m_CloseButtonLabel.transform.parent.parent.gameObject;
-		GameObject gameObject2 = m_BarList[0].gameObject;
-		GameObject gameObject3 = m_BarList[m_BarList.Count - 1].gameObject;
+		GameObject getAllButton = m_GetButtonLabel.transform.parent.parent.gameObject;
+		GameObject closeButton = m_CloseButtonLabel.transform.parent.parent.gameObject;
+		GameObject firstBar = m_BarList[0].gameObject;
+		GameObject lastBar = m_BarList[m_BarList.Count - 1].gameObject;
 		// Moving right from Close reaches the claim-all button only while its collider is enabled;
 		// otherwise that link is null.
-		bool flag = gameObject4.GetComponent<Collider>().enabled;
-		GameObject gameObject5 = (flag ? gameObject4 : null);
-		List<UIFocusableItemLinkElem> list = new List<UIFocusableItemLinkElem>();
+		bool getAllEnabled = getAllButton.GetComponent<Collider>().enabled;
+		GameObject getAllLink = (getAllEnabled ? getAllButton : null);
+		List<UIFocusableItemLinkElem> links = new List<UIFocusableItemLinkElem>();
 		// Up from either button goes to the last bar and down to the first, so focus wraps around
 		// the list.
-		list.Add(new UIFocusableItemLinkElem(gameObject4, gameObject3, gameObject2, gameObject, null));
-		list.Add(new UIFocusableItemLinkElem(gameObject, gameObject3, gameObject2, null, gameObject5));
-		for (int j = 0; j < list.Count; j++)
+		links.Add(new UIFocusableItemLinkElem(getAllButton, lastBar, firstBar, closeButton, null));
+		links.Add(new UIFocusableItemLinkElem(closeButton, lastBar, firstBar, null, getAllLink));
+		for (int j = 0; j < links.Count; j++)
 		{
-			m_FocusCom.AddItemLinkElem(list[j]);
+			m_FocusCom.AddItemLinkElem(links[j]);
 		}
 	}
 
@@ -407,7 +406,7 @@ public class AchievementCategoryMenu : UiPanelControl
 			CommonUtilBase.DeleteConnectDialog();
 			if (resPacket.result == ServerApiResult.SUCCESS)
 			{
-				string empty = string.Empty;
+				string summary = string.Empty;
 				MinimumItemInfo[] gain_itemS = resPacket.gain_itemS;
 				// Items not found in the item table are left out of the summary.
 				for (int j = 0; j < gain_itemS.Length; j++)
@@ -416,32 +415,32 @@ public class AchievementCategoryMenu : UiPanelControl
 					ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(gainItemInfo.item_no);
 					if (itemElement != null)
 					{
-						empty += string.Format("{0} x{1}\n", itemElement.jpName, gainItemInfo.item_amount);
+						summary += string.Format("{0} x{1}\n", itemElement.jpName, gainItemInfo.item_amount);
 					}
 				}
 				// Zero amounts are left out; each blank line separates the groups of the summary.
 				if (0 < resPacket.gain_exp)
 				{
-					empty += string.Format(StringTable.GetStringTable(StringTable.TableData.STR_1022) + "\n", resPacket.gain_exp);
+					summary += string.Format(StringTable.GetStringTable(StringTable.TableData.STR_1022) + "\n", resPacket.gain_exp);
 				}
 				if (0 < resPacket.gain_job_exp)
 				{
-					empty += string.Format(StringTable.GetStringTable(StringTable.TableData.STR_1023) + "\n", resPacket.gain_job_exp);
+					summary += string.Format(StringTable.GetStringTable(StringTable.TableData.STR_1023) + "\n", resPacket.gain_job_exp);
 				}
 				if (0 < resPacket.gain_money)
 				{
-					empty += string.Format(StringTable.GetStringTable(StringTable.TableData.STR_1024) + "\n", resPacket.gain_money);
+					summary += string.Format(StringTable.GetStringTable(StringTable.TableData.STR_1024) + "\n", resPacket.gain_money);
 				}
-				empty += "\n";
+				summary += "\n";
 				if (resPacket.gain_shop_coin > 0)
 				{
-					empty += string.Format(StringTable.GetStringTable(StringTable.TableData.STR_1025) + "\n", resPacket.gain_shop_coin);
+					summary += string.Format(StringTable.GetStringTable(StringTable.TableData.STR_1025) + "\n", resPacket.gain_shop_coin);
 				}
 				if (resPacket.gain_gacha_coin > 0)
 				{
-					empty += string.Format(StringTable.GetStringTable(StringTable.TableData.STR_1026) + "\n", resPacket.gain_gacha_coin);
+					summary += string.Format(StringTable.GetStringTable(StringTable.TableData.STR_1026) + "\n", resPacket.gain_gacha_coin);
 				}
-				empty += "\n";
+				summary += "\n";
 				// Claiming everything clears all new marks.
 				AchievementManager.m_inst.newCategoryList.Clear();
 				// The notice text depends on which inventory received the items.
@@ -450,7 +449,7 @@ public class AchievementCategoryMenu : UiPanelControl
 				{
 					base.gameObject.SetActive(value: true);
 					StartCoroutine(InfoUpdate());
-				}, StringTable.GetStringTable(StringTable.TableData.STR_1017), empty, contents);
+				}, StringTable.GetStringTable(StringTable.TableData.STR_1017), summary, contents);
 				AchievementManager.m_inst.isGetItrem = true;
 			}
 			else if (resPacket.result == ServerApiResult.ITEM_MAX || resPacket.result == ServerApiResult.GAIN_MAX || resPacket.result == ServerApiResult.INVENTORY_FULL)
