@@ -77,9 +77,9 @@ public class AutoQuestMapManager
 
 	private List<MapInfo> CreatePossibleTramsitionMapList(int currentMapNo, List<QuestClearInfo> questClearList)
 	{
-		List<MapInfo> list = new List<MapInfo>();
-		CreateMapList(currentMapNo, -1, questClearList, list);
-		return list;
+		List<MapInfo> mapInfoList = new List<MapInfo>();
+		CreateMapList(currentMapNo, -1, questClearList, mapInfoList);
+		return mapInfoList;
 	}
 
 	/// <summary>
@@ -124,14 +124,14 @@ public class AutoQuestMapManager
 				}
 			}
 			mapInfo.portalToField.Add(portalList[portal_idx].to_field_no);
-			int num = mapInfoList.FindIndex((MapInfo check) => check.mapNo == portalList[portal_idx].to_field_no);
-			if (num < 0)
+			int toMapIdx = mapInfoList.FindIndex((MapInfo check) => check.mapNo == portalList[portal_idx].to_field_no);
+			if (toMapIdx < 0)
 			{
 				CreateMapList(portalList[portal_idx].to_field_no, checkMapNo, questClearList, mapInfoList);
 			}
-			else if (!mapInfoList[num].portalToField.Contains(checkMapNo))
+			else if (!mapInfoList[toMapIdx].portalToField.Contains(checkMapNo))
 			{
-				mapInfoList[num].portalToField.Add(checkMapNo);
+				mapInfoList[toMapIdx].portalToField.Add(checkMapNo);
 			}
 		}
 	}
@@ -142,12 +142,12 @@ public class AutoQuestMapManager
 		{
 			return true;
 		}
-		int num = questClearInfo.FindIndex((QuestClearInfo check) => check.quest_id == transportInfo.unlock_quest_id1);
-		if (num >= 0 && transportInfo.unlock_quest_id2 >= 0)
+		int clearIdx = questClearInfo.FindIndex((QuestClearInfo check) => check.quest_id == transportInfo.unlock_quest_id1);
+		if (clearIdx >= 0 && transportInfo.unlock_quest_id2 >= 0)
 		{
-			num = questClearInfo.FindIndex((QuestClearInfo check) => check.quest_id == transportInfo.unlock_quest_id2);
+			clearIdx = questClearInfo.FindIndex((QuestClearInfo check) => check.quest_id == transportInfo.unlock_quest_id2);
 		}
-		return num >= 0;
+		return clearIdx >= 0;
 	}
 
 	public bool CheckTransportMap(int mapId)
@@ -161,17 +161,17 @@ public class AutoQuestMapManager
 	/// </summary>
 	public int TargetMapMoveStepNum(int currMapNo, int targetMapNo)
 	{
-		List<int> list = new List<int>();
+		List<int> route = new List<int>();
 		MapInfo curMap = possibleTramsitionMapList.Find((MapInfo check) => check.mapNo == currMapNo);
-		int num2 = possibleTramsitionMapList.FindIndex((MapInfo check) => check.mapNo == targetMapNo);
-		if (num2 < 0)
+		int targetIdx = possibleTramsitionMapList.FindIndex((MapInfo check) => check.mapNo == targetMapNo);
+		if (targetIdx < 0)
 		{
 			return -1;
 		}
 		checkMapVisited.Clear();
-		if (CheckMap(curMap, -1, ref targetMapNo, list))
+		if (CheckMap(curMap, -1, ref targetMapNo, route))
 		{
-			return list.Count;
+			return route.Count;
 		}
 		return -1;
 	}
@@ -218,14 +218,14 @@ public class AutoQuestMapManager
 				{
 					continue;
 				}
-				int j = curMap.portalToField[i];
-				int num = possibleTramsitionMapList.FindIndex((MapInfo check) => check.mapNo == j);
-				if (num < 0)
+				int nextMapNo = curMap.portalToField[i];
+				int nextIdx = possibleTramsitionMapList.FindIndex((MapInfo check) => check.mapNo == nextMapNo);
+				if (nextIdx < 0)
 				{
 					continue;
 				}
-				MapInfo curMap2 = possibleTramsitionMapList[num];
-				if (CheckMap(curMap2, curMap.mapNo, ref destinateMapNo, addList))
+				MapInfo nextMap = possibleTramsitionMapList[nextIdx];
+				if (CheckMap(nextMap, curMap.mapNo, ref destinateMapNo, addList))
 				{
 					addList.Add(curMap.mapNo);
 					return true;
@@ -245,9 +245,9 @@ public class AutoQuestMapManager
 		{
 			return targetMapRoute[cacheCurMapIdx + 1];
 		}
-		int num = targetMapRoute.FindIndex((int check) => check == curMapNo);
+		int curIdx = targetMapRoute.FindIndex((int check) => check == curMapNo);
 		cacheCurMapNo = curMapNo;
-		cacheCurMapIdx = num;
-		return targetMapRoute[num + 1];
+		cacheCurMapIdx = curIdx;
+		return targetMapRoute[curIdx + 1];
 	}
 }
