@@ -183,8 +183,8 @@ public class CampaignApplyControl : MonoBehaviour
         {
             var result = ServerApiResult.ERROR;
             var okWindow = default(OkWindowExec);
-            var text1 = StringTable.GetStringTable(StringTable.TableData.ID_GENERAL_CONFIRM_1001);
-            var text2 = default(string);
+            var title = StringTable.GetStringTable(StringTable.TableData.ID_GENERAL_CONFIRM_1001);
+            var message = default(string);
 
             CommonUtilBase.CreateConnectDialog();
             // If the callback never assigns a result, the result stays ERROR and the generic
@@ -194,7 +194,7 @@ public class CampaignApplyControl : MonoBehaviour
 
             if (result == ServerApiResult.OK)
             {
-                text2 = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_SHOP_STARTDASHMENU_TEXT_APPLY_SUCCESS), element.name);
+                message = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_SHOP_STARTDASHMENU_TEXT_APPLY_SUCCESS), element.name);
             }
             else
             {
@@ -203,21 +203,21 @@ public class CampaignApplyControl : MonoBehaviour
                 switch (result)
                 {
                     case ServerApiResult.ERR_CAMPAIGN_TERM_OUT:
-                        text2 = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_SHOP_STARTDASHMENU_ERROR_ERR6), element.name);
+                        message = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_SHOP_STARTDASHMENU_ERROR_ERR6), element.name);
                         break;
                     case ServerApiResult.ERR_CAMPAIGN_TUTORIAL:
-                        text2 = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_SHOP_STARTDASHMENU_ERROR_ERR8), element.name);
+                        message = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_SHOP_STARTDASHMENU_ERROR_ERR8), element.name);
                         break;
                     case ServerApiResult.ERR_CAMPAIGN_ALREADY_APPLIED:
-                        text2 = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_SHOP_STARTDASHMENU_ERROR_ERR12), element.name);
+                        message = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_SHOP_STARTDASHMENU_ERROR_ERR12), element.name);
                         break;
                     default:
-                        text2 = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_SHOP_STARTDASHMENU_ERROR_ERR2), element.name);
+                        message = string.Format(StringTable.GetStringTable(StringTable.TableData.ID_SHOP_STARTDASHMENU_ERROR_ERR2), element.name);
                         break;
                 }
             }
 
-            okWindow = OkWindowExec.Create(null, text1, text2);
+            okWindow = OkWindowExec.Create(null, title, message);
             yield return new WaitWhile(() => { return okWindow; });
 
             // The flag is cleared before the reload so that SetElements, which calls OnClickBar,
