@@ -288,18 +288,18 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
             int key_dungeon_id = key_element;
             if (key_dungeon_id == 0) continue;
 
-            bool flag = false;
+            bool isCleared = false;
             var dungeonList = m_ClearDungeonInfoArray;
             for (int i = 0; i < dungeonList.Length; i++)
             {
                 DungeonClearInfo key_dungeon_info = dungeonList[i];
                 if (key_dungeon_info.mission_no == key_dungeon_id)
                 {
-                    flag = true;
+                    isCleared = true;
                 }
             }
 
-            if (!flag)
+            if (!isCleared)
             {
                 return false;
             }
@@ -392,19 +392,19 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
         //Dungeon Challenge Ticket
         itemInfo = GlobalResources.GLOBAL_RESOURCES.itemData.find(dungeonInfo.key_item_no);
 
-        bool flag = false;
+        bool hasKeyItem = false;
         var cur_inventory_bag = this.BagItemList;
         for (int i = 0; i < cur_inventory_bag.Count; i++)
         {
             var invenBag = cur_inventory_bag[i];
             if (invenBag.itemNo == dungeonInfo.key_item_no)
             {
-                flag = true;
+                hasKeyItem = true;
                 break;
             }
         }
 
-        if (flag)
+        if (hasKeyItem)
         {
             bool useKey = false;
             YesNoExec yesNoWindow = YesNoExec.Create((arg1) => { useKey = arg1; }, StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_USE_KEY_TITLE)
@@ -471,21 +471,21 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
 
     private bool IsHaveRepairItem()
     {
-        List<ConstElement> list = null;
+        List<ConstElement> repairItemConsts = null;
 
-        list = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM);
+        repairItemConsts = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM);
 
         List<int> itemNumberList = new List<int>();
-        if (list != null)
+        if (repairItemConsts != null)
         {
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < repairItemConsts.Count; i++)
             {
                 // Null entries are skipped. A non-numeric value still makes int.Parse throw.
-                if (list[i].value[0] == null)
+                if (repairItemConsts[i].value[0] == null)
                 {
                     continue;
                 }
-                itemNumberList.Add(int.Parse(list[i].value[0]));
+                itemNumberList.Add(int.Parse(repairItemConsts[i].value[0]));
             }
         }
 
