@@ -94,10 +94,10 @@ public class CollectBookMainMenu : UiPanelControl
 
 	public static CollectBookMainMenu Create()
 	{
-		CollectBookMainMenu component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "CollectBookMainMenu").GetComponent<CollectBookMainMenu>();
+		CollectBookMainMenu menu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "CollectBookMainMenu").GetComponent<CollectBookMainMenu>();
 		// Registers the panel so it is deleted along with the other UI objects.
-		CommonApiBase.AddDeleteUIObject(component.gameObject);
-		return component;
+		CommonApiBase.AddDeleteUIObject(menu.gameObject);
+		return menu;
 	}
 
 	protected override void Awake()
@@ -195,20 +195,19 @@ public class CollectBookMainMenu : UiPanelControl
 
 	public void UpdateBar()
 	{
-		int num = 0;
+		int barIndex = 0;
 		// Bars are filled in the dictionary's key order. If there are fewer bars than keys,
-		// m_BarList[num] throws.
+		// m_BarList[barIndex] throws.
 		foreach (string key in m_Mane.AssortItemDic.Keys)
 		{
-			NameBar nameBar = m_BarList[num];
+			NameBar nameBar = m_BarList[barIndex];
 			nameBar.NameText = key;
-			NameBar nameBar2 = nameBar;
 			// The label shows the category name followed by its registered count, for example
 			// "Name(3)".
-			nameBar2.NameText = nameBar2.NameText + "(" + m_Mane.GetRegistItemNum(key, string.Empty).ToString() + ")";
+			nameBar.NameText = nameBar.NameText + "(" + m_Mane.GetRegistItemNum(key, string.Empty).ToString() + ")";
 			// ClickBar uses ExAttr1 to find this bar's category.
 			nameBar.ExAttr1 = key;
-			num++;
+			barIndex++;
 		}
 		m_ScrollBarPanel.ScrollReset(false);
 	}
@@ -360,15 +359,15 @@ public class CollectBookMainMenu : UiPanelControl
 		}, helpBookElement);
 	}
 
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
-		NameBar component = obj.GetComponent<NameBar>();
+		NameBar nameBar = barObject.GetComponent<NameBar>();
 		// Categories with no registered items do nothing when clicked.
-		if (m_Mane.GetRegistItemNum(component.ExAttr1, string.Empty) == 0)
+		if (m_Mane.GetRegistItemNum(nameBar.ExAttr1, string.Empty) == 0)
 		{
 			return;
 		}
-		m_Mane.ChangeCatSelectMenu(component.ExAttr1);
+		m_Mane.ChangeCatSelectMenu(nameBar.ExAttr1);
 	}
 
 	private void ClickOpenSetting()
