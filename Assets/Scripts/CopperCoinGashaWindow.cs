@@ -298,8 +298,8 @@ public class CopperCoinGashaWindow : UiPanelControl
 				// Page count is the ceiling of lineup length over bars per page: 23 items at 10
 				// per page gives 2 + 1 = 3 pages, 20 items gives exactly 2. A zero m_page_bar_max
 				// makes this divide by zero.
-				int num = m_lineup.Length / m_page_bar_max + (m_lineup.Length % m_page_bar_max == 0 ? 0 : 1);
-				bar_page_control.MaxPage = num;
+				int pageCount = m_lineup.Length / m_page_bar_max + (m_lineup.Length % m_page_bar_max == 0 ? 0 : 1);
+				bar_page_control.MaxPage = pageCount;
 			}
 
 			m_scroll_bar_panel_right.AllBarDestroy();
@@ -403,19 +403,19 @@ public class CopperCoinGashaWindow : UiPanelControl
 		// 消費アイテムの所持数を数える
 		m_cost_item_posession_count = 0;
 		{
-			object request = CommonApi.GetInventoryItemListStart((InventoryListResponsePacket obj) => {
-				for (int i = 0; i < obj.inBag.Length; ++i) {
+			object request = CommonApi.GetInventoryItemListStart((InventoryListResponsePacket response) => {
+				for (int i = 0; i < response.inBag.Length; ++i) {
 					// Locked stacks are not counted toward what can be spent.
-					if (obj.inBag[i].locked)
+					if (response.inBag[i].locked)
 					{
 						continue;
 					}
 					// Counts only the cost item of the gasha selected at the time the callback
 					// runs.
-					if (obj.inBag[i].itemNo != m_select_gasha_bar.element.cost_item) {
+					if (response.inBag[i].itemNo != m_select_gasha_bar.element.cost_item) {
 						continue;
 					}
-					m_cost_item_posession_count += obj.inBag[i].itemCount;
+					m_cost_item_posession_count += response.inBag[i].itemCount;
 				}
 			});
 			yield return request;
@@ -423,15 +423,15 @@ public class CopperCoinGashaWindow : UiPanelControl
 
 		// モンスターバッグ
 		{
-			object request = CommonApi.ListupGarageStart((InventoryListResponsePacket.Bag[] obj, int num) => {
-				for (int i = 0; i < obj.Length; ++i) {
-                    if (obj[i].locked) {
+			object request = CommonApi.ListupGarageStart((InventoryListResponsePacket.Bag[] garageBags, int num) => {
+				for (int i = 0; i < garageBags.Length; ++i) {
+                    if (garageBags[i].locked) {
 						continue;
 					}
-					if (obj[i].itemNo != m_select_gasha_bar.element.cost_item) {
+					if (garageBags[i].itemNo != m_select_gasha_bar.element.cost_item) {
 						continue;
 					}
-					m_cost_item_posession_count += obj[i].itemCount;
+					m_cost_item_posession_count += garageBags[i].itemCount;
 				}
 			});
 			yield return request;
