@@ -370,20 +370,20 @@ public class DefenseRewardWindow : UiPanelControl
 		}
 		// Page numbers are 1-based: page 1 starts at ranking 0, page 2 at ranking 10, so pageIdx 3
 		// shows rankings 20 to 29.
-		int num = (pageIdx - 1) * MaxBarCount;
-		for (int num2 = 0; num2 < MaxBarCount; num2++)
+		int pageStart = (pageIdx - 1) * MaxBarCount;
+		for (int barIdx = 0; barIdx < MaxBarCount; barIdx++)
 		{
-			int num3 = num + num2;
+			int rankingIdx = pageStart + barIdx;
 			// The last page may be partial; bars past the end of the list are cleared and hidden.
-			if (num3 < this.allRankings.Length)
+			if (rankingIdx < this.allRankings.Length)
 			{
-				this.rankingBars[num2].element = this.allRankings[num3];
-				this.rankingBars[num2].gameObject.SetActive(true);
+				this.rankingBars[barIdx].element = this.allRankings[rankingIdx];
+				this.rankingBars[barIdx].gameObject.SetActive(true);
 			}
 			else
 			{
-				this.rankingBars[num2].element = default(DefenseRanking);
-				this.rankingBars[num2].gameObject.SetActive(false);
+				this.rankingBars[barIdx].element = default(DefenseRanking);
+				this.rankingBars[barIdx].gameObject.SetActive(false);
 			}
 		}
 		this.rankBarRoot.Reposition();
