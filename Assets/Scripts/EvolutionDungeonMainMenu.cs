@@ -78,14 +78,14 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		int? num = GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry(GameConstants.DP_MAX);
+		int? dpMaxSetting = GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry(GameConstants.DP_MAX);
 		// TRY_MAX comes from the constant table and is 100 when the entry is missing.
-		TRY_MAX = num.GetValueOrDefault(100);
+		TRY_MAX = dpMaxSetting.GetValueOrDefault(100);
 		// Bar clicks go through ClickBar, which checks m_DispBarKind to read either RoomInfo or
 		// DungeonInfo from the bar.
-		m_ScrollBarPanel.BarClickFunc = delegate(GameObject obj)
+		m_ScrollBarPanel.BarClickFunc = delegate(GameObject barObject)
 		{
-			ClickBar(obj);
+			ClickBar(barObject);
 		};
 		m_TrySprite.color = (Color)NON_SELECT_COLOR;
 		m_RecruitSprite.color = (Color)SELECT_COLOR;
@@ -106,12 +106,12 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 
 	private void Update()
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string repairTimeText = string.Empty;
+		string tryCountText = string.Empty;
 		// The manager fills both texts each frame: the attempt count and the refill countdown.
-		EvolutionDungeonMenuManager.Instance.TimeUpdate(ref text2, ref text);
-		m_TryRepairLabel.text = text;
-		m_TryCountLabel.text = text2;
+		EvolutionDungeonMenuManager.Instance.TimeUpdate(ref tryCountText, ref repairTimeText);
+		m_TryRepairLabel.text = repairTimeText;
+		m_TryCountLabel.text = tryCountText;
 		isRepairButton();
 	}
 
@@ -226,16 +226,16 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 		}
 	}
 
-	private void ClickBar(GameObject component)
+	private void ClickBar(GameObject barObject)
 	{
 		EvolutionDungeonElement evolutionDungeonElement;
 		if (m_DispBarKind == DISP_BAR_KIND.TRY)
 		{
-			evolutionDungeonElement = component.GetComponent<EvolutionDungeonMenuBar>().DungeonInfo;
+			evolutionDungeonElement = barObject.GetComponent<EvolutionDungeonMenuBar>().DungeonInfo;
 		}
 		else
 		{
-			PvpRoomInfo barRoomInfo = component.GetComponent<EvolutionDungeonMenuBar>().RoomInfo;
+			PvpRoomInfo barRoomInfo = barObject.GetComponent<EvolutionDungeonMenuBar>().RoomInfo;
 			evolutionDungeonElement = GlobalResources.GLOBAL_RESOURCES.evoDungeonData.find(barRoomInfo.mission_no);
 		}
 		// Stops here when the dungeon for the clicked bar is not found, for example a room whose
@@ -261,7 +261,7 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 		}
 		else
 		{
-			PvpRoomInfo roomInfo = component.GetComponent<EvolutionDungeonMenuBar>().RoomInfo;
+			PvpRoomInfo roomInfo = barObject.GetComponent<EvolutionDungeonMenuBar>().RoomInfo;
 			// A room_uid of zero opens no recruit window, so the placeholder bar from SetNoneBar
 			// does nothing when clicked.
 			if (roomInfo.room_uid != 0L)
@@ -305,31 +305,31 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 		m_BarPageCtrl.NowPage = 1;
 		// Page count is ceil(Count / 10) with a floor of one page: 0 items gives 1, 10 gives 1, 11
 		// gives 2, 20 gives 2.
-		int num = EvolutionDungeonMenuManager.Instance.RecruitInfoList.Count / 10 + 1;
-		if (EvolutionDungeonMenuManager.Instance.RecruitInfoList.Count % 10 == 0 && num != 1)
+		int pageCount = EvolutionDungeonMenuManager.Instance.RecruitInfoList.Count / BAR_MAX + 1;
+		if (EvolutionDungeonMenuManager.Instance.RecruitInfoList.Count % BAR_MAX == 0 && pageCount != 1)
 		{
-			num--;
+			pageCount--;
 		}
-		m_BarPageCtrl.MaxPage = num;
+		m_BarPageCtrl.MaxPage = pageCount;
 		UpdateBar(m_BarPageCtrl.NowPage);
 	}
 
 	private void DispTryBarList()
 	{
 		m_BarPageCtrl.NowPage = 1;
-		int num = EvolutionDungeonMenuManager.Instance.TryDungeonInfoList.Count / 10 + 1;
-		if (EvolutionDungeonMenuManager.Instance.TryDungeonInfoList.Count % 10 == 0 && num != 1)
+		int pageCount = EvolutionDungeonMenuManager.Instance.TryDungeonInfoList.Count / BAR_MAX + 1;
+		if (EvolutionDungeonMenuManager.Instance.TryDungeonInfoList.Count % BAR_MAX == 0 && pageCount != 1)
 		{
-			num--;
+			pageCount--;
 		}
-		m_BarPageCtrl.MaxPage = num;
+		m_BarPageCtrl.MaxPage = pageCount;
 		UpdateBar(m_BarPageCtrl.NowPage);
 	}
 
 	private void UpdateBar(int nowPage)
 	{
-		int num = 0;
-		int num2;
+		int firstIndex = 0;
+		int barIndex;
 		// Bars are created once, lazily, on the first page update; m_BarList is filled by the
 		// CreateBar callback, so the loops below index m_BarList and need ten entries there.
 		if (m_BarList.Count == 0)
@@ -341,23 +341,23 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 			// The first call after the bars are built always shows the first page, whatever
 			// nowPage holds; later calls start at 10 * (nowPage - 1), so page 3 shows items 20 to
 			// 29.
-			num = 10 * (nowPage - 1);
+			firstIndex = BAR_MAX * (nowPage - 1);
 		}
 		if (m_DispBarKind == DISP_BAR_KIND.RECRUIT)
 		{
-			num2 = 0;
-			while (num2 < 10)
+			barIndex = 0;
+			while (barIndex < BAR_MAX)
 			{
-				if (num + num2 < EvolutionDungeonMenuManager.Instance.RecruitInfoList.Count)
+				if (firstIndex + barIndex < EvolutionDungeonMenuManager.Instance.RecruitInfoList.Count)
 				{
-					m_BarList[num2].RoomInfo = EvolutionDungeonMenuManager.Instance.RecruitInfoList[num + num2];
-					m_BarList[num2].gameObject.SetActive(true);
+					m_BarList[barIndex].RoomInfo = EvolutionDungeonMenuManager.Instance.RecruitInfoList[firstIndex + barIndex];
+					m_BarList[barIndex].gameObject.SetActive(true);
 				}
 				else
 				{
-					m_BarList[num2].gameObject.SetActive(false);
+					m_BarList[barIndex].gameObject.SetActive(false);
 				}
-				num2++;
+				barIndex++;
 			}
 			// With no rooms, the first bar is reused as a "none" placeholder and shown even though
 			// the loop above hid it.
@@ -369,20 +369,20 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 		}
 		else
 		{
-			num2 = 0;
-			while (num2 < 10)
+			barIndex = 0;
+			while (barIndex < BAR_MAX)
 			{
-				if (num + num2 < EvolutionDungeonMenuManager.Instance.TryDungeonInfoList.Count)
+				if (firstIndex + barIndex < EvolutionDungeonMenuManager.Instance.TryDungeonInfoList.Count)
 				{
-					m_BarList[num2].DungeonInfo = EvolutionDungeonMenuManager.Instance.TryDungeonInfoList[num + num2];
-					m_BarList[num2].UpdateRemainingTime(EvolutionDungeonMenuManager.Instance.NowTime);
-					m_BarList[num2].gameObject.SetActive(true);
+					m_BarList[barIndex].DungeonInfo = EvolutionDungeonMenuManager.Instance.TryDungeonInfoList[firstIndex + barIndex];
+					m_BarList[barIndex].UpdateRemainingTime(EvolutionDungeonMenuManager.Instance.NowTime);
+					m_BarList[barIndex].gameObject.SetActive(true);
 				}
 				else
 				{
-					m_BarList[num2].gameObject.SetActive(false);
+					m_BarList[barIndex].gameObject.SetActive(false);
 				}
-				num2++;
+				barIndex++;
 			}
 		}
 		m_ScrollBarPanel.ScrollReset();
@@ -439,13 +439,13 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 
 	private void CreateBar()
 	{
-		m_ScrollBarPanel.CreateAndSetBar((System.Action<EvolutionDungeonMenuBar, int>)delegate(EvolutionDungeonMenuBar obj, int idx)
+		m_ScrollBarPanel.CreateAndSetBar((System.Action<EvolutionDungeonMenuBar, int>)delegate(EvolutionDungeonMenuBar bar, int idx)
 		{
 			// Bars are moved to local z of -1 so they are drawn and hit in front of the panel.
-			TransformExtend.SetLocalPosZ(obj.transform, -1f);
-		}, delegate(List<EvolutionDungeonMenuBar> list)
+			TransformExtend.SetLocalPosZ(bar.transform, -1f);
+		}, delegate(List<EvolutionDungeonMenuBar> createdBars)
 		{
-			m_BarList = list;
+			m_BarList = createdBars;
 		}, 10, Module.gwm<string>(3977758562u));
 	}
 
@@ -456,71 +456,71 @@ public class EvolutionDungeonMainMenu : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(m_DPRepairButtonLabel.transform.parent.gameObject);
-		list.Add(m_RecruitButtonLabel.transform.parent.gameObject);
-		list.Add(m_TryButtonLabel.transform.parent.gameObject);
-		list.Add(m_CloseButtonLabel.transform.parent.gameObject);
+		List<GameObject> focusObjects = new List<GameObject>();
+		focusObjects.Add(m_DPRepairButtonLabel.transform.parent.gameObject);
+		focusObjects.Add(m_RecruitButtonLabel.transform.parent.gameObject);
+		focusObjects.Add(m_TryButtonLabel.transform.parent.gameObject);
+		focusObjects.Add(m_CloseButtonLabel.transform.parent.gameObject);
 		foreach (EvolutionDungeonMenuBar current in m_BarList)
 		{
-			list.Add(current.gameObject);
+			focusObjects.Add(current.gameObject);
 		}
-		list.AddRange(m_BarPageCtrl.GetFocusObjList());
-		return list;
+		focusObjects.AddRange(m_BarPageCtrl.GetFocusObjList());
+		return focusObjects;
 	}
 
 	private void UpdateFocusLink()
 	{
 		m_FocusCom.RemoveOwnerNullLinkElement();
-		GameObject val = null;
+		GameObject linkTarget = null;
 		// Buttons on the left move right onto the first bar; with no bars they have no right
 		// target.
 		if (0 < m_BarList.Count)
 		{
-			val = m_BarList[0].gameObject;
+			linkTarget = m_BarList[0].gameObject;
 		}
 		// Focus may move onto objects whose colliders are disabled, such as the grayed-out restore
 		// button.
 		m_FocusCom.enableDisabledColMove = true;
 		GameObject repairButton = m_DPRepairButtonLabel.transform.parent.gameObject;
-		if (!m_FocusCom.UpdateItemLinkElem(repairButton, UIFocusableComponent.PadInputDir.RIGHT, val))
+		if (!m_FocusCom.UpdateItemLinkElem(repairButton, UIFocusableComponent.PadInputDir.RIGHT, linkTarget))
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(repairButton, null, null, val, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(repairButton, null, null, linkTarget, null));
 		}
-		GameObject val2 = m_RecruitButtonLabel.transform.parent.gameObject;
-		if (!m_FocusCom.UpdateItemLinkElem(val2, UIFocusableComponent.PadInputDir.RIGHT, val))
+		GameObject recruitButton = m_RecruitButtonLabel.transform.parent.gameObject;
+		if (!m_FocusCom.UpdateItemLinkElem(recruitButton, UIFocusableComponent.PadInputDir.RIGHT, linkTarget))
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(val2, null, null, val, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(recruitButton, null, null, linkTarget, null));
 		}
-		GameObject val3 = m_TryButtonLabel.transform.parent.gameObject;
-		if (!m_FocusCom.UpdateItemLinkElem(val3, UIFocusableComponent.PadInputDir.RIGHT, val))
+		GameObject tryButton = m_TryButtonLabel.transform.parent.gameObject;
+		if (!m_FocusCom.UpdateItemLinkElem(tryButton, UIFocusableComponent.PadInputDir.RIGHT, linkTarget))
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(val3, null, null, val, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(tryButton, null, null, linkTarget, null));
 		}
-		val = null;
-		// After the loop, val is the last active bar, which the page controls move up to.
+		linkTarget = null;
+		// After the loop, linkTarget is the last active bar, which the page controls move up to.
 		foreach (EvolutionDungeonMenuBar current in m_BarList)
 		{
-			if (!m_FocusCom.UpdateItemLinkElem(current.gameObject, UIFocusableComponent.PadInputDir.LEFT, val2))
+			if (!m_FocusCom.UpdateItemLinkElem(current.gameObject, UIFocusableComponent.PadInputDir.LEFT, recruitButton))
 			{
-				m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(current.gameObject, null, null, null, val2));
+				m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(current.gameObject, null, null, null, recruitButton));
 			}
 			if (current.gameObject.activeSelf)
 			{
-				val = current.gameObject;
+				linkTarget = current.gameObject;
 			}
 		}
-		if (!m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.LeftArrowObject, UIFocusableComponent.PadInputDir.UP, val))
+		if (!m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.LeftArrowObject, UIFocusableComponent.PadInputDir.UP, linkTarget))
 		{
 			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarPageCtrl.LeftArrowObject, null, null, null, m_CloseButtonLabel.transform.parent.gameObject));
 		}
-		if (!m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.PageInputObject, UIFocusableComponent.PadInputDir.UP, val))
+		if (!m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.PageInputObject, UIFocusableComponent.PadInputDir.UP, linkTarget))
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarPageCtrl.PageInputObject, val, null, null, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarPageCtrl.PageInputObject, linkTarget, null, null, null));
 		}
-		if (!m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.RightArrowObject, UIFocusableComponent.PadInputDir.UP, val))
+		if (!m_FocusCom.UpdateItemLinkElem(m_BarPageCtrl.RightArrowObject, UIFocusableComponent.PadInputDir.UP, linkTarget))
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarPageCtrl.RightArrowObject, val, null, null, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarPageCtrl.RightArrowObject, linkTarget, null, null, null));
 		}
 	}
 }
