@@ -10,17 +10,15 @@ public static partial class ItemDescription
 	/// </summary>
 	public static void ItemStatusText(ItemElement item_ele, int pl_level, int pl_job, ItemDescription.EQItemDesc? eq_desc, InventoryListResponsePacket.Bag bag, ref ItemDescription.ItemDescInfo info, GetItemStatusResponse itemStatus)
 	{
-		string text = info.desc;
-		string desc = text;
-		bool flag = true;
+		string desc = info.desc;
+		bool canEquip = true;
 		string param = string.Empty;
 		int upgradeCount = 0;
 		ElementType attribute = ElementType.NORMAL;
 		string attName = string.Empty;
 		string attIconName = string.Empty;
-		int num5 = pl_job;
 		string jobMark = StringTable.Get(StringTable.TableData.TEXT_268);
-		string text3 = StringTable.Get(StringTable.TableData.TEXT_9);
+		string jobSeparator = StringTable.Get(StringTable.TableData.TEXT_9);
 		int tradeLimit;
 		// Limit 3 for non-master items, 2 for master items with isTrade 1, 1 otherwise. This is
 		// compared against bag.tradeState below.
@@ -92,7 +90,7 @@ public static partial class ItemDescription
 					item_ele.equipLv,
 					""
 				});
-				flag = false;
+				canEquip = false;
 			}
 			else
 			{
@@ -106,59 +104,59 @@ public static partial class ItemDescription
 				});
 			}
 		}
-		string text2 = "" + StringTable.Get(StringTable.TableData.TEXT_231);
-		bool flag2 = false;
-		bool flag3 = true;
-		List<int> list = CommonUtil.GetJobFromItemId(item_ele);
-		foreach (int num6 in list)
+		string jobListText = "" + StringTable.Get(StringTable.TableData.TEXT_231);
+		bool hasJobName = false;
+		bool noJobMatches = true;
+		List<int> jobIds = CommonUtil.GetJobFromItemId(item_ele);
+		foreach (int jobId in jobIds)
 		{
-			JobElement jobElement = GlobalResources.GLOBAL_RESOURCES.jobData.Get(num6);
+			JobElement jobElement = GlobalResources.GLOBAL_RESOURCES.jobData.Get(jobId);
 			if (jobElement != null)
 			{
-				if (GlobalResources.GLOBAL_RESOURCES.jobData.IsUpperJob(num6))
+				if (GlobalResources.GLOBAL_RESOURCES.jobData.IsUpperJob(jobId))
 				{
-					text2 = text2 + (jobMark + jobElement.shortname) + text3;
+					jobListText = jobListText + (jobMark + jobElement.shortname) + jobSeparator;
 				}
 				else
 				{
-					text2 = text2 + jobElement.shortname + text3;
+					jobListText = jobListText + jobElement.shortname + jobSeparator;
 				}
-				flag2 = true;
+				hasJobName = true;
 			}
 		}
 		// Strips every trailing separator left by the job loop. The comparison is against the
 		// whole separator string, so it only matches when that string is a single character. An
-		// empty text2 would fail the indexing, which is why the length check comes first.
-		if (text2.Length > 0)
+		// empty jobListText would fail the indexing, which is why the length check comes first.
+		if (jobListText.Length > 0)
 		{
 			for (;;)
 			{
-				char c = text2[text2.Length - 1];
-				if (!c.ToString().Equals(text3))
+				char c = jobListText[jobListText.Length - 1];
+				if (!c.ToString().Equals(jobSeparator))
 				{
 					break;
 				}
-				text2 = text2.Remove(text2.Length - 1);
+				jobListText = jobListText.Remove(jobListText.Length - 1);
 			}
 		}
 		// The player can equip only if one of the listed, resolvable jobs has exactly the player's
 		// job id. An empty job list therefore clears the equip flag.
-		foreach (int num7 in list)
+		foreach (int jobId in jobIds)
 		{
-			JobElement jobElement2 = GlobalResources.GLOBAL_RESOURCES.jobData.Get(num7);
-			if (jobElement2 != null && jobElement2.id == num5)
+			JobElement jobElement2 = GlobalResources.GLOBAL_RESOURCES.jobData.Get(jobId);
+			if (jobElement2 != null && jobElement2.id == pl_job)
 			{
-				flag3 = false;
+				noJobMatches = false;
 			}
 		}
-		if (flag3)
+		if (noJobMatches)
 		{
-			flag = false;
+			canEquip = false;
 		}
-		text2 += "";
-		if (flag2)
+		jobListText += "";
+		if (hasJobName)
 		{
-			desc += text2;
+			desc += jobListText;
 		}
 		// Gender 0 means any. Otherwise the stored gender is one above the avatar's sex_no, so
 		// gender 1 matches sex_no 0.
@@ -167,7 +165,7 @@ public static partial class ItemDescription
 		{
 			if (sexNo != item_ele.gender - 1)
 			{
-				flag = false;
+				canEquip = false;
 			}
 			byte gender = (byte)item_ele.gender;
 			if (gender == 1)
@@ -242,21 +240,21 @@ public static partial class ItemDescription
 		desc += string.Format("", StringTable.Get(StringTable.TableData.TEXT_236), item_ele.weight);
 		if (item_ele.maxStack > 1)
 		{
-			int num11 = item_ele.maxStack;
+			int stackLimit = item_ele.maxStack;
 			// The course bonus applies only to stacks of 99 or more. For example, 99 plus a bonus
 			// of 100 shows 199 in the alternate format, while an unchanged count uses the plain
 			// format.
 			if (item_ele.maxStack >= 99)
 			{
-				num11 += MyPageCourseInfo.GetBagItemStackAddValue(AccountInfo.inst.user_course_types);
+				stackLimit += MyPageCourseInfo.GetBagItemStackAddValue(AccountInfo.inst.user_course_types);
 			}
-			if (num11 <= item_ele.maxStack)
+			if (stackLimit <= item_ele.maxStack)
 			{
-				desc += string.Format("", StringTable.Get(StringTable.TableData.TEXT_237), num11);
+				desc += string.Format("", StringTable.Get(StringTable.TableData.TEXT_237), stackLimit);
 			}
 			else
 			{
-				desc += string.Format("", StringTable.Get(StringTable.TableData.TEXT_237), "" + num11.ToString());
+				desc += string.Format("", StringTable.Get(StringTable.TableData.TEXT_237), "" + stackLimit.ToString());
 			}
 		}
 		if (CommonUtil.IsWeaponTypeItem(item_ele))
@@ -355,9 +353,9 @@ public static partial class ItemDescription
 		}
 		if (itemCharaNameFromCharaNo != string.Empty)
 		{
-			string text5 = StringTable.Get(StringTable.TableData.TEXT_294) + bag.type_release_character_no;
-			string text6 = string.Format("", itemCharaNameFromCharaNo, text5);
-			desc += string.Format("", text6, StringTable.Get(StringTable.TableData.TEXT_4368));
+			string typeCharaNoText = StringTable.Get(StringTable.TableData.TEXT_294) + bag.type_release_character_no;
+			string typeCharaText = string.Format("", itemCharaNameFromCharaNo, typeCharaNoText);
+			desc += string.Format("", typeCharaText, StringTable.Get(StringTable.TableData.TEXT_4368));
 		}
 		if (CommonUtil.GetItemTypeEnhanced(bag))
 		{
@@ -366,7 +364,7 @@ public static partial class ItemDescription
 		info.desc = desc;
 		info.param = param;
 		info.upgradeCnt = upgradeCount;
-		info.isEquip = flag;
+		info.isEquip = canEquip;
 		info.iconPath = item_ele.iconPath;
 		info.attName = attName;
 		info.attIconName = attIconName;
