@@ -129,23 +129,23 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 	/// </summary>
 	public static EquipArousalMaterialSelectInfo Create(WindowMode mode)
 	{
-		string text = string.Empty;
+		string uiName = string.Empty;
 		switch (mode)
 		{
 		case WindowMode.MaterialEquip:
-			text = "1618050447".gwnd("3200450125");
+			uiName = "1618050447".gwnd("3200450125");
 			break;
 		case WindowMode.MaterialStone:
-			text = "623538132".gwnd("1228950805");
+			uiName = "623538132".gwnd("1228950805");
 			break;
 		case WindowMode.MaterialOrb:
-			text = "771192767".gwnd("117150937");
+			uiName = "771192767".gwnd("117150937");
 			break;
 		}
-		GameObject gameObject = CommonApiBase.CreateUi("GUI/EquipArousalMaterialSelectInfo", text);
-		EquipArousalMaterialSelectInfo component = gameObject.GetComponent<EquipArousalMaterialSelectInfo>();
-		component.m_WindowMode = mode;
-		return component;
+		GameObject gameObject = CommonApiBase.CreateUi("GUI/EquipArousalMaterialSelectInfo", uiName);
+		EquipArousalMaterialSelectInfo panel = gameObject.GetComponent<EquipArousalMaterialSelectInfo>();
+		panel.m_WindowMode = mode;
+		return panel;
 	}
 
 	protected override void Awake()
@@ -206,8 +206,8 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 	public void SetArousalItem(InventoryListResponsePacket.Bag? item, ItemInfoWeaponResponsePacket wepPacket, ItemInfoClothingResponsePacket clothPacket, int myMoney)
 	{
 		ItemData itemData = GlobalResources.GLOBAL_RESOURCES.itemData;
-		InventoryListResponsePacket.Bag value2 = item.Value;
-		ItemElement itemElement = itemData.find(value2.itemNo);
+		InventoryListResponsePacket.Bag arousalBag = item.Value;
+		ItemElement itemElement = itemData.find(arousalBag.itemNo);
 		m_ArousalEquip = item.Value;
 		m_ArousalEquipBar.SetItem(item.Value);
 		if (wepPacket != null)
@@ -278,35 +278,35 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 				}
 			}
 			m_ScrollBarPanel.ScrollReset(false);
-			List<string> list = new List<string>();
-			foreach (KeyValuePair<StatusUpDefsElement.StatusUpType, string> item2 in GenericDictionaryExtention.GetEnumerable(m_StatusUpTypeDic))
+			List<string> statusTypeNames = new List<string>();
+			foreach (KeyValuePair<StatusUpDefsElement.StatusUpType, string> statusTypeEntry in GenericDictionaryExtention.GetEnumerable(m_StatusUpTypeDic))
 			{
-				list.Add(item2.Value);
+				statusTypeNames.Add(statusTypeEntry.Value);
 			}
 			// Runs when the player picks a status type. It redraws the shared bars from that
 			// type's stored choices and updates the remaining-orb count.
-			m_PullDownListButton.Init(list, delegate(string name)
+			m_PullDownListButton.Init(statusTypeNames, delegate(string name)
 			{
-				foreach (KeyValuePair<StatusUpDefsElement.StatusUpType, string> item6 in GenericDictionaryExtention.GetEnumerable(m_StatusUpTypeDic))
+				foreach (KeyValuePair<StatusUpDefsElement.StatusUpType, string> statusTypeEntry in GenericDictionaryExtention.GetEnumerable(m_StatusUpTypeDic))
 				{
-					if (item6.Value == name)
+					if (statusTypeEntry.Value == name)
 					{
-						m_SelectStateUpType = item6.Key;
+						m_SelectStateUpType = statusTypeEntry.Key;
 						break;
 					}
 				}
 				// Counts how many bars already hold an orb, so the label shows how many are still
 				// needed.
-				int num2 = 0;
-				foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> item7 in GenericDictionaryExtention.GetEnumerable(m_StateItemList[(int)m_SelectStateUpType]))
+				int filledCount = 0;
+				foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> barEntry in GenericDictionaryExtention.GetEnumerable(m_StateItemList[(int)m_SelectStateUpType]))
 				{
-					ItemBarBase itemBarBase = item7.Key.GetComponent<ItemBarBase>();
-					InventoryListResponsePacket.Bag? value6 = item7.Value;
-					if (value6.HasValue)
+					ItemBarBase itemBarBase = barEntry.Key.GetComponent<ItemBarBase>();
+					InventoryListResponsePacket.Bag? pick = barEntry.Value;
+					if (pick.HasValue)
 					{
-						itemBarBase.SetItem(value6.Value);
+						itemBarBase.SetItem(pick.Value);
 						itemBarBase.SetItemIconEnable(true);
-						num2++;
+						filledCount++;
 					}
 					else
 					{
@@ -318,7 +318,7 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 				}
 				m_IsItemOK = false;
 				CheckItemOK();
-				m_OrbCountLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.EquipArousalMaterialOrbCount), GetUseOrbCount(item) - num2);
+				m_OrbCountLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.EquipArousalMaterialOrbCount), GetUseOrbCount(item) - filledCount);
 			});
 			m_PullDownListButton.Grid.repositionNow = true;
 			// Selects the current type so the pull-down and the bars start out consistent. The
@@ -364,8 +364,7 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 			List<InventoryListResponsePacket.Bag>[] dispStateItems = m_DispStateItems;
 			for (int i = 0; i < dispStateItems.Length; i++)
 			{
-				List<InventoryListResponsePacket.Bag> list = dispStateItems[i];
-				list.Clear();
+				dispStateItems[i].Clear();
 			}
 			using (List<InventoryListResponsePacket.Bag>.Enumerator enumerator = items.GetEnumerator())
 			{
@@ -375,7 +374,7 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 					// Every item passed in must have an arousal entry and a status-up definition.
 					// Otherwise these lookups give nothing usable.
 					ItemArousalsElement itemArousalsElement = GlobalResources.GLOBAL_RESOURCES.itemArousalData.FindFromItem(current.itemNo);
-					StatusUpDefsElement statusUpDefsElement = GlobalResources.GLOBAL_RESOURCES.statusUpDefsData.Find((int)itemArousalsElement.type);
+					StatusUpDefsElement statusUpDefsElement = GlobalResources.GLOBAL_RESOURCES.statusUpDefsData.Find(itemArousalsElement.type);
 					if (statusUpDefsElement.Str > 0)
 					{
 						m_DispStateItems[0].Add(current);
@@ -446,24 +445,24 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 			}
 			else if (m_IsItemOK)
 			{
-				List<InventoryListResponsePacket.Bag?> list = new List<InventoryListResponsePacket.Bag?>();
+				List<InventoryListResponsePacket.Bag?> selection = new List<InventoryListResponsePacket.Bag?>();
 				// Only the currently selected status type's picks are returned. Picks left under
 				// other types are dropped.
 				if (m_WindowMode == WindowMode.MaterialOrb)
 				{
 					foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> current in GenericDictionaryExtention.GetEnumerable(m_StateItemList[(int)m_SelectStateUpType]))
 					{
-						list.Add(current.Value);
+						selection.Add(current.Value);
 					}
 				}
 				else
 				{
 					foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> current in GenericDictionaryExtention.GetEnumerable(m_StateItems))
 					{
-						list.Add(current.Value);
+						selection.Add(current.Value);
 					}
 				}
-				m_Result(list, false);
+				m_Result(selection, false);
 			}
 		}
 		else if (name == "3578894115".gwnd("363806069"))
@@ -483,12 +482,12 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 				}
 				else if (m_WindowMode == WindowMode.MaterialOrb)
 				{
-					List<InventoryListResponsePacket.Bag?> list2 = new List<InventoryListResponsePacket.Bag?>();
-					foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> current2 in GenericDictionaryExtention.GetEnumerable(m_StateItemList[(int)m_SelectStateUpType]))
+					List<InventoryListResponsePacket.Bag?> selection = new List<InventoryListResponsePacket.Bag?>();
+					foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> current in GenericDictionaryExtention.GetEnumerable(m_StateItemList[(int)m_SelectStateUpType]))
 					{
-						list2.Add(current2.Value);
+						selection.Add(current.Value);
 					}
-					m_Result(list2, true);
+					m_Result(selection, true);
 				}
 			}
 		}
@@ -553,8 +552,8 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 		}
 		gameObject.SetActive(false);
 		// In orb mode the candidates come only from the list for the selected status type.
-		List<InventoryListResponsePacket.Bag> list = (m_WindowMode != WindowMode.MaterialOrb) ? m_DispItems : m_DispStateItems[(int)m_SelectStateUpType];
-		if (list.Count <= 0)
+		List<InventoryListResponsePacket.Bag> candidates = (m_WindowMode != WindowMode.MaterialOrb) ? m_DispItems : m_DispStateItems[(int)m_SelectStateUpType];
+		if (candidates.Count <= 0)
 		{
 			OkWindowExec.Create(delegate
 			{
@@ -563,21 +562,21 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 		}
 		else
 		{
-			m_ItemSelectWindow = ItemSelectWindow.Create(delegate(bool res, InventoryListResponsePacket.Bag item)
+			m_ItemSelectWindow = ItemSelectWindow.Create(delegate(bool selected, InventoryListResponsePacket.Bag item)
 			{
 				gameObject.SetActive(true);
-				if (res)
+				if (selected)
 				{
 					EquipArousalMaterialSelectInfo.WindowMode windowMode = m_WindowMode;
 					if (windowMode == WindowMode.MaterialEquip || windowMode == WindowMode.MaterialStone)
 					{
-						ItemBarBase component = _bar.GetComponent<ItemBarBase>();
-						component.SetItem(item);
-						component.SetItemIconEnable(true);
+						ItemBarBase itemBar = _bar.GetComponent<ItemBarBase>();
+						itemBar.SetItem(item);
+						itemBar.SetItemIconEnable(true);
 						// A material that was picked before is returned to the candidate pool, and
 						// the new one is removed, so the same item cannot be offered twice.
-						InventoryListResponsePacket.Bag? bag = m_StateItems[_bar];
-						if (bag.HasValue)
+						InventoryListResponsePacket.Bag? previousPick = m_StateItems[_bar];
+						if (previousPick.HasValue)
 						{
 							m_DispItems.Add(m_StateItems[_bar].Value);
 						}
@@ -593,67 +592,64 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 					}
 					else if (windowMode == WindowMode.MaterialOrb)
 					{
-						ItemBarBase component2 = _bar.GetComponent<ItemBarBase>();
-						component2.SetItem(item);
-						component2.SetItemIconEnable(true);
+						ItemBarBase itemBar = _bar.GetComponent<ItemBarBase>();
+						itemBar.SetItem(item);
+						itemBar.SetItemIconEnable(true);
 						// Same swap as above, applied to the current status type's pool and map.
 						if (m_StateItemList[(int)m_SelectStateUpType][_bar].HasValue)
 						{
 							m_DispStateItems[(int)m_SelectStateUpType].Add(m_StateItemList[(int)m_SelectStateUpType][_bar].Value);
 						}
-						List<InventoryListResponsePacket.Bag> dispStateItems = m_DispStateItems[(int)m_SelectStateUpType];
-						InventoryListResponsePacket.Bag value = item;
-						dispStateItems.Remove(value);
+						m_DispStateItems[(int)m_SelectStateUpType].Remove(item);
 						m_StateItemList[(int)m_SelectStateUpType][_bar] = item;
-						int num = 0;
-						foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> item2 in GenericDictionaryExtention.GetEnumerable(m_StateItemList[(int)m_SelectStateUpType]))
+						int filledCount = 0;
+						foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> barEntry in GenericDictionaryExtention.GetEnumerable(m_StateItemList[(int)m_SelectStateUpType]))
 						{
-							InventoryListResponsePacket.Bag? value3 = item2.Value;
-							if (value3.HasValue)
+							if (barEntry.Value.HasValue)
 							{
-								num++;
+								filledCount++;
 							}
 						}
-						m_OrbCountLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.EquipArousalMaterialOrbCount), GetUseOrbCount(m_ArousalEquip.Value) - num);
+						m_OrbCountLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.EquipArousalMaterialOrbCount), GetUseOrbCount(m_ArousalEquip.Value) - filledCount);
 					}
 					CheckItemOK();
-					CompactDictionary<GameObject, InventoryListResponsePacket.Bag?> compactDictionary = (m_WindowMode == WindowMode.MaterialOrb) ? m_StateItemList[(int)m_SelectStateUpType] : m_StateItems;
-					string text = EquipArousalManager.m_Instance.m_ArousalData.GetInfoText();
+					CompactDictionary<GameObject, InventoryListResponsePacket.Bag?> selections = (m_WindowMode == WindowMode.MaterialOrb) ? m_StateItemList[(int)m_SelectStateUpType] : m_StateItems;
+					string infoText = EquipArousalManager.m_Instance.m_ArousalData.GetInfoText();
 					// Builds the info text by counting picks per item name, so repeated items
 					// appear once with a count.
-					CompactDictionary<string, int> compactDictionary2 = new CompactDictionary<string, int>();
-					foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> current4 in GenericDictionaryExtention.GetEnumerable(compactDictionary))
+					CompactDictionary<string, int> countByName = new CompactDictionary<string, int>();
+					foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> entry in GenericDictionaryExtention.GetEnumerable(selections))
 					{
-						InventoryListResponsePacket.Bag? value4 = current4.Value;
-						if (value4.HasValue)
+						InventoryListResponsePacket.Bag? pick = entry.Value;
+						if (pick.HasValue)
 						{
 							ItemData itemData = GlobalResources.GLOBAL_RESOURCES.itemData;
-							InventoryListResponsePacket.Bag value5 = value4.Value;
-							ItemElement itemElement = itemData.find(value5.itemNo);
-							if (GenericDictionaryExtention.ContainsKey(compactDictionary2, itemElement.jpName))
+							InventoryListResponsePacket.Bag pickedBag = pick.Value;
+							ItemElement itemElement = itemData.find(pickedBag.itemNo);
+							if (GenericDictionaryExtention.ContainsKey(countByName, itemElement.jpName))
 							{
-								compactDictionary2[itemElement.jpName]++;
+								countByName[itemElement.jpName]++;
 							}
 							else
 							{
-								GenericDictionaryExtention.Add(compactDictionary2, itemElement.jpName, 1);
+								GenericDictionaryExtention.Add(countByName, itemElement.jpName, 1);
 							}
 						}
 					}
-					foreach (KeyValuePair<string, int> current5 in GenericDictionaryExtention.GetEnumerable(compactDictionary2))
+					foreach (KeyValuePair<string, int> current5 in GenericDictionaryExtention.GetEnumerable(countByName))
 					{
-						text = text + "2080014863".gwnd("4226807038") + current5.Key;
+						infoText = infoText + "2080014863".gwnd("4226807038") + current5.Key;
 						if (current5.Value > 1)
 						{
-							string str = text;
-							text = str + "829162644".gwnd("1619159617") + current5.Value + "1480251275".gwnd("3953156063");
+							string str = infoText;
+							infoText = str + "829162644".gwnd("1619159617") + current5.Value + "1480251275".gwnd("3953156063");
 						}
-						text += "3811849384".gwnd("2495033505");
+						infoText += "3811849384".gwnd("2495033505");
 					}
-					m_MaterialItemLabel.text = text;
+					m_MaterialItemLabel.text = infoText;
 				}
 				m_ItemSelectWindow.gameObject.SetActive(false);
-			}, list, EquipArousalManager.m_Instance.EquipList, StringTable.GetStringTable(StringTable.TableData.EquipArousalMaterialSelectTitle), StringTable.GetStringTable(StringTable.TableData.EquipArousalMaterialSelectButton), StringTable.GetStringTable(StringTable.TableData.EquipArousalMaterialSelectMessage));
+			}, candidates, EquipArousalManager.m_Instance.EquipList, StringTable.GetStringTable(StringTable.TableData.EquipArousalMaterialSelectTitle), StringTable.GetStringTable(StringTable.TableData.EquipArousalMaterialSelectButton), StringTable.GetStringTable(StringTable.TableData.EquipArousalMaterialSelectMessage));
 		}
 	}
 
@@ -669,7 +665,7 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 		{
 			m_MaterialEquip.SetItem(item.Value);
 			EquipListResponsePacket equipList = EquipArousalManager.m_Instance.EquipList;
-			int num = 0;
+			int equipIndex = 0;
 			if (wepPacket != null)
 			{
 				m_MaterialEquip.SetWeaponUniqueInfo(item.Value, wepPacket);
@@ -682,14 +678,14 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 			// equip list, num stays 0 and the mark shows.
 			if (equipList != null)
 			{
-				num = Array.FindIndex(equipList.inEquipItemList, (long uniqueNo) => uniqueNo == item.Value.itemUniqueNo);
-				if (num < 0)
+				equipIndex = Array.FindIndex(equipList.inEquipItemList, (long uniqueNo) => uniqueNo == item.Value.itemUniqueNo);
+				if (equipIndex < 0)
 				{
-					num = Array.FindIndex(equipList.avatarItemList, (long uniqueNo) => uniqueNo == item.Value.itemUniqueNo);
+					equipIndex = Array.FindIndex(equipList.avatarItemList, (long uniqueNo) => uniqueNo == item.Value.itemUniqueNo);
 				}
 			}
 			m_MaterialEquip.SetItemIconEnable(true);
-			m_MaterialEquip.Emark.enabled = num >= 0;
+			m_MaterialEquip.Emark.enabled = equipIndex >= 0;
 		}, item));
 	}
 
@@ -700,11 +696,10 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 	private bool CheckItemOK()
 	{
 		m_IsItemOK = true;
-		CompactDictionary<GameObject, InventoryListResponsePacket.Bag?> compactDictionary = (m_WindowMode != WindowMode.MaterialOrb) ? m_StateItems : m_StateItemList[(int)m_SelectStateUpType];
-		foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> item in GenericDictionaryExtention.GetEnumerable(compactDictionary))
+		CompactDictionary<GameObject, InventoryListResponsePacket.Bag?> activeSelections = (m_WindowMode != WindowMode.MaterialOrb) ? m_StateItems : m_StateItemList[(int)m_SelectStateUpType];
+		foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> entry in GenericDictionaryExtention.GetEnumerable(activeSelections))
 		{
-			InventoryListResponsePacket.Bag? value = item.Value;
-			if (!value.HasValue)
+			if (!entry.Value.HasValue)
 			{
 				m_IsItemOK = false;
 				break;
@@ -723,13 +718,13 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 	/// The bar is created through a callback. This relies on CreateAndSetBar invoking it before
 	/// returning; otherwise null is returned.
 	/// </summary>
-	private GameObject CreateBar(string text)
+	private GameObject CreateBar(string labelText)
 	{
 		GameObject ret = null;
 		m_ScrollBarPanel.CreateAndSetBar(delegate(ItemBarBase bar, int idx)
 		{
 			ret = bar.gameObject;
-			bar.NameLabel.text = text;
+			bar.NameLabel.text = labelText;
 			// The suffix uses the current count in m_StateItems. In orb mode nothing is added to
 			// that map, so the bars can share the same suffix.
 			bar.name = bar.name + "8350485".gwnd("1130632483") + m_StateItems.Count;
@@ -754,38 +749,38 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 
 	public List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjects = new List<GameObject>();
 		if (this.m_PullDownListButton != null)
 		{
-			list.AddRange(m_PullDownListButton.GetFocusObjList());
+			focusObjects.AddRange(m_PullDownListButton.GetFocusObjList());
 		}
 		if (this.m_MaterialEquip != null)
 		{
-			list.Add(m_MaterialEquip.gameObject);
+			focusObjects.Add(m_MaterialEquip.gameObject);
 		}
 		using (GenericDictionaryExtention.Enumerator<GameObject, InventoryListResponsePacket.Bag?> enumerator = GenericDictionaryExtention.GetEnumerable(m_StateItems).GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> current = enumerator.Current;
-				list.Add(current.Key);
+				focusObjects.Add(current.Key);
 			}
 		}
 		CompactDictionary<GameObject, InventoryListResponsePacket.Bag?>[] stateItemList = m_StateItemList;
-		for (int num = 0; num < stateItemList.Length; num++)
+		for (int typeIndex = 0; typeIndex < stateItemList.Length; typeIndex++)
 		{
-			CompactDictionary<GameObject, InventoryListResponsePacket.Bag?> compactDictionary = stateItemList[num];
-			foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> current2 in GenericDictionaryExtention.GetEnumerable(compactDictionary))
+			CompactDictionary<GameObject, InventoryListResponsePacket.Bag?> typeSelections = stateItemList[typeIndex];
+			foreach (KeyValuePair<GameObject, InventoryListResponsePacket.Bag?> current2 in GenericDictionaryExtention.GetEnumerable(typeSelections))
 			{
-				list.Add(current2.Key);
+				focusObjects.Add(current2.Key);
 			}
 		}
 		if (this.m_OKButton100Label != null)
 		{
-			list.Add(m_OKButton100Label.transform.parent.parent.gameObject);
+			focusObjects.Add(m_OKButton100Label.transform.parent.parent.gameObject);
 		}
-		list.Add(m_CancelButtonLabel.transform.parent.parent.gameObject);
-		list.Add(m_OKButtonLabel.transform.parent.parent.gameObject);
-		return list;
+		focusObjects.Add(m_CancelButtonLabel.transform.parent.parent.gameObject);
+		focusObjects.Add(m_OKButtonLabel.transform.parent.parent.gameObject);
+		return focusObjects;
 	}
 }
