@@ -43,13 +43,13 @@ namespace GuildRoomEdit
         protected virtual void Awake()
         {
             FurniturePlacementData furniturePlacementData = GlobalResources.GLOBAL_RESOURCES.furniturePlacementData;
-            int num = furniturePlacementData.GetNumberPlaced(1);
-            for (int i = 1; i <= num; i++)
+            int slotCount = furniturePlacementData.GetNumberPlaced(1);
+            for (int i = 1; i <= slotCount; i++)
             {
                 m_ceilings.Add(i, null);
             }
-            num = furniturePlacementData.GetNumberPlaced(2);
-            for (int j = 1; j <= num; j++)
+            slotCount = furniturePlacementData.GetNumberPlaced(2);
+            for (int j = 1; j <= slotCount; j++)
             {
                 m_walls.Add(j, null);
             }
@@ -65,17 +65,17 @@ namespace GuildRoomEdit
         {
             get
             {
-                int num = m_floors.Count; foreach (FloorObject floor in m_floors.Values)
+                int count = m_floors.Count; foreach (FloorObject floor in m_floors.Values)
                 {
                     foreach (Accessory accessory in floor.place_info.furniture.accessorys)
                     {
                         if (accessory.furniture.id > 0)
                         {
-                            num++;
+                            count++;
                         }
                     }
                 }
-                return num;
+                return count;
             }
         }
         public GuildRoom.Furniture ceiling_pattern
@@ -93,9 +93,9 @@ namespace GuildRoomEdit
             // finishes.
             set
             {
-                GameObject gameObject = new GameObject();
+                GameObject placeholderObject = new GameObject();
                 FurnitureObject old_pattern = m_ceiling_pattern;
-                m_ceiling_pattern = gameObject.AddComponent<FurnitureObject>();
+                m_ceiling_pattern = placeholderObject.AddComponent<FurnitureObject>();
                 m_ceiling_pattern.furniture = value;
                 // When the load finishes, the old pattern is destroyed. The object held in the
                 // field is destroyed as well: either the placeholder, or a result from an earlier
@@ -128,9 +128,9 @@ namespace GuildRoomEdit
             set
             {
                 // Same placeholder-then-replace order as ceiling_pattern.
-                GameObject gameObject = new GameObject();
+                GameObject placeholderObject = new GameObject();
                 FurnitureObject old_pattern = m_wall_pattern;
-                m_wall_pattern = gameObject.AddComponent<FurnitureObject>();
+                m_wall_pattern = placeholderObject.AddComponent<FurnitureObject>();
                 m_wall_pattern.furniture = value;
                 SetFurnitureStart(delegate (FurnitureObject result)
                     {
@@ -159,9 +159,9 @@ namespace GuildRoomEdit
             set
             {
                 // Same placeholder-then-replace order as ceiling_pattern.
-                GameObject gameObject = new GameObject();
+                GameObject placeholderObject = new GameObject();
                 FurnitureObject old_pattern = m_floor_pattern;
-                m_floor_pattern = gameObject.AddComponent<FurnitureObject>();
+                m_floor_pattern = placeholderObject.AddComponent<FurnitureObject>();
                 m_floor_pattern.furniture = value;
                 SetFurnitureStart(delegate (FurnitureObject result)
                     {
@@ -187,23 +187,23 @@ namespace GuildRoomEdit
         {
             get
             {
-                CeilingWallPlaceInfo[] array = new CeilingWallPlaceInfo[m_ceilings.Count];
+                CeilingWallPlaceInfo[] placeInfos = new CeilingWallPlaceInfo[m_ceilings.Count];
                 for (int i = 0; i < m_ceilings.Count; i++)
                 {
-                    array[i] = new CeilingWallPlaceInfo
+                    placeInfos[i] = new CeilingWallPlaceInfo
                     {
                         placement_no = i + 1
                     };
                     if (m_ceilings[i + 1] != null)
                     {
-                        array[i].furniture = m_ceilings[i + 1].furniture;
+                        placeInfos[i].furniture = m_ceilings[i + 1].furniture;
                     }
                     else
                     {
-                        array[i].furniture = new GuildRoom.Furniture();
+                        placeInfos[i].furniture = new GuildRoom.Furniture();
                     }
                 }
-                return array;
+                return placeInfos;
             }
         }
         /// <summary>
@@ -213,23 +213,23 @@ namespace GuildRoomEdit
         {
             get
             {
-                CeilingWallPlaceInfo[] array = new CeilingWallPlaceInfo[m_walls.Count];
+                CeilingWallPlaceInfo[] placeInfos = new CeilingWallPlaceInfo[m_walls.Count];
                 for (int i = 0; i < m_walls.Count; i++)
                 {
-                    array[i] = new CeilingWallPlaceInfo
+                    placeInfos[i] = new CeilingWallPlaceInfo
                     {
                         placement_no = i + 1
                     };
                     if (m_walls[i + 1] != null)
                     {
-                        array[i].furniture = m_walls[i + 1].furniture;
+                        placeInfos[i].furniture = m_walls[i + 1].furniture;
                     }
                     else
                     {
-                        array[i].furniture = new GuildRoom.Furniture();
+                        placeInfos[i].furniture = new GuildRoom.Furniture();
                     }
                 }
-                return array;
+                return placeInfos;
             }
         }
         /// <summary>
@@ -239,12 +239,12 @@ namespace GuildRoomEdit
         {
             get
             {
-                FloorPlaceInfo[] array = new FloorPlaceInfo[m_floors.Count]; int num = 0; foreach (FloorObject value in m_floors.Values)
+                FloorPlaceInfo[] placeInfos = new FloorPlaceInfo[m_floors.Count]; int index = 0; foreach (FloorObject floor in m_floors.Values)
                 {
-                    array[num] = value.place_info;
-                    num++;
+                    placeInfos[index] = floor.place_info;
+                    index++;
                 }
-                return array;
+                return placeInfos;
             }
         }
 
@@ -288,11 +288,11 @@ namespace GuildRoomEdit
         /// </summary>
         public FloorPlaceInfo GetFloorFurniture(GameObject game_object)
         {
-            foreach (FloorObject value in m_floors.Values)
+            foreach (FloorObject floor in m_floors.Values)
             {
-                if (value.game_object == game_object)
+                if (floor.game_object == game_object)
                 {
-                    return value.place_info;
+                    return floor.place_info;
                 }
             }
             return null;
@@ -312,18 +312,18 @@ namespace GuildRoomEdit
         /// </summary>
         public FurnitureObject GetFurnitureObject(long uid)
         {
-            foreach (FurnitureObject value in m_ceilings.Values)
+            foreach (FurnitureObject ceiling in m_ceilings.Values)
             {
-                if (value != null && value.furniture.uid == uid)
+                if (ceiling != null && ceiling.furniture.uid == uid)
                 {
-                    return value;
+                    return ceiling;
                 }
             }
-            foreach (FurnitureObject value2 in m_walls.Values)
+            foreach (FurnitureObject wall in m_walls.Values)
             {
-                if (value2 != null && value2.furniture.uid == uid)
+                if (wall != null && wall.furniture.uid == uid)
                 {
-                    return value2;
+                    return wall;
                 }
             }
             if (m_floors.ContainsKey(uid))
@@ -517,10 +517,10 @@ namespace GuildRoomEdit
         /// </summary>
         public void PlacementFloorFurniture(System.Action dst, FloorPlaceInfo info)
         {
-            GameObject gameObject = null;
+            GameObject existingModel = null;
             if (m_floors.ContainsKey(info.furniture.uid))
             {
-                gameObject = m_floors[info.furniture.uid].game_object;
+                existingModel = m_floors[info.furniture.uid].game_object;
                 m_floors[info.furniture.uid].place_info = info;
             }
             else
@@ -533,10 +533,10 @@ namespace GuildRoomEdit
             }
             // Only the transform changes here. Accessories already attached follow the model
             // because they are its children.
-            if (gameObject != null)
+            if (existingModel != null)
             {
-                gameObject.transform.localPosition = info.GetPosition(m_converter);
-                gameObject.transform.eulerAngles = new Vector3(0f, info.angle, 0f);
+                existingModel.transform.localPosition = info.GetPosition(m_converter);
+                existingModel.transform.eulerAngles = new Vector3(0f, info.angle, 0f);
                 dst.Invoke();
                 return;
             }
@@ -575,13 +575,13 @@ namespace GuildRoomEdit
         /// </summary>
         public void PlacementFloorFurniture(FloorPlaceInfo info, GameObject furniture_object)
         {
-            GameObject gameObject = null;
+            GameObject registeredObject = null;
             if (m_floors.ContainsKey(info.furniture.uid))
             {
-                gameObject = m_floors[info.furniture.uid].game_object;
-                if (gameObject != furniture_object)
+                registeredObject = m_floors[info.furniture.uid].game_object;
+                if (registeredObject != furniture_object)
                 {
-                    DestroyFurnitureObject(gameObject);
+                    DestroyFurnitureObject(registeredObject);
                     SceneManager.objectManager.AddObject(furniture_object);
                 }
                 m_floors[info.furniture.uid] = new FloorObject
@@ -604,22 +604,22 @@ namespace GuildRoomEdit
             furniture_object.transform.parent = transform;
             furniture_object.transform.localPosition = info.GetPosition(m_converter);
             furniture_object.transform.eulerAngles = new Vector3(0f, info.angle, 0f);
-            FurnitureObject component = furniture_object.GetComponent<FurnitureObject>();
+            FurnitureObject furnitureObject = furniture_object.GetComponent<FurnitureObject>();
             // Adds the component if it is missing, so that lookups by uid through
             // GetFurnitureObject still work.
-            if (component == null)
+            if (furnitureObject == null)
             {
-                component = furniture_object.AddComponent<FurnitureObject>();
+                furnitureObject = furniture_object.AddComponent<FurnitureObject>();
             }
-            component.furniture = info.furniture;
-            component.SetCollider();
+            furnitureObject.furniture = info.furniture;
+            furnitureObject.SetCollider();
         }
         public void PlacementStartFloorAndAccessoryFurniture(FloorPlaceInfo info)
         {
-            GameObject gameObject = null;
+            GameObject existingModel = null;
             if (m_floors.ContainsKey(info.furniture.uid))
             {
-                gameObject = m_floors[info.furniture.uid].game_object;
+                existingModel = m_floors[info.furniture.uid].game_object;
                 m_floors[info.furniture.uid].place_info = info;
             }
             else
@@ -632,11 +632,11 @@ namespace GuildRoomEdit
             }
             // Whether the model already exists or is freshly loaded, accessories are attached to
             // GetLocation(placement_no).
-            if (gameObject != null)
+            if (existingModel != null)
             {
-                gameObject.transform.localPosition = info.GetPosition(m_converter);
-                gameObject.transform.eulerAngles = new Vector3(0f, info.angle, 0f);
-                var furniture_object = gameObject.GetComponent<FurnitureObject>();
+                existingModel.transform.localPosition = info.GetPosition(m_converter);
+                existingModel.transform.eulerAngles = new Vector3(0f, info.angle, 0f);
+                var furniture_object = existingModel.GetComponent<FurnitureObject>();
                 foreach (Accessory accessory in info.furniture.accessorys)
                 {
                     PlacementAccessory(delegate
@@ -768,35 +768,35 @@ namespace GuildRoomEdit
         /// </summary>
         public void RemovalFurniture(GameObject furniture_object)
         {
-            foreach (int item in m_ceilings.Keys)
+            foreach (int placementNo in m_ceilings.Keys)
             {
-                if (m_ceilings[item] != null && m_ceilings[item].gameObject == furniture_object)
+                if (m_ceilings[placementNo] != null && m_ceilings[placementNo].gameObject == furniture_object)
                 {
-                    RemovalCeilingFurniture(item);
+                    RemovalCeilingFurniture(placementNo);
                     return;
                 }
             }
-            foreach (int item2 in m_walls.Keys)
+            foreach (int placementNo in m_walls.Keys)
             {
-                if (m_walls[item2] != null && m_walls[item2].gameObject == furniture_object)
+                if (m_walls[placementNo] != null && m_walls[placementNo].gameObject == furniture_object)
                 {
-                    RemovalWallFurniture(item2);
+                    RemovalWallFurniture(placementNo);
                     return;
                 }
             }
-            foreach (long item3 in m_floors.Keys)
+            foreach (long floorUid in m_floors.Keys)
             {
-                if (m_floors[item3].game_object != null && m_floors[item3].game_object == furniture_object)
+                if (m_floors[floorUid].game_object != null && m_floors[floorUid].game_object == furniture_object)
                 {
-                    RemovalFloorFurniture(item3);
+                    RemovalFloorFurniture(floorUid);
                     return;
                 }
             }
-            foreach (long item4 in m_accessorys.Keys)
+            foreach (long accessoryUid in m_accessorys.Keys)
             {
-                if (m_accessorys[item4] != null && m_accessorys[item4].gameObject == furniture_object)
+                if (m_accessorys[accessoryUid] != null && m_accessorys[accessoryUid].gameObject == furniture_object)
                 {
-                    RemovalAccessoryFurniture(item4);
+                    RemovalAccessoryFurniture(accessoryUid);
                     break;
                 }
             }
@@ -808,19 +808,19 @@ namespace GuildRoomEdit
         /// </summary>
         public void RemovalFurniture(long uid)
         {
-            foreach (int item in m_ceilings.Keys)
+            foreach (int placementNo in m_ceilings.Keys)
             {
-                if (m_ceilings[item] != null && m_ceilings[item].furniture.uid == uid)
+                if (m_ceilings[placementNo] != null && m_ceilings[placementNo].furniture.uid == uid)
                 {
-                    RemovalCeilingFurniture(item);
+                    RemovalCeilingFurniture(placementNo);
                     return;
                 }
             }
-            foreach (int item2 in m_walls.Keys)
+            foreach (int placementNo in m_walls.Keys)
             {
-                if (m_walls[item2] != null && m_walls[item2].furniture.uid == uid)
+                if (m_walls[placementNo] != null && m_walls[placementNo].furniture.uid == uid)
                 {
-                    RemovalWallFurniture(item2);
+                    RemovalWallFurniture(placementNo);
                     return;
                 }
             }
@@ -829,23 +829,23 @@ namespace GuildRoomEdit
         }
         public void ClearCeilingFurniture()
         {
-            foreach (int item in m_ceilings.Keys)
+            foreach (int placementNo in m_ceilings.Keys)
             {
-                RemovalCeilingFurniture(item);
+                RemovalCeilingFurniture(placementNo);
             }
         }
         public void ClearWallFurniture()
         {
-            foreach (int item in m_walls.Keys)
+            foreach (int placementNo in m_walls.Keys)
             {
-                RemovalWallFurniture(item);
+                RemovalWallFurniture(placementNo);
             }
         }
         public void ClearFloorFurniture()
         {
-            foreach (long item in m_floors.Keys)
+            foreach (long uid in m_floors.Keys)
             {
-                RemovalFloorFurniture(item);
+                RemovalFloorFurniture(uid);
             }
         }
         /// <summary>
@@ -855,30 +855,30 @@ namespace GuildRoomEdit
         /// </summary>
         public int GetRestFloorFurniturePlacementCount(int floor_furniture_max)
         {
-            int num = m_floors.Count; foreach (FurnitureObject value in m_ceilings.Values)
+            int usedCount = m_floors.Count; foreach (FurnitureObject ceiling in m_ceilings.Values)
             {
-                if (value != null)
+                if (ceiling != null)
                 {
-                    num += value.furniture.GetAccessoryCount();
+                    usedCount += ceiling.furniture.GetAccessoryCount();
                 }
             }
-            foreach (FurnitureObject value2 in m_walls.Values)
+            foreach (FurnitureObject wall in m_walls.Values)
             {
-                if (value2 != null)
+                if (wall != null)
                 {
-                    num += value2.furniture.GetAccessoryCount();
+                    usedCount += wall.furniture.GetAccessoryCount();
                 }
             }
-            foreach (FloorObject value3 in m_floors.Values)
+            foreach (FloorObject floor in m_floors.Values)
             {
-                num += value3.place_info.furniture.GetAccessoryCount();
+                usedCount += floor.place_info.furniture.GetAccessoryCount();
             }
-            int num2 = floor_furniture_max - num;
-            if (num2 < 0)
+            int restCount = floor_furniture_max - usedCount;
+            if (restCount < 0)
             {
-                num2 = 0;
+                restCount = 0;
             }
-            return num2;
+            return restCount;
         }
 
         protected void SetFurnitureStart(System.Action<FurnitureObject> dst, GuildRoom.Furniture furniture, Vector3 position, float angle)
@@ -898,9 +898,9 @@ namespace GuildRoomEdit
                 string resource_path = furniture_element.resource_path;
 
                 UnityEngine.Object prefab = null;
-                yield return AssetBundleManager.LoadResourceStart(delegate (string arg1, UnityEngine.Object arg2)
+                yield return AssetBundleManager.LoadResourceStart(delegate (string arg1, UnityEngine.Object asset)
                 {
-                    prefab = arg2;
+                    prefab = asset;
                 }, resource_path, AssetBundleManager.UnloadTiming.SceneLoad, AssetBundleManager.LOAD_PRIORITY.NORMAL);
                 // The implicit bool check on gameObject stops instantiation if this manager was
                 // destroyed while the asset was loading.
