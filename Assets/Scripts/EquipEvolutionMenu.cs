@@ -481,20 +481,20 @@ public class EquipEvolutionMenu : UiPanelControl
 
         List<MinimumItemInfo> minimumItemInfoList = new List<MinimumItemInfo>();
 
-        int num = this.m_CountInput.NowCnt;
-        int num2 = 0;
+        int requestedCount = this.m_CountInput.NowCnt;
+        int assignedCount = 0;
 
         // NowCnt is spread across unlocked bags of the level-keeping item in list order until it
         // is used up. For example, NowCnt 5 with bags of 3 and 4 gives entries of 3 and 2. Bags
         // reached after the quota is met are skipped, so no entry has an amount of 0.
         foreach (InventoryListResponsePacket.Bag bag in this.m_AllItemList)
         {
-            if (num == 0)
+            if (requestedCount == 0)
             {
                 break;
             }
 
-            if (bag.itemNo != this.m_LevelSaveItemNo || bag.locked || num <= num2)
+            if (bag.itemNo != this.m_LevelSaveItemNo || bag.locked || requestedCount <= assignedCount)
             {
                 continue;
             }
@@ -503,13 +503,13 @@ public class EquipEvolutionMenu : UiPanelControl
 
             for (int j = 0; j < bag.itemCount; j++)
             {
-                if (num <= num2)
+                if (requestedCount <= assignedCount)
                 {
                     break;
                 }
 
                 amount++;
-                num2++;
+                assignedCount++;
             }
 
             MinimumItemInfo minimumItemInfo = new MinimumItemInfo();
@@ -534,19 +534,17 @@ public class EquipEvolutionMenu : UiPanelControl
         // the item kind. All other kinds get empty slots and no element icon.
         if (itemElement.itemKind == 2)
         {
-            InventoryListResponsePacket.Bag temp = this.m_NowSelectBar.ItemInfo;
-            result.type = temp.uneven_reduce;
+            result.type = this.m_NowSelectBar.ItemInfo.uneven_reduce;
 
             result.slotCap = this.m_NowSelectBar.WeaponUniqueInfo.slot_cap;
             result.slotCnt = this.m_NowSelectBar.WeaponUniqueInfo.slot_cnt;
             result.slotList = new List<int>();
 
-            int[] array = this.m_NowSelectBar.WeaponUniqueInfo.slot_item_no;
+            int[] slotItemNos = this.m_NowSelectBar.WeaponUniqueInfo.slot_item_no;
 
-            for (int k = 0; k < array.Length; k++)
+            for (int k = 0; k < slotItemNos.Length; k++)
             {
-                int v = array[k];
-                result.slotList.Add(v);
+                result.slotList.Add(slotItemNos[k]);
             }
 
             result.attIconName = this.GetElementSpriteName(itemElement, this.m_NowSelectBar.WeaponUniqueInfo.element_no);
@@ -557,12 +555,11 @@ public class EquipEvolutionMenu : UiPanelControl
             result.slotCnt = this.m_NowSelectBar.ClothUniqueInfo.slot_cnt;
             result.slotList = new List<int>();
 
-            int[] array = this.m_NowSelectBar.ClothUniqueInfo.slot_item_no;
+            int[] slotItemNos = this.m_NowSelectBar.ClothUniqueInfo.slot_item_no;
 
-            for (int k = 0; k < array.Length; k++)
+            for (int k = 0; k < slotItemNos.Length; k++)
             {
-                int v = array[k];
-                result.slotList.Add(v);
+                result.slotList.Add(slotItemNos[k]);
             }
 
             result.attIconName = this.GetElementSpriteName(itemElement, this.m_NowSelectBar.ClothUniqueInfo.element_no);
@@ -600,20 +597,20 @@ public class EquipEvolutionMenu : UiPanelControl
         return string.Empty;
     }
 
-    private void ClickItemBar(GameObject component)
+    private void ClickItemBar(GameObject barObject)
     {
-        ItemBarBase itemBarBase = component.GetComponent<ItemBarBase>();
+        ItemBarBase itemBarBase = barObject.GetComponent<ItemBarBase>();
 
         // The old bar is reset before the reference is replaced, so only one bar is ever
         // highlighted.
         this.m_NowSelectBar.ChangeNormalColor();
         this.m_NowSelectBar = itemBarBase;
 
-        ClientRecipeContainer ds_ine = component.GetComponent<ClientRecipeContainer>();
+        ClientRecipeContainer recipeContainer = barObject.GetComponent<ClientRecipeContainer>();
 
-        if (ds_ine != null)
+        if (recipeContainer != null)
         {
-            this.UpdateRightWindow(this.m_selected_item, ds_ine.recipe_element, ds_ine.Index);
+            this.UpdateRightWindow(this.m_selected_item, recipeContainer.recipe_element, recipeContainer.Index);
         }
 
         this.m_NowSelectBar.ChangeSelectColor();
@@ -654,15 +651,15 @@ public class EquipEvolutionMenu : UiPanelControl
                     bar.SetItemIconPath(Module.get<string>(2260669895U));
                 }
 
-                ClientRecipeContainer component2 = bar.gameObject.GetComponent<ClientRecipeContainer>();
+                ClientRecipeContainer recipeContainer = bar.gameObject.GetComponent<ClientRecipeContainer>();
 
-                if (component2 == null)
+                if (recipeContainer == null)
                 {
-                    component2 = bar.gameObject.AddComponent<ClientRecipeContainer>();
+                    recipeContainer = bar.gameObject.AddComponent<ClientRecipeContainer>();
                 }
 
-                component2.recipe_element = this.m_recipe_elements[index];
-                component2.Index = index;
+                recipeContainer.recipe_element = this.m_recipe_elements[index];
+                recipeContainer.Index = index;
 
                 // The first filled bar of each page becomes the selection, and the right window is
                 // refreshed for it. A page change therefore never leaves a selection on a hidden
@@ -823,13 +820,13 @@ public class EquipEvolutionMenu : UiPanelControl
 
             // A complete evolution additionally requires CheckSuccessItem for the item number.
             // Otherwise its button stays grey even when a normal evolution is possible.
-            bool b3 = EquipEvolutionMenuManager.Inst.CheckSuccessItem(item.item_info.itemNo);
+            bool canCompleteEvo = EquipEvolutionMenuManager.Inst.CheckSuccessItem(item.item_info.itemNo);
 
-            Color compColor = b3 ? Color.white : Color.gray;
+            Color compColor = canCompleteEvo ? Color.white : Color.gray;
             this.m_CompEvoLabel.color = compColor;
             this.m_CompEvoSprite.color = compColor;
 
-            this.m_CompEvoLabel.transform.parent.GetComponent<Collider>().enabled = b3;
+            this.m_CompEvoLabel.transform.parent.GetComponent<Collider>().enabled = canCompleteEvo;
         }
         else
         {
@@ -846,22 +843,22 @@ public class EquipEvolutionMenu : UiPanelControl
 
         // The callback runs synchronously, so the fields are set before the check below. During a
         // bonus, the countdown text replaces the state text set above.
-        this.IsBonusTime((bool arg1, int arg2) =>
+        this.IsBonusTime((bool isBonusTime, int remainingTime) =>
         {
-            this.m_IsBonusTime = arg1;
-            this.m_RemainingBonusTime = arg2;
+            this.m_IsBonusTime = isBonusTime;
+            this.m_RemainingBonusTime = remainingTime;
         }, recipe_element.recipe_no);
 
         if (this.m_IsBonusTime)
         {
-            int num = this.m_RemainingBonusTime - Mathf.FloorToInt(this.m_DeltaTime);
+            int remainingSeconds = this.m_RemainingBonusTime - Mathf.FloorToInt(this.m_DeltaTime);
 
-            if (num < 0)
+            if (remainingSeconds < 0)
             {
-                num = 0;
+                remainingSeconds = 0;
             }
 
-            string str = new System.TimeSpan(0, 0, num).ToString();
+            string str = new System.TimeSpan(0, 0, remainingSeconds).ToString();
             this.m_EvolutionStateLabel.text = Module.get<string>(3643769255U) + string.Format(StringTable.GetStringTable(StringTable.TableData.STRING_TABLE_IGNORE, 2970u), str) + Module.get<string>(864351780U);
         }
 
@@ -923,7 +920,7 @@ public class EquipEvolutionMenu : UiPanelControl
     /// </summary>
     private int GetItemCount(ClientRecipesElement.CreateMaterialInfo matinfo, int index, ItemElement[] matWeapons)
     {
-        int num = 0;
+        int ownedCount = 0;
 
         List<InventoryListResponsePacket.Bag> additionalBags = new List<InventoryListResponsePacket.Bag>();
 
@@ -957,22 +954,22 @@ public class EquipEvolutionMenu : UiPanelControl
 
             if (bag.itemNo == matinfo.item_no)
             {
-                num += bag.itemCount;
+                ownedCount += bag.itemCount;
             }
             else if (itemDataFromNo.isWeapon || itemDataFromNo.isArmor)
             {
-                bool flag = false;
+                bool isVariant = false;
 
                 for (var i = 0; i < itemFromArray.Count; i++)
                 {
                     if (bag.itemNo == itemFromArray[i].itemNo)
                     {
-                        flag = true;
+                        isVariant = true;
                         break;
                     }
                 }
 
-                if (!flag)
+                if (!isVariant)
                 {
                     continue;
                 }
@@ -993,7 +990,7 @@ public class EquipEvolutionMenu : UiPanelControl
                 // but not added to the candidate list.
                 if (matinfo.item_level == 0)
                 {
-                    num += bag.itemCount;
+                    ownedCount += bag.itemCount;
                     continue;
                 }
 
@@ -1003,7 +1000,7 @@ public class EquipEvolutionMenu : UiPanelControl
                 }
 
                 additionalBags.Add(bag);
-                num += bag.itemCount;
+                ownedCount += bag.itemCount;
             }
         }
 
@@ -1016,7 +1013,7 @@ public class EquipEvolutionMenu : UiPanelControl
         // A list is added even when it is empty, to keep positions aligned with the materials.
         selectedAdditionalWeaponItems.Add(additionalBags);
 
-        return num;
+        return ownedCount;
     }
     #endregion
 
@@ -1030,11 +1027,11 @@ public class EquipEvolutionMenu : UiPanelControl
     {
         this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.EXCLUSIVE, this.gameObject);
 
-        this.m_FocusCom.onSubmitKeyAction = delegate (GameObject obj)
+        this.m_FocusCom.onSubmitKeyAction = delegate (GameObject focusedObject)
         {
-            if (obj != null)
+            if (focusedObject != null)
             {
-                string name = obj.name;
+                string name = focusedObject.name;
 
                 if (name != null && name == Module.get<string>(363298944U))
                 {
@@ -1061,22 +1058,22 @@ public class EquipEvolutionMenu : UiPanelControl
     /// </summary>
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjects = new List<GameObject>();
 
-        foreach (var current in this.m_ItemBarList)
+        foreach (var bar in this.m_ItemBarList)
         {
-            list.Add(current.gameObject);
+            focusObjects.Add(bar.gameObject);
         }
 
-        list.AddRange(this.m_BarPageCtrl.GetFocusObjList());
+        focusObjects.AddRange(this.m_BarPageCtrl.GetFocusObjList());
 
         if (this.m_ShopButtonLabel != null)
         {
-            list.Add(this.m_ShopButtonLabel.transform.parent.gameObject);
+            focusObjects.Add(this.m_ShopButtonLabel.transform.parent.gameObject);
         }
-        list.Add(this.m_CloseButtonLabel.transform.parent.gameObject);
+        focusObjects.Add(this.m_CloseButtonLabel.transform.parent.gameObject);
 
-        return list;
+        return focusObjects;
     }
 
     private List<GameObject> GetRightFocusObjList()
