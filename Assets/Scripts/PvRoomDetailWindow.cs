@@ -176,10 +176,10 @@ public class PvRoomDetailWindow : UiPanelControl
 		{
 			m_Time = 0f;
 		}
-		int num = Mathf.FloorToInt(m_Time);
-		int num2 = num % 60;
-		int num3 = (num - num2) / 60 % 60;
-		int num4 = num / 3600;
+		int totalSeconds = Mathf.FloorToInt(m_Time);
+		int num2 = totalSeconds % 60;
+		int num3 = (totalSeconds - num2) / 60 % 60;
+		int num4 = totalSeconds / 3600;
 		if (m_TimeCountMode == TimeCountMode.Play)
 		{
 			m_TimeLabel.text = string.Format(Module.Get<string>(1008887662u), StringTable.GetStringTable(StringTable.TableData.PVP_ROOM_PLAY_TIME), num4, num3, num2);
@@ -196,14 +196,14 @@ public class PvRoomDetailWindow : UiPanelControl
 
 	private IEnumerator GetTime()
 	{
-		yield return CommonApi.PvpGetRoomDetailStart(delegate(PvpRoomDetailInfo? obj)
+		yield return CommonApi.PvpGetRoomDetailStart(delegate(PvpRoomDetailInfo? detailInfo)
 		{
-			if (obj.HasValue)
+			if (detailInfo.HasValue)
 			{
-				int num;
+				int seconds;
 				if (m_TimeCountMode == TimeCountMode.Wait)
 				{
-					num = obj.Value.waitTime_sec;
+					seconds = detailInfo.Value.waitTime_sec;
 				}
 				else
 				{
@@ -211,9 +211,9 @@ public class PvRoomDetailWindow : UiPanelControl
 					{
 						return;
 					}
-					num = obj.Value.duration_sec + obj.Value.waitTime_sec;
+					seconds = detailInfo.Value.duration_sec + detailInfo.Value.waitTime_sec;
 				}
-				m_Time = num;
+				m_Time = seconds;
 			}
 		}, m_RoomID);
 	}
@@ -384,17 +384,17 @@ public class PvRoomDetailWindow : UiPanelControl
 		UIPanel uIPanel = m_BarPanel.transform.GetComponent<UIPanel>();
 		uIPanel.clipRange = new Vector4(uIPanel.clipRange.x, -50f, uIPanel.clipRange.z, uIPanel.clipRange.w);
 		uIPanel.gameObject.transform.localPosition = new Vector3(uIPanel.transform.localPosition.x, 0f);
-		SpringPanel component2 = m_BarPanel.GetComponent<SpringPanel>();
-		if ((bool)component2)
+		SpringPanel springPanel = m_BarPanel.GetComponent<SpringPanel>();
+		if ((bool)springPanel)
 		{
-			component2.enabled = false;
+			springPanel.enabled = false;
 		}
 		m_BarPanel.ResetPosition();
 		m_BarPanel.verticalScrollBar.scrollValue = 0f;
-		UIPanel component = m_BarPanel.gameObject.GetComponent<UIPanel>();
-		Vector2 vector = new Vector2(component.clipRange.y - component.clipRange.w / 2f - m_Grid.transform.localPosition.y, component.clipRange.y + component.clipRange.w / 2f - m_Grid.transform.localPosition.y);
-		int num = 0;
-		while (num < m_DetailInfo.playerInfoS.Length)
+		UIPanel clipPanel = m_BarPanel.gameObject.GetComponent<UIPanel>();
+		Vector2 clipYRange = new Vector2(clipPanel.clipRange.y - clipPanel.clipRange.w / 2f - m_Grid.transform.localPosition.y, clipPanel.clipRange.y + clipPanel.clipRange.w / 2f - m_Grid.transform.localPosition.y);
+		int playerIndex = 0;
+		while (playerIndex < m_DetailInfo.playerInfoS.Length)
 		{
 			PvRoomBar bar = CommonApiBase.CreateUi("PvPartyBar", "PvRoomBar", true).GetComponent<PvRoomBar>();
 			bar.transform.parent = m_Grid.gameObject.transform;
@@ -402,12 +402,12 @@ public class PvRoomDetailWindow : UiPanelControl
 			localPosition.z = -1f;
 			bar.transform.localPosition = localPosition;
 			bar.gameObject.AddComponent<UiComponentControl>().panelControll = this;
-			bar.Label.text = m_DetailInfo.playerInfoS[num].name + "[f7f0ff]Lv." + m_DetailInfo.playerInfoS[num].base_lv + "[-][font=\"SDM_Icons\"]\ue4dd[/font]" + GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(m_DetailInfo.playerInfoS[num].feature_no);
-			bar.BarNo = num;
-			bar.ColOffPos = new Vector2(vector.x, vector.y);
+			bar.Label.text = m_DetailInfo.playerInfoS[playerIndex].name + "[f7f0ff]Lv." + m_DetailInfo.playerInfoS[playerIndex].base_lv + "[-][font=\"SDM_Icons\"]\ue4dd[/font]" + GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(m_DetailInfo.playerInfoS[playerIndex].feature_no);
+			bar.BarNo = playerIndex;
+			bar.ColOffPos = new Vector2(clipYRange.x, clipYRange.y);
 			m_MemberBarList.Add(bar);
-			num++;
-			GuildLabelSet(bar, m_DetailInfo.playerInfoS[num - 1]);
+			playerIndex++;
+			GuildLabelSet(bar, m_DetailInfo.playerInfoS[playerIndex - 1]);
 		}
 		m_Grid.Reposition();
 	}
@@ -481,12 +481,12 @@ public class PvRoomDetailWindow : UiPanelControl
 		}
 		if (FieldVsRuleExtension.IsGvG(m_DetailInfo.rule))
 		{
-			bool flag = false;
+			bool guildTeamFull = false;
 			yield return PvController.IsGuildMemberJoinCount(delegate(bool res)
 			{
-				flag = res;
+				guildTeamFull = res;
 			}, m_DetailInfo);
-			if (flag)
+			if (guildTeamFull)
 			{
 				yield return GuildManager.CreateOkWindowTask(inst.m_TextDict[86], inst.m_TextDict[88]);
 				m_isBackKey = true;
@@ -542,7 +542,7 @@ public class PvRoomDetailWindow : UiPanelControl
 	private void SetInfo()
 	{
 		PvRoomWindowManager inst = PvRoomWindowManager.inst;
-		bool flag = FieldVsRuleExtension.IsGvG(m_DetailInfo.rule);
+		bool isGvG = FieldVsRuleExtension.IsGvG(m_DetailInfo.rule);
 		int reincarnationCount = PlayerController.inst.playerStatus.reincarnationCount;
 		PvRuleElement pvRuleElement = GlobalResources.GLOBAL_RESOURCES.pvRuleData.find(m_DetailInfo.any_master_id);
 		FieldElement fieldElement = GlobalResources.GLOBAL_RESOURCES.fieldData.find(m_DetailInfo.map_no);
@@ -567,32 +567,32 @@ public class PvRoomDetailWindow : UiPanelControl
 			m_LeftTitleLabel.text = pvRuleElement.jpName;
 		}
 		string teamName;
-		string text;
+		string teamTypeDesc;
 		if (m_DetailInfo.TeamType == PvRuleElement.TeamType.A)
 		{
 			teamName = inst.m_TextDict[45];
-			text = inst.m_TextDict[71];
+			teamTypeDesc = inst.m_TextDict[71];
 		}
 		else if (m_DetailInfo.TeamType == PvRuleElement.TeamType.B)
 		{
 			teamName = inst.m_TextDict[46];
-			text = inst.m_TextDict[72];
+			teamTypeDesc = inst.m_TextDict[72];
 		}
 		else
 		{
 			teamName = inst.m_TextDict[44];
-			text = inst.m_TextDict[70];
+			teamTypeDesc = inst.m_TextDict[70];
 		}
 		m_TeamTypeNameLabel.text = string.Format(Module.Get<string>(3659722261u), inst.m_TextDict[69], teamName);
-		m_TeamTypeDescLabel.text = text;
+		m_TeamTypeDescLabel.text = teamTypeDesc;
 		string desc = inst.m_TextDict[62] + Module.Get<string>(526549487u);
 		desc += SetDescRuleSetting();
 		desc = desc + inst.m_TextDict[63] + Module.Get<string>(526549487u) + pvRuleElement.jpDesc;
 		m_DescPanel.DescText = desc;
-		int num = Mathf.FloorToInt(m_Time);
-		int num2 = num % 60;
-		int num3 = (num - num2) / 60 % 60;
-		int num4 = num / 3600;
+		int totalSeconds = Mathf.FloorToInt(m_Time);
+		int num2 = totalSeconds % 60;
+		int num3 = (totalSeconds - num2) / 60 % 60;
+		int num4 = totalSeconds / 3600;
 		if (m_TimeCountMode == TimeCountMode.Wait)
 		{
 			m_TimeLabel.text = string.Format(Module.Get<string>(3386228775u), inst.m_TextDict[57], num4, num3, num2);
@@ -602,7 +602,7 @@ public class PvRoomDetailWindow : UiPanelControl
 			m_TimeLabel.text = string.Format(Module.Get<string>(1334920624u), StringTable.GetStringTable(StringTable.TableData.PVP_ROOM_PLAY_TIME), num4, num3, num2);
 		}
 		m_LevelLimitLabel.text = string.Format(Module.Get<string>(3032247227u), StringTable.GetStringTable(StringTable.TableData.PVP_ROOM_LEVEL_LIMIT), Module.Get<string>(1702598759u), m_DetailInfo.limit_lv_min, m_DetailInfo.limit_lv_max);
-		int num6 = flag ? 200 : m_DetailInfo.maximum_join;
+		int num6 = isGvG ? 200 : m_DetailInfo.maximum_join;
 		m_PersonNumLabel.text = string.Format(Module.Get<string>(4194013954u), inst.m_TextDict[56], m_DetailInfo.playerInfoS.Length, num6);
 		if (m_PageLabel != null)
 		{
@@ -624,7 +624,7 @@ public class PvRoomDetailWindow : UiPanelControl
 			m_JoinButtonSprite.color = Color.black;
 			m_JoinCollider.enabled = false;
 		}
-		else if (PartyManager.inst.IsPartyAffiliation() || (flag && PlayerController.inst.guildName == string.Empty))
+		else if (PartyManager.inst.IsPartyAffiliation() || (isGvG && PlayerController.inst.guildName == string.Empty))
 		{
 			m_JoinButtonLabel.color = Color.gray;
 			m_JoinButtonSprite.color = Color.black;
@@ -675,18 +675,16 @@ public class PvRoomDetailWindow : UiPanelControl
 
 	private bool isPvpTeamJoinable(int _team_idx)
 	{
-		bool result = true;
-		int num = 0;
-		int num2 = m_DetailInfo.maximum_join / 2;
+		int teamMemberCount = 0;
+		int teamCapacity = m_DetailInfo.maximum_join / 2;
 		for (int i = 0; i < m_DetailInfo.playerInfoS.Length; i++)
 		{
 			if ((int)m_DetailInfo.playerInfoS[i].team_type == _team_idx)
 			{
-				num++;
+				teamMemberCount++;
 			}
 		}
-		result = num < num2;
-		return result;
+		return teamMemberCount < teamCapacity;
 	}
 
 	private string SetDescRuleSetting()
@@ -1009,51 +1007,51 @@ public class PvRoomDetailWindow : UiPanelControl
 		UIPanel uIPanel = m_BarPanel.transform.GetComponent<UIPanel>();
 		uIPanel.clipRange = new Vector4(uIPanel.clipRange.x, 70f, uIPanel.clipRange.z, 400f);
 		uIPanel.gameObject.transform.localPosition = new Vector3(uIPanel.transform.localPosition.x, 0f);
-		SpringPanel component2 = m_BarPanel.GetComponent<SpringPanel>();
-		if ((bool)component2)
+		SpringPanel springPanel = m_BarPanel.GetComponent<SpringPanel>();
+		if ((bool)springPanel)
 		{
-			component2.enabled = false;
+			springPanel.enabled = false;
 		}
 		m_BarPanel.ResetPosition();
 		m_BarPanel.verticalScrollBar.scrollValue = 0f;
-		UIPanel component = m_BarPanel.gameObject.GetComponent<UIPanel>();
-		Vector2 vector = new Vector2(component.clipRange.y - component.clipRange.w / 2f - m_Grid.transform.localPosition.y, component.clipRange.y + component.clipRange.w / 2f - m_Grid.transform.localPosition.y);
-		int num = (page - 1) * 10;
-		int num3 = m_DetailInfo.playerInfoS.Length - num;
-		if (num3 > 10)
+		UIPanel clipPanel = m_BarPanel.gameObject.GetComponent<UIPanel>();
+		Vector2 clipYRange = new Vector2(clipPanel.clipRange.y - clipPanel.clipRange.w / 2f - m_Grid.transform.localPosition.y, clipPanel.clipRange.y + clipPanel.clipRange.w / 2f - m_Grid.transform.localPosition.y);
+		int firstIndex = (page - 1) * 10;
+		int barCount = m_DetailInfo.playerInfoS.Length - firstIndex;
+		if (barCount > 10)
 		{
-			num3 = 10;
+			barCount = 10;
 		}
-		for (int i = num; i < num + num3; i++)
+		for (int i = firstIndex; i < firstIndex + barCount; i++)
 		{
-			PvRoomBar component3 = CommonApiBase.CreateUi("DefPartyBar", "PvRoomBar", true).GetComponent<PvRoomBar>();
-			component3.transform.parent = m_Grid.gameObject.transform;
-			component3.gameObject.AddComponent<UiComponentControl>().panelControll = this;
-			component3.Label.text = m_DetailInfo.playerInfoS[i].name + "[f7f0ff]Lv." + m_DetailInfo.playerInfoS[i].base_lv + "[-][font=\"SDM_Icons\"]\ue4dd[/font]" + GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(m_DetailInfo.playerInfoS[i].feature_no);
-			component3.BarNo = i;
-			component3.ColOffPos = new Vector2(vector.x, vector.y);
-			m_MemberBarList.Add(component3);
-			GuildLabelSet(component3, m_DetailInfo.playerInfoS[i]);
+			PvRoomBar bar = CommonApiBase.CreateUi("DefPartyBar", "PvRoomBar", true).GetComponent<PvRoomBar>();
+			bar.transform.parent = m_Grid.gameObject.transform;
+			bar.gameObject.AddComponent<UiComponentControl>().panelControll = this;
+			bar.Label.text = m_DetailInfo.playerInfoS[i].name + "[f7f0ff]Lv." + m_DetailInfo.playerInfoS[i].base_lv + "[-][font=\"SDM_Icons\"]\ue4dd[/font]" + GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(m_DetailInfo.playerInfoS[i].feature_no);
+			bar.BarNo = i;
+			bar.ColOffPos = new Vector2(clipYRange.x, clipYRange.y);
+			m_MemberBarList.Add(bar);
+			GuildLabelSet(bar, m_DetailInfo.playerInfoS[i]);
 		}
 		m_Grid.Reposition();
 	}
 
 	private void PageUpdate(int in_page)
 	{
-		int num = 0;
+		int page = 0;
 		if (pageMax > 1)
 		{
-			num = in_page;
-			if (num > pageMax)
+			page = in_page;
+			if (page > pageMax)
 			{
-				num = 1;
+				page = 1;
 			}
 		}
-		if (num < 1)
+		if (page < 1)
 		{
-			num = pageMax;
+			page = pageMax;
 		}
-		numPage = num;
+		numPage = page;
 		CreateBar(numPage);
 		m_PageLabel.text = string.Concat(numPage, "/", pageMax);
 		m_PageInputLabel.text = numPage.ToString();
