@@ -154,23 +154,23 @@ public class MyPageStatusEffectBar : MonoBehaviour
 		{
 			m_TimeAbsUse = m_TimeAbsEnd;
 		}
-		int num = m_TimeEnd - (int)m_TimeUse;
-		int num5 = m_TimeAbsEnd - (int)m_TimeAbsUse;
+		int remainingSeconds = m_TimeEnd - (int)m_TimeUse;
+		int absRemainingSeconds = m_TimeAbsEnd - (int)m_TimeAbsUse;
 		// Takes the larger remaining time. Example: 120 s and 3601 s left shows 01:00:01.
-		if (num < num5)
+		if (remainingSeconds < absRemainingSeconds)
 		{
-			num = num5;
+			remainingSeconds = absRemainingSeconds;
 		}
-		int num2 = num;
+		int seconds = remainingSeconds;
 		// Hours are not wrapped at 24, so 100 hours or more prints three digits.
-		int num3 = num2 / 3600;
-		num2 %= 3600;
-		string text = num3.ToString("00");
-		int num4 = num2 / 60;
-		string text2 = num4.ToString("00");
-		string text3 = (num2 %= 60).ToString("00");
+		int hours = seconds / 3600;
+		seconds %= 3600;
+		string hoursText = hours.ToString("00");
+		int minutes = seconds / 60;
+		string minutesText = minutes.ToString("00");
+		string secondsText = (seconds %= 60).ToString("00");
 		// With TimeHide set, the label is blanked each frame, yet the timers keep advancing.
-		m_EffectTimeLabel.text = (m_TimeHide ? string.Empty : (StringTable.GetStringTable(StringTable.TableData.BuffTimeRest) + "\u3000" + text + ":" + text2 + ":" + text3));
+		m_EffectTimeLabel.text = (m_TimeHide ? string.Empty : (StringTable.GetStringTable(StringTable.TableData.BuffTimeRest) + "\u3000" + hoursText + ":" + minutesText + ":" + secondsText));
 	}
 
 	/// <summary>
@@ -245,64 +245,64 @@ public class MyPageStatusEffectBar : MonoBehaviour
 	/// </summary>
 	public void SetShopCourseParameter(SetShopCourseParameterType type, string _name, int _timeAbsEnd, int _timeAbsUse)
 	{
-		ConstElement constElement = null;
-		ConstElement constElement2 = null;
-		ConstElement constElement3 = null;
-		ConstElement constElement4 = null;
-		ConstElement constElement5 = null;
-		ConstElement constElement6 = null;
-		ConstElement constElement7 = null;
-		ConstElement constElement8 = null;
-		ConstElement constElement9 = null;
-		ConstElement constElement10 = null;
+		ConstElement dropRateConst = null;
+		ConstElement expRateConst = null;
+		ConstElement bagLimitConst = null;
+		ConstElement jobExpRateConst = null;
+		ConstElement auctionAddConst = null;
+		ConstElement tradeAddConst = null;
+		ConstElement mailAppendAddConst = null;
+		ConstElement bagItemStackConst = null;
+		ConstElement warehouseItemStackConst = null;
+		ConstElement shortcutPageConst = null;
 		switch (type)
 		{
 			case SetShopCourseParameterType.Course300:
-				constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DROP_RATE_COURSE_300);
-				constElement2 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.EXP_RATE_COURSE_300);
-				constElement3 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_LIMIT_NUM_COURSE_300);
-				constElement4 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.JOBEXP_RATE_COURSE_300);
-				constElement5 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AUCTION_ADD_NUM_COURSE_300);
-				constElement6 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.TRADE_ADD_NUM_COURSE_300);
-				constElement7 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.MAIL_APPEND_ADD_NUM_COURSE_300);
-				constElement8 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_ITEM_STACK_ADD_COURSE_300);
-				constElement9 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.WAREHOUSE_ITEM_STACK_ADD_COURSE_300);
+				dropRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DROP_RATE_COURSE_300);
+				expRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.EXP_RATE_COURSE_300);
+				bagLimitConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_LIMIT_NUM_COURSE_300);
+				jobExpRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.JOBEXP_RATE_COURSE_300);
+				auctionAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AUCTION_ADD_NUM_COURSE_300);
+				tradeAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.TRADE_ADD_NUM_COURSE_300);
+				mailAppendAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.MAIL_APPEND_ADD_NUM_COURSE_300);
+				bagItemStackConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_ITEM_STACK_ADD_COURSE_300);
+				warehouseItemStackConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.WAREHOUSE_ITEM_STACK_ADD_COURSE_300);
 				break;
 			case SetShopCourseParameterType.Course500:
-				constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DROP_RATE_COURSE_500);
-				constElement2 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.EXP_RATE_COURSE_500);
-				constElement3 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_LIMIT_NUM_COURSE_500);
-				constElement4 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.JOBEXP_RATE_COURSE_500);
-				constElement5 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AUCTION_ADD_NUM_COURSE_500);
-				constElement6 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.TRADE_ADD_NUM_COURSE_500);
-				constElement7 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.MAIL_APPEND_ADD_NUM_COURSE_500);
-				constElement8 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_ITEM_STACK_ADD_COURSE_500);
-				constElement9 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.WAREHOUSE_ITEM_STACK_ADD_COURSE_500);
+				dropRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DROP_RATE_COURSE_500);
+				expRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.EXP_RATE_COURSE_500);
+				bagLimitConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_LIMIT_NUM_COURSE_500);
+				jobExpRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.JOBEXP_RATE_COURSE_500);
+				auctionAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AUCTION_ADD_NUM_COURSE_500);
+				tradeAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.TRADE_ADD_NUM_COURSE_500);
+				mailAppendAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.MAIL_APPEND_ADD_NUM_COURSE_500);
+				bagItemStackConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_ITEM_STACK_ADD_COURSE_500);
+				warehouseItemStackConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.WAREHOUSE_ITEM_STACK_ADD_COURSE_500);
 				break;
 			case SetShopCourseParameterType.Course700:
-				constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DROP_RATE_COURSE_700);
-				constElement2 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.EXP_RATE_COURSE_700);
-				constElement3 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_LIMIT_NUM_COURSE_700);
-				constElement4 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.JOBEXP_RATE_COURSE_700);
-				constElement5 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AUCTION_ADD_NUM_COURSE_700);
-				constElement6 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.TRADE_ADD_NUM_COURSE_700);
-				constElement7 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.MAIL_APPEND_ADD_NUM_COURSE_700);
-				constElement8 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_ITEM_STACK_ADD_COURSE_700);
-				constElement9 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.WAREHOUSE_ITEM_STACK_ADD_COURSE_700);
+				dropRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DROP_RATE_COURSE_700);
+				expRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.EXP_RATE_COURSE_700);
+				bagLimitConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_LIMIT_NUM_COURSE_700);
+				jobExpRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.JOBEXP_RATE_COURSE_700);
+				auctionAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AUCTION_ADD_NUM_COURSE_700);
+				tradeAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.TRADE_ADD_NUM_COURSE_700);
+				mailAppendAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.MAIL_APPEND_ADD_NUM_COURSE_700);
+				bagItemStackConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_ITEM_STACK_ADD_COURSE_700);
+				warehouseItemStackConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.WAREHOUSE_ITEM_STACK_ADD_COURSE_700);
 				break;
 			case SetShopCourseParameterType.CourseAll:
-				constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DROP_RATE_COURSE_ALL);
-				constElement2 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.EXP_RATE_COURSE_ALL);
-				constElement3 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_LIMIT_NUM_COURSE_ALL);
-				constElement4 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.JOBEXP_RATE_COURSE_ALL);
-				constElement5 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AUCTION_ADD_NUM_COURSE_ALL);
-				constElement6 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.TRADE_ADD_NUM_COURSE_ALL);
-				constElement7 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.MAIL_APPEND_ADD_NUM_COURSE_ALL);
-				constElement8 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_ITEM_STACK_ADD_COURSE_ALL);
-				constElement9 = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.WAREHOUSE_ITEM_STACK_ADD_COURSE_ALL);
+				dropRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DROP_RATE_COURSE_ALL);
+				expRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.EXP_RATE_COURSE_ALL);
+				bagLimitConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_LIMIT_NUM_COURSE_ALL);
+				jobExpRateConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.JOBEXP_RATE_COURSE_ALL);
+				auctionAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AUCTION_ADD_NUM_COURSE_ALL);
+				tradeAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.TRADE_ADD_NUM_COURSE_ALL);
+				mailAppendAddConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.MAIL_APPEND_ADD_NUM_COURSE_ALL);
+				bagItemStackConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BAG_ITEM_STACK_ADD_COURSE_ALL);
+				warehouseItemStackConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.WAREHOUSE_ITEM_STACK_ADD_COURSE_ALL);
 				// Only the all-course tier has a shortcut-page bonus, so this element stays null
 				// for the other tiers.
-				constElement10 = GlobalResources.GLOBAL_RESOURCES.constData.Find(SHORTCUT_PAGE_COURSE_ALL);
+				shortcutPageConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(SHORTCUT_PAGE_COURSE_ALL);
 				break;
 		}
 		// Buff id 0 leaves EffectList null. A course row shows only its name, its countdown and
@@ -311,97 +311,97 @@ public class MyPageStatusEffectBar : MonoBehaviour
 		// Cleared first so the list holds only this course. The party and total methods append
 		// instead.
 		m_SpecialEffectList.Clear();
-		if (constElement != null)
+		if (dropRateConst != null)
 		{
 			// A configured value of 0 gives no line. A non-numeric value makes int.Parse throw.
-			int num = int.Parse(constElement.value[0]);
-			if (num != 0)
+			int dropRate = int.Parse(dropRateConst.value[0]);
+			if (dropRate != 0)
 			{
-				string item = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeAppearDrop), num);
-				m_SpecialEffectList.Add(item);
+				string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeAppearDrop), dropRate);
+				m_SpecialEffectList.Add(line);
 			}
 		}
-		if (constElement2 != null)
+		if (expRateConst != null)
 		{
-			int num2 = int.Parse(constElement2.value[0]);
-			if (num2 != 0)
+			int expRate = int.Parse(expRateConst.value[0]);
+			if (expRate != 0)
 			{
-				string item3 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeExp1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format1), num2);
-				m_SpecialEffectList.Add(item3);
+				string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeExp1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format1), expRate);
+				m_SpecialEffectList.Add(line);
 			}
 		}
-		if (constElement4 != null)
+		if (jobExpRateConst != null)
 		{
-			int num4 = int.Parse(constElement4.value[0]);
-			if (num4 != 0)
+			int jobExpRate = int.Parse(jobExpRateConst.value[0]);
+			if (jobExpRate != 0)
 			{
-				string item5 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeJobExp1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format2), num4);
-				m_SpecialEffectList.Add(item5);
+				string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeJobExp1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format2), jobExpRate);
+				m_SpecialEffectList.Add(line);
 			}
 		}
-		if (constElement3 != null)
+		if (bagLimitConst != null)
 		{
-			int num6 = int.Parse(constElement3.value[0]);
-			if (num6 != 0)
+			int bagSlotAdd = int.Parse(bagLimitConst.value[0]);
+			if (bagSlotAdd != 0)
 			{
-				string item7 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeBagSlot1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format3), num6);
-				m_SpecialEffectList.Add(item7);
+				string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeBagSlot1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format3), bagSlotAdd);
+				m_SpecialEffectList.Add(line);
 			}
 		}
-		if (constElement5 != null)
+		if (auctionAddConst != null)
 		{
-			int num8 = int.Parse(constElement5.value[0]);
-			if (num8 != 0)
+			int auctionSlotAdd = int.Parse(auctionAddConst.value[0]);
+			if (auctionSlotAdd != 0)
 			{
-				string item9 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeAuction1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format4), num8);
-				m_SpecialEffectList.Add(item9);
+				string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeAuction1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format4), auctionSlotAdd);
+				m_SpecialEffectList.Add(line);
 			}
 		}
-		if (constElement6 != null)
+		if (tradeAddConst != null)
 		{
-			int num10 = int.Parse(constElement6.value[0]);
-			if (num10 != 0)
+			int tradeSlotAdd = int.Parse(tradeAddConst.value[0]);
+			if (tradeSlotAdd != 0)
 			{
-				string item11 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeTradeBoard1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format5), num10);
-				m_SpecialEffectList.Add(item11);
+				string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeTradeBoard1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format5), tradeSlotAdd);
+				m_SpecialEffectList.Add(line);
 			}
 		}
-		if (constElement7 != null)
+		if (mailAppendAddConst != null)
 		{
-			int num12 = int.Parse(constElement7.value[0]);
-			if (num12 != 0)
+			int mailSlotAdd = int.Parse(mailAppendAddConst.value[0]);
+			if (mailSlotAdd != 0)
 			{
-				string item13 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeMailSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format3), num12);
-				m_SpecialEffectList.Add(item13);
+				string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeMailSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format3), mailSlotAdd);
+				m_SpecialEffectList.Add(line);
 			}
 		}
-		if (constElement8 != null)
+		if (bagItemStackConst != null)
 		{
-			int num14 = int.Parse(constElement8.value[0]);
-			if (num14 != 0)
+			int bagStackAdd = int.Parse(bagItemStackConst.value[0]);
+			if (bagStackAdd != 0)
 			{
-				string item15 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeBagInSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse500Format1), num14);
-				m_SpecialEffectList.Add(item15);
+				string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeBagInSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse500Format1), bagStackAdd);
+				m_SpecialEffectList.Add(line);
 			}
 		}
-		if (constElement9 != null)
+		if (warehouseItemStackConst != null)
 		{
-			int num16 = int.Parse(constElement9.value[0]);
-			if (num16 != 0)
+			int warehouseStackAdd = int.Parse(warehouseItemStackConst.value[0]);
+			if (warehouseStackAdd != 0)
 			{
-				string item17 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeWarehouseInSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse500Format1), num16);
-				m_SpecialEffectList.Add(item17);
+				string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeWarehouseInSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse500Format1), warehouseStackAdd);
+				m_SpecialEffectList.Add(line);
 			}
 		}
-		if (constElement10 != null)
+		if (shortcutPageConst != null)
 		{
 			// The bonus is the difference of the two values. Example: 10 and 6 gives 4 extra
 			// pages.
-			int num18 = int.Parse(constElement10.value[1]) - int.Parse(constElement10.value[0]);
-			if (num18 != 0)
+			int extraShortcutPages = int.Parse(shortcutPageConst.value[1]) - int.Parse(shortcutPageConst.value[0]);
+			if (extraShortcutPages != 0)
 			{
-				string item19 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseShortCutSetNum) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Point), num18);
-				m_SpecialEffectList.Add(item19);
+				string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseShortCutSetNum) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Point), extraShortcutPages);
+				m_SpecialEffectList.Add(line);
 			}
 		}
 		// The all-course tier always gets the not-tradeable line, even when all its values are 0.
@@ -419,18 +419,18 @@ public class MyPageStatusEffectBar : MonoBehaviour
 	{
 		if (expPercentage > 0)
 		{
-			string item = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeExp1) + StringTable.GetStringTable(StringTable.TableData.BuffTotalPartnerPer), expPercentage);
-			m_SpecialEffectList.Add(item);
+			string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeExp1) + StringTable.GetStringTable(StringTable.TableData.BuffTotalPartnerPer), expPercentage);
+			m_SpecialEffectList.Add(line);
 		}
 		if (jobExpPercentage > 0)
 		{
-			string item2 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeJobExp1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format2), jobExpPercentage);
-			m_SpecialEffectList.Add(item2);
+			string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeJobExp1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format2), jobExpPercentage);
+			m_SpecialEffectList.Add(line);
 		}
 		if (dropPercentage > 0)
 		{
-			string item3 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeAppearDrop), dropPercentage);
-			m_SpecialEffectList.Add(item3);
+			string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeAppearDrop), dropPercentage);
+			m_SpecialEffectList.Add(line);
 		}
 	}
 
@@ -443,40 +443,40 @@ public class MyPageStatusEffectBar : MonoBehaviour
 		SetPartyBonusParameter(expPercentage, jobExpPercentage, dropPercentage);
 		if (bagCap > 0)
 		{
-			string item = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeBagSlot1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format3), bagCap);
-			m_SpecialEffectList.Add(item);
+			string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeBagSlot1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format3), bagCap);
+			m_SpecialEffectList.Add(line);
 		}
 		if (auctionCap > 0)
 		{
-			string item2 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeAuction1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format4), auctionCap);
-			m_SpecialEffectList.Add(item2);
+			string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeAuction1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format4), auctionCap);
+			m_SpecialEffectList.Add(line);
 		}
 		if (trade > 0)
 		{
-			string item3 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeTradeBoard1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format5), trade);
-			m_SpecialEffectList.Add(item3);
+			string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeTradeBoard1) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format5), trade);
+			m_SpecialEffectList.Add(line);
 		}
 		if (mail > 0)
 		{
-			string item4 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeMailSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format3), mail);
-			m_SpecialEffectList.Add(item4);
+			string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeMailSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Format3), mail);
+			m_SpecialEffectList.Add(line);
 		}
 		if (bagStack > 0)
 		{
-			string item5 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeBagInSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse500Format1), bagStack);
-			m_SpecialEffectList.Add(item5);
+			string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeBagInSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse500Format1), bagStack);
+			m_SpecialEffectList.Add(line);
 		}
 		if (warehouseStack > 0)
 		{
-			string item6 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeWarehouseInSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse500Format1), warehouseStack);
-			m_SpecialEffectList.Add(item6);
+			string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseTypeWarehouseInSlot) + StringTable.GetStringTable(StringTable.TableData.BuffCourse500Format1), warehouseStack);
+			m_SpecialEffectList.Add(line);
 		}
 		// Unlike the course method, this takes the page count already computed and adds no
 		// difference.
 		if (shortCutMaxPage > 0)
 		{
-			string item7 = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseShortCutSetNum) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Point), shortCutMaxPage);
-			m_SpecialEffectList.Add(item7);
+			string line = string.Format(StringTable.GetStringTable(StringTable.TableData.BuffCourseShortCutSetNum) + StringTable.GetStringTable(StringTable.TableData.BuffCourse300Point), shortCutMaxPage);
+			m_SpecialEffectList.Add(line);
 		}
 		// The not-tradeable line depends on the flag alone, not on any bonus value.
 		if (isAllCourse)
