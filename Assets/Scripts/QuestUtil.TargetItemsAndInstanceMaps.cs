@@ -123,22 +123,22 @@ public sealed partial class QuestUtil : QuestUtilBase
 	{
 		// Without accept info every collected total counts as 0, so the remainder equals the full
 		// target num.
-		int[] array = new int[]
+		int[] collectedTotals = new int[]
 		{
 			(!_acceptQuestInfo.HasValue) ? 0 : _acceptQuestInfo.Value.world_item1_total_col,
 			(!_acceptQuestInfo.HasValue) ? 0 : _acceptQuestInfo.Value.world_item2_total_col,
 			(!_acceptQuestInfo.HasValue) ? 0 : _acceptQuestInfo.Value.world_item3_total_col
 		};
-		int num = 0;
-		global::QuestTargetInfo[] array2 = new global::QuestTargetInfo[]
+		int remainNum = 0;
+		global::QuestTargetInfo[] targetInfos = new global::QuestTargetInfo[]
 		{
 			_questElement.targetItem1,
 			_questElement.targetItem2,
 			_questElement.targetItem3
 		};
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < targetInfos.Length; i++)
 		{
-			global::QuestTargetInfo questTargetInfo = array2[i];
+			global::QuestTargetInfo questTargetInfo = targetInfos[i];
 			// The first target slot whose id matches the item wins; a later slot with the same id
 			// is never read.
 			if (_itemElement.itemNo == questTargetInfo.id)
@@ -146,11 +146,11 @@ public sealed partial class QuestUtil : QuestUtilBase
 				// Remaining count is the target's required num minus the accepted quest's total
 				// for the same slot (item1..item3). Example: num 10, total 4 gives 6. No matching
 				// target gives 0; a total above num gives a negative result.
-				num = questTargetInfo.num - array[i];
+				remainNum = questTargetInfo.num - collectedTotals[i];
 				break;
 			}
 		}
-		return num;
+		return remainNum;
 	}
 	[global::System.Diagnostics.DebuggerHidden]
 	public static global::System.Collections.IEnumerator MakeInstanceMap(global::System.Action<global::ServerApiResult> dst, global::QuestElement _questElement)
@@ -219,28 +219,28 @@ public sealed partial class QuestUtil : QuestUtilBase
 	}
 	public static bool isHaveDPRecoverItem(global::InventoryListResponsePacket.Bag[] _inventory)
 	{
-		global::System.Collections.Generic.List<int> list = new global::System.Collections.Generic.List<int>();
-		global::System.Collections.Generic.List<global::ConstElement> list2 = brmr(GlobalResources.GLOBAL_RESOURCES.constData, GameConstants.DUNGEON_POINT_REPAIR_ITEM);
-		if (list2 != null)
+		global::System.Collections.Generic.List<int> recoverItemNos = new global::System.Collections.Generic.List<int>();
+		global::System.Collections.Generic.List<global::ConstElement> recoverItemConsts = brmr(GlobalResources.GLOBAL_RESOURCES.constData, GameConstants.DUNGEON_POINT_REPAIR_ITEM);
+		if (recoverItemConsts != null)
 		{
-			for (int i = 0; i < list2.Count; i++)
+			for (int i = 0; i < recoverItemConsts.Count; i++)
 			{
 				// Only the first value of each constant entry is read as an item number; int.Parse
 				// throws on text that is not an integer.
-				if (list2[i].value[0] != null)
+				if (recoverItemConsts[i].value[0] != null)
 				{
-					list.Add(int.Parse(list2[i].value[0]));
+					recoverItemNos.Add(int.Parse(recoverItemConsts[i].value[0]));
 				}
 			}
 		}
-		global::InventoryListResponsePacket.Bag[] array = _inventory;
+		global::InventoryListResponsePacket.Bag[] bags = _inventory;
 		// Any bag entry whose itemNo is in the list is enough; the item count is not checked.
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < bags.Length; i++)
 		{
-			global::InventoryListResponsePacket.Bag bag = array[i];
-			foreach (int num in list)
+			global::InventoryListResponsePacket.Bag bag = bags[i];
+			foreach (int recoverItemNo in recoverItemNos)
 			{
-				if (num == bag.itemNo)
+				if (recoverItemNo == bag.itemNo)
 				{
 					return true;
 				}
@@ -265,10 +265,10 @@ public sealed partial class QuestUtil : QuestUtilBase
 	public static int GetQuestOpenItemID(global::QuestElement _questElement)
 	{
 		int result = 0;
-		global::System.Collections.Generic.List<global::ConstElement> list = brmr(GlobalResources.GLOBAL_RESOURCES.constData, GameConstants.QUEST_OPEN_ITEM);
+		global::System.Collections.Generic.List<global::ConstElement> openItemConsts = brmr(GlobalResources.GLOBAL_RESOURCES.constData, GameConstants.QUEST_OPEN_ITEM);
 		// The returned id is the quest's own open_item_id when it is listed in the constants,
 		// otherwise 0.
-		foreach (global::ConstElement constElement in list)
+		foreach (global::ConstElement constElement in openItemConsts)
 		{
 			if (_questElement.open_item_id == int.Parse(constElement.value[0]))
 			{
@@ -290,21 +290,21 @@ public sealed partial class QuestUtil : QuestUtilBase
 		// Unique ids of 0 or less, or a null equip packet, are treated as not equipped.
 		if (_unique_id > 0L && _eqinfo != null)
 		{
-			long[] array = _eqinfo.inEquipItemList;
-			for (int i = 0; i < array.Length; i++)
+			long[] equipItemIds = _eqinfo.inEquipItemList;
+			for (int i = 0; i < equipItemIds.Length; i++)
 			{
-				long num = array[i];
-				if (_unique_id == num)
+				long equipItemId = equipItemIds[i];
+				if (_unique_id == equipItemId)
 				{
 					result = true;
 					return result;
 				}
 			}
-			long[] array2 = _eqinfo.avatarItemList;
-			for (int i = 0; i < array2.Length; i++)
+			long[] avatarItemIds = _eqinfo.avatarItemList;
+			for (int i = 0; i < avatarItemIds.Length; i++)
 			{
-				long num2 = array2[i];
-				if (_unique_id == num2)
+				long avatarItemId = avatarItemIds[i];
+				if (_unique_id == avatarItemId)
 				{
 					result = true;
 					return result;
@@ -315,40 +315,40 @@ public sealed partial class QuestUtil : QuestUtilBase
 	}
 	public static int GetCollectItemCnt(global::QuestTargetInfo _target, global::InventoryListResponsePacket.Bag[] _bag, global::EquipListResponsePacket _eqinfo)
 	{
-		int num = 0;
+		int collectCount = 0;
 		// A target id of 0 or less, or a null bag, yields 0. Otherwise every matching stack that
 		// passes the hand-in check adds its itemCount, so several stacks of one item add up.
 		if (_target.id > 0 && _bag != null)
 		{
-			global::InventoryListResponsePacket.Bag[] array = _bag;
-			for (int i = 0; i < array.Length; i++)
+			global::InventoryListResponsePacket.Bag[] bags = _bag;
+			for (int i = 0; i < bags.Length; i++)
 			{
-				global::InventoryListResponsePacket.Bag bag = array[i];
+				global::InventoryListResponsePacket.Bag bag = bags[i];
 				if (_target.id == bag.itemNo)
 				{
 					if (isFinishItemEnable(bag, _eqinfo))
 					{
-						num += bag.itemCount;
+						collectCount += bag.itemCount;
 					}
 				}
 			}
 		}
-		return num;
+		return collectCount;
 	}
 	private static string GetDefeatMobString(global::QuestElement _questElement, QuestAcceptInfo? _acceptQuestInfo)
 	{
 		string text = string.Empty;
 		if (_questElement != null)
 		{
-			global::QuestUtil.ProgressInfo[] array = new global::QuestUtil.ProgressInfo[]
+			global::QuestUtil.ProgressInfo[] progressInfos = new global::QuestUtil.ProgressInfo[]
 			{
 				new global::QuestUtil.ProgressInfo(_questElement.targetMob1, (!_acceptQuestInfo.HasValue) ? 0 : _acceptQuestInfo.Value.mob1_defeat),
 				new global::QuestUtil.ProgressInfo(_questElement.targetMob2, (!_acceptQuestInfo.HasValue) ? 0 : _acceptQuestInfo.Value.mob2_defeat),
 				new global::QuestUtil.ProgressInfo(_questElement.targetMob3, (!_acceptQuestInfo.HasValue) ? 0 : _acceptQuestInfo.Value.mob3_defeat)
 			};
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < progressInfos.Length; i++)
 			{
-				global::QuestUtil.ProgressInfo progressInfo = array[i];
+				global::QuestUtil.ProgressInfo progressInfo = progressInfos[i];
 				// Mob slots whose monster id is not found in the monster data add no line.
 				global::Monster monster = brmf(GlobalResources.GLOBAL_RESOURCES.monsterData, progressInfo.target.id);
 				if (monster != null)
