@@ -201,7 +201,7 @@ public partial class QuestOrderCategoryMenu : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "prefab/ui/Menu/QuestOrderListUi");
+		GameObject questListObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "prefab/ui/Menu/QuestOrderListUi");
 		base.AddRedirectComponentToChild(m_npcObjectParent);
 		base.AddRedirectComponentToChild(m_pcObjectParent);
 		instance = this;
@@ -220,7 +220,7 @@ public partial class QuestOrderCategoryMenu : UiPanelControl
 		m_mapQuestEnterList = new List<PvpRoomInfo>();
 		m_reportQuestList = new List<QuestElement>();
 		m_reportedQuestList = new List<QuestElement>();
-		questListWindow = gameObject.GetComponent<QuestListMenu>();
+		questListWindow = questListObj.GetComponent<QuestListMenu>();
 		questListWindow.CategoryMenu = this;
 		SingletonMonoBehaviour<PlayerController>.inst.IsLvEffectBuildStop = true;
 	}
@@ -596,16 +596,16 @@ public partial class QuestOrderCategoryMenu : UiPanelControl
 	{
 		if ((bool)TutorialFlowManager.instance)
 		{
-			int? num = TutorialFlowManager.instance.QuestAcceptOrder(m_acceptOrderQuestList);
-			if (!num.HasValue)
+			int? tutorialNo = TutorialFlowManager.instance.QuestAcceptOrder(m_acceptOrderQuestList);
+			if (!tutorialNo.HasValue)
 			{
-				num = TutorialFlowManager.instance.AfterQuestReport(m_reportedQuestList);
+				tutorialNo = TutorialFlowManager.instance.AfterQuestReport(m_reportedQuestList);
 			}
-			if (num.HasValue)
+			if (tutorialNo.HasValue)
 			{
 				WindowOFF();
 				QuestListMenu.instance.WindowOFF();
-				TutorialFlowManager.instance.Call(WindowCloseTask, num.Value);
+				TutorialFlowManager.instance.Call(WindowCloseTask, tutorialNo.Value);
 				return;
 			}
 		}
@@ -871,13 +871,13 @@ public partial class QuestOrderCategoryMenu : UiPanelControl
 		}
 		// A minimum level of zero or less means no lower bound. A maximum of zero or less means no
 		// upper bound, taken as 9999. For example, min 0 and max 0 admits levels 0 to 9999.
-		int num = ((_target_quest.graid_min_lv > 0) ? _target_quest.graid_min_lv : 0);
-		int num2 = ((_target_quest.graid_max_lv <= 0) ? 9999 : _target_quest.graid_max_lv);
-		if (m_chrStatus.inBaseLv < num)
+		int minLv = ((_target_quest.graid_min_lv > 0) ? _target_quest.graid_min_lv : 0);
+		int maxLv = ((_target_quest.graid_max_lv <= 0) ? 9999 : _target_quest.graid_max_lv);
+		if (m_chrStatus.inBaseLv < minLv)
 		{
 			return false;
 		}
-		if (m_chrStatus.inBaseLv > num2)
+		if (m_chrStatus.inBaseLv > maxLv)
 		{
 			return false;
 		}
@@ -898,8 +898,8 @@ public partial class QuestOrderCategoryMenu : UiPanelControl
 		if (_target_quest.isWorldQuest)
 		{
 			QuestWorldServerStatusInfo? questWorldServerStatusInfo = QuestUtil.GetWorldQuestServerInfo(m_questWorldServerStatusInfo, _target_quest.quest_id);
-			bool flag = questWorldServerStatusInfo.HasValue && questWorldServerStatusInfo.Value.force_start;
-			if (m_serverTime >= _target_quest.startDateTime && m_serverTime < _target_quest.endDateTime && flag)
+			bool isForceStarted = questWorldServerStatusInfo.HasValue && questWorldServerStatusInfo.Value.force_start;
+			if (m_serverTime >= _target_quest.startDateTime && m_serverTime < _target_quest.endDateTime && isForceStarted)
 			{
 				return false;
 			}
@@ -948,21 +948,21 @@ public partial class QuestOrderCategoryMenu : UiPanelControl
 	/// </summary>
 	private bool isEnableAcceptGroupQuest(QuestElement _target_quest)
 	{
-		QuestGroupElement[] array = GlobalResources.GLOBAL_RESOURCES.questGroupData.findSameGroupListFromQuestID(_target_quest.quest_id);
-		if (array != null)
+		QuestGroupElement[] groupElements = GlobalResources.GLOBAL_RESOURCES.questGroupData.findSameGroupListFromQuestID(_target_quest.quest_id);
+		if (groupElements != null)
 		{
-			bool flag = false;
-			for (int i = 0; i < array.Length; i++)
+			bool anyCleared = false;
+			for (int i = 0; i < groupElements.Length; i++)
 			{
-				QuestGroupElement ele = array[i];
-				int num = Array.FindIndex(m_questClearInfo, (QuestClearInfo clear) => clear.quest_id == ele.questID);
-				if (num >= 0)
+				QuestGroupElement ele = groupElements[i];
+				int clearIndex = Array.FindIndex(m_questClearInfo, (QuestClearInfo clear) => clear.quest_id == ele.questID);
+				if (clearIndex >= 0)
 				{
-					flag = true;
+					anyCleared = true;
 					break;
 				}
 			}
-			if (flag && array.Length > 1)
+			if (anyCleared && groupElements.Length > 1)
 			{
 				return false;
 			}
@@ -978,41 +978,40 @@ public partial class QuestOrderCategoryMenu : UiPanelControl
 	/// </summary>
 	private bool isQuestTriggerClear(QuestElement _target_quest)
 	{
-		int[] array = new int[3]
+		int[] trigQuestIds = new int[3]
 		{
 			_target_quest.trig_quest_id1,
 			_target_quest.trig_quest_id2,
 			_target_quest.trig_quest_id3
 		};
-		int[] array2 = array;
-		foreach (int num in array2)
+		foreach (int trigQuestId in trigQuestIds)
 		{
-			QuestElement questElement = GlobalResources.GLOBAL_RESOURCES.questData.find(num);
+			QuestElement questElement = GlobalResources.GLOBAL_RESOURCES.questData.find(trigQuestId);
 			if (questElement == null)
 			{
 				continue;
 			}
-			bool flag = false;
+			bool isCleared = false;
 			QuestClearInfo[] questClearInfo = m_questClearInfo;
 			foreach (QuestClearInfo questClearInfo2 in questClearInfo)
 			{
-				if (questClearInfo2.quest_id == num)
+				if (questClearInfo2.quest_id == trigQuestId)
 				{
-					flag = true;
+					isCleared = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!isCleared)
 			{
 				return false;
 			}
 		}
 		if (_target_quest.isItemUseQuest)
 		{
-			bool flag2 = Array.FindIndex(m_bag, (InventoryListResponsePacket.Bag _info) => !_info.locked && _info.itemNo == _target_quest.trig_item_id && _info.itemCount >= _target_quest.trig_item_num) >= 0;
-			int num2 = Array.FindIndex(m_garage, (InventoryListResponsePacket.Bag _info) => !_info.locked && _info.itemNo == _target_quest.trig_item_id && _info.itemCount >= _target_quest.trig_item_num);
-			flag2 = ((num2 >= 0) ? true : flag2);
-			if (!flag2)
+			bool hasTrigItem = Array.FindIndex(m_bag, (InventoryListResponsePacket.Bag _info) => !_info.locked && _info.itemNo == _target_quest.trig_item_id && _info.itemCount >= _target_quest.trig_item_num) >= 0;
+			int garageIndex = Array.FindIndex(m_garage, (InventoryListResponsePacket.Bag _info) => !_info.locked && _info.itemNo == _target_quest.trig_item_id && _info.itemCount >= _target_quest.trig_item_num);
+			hasTrigItem = ((garageIndex >= 0) ? true : hasTrigItem);
+			if (!hasTrigItem)
 			{
 				return false;
 			}
