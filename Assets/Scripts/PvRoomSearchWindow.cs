@@ -172,8 +172,8 @@ public partial class PvRoomSearchWindow : UiPanelControl
 
 	private void CreateFilters()
 	{
-		int num = Enum.GetNames(typeof(FILTERS)).Length;
-		m_filters = new PvRoomFilter[num];
+		int filterCount = Enum.GetNames(typeof(FILTERS)).Length;
+		m_filters = new PvRoomFilter[filterCount];
 		// Each filter returns true when a room passes. Category filters pass every room unless
 		// their category is selected, so they can be applied together regardless of the active
 		// category.
@@ -188,8 +188,8 @@ public partial class PvRoomSearchWindow : UiPanelControl
 
 	private void CreateSportFilters()
 	{
-		int num = Enum.GetNames(typeof(SPORT_FILTERS)).Length;
-		m_sport_filters = new PvRoomFilter[num];
+		int filterCount = Enum.GetNames(typeof(SPORT_FILTERS)).Length;
+		m_sport_filters = new PvRoomFilter[filterCount];
 		// Sport filters mirror the common ones: PARTY keeps MULTI team rooms and GUILD keeps TWO
 		// team rooms; ALL lets everything through.
 		m_sport_filters[0] = (PvpRoomInfo info) => (m_sport_category != SPORT_ROOM_SEARCH_CATEGORY.PARTY) ? true : (info.teamType == PvRuleElement.TeamType.MULTI);
@@ -323,8 +323,8 @@ public partial class PvRoomSearchWindow : UiPanelControl
 		{
 			// Moves the scroll panel forward in z so it draws and hit-tests in front of other
 			// widgets.
-			Transform transform = base.transform.Find("ScrollBarPanel/ScrollPanel");
-			transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -10f);
+			Transform scrollPanelTransform = base.transform.Find("ScrollBarPanel/ScrollPanel");
+			scrollPanelTransform.localPosition = new Vector3(scrollPanelTransform.localPosition.x, scrollPanelTransform.localPosition.y, -10f);
 			break;
 		}
 		case "mode_change":
@@ -401,32 +401,32 @@ public partial class PvRoomSearchWindow : UiPanelControl
 
 	private void UpdatePage()
 	{
-		int num = 0;
+		int roomIndex = 0;
 		for (int i = 0; i < m_RoomBarList.Count; i++)
 		{
 			PvpRoomInfo info = new PvpRoomInfo();
-			bool flag = false;
-			// Bars are filled from the current page in order; num counts consumed slots, so bar i
+			bool hasRoom = false;
+			// Bars are filled from the current page in order; roomIndex counts consumed slots, so bar i
 			// shows room i of the page.
-			if (num < m_RoomInfoList[m_NowPage].Count)
+			if (roomIndex < m_RoomInfoList[m_NowPage].Count)
 			{
-				flag = true;
-				info = m_RoomInfoList[m_NowPage][num];
+				hasRoom = true;
+				info = m_RoomInfoList[m_NowPage][roomIndex];
 			}
-			if (flag)
+			if (hasRoom)
 			{
 				m_RoomBarList[i].Label.text = BarLabelCreate(info);
 				m_RoomBarList[i].gameObject.SetActive(true);
 				m_RoomBarList[i].IsNonRuleBar = false;
 				m_RoomBarList[i].IsSetKey = info.has_password;
 				m_RoomBarList[i].RoomID = info.room_uid;
-				num++;
+				roomIndex++;
 			}
 			else if (i > 0)
 			{
 				m_RoomBarList[i].gameObject.SetActive(false);
 				m_RoomBarList[i].IsNonRuleBar = false;
-				num++;
+				roomIndex++;
 			}
 			else
 			{
@@ -442,9 +442,7 @@ public partial class PvRoomSearchWindow : UiPanelControl
 		m_ScrollBarPanel.ScrollReset();
 		// Shown page numbers are one-based; m_NowPage is zero-based.
 		m_PageLabel.text = m_NowPage + 1 + " / " + m_MaxPage;
-		UIInput pageInputLabel = m_PageInputLabel;
-		int num3 = 1 + m_NowPage;
-		pageInputLabel.text = num3.ToString();
+		m_PageInputLabel.text = (1 + m_NowPage).ToString();
 	}
 
 	private IEnumerator PushBar(GameObject barObj)
@@ -493,44 +491,42 @@ public partial class PvRoomSearchWindow : UiPanelControl
 
 	private void OnSubmit()
 	{
-		bool flag = false;
-		char[] array = m_PageInputLabel.text.ToCharArray();
+		bool isDigitsOnly = false;
+		char[] inputChars = m_PageInputLabel.text.ToCharArray();
 		// Only plain ASCII digits are accepted, so signs, spaces or empty input restore the
 		// current page number. Overlong digit strings can still exceed int range in int.Parse.
-		if (array.Length != 0)
+		if (inputChars.Length != 0)
 		{
-			flag = true;
-			for (int i = 0; i < array.Length; i++)
+			isDigitsOnly = true;
+			for (int i = 0; i < inputChars.Length; i++)
 			{
-				if (array[i] < '0' || '9' < array[i])
+				if (inputChars[i] < '0' || '9' < inputChars[i])
 				{
-					flag = false;
+					isDigitsOnly = false;
 					break;
 				}
 			}
 		}
-		if (flag)
+		if (isDigitsOnly)
 		{
-			int num = int.Parse(m_PageInputLabel.text);
+			int pageNo = int.Parse(m_PageInputLabel.text);
 			// Out-of-range numbers are rejected and the current page is shown again; valid ones
 			// are converted to the zero-based index.
-			if (1 > num)
+			if (1 > pageNo)
 			{
 				m_PageInputLabel.text = (m_NowPage + 1).ToString();
 			}
-			else if (m_MaxPage < num)
+			else if (m_MaxPage < pageNo)
 			{
 				m_PageInputLabel.text = (m_NowPage + 1).ToString();
 			}
 			else
 			{
-				m_PageInputLabel.text = num.ToString();
-				m_NowPage = num - 1;
+				m_PageInputLabel.text = pageNo.ToString();
+				m_NowPage = pageNo - 1;
 				UpdatePage();
 				m_PageLabel.text = m_NowPage + 1 + " / " + m_MaxPage;
-				UIInput pageInputLabel = m_PageInputLabel;
-				int num2 = 1 + m_NowPage;
-				pageInputLabel.text = num2.ToString();
+				m_PageInputLabel.text = (1 + m_NowPage).ToString();
 			}
 		}
 		else
