@@ -226,31 +226,31 @@ public class StStallCategorySelectWindow : UiPanelControl
 			m_SubCatList.Add((int)item, new List<int>());
 			m_SubCatTextDict.Add(item, new CompactDictionary<int, string>());
 		}
-		foreach (SUB_SEL_USE sUB_SEL_USE in Enum.GetValues(typeof(SUB_SEL_USE)))
+		foreach (SUB_SEL_USE useSub in Enum.GetValues(typeof(SUB_SEL_USE)))
 		{
 			// The list order here is the display order of the subcategory bars, and index 0 is
 			// always ALL. BarClick relies on this to reset the selection to "all".
-			m_SubCatList[1].Add((int)sUB_SEL_USE);
+			m_SubCatList[1].Add((int)useSub);
 		}
-		foreach (SUB_SEL_WEAPON sUB_SEL_WEAPON in Enum.GetValues(typeof(SUB_SEL_WEAPON)))
+		foreach (SUB_SEL_WEAPON weaponSub in Enum.GetValues(typeof(SUB_SEL_WEAPON)))
 		{
-			m_SubCatList[2].Add((int)sUB_SEL_WEAPON);
+			m_SubCatList[2].Add((int)weaponSub);
 		}
-		foreach (SUB_SEL_ARMOR sUB_SEL_ARMOR in Enum.GetValues(typeof(SUB_SEL_ARMOR)))
+		foreach (SUB_SEL_ARMOR armorSub in Enum.GetValues(typeof(SUB_SEL_ARMOR)))
 		{
-			m_SubCatList[3].Add((int)sUB_SEL_ARMOR);
+			m_SubCatList[3].Add((int)armorSub);
 		}
-		foreach (SUB_SEL_COLLECT sUB_SEL_COLLECT in Enum.GetValues(typeof(SUB_SEL_COLLECT)))
+		foreach (SUB_SEL_COLLECT collectSub in Enum.GetValues(typeof(SUB_SEL_COLLECT)))
 		{
-			m_SubCatList[4].Add((int)sUB_SEL_COLLECT);
+			m_SubCatList[4].Add((int)collectSub);
 		}
-		foreach (SUB_SEL_AVA_WEAPON sUB_SEL_AVA_WEAPON in Enum.GetValues(typeof(SUB_SEL_AVA_WEAPON)))
+		foreach (SUB_SEL_AVA_WEAPON avaWeaponSub in Enum.GetValues(typeof(SUB_SEL_AVA_WEAPON)))
 		{
-			m_SubCatList[6].Add((int)sUB_SEL_AVA_WEAPON);
+			m_SubCatList[6].Add((int)avaWeaponSub);
 		}
-		foreach (SUB_SEL_AVA_ARMOR sUB_SEL_AVA_ARMOR in Enum.GetValues(typeof(SUB_SEL_AVA_ARMOR)))
+		foreach (SUB_SEL_AVA_ARMOR avaArmorSub in Enum.GetValues(typeof(SUB_SEL_AVA_ARMOR)))
 		{
-			m_SubCatList[7].Add((int)sUB_SEL_AVA_ARMOR);
+			m_SubCatList[7].Add((int)avaArmorSub);
 		}
 		ConstElement constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.AUCTION_SEARCH_EQUIP_LV_SETTING);
 		int maxLv;
@@ -338,15 +338,15 @@ public class StStallCategorySelectWindow : UiPanelControl
 		m_MainCatTextDict[MAIN_SELECT.AVA_WEAPON] = inst.GetText(StreetStallManager.TEXT_KEY.BCS_AVA_WEAPON);
 		m_MainCatTextDict[MAIN_SELECT.AVA_ARMOR] = inst.GetText(StreetStallManager.TEXT_KEY.BCS_AVA_ARMOR);
 		m_SubCatTextDict[MAIN_SELECT.WEAPON].Add(0, inst.GetText(StreetStallManager.TEXT_KEY.BCS_ALL));
-		foreach (SUB_SEL_WEAPON sUB_SEL_WEAPON in Enum.GetValues(typeof(SUB_SEL_WEAPON)))
+		foreach (SUB_SEL_WEAPON weaponSub in Enum.GetValues(typeof(SUB_SEL_WEAPON)))
 		{
-			if (sUB_SEL_WEAPON == SUB_SEL_WEAPON.ALL)
+			if (weaponSub == SUB_SEL_WEAPON.ALL)
 			{
 				continue;
 			}
 			// Every non-ALL weapon subcategory id must exist in weaponCategoryData, or the name
 			// lookup fails while the text is being set up.
-			m_SubCatTextDict[MAIN_SELECT.WEAPON].Add((int)sUB_SEL_WEAPON, GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find((int)sUB_SEL_WEAPON).weaponCategoryName);
+			m_SubCatTextDict[MAIN_SELECT.WEAPON].Add((int)weaponSub, GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find((int)weaponSub).weaponCategoryName);
 		}
 		m_SubCatTextDict[MAIN_SELECT.ARMOR].Add(0, inst.GetText(StreetStallManager.TEXT_KEY.BCS_ALL));
 		m_SubCatTextDict[MAIN_SELECT.ARMOR].Add(1, inst.GetText(StreetStallManager.TEXT_KEY.BCS_HEAD));
@@ -356,13 +356,13 @@ public class StStallCategorySelectWindow : UiPanelControl
 		m_SubCatTextDict[MAIN_SELECT.ARMOR].Add(52, StringTable.GetStringTable((StringTable.TableData)266));
 		m_SubCatTextDict[MAIN_SELECT.COLLECT].Add(0, inst.GetText(StreetStallManager.TEXT_KEY.BCS_ALL));
 		m_SubCatTextDict[MAIN_SELECT.AVA_WEAPON].Add(0, inst.GetText(StreetStallManager.TEXT_KEY.BCS_ALL));
-		foreach (SUB_SEL_AVA_WEAPON sUB_SEL_AVA_WEAPON in Enum.GetValues(typeof(SUB_SEL_AVA_WEAPON)))
+		foreach (SUB_SEL_AVA_WEAPON avaWeaponSub in Enum.GetValues(typeof(SUB_SEL_AVA_WEAPON)))
 		{
-			if (sUB_SEL_AVA_WEAPON == SUB_SEL_AVA_WEAPON.ALL)
+			if (avaWeaponSub == SUB_SEL_AVA_WEAPON.ALL)
 			{
 				continue;
 			}
-			m_SubCatTextDict[MAIN_SELECT.AVA_WEAPON].Add((int)sUB_SEL_AVA_WEAPON, GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find((int)sUB_SEL_AVA_WEAPON).weaponCategoryName);
+			m_SubCatTextDict[MAIN_SELECT.AVA_WEAPON].Add((int)avaWeaponSub, GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find((int)avaWeaponSub).weaponCategoryName);
 		}
 		m_SubCatTextDict[MAIN_SELECT.AVA_ARMOR].Add(0, inst.GetText(StreetStallManager.TEXT_KEY.BCS_ALL));
 		m_SubCatTextDict[MAIN_SELECT.AVA_ARMOR].Add(1, inst.GetText(StreetStallManager.TEXT_KEY.BCS_HEAD));
@@ -387,15 +387,15 @@ public class StStallCategorySelectWindow : UiPanelControl
 			m_MainBarList = list;
 		}, mainCatS.Length, "StreetStallPanel", this);
 		m_MainTwScl.gameObject.transform.localScale = new Vector3(0.001f, 0.001f, 0.001f);
-		int num = 0;
+		int maxSubBarCount = 0;
 		// The subcategory panel is built once with as many bars as the longest subcategory list.
 		// CreateSubBar then shows only as many as the current main category needs and hides the
 		// rest.
 		foreach (List<int> current in m_SubCatList.Values)
 		{
-			if (num < current.Count)
+			if (maxSubBarCount < current.Count)
 			{
-				num = current.Count;
+				maxSubBarCount = current.Count;
 			}
 		}
 		m_SubCatBarPanel.CreateAndSetBar(delegate(StStallCatBar bar, int idx)
@@ -408,7 +408,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 		}, delegate(List<StStallCatBar> list)
 		{
 			m_SubBarList = list;
-		}, num, "StreetStallSubPanel", this);
+		}, maxSubBarCount, "StreetStallSubPanel", this);
 		m_EquipLvPanel.CreateAndSetBar(delegate(StStallCatBar bar, int idx)
 		{
 			if (idx == 0)
@@ -470,7 +470,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 		{
 			return;
 		}
-		int num = 0;
+		int barIndex = 0;
 		foreach (StStallCatBar current in m_SubBarList)
 		{
 			current.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -479,16 +479,16 @@ public class StStallCategorySelectWindow : UiPanelControl
 		}
 		// Assumes the panel holds at least as many bars as the current category's list; the size
 		// chosen in CreateBar guarantees this.
-		while (num < m_SubCatList[(int)m_MainSelect].Count)
+		while (barIndex < m_SubCatList[(int)m_MainSelect].Count)
 		{
-			m_SubBarList[num].transform.localPosition = new Vector3(m_SubBarList[num].transform.localPosition.x, m_SubBarList[num].transform.localPosition.y, 0f);
-			m_SubBarList[num].MyActive = true;
-			CommonUtilBase.SetActiveRecursively(m_SubBarList[num].gameObject, true);
-			m_SubBarList[num].CatNo = m_SubCatList[(int)m_MainSelect][num];
-			int key = m_SubCatList[(int)m_MainSelect][num];
-			m_SubBarList[num].transform.localScale = new Vector3(1f, 1f, 1f);
-			m_SubBarList[num].Label.text = m_SubCatTextDict[m_MainSelect][key];
-			num++;
+			m_SubBarList[barIndex].transform.localPosition = new Vector3(m_SubBarList[barIndex].transform.localPosition.x, m_SubBarList[barIndex].transform.localPosition.y, 0f);
+			m_SubBarList[barIndex].MyActive = true;
+			CommonUtilBase.SetActiveRecursively(m_SubBarList[barIndex].gameObject, true);
+			m_SubBarList[barIndex].CatNo = m_SubCatList[(int)m_MainSelect][barIndex];
+			int subCatNo = m_SubCatList[(int)m_MainSelect][barIndex];
+			m_SubBarList[barIndex].transform.localScale = new Vector3(1f, 1f, 1f);
+			m_SubBarList[barIndex].Label.text = m_SubCatTextDict[m_MainSelect][subCatNo];
+			barIndex++;
 		}
 		m_SubCatBarPanel.ScrollReset();
 		m_SubTwScl.gameObject.transform.localScale = new Vector3(0.001f, 0.001f, 0.001f);
@@ -688,8 +688,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 		{
 			return;
 		}
-		OPEN_STATE openState = m_OpenState;
-		switch (openState)
+		switch (m_OpenState)
 		{
 		case OPEN_STATE.MAIN:
 			m_MainTwScl.Toggle();
@@ -726,13 +725,13 @@ public class StStallCategorySelectWindow : UiPanelControl
 		m_ModalCol.enabled = true;
 	}
 
-	private void BarClick(GameObject obj)
+	private void BarClick(GameObject clickedBar)
 	{
 		switch (m_OpenState)
 		{
 		case OPEN_STATE.MAIN:
 		{
-			m_MainSelect = (MAIN_SELECT)obj.GetComponent<StStallCatBar>().CatNo;
+			m_MainSelect = (MAIN_SELECT)clickedBar.GetComponent<StStallCatBar>().CatNo;
 			m_MainTwScl.Toggle();
 			// A new main category resets the subcategory to the first entry, "all", which in turn
 			// disables and clears the level and rank filters.
@@ -741,26 +740,26 @@ public class StStallCategorySelectWindow : UiPanelControl
 			m_OpenState = OPEN_STATE.CLOSE;
 			m_MainCatLabel.text = m_MainCatTextDict[m_MainSelect];
 			m_SubCatLabel.text = m_SubCatTextDict[m_MainSelect][m_SubSelect];
-			bool flag = isEQLvButton();
-			EQLvButtonOnOff(flag);
-			ItemRankButtonOnOff(flag);
+			bool filtersEnabled = isEQLvButton();
+			EQLvButtonOnOff(filtersEnabled);
+			ItemRankButtonOnOff(filtersEnabled);
 			break;
 		}
 		case OPEN_STATE.SUB:
 		{
 			m_SubTwScl.Toggle();
-			m_SubSelect = obj.GetComponent<StStallCatBar>().CatNo;
+			m_SubSelect = clickedBar.GetComponent<StStallCatBar>().CatNo;
 			m_OpenState = OPEN_STATE.CLOSE;
 			m_SubCatLabel.text = m_SubCatTextDict[m_MainSelect][m_SubSelect];
-			bool flag = isEQLvButton();
-			EQLvButtonOnOff(flag);
-			ItemRankButtonOnOff(flag);
+			bool filtersEnabled = isEQLvButton();
+			EQLvButtonOnOff(filtersEnabled);
+			ItemRankButtonOnOff(filtersEnabled);
 			break;
 		}
 		case OPEN_STATE.EquipLv:
 		{
-			StStallCatBar component = obj.GetComponent<StStallCatBar>();
-			int catNo = component.CatNo;
+			StStallCatBar lvBar = clickedBar.GetComponent<StStallCatBar>();
+			int catNo = lvBar.CatNo;
 			if (catNo == 0)
 			{
 				m_NowMinMax.min = 0;
@@ -790,9 +789,9 @@ public class StStallCategorySelectWindow : UiPanelControl
 		case OPEN_STATE.ITEM_RANK:
 		{
 			m_ItemRankTwScl.Toggle();
-			StStallCatBar component2 = obj.GetComponent<StStallCatBar>();
-			m_NowItemRank = component2.CatNo;
-			m_ItemRankButtonLabel.text = component2.Label.text;
+			StStallCatBar rankBar = clickedBar.GetComponent<StStallCatBar>();
+			m_NowItemRank = rankBar.CatNo;
+			m_ItemRankButtonLabel.text = rankBar.Label.text;
 			m_OpenState = OPEN_STATE.CLOSE;
 			break;
 		}
@@ -827,8 +826,7 @@ public class StStallCategorySelectWindow : UiPanelControl
 			}
 			else
 			{
-				int min = m_NowMinMax.min;
-				catSearchMinLv = min;
+				catSearchMinLv = m_NowMinMax.min;
 			}
 			inst.CatSearchMinLv = catSearchMinLv;
 			StreetStallManager.inst.CatSearchMaxLv = m_NowMinMax.max;
@@ -876,9 +874,9 @@ public class StStallCategorySelectWindow : UiPanelControl
 		return false;
 	}
 
-	private void EQLvButtonOnOff(bool flag)
+	private void EQLvButtonOnOff(bool isOn)
 	{
-		if (flag)
+		if (isOn)
 		{
 			m_EquipLvButton.isEnabled = true;
 			m_EquipLvLabel.color = Color.white;
@@ -897,9 +895,9 @@ public class StStallCategorySelectWindow : UiPanelControl
 		}
 	}
 
-	private void ItemRankButtonOnOff(bool flag)
+	private void ItemRankButtonOnOff(bool isOn)
 	{
-		if (flag)
+		if (isOn)
 		{
 			m_ItemRankButton.isEnabled = true;
 			m_ItemRankButtonLabel.color = Color.white;
@@ -945,24 +943,24 @@ public class StStallCategorySelectWindow : UiPanelControl
 		{
 			if (obj != null)
 			{
-				string text = obj.name;
-				if (text == null)
+				string focusName = obj.name;
+				if (focusName == null)
 				{
 					return;
 				}
-				if (text == "MAIN_CAT")
+				if (focusName == "MAIN_CAT")
 				{
 					m_MainCatFocus.enabled = true;
 				}
-				else if (text == "SUB_CAT")
+				else if (focusName == "SUB_CAT")
 				{
 					m_SubCatFocus.enabled = true;
 				}
-				else if (text == "LV_CAT")
+				else if (focusName == "LV_CAT")
 				{
 					m_LvCatFocus.enabled = true;
 				}
-				else if (text == "RAN_CAT")
+				else if (focusName == "RAN_CAT")
 				{
 					m_ItemRankFocus.enabled = true;
 				}
