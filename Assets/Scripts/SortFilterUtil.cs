@@ -73,16 +73,16 @@ public sealed class SortFilterUtil
 	public static bool IsEnableUseNewFilterSort(string constString)
 	{
 		ConstElement constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(constString);
-		int result;
+		int settingValue;
 		if (constElement != null)
 		{
-			result = int.Parse(constElement.value[0]);
+			settingValue = int.Parse(constElement.value[0]);
 		}
 		else
 		{
-			result = 0;
+			settingValue = 0;
 		}
-		return 0 < result;
+		return 0 < settingValue;
 	}
 
 	private static string GetItemSortFilterUIString(ItemSortFilterUI ui)
@@ -185,10 +185,10 @@ public sealed class SortFilterUtil
 		switch (sortKind)
 		{
 		case ItemSortFilterWindow.SortFilterSettings.SortKind.FixElement_Asc:
-			list.Sort((SortItemInfo obj1, SortItemInfo obj2) =>
+			list.Sort((SortItemInfo x, SortItemInfo y) =>
 			{
-				ItemElementFixEquipElement fixElement1 = obj1.element.GetElementFixEquipElement();
-				ItemElementFixEquipElement fixElement2 = obj2.element.GetElementFixEquipElement();
+				ItemElementFixEquipElement fixElement1 = x.element.GetElementFixEquipElement();
+				ItemElementFixEquipElement fixElement2 = y.element.GetElementFixEquipElement();
 				// An item without a fixed equip element sorts as default(ElementType), so it
 				// groups with the enum's zero value.
 				ElementType elementType1 = (fixElement1 != null) ? fixElement1.GetElementType() : default(ElementType);
@@ -198,67 +198,67 @@ public sealed class SortFilterUtil
 			break;
 		case ItemSortFilterWindow.SortFilterSettings.SortKind.None:
 			// Restores the order in which the rows were built.
-			list.Sort((SortItemInfo obj1, SortItemInfo obj2) => obj1.index.CompareTo(obj2.index));
+			list.Sort((SortItemInfo x, SortItemInfo y) => x.index.CompareTo(y.index));
 			break;
 		case ItemSortFilterWindow.SortFilterSettings.SortKind.Older:
-			list.Sort((SortItemInfo obj1, SortItemInfo obj2) =>
+			list.Sort((SortItemInfo x, SortItemInfo y) =>
 			{
-				if (obj1.metaData is InventoryListResponsePacket.Bag && obj2.metaData is InventoryListResponsePacket.Bag)
+				if (x.metaData is InventoryListResponsePacket.Bag && y.metaData is InventoryListResponsePacket.Bag)
 				{
-					return ((InventoryListResponsePacket.Bag)obj1.metaData).index - ((InventoryListResponsePacket.Bag)obj2.metaData).index;
+					return ((InventoryListResponsePacket.Bag)x.metaData).index - ((InventoryListResponsePacket.Bag)y.metaData).index;
 				}
-				return obj1.index.CompareTo(obj2.index);
+				return x.index.CompareTo(y.index);
 			});
 			break;
 		case ItemSortFilterWindow.SortFilterSettings.SortKind.Category:
-			list.Sort((SortItemInfo obj1, SortItemInfo obj2) =>
+			list.Sort((SortItemInfo x, SortItemInfo y) =>
 			{
-				if (obj1.element.itemKind != obj2.element.itemKind)
+				if (x.element.itemKind != y.element.itemKind)
 				{
 					// itemKind 4 always goes after every other kind. Other kinds go in ascending
 					// number.
-					if (obj1.element.itemKind == 4)
+					if (x.element.itemKind == 4)
 					{
 						return 1;
 					}
-					if (obj2.element.itemKind == 4)
+					if (y.element.itemKind == 4)
 					{
 						return -1;
 					}
-					return obj1.element.itemKind - obj2.element.itemKind;
+					return x.element.itemKind - y.element.itemKind;
 				}
 				// Within one kind, items go by itemNo.
-				return obj1.element.itemNo - obj2.element.itemNo;
+				return x.element.itemNo - y.element.itemNo;
 			});
 			break;
 		case ItemSortFilterWindow.SortFilterSettings.SortKind.Alphabet_Asc:
-			list.Sort((SortItemInfo obj1, SortItemInfo obj2) =>
+			list.Sort((SortItemInfo x, SortItemInfo y) =>
 			{
 				// Uses the hurigana reading when it is not empty, otherwise jpName.
-				string destinationString = (obj1.element.hurigana != string.Empty) ? obj1.element.hurigana : obj1.element.jpName;
-				string sourceString = (obj2.element.hurigana != string.Empty) ? obj2.element.hurigana : obj2.element.jpName;
-				int num = string.Compare(destinationString, sourceString);
-				if (num == 0)
+				string destinationString = (x.element.hurigana != string.Empty) ? x.element.hurigana : x.element.jpName;
+				string sourceString = (y.element.hurigana != string.Empty) ? y.element.hurigana : y.element.jpName;
+				int order = string.Compare(destinationString, sourceString);
+				if (order == 0)
 				{
 					// Equal names fall back to index, so the order stays fixed even though
 					// List.Sort is not stable.
-					num = obj1.index.CompareTo(obj2.index);
+					order = x.index.CompareTo(y.index);
 				}
-				return num;
+				return order;
 			});
 			break;
 		case ItemSortFilterWindow.SortFilterSettings.SortKind.Alphabet_Desc:
-			list.Sort(delegate(SortItemInfo obj1, SortItemInfo obj2)
+			list.Sort(delegate(SortItemInfo x, SortItemInfo y)
 			{
-				string sourceString = (obj1.element.hurigana != string.Empty) ? obj1.element.hurigana : obj1.element.jpName;
-				string destinationString = (obj2.element.hurigana != string.Empty) ? obj2.element.hurigana : obj2.element.jpName;
+				string sourceString = (x.element.hurigana != string.Empty) ? x.element.hurigana : x.element.jpName;
+				string destinationString = (y.element.hurigana != string.Empty) ? y.element.hurigana : y.element.jpName;
 				// Swapping the operands reverses the name order. Ties still go by ascending index.
-				int num = string.Compare(destinationString, sourceString);
-				if (num == 0)
+				int order = string.Compare(destinationString, sourceString);
+				if (order == 0)
 				{
-					num = obj1.index.CompareTo(obj2.index);
+					order = x.index.CompareTo(y.index);
 				}
-				return num;
+				return order;
 			});
 			break;
 		}
@@ -269,7 +269,7 @@ public sealed class SortFilterUtil
 		// Only the three defined kinds are handled. Any other value leaves the list unchanged.
 		if (sortType == SortFilterUtil.SortKind.ALPHABET_ASC)
 		{
-			itemList.Sort((InventoryListResponsePacket.Bag obj1, InventoryListResponsePacket.Bag obj2) => SortFilterUtil.SortExec_ALPHABET_ASC(ref obj1, ref obj2));
+			itemList.Sort((InventoryListResponsePacket.Bag x, InventoryListResponsePacket.Bag y) => SortFilterUtil.SortExec_ALPHABET_ASC(ref x, ref y));
 		}
 		else
 		{
@@ -277,12 +277,12 @@ public sealed class SortFilterUtil
 			{
 				if (sortType == SortFilterUtil.SortKind.OLDER)
 				{
-					itemList.Sort((InventoryListResponsePacket.Bag obj1, InventoryListResponsePacket.Bag obj2) => SortFilterUtil.SortExec_OLDER(ref obj1, ref obj2));
+					itemList.Sort((InventoryListResponsePacket.Bag x, InventoryListResponsePacket.Bag y) => SortFilterUtil.SortExec_OLDER(ref x, ref y));
 				}
 			}
 			else
 			{
-				itemList.Sort((InventoryListResponsePacket.Bag obj1, InventoryListResponsePacket.Bag obj2) => SortFilterUtil.SortExec_CATEGORY(ref obj1, ref obj2));
+				itemList.Sort((InventoryListResponsePacket.Bag x, InventoryListResponsePacket.Bag y) => SortFilterUtil.SortExec_CATEGORY(ref x, ref y));
 			}
 		}
 	}
@@ -302,57 +302,57 @@ public sealed class SortFilterUtil
 		return result;
 	}
 
-	private static int SortExec_ALPHABET_ASC(ref InventoryListResponsePacket.Bag obj1, ref InventoryListResponsePacket.Bag obj2)
+	private static int SortExec_ALPHABET_ASC(ref InventoryListResponsePacket.Bag x, ref InventoryListResponsePacket.Bag y)
 	{
 		// Entries with no itemElement go first.
-		if (obj1.itemElement == null)
+		if (x.itemElement == null)
 		{
 			return -1;
 		}
-		if (obj2.itemElement == null)
+		if (y.itemElement == null)
 		{
 			return 1;
 		}
-		string a = (obj1.itemElement.hurigana != string.Empty) ? obj1.itemElement.hurigana : obj1.itemElement.jpName;
-		string b = (obj2.itemElement.hurigana != string.Empty) ? obj2.itemElement.hurigana : obj2.itemElement.jpName;
+		string a = (x.itemElement.hurigana != string.Empty) ? x.itemElement.hurigana : x.itemElement.jpName;
+		string b = (y.itemElement.hurigana != string.Empty) ? y.itemElement.hurigana : y.itemElement.jpName;
 		return string.Compare(a, b, StringComparison.CurrentCulture);
 	}
 
-	private static int SortExec_CATEGORY(ref InventoryListResponsePacket.Bag obj1, ref InventoryListResponsePacket.Bag obj2)
+	private static int SortExec_CATEGORY(ref InventoryListResponsePacket.Bag x, ref InventoryListResponsePacket.Bag y)
 	{
-		if (obj1.itemElement == null)
+		if (x.itemElement == null)
 		{
 			return -1;
 		}
-		if (obj2.itemElement == null)
+		if (y.itemElement == null)
 		{
 			return 1;
 		}
-		if (obj1.itemElement.itemKind != obj2.itemElement.itemKind)
+		if (x.itemElement.itemKind != y.itemElement.itemKind)
 		{
 			// Collect items go after all other kinds, whichever side they are on.
-			if (obj1.itemElement.isCollectItem)
+			if (x.itemElement.isCollectItem)
 			{
 				return 1;
 			}
-			if (obj2.itemElement.isCollectItem)
+			if (y.itemElement.isCollectItem)
 			{
 				return -1;
 			}
-			return obj1.itemElement.itemKind - obj2.itemElement.itemKind;
+			return x.itemElement.itemKind - y.itemElement.itemKind;
 		}
 		// Subkind is used only for weapons, armor and avatars. Other items of the same kind go
 		// straight to itemNo.
-		if (obj1.itemElement.itemsubKind != obj2.itemElement.itemsubKind && (obj1.itemElement.isWeapon || obj1.itemElement.isArmor || obj1.itemElement.isAvatar))
+		if (x.itemElement.itemsubKind != y.itemElement.itemsubKind && (x.itemElement.isWeapon || x.itemElement.isArmor || x.itemElement.isAvatar))
 		{
-			return obj1.itemElement.itemsubKind - obj2.itemElement.itemsubKind;
+			return x.itemElement.itemsubKind - y.itemElement.itemsubKind;
 		}
-		return obj1.itemNo - obj2.itemNo;
+		return x.itemNo - y.itemNo;
 	}
 
-	private static int SortExec_OLDER(ref InventoryListResponsePacket.Bag obj1, ref InventoryListResponsePacket.Bag obj2)
+	private static int SortExec_OLDER(ref InventoryListResponsePacket.Bag x, ref InventoryListResponsePacket.Bag y)
 	{
-		return obj1.index - obj2.index;
+		return x.index - y.index;
 	}
 
 	public static void ExecSortItem(ref List<UpgradeItemContainer> itemList, UpgradeSortKind kind)
@@ -363,22 +363,22 @@ public sealed class SortFilterUtil
 		case UpgradeSortKind.OLDER:
 			// OLDER and CATEGORY compare the inner bag entries, so they match the inventory
 			// screen's order.
-			itemList.Sort((UpgradeItemContainer obj1, UpgradeItemContainer obj2) => SortExec_OLDER(ref obj1.itemInfo, ref obj2.itemInfo));
+			itemList.Sort((UpgradeItemContainer x, UpgradeItemContainer y) => SortExec_OLDER(ref x.itemInfo, ref y.itemInfo));
 			break;
 		case UpgradeSortKind.CATEGORY:
-			itemList.Sort((UpgradeItemContainer obj1, UpgradeItemContainer obj2) => SortExec_CATEGORY(ref obj1.itemInfo, ref obj2.itemInfo));
+			itemList.Sort((UpgradeItemContainer x, UpgradeItemContainer y) => SortExec_CATEGORY(ref x.itemInfo, ref y.itemInfo));
 			break;
 		case UpgradeSortKind.RANK_ASC:
-			itemList.Sort((UpgradeItemContainer obj1, UpgradeItemContainer obj2) => SortExec_Rank_ASC(ref obj1, ref obj2));
+			itemList.Sort((UpgradeItemContainer x, UpgradeItemContainer y) => SortExec_Rank_ASC(ref x, ref y));
 			break;
 		case UpgradeSortKind.RANK_DESC:
-			itemList.Sort((UpgradeItemContainer obj1, UpgradeItemContainer obj2) => SortExec_Rank_DESC(ref obj1, ref obj2));
+			itemList.Sort((UpgradeItemContainer x, UpgradeItemContainer y) => SortExec_Rank_DESC(ref x, ref y));
 			break;
 		case UpgradeSortKind.LEVEL_ASC:
-			itemList.Sort((UpgradeItemContainer obj1, UpgradeItemContainer obj2) => SortExec_LEVEL_ASC(ref obj1, ref obj2));
+			itemList.Sort((UpgradeItemContainer x, UpgradeItemContainer y) => SortExec_LEVEL_ASC(ref x, ref y));
 			break;
 		case UpgradeSortKind.LEVEL_DESC:
-			itemList.Sort((UpgradeItemContainer obj1, UpgradeItemContainer obj2) => SortExec_LEVEL_DESC(ref obj1, ref obj2));
+			itemList.Sort((UpgradeItemContainer x, UpgradeItemContainer y) => SortExec_LEVEL_DESC(ref x, ref y));
 			break;
 		}
 	}
@@ -387,56 +387,56 @@ public sealed class SortFilterUtil
 	/// Shared tie-break for the upgrade sorts: category, then ascending upgrade count, then
 	/// UniqueNo.
 	/// </summary>
-	private static int SortExec_Upgrade_Common(ref UpgradeItemContainer obj1, ref UpgradeItemContainer obj2)
+	private static int SortExec_Upgrade_Common(ref UpgradeItemContainer x, ref UpgradeItemContainer y)
 	{
-		int num = SortExec_CATEGORY(ref obj1.itemInfo, ref obj2.itemInfo);
-		if (num != 0)
+		int categoryOrder = SortExec_CATEGORY(ref x.itemInfo, ref y.itemInfo);
+		if (categoryOrder != 0)
 		{
-			return num;
+			return categoryOrder;
 		}
-		if (obj1.UpgradeCnt != obj2.UpgradeCnt)
+		if (x.UpgradeCnt != y.UpgradeCnt)
 		{
-			return obj1.UpgradeCnt - obj2.UpgradeCnt;
+			return x.UpgradeCnt - y.UpgradeCnt;
 		}
-		return (int)(obj1.UniqueNo - obj2.UniqueNo);
+		return (int)(x.UniqueNo - y.UniqueNo);
 	}
 
-	private static int SortExec_Rank_ASC(ref UpgradeItemContainer obj1, ref UpgradeItemContainer obj2)
+	private static int SortExec_Rank_ASC(ref UpgradeItemContainer x, ref UpgradeItemContainer y)
 	{
 		// Rank here is itemElement.itemLv. Equal ranks fall through to the shared tie-break.
-		if (obj1.itemElement.itemLv != obj2.itemElement.itemLv)
+		if (x.itemElement.itemLv != y.itemElement.itemLv)
 		{
-			return obj1.itemElement.itemLv - obj2.itemElement.itemLv;
+			return x.itemElement.itemLv - y.itemElement.itemLv;
 		}
-		return SortExec_Upgrade_Common(ref obj1, ref obj2);
+		return SortExec_Upgrade_Common(ref x, ref y);
 	}
 
-	private static int SortExec_Rank_DESC(ref UpgradeItemContainer obj1, ref UpgradeItemContainer obj2)
+	private static int SortExec_Rank_DESC(ref UpgradeItemContainer x, ref UpgradeItemContainer y)
 	{
-		if (obj1.itemElement.itemLv != obj2.itemElement.itemLv)
+		if (x.itemElement.itemLv != y.itemElement.itemLv)
 		{
-			return obj2.itemElement.itemLv - obj1.itemElement.itemLv;
+			return y.itemElement.itemLv - x.itemElement.itemLv;
 		}
-		return SortExec_Upgrade_Common(ref obj1, ref obj2);
+		return SortExec_Upgrade_Common(ref x, ref y);
 	}
 
-	private static int SortExec_LEVEL_ASC(ref UpgradeItemContainer obj1, ref UpgradeItemContainer obj2)
+	private static int SortExec_LEVEL_ASC(ref UpgradeItemContainer x, ref UpgradeItemContainer y)
 	{
 		// Level here is the upgrade count. For equal counts, the shared tie-break compares it
 		// again and then moves on to UniqueNo.
-		if (obj1.UpgradeCnt != obj2.UpgradeCnt)
+		if (x.UpgradeCnt != y.UpgradeCnt)
 		{
-			return obj1.UpgradeCnt - obj2.UpgradeCnt;
+			return x.UpgradeCnt - y.UpgradeCnt;
 		}
-		return SortExec_Upgrade_Common(ref obj1, ref obj2);
+		return SortExec_Upgrade_Common(ref x, ref y);
 	}
 
-	private static int SortExec_LEVEL_DESC(ref UpgradeItemContainer obj1, ref UpgradeItemContainer obj2)
+	private static int SortExec_LEVEL_DESC(ref UpgradeItemContainer x, ref UpgradeItemContainer y)
 	{
-		if (obj1.UpgradeCnt != obj2.UpgradeCnt)
+		if (x.UpgradeCnt != y.UpgradeCnt)
 		{
-			return obj2.UpgradeCnt - obj1.UpgradeCnt;
+			return y.UpgradeCnt - x.UpgradeCnt;
 		}
-		return SortExec_Upgrade_Common(ref obj1, ref obj2);
+		return SortExec_Upgrade_Common(ref x, ref y);
 	}
 }
