@@ -38,13 +38,12 @@ public class SkillDescription
 
 	public string GetLeanConditionText()
 	{
-		string text = string.Empty;
+		string conditionText = string.Empty;
 		if (this.m_skill_item_element != null)
 		{
-			string text2 = text;
-			text = string.Concat(new object[]
+			conditionText = string.Concat(new object[]
 			{
-				text2,
+				conditionText,
 				StringTable.GetStringTable((StringTable.TableData)125),
 				GUIMain.PrefixMonetaryUnit,
 				this.m_skill_item_element.costPoint,
@@ -53,10 +52,9 @@ public class SkillDescription
 			// A limit level of zero or less adds no level line.
 			if (this.m_skill_item_element.limitLv > 0)
 			{
-				string text3 = text;
-				text = string.Concat(new object[]
+				conditionText = string.Concat(new object[]
 				{
-					text3,
+					conditionText,
 					StringTable.GetStringTable((StringTable.TableData)126),
 					GUIMain.PrefixNumeric,
 					this.m_skill_item_element.limitLv,
@@ -66,31 +64,31 @@ public class SkillDescription
 			// A zero first precondition entry means the skill has no preconditions.
 			if (this.m_skill_item_element.precondition_skill_item_no[0] != 0)
 			{
-				text = text + StringTable.GetStringTable((StringTable.TableData)127) + GUIMain.PrefixNumeric + this.GetPreconditionSkillName();
+				conditionText = conditionText + StringTable.GetStringTable((StringTable.TableData)127) + GUIMain.PrefixNumeric + this.GetPreconditionSkillName();
 			}
 		}
-		return text;
+		return conditionText;
 	}
 
 	public string GetLevelUpText()
 	{
 		// GetLevelUpText does not check the element for null before reading its number.
-		List<SkillItemElement> list = SkillWindowManager.m_inst.FindNextLevelSkill(this.m_skill_item_element.skill_item_no);
-		if (list != null && list.Count > 0)
+		List<SkillItemElement> nextLevelSkills = SkillWindowManager.m_inst.FindNextLevelSkill(this.m_skill_item_element.skill_item_no);
+		if (nextLevelSkills != null && nextLevelSkills.Count > 0)
 		{
 			// Holds the cheapest cost among the next-level skills, e.g. costs 30, 10 and 20 give
 			// 10.
-			int num = 2147483647;
+			int minCost = 2147483647;
 			int i = 0;
-			while (i < list.Count)
+			while (i < nextLevelSkills.Count)
 			{
-				if (num > list[i].costPoint)
+				if (minCost > nextLevelSkills[i].costPoint)
 				{
-					num = list[i].costPoint;
+					minCost = nextLevelSkills[i].costPoint;
 				}
 				i++;
 			}
-			return StringTable.GetStringTable((StringTable.TableData)125) + GUIMain.PrefixNumeric + num + GUIMain.PostfixMonetaryUnit;
+			return StringTable.GetStringTable((StringTable.TableData)125) + GUIMain.PrefixNumeric + minCost + GUIMain.PostfixMonetaryUnit;
 		}
 		// With no next level, non-unique skills get the table-142 text and unique skills get
 		// nothing.
@@ -103,15 +101,14 @@ public class SkillDescription
 
 	public string GetLevelUpCondition()
 	{
-		string text = string.Empty;
+		string conditionText = string.Empty;
 		if (this.m_skill_item_element != null)
 		{
 			if (this.m_skill_item_element.limitLv > 0)
 			{
-				string text2 = text;
-				text = string.Concat(new object[]
+				conditionText = string.Concat(new object[]
 				{
-					text2,
+					conditionText,
 					StringTable.GetStringTable((StringTable.TableData)126),
 					GUIMain.PrefixNumeric,
 					this.m_skill_item_element.limitLv,
@@ -119,12 +116,12 @@ public class SkillDescription
 				});
 			}
 		}
-		return text;
+		return conditionText;
 	}
 
 	public string GetDescriptionText()
 	{
-		string text = string.Empty;
+		string description = string.Empty;
 		if (this.m_skill_item_element != null)
 		{
 			if (this.m_skill_item_element.IsManualPassive)
@@ -135,124 +132,119 @@ public class SkillDescription
 				{
 					if (this.m_charged_enabled.Value)
 					{
-						text = text + string.Format(StringTable.GetStringTable((StringTable.TableData)3137), this.m_charged_time_minutes) + GUIMain.PostfixNumeric;
+						description = description + string.Format(StringTable.GetStringTable((StringTable.TableData)3137), this.m_charged_time_minutes) + GUIMain.PostfixNumeric;
 					}
 					else
 					{
-						text = text + string.Format(StringTable.GetStringTable((StringTable.TableData)3136), this.m_charged_time_minutes) + GUIMain.PostfixNumeric;
+						description = description + string.Format(StringTable.GetStringTable((StringTable.TableData)3136), this.m_charged_time_minutes) + GUIMain.PostfixNumeric;
 					}
 				}
 			}
 			else
 			{
-				text = text + StringTable.GetStringTable((StringTable.TableData)128) + GUIMain.PrefixNumeric + this.GetUsedWeaponName();
+				description = description + StringTable.GetStringTable((StringTable.TableData)128) + GUIMain.PrefixNumeric + this.GetUsedWeaponName();
 			}
-			text = text + StringTable.GetStringTable((StringTable.TableData)129) + GUIMain.PrefixNumeric;
+			description = description + StringTable.GetStringTable((StringTable.TableData)129) + GUIMain.PrefixNumeric;
 			if (this.m_skill_item_element.IsActiveSkill)
 			{
-				text += StringTable.GetStringTable((StringTable.TableData)130);
+				description += StringTable.GetStringTable((StringTable.TableData)130);
 			}
 			else
 			{
-				text += StringTable.GetStringTable((StringTable.TableData)131);
+				description += StringTable.GetStringTable((StringTable.TableData)131);
 			}
-			text += this.m_skill_item_element.japanese_description;
+			description += this.m_skill_item_element.japanese_description;
 			BuffExElementList buffExElementList = GlobalResources.GLOBAL_RESOURCES.buffExData.find(this.m_skill_item_element.skillboost_buff_id);
 			if (buffExElementList != null)
 			{
 				// Each buff effect is followed by its own PrefixNumeric separator.
 				if (buffExElementList.list.Count >= 1)
 				{
-					text = text + StringTable.GetStringTable((StringTable.TableData)162) + GUIMain.PrefixNumeric;
+					description = description + StringTable.GetStringTable((StringTable.TableData)162) + GUIMain.PrefixNumeric;
 					int i = 0;
 					while (i < buffExElementList.list.Count)
 					{
-						text = text + buffExElementList.list[i].GetStringEffect() + GUIMain.PrefixNumeric;
+						description = description + buffExElementList.list[i].GetStringEffect() + GUIMain.PrefixNumeric;
 						i++;
 					}
 				}
 			}
-			return text;
+			return description;
 		}
 		return string.Empty;
 	}
 
 	public string GetPreconditionSkillName()
 	{
-		string text = string.Empty;
+		string skillNames = string.Empty;
 		if (this.m_skill_item_element != null)
 		{
-			int num = 0;
-			while (num < this.m_skill_item_element.precondition_skill_item_no.Length)
+			int index = 0;
+			while (index < this.m_skill_item_element.precondition_skill_item_no.Length)
 			{
 				// A zero entry ends the list, so entries after it are never read.
-				if (this.m_skill_item_element.precondition_skill_item_no[num] == 0)
+				if (this.m_skill_item_element.precondition_skill_item_no[index] == 0)
 				{
-					return text;
+					return skillNames;
 				}
-				SkillItemElement skillItemElement = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(this.m_skill_item_element.precondition_skill_item_no[num]);
+				SkillItemElement skillItemElement = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(this.m_skill_item_element.precondition_skill_item_no[index]);
 				// An id that is not found is skipped without adding text.
 				if (skillItemElement != null)
 				{
-					string str = text;
-					string str2 = "Lv.";
-					string str3 = skillItemElement.japanese_name;
-					string text2 = "LV";
-					int num2 = skillItemElement.skill_level;
-					text = str + str2 + str3 + text2 + num2 + GUIMain.PrefixNumeric;
+					skillNames = skillNames + "Lv." + skillItemElement.japanese_name + "LV" + skillItemElement.skill_level + GUIMain.PrefixNumeric;
 				}
-				num++;
+				index++;
 			}
-			return text;
+			return skillNames;
 		}
 		return string.Empty;
 	}
 
 	public string GetUsedWeaponName()
 	{
-		string text = string.Empty;
+		string weaponNames = string.Empty;
 		if (this.m_skill_item_element != null)
 		{
-			int num = 0;
-			int num2 = 0;
-			while (num < this.m_skill_item_element.usedWeapons.Length)
+			int weaponIndex = 0;
+			int dualTypeIndex = 0;
+			while (weaponIndex < this.m_skill_item_element.usedWeapons.Length)
 			{
 				// usedWeapons is looked up by position, so slot 0 means category 1.
-				if (this.m_skill_item_element.usedWeapons[num] != 0)
+				if (this.m_skill_item_element.usedWeapons[weaponIndex] != 0)
 				{
-					WeaponCategoryElement weaponCategoryElement = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find(num + 1);
+					WeaponCategoryElement weaponCategoryElement = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find(weaponIndex + 1);
 					if (weaponCategoryElement != null)
 					{
-						text = text + weaponCategoryElement.weaponCategoryName + StringTable.GetStringTable((StringTable.TableData)9);
+						weaponNames = weaponNames + weaponCategoryElement.weaponCategoryName + StringTable.GetStringTable((StringTable.TableData)9);
 					}
 				}
-				num++;
+				weaponIndex++;
 			}
-			while (num2 < this.m_skill_item_element.usedDualType.Length)
+			while (dualTypeIndex < this.m_skill_item_element.usedDualType.Length)
 			{
-				if (this.m_skill_item_element.usedDualType[num2] != 0)
+				if (this.m_skill_item_element.usedDualType[dualTypeIndex] != 0)
 				{
 					// Dual types are looked up by their own slot index through the two-argument
 					// find.
-					WeaponCategoryElement weaponCategoryElement2 = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find(num2, num2);
+					WeaponCategoryElement weaponCategoryElement2 = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find(dualTypeIndex, dualTypeIndex);
 					if (weaponCategoryElement2 != null)
 					{
-						text = text + weaponCategoryElement2.weaponCategoryName + StringTable.GetStringTable((StringTable.TableData)9);
+						weaponNames = weaponNames + weaponCategoryElement2.weaponCategoryName + StringTable.GetStringTable((StringTable.TableData)9);
 					}
 				}
-				num2++;
+				dualTypeIndex++;
 			}
 			// Drops the trailing separator only when it is one character long and matches the last
 			// character.
-			if (text.Length >= 1)
+			if (weaponNames.Length >= 1)
 			{
-				char c = text[text.Length - 1];
-				if (c.ToString() == StringTable.GetStringTable((StringTable.TableData)9))
+				char lastChar = weaponNames[weaponNames.Length - 1];
+				if (lastChar.ToString() == StringTable.GetStringTable((StringTable.TableData)9))
 				{
-					text = text.Remove(text.Length - 1);
+					weaponNames = weaponNames.Remove(weaponNames.Length - 1);
 				}
 			}
-			return text + GUIMain.PostfixNumeric;
+			return weaponNames + GUIMain.PostfixNumeric;
 		}
 		return string.Empty;
 	}
