@@ -120,7 +120,7 @@ public class ShopBoxWindow : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		int num = 0;
+		int kindNo = 0;
 		ConstElement constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("BUY_INFO_AVA_POINT_COVER");
 		if (constElement != null)
 		{
@@ -152,9 +152,9 @@ public class ShopBoxWindow : UiPanelControl
 		m_ItemDic = new CompactDictionary<ItemKind, List<ShopBoxItemInfo>>();
 		// One empty list per ItemKind value from ALL to SORT_FILTER, so every category lookup
 		// finds a list even when it has no items.
-		for (num = 0; num < 8; num++)
+		for (kindNo = 0; kindNo < 8; kindNo++)
 		{
-			m_ItemDic.Add((ItemKind)num, new List<ShopBoxItemInfo>());
+			m_ItemDic.Add((ItemKind)kindNo, new List<ShopBoxItemInfo>());
 		}
 		if (helpBookElement == null)
 		{
@@ -198,14 +198,14 @@ public class ShopBoxWindow : UiPanelControl
 		{
 			catNameList.Add(value);
 		}
-		m_PullDownButton.Init(catNameList, delegate(string str)
+		m_PullDownButton.Init(catNameList, delegate(string catName)
 		{
 			ItemKind itemKind = ItemKind.ALL;
-			foreach (KeyValuePair<ItemKind, string> item in m_CatNameDic.GetEnumerable())
+			foreach (KeyValuePair<ItemKind, string> catEntry in m_CatNameDic.GetEnumerable())
 			{
-				if (item.Value == str)
+				if (catEntry.Value == catName)
 				{
-					itemKind = item.Key;
+					itemKind = catEntry.Key;
 					break;
 				}
 			}
@@ -266,24 +266,24 @@ public class ShopBoxWindow : UiPanelControl
 			items.Clear();
 		}
 		// The bag contents are handed to the detail pane before the mail list is loaded.
-		object coroutine2 = CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket obj)
+		object coroutine = CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory)
 		{
-			m_Detail.Bags = obj.inBag;
+			m_Detail.Bags = inventory.inBag;
 		});
-		yield return coroutine2;
+		yield return coroutine;
 		MailInfo[] mailInfos = new MailInfo[0];
-		coroutine2 = CommonApi.MailLoadListStart(delegate(MailInfo[] dst, bool __isRestExist)
+		coroutine = CommonApi.MailLoadListStart(delegate(MailInfo[] dst, bool __isRestExist)
 		{
 			mailInfos = dst;
 			m_isRestExist = __isRestExist;
 		}, MailGroup.FRIEND_ITEM);
-		yield return coroutine2;
-		coroutine2 = null;
+		yield return coroutine;
+		coroutine = null;
 		List<ShopBoxItemInfo> newArrivals = new List<ShopBoxItemInfo>();
-		MailInfo[] array = mailInfos;
-		for (int i = 0; i < array.Length; i++)
+		MailInfo[] mails = mailInfos;
+		for (int i = 0; i < mails.Length; i++)
 		{
-			MailInfo mailInfo = array[i];
+			MailInfo mailInfo = mails[i];
 			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(mailInfo.appended_item_no);
 			// Mails with no known item, a non-positive item number or a non-positive count are
 			// skipped.
@@ -307,24 +307,24 @@ public class ShopBoxWindow : UiPanelControl
 		if (newArrivals.Count != 0)
 		{
 			// Newest timestamp first; on equal timestamps the higher mail id comes first.
-			newArrivals.Sort(delegate(ShopBoxItemInfo obj1, ShopBoxItemInfo obj2)
+			newArrivals.Sort(delegate(ShopBoxItemInfo a, ShopBoxItemInfo b)
 			{
 				int result = 0;
-				if (obj1.timeStamp > obj2.timeStamp)
+				if (a.timeStamp > b.timeStamp)
 				{
 					result = -1;
 				}
-				else if (obj1.timeStamp < obj2.timeStamp)
+				else if (a.timeStamp < b.timeStamp)
 				{
 					result = 1;
 				}
-				else if (obj1.timeStamp == obj2.timeStamp)
+				else if (a.timeStamp == b.timeStamp)
 				{
-					if (obj1.mail_id > obj2.mail_id)
+					if (a.mail_id > b.mail_id)
 					{
 						result = -1;
 					}
-					else if (obj1.mail_id >= obj2.mail_id)
+					else if (a.mail_id >= b.mail_id)
 					{
 						result = 0;
 					}
@@ -339,18 +339,17 @@ public class ShopBoxWindow : UiPanelControl
 			// item's original order.
 			if (m_useNewFilterSort)
 			{
-				int num = 0;
-				for (num = 0; num < newArrivals.Count; num++)
+				int position = 0;
+				for (position = 0; position < newArrivals.Count; position++)
 				{
-					ShopBoxItemInfo value = newArrivals[num];
-					value.index = num + 1;
-					newArrivals[num] = value;
+					ShopBoxItemInfo value = newArrivals[position];
+					value.index = position + 1;
+					newArrivals[position] = value;
 				}
 			}
-			List<ShopBoxItemInfo> list2 = newArrivals;
-			for (int j = 0; j < list2.Count; j++)
+			for (int j = 0; j < newArrivals.Count; j++)
 			{
-				ShopBoxItemInfo info = list2[j];
+				ShopBoxItemInfo info = newArrivals[j];
 				ListCategory(info);
 			}
 		}
@@ -376,12 +375,12 @@ public class ShopBoxWindow : UiPanelControl
 		// timestamp and its count and mail id are dropped.
 		for (int i = 0; i < newArrivals.Count; i++)
 		{
-			ShopBoxItemInfo shopBoxItemInfo = newArrivals[i];
-			if (shopBoxItemInfo.id == item.id)
+			ShopBoxItemInfo existing = newArrivals[i];
+			if (existing.id == item.id)
 			{
-				ShopBoxItemInfo shopBoxItemInfo2 = newArrivals[i];
-				shopBoxItemInfo2.timeStamp = item.timeStamp;
-				newArrivals[i] = shopBoxItemInfo2;
+				ShopBoxItemInfo updated = newArrivals[i];
+				updated.timeStamp = item.timeStamp;
+				newArrivals[i] = updated;
 				return;
 			}
 		}
@@ -390,33 +389,33 @@ public class ShopBoxWindow : UiPanelControl
 
 	private void UpdateBar()
 	{
-		List<ShopBoxItemInfo> list = m_ItemDic[m_NowDispKind];
+		List<ShopBoxItemInfo> dispItems = m_ItemDic[m_NowDispKind];
 		if (m_useNewFilterSort && m_NowDispKind == ItemKind.SORT_FILTER)
 		{
-			list = m_filteredList;
+			dispItems = m_filteredList;
 		}
 		if (!m_Detail.gameObject.activeInHierarchy)
 		{
 			m_Detail.gameObject.SetActive(true);
 		}
 		// Pages are 1-based, so page 1 starts at item 0 and page 3 at item 20 with 10 bars.
-		int num = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
-		bool flag = false;
+		int firstIndex = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
+		bool selectedOnPage = false;
 		bool disableDetail = false;
 		for (int i = 0; i < MAX_BAR_COUNT; i++)
 		{
-			int index = num + i;
-			if (index < list.Count)
+			int index = firstIndex + i;
+			if (index < dispItems.Count)
 			{
 				m_BarList[i].gameObject.SetActive(true);
-				m_BarList[i].ShopItemInfo = list[index];
+				m_BarList[i].ShopItemInfo = dispItems[index];
 				// With no selection yet the first filled bar is clicked, and each later filled bar
 				// on the page is clicked too, so the last one ends up selected; with a selection
 				// only the bar whose id matches is re-selected.
-				if (!m_SelectItemInfo.HasValue || m_SelectItemInfo.Value.id == list[index].id)
+				if (!m_SelectItemInfo.HasValue || m_SelectItemInfo.Value.id == dispItems[index].id)
 				{
 					ClickBar(m_BarList[i].gameObject);
-					flag = true;
+					selectedOnPage = true;
 				}
 				else
 				{
@@ -452,7 +451,7 @@ public class ShopBoxWindow : UiPanelControl
 		m_BarList[MAX_BAR_COUNT].gameObject.SetActive(showMore);
 		// The previous selection is not on this page, so selection falls back to the first visible
 		// bar.
-		if (m_SelectItemInfo.HasValue && !flag && m_BarList[0].gameObject.activeInHierarchy)
+		if (m_SelectItemInfo.HasValue && !selectedOnPage && m_BarList[0].gameObject.activeInHierarchy)
 		{
 			ClickBar(m_BarList[0].gameObject);
 		}
@@ -460,22 +459,22 @@ public class ShopBoxWindow : UiPanelControl
 		update_button_link(disableDetail);
 	}
 
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
-		if (!(obj == null))
+		if (!(barObject == null))
 		{
-			ShopBoxItemBar component = obj.GetComponent<ShopBoxItemBar>();
-			if (component == null || component.IsOffMode)
+			ShopBoxItemBar bar = barObject.GetComponent<ShopBoxItemBar>();
+			if (bar == null || bar.IsOffMode)
 			{
 				return;
 			}
-			ShopBoxItemInfo shopItemInfo = component.ShopItemInfo;
+			ShopBoxItemInfo shopItemInfo = bar.ShopItemInfo;
 			if (null != m_SelectBar)
 			{
 				m_SelectBar.ChangeColor(false);
 			}
 			m_SelectItemInfo = shopItemInfo;
-			m_SelectBar = component;
+			m_SelectBar = bar;
 			m_SelectBar.ChangeColor(true);
 			m_Detail.SetInfo(shopItemInfo);
 		}
@@ -485,10 +484,10 @@ public class ShopBoxWindow : UiPanelControl
 	{
 		if (!(component == null))
 		{
-			string text = component.name;
+			string childName = component.name;
 			// Help and closing are ignored while an item is being received or the list is being
 			// reloaded.
-			if (text == "Help_Button" && !m_Detail.isReceiving && !isUpdatingInfo)
+			if (childName == "Help_Button" && !m_Detail.isReceiving && !isUpdatingInfo)
 			{
 				OnClickHelpBook();
 			}
@@ -530,14 +529,14 @@ public class ShopBoxWindow : UiPanelControl
 		base.gameObject.SetActive(false);
 		isUpdatingInfo = true;
 		ConstElement constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("CHANGE_COSTUME_RADAR_VOICE_SAVE_USE_VALUE");
-		bool flag = false;
+		bool voiceSaveEnabled = false;
 		if (constElement != null)
 		{
-			flag = int.Parse(constElement.value[0]) == 1;
+			voiceSaveEnabled = int.Parse(constElement.value[0]) == 1;
 		}
 		// Without the voice account list or when the constant is missing or not 1, the window is
 		// destroyed without refreshing voice and emote unlocks.
-		if (!VoiceSoundManager.GetInstance().IS_USE_VOICEACCOUNTLIST || !flag)
+		if (!VoiceSoundManager.GetInstance().IS_USE_VOICEACCOUNTLIST || !voiceSaveEnabled)
 		{
 			UnityEngine.Object.DestroyImmediate(base.gameObject);
 			yield break;
@@ -585,21 +584,21 @@ public class ShopBoxWindow : UiPanelControl
 
 	private void CreateFilterList()
 	{
-		List<SortFilterUtil.SortItemInfo> list = new List<SortFilterUtil.SortItemInfo>();
+		List<SortFilterUtil.SortItemInfo> sortItems = new List<SortFilterUtil.SortItemInfo>();
 		foreach (ShopBoxItemInfo current in m_ItemDic[ItemKind.ALL])
 		{
-			list.Add(new SortFilterUtil.SortItemInfo(current.index, current.element, current));
+			sortItems.Add(new SortFilterUtil.SortItemInfo(current.index, current.element, current));
 		}
-		SortFilterUtil.ExecFilterSort(ref list, m_sortFilterSettings);
+		SortFilterUtil.ExecFilterSort(ref sortItems, m_sortFilterSettings);
 		m_filteredList.Clear();
-		IEnumerator<SortFilterUtil.SortItemInfo> enumerator2 = list.GetEnumerator();
+		IEnumerator<SortFilterUtil.SortItemInfo> enumerator = sortItems.GetEnumerator();
 		try
 		{
-			while (enumerator2.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				SortFilterUtil.SortItemInfo current2 = enumerator2.Current;
+				SortFilterUtil.SortItemInfo sortItem = enumerator.Current;
 				// Only entries whose metadata holds a ShopBoxItemInfo reach the filtered list.
-				ShopBoxItemInfo? shopBoxItemInfo = current2.metaData as ShopBoxItemInfo?;
+				ShopBoxItemInfo? shopBoxItemInfo = sortItem.metaData as ShopBoxItemInfo?;
 				if (shopBoxItemInfo.HasValue)
 				{
 					m_filteredList.Add(shopBoxItemInfo.Value);
@@ -608,9 +607,9 @@ public class ShopBoxWindow : UiPanelControl
 		}
 		finally
 		{
-			if (enumerator2 != null)
+			if (enumerator != null)
 			{
-				enumerator2.Dispose();
+				enumerator.Dispose();
 			}
 		}
 	}
@@ -701,10 +700,10 @@ public class ShopBoxWindow : UiPanelControl
 		m_FocusCom.defaultMoveIgnoreCond = (GameObject _selobj) => focusList.IndexOf(_selobj) < bar_list_count_start || bar_list_count_end <= focusList.IndexOf(_selobj);
 		m_FocusCom.onSubmitKeyAction = delegate(GameObject _submit_obj)
 		{
-			int num = focusList.IndexOf(_submit_obj);
+			int focusIndex = focusList.IndexOf(_submit_obj);
 			// Submitting on an item bar, but not on the "more" bar, moves focus to the receive
 			// button when it is visible.
-			if (_submit_obj != null && receipt_button != null && receipt_button.activeInHierarchy && bar_list_count_start <= num && num < bar_list_count_end - 1)
+			if (_submit_obj != null && receipt_button != null && receipt_button.activeInHierarchy && bar_list_count_start <= focusIndex && focusIndex < bar_list_count_end - 1)
 			{
 				m_FocusCom.SelectObjectWithCheck(receipt_button);
 			}
