@@ -337,7 +337,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
 			m_isPushButton = false;
 			yield break;
 		}
-		GameObject obj = AcShopManager.Create(delegate(GameConstants.WindowResult res)
+		GameObject shopWindow = AcShopManager.Create(delegate(GameConstants.WindowResult res)
 		{
 		}, AcShopTopWindow.AcShopCategory.ITEM_GACHA_ID, AvabelSetting.Instance.GetDataOnPlatform().ACShopGachaIdAuction).gameObject;
 		m_isPushButton = false;
@@ -346,7 +346,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
 		// Back is blocked while the shop window exists; the loop relies on Unity's
 		// destroyed-object null check.
 		m_backEnable = false;
-		while (obj != null)
+		while (shopWindow != null)
 		{
 			yield return null;
 		}
@@ -484,7 +484,7 @@ public class StStallBuySearchPageWindow : UiPanelControl
 	private void DivideAuctionItem(List<List<AuctionDisplayInfo>> pageList, List<AuctionDisplayInfo> auctionList)
 	{
 		pageList.Add(new List<AuctionDisplayInfo>());
-		int num = 0;
+		int pageIndex = 0;
 		for (int i = 0; i < auctionList.Count; i++)
 		{
 			// Starts a new page at every multiple of PAGE_MAX_BAR; with 10 per page, 23 items give
@@ -492,9 +492,9 @@ public class StStallBuySearchPageWindow : UiPanelControl
 			if (i >= PAGE_MAX_BAR && i % PAGE_MAX_BAR == 0)
 			{
 				pageList.Add(new List<AuctionDisplayInfo>());
-				num++;
+				pageIndex++;
 			}
-			pageList[num].Add(auctionList[i]);
+			pageList[pageIndex].Add(auctionList[i]);
 		}
 	}
 
@@ -505,24 +505,24 @@ public class StStallBuySearchPageWindow : UiPanelControl
 		int receiveCntMax = 1000;
 		do
 		{
-			yield return CommonApi.AuctionDisplayListRecentStart(delegate(AuctionDisplayInfo[] obj, bool exist_repeat)
+			yield return CommonApi.AuctionDisplayListRecentStart(delegate(AuctionDisplayInfo[] batch, bool exist_repeat)
 			{
-				receiveCnt += obj.Length;
+				receiveCnt += batch.Length;
 				// Stops paging when the server returns fewer than a full batch, reports a repeat,
 				// or 1000 items have been received in total.
-				if (obj.Length < GET_RECENT_AUCTION_ITEM_NUM || exist_repeat || receiveCntMax <= receiveCnt)
+				if (batch.Length < GET_RECENT_AUCTION_ITEM_NUM || exist_repeat || receiveCntMax <= receiveCnt)
 				{
 					m_isNextPageLoad = false;
 				}
-				for (int i = 0; i < obj.Length; i++)
+				for (int i = 0; i < batch.Length; i++)
 				{
 					// Drops entries already collected and those from blacklisted owners;
 					// receiveCnt still counts them, so the next request offset skips past them.
-					if (tmpList.Exists((AuctionDisplayInfo info) => info.display_no == obj[i].display_no) || StreetStallManager.inst.m_BlackList.Contains(obj[i].owner_no))
+					if (tmpList.Exists((AuctionDisplayInfo info) => info.display_no == batch[i].display_no) || StreetStallManager.inst.m_BlackList.Contains(batch[i].owner_no))
 					{
 						continue;
 					}
-					tmpList.Add(obj[i]);
+					tmpList.Add(batch[i]);
 				}
 				// Stops once 50 usable items are collected, even if more batches exist.
 				if (tmpList.Count >= GET_RECENT_AUCTION_ITEM_NUM)
@@ -558,16 +558,16 @@ public class StStallBuySearchPageWindow : UiPanelControl
 
 	private void SetFilterArrayByName(out int[] itemNoS)
 	{
-		List<ItemElement> list = new List<ItemElement>();
+		List<ItemElement> matchedItems = new List<ItemElement>();
 		if (StreetStallManager.inst.m_isPerfectMatchSearchItemName)
 		{
-			list = GlobalResources.GLOBAL_RESOURCES.itemData.FindAll((ItemElement obj) => obj.jpName == StreetStallManager.inst.m_SearchItemName);
+			matchedItems = GlobalResources.GLOBAL_RESOURCES.itemData.FindAll((ItemElement element) => element.jpName == StreetStallManager.inst.m_SearchItemName);
 		}
 		else
 		{
-			list = GlobalResources.GLOBAL_RESOURCES.itemData.FindAll((ItemElement obj) => obj.jpName.Contains(StreetStallManager.inst.m_SearchItemName));
+			matchedItems = GlobalResources.GLOBAL_RESOURCES.itemData.FindAll((ItemElement element) => element.jpName.Contains(StreetStallManager.inst.m_SearchItemName));
 		}
-		itemNoS = list.ConvertAll((ItemElement item) => item.itemNo).ToArray();
+		itemNoS = matchedItems.ConvertAll((ItemElement item) => item.itemNo).ToArray();
 	}
 
 	private IEnumerator GetItemName()
@@ -1102,24 +1102,24 @@ public class StStallBuySearchPageWindow : UiPanelControl
 		m_SortKindStrDic.Add(SortKind.New, inst.m_TextDict[90]);
 		m_SortKindStrDic.Add(SortKind.PriceUp, inst.m_TextDict[91]);
 		m_SortKindStrDic.Add(SortKind.PriceDown, inst.m_TextDict[92]);
-		List<string> list = new List<string>();
+		List<string> sortNames = new List<string>();
 		foreach (string value in m_SortKindStrDic.Values)
 		{
-			list.Add(value);
+			sortNames.Add(value);
 		}
-		m_PullDownListButton.Init(list, OnSelectSortName);
+		m_PullDownListButton.Init(sortNames, OnSelectSortName);
 		m_PullDownListButton.SelectBar(m_SortKindStrDic[m_NowSortKind]);
 		StreetStallManager.inst.BuyDetailItemNone();
 	}
 
-	private void OnSelectSortName(string str)
+	private void OnSelectSortName(string sortName)
 	{
 		// Matches by display text, so two sort kinds with identical text would both be applied.
-		foreach (KeyValuePair<SortKind, string> item in m_SortKindStrDic.GetEnumerable())
+		foreach (KeyValuePair<SortKind, string> entry in m_SortKindStrDic.GetEnumerable())
 		{
-			if (item.Value == str)
+			if (entry.Value == sortName)
 			{
-				ClickSortChangeButton(item.Key);
+				ClickSortChangeButton(entry.Key);
 			}
 		}
 	}
@@ -1134,26 +1134,26 @@ public class StStallBuySearchPageWindow : UiPanelControl
 		List<AuctionDisplayInfo> result = new List<AuctionDisplayInfo>();
 		// NowPageAsIdx is clamped to the existing pages; MaxPage must be at least 1 here or the
 		// index goes negative.
-		int num = Mathf.Clamp(m_BarPageCtrl.NowPageAsIdx, 0, m_BarPageCtrl.MaxPage - 1);
+		int pageIdx = Mathf.Clamp(m_BarPageCtrl.NowPageAsIdx, 0, m_BarPageCtrl.MaxPage - 1);
 		if (StreetStallManager.inst.m_NowBuySearch == StreetStallManager.SerachSelect.NEW)
 		{
 			SortKind sortKind = m_NowSortKind;
 			if (sortKind == SortKind.New)
 			{
-				result = m_AuctionItemPageList[num];
+				result = m_AuctionItemPageList[pageIdx];
 			}
 			else if (sortKind == SortKind.PriceUp)
 			{
-				result = m_AuctionItemPageUpList[num];
+				result = m_AuctionItemPageUpList[pageIdx];
 			}
 			else if (sortKind == SortKind.PriceDown)
 			{
-				result = m_AuctionItemPageDownList[num];
+				result = m_AuctionItemPageDownList[pageIdx];
 			}
 		}
 		else
 		{
-			result = m_AuctionItemPageList[num];
+			result = m_AuctionItemPageList[pageIdx];
 		}
 		return result;
 	}
