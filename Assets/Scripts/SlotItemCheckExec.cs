@@ -644,13 +644,13 @@ public class SlotItemCheckExec : UiPanelControl
                     return;
                 }
 
-                string text2 = StringTable.GetStringTable(StringTable.TableData.T_AttachSlotCheck);
-                string text3 = StringTable.GetStringTable(StringTable.TableData.M_NotItemTradeCommunityOften);
+                string title = StringTable.GetStringTable(StringTable.TableData.T_AttachSlotCheck);
+                string message = StringTable.GetStringTable(StringTable.TableData.M_NotItemTradeCommunityOften);
                 // A slot item tradeState of 3 or more swaps in the stronger warning text; values
                 // below 3 keep the community message.
                 if (this.m_slotItemInfo.tradeState >= 3)
                 {
-                    text3 = StringTable.GetStringTable(StringTable.TableData.M_NotItemTradeWorld);
+                    message = StringTable.GetStringTable(StringTable.TableData.M_NotItemTradeWorld);
                 }
                 // This window is hidden, not destroyed, while the yes/no dialog is open, so the
                 // lambda can still use its fields and result callback; a "no" answer destroys it
@@ -665,7 +665,7 @@ public class SlotItemCheckExec : UiPanelControl
                         return;
                     }
                     CommonUtilBase.StartCoroutine(this.EnterTask());
-                }, text2, text3);
+                }, title, message);
             }
             else if (text == Module.gwo<string>(3120454595u))
             {
@@ -683,49 +683,48 @@ public class SlotItemCheckExec : UiPanelControl
         // The default texts are the generic error strings; they are replaced only when the server
         // returns OK, so any failure or an unknown window mode shows the error pair.
         CommonUtilBase.CreateConnectDialog();
-        string text = StringTable.ErrorUI1;
-        string text2 = StringTable.ErrorUI2;
+        string title = StringTable.ErrorUI1;
+        string message = StringTable.ErrorUI2;
         // Starts as FAIL so that a mode with no server call, or a callback that never fires, still
         // counts as failure.
-        ServerApiResult s_res2 = ServerApiResult.FAIL;
-        var windowMode = this.m_windowMode;
-        switch (windowMode)
+        ServerApiResult apiResult = ServerApiResult.FAIL;
+        switch (this.m_windowMode)
         {
             case ItemDetailWindow.ItemDetailWindowMode.SlotAttachItem:
                 yield return CommonApi.WeaponSlotInstalling(delegate (ServerApiResult res)
                 {
-                    s_res2 = res;
+                    apiResult = res;
                 }, this.m_itemInfo.m_itemUniqueID, this.m_slotItemInfo.m_itemNo, 0, 0);
-                if (s_res2 == ServerApiResult.OK)
+                if (apiResult == ServerApiResult.OK)
                 {
-                    text = StringTable.GetStringTable(StringTable.TableData.C_SlotItemChangeError1);
-                    text2 = string.Format(StringTable.GetStringTable(StringTable.TableData.C_SlotItemChangeError2), this.m_itemInfo.m_itemName, this.m_slotItemInfo.m_itemName);
+                    title = StringTable.GetStringTable(StringTable.TableData.C_SlotItemChangeError1);
+                    message = string.Format(StringTable.GetStringTable(StringTable.TableData.C_SlotItemChangeError2), this.m_itemInfo.m_itemName, this.m_slotItemInfo.m_itemName);
                 }
                 break;
             case ItemDetailWindow.ItemDetailWindowMode.SlotDetachItem:
                 yield return CommonApi.WeaponSlotInstalling(delegate (ServerApiResult res)
                 {
-                    s_res2 = res;
+                    apiResult = res;
                 }, this.m_itemInfo.m_itemUniqueID, 0, this.m_removeItemInfo.m_itemNo, this.m_slotItemInfo.m_itemNo);
-                if (s_res2 == ServerApiResult.OK)
+                if (apiResult == ServerApiResult.OK)
                 {
-                    text = StringTable.GetStringTable(StringTable.TableData.C_SlotDetachError1);
-                    text2 = StringTable.GetStringTable(StringTable.TableData.C_SlotDetachError2);
+                    title = StringTable.GetStringTable(StringTable.TableData.C_SlotDetachError1);
+                    message = StringTable.GetStringTable(StringTable.TableData.C_SlotDetachError2);
                 }
                 break;
             case ItemDetailWindow.ItemDetailWindowMode.SlotUnLockItem:
                 yield return CommonApi.WeaponSlotLockRelease(delegate (ServerApiResult res)
                 {
-                    s_res2 = res;
+                    apiResult = res;
                 }, this.m_itemInfo.m_itemUniqueID, this.m_slotItemInfo.m_itemNo);
-                if (s_res2 == ServerApiResult.OK)
+                if (apiResult == ServerApiResult.OK)
                 {
-                    text = StringTable.GetStringTable(StringTable.TableData.C_UnLockSlotError1);
-                    text2 = string.Format(StringTable.GetStringTable(StringTable.TableData.C_UnLockSlotError2), this.m_itemInfo.m_itemName);
+                    title = StringTable.GetStringTable(StringTable.TableData.C_UnLockSlotError1);
+                    message = string.Format(StringTable.GetStringTable(StringTable.TableData.C_UnLockSlotError2), this.m_itemInfo.m_itemName);
                 }
                 break;
         }
-        if (s_res2 == ServerApiResult.OK)
+        if (apiResult == ServerApiResult.OK)
         {
             // Only after a successful change is the shortcut skill check awaited, before the
             // connect dialog closes.
@@ -739,7 +738,7 @@ public class SlotItemCheckExec : UiPanelControl
         {
             this.result(WindowResult.UI_OK);
             UnityEngine.Object.Destroy(this.gameObject);
-        }, text, text2);
+        }, title, message);
     }
 
     /// <summary>
