@@ -433,9 +433,9 @@ public class TechBattleRanking : UiPanelControl
     /// <summary>
     /// ランキングのバークリック
     /// </summary>
-    void ClickBar(GameObject obj)
+    void ClickBar(GameObject barObject)
     {
-        var bar = obj.GetComponent<TechBattleRankingBar>();
+        var bar = barObject.GetComponent<TechBattleRankingBar>();
 
         //情報のないバーは何もしない
         if (bar.Index < 0)
@@ -483,9 +483,9 @@ public class TechBattleRanking : UiPanelControl
     /// <summary>
     /// バトロワの隊ランキングクリック
     /// </summary>
-    IEnumerator ClickGuildBar(GameObject obj)
+    IEnumerator ClickGuildBar(GameObject barObject)
     {
-        var bar = obj.GetComponent<TechBattleRankingBar>();
+        var bar = barObject.GetComponent<TechBattleRankingBar>();
 
         //選択が変わった場合は選択中の隊を更新
         if (m_SelectGuildBarNo != bar.Index)
@@ -560,11 +560,11 @@ public class TechBattleRanking : UiPanelControl
             // below sorts ascending, so there a lower score ranks first.
             if (m_Type == TechnicalBattleElement.Type.SINGLE)
             {
-                sortList.Sort((TechnicalBattleRankingSingle obj1, TechnicalBattleRankingSingle obj2) =>
+                sortList.Sort((TechnicalBattleRankingSingle a, TechnicalBattleRankingSingle b) =>
                 {
                     // The comparison subtracts one score from the other. This relies on the
                     // difference fitting in an int.
-                    return obj2.score - obj1.score;
+                    return b.score - a.score;
                 });
                 m_SingleRankingInfos = sortList.ToArray();
 
@@ -578,9 +578,9 @@ public class TechBattleRanking : UiPanelControl
             }
             else if (m_Type == TechnicalBattleElement.Type.MULTI)
             {
-                sortList.Sort((TechnicalBattleRankingSingle obj1, TechnicalBattleRankingSingle obj2) =>
+                sortList.Sort((TechnicalBattleRankingSingle a, TechnicalBattleRankingSingle b) =>
                 {
-                    return obj1.score - obj2.score;
+                    return a.score - b.score;
                 });
                 m_SingleRankingInfos = sortList.ToArray();
 
@@ -594,9 +594,9 @@ public class TechBattleRanking : UiPanelControl
 
             // Returns -1 when the player's character is not in the list, and the caller then shows
             // the no-rank text. Otherwise it is a 0-based position, so rank 1 is index 0.
-            return sortList.FindIndex(obj =>
+            return sortList.FindIndex(entry =>
             {
-                return obj.character_no == PlayerController.inst.fieldPlayer.playerNo;
+                return entry.character_no == PlayerController.inst.fieldPlayer.playerNo;
             });
         }
         //マルチ
@@ -614,9 +614,9 @@ public class TechBattleRanking : UiPanelControl
 
             if (m_Type == TechnicalBattleElement.Type.SINGLE)
             {
-                sortList.Sort((TechnicalBattleRankingMulti obj1, TechnicalBattleRankingMulti obj2) =>
+                sortList.Sort((TechnicalBattleRankingMulti a, TechnicalBattleRankingMulti b) =>
                 {
-                    return obj2.score - obj1.score;
+                    return b.score - a.score;
                 });
                 m_MultiRankingInfos = sortList.ToArray();
 
@@ -627,9 +627,9 @@ public class TechBattleRanking : UiPanelControl
             }
             else if (m_Type == TechnicalBattleElement.Type.MULTI)
             {
-                sortList.Sort((TechnicalBattleRankingMulti obj1, TechnicalBattleRankingMulti obj2) =>
+                sortList.Sort((TechnicalBattleRankingMulti a, TechnicalBattleRankingMulti b) =>
                 {
-                    return obj1.score - obj2.score;
+                    return a.score - b.score;
                 });
                 m_MultiRankingInfos = sortList.ToArray();
 
@@ -641,9 +641,9 @@ public class TechBattleRanking : UiPanelControl
 
             // A team counts as the player's if any member's character number matches. The first
             // matching team in sorted order gives the rank.
-            return sortList.FindIndex(obj =>
+            return sortList.FindIndex(team =>
             {
-                TechnicalBattleRankingMulti.Info[] infos = obj.memberS;
+                TechnicalBattleRankingMulti.Info[] infos = team.memberS;
                 int count = 0;
                 while (count < infos.Length)
                 {
@@ -671,9 +671,9 @@ public class TechBattleRanking : UiPanelControl
 
             if (m_Type == TechnicalBattleElement.Type.SINGLE)
             {
-                sortList.Sort((TechnicalBattleRankingGuild obj1, TechnicalBattleRankingGuild obj2) =>
+                sortList.Sort((TechnicalBattleRankingGuild a, TechnicalBattleRankingGuild b) =>
                 {
-                    return obj2.score - obj1.score;
+                    return b.score - a.score;
                 });
                 m_GuildRankingInfos = sortList.ToArray();
 
@@ -684,9 +684,9 @@ public class TechBattleRanking : UiPanelControl
             }
             else if (m_Type == TechnicalBattleElement.Type.MULTI)
             {
-                sortList.Sort((TechnicalBattleRankingGuild obj1, TechnicalBattleRankingGuild obj2) =>
+                sortList.Sort((TechnicalBattleRankingGuild a, TechnicalBattleRankingGuild b) =>
                 {
-                    return obj1.score - obj2.score;
+                    return a.score - b.score;
                 });
                 m_GuildRankingInfos = sortList.ToArray();
 
@@ -697,9 +697,9 @@ public class TechBattleRanking : UiPanelControl
             }
 
             // Battle royal entries are matched by guild number rather than character number.
-            return sortList.FindIndex(obj =>
+            return sortList.FindIndex(guildEntry =>
             {
-                return obj.guild_no == PlayerController.inst.fieldPlayer.guildNo;
+                return guildEntry.guild_no == PlayerController.inst.fieldPlayer.guildNo;
             });
         }
     }
