@@ -76,7 +76,7 @@ namespace RestorationDeletedCharacter.Ctrl
         {
             // Free slots are characterMax minus characterEnableNum. For example, a max of 5 with 5
             // enabled leaves 0, so restoring is refused.
-            int num = response.characterMax - response.characterEnableNum;
+            int freeSlots = response.characterMax - response.characterEnableNum;
             // The empty-list check comes first, so a player with no deleted characters sees that
             // message even when slots are also full.
             if (response.characterNum <= 0)
@@ -85,7 +85,7 @@ namespace RestorationDeletedCharacter.Ctrl
                 return;
             }
 
-            if (num <= 0)
+            if (freeSlots <= 0)
             {
                 result(StringTable.GetStringTable((StringTable.TableData)5578));
                 return;
@@ -142,7 +142,7 @@ namespace RestorationDeletedCharacter.Ctrl
         }
 
         /// 選択されたキャラバーのアバターのプレビューを生成する
-        private void OnCharacterBarClick(GameObject obj)
+        private void OnCharacterBarClick(GameObject barObject)
         {
             // Clicks are ignored while an avatar model is still loading, so previews cannot
             // overlap.
@@ -150,13 +150,13 @@ namespace RestorationDeletedCharacter.Ctrl
             {
                 return;
             }
-            CharacterSelectBar component = obj.GetComponent<CharacterSelectBar>();
+            CharacterSelectBar bar = barObject.GetComponent<CharacterSelectBar>();
             // Clicking the bar already selected does not restart its preview.
-            if (component.BarNo == this.selectBar.BarNo)
+            if (bar.BarNo == this.selectBar.BarNo)
             {
                 return;
             }
-            this.SelectCharaBar(component);
+            this.SelectCharaBar(bar);
         }
 
         //// 選択しているバーを非選択での表示にしてから引数のバーを選択した表示にする
@@ -184,31 +184,31 @@ namespace RestorationDeletedCharacter.Ctrl
         private void UpdateBar(int index)
         {
             // バーの番号
-            int num = 0;
+            int barIdx = 0;
             // 削除済みデータの番号
-            int num2 = index;
+            int charaIdx = index;
             // Walks every pooled bar, not the data: bars past the end of the deleted list are
             // hidden, so a last page with fewer than 10 characters shows only the remaining ones.
-            while (num < this.deleteCharaSelectBarList.Count)
+            while (barIdx < this.deleteCharaSelectBarList.Count)
             {
                 // 数字が大きくなるごとに下にいたバーを取得していく
-                CharacterSelectBar component = this.deleteCharaSelectBarList[num];
-                if (num2 < this.deletedCharaInfoArray.Length)
+                CharacterSelectBar bar = this.deleteCharaSelectBarList[barIdx];
+                if (charaIdx < this.deletedCharaInfoArray.Length)
                 {
                     // 非表示にしていたらここで表示させる
-                    component.gameObject.SetActive(true);
-                    component.SetInfo(ref this.deletedCharaInfoArray[num2]);
+                    bar.gameObject.SetActive(true);
+                    bar.SetInfo(ref this.deletedCharaInfoArray[charaIdx]);
                     // BarNo holds the index into deletedCharaInfoArray, not the bar's position, so
                     // preview and confirmation read the right character on every page.
-                    component.BarNo = num2;
+                    bar.BarNo = charaIdx;
                 }
                 else
                 {
                     // 非表示にする
-                    component.gameObject.SetActive(false);
+                    bar.gameObject.SetActive(false);
                 }
-                num++;
-                num2++;
+                barIdx++;
+                charaIdx++;
             }
             // ページが動いたらスクロールを最初の状態に戻しておく
             this.ui.ScrollBarPanel.ScrollReset();
