@@ -152,13 +152,13 @@ public class ReturnHomePointDialogControl : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		string text = component.name;
+		string buttonName = component.name;
 		// A null name matches neither button and is ignored.
-		if (text == null)
+		if (buttonName == null)
 		{
 			return;
 		}
-		if (text == "ReturnButton")
+		if (buttonName == "ReturnButton")
 		{
 			// The action is only sent while the player is dead, but the dialog closes either way.
 			if (PlayerController.inst.IsDead)
@@ -167,7 +167,7 @@ public class ReturnHomePointDialogControl : UiPanelControl
 			}
 			Exit();
 		}
-		else if (text == "ReturnPvpButton")
+		else if (buttonName == "ReturnPvpButton")
 		{
 			if (PlayerController.inst.IsDead)
 			{
@@ -198,12 +198,12 @@ public class ReturnHomePointDialogControl : UiPanelControl
 		{
 			remainTime = 0;
 		}
-		string text;
+		string remainText;
 		// Only these fields send Return on timeout; the others just close the dialog.
 		if (fieldEle.field_rule == FieldVsRule.vs_pve || fieldEle.field_rule == FieldVsRule.vs_pvp || fieldEle.field_type == FieldType.track_and_field)
 		{
-			text = string.Format(StringTable.GetStringTable(StringTable.TableData.UIPopupMessage_Failed1156), remainTime + StringTable.GetStringTable(StringTable.TableData.ItemPopupUI_Seconds_NumberOmitted));
-			msgRemainTimeLabel.text = text;
+			remainText = string.Format(StringTable.GetStringTable(StringTable.TableData.UIPopupMessage_Failed1156), remainTime + StringTable.GetStringTable(StringTable.TableData.ItemPopupUI_Seconds_NumberOmitted));
+			msgRemainTimeLabel.text = remainText;
 			if (autoReturnStartTime < Time.fixedTime)
 			{
 				if (PlayerController.inst.IsDead)
@@ -215,8 +215,8 @@ public class ReturnHomePointDialogControl : UiPanelControl
 		}
 		else
 		{
-			text = string.Format(StringTable.GetStringTable(StringTable.TableData.TrainingPopup_SlideFailure1158), remainTime + StringTable.GetStringTable(StringTable.TableData.ItemPopupUI_Seconds_NumberOmitted));
-			msgRemainTimeLabel.text = text;
+			remainText = string.Format(StringTable.GetStringTable(StringTable.TableData.TrainingPopup_SlideFailure1158), remainTime + StringTable.GetStringTable(StringTable.TableData.ItemPopupUI_Seconds_NumberOmitted));
+			msgRemainTimeLabel.text = remainText;
 			if (autoReturnStartTime < Time.fixedTime)
 			{
 				Exit();
@@ -235,10 +235,9 @@ public class ReturnHomePointDialogControl : UiPanelControl
 	{
 		// Offsets the dialog by half the background size, e.g. a 640x170 background moves it to
 		// (-320, 85).
-		float num = -bg.transform.localScale.x / 2f;
-		Vector3 vector = bg.transform.localScale;
-		float num2 = vector.y / 2f;
-		gameObject.transform.localPosition = new Vector3(num, num2, gameObject.transform.localPosition.z);
+		float offsetX = -bg.transform.localScale.x / 2f;
+		float offsetY = bg.transform.localScale.y / 2f;
+		gameObject.transform.localPosition = new Vector3(offsetX, offsetY, gameObject.transform.localPosition.z);
 	}
 
 	private void SetModal()
