@@ -530,7 +530,7 @@ public class ShopBuyCountInputWindow : UiPanelControl {
 		string		message;
 
 		GameObject go = null;
-		bool flag = false;
+		bool confirmed = false;
 		OKWindow ok = null;
 		ServerApiResult result = default(ServerApiResult);
 
@@ -554,9 +554,9 @@ public class ShopBuyCountInputWindow : UiPanelControl {
 		// 購入確認
 		popup = CommonApi.CreateUi( GameConstants.UI_ROOT_PATH, "ShopWindowComponent/NGUI_BUYCONFIRM_WINDOW_0",false)
 			.GetComponent<StStallBuyConfirmWindow>();
-		// The callback sets flag, which stays false if the popup closes without calling it; that
+		// The callback sets confirmed, which stays false if the popup closes without calling it; that
 		// is treated as a cancel.
-		popup.Init( delegate(bool arg1) { flag = arg1;}, 
+		popup.Init( delegate(bool isYes) { confirmed = isYes;}, 
 			        m_ItemInfo,
 				    m_ItemInfo.jpName,
 					(m_ItemInfo.buyPrice*m_NowCount).ToString()+es,
@@ -583,7 +583,7 @@ public class ShopBuyCountInputWindow : UiPanelControl {
 		}
 		m_AvatarPreview.ModelDisp = true;
 
-		if ( !flag )
+		if ( !confirmed )
 		{
 			m_IsBuyWait = false;
 			ButtonOn();
@@ -915,33 +915,33 @@ public class ShopBuyCountInputWindow : UiPanelControl {
 				}
 			}
 			
-			int num1;
+			int enteredCount;
 			// Parsing only fails here for digit strings too large for int, so an overflowing entry
 			// is treated as a request for the stack limit.
-			if ( !int.TryParse( m_KeyInput.GetComponent<InputCheck>().text, out num1 ) )
+			if ( !int.TryParse( m_KeyInput.GetComponent<InputCheck>().text, out enteredCount ) )
 			{
-				num1 = m_MaxCount;
+				enteredCount = m_MaxCount;
 			}
-			m_KeyInput.GetComponent<InputCheck>().text = num1.ToString();
+			m_KeyInput.GetComponent<InputCheck>().text = enteredCount.ToString();
 
 			// The stack limit is applied first, then the money limit, so the smaller of the two
-			// wins. A money cap of 0 drops num1 to 0, which the next check turns back into 1.
-			if ( m_MaxCount < num1 )
+			// wins. A money cap of 0 drops enteredCount to 0, which the next check turns back into 1.
+			if ( m_MaxCount < enteredCount )
 			{
 				m_KeyInput.GetComponent<InputCheck>().text = m_MaxCount.ToString();
-				num1 = m_MaxCount;
+				enteredCount = m_MaxCount;
 			}
-			if ( m_MaxBuyCount < num1 )
+			if ( m_MaxBuyCount < enteredCount )
 			{
 				m_KeyInput.GetComponent<InputCheck>().text = m_MaxBuyCount.ToString();
-				num1 = m_MaxBuyCount;
+				enteredCount = m_MaxBuyCount;
 			}
-			if ( num1 == 0 )
+			if ( enteredCount == 0 )
 			{
 				m_KeyInput.GetComponent<InputCheck>().text = "1";
 			}
 
-			// Reads the text back instead of num1 because the zero case rewrote only the text;
+			// Reads the text back instead of enteredCount because the zero case rewrote only the text;
 			// this keeps the count at least 1.
 			m_NowCount = int.Parse( m_KeyInput.GetComponent<InputCheck>().text );
 			UpdatePriceLabel();
