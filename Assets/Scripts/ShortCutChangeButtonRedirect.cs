@@ -96,11 +96,9 @@ public class ShortCutChangeButtonRedirect : TouchButtonController
 	{
 		if (rescale)
 		{
-			Transform transform = base.transform;
-			float num = GameSystemBase.UIRootWidth * 0.5f;
-			float num2 = GameSystemBase.UIRootHeight * -0.5f;
-			Vector3 localPosition = base.transform.localPosition;
-			transform.localPosition = new Vector3(num, num2, localPosition.z);
+			float halfRootWidth = GameSystemBase.UIRootWidth * 0.5f;
+			float bottomY = GameSystemBase.UIRootHeight * -0.5f;
+			base.transform.localPosition = new Vector3(halfRootWidth, bottomY, base.transform.localPosition.z);
 		}
 		base.transform.localScale = new Vector3(adj_scale, adj_scale, 1f);
 		float uirootWidth = GameSystemBase.UIRootWidth;
@@ -112,10 +110,10 @@ public class ShortCutChangeButtonRedirect : TouchButtonController
 		this.sourceButton.transform.localPosition = new Vector3(d * 0.5f, uirootHeight * -0.5f - d2 * 0.5f, this.sourceButton.transform.localPosition.z);
 		// Pulls the button toward the bottom-right corner by the share of scale lost, so shrinking
 		// keeps it anchored to that corner.
-		float num3 = 1f - adj_scale;
-		float x = (GameSystemBase.UIRootWidth * 0.5f - base.transform.localPosition.x) * num3;
-		float x2 = (GameSystemBase.UIRootHeight * -0.5f - base.transform.localPosition.y) * num3;
-		base.transform.localPosition = new Vector3(base.transform.localPosition.x + x, base.transform.localPosition.y + x2, base.transform.localPosition.z);
+		float shrink = 1f - adj_scale;
+		float moveX = (GameSystemBase.UIRootWidth * 0.5f - base.transform.localPosition.x) * shrink;
+		float moveY = (GameSystemBase.UIRootHeight * -0.5f - base.transform.localPosition.y) * shrink;
+		base.transform.localPosition = new Vector3(base.transform.localPosition.x + moveX, base.transform.localPosition.y + moveY, base.transform.localPosition.z);
 		base.transform.localPosition -= this.m_Offset;
 	}
 
