@@ -234,13 +234,13 @@ public class ShortCutTouchButtonRedirect : TouchButtonController
 			{
 				this.m_BoostEffect = UnityEngine.Object.Instantiate<GameObject>(this.sourceButton.BoostEffect);
 				this.m_BoostEffect.transform.SetParent(base.transform, false);
-				foreach (object obj in this.m_BoostEffect.transform)
+				foreach (object child in this.m_BoostEffect.transform)
 				{
-					ParticleSystem component = ((Transform)obj).GetComponent<ParticleSystem>();
+					ParticleSystem particle = ((Transform)child).GetComponent<ParticleSystem>();
 					// Particle sizes are scaled by landscape height over current device height, so
 					// a 720 to 1280 ratio gives 0.5625 of the source size.
-					component.startSize *= (float)ScreenResolution.LandscapeDeviceScreenHeight / (float)ScreenResolution.DeviceScreenHeight;
-					component.Clear();
+					particle.startSize *= (float)ScreenResolution.LandscapeDeviceScreenHeight / (float)ScreenResolution.DeviceScreenHeight;
+					particle.Clear();
 				}
 			}
 			return;
@@ -258,17 +258,17 @@ public class ShortCutTouchButtonRedirect : TouchButtonController
 		{
 			// Width and height of the root as seen at the given scale; the extra height is split
 			// evenly when placing the button.
-			float num = GameSystemBase.UIRootWidth / scale;
-			float num2 = GameSystemBase.UIRootHeight / scale - GameSystemBase.UIRootHeight;
-			base.transform.localPosition = new Vector3(num * 0.5f, GameSystemBase.UIRootHeight * -0.5f - num2 * 0.5f, base.transform.localPosition.z);
+			float scaledWidth = GameSystemBase.UIRootWidth / scale;
+			float extraHeight = GameSystemBase.UIRootHeight / scale - GameSystemBase.UIRootHeight;
+			base.transform.localPosition = new Vector3(scaledWidth * 0.5f, GameSystemBase.UIRootHeight * -0.5f - extraHeight * 0.5f, base.transform.localPosition.z);
 			base.transform.localPosition -= this.m_Offset;
 			base.transform.localScale = new Vector3(adj_scale, adj_scale, 1f);
 			// Pulls the button toward the root's bottom-right corner in proportion to how much it
 			// shrank; at adj_scale 1 it does not move.
 			float d = 1f - adj_scale;
-			float num3 = GameSystemBase.UIRootWidth * 0.5f - base.transform.localPosition.x;
-			float num4 = GameSystemBase.UIRootHeight * -0.5f - base.transform.localPosition.y;
-			base.transform.localPosition = new Vector3(base.transform.localPosition.x + num3 * d, base.transform.localPosition.y + num4 * d, base.transform.localPosition.z);
+			float toRight = GameSystemBase.UIRootWidth * 0.5f - base.transform.localPosition.x;
+			float toBottom = GameSystemBase.UIRootHeight * -0.5f - base.transform.localPosition.y;
+			base.transform.localPosition = new Vector3(base.transform.localPosition.x + toRight * d, base.transform.localPosition.y + toBottom * d, base.transform.localPosition.z);
 			return;
 		}
 		base.transform.localPosition = new Vector3(GameSystemBase.UIRootWidth * 0.5f, GameSystemBase.UIRootHeight * -0.5f, base.transform.localPosition.z);
