@@ -380,8 +380,8 @@ public class SiegeMenuWindowManager : MonoBehaviour {
 	// 部隊一覧取得
 	public IEnumerator GetAllianceNames(Action<string> result, SiegeFortSimpleInfo info)
 	{
-		string str = null;
-		string str2 = null;
+		string ownerLine = null;
+		string otherLines = null;
 		
 		// Both the alliance and the guild number must be positive. Otherwise the "no owner" text
 		// is returned without any server call.
@@ -395,16 +395,16 @@ public class SiegeMenuWindowManager : MonoBehaviour {
 			{
 				if(temp_infoS[i].guild_no == info.owner_guild_no)
 				{
-					str = string.Format(Module.gwm<string>(2134479071u), temp_infoS[i].guild_name);
+					ownerLine = string.Format(Module.gwm<string>(2134479071u), temp_infoS[i].guild_name);
 				}
 				else
 				{
-					str2 += string.Format(Module.gwl<string>(1582585735u), temp_infoS[i].guild_name);
+					otherLines += string.Format(Module.gwl<string>(1582585735u), temp_infoS[i].guild_name);
 				}
 			}
-			// The owning guild's line comes first and the other guilds follow. A null str2 adds
+			// The owning guild's line comes first and the other guilds follow. A null otherLines adds
 			// nothing to the string, and the trailing newline is trimmed.
-			result((str+str2).TrimEnd(new [] {'\n'}));
+			result((ownerLine+otherLines).TrimEnd(new [] {'\n'}));
 		}
 		else
 		{
@@ -430,9 +430,9 @@ public class SiegeMenuWindowManager : MonoBehaviour {
 		YesNoWindowWithFrame yesno_obj = YesNoWindowWithFrame.Create(result);	
 		yesno_obj.SetModal();
 
-		GameObject obj = new GameObject("segeNameLabel");
-		UILabel siegeNameLabel = obj.AddComponent<UILabel>();
-		obj.transform.parent = yesno_obj.transform;
+		GameObject labelObject = new GameObject("segeNameLabel");
+		UILabel siegeNameLabel = labelObject.AddComponent<UILabel>();
+		labelObject.transform.parent = yesno_obj.transform;
 		siegeNameLabel.font = yesno_obj.Msg.font;
 		siegeNameLabel.text = msg_name;
 		siegeNameLabel.transform.localPosition = new Vector3(0, 110, -1);
@@ -557,11 +557,11 @@ public class SiegeMenuWindowManager : MonoBehaviour {
 		for(int i = 0; i < fieldNos.Length; i++){
 			FieldElement fieldElem = GlobalResources.GLOBAL_RESOURCES.fieldData.find(fieldNos[i]);			
 			if(fieldElem != null){
-				GameObject obj = CommonApiBase.CreateUi(Module.gwo<string>(1190965769u), Module.gwm<string>(987423185u), true);
-				obj.AddComponent<UIDragPanelContents>().draggablePanel = transportWindow.barPanel.draggablePanel;
-				SiegeFieldBar siegeFieldBar = obj.GetComponent<SiegeFieldBar>();
+				GameObject fieldBarObject = CommonApiBase.CreateUi(Module.gwo<string>(1190965769u), Module.gwm<string>(987423185u), true);
+				fieldBarObject.AddComponent<UIDragPanelContents>().draggablePanel = transportWindow.barPanel.draggablePanel;
+				SiegeFieldBar siegeFieldBar = fieldBarObject.GetComponent<SiegeFieldBar>();
 				siegeFieldBar.Init(fieldElem);
-				transportWindow.barPanel.AddBar(obj);
+				transportWindow.barPanel.AddBar(fieldBarObject);
 			}
 		}
 		transportWindow.SetFocus();
@@ -572,10 +572,10 @@ public class SiegeMenuWindowManager : MonoBehaviour {
 	//-- ボタン系
 	void OnButtonClick(GameObject component)
 	{
-		string str = component.name;
+		string buttonName = component.name;
 		// The cancel button is recognised by its GameObject name only. Other buttons leave the
 		// selection pending.
-		if(str == nameof(TransportSelectWindow.CancelButton))
+		if(buttonName == nameof(TransportSelectWindow.CancelButton))
 		{
 			isSelected = false;
 		}
@@ -588,13 +588,13 @@ public class SiegeMenuWindowManager : MonoBehaviour {
 	}
 	
 	//--
-	void OnClickFortsFieldBar(GameObject obj)
+	void OnClickFortsFieldBar(GameObject barObject)
 	{
-		if(obj == null){
+		if(barObject == null){
 			return;
 		}
 
-		SiegeFieldBar bar = obj.GetComponent<SiegeFieldBar>();
+		SiegeFieldBar bar = barObject.GetComponent<SiegeFieldBar>();
 		if(bar != null){
 			// The list is hidden while the confirm dialog is open. Answering no brings it back,
 			// and the wait keeps running.
