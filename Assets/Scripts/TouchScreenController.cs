@@ -109,9 +109,8 @@ public class TouchScreenController : MonoBehaviour
 		{
 			float x = GameSystemBase.UIRootWidth / scale;
 			float y = GameSystemBase.UIRootHeight / scale;
-			BoxCollider component = NGUITools.AddWidgetCollider(base.gameObject);
-			Vector3 vector = new Vector3(x, y, 0f);
-			component.size = vector;
+			BoxCollider boxCollider = NGUITools.AddWidgetCollider(base.gameObject);
+			boxCollider.size = new Vector3(x, y, 0f);
 		}
 		else
 		{
@@ -163,10 +162,10 @@ public class TouchScreenController : MonoBehaviour
 				{
 					TouchPhase phase = TouchPhase.Ended;
 					Vector2 position = Vector2.zero;
-					int num = Input.touchCount;
-					for (int num2 = 0; num2 < num; num2++)
+					int touchCount = Input.touchCount;
+					for (int i = 0; i < touchCount; i++)
 					{
-						Touch touch = Input.GetTouch(num2);
+						Touch touch = Input.GetTouch(i);
 						if (touch.fingerId == m_TouchFingerId)
 						{
 							phase = touch.phase;
@@ -248,13 +247,13 @@ public class TouchScreenController : MonoBehaviour
 		{
 			return;
 		}
-		float num = Time.time - m_BeforeTouchTime;
+		float elapsed = Time.time - m_BeforeTouchTime;
 		// Scales the position change to a nominal frame of 0.03 s, so a slow frame does not
 		// inflate the delta. E.g. 0.06 s since the last sample gives a factor of 0.5. If no time
 		// has passed, the change is taken as one nominal frame with a factor of 1.
-		float num2 = ((num > 0f) ? (ONE_FRAME_SECONDS / num) : 1f);
+		float deltaScale = ((elapsed > 0f) ? (ONE_FRAME_SECONDS / elapsed) : 1f);
 		m_TouchingPos = nullable.Value;
-		m_vDelta = (m_TouchingPos - m_BeforeTouchPos) * num2;
+		m_vDelta = (m_TouchingPos - m_BeforeTouchPos) * deltaScale;
 		// The result is in units of a tenth of the screen. E.g. a 96 px move on a 960 px wide
 		// screen gives 1.0.
 		m_vDelta.x = m_vDelta.x / ((float)Screen.width * 0.1f);
@@ -334,9 +333,9 @@ public class TouchScreenController : MonoBehaviour
 			return;
 		}
 		// Stick values are halved before they are used as a drag delta.
-		float num = ((m_StyckHorizontalEvent != null) ? (m_StyckHorizontalEvent() * 0.5f) : 0f);
-		float num2 = ((m_StyckVerticalEvent != null) ? (m_StyckVerticalEvent() * 0.5f) : 0f);
-		Vector2 stick = new Vector2(num, num2);
+		float stickX = ((m_StyckHorizontalEvent != null) ? (m_StyckHorizontalEvent() * 0.5f) : 0f);
+		float stickY = ((m_StyckVerticalEvent != null) ? (m_StyckVerticalEvent() * 0.5f) : 0f);
+		Vector2 stick = new Vector2(stickX, stickY);
 		if (stick.magnitude > 0f)
 		{
 			DragExec(stick, TouchButtonController.TapState.Key);
