@@ -187,14 +187,14 @@ public class UserRaidRewardWindow : UiPanelControl
         m_rankLabel.text = (ConvertRewardRankString(_reward_info.reward_rank));
         m_rewardLabel.text = (ConvertRewardString(_reward_info));
         m_rewardPanel.ResetPosition();
-        int num = 0;
+        int rewardIndex = 0;
         // Quest tracking is told about every reward slot, including empty ones, and its label is
         // refreshed after each one.
-        while (num < _reward_info.item_infoS.Length)
+        while (rewardIndex < _reward_info.item_infoS.Length)
         {
-            QuestInfoPanelManager.Instance.SetTargetItemInfo(_reward_info.item_infoS[num].id, _reward_info.item_infoS[num].num);
+            QuestInfoPanelManager.Instance.SetTargetItemInfo(_reward_info.item_infoS[rewardIndex].id, _reward_info.item_infoS[rewardIndex].num);
             QuestInfoPanelManager.Instance.UpdateLabelText();
-            num++;
+            rewardIndex++;
         }
         m_backEventSkip = false;
     }
@@ -205,17 +205,17 @@ public class UserRaidRewardWindow : UiPanelControl
     /// </summary>
     private short CalcRewardItemWeight(UserRaidItemInfo[] itemInfos)
     {
-        short num = 0;
-        int num2 = 0;
-        while (num2 < itemInfos.Length)
+        short totalWeight = 0;
+        int index = 0;
+        while (index < itemInfos.Length)
         {
-            if (itemInfos[num2].id > 0)
+            if (itemInfos[index].id > 0)
             {
-                num += (short)GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfos[num2].id).weight;
+                totalWeight += (short)GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfos[index].id).weight;
             }
-            num2++;
+            index++;
         }
-        return num;
+        return totalWeight;
     }
 
     private string GetItemName(UserRaidItemInfo item)
@@ -242,24 +242,24 @@ public class UserRaidRewardWindow : UiPanelControl
     /// </summary>
     private string ConvertRewardString(UserRaidRewardInfo reward_info)
     {
-        string text = string.Empty;
+        string rewardText = string.Empty;
         string bagText = string.Empty;
         // Is true until the first item sent to storage has been written, so the separator string
         // goes only between storage entries and never before the first one.
-        bool flag = true;
+        bool isFirstBagItem = true;
         if (reward_info.add_money > 0)
         {
-            text = text + reward_info.add_money + StringTable.GetStringTable(StringTable.TableData.CMN_0660_0250_0001_0001_10002);
+            rewardText = rewardText + reward_info.add_money + StringTable.GetStringTable(StringTable.TableData.CMN_0660_0250_0001_0001_10002);
         }
         if (reward_info.add_exp > 0)
         {
-            text += reward_info.add_exp;
-            text += StringTable.GetStringTable(StringTable.TableData.CMN_0660_0250_0001_0001_10007);
+            rewardText += reward_info.add_exp;
+            rewardText += StringTable.GetStringTable(StringTable.TableData.CMN_0660_0250_0001_0001_10007);
         }
         if (reward_info.add_jexp > 0)
         {
-            text += reward_info.add_jexp;
-            text += StringTable.GetStringTable(StringTable.TableData.CMN_0660_0250_0001_0001_10008);
+            rewardText += reward_info.add_jexp;
+            rewardText += StringTable.GetStringTable(StringTable.TableData.CMN_0660_0250_0001_0001_10008);
         }
         UserRaidItemInfo[] item_infoS = reward_info.item_infoS;
         for (int i = 0; i < item_infoS.Length; i++)
@@ -270,20 +270,20 @@ public class UserRaidRewardWindow : UiPanelControl
             {
                 continue;
             }
-            text += string.Format("\u3000{0}{1}", itemElement.jpName, userRaidItemInfo.num);
+            rewardText += string.Format("\u3000{0}{1}", itemElement.jpName, userRaidItemInfo.num);
             if (userRaidItemInfo.send_bag)
             {
                 // For example, storage items A×2 and B×1 give "A2", the separator, then "B1".
-                bagText = bagText + (flag ? string.Empty : StringTable.GetStringTable(StringTable.TableData.CMN_0660_0250_0001_0001_10010)) + string.Format("{0}{1}", itemElement.jpName, userRaidItemInfo.num);
-                flag = false;
+                bagText = bagText + (isFirstBagItem ? string.Empty : StringTable.GetStringTable(StringTable.TableData.CMN_0660_0250_0001_0001_10010)) + string.Format("{0}{1}", itemElement.jpName, userRaidItemInfo.num);
+                isFirstBagItem = false;
             }
         }
         // The storage heading and list appear only when at least one shown item has send_bag set.
         if (bagText != string.Empty)
         {
-            text = text + "\n" + StringTable.GetStringTable(StringTable.TableData.CMN_0660_0250_0001_0001_10011) + "\n" + bagText;
+            rewardText = rewardText + "\n" + StringTable.GetStringTable(StringTable.TableData.CMN_0660_0250_0001_0001_10011) + "\n" + bagText;
         }
-        return text;
+        return rewardText;
     }
 
     /// <summary>
@@ -327,13 +327,13 @@ public class UserRaidRewardWindow : UiPanelControl
 
     private IEnumerator OnClickTask(GameObject component)
     {
-        string text = component.name;
-        if (text == ScrollMenuManager.BACK_BUTTON_HIT_EVENT_NAME)
+        string childName = component.name;
+        if (childName == ScrollMenuManager.BACK_BUTTON_HIT_EVENT_NAME)
         {
             // Despite its name, this event is raised by the OK button as well as by back.
             WindowClose();
         }
-        else if (text == PlayerBoardListWindow.SET_FLAGS)
+        else if (childName == PlayerBoardListWindow.SET_FLAGS)
         {
             OnClickHelpBook();
         }
