@@ -72,9 +72,7 @@ namespace WvWBuildWeapon
 
 		public static GameObject Create()
 		{
-			GameObject obj2;
-			obj2 = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PanelWndWvWBuildWeaponMenu");
-			return obj2;
+			return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PanelWndWvWBuildWeaponMenu");
 		}
 
 		protected override void Awake()
@@ -297,9 +295,9 @@ namespace WvWBuildWeapon
 		{
 			List<GameObject> list;
 			list = new List<GameObject>();
-			for (int num = 0; num < this.barList.Count; num++)
+			for (int i = 0; i < this.barList.Count; i++)
 			{
-				list.Add(this.barList[num].gameObject);
+				list.Add(this.barList[i].gameObject);
 			}
 			list.Add(this.barPageControl.LeftArrowObject);
 			list.Add(this.barPageControl.PageInputObject);
@@ -344,10 +342,10 @@ namespace WvWBuildWeapon
 		/// </summary>
 		private void NoneDispBar()
 		{
-			for (int num = 0; num < this.barList.Count; num++)
+			for (int i = 0; i < this.barList.Count; i++)
 			{
-				this.barList[num].ChangeNormalColor();
-				this.barList[num].gameObject.SetActive(false);
+				this.barList[i].ChangeNormalColor();
+				this.barList[i].gameObject.SetActive(false);
 			}
 			return;
 		}
@@ -404,7 +402,7 @@ namespace WvWBuildWeapon
 		{
 			WvWWeaponElement element;
 			Monster monster;
-			string str;
+			string modelPath;
 			element = GlobalResources.GLOBAL_RESOURCES.wvwWeaponData.FindUniqueID(info.createWeaponID);
 			if (element == null)
 			{
@@ -418,8 +416,8 @@ namespace WvWBuildWeapon
 				return;
 			}
 			// The path is the mob folder followed by the mesh name repeated as the file name.
-			str = ((GameConstants.RESOURCE_PATH_MOB + monster.msh_name) + GameConstants.RESOURCE_PATH_SLASH) + monster.msh_name;
-			base.StartCoroutine(this.viewer.InitTask(str));
+			modelPath = ((GameConstants.RESOURCE_PATH_MOB + monster.msh_name) + GameConstants.RESOURCE_PATH_SLASH) + monster.msh_name;
+			base.StartCoroutine(this.viewer.InitTask(modelPath));
 			this.viewer.SetScale(300f);
 			return;
 		}
@@ -484,7 +482,7 @@ namespace WvWBuildWeapon
 
 		private void UpdateBar()
 		{
-			int num;
+			int weaponIdx;
 			List<WvWControlObjectMenuElement> list;
 			list = WvWBuildWeaponManager.inst.buildWeaponList;
 			// With no weapons, every bar is hidden and Build is disabled; the page count is left
@@ -498,21 +496,21 @@ namespace WvWBuildWeapon
 			this.barPageControl.CalcMaxPage(list.Count, 10);
 			// Start index of the visible page, e.g. page index 2 with 10 bars per page starts at
 			// list entry 20.
-			num = this.barPageControl.NowPageAsIdx * 10;
+			weaponIdx = this.barPageControl.NowPageAsIdx * 10;
 			// Each page reuses the same bars; slots past the end of the list are hidden, e.g. 23
 			// weapons leave 7 bars shown on the third page.
-			for (int num2 = 0; num2 < this.barList.Count; num2++)
+			for (int barIdx = 0; barIdx < this.barList.Count; barIdx++)
 			{
-				this.barList[num2].ChangeNormalColor();
-				if (list.Count > num)
+				this.barList[barIdx].ChangeNormalColor();
+				if (list.Count > weaponIdx)
 				{
-					this.barList[num2].SetParameter(list[num], WvWBuildWeaponManager.inst.PossessionCrystal);
-					num += 1;
-					this.barList[num2].gameObject.SetActive(true);
+					this.barList[barIdx].SetParameter(list[weaponIdx], WvWBuildWeaponManager.inst.PossessionCrystal);
+					weaponIdx += 1;
+					this.barList[barIdx].gameObject.SetActive(true);
 				}
 				else
 				{
-					this.barList[num2].gameObject.SetActive(false);
+					this.barList[barIdx].gameObject.SetActive(false);
 				}
 			}
 			// Every bar was reset to normal color above, so the selected bar gets its highlight
