@@ -291,25 +291,25 @@ public class WvWFixedChatSelectWindow : UiPanelControl
 			m_BarList[i].gameObject.SetActive(false);
 		}
 
-		int num = 0;
-		int num2 = 0;
+		int entryNo = 0;
+		int barIdx = 0;
 		var is_first = false;
 		foreach (var item in dic.GetEnumerable())
 		{
-			num++;
-			if (num <= count) continue;
+			entryNo++;
+			if (entryNo <= count) continue;
 
-			m_BarList[num2].SetParameter(count + num2 + 1, item.Key, item.Value);
-			m_BarList[num2].gameObject.SetActive(true);
+			m_BarList[barIdx].SetParameter(count + barIdx + 1, item.Key, item.Value);
+			m_BarList[barIdx].gameObject.SetActive(true);
 			if (!is_first)
 			{
-				SelectBar_Set(m_BarList[num2]);
+				SelectBar_Set(m_BarList[barIdx]);
 				is_first = true;
 			}
 
-			num2++;
+			barIdx++;
 			// The loop stops once every bar holds a phrase.
-			if (num2 < m_BarList.Count) continue;
+			if (barIdx < m_BarList.Count) continue;
 			break;
 		}
 
@@ -332,11 +332,11 @@ public class WvWFixedChatSelectWindow : UiPanelControl
 			if (!Enum.IsDefined(typeof(StringTable.TableData), key)) break;
 
 			var enumKey = (StringTable.TableData)Enum.Parse(typeof(StringTable.TableData), key);
-			var str = StringTable.GetStringTable(enumKey);
+			var phrase = StringTable.GetStringTable(enumKey);
 
-			if (str != string.Empty)
+			if (phrase != string.Empty)
 			{
-				worldItemDic.Add(count, str);
+				worldItemDic.Add(count, phrase);
 			}
 
 			count++;
