@@ -140,7 +140,7 @@ public class RoomMemberListExec : UiPanelControl
 		// Page count is worked out from the filtered list, not the raw response, so blocked or
 		// reserved entries never make empty pages. With 23 members and 10 per page this gives 3
 		// pages.
-		m_BarPageCtrl.CalcMaxPage(m_OpcList.Count, 10);
+		m_BarPageCtrl.CalcMaxPage(m_OpcList.Count, MAX_BAR_COUNT);
 		m_BarPageCtrl.NowPage = 1;
 		SortExec(Category.Name);
 		UpdateBar();
@@ -150,8 +150,8 @@ public class RoomMemberListExec : UiPanelControl
 	private void CreateBar()
 	{
 		// Exactly ten bars are built once and reused for every page; the focus links below index
-		// the tenth bar directly, so this count and MAX_BAR_COUNT must stay at 10.
-		for (int i = 0; i < 10; i++)
+		// the tenth bar directly, so MAX_BAR_COUNT must stay at 10.
+		for (int i = 0; i < MAX_BAR_COUNT; i++)
 		{
 			FriendSearchBar friendSearchBar = CommonApiBase.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<FriendSearchBar>();
 			m_BarList.Add(friendSearchBar);
@@ -166,14 +166,14 @@ public class RoomMemberListExec : UiPanelControl
 	{
 		// First list index shown on the current page; page 3 starts at index 20 and shows indexes
 		// 20 to 29, hiding bars past the end of the list.
-		int num = (m_BarPageCtrl.NowPage - 1) * 10;
-		for (int i = 0; i < 10; i++)
+		int firstIndex = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
+		for (int i = 0; i < MAX_BAR_COUNT; i++)
 		{
-			int num2 = num + i;
-			if (num2 < m_OpcList.Count)
+			int opcIndex = firstIndex + i;
+			if (opcIndex < m_OpcList.Count)
 			{
 				m_BarList[i].gameObject.SetActive(true);
-				m_BarList[i].CharInfo = m_OpcList[num2];
+				m_BarList[i].CharInfo = m_OpcList[opcIndex];
 			}
 			else
 			{
@@ -183,13 +183,13 @@ public class RoomMemberListExec : UiPanelControl
 		m_ScrollBarPanel.ScrollReset();
 	}
 
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
-		if (!(bool)obj)
+		if (!(bool)barObject)
 		{
 			return;
 		}
-		FriendSearchBar bar = obj.GetComponent<FriendSearchBar>();
+		FriendSearchBar bar = barObject.GetComponent<FriendSearchBar>();
 		if (!(bool)bar)
 		{
 			return;
