@@ -23,9 +23,9 @@ public class ScrollBarBase : MonoBehaviour
 			Vector4 clipRange = this.m_Panel.panel.clipRange;
 			// Top and bottom of the clip area: panel position plus clip centre, plus and minus
 			// half the clip height.
-			float num = localPosition.y + clipRange.y;
-			this.m_PanelLimit.x = num + clipRange.w / 2f;
-			this.m_PanelLimit.y = num - clipRange.w / 2f;
+			float clipCenterY = localPosition.y + clipRange.y;
+			this.m_PanelLimit.x = clipCenterY + clipRange.w / 2f;
+			this.m_PanelLimit.y = clipCenterY - clipRange.w / 2f;
 		}
 	}
 
@@ -38,11 +38,11 @@ public class ScrollBarBase : MonoBehaviour
 			return;
 		}
 		Vector3 localPosition = base.transform.localPosition;
-		float num = localPosition.y + base.transform.parent.localPosition.y;
-		float num2 = num + this.m_Panel.transform.localPosition.y;
+		float barY = localPosition.y + base.transform.parent.localPosition.y;
+		float barPanelY = barY + this.m_Panel.transform.localPosition.y;
 		// Disabled on or beyond either limit, so entries scrolled outside the clip area cannot be
 		// tapped.
-		if (this.m_PanelLimit.x <= num2 || this.m_PanelLimit.y >= num2)
+		if (this.m_PanelLimit.x <= barPanelY || this.m_PanelLimit.y >= barPanelY)
 		{
 			this.m_collider.enabled = false;
 		}
