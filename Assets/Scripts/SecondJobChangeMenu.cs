@@ -150,24 +150,24 @@ public class SecondJobChangeMenu : UiPanelControl
 		if (!m_isClick)
 		{
 			m_isClick = true;
-			string text = component.name;
-			if (text == "close_button")
+			string childName = component.name;
+			if (childName == "close_button")
 			{
 				ClickCloseButton();
 			}
-			else if (text == "OKButton")
+			else if (childName == "OKButton")
 			{
 				ClickOKButton();
 			}
-			else if (text == "help_button")
+			else if (childName == "help_button")
 			{
 				ClickHelpBookButton();
 			}
-			else if (text == "SecondJobChangeBar")
+			else if (childName == "SecondJobChangeBar")
 			{
 				ClickSecondJobChangeBar(component);
 			}
-			else if (text == "SkillListButton")
+			else if (childName == "SkillListButton")
 			{
 				ClickSkillLIstButton();
 			}
@@ -230,19 +230,19 @@ public class SecondJobChangeMenu : UiPanelControl
 		SecondJobChangeMenuManager.Inst.ChangeSkillListMenu(m_NowSelectBar);
 	}
 
-	private void ClickSecondJobChangeBar(GameObject obj)
+	private void ClickSecondJobChangeBar(GameObject barObject)
 	{
-		SecondJobChangeMenuBar component = obj.GetComponent<SecondJobChangeMenuBar>();
+		SecondJobChangeMenuBar bar = barObject.GetComponent<SecondJobChangeMenuBar>();
 		// Bars in state None, such as question bars, and the bar already selected are ignored, so
 		// the detail pane is never rebuilt for nothing.
-		if (component == m_NowSelectBar || component.JobState == SecondJobChangeMenuBar.SecondJobState.Hide)
+		if (bar == m_NowSelectBar || bar.JobState == SecondJobChangeMenuBar.SecondJobState.Hide)
 		{
 			return;
 		}
 		m_NowSelectBar.NonSelect();
-		m_NowSelectBar = component;
+		m_NowSelectBar = bar;
 		m_NowSelectBar.Select();
-		SetJobInfo(component.JobState, component.JobInfo);
+		SetJobInfo(bar.JobState, bar.JobInfo);
 	}
 
 	private void SetJobInfo(SecondJobChangeMenuBar.SecondJobState state, JobElement jobInfo)
@@ -323,19 +323,19 @@ public class SecondJobChangeMenu : UiPanelControl
 		// SetLockInfo reads the setting row without a null check, so a locked job needs a row in
 		// secondFeatureSettingData.
 		SecondFeatureSettingElement secondFeatureSettingElement = GlobalResources.GLOBAL_RESOURCES.secondFeatureSettingData.find(jobInfo.id);
-		string text = string.Empty;
+		string conditionText = string.Empty;
 		// Condition text is the level line, a heading, then one "・name×count" line per required
 		// item, listed in the key order of the dictionary.
-		text = string.Format(StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_TXT_003), secondFeatureSettingElement.unlockLevel);
-		text += StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_TXT_004);
+		conditionText = string.Format(StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_TXT_003), secondFeatureSettingElement.unlockLevel);
+		conditionText += StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_TXT_004);
 		GenericDictionaryExtention.MyCollection<int> keys = secondFeatureSettingElement.unlockItemDict.Keys;
-		foreach (int item in keys)
+		foreach (int itemNo in keys)
 		{
-			int num = secondFeatureSettingElement.unlockItemDict[item];
-			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(item);
-			text += string.Format("・{0}×{1}\n", itemElement.jpName, num);
+			int itemCount = secondFeatureSettingElement.unlockItemDict[itemNo];
+			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
+			conditionText += string.Format("・{0}×{1}\n", itemElement.jpName, itemCount);
 		}
-		m_LockConditionPanel.DescText = text;
+		m_LockConditionPanel.DescText = conditionText;
 		m_LockConditionPanel.ScrollReset();
 		m_OKButton.GetComponent<Collider>().enabled = true;
 		m_OKButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_BTN_101);
