@@ -100,7 +100,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
             }
         }
 
-        var str = string.Empty;
+        var matText = string.Empty;
         var countStr = string.Empty;
         var isComp = true;
         var matKeyEnum = jobData.unlockItemDict.Keys;
@@ -110,11 +110,11 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
                 = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
             // Produces one "name * required" line per material. For example, a need of 3 with
             // stacks of 2 and 2 shows "4/" in the count label, which counts as enough.
-            str += string.Format("{0} * {1}\n", itemParam.jpName, jobData.unlockItemDict[itemNo]);
+            matText += string.Format("{0} * {1}\n", itemParam.jpName, jobData.unlockItemDict[itemNo]);
             var haveCnt = 0;
-            foreach (var num in m_MatItemDict[itemNo].GetEnumerable())
+            foreach (var stack in m_MatItemDict[itemNo].GetEnumerable())
             {
-                haveCnt += num.Value;
+                haveCnt += stack.Value;
             }
 
             // The OK button is enabled only if every material meets its requirement. With no
@@ -144,7 +144,7 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
         // already assigned the default label.
         var isBuy = IsUnlockItemBuy();
         m_ItemButtonLabel.transform.parent.gameObject.SetActive(isBuy);
-        m_MatDescPanel.DescText = str;
+        m_MatDescPanel.DescText = matText;
         m_MatDescPanel.CountLabel.text = countStr;
         m_MsgLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.STRING_SELECT_JOB_UNLOCK_OK_TX), jobInfo.name);
     }
@@ -411,8 +411,8 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 
         CommonUtilBase.DeleteConnectDialog();
 
-        GameObject obj = CommonApiBase.CreateUi("OKWindow_1Button", "CommonUi");
-        OKWindow window = obj.AddComponent<OKWindow>();
+        GameObject windowObject = CommonApiBase.CreateUi("OKWindow_1Button", "CommonUi");
+        OKWindow window = windowObject.AddComponent<OKWindow>();
         window.SetModal();
         window.SetButtonText(StringTable.GetStringTable(StringTable.TableData.STRING_COMMON_1));
         if (res == ServerApiResult.Success)
@@ -433,9 +433,9 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
         // below starts only after the player has acknowledged the message.
         while (true)
         {
-            if (!obj.activeSelf)
+            if (!windowObject.activeSelf)
             {
-                DestroyImmediate(obj);
+                DestroyImmediate(windowObject);
                 break;
             }
 
@@ -466,8 +466,8 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 
     private IEnumerator UnlockFailedMessage()
     {
-        GameObject obj = CommonApiBase.CreateUi("OKWindow_1Button", "CommonUi");
-        OKWindow window = obj.AddComponent<OKWindow>();
+        GameObject windowObject = CommonApiBase.CreateUi("OKWindow_1Button", "CommonUi");
+        OKWindow window = windowObject.AddComponent<OKWindow>();
         window.SetModal();
         window.SetButtonText(StringTable.GetStringTable(StringTable.TableData.STRING_COMMON_1));
         window.SetText(StringTable.GetStringTable(StringTable.TableData.STRING_SELECT_JOB_UNLOCK_TITLE)
@@ -479,9 +479,9 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
 
         while (true)
         {
-            if (!obj.activeSelf)
+            if (!windowObject.activeSelf)
             {
-                DestroyImmediate(obj);
+                DestroyImmediate(windowObject);
                 break;
             }
 
