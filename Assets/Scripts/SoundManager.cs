@@ -384,11 +384,11 @@ public partial class SoundManager : MonoBehaviour
 				}
 
 				// オーディオソース作成.
-				GameObject obj = Instantiate(m_AudioSourcePrefab);
-				SoundController ctrl1 = obj.GetComponent<SoundController>();
-				ctrl1.CallSound(clip, position, delay, soundConfig.seVolume, MAX_SE_DISTANCE_HEAR);
-				m_SoundCtrlList.Add(ctrl1);
-				dst.Invoke(ctrl1);
+				GameObject sourceObject = Instantiate(m_AudioSourcePrefab);
+				SoundController newCtrl = sourceObject.GetComponent<SoundController>();
+				newCtrl.CallSound(clip, position, delay, soundConfig.seVolume, MAX_SE_DISTANCE_HEAR);
+				m_SoundCtrlList.Add(newCtrl);
+				dst.Invoke(newCtrl);
 			}, clip_name);
 	}
 
@@ -454,12 +454,12 @@ public partial class SoundManager : MonoBehaviour
 		}
 
 		// オーディオソース作成.
-		GameObject obj = Instantiate(m_AudioSourcePrefab);
-		SoundController ctrl1 = obj.GetComponent<SoundController>();
-		ctrl1.CallSound(clip, pos, delay, soundConfig.seVolume, MAX_SE_DISTANCE_HEAR);
-		m_SoundCtrlList.Add(ctrl1);
+		GameObject sourceObject = Instantiate(m_AudioSourcePrefab);
+		SoundController newCtrl = sourceObject.GetComponent<SoundController>();
+		newCtrl.CallSound(clip, pos, delay, soundConfig.seVolume, MAX_SE_DISTANCE_HEAR);
+		m_SoundCtrlList.Add(newCtrl);
 
-		return obj;
+		return sourceObject;
 	}
 
 	private void LoadAudioClip(System.Action<AudioClip> dst, string clip_name)
@@ -480,8 +480,8 @@ public partial class SoundManager : MonoBehaviour
 		AssetBundleManager.LoadResourceStart((error_message, resource) => {
 			if (resource != null)
 			{
-				GameObject obj = resource as GameObject;
-				AudioClip clip = obj.GetComponent<AudioSource>().clip;
+				GameObject prefab = resource as GameObject;
+				AudioClip clip = prefab.GetComponent<AudioSource>().clip;
 				dst(clip);
 				// Checked again because another load of the same name may have filled the cache
 				// while this one was pending.
@@ -505,7 +505,7 @@ public partial class SoundManager : MonoBehaviour
 		{
 			return null;
 		}
-		GameObject obj = AssetBundleManager.LoadResourceCR(clip_name,AssetBundleManager.UnloadTiming.FewSecondsLater, (_obj) => {
+		GameObject loadedObject = AssetBundleManager.LoadResourceCR(clip_name,AssetBundleManager.UnloadTiming.FewSecondsLater, (_obj) => {
 			GameObject asset_object = _obj as GameObject;
 			if (asset_object != null)
 			{
@@ -519,11 +519,11 @@ public partial class SoundManager : MonoBehaviour
 
 		// Only the synchronous mode returns a clip here; otherwise null is returned and the load
 		// callback fills the cache for a later call.
-		if (obj != null)
+		if (loadedObject != null)
 		{
 			if(_b_sync_resload)
 			{
-				AudioClip clip = obj.GetComponent<AudioSource>().clip;
+				AudioClip clip = loadedObject.GetComponent<AudioSource>().clip;
 				gr.audioClip.Add(clip_name, clip);
 				return clip;
 			}
