@@ -228,14 +228,14 @@ public class VoiceSoundManager
     private bool _IsVoicePlaying(string key, int characterId)
     {
         bool result = false;
-        for (int num = 0; num < m_PlayList.Count; num++)
+        for (int i = 0; i < m_PlayList.Count; i++)
         {
-            var obj = m_PlayList[num];
-            if (obj.characterId == characterId)
+            var playData = m_PlayList[i];
+            if (playData.characterId == characterId)
             {
                 // Matches on the GameObject name, which _Play sets to the key without its
                 // extension.
-                if (m_PlayList[num].source.name == key && m_PlayList[num].source.isPlaying)
+                if (m_PlayList[i].source.name == key && m_PlayList[i].source.isPlaying)
                 {
                     result = true;
                 }
@@ -312,18 +312,18 @@ public class VoiceSoundManager
         }
 
         // 再生していないオブジェクトを使い回す
-        for (int num = 0; num < m_PlayList.Count; num++)
+        for (int i = 0; i < m_PlayList.Count; i++)
         {
             // Idle sources are reused before any new GameObject is created, so the play list never
             // grows past MAX_PLAY_COUNT.
-            if (!m_PlayList[num].source.isPlaying)
+            if (!m_PlayList[i].source.isPlaying)
             {
-                var data = m_PlayList[num];
+                var data = m_PlayList[i];
                 data.characterId = characterId;
                 data.source.clip = resource.source.clip;
                 // PlayData is a struct, so the changed copy has to be written back into the list.
-                m_PlayList[num] = data;
-                return m_PlayList[num].source;
+                m_PlayList[i] = data;
+                return m_PlayList[i].source;
             }
         }
 
