@@ -136,9 +136,9 @@ public class WarehouseDrawerWindow : UiPanelControl
         if (m_CategoryPullDownButton != null)
         {
             m_CategoryPullDownButton.Init(m_Mane.GetCategoryNameList(),
-               (string str) =>
+               (string categoryName) =>
                {
-                   var category = m_Mane.GetCategoryKind(str);
+                   var category = m_Mane.GetCategoryKind(categoryName);
                    if (m_Mane.IsUseNewFilterSort)
                    {
                        if (category == WarehouseWindowManager.ItemKind.SORT_FILTER)
@@ -340,17 +340,17 @@ public class WarehouseDrawerWindow : UiPanelControl
 
         foreach (var optionObje in m_BarList)
         {
-            var obj = optionObje.gameObject;
+            var barObject = optionObje.gameObject;
 
             // On the last page, bars past the end of the list are hidden. For example, with 23
             // items, page 3 shows 3 bars.
             if (id >= bags.Count)
             {
-                obj.SetActive(false);
+                barObject.SetActive(false);
                 continue;
             }
 
-            obj.SetActive(true);
+            barObject.SetActive(true);
             optionObje.NormalMode();
             optionObje.SetItem(bags[id]);
 
@@ -370,7 +370,7 @@ public class WarehouseDrawerWindow : UiPanelControl
 
             // The last visible bar becomes the "up" focus target of the page controls, so moving
             // up from them lands on a shown bar.
-            lastBar = obj;
+            lastBar = barObject;
 
             id++;
         }
@@ -385,7 +385,7 @@ public class WarehouseDrawerWindow : UiPanelControl
     /// <param name="component">押されたゲームオブジェクトのコンポーネント</param>
     public override void OnChildClick(GameObject component)
     {
-        string str;
+        string clickedName;
         // Clicks are ignored until Init finishes, and while a bar or sort/filter task is running.
         // This stops a double click from starting two withdrawals.
         if (!(m_isInit && !m_Mane.isClickBarTask))
@@ -393,23 +393,23 @@ public class WarehouseDrawerWindow : UiPanelControl
             return;
         }
 
-        str = component.name;
+        clickedName = component.name;
 
         // Buttons are matched by GameObject name against string-table entries, so those names must
         // match the table text exactly.
-        if (str.Equals(StringTable.Get(STRING_CATEGORY.GARAGE_DRAWER, 23)))
+        if (clickedName.Equals(StringTable.Get(STRING_CATEGORY.GARAGE_DRAWER, 23)))
         {
             m_Mane.CloseAll();
             return;
         }
 
-        if (str.Equals(StringTable.Get(STRING_CATEGORY.GARAGE_DRAWER, 12)))
+        if (clickedName.Equals(StringTable.Get(STRING_CATEGORY.GARAGE_DRAWER, 12)))
         {
             StartCoroutine(ClickBar(component));
             return;
         }
 
-        if (str.Equals(StringTable.Get(STRING_CATEGORY.GARAGE_DRAWER, 15)))
+        if (clickedName.Equals(StringTable.Get(STRING_CATEGORY.GARAGE_DRAWER, 15)))
         {
             SortFilterClick();
         }
@@ -587,15 +587,15 @@ public class WarehouseDrawerWindow : UiPanelControl
     IEnumerator AlartDeposit()
     {
         m_isBackKey = false;
-        var obj = CommonApiBase.CreateUi("Window", "PopRightDrawer");
-        var okWind = obj.AddComponent<OKWindow>();
+        var alertWindow = CommonApiBase.CreateUi("Window", "PopRightDrawer");
+        var okWind = alertWindow.AddComponent<OKWindow>();
         okWind.SetText(m_Mane.m_TextDict[12], m_Mane.m_TextDict[13]);
         okWind.SetModal();
-        while (obj.activeSelf)
+        while (alertWindow.activeSelf)
         {
             yield return null;
         }
-        DestroyImmediate(obj);
+        DestroyImmediate(alertWindow);
         m_isBackKey = true;
     }
 
