@@ -27,10 +27,10 @@ namespace WvWRank
 				m_my_rank_info.destroy_obelisk_count = response.DestroyObeliskCount;
 				m_my_rank_info.destroy_core_count = response.DestroyCoreCount;
 				// PlayRankTime is in seconds; 3725 gives 1 hour, 2 minutes, 5 seconds.
-				int num = response.PlayRankTime % 60;
-				int num2 = response.PlayRankTime / 60 % 60;
-				int num3 = response.PlayRankTime / 60 / 60;
-				m_my_rank_info.stay_time = new System.TimeSpan(num3, num2, num);
+				int seconds = response.PlayRankTime % 60;
+				int minutes = response.PlayRankTime / 60 % 60;
+				int hours = response.PlayRankTime / 60 / 60;
+				m_my_rank_info.stay_time = new System.TimeSpan(hours, minutes, seconds);
 				dst();
 			});
 		}
