@@ -25,14 +25,14 @@ namespace WvWRank
 				// Rows come from local rank data, not the response; the response supplies only the
 				// current rank.
 				WvWRankElement[] elementsExceptDetault = GlobalResources.GLOBAL_RESOURCES.wvwRankData.GetElementsExceptDetault();
-				int num = elementsExceptDetault.Length;
+				int rankCount = elementsExceptDetault.Length;
 				// The array is replaced, so an empty element list yields an empty array, never
 				// null.
-				m_ranks = new RankBar.BarMetaData[num];
-				for (int num2 = 0; num2 < num; num2++)
+				m_ranks = new RankBar.BarMetaData[rankCount];
+				for (int i = 0; i < rankCount; i++)
 				{
-					WvWRankElement wvWRankElement = elementsExceptDetault[num2];
-					m_ranks[num2] = new RankBar.BarMetaData(wvWRankElement.RankId, wvWRankElement.RankId == rankId);
+					WvWRankElement wvWRankElement = elementsExceptDetault[i];
+					m_ranks[i] = new RankBar.BarMetaData(wvWRankElement.RankId, wvWRankElement.RankId == rankId);
 				}
 				dst();
 			});
