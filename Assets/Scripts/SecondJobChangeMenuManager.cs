@@ -282,8 +282,8 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 		m_MyItemList.Clear();
 		// 倉庫のアイテムを取得する
 		yield return CommonApi.ListupGarageStart(
-				(InventoryListResponsePacket.Bag[] arg1, int arg2) =>{
-					foreach(var data in arg1)
+				(InventoryListResponsePacket.Bag[] garageItems, int garageMax) =>{
+					foreach(var data in garageItems)
 					{
 						// ロックされていないものを入れる
 						if(!data.locked)
@@ -295,8 +295,8 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 			);
 		// 現在の持ち物をリクエスト
 		yield return CommonApi.GetInventoryItemListStart(
-				(InventoryListResponsePacket arg1) =>{
-					foreach(var data in arg1.inBag)
+				(InventoryListResponsePacket inventory) =>{
+					foreach(var data in inventory.inBag)
 					{
 						// ロックされているアイテムは除く
 						if(data.locked)
@@ -342,9 +342,9 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 	{
 		
 		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(
-				(obj) =>
+				(equipList) =>
 				{
-					m_EquipItem = obj;
+					m_EquipItem = equipList;
 				}, new EquipListRequestPacket()
 			);
 	}
@@ -362,9 +362,9 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 		m_LearningSkillList.Clear();
 
 		yield return CommonApi.LerningSkillLoadListStart(
-				(int[] arg1) =>
+				(int[] skillNos) =>
 				{
-					foreach(var data in arg1)
+					foreach(var data in skillNos)
 					{
 						m_LearningSkillList.Add(data);
 					}
@@ -377,8 +377,8 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 		m_JobStrageInfo.Clear();
 		// 格納されているJOB情報を取得
 		yield return CommonApi.GetJobStrageList(
-				(JobStrageRespons.JobStrageInfo[] arg1) =>{
-					foreach(var data in arg1)
+				(JobStrageRespons.JobStrageInfo[] jobStrageInfos) =>{
+					foreach(var data in jobStrageInfos)
 					{
 						m_JobStrageInfo.Add(data);
 					}
@@ -389,11 +389,11 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 	public IEnumerator GetCharStat()
 	{
 		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(
-				(obj) =>
+				(chrStat) =>
 				{
-					m_NowJobEXP = obj.inJobNowExp;
-					m_NowJobNo = obj.inJobNo;
-					m_NowLevel = obj.inBaseLv;
+					m_NowJobEXP = chrStat.inJobNowExp;
+					m_NowJobNo = chrStat.inJobNo;
+					m_NowLevel = chrStat.inBaseLv;
 				}, new ChrStatRequestPacket()
 			);
 	}
@@ -514,12 +514,12 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 			ServerApiResult res = ServerApiResult.NG;
 			// The plain OK window is created before the request in every case. On success it is
 			// still waited on and destroyed after the success window closes.
-			GameObject obj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, PREFAB_OKWINDOW);
-			OKWindow ok = obj.AddComponent<OKWindow>();
+			GameObject windowObject = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, PREFAB_OKWINDOW);
+			OKWindow ok = windowObject.AddComponent<OKWindow>();
 				
 			yield return CommonApi.LiberationJobStart(
-					(ServerApiResult arg1) => {
-						res = arg1;
+					(ServerApiResult apiResult) => {
+						res = apiResult;
 					}, m_NowJobNo
 				);
 				
@@ -546,10 +546,10 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 				
 			// Waits until the error window deactivates its own object, then destroys it right away
 			// so nothing is left behind.
-			while(obj.activeSelf) {
+			while(windowObject.activeSelf) {
 				yield return null;
 			}
-			DestroyImmediate(obj);
+			DestroyImmediate(windowObject);
 				
 		}
 	}
@@ -559,8 +559,8 @@ public partial class SecondJobChangeMenuManager : MonoBehaviour {
 		string lernMessage = "";
 		OkWindowExec okExec = null;
 		ReinCarnationLearningBonusSkillResponsePacket response = null;
-		yield return CommonApi.ReincarnationBonusSkillLearningStart((ReinCarnationLearningBonusSkillResponsePacket obj)=>{
-				response = obj;
+		yield return CommonApi.ReincarnationBonusSkillLearningStart((ReinCarnationLearningBonusSkillResponsePacket learningResponse)=>{
+				response = learningResponse;
 			});
 		// Nothing is shown unless the server answers OK. Unknown skill item numbers are skipped,
 		// and the names are joined with no separator.
