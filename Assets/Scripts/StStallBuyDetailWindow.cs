@@ -220,18 +220,18 @@ public class StStallBuyDetailWindow : UiPanelControl
             ItemDescription.SetDescription(
             bag,
             StreetStallManager.inst.m_CompareItem,
-            (ItemDescription.ItemDescInfo arg1) =>
+            (ItemDescription.ItemDescInfo descInfo) =>
             {
-                m_ItemDescInfo = arg1;
+                m_ItemDescInfo = descInfo;
 
                 m_attDeltaTime = 0f;
-                AtlasResources.inst.SetItemSpriteAtlas(m_DispItemBar.IconSprite, arg1.iconPath);
-                m_NonEquipMsg.enabled = !arg1.isEquip;
+                AtlasResources.inst.SetItemSpriteAtlas(m_DispItemBar.IconSprite, descInfo.iconPath);
+                m_NonEquipMsg.enabled = !descInfo.isEquip;
 
-                m_DispItemBar.SetItemDescInfo(arg1, ele);
+                m_DispItemBar.SetItemDescInfo(descInfo, ele);
                 // The count shown is the listing's first_item_count, not current_item_count.
                 m_DispItemBar.ItemCountLabel.text = m_DetailItemInfo.first_item_count.ToString();
-                m_ItemDescPanel.DescText = arg1.desc;
+                m_ItemDescPanel.DescText = descInfo.desc;
 
                 m_isUpdatingDesc = false;
             },
@@ -241,9 +241,9 @@ public class StStallBuyDetailWindow : UiPanelControl
     private IEnumerator GetPCInfo()
     {
         yield return CommonApi.GetCharacterProfileStart(
-            (GetCharacterProfileRespons.CharacterProfileInfo obj) =>
+            (GetCharacterProfileRespons.CharacterProfileInfo profile) =>
             {
-                m_SellerLabel.text = obj.character_name;
+                m_SellerLabel.text = profile.character_name;
             },
             m_DetailItemInfo.owner_no);
     }
@@ -396,9 +396,9 @@ public class StStallBuyDetailWindow : UiPanelControl
         StStallBuyConfirmWindow window = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "StStallBuyConfirmWindow", false ).GetComponent<StStallBuyConfirmWindow>();
         bool isConf = false;
         window.Init(
-            (bool arg1) =>
+            (bool confirmed) =>
             {
-                isConf = arg1;
+                isConf = confirmed;
             },
             m_DispItemBar.NameLabel.text,
             m_TotalPriceLabel.text,
@@ -450,11 +450,11 @@ public class StStallBuyDetailWindow : UiPanelControl
             {
                 premium_ticket_unique_id = StreetStallManager.inst.PremiumTicketUID.Value;
             }
-            yield return CommonApi.AuctionBuyStart( (ServerApiResult obj) => { result = obj; }, in_Item.display_no, in_Item.current_item_count, false, pass, premium_ticket_unique_id );
+            yield return CommonApi.AuctionBuyStart( (ServerApiResult apiResult) => { result = apiResult; }, in_Item.display_no, in_Item.current_item_count, false, pass, premium_ticket_unique_id );
         }
         else
         {
-            yield return CommonApi.AuctionBuyStart( (ServerApiResult obj) => { result = obj; }, in_Item.display_no, in_Item.current_item_count, false, pass );
+            yield return CommonApi.AuctionBuyStart( (ServerApiResult apiResult) => { result = apiResult; }, in_Item.display_no, in_Item.current_item_count, false, pass );
         }
         CommonUtilBase.DeleteConnectDialog();
         string name = string.Empty;
@@ -541,11 +541,11 @@ public class StStallBuyDetailWindow : UiPanelControl
             {
                 premium_ticket_unique_id = StreetStallManager.inst.PremiumTicketUID.Value;
             }
-            yield return CommonApi.AuctionBuyStart( (ServerApiResult obj) => { result = obj; }, in_Item.display_no, in_Item.current_item_count, true, pass, premium_ticket_unique_id );
+            yield return CommonApi.AuctionBuyStart( (ServerApiResult apiResult) => { result = apiResult; }, in_Item.display_no, in_Item.current_item_count, true, pass, premium_ticket_unique_id );
         }
         else
         {
-            yield return CommonApi.AuctionBuyStart( (ServerApiResult obj) => { result = obj; }, in_Item.display_no, in_Item.current_item_count, true, pass );
+            yield return CommonApi.AuctionBuyStart( (ServerApiResult apiResult) => { result = apiResult; }, in_Item.display_no, in_Item.current_item_count, true, pass );
         }
 
         if ( result == ServerApiResult.SUCCESS )
