@@ -180,22 +180,22 @@ public class StStallBuyItemBar : ItemBarBase
 		this.itemIcon.SetItemInfo(ele);
 		// The name and effect text are overwritten inside the callback, replacing what SetItemInfo
 		// wrote; this method reads m_Item, so SetItemInfo must have run first.
-		CommonUtil.GetWeaponUniqueInfo(bag, packet, delegate(CommonUtilBase.WeaponUniqueInfos arg1)
+		CommonUtil.GetWeaponUniqueInfo(bag, packet, delegate(CommonUtilBase.WeaponUniqueInfos weaponInfo)
 		{
-			this.m_NameInput.text = arg1.name;
-			this.m_EffectInputLabel.text = arg1.param;
+			this.m_NameInput.text = weaponInfo.name;
+			this.m_EffectInputLabel.text = weaponInfo.param;
 			// An empty icon path hides the element icon, so an item without an element does not
 			// keep the previous item's icon.
-			if (!string.Empty.Equals(arg1.ElementIconPath))
+			if (!string.Empty.Equals(weaponInfo.ElementIconPath))
 			{
 				this.m_ElementIcon.enabled = true;
-				this.m_ElementIcon.spriteName = arg1.ElementIconPath;
+				this.m_ElementIcon.spriteName = weaponInfo.ElementIconPath;
 			}
 			else
 			{
 				this.m_ElementIcon.enabled = false;
 			}
-			CommonParts.SetSlotIcon(arg1);
+			CommonParts.SetSlotIcon(weaponInfo);
 		}, true);
 	}
 	/// <summary>
@@ -211,28 +211,28 @@ public class StStallBuyItemBar : ItemBarBase
 		bag.uneven_reduce = this.m_Item.uneven_type;
 		CommonParts.SetInfo(ele, false);
 		this.itemIcon.SetItemInfo(ele);
-		CommonUtil.GetClothUniqueInfo(bag, packet, delegate(CommonUtilBase.ClothUniqueInfos arg1)
+		CommonUtil.GetClothUniqueInfo(bag, packet, delegate(CommonUtilBase.ClothUniqueInfos clothInfo)
 		{
-			this.m_NameInput.text = arg1.name;
+			this.m_NameInput.text = clothInfo.name;
 			// Subkind 4 clothing never shows parameters, matching the rule in SetItemInfo.
 			if (ele.itemsubKind != 4)
 			{
-				this.m_EffectInputLabel.text = arg1.param;
+				this.m_EffectInputLabel.text = clothInfo.param;
 			}
 			else
 			{
 				this.m_EffectInputLabel.text = string.Empty;
 			}
-			if (!string.Empty.Equals(arg1.ElementIconPath))
+			if (!string.Empty.Equals(clothInfo.ElementIconPath))
 			{
 				this.m_ElementIcon.enabled = true;
-				this.m_ElementIcon.spriteName = arg1.ElementIconPath;
+				this.m_ElementIcon.spriteName = clothInfo.ElementIconPath;
 			}
 			else
 			{
 				this.m_ElementIcon.enabled = false;
 			}
-			CommonParts.SetSlotIcon(arg1);
+			CommonParts.SetSlotIcon(clothInfo);
 		}, true);
 	}
 	/// <summary>
