@@ -87,9 +87,9 @@ public class TechBattleManager : MonoBehaviour {
 		CommonUtil.CreateConnectDialog();
 		// The status packet has to arrive before PlayerLevel, PlayerReincarnationCount or
 		// GetCreateDungeonList are used, since they read it without a null check.
-		yield return CommonApi.GetCharaStatusStart( ( obj ) =>
+		yield return CommonApi.GetCharaStatusStart( ( chrStat ) =>
 			{
-				m_ChrStatResPacket = obj;
+				m_ChrStatResPacket = chrStat;
 
 			}
 		);
@@ -229,25 +229,25 @@ public class TechBattleManager : MonoBehaviour {
 		// start overlapping requests. A null reply leaves it set, which stops further automatic
 		// syncs.
 		m_UpdateInfoNow = true;
-		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>( ( obj ) =>
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>( ( chrStat ) =>
 			{
-				if( obj != null )
+				if( chrStat != null )
 				{
-					int	m = 0;
-					m_TryNum = obj.inAdventurePoint;
+					int	extraMinutes = 0;
+					m_TryNum = chrStat.inAdventurePoint;
 
 					// Time still to wait after the next point is restored: points short of max,
 					// minus the one already regenerating, times the per-point minutes. Example:
 					// max 5, have 2, 10 min each gives (5-1-2)*10 = 20 extra minutes. Clamped at
 					// zero when already at or above max-1.
-					m = (m_MaxDP - 1 - m_TryNum) * m_DPRepairTime;
-					if( m < 0 )
+					extraMinutes = (m_MaxDP - 1 - m_TryNum) * m_DPRepairTime;
+					if( extraMinutes < 0 )
 					{
-						m = 0;
+						extraMinutes = 0;
 					}
 					// The server's heal time covers only the point now regenerating, so the
 					// remaining full points are added on top to give time until full.
-					m_RepairTime = obj.inAdventureHealTime + TimeSpan.FromMinutes(m);
+					m_RepairTime = chrStat.inAdventureHealTime + TimeSpan.FromMinutes(extraMinutes);
 					// Unscaled time is the base for the local countdown, so pausing or slowing
 					// game time does not stall it.
 					m_PrevSyncTime = Time.unscaledTime;
@@ -431,16 +431,16 @@ public class TechBattleManager : MonoBehaviour {
 		// Both requests are started before either is awaited so they run at the same time. The bag
 		// list ends up holding inventory and garage items together.
 		cor.Add( CommonApi.GetInventoryItemListStart(
-				( arg1 ) =>
+				( inventory ) =>
 				{
-					m_BagItemList.AddRange( arg1.inBag );
+					m_BagItemList.AddRange( inventory.inBag );
 				}
 			) );
 
 		cor.Add( CommonApi.ListupGarageStart(
-				( arg1, arg2 ) =>
+				( garageItems, garageMax ) =>
 				{
-					m_BagItemList.AddRange( arg1 );
+					m_BagItemList.AddRange( garageItems );
 				}
 			) );
 
@@ -874,14 +874,14 @@ public class TechBattleManager : MonoBehaviour {
 				yield break;
 			}
 
-			bool	flag = false;
-			YesNoExec yesNo = YesNoExec.Create((arg1) =>
+			bool	confirmed = false;
+			YesNoExec yesNo = YesNoExec.Create((isYes) =>
 			{
-				flag = arg1;
+				confirmed = isYes;
 			}, StringTable.GetStringTable(StringTable.TableData.RELAY_OK), string.Format(StringTable.GetStringTable(StringTable.TableData.TECH_BATTLE_RECRUIT_ALERT), itemElement.jpName));
 			while( yesNo ) yield return null;
 
-			res(flag);
+			res(confirmed);
 			yield break;
 		}
         res(true);
