@@ -156,20 +156,20 @@ public class TradeItemDetailWindow : UiPanelControl {
 		// packets.
 		NetManager.inst.packetRecieveEvent -= temp;
 
-		yield return ItemDescription.SetDescription( m_Bag , 0 ,  delegate ( ItemDescription.ItemDescInfo arg1 ){
-				m_ItemDescPanel.DescText = arg1.desc;
-				m_DispItemBar.NameLabel.text = arg1.name;
+		yield return ItemDescription.SetDescription( m_Bag , 0 ,  delegate ( ItemDescription.ItemDescInfo descInfo ){
+				m_ItemDescPanel.DescText = descInfo.desc;
+				m_DispItemBar.NameLabel.text = descInfo.name;
 				// Accessories show no parameter text.
 				if( selectElement.isAccessory ) {
 					m_DispItemBar.ParamLabel.text = string.Empty;
 				} else {
-					m_DispItemBar.ParamLabel.text = arg1.param;
+					m_DispItemBar.ParamLabel.text = descInfo.param;
 				}
-				AtlasResources.inst.SetItemSpriteAtlas( m_DispItemBar.IconSprite, arg1.iconPath );
+				AtlasResources.inst.SetItemSpriteAtlas( m_DispItemBar.IconSprite, descInfo.iconPath );
 				m_DispItemBar.IconWaku.atlas = m_DispItemBar.IconSprite.atlas;
-				m_DispItemBar.IconWaku.spriteName = arg1.iconwakuName;
-				m_DispItemBar.ElementIconPath = arg1.attIconName;
-				m_DispItemBar.CommonParts.SetDescription( arg1 );
+				m_DispItemBar.IconWaku.spriteName = descInfo.iconwakuName;
+				m_DispItemBar.ElementIconPath = descInfo.attIconName;
+				m_DispItemBar.CommonParts.SetDescription( descInfo );
 				// The connect dialog opened before the request is closed only here, inside the
 				// description callback.
 				CommonUtilBase.DeleteConnectDialog();
