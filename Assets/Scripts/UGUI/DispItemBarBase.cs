@@ -236,12 +236,12 @@ namespace UGUI
         {
             CommonUtil.GetWeaponUniqueInfo(
                 item, wepPacket,
-                (arg1 =>
+                (weaponInfo =>
                 {
-                    SetUniqueInfo(arg1.name, arg1.param, arg1.ElementIconPath);
+                    SetUniqueInfo(weaponInfo.name, weaponInfo.param, weaponInfo.ElementIconPath);
                     
                     {
-                        commonParts.SetSlotIcon(arg1);
+                        commonParts.SetSlotIcon(weaponInfo);
                     }
                 }),
                 true);
@@ -256,11 +256,11 @@ namespace UGUI
         {
             yield return CommonUtil.GetWeaponUniqueInfo(
                 item,
-                (arg1 =>
+                (weaponInfo =>
                 {
-                    SetUniqueInfo(arg1.name, arg1.param, arg1.ElementIconPath);
+                    SetUniqueInfo(weaponInfo.name, weaponInfo.param, weaponInfo.ElementIconPath);
 
-                    commonParts.SetSlotIcon(arg1);
+                    commonParts.SetSlotIcon(weaponInfo);
                 }));
         }
 
@@ -270,11 +270,11 @@ namespace UGUI
         {
             CommonUtil.GetClothUniqueInfo(
                 item, clothPacket,
-                (arg1 =>
+                (clothInfo =>
                 {
-                    SetUniqueInfo(arg1.name, arg1.param, arg1.ElementIconPath);
+                    SetUniqueInfo(clothInfo.name, clothInfo.param, clothInfo.ElementIconPath);
 
-                    commonParts.SetSlotIcon(arg1);
+                    commonParts.SetSlotIcon(clothInfo);
                 }),
                 true);
         }
@@ -284,11 +284,11 @@ namespace UGUI
         {
             yield return CommonUtil.GetClothUniqueInfo(
                 item,
-                (arg1 =>
+                (clothInfo =>
                 {
-                    SetUniqueInfo(arg1.name, arg1.param, arg1.ElementIconPath);
+                    SetUniqueInfo(clothInfo.name, clothInfo.param, clothInfo.ElementIconPath);
 
-                    commonParts.SetSlotIcon(arg1);
+                    commonParts.SetSlotIcon(clothInfo);
                 }));
         }
 
