@@ -17,9 +17,9 @@ public class UserRaidTransfer : MonoBehaviour
 		ServerApiResult result = ServerApiResult.ERROR;
 		int raid_uid = 0;
 		CommonUtilBase.CreateConnectDialog();
-		yield return CommonApi.UserRaidGetStartUID(delegate(UserRaidStartUIDResponsePacket arg1) {
-    		result     = arg1.result;
-    		raid_uid   = arg1.raid_uid;
+		yield return CommonApi.UserRaidGetStartUID(delegate(UserRaidStartUIDResponsePacket response) {
+    		result     = response.result;
+    		raid_uid   = response.raid_uid;
 		});
 		CommonUtilBase.DeleteConnectDialog();
 
@@ -43,18 +43,18 @@ public class UserRaidTransfer : MonoBehaviour
 
 			CommonUtilBase.CreateConnectDialog();
 			MapApiResult result_as_mapapi = 0;
-			yield return CommonApi.UserRaidMakeRoomStart(delegate(ServerApiResult arg1, MapApiResult arg2) {
-    			result     = arg1;
-    			result_as_mapapi   = arg2;
-			}, 0, 200, (int)1440*60, (int)30/*最低定員*/, string.Empty, string.Empty, FieldVsRule.Raid, (int)1/*カスタム有効無効*/, raid_uid, 1, 999);
+			yield return CommonApi.UserRaidMakeRoomStart(delegate(ServerApiResult apiResult, MapApiResult mapResult) {
+    			result     = apiResult;
+    			result_as_mapapi   = mapResult;
+			}, 0, 200, 1440*60, 30/*最低定員*/, string.Empty, string.Empty, FieldVsRule.Raid, 1/*カスタム有効無効*/, raid_uid, 1, 999);
 			CommonUtilBase.DeleteConnectDialog();
 
 			if(result == ServerApiResult.OK) {
     			CommonUtilBase.CreateConnectDialog();
 
     			long room_uid = 0;
-    			yield return CommonApi.UserRaidListRoomStart(delegate(long arg1, PvpRoomInfo[] arg2) {
-        			room_uid     = arg1;
+    			yield return CommonApi.UserRaidListRoomStart(delegate(long roomUid, PvpRoomInfo[] rooms) {
+        			room_uid     = roomUid;
     			}, 0);
 
     			CommonUtilBase.DeleteConnectDialog();
