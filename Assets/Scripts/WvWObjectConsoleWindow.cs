@@ -211,16 +211,16 @@ public class WvWObjectConsoleWindow : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
 
         ChrStatResponsePacket _chrResPacket = null;
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((obj) => { _chrResPacket = obj; },
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((chrStat) => { _chrResPacket = chrStat; },
             new ChrStatRequestPacket());
 
         m_MyCristal = _chrResPacket.inHaveMoney;
         m_HaveCristalNumLabel.text = m_MyCristal + "（G）";
 
-        yield return CommonApi.WvWObjectMenuInfoGetStart((arg1) => { m_ObjectMenuInfo = arg1; });
+        yield return CommonApi.WvWObjectMenuInfoGetStart((menuInfo) => { m_ObjectMenuInfo = menuInfo; });
         // Server time is used rather than the local clock, because every elapsed-time check
         // (charge, occupy tiers, defence unlock) subtracts server-side timestamps from it.
-        yield return CommonApi.GetServerTime((arg1) => { m_NowTime = arg1; });
+        yield return CommonApi.GetServerTime((serverTime) => { m_NowTime = serverTime; });
 
         m_ScoreInfoList.Clear();
 
@@ -449,7 +449,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
                     if (isUse)
                     {
                         ServerApiResult res = ServerApiResult.Unknown;
-                        yield return CommonApi.WvWObjectHealStart((arg1) => { res = arg1; },
+                        yield return CommonApi.WvWObjectHealStart((apiResult) => { res = apiResult; },
                             m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
 
                         if (res == ServerApiResult.OK)
@@ -487,7 +487,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
                     if (isUse)
                     {
                         ServerApiResult res = ServerApiResult.Unknown;
-                        yield return CommonApi.WvWObjectAddMhpStart((arg1) => { res = arg1; },
+                        yield return CommonApi.WvWObjectAddMhpStart((apiResult) => { res = apiResult; },
                             m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
 
                         if (res == ServerApiResult.OK)
@@ -525,7 +525,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
                     gameObject.transform.localPosition = hide_pos;
 
                     WvWChargeResponsePacket res = null;
-                    yield return CommonApi.WvWChargeStart((arg1) => { res = arg1; },
+                    yield return CommonApi.WvWChargeStart((apiResult) => { res = apiResult; },
                         m_SelectSkillBar.Data.object_control_id);
                     // The charge request sends no crystal count. On success, the message shows the
                     // crystals gained from the response.
@@ -546,7 +546,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
                 else if (type == WvWControlObjectMenuElement.CONTROL_MENU_TYPE.PassFieldMenu)
                 {
                     ServerApiResult res = ServerApiResult.Unknown;
-                    yield return CommonApi.WvWPassFieldStart((arg1) => { res = arg1; });
+                    yield return CommonApi.WvWPassFieldStart((apiResult) => { res = apiResult; });
 
                     // After a successful field pass the window closes instead of refreshing.
                     if (res == ServerApiResult.OK)
@@ -611,7 +611,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
                             if (isYes)
                             {
                                 ServerApiResult res = ServerApiResult.Unknown;
-                                yield return CommonApi.WvWTransportFieldStart((arg1) => { res = arg1; },
+                                yield return CommonApi.WvWTransportFieldStart((apiResult) => { res = apiResult; },
                                     transElem.trans_field);
 
                                 if (res != ServerApiResult.OK)
@@ -650,17 +650,17 @@ public class WvWObjectConsoleWindow : UiPanelControl
                         if (m_SelectSkillBar.Data.isSpSummonLv1Menu)
                         {
                             yield return CommonApi.WvWSpecialSummonLv1Start(
-                                arg1 => { res = arg1; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
+                                apiResult => { res = apiResult; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
                         }
                         else if (m_SelectSkillBar.Data.isSpSummonLv2Menu)
                         {
                             yield return CommonApi.WvWSpecialSummonLv2Start(
-                                arg1 => { res = arg1; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
+                                apiResult => { res = apiResult; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
                         }
                         else if (m_SelectSkillBar.Data.isSpSummonLv3Menu)
                         {
                             yield return CommonApi.WvWSpecialSummonLv3Start(
-                                arg1 => { res = arg1; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
+                                apiResult => { res = apiResult; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
                         }
 
                         if (res != ServerApiResult.OK)
@@ -707,17 +707,17 @@ public class WvWObjectConsoleWindow : UiPanelControl
                         if (m_SelectSkillBar.Data.isAddDefMdefLv1Menu)
                         {
                             yield return CommonApi.WvWObjectAddDefMdefLv1Start(
-                                arg1 => { res = arg1; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
+                                apiResult => { res = apiResult; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
                         }
                         else if (m_SelectSkillBar.Data.isAddDefMdefLv2Menu)
                         {
                             yield return CommonApi.WvWObjectAddDefMdefLv2Start(
-                                arg1 => { res = arg1; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
+                                apiResult => { res = apiResult; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
                         }
                         else if (m_SelectSkillBar.Data.isAddDefMdefLv3Menu)
                         {
                             yield return CommonApi.WvWObjectAddDefMdefLv3Start(
-                                arg1 => { res = arg1; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
+                                apiResult => { res = apiResult; }, m_SelectSkillBar.Data.object_control_id, m_CristalCountInput.NowCnt);
                         }
 
                         if (res != ServerApiResult.OK)
