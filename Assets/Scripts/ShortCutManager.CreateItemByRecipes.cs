@@ -18,8 +18,8 @@ public partial class ShortCutManager : MonoBehaviour
             int index = ele.script.IndexOf(' ');
             // Takes everything after the first space; with no space IndexOf gives -1 and the whole
             // script is parsed.
-            string str = ele.script.Substring(index + 1);
-            int recipeId = int.Parse(str);
+            string recipeIdText = ele.script.Substring(index + 1);
+            int recipeId = int.Parse(recipeIdText);
             if (recipeId <= 0)
             {
                 res(CreateSkillResult.Failed, 0, 0, null);
@@ -27,9 +27,9 @@ public partial class ShortCutManager : MonoBehaviour
             }
             var data = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.find(recipeId);
             InventoryListResponsePacket m_inventoryListResPacket = null;
-            yield return NetManager.inst.ExchangePacket<InventoryListResponsePacket>(obj =>
+            yield return NetManager.inst.ExchangePacket<InventoryListResponsePacket>(inventory =>
             {
-                m_inventoryListResPacket = obj;
+                m_inventoryListResPacket = inventory;
             }, new InventoryListRequestPacket());
             // Upper limit of items made in one go; each material then lowers it to how many times
             // its stack covers need_count.
@@ -77,10 +77,10 @@ public partial class ShortCutManager : MonoBehaviour
             if (maxCreateCount > 1)
             {
                 bool result = false;
-                GameObject gameObj = ContinuouslyCreateWindow.Create((arg1, arg2) =>
+                GameObject gameObj = ContinuouslyCreateWindow.Create((confirmed, createCount) =>
                 {
-                    result = arg1;
-                    maxCreateCount = arg2;
+                    result = confirmed;
+                    maxCreateCount = createCount;
                 }, maxCreateCount).gameObject;
 
                 while (gameObj != null) yield return null;
