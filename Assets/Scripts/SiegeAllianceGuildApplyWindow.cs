@@ -78,7 +78,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
     IEnumerator InfoUpdate()
     {
         CommonUtilBase.CreateConnectDialog();
-        yield return CommonApi.SiegeGetAppList((AllianceData[] arg1) => { m_AllianceData = arg1; });
+        yield return CommonApi.SiegeGetAppList((AllianceData[] allianceData) => { m_AllianceData = allianceData; });
         // Cleared before the bars are built so the first created bar becomes the default
         // selection.
         m_SelectAllianceData = null;
@@ -158,13 +158,13 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
         m_MemberScrollBarPanel.ScrollReset();
     }
 
-    void ClickGuildBar(GameObject obj)
+    void ClickGuildBar(GameObject barObject)
     {
-        if(obj == null)
+        if(barObject == null)
         {
             return;
         }
-        SiegeAllianceGuildBar bar = obj.GetComponent<SiegeAllianceGuildBar>();
+        SiegeAllianceGuildBar bar = barObject.GetComponent<SiegeAllianceGuildBar>();
         if(bar == null)
         {
             return;
@@ -204,7 +204,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
             CommonUtilBase.CreateConnectDialog();
             // The callback uses the guild number captured before the request, so the list is
             // always stored under the guild it was requested for.
-            yield return CommonApi.GetGuildInfoStart((GuildInfo arg1, GuildMemberInfo[] arg2) => { if(!m_SelectedGuildMemInfos.ContainsKey(guildNo)) { m_SelectedGuildMemInfos.Add(guildNo, arg2); } }, guildNo, true, false, false);
+            yield return CommonApi.GetGuildInfoStart((GuildInfo guildInfo, GuildMemberInfo[] members) => { if(!m_SelectedGuildMemInfos.ContainsKey(guildNo)) { m_SelectedGuildMemInfos.Add(guildNo, members); } }, guildNo, true, false, false);
             CommonUtilBase.DeleteConnectDialog();
             if(!m_SelectAllianceData.HasValue || m_SelectAllianceData.Value.guild_no != guildNo)
             {
@@ -248,16 +248,16 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
         if(apiResult == ServerApiResult.Success)
         {
             string title = string.Empty;
-            string text = string.Empty;
+            string message = string.Empty;
             if(answer == true)
             {
                 title = StringTable.GetStringTable(StringTable.TableData.SIEGE_ALLIANCE_APPROVAL_COMPLETE);
-                text = string.Format(StringTable.GetStringTable(StringTable.TableData.SIEGE_ALLIANCE_APPROVAL_COMPLETE_TEXT), m_SelectAllianceData.Value.guild_name);
+                message = string.Format(StringTable.GetStringTable(StringTable.TableData.SIEGE_ALLIANCE_APPROVAL_COMPLETE_TEXT), m_SelectAllianceData.Value.guild_name);
             }
             else
             {
                 title = StringTable.GetStringTable(StringTable.TableData.SIEGE_ALLIANCE_REJECT_COMPLETE);
-                text = string.Format(StringTable.GetStringTable(StringTable.TableData.SIEGE_ALLIANCE_REJECT_COMPLETE_TEXT), m_SelectAllianceData.Value.guild_name);
+                message = string.Format(StringTable.GetStringTable(StringTable.TableData.SIEGE_ALLIANCE_REJECT_COMPLETE_TEXT), m_SelectAllianceData.Value.guild_name);
             }
             // Only a successful answer reports Ok to the caller. A full alliance and any other
             // failure both report Back.
@@ -265,7 +265,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
             {
                 m_Result.Invoke(GameConstants.WindowResult.Ok);
                 GameObject.DestroyImmediate(gameObject);
-            }, title, text);
+            }, title, message);
         }
         else if(apiResult == ServerApiResult.AllianceMemberMax)
         {
