@@ -37,8 +37,8 @@ public class SiegeAllianceGuildSearchWindow : UiPanelControl
     /// </summary>
     public static SiegeAllianceGuildSearchWindow Create( System.Action< GameConstants.WindowResult > res )
     {
-        GameObject obj = CommonApiBase.CreateUi("UI/Siege/SiegeAllianceGuildSearchWindow", "SiegeAllianceGuildSearchWindow" );
-        SiegeAllianceGuildSearchWindow window = obj.GetComponent<SiegeAllianceGuildSearchWindow>();
+        GameObject windowObject = CommonApiBase.CreateUi("UI/Siege/SiegeAllianceGuildSearchWindow", "SiegeAllianceGuildSearchWindow" );
+        SiegeAllianceGuildSearchWindow window = windowObject.GetComponent<SiegeAllianceGuildSearchWindow>();
         // The callback is assigned after creation, so it is not yet set during Awake. It is only
         // invoked later, from user actions.
         window.m_Result = res;
@@ -132,11 +132,11 @@ public class SiegeAllianceGuildSearchWindow : UiPanelControl
         // Fetch the guild list
         if (!string.IsNullOrEmpty(searchKeyword))
         {
-            yield return CommonApi.SiegeGetCallForJobListFromName((arg1) => m_AllianceData = arg1, searchKeyword);
+            yield return CommonApi.SiegeGetCallForJobListFromName((allianceData) => m_AllianceData = allianceData, searchKeyword);
         }
         else
         {
-            yield return CommonApi.SiegeGetCallForJobList((arg1) => m_AllianceData = arg1);
+            yield return CommonApi.SiegeGetCallForJobList((allianceData) => m_AllianceData = allianceData);
         }
 
         // m_AllianceData must have been assigned by the fetch callback at this point.
@@ -210,15 +210,15 @@ public class SiegeAllianceGuildSearchWindow : UiPanelControl
     /// Called when a bar is clicked
     /// </summary>
     /// <param name="obj"></param>
-    private void ClickGuildBar(GameObject obj)
+    private void ClickGuildBar(GameObject barObject)
     {
-        if (obj == null)
+        if (barObject == null)
         {
             return;
         }
 
         // Get the bar of the clicked object
-        SiegeAllianceGuildBar guildBar = obj.GetComponent<SiegeAllianceGuildBar>();
+        SiegeAllianceGuildBar guildBar = barObject.GetComponent<SiegeAllianceGuildBar>();
         if (guildBar == null)
         {
             return;
@@ -281,7 +281,7 @@ public class SiegeAllianceGuildSearchWindow : UiPanelControl
         // are built instead of the loop failing on null.
         AllianceData[] datas = new AllianceData[0];
 
-        yield return CommonApi.SiegeGetAllianceGuild((arg1) => datas = arg1, m_SelectAllianceData.Value.alli_no);
+        yield return CommonApi.SiegeGetAllianceGuild((guilds) => datas = guilds, m_SelectAllianceData.Value.alli_no);
 
         for (int cnt = 0; cnt < datas.Length; cnt++)
         {
