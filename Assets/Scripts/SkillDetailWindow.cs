@@ -633,9 +633,9 @@ public class SkillDetailWindow : UiPanelControl
         bool leanConfirmationResult = false;
         {
             var leanConfirmationWindow = YesNoExec.Create(
-                (bool arg1) =>
+                (bool isYes) =>
                 {
-                    leanConfirmationResult = arg1;
+                    leanConfirmationResult = isYes;
                 }, StringTable.GetStringTable(StringTable.TableData.Error_Title_Message),
                 StringTable.GetStringTable(StringTable.TableData.Skill_Detail_Confirmation_Lean) +
                 string.Format(StringTable.GetStringTable(StringTable.TableData.Skill_Detail_Confirmation_Lean_Question), m_SelectSkill.japanese_name, m_SelectSkill.skill_level)
@@ -701,9 +701,9 @@ public class SkillDetailWindow : UiPanelControl
         bool isSetShortcut = false;
         {
             var setShortcutConfirmationResult = YesNoExec.Create(
-                (arg1) =>
+                (isYes) =>
                 {
-                    isSetShortcut = arg1;
+                    isSetShortcut = isYes;
                 }, StringTable.GetStringTable(StringTable.TableData.Skill_Detail_SaveShortCut_Title),
                 StringTable.GetStringTable(StringTable.TableData.Skill_Detail_SaveShortCut));
 
