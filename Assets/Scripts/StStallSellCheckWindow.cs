@@ -89,11 +89,11 @@ public partial class StStallSellCheckWindow : UiPanelControl
 	{
 		CommonUtilBase.CreateConnectDialog();
 		m_MyAuctionItemAry.Clear();
-		yield return CommonApi.AuctionDisplayListByOwnStart(delegate(AuctionDisplayInfo[] obj)
+		yield return CommonApi.AuctionDisplayListByOwnStart(delegate(AuctionDisplayInfo[] displayInfos)
 		{
-			for (int i = 0; i < obj.Length; i++)
+			for (int i = 0; i < displayInfos.Length; i++)
 			{
-				m_MyAuctionItemAry.Add(obj[i]);
+				m_MyAuctionItemAry.Add(displayInfos[i]);
 			}
 		});
 		yield return CommonApi.GuildStyleUseCheckStart(delegate(int _result, int _style_no, float _effect_value1, float _effect_value2)
@@ -289,9 +289,9 @@ public partial class StStallSellCheckWindow : UiPanelControl
 		// NUM marks that no result arrived; the flow stops if the withdrawal callback never set
 		// it.
 		ServerApiResult result = ServerApiResult.NUM;
-		yield return CommonApi.AuctionWithdrawalStart(delegate(ServerApiResult arg1, int arg2)
+		yield return CommonApi.AuctionWithdrawalStart(delegate(ServerApiResult apiResult, int unitPrice)
 		{
-			result = arg1;
+			result = apiResult;
 		}, in_AuctionItem.display_no, false);
 		if (result == ServerApiResult.NUM)
 		{
@@ -307,18 +307,18 @@ public partial class StStallSellCheckWindow : UiPanelControl
 		// playerNo stays 0 when the listing has no bid, and the profile lookup then runs with 0.
 		result = ServerApiResult.NUM;
 		int playerNo = 0;
-		yield return CommonApi.AuctionBidListByDisplayNo(delegate(AuctionBidInfo? arg1)
+		yield return CommonApi.AuctionBidListByDisplayNo(delegate(AuctionBidInfo? bidInfo)
 		{
-			if (arg1.HasValue)
+			if (bidInfo.HasValue)
 			{
-				AuctionBidInfo value = arg1.Value;
+				AuctionBidInfo value = bidInfo.Value;
 				playerNo = value.buyer_no;
 			}
 		}, in_AuctionItem.display_no);
 		GetCharacterProfileRespons.CharacterProfileInfo charaInfo = default(GetCharacterProfileRespons.CharacterProfileInfo);
-		yield return CommonApi.GetCharacterProfileStart(delegate(GetCharacterProfileRespons.CharacterProfileInfo obj)
+		yield return CommonApi.GetCharacterProfileStart(delegate(GetCharacterProfileRespons.CharacterProfileInfo profile)
 		{
-			charaInfo = obj;
+			charaInfo = profile;
 		}, playerNo);
 		CommonUtilBase.DeleteConnectDialog();
 		ItemElement item_element = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_AuctionItem.item_no);
