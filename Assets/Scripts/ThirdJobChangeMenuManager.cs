@@ -224,11 +224,11 @@ public class ThirdJobChangeMenuManager : MonoBehaviour {
 	public IEnumerator GetCharcterStatus () {
 
 		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(
-			(obj) =>
+			(chrStat) =>
 			{
-				m_NowJobEXP = obj.inJobNowExp;
-				m_NowJobNo = obj.inJobNo;
-				m_NowLevel = obj.inBaseLv;
+				m_NowJobEXP = chrStat.inJobNowExp;
+				m_NowJobNo = chrStat.inJobNo;
+				m_NowLevel = chrStat.inBaseLv;
 			}, new ChrStatRequestPacket()
 		);
 	}
@@ -264,8 +264,8 @@ public class ThirdJobChangeMenuManager : MonoBehaviour {
 	IEnumerator GetLearnSkillList(){
 		m_LearningSkillList.Clear ();
 
-		yield return CommonApi.LerningSkillLoadListStart((int[] arg1) => {
-			foreach (int skillID in arg1) {
+		yield return CommonApi.LerningSkillLoadListStart((int[] skillNos) => {
+			foreach (int skillID in skillNos) {
 				m_LearningSkillList.Add(skillID);
 			}
 		}, true);
@@ -278,9 +278,9 @@ public class ThirdJobChangeMenuManager : MonoBehaviour {
 	{
 		//装備情報取得
 		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(
-			(obj)=>
+			(equipList)=>
 			{
-				m_EquipItem = obj;
+				m_EquipItem = equipList;
 			},new EquipListRequestPacket());
 	}
 
@@ -293,8 +293,8 @@ public class ThirdJobChangeMenuManager : MonoBehaviour {
 	{
 		m_MyItemList.Clear();
 		//アイテム情報取得
-		yield return CommonApi.ListupGarageStart((InventoryListResponsePacket.Bag[] arg1, int arg2) => {
-			foreach (InventoryListResponsePacket.Bag info in arg1) { 
+		yield return CommonApi.ListupGarageStart((InventoryListResponsePacket.Bag[] garageItems, int garageMax) => {
+			foreach (InventoryListResponsePacket.Bag info in garageItems) { 
 				if(info.locked)
 				{
 					continue;
@@ -303,9 +303,9 @@ public class ThirdJobChangeMenuManager : MonoBehaviour {
 			}
 		});
 		yield return CommonApi.GetInventoryItemListStart(
-			(InventoryListResponsePacket obj)=>
+			(InventoryListResponsePacket inventory)=>
 			{
-				foreach(InventoryListResponsePacket.Bag info in obj.inBag)
+				foreach(InventoryListResponsePacket.Bag info in inventory.inBag)
 				{
 					if(CheckEquipItem(info.itemUniqueNo))
 					{
@@ -445,8 +445,8 @@ public class ThirdJobChangeMenuManager : MonoBehaviour {
 	///////////////////////////////////////////////////////////////////////////
 	IEnumerator LearningBonusSkill(){
 		ReinCarnationLearningBonusSkillResponsePacket response = null;
-		yield return CommonApi.ReincarnationBonusSkillLearningStart((ReinCarnationLearningBonusSkillResponsePacket obj) => {
-			response = obj;
+		yield return CommonApi.ReincarnationBonusSkillLearningStart((ReinCarnationLearningBonusSkillResponsePacket learningResponse) => {
+			response = learningResponse;
 		});
 
 		if (response.result == ServerApiResult.BonusSkillLearned) {
