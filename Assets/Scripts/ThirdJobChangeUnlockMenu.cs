@@ -280,9 +280,9 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
 		// res stays ERROR unless the callback reports success, so a callback that never fires is
 		// treated as a failure.
 		yield return CommonApi.LiberationJobStart((
-			(ServerApiResult arg1) =>
+			(ServerApiResult apiResult) =>
 			{
-				res = arg1;
+				res = apiResult;
 			})
 			, m_JobInfo.id);
 		CommonUtilBase.DeleteConnectDialog();
@@ -329,10 +329,10 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
 		// Second server call: the unlock succeeded, so this switches to the class. A failure here
 		// still shows a dialog and continues below.
 		yield return CommonApi.JobChangeStart((
-			(ServerApiResult arg1, int arg2) =>
+			(ServerApiResult apiResult, int releaseNum) =>
 			{
-				res = arg1;
-				takeOff = arg2;
+				res = apiResult;
+				takeOff = releaseNum;
 			})
 			, m_JobInfo.id);
 
