@@ -105,14 +105,14 @@ public class TowerAttackController : DungeonControllerSuperClass
 		// NowFortInfo.owner_allience_no.
 		yield return controller.UpdateFortInfo(controller);
 
-		yield return CommonApi.SiegeGetAllianceInfo(delegate(AllianceData arg1)
+		yield return CommonApi.SiegeGetAllianceInfo(delegate(AllianceData allianceData)
 		{
-			controller.MyAllianceData = arg1;
+			controller.MyAllianceData = allianceData;
 			SiegeFortSimpleInfo NowFort = controller.NowFortInfo;
 			
 			// Our alliance owning the fort makes us the defenders. Any other alliance is an
 			// attacker.
-			if (NowFort.owner_allience_no == arg1.alli_no)
+			if (NowFort.owner_allience_no == allianceData.alli_no)
 			{
 				controller.IsAttackGuild = false;
 			}
@@ -446,9 +446,9 @@ public class TowerAttackController : DungeonControllerSuperClass
 				m_CountUI = CountDownUI.Create(reviveTime, StringTable.GetStringTable(StringTable.TableData.SVT_GUARDIAN_REBIRTH_TITLE),
 						StringTable.GetStringTable(StringTable.TableData.SVT_GUARDIAN_REBIRTH_COUNTDOWN),
 						StringTable.GetStringTable(StringTable.TableData.SVT_OK),
-						delegate(bool flag)
+						delegate(bool accepted)
 						{
-							res = flag;
+							res = accepted;
 						});
 
 				// CountDownUI evaluates false once destroyed. DestroyObjReviveUI can end this wait
@@ -469,9 +469,9 @@ public class TowerAttackController : DungeonControllerSuperClass
 			m_CountUI = CountDownUI.Create(reviveTime, StringTable.GetStringTable(StringTable.TableData.SVT_SIEGE_REPAIR_TITLE),
 					StringTable.GetStringTable(StringTable.TableData.SVT_SIEGE_REPAIR_MESSAGE),
 					StringTable.GetStringTable(StringTable.TableData.SVT_OK),
-					delegate(bool flag)
+					delegate(bool accepted)
 					{
-						res = flag;
+						res = accepted;
 					});
 
 			while (m_CountUI)
@@ -694,9 +694,9 @@ public class TowerAttackController : DungeonControllerSuperClass
 	protected override IEnumerator ExitButtonExec(Action<bool> res)
 	{
 		GameObject _windowObj = GuildManager.CreateYesNoWindow(
-			delegate(bool flag)
+			delegate(bool isYes)
 			{
-				res(flag);
+				res(isYes);
 			},
 			StringTable.GetStringTable(StringTable.TableData.SVT_SIEGE_EXIT_CHECK),
 			StringTable.GetStringTable(StringTable.TableData.SVT_SIEGE_EXIT_WARNING),
