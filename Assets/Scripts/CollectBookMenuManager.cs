@@ -75,8 +75,8 @@ public class CollectBookMenuManager : MonoBehaviour {
 	/// deactivates it; Close reverses both steps.
 	/// </summary>
 	public static CollectBookMenuManager Create(int charaNo, GameObject preUI){
-		Object obj = Resources.Load("CollectBookMenuRoot");
-		GameObject collectRoot = (GameObject)GameObject.Instantiate(obj);
+		Object rootPrefab = Resources.Load("CollectBookMenuRoot");
+		GameObject collectRoot = (GameObject)GameObject.Instantiate(rootPrefab);
 		CollectBookMenuManager inst = collectRoot.GetComponent<CollectBookMenuManager>();
 
 		inst.Init(charaNo, preUI);
@@ -94,8 +94,8 @@ public class CollectBookMenuManager : MonoBehaviour {
 
 	// 白紙を使用するモードを作る
 	public static CollectBookMenuManager CreateUseWhitePaper(int charaNo, GameObject preUI){
-		Object obj = Resources.Load("CollectBookMenuRoot");
-		GameObject collectRoot = (GameObject)GameObject.Instantiate(obj);
+		Object rootPrefab = Resources.Load("CollectBookMenuRoot");
+		GameObject collectRoot = (GameObject)GameObject.Instantiate(rootPrefab);
 		CollectBookMenuManager inst = collectRoot.GetComponent<CollectBookMenuManager>();
 
 		inst.Init(charaNo, preUI);
@@ -352,10 +352,10 @@ public class CollectBookMenuManager : MonoBehaviour {
 		List<InventoryListResponsePacket.Bag> itemList = null;
 		List<long> sourceIds = new List<long>();
 		yield return CommonUtil.GetBagAndGarageItemList(
-			(List<InventoryListResponsePacket.Bag> list1, List<InventoryListResponsePacket.Bag> list2) => {
-				itemList = list1;
+			(List<InventoryListResponsePacket.Bag> bagItems, List<InventoryListResponsePacket.Bag> garageItems) => {
+				itemList = bagItems;
 				// Only the first list passed back is used; the second list is ignored here.
-				m_BagItemList.AddRange(list1);
+				m_BagItemList.AddRange(bagItems);
 			}, false );
 
 		// 装備中のアイテムは登録しない
@@ -421,13 +421,13 @@ public class CollectBookMenuManager : MonoBehaviour {
 		CommonUtilBase.DeleteConnectDialog();
 
 		m_RegistCompItemNoList.Clear();
-		CollectBookItemElement[] array = GlobalResources.GLOBAL_RESOURCES.collectBookItemData.elements;
-		for (int i = 0; i < array.Length; i++){
-			if( false == m_AssortItemDic.ContainsKey( array[i].cat1_name ) ){
-				m_AssortItemDic.Add( array[i].cat1_name, new CompactDictionary<string, List<CollectBookUI.CollectBookItemInfo>>() );
+		CollectBookItemElement[] bookItems = GlobalResources.GLOBAL_RESOURCES.collectBookItemData.elements;
+		for (int i = 0; i < bookItems.Length; i++){
+			if( false == m_AssortItemDic.ContainsKey( bookItems[i].cat1_name ) ){
+				m_AssortItemDic.Add( bookItems[i].cat1_name, new CompactDictionary<string, List<CollectBookUI.CollectBookItemInfo>>() );
 			}
-			if( false == m_AssortItemDic[array[i].cat1_name].ContainsKey( array[i].cat2_name ) ){
-				m_AssortItemDic[array[i].cat1_name].Add( array[i].cat2_name, new List<CollectBookUI.CollectBookItemInfo>() );
+			if( false == m_AssortItemDic[bookItems[i].cat1_name].ContainsKey( bookItems[i].cat2_name ) ){
+				m_AssortItemDic[bookItems[i].cat1_name].Add( bookItems[i].cat2_name, new List<CollectBookUI.CollectBookItemInfo>() );
 			}
 		}
 
