@@ -26,10 +26,10 @@ public class CountDownUI : UiPanelControl
 
     public static CountDownUI Create(int seconds, string title, string msg, string btnstr, System.Action<bool> func)
     {
-        CountDownUI component =
+        CountDownUI countDown =
             CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/System/CountDownUI").GetComponent<CountDownUI>();
-        component.Init(seconds, title, msg, btnstr, func);
-        return component;
+        countDown.Init(seconds, title, msg, btnstr, func);
+        return countDown;
     }
 
     protected override void Awake()
@@ -68,14 +68,14 @@ public class CountDownUI : UiPanelControl
         // One template sprite exists already, so one clone is added per extra digit; 120 seconds
         // gives two clones for three digits.
         m_Timer = m_SetTime = seconds;
-        int num = (int)m_Timer;
-        int num2 = num.ToString().Length - 1;
-        for (int i = 0; i < num2; i++)
+        int wholeSeconds = (int)m_Timer;
+        int extraDigits = wholeSeconds.ToString().Length - 1;
+        for (int i = 0; i < extraDigits; i++)
         {
-            GameObject gameObject = Instantiate(m_Num.gameObject);
-            gameObject.transform.parent = m_NumRoot.transform;
-            gameObject.transform.localScale = m_Num.transform.localScale;
-            m_NumList.Add(gameObject.GetComponent<UISprite>());
+            GameObject digitObject = Instantiate(m_Num.gameObject);
+            digitObject.transform.parent = m_NumRoot.transform;
+            digitObject.transform.localScale = m_Num.transform.localScale;
+            m_NumList.Add(digitObject.GetComponent<UISprite>());
         }
 
         m_Title.text = title;
@@ -98,16 +98,16 @@ public class CountDownUI : UiPanelControl
         {
             // Ceiling keeps the display from showing 0 while time remains; 0.3 seconds left shows
             // 1.
-            int num = (int)Math.Ceiling(m_Timer);
-            string text = num.ToString();
-            if (m_NumList.Count != text.Length)
+            int shownSeconds = (int)Math.Ceiling(m_Timer);
+            string digits = shownSeconds.ToString();
+            if (m_NumList.Count != digits.Length)
             {
                 // The count only shrinks, so the surplus is removed from the front of the list;
                 // 100 to 99 removes one sprite.
-                int num2 = m_NumList.Count - text.Length;
+                int surplus = m_NumList.Count - digits.Length;
                 for (int i = 0; i < m_NumList.Count; i++)
                 {
-                    if (i < num2)
+                    if (i < surplus)
                     {
                         // Unparenting first keeps the grid from laying out the sprite before the
                         // deferred Destroy runs.
@@ -116,17 +116,17 @@ public class CountDownUI : UiPanelControl
                     }
                 }
 
-                m_NumList.RemoveRange(0, num2);
+                m_NumList.RemoveRange(0, surplus);
                 Vector3 localPosition = m_NumRoot.transform.localPosition;
                 localPosition.x = -(m_NumRoot.cellWidth / 2f * (m_NumList.Count - 1));
                 m_NumRoot.transform.localPosition = localPosition;
                 m_NumRoot.Reposition();
             }
 
-            char[] array = text.ToCharArray();
-            for (int j = 0; j < array.Length; j++)
+            char[] digitChars = digits.ToCharArray();
+            for (int j = 0; j < digitChars.Length; j++)
             {
-                m_NumList[j].spriteName = array[j].ToString();
+                m_NumList[j].spriteName = digitChars[j].ToString();
             }
 
             // The bar falls from 1 toward 0 as a share of the starting seconds.
