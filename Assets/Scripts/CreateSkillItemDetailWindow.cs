@@ -340,19 +340,19 @@ public class CreateSkillItemDetailWindow : UiPanelControl
 				bags[j] = GetMinLevelItem((byte)ele.itemKind, bags[j], bags);
 			}
 
-			int num = bags[j].itemCount;
+			int addCount = bags[j].itemCount;
 
 			// Clamp the count so the running total stops at MATERIAL_MAX_NUM: with 990 already
-			// counted and 20 in this bag, num becomes 20 - (990 + 20 - 999) = 9.
-			if (MaterialItemizes[materialIndex].allNum + num > MATERIAL_MAX_NUM)
+			// counted and 20 in this bag, addCount becomes 20 - (990 + 20 - 999) = 9.
+			if (MaterialItemizes[materialIndex].allNum + addCount > MATERIAL_MAX_NUM)
 			{
 				//現在の数から足して999を超えていたら、足りない数だけ足す
-				num -= MaterialItemizes[materialIndex].allNum + num - MATERIAL_MAX_NUM;
+				addCount -= MaterialItemizes[materialIndex].allNum + addCount - MATERIAL_MAX_NUM;
 			}
 
-			CreateItemDetailWindow.MaterialInfo addMaterialInfo = new CreateItemDetailWindow.MaterialInfo(num, bags[j].itemUniqueNo);
+			CreateItemDetailWindow.MaterialInfo addMaterialInfo = new CreateItemDetailWindow.MaterialInfo(addCount, bags[j].itemUniqueNo);
 			MaterialItemizes[materialIndex].materialInfos.Add(addMaterialInfo);
-			MaterialItemizes[materialIndex].allNum += num;
+			MaterialItemizes[materialIndex].allNum += addCount;
 
 			//武器と防具は一つだけ登録し、所持数を個数とする
 			if (ele.itemKind == 2 || ele.itemKind == 3)
@@ -372,8 +372,8 @@ public class CreateSkillItemDetailWindow : UiPanelControl
 	{
 		for (int i = 0; i < transform.childCount; i++)
 		{
-			GameObject obj = transform.GetChild(i).gameObject;
-			CommonUtilBase.SetActiveRecursively(obj, enable);
+			GameObject child = transform.GetChild(i).gameObject;
+			CommonUtilBase.SetActiveRecursively(child, enable);
 		}
 	}
 
