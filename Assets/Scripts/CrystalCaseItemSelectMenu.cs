@@ -175,7 +175,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 
 		// When the case is full, the OK button is disabled and every bar is marked as not
 		// selectable.
-		var flag = CrystalCaseManager.inst.CrystalItemList.Length >= CrystalCaseManager.inst.CrystalItemListCapacity;
+		var isCaseFull = CrystalCaseManager.inst.CrystalItemList.Length >= CrystalCaseManager.inst.CrystalItemListCapacity;
 
 		m_amountLabel.text = string.Format("{0}:{1}/{2}", StringTable.GetStringTable(StringTable.TableData.CRYSTAL_CASE_CAPACITY),
 												CrystalCaseManager.inst.CrystalItemList.Length,
@@ -197,7 +197,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 			// SetItemInfo
 			barList.CreateAndSetBar((bar, index) => { }, itemInfo.Count, BarResourcePath);
 
-			enableDecideButton(!flag);
+			enableDecideButton(!isCaseFull);
 
 			m_backEventSkip = true;
 			// Keep the back key blocked while the list is being rebuilt and the selection
@@ -267,9 +267,9 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 		{
 			barList.CreateAndSetBar((bar, index) => { }, itemInfo.Count, BarResourcePath);
 
-			var flag = CrystalCaseManager.inst.CrystalItemList.Length >= CrystalCaseManager.inst.CrystalItemListCapacity;
+			var isCaseFull = CrystalCaseManager.inst.CrystalItemList.Length >= CrystalCaseManager.inst.CrystalItemListCapacity;
 
-			enableDecideButton(!flag);
+			enableDecideButton(!isCaseFull);
 
 			// スクロールの表示更新
 			UpdateScrollBar(barList.topIndex);
@@ -380,7 +380,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 		if (notExistItemBar != null)
 			return;
 
-		var flag = CrystalCaseManager.inst.CrystalItemList.Length >= CrystalCaseManager.inst.CrystalItemListCapacity;
+		var isCaseFull = CrystalCaseManager.inst.CrystalItemList.Length >= CrystalCaseManager.inst.CrystalItemListCapacity;
 
 		currentViewIndex = startIndex;
 
@@ -407,7 +407,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 
 			bar.CostItemInfo = itemInfo[startIndex];
 
-			if (flag)
+			if (isCaseFull)
 			{
 				bar.DisableSelect(StringTable.GetStringTable(StringTable.TableData.CRYSTAL_CASE_FULL));
 			}
@@ -465,7 +465,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 
 		CommonUtilBase.CreateConnectDialog();
 
-		var flag = CrystalCaseManager.inst.CrystalItemList.Length >= CrystalCaseManager.inst.CrystalItemListCapacity;
+		var isCaseFull = CrystalCaseManager.inst.CrystalItemList.Length >= CrystalCaseManager.inst.CrystalItemListCapacity;
 
 		//バー表示
 		foreach (var bar in barList.list)
@@ -490,7 +490,7 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 
 			bar.CostItemInfo = itemInfo[startIndex];
 
-			if (flag)
+			if (isCaseFull)
 			{
 				bar.DisableSelect(StringTable.GetStringTable(StringTable.TableData.CRYSTAL_CASE_FULL));
 			}
