@@ -462,29 +462,29 @@ public class DefenseAcceptanceMode : MonoBehaviour
 
 	public static bool CreateMissionString(Action<string, string> stringDest, int defenseId)
 	{
-		DefenseMissionElement[] array = GlobalResources.GLOBAL_RESOURCES.defenseMissionData.findArrayFromDefenseID(defenseId);
-		if (array == null)
+		DefenseMissionElement[] missions = GlobalResources.GLOBAL_RESOURCES.defenseMissionData.findArrayFromDefenseID(defenseId);
+		if (missions == null)
 		{
 			return false;
 		}
-		StringBuilder stringBuilder = new StringBuilder();
-		StringBuilder stringBuilder2 = new StringBuilder();
-		for (int i = 0; i < array.Length; i++)
+		StringBuilder mustMissions = new StringBuilder();
+		StringBuilder otherMissions = new StringBuilder();
+		for (int i = 0; i < missions.Length; i++)
 		{
-			DefenseMissionElement defenseMissionElement = array[i];
+			DefenseMissionElement defenseMissionElement = missions[i];
 			if (defenseMissionElement.isAlwaysDispType)
 			{
 				if (defenseMissionElement.isMustMissionType)
 				{
-					stringBuilder.Append("").AppendLine(defenseMissionElement.name);
+					mustMissions.Append("").AppendLine(defenseMissionElement.name);
 				}
 				else
 				{
-					stringBuilder2.Append("").AppendLine(defenseMissionElement.name);
+					otherMissions.Append("").AppendLine(defenseMissionElement.name);
 				}
 			}
 		}
-		stringDest(stringBuilder.ToString(), stringBuilder2.ToString());
+		stringDest(mustMissions.ToString(), otherMissions.ToString());
 		return true;
 	}
 
@@ -506,8 +506,8 @@ public class DefenseAcceptanceMode : MonoBehaviour
 		// counts.
 		if (setting.element.key_item != 0 && (setting.element.consume_type != 0 || isJoin))
 		{
-			int num = itemList.FindIndex((InventoryListResponsePacket.Bag item) => item.itemNo == setting.element.key_item && !item.locked);
-			if (num < 0)
+			int keyItemIdx = itemList.FindIndex((InventoryListResponsePacket.Bag item) => item.itemNo == setting.element.key_item && !item.locked);
+			if (keyItemIdx < 0)
 			{
 				ItemElement val = GlobalResources.GLOBAL_RESOURCES.itemData.find(setting.element.key_item);
 				stringBuilder.Append(StringTable.GetStringTable((StringTable.TableData)5631)).Append("\n").AppendLine(val.jpName);
@@ -538,8 +538,8 @@ public class DefenseAcceptanceMode : MonoBehaviour
 
 	public static DefenseElement[] FindDispDefenseData(DefenseElement.Category category, Week week, NPCElement npcElement)
 	{
-		DefenseElement[] array = GlobalResources.GLOBAL_RESOURCES.defenseData.findArray((byte)category);
-		if (array == null)
+		DefenseElement[] defenses = GlobalResources.GLOBAL_RESOURCES.defenseData.findArray((byte)category);
+		if (defenses == null)
 		{
 			return null;
 		}
@@ -550,7 +550,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 			// qualifies if its date range contained that moment.
 			serverTime = serverTime.AddDays(-7.0);
 		}
-		return Array.FindAll(array, delegate(DefenseElement element)
+		return Array.FindAll(defenses, delegate(DefenseElement element)
 		{
 			if (!element.isPermitLocale)
 			{
