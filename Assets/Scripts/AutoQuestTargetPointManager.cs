@@ -14,10 +14,10 @@ public class AutoQuestTargetPointManager
 	{
 		// The route is built only from the field's portal positions; routeList is not read.
 		this.routePointList.Clear();
-		List<FieldPortalElement> list = GlobalResources.GLOBAL_RESOURCES.fieldPortalData.FindFieldIDList(fieldNo);
-		for (int i = 0; i < list.Count; i++)
+		List<FieldPortalElement> portals = GlobalResources.GLOBAL_RESOURCES.fieldPortalData.FindFieldIDList(fieldNo);
+		for (int i = 0; i < portals.Count; i++)
 		{
-			this.routePointList.Add(list[i].position);
+			this.routePointList.Add(portals[i].position);
 		}
 	}
 
@@ -29,9 +29,9 @@ public class AutoQuestTargetPointManager
 		{
 			this.cacheCurMapNo = curMapNo;
 			this.cacheNextMapNo = nextMapNo;
-			List<FieldPortalElement> list = GlobalResources.GLOBAL_RESOURCES.fieldPortalData.FindFieldIDList(curMapNo);
+			List<FieldPortalElement> portals = GlobalResources.GLOBAL_RESOURCES.fieldPortalData.FindFieldIDList(curMapNo);
 			// Find returns null when no portal leads to nextMapNo, so the next line throws.
-			FieldPortalElement fieldPortalElement = list.Find((FieldPortalElement check) => check.to_field_no == nextMapNo);
+			FieldPortalElement fieldPortalElement = portals.Find((FieldPortalElement check) => check.to_field_no == nextMapNo);
 			this.nextPortalPos = fieldPortalElement.position;
 		}
 		return this.nextPortalPos;
@@ -45,12 +45,12 @@ public class AutoQuestTargetPointManager
 	{
 		if (nowIdx < 0)
 		{
-			int num = this.FindNearestRoutePointIdx(ref nowPos);
+			int nearestIdx = this.FindNearestRoutePointIdx(ref nowPos);
 			nextPos = this.routePointList[0];
-			return num;
+			return nearestIdx;
 		}
-		Vector3 vector = this.routePointList[nowIdx] - nowPos;
-		float sqrMagnitude = vector.sqrMagnitude;
+		Vector3 toPoint = this.routePointList[nowIdx] - nowPos;
+		float sqrMagnitude = toPoint.sqrMagnitude;
 		// Squared distances are compared, so with length 10 the point counts as reached inside 10
 		// units (100 squared). Past the last point the index wraps to 0, so the route loops.
 		if (sqrMagnitude < this.length * this.length)
@@ -67,17 +67,17 @@ public class AutoQuestTargetPointManager
 
 	private int FindNearestRoutePointIdx(ref Vector3 nowPos)
 	{
-		float num = float.MaxValue;
+		float minSqrDistance = float.MaxValue;
 		int result = -1;
 		// Distance is measured from the manager's player position, not from the nowPos argument.
-		Vector3 vector = this.manager.GetPlayerPos();
+		Vector3 playerPos = this.manager.GetPlayerPos();
 		for (int i = 0; i < this.routePointList.Count; i++)
 		{
-			Vector3 vector2 = this.routePointList[i] - vector;
-			float sqrMagnitude = vector2.sqrMagnitude;
-			if (sqrMagnitude < num)
+			Vector3 toPoint = this.routePointList[i] - playerPos;
+			float sqrMagnitude = toPoint.sqrMagnitude;
+			if (sqrMagnitude < minSqrDistance)
 			{
-				num = sqrMagnitude;
+				minSqrDistance = sqrMagnitude;
 				result = i;
 			}
 		}
