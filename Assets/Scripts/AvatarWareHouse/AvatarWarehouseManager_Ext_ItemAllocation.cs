@@ -8,85 +8,85 @@ namespace AvatarWareHouse {
         /// <summary>
         /// 引数に渡されたリストの中身をそれぞれ適正なリストに振り分ける
         /// </summary>
-        private void ItemAllocation(CompactDictionary<AvatarKind, List<InventoryListResponsePacket.Bag>> dstList, InventoryListResponsePacket.Bag[] list) {
+        private void ItemAllocation(CompactDictionary<AvatarKind, List<InventoryListResponsePacket.Bag>> dstList, InventoryListResponsePacket.Bag[] bags) {
 
             int itemKindID;
 
-            for (int i = 0; i < list.Length; i++) {
+            for (int i = 0; i < bags.Length; i++) {
                 // マスターデータの取得  渡された引数内リストのItemNoを目印に取ってきます
-                list[i].itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(list[i].itemNo);
+                bags[i].itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bags[i].itemNo);
                 // Items with no master entry, or that are not avatar equipment, appear in no list,
                 // not even All.
-                if (list[i].itemElement == null)
+                if (bags[i].itemElement == null)
                     continue;
 
                 // アバター装備以外は対象外
-                if (list[i].itemElement.isAvatar == false)
+                if (bags[i].itemElement.isAvatar == false)
                     continue;
 
                 // Each item can appear in up to three lists: All, Weapon or Cloth, and one
                 // sub-kind. Sub-kind ids without a case stay only in the first two.
-                dstList[AvatarKind.All].Add(list[i]);
+                dstList[AvatarKind.All].Add(bags[i]);
 
                 // 装備品（武器）
-                if (list[i].itemElement.isAvatarWeapon) {
-                    dstList[AvatarKind.Weapon].Add(list[i]);
+                if (bags[i].itemElement.isAvatarWeapon) {
+                    dstList[AvatarKind.Weapon].Add(bags[i]);
 
-                    switch (list[i].itemElement.ItemSubKindId) {
+                    switch (bags[i].itemElement.ItemSubKindId) {
                         case 1:
-                            dstList[AvatarKind.Short_Sword].Add(list[i]);
+                            dstList[AvatarKind.Short_Sword].Add(bags[i]);
                             break;
 
                         case 2:
-                            dstList[AvatarKind.Sword].Add(list[i]);
+                            dstList[AvatarKind.Sword].Add(bags[i]);
                             break;
 
                         case 3:
-                            dstList[AvatarKind.Two_Hand_Sword].Add(list[i]);
+                            dstList[AvatarKind.Two_Hand_Sword].Add(bags[i]);
                             break;
 
                         case 4:
-                            dstList[AvatarKind.Blunt].Add(list[i]);
+                            dstList[AvatarKind.Blunt].Add(bags[i]);
                             break;
 
                         case 5:
-                            dstList[AvatarKind.Ax].Add(list[i]);
+                            dstList[AvatarKind.Ax].Add(bags[i]);
                             break;
 
                         case 6:
-                            dstList[AvatarKind.Gun].Add(list[i]);
+                            dstList[AvatarKind.Gun].Add(bags[i]);
                             break;
 
                         case 7:
-                            dstList[AvatarKind.Two_Hand_Bow].Add(list[i]);
+                            dstList[AvatarKind.Two_Hand_Bow].Add(bags[i]);
                             break;
 
                         case 8:
-                            dstList[AvatarKind.Cane].Add(list[i]);
+                            dstList[AvatarKind.Cane].Add(bags[i]);
                             break;
 
                         case 10:
-                            dstList[AvatarKind.Two_Hand_Gun].Add(list[i]);
+                            dstList[AvatarKind.Two_Hand_Gun].Add(bags[i]);
                             break;
 
                         case 13:
-                            dstList[AvatarKind.Two_Hand_Spear].Add(list[i]);
+                            dstList[AvatarKind.Two_Hand_Spear].Add(bags[i]);
                             break;
 
                         case 14:
-                            dstList[AvatarKind.Spear].Add(list[i]);
+                            dstList[AvatarKind.Spear].Add(bags[i]);
                             break;
 
                         case 17:
-                            dstList[AvatarKind.MagicTool].Add(list[i]);
+                            dstList[AvatarKind.MagicTool].Add(bags[i]);
                             break;
 
                         case 18:
-                            dstList[AvatarKind.Knuckle].Add(list[i]);
+                            dstList[AvatarKind.Knuckle].Add(bags[i]);
                             break;
 
                         case 19:
-                            dstList[AvatarKind.One_Hand_Cane].Add(list[i]);
+                            dstList[AvatarKind.One_Hand_Cane].Add(bags[i]);
                             break;
 
                         default:
@@ -94,55 +94,55 @@ namespace AvatarWareHouse {
                     }
                 }
                 // 装備品（服）
-                else if (list[i].itemElement.isAvatarArmor) {
-                    dstList[AvatarKind.Cloth].Add(list[i]);
+                else if (bags[i].itemElement.isAvatarArmor) {
+                    dstList[AvatarKind.Cloth].Add(bags[i]);
 
-                    itemKindID = list[i].itemElement.ItemSubKindId;
+                    itemKindID = bags[i].itemElement.ItemSubKindId;
                     // Sub-kind 52 goes to CompositeAll. continue skips the switch; since it is the
                     // last step of the loop, nothing else is skipped.
                     if (itemKindID == 52) {
-                        dstList[AvatarKind.CompositeAll].Add(list[i]);
+                        dstList[AvatarKind.CompositeAll].Add(bags[i]);
                         continue;
                     }
 
                     switch (itemKindID) {
                         case 61:
-                            dstList[AvatarKind.CompositeHTU].Add(list[i]);
+                            dstList[AvatarKind.CompositeHTU].Add(bags[i]);
                             break;
 
                         case 62:
-                            dstList[AvatarKind.CompositeHT].Add(list[i]);
+                            dstList[AvatarKind.CompositeHT].Add(bags[i]);
                             break;
 
                         case 63:
-                            dstList[AvatarKind.CompositeTU].Add(list[i]);
+                            dstList[AvatarKind.CompositeTU].Add(bags[i]);
                             break;
 
                         // 頭
                         case 1:
-                            dstList[AvatarKind.Head].Add(list[i]);
+                            dstList[AvatarKind.Head].Add(bags[i]);
                             break;
 
                         // 胴
                         case 2:
-                            dstList[AvatarKind.Top_Body].Add(list[i]);
+                            dstList[AvatarKind.Top_Body].Add(bags[i]);
                             break;
 
                         // 下半身
                         case 3:
-                            dstList[AvatarKind.Under_Body].Add(list[i]);
+                            dstList[AvatarKind.Under_Body].Add(bags[i]);
                             break;
 
                         // 装飾品
                         case 4:
-                            dstList[AvatarKind.Accessory].Add(list[i]);
+                            dstList[AvatarKind.Accessory].Add(bags[i]);
                             break;
 
                         // 盾
                         case 72:
                             // Shields are filed under Cloth because they come through the armor
                             // branch, even though the AvatarKind comment calls them weapons.
-                            dstList[AvatarKind.Shield].Add(list[i]);
+                            dstList[AvatarKind.Shield].Add(bags[i]);
                             break;
 
                         default:
@@ -171,30 +171,30 @@ namespace AvatarWareHouse {
 
             // The result is copied into a new list, so filtering and sorting never change the
             // cached dictionary lists.
-            List<InventoryListResponsePacket.Bag> list = new List<InventoryListResponsePacket.Bag>();
+            List<InventoryListResponsePacket.Bag> avatarItems = new List<InventoryListResponsePacket.Bag>();
 
             if (listType == AvatarListType.Bag) {
-                list.AddRange(bagItemDic[filter.kind]);
+                avatarItems.AddRange(bagItemDic[filter.kind]);
             }
             else if (listType == AvatarListType.Warehouse) {
-                list.AddRange(warehouseItemDic[filter.kind]);
+                avatarItems.AddRange(warehouseItemDic[filter.kind]);
             }
             else if (listType == AvatarListType.AvatarWarehouse) {
-                list.AddRange(avatarWarehouseItemDic[filter.kind]);
+                avatarItems.AddRange(avatarWarehouseItemDic[filter.kind]);
             }
 
             // An empty word skips both searches. KeyWord keeps names that contain the word; Match
             // keeps names equal to it exactly.
             if (filter.search == FilterData.SearchType.KeyWord && filter.searchWord != string.Empty)
-                list.RemoveAll((arg) => arg.itemElement.jpName.Contains(filter.searchWord) == false);
+                avatarItems.RemoveAll((arg) => arg.itemElement.jpName.Contains(filter.searchWord) == false);
             else if (filter.search == FilterData.SearchType.Match && filter.searchWord != string.Empty)
-                list.RemoveAll((arg) => arg.itemElement.jpName != filter.searchWord);
+                avatarItems.RemoveAll((arg) => arg.itemElement.jpName != filter.searchWord);
 
             // ソート対応
             if (filter.sort != FilterData.SortType.None) {
 
                 if (filter.sort == FilterData.SortType.AtoZ) {
-                    list.Sort((obj1, obj2) => {
+                    avatarItems.Sort((obj1, obj2) => {
                         // The reading (hurigana) is used as the sort key, falling back to jpName
                         // when the reading is empty. Ordinal comparison orders by character code,
                         // not by culture rules.
@@ -211,7 +211,7 @@ namespace AvatarWareHouse {
                 }
                 else {
 
-                    list.Sort((obj1, obj2) => {
+                    avatarItems.Sort((obj1, obj2) => {
                         string val1 = obj1.itemElement.hurigana == string.Empty ? obj1.itemElement.jpName : obj1.itemElement.hurigana;
                         string val2 = obj2.itemElement.hurigana == string.Empty ? obj2.itemElement.jpName : obj2.itemElement.hurigana;
 
@@ -227,7 +227,7 @@ namespace AvatarWareHouse {
                 }
             }
 
-            return list.ToArray();
+            return avatarItems.ToArray();
         }
     }
 }
