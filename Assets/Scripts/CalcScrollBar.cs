@@ -73,15 +73,15 @@ public class CalcScrollBar : UiPanelControl
 
 	private void CalcSlider()
 	{
-		float num = 0f;
+		float thumbHeight = 0f;
 		// When every row fits, the thumb fills the whole background and the slider hierarchy is
 		// hidden.
 		if (m_BarNum <= m_BarMax)
 		{
-			num = m_SlideBack.gameObject.transform.localScale.y;
-			Transform transform = m_Thumb.transform;
-			Vector3 localScale2 = m_Thumb.gameObject.transform.localScale;
-			transform.localScale = new Vector3(localScale2.x, num);
+			thumbHeight = m_SlideBack.gameObject.transform.localScale.y;
+			Transform thumbTransform = m_Thumb.transform;
+			Vector3 thumbScale = m_Thumb.gameObject.transform.localScale;
+			thumbTransform.localScale = new Vector3(thumbScale.x, thumbHeight);
 			m_SliderCom.fullSize = new Vector2(m_SliderCom.fullSize.x, 1f);
 			CommonUtilBase.SetActiveRecursively(m_SliderObj, state: false);
 		}
@@ -92,15 +92,15 @@ public class CalcScrollBar : UiPanelControl
 			// Example: 5 visible of 20 rows gives 0.25, so the thumb takes a quarter of the
 			// background height.
 			m_ScrollRaito = m_BarScaleY * (float)m_BarMax / (m_BarScaleY * (float)m_BarNum);
-			num = m_ScrollRaito * m_SlideBack.gameObject.transform.localScale.y;
+			thumbHeight = m_ScrollRaito * m_SlideBack.gameObject.transform.localScale.y;
 			UISlider sliderCom = m_SliderCom;
 			Vector2 fullSize = m_SliderCom.fullSize;
 			float x = fullSize.x;
 			Vector3 localScale = m_SlideBack.transform.localScale;
 			// The slider travels only the track length left after the thumb, so a value of 1 puts
 			// the thumb's end at the end of the background.
-			sliderCom.fullSize = new Vector2(x, localScale.y - num);
-			m_Thumb.transform.localScale = new Vector3(m_Thumb.gameObject.transform.localScale.x, num);
+			sliderCom.fullSize = new Vector2(x, localScale.y - thumbHeight);
+			m_Thumb.transform.localScale = new Vector3(m_Thumb.gameObject.transform.localScale.x, thumbHeight);
 		}
 		// Each recalculation moves the list back to its starting Y, so the list and the slider
 		// start out level.
@@ -118,13 +118,13 @@ public class CalcScrollBar : UiPanelControl
 			// While the thumb is held, the slider drives the list: value 0 is the start position
 			// and value 1 scrolls by the hidden row count times the row height. A SpringPosition
 			// on the list is switched off first so it cannot pull the list back.
-			float num = m_SliderCom.sliderValue * (float)(m_BarNum - m_BarMax) * m_BarScaleY + m_TargetStartPosY;
-			m_TargetObj.transform.localPosition = new Vector3(m_TargetObj.transform.localPosition.x, num, -2f);
+			float targetY = m_SliderCom.sliderValue * (float)(m_BarNum - m_BarMax) * m_BarScaleY + m_TargetStartPosY;
+			m_TargetObj.transform.localPosition = new Vector3(m_TargetObj.transform.localPosition.x, targetY, -2f);
 			return;
 		}
 		// When the thumb is not held, the list drives the slider, so dragging the list still moves
 		// the thumb.
-		float num2 = m_TargetStartPosY - m_TargetObj.transform.localPosition.y;
-		m_SliderCom.sliderValue = -num2 / m_SliderCom.fullSize.y * m_ScrollRaito;
+		float scrolledY = m_TargetStartPosY - m_TargetObj.transform.localPosition.y;
+		m_SliderCom.sliderValue = -scrolledY / m_SliderCom.fullSize.y * m_ScrollRaito;
 	}
 }
