@@ -405,7 +405,7 @@ public partial class CharacterSelectWindow : UiPanelControl
 
 		NetManager netMane = NetManager.inst;
 
-		byte num = 0;
+		byte barCount = 0;
 		int charaNo = 0;
 		PacketRecieveHandler recieveHandler = null;
 		bool isRecieve = false;
@@ -519,14 +519,14 @@ public partial class CharacterSelectWindow : UiPanelControl
 
 		//最後にログインしたキャラクター番号と作成可能数
 		charaNo = chrListPacket.inLastLoginCharacterNo;
-		num = chrListPacket.inChrMax;
+		barCount = chrListPacket.inChrMax;
 
 		//キャラ枠拡張用のバーを追加する
-		if (num < m_ChrFrameMaxCnt
+		if (barCount < m_ChrFrameMaxCnt
 			&& !AvabelSetting.Instance.GetDataOnPlatform().IgnoreACShop
 			&& !AcShopManager.ignore_ac_shop)
 		{
-			num++;
+			barCount++;
 		}
 
 		//スクロールバー作成メソッドをコールバックとして投げ、 それによって作られたスクロールバーを受け取って格納する。
@@ -574,7 +574,7 @@ public partial class CharacterSelectWindow : UiPanelControl
 			}
 			// ～～～～～～～～～～～～～～～～～～～～～～
 		},
-		list => m_BarList = list, num, COMMON_BUNDLE, this);
+		list => m_BarList = list, barCount, COMMON_BUNDLE, this);
 
 		//選択しているキャラ番号セット
 		m_NowSelectNo = NON_CHAR_SELECT;
