@@ -51,12 +51,12 @@ public sealed class ElementCaseUtil
 
 	public static void ChangeElementBar(ItemBarBase bar, ElementCaseManager.ElementCaseItemInfo elementCaseItemInfo)
 	{
-		string text = string.Empty;
+		string itemName = string.Empty;
 		// The Bag must hold a value here; reading Value on an empty one throws.
-		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find((int)elementCaseItemInfo.Bag.Value.itemNo);
+		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(elementCaseItemInfo.Bag.Value.itemNo);
 		if (itemElement != null)
 		{
-			text = itemElement.jpName;
+			itemName = itemElement.jpName;
 		}
 		// itemElement is dereferenced even though the lines above allow it to be null, so an
 		// unknown item number throws here.
@@ -70,38 +70,38 @@ public sealed class ElementCaseUtil
 		{
 			elementType = default(ElementType);
 		}
-		string text2 = string.Empty;
+		string elementSuffix = string.Empty;
 		// Only the last decimal digit selects the suffix, so for example 13 and 3 get the same
 		// name; digits with no case leave the suffix empty.
 		switch ((ElementType)((int)elementType % 10))
 		{
 		case ElementType.FIRE:
-			text2 = StringTable.GetStringTable(StringTable.TableData.TEXT_5431);
+			elementSuffix = StringTable.GetStringTable(StringTable.TableData.TEXT_5431);
 			break;
 		case ElementType.WATER:
-			text2 = StringTable.GetStringTable(StringTable.TableData.TEXT_5432);
+			elementSuffix = StringTable.GetStringTable(StringTable.TableData.TEXT_5432);
 			break;
 		case ElementType.WIND:
-			text2 = StringTable.GetStringTable(StringTable.TableData.TEXT_5433);
+			elementSuffix = StringTable.GetStringTable(StringTable.TableData.TEXT_5433);
 			break;
 		case ElementType.THUNDER:
-			text2 = StringTable.GetStringTable(StringTable.TableData.TEXT_5434);
+			elementSuffix = StringTable.GetStringTable(StringTable.TableData.TEXT_5434);
 			break;
 		case ElementType.EARTH:
-			text2 = StringTable.GetStringTable(StringTable.TableData.TEXT_5435);
+			elementSuffix = StringTable.GetStringTable(StringTable.TableData.TEXT_5435);
 			break;
 		case ElementType.WOOD:
-			text2 = StringTable.GetStringTable(StringTable.TableData.TEXT_5436);
+			elementSuffix = StringTable.GetStringTable(StringTable.TableData.TEXT_5436);
 			break;
 		}
 		// With an empty item name there is nothing to search for in the label, so it stays
 		// unchanged.
-		if (text != string.Empty)
+		if (itemName != string.Empty)
 		{
-			string text3 = text + text2;
+			string nameWithSuffix = itemName + elementSuffix;
 			// Appends the element suffix right after every occurrence of the item name in the
 			// existing label text.
-			bar.NameLabel.text = bar.NameLabel.text.Replace(text, text3);
+			bar.NameLabel.text = bar.NameLabel.text.Replace(itemName, nameWithSuffix);
 		}
 		AtlasResources.inst.SetItemSpriteAtlas(bar.IconSprite, Module.gwl<string>(686440239u));
 		// The frame sprite must share the icon's atlas or NGUI cannot find its sprite.
