@@ -52,9 +52,9 @@ public class AchievementCategory : UiPanelControl
 	/// </summary>
 	public static AchievementCategory Create(Action<GameConstants.WindowResult> res, AchievementManager.AchievementInfo in_info)
 	{
-		AchievementCategory component = CommonApiBase.CreateUi("UIPanelAchievementCategory", string.Empty).GetComponent<AchievementCategory>();
-		component.SetInfo(res, in_info);
-		return component;
+		AchievementCategory category = CommonApiBase.CreateUi("UIPanelAchievementCategory", string.Empty).GetComponent<AchievementCategory>();
+		category.SetInfo(res, in_info);
+		return category;
 	}
 
 	/// <summary>
@@ -208,83 +208,83 @@ public class AchievementCategory : UiPanelControl
 	/// </summary>
 	private string GetValue(AchievementElement in_ele, long value, bool isClear)
 	{
-		string text = string.Empty;
+		string progressText = string.Empty;
 		AchieveType kind = (AchieveType) in_ele.kind;
 		switch (kind)
 		{
 		case AchieveType.ReachANewPlayerRank:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1039);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1039);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
 			break;
 
 		case AchieveType.FurnishingItemRoom:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1039);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[1] : in_ele.value[1] + ProgressSeparator + in_ele.value[1]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1039);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[1] : in_ele.value[1] + ProgressSeparator + in_ele.value[1]);
 			break;
 
 		case AchieveType.FurnishingItemField:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1040);
-			text = text + (!isClear ? 0 + ProgressSeparator + 1 : 1 + ProgressSeparator + 1);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1040);
+			progressText = progressText + (!isClear ? 0 + ProgressSeparator + 1 : 1 + ProgressSeparator + 1);
 			break;
 
 		case AchieveType.AcquireEventRank:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1042);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1042);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
 			break;
 
 		case AchieveType.ReachLevelOfPlayer:
-			text = text + StringTable.GetStringTable((StringTable.TableData)0x416);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)0x416);
 			// Level, money, friend, guild and party kinds read live state instead of the passed
 			// value.
-			text = text + (!isClear ? PlayerController.inst.playerStatus.level + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
+			progressText = progressText + (!isClear ? PlayerController.inst.playerStatus.level + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
 			break;
 
 		case AchieveType.AcquireCollectRank:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1043);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[1] : in_ele.value[1] + ProgressSeparator + in_ele.value[1]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1043);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[1] : in_ele.value[1] + ProgressSeparator + in_ele.value[1]);
 			break;
 
 		case AchieveType.HasMoney:
 		{
-			text = text + StringTable.GetStringTable((StringTable.TableData)1044);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1044);
 			int money = 0;
 			// An unparsable money goal falls back to 0.
 			if (!int.TryParse(in_ele.value[0], out money))
 			{
 				money = 0;
 			}
-			text = text + (!isClear ? CommonUtil.GetTextOfMoneyAmount(PlayerController.inst.playerStatus.money, false) + ProgressSeparator + CommonUtil.GetTextOfMoneyAmount(money, false) + StringTable.GetStringTable((StringTable.TableData)0x95f) : CommonUtil.GetTextOfMoneyAmount(money, false) + ProgressSeparator + CommonUtil.GetTextOfMoneyAmount(money, false) + StringTable.GetStringTable((StringTable.TableData)0x95f));
+			progressText = progressText + (!isClear ? CommonUtil.GetTextOfMoneyAmount(PlayerController.inst.playerStatus.money, false) + ProgressSeparator + CommonUtil.GetTextOfMoneyAmount(money, false) + StringTable.GetStringTable((StringTable.TableData)0x95f) : CommonUtil.GetTextOfMoneyAmount(money, false) + ProgressSeparator + CommonUtil.GetTextOfMoneyAmount(money, false) + StringTable.GetStringTable((StringTable.TableData)0x95f));
 			break;
 		}
 
 		case AchieveType.DefeatTheEnemyOnMap:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1039);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[1] : in_ele.value[1] + ProgressSeparator + in_ele.value[1]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1039);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[1] : in_ele.value[1] + ProgressSeparator + in_ele.value[1]);
 			break;
 
 		case AchieveType.PlayTimeOfPlayer:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1045);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1045);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
 			break;
 
 		case AchieveType.PlayTimeOfBattle:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1046);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1046);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
 			break;
 
 		case AchieveType.QuestClear:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1047);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1047);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
 			break;
 
 		case AchieveType.GotTheDesignatedItemOnMap:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1045);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[1] : in_ele.value[1] + ProgressSeparator + in_ele.value[1]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1045);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[1] : in_ele.value[1] + ProgressSeparator + in_ele.value[1]);
 			break;
 
 		case AchieveType.UseTheItem:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1041);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[1] : in_ele.value[1] + ProgressSeparator + in_ele.value[1]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1041);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[1] : in_ele.value[1] + ProgressSeparator + in_ele.value[1]);
 			break;
 
 		case AchieveType.MyFriendCheck:
@@ -293,11 +293,11 @@ public class AchievementCategory : UiPanelControl
 			if (!isClear && !AchievementManager.m_inst.GetFriendCount().HasValue)
 			{
 				base.StartCoroutine(AchievementManager.m_inst.GetFriendList(loadEnd => this.m_ProgressLabel.text = AchievementManager.m_inst.GetFriendCount() + ProgressSeparator + in_ele.value[0]));
-				text = StringTable.GetStringTable((StringTable.TableData)1141);
+				progressText = StringTable.GetStringTable((StringTable.TableData)1141);
 				break;
 			}
-			text = text + StringTable.GetStringTable((StringTable.TableData)1048);
-			text = text + (!isClear ? AchievementManager.m_inst.GetFriendCount() + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1048);
+			progressText = progressText + (!isClear ? AchievementManager.m_inst.GetFriendCount() + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
 			break;
 
 		case AchieveType.MyGuildCheck:
@@ -305,21 +305,21 @@ public class AchievementCategory : UiPanelControl
 			if (!isClear && !AchievementManager.m_inst.GetGuildMemberCount().HasValue)
 			{
 				base.StartCoroutine(AchievementManager.m_inst.GetGuildInfo(loadEnd => this.m_ProgressLabel.text = AchievementManager.m_inst.GetGuildMemberCount() + ProgressSeparator + in_ele.value[0]));
-				text = StringTable.GetStringTable((StringTable.TableData)1141);
+				progressText = StringTable.GetStringTable((StringTable.TableData)1141);
 				break;
 			}
-			text = text + StringTable.GetStringTable((StringTable.TableData)1049);
-			text = text + (!isClear ? AchievementManager.m_inst.GetGuildMemberCount() + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1049);
+			progressText = progressText + (!isClear ? AchievementManager.m_inst.GetGuildMemberCount() + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
 			break;
 
 		case AchieveType.MyPartyCheck:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1050);
-			text = text + (!isClear ? PartyManager.inst.memberInfoS.Length + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1050);
+			progressText = progressText + (!isClear ? PartyManager.inst.memberInfoS.Length + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
 			break;
 
 		case AchieveType.CostTheConsumptionCoin:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1058);
-			text = text + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1058);
+			progressText = progressText + (!isClear ? value + ProgressSeparator + in_ele.value[0] : in_ele.value[0] + ProgressSeparator + in_ele.value[0]);
 			break;
 
 		case AchieveType.AcquireAdventureRank:
@@ -328,11 +328,11 @@ public class AchievementCategory : UiPanelControl
 		case AchieveType.EquipedTitle:
 		// Kinds without a counter show a binary 0/1 or 1/1.
 		default:
-			text = text + StringTable.GetStringTable((StringTable.TableData)1041);
-			text = text + (!isClear ? 0 + ProgressSeparator + 1 : 1 + ProgressSeparator + 1);
+			progressText = progressText + StringTable.GetStringTable((StringTable.TableData)1041);
+			progressText = progressText + (!isClear ? 0 + ProgressSeparator + 1 : 1 + ProgressSeparator + 1);
 			break;
 		}
-		return text;
+		return progressText;
 	}
 
 	private IEnumerator GetRewardTask()
