@@ -193,11 +193,11 @@ public class QuestConfirmMenu : UiPanelControl
 	}
 	private void SetFocus()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(this.m_okButtonLabel.transform.parent.gameObject);
-		list.Add(this.m_cancelButtonLabel.transform.parent.gameObject);
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(this.m_okButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(this.m_cancelButtonLabel.transform.parent.gameObject);
 		// Focus order is OK first, then Cancel, moved vertically.
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, base.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, base.gameObject);
 	}
 	private IEnumerator MakeEnterInstanceMap()
 	{
