@@ -95,14 +95,14 @@ public class AvatarChangeSelectWindow : UiPanelControl
     {
         // The list is indexed by the enum value of currentSelectParts, not kind. Callers pass the
         // same value.
-        long num = this.ctrl.Mane.CurrentSelectedAvatarList[(int) currentSelectParts];
+        long selectedUID = this.ctrl.Mane.CurrentSelectedAvatarList[(int) currentSelectParts];
         // OUTER, SEALED and PET are never covered by an outfit.
         if (kind == EquipListResponsePacket.AvatarParts.OUTER || kind == EquipListResponsePacket.AvatarParts.SEALED || kind == EquipListResponsePacket.AvatarParts.PET)
-            return num;
+            return selectedUID;
         // Index 0 holds the worn outer item, and 0 there means none.
         long outerUID = this.ctrl.Mane.CurrentSelectedAvatarList[0];
         if (outerUID == 0L)
-            return num;
+            return selectedUID;
         foreach (InventoryListResponsePacket.Bag bag in this.ctrl.AvatarItemDic[EquipListResponsePacket.AvatarParts.OUTER])
         {
             if (bag.itemUniqueNo != outerUID)
@@ -118,9 +118,9 @@ public class AvatarChangeSelectWindow : UiPanelControl
             else
                 isCovered = itemElement.isCompositeALL;
             // The first bag that matches and resolves decides the result.
-            return isCovered ? outerUID : num;
+            return isCovered ? outerUID : selectedUID;
         }
-        return num;
+        return selectedUID;
     }
 
     private void CreateNotExistBar()
@@ -144,11 +144,11 @@ public class AvatarChangeSelectWindow : UiPanelControl
 
     private void ChangeEquipWindow(GameObject go)
     {
-        AvatarChangeBar component = go.GetComponent<AvatarChangeBar>();
+        AvatarChangeBar bar = go.GetComponent<AvatarChangeBar>();
         // UID 0 marks the placeholder "not exist" bar, which opens nothing.
-        if (component.UID == 0L)
+        if (bar.UID == 0L)
             return;
-        if (!component.IsEquip)
+        if (!bar.IsEquip)
             return;
         long[] equipUidList = this.ctrl.Mane.CurrentSelectedAvatarList;
         EquipListResponsePacket.AvatarParts currentSelectParts = this.currentSelectParts;
@@ -164,15 +164,15 @@ public class AvatarChangeSelectWindow : UiPanelControl
                 break;
             default:
                 // In other slots a composite armor item behaves like an outer outfit.
-                isOuterEquip = component.Item.isCompositeArmor;
+                isOuterEquip = bar.Item.isCompositeArmor;
                 break;
         }
         if (isOuterEquip)
         {
             // A different outfit from the worn one opens an equip preview in the OUTER slot.
-            if (equipUidList[0] != component.UID)
+            if (equipUidList[0] != bar.UID)
             {
-                this.ctrl.SwitchAvatarPreview(AvatarChangeEquipWindow.WindowMode.Equip, component.Item, component.UID, EquipListResponsePacket.AvatarParts.OUTER);
+                this.ctrl.SwitchAvatarPreview(AvatarChangeEquipWindow.WindowMode.Equip, bar.Item, bar.UID, EquipListResponsePacket.AvatarParts.OUTER);
                 return;
             }
             // Clicking the worn outfit previews removing it. If the outer bag can't be resolved,
@@ -191,7 +191,7 @@ public class AvatarChangeSelectWindow : UiPanelControl
             }
         }
         // A marked (worn) item opens Remove, an unmarked one Equip.
-        this.ctrl.SwitchAvatarPreview(component.EMark.enabled ? AvatarChangeEquipWindow.WindowMode.Remove : AvatarChangeEquipWindow.WindowMode.Equip, component.Item, component.UID, this.currentSelectParts);
+        this.ctrl.SwitchAvatarPreview(bar.EMark.enabled ? AvatarChangeEquipWindow.WindowMode.Remove : AvatarChangeEquipWindow.WindowMode.Equip, bar.Item, bar.UID, this.currentSelectParts);
     }
 
     public override void OnBackKey()
