@@ -5,13 +5,12 @@ public class CRC32
 	public static uint Calc(byte[] _data)
 	{
 		// The register starts at all ones and is inverted on return, so empty input gives 0.
-		uint num = uint.MaxValue;
-		byte[] array = _data;
-		for (int i = 0; i < array.Length; i++)
+		uint crc = uint.MaxValue;
+		for (int i = 0; i < _data.Length; i++)
 		{
-			byte b = array[i];
-			num = CRC32.TABLE[(num ^ b) & 0xFF] ^ (num >> 8);
+			byte b = _data[i];
+			crc = CRC32.TABLE[(crc ^ b) & 0xFF] ^ (crc >> 8);
 		}
-		return ~num;
+		return ~crc;
 	}
 }
