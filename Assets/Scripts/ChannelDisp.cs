@@ -67,14 +67,14 @@ public class ChannelDisp : MonoBehaviour
     public void SetPos()
     {
         Transform joystick = GameObject.Find(GameConstants.STATIC_UI_ROOT_PATH + "UI_INTERFACES/dlg_virtualjoystick").transform;
-        Vector3 vector = joystick.localPosition;
+        Vector3 joystickPos = joystick.localPosition;
         Vector3 joystickScale = joystick.localScale;
         // Offset is 2.5 joystick widths, e.g. scale 40 gives 100, plus twice the label scale.
-        float num = joystickScale.x * 0.5f + joystickScale.x * 2f;
+        float joystickOffset = joystickScale.x * 0.5f + joystickScale.x * 2f;
         Vector3 localScale = this.m_Label.transform.localScale;
-        float num2 = 4f * localScale.x / 2f;
+        float labelOffset = 4f * localScale.x / 2f;
         // z of -1 keeps the label in front of the joystick plane.
-        transform.localPosition = new Vector3(vector.x - num - num2, vector.y, -1f);
+        transform.localPosition = new Vector3(joystickPos.x - joystickOffset - labelOffset, joystickPos.y, -1f);
         base.transform.localScale = new Vector3(1f, 1f, 1f);
         this.m_Label.transform.localPosition = new Vector3(0f, 0f, 0f);
         VoiceChatStatus instance = VoiceChatStatus.Instance;
