@@ -211,18 +211,18 @@ public class CreateWepSelectWindow : UiPanelControl
 		// page index 2 shows entries 20 to 29. Slots past the end of the list are hidden.
 		int dataIdx = m_barPageControl.NowPageAsIdx * MAX_BAR;
 
-		for (int num = 0; num < m_MatBarList.Count; num++, dataIdx++)
+		for (int barIdx = 0; barIdx < m_MatBarList.Count; barIdx++, dataIdx++)
 		{
 			//武器情報の取得
 			CommonUtilBase.WeaponUniqueInfos info = default(CommonUtilBase.WeaponUniqueInfos);
 
 			if (dataIdx >= m_weaponList.Count)
 			{
-				m_MatBarList[num].gameObject.SetActive(false);
+				m_MatBarList[barIdx].gameObject.SetActive(false);
 				continue;
 			}
 
-			m_MatBarList[num].gameObject.SetActive(true);
+			m_MatBarList[barIdx].gameObject.SetActive(true);
 
 			var data = m_weaponList[dataIdx];
 
@@ -236,11 +236,11 @@ public class CreateWepSelectWindow : UiPanelControl
 
 			ItemElement ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(data.itemNo);
 
-			m_MatBarList[num].SetInfo(
+			m_MatBarList[barIdx].SetInfo(
 				gameObject,
 				GameConstants.UI_PART_PATH_CREATE_SELECT_BAR,
 				ele,
-				num,
+				barIdx,
 				data.itemCount,
 				WINDOW_HALF_SIZE,
 				info.unlimitLvCharaName != string.Empty,
@@ -251,7 +251,7 @@ public class CreateWepSelectWindow : UiPanelControl
 			_info.bag = data;
 			_info.effect = weapon;
 
-			m_MatBarList[num].SetWeaponInfo(_info, ele, data, false);
+			m_MatBarList[barIdx].SetWeaponInfo(_info, ele, data, false);
 		}
 
 		//未選択状態に戻す
@@ -358,16 +358,16 @@ public class CreateWepSelectWindow : UiPanelControl
 	//フォーカスのリスト
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 
 		foreach (CreateMaterialBar bar in m_MatBarList)
 		{
-			list.Add(bar.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
 
-		list.Add(m_OKLabel.transform.parent.gameObject);
-		list.Add(m_BackLabel.transform.parent.gameObject);
+		focusObjs.Add(m_OKLabel.transform.parent.gameObject);
+		focusObjs.Add(m_BackLabel.transform.parent.gameObject);
 
-		return list;
+		return focusObjs;
 	}
 }
