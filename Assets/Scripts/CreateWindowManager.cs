@@ -647,7 +647,7 @@ public class CreateWindowManager : MonoBehaviour
     //アイテムの所持数を取得
     public int GetPossessionNum(int itemNo)
     {
-        int num = 0;
+        int possessionNum = 0;
         if (BagItems != null)
         {
             for (int i = 0; i < BagItems.Length; i++)
@@ -658,7 +658,7 @@ public class CreateWindowManager : MonoBehaviour
                     {
                         if (!IsEquip(BagItems[i].itemUniqueNo))
                         {
-                            num += BagItems[i].itemCount;
+                            possessionNum += BagItems[i].itemCount;
                         }
                     }
                 }
@@ -674,13 +674,13 @@ public class CreateWindowManager : MonoBehaviour
                     {
                         if (!IsEquip(WarehouseItems[j].itemUniqueNo))
                         {
-                            num += WarehouseItems[j].itemCount;
+                            possessionNum += WarehouseItems[j].itemCount;
                         }
                     }
                 }
             }
         }
-        return num;
+        return possessionNum;
     }
 
     /// <summary>
