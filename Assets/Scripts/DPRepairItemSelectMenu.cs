@@ -176,12 +176,12 @@ public class DPRepairItemSelectMenu : UiPanelControl
 		}
 	}
 
-	private void ClickRepairItemBar (GameObject obj)
+	private void ClickRepairItemBar (GameObject barObject)
 	{
 		// Only one bar shows as selected: the previous bar is deselected before the clicked bar
 		// takes its place.
 		m_NowSelectBar.NonSelect ();
-		m_NowSelectBar = obj.GetComponent<EvolutionDungeonItemBar> ();
+		m_NowSelectBar = barObject.GetComponent<EvolutionDungeonItemBar> ();
 		m_NowSelectBar.Select ();
 
 		ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find (m_NowSelectBar.Item.itemNo);
@@ -235,14 +235,14 @@ public class DPRepairItemSelectMenu : UiPanelControl
 	/// </summary>
 	private List<GameObject> GetFocusObjList ()
 	{
-		List<GameObject> list = new List<GameObject> ();
+		List<GameObject> focusObjs = new List<GameObject> ();
 		foreach (EvolutionDungeonItemBar bar in m_ItemBarList) {
-			list.Add (bar.gameObject);
+			focusObjs.Add (bar.gameObject);
 		}
 
-		list.Add (m_BackButtonLabel.transform.parent.Find ("Button").gameObject);
-		list.Add (this.transform.Find ("Button").gameObject);
-		list.Add (m_SelectButtonLabel.transform.parent.Find ("Button").gameObject);
-		return list;
+		focusObjs.Add (m_BackButtonLabel.transform.parent.Find ("Button").gameObject);
+		focusObjs.Add (this.transform.Find ("Button").gameObject);
+		focusObjs.Add (m_SelectButtonLabel.transform.parent.Find ("Button").gameObject);
+		return focusObjs;
 	}
 }
