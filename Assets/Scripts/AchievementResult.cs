@@ -255,7 +255,7 @@ public class AchievementResult : UiPanelControl
 	{
 		// Index of the first entry on this page, e.g. page 3 starts at entry 20 and shows entries
 		// 20 to 29.
-		int num = (nowPage - 1) * MAX_BAR_COUNT;
+		int pageStart = (nowPage - 1) * MAX_BAR_COUNT;
 
 		// This stays -1 when the page has no entries, which UpdateLinks uses to send focus from
 		// the page control to the category button.
@@ -266,7 +266,7 @@ public class AchievementResult : UiPanelControl
 			//--------------------------------------------------------
 			// 表示可能な情報だけ表示する
 			//--------------------------------------------------------
-			if (num + bar >= m_SelectList.Count)
+			if (pageStart + bar >= m_SelectList.Count)
 			{
 				// 表示する情報のないバーを消す
 				m_BarList[bar].gameObject.SetActive(false);
@@ -275,7 +275,7 @@ public class AchievementResult : UiPanelControl
 
 			m_BarList[bar].gameObject.SetActive(true);
 
-			m_BarList[bar].AchiveInfo = m_SelectList[num + bar];
+			m_BarList[bar].AchiveInfo = m_SelectList[pageStart + bar];
 			m_BarList[bar].AchiveName = m_BarList[bar].AchiveInfo.element.name;
 			m_BarList[bar].ClearFlag = m_BarList[bar].AchiveInfo.isClear;
 			// バーに含まれている色を塗りつぶし
@@ -305,9 +305,9 @@ public class AchievementResult : UiPanelControl
 	/// バークリック時に呼び出される関数
 	/// </summary>
 	/// <param name="obj">クリックされたオブジェクト</param>
-	private void ClickBar(GameObject obj) 
+	private void ClickBar(GameObject barObject) 
 	{
-		var bar = obj.GetComponent<AchievementBar>();
+		var bar = barObject.GetComponent<AchievementBar>();
 
 		if (m_SelectBar != null)
 		{
