@@ -192,12 +192,12 @@ public partial class ApplyCheckExec : UiPanelControl
         // links index m_BarList by page position.
         for (int i = 0; i < MAX_BAR_COUNT; ++i)
         {
-            var obj = ChatWindowExec.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<FriendApplyPlayerBar>();
-            var drag = obj.gameObject.AddComponent<UIDragPanelContents>();
+            var bar = ChatWindowExec.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<FriendApplyPlayerBar>();
+            var drag = bar.gameObject.AddComponent<UIDragPanelContents>();
             drag.draggablePanel = m_ScrollBarPanel.draggablePanel;
-            m_ScrollBarPanel.AddBar(obj.gameObject);
-            obj.gameObject.SetActive(false);
-            m_BarList.Add(obj);
+            m_ScrollBarPanel.AddBar(bar.gameObject);
+            bar.gameObject.SetActive(false);
+            m_BarList.Add(bar);
         }
 
         m_ScrollBarPanel.BarRoot.Reposition();
@@ -298,11 +298,11 @@ public partial class ApplyCheckExec : UiPanelControl
     /**
      * /機能クリック
      */
-    void ClickBar(GameObject obj)
+    void ClickBar(GameObject barObject)
     {
-        if (obj == null) return;
+        if (barObject == null) return;
 
-        var bar = obj.GetComponent<FriendApplyPlayerBar>();
+        var bar = barObject.GetComponent<FriendApplyPlayerBar>();
 
         if(bar == null) return;
 
@@ -442,7 +442,7 @@ public partial class ApplyCheckExec : UiPanelControl
         int MemberMaxCount = 0;
         bool isReserve = false;
         bool YesNoflag = false;
-        string text = string.Empty;
+        string message = string.Empty;
 
         this.gameObject.SetActive(false);
         CommonUtilBase.CreateConnectDialog();
@@ -492,7 +492,7 @@ public partial class ApplyCheckExec : UiPanelControl
         }
 
         CommonUtilBase.CreateConnectDialog();
-        text = string.Empty;
+        message = string.Empty;
 
         if (YesNoflag)
         {
@@ -503,7 +503,7 @@ public partial class ApplyCheckExec : UiPanelControl
                 // 加入
                 yield return CommonApi.AddGuildMemberStart((ServerApiResult result) =>
                 {
-                    text = (result == ServerApiResult._0016_SUCCESS)
+                    message = (result == ServerApiResult._0016_SUCCESS)
                         ? string.Format(StringTable.GetStringTable(StringTable.TableData._1572_guild_member_added), info.name)
                         : StringTable.GetStringTable(StringTable.TableData._1573_guild_member_add_failed);
                 }, info.charactor_no);
@@ -513,7 +513,7 @@ public partial class ApplyCheckExec : UiPanelControl
                 // 人数上限のため拒否
                 yield return CommonApi.RefuseGuildApplicationStart((ServerApiResult result) =>
                 {
-                    text = (result == ServerApiResult._0016_SUCCESS)
+                    message = (result == ServerApiResult._0016_SUCCESS)
                         ? StringTable.GetStringTable(StringTable.TableData._1574_guild_member_full)
                         : StringTable.GetStringTable(StringTable.TableData._1577_guild_application_refuse_failed);
                 }, info.charactor_no);
@@ -524,7 +524,7 @@ public partial class ApplyCheckExec : UiPanelControl
             // 拒否
             yield return CommonApi.RefuseGuildApplicationStart((ServerApiResult result) =>
             {
-                text = (result == ServerApiResult._0016_SUCCESS)
+                message = (result == ServerApiResult._0016_SUCCESS)
                     ? StringTable.GetStringTable(StringTable.TableData._1576_guild_application_refused)
                     : StringTable.GetStringTable(StringTable.TableData._1577_guild_application_refuse_failed);
             }, info.charactor_no);
@@ -537,7 +537,7 @@ public partial class ApplyCheckExec : UiPanelControl
             this.gameObject.SetActive(true);
             // 一覧更新
             StartCoroutine(this.InfoUpdate(this.m_SelectKind));
-        }, StringTable.GetStringTable(StringTable.TableData._1571_guild_application), text);
+        }, StringTable.GetStringTable(StringTable.TableData._1571_guild_application), message);
     }
 
     /**
@@ -582,8 +582,8 @@ public partial class ApplyCheckExec : UiPanelControl
     {
         for (int i = 0; i < transform.childCount; i++)
         {
-            GameObject obj = transform.GetChild(i).gameObject;
-            CommonUtilBase.SetActiveRecursively(obj, in_active);
+            GameObject child = transform.GetChild(i).gameObject;
+            CommonUtilBase.SetActiveRecursively(child, in_active);
         }
     }
 
