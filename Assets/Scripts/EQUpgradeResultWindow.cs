@@ -100,9 +100,9 @@ public class EQUpgradeResultWindow : UiPanelControl
     /// </summary>
     private void SetFocus()
     {
-        List<GameObject> list = new List<GameObject>();
-        list.Add(m_OKButtonObj);
-        UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.UpDown, gameObject);
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.Add(m_OKButtonObj);
+        UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.UpDown, gameObject);
     }
 
     private void SetText()
@@ -443,7 +443,7 @@ public class EQUpgradeResultWindow : UiPanelControl
 
     private string GetParamText(EQUpgradeCheckWindow.EQItemInfo info, EQUpgradeCheckWindow.EQItemInfo? compareInfo = null)
     {
-        string text = string.Empty;
+        string paramText = string.Empty;
 
         // A stat whose value is 0 is left out entirely, which is how weapons show attack and
         // clothing shows defence from the same struct.
@@ -456,12 +456,12 @@ public class EQUpgradeResultWindow : UiPanelControl
 
             // Only increases are wrapped in the DIFFER colour. A value that is equal or lower is
             // shown plain, and the before label never passes compareInfo, so it is always plain.
-            text = text + (compareInfo.HasValue && compareInfo.Value.minATK < info.minATK
+            paramText = paramText + (compareInfo.HasValue && compareInfo.Value.minATK < info.minATK
                                  ? atkName + "<color=#" + ColorCode.DIFFER + ">" + min + "</color>～"
                                  : atkName + min + "～");
             // The highlighted branch omits the trailing full-width colon, so the following stat is
             // joined without a separator when the maximum rose.
-            text = text + (compareInfo.HasValue && compareInfo.Value.maxATK < info.maxATK
+            paramText = paramText + (compareInfo.HasValue && compareInfo.Value.maxATK < info.maxATK
                                  ? "<color=#" + ColorCode.DIFFER + ">" + max + "</color>"
                                  : max + "：");
         }
@@ -472,10 +472,10 @@ public class EQUpgradeResultWindow : UiPanelControl
             int mmax = info.maxMATK;
             string matkName = StringTable.GetStringTable(StringTable.TableData.EQUIP_PARAM_MATK);
 
-            text = text + (compareInfo.HasValue && compareInfo.Value.minMATK < info.minMATK
+            paramText = paramText + (compareInfo.HasValue && compareInfo.Value.minMATK < info.minMATK
                                  ? matkName + "<color=#" + ColorCode.DIFFER + ">" + mmin + "</color>～"
                                  : matkName + mmin + "～");
-            text = text + (compareInfo.HasValue && compareInfo.Value.maxMATK < info.maxMATK
+            paramText = paramText + (compareInfo.HasValue && compareInfo.Value.maxMATK < info.maxMATK
                                  ? "<color=#" + ColorCode.DIFFER + ">" + mmax + "</color>"
                                  : mmax + "：");
         }
@@ -485,7 +485,7 @@ public class EQUpgradeResultWindow : UiPanelControl
             // 防具
             int ipp = info.DEF;
             string paramName = StringTable.GetStringTable(StringTable.TableData.EQUIP_PARAM_DEF);
-            text = text + (compareInfo.HasValue && compareInfo.Value.DEF < info.DEF
+            paramText = paramText + (compareInfo.HasValue && compareInfo.Value.DEF < info.DEF
                                  ? paramName + "<color=#" + ColorCode.DIFFER + ">" + ipp + "</color>"
                                  : paramName + ipp + "：");
         }
@@ -495,12 +495,12 @@ public class EQUpgradeResultWindow : UiPanelControl
             // 精神
             int mdpp = info.MDEF;
             string Mparam = StringTable.GetStringTable(StringTable.TableData.EQUIP_PARAM_MDEF);
-            text = text + (compareInfo.HasValue && compareInfo.Value.MDEF < info.MDEF
+            paramText = paramText + (compareInfo.HasValue && compareInfo.Value.MDEF < info.MDEF
                                  ? Mparam + "<color=#" + ColorCode.DIFFER + ">" + mdpp + "</color>"
                                  : Mparam + mdpp);
         }
 
-        return text;
+        return paramText;
     }
 
     public enum UpgradeResultKind
