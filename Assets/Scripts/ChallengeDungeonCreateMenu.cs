@@ -491,17 +491,17 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
     //フォーカスリストに追加するゲームオブジェクトリストを取得する
     private List<GameObject> GetFocusListObj()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
         // The focusable object is two levels above the label, which must stay so in the prefab;
         // order here sets vertical navigation from Back to Create.
-        list.Add(m_BackButtonLabel.transform.parent.parent.gameObject);
-        list.Add(m_PopupList.gameObject);
-        list.Add(m_LimitLvMinInput.gameObject);
-        list.Add(m_LimitLvMaxInput.gameObject);
-        list.Add(m_RecruitCountInput.gameObject);
-        list.Add(m_CreateButtonLabel.transform.parent.parent.gameObject);
+        focusObjs.Add(m_BackButtonLabel.transform.parent.parent.gameObject);
+        focusObjs.Add(m_PopupList.gameObject);
+        focusObjs.Add(m_LimitLvMinInput.gameObject);
+        focusObjs.Add(m_LimitLvMaxInput.gameObject);
+        focusObjs.Add(m_RecruitCountInput.gameObject);
+        focusObjs.Add(m_CreateButtonLabel.transform.parent.parent.gameObject);
 
-        return list;
+        return focusObjs;
     }
 }
