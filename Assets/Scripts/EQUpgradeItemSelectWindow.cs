@@ -538,9 +538,9 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 	/// <summary>
 	/// アイテムをクリックしたら処理を行う.
 	/// </summary>
-	/// <param name="obj">クリックされたオブジェクト.</param>
+	/// <param name="barObject">クリックされたオブジェクト.</param>
 	/// <returns></returns>
-	private IEnumerator ClickBagBar(GameObject obj)
+	private IEnumerator ClickBagBar(GameObject barObject)
 	{
 		// レベルが最大なら追加できない.
 		if (isLvMax) {
@@ -556,7 +556,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 		}
 
 		EQUpgradeWindowManager eqUpgradeManager = EQUpgradeWindowManager.inst;
-		EQUpgradeItemBar eqItemBar = obj.GetComponent<EQUpgradeItemBar>();
+		EQUpgradeItemBar eqItemBar = barObject.GetComponent<EQUpgradeItemBar>();
 
 		// 装備中の場合は使用できない.
 		if (eqItemBar.IsEquip) {
@@ -1344,22 +1344,22 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 		// needs to change m_MaterialItemList and then call here.
 		sumExp = nonCorrectionMaterialExp = 0;
 		ItemElement itemElementTemp = null;
-		foreach (var obj in m_MaterialItemList) {
-			itemElementTemp = GlobalResources.GLOBAL_RESOURCES.itemData.find(obj.itemNo);
+		foreach (var material in m_MaterialItemList) {
+			itemElementTemp = GlobalResources.GLOBAL_RESOURCES.itemData.find(material.itemNo);
 			// 素材の経験値.
-			int materialExp = itemElementTemp.upgExp * obj.itemCount;
+			int materialExp = itemElementTemp.upgExp * material.itemCount;
 			// 消費コストのため補正なしの経験値の集計を行う.
-			nonCorrectionMaterialExp += itemElementTemp.upgExp * obj.itemCount;
+			nonCorrectionMaterialExp += itemElementTemp.upgExp * material.itemCount;
 			ItemElement targetElement = eqUpgradeManager.upgradeTargetItem.itemElement;
 			// 装備の経験値を加算する条件(元の装備と一致しているか.メイン分類と一致しているか).
-			if( (obj.itemNo == eqUpgradeManager.upgradeTargetItem.itemNo)
+			if( (material.itemNo == eqUpgradeManager.upgradeTargetItem.itemNo)
 				&& (itemElementTemp.itemKind == targetElement.itemKind)
 				&& (itemElementTemp.itemsubKind == targetElement.itemsubKind)
 			   )
 			{
 				if (itemElementTemp.itemKind == (byte)ItemElementBase.NewItemKind.WEAPON) {
 					// 武器.
-					ItemInfoWeaponResponsePacket weaponInfo = eqUpgradeManager.m_WeaponUniqueDict[obj.itemUniqueNo];
+					ItemInfoWeaponResponsePacket weaponInfo = eqUpgradeManager.m_WeaponUniqueDict[material.itemUniqueNo];
 					int levelExp = GlobalResources.GLOBAL_RESOURCES.itemLevelData.find(weaponInfo.inUpgradeCount).exp;
 					// An equipment material with the same itemNo, kind and subkind as the target
 					// also carries its own stored experience: a third of its current experience
@@ -1370,7 +1370,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 					materialExp = Mathf.FloorToInt(materialExp * 1.25f);
 				} else if (itemElementTemp.itemKind == (byte)ItemElementBase.NewItemKind.ARMOR) {
 					// 服.
-					ItemInfoClothingResponsePacket clothingInfo = eqUpgradeManager.m_ClothUniqueDict[obj.itemUniqueNo];
+					ItemInfoClothingResponsePacket clothingInfo = eqUpgradeManager.m_ClothUniqueDict[material.itemUniqueNo];
 					int levelExp = GlobalResources.GLOBAL_RESOURCES.itemLevelData.find(clothingInfo.inUpgradeCount).exp;
 					materialExp += Mathf.FloorToInt((clothingInfo.Exp + levelExp) / 3f);
 					// Armor uses the same one-third carry-over as weapons, but the bonus factor is
@@ -1489,16 +1489,16 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 	/// <returns>フォーカス用アイテム群.</returns>
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.AddRange (m_BagBarList.GetFocusList ());
-		list.AddRange (m_MaterialBarList.GetFocusList ());
-		list.Add (m_OKButton.gameObject);
-		list.Add (m_BackButtonLabel.transform.parent.gameObject);
-		list.AddRange (m_PullDownListButton.GetFocusObjList ());
-		list.Add (m_BagButtonLabel.transform.parent.gameObject);
-		list.Add (m_EquipInfoButtonLabel.transform.parent.gameObject);
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.AddRange (m_BagBarList.GetFocusList ());
+		focusObjs.AddRange (m_MaterialBarList.GetFocusList ());
+		focusObjs.Add (m_OKButton.gameObject);
+		focusObjs.Add (m_BackButtonLabel.transform.parent.gameObject);
+		focusObjs.AddRange (m_PullDownListButton.GetFocusObjList ());
+		focusObjs.Add (m_BagButtonLabel.transform.parent.gameObject);
+		focusObjs.Add (m_EquipInfoButtonLabel.transform.parent.gameObject);
 
-		return list;
+		return focusObjs;
 	}
 	#endregion focus
 }
