@@ -120,8 +120,8 @@ public class ElementGranrWindow : UiPanelControl
     /// <returns>インスタンス</returns>
     public static ElementGranrWindow Create(System.Action<GameConstants.WindowResult> res)
     {
-        var obj = CommonApiBase.CreateUi("UI/Character", "WP_CharacterElementGranr");
-        var script = obj.GetComponent<ElementGranrWindow>();
+        var windowObject = CommonApiBase.CreateUi("UI/Character", "WP_CharacterElementGranr");
+        var script = windowObject.GetComponent<ElementGranrWindow>();
         script.m_Result = res;
         return script;
     }
@@ -183,10 +183,10 @@ public class ElementGranrWindow : UiPanelControl
     /// <summary>
     /// アイテムバー選択処理
     /// </summary>
-    /// <param name="obj">押されたアイテムバー</param>
-    private void SelectExec(GameObject obj)
+    /// <param name="barObject">押されたアイテムバー</param>
+    private void SelectExec(GameObject barObject)
     {
-        ItemInfoBar bar = obj.GetComponent<ItemInfoBar>();
+        ItemInfoBar bar = barObject.GetComponent<ItemInfoBar>();
 
         if (bar == null)
             return;
