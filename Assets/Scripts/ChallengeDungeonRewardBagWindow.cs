@@ -397,19 +397,19 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
         // Pages are 1-based: page 1 starts at index 0, page 3 at index 20.
         int start = (nowPage - 1) * MAX_BAR_COUNT;
 
-        List<InventoryListResponsePacket.Bag> list = m_ItemInfoList[(int) m_CategoryIndex];
+        List<InventoryListResponsePacket.Bag> categoryItems = m_ItemInfoList[(int) m_CategoryIndex];
 
         int i;
 
         for (i = 0; i < MAX_BAR_COUNT; i++)
         {
-            if (i + start >= list.Count)
+            if (i + start >= categoryItems.Count)
             {
                 m_BarList[i].gameObject.SetActive(false);
                 continue;
             }
 
-            InventoryListResponsePacket.Bag census = list[start + i];
+            InventoryListResponsePacket.Bag census = categoryItems[start + i];
 
             m_BarList[i].gameObject.SetActive(true);
             m_BarList[i].SetBag(census);
@@ -460,7 +460,7 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 
         // With nothing in the category, the first bar is shown in off mode, so the list never
         // appears blank.
-        if (list.Count <= 0)
+        if (categoryItems.Count <= 0)
         {
             m_BarList[0].gameObject.SetActive(true);
             m_BarList[0].SetOffMode();
@@ -538,12 +538,12 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 
     public void CategoryBarCreate()
     {
-        var component = Resources.Load("UI/ChatWindow/CategoryBar") as GameObject;
+        var categoryBarPrefab = Resources.Load("UI/ChatWindow/CategoryBar") as GameObject;
 
         for (int i = 0; i < m_CategoryBarArray.Length; i++)
         {
             m_CategoryBarArray[i] =
-                ChatWindowExec.CreatePreUI(component, m_CategoryGrid.transform).GetComponent<CategoryBar>();
+                ChatWindowExec.CreatePreUI(categoryBarPrefab, m_CategoryGrid.transform).GetComponent<CategoryBar>();
 
             m_CategoryBarArray[i].CategoryNo = i;
             m_CategoryBarArray[i].CategoryName = m_CategoryNames[i];
