@@ -330,13 +330,13 @@ public class DefenseCreateWindow : UiPanelControl
     /// </summary>
     private List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>();
+        var focusObjs = new List<GameObject>();
 
-        list.Add(scaleButton);
-        list.AddRange( barList.ConvertAll( (DefenseKindBar bar) => bar.gameObject) );
-        list.Add(closeButton);
-        list.Add(createButton);
+        focusObjs.Add(scaleButton);
+        focusObjs.AddRange( barList.ConvertAll( (DefenseKindBar bar) => bar.gameObject) );
+        focusObjs.Add(closeButton);
+        focusObjs.Add(createButton);
 
-        return list;
+        return focusObjs;
     }
 }
