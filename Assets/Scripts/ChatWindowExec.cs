@@ -1119,23 +1119,23 @@ public partial class ChatWindowExec : IChatWindow
     /// </summary>
     public override void PosSet(float scale)
     {
-        Vector3 vector = new Vector3(scale, 0.01f, 1f);
-        Vector3 vector2 = new Vector3(scale, scale, 1f);
-        this.m_TweenScale.from = vector;
-        this.m_TweenScale.to = vector2;
-        this.m_FixedScale.from = vector;
-        this.m_FixedScale.to = vector2;
-        this.m_TweenScale.cachedTransform.localScale = vector2;
-        this.m_FixedScale.cachedTransform.localScale = vector2;
-        this.m_HarvestButtonObj.transform.localScale = vector2;
+        Vector3 closedScale = new Vector3(scale, 0.01f, 1f);
+        Vector3 openScale = new Vector3(scale, scale, 1f);
+        this.m_TweenScale.from = closedScale;
+        this.m_TweenScale.to = openScale;
+        this.m_FixedScale.from = closedScale;
+        this.m_FixedScale.to = openScale;
+        this.m_TweenScale.cachedTransform.localScale = openScale;
+        this.m_FixedScale.cachedTransform.localScale = openScale;
+        this.m_HarvestButtonObj.transform.localScale = openScale;
         Vector3 buttonScale = this.m_HarvestButtonObj.transform.Find("L_Chat_Button_Normal").localScale;
         // Moves the harvest button so it keeps its place when the scale changes. For example, with
-        // a button scale x of 100 and a scale of 0.8, num = 125 − 100 = 25. The move applies only
-        // in the two visible layouts.
-        float num = (buttonScale.x / scale) - buttonScale.x;
+        // a button scale x of 100 and a scale of 0.8, buttonShift = 125 − 100 = 25. The move
+        // applies only in the two visible layouts.
+        float buttonShift = (buttonScale.x / scale) - buttonScale.x;
         if (this.m_chatWindowUI == ChatWindowExec.ChatWindowUI.VARIABLE_FORM || this.m_chatWindowUI == ChatWindowExec.ChatWindowUI.FIXED_FORM)
         {
-            this.m_HarvestButtonObj.transform.localPosition = new Vector3(this.m_HarvestButtonObjOriginalPossition.x + num, this.m_HarvestButtonObjOriginalPossition.y, this.m_HarvestButtonObjOriginalPossition.z);
+            this.m_HarvestButtonObj.transform.localPosition = new Vector3(this.m_HarvestButtonObjOriginalPossition.x + buttonShift, this.m_HarvestButtonObjOriginalPossition.y, this.m_HarvestButtonObjOriginalPossition.z);
         }
     }
 
