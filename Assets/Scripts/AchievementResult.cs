@@ -304,7 +304,7 @@ public class AchievementResult : UiPanelControl
 	/// <summary>
 	/// バークリック時に呼び出される関数
 	/// </summary>
-	/// <param name="obj">クリックされたオブジェクト</param>
+	/// <param name="barObject">クリックされたオブジェクト</param>
 	private void ClickBar(GameObject barObject) 
 	{
 		var bar = barObject.GetComponent<AchievementBar>();
