@@ -135,9 +135,9 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 
 	public static OfficialPvTournamentMenuWindow Create(System.Action<GameConstants.WindowResult> res, OfficialPvpTeamdata teamData, OfficialPvElement ele, TournamentData t_data)
 	{
-		var component = CommonApiBase.CreateUi("Tournament/OfficialPvTournamentMenuWindow", "Window Screens 3").GetComponent<OfficialPvTournamentMenuWindow>();
-		component.Init(res, teamData, ele, t_data);
-		return component;
+		var window = CommonApiBase.CreateUi("Tournament/OfficialPvTournamentMenuWindow", "Window Screens 3").GetComponent<OfficialPvTournamentMenuWindow>();
+		window.Init(res, teamData, ele, t_data);
+		return window;
 	}
 
 	/// <summary>
@@ -248,22 +248,22 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 	/// </summary>
 	protected virtual IEnumerator InfoUpdate()
 	{
-		DateTime dateTime;
+		DateTime now;
 		CommonUtilBase.CreateConnectDialog();
-		dateTime = DateTime.Now;
+		now = DateTime.Now;
 		// Server time is used where available; the local clock is only the starting value if the
 		// callback never fires.
 		object renewTimeFinish = OfficialPvMenuManager.GetNowTime(delegate(DateTime? t)
 		{
-			dateTime = t.Value;
+			now = t.Value;
 		}, true);
 		yield return renewTimeFinish;
 		// Tournament times arrive in milliseconds and are divided by 1000 for the Unix-seconds
 		// converter; for example 1700000000000 becomes 1700000000.
 		DateTime dateTime2 = CommonUtilBase.UnixTimeStampToDateTime(m_TournamentData.start / 1000L);
-		DateTime dateTime3 = CommonUtilBase.UnixTimeStampToDateTime(m_TournamentData.finish / 1000L);
+		DateTime finishTime = CommonUtilBase.UnixTimeStampToDateTime(m_TournamentData.finish / 1000L);
 		// Both ends are inclusive, so the exact start or finish moment counts as in session.
-		bool dateFlag = dateTime >= dateTime2 && dateTime <= dateTime3;
+		bool dateFlag = now >= dateTime2 && now <= finishTime;
 		if (dateFlag)
 		{
 			m_MatchingButtonObj.SetActive(true);
@@ -306,11 +306,10 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 				m_NextBattleTextLabel.text = string.Format(StringTable.GetStringTable(3332u), dateTime2.Year, dateTime2.Month, dateTime2.Day, dateTime2.ToString(Module.gwo<string>(3813155260u)), dateTime2.ToString(Module.gwm<string>(4197317596u)));
 			}
 			myRank = 0;
-			object result4 = OfficialPvMenuManager.GetMyTeamRank(delegate(int rank)
+			yield return OfficialPvMenuManager.GetMyTeamRank(delegate(int rank)
 			{
 				myRank = rank;
 			}, m_MyTeamData, true, m_PvInSessionEle);
-			yield return result4;
 			// Zero or a negative rank is treated as having no rank, and a fixed string is shown
 			// instead of the number.
 			m_RankLabel.text = ((myRank > 0) ? myRank.ToString() : Module.gwo<string>(3976066344u));
@@ -328,40 +327,38 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 		bool isFirstFinalFlag = false;
 		if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.QUALIFYING || m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.FINAL)
 		{
-			object result2 = CommonApi.OPvPGetAffTable(delegate(OPvPGetAffTableData dst)
+			yield return CommonApi.OPvPGetAffTable(delegate(OPvPGetAffTableData dst)
 			{
 				// final_flg of 0 marks the first visit to the final; the notice below acknowledges
 				// it to the server once it is closed.
 				isFirstFinalFlag = dst.final_flg == 0;
 			}, m_PvInSessionEle.tournament_no);
-			yield return result2;
 		}
 		else
 		{
-			object result3 = CommonApi.OGvGGetAffTable(delegate(OGvGGetAffTableData dst)
+			yield return CommonApi.OGvGGetAffTable(delegate(OGvGGetAffTableData dst)
 			{
 				isFirstFinalFlag = dst.final_flg == 0;
 			}, m_PvInSessionEle.tournament_no);
-			yield return result3;
 		}
 		if (isFirstFinalFlag)
 		{
 			string title = StringTable.GetStringTable(3325u);
-			string text = string.Empty;
+			string message = string.Empty;
 			if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.QUALIFYING || m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.FINAL)
 			{
-				text = StringTable.GetStringTable(3326u);
+				message = StringTable.GetStringTable(3326u);
 			}
 			else
 			{
-				text = StringTable.GetStringTable(3327u);
+				message = StringTable.GetStringTable(3327u);
 			}
 			OkWindowExec.Create(delegate(bool o_res)
 			{
 				CommonApi.OPvPFinalFirst(delegate(ServerApiResult s_res)
 				{
 				}, m_PvInSessionEle.tournament_no);
-			}, title, text);
+			}, title, message);
 		}
 		CommonUtilBase.DeleteConnectDialog();
 	}
@@ -410,10 +407,10 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 		// The team type must be resolved before this, because the filter compares each room player
 		// with m_MyTeamType.
 		playerInfos = GetTeamMenberInfos();
-		PvpRoomDetailInfo value = m_RoomDeatilInfo.Value;
+		PvpRoomDetailInfo roomDetail = m_RoomDeatilInfo.Value;
 		// A positive wait time means the match has not started yet and counts down the wait;
 		// otherwise the count covers duration plus wait time.
-		if (value.waitTime_sec > 0)
+		if (roomDetail.waitTime_sec > 0)
 		{
 			m_TimeCountMode = TimeCountMode.Wait;
 			m_Time = m_RoomDeatilInfo.Value.waitTime_sec;
@@ -421,15 +418,14 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 		else
 		{
 			m_TimeCountMode = TimeCountMode.Play;
-			PvpRoomDetailInfo value2 = m_RoomDeatilInfo.Value;
-			m_Time = value2.duration_sec + m_RoomDeatilInfo.Value.waitTime_sec;
+			m_Time = m_RoomDeatilInfo.Value.duration_sec + m_RoomDeatilInfo.Value.waitTime_sec;
 		}
 		TeamInfoUpdate(playerInfos);
 	}
 
 	private void TeamInfoUpdate(PvpRoomPalyerInfo[] playerInfos)
 	{
-		int num = 0;
+		int barIndex = 0;
 		m_DraggablePanel.transform.localPosition = DEFAULT_PANEL_POS;
 		if (m_DraggablePanel.panel != null)
 		{
@@ -439,17 +435,17 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 		m_TeamMemberNumLabel.text = m_MyTeamMemberNum + "/" + m_PvInSessionRule.team_max_num;
 		// Every bar is hidden first, so a team that has shrunk leaves no stale rows; then one bar
 		// is shown per current member.
-		while (num < m_BarList.Count)
+		while (barIndex < m_BarList.Count)
 		{
-			m_BarList[num].gameObject.SetActive(false);
-			num++;
+			m_BarList[barIndex].gameObject.SetActive(false);
+			barIndex++;
 		}
 		// Bars exist only up to team_max_num; if the room reports more players on this team than
 		// that, indexing past the list will throw.
-		for (num = 0; num < playerInfos.Length; num++)
+		for (barIndex = 0; barIndex < playerInfos.Length; barIndex++)
 		{
-			m_BarList[num].gameObject.SetActive(true);
-			m_BarList[num].SetInfo(null, string.Empty, playerInfos[num].name, playerInfos[num].base_lv, GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(playerInfos[num].feature_no), playerInfos[num].character_no, 240f);
+			m_BarList[barIndex].gameObject.SetActive(true);
+			m_BarList[barIndex].SetInfo(null, string.Empty, playerInfos[barIndex].name, playerInfos[barIndex].base_lv, GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(playerInfos[barIndex].feature_no), playerInfos[barIndex].character_no, 240f);
 		}
 		m_MemberBarGrid.Reposition();
 	}
@@ -462,8 +458,8 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 		for (int i = 0; i < m_PvInSessionRule.team_max_num; i++)
 		{
 			playerInfoBar = ChatWindowExec.CreatePreUI(m_BarPrefab, m_MemberBarGrid.transform).GetComponent<PlayerInfoBar>();
-			PlayerInfoBar component = playerInfoBar.gameObject.GetComponent<PlayerInfoBar>();
-			component.SetInfo(null, string.Empty, string.Empty, 0, string.Empty, 0, 240f);
+			PlayerInfoBar infoBar = playerInfoBar.gameObject.GetComponent<PlayerInfoBar>();
+			infoBar.SetInfo(null, string.Empty, string.Empty, 0, string.Empty, 0, 240f);
 			playerInfoBar.gameObject.SetActive(false);
 			UIDragPanelContents uIDragPanelContents = playerInfoBar.gameObject.AddComponent<UIDragPanelContents>();
 			uIDragPanelContents.draggablePanel = m_DraggablePanel;
@@ -478,8 +474,8 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 	/// </summary>
 	private GameConstants.TeamType GetMyTeamType(OfficialPvPteamMemberData[] members)
 	{
-		PvpRoomDetailInfo value = m_RoomDeatilInfo.Value;
-		PvpRoomPalyerInfo[] playerInfoS = value.playerInfoS;
+		PvpRoomDetailInfo roomDetail = m_RoomDeatilInfo.Value;
+		PvpRoomPalyerInfo[] playerInfoS = roomDetail.playerInfoS;
 		for (int i = 0; i < playerInfoS.Length; i++)
 		{
 			PvpRoomPalyerInfo pvpRoomPalyerInfo = playerInfoS[i];
@@ -497,8 +493,8 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 
 	private GameConstants.TeamType GetMyTeamType(GuildMemberInfo[] members)
 	{
-		PvpRoomDetailInfo value = m_RoomDeatilInfo.Value;
-		PvpRoomPalyerInfo[] playerInfoS = value.playerInfoS;
+		PvpRoomDetailInfo roomDetail = m_RoomDeatilInfo.Value;
+		PvpRoomPalyerInfo[] playerInfoS = roomDetail.playerInfoS;
 		for (int i = 0; i < playerInfoS.Length; i++)
 		{
 			PvpRoomPalyerInfo pvpRoomPalyerInfo = playerInfoS[i];
@@ -516,29 +512,29 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 
 	private PvpRoomPalyerInfo[] GetTeamMenberInfos()
 	{
-		List<PvpRoomPalyerInfo> list = new List<PvpRoomPalyerInfo>();
-		PvpRoomDetailInfo value = m_RoomDeatilInfo.Value;
-		PvpRoomPalyerInfo[] playerInfoS = value.playerInfoS;
+		List<PvpRoomPalyerInfo> teamMembers = new List<PvpRoomPalyerInfo>();
+		PvpRoomDetailInfo roomDetail = m_RoomDeatilInfo.Value;
+		PvpRoomPalyerInfo[] playerInfoS = roomDetail.playerInfoS;
 		for (int i = 0; i < playerInfoS.Length; i++)
 		{
 			PvpRoomPalyerInfo pvpRoomPalyerInfo = playerInfoS[i];
 			if (pvpRoomPalyerInfo.team_type == m_MyTeamType)
 			{
-				list.Add(pvpRoomPalyerInfo);
+				teamMembers.Add(pvpRoomPalyerInfo);
 			}
 		}
-		return list.ToArray();
+		return teamMembers.ToArray();
 	}
 
 	private IEnumerator GetTime()
 	{
-		object result = CommonApi.PvpGetRoomDetailStart(delegate(PvpRoomDetailInfo? roomdetil)
+		yield return CommonApi.PvpGetRoomDetailStart(delegate(PvpRoomDetailInfo? roomdetil)
 		{
 			m_RoomDeatilInfo = roomdetil;
 			if (m_RoomDeatilInfo.HasValue)
 			{
-				PvpRoomDetailInfo value = m_RoomDeatilInfo.Value;
-				if (value.waitTime_sec > 0)
+				PvpRoomDetailInfo roomDetail = m_RoomDeatilInfo.Value;
+				if (roomDetail.waitTime_sec > 0)
 				{
 					m_TimeCountMode = TimeCountMode.Wait;
 					m_Time = m_RoomDeatilInfo.Value.waitTime_sec;
@@ -546,12 +542,11 @@ public class OfficialPvTournamentMenuWindow : UiPanelControl
 				else
 				{
 					m_TimeCountMode = TimeCountMode.Play;
-					m_Time = value.duration_sec + m_RoomDeatilInfo.Value.waitTime_sec;
+					m_Time = roomDetail.duration_sec + m_RoomDeatilInfo.Value.waitTime_sec;
 				}
 				TeamInfoUpdate(GetTeamMenberInfos());
 			}
 		}, m_RoomUID);
-		yield return result;
 	}
 
 	private IEnumerator ParticipationExec()
