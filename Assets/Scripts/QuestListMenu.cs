@@ -190,34 +190,34 @@ public partial class QuestListMenu : UiPanelControl
 	public void CreateGenreList(List<QuestElement> questElementList, QuestUtilInfo.OrderCategory category, List<QuestAcceptInfo> questAcceptInfoList)
 	{
 		m_category = category;
-		List<Game.UI.QuestMenu.QuestListMenuItem> list = ConvertNormalQuestList(category, questElementList, questAcceptInfoList);
-		list.Sort();
+		List<Game.UI.QuestMenu.QuestListMenuItem> sortedItems = ConvertNormalQuestList(category, questElementList, questAcceptInfoList);
+		sortedItems.Sort();
 		// Old groups are emptied before the new pass. Without this, items would pile onto groups
 		// from an earlier call.
 		ClearGenreList();
-		foreach (Game.UI.QuestMenu.QuestListMenuItem item in list)
+		foreach (Game.UI.QuestMenu.QuestListMenuItem item in sortedItems)
 		{
-			int num = 0;
+			int genreIndex = 0;
 			while (true)
 			{
 				// Reaching past the last group appends an empty group. The empty check below then
 				// places the item in it.
-				if (genreListMenuItems.Count <= num)
+				if (genreListMenuItems.Count <= genreIndex)
 				{
 					genreListMenuItems.Add(new List<Game.UI.QuestMenu.QuestListMenuItem>());
 				}
-				if (num > genreListMenuItems.Count || genreListMenuItems[num].Count == 0)
+				if (genreIndex > genreListMenuItems.Count || genreListMenuItems[genreIndex].Count == 0)
 				{
-					genreListMenuItems[num].Add(item);
+					genreListMenuItems[genreIndex].Add(item);
 					break;
 				}
-				Game.UI.QuestMenu.QuestListMenuItem questListMenuItem = genreListMenuItems[num][0];
+				Game.UI.QuestMenu.QuestListMenuItem questListMenuItem = genreListMenuItems[genreIndex][0];
 				if (questListMenuItem.QuestElement.genre == item.QuestElement.genre)
 				{
-					genreListMenuItems[num].Add(item);
+					genreListMenuItems[genreIndex].Add(item);
 					break;
 				}
-				num++;
+				genreIndex++;
 			}
 		}
 	}
@@ -240,40 +240,40 @@ public partial class QuestListMenu : UiPanelControl
 
 	private List<Game.UI.QuestMenu.QuestListMenuItem> ConvertNormalQuestList(QuestUtilInfo.OrderCategory category, List<QuestElement> questElementList, List<QuestAcceptInfo> questAcceptInfoList)
 	{
-		List<Game.UI.QuestMenu.QuestListMenuItem> list = new List<Game.UI.QuestMenu.QuestListMenuItem>(questElementList.Count);
+		List<Game.UI.QuestMenu.QuestListMenuItem> menuItems = new List<Game.UI.QuestMenu.QuestListMenuItem>(questElementList.Count);
 		foreach (QuestElement quest in questElementList)
 		{
 			RoutineCampaignElement campaignElement = RoutineCampaignUtil.FindActiveCampaign(quest);
 			QuestAcceptInfo? acceptQuestInfo = QuestUtil.GetAcceptQuestInfo(questAcceptInfoList, quest.quest_id);
 			int? questProgress = GetQuestProgress(category, quest, acceptQuestInfo);
 			Game.UI.QuestMenu.QuestListMenuItem item = Game.UI.QuestMenu.QuestListMenuItem.CreateForNormalQuest(category, quest, campaignElement, acceptQuestInfo, questProgress);
-			list.Add(item);
+			menuItems.Add(item);
 		}
-		return list;
+		return menuItems;
 	}
 
 	private List<Game.UI.QuestMenu.QuestListMenuItem> ConvertMapQuestList(QuestUtilInfo.OrderCategory category, List<PvpRoomInfo> mapQuestEnterList)
 	{
-		List<Game.UI.QuestMenu.QuestListMenuItem> list = new List<Game.UI.QuestMenu.QuestListMenuItem>(mapQuestEnterList.Count);
+		List<Game.UI.QuestMenu.QuestListMenuItem> menuItems = new List<Game.UI.QuestMenu.QuestListMenuItem>(mapQuestEnterList.Count);
 		foreach (PvpRoomInfo mapQuestEnter in mapQuestEnterList)
 		{
 			QuestElement quest = GlobalResources.GLOBAL_RESOURCES.questData.find(mapQuestEnter.mission_no);
 			RoutineCampaignElement campaignElement = RoutineCampaignUtil.FindActiveCampaign(quest);
 			Game.UI.QuestMenu.QuestListMenuItem item = Game.UI.QuestMenu.QuestListMenuItem.CreateForMapQuest(category, quest, campaignElement, mapQuestEnter);
-			list.Add(item);
+			menuItems.Add(item);
 		}
-		return list;
+		return menuItems;
 	}
 
 	private List<Game.UI.QuestMenu.QuestListMenuItem> ConvertGenreList(QuestUtilInfo.OrderCategory category, List<List<Game.UI.QuestMenu.QuestListMenuItem>> genreListMenuItems)
 	{
-		List<Game.UI.QuestMenu.QuestListMenuItem> list = new List<Game.UI.QuestMenu.QuestListMenuItem>(genreListMenuItems.Count);
+		List<Game.UI.QuestMenu.QuestListMenuItem> menuItems = new List<Game.UI.QuestMenu.QuestListMenuItem>(genreListMenuItems.Count);
 		for (int i = 0; i < genreListMenuItems.Count; i++)
 		{
 			Game.UI.QuestMenu.QuestListMenuItem item = Game.UI.QuestMenu.QuestListMenuItem.CreateForGenre(category, genreListMenuItems[i]);
-			list.Add(item);
+			menuItems.Add(item);
 		}
-		return list;
+		return menuItems;
 	}
 
 	private int? GetQuestProgress(QuestUtilInfo.OrderCategory category, QuestElement questElement, QuestAcceptInfo? questAcceptInfo)
@@ -320,10 +320,10 @@ public partial class QuestListMenu : UiPanelControl
 			QuestBar questBar2 = CreateBarCore(true);
 			m_questBarList.Add(questBar2);
 		}
-		for (int num = 0; num < m_questBarList.Count; num++)
+		for (int barIndex = 0; barIndex < m_questBarList.Count; barIndex++)
 		{
-			Game.UI.QuestMenu.QuestListMenuItem list_menu_item = listMenuItems[num];
-			QuestBar questBar = m_questBarList[num];
+			Game.UI.QuestMenu.QuestListMenuItem list_menu_item = listMenuItems[barIndex];
+			QuestBar questBar = m_questBarList[barIndex];
 			questBar.Initialize(list_menu_item, onClickCallback);
 			CreateTutorialGuideFinger(questBar.gameObject, list_menu_item);
 		}
@@ -404,14 +404,14 @@ public partial class QuestListMenu : UiPanelControl
 
 	private QuestBar CreateBarCore(bool canDrag)
 	{
-		GameObject gameObject = CommonApiBase.CreatePreUI(m_barPrefab, m_questBarGrid.transform);
-		QuestBar component = gameObject.GetComponent<QuestBar>();
+		GameObject barObj = CommonApiBase.CreatePreUI(m_barPrefab, m_questBarGrid.transform);
+		QuestBar questBar = barObj.GetComponent<QuestBar>();
 		if (canDrag)
 		{
-			UIDragPanelContents uIDragPanelContents = gameObject.AddComponent<UIDragPanelContents>();
+			UIDragPanelContents uIDragPanelContents = barObj.AddComponent<UIDragPanelContents>();
 			uIDragPanelContents.draggablePanel = m_questBarPanel;
 		}
-		return component;
+		return questBar;
 	}
 
 	private void DeleteBar(int newCount = 0)
@@ -524,7 +524,7 @@ public partial class QuestListMenu : UiPanelControl
 			is_scroll = true;
 			Vector3 localPosition = m_questBarList[i].transform.localPosition;
 			// The full content height is the cell height times the number of bars.
-			float num = m_questBarGrid.cellHeight * (float)m_questBarList.Count;
+			float contentHeight = m_questBarGrid.cellHeight * (float)m_questBarList.Count;
 			float setValue;
 			// A bar within one cell of the bottom of the clip range scrolls fully to the end,
 			// which is 1. Otherwise its offset from the clip bottom is divided by the content
@@ -536,8 +536,8 @@ public partial class QuestListMenu : UiPanelControl
 			}
 			else
 			{
-				float num2 = localPosition.y + m_Panel.clipRange.w;
-				setValue = Mathf.Abs(num2) / num;
+				float offsetFromClipBottom = localPosition.y + m_Panel.clipRange.w;
+				setValue = Mathf.Abs(offsetFromClipBottom) / contentHeight;
 			}
 			m_questBarPanel.verticalScrollBar.scrollValue = setValue;
 			break;
