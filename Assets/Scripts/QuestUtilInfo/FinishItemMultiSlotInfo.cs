@@ -179,13 +179,11 @@ namespace QuestUtilInfo
 			{
 				get
 				{
-					bool flag = this.weaponUniqueInfo.wepPacket != null;
-					if (flag)
+					if (this.weaponUniqueInfo.wepPacket != null)
 					{
 						return this.weaponUniqueInfo.ElementIconPath;
 					}
-					bool flag2 = this.clothUniqueInfo.clothPacket != null;
-					if (flag2)
+					if (this.clothUniqueInfo.clothPacket != null)
 					{
 						return this.clothUniqueInfo.ElementIconPath;
 					}
@@ -200,16 +198,13 @@ namespace QuestUtilInfo
 			{
 				get
 				{
-					bool flag = this.BagItemInfo != null;
-					if (flag)
+					if (this.BagItemInfo != null)
 					{
-						bool flag2 = this.BagItemInfo.weoinResPacket != null;
-						if (flag2)
+						if (this.BagItemInfo.weoinResPacket != null)
 						{
 							return this.BagItemInfo.weoinResPacket.slot_item_no;
 						}
-						bool flag3 = this.BagItemInfo.clothResPacket != null;
-						if (flag3)
+						if (this.BagItemInfo.clothResPacket != null)
 						{
 							return this.BagItemInfo.clothResPacket.slot_item_no;
 						}
@@ -225,16 +220,13 @@ namespace QuestUtilInfo
 			{
 				get
 				{
-					bool flag = this.BagItemInfo != null;
-					if (flag)
+					if (this.BagItemInfo != null)
 					{
-						bool flag2 = this.BagItemInfo.weoinResPacket != null;
-						if (flag2)
+						if (this.BagItemInfo.weoinResPacket != null)
 						{
 							return this.BagItemInfo.weoinResPacket.slot_cap;
 						}
-						bool flag3 = this.BagItemInfo.clothResPacket != null;
-						if (flag3)
+						if (this.BagItemInfo.clothResPacket != null)
 						{
 							return this.BagItemInfo.clothResPacket.slot_cap;
 						}
@@ -249,16 +241,13 @@ namespace QuestUtilInfo
 			{
 				get
 				{
-					bool flag = this.BagItemInfo != null;
-					if (flag)
+					if (this.BagItemInfo != null)
 					{
-						bool flag2 = this.BagItemInfo.weoinResPacket != null;
-						if (flag2)
+						if (this.BagItemInfo.weoinResPacket != null)
 						{
 							return this.BagItemInfo.weoinResPacket.slot_cnt;
 						}
-						bool flag3 = this.BagItemInfo.clothResPacket != null;
-						if (flag3)
+						if (this.BagItemInfo.clothResPacket != null)
 						{
 							return this.BagItemInfo.clothResPacket.slot_cnt;
 						}
