@@ -72,8 +72,8 @@ public partial class QuestDetailMenu : UiPanelControl
 			this.WindowOFF();
 			QuestListMenu.instance.WindowOFF();
 			string titleText = StringTable.GetText(StringTable.TableData.MAP_QUEST_JOIN_TITLE);
-			string text = StringTable.GetText(StringTable.TableData.MAP_QUEST_JOIN_MESSAGE);
-			this.OpenYesNoDialog(titleText, text, delegate(bool isYes)
+			string messageText = StringTable.GetText(StringTable.TableData.MAP_QUEST_JOIN_MESSAGE);
+			this.OpenYesNoDialog(titleText, messageText, delegate(bool isYes)
 			{
 				// Yes starts the participant check coroutine and leaves the windows off; No
 				// restores both windows.
@@ -109,9 +109,9 @@ public partial class QuestDetailMenu : UiPanelControl
 		QuestListMenu.instance.gameObject.SetActive(false);
 		string titleText = StringTable.GetText(StringTable.TableData.REPORT_TRANSFER_TITLE);
 		string messageText = StringTable.GetText(StringTable.TableData.REPORT_TRANSFER_MESSAGE);
-		string text = StringTable.GetText(StringTable.TableData.QUEST_MOVE_BUTTON);
-		string text2 = StringTable.GetText(StringTable.TableData.COMMON_CANCEL);
-		this.OpenYesNoDialog(titleText, messageText, text, text2, delegate(bool isYes)
+		string yesButtonText = StringTable.GetText(StringTable.TableData.QUEST_MOVE_BUTTON);
+		string noButtonText = StringTable.GetText(StringTable.TableData.COMMON_CANCEL);
+		this.OpenYesNoDialog(titleText, messageText, yesButtonText, noButtonText, delegate(bool isYes)
 		{
 			this.OnReportTransferDialogClosed(isYes, acceptNPCInfo);
 		});
@@ -303,11 +303,10 @@ public partial class QuestDetailMenu : UiPanelControl
 
 	private OkWindowExec OpenOkDialog(string titleText, string messageText, Action onCloseCallback)
 	{
-		OkWindowExec component = OkWindowExec.Create(delegate
+		return OkWindowExec.Create(delegate
 		{
 			onCloseCallback();
 		}, titleText, messageText);
-		return component;
 	}
 
 	private OkWindowExec OpenOkDialog(string titleText, string messageText, string okButtonText, Action onCloseCallback)
@@ -320,8 +319,7 @@ public partial class QuestDetailMenu : UiPanelControl
 
 	private YesNoExec OpenYesNoDialog(string titleText, string messageText, Action<bool> onCloseCallback)
 	{
-		YesNoExec component = YesNoExec.Create(onCloseCallback, titleText, messageText);
-		return component;
+		return YesNoExec.Create(onCloseCallback, titleText, messageText);
 	}
 
 	private YesNoExec OpenYesNoDialog(string titleText, string messageText, string yesButtonText, string noButtonText, Action<bool> onCloseCallback)
@@ -333,36 +331,35 @@ public partial class QuestDetailMenu : UiPanelControl
 
 	private QuestConfirmMenu OpenQuestConfirmDialog(QuestConfirmMenu.ConfirmType confirmType)
 	{
-		GameObject gameObject = UIUtility.CreatePrefab(GameConstants.UI_ROOT_PATH, Module.gwm<string>(320980319u));
-		QuestConfirmMenu component = gameObject.GetComponent<QuestConfirmMenu>();
-		component.InitInfo(confirmType, this.m_questElement, this.campaignElement, this.m_category, this.m_acceptQuestInfo, this.Bag, this.EqInfo, this.m_titleLabel.text, this.achieve, this.m_questClearInfo);
-		return component;
+		GameObject dialogObj = UIUtility.CreatePrefab(GameConstants.UI_ROOT_PATH, Module.gwm<string>(320980319u));
+		QuestConfirmMenu confirmMenu = dialogObj.GetComponent<QuestConfirmMenu>();
+		confirmMenu.InitInfo(confirmType, this.m_questElement, this.campaignElement, this.m_category, this.m_acceptQuestInfo, this.Bag, this.EqInfo, this.m_titleLabel.text, this.achieve, this.m_questClearInfo);
+		return confirmMenu;
 	}
 
 	private QuestFinishMenu OpenQuestFinishDialog()
 	{
-		GameObject gameObject = UIUtility.CreatePrefab(GameConstants.UI_ROOT_PATH, Module.gwm<string>(3007305399u));
-		QuestFinishMenu component = gameObject.GetComponent<QuestFinishMenu>();
-		return component;
+		GameObject dialogObj = UIUtility.CreatePrefab(GameConstants.UI_ROOT_PATH, Module.gwm<string>(3007305399u));
+		return dialogObj.GetComponent<QuestFinishMenu>();
 	}
 
 	private QuestTargetItemSelectMenu OpenQuestTargetItemSelectDialog()
 	{
-		GameObject gameObject = UIUtility.CreatePrefab(GameConstants.UI_ROOT_PATH, Module.gwo<string>(3689325305u));
-		QuestTargetItemSelectMenu component = gameObject.GetComponent<QuestTargetItemSelectMenu>();
-		component.InitStart(this.m_questElement, this.Bag, this.Garage, this.EqInfo, this.m_acceptQuestInfo);
-		return component;
+		GameObject dialogObj = UIUtility.CreatePrefab(GameConstants.UI_ROOT_PATH, Module.gwo<string>(3689325305u));
+		QuestTargetItemSelectMenu selectMenu = dialogObj.GetComponent<QuestTargetItemSelectMenu>();
+		selectMenu.InitStart(this.m_questElement, this.Bag, this.Garage, this.EqInfo, this.m_acceptQuestInfo);
+		return selectMenu;
 	}
 
 	private QuestGraidLimitMapMatchDialog OpenQuestGraidLimitMapMatchDialog()
 	{
-		string text = StringTable.GetText(StringTable.TableData.GRAID_LIMIT_MATCH_TITLE);
+		string titleText = StringTable.GetText(StringTable.TableData.GRAID_LIMIT_MATCH_TITLE);
 		string message = StringTable.GetText(StringTable.TableData.GRAID_LIMIT_MATCH_MESSAGE);
 		// The OK button reuses the title text rather than a separate button string.
 		string okButtonText = StringTable.GetText(StringTable.TableData.GRAID_LIMIT_MATCH_TITLE);
 		string cancelButtonText = StringTable.GetText(StringTable.TableData.GRAID_LIMIT_MATCH_CANCEL);
 		Action<bool> callBack = QuestDetailMenu.OnGraidLimitMapMatchDialogClosed;
-		return QuestGraidLimitMapMatchDialog.Create(callBack, this.m_questElement, text, message, okButtonText, cancelButtonText);
+		return QuestGraidLimitMapMatchDialog.Create(callBack, this.m_questElement, titleText, message, okButtonText, cancelButtonText);
 	}
 
 	private QuestGraidLimitMapEnterDialog OpenQuestGraidLimitMapEnterDialog(Action<bool> onCloseCallback)
