@@ -111,10 +111,10 @@ public partial class MailMakeWindow2 : UiPanelControl
 
     public static MailMakeWindow2 Create(Action<MailMenuWindow.Result> res)
     {
-        GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, kResourcePath);
-        MailMakeWindow2 component = obj.GetComponent<MailMakeWindow2>();
-        component.m_call_back = res;
-        return component;
+        GameObject windowObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, kResourcePath);
+        MailMakeWindow2 window = windowObj.GetComponent<MailMakeWindow2>();
+        window.m_call_back = res;
+        return window;
     }
 
     protected override void Awake()
@@ -147,10 +147,10 @@ public partial class MailMakeWindow2 : UiPanelControl
             // A leader number above zero is taken to mean the player belongs to a guild: the
             // pull-down (with its guild option) is shown then, otherwise only the plain
             // friend-address field is shown.
-            bool flag = guild_info.leader_no > 0;
-            m_pull_down.gameObject.SetActive(flag);
-            m_address_input_label.transform.parent.gameObject.SetActive(!flag);
-            m_focus.SelectObject(flag ? m_pull_down.gameObject : m_address_input_label.transform.parent.gameObject, false);
+            bool inGuild = guild_info.leader_no > 0;
+            m_pull_down.gameObject.SetActive(inGuild);
+            m_address_input_label.transform.parent.gameObject.SetActive(!inGuild);
+            m_focus.SelectObject(inGuild ? m_pull_down.gameObject : m_address_input_label.transform.parent.gameObject, false);
             // The connect dialog opened in Start is closed only inside this callback, so it stays
             // up until guild info arrives.
             CommonUtilBase.DeleteConnectDialog();
@@ -160,19 +160,19 @@ public partial class MailMakeWindow2 : UiPanelControl
     private void PullDownInit()
     {
         // Its starting value is never read; the list is rebuilt below on every call.
-        List<string> list = default(List<string>);
+        List<string> entries = default(List<string>);
         if (m_pull_down == null)
         {
             m_pull_down = base.gameObject.GetComponentInChildren<PullDownListButton>();
         }
         // The order sets the pull-down entries: placeholder, friends, guild.
-        list = new List<string>(new string[3]
+        entries = new List<string>(new string[3]
         {
             StringTable.GetStringTable(StringTable.TableData.MailAddressSelect),
             StringTable.GetStringTable(StringTable.TableData.MailAddressFriends),
             StringTable.GetStringTable(StringTable.TableData.MailAddressGuild)
         });
-        m_pull_down.Init(list, OnSelectionChange);
+        m_pull_down.Init(entries, OnSelectionChange);
     }
 
     private IEnumerator AddressInput()
@@ -386,12 +386,12 @@ public partial class MailMakeWindow2 : UiPanelControl
         }
         if (m_select_friends.Length > 0)
         {
-            string[] array = new string[m_select_friends.Length];
-            for (int i = 0; i < array.Length; i++)
+            string[] friendNames = new string[m_select_friends.Length];
+            for (int i = 0; i < friendNames.Length; i++)
             {
-                array[i] = m_select_friends[i].name;
+                friendNames[i] = m_select_friends[i].name;
             }
-            label.text = CommonApi.GetMultiAddressNameOmission(array, label);
+            label.text = CommonApi.GetMultiAddressNameOmission(friendNames, label);
         }
         else
         {
@@ -404,21 +404,21 @@ public partial class MailMakeWindow2 : UiPanelControl
 
     private void UpdateFocus()
     {
-        List<GameObject> list = new List<GameObject>();
-        list.Add(m_address_input_label.transform.parent.gameObject);
-        list.AddRange(m_pull_down.GetFocusObjList().ToArray());
-        list.Add(m_subject_input.gameObject);
-        list.Add(m_message_input.gameObject);
-        list.Add(m_transmission_button_label.transform.parent.gameObject);
-        list.Add(m_reset_button_label.transform.parent.gameObject);
-        list.Add(m_conserve_button_label.transform.parent.gameObject);
-        list.Add(m_close_button_label.transform.parent.gameObject);
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.Add(m_address_input_label.transform.parent.gameObject);
+        focusObjs.AddRange(m_pull_down.GetFocusObjList().ToArray());
+        focusObjs.Add(m_subject_input.gameObject);
+        focusObjs.Add(m_message_input.gameObject);
+        focusObjs.Add(m_transmission_button_label.transform.parent.gameObject);
+        focusObjs.Add(m_reset_button_label.transform.parent.gameObject);
+        focusObjs.Add(m_conserve_button_label.transform.parent.gameObject);
+        focusObjs.Add(m_close_button_label.transform.parent.gameObject);
         // Any earlier focus controller is destroyed before a new one is built, so only one
         // controls this window.
         if (m_focus != null)
         {
             UnityEngine.Object.Destroy(m_focus.gameObject);
         }
-        m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Normal, base.gameObject);
+        m_focus = UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.Normal, base.gameObject);
     }
 }
