@@ -181,26 +181,26 @@ public class LifeBarPanel : MonoBehaviour
 		{
 			originIconCrtlPanel = new GameObject(Module.gwo<string>(648389662u));
 			originIconCrtlPanel.layer = layerId;
-			LifeBarIconCtrl component = originIconCrtlPanel.AddComponent<LifeBarIconCtrl>();
+			LifeBarIconCtrl iconCtrlTemplate = originIconCrtlPanel.AddComponent<LifeBarIconCtrl>();
 			originIconCrtlPanel.AddComponent<UIPanel>();
-			component.enabled = false;
+			iconCtrlTemplate.enabled = false;
 			originIconCrtlPanel.SetActive(false);
 		}
 		// The icon controller is not parented here. Init later moves it under the name label
 		// anchor, so it lives outside this object's hierarchy.
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(originIconCrtlPanel);
-		LifeBarIconCtrl component2 = gameObject.GetComponent<LifeBarIconCtrl>();
-		component2.enabled = true;
-		gameObject.SetActive(true);
+		GameObject iconCtrlObj = UnityEngine.Object.Instantiate<GameObject>(originIconCrtlPanel);
+		LifeBarIconCtrl newIconCtrl = iconCtrlObj.GetComponent<LifeBarIconCtrl>();
+		newIconCtrl.enabled = true;
+		iconCtrlObj.SetActive(true);
 		GameObject panelObject = UnityEngine.Object.Instantiate<GameObject>(originLifeBarPanel);
 		panelObject.transform.SetParent(parent.transform, false);
-		LifeBarPanel component3 = panelObject.GetComponent<LifeBarPanel>();
-		component3.enabled = true;
-		component3.iconCtrl = component2;
-		component3.iconCtrlUIPanel = component2.GetComponent<UIPanel>();
-		component3.parentCtrl = parent;
+		LifeBarPanel newPanel = panelObject.GetComponent<LifeBarPanel>();
+		newPanel.enabled = true;
+		newPanel.iconCtrl = newIconCtrl;
+		newPanel.iconCtrlUIPanel = newIconCtrl.GetComponent<UIPanel>();
+		newPanel.parentCtrl = parent;
 		panelObject.SetActive(true);
-		return component3;
+		return newPanel;
 	}
 	
 	public void Init()
@@ -297,31 +297,31 @@ public class LifeBarPanel : MonoBehaviour
 		}
 		if (lifeBarHPGaugeType == LifeBarHPGaugeType.kThreefoldDouble)
 		{
-			GameObject gameObject = null;
+			GameObject threefoldGaugeTemplate = null;
 			// The template gauge is shared by all panels through a static cache keyed by sprite
 			// name. The Unity null test also catches a cached object that has been destroyed, and
 			// in that case it is rebuilt and the entry replaced.
-			if (!LifeBarPanel.lifeBarGameObjectDictionary.TryGetValue(this.lifeBarBodySpriteName, out gameObject) || !gameObject)
+			if (!LifeBarPanel.lifeBarGameObjectDictionary.TryGetValue(this.lifeBarBodySpriteName, out threefoldGaugeTemplate) || !threefoldGaugeTemplate)
 			{
-				gameObject = LifeBarHPGaugeDefault.CreateGauge(this.lifeBarBodySpriteName, LifeBarPanel.defaultLifebarSize, LifeBarPanel.defaultLifeFrameSize, this.lifeBarBodySpriteName);
-				LifeBarPanel.lifeBarGameObjectDictionary[this.lifeBarBodySpriteName] = gameObject;
+				threefoldGaugeTemplate = LifeBarHPGaugeDefault.CreateGauge(this.lifeBarBodySpriteName, LifeBarPanel.defaultLifebarSize, LifeBarPanel.defaultLifeFrameSize, this.lifeBarBodySpriteName);
+				LifeBarPanel.lifeBarGameObjectDictionary[this.lifeBarBodySpriteName] = threefoldGaugeTemplate;
 			}
 			LifeBarHPGaugeDefault lifeBarHPGaugeDefault = new LifeBarHPGaugeDefault();
 			// Uses the default-size template but builds the clone at the large size (160 x 8 in a
 			// 160 x 10 frame).
-			lifeBarHPGaugeDefault.CreateGauge(gameObject, this.iconCtrl.transform, LifeBarPanel.LargeLifebarSize, LifeBarPanel.LargeLifeFrameSize, base.gameObject.transform.parent.name);
+			lifeBarHPGaugeDefault.CreateGauge(threefoldGaugeTemplate, this.iconCtrl.transform, LifeBarPanel.LargeLifebarSize, LifeBarPanel.LargeLifeFrameSize, base.gameObject.transform.parent.name);
 			this.m_gauge = lifeBarHPGaugeDefault;
 			this.m_gaugeUIPanel = this.m_gauge.gameObject.GetComponent<UIPanel>();
 			return;
 		}
-		GameObject gameObject2 = null;
-		if (!LifeBarPanel.lifeBarGameObjectDictionary.TryGetValue(this.lifeBarBodySpriteName, out gameObject2) || !gameObject2)
+		GameObject gaugeTemplate = null;
+		if (!LifeBarPanel.lifeBarGameObjectDictionary.TryGetValue(this.lifeBarBodySpriteName, out gaugeTemplate) || !gaugeTemplate)
 		{
-			gameObject2 = LifeBarHPGaugeDefault.CreateGauge(this.lifeBarBodySpriteName, LifeBarPanel.defaultLifebarSize, LifeBarPanel.defaultLifeFrameSize, this.lifeBarBodySpriteName);
-			LifeBarPanel.lifeBarGameObjectDictionary[this.lifeBarBodySpriteName] = gameObject2;
+			gaugeTemplate = LifeBarHPGaugeDefault.CreateGauge(this.lifeBarBodySpriteName, LifeBarPanel.defaultLifebarSize, LifeBarPanel.defaultLifeFrameSize, this.lifeBarBodySpriteName);
+			LifeBarPanel.lifeBarGameObjectDictionary[this.lifeBarBodySpriteName] = gaugeTemplate;
 		}
 		LifeBarHPGaugeDefault lifeBarHPGaugeDefault2 = new LifeBarHPGaugeDefault();
-		lifeBarHPGaugeDefault2.CreateGauge(gameObject2, this.iconCtrl.transform, LifeBarPanel.defaultLifebarSize, LifeBarPanel.defaultLifeFrameSize, base.gameObject.transform.parent.name);
+		lifeBarHPGaugeDefault2.CreateGauge(gaugeTemplate, this.iconCtrl.transform, LifeBarPanel.defaultLifebarSize, LifeBarPanel.defaultLifeFrameSize, base.gameObject.transform.parent.name);
 		this.m_gauge = lifeBarHPGaugeDefault2;
 		this.m_gaugeUIPanel = this.m_gauge.gameObject.GetComponent<UIPanel>();
 	}
@@ -343,9 +343,9 @@ public class LifeBarPanel : MonoBehaviour
 			labelTransform.localPosition = new Vector3(0f, localScale.y / 2f, 0f);
 			originNameLabel.gameObject.SetActive(false);
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(originNameLabel.gameObject);
-		this.nameLabel = gameObject.GetComponent<UILabel>();
-		gameObject.transform.SetParent(iconCtrl.transform, false);
+		GameObject nameLabelObj = UnityEngine.Object.Instantiate<GameObject>(originNameLabel.gameObject);
+		this.nameLabel = nameLabelObj.GetComponent<UILabel>();
+		nameLabelObj.transform.SetParent(iconCtrl.transform, false);
 		this.nameLabel.gameObject.SetActive(true);
 	}
 	
@@ -392,16 +392,16 @@ public class LifeBarPanel : MonoBehaviour
 		if (this.parentCtrl.EventstaffType > 0)
 		{
 			AddSpecialTextInfo addSpecialTextInfo = GlobalResources.GLOBAL_RESOURCES.addSpecialTextToName.Find(this.parentCtrl.EventstaffType);
-			string text;
+			string specialText;
 			if (addSpecialTextInfo != null)
 			{
-				text = addSpecialTextInfo.add_text;
+				specialText = addSpecialTextInfo.add_text;
 			}
 			else
 			{
-				text = Module.gwo<string>(1619845056u);
+				specialText = Module.gwo<string>(1619845056u);
 			}
-			this.special_text = text;
+			this.special_text = specialText;
 			this.special_color = Module.gwl<string>(1038299076u);
 		}
 		else if (this.m_is_reincarnation_mob)
