@@ -124,9 +124,9 @@ public class PetManageWindow : UiPanelControl
 
 	public static PetManageWindow Create(Action<GameConstants.WindowResult> result)
 	{
-		PetManageWindow component = CommonApiBase.CreateUi("Prefabs/CommonPanelControl/UiWindow/Overlay/PetManageWindow/PetManageWindow", "PetManageWindow").GetComponent<PetManageWindow>();
-		component.m_Result = result;
-		return component;
+		PetManageWindow window = CommonApiBase.CreateUi("Prefabs/CommonPanelControl/UiWindow/Overlay/PetManageWindow/PetManageWindow", "PetManageWindow").GetComponent<PetManageWindow>();
+		window.m_Result = result;
+		return window;
 	}
 
 	protected override void Awake()
@@ -378,7 +378,7 @@ public class PetManageWindow : UiPanelControl
 						// The bag is refreshed first so the food list reflects the current
 						// inventory rather than an earlier snapshot.
 						yield return StatusWindowManager.Inst.BagUpdateTask();
-						List<InventoryListResponsePacket.Bag> list = CreatePetFoodItemList(StatusWindowManager.Inst.TakingPetData.Value);
+						List<InventoryListResponsePacket.Bag> foodItems = CreatePetFoodItemList(StatusWindowManager.Inst.TakingPetData.Value);
 						// A pet at or above max_lv cannot be fed; the player gets a message
 						// instead of the food menu.
 						if (m_PetElement.max_lv <= StatusWindowManager.Inst.TakingPetData.Value.st_lv)
@@ -388,7 +388,7 @@ public class PetManageWindow : UiPanelControl
 								base.gameObject.SetActive(true);
 							}, StringTable.GetStringTable(StringTable.TableData.PET_STROLL), StringTable.GetStringTable(StringTable.TableData.PET_STROLL_DESC1));
 						}
-						else if (list != null && list.Count > 0)
+						else if (foodItems != null && foodItems.Count > 0)
 						{
 							petFoodChooseMenu = PetFoodChooseMenu.Create(delegate (GameConstants.WindowResult res)
 							{
@@ -400,7 +400,7 @@ public class PetManageWindow : UiPanelControl
 									// just shows it again.
 									StartCoroutine(Init());
 								}
-							}, list, m_TakePetData.Value);
+							}, foodItems, m_TakePetData.Value);
 						}
 						else
 						{
@@ -425,23 +425,22 @@ public class PetManageWindow : UiPanelControl
 	private List<InventoryListResponsePacket.Bag> CreatePetFoodItemList(PetData pet)
 	{
 		List<InventoryListResponsePacket.Bag> itemList = StatusWindowManager.Inst.ItemList;
-		List<InventoryListResponsePacket.Bag> list = new List<InventoryListResponsePacket.Bag>();
+		List<InventoryListResponsePacket.Bag> foodItems = new List<InventoryListResponsePacket.Bag>();
 		List<int> useFoodList = GlobalResources.GLOBAL_RESOURCES.petFoodItemData.GetUseFoodList(pet.pet_no);
 		foreach (InventoryListResponsePacket.Bag item in itemList)
 		{
 			if (useFoodList.Contains(item.itemNo))
 			{
-				list.Add(item);
+				foodItems.Add(item);
 			}
 		}
-		return list;
+		return foodItems;
 	}
 
 	private void ClickSellButton()
 	{
 		List<PetData> retlist = new List<PetData>();
-		PetData[] array = m_PetDatas;
-		foreach (PetData pet in array)
+		foreach (PetData pet in m_PetDatas)
 		{
 			// Locked pets and any pet with nonzero taking_mode are left out, so the kept-out pet
 			// can never be offered for sale.
@@ -486,12 +485,11 @@ public class PetManageWindow : UiPanelControl
 
 	public static IEnumerator GetPetList(Action<List<PetData>, PetData?> dst)
 	{
-		List<PetData> list = new List<PetData>();
+		List<PetData> petList = new List<PetData>();
 		PetData? take_pet = null;
-		yield return CommonApi.PetListingStart((Action<PetData[]>)delegate (PetData[] arg1)
+		yield return CommonApi.PetListingStart((Action<PetData[]>)delegate (PetData[] petDatas)
 		{
-			PetData[] array = arg1;
-			foreach (PetData pet_data in array)
+			foreach (PetData pet_data in petDatas)
 			{
 				// Entries with a zero or negative pet_no or pet_uid are dropped before counting,
 				// so the box count and the sell list never include them.
@@ -503,18 +501,18 @@ public class PetManageWindow : UiPanelControl
 					if (pet_data.taking_mode != 0 && pet_data.taking_character_no == PlayerController.inst.fieldPlayer.playerNo)
 					{
 						take_pet = pet_data;
-						list.Insert(0, pet_data);
+						petList.Insert(0, pet_data);
 					}
 					else
 					{
-						list.Add(pet_data);
+						petList.Add(pet_data);
 					}
 				}
 			}
 		});
 		// dst runs only after PetListingStart has finished, so the list and the kept-out pet are
 		// delivered together; take_pet stays null when no pet matches.
-		dst(list, take_pet);
+		dst(petList, take_pet);
 	}
 
 	private void SetHelpBookElement()
@@ -549,17 +547,17 @@ public class PetManageWindow : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(m_BoxButtonLabel.transform.parent.gameObject);
-		list.Add(m_CreEvoButtonLabel.transform.parent.gameObject);
-		list.Add(m_SellButtonLabel.transform.parent.gameObject);
-		list.Add(m_CopperCoinGashaButtonLabel.transform.parent.gameObject);
-		list.Add(m_ShopButtonLabel.transform.parent.gameObject);
-		list.Add(m_CloseButtonLabel.transform.parent.gameObject);
-		list.Add(m_PreviewButtonLabel.transform.parent.gameObject);
-		list.Add(m_StatusButtonLabel.transform.parent.gameObject);
-		list.AddRange(m_StateDescPanel.GetFocusObjList());
-		list.Add(m_StrollButtonLabel.transform.parent.gameObject);
-		return list;
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(m_BoxButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_CreEvoButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_SellButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_CopperCoinGashaButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_ShopButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_CloseButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_PreviewButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_StatusButtonLabel.transform.parent.gameObject);
+		focusObjs.AddRange(m_StateDescPanel.GetFocusObjList());
+		focusObjs.Add(m_StrollButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 }
