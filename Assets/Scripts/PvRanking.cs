@@ -198,21 +198,21 @@ public class PvRanking : UiPanelControl {
       int leagueFeature = m_NowFeature;
       if (isLastSeason) {
         yield return CommonApi.LeagueGetLastPvRankingStart((LeaguePvRankingResponse res) => {
-          List<PvpTotalRanking> list = new List<PvpTotalRanking>(res.infoS);
+          List<PvpTotalRanking> rankings = new List<PvpTotalRanking>(res.infoS);
           // League results are ordered by the server's sort_index, not by points. Subtraction is
           // fine while the indices are small.
-          list.Sort((PvpTotalRanking obj1, PvpTotalRanking obj2) => {
-            return obj1.sort_index - obj2.sort_index;
+          rankings.Sort((PvpTotalRanking lhs, PvpTotalRanking rhs) => {
+            return lhs.sort_index - rhs.sort_index;
           });
-          m_Ranking = list.ToArray();
+          m_Ranking = rankings.ToArray();
         }, rankingType, leagueFeature);
       } else {
         yield return CommonApi.LeagueGetPvRankingStart((LeaguePvRankingResponse res) => {
-          List<PvpTotalRanking> list = new List<PvpTotalRanking>(res.infoS);
-          list.Sort((PvpTotalRanking obj1, PvpTotalRanking obj2) => {
-            return obj1.sort_index - obj2.sort_index;
+          List<PvpTotalRanking> rankings = new List<PvpTotalRanking>(res.infoS);
+          rankings.Sort((PvpTotalRanking lhs, PvpTotalRanking rhs) => {
+            return lhs.sort_index - rhs.sort_index;
           });
-          m_Ranking = list.ToArray();
+          m_Ranking = rankings.ToArray();
         }, rankingType, leagueFeature);
       }
     } else {
@@ -224,13 +224,13 @@ public class PvRanking : UiPanelControl {
         feature = m_NowFeature;
       }
       yield return CommonApi.PvpGetTotalRankingStart((PvpTotalRanking[] dst) => {
-        List<PvpTotalRanking> list = new List<PvpTotalRanking>(dst);
+        List<PvpTotalRanking> rankings = new List<PvpTotalRanking>(dst);
         // Results are sorted by points, highest first. Ties keep no defined order, since List.Sort
         // is not stable.
-        list.Sort((PvpTotalRanking obj1, PvpTotalRanking obj2) => {
-          return obj2.pvp_point - obj1.pvp_point;
+        rankings.Sort((PvpTotalRanking lhs, PvpTotalRanking rhs) => {
+          return rhs.pvp_point - lhs.pvp_point;
         });
-        m_Ranking = list.ToArray();
+        m_Ranking = rankings.ToArray();
       }, corse, 0, feature);
     }
 
@@ -489,18 +489,18 @@ public class PvRanking : UiPanelControl {
   }
 
   public List<GameObject> GetFocusObjList() {
-    List<GameObject> list = new List<GameObject>();
-    list.Add(m_CategoryPopup.gameObject);
+    List<GameObject> focusObjs = new List<GameObject>();
+    focusObjs.Add(m_CategoryPopup.gameObject);
     if (m_enableLeagueMode) {
-      list.Add(m_LeagueRankingTypePopup.gameObject);
-      list.Add(m_LeagueRankingPopup.gameObject);
+      focusObjs.Add(m_LeagueRankingTypePopup.gameObject);
+      focusObjs.Add(m_LeagueRankingPopup.gameObject);
     }
-    list.Add(m_FeaturePopup.gameObject);
-    list.Add(CloseLabel.transform.parent.gameObject);
+    focusObjs.Add(m_FeaturePopup.gameObject);
+    focusObjs.Add(CloseLabel.transform.parent.gameObject);
     foreach (PlayerRankingBar bar in m_BarList)
-      list.Add(bar.gameObject);
-    list.AddRange(m_BarPageCtrl.GetFocusObjList());
-    return list;
+      focusObjs.Add(bar.gameObject);
+    focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());
+    return focusObjs;
   }
 
   public void AddFocusEle() {
