@@ -68,19 +68,19 @@ public partial class NetManager : MonoBehaviour
         removeController = null;
         // A forced newcomer starts from -1 so the scan below still finds the displayed player with
         // the highest value to replace.
-        float num = (!isForcePrefer) ? this.CalcDisplayPriority(seatId, position, null, false) : -1f;
+        float highestPriority = (!isForcePrefer) ? this.CalcDisplayPriority(seatId, position, null, false) : -1f;
         if (fieldPlayerCtrls != null)
         {
             using (IEnumerator<FieldPlayerController> enumerator = fieldPlayerCtrls.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
-                    FieldPlayerController current = enumerator.Current;
-                    float num2 = this.CalcDisplayPriority(current.seatId, current.fieldPlayer.lastDrawnPos, current, current.IgnoreRangeDisp);
-                    if (num2 > num)
+                    FieldPlayerController fieldPlayerCtrl = enumerator.Current;
+                    float priority = this.CalcDisplayPriority(fieldPlayerCtrl.seatId, fieldPlayerCtrl.fieldPlayer.lastDrawnPos, fieldPlayerCtrl, fieldPlayerCtrl.IgnoreRangeDisp);
+                    if (priority > highestPriority)
                     {
-                        num = num2;
-                        removeController = current;
+                        highestPriority = priority;
+                        removeController = fieldPlayerCtrl;
                     }
                 }
             }
@@ -98,19 +98,19 @@ public partial class NetManager : MonoBehaviour
         // Same rule as the overload above, but only players on allyTeamType compete. Unlike that
         // overload, fieldPlayerCtrls must not be null here because it is enumerated without a
         // check.
-        float num = (!isForcePrefer) ? this.CalcDisplayPriority(seatId, position, null, false) : -1f;
+        float highestPriority = (!isForcePrefer) ? this.CalcDisplayPriority(seatId, position, null, false) : -1f;
         using (IEnumerator<FieldPlayerController> enumerator = fieldPlayerCtrls.GetEnumerator())
         {
             while (enumerator.MoveNext())
             {
-                FieldPlayerController current = enumerator.Current;
-                if (current.fieldPlayer.teamType == allyTeamType)
+                FieldPlayerController fieldPlayerCtrl = enumerator.Current;
+                if (fieldPlayerCtrl.fieldPlayer.teamType == allyTeamType)
                 {
-                    float num2 = this.CalcDisplayPriority(current.seatId, current.fieldPlayer.lastDrawnPos, current, current.IgnoreRangeDisp);
-                    if (num2 > num)
+                    float priority = this.CalcDisplayPriority(fieldPlayerCtrl.seatId, fieldPlayerCtrl.fieldPlayer.lastDrawnPos, fieldPlayerCtrl, fieldPlayerCtrl.IgnoreRangeDisp);
+                    if (priority > highestPriority)
                     {
-                        num = num2;
-                        removeController = current;
+                        highestPriority = priority;
+                        removeController = fieldPlayerCtrl;
                     }
                 }
             }
@@ -120,21 +120,21 @@ public partial class NetManager : MonoBehaviour
 
     public static string EncodeResourceName(string name)
     {
-        string text = string.Empty;
+        string encoded = string.Empty;
         byte[] bytes = Encoding.UTF8.GetBytes(name);
         for (int i = 0; i < bytes.Length; i++)
         {
-            int num = (int)bytes[i];
+            int byteValue = (int)bytes[i];
             // Each byte is written low nibble first, then high nibble, so 0x4A becomes "A4". An
             // underscore follows every second byte except the last: bytes 41 42 43 give "1424_34".
-            text += (num & 15).ToString("X");
-            text += (num >> 4).ToString("X");
+            encoded += (byteValue & 15).ToString("X");
+            encoded += (byteValue >> 4).ToString("X");
             if (i % 2 == 1 && i != bytes.Length - 1)
             {
-                text += "_";
+                encoded += "_";
             }
         }
-        return text;
+        return encoded;
     }
 
     private bool CheckOtherPlayerShowDamege(FieldPlayer fieldPlayer)
@@ -210,25 +210,25 @@ public partial class NetManager : MonoBehaviour
 
     private float GetShowDamageScale(DamageView.DamageType damageType, byte attackElementNo, byte defenceElementNo, bool isSelf)
     {
-        float num = 1f;
+        float scale = 1f;
         if (!isSelf && damageType != DamageView.DamageType.Heal)
         {
             // attackElementNo and defenceElementNo index the element tables directly, so they must
             // be within the loaded table sizes.
-            float num2 = GlobalResources.GLOBAL_RESOURCES.elementData.elementdamages[(int)attackElementNo].multipliers[(int)defenceElementNo];
+            float multiplier = GlobalResources.GLOBAL_RESOURCES.elementData.elementdamages[(int)attackElementNo].multipliers[(int)defenceElementNo];
             // The 0.001 tolerance treats multipliers within rounding of 1.0 as neutral. Only
             // clearly weak or clearly strong matchups change the scale, and never for the local
             // player or for heals.
-            if (num2 < 0.999f)
+            if (multiplier < 0.999f)
             {
-                num = NetManager.showIneffectiveDamageScale;
+                scale = NetManager.showIneffectiveDamageScale;
             }
-            else if (num2 > 1.001f)
+            else if (multiplier > 1.001f)
             {
-                num = NetManager.showEffectiveDamageScale;
+                scale = NetManager.showEffectiveDamageScale;
             }
         }
-        return num;
+        return scale;
     }
 
     public void ShowDamage(DamageView.DamageType type, int damage, Vector3 position, Color color, float scale, HitSkillResponsePacket response)
