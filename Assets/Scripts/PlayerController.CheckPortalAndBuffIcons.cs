@@ -498,7 +498,7 @@ public partial class PlayerController : FieldPlayerController
     /// <param name="ele">エモーションの要素</param>
     private void SendMoveObjectPos(EmotionElement ele)
     {
-        GameObject obj;
+        GameObject seatObj;
         Vector3 pos;
         ObjectManager.ObjType type;
 
@@ -507,20 +507,20 @@ public partial class PlayerController : FieldPlayerController
         if (ele.action_tag_name != string.Empty)
         {
             // The seat object is searched within 2 units of the player by its tag name.
-            obj = SceneManager.objectManager.GetNearPosObject(transform.position, 2f, ele.action_tag_name);
+            seatObj = SceneManager.objectManager.GetNearPosObject(transform.position, 2f, ele.action_tag_name);
 
-            if (obj != null)
+            if (seatObj != null)
             {
-                pos = obj.transform.position;        // 座席の位置を送る。これはブランコやソリなど汎用性が無い
+                pos = seatObj.transform.position;        // 座席の位置を送る。これはブランコやソリなど汎用性が無い
                 type = ObjectManager.GetObjType(ele.action_tag_name);
 
                 if (type == ObjectManager.ObjType.CAR)
                 {
                     // For cars, the seat point inside the vehicle is sent instead of the object's
                     // origin.
-                    pos = ObjectManager.GetSitInChairPos(obj.transform);
+                    pos = ObjectManager.GetSitInChairPos(seatObj.transform);
                 }
-                netManager.SendMove(pos, obj.transform.rotation.eulerAngles);
+                netManager.SendMove(pos, seatObj.transform.rotation.eulerAngles);
             }
         }
     }
