@@ -128,47 +128,47 @@ public class MyPageStatusEffectWindow : UiPanelControl
     {
         base.Awake();
 
-        GameObject obj;
+        GameObject barObj;
         m_StatusBarList = new List<MyPageStatusEffectBar>();
         for( int i = 0 ; i < STATUS_BAR_NUM_MAX ; i++ )
         {
-            obj = CommonApiBase.CreateUi( m_BarRoot.gameObject , null ,EffectBarName, true );
-            if (obj != null)
+            barObj = CommonApiBase.CreateUi( m_BarRoot.gameObject , null ,EffectBarName, true );
+            if (barObj != null)
             {
                 // The name is reset because clicks are routed by name, and OnChildClick treats any
                 // component called EffectBarName as a bar to select.
-                obj.name = EffectBarName;
-                UiComponentControl uiControl = obj.AddComponent<UiComponentControl>();
+                barObj.name = EffectBarName;
+                UiComponentControl uiControl = barObj.AddComponent<UiComponentControl>();
                 if (uiControl != null)
                 {
                     uiControl.panelControll = this;
                 }
 
-                MyPageStatusEffectBar item = obj.GetComponent<MyPageStatusEffectBar>();
-                m_StatusBarList.Add( item );
-                CommonUtilBase.SetActiveRecursively(obj,false);
+                MyPageStatusEffectBar bar = barObj.GetComponent<MyPageStatusEffectBar>();
+                m_StatusBarList.Add( bar );
+                CommonUtilBase.SetActiveRecursively(barObj,false);
             }
         }
 
         m_BuffEffectBarList = new List<MyPageBuffEffectBar>();
         for (int i = 0 ; i < BUFF_BAR_NUM_MAX ; i++ )
         {
-            obj = CommonApiBase.CreateUi( m_BuffScrollBarPanel.BarRoot.gameObject , null ,EffectBarName, true );
-            if (obj != null)
+            barObj = CommonApiBase.CreateUi( m_BuffScrollBarPanel.BarRoot.gameObject , null ,EffectBarName, true );
+            if (barObj != null)
             {
-                MyPageBuffEffectBar item = obj.GetComponent<MyPageBuffEffectBar>();
-                m_BuffEffectBarList.Add( item );
+                MyPageBuffEffectBar bar = barObj.GetComponent<MyPageBuffEffectBar>();
+                m_BuffEffectBarList.Add( bar );
 
-                Transform trans = obj.transform;
+                Transform trans = barObj.transform;
                 Vector3 pos = trans.localPosition;
                 // The detail rows are placed by hand, 70 units apart, from y=0 downward. For
                 // example, row 3 sits at y=-210.
                 pos.y = -BUFF_BAR_SIZE_Y * i;
                 pos.z = 0;
                 trans.localPosition = pos;
-                CommonUtilBase.SetActiveRecursively(obj,false);
+                CommonUtilBase.SetActiveRecursively(barObj,false);
 
-                m_BuffScrollBarPanel.AddBar(obj);
+                m_BuffScrollBarPanel.AddBar(barObj);
             }
         }
 
@@ -377,7 +377,7 @@ public class MyPageStatusEffectWindow : UiPanelControl
     private void SetTotalBonusParameter()
     {
         int sec;
-        List<BuffExElement> list;
+        List<BuffExElement> buffList;
 
         int _expSum = 0;
         int _jobexpSum = 0;
@@ -394,20 +394,20 @@ public class MyPageStatusEffectWindow : UiPanelControl
                 continue;
             }
 
-            list = m_StatusBarList[i].EffectList.list;
+            buffList = m_StatusBarList[i].EffectList.list;
 
-            for (int j = 0; j < list.Count; j++)
+            for (int j = 0; j < buffList.Count; j++)
             {
                 // Absolute-time effects use the bar's overall end and use times, so every absolute
                 // effect on one bar expires together. Other effects count down their own
                 // effect_time against the bar's elapsed time.
-                if (list[j].effect_is_time_abs)
+                if (buffList[j].effect_is_time_abs)
                 {
                     sec = m_StatusBarList[i].TimeAbsEnd - (int)m_StatusBarList[i].TimeAbsUse;
                 }
                 else
                 {
-                    sec = list[j].effect_time - (int)m_StatusBarList[i].TimeUse;
+                    sec = buffList[j].effect_time - (int)m_StatusBarList[i].TimeUse;
                 }
 
                 // An effect with exactly 0 seconds left is treated as expired and adds nothing.
@@ -417,18 +417,18 @@ public class MyPageStatusEffectWindow : UiPanelControl
                     continue;   //時間切れ
                 }
 
-                switch ((BuffExElement.BuffExEffectType)list[j].effect_type)
+                switch ((BuffExElement.BuffExEffectType)buffList[j].effect_type)
                 {
                     case BuffExElement.BuffExEffectType.DROP_RATE:
-                        _dropSum += list[j].effect_value;
+                        _dropSum += buffList[j].effect_value;
                         break;
 
                     case BuffExElement.BuffExEffectType.EXP_RATE:
-                        _expSum += list[j].effect_value;
+                        _expSum += buffList[j].effect_value;
                         break;
 
                     case BuffExElement.BuffExEffectType.JOB_EXP_RATE:
-                        _jobexpSum += list[j].effect_value;
+                        _jobexpSum += buffList[j].effect_value;
                         break;
 
                     default:
@@ -804,14 +804,14 @@ public class MyPageStatusEffectWindow : UiPanelControl
 
     public void SetVisible(bool enable)
     {
-        UITweener obj;
+        UITweener tween;
         for (int i = 0; i < m_Tweens.Length; i++)
         {
-            obj = m_Tweens[i];
+            tween = m_Tweens[i];
 
-            if (obj != null)
+            if (tween != null)
             {
-                obj.Play(enable);
+                tween.Play(enable);
             }
         }
     }
@@ -833,20 +833,20 @@ public class MyPageStatusEffectWindow : UiPanelControl
 
     List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
         foreach (MyPageBuffEffectBar item in m_BuffEffectBarList)
         {
-            list.Add(item.gameObject);
+            focusObjs.Add(item.gameObject);
         }
 
         // The close button's focus target is the parent of its label.
-        list.Add(m_ButtonCloseLabel.transform.parent.gameObject);
+        focusObjs.Add(m_ButtonCloseLabel.transform.parent.gameObject);
 
         foreach (MyPageStatusEffectBar item in m_StatusBarList)
         {
-            list.Add(item.gameObject);
+            focusObjs.Add(item.gameObject);
         }
-        return list;
+        return focusObjs;
     }
     public void SetFocus()
     {
