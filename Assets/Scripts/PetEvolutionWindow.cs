@@ -116,7 +116,7 @@ public class PetEvolutionWindow : UiPanelControl
                     continue;
                 }
 
-                int num = GetPossessionNum(item.itemNo);
+                int possessionNum = GetPossessionNum(item.itemNo);
 
                 UILabel desc = m_NeedItemDescPanel.Desc;
                 // Height is read before the text is appended, so the difference afterwards is
@@ -125,16 +125,16 @@ public class PetEvolutionWindow : UiPanelControl
 
                 // A single short material marks the whole evolution as short. Short rows are
                 // wrapped in NGUI red colour tags on both the name and the owned count.
-                if (num < data.need_cnt)
+                if (possessionNum < data.need_cnt)
                 {
                     isShortage = true;
                     desc.text = desc.text + "[FF0000]" + item.jpName + " x" + data.need_cnt + "[-]\n";
-                    m_ItemNumLabel.text = m_ItemNumLabel.text + "[FF0000]" + num + "[-]\n";
+                    m_ItemNumLabel.text = m_ItemNumLabel.text + "[FF0000]" + possessionNum + "[-]\n";
                 }
                 else
                 {
                     desc.text = desc.text + item.jpName + " x" + data.need_cnt + "\n";
-                    m_ItemNumLabel.text = m_ItemNumLabel.text + num + "\n";
+                    m_ItemNumLabel.text = m_ItemNumLabel.text + possessionNum + "\n";
                 }
 
                 // 説明が折り返した分だけ所持数の行を揃える
@@ -222,7 +222,7 @@ public class PetEvolutionWindow : UiPanelControl
     /// </summary>
     private int GetPossessionNum(int item_no)
     {
-        int num = 0;
+        int possessionNum = 0;
 
         // Bag
         var bags = m_ItemBags;
@@ -241,7 +241,7 @@ public class PetEvolutionWindow : UiPanelControl
                 continue;
             }
 
-            num += bag.itemCount;
+            possessionNum += bag.itemCount;
         }
 
         // Garage
@@ -261,10 +261,10 @@ public class PetEvolutionWindow : UiPanelControl
                 continue;
             }
 
-            num += garage.itemCount;
+            possessionNum += garage.itemCount;
         }
 
-        return num;
+        return possessionNum;
     }
 
     /// <summary>
@@ -411,9 +411,9 @@ public class PetEvolutionWindow : UiPanelControl
     // フォーカス
     private void SetFocus()
     {
-        var list = GetFocusObjList().ToArray();
+        var focusObjs = GetFocusObjList().ToArray();
 
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(list, UIFocusableComponent.OperationMode.ONLY_UP_DOWN, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjs, UIFocusableComponent.OperationMode.ONLY_UP_DOWN, gameObject);
 
         // Cancel moves focus to the back button instead of closing the window.
         m_FocusCom.onCancelKeyAction = () => { m_FocusCom.SelectObject(m_BackButtonLabel.transform.parent.gameObject, false); };
@@ -424,17 +424,17 @@ public class PetEvolutionWindow : UiPanelControl
     /// </summary>
     private List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>();
+        var focusObjs = new List<GameObject>();
 
         // Status
-        list.AddRange(m_StatusWindow.GetFocusObjList());
+        focusObjs.AddRange(m_StatusWindow.GetFocusObjList());
 
         // 必要アイテム
-        list.AddRange(m_NeedItemDescPanel.GetFocusObjList());
+        focusObjs.AddRange(m_NeedItemDescPanel.GetFocusObjList());
 
         // やめておく
-        list.Add(m_BackButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_BackButtonLabel.transform.parent.gameObject);
 
-        return list;
+        return focusObjs;
     }
 }
