@@ -115,8 +115,7 @@ namespace RecyclePoint
         // このUIを生成
         public static GameObject Create()
         {
-            GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "RecyclePointConvert");
-            return obj;
+            return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "RecyclePointConvert");
         }
 
         // Fieldの初期化
@@ -485,7 +484,7 @@ namespace RecyclePoint
             // 個数を指定できる場合はポップアップを出す
             if (RecyclePointManager.instance.checkDispDetail || (RecyclePointManager.instance.checkSelectNum && bar.ItemInfo.itemCount > 1))
             {
-                bool result = false;
+                bool hasSelection = false;
 
                 // 個数の指定のポップアップ表示中はこのパネルを非表示にする
                 GameObject panelObject = gameObject;
@@ -497,7 +496,7 @@ namespace RecyclePoint
                     selectedNum = select;
 
                     // 1つ以上選択されていたら続ける
-                    result = selectedNum > 0;
+                    hasSelection = selectedNum > 0;
 
                     // リストに戻る
                     panelObject.SetActive(true);
@@ -505,7 +504,7 @@ namespace RecyclePoint
                 }, bar.ItemInfo, bar.ItemInfo.itemCount, bar.ItemInfo.itemCount));
 
                 // 選択されていない場合は終了
-                if (!result)
+                if (!hasSelection)
                 {
                     isClickTask = false;
                     yield break;
@@ -551,16 +550,16 @@ namespace RecyclePoint
         private IEnumerator CheckOverTransactionWindow()
         {
             // リサイクルポイント獲得上限に達するためのポップアップを表示
-            OKWindowWithFrame obj = OKWindowWithFrame.Create(false);
-            obj.SetModal();
-            obj.SetMsg(StringTable.GetStringTable(StringTable.TableData.TE_RECYCLE_CPNTINUE_TO_REPLACE),
+            OKWindowWithFrame okWindow = OKWindowWithFrame.Create(false);
+            okWindow.SetModal();
+            okWindow.SetMsg(StringTable.GetStringTable(StringTable.TableData.TE_RECYCLE_CPNTINUE_TO_REPLACE),
                     StringTable.GetStringTable(StringTable.TableData.TE_RECYCLE_ITEM_EXCHANGE_SUB_WINDOW),
                     string.Format(StringTable.GetStringTable(StringTable.TableData.TE_RECYCLE_ITEM_EXCHANGE_SUB_WINDOW_POINT_LIMIT), RecyclePointManager.instance.RecyclePointLimit));
 
             // ポップアップ表示中はこのパネルを非表示にする
             gameObject.SetActive(false);
 
-            obj.ClickAction = () =>
+            okWindow.ClickAction = () =>
             {
                 isClickTask = false;
 
@@ -569,7 +568,7 @@ namespace RecyclePoint
             };
 
             // ポップアップが閉じられるまで待つ
-            while (obj != null)
+            while (okWindow != null)
             {
                 yield return null;
             }
@@ -924,26 +923,26 @@ namespace RecyclePoint
         // 非選択状態のchoicesItemArrayの数を獲得する
         private int GetUnSelectChoiceListNum()
         {
-            int num = 0;
+            int unselectedCount = 0;
 
             // 選択肢のリストを順に見て調べる
             for (int i = 0; i < choicesItemArray.Length; ++i)
             {
                 // 選択中のリストからユニークIDが同じ情報を探す
-                List<InventoryListResponsePacket.Bag> list = selectedItemDic[selectType];
-                int findIndex = list.FindIndex(item => item.itemUniqueNo == choicesItemArray[i].itemUniqueNo);
+                List<InventoryListResponsePacket.Bag> selectedList = selectedItemDic[selectType];
+                int findIndex = selectedList.FindIndex(item => item.itemUniqueNo == choicesItemArray[i].itemUniqueNo);
 
                 // リストにそういった要素がないとき利用可能なのでカウント
-                if (findIndex < 0) { num++; continue; }
+                if (findIndex < 0) { unselectedCount++; continue; }
 
                 // すべて選択されていたら数えない
-                InventoryListResponsePacket.Bag item = list[findIndex];
+                InventoryListResponsePacket.Bag item = selectedList[findIndex];
                 if (item.itemCount >= choicesItemArray[i].itemCount) { continue; }
 
-                num++;
+                unselectedCount++;
             }
 
-            return num;
+            return unselectedCount;
         }
 
         // 右のリストを更新
@@ -958,13 +957,13 @@ namespace RecyclePoint
             // 選択しているアイテムが1個以上あったらnonSelectBarを非アクティブ、0個ならアクティブにする
             nonSelectBar.gameObject.SetActive(selectedbarList.Count <= 0);
 
-            float value = rightScrollBarPanel.ScrollBar.scrollValue;
+            float scrollValue = rightScrollBarPanel.ScrollBar.scrollValue;
 
             rightScrollBarPanel.ScrollReset();
 
             // スクロール位置を戻す。範囲外かスクロールできない場合は端に合わせる
-            if (value >= 0f && value < 1f && rightScrollBarPanel.ScrollBar.barSize < 1f)
-                rightScrollBarPanel.ScrollBar.scrollValue = value;
+            if (scrollValue >= 0f && scrollValue < 1f && rightScrollBarPanel.ScrollBar.barSize < 1f)
+                rightScrollBarPanel.ScrollBar.scrollValue = scrollValue;
             else
                 rightScrollBarPanel.ScrollBar.scrollValue = rightScrollBarPanel.draggablePanel.shouldMoveVertically ? 1f : 0f;
         }
