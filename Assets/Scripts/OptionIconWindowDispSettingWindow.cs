@@ -79,10 +79,10 @@ public class OptionIconWindowDispSettingWindow : UiPanelControl
 		// Spawns the panel prefab under the UI root. The callback and the starting setting are
 		// stored only after instantiation, so Awake (which runs during instantiation) must not
 		// read them.
-		OptionIconWindowDispSettingWindow component = CreateUi(GameConstants.UI_ROOT_PATH, Module.gwo<string>(2061227597u)).GetComponent<OptionIconWindowDispSettingWindow>();
-		component.result = result;
-		component.setting = setting;
-		return component;
+		OptionIconWindowDispSettingWindow window = CreateUi(GameConstants.UI_ROOT_PATH, Module.gwo<string>(2061227597u)).GetComponent<OptionIconWindowDispSettingWindow>();
+		window.result = result;
+		window.setting = setting;
+		return window;
 	}
 
 	protected override void Awake()
@@ -163,10 +163,10 @@ public class OptionIconWindowDispSettingWindow : UiPanelControl
 			dictionary.Add(Module.gwn<string>(2406272090u), 2);
 			childClickIndices = dictionary;
 		}
-		int num;
-		if (childClickIndices.TryGetValue(name, out num))
+		int clickIndex;
+		if (childClickIndices.TryGetValue(name, out clickIndex))
 		{
-			switch (num)
+			switch (clickIndex)
 			{
 			case 0:
 				this.ClickCloseButton();
