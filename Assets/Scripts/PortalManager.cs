@@ -465,16 +465,16 @@ public class PortalManager : MonoBehaviour
 	/// <returns></returns>
 	private PortalController CreatePortal(int portalId, Vector3 pos, PortalController.PortalType type, PortalLooksType looks, int toFldNo, int toEntNo, Vector3? toPos)
 	{
-		GameObject obj = CreatePortalObjBase(pos, type, toFldNo, toEntNo);
+		GameObject gateObj = CreatePortalObjBase(pos, type, toFldNo, toEntNo);
 
 		// The controller is added before Init so Init runs on a gate whose position and name are
 		// already set.
-		var portal = obj.AddComponent<PortalController>();
+		var portal = gateObj.AddComponent<PortalController>();
 		GameObject portalObj = EffectManager.GetPortalObject(looks);
 		// A missing effect prefab still yields a working gate, only without EffectObject.
 		if (portalObj)
 		{
-			portalObj.transform.parent = obj.transform;
+			portalObj.transform.parent = gateObj.transform;
 			portalObj.transform.localPosition = Vector3.zero;
 			portal.EffectObject = portalObj;
 		}
@@ -484,12 +484,12 @@ public class PortalManager : MonoBehaviour
 
 	private PortalController CreatePortal(int portal_id, Vector3 pos, PortalController.PortalType type, PortalLooksType looks, int toFldNo, int toEntNo, string effFileName, string no_rel_effFileName, float dist, int unlock_quest_id1, int unlock_quest_id2)
 	{
-		GameObject obj = CreatePortalObjBase(pos, type, toFldNo, toEntNo);
-		PortalController portalC = obj.AddComponent<PortalController>();
+		GameObject gateObj = CreatePortalObjBase(pos, type, toFldNo, toEntNo);
+		PortalController portalC = gateObj.AddComponent<PortalController>();
 		GameObject portal = EffectManager.GetPortalObject(effFileName);
 		if (portal)
 		{
-			portal.transform.parent = obj.transform;
+			portal.transform.parent = gateObj.transform;
 			portal.transform.localPosition = Vector3.zero;
 			portalC.EffectObject = portal;
 		}
@@ -507,38 +507,38 @@ public class PortalManager : MonoBehaviour
 	/// <returns></returns>
 	private GameObject CreatePortalObjBase(Vector3 pos, PortalController.PortalType type, int toFldNo, int toEntNo)
 	{
-		GameObject obj = new GameObject();
-		obj.transform.position = pos;
+		GameObject gateObj = new GameObject();
+		gateObj.transform.position = pos;
 
 		switch (type)
 		{
 			case PortalController.PortalType.MYTOWER:
-				obj.name = "PortalObj_MyTower";
+				gateObj.name = "PortalObj_MyTower";
 				break;
 			case PortalController.PortalType.EVOLUTION:
-				obj.name = "PortalObj_Evolution";
+				gateObj.name = "PortalObj_Evolution";
 				break;
 			case PortalController.PortalType.NORMAL:
 				// For a destination of field 3, spawn 1 this gives "PortalObj_To_3_1_To".
-				obj.name = "PortalObj_To_" + toFldNo + "_" + toEntNo + "_To";
+				gateObj.name = "PortalObj_To_" + toFldNo + "_" + toEntNo + "_To";
 				break;
 			case PortalController.PortalType.GRAID_QUEST_NEXT:
-				obj.name = "PortalObj_GraidRelease";
+				gateObj.name = "PortalObj_GraidRelease";
 				break;
 			case PortalController.PortalType.USER_RAID:
-				obj.name = "PortalObj_UserRaid";
+				gateObj.name = "PortalObj_UserRaid";
 				break;
 			case PortalController.PortalType.QUEST_MAP:
-				obj.name = "PortalObj_MapQuest";
+				gateObj.name = "PortalObj_MapQuest";
 				break;
 			case PortalController.PortalType.ETC:
-				obj.name = "PortalObj_Etc";
+				gateObj.name = "PortalObj_Etc";
 				break;
 			default:
 				break;
 		}
 
-		return obj;
+		return gateObj;
 	}
 
 	/// <summary>
@@ -551,20 +551,20 @@ public class PortalManager : MonoBehaviour
 	/// <returns></returns>
 	private PortalController CreateChallengePortal(Vector3 pos, PortalLooksType looks, int toFldNo, int toEntNo)
 	{
-		GameObject obj = new GameObject();
+		GameObject gateObj = new GameObject();
 
 		GameObject portalEfect = EffectManager.GetPortalObject(looks);
 		if (portalEfect)
 		{
-			portalEfect.transform.parent = obj.transform;
+			portalEfect.transform.parent = gateObj.transform;
 			portalEfect.transform.localPosition = Vector3.zero;
 		}
 
 		// The effect is parented before the root is moved, so it follows the root to pos with
 		// local position zero.
-		obj.transform.position = pos;
-		obj.name = "PortalObj_Challenge";
-		var portal = obj.AddComponent<ChallengeDungeonPortalController>();
+		gateObj.transform.position = pos;
+		gateObj.name = "PortalObj_Challenge";
+		var portal = gateObj.AddComponent<ChallengeDungeonPortalController>();
 		if (portalEfect)
 		{
 			portal.EffectObject = portalEfect;
@@ -590,16 +590,16 @@ public class PortalManager : MonoBehaviour
 	public void Reset()
 	{
 		//全削除
-		PortalController obj;
+		PortalController portal;
 		var index = portalList.Count - 1;
 		while (index >= 0)
 		{
-			obj = portalList[index];
-			if (obj != null)
+			portal = portalList[index];
+			if (portal != null)
 			{
 				// Destroy is given the gate's GameObject, so the gate and its effect leave the
 				// scene while the list entry is dropped.
-				GameObject.Destroy(obj.gameObject);
+				GameObject.Destroy(portal.gameObject);
 			}
 			portalList.RemoveAt(index);
 			--index;
