@@ -50,8 +50,8 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 		GameObject prefab = Resources.Load(GameConstants.MAIN_TOWER_TRANSPORTER_LEVEL_WINDOW_PREFAB_PATH) as GameObject;
 		GameObject root    = GameObject.Find(GameConstants.UI_ROOT_PATH);
 		GameObject window  = NGUITools.AddChild(root, prefab);
-		MainTowerTransporterLevelWindow component = window.GetComponent<MainTowerTransporterLevelWindow>();
-		return component;
+		MainTowerTransporterLevelWindow levelWindow = window.GetComponent<MainTowerTransporterLevelWindow>();
+		return levelWindow;
 	}
 
 	public static MainTowerTransporterLevelWindow Create(System.Action<bool> result, int npc_Field_No, int in_shop_no)
@@ -65,12 +65,12 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 		GameObject root    = GameObject.Find(GameConstants.UI_ROOT_PATH);
 		GameObject window  = NGUITools.AddChild(root, prefab);
 
-		MainTowerTransporterLevelWindow component = window.GetComponent<MainTowerTransporterLevelWindow>();
-		component.action   = result;
-		component.npcFieldNo = npc_Field_No;
-		component.shop_no    = in_shop_no;
-		component.m_UniqueItemNo = uniqueItemNo;
-		return component;
+		MainTowerTransporterLevelWindow levelWindow = window.GetComponent<MainTowerTransporterLevelWindow>();
+		levelWindow.action   = result;
+		levelWindow.npcFieldNo = npc_Field_No;
+		levelWindow.shop_no    = in_shop_no;
+		levelWindow.m_UniqueItemNo = uniqueItemNo;
+		return levelWindow;
 	}
 
 	private IEnumerator Init()
@@ -475,16 +475,16 @@ public class MainTowerTransporterLevelWindow : UiPanelControl, IAutoGuideFocusab
 
 	private List<GameObject> GetFocusObjList()
 	{
-		var list = new List<GameObject>();
+		var focusObjs = new List<GameObject>();
 		foreach (var bar in levelBarList)
 		{
-			list.Add(bar.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
-		list.Add(m_LeftButton);
-		list.Add(m_CancelButtonLabel.transform.parent.gameObject);
-		list.Add(m_RightButton);
+		focusObjs.Add(m_LeftButton);
+		focusObjs.Add(m_CancelButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_RightButton);
 
-		return list;
+		return focusObjs;
 	}
 
 	public void SetAutoGuideFocus(object parameter)
