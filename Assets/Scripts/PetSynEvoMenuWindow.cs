@@ -75,10 +75,10 @@ public class PetSynEvoMenuWindow : UiPanelControl
     {
         // Awake has already allocated the lists by the time Init runs, so Init can add to them
         // straight away.
-        var obj = CommonApiBase.CreateUi("Prefabs/UI/Lobby/PetWindow", "PetSynEvoMenuWindow").GetComponent<PetSynEvoMenuWindow>();
-        obj.Init(result, datas);
+        var window = CommonApiBase.CreateUi("Prefabs/UI/Lobby/PetWindow", "PetSynEvoMenuWindow").GetComponent<PetSynEvoMenuWindow>();
+        window.Init(result, datas);
 
-        return obj;
+        return window;
     }
 
     /// <summary>
@@ -398,7 +398,7 @@ public class PetSynEvoMenuWindow : UiPanelControl
        {
            // The material list is built each time the callback fires, from the unfiltered
            // m_PetDatas.
-           List<PetData> list = new List<PetData>();
+           List<PetData> materialPets = new List<PetData>();
 
            //リストの中身は手持ち状態で、選択中のPetと違うものを設定してリストを作る
            foreach (PetData data in m_PetDatas)
@@ -422,7 +422,7 @@ public class PetSynEvoMenuWindow : UiPanelControl
                }
 
                //リストに手持ち状態のものだけを加える
-               list.Add(data);
+               materialPets.Add(data);
            }
 
            //処理に応じて分岐する
@@ -453,7 +453,7 @@ public class PetSynEvoMenuWindow : UiPanelControl
                                this.m_Result(GameConstants.WindowResult.OK);
                                break;
                        }
-                   }, list, select_bar.PetData);
+                   }, materialPets, select_bar.PetData);
                    break;
 
                // This action closes nothing, so the status window stays open and this window stays
@@ -566,24 +566,24 @@ public class PetSynEvoMenuWindow : UiPanelControl
     //フォーカスを当てるオブジェクトのリストを作る処理
     List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
         //モード切替ボタン
-        list.Add(m_SynthesisButtonLabel.transform.parent.gameObject);
-        list.Add(m_EvolutionButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_SynthesisButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_EvolutionButtonLabel.transform.parent.gameObject);
 
         //戻るボタン
-        list.Add(m_BackButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_BackButtonLabel.transform.parent.gameObject);
 
         //Barを追加
         foreach (PetBar bar in m_PetBarList)
         {
-            list.Add(bar.gameObject);
+            focusObjs.Add(bar.gameObject);
         }
 
         //ページ番号ボタンの追加
-        list.AddRange(m_BarPageCtrl.GetFocusObjList());
+        focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());
 
-        return list;
+        return focusObjs;
     }
 }
