@@ -90,16 +90,16 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 
 	public static OfficialPvPreliminaryMenuWindow Create(Action<GameConstants.WindowResult> res, OfficialPvpTeamdata teamData, OfficialPvElement ele)
 	{
-		OfficialPvPreliminaryMenuWindow component = CommonApiBase.CreateUi(Module.gwl<string>(2852783885u), Module.gwp<string>(1562696628u)).GetComponent<OfficialPvPreliminaryMenuWindow>();
-		component.Init(res, teamData, ele);
-		return component;
+		OfficialPvPreliminaryMenuWindow window = CommonApiBase.CreateUi(Module.gwl<string>(2852783885u), Module.gwp<string>(1562696628u)).GetComponent<OfficialPvPreliminaryMenuWindow>();
+		window.Init(res, teamData, ele);
+		return window;
 	}
 
 	public static OfficialPvPreliminaryMenuWindow Create(OfficialPvpTeamdata teamData, OfficialPvElement ele)
 	{
-		OfficialPvPreliminaryMenuWindow component = CommonApiBase.CreateUi(Module.gwl<string>(2852783885u), Module.gwo<string>(894855901u)).GetComponent<OfficialPvPreliminaryMenuWindow>();
-		component.Init(null, teamData, ele);
-		return component;
+		OfficialPvPreliminaryMenuWindow window = CommonApiBase.CreateUi(Module.gwl<string>(2852783885u), Module.gwo<string>(894855901u)).GetComponent<OfficialPvPreliminaryMenuWindow>();
+		window.Init(null, teamData, ele);
+		return window;
 	}
 
 	/// <summary>
@@ -173,9 +173,9 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 		// Matching is open only when the server time-of-day lies within the rule's start and end,
 		// both ends inclusive; e.g. 12:00-14:00 accepts 12:00:00 and 14:00:00 but not 14:00:01. A
 		// window that crosses midnight never counts as open.
-		bool num = dateTime.TimeOfDay >= startTime && dateTime.TimeOfDay <= endTime;
-		MatchingButtonObj.SetActive(num);
-		if (num)
+		bool isMatchingOpen = dateTime.TimeOfDay >= startTime && dateTime.TimeOfDay <= endTime;
+		MatchingButtonObj.SetActive(isMatchingOpen);
+		if (isMatchingOpen)
 		{
 			WatchingButtonObj.SetActive(true);
 			int remaining = 0;
@@ -460,13 +460,13 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 	/// </summary>
 	public List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(MatchingButtonLabel.transform.parent.gameObject);
-		list.Add(CloseButtonLabel.transform.parent.gameObject);
-		list.Add(RuleButtonLabel.transform.parent.gameObject);
-		list.Add(RankingButtonLabel.transform.parent.gameObject);
-		list.Add(WatchingButtonObj);
-		list.Add(TeamDetailButtonLabel.transform.parent.gameObject);
-		return list;
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(MatchingButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(CloseButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(RuleButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(RankingButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(WatchingButtonObj);
+		focusObjs.Add(TeamDetailButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 }
