@@ -140,10 +140,10 @@ public class PetSynthesisMenu : UiPanelControl
 
 	public static PetSynthesisMenu Create(System.Action<GameConstants.WindowResult> _callBack, List<PetData> petList, PetData base_pet)
 	{
-		var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PetSynthesisWindow");
-		var com = obj.GetComponent<PetSynthesisMenu>();
-		com.Initialize(_callBack, petList, base_pet);
-		return com;
+		var windowObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PetSynthesisWindow");
+		var menu = windowObj.GetComponent<PetSynthesisMenu>();
+		menu.Initialize(_callBack, petList, base_pet);
+		return menu;
 	}
 
 	protected override void Awake()
@@ -416,7 +416,7 @@ public class PetSynthesisMenu : UiPanelControl
 
 		// Checked once for all bars: when the count reaches maxMaterial every pet bar shows the
 		// "full" message instead of being selectable.
-		bool flag = listSelectPetData.Count >= maxMaterial;
+		bool isMaterialFull = listSelectPetData.Count >= maxMaterial;
 
 		int i = 0;
 
@@ -426,7 +426,7 @@ public class PetSynthesisMenu : UiPanelControl
 		{
 			barlistHavingPet.list[i].PetData = listHavingPetData[startIndex].petData;
 
-			if(flag)
+			if(isMaterialFull)
 				barlistHavingPet.list[i].DisableSelect(StringTable.GetStringTable(StringTable.TableData.MEIT_342));
 			else if(barEnhancePet.isLvMax)
 				barlistHavingPet.list[i].DisableSelect(StringTable.GetStringTable(StringTable.TableData.COMMON_CANT_CHOOSE));
@@ -730,7 +730,7 @@ public class PetSynthesisMenu : UiPanelControl
 
 	private void UpdateFocus()
 	{
-		GameObject obj = focusCom.selectedObject;
+		GameObject focusTarget = focusCom.selectedObject;
 
 		// The focusable set is rebuilt because bars were added or removed.
 		focusCom.SetParts(GetFocusObjList(), true);
@@ -741,18 +741,18 @@ public class PetSynthesisMenu : UiPanelControl
 			if(leftSelectBarIndex >= barlistHavingPet.listCount)
 				leftSelectBarIndex = barlistHavingPet.listCount - 1;
 
-			obj = barlistHavingPet.GetBarObject(leftSelectBarIndex);
+			focusTarget = barlistHavingPet.GetBarObject(leftSelectBarIndex);
 		}
 		else if(rightSelectBarIndex >= 0)
 		{
 			if(rightSelectBarIndex >= barlistSelectPet.listCount)
 				rightSelectBarIndex = barlistSelectPet.listCount - 1;
 
-			obj = barlistSelectPet.GetBarObject(rightSelectBarIndex);
+			focusTarget = barlistSelectPet.GetBarObject(rightSelectBarIndex);
 		}
 
-		if(obj != null)
-			focusCom.SelectObject(obj, false);
+		if(focusTarget != null)
+			focusCom.SelectObject(focusTarget, false);
 
 		UpdateFocusLink();
 	}
