@@ -72,19 +72,19 @@ public class PetSellConfirmMenu : UiPanelControl
 
 	public static PetSellConfirmMenu Create(Action<GameConstants.WindowResult> callBack, List<PetData> sellList)
 	{
-		PetSellConfirmMenu component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.PET_SELL_IREM).GetComponent<PetSellConfirmMenu>();
-		component.Init(callBack, sellList);
-		return component;
+		PetSellConfirmMenu menu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.PET_SELL_IREM).GetComponent<PetSellConfirmMenu>();
+		menu.Init(callBack, sellList);
+		return menu;
 	}
 
 	public void Init(Action<GameConstants.WindowResult> callBack, List<PetData> list)
 	{
 		m_SellPetList = list;
-		int num = PetChooseMenu.CalcSellPrice(list);
+		int sellPrice = PetChooseMenu.CalcSellPrice(list);
 		// Bars are built before SetFocus runs, so the focus list can include them.
 		CreateBar();
 		m_CallBack = callBack;
-		m_SellPriceValLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.PRICE_LABEL), num);
+		m_SellPriceValLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.PRICE_LABEL), sellPrice);
 		SetFocus();
 	}
 
@@ -104,12 +104,12 @@ public class PetSellConfirmMenu : UiPanelControl
 		if (!m_isAlreadyClick)
 		{
 			m_isAlreadyClick = true;
-			string text = component.name;
-			if (text != null)
+			string buttonName = component.name;
+			if (buttonName != null)
 			{
-				if (!(text == "ActionButton:GKKUM"))
+				if (!(buttonName == "ActionButton:GKKUM"))
 				{
-					if (text == "ActionButton:KYSKK")
+					if (buttonName == "ActionButton:KYSKK")
 					{
 						ClickCancelButton();
 					}
@@ -141,17 +141,17 @@ public class PetSellConfirmMenu : UiPanelControl
 		// Stays NETWORK_ERROR if the callback never sets it, which falls through to the generic
 		// error text.
 		ServerApiResult result = ServerApiResult.NETWORK_ERROR;
-		List<long> list = new List<long>();
+		List<long> petUids = new List<long>();
 		foreach (PetData sellPet in m_SellPetList)
 		{
-			list.Add(sellPet.pet_uid);
+			petUids.Add(sellPet.pet_uid);
 		}
 		CommonUtilBase.CreateConnectDialog();
 		// Waits for the server call; only res is kept, sum_price is ignored.
 		yield return CommonApi.PetSellStart(delegate(ServerApiResult res, int sum_price)
 		{
 			result = res;
-		}, list.ToArray());
+		}, petUids.ToArray());
 		CommonUtilBase.DeleteConnectDialog();
 		string title = StringTable.GetStringTable(StringTable.TableData.PET_SELL_MSG_TITLE);
 		string msg = StringTable.GetStringTable(StringTable.TableData.PET_SELL_MSG);
@@ -191,15 +191,15 @@ public class PetSellConfirmMenu : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 		foreach (PetSimpleBar mBar in m_BarList)
 		{
-			list.Add(mBar.gameObject);
+			focusObjs.Add(mBar.gameObject);
 		}
 		// The OK and Cancel buttons are the labels' parents.
-		list.Add(m_OKButtonLabel.transform.parent.gameObject);
-		list.Add(m_CancelButtonLabel.transform.parent.gameObject);
-		return list;
+		focusObjs.Add(m_OKButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_CancelButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 
 	protected override void LateUpdate()
