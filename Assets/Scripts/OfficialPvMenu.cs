@@ -40,9 +40,9 @@ public class OfficialPvMenu : UiPanelControl
 
     public static OfficialPvMenu Create(OfficialPvpTeamdata? teamData, OfficialPvElement ele, Action<GameConstants.WindowResult> res)
     {
-        OfficialPvMenu component = CommonApiBase.CreateUi("Prefab/UiPanel/PvP/OfficialPv/OfficialPvMenu", "panel").GetComponent<OfficialPvMenu>();
-        component.Init(teamData, ele, res);
-        return component;
+        OfficialPvMenu menu = CommonApiBase.CreateUi("Prefab/UiPanel/PvP/OfficialPv/OfficialPvMenu", "panel").GetComponent<OfficialPvMenu>();
+        menu.Init(teamData, ele, res);
+        return menu;
     }
 
     /// <summary>
@@ -242,12 +242,12 @@ public class OfficialPvMenu : UiPanelControl
     /// </summary>
     public override void OnChildClick(GameObject component)
     {
-        string text = component.name;
-        if (text == null)
+        string buttonName = component.name;
+        if (buttonName == null)
         {
             return;
         }
-        if (text == "Button_Schedule")
+        if (buttonName == "Button_Schedule")
         {
             base.gameObject.SetActive(false);
             OfficialPvScheduleWindow.Create(delegate (GameConstants.WindowResult res)
@@ -256,7 +256,7 @@ public class OfficialPvMenu : UiPanelControl
             }, PvInSessionEle, OfficialPvMenuManager.GetOfficialPvState(PvInSessionEle, myTeamData.HasValue));
             return;
         }
-        if (text == "Button_Watching")
+        if (buttonName == "Button_Watching")
         {
             // Passes true for the team-exists flag no matter whether myTeamData has a value. This
             // lets the battle phases be found for spectators too.
@@ -286,16 +286,16 @@ public class OfficialPvMenu : UiPanelControl
                 // The date and the rule time are joined with no separator. For example,
                 // "2024/05/01" and "20:00" would give "2024/05/0120:00" unless game_start_time
                 // already begins with a space.
-                string text2 = PvInSessionEle.qualifying_start_date.ToString("yyyy/MM/dd") + PvInSessionRule.game_start_time;
-                string text3 = PvInSessionEle.qualifying_end_date.ToString("yyyy/MM/dd") + PvInSessionRule.game_end_time;
+                string startDateText = PvInSessionEle.qualifying_start_date.ToString("yyyy/MM/dd") + PvInSessionRule.game_start_time;
+                string endDateText = PvInSessionEle.qualifying_end_date.ToString("yyyy/MM/dd") + PvInSessionRule.game_end_time;
                 OkWindowExec.Create(delegate (bool res)
                 {
                     this.gameObject.SetActive(true);
-                }, StringTable.GetStringTable(StringTable.TableData.TravelStaffPvMenuWatchLabel), string.Format(StringTable.GetStringTable(StringTable.TableData.OfficialPvWatchingConfirmMessage), text2, text3));
+                }, StringTable.GetStringTable(StringTable.TableData.TravelStaffPvMenuWatchLabel), string.Format(StringTable.GetStringTable(StringTable.TableData.OfficialPvWatchingConfirmMessage), startDateText, endDateText));
             }
             return;
         }
-        if (text == "Button_Entry")
+        if (buttonName == "Button_Entry")
         {
             if (!myTeamData.HasValue)
             {
@@ -360,7 +360,7 @@ public class OfficialPvMenu : UiPanelControl
             }
             return;
         }
-        if (text == "Button_Cancel")
+        if (buttonName == "Button_Cancel")
         {
             result(GameConstants.WindowResult.Cancel);
             UnityEngine.Object.Destroy(base.gameObject);
@@ -391,10 +391,10 @@ public class OfficialPvMenu : UiPanelControl
     /// </summary>
     public List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
-        list.Add(RuleButtonLabel.transform.parent.gameObject);
-        list.Add(EntryButtonLabel.transform.parent.gameObject);
-        list.Add(CloseButtonLabel.transform.parent.gameObject);
-        return list;
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.Add(RuleButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(EntryButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(CloseButtonLabel.transform.parent.gameObject);
+        return focusObjs;
     }
 }
