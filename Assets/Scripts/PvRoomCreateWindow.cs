@@ -323,8 +323,8 @@ public class PvRoomCreateWindow : UiPanelControl
 		if ( m_NowSelectBar != null )
 		{
 			// 設定項目生成.
-			PvRoomBar component = m_NowSelectBar.GetComponent<PvRoomBar>();
-			CreateSetting( component.BarNo );
+			PvRoomBar roomBar = m_NowSelectBar.GetComponent<PvRoomBar>();
+			CreateSetting( roomBar.BarNo );
 		}
 
 		// Focus targets are rebuilt after the controls change, since the list holds the newly
@@ -571,16 +571,16 @@ public class PvRoomCreateWindow : UiPanelControl
 		instance.transform.SetLocalPosZ( -1.0f );
 		instance.name = "PvRoomCreateFlagSwitch_Watch";
 		
-		PvRoomCreateFlagSwitch component = instance.GetComponent<PvRoomCreateFlagSwitch>();
+		PvRoomCreateFlagSwitch flagSwitch = instance.GetComponent<PvRoomCreateFlagSwitch>();
 		m_SettingButtonList.Add( instance );
 
-		if( component != null )
+		if( flagSwitch != null )
 		{
 			if( isRankingRule )
 			{
-				component.DisableInputUI();
+				flagSwitch.DisableInputUI();
 			}
-			component.Setting( name, label_on, label_off, default_flag );
+			flagSwitch.Setting( name, label_on, label_off, default_flag );
 		}
 	}
 
@@ -904,10 +904,10 @@ public class PvRoomCreateWindow : UiPanelControl
 			yield return null;
 		}
 		
-		bool result = yesNo.m_result;
+		bool isYes = yesNo.m_result;
 		Destroy( createYesNo );
 
-		if( !result )
+		if( !isYes )
 		{
 			m_ScreenCollider.enabled	= false;
 			m_isBackKey					= true;
