@@ -580,7 +580,7 @@ public class PetBoxWindow : UiPanelControl
 	private IEnumerator PetStrollTask()
 	{
 		string title	= string.Empty;
-		string text		= string.Empty;
+		string message		= string.Empty;
 		bool isOk		= false;
 
 		//操作中に設定
@@ -653,7 +653,7 @@ public class PetBoxWindow : UiPanelControl
 			//取得したペットのステータス効果を表示する
 			yield return CommonApi.PetGetStatusEffectStart( ( PetGetStatusEffectResponse.Info? info ) => {
 
-				// When no effect info comes back, text stays empty and only the success line from
+				// When no effect info comes back, message stays empty and only the success line from
 				// PBOX_TITLE13 is shown.
 				if( !info.HasValue ) {
 
@@ -663,57 +663,57 @@ public class PetBoxWindow : UiPanelControl
 
 				PetGetStatusEffectResponse.Info effect	= info.Value;
 
-				text	= STATUS_EFFECT_HEAD_PREFIX + StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_STATUS_EFFECT ) + STATUS_EFFECT_HEAD_SUFFIX;
+				message	= STATUS_EFFECT_HEAD_PREFIX + StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_STATUS_EFFECT ) + STATUS_EFFECT_HEAD_SUFFIX;
 
 				// Only non-zero bonuses are listed; each line is the stat name then " +value",
 				// e.g. add_str 5 gives "<STR name> +5".
 				if( effect.add_hp != 0 ) {
 
-					text	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_HP ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_hp );
+					message	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_HP ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_hp );
 
 				}
 
 				if( effect.add_sp != 0 ) {
 
-					text	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_SP ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_sp );
+					message	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_SP ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_sp );
 
 				}
 
 				if( effect.add_str != 0 ) {
 
-					text	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_STR ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_str );
+					message	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_STR ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_str );
 
 				}
 
 				if( effect.add_vit != 0 ) {
 
-					text	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_VIT ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_vit );
+					message	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_VIT ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_vit );
 
 				}
 
 				if( effect.add_int != 0 ) {
 
-					text	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_INT ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_int );
+					message	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_INT ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_int );
 
 				}
 
 				if( effect.add_men != 0 ) {
 
-					text	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_MEN ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_men );
+					message	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_MEN ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_men );
 
 				}
 
 				if( effect.add_dex != 0 ) {
 
-					text	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_DEX ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_dex );
+					message	+= string.Format( StringTable.GetStringTable( StringTable.TableData.STATUS_TEXT_DEX ) + STATUS_EFFECT_VALUE_FORMAT, effect.add_dex );
 
 				}
 
-				text	+= STATUS_EFFECT_TAIL;
+				message	+= STATUS_EFFECT_TAIL;
 
 			}, m_SelectPetData.Value.pet_uid );
 
-			text	+= string.Format( StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE13 ), m_SelectPetEle.pet_name );
+			message	+= string.Format( StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE13 ), m_SelectPetEle.pet_name );
 
 			//ペットを出す
 			if( PlayerController.inst.PetCtrl == null ) {
@@ -731,7 +731,7 @@ public class PetBoxWindow : UiPanelControl
 
 			title	= StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE10 );
 
-			text	= StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_STROLL_FAILED );
+			message	= StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_STROLL_FAILED );
 
 		}
 
@@ -749,7 +749,7 @@ public class PetBoxWindow : UiPanelControl
 			//操作中でない
 			m_IsClick	= false;
 
-		}, title, text );
+		}, title, message );
 
 		gameObject.SetActive( false );
 	}
@@ -758,7 +758,7 @@ public class PetBoxWindow : UiPanelControl
 	private IEnumerator PetLeaveTask()
 	{
 		string title	= string.Empty;
-		string text		= string.Empty;
+		string message		= string.Empty;
 
 		//操作中に設定
 		m_IsClick	= true;
@@ -772,14 +772,14 @@ public class PetBoxWindow : UiPanelControl
 			//失敗
 			if( res != ServerApiResult.SUCCESS ) {
 
-				text	= StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_LEAVE_FAILED );
+				message	= StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_LEAVE_FAILED );
 
 				return;
 
 			}
 
 			// The follower is deleted only on success; on failure the player keeps the pet out.
-			text	= string.Format( StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE15 ), m_SelectPetEle.pet_name );
+			message	= string.Format( StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE15 ), m_SelectPetEle.pet_name );
 
 			//ペット削除
 			if( PlayerController.inst.PetCtrl != null ) {
@@ -805,7 +805,7 @@ public class PetBoxWindow : UiPanelControl
 			//操作中でない
 			m_IsClick	= false;
 
-		}, title, text );
+		}, title, message );
 
 		gameObject.SetActive( false );
 	}
@@ -814,7 +814,7 @@ public class PetBoxWindow : UiPanelControl
 	private IEnumerator FavoriteTask()
 	{
 		string title	= string.Empty;
-		string text		= string.Empty;
+		string message		= string.Empty;
 		bool yes_no		= false;
 		bool lock_state	= false;
 
@@ -827,7 +827,7 @@ public class PetBoxWindow : UiPanelControl
 
 			//お気に入り解除
 			title	= StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_UNLOCK );
-			text	= string.Format( StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE17 ), m_SelectPetEle.pet_name );
+			message	= string.Format( StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE17 ), m_SelectPetEle.pet_name );
 
 			// lock_state is the value requested from the server, the inverse of the pet's current
 			// lock flag.
@@ -837,7 +837,7 @@ public class PetBoxWindow : UiPanelControl
 
 			//お気に入り登録
 			title	= StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_LOCK );
-			text	= string.Format( StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_YOROSHIIKAME ), m_SelectPetEle.pet_name );
+			message	= string.Format( StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_YOROSHIIKAME ), m_SelectPetEle.pet_name );
 
 			lock_state	= true;
 
@@ -850,7 +850,7 @@ public class PetBoxWindow : UiPanelControl
 
 			yes_no	= res;
 
-		}, title, text );
+		}, title, message );
 
 		//閉じるまで待つ
 		while( yes_no_exec != null ) {
@@ -882,12 +882,12 @@ public class PetBoxWindow : UiPanelControl
 			if( res == ServerApiResult.SUCCESS ) {
 
 				// Success or failure text depends on whether locking or unlocking was requested.
-				text	= lock_state ? StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_LOCKED ) : StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_UNLOCKED );
+				message	= lock_state ? StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_LOCKED ) : StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_UNLOCKED );
 
 			//失敗
 			} else {
 
-				text	= lock_state ? StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_LOCK_FAILED ) : StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_UNLOCK_FAILED );
+				message	= lock_state ? StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_LOCK_FAILED ) : StringTable.GetStringTable( StringTable.TableData.PBOX_TITLE_UNLOCK_FAILED );
 
 			}
 
@@ -904,7 +904,7 @@ public class PetBoxWindow : UiPanelControl
 
 			m_IsClick	= false;
 
-		}, title, text );
+		}, title, message );
 
 		gameObject.SetActive( false );
 	}
@@ -1252,38 +1252,38 @@ public class PetBoxWindow : UiPanelControl
 	//位置合わせオブジェクトのリストを取得する
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list	= new List<GameObject>();
+		List<GameObject> focusObjs	= new List<GameObject>();
 
 		//ボックスページバー
 		foreach( PetBar bar in m_PetBarList ) {
 
 			//リストに追加
-			list.Add( bar.gameObject );
+			focusObjs.Add( bar.gameObject );
 
 		} //foreach
 
 		//ボックスページ操作
-		list.AddRange( m_BarPageCtrl.GetFocusObjList() );
+		focusObjs.AddRange( m_BarPageCtrl.GetFocusObjList() );
 
 		//ボタン
-		list.Add( m_StrollButtonLabel.transform.parent.gameObject );
-		list.Add( m_CreateButtonLabel.transform.parent.gameObject );
+		focusObjs.Add( m_StrollButtonLabel.transform.parent.gameObject );
+		focusObjs.Add( m_CreateButtonLabel.transform.parent.gameObject );
 
-		list.Add( m_BackButtonLabel.transform.parent.gameObject );
+		focusObjs.Add( m_BackButtonLabel.transform.parent.gameObject );
 
-		list.Add( m_FavoriteButtonLabel.transform.parent.gameObject );
+		focusObjs.Add( m_FavoriteButtonLabel.transform.parent.gameObject );
 
-		list.Add( m_ExtensionButtonLabel.transform.parent.gameObject );
+		focusObjs.Add( m_ExtensionButtonLabel.transform.parent.gameObject );
 
-		list.Add( m_PreviewButtonLabel.transform.parent.gameObject );
-		list.Add( m_StatusButtonLabel.transform.parent.gameObject );
+		focusObjs.Add( m_PreviewButtonLabel.transform.parent.gameObject );
+		focusObjs.Add( m_StatusButtonLabel.transform.parent.gameObject );
 
 		//ステータス説明
-		list.AddRange( m_StateDescPanel.GetFocusObjList() );
+		focusObjs.AddRange( m_StateDescPanel.GetFocusObjList() );
 
 		//売却
-		list.Add( m_SellButtonLabel.transform.parent.gameObject );
+		focusObjs.Add( m_SellButtonLabel.transform.parent.gameObject );
 
-		return list;
+		return focusObjs;
 	}
 }
