@@ -68,12 +68,12 @@ public class PetController : MonoBehaviour
 		// are set; it is enabled only after owner.PetCtrl points at it.
 		GameObject gameObject = Object.Instantiate(originPetObj) as GameObject;
 		gameObject.name = Module.gwl<string>(3256407943u) + owner.seatId;
-		PetController petController2 = gameObject.GetComponent<PetController>();
-		owner.PetCtrl = petController2;
+		PetController clonedPet = gameObject.GetComponent<PetController>();
+		owner.PetCtrl = clonedPet;
 		gameObject.SetActive(true);
-		petController2.enabled = true;
-		petController2.Init(owner, ele);
-		return petController2;
+		clonedPet.enabled = true;
+		clonedPet.Init(owner, ele);
+		return clonedPet;
 	}
 
 	public void Delete()
@@ -243,24 +243,24 @@ public class PetController : MonoBehaviour
 
 	private void MoveTask()
 	{
-		Transform transform = base.transform;
-		Transform transform2 = m_OwnerPlayer.transform;
-		Vector3 vector = transform2.position + transform2.rotation * (m_PosOffset * (1f + m_OwnerPlayer.ScaleAdd));
-		Vector3 vector2 = vector - transform.position;
-		float num = vector2.sqrMagnitude;
-		if (num <= 0.001f && m_Action == Action.Idle)
+		Transform petTransform = base.transform;
+		Transform ownerTransform = m_OwnerPlayer.transform;
+		Vector3 targetPos = ownerTransform.position + ownerTransform.rotation * (m_PosOffset * (1f + m_OwnerPlayer.ScaleAdd));
+		Vector3 offset = targetPos - petTransform.position;
+		float sqrDistance = offset.sqrMagnitude;
+		if (sqrDistance <= 0.001f && m_Action == Action.Idle)
 		{
 			return;
 		}
 		// Guards the later math against NaN and near-zero distances by forcing the value just
 		// above the idle threshold.
-		if (float.IsNaN(num) || Mathf.Abs(num) < 0.0001f)
+		if (float.IsNaN(sqrDistance) || Mathf.Abs(sqrDistance) < 0.0001f)
 		{
-			num = 0.001f;
+			sqrDistance = 0.001f;
 		}
 		// 0.0625 is 0.25 squared, so the pet switches to Move once it lags 0.25 units behind, or
 		// when the owner acts or moves faster than 0.1 in the horizontal plane.
-		if (m_OwnerPlayer.isAnyActionNotEmotion() || num >= 0.0625f || new Vector2(m_OwnerPlayer.moveDirection.x, m_OwnerPlayer.moveDirection.z).sqrMagnitude >= Mathf.Pow(0.1f, 2f))
+		if (m_OwnerPlayer.isAnyActionNotEmotion() || sqrDistance >= 0.0625f || new Vector2(m_OwnerPlayer.moveDirection.x, m_OwnerPlayer.moveDirection.z).sqrMagnitude >= Mathf.Pow(0.1f, 2f))
 		{
 			// The first frame only changes state to Move; the move clip starts crossfading on a
 			// following frame.
@@ -275,7 +275,7 @@ public class PetController : MonoBehaviour
 		}
 		else
 		{
-			if (num > 0.001f)
+			if (sqrDistance > 0.001f)
 			{
 				m_Action = Action.AdjustMove;
 			}
@@ -288,28 +288,28 @@ public class PetController : MonoBehaviour
 				m_CharAnim.CrossFade(ANIM_STANDBY);
 			}
 		}
-		transform.forward = transform2.forward;
+		petTransform.forward = ownerTransform.forward;
 		if (m_Action == Action.Move || m_Action == Action.AdjustMove)
 		{
 			// Step = offset * deltaTime * runSpeed. With a 1 unit gap, runSpeed 5 and a 0.02 s
 			// frame this gives 0.1 units. A step longer than the remaining gap snaps straight to
 			// the target so the pet never overshoots.
-			vector2 *= Time.deltaTime;
-			vector2 *= m_OwnerPlayer.runSpeed;
-			if (vector2.sqrMagnitude > (vector - transform.position).sqrMagnitude)
+			offset *= Time.deltaTime;
+			offset *= m_OwnerPlayer.runSpeed;
+			if (offset.sqrMagnitude > (targetPos - petTransform.position).sqrMagnitude)
 			{
-				transform.position = vector;
+				petTransform.position = targetPos;
 			}
 			else
 			{
-				transform.position += vector2;
+				petTransform.position += offset;
 			}
 		}
 		else
 		{
 			// Idle closes the whole remaining gap in one frame; that gap is at most 0.001 squared
 			// distance here.
-			transform.position += vector2;
+			petTransform.position += offset;
 		}
 	}
 
