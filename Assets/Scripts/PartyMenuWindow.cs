@@ -259,24 +259,24 @@ public class PartyMenuWindow : UiPanelControl
 	{
 		// Converts a 1-based page number to the first list index. For example, page 3 with 10 bars
 		// starts at index 20 and fills indices 20 to 29.
-		int num = (nowPage - 1) * MAX_BAR_COUNT;
-		int num2 = 0;
+		int firstIndex = (nowPage - 1) * MAX_BAR_COUNT;
+		int barIndex = 0;
 		while (true)
 		{
-			if (num2 < MAX_BAR_COUNT)
+			if (barIndex < MAX_BAR_COUNT)
 			{
 				// Bars beyond the end of the list are hidden, so a last page holding 4 groups
 				// shows 4 bars and hides the other 6.
-				if (num + num2 < m_AcceptArray.Count)
+				if (firstIndex + barIndex < m_AcceptArray.Count)
 				{
-					m_BarList[num2].gameObject.SetActive(true);
-					m_BarList[num2].AcceptInfo = m_AcceptArray[num + num2];
+					m_BarList[barIndex].gameObject.SetActive(true);
+					m_BarList[barIndex].AcceptInfo = m_AcceptArray[firstIndex + barIndex];
 				}
 				else
 				{
-					m_BarList[num2].gameObject.SetActive(false);
+					m_BarList[barIndex].gameObject.SetActive(false);
 				}
-				num2++;
+				barIndex++;
 				continue;
 			}
 			break;
