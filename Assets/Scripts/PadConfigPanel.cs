@@ -89,8 +89,8 @@ public class PadConfigPanel : UiPanelControl
 		}
 		// The clicked button's name without its "_Button" part forms the prefix of the key label
 		// to update. A missing child makes Find return null, so GetComponent then throws.
-		string text2 = _button_obj.name.Replace("_Button", string.Empty);
-		clickKeyLabel = base.transform.Find(text2 + "_左Button").GetComponent<UILabel>();
+		string keyPrefix = _button_obj.name.Replace("_Button", string.Empty);
+		clickKeyLabel = base.transform.Find(keyPrefix + "_左Button").GetComponent<UILabel>();
 		selectButtonLabel = _button_obj.transform.Find("SelectButton").GetComponent<UILabel>();
 		Owner.enableConfirm = true;
 	}
@@ -142,19 +142,19 @@ public class PadConfigPanel : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		List<BoxCollider> list2 = new List<BoxCollider>();
-		list2.AddRange(base.GetComponentsInChildren<BoxCollider>());
+		List<GameObject> focusObjs = new List<GameObject>();
+		List<BoxCollider> colliders = new List<BoxCollider>();
+		colliders.AddRange(base.GetComponentsInChildren<BoxCollider>());
 		// Sorts colliders from highest to lowest local y so the vertical focus order runs top to
 		// bottom. The difference is truncated to int, so colliders less than one unit apart
 		// compare equal, and their relative order is not guaranteed because List.Sort is not
 		// stable.
-		list2.Sort((BoxCollider a, BoxCollider b) => (int)(b.transform.localPosition.y - a.transform.localPosition.y));
-		foreach (BoxCollider boxCollider in list2)
+		colliders.Sort((BoxCollider a, BoxCollider b) => (int)(b.transform.localPosition.y - a.transform.localPosition.y));
+		foreach (BoxCollider boxCollider in colliders)
 		{
-			list.Add(boxCollider.gameObject);
+			focusObjs.Add(boxCollider.gameObject);
 		}
-		return list;
+		return focusObjs;
 	}
 
 	public void ChangeFocus()
@@ -184,45 +184,45 @@ public class PadConfigPanel : UiPanelControl
 	/// </summary>
 	public bool ChangeText(PadInput.Axes _func, ControllerButtons _button)
 	{
-		string text = string.Empty;
+		string keyLabelName = string.Empty;
 		switch (_func)
 		{
 		case PadInput.Axes.ButtonConfirm:
-			text = "Cross_左Button";
+			keyLabelName = "Cross_左Button";
 			break;
 		case PadInput.Axes.ButtonSquare:
-			text = "Square_左Button";
+			keyLabelName = "Square_左Button";
 			break;
 		case PadInput.Axes.ButtonTriangle:
-			text = "Triangle_左Button";
+			keyLabelName = "Triangle_左Button";
 			break;
 		case PadInput.Axes.ButtonR1:
-			text = "R1_左Button";
+			keyLabelName = "R1_左Button";
 			break;
 		case PadInput.Axes.ButtonL1:
-			text = "L1_左Button";
+			keyLabelName = "L1_左Button";
 			break;
 		case PadInput.Axes.ButtonR2:
-			text = "R2_左Button";
+			keyLabelName = "R2_左Button";
 			break;
 		case PadInput.Axes.ButtonL2:
-			text = "L2_左Button";
+			keyLabelName = "L2_左Button";
 			break;
 		case PadInput.Axes.ButtonSelect:
-			text = "Select_左Button";
+			keyLabelName = "Select_左Button";
 			break;
 		case PadInput.Axes.ButtonStart:
-			text = "Start_左Button";
+			keyLabelName = "Start_左Button";
 			break;
 		case PadInput.Axes.ButtonLeftStick:
-			text = "LeftStickButton_左Button";
+			keyLabelName = "LeftStickButton_左Button";
 			break;
 		default:
 			return false;
 		}
 		// Find returns null if the child is missing, and GetComponent then throws.
-		UILabel component = base.transform.Find(text + "_News").GetComponent<UILabel>();
-		component.text = this.Axes2String(_func);
+		UILabel newsLabel = base.transform.Find(keyLabelName + "_News").GetComponent<UILabel>();
+		newsLabel.text = this.Axes2String(_func);
 		return true;
 	}
 
@@ -245,17 +245,17 @@ public class PadConfigPanel : UiPanelControl
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			UILabel uilabel = componentsInChildren[i];
-			string text = string.Empty;
+			string labelText = string.Empty;
 			switch (uilabel.gameObject.name)
 			{
 			case "Confirm_左Button":
-				text = this.Axes2String(PadInput.Axes.ButtonConfirm);
+				labelText = this.Axes2String(PadInput.Axes.ButtonConfirm);
 				break;
 			case "UpDown_左Button":
-				text = this.Axes2String(PadInput.Axes.ButtonSquare);
+				labelText = this.Axes2String(PadInput.Axes.ButtonSquare);
 				break;
 			case "Cancel_左Button":
-				text = this.Axes2String(PadInput.Axes.ButtonTriangle);
+				labelText = this.Axes2String(PadInput.Axes.ButtonTriangle);
 				break;
 			case "Square_左Button":
 			case "Triangle_左Button":
@@ -268,102 +268,102 @@ public class PadConfigPanel : UiPanelControl
 			case "UpArrow_左Button":
 			case "RightArrow_左Button":
 				// These labels show the BUTTON_CONFIG_PAD string formatted with the argument 1.
-				text = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_PAD), 1);
+				labelText = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_PAD), 1);
 				break;
 			case "DownArrow_左Button":
-				text = this.Axes2String(PadInput.Axes.ButtonLeftStick);
+				labelText = this.Axes2String(PadInput.Axes.ButtonLeftStick);
 				break;
 			case "LeftArrow_左Button":
-				text = this.Axes2String(PadInput.Axes.ButtonR1);
+				labelText = this.Axes2String(PadInput.Axes.ButtonR1);
 				break;
 			case "LeftStickButton_左Button":
-				text = this.Axes2String(PadInput.Axes.ButtonL1);
+				labelText = this.Axes2String(PadInput.Axes.ButtonL1);
 				break;
 			case "RightStickButton_左Button":
-				text = this.Axes2String(PadInput.Axes.ButtonR2);
+				labelText = this.Axes2String(PadInput.Axes.ButtonR2);
 				break;
 			case "StickUpDown_左Button":
-				text = this.Axes2String(PadInput.Axes.ButtonL2);
+				labelText = this.Axes2String(PadInput.Axes.ButtonL2);
 				break;
 			case "StickLeftRight_左Button":
-				text = this.Axes2String(PadInput.Axes.ButtonSelect);
+				labelText = this.Axes2String(PadInput.Axes.ButtonSelect);
 				break;
 			case "OtherUpDown_左Button":
-				text = this.Axes2String(PadInput.Axes.ButtonStart);
+				labelText = this.Axes2String(PadInput.Axes.ButtonStart);
 				break;
 			}
 			// Labels that received key text stop here. The remaining labels get a function name
 			// chosen by their parent's name.
-			if (text != string.Empty)
+			if (labelText != string.Empty)
 			{
-				uilabel.text = text;
+				uilabel.text = labelText;
 				continue;
 			}
 			switch (uilabel.transform.parent.name)
 			{
 			case "A_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.COMMON_DECIDE);
+				labelText = StringTable.GetStringTable(StringTable.TableData.COMMON_DECIDE);
 				break;
 			case "B_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.COMMON_CANCEL);
+				labelText = StringTable.GetStringTable(StringTable.TableData.COMMON_CANCEL);
 				break;
 			case "C_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_MENU);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_MENU);
 				break;
 			case "D_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_UP);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_UP);
 				break;
 			case "R1_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_RIGHT);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_RIGHT);
 				break;
 			case "L1_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_DOWN);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_DOWN);
 				break;
 			case "R2_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_LEFT);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_LEFT);
 				break;
 			case "L2_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SELECT);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SELECT);
 				break;
 			case "Select_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_START);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_START);
 				break;
 			case "Start_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_UP);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_UP);
 				break;
 			case "UpArrow_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_RIGHT);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_RIGHT);
 				break;
 			case "RightArrow_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_DOWN);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_DOWN);
 				break;
 			case "DownArrow_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_LEFT);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_LEFT);
 				break;
 			case "LeftArrow_Button":
-				text = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_ATTRIBUTE);
+				labelText = StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_ATTRIBUTE);
 				break;
 			case "LeftStickButton_Button":
-				text = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 1);
+				labelText = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 1);
 				break;
 			case "RightStickButton_Button":
-				text = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 2);
+				labelText = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 2);
 				break;
 			case "StickUpDown_Button":
-				text = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 3);
+				labelText = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 3);
 				break;
 			case "StickLeftRight_Button":
-				text = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 4);
+				labelText = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 4);
 				break;
 			case "CrossUpDown_Button":
-				text = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 5);
+				labelText = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 5);
 				break;
 			case "CrossLeftRight_Button":
-				text = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 6);
+				labelText = string.Format(StringTable.GetStringTable(StringTable.TableData.BUTTON_CONFIG_SHORTCUT), 6);
 				break;
 			}
 			// A parent name with no case here sets the label to an empty string.
-			uilabel.text = text;
+			uilabel.text = labelText;
 		}
 	}
 
