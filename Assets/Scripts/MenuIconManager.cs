@@ -8,9 +8,9 @@ public class MenuIconManager : MenuIconManagerBase
 {
 	protected override void _IconRepositionClassic()
 	{
-		int num = 0;
-		int num2 = 0;
-		int num5 = 0;
+		int classicCount = 0;
+		int otherCount = 0;
+		int editCount = 0;
 		// Each row has its own counter, so null entries and icons in other rows leave no gaps.
 		for (int i = 0; i < m_IconList.Count; i++)
 		{
@@ -23,23 +23,23 @@ public class MenuIconManager : MenuIconManagerBase
 			menuIcon.gameObject.SetActive(isClassicVisibleChace);
 			if (MenuIconManagerBase.IsRoomEdit && isEditRoomIcon(i))
 			{
-				float num6 = (float)num5 * iconSpace;
-				menuIcon.transform.localPosition = new Vector3((0f - GameSystemBase.UIRootWidth) * 0.5f + 40f + num6, GameSystemBase.UIRootHeight * 0.5f - 355f, 5f);
-				num5++;
+				float editOffset = (float)editCount * iconSpace;
+				menuIcon.transform.localPosition = new Vector3((0f - GameSystemBase.UIRootWidth) * 0.5f + 40f + editOffset, GameSystemBase.UIRootHeight * 0.5f - 355f, 5f);
+				editCount++;
 			}
 			else if (m_IconDataTable[(byte)menuIcon.Kind].isClassicPos)
 			{
 				// The top row starts 180 in from the left edge rather than 40; with iconSpace 60,
 				// the third icon sits at left edge + 300.
-				float num3 = (float)num * iconSpace;
-				menuIcon.transform.localPosition = new Vector3((0f - GameSystemBase.UIRootWidth) * 0.5f + num3 + 180f, GameSystemBase.UIRootHeight * 0.5f - 160f, 5f);
-				num++;
+				float classicOffset = (float)classicCount * iconSpace;
+				menuIcon.transform.localPosition = new Vector3((0f - GameSystemBase.UIRootWidth) * 0.5f + classicOffset + 180f, GameSystemBase.UIRootHeight * 0.5f - 160f, 5f);
+				classicCount++;
 			}
 			else
 			{
-				float num4 = (float)num2 * iconSpace;
-				m_IconList[i].transform.localPosition = new Vector3((0f - GameSystemBase.UIRootWidth) * 0.5f + num4 + 40f, GameSystemBase.UIRootHeight * 0.5f - 255f, 5f);
-				num2++;
+				float otherOffset = (float)otherCount * iconSpace;
+				m_IconList[i].transform.localPosition = new Vector3((0f - GameSystemBase.UIRootWidth) * 0.5f + otherOffset + 40f, GameSystemBase.UIRootHeight * 0.5f - 255f, 5f);
+				otherCount++;
 			}
 		}
 	}
