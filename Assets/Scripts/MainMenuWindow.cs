@@ -439,15 +439,15 @@ public class MainMenuWindow : UiPanelControl
 			s_ButtonLabelTable = labelList;
 		}
 
-		int num;
+		int buttonIndex;
 		// A name not in the table, such as a click on some other child, falls through and does
 		// nothing.
-		if (componentName != null && s_ButtonLabelTable.TryGetValue(componentName, out num))
+		if (componentName != null && s_ButtonLabelTable.TryGetValue(componentName, out buttonIndex))
 		{
 			// The index, not the label text, picks the branch: 0 and 1 open the CHARACTER and ITEM
 			// sub-menus, 2 to 4 open COMMUNITY, JOURNAL and OPTION, and 5 to 9 open separate
 			// screens through the manager.
-			switch (num)
+			switch (buttonIndex)
 			{
 				case 0:
 					// In a fixed shortcut field these two buttons are only grayed and their
