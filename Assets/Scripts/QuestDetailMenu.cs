@@ -902,8 +902,8 @@ public partial class QuestDetailMenu : UiPanelControl
 									// A join stays open only while the campaign's party list has
 									// fewer than 100 entries. At 100 or more the label shows
 									// stand-by.
-									bool flag2 = QuestMapPeopleMenu.PartyList(campaignElement.UniqueID, true, m_questElement.quest_id).Count < 100;
-									m_mapQuestJoinLabel.text = (flag2 ? StringMaster.GetString("SystemEnter").ToLower() : StringMaster.GetString("SystemStandBy"));
+									bool isJoinOpen = QuestMapPeopleMenu.PartyList(campaignElement.UniqueID, true, m_questElement.quest_id).Count < 100;
+									m_mapQuestJoinLabel.text = (isJoinOpen ? StringMaster.GetString("SystemEnter").ToLower() : StringMaster.GetString("SystemStandBy"));
 								}
 								else
 								{
@@ -923,8 +923,8 @@ public partial class QuestDetailMenu : UiPanelControl
 								pre_state = WorldBossRoomState.Finish;
 								if (campaignElement != null)
 								{
-									bool flag = QuestMapPeopleMenu.PartyList(campaignElement.UniqueID, true, m_questElement.quest_id).Count < 100;
-									m_mapQuestJoinLabel.text = (flag ? StringMaster.GetString("SystemEnter").ToLower() : StringMaster.GetString("SystemStandBy"));
+									bool isJoinOpen = QuestMapPeopleMenu.PartyList(campaignElement.UniqueID, true, m_questElement.quest_id).Count < 100;
+									m_mapQuestJoinLabel.text = (isJoinOpen ? StringMaster.GetString("SystemEnter").ToLower() : StringMaster.GetString("SystemStandBy"));
 								}
 								else
 								{
