@@ -116,7 +116,7 @@ public class LimitLvInput : MonoBehaviour
             {
                 // Digit-only text can still exceed int range and make int.Parse throw, for example
                 // "99999999999".
-                int num = int.Parse(m_HighLevelInput.text);
+                int highLevel = int.Parse(m_HighLevelInput.text);
 
                 // The high end is raised to at least the player's own level, so a range can never
                 // exclude the player.
@@ -125,9 +125,9 @@ public class LimitLvInput : MonoBehaviour
                     //自分のレベルより下げられないようにする。
                     if (0 < m_MyLevel)
                     {
-                        if (num < m_MyLevel)
+                        if (highLevel < m_MyLevel)
                         {
-                            num = m_MyLevel;
+                            highLevel = m_MyLevel;
                         }
                     }
                 }
@@ -135,14 +135,14 @@ public class LimitLvInput : MonoBehaviour
                 //ここから上の制限の処理
                 {
                     //下限より少なくないかのチェック
-                    if (num < LimitLowLevel)
+                    if (highLevel < LimitLowLevel)
                     {
-                        num = LimitLowLevel;
+                        highLevel = LimitLowLevel;
                     }
                     //上限よりが小さくないかチェック
-                    if (LimitHighLevel < num)
+                    if (LimitHighLevel < highLevel)
                     {
-                        num = LimitHighLevel;
+                        highLevel = LimitHighLevel;
                     }
                 }
 
@@ -151,13 +151,13 @@ public class LimitLvInput : MonoBehaviour
                 int lowLv = int.Parse(m_LowLevelInput.label.text);
 
                 //もしも最後の方の数値が上になってたら合わせる
-                if (num < lowLv)
+                if (highLevel < lowLv)
                 {
-                    m_LowLevelInput.text = "" + num;
-                    m_LowLv = num;
+                    m_LowLevelInput.text = "" + highLevel;
+                    m_LowLv = highLevel;
                 }
 
-                m_HighLv = num;
+                m_HighLv = highLevel;
                 m_HighLevelInput.text = "" + m_HighLv;
             }
         }
@@ -200,39 +200,39 @@ public class LimitLvInput : MonoBehaviour
             else
             {
                 //ここから高低差チェック                                            
-                int num = int.Parse(m_LowLevelInput.text);
+                int lowLevel = int.Parse(m_LowLevelInput.text);
 
                 //自分のレベルより大事はないようにするチェック
                 if (0 < m_MyLevel)
                 {
-                    if (m_MyLevel < num)
+                    if (m_MyLevel < lowLevel)
                     {
-                        num = m_MyLevel;
+                        lowLevel = m_MyLevel;
                     }
                 }
 
                 //下限より少なくないかのチェック
-                if (num < LimitLowLevel)
+                if (lowLevel < LimitLowLevel)
                 {
-                    num = LimitLowLevel;
+                    lowLevel = LimitLowLevel;
                 }
                 //上限よりが小さくないかチェック
-                if(LimitHighLevel<num)
+                if(LimitHighLevel<lowLevel)
                 {
-                    num = LimitHighLevel;
+                    lowLevel = LimitHighLevel;
                 }
 
                 int highLv = int.Parse(m_HighLevelInput.label.text);
 
                 //もしも最後の方の数値が上になってたら合わせる
-                if (highLv < num)
+                if (highLv < lowLevel)
                 {
-                    m_HighLevelInput.text = "" + num;
-                    m_HighLv = num;
+                    m_HighLevelInput.text = "" + lowLevel;
+                    m_HighLv = lowLevel;
                 }
 
-                m_LowLv = num;
-                m_LowLevelInput.text = "" + num;
+                m_LowLv = lowLevel;
+                m_LowLevelInput.text = "" + lowLevel;
             }
         }
 
@@ -244,12 +244,12 @@ public class LimitLvInput : MonoBehaviour
 
     public List<GameObject> GetFocusObjList()
     {
-        List<GameObject> obj = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
-        obj.Add(m_LowLevelInput.gameObject);
-        obj.Add(m_HighLevelInput.gameObject);
+        focusObjs.Add(m_LowLevelInput.gameObject);
+        focusObjs.Add(m_HighLevelInput.gameObject);
 
-        return obj;
+        return focusObjs;
     }
 
     /// <summary>
