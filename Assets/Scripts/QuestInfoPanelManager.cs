@@ -70,16 +70,16 @@ public partial class QuestInfoPanelManager : UiPanelControl
 	{
 		set
 		{
-			bool flag;
+			bool visible;
 			if (value)
 			{
-				flag = isCanQuestInfoVisible;
+				visible = isCanQuestInfoVisible;
 			}
 			else
 			{
-				flag = false;
+				visible = false;
 			}
-			value = flag;
+			value = visible;
 			m_ulQuestInfo.enabled = value;
 			m_goBackPanel.SetActive(value);
 			m_goOpenClose.SetActive(value);
