@@ -49,24 +49,24 @@ namespace MobBook
 
 			// Groups the server records by monster number, so one monster with several collected
 			// items gets one list of item numbers.
-			var list = new CompactDictionary<int, System.Collections.Generic.List<int>>();
+			var itemNosByMob = new CompactDictionary<int, System.Collections.Generic.List<int>>();
 
 			for (int it = 0; it < mob_inofs.Length; it++)
 			{
 
 				var mob_info = mob_inofs[it];
-				System.Collections.Generic.List<int> array = null;
+				System.Collections.Generic.List<int> itemNos = null;
 
-				if (!list.TryGetValue(mob_info.mob_no, out array))
+				if (!itemNosByMob.TryGetValue(mob_info.mob_no, out itemNos))
 				{
-					array = new System.Collections.Generic.List<int>();
+					itemNos = new System.Collections.Generic.List<int>();
 
 					//monsterNo Keyにしてデータを取ってくる
 
-					list.Add(mob_info.mob_no, array);
+					itemNosByMob.Add(mob_info.mob_no, itemNos);
 				}
 
-				array.Add(mob_info.item_no);
+				itemNos.Add(mob_info.item_no);
 			}
 			//ここまでモブID全体探索でアイテムID探し
 
@@ -80,15 +80,15 @@ namespace MobBook
 
 			// One row per sheet entry, in sheet order; monsters the server did not return get an
 			// empty item array and the not-owned flag.
-			for (int num = 0; num < max_count; num++)
+			for (int mobIndex = 0; mobIndex < max_count; mobIndex++)
 			{
 
 				//monster_noの為にシートデータから
-				var monster_no = monsterCollectsElements[num].monster_no;
+				var monster_no = monsterCollectsElements[mobIndex].monster_no;
 
 				// false 所持していないモンスター
-				System.Collections.Generic.List<int> array = null;
-				bool have_mob = list.TryGetValue(monster_no,out array);	
+				System.Collections.Generic.List<int> itemNos = null;
+				bool have_mob = itemNosByMob.TryGetValue(monster_no,out itemNos);	
 
 				int[] data = null;
 				if (!have_mob)
@@ -97,10 +97,10 @@ namespace MobBook
 				}
 				else
 				{
-					data = array.ToArray();
+					data = itemNos.ToArray();
 				}
 
-				m_mobs[num] = new MobBar.BarMetaData(monster_no, data, have_mob);
+				m_mobs[mobIndex] = new MobBar.BarMetaData(monster_no, data, have_mob);
 			}
 
 			// If the request fails to fill the records, the early return above has already run
