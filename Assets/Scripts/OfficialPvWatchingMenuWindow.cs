@@ -489,11 +489,11 @@ public class OfficialPvWatchingMenuWindow : UiPanelControl
 	void SelectExec(OfficialPvWatchingBar select_bar)
 	{
 		//背景色の変更
-		int num = select_bar.RoomIndex;
+		int roomIndex = select_bar.RoomIndex;
 
 		foreach(OfficialPvWatchingBar bar in barList)
 		{
-			bar.BackColorCheck(num);
+			bar.BackColorCheck(roomIndex);
 		}
 
 		//部屋へ入る処理
@@ -551,12 +551,12 @@ public class OfficialPvWatchingMenuWindow : UiPanelControl
 		if (m_PageMax <= 1) { return; }
 
 		//入力値が範囲外だった場合はループさせる
-		int num = in_page;
+		int page = in_page;
 		// Moving past either end wraps around: below 1 goes to the last page, above the last goes
 		// to page 1.
-		if (num < 1) { m_NumPage = m_PageMax; }
-		else if (num > m_PageMax) { m_NumPage = 1; }
-		else { m_NumPage = num; }
+		if (page < 1) { m_NumPage = m_PageMax; }
+		else if (page > m_PageMax) { m_NumPage = 1; }
+		else { m_NumPage = page; }
 
 		BarCreateExec();
 
