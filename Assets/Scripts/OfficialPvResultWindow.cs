@@ -123,19 +123,19 @@ public class OfficialPvResultWindow : UiPanelControl
         // Resizes the sprite to match the newly chosen badge.
         ResultSprite.MakePixelPerfect();
 
-        List<PvpRoomTeamInfo> list = new List<PvpRoomTeamInfo>(myRoomDetailInfo.teamInfoS);
+        List<PvpRoomTeamInfo> teamInfos = new List<PvpRoomTeamInfo>(myRoomDetailInfo.teamInfoS);
 
         // チーム未所属の情報は除く
         // Rows with team_type 0 have no team and get no bar.
-        list.RemoveAll(info => info.team_type == 0);
+        teamInfos.RemoveAll(info => info.team_type == 0);
 
-        list.Sort((item1, item2) => {
+        teamInfos.Sort((lhs, rhs) => {
             // Sorts by descending score: for scores 30 and 50, 50 - 30 is positive, so 50 comes
             // first.
-            return item2.score - item1.score;
+            return rhs.score - lhs.score;
         });
 
-        for(int i = 0; i < list.Count; i++)
+        for(int i = 0; i < teamInfos.Count; i++)
         {
             GameObject resbar = ChatWindowExec.CreatePreUI(barPrefab, Grid.transform);
             if(resbar != null)
@@ -151,7 +151,7 @@ public class OfficialPvResultWindow : UiPanelControl
                 int j = i;
 
                 // 自分自身の情報は色つける
-                if(list[j].team_type == PlayerController.inst.fieldPlayer.teamType)
+                if(teamInfos[j].team_type == PlayerController.inst.fieldPlayer.teamType)
                 {
                     resBar.SetMyInfoColor();
                 }
@@ -163,15 +163,15 @@ public class OfficialPvResultWindow : UiPanelControl
                     // every other tournament type uses the guild name.
                     yield return CommonApi.GetCharacterProfileStart((prof) =>
                     {
-                        resBar.SetInfo(prof.character_name, list[j].score, 105);
-                    }, list[j].leader_character_no);
+                        resBar.SetInfo(prof.character_name, teamInfos[j].score, 105);
+                    }, teamInfos[j].leader_character_no);
                 }
                 else
                 {
                     yield return CommonApi.GetGuildInfoStart((info, mem) =>
                     {
-                        resBar.SetInfo(info.name, list[j].score, 105);
-                    }, list[j].guild_no, false);
+                        resBar.SetInfo(info.name, teamInfos[j].score, 105);
+                    }, teamInfos[j].guild_no, false);
                 }
             }
         }
@@ -235,19 +235,19 @@ public class OfficialPvResultWindow : UiPanelControl
 
     public List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
-        foreach(GameObject obj in barList)
+        foreach(GameObject barObj in barList)
         {
-            list.Add(obj);
+            focusObjs.Add(barObj);
         }
 
         // The focus target is the exit button object, which is the label's parent.
-        list.Add(ExitButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(ExitButtonLabel.transform.parent.gameObject);
         if(PlayerController.inst.fieldPlayer.teamType != 0)
         {
-            list.AddRange(ResultDetailWindow.GetFocusObjList());
+            focusObjs.AddRange(ResultDetailWindow.GetFocusObjList());
         }
-        return list;
+        return focusObjs;
     }
 }
