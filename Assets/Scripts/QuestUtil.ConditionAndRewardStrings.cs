@@ -26,18 +26,16 @@ public sealed partial class QuestUtil : QuestUtilBase
         {
             // The three fixed target slots are always checked in order 1 to 3, and the output
             // lines keep that order.
-            ProgressInfo[] list = new ProgressInfo[]
+            ProgressInfo[] progressInfos = new ProgressInfo[]
             {
                 new ProgressInfo(_questElement.targetItem1, GetCollectItemCnt(_questElement.targetItem1, _bag, _eqinfo)),
                 new ProgressInfo(_questElement.targetItem2, GetCollectItemCnt(_questElement.targetItem2, _bag, _eqinfo)),
                 new ProgressInfo(_questElement.targetItem3, GetCollectItemCnt(_questElement.targetItem3, _bag, _eqinfo)),
             };
 
-            ProgressInfo[] _progressInfo = list;
-
-            for (int i = 0, max = _progressInfo.Length; i < max; ++i)
+            for (int i = 0, max = progressInfos.Length; i < max; ++i)
             {
-                ProgressInfo _info = _progressInfo[i];
+                ProgressInfo _info = progressInfos[i];
                 // Slots whose id does not load an item are skipped, so an empty slot adds no line
                 // and a quest with no valid targets gives an empty string.
                 ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.Load(_info.target.id);
@@ -65,17 +63,16 @@ public sealed partial class QuestUtil : QuestUtilBase
         {
             // The count is fixed at 0 because these lines show only the achievement name and a
             // fixed label, not progress.
-            var list = new ProgressInfo[]
+            var progressInfos = new ProgressInfo[]
             {
                 new ProgressInfo(_questElement.targetMob1, 0),
                 new ProgressInfo(_questElement.targetMob2, 0),
                 new ProgressInfo(_questElement.targetMob3, 0),
             };
 
-            ProgressInfo[] _progressInfo = list;
-            for (int i = 0, max = _progressInfo.Length; i < max; ++i)
+            for (int i = 0, max = progressInfos.Length; i < max; ++i)
             {
-                ProgressInfo _info = _progressInfo[i];
+                ProgressInfo _info = progressInfos[i];
                 var data = GlobalResources.GLOBAL_RESOURCES.achievementData.Load(_info.target.id);
                 if (data != null)
                     retString += string.Format("クエスト用実績の進捗テキスト", data.name, StringTable.Get(STRING_CATEGORY.COMMON, 2785));
@@ -92,7 +89,7 @@ public sealed partial class QuestUtil : QuestUtilBase
 
         if (_questElement != null)
         {
-            ProgressInfo[] list = new ProgressInfo[]
+            ProgressInfo[] progressInfos = new ProgressInfo[]
             {
                 new ProgressInfo(
                     _questElement.targetItem1,
@@ -105,10 +102,9 @@ public sealed partial class QuestUtil : QuestUtilBase
                     _acceptQuestInfo.HasValue ? _acceptQuestInfo.Value.world_item3_total_col : 0),
             };
 
-            ProgressInfo[] _progressInfo = list;
-            for (int i = 0, max = _progressInfo.Length; i < max; ++i)
+            for (int i = 0, max = progressInfos.Length; i < max; ++i)
             {
-                ProgressInfo _info = _progressInfo[i];
+                ProgressInfo _info = progressInfos[i];
                 ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.Load(_info.target.id);
 
                 if (item != null)
