@@ -60,10 +60,10 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 				if( isEmpty == false )
 				{
 					InventoryListResponsePacket.Bag? bag = this.Bag;
-					var b = bag.Value;
+					var bagItem = bag.Value;
 					// Only a slot whose bag item has monster_type 0 counts as enhanceable; an
 					// empty slot never does.
-					if( b.monster_type == 0 ) return true;
+					if( bagItem.monster_type == 0 ) return true;
 				}
 				return false;
 			}
@@ -117,8 +117,8 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 		{
 			Destroy(inst);
 		}
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EquipTypeEnhanceManager");
-		inst = obj.GetComponent<EquipTypeEnhanceManager>();
+		GameObject uiObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EquipTypeEnhanceManager");
+		inst = uiObject.GetComponent<EquipTypeEnhanceManager>();
 		return inst;
 	}
 
@@ -152,16 +152,16 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 		CommonUtilBase.CreateConnectDialog();
 
 		// ユーザーのバッグアイテムリスト受信
-		yield return CommonApi.GetInventoryItemListStart( (list) => { m_BagItemList = list.inBag; });
+		yield return CommonApi.GetInventoryItemListStart( (inventory) => { m_BagItemList = inventory.inBag; });
 
 		// ユーザーのガレージアイテムリスト受信
-		yield return CommonApi.ListupGarageStart( (arg1, arg2) => { m_GarageItemList = arg1; });
+		yield return CommonApi.ListupGarageStart( (garageItems, garageMax) => { m_GarageItemList = garageItems; });
 
 		// 所持金を取得
-		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>( (obj) => { m_MyMoney = obj.inHaveMoney; }, new ChrStatRequestPacket()  );
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>( (status) => { m_MyMoney = status.inHaveMoney; }, new ChrStatRequestPacket()  );
 
 		// ユーザーの装備アイテムリスト取得
-		yield return CommonUtil.GetEquipList( (list) => { m_EqListPacket = list; });
+		yield return CommonUtil.GetEquipList( (equipList) => { m_EqListPacket = equipList; });
 
 		// 装備アイテムの数分実施
 		m_equipItemList = new EquipItemInfo[m_EqListPacket.inEquipItemList.Length];
@@ -173,12 +173,12 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 			// j is a per-iteration copy so each callback writes its own slot; the equip index
 			// doubles as the EquipParts value, so the server list order must match that enum's
 			// order.
-			yield return GetEquipItemInfo( (obj) => { obj.EquipParts = (EquipListResponsePacket.EquipParts)j; m_equipItemList[j] = obj; }, m_EqListPacket.inEquipItemList[i] );
+			yield return GetEquipItemInfo( (info) => { info.EquipParts = (EquipListResponsePacket.EquipParts)j; m_equipItemList[j] = info; }, m_EqListPacket.inEquipItemList[i] );
 		}
 
 		// メニューの作成
-		if( m_EnhanceItemSelectMenu == null ) m_EnhanceItemSelectMenu = EquipTypeEnhanceItemSelectMenu.Create( (EquipListResponsePacket.EquipParts obj) => { m_selectParts = obj; } );
-		if( m_EnhanceTypeSelectMenu == null ) m_EnhanceTypeSelectMenu = EquipTypeEnhanceTypeSelectMenu.Create( (ItemTypeEnhanceElement obj) => { m_selectTypeEnhanceEle = obj; } );
+		if( m_EnhanceItemSelectMenu == null ) m_EnhanceItemSelectMenu = EquipTypeEnhanceItemSelectMenu.Create( (EquipListResponsePacket.EquipParts parts) => { m_selectParts = parts; } );
+		if( m_EnhanceTypeSelectMenu == null ) m_EnhanceTypeSelectMenu = EquipTypeEnhanceTypeSelectMenu.Create( (ItemTypeEnhanceElement typeEnhanceEle) => { m_selectTypeEnhanceEle = typeEnhanceEle; } );
 		if( m_EquipTypeEnhanceConfirmMenu == null ) m_EquipTypeEnhanceConfirmMenu = EquipTypeEnhanceConfirmMenu.Create();
 
 		CommonUtilBase.DeleteConnectDialog();
@@ -194,22 +194,22 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 	/// </summary>
 	public List<InventoryListResponsePacket.Bag> FindItem( TypeEnhanceCostItemInfo cost_item )
 	{
-		List<InventoryListResponsePacket.Bag> list = new List<InventoryListResponsePacket.Bag>();
+		List<InventoryListResponsePacket.Bag> matches = new List<InventoryListResponsePacket.Bag>();
 		for( int n = 0; n < m_BagItemList.Length; n++ )
 		{
-			var obj = m_BagItemList[n];
-			if( obj.itemNo == cost_item.id ) list.Add(obj);
+			var bag = m_BagItemList[n];
+			if( bag.itemNo == cost_item.id ) matches.Add(bag);
 		}
 
 		{
 			var t = m_GarageItemList;
 			for( int n = 0; n < t.Length; n++ )
 			{
-				var obj = t[n];
-				if( obj.itemNo == cost_item.id ) list.Add(obj);
+				var bag = t[n];
+				if( bag.itemNo == cost_item.id ) matches.Add(bag);
 			}
 		}
-		return list;
+		return matches;
 	}
 
 	public string GetCostMoneyString()
@@ -277,14 +277,14 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 			if( e == null ) continue;
 
 			// 必要なアイテムを所持
-			var list = FindItem( cost_item );
+			var ownedBags = FindItem( cost_item );
 
 			string color = "<color=red>";
 			int count = 0;
-			for( int n = 0; n < list.Count; n++ )
+			for( int n = 0; n < ownedBags.Count; n++ )
 			{
-				var obj = list[n];
-				count += obj.itemCount;
+				var bag = ownedBags[n];
+				count += bag.itemCount;
 			}
 
 			// The result stays true only if every listed material is owned in at least the needed
@@ -304,7 +304,7 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 
 	public InventoryListResponsePacket.Bag? FindBagItemUnqNo( System.Int64 uid )
 	{
-		int index = System.Array.FindIndex( m_BagItemList, (obj) => obj.itemUniqueNo == uid );
+		int index = System.Array.FindIndex( m_BagItemList, (bag) => bag.itemUniqueNo == uid );
 		if( index >= 0 ) return m_BagItemList[index];
 		return null;
 	}
@@ -313,10 +313,10 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 	{
 		// A worn item that is not in the bag gives an empty slot instead of a missing entry, so
 		// every array slot gets filled.
-		var obj = FindBagItemUnqNo( uid );
-		if( obj.HasValue == true )
+		var bag = FindBagItemUnqNo( uid );
+		if( bag.HasValue == true )
 		{
-			ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find( obj.Value.itemNo );
+			ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find( bag.Value.itemNo );
 			ItemInfoWeaponResponsePacket weaponInfo = null;
 			ItemInfoClothingResponsePacket clothInfo = null;
 
@@ -324,11 +324,11 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 			// null but still keep their bag entry.
 			if( item.isWeapon )
 			{
-				weaponInfo = CommonUtil.GetDisguiseWeaponUniquePacket(obj.Value);
+				weaponInfo = CommonUtil.GetDisguiseWeaponUniquePacket(bag.Value);
 			}
 			else if( item.isArmor )
 			{
-				clothInfo = CommonUtil.GetDisguiseClothUniquePacket(obj.Value);
+				clothInfo = CommonUtil.GetDisguiseClothUniquePacket(bag.Value);
 			}
 			else if( item.isAccessory )
 			{
@@ -337,7 +337,7 @@ public class EquipTypeEnhanceManager : MonoBehaviour
 			{
 			}
 
-			if( dst != null ) dst(new EquipItemInfo(obj, weaponInfo, clothInfo));
+			if( dst != null ) dst(new EquipItemInfo(bag, weaponInfo, clothInfo));
 		}
 		else
 		{
