@@ -128,25 +128,25 @@ public partial class FieldPlayerController : MonoBehaviour
             //右武器
             if (isRightWeaponsheathe && this.weaponObj != null && rightWeaponTrans != null)
             {
-                Transform obj = SetSkillEffect.FindTrunkOfTransform(this.weaponObj);
-                obj.SetParent(rightWeaponTrans);
+                Transform weaponTrunk = SetSkillEffect.FindTrunkOfTransform(this.weaponObj);
+                weaponTrunk.SetParent(rightWeaponTrans);
 
-                obj.localPosition = Vector3.zero;
-                obj.localRotation = Quaternion.identity;
+                weaponTrunk.localPosition = Vector3.zero;
+                weaponTrunk.localRotation = Quaternion.identity;
                 isRightWeaponsheathe = false;
-                obj.localScale = Vector3.one;
+                weaponTrunk.localScale = Vector3.one;
             }
 
             //左武器
             if (isLeftWeaponsheathe && this.leftWeaponObj != null && leftWeaponTrans != null)
             {
-                Transform obj = SetSkillEffect.FindTrunkOfTransform(this.leftWeaponObj);
-                obj.SetParent(leftWeaponTrans);
+                Transform weaponTrunk = SetSkillEffect.FindTrunkOfTransform(this.leftWeaponObj);
+                weaponTrunk.SetParent(leftWeaponTrans);
 
-                obj.localPosition = Vector3.zero;
-                obj.localRotation = Quaternion.identity;
+                weaponTrunk.localPosition = Vector3.zero;
+                weaponTrunk.localRotation = Quaternion.identity;
                 isLeftWeaponsheathe = false;
-                obj.localScale = new Vector3(-1, 1, 1);
+                weaponTrunk.localScale = new Vector3(-1, 1, 1);
             }
         }
 
@@ -202,13 +202,13 @@ public partial class FieldPlayerController : MonoBehaviour
                 if (weapon != null)
                 {
                     //右側の武器格納
-                    Transform obj = SetSkillEffect.FindTrunkOfTransform(weaponObj);
-                    obj.SetParent(weapon);
-                    obj.localPosition = sheatheData.set_position;
-                    obj.localRotation = Quaternion.Euler(sheatheData.set_rotation);
+                    Transform weaponTrunk = SetSkillEffect.FindTrunkOfTransform(weaponObj);
+                    weaponTrunk.SetParent(weapon);
+                    weaponTrunk.localPosition = sheatheData.set_position;
+                    weaponTrunk.localRotation = Quaternion.Euler(sheatheData.set_rotation);
 
                     isRightWeaponsheathe = true;
-                    obj.localScale = Vector3.one;
+                    weaponTrunk.localScale = Vector3.one;
                 }
             }
         }
@@ -237,13 +237,13 @@ public partial class FieldPlayerController : MonoBehaviour
                 if (leftWeapon != null)
                 {
                     //左側の武器を格納
-                    Transform obj = SetSkillEffect.FindTrunkOfTransform(leftWeaponObj);
-                    obj.SetParent(leftWeapon);
-                    obj.localPosition = leftSheatheData.set_position;
-                    obj.localRotation = Quaternion.Euler(leftSheatheData.set_rotation);
+                    Transform weaponTrunk = SetSkillEffect.FindTrunkOfTransform(leftWeaponObj);
+                    weaponTrunk.SetParent(leftWeapon);
+                    weaponTrunk.localPosition = leftSheatheData.set_position;
+                    weaponTrunk.localRotation = Quaternion.Euler(leftSheatheData.set_rotation);
 
                     this.isLeftWeaponsheathe = true;
-                    obj.localScale = new Vector3(-1, 1, 1);
+                    weaponTrunk.localScale = new Vector3(-1, 1, 1);
                 }
             }
         }
