@@ -212,10 +212,10 @@ public partial class GuildManager : MonoBehaviour
 
 	public static IEnumerator CreateOkWindowTask(string title, string text, Vector3 pos)
 	{
-		GameObject obj = GuildManager.CreateOkWindow(title, text);
+		GameObject window = GuildManager.CreateOkWindow(title, text);
 		// The position is set after creation, overriding wherever the prefab placed the window.
-		obj.transform.localPosition = pos;
-		while (obj != null)
+		window.transform.localPosition = pos;
+		while (window != null)
 		{
 			yield return null;
 		}
@@ -237,8 +237,8 @@ public partial class GuildManager : MonoBehaviour
 
 	public static IEnumerator CreateOkWindow2Task(string title, string text1, string text2)
 	{
-		GameObject obj = GuildManager.CreateOkWindow2(title, text1, text2);
-		while (obj != null)
+		GameObject window = GuildManager.CreateOkWindow2(title, text1, text2);
+		while (window != null)
 		{
 			yield return null;
 		}
@@ -251,77 +251,77 @@ public partial class GuildManager : MonoBehaviour
 		return okWindowExec.gameObject;
 	}
 
-	public static IEnumerator CreateYesNoWindowTask(Action<bool> flag, string title, string text)
+	public static IEnumerator CreateYesNoWindowTask(Action<bool> onAnswer, string title, string text)
 	{
-		GameObject obj = GuildManager.CreateYesNoWindow(flag, title, text);
-		while (obj != null)
+		GameObject window = GuildManager.CreateYesNoWindow(onAnswer, title, text);
+		while (window != null)
 		{
 			yield return null;
 		}
 	}
 
-	public static IEnumerator CreateYesNoWindowTask(Action<bool> flag, string title, string text, string parentPath)
+	public static IEnumerator CreateYesNoWindowTask(Action<bool> onAnswer, string title, string text, string parentPath)
 	{
-		GameObject obj = GuildManager.CreateYesNoWindow(flag, title, text, parentPath);
-		while (obj != null)
+		GameObject window = GuildManager.CreateYesNoWindow(onAnswer, title, text, parentPath);
+		while (window != null)
 		{
 			yield return null;
 		}
 	}
 
-	public static IEnumerator CreateJoinApplyWindowTask(Action<sbyte> res, string title, string text)
+	public static IEnumerator CreateJoinApplyWindowTask(Action<sbyte> onAnswer, string title, string text)
 	{
-		GameObject obj = GuildManager.CreateJoinApplyWindow(res, title, text);
-		while (obj != null)
+		GameObject window = GuildManager.CreateJoinApplyWindow(onAnswer, title, text);
+		while (window != null)
 		{
 			yield return null;
 		}
 	}
 
-	public static GameObject CreateYesNoWindow(Action<bool> flag, string title, string text)
+	public static GameObject CreateYesNoWindow(Action<bool> onAnswer, string title, string text)
 	{
 		YesNoExec yesNoExec = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "YESNO_Window").GetComponent<YesNoExec>();
-		yesNoExec.yes_noFlag = flag;
+		yesNoExec.yes_noFlag = onAnswer;
 		yesNoExec.SetLabel(title, text);
 		return yesNoExec.gameObject;
 	}
 
-	public static GameObject CreateYesNoWindow(Action<bool> flag, string title, string text, string yesLabel, string noLabel)
+	public static GameObject CreateYesNoWindow(Action<bool> onAnswer, string title, string text, string yesLabel, string noLabel)
 	{
 		YesNoExec yesNoExec = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "YESNO_Window").GetComponent<YesNoExec>();
-		yesNoExec.yes_noFlag = flag;
+		yesNoExec.yes_noFlag = onAnswer;
 		yesNoExec.SetLabel(title, text, yesLabel, noLabel);
 		return yesNoExec.gameObject;
 	}
 
-	public static GameObject CreateYesNoWindow(Action<bool> flag, string title, string text, string yesLabel, string noLabel, UIWidget.Pivot pivot)
+	public static GameObject CreateYesNoWindow(Action<bool> onAnswer, string title, string text, string yesLabel, string noLabel, UIWidget.Pivot pivot)
 	{
 		YesNoExec yesNoExec = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "YESNO_Window").GetComponent<YesNoExec>();
-		yesNoExec.yes_noFlag = flag;
+		yesNoExec.yes_noFlag = onAnswer;
 		yesNoExec.SetLabel(title, text, yesLabel, noLabel, pivot);
 		return yesNoExec.gameObject;
 	}
 
-	public static GameObject CreateYesNoWindow(Action<bool> flag, string title, string text, string yesLabel, string noLabel, UIWidget.Pivot pivot, Vector3 messagePos)
+	public static GameObject CreateYesNoWindow(Action<bool> onAnswer, string title, string text, string yesLabel, string noLabel, UIWidget.Pivot pivot, Vector3 messagePos)
 	{
 		YesNoExec yesNoExec = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "YESNO_Window2").GetComponent<YesNoExec>();
-		yesNoExec.yes_noFlag = flag;
+		yesNoExec.yes_noFlag = onAnswer;
 		yesNoExec.SetLabel(title, text, yesLabel, noLabel, pivot, messagePos);
 		return yesNoExec.gameObject;
 	}
 
-	public static GameObject CreateYesNoWindow(Action<bool> flag, string title, string text, string parentPath)
+	public static GameObject CreateYesNoWindow(Action<bool> onAnswer, string title, string text, string parentPath)
 	{
 		// Same as the basic yes/no window, but parented under parentPath instead of the UI root.
 		YesNoExec yesNoExec = CommonApiBase.CreateUi(parentPath, "YESNO_Window").GetComponent<YesNoExec>();
-		yesNoExec.yes_noFlag = flag;
+		yesNoExec.yes_noFlag = onAnswer;
 		yesNoExec.SetLabel(title, text);
 		return yesNoExec.gameObject;
 	}
 
-	public static GameObject CreateJoinApplyWindow(Action<sbyte> res, string title, string text)
+	public static GameObject CreateJoinApplyWindow(Action<sbyte> onAnswer, string title, string text)
 	{
-		YesNoWindowWithButton yesNoWindowWithButton = YesNoWindowWithButton.CreateWithButton2(res);
+		YesNoWindowWithButton yesNoWindowWithButton = YesNoWindowWithButton.CreateWithButton2(onAnswer);
 		yesNoWindowWithButton.SetMsgLabel(title, text);
 		// Sets three button labels. The sbyte passed to res tells which of them was chosen.
 		yesNoWindowWithButton.SetButtonLabel(StringTable.GetStringTable(StringTable.TableData.VALUE_12), StringTable.GetStringTable(StringTable.TableData.VALUE_11), StringTable.GetStringTable(StringTable.TableData.VALUE_616));
