@@ -154,9 +154,9 @@ public class HairSalonMenu : UiPanelControl
 
 	public static HairSalonMenu Create()
 	{
-		HairSalonMenu component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "UIParts/HairSalon/UiPrefab/SalonMenu/HairSalon_MenuUI").GetComponent<HairSalonMenu>();
-		component.transform.localPosition = Vector3.zero;
-		return component;
+		HairSalonMenu salonMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "UIParts/HairSalon/UiPrefab/SalonMenu/HairSalon_MenuUI").GetComponent<HairSalonMenu>();
+		salonMenu.transform.localPosition = Vector3.zero;
+		return salonMenu;
 	}
 
 	protected override void Awake()
@@ -252,21 +252,21 @@ public class HairSalonMenu : UiPanelControl
 	private IEnumerator Start()
 	{
 		isBackKey = false;
-		yield return CommonApi.QuestClearListStart(delegate(QuestClearListResponse arg1)
+		yield return CommonApi.QuestClearListStart(delegate(QuestClearListResponse response)
 		{
-			if (arg1.result == ServerApiResult.COMMON_SUCCESS)
+			if (response.result == ServerApiResult.COMMON_SUCCESS)
 			{
-				QuestClearInfo[] infoS = arg1.infoS;
+				QuestClearInfo[] infoS = response.infoS;
 				foreach (QuestClearInfo questClearInfo in infoS)
 				{
 					m_QuestClearNoList.Add(questClearInfo.quest_id);
 				}
 			}
 		});
-		yield return NetManager.inst.ExchangePacket(delegate(ChrStatResponsePacket arg1)
+		yield return NetManager.inst.ExchangePacket(delegate(ChrStatResponsePacket response)
 		{
-			haveMoney = arg1.inHaveMoney;
-			m_HaveMoneyValLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.SYS_FORMAT_MONEY), arg1.inHaveMoney);
+			haveMoney = response.inHaveMoney;
+			m_HaveMoneyValLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.SYS_FORMAT_MONEY), response.inHaveMoney);
 		}, new ChrStatRequestPacket());
 		m_AvaDisp = PlayerController.inst.GetAvatar.Clone() as AvatarDisplay;
 		CreateList();
@@ -293,8 +293,7 @@ public class HairSalonMenu : UiPanelControl
 		yield return GetItemList();
 		CreateList();
 		UpdateBar();
-		HairSalonCategory[] array = m_SalonCategoryDataArray;
-		foreach (HairSalonCategory hairSalonCategory in array)
+		foreach (HairSalonCategory hairSalonCategory in m_SalonCategoryDataArray)
 		{
 			hairSalonCategory.SetSelectElement(null);
 		}
@@ -308,8 +307,7 @@ public class HairSalonMenu : UiPanelControl
 
 	private void CreateList()
 	{
-		HairSalonCategory[] array = m_SalonCategoryDataArray;
-		foreach (HairSalonCategory hairSalonCategory in array)
+		foreach (HairSalonCategory hairSalonCategory in m_SalonCategoryDataArray)
 		{
 			hairSalonCategory.CreateElemntList(m_QuestClearNoList);
 		}
@@ -321,9 +319,9 @@ public class HairSalonMenu : UiPanelControl
 		{
 			// Price bar index equals the category value.
 			bar.SetSalonCategory((SalonCategory)idx);
-		}, delegate(List<HairSalonPriceBar> list)
+		}, delegate(List<HairSalonPriceBar> bars)
 		{
-			m_HairSalonPriceBarList = list;
+			m_HairSalonPriceBarList = bars;
 		}, 4, HairSalonPriceBar.RESOURCE_PATH, this);
 	}
 
@@ -332,9 +330,9 @@ public class HairSalonMenu : UiPanelControl
 		m_ScrollBarPanel.CreateAndSetBar(delegate(HairSalonBar bar, int idx)
 		{
 			bar.Idx = idx;
-		}, delegate(List<HairSalonBar> list)
+		}, delegate(List<HairSalonBar> bars)
 		{
-			m_HairSalonBarList = list;
+			m_HairSalonBarList = bars;
 		}, MAX_BAR_NUM, "UIParts/HairSalon/UiPrefab/SalonMenu/HairCategoryButton", this);
 		// Page count for the starting category. For example, 23 elements gives 3 pages.
 		m_BarPageCtrl.CalcMaxPage(m_SalonCategoryDataArray[(int)m_SelectSalonCategory].ElementListCount, MAX_BAR_NUM);
@@ -344,10 +342,10 @@ public class HairSalonMenu : UiPanelControl
 	{
 		// First element index for this page. On page 2 (index 1) the ten bars show elements
 		// 10..19.
-		int num = m_BarPageCtrl.NowPageAsIdx * MAX_BAR_NUM;
+		int elementIndex = m_BarPageCtrl.NowPageAsIdx * MAX_BAR_NUM;
 		foreach (HairSalonBar hairSalonBar in m_HairSalonBarList)
 		{
-			m_SalonCategoryDataArray[(int)m_SelectSalonCategory].SetupBar(hairSalonBar, num++);
+			m_SalonCategoryDataArray[(int)m_SelectSalonCategory].SetupBar(hairSalonBar, elementIndex++);
 		}
 		m_ScrollBarPanel.ScrollReset(keepPosition: true);
 		// Focus list is rebuilt because the bars' content changed.
@@ -372,12 +370,12 @@ public class HairSalonMenu : UiPanelControl
 		{
 			return;
 		}
-		string text = component.name;
-		if (text == null)
+		string clickedName = component.name;
+		if (clickedName == null)
 		{
 			return;
 		}
-		switch (text)
+		switch (clickedName)
 		{
 		case "HairCategoryButton":
 		case "Label_ClassChange":
@@ -434,10 +432,10 @@ public class HairSalonMenu : UiPanelControl
 
 	public override void OnChildPress(GameObject component, bool isPressed)
 	{
-		string text = component.name;
+		string pressedName = component.name;
 		// Holding the press on this object rotates the preview model, and releasing it stops the
 		// rotation.
-		if (text != null && text == EVENT_METHOD_NAME)
+		if (pressedName != null && pressedName == EVENT_METHOD_NAME)
 		{
 			HairSalonManager.Instance.IsRotate = isPressed;
 		}
@@ -469,8 +467,7 @@ public class HairSalonMenu : UiPanelControl
 		// A confirmation is asked only when some category differs from the current avatar.
 		// Otherwise the screen closes at once.
 		bool isChanged = false;
-		HairSalonCategory[] array = m_SalonCategoryDataArray;
-		foreach (HairSalonCategory hairSalonCategory in array)
+		foreach (HairSalonCategory hairSalonCategory in m_SalonCategoryDataArray)
 		{
 			if (hairSalonCategory.IsChanged)
 			{
@@ -512,8 +509,7 @@ public class HairSalonMenu : UiPanelControl
 		m_isProcessing = true;
 		isBackKey = false;
 		bool isChanged = false;
-		HairSalonCategory[] array = m_SalonCategoryDataArray;
-		foreach (HairSalonCategory hairSalonCategory in array)
+		foreach (HairSalonCategory hairSalonCategory in m_SalonCategoryDataArray)
 		{
 			if (hairSalonCategory.IsChanged)
 			{
@@ -544,10 +540,9 @@ public class HairSalonMenu : UiPanelControl
 		}
 		// Every category is set back to the avatar's current setting, and the saved page and bar
 		// of the shown category are highlighted again.
-		HairSalonCategory[] array2 = m_SalonCategoryDataArray;
-		foreach (HairSalonCategory hairSalonCategory2 in array2)
+		foreach (HairSalonCategory category in m_SalonCategoryDataArray)
 		{
-			hairSalonCategory2.SelectCurrentCharaSetting();
+			category.SelectCurrentCharaSetting();
 		}
 		// Cleared so that ClickBar below does not skip the bar when it is the one already
 		// selected.
@@ -603,14 +598,13 @@ public class HairSalonMenu : UiPanelControl
 		byte hair_color = (byte)m_SalonCategoryDataArray[3].SendChangeID;
 		isBackKey = false;
 		bool isSuccess = false;
-		yield return CommonApi.HairSalonModify(delegate(ServerApiResult arg1)
+		yield return CommonApi.HairSalonModify(delegate(ServerApiResult apiResult)
 		{
-			isSuccess = arg1 == ServerApiResult.COMMON_SUCCESS;
+			isSuccess = apiResult == ServerApiResult.COMMON_SUCCESS;
 		}, head_id, body_id, hair_color, hair_no, useMakeupStone);
 		if (isSuccess)
 		{
-			HairSalonCategory[] array = m_SalonCategoryDataArray;
-			foreach (HairSalonCategory hairSalonCategory in array)
+			foreach (HairSalonCategory hairSalonCategory in m_SalonCategoryDataArray)
 			{
 				// On success, the chosen settings are written into the player's real avatar and
 				// its model is rebuilt.
@@ -620,10 +614,10 @@ public class HairSalonMenu : UiPanelControl
 			AvatarUtilBase.GraphicsQualityType graphicsQualityByOptionSetting = PlayerController.inst.GetGraphicsQualityByOptionSetting(SceneManager.inst.GQAccess_Current);
 			yield return AvatarUtil.SetAvatarTask(inst, inst.GetAvatar, inst.equip_weapon_category, inst.dual_weapon_type, graphicsQualityByOptionSetting);
 			// Money is reloaded because the server has charged it.
-			yield return NetManager.inst.ExchangePacket(delegate(ChrStatResponsePacket arg1)
+			yield return NetManager.inst.ExchangePacket(delegate(ChrStatResponsePacket response)
 			{
-				haveMoney = arg1.inHaveMoney;
-				m_HaveMoneyValLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.SYS_FORMAT_MONEY), arg1.inHaveMoney);
+				haveMoney = response.inHaveMoney;
+				m_HaveMoneyValLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.SYS_FORMAT_MONEY), response.inHaveMoney);
 			}, new ChrStatRequestPacket());
 			CommonUtilBase.DeleteConnectDialog();
 			result = false;
@@ -665,12 +659,12 @@ public class HairSalonMenu : UiPanelControl
 		m_isProcessing = false;
 	}
 
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
-		HairSalonBar component = obj.GetComponent<HairSalonBar>();
+		HairSalonBar bar = barObject.GetComponent<HairSalonBar>();
 		// Clicking the bar that is already selected does nothing, so the avatar is not rebuilt
 		// again.
-		if (component == m_NowSelectBar)
+		if (bar == m_NowSelectBar)
 		{
 			return;
 		}
@@ -678,12 +672,12 @@ public class HairSalonMenu : UiPanelControl
 		{
 			m_NowSelectBar.ChangeColor(isSelect: false);
 		}
-		m_NowSelectBar = component;
+		m_NowSelectBar = bar;
 		// The selection is stored before SetRightInfo, which prices the categories from their
 		// selected elements.
-		m_SalonCategoryDataArray[(int)m_SelectSalonCategory].SetSelectElement(component.SalonElement);
+		m_SalonCategoryDataArray[(int)m_SelectSalonCategory].SetSelectElement(bar.SalonElement);
 		SetRightInfo();
-		component.ChangeColor(isSelect: true);
+		bar.ChangeColor(isSelect: true);
 		StartCoroutine(UpdateAvatar());
 	}
 
@@ -790,8 +784,7 @@ public class HairSalonMenu : UiPanelControl
 		MailInfo? mailInfo = null;
 		yield return CommonApi.MailLoadListStart(delegate(MailInfo[] dst)
 		{
-			MailInfo[] array = dst;
-			foreach (MailInfo mail in array)
+			foreach (MailInfo mail in dst)
 			{
 				// When several mails hold the stone, the last matching one is used.
 				if (mail.appended_item_no == itemNo && mail.appended_item_count > 0)
@@ -810,10 +803,9 @@ public class HairSalonMenu : UiPanelControl
 			yield break;
 		}
 		bool inBag = false;
-		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket arg1)
+		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory)
 		{
-			InventoryListResponsePacket.Bag[] array = arg1.inBag;
-			foreach (InventoryListResponsePacket.Bag bag in array)
+			foreach (InventoryListResponsePacket.Bag bag in inventory.inBag)
 			{
 				if (bag.itemNo == itemNo)
 				{
@@ -840,19 +832,19 @@ public class HairSalonMenu : UiPanelControl
 	/// </summary>
 	private void ChangeSalonCategory(SalonCategory selectSaconCategory)
 	{
-		HairSalonCategory hairSalonCategory = m_SalonCategoryDataArray[(int)m_SelectSalonCategory];
+		HairSalonCategory previousCategory = m_SalonCategoryDataArray[(int)m_SelectSalonCategory];
 		m_SelectSalonCategory = selectSaconCategory;
-		HairSalonCategory hairSalonCategory2 = m_SalonCategoryDataArray[(int)m_SelectSalonCategory];
-		int nowPage = (m_NowSelectBar != null) ? m_BarPageCtrl.NowPage : hairSalonCategory.BeforeSelectPage;
-		int idx = (m_NowSelectBar != null) ? m_NowSelectBar.Idx : hairSalonCategory.BeforeSelectBarIndex;
-		hairSalonCategory.SetBeforeSelect(nowPage, idx);
+		HairSalonCategory nextCategory = m_SalonCategoryDataArray[(int)m_SelectSalonCategory];
+		int nowPage = (m_NowSelectBar != null) ? m_BarPageCtrl.NowPage : previousCategory.BeforeSelectPage;
+		int idx = (m_NowSelectBar != null) ? m_NowSelectBar.Idx : previousCategory.BeforeSelectBarIndex;
+		previousCategory.SetBeforeSelect(nowPage, idx);
 		// NowPage is set before CalcMaxPage and UpdateBar, so the new category reopens on its
 		// saved page.
-		m_BarPageCtrl.NowPage = hairSalonCategory2.BeforeSelectPage;
-		m_BarPageCtrl.CalcMaxPage(hairSalonCategory2.ElementListCount, MAX_BAR_NUM);
+		m_BarPageCtrl.NowPage = nextCategory.BeforeSelectPage;
+		m_BarPageCtrl.CalcMaxPage(nextCategory.ElementListCount, MAX_BAR_NUM);
 		UpdateBar();
-		m_NowSelectBar = m_HairSalonBarList[hairSalonCategory2.BeforeSelectBarIndex];
-		m_HairSalonBarList[hairSalonCategory2.BeforeSelectBarIndex].ChangeColor(isSelect: true);
+		m_NowSelectBar = m_HairSalonBarList[nextCategory.BeforeSelectBarIndex];
+		m_HairSalonBarList[nextCategory.BeforeSelectBarIndex].ChangeColor(isSelect: true);
 		m_SalonCategoryButtonLabel.text = GetSalonCategoryName(m_SelectSalonCategory);
 	}
 
@@ -876,8 +868,7 @@ public class HairSalonMenu : UiPanelControl
 			avatarDisplay.head_id_org = 0;
 			avatarDisplay.head_id = 0L;
 		}
-		HairSalonCategory[] array = m_SalonCategoryDataArray;
-		foreach (HairSalonCategory hairSalonCategory in array)
+		foreach (HairSalonCategory hairSalonCategory in m_SalonCategoryDataArray)
 		{
 			hairSalonCategory.SetupCharaModel(avatarDisplay);
 		}
@@ -925,8 +916,7 @@ public class HairSalonMenu : UiPanelControl
 	private void SetRightInfo()
 	{
 		bool isChange = false;
-		HairSalonCategory[] array = m_SalonCategoryDataArray;
-		foreach (HairSalonCategory hairSalonCategory in array)
+		foreach (HairSalonCategory hairSalonCategory in m_SalonCategoryDataArray)
 		{
 			hairSalonCategory.SetupPriceBarElement(m_HairSalonPriceBarList[(int)hairSalonCategory.SalonCategory]);
 			if (!isChange && hairSalonCategory.IsChanged)
@@ -953,10 +943,9 @@ public class HairSalonMenu : UiPanelControl
 		{
 			if (res)
 			{
-				HairSalonCategory[] array2 = m_SalonCategoryDataArray;
-				foreach (HairSalonCategory hairSalonCategory2 in array2)
+				foreach (HairSalonCategory category in m_SalonCategoryDataArray)
 				{
-					hairSalonCategory2.SetupPriceBarItem(m_HairSalonPriceBarList[(int)hairSalonCategory2.SalonCategory], dic);
+					category.SetupPriceBarItem(m_HairSalonPriceBarList[(int)category.SalonCategory], dic);
 				}
 				if (isChange && IsMoney())
 				{
@@ -1040,8 +1029,7 @@ public class HairSalonMenu : UiPanelControl
 	private int GetSumMoney()
 	{
 		int num = 0;
-		HairSalonCategory[] array = m_SalonCategoryDataArray;
-		foreach (HairSalonCategory hairSalonCategory in array)
+		foreach (HairSalonCategory hairSalonCategory in m_SalonCategoryDataArray)
 		{
 			if (hairSalonCategory.IsChanged)
 			{
