@@ -149,7 +149,7 @@ public class GuildListExec : UiPanelControl
 		if (m_applyInfo.last_result.HasValue)
 		{
 			//申請取り消しフラグを下す
-			CommonApi.CancelGuildApplicationStart((ServerApiResult obj) => { });
+			CommonApi.CancelGuildApplicationStart((ServerApiResult apiResult) => { });
 		}
 
 		// 全ギルドの情報
@@ -286,14 +286,14 @@ public class GuildListExec : UiPanelControl
 
 		//情報表示
 		int nowCount = (numPage - 1) * MAX_BAR_COUNT;
-		// The last page may be partial. With 23 entries on page 3, nowCount is 20 and num is 3.
-		int num = list.Count - nowCount;
-		if(num > MAX_BAR_COUNT)
+		// The last page may be partial. With 23 entries on page 3, nowCount is 20 and barCount is 3.
+		int barCount = list.Count - nowCount;
+		if(barCount > MAX_BAR_COUNT)
 		{
-			num = MAX_BAR_COUNT;
+			barCount = MAX_BAR_COUNT;
 		}
 
-		for(int i = nowCount; i < (nowCount + num); i++)
+		for(int i = nowCount; i < (nowCount + barCount); i++)
 		{
 			if(CreateBar(list[i]) == true)
 			{
@@ -312,12 +312,12 @@ public class GuildListExec : UiPanelControl
 	{ 
 		if(barPrefab != null)
 		{
-			GameObject obj = ChatWindowExec.CreatePreUI(barPrefab, m_Grid.transform);
-			if(obj != null)
+			GameObject barObject = ChatWindowExec.CreatePreUI(barPrefab, m_Grid.transform);
+			if(barObject != null)
 			{
-				UIDragPanelContents drag = obj.AddComponent<UIDragPanelContents>();
+				UIDragPanelContents drag = barObject.AddComponent<UIDragPanelContents>();
 				drag.draggablePanel = m_ParentDraggablePanel;
-				GuildBar bar = obj.GetComponent<GuildBar>();
+				GuildBar bar = barObject.GetComponent<GuildBar>();
 				// Add with a key that is already present may fail. The list holds a guild number
 				// only once unless the placeholder row repeats one.
 				m_guildBarList.Add(in_info.guild_no, bar);
@@ -325,7 +325,7 @@ public class GuildListExec : UiPanelControl
 				{
 					SelectExec(info);
 				}, in_info);
-				barList.Add(obj);
+				barList.Add(barObject);
 				return true;
 			}
 		}
@@ -487,24 +487,24 @@ public class GuildListExec : UiPanelControl
 		List<GuildRecruitListRespons.GuildRecruitInfo> list = m_guildInfoList;
 
 		//検索
-		m_searchInfoList = new List<GuildRecruitListRespons.GuildRecruitInfo>(list.FindAll(delegate(GuildRecruitListRespons.GuildRecruitInfo obj)
+		m_searchInfoList = new List<GuildRecruitListRespons.GuildRecruitInfo>(list.FindAll(delegate(GuildRecruitListRespons.GuildRecruitInfo guildInfo)
 		{
 			bool res = false;
 
 			// ポリシー指定がない場合はフィルタリングはしない
-			if(policy == 0 || obj.policy == policy)
+			if(policy == 0 || guildInfo.policy == policy)
 			{
 				System.Globalization.CompareInfo comp = System.Globalization.CultureInfo.CurrentCulture.CompareInfo;
 
 				// キーワード指定がない場合はフィルタリングはしない
 				// 大文字小文字、ひらがなカタカナ、全角半角のいずれかを区別しない検索で一致すればよい
 				if(string.IsNullOrEmpty(keyword) ||
-				   comp.IndexOf(obj.name, keyword, CompareOptions.IgnoreKanaType) >= 0 ||
-				   comp.IndexOf(obj.name, keyword, CompareOptions.IgnoreCase) >= 0 ||
-				   comp.IndexOf(obj.name, keyword, CompareOptions.IgnoreWidth) >= 0 ||
-				   comp.IndexOf(obj.message, keyword, CompareOptions.IgnoreCase) >= 0 ||
-				   comp.IndexOf(obj.message, keyword, CompareOptions.IgnoreKanaType) >= 0 ||
-				   comp.IndexOf(obj.message, keyword, CompareOptions.IgnoreWidth) >= 0)
+				   comp.IndexOf(guildInfo.name, keyword, CompareOptions.IgnoreKanaType) >= 0 ||
+				   comp.IndexOf(guildInfo.name, keyword, CompareOptions.IgnoreCase) >= 0 ||
+				   comp.IndexOf(guildInfo.name, keyword, CompareOptions.IgnoreWidth) >= 0 ||
+				   comp.IndexOf(guildInfo.message, keyword, CompareOptions.IgnoreCase) >= 0 ||
+				   comp.IndexOf(guildInfo.message, keyword, CompareOptions.IgnoreKanaType) >= 0 ||
+				   comp.IndexOf(guildInfo.message, keyword, CompareOptions.IgnoreWidth) >= 0)
 				{
 					res = true;
 				}
