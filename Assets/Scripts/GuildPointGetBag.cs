@@ -228,9 +228,9 @@ public class GuildPointGetBag : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
 
         // ヒーローの装備情報
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(obj =>
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(equipList =>
         {
-            m_EQListPacket = obj;
+            m_EQListPacket = equipList;
         }, new EquipListRequestPacket()
         );
 
@@ -239,11 +239,11 @@ public class GuildPointGetBag : UiPanelControl
             m_BagButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.BuffSelect);
 
             // 所持アイテムの情報
-            yield return CommonApi.GetInventoryItemListStart(obj =>
+            yield return CommonApi.GetInventoryItemListStart(inventory =>
             {
                 // Only the All list (index 0) is filled from the server. The other categories are
                 // built from it in the loop below.
-                m_ItemInfoList[(int)ItemBagUIManager.ItemCategory.All].AddRange(obj.inBag);
+                m_ItemInfoList[(int)ItemBagUIManager.ItemCategory.All].AddRange(inventory.inBag);
             });
         }
         else
@@ -251,7 +251,7 @@ public class GuildPointGetBag : UiPanelControl
             // 倉庫の場合の処理
             m_BagButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.ContentsRoomStorage);
 
-            yield return CommonApi.ListupGarageStart((bags, num) =>
+            yield return CommonApi.ListupGarageStart((bags, garageMax) =>
             {
                 m_ItemInfoList[(int)ItemBagUIManager.ItemCategory.All].AddRange(bags);
             });
@@ -395,27 +395,27 @@ public class GuildPointGetBag : UiPanelControl
             m_NumPage = m_PageMax;
         }
 
-        // Example: page 3 of 23 items gives start 20 and num 3.
+        // Example: page 3 of 23 items gives start 20 and barCount 3.
         int start = (m_NumPage - 1) * MAX_BAR_COUNT;
-        int num = items.Count - start;
-        if (num > MAX_BAR_COUNT)
+        int barCount = items.Count - start;
+        if (barCount > MAX_BAR_COUNT)
         {
-            num = MAX_BAR_COUNT;
+            barCount = MAX_BAR_COUNT;
         }
 
-        for (int i = start; i < start + num; ++i)
+        for (int i = start; i < start + barCount; ++i)
         {
             // ItemInfoBarを作成する
-            var obj = ChatWindowExec.CreatePreUI(m_BarPrefab, m_BarGrid.transform);
-            if (obj == null)
+            var barObject = ChatWindowExec.CreatePreUI(m_BarPrefab, m_BarGrid.transform);
+            if (barObject == null)
             {
                 continue;
             }
 
-            var contents = obj.AddComponent<UIDragPanelContents>();
+            var contents = barObject.AddComponent<UIDragPanelContents>();
             contents.draggablePanel = m_DraggablePanel;
 
-            var bar = obj.GetComponent<ItemInfoBar>();
+            var bar = barObject.GetComponent<ItemInfoBar>();
 
             // アイテム詳細のセット
             var item = items[i];
@@ -506,8 +506,8 @@ public class GuildPointGetBag : UiPanelControl
         else
         {
             // アイテムがないときは空のバーを表示する
-            var obj = ChatWindowExec.CreatePreUI(m_BarPrefab, m_BarGrid.transform);
-            var bar = obj.GetComponent<ItemInfoBar>();
+            var barObject = ChatWindowExec.CreatePreUI(m_BarPrefab, m_BarGrid.transform);
+            var bar = barObject.GetComponent<ItemInfoBar>();
             bar.SetOffMode();
             m_BarList.Add(bar);
 
@@ -617,20 +617,20 @@ public class GuildPointGetBag : UiPanelControl
         GameObject barPrefab = (GameObject)Resources.Load("UI/CategoryBar");
 
         // 初期化
-        for (int var = 0; var < m_CategoryBarArray.Length; ++var)
+        for (int categoryNo = 0; categoryNo < m_CategoryBarArray.Length; ++categoryNo)
         {
             // バーを作成する
-            m_CategoryBarArray[var] = ChatWindowExec.CreatePreUI(barPrefab, m_CategoryGrid.transform).GetComponent<CategoryBar>();
+            m_CategoryBarArray[categoryNo] = ChatWindowExec.CreatePreUI(barPrefab, m_CategoryGrid.transform).GetComponent<CategoryBar>();
 
-            m_CategoryBarArray[var].eventReceiver = this.gameObject;
-            m_CategoryBarArray[var].CategoryName = m_CategoryNames[var];
-            m_CategoryBarArray[var].CategoryNo = var;
+            m_CategoryBarArray[categoryNo].eventReceiver = this.gameObject;
+            m_CategoryBarArray[categoryNo].CategoryName = m_CategoryNames[categoryNo];
+            m_CategoryBarArray[categoryNo].CategoryNo = categoryNo;
 
-            m_CategoryBarArray[var].callWhenSelected = EVENT_METHOD_NAME; // 選択決定メソッドを登録する
+            m_CategoryBarArray[categoryNo].callWhenSelected = EVENT_METHOD_NAME; // 選択決定メソッドを登録する
 
-            m_CategoryBarArray[var].transform.parent = m_CategoryGrid.transform;
-            m_CategoryBarArray[var].transform.localPosition = Vector3.zero;
-            m_CategoryBarArray[var].transform.localScale = Vector3.one;
+            m_CategoryBarArray[categoryNo].transform.parent = m_CategoryGrid.transform;
+            m_CategoryBarArray[categoryNo].transform.localPosition = Vector3.zero;
+            m_CategoryBarArray[categoryNo].transform.localScale = Vector3.one;
         }
 
         m_CategoryGrid.Reposition();
@@ -693,13 +693,13 @@ public class GuildPointGetBag : UiPanelControl
         // Bars are hidden only when the tween ends in the closed state.
         if (m_FullCollider.enabled == false)
         {
-            var componentArray = m_CategoryBarArray;
+            var categoryBars = m_CategoryBarArray;
 
-            for (int var = 0; var < componentArray.Length; ++var)
+            for (int index = 0; index < categoryBars.Length; ++index)
             {
-                var component = componentArray[var];
+                var categoryBar = categoryBars[index];
 
-                CommonUtilBase.SetActiveRecursively(component.gameObject, false);
+                CommonUtilBase.SetActiveRecursively(categoryBar.gameObject, false);
             }
         }
     }
@@ -799,11 +799,11 @@ public class GuildPointGetBag : UiPanelControl
         // Called from Awake while m_BarList is still empty. Init and CreateExec replace the parts
         // once bars exist.
         m_MainFocus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Horizontal, this.gameObject);
-        m_MainFocus.onSubmitKeyAction = (GameObject obj) =>
+        m_MainFocus.onSubmitKeyAction = (GameObject focusedObject) =>
         {
-            if (obj != null)
+            if (focusedObject != null)
             {
-                var name = obj.name;
+                var name = focusedObject.name;
 
                 // Submitting on an item bar moves focus into the detail view.
                 if (name == "BarBase(Clone)")
@@ -822,7 +822,7 @@ public class GuildPointGetBag : UiPanelControl
         // The category bars are not created yet at this point, so this list is built from null
         // entries that GetCatFocusObjList skips.
         m_CatFocus = UIFocusableComponent.CreateAndSetFocus(GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Horizontal, this.gameObject);
-        m_CatFocus.onSubmitKeyAction = (GameObject obj) =>
+        m_CatFocus.onSubmitKeyAction = (GameObject focusedObject) =>
         {
             UIFocusManager.RemoveFocus(m_CatFocus);
             m_CatFocus.enabled = false;
