@@ -55,39 +55,39 @@ public static partial class ItemDescription
 			NetManager.inst.packetRecieveEvent -= handler;
 		}
 		EquipListResponsePacket eqres = null;
-		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(delegate (EquipListResponsePacket obj)
+		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(delegate (EquipListResponsePacket equipList)
 		{
-			eqres = obj;
+			eqres = equipList;
 		}, new EquipListRequestPacket());
-		// num indexes inEquipItemList; 100 marks "no slot to compare" and skips every lookup that
+		// equipSlot indexes inEquipItemList; 100 marks "no slot to compare" and skips every lookup that
 		// uses it.
-		int num = 0;
+		int equipSlot = 0;
 		switch (element.itemsubKind)
 		{
 		case 1:
-			num = 2;
+			equipSlot = 2;
 			break;
 		case 2:
-			num = 3;
+			equipSlot = 3;
 			break;
 		case 3:
-			num = 4;
+			equipSlot = 4;
 			break;
 		case 4:
-			num = 5;
+			equipSlot = 5;
 			break;
 		case 42:
-			num = 100;
+			equipSlot = 100;
 			break;
 		case 52:
 			// Subkind 52 compares against slot 1 only in the shop buy window.
 			if (isShopBuyWindow)
 			{
-				num = 1;
+				equipSlot = 1;
 			}
 			else
 			{
-				num = 100;
+				equipSlot = 100;
 			}
 			break;
 		}
@@ -95,19 +95,19 @@ public static partial class ItemDescription
 		// window overrides the subkind mapping.
 		if (isEquipWindow && ItemDescription.m_compareEquipSite >= 0 && (element.isAccessory || element.isShield))
 		{
-			num = ItemDescription.m_compareEquipSite;
+			equipSlot = ItemDescription.m_compareEquipSite;
 		}
 		// Reset after every call so a chosen slot applies to one description only.
 		ItemDescription.m_compareEquipSite = -1;
-		if (num != 100)
+		if (equipSlot != 100)
 		{
 			yield return GameSystem.inst.StartCoroutine(ItemDescription.GetCompareEquip(delegate (int no)
 			{
 				compareItemNo = no;
-			}, item_uid, eqres.inEquipItemList[num], isAuctionItem));
+			}, item_uid, eqres.inEquipItemList[equipSlot], isAuctionItem));
 		}
 		ItemInfoClothingResponsePacket clothPacket = null;
-		if (num != 100 && eqres.inEquipItemList[num] != 0L)
+		if (equipSlot != 100 && eqres.inEquipItemList[equipSlot] != 0L)
 		{
 			bool needClothInfo = true;
 			// No clothing info is fetched when a non-shield item is compared with an equipped
@@ -122,33 +122,33 @@ public static partial class ItemDescription
 			}
 			if (needClothInfo)
 			{
-				yield return NetManager.inst.ExchangePacket<ItemInfoClothingResponsePacket>(delegate (ItemInfoClothingResponsePacket obj)
+				yield return NetManager.inst.ExchangePacket<ItemInfoClothingResponsePacket>(delegate (ItemInfoClothingResponsePacket clothInfo)
 				{
-					clothPacket = obj;
-				}, new ItemInfoRequestPacket(eqres.inEquipItemList[num]));
+					clothPacket = clothInfo;
+				}, new ItemInfoRequestPacket(eqres.inEquipItemList[equipSlot]));
 			}
 		}
 
-		ItemElement item = null;
+		ItemElement comparedItem = null;
 		if (compareItemNo != 0)
 		{
-			item = GlobalResources.GLOBAL_RESOURCES.itemData.find(compareItemNo);
+			comparedItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(compareItemNo);
 		}
 
-		Action<EQItemDesc> dst2 = delegate (EQItemDesc arg1)
+		Action<EQItemDesc> dst2 = delegate (EQItemDesc desc)
 		{
-			dst(arg1);
+			dst(desc);
 		};
 
-		ItemDescription.SetArmorDescImpl(dst2, selectItem, element, 0, item, clothPacket, arousalCount);
+		ItemDescription.SetArmorDescImpl(dst2, selectItem, element, 0, comparedItem, clothPacket, arousalCount);
 		yield break;
 	}
 
 	private static IEnumerator GetInventoryItemNo(Action<int> result, long compare_uid)
 	{
-		yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket obj)
+		yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket inventory)
 		{
-			foreach (InventoryListResponsePacket.Bag bag in obj.inBag)
+			foreach (InventoryListResponsePacket.Bag bag in inventory.inBag)
 			{
 				if (bag.itemUniqueNo == compare_uid)
 				{
