@@ -42,11 +42,11 @@ public class LeagueResultWindow : UiPanelControl
 
 	public static LeagueResultWindow Create(Action result, int character_no, string name)
 	{
-		LeagueResultWindow component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Common/League/LeagueResultWindow/LeagueResultWindow").GetComponent<LeagueResultWindow>();
-		component.result = result;
-		component.m_character_no = character_no;
-		component.m_name = name;
-		return component;
+		LeagueResultWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Common/League/LeagueResultWindow/LeagueResultWindow").GetComponent<LeagueResultWindow>();
+		window.result = result;
+		window.m_character_no = character_no;
+		window.m_name = name;
+		return window;
 	}
 	
 	protected override void Awake()
@@ -113,34 +113,34 @@ public class LeagueResultWindow : UiPanelControl
 		}
 		// Before this point resultRes stays null unless the result callback ran, so these reads
 		// depend on LeagueResultGetStart having invoked it.
-		float num = resultRes.rankMatchSeasonWin;
-		float num2 = resultRes.rankMatchSeasonLose;
-		float num3 = resultRes.rankMatchSeasonDraw;
+		float wins = resultRes.rankMatchSeasonWin;
+		float losses = resultRes.rankMatchSeasonLose;
+		float draws = resultRes.rankMatchSeasonDraw;
 		// The season counts fill the label titled THISWEEK.
 		this.m_rankMatchWeekResultLabel.text = string.Empty;
-		this.m_rankMatchWeekResultLabel.text += string.Format(StringTable.GetStringTable(StringTable.TableData.L12_LeaugeResultWindow_RESULT_VALUE), num, num2, num3);
-		float num4 = 0f;
+		this.m_rankMatchWeekResultLabel.text += string.Format(StringTable.GetStringTable(StringTable.TableData.L12_LeaugeResultWindow_RESULT_VALUE), wins, losses, draws);
+		float winRate = 0f;
 		// Guards the division so a player with no matches shows 0% instead of NaN.
-		if ((num + num2 + num3) > 0f)
+		if ((wins + losses + draws) > 0f)
 		{
 			// Win rate counts draws in the denominator, e.g. 3 wins, 1 loss, 1 draw gives 3/5 =
 			// 60%.
-			num4 = num / (num + num2 + num3);
+			winRate = wins / (wins + losses + draws);
 		}
 		// The cast truncates rather than rounds, so 2 wins in 3 shows 66%, not 67%.
-		this.m_rankMatchWeekResultLabel.text += string.Format("{0}%", (int)(num4 * 100f));
+		this.m_rankMatchWeekResultLabel.text += string.Format("{0}%", (int)(winRate * 100f));
 		
-		num = resultRes.rankMatchTotalWin;
-		num2 = resultRes.rankMatchTotalLose;
-		num3 = resultRes.rankMatchTotalDraw;
-		num4 = 0f;
-		if ((num + num2 + num3) > 0f)
+		wins = resultRes.rankMatchTotalWin;
+		losses = resultRes.rankMatchTotalLose;
+		draws = resultRes.rankMatchTotalDraw;
+		winRate = 0f;
+		if ((wins + losses + draws) > 0f)
 		{
-			num4 = num / (num + num2 + num3);
+			winRate = wins / (wins + losses + draws);
 		}
 		this.m_rankMatchTotalResultLabel.text = string.Empty;
-		this.m_rankMatchTotalResultLabel.text += string.Format(StringTable.GetStringTable(StringTable.TableData.L12_LeaugeResultWindow_RESULT_VALUE), num, num2, num3);
-		this.m_rankMatchTotalResultLabel.text += string.Format("{0}%", (int)(num4 * 100f));
+		this.m_rankMatchTotalResultLabel.text += string.Format(StringTable.GetStringTable(StringTable.TableData.L12_LeaugeResultWindow_RESULT_VALUE), wins, losses, draws);
+		this.m_rankMatchTotalResultLabel.text += string.Format("{0}%", (int)(winRate * 100f));
 		
 		CommonUtilBase.DeleteConnectDialog();
 
@@ -150,18 +150,18 @@ public class LeagueResultWindow : UiPanelControl
 
 	private int GetMatchRankCount(int[] freeDeathMatchMatchRankS, int rank)
 	{
-		int num;
+		int count;
 		// Returns -1 when rank is not positive, the array is null, or rank is past its end; rank
 		// is 1-based.
 		if (rank > 0 && freeDeathMatchMatchRankS != null && freeDeathMatchMatchRankS.Length >= rank)
 		{
-			num = freeDeathMatchMatchRankS[rank - 1];
+			count = freeDeathMatchMatchRankS[rank - 1];
 		}
 		else
 		{
-			num = -1;
+			count = -1;
 		}
-		return num;
+		return count;
 	}
 	
 	public override void OnChildClick(GameObject component)
@@ -198,10 +198,10 @@ public class LeagueResultWindow : UiPanelControl
 	
 	private GameObject[] GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjects = new List<GameObject>();
 		// The close button is taken as the label's parent object, so the label must stay a direct
 		// child of the button.
-		list.Add(this.m_closeButtonLabel.transform.parent.gameObject);
-		return list.ToArray();
+		focusObjects.Add(this.m_closeButtonLabel.transform.parent.gameObject);
+		return focusObjects.ToArray();
 	}
 }
