@@ -72,92 +72,92 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl
 
 	private void CreateBar()
 	{
-		List<ConstElement> list = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM);
-		List<int> list2 = new List<int>();
-		if (list != null)
+		List<ConstElement> repairItemConsts = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM);
+		List<int> repairItemNos = new List<int>();
+		if (repairItemConsts != null)
 		{
-			int num = 0;
+			int entryIndex = 0;
 			// Reading stops at the first repair-item entry whose first value is null, so later
 			// entries are ignored; a non-numeric value makes int.Parse throw.
-			while (num < list.Count && list[num].value[0] != null)
+			while (entryIndex < repairItemConsts.Count && repairItemConsts[entryIndex].value[0] != null)
 			{
-				list2.Add(int.Parse(list[num].value[0]));
-				num++;
+				repairItemNos.Add(int.Parse(repairItemConsts[entryIndex].value[0]));
+				entryIndex++;
 			}
 		}
-		List<InventoryListResponsePacket.Bag> list3 = null;
+		List<InventoryListResponsePacket.Bag> bagItems = null;
 		// The owner screen is found in this fixed order; the first non-null instance wins, and
 		// ClickBackButton and ClickOKButton check the same order so the choice goes back to the
 		// screen the bag came from.
 		if (EvolutionDungeonMenuManager.Instance != null)
 		{
-			list3 = EvolutionDungeonMenuManager.Instance.BagItemList;
+			bagItems = EvolutionDungeonMenuManager.Instance.BagItemList;
 		}
 		else if (QuestDetailMenu.instance != null)
 		{
-			list3 = QuestDetailMenu.instance.BagItemList;
+			bagItems = QuestDetailMenu.instance.BagItemList;
 		}
 		else if (ChallengeDungeonMenuManager.inst != null)
 		{
-			list3 = ChallengeDungeonMenuManager.inst.BagItemList;
+			bagItems = ChallengeDungeonMenuManager.inst.BagItemList;
 		}
 		else if (TechBattleManager.Inst != null)
 		{
-			list3 = TechBattleManager.Inst.BagItem;
+			bagItems = TechBattleManager.Inst.BagItem;
 		}
 		// Merges bag stacks that share an itemNo into one entry whose itemCount is the sum. Bag is
 		// copied out, updated and written back, which is needed if Bag is a struct.
-		CompactDictionary<int, InventoryListResponsePacket.Bag> compactDictionary = new CompactDictionary<int, InventoryListResponsePacket.Bag>();
-		// list3 stays null when none of the four owner screens exists, and this loop then throws;
+		CompactDictionary<int, InventoryListResponsePacket.Bag> mergedBags = new CompactDictionary<int, InventoryListResponsePacket.Bag>();
+		// bagItems stays null when none of the four owner screens exists, and this loop then throws;
 		// the menu must only be opened from one of them.
-		foreach (InventoryListResponsePacket.Bag item in list3)
+		foreach (InventoryListResponsePacket.Bag bag in bagItems)
 		{
-			foreach (int item2 in list2)
+			foreach (int repairItemNo in repairItemNos)
 			{
-				if (item2 == item.itemNo)
+				if (repairItemNo == bag.itemNo)
 				{
-					if (!compactDictionary.ContainsKey(item.itemNo))
+					if (!mergedBags.ContainsKey(bag.itemNo))
 					{
-						compactDictionary.Add(item.itemNo, item);
+						mergedBags.Add(bag.itemNo, bag);
 						continue;
 					}
-					InventoryListResponsePacket.Bag value = compactDictionary[item.itemNo];
-					value.itemCount += item.itemCount;
-					compactDictionary[item.itemNo] = value;
+					InventoryListResponsePacket.Bag merged = mergedBags[bag.itemNo];
+					merged.itemCount += bag.itemCount;
+					mergedBags[bag.itemNo] = merged;
 				}
 			}
 		}
 		m_ItemBarList.Clear();
 		m_ScrollBarPannel.AllBarDestroy();
-		foreach (InventoryListResponsePacket.Bag inventoryData in compactDictionary.Values)
+		foreach (InventoryListResponsePacket.Bag inventoryData in mergedBags.Values)
 		{
-			foreach (int item3 in list2)
+			foreach (int repairItemNo in repairItemNos)
 			{
-				if (item3 != inventoryData.itemNo)
+				if (repairItemNo != inventoryData.itemNo)
 				{
 					continue;
 				}
-				EvolutionDungeonItemBar component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EvolutionDungeonItemBar", true).GetComponent<EvolutionDungeonItemBar>();
-				component.Item = inventoryData;
+				EvolutionDungeonItemBar itemBar = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "EvolutionDungeonItemBar", true).GetComponent<EvolutionDungeonItemBar>();
+				itemBar.Item = inventoryData;
 				// The first bar created becomes the default selection and fills the icon, name and
 				// description panel, so the panel is never blank while at least one item is shown.
 				if (m_NowSelectBar == null)
 				{
-					m_NowSelectBar = component;
-					component.Select();
+					m_NowSelectBar = itemBar;
+					itemBar.Select();
 					ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_NowSelectBar.Item.itemNo);
 					AtlasResources.inst.SetItemSpriteAtlas(m_IconSprite, itemElement.iconPath);
 					UILabel rightTitleLabel = m_RightTitleLabel;
 					string jpName = itemElement.jpName;
 					m_ItemNameLabel.text = jpName;
 					rightTitleLabel.text = jpName;
-					StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, delegate(ItemDescription.ItemDescInfo arg1)
+					StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, delegate(ItemDescription.ItemDescInfo descInfo)
 					{
-						m_DescLabel.text = arg1.desc;
+						m_DescLabel.text = descInfo.desc;
 					}));
 				}
-				m_ScrollBarPannel.AddBar(component.gameObject, this);
-				m_ItemBarList.Add(component);
+				m_ScrollBarPannel.AddBar(itemBar.gameObject, this);
+				m_ItemBarList.Add(itemBar);
 				// Stops after the first matching id, so a duplicate id in the repair list still
 				// yields only one bar.
 				break;
@@ -196,11 +196,11 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl
 		}
 	}
 
-	private void ClickRepairItemBar(GameObject obj)
+	private void ClickRepairItemBar(GameObject barObject)
 	{
 		// Relies on m_NowSelectBar being set by CreateBar before any bar can be clicked.
 		m_NowSelectBar.NonSelect();
-		m_NowSelectBar = obj.GetComponent<EvolutionDungeonItemBar>();
+		m_NowSelectBar = barObject.GetComponent<EvolutionDungeonItemBar>();
 		m_NowSelectBar.Select();
 		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_NowSelectBar.Item.itemNo);
 		AtlasResources.inst.SetItemSpriteAtlas(m_IconSprite, itemElement.iconPath);
