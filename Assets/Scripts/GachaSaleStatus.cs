@@ -49,8 +49,7 @@ public class GachaSaleStatus
 		field = json.GetField("purchase_end_date");
 		if ((object)field != null && field.str != null)
 		{
-			string str = field.str;
-			if (DateTime.TryParse(str, out var result))
+			if (DateTime.TryParse(field.str, out var result))
 			{
 				purchase_end_date = result.AddDays(1.0);
 			}
@@ -68,19 +67,19 @@ public class GachaSaleStatus
 		{
 			int count = field.list.Count;
 			gacha_set = new GachaSet[count];
-			int num = 0;
-			while (num < count)
+			int index = 0;
+			while (index < count)
 			{
-				JSONObject json2 = field.list[num] as JSONObject;
-				gacha_set[num] = new GachaSet();
-				gacha_set[num].SetData(json2);
-				num++;
+				JSONObject setJson = field.list[index] as JSONObject;
+				gacha_set[index] = new GachaSet();
+				gacha_set[index].SetData(setJson);
+				index++;
 			}
 			// Unlike GachaDetailInfo, this sorts even a single-entry array. That gives the same
 			// result there: largest stack first.
-			List<GachaSet> list = new List<GachaSet>(gacha_set);
-			list.Sort((GachaSet set1, GachaSet set2) => set2.stack - set1.stack);
-			gacha_set = list.ToArray();
+			List<GachaSet> sortedSets = new List<GachaSet>(gacha_set);
+			sortedSets.Sort((GachaSet set1, GachaSet set2) => set2.stack - set1.stack);
+			gacha_set = sortedSets.ToArray();
 		}
 		field = json.GetField("set_id");
 		if ((object)field != null)
@@ -114,17 +113,17 @@ public class GachaSaleStatus
 		{
 			int count = field.list.Count;
 			acquired_gacha_prize = new int[count];
-			int num2 = 0;
-			while (num2 < count)
+			int index = 0;
+			while (index < count)
 			{
-				JSONObject json3 = field.list[num2] as JSONObject;
-				JSONObject field2 = json3.GetField("box_no");
-				if ((object)field2 != null)
+				JSONObject prizeJson = field.list[index] as JSONObject;
+				JSONObject boxNoField = prizeJson.GetField("box_no");
+				if ((object)boxNoField != null)
 				{
 					// Entries without box_no stay 0 in the array.
-					acquired_gacha_prize[num2] = (int)field2.n;
+					acquired_gacha_prize[index] = (int)boxNoField.n;
 				}
-				num2++;
+				index++;
 			}
 		}
 		field = json.GetField("gacha_prize");
@@ -135,21 +134,21 @@ public class GachaSaleStatus
 			// gacha_prize and gacha_prize_stock are index-aligned, so stock[i] is the remaining
 			// count of box gacha_prize[i]. Missing remaining values read as 0.
 			gacha_prize_stock = new int[count];
-			int num3 = 0;
-			while (num3 < count)
+			int index = 0;
+			while (index < count)
 			{
-				JSONObject json4 = field.list[num3] as JSONObject;
-				JSONObject field3 = json4.GetField("box_no");
-				if ((object)field3 != null)
+				JSONObject prizeJson = field.list[index] as JSONObject;
+				JSONObject prizeField = prizeJson.GetField("box_no");
+				if ((object)prizeField != null)
 				{
-					gacha_prize[num3] = (int)field3.n;
+					gacha_prize[index] = (int)prizeField.n;
 				}
-				field3 = json4.GetField("remaining");
-				if ((object)field3 != null)
+				prizeField = prizeJson.GetField("remaining");
+				if ((object)prizeField != null)
 				{
-					gacha_prize_stock[num3] = (int)field3.n;
+					gacha_prize_stock[index] = (int)prizeField.n;
 				}
-				num3++;
+				index++;
 			}
 		}
 		field = json.GetField("free_remaining");
