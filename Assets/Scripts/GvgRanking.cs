@@ -174,33 +174,33 @@ public class GvgRanking : UiPanelControl {
 			// リーグ成績
 			if( latestGetFlag ) {
 				yield return CommonApi.LeagueGetLastGvRankingStart( ( LeagueGvRankingResponse res ) => {
-					List<PvpTotalRanking> list = new List<PvpTotalRanking>( res.infoS );
+					List<PvpTotalRanking> ranking = new List<PvpTotalRanking>( res.infoS );
 					// Descending by points; the subtraction comparer assumes the difference of two
 					// pvp_point values fits in an int, otherwise the order flips.
-					list.Sort( ( obj1, obj2 ) => {
-						return obj2.pvp_point - obj1.pvp_point;
+					ranking.Sort( ( left, right ) => {
+						return right.pvp_point - left.pvp_point;
 					} );
-					m_Ranking = list.ToArray();
+					m_Ranking = ranking.ToArray();
 				}, target );
 
 			} else {
 				yield return CommonApi.LeagueGetGvRankingStart( ( LeagueGvRankingResponse res )=> {
-					List<PvpTotalRanking> list = new List<PvpTotalRanking>( res.infoS );
-					list.Sort( ( obj1, obj2 ) => {
-						return obj2.pvp_point - obj1.pvp_point;
+					List<PvpTotalRanking> ranking = new List<PvpTotalRanking>( res.infoS );
+					ranking.Sort( ( left, right ) => {
+						return right.pvp_point - left.pvp_point;
 					} );
-					m_Ranking = list.ToArray();
+					m_Ranking = ranking.ToArray();
 				}, target );
 			}
 
 		} else {
 			// 総合成績用
 			yield return CommonApi.PvpGetTotalRankingStart( new System.Action<PvpTotalRanking[]>( ( dst ) => {
-				List<PvpTotalRanking> list = new List<PvpTotalRanking>( dst );
-				list.Sort( ( obj1, obj2 ) => {
-					return obj2.pvp_point - obj1.pvp_point;
+				List<PvpTotalRanking> ranking = new List<PvpTotalRanking>( dst );
+				ranking.Sort( ( left, right ) => {
+					return right.pvp_point - left.pvp_point;
 				} );
-				m_Ranking = list.ToArray();
+				m_Ranking = ranking.ToArray();
 			} ), PvpTotalRankingCorse.ALL );
 		}
 
@@ -334,9 +334,9 @@ public class GvgRanking : UiPanelControl {
 	// -------------------------------------------------------
 	// ClickBar()
 	// -------------------------------------------------------
-	void ClickBar( GameObject obj ) {
-		if( obj == null ) { return; }
-		GvgRankingBar bar = obj.GetComponent<GvgRankingBar>();
+	void ClickBar( GameObject barObject ) {
+		if( barObject == null ) { return; }
+		GvgRankingBar bar = barObject.GetComponent<GvgRankingBar>();
 		if( bar == null ) { return; }
 		if( m_SelectBar != null ) {
 			m_SelectBar.ChangeColor( false );
@@ -460,9 +460,9 @@ public class GvgRanking : UiPanelControl {
 			// In league mode, submitting on a popup moves focus into its opened list of labels;
 			// submitting there sends ClickSelect to the popup so the choice is applied as a click
 			// would.
-			m_FocusCom.onSubmitKeyAction = ( obj ) => {
-				if( obj != null ) {
-					PvPopUpList popList = obj.GetComponent<PvPopUpList>();
+			m_FocusCom.onSubmitKeyAction = ( popupObject ) => {
+				if( popupObject != null ) {
+					PvPopUpList popList = popupObject.GetComponent<PvPopUpList>();
 					if( popList == null ) { return; }
 					UILabel[] labels = popList.mChild.GetComponentsInChildren<UILabel>();
 					List<GameObject> focusObjs = new List<GameObject>();
@@ -470,19 +470,19 @@ public class GvgRanking : UiPanelControl {
 						focusObjs.Add( l.gameObject );
 					}
 
-					if( obj.name == "CategoryPopup" ) {
+					if( popupObject.name == "CategoryPopup" ) {
 						UIFocusableComponent categoryPopupFocus = UIFocusableComponent.CreateAndSetFocus( focusObjs.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, popList.mChild );
 						categoryPopupFocus.onSubmitKeyAction = ( o ) => {
-							if( obj != null ) {
-								obj.SendMessage( this.SELECT_METHOD_NAME );
+							if( popupObject != null ) {
+								popupObject.SendMessage( this.SELECT_METHOD_NAME );
 							}
 						};
 
-					} else if( obj.name == "LeagueRankingPopup" ) {
+					} else if( popupObject.name == "LeagueRankingPopup" ) {
 						UIFocusableComponent leagueRankingPopupFocus = UIFocusableComponent.CreateAndSetFocus( focusObjs.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, popList.mChild );
 						leagueRankingPopupFocus.onSubmitKeyAction = ( o ) => {
-							if( obj != null ) {
-								obj.SendMessage( this.SELECT_METHOD_NAME );
+							if( popupObject != null ) {
+								popupObject.SendMessage( this.SELECT_METHOD_NAME );
 							}
 						};
 					}
