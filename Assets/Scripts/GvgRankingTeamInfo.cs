@@ -206,11 +206,11 @@ public class GvgRankingTeamInfo : UiPanelControl
     {
         // Converts the 1-based page to the first member index, e.g. page 2 gives 10, so bars show
         // members 10 to 19.
-        int num = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
+        int firstIndex = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
 
         for (int i = 0; i < MAX_BAR_COUNT; i++)
         {
-            int barNum = num + i;
+            int barNum = firstIndex + i;
 
             // Slots past the end of the member array are hidden, so a last page with 3 members
             // shows 3 bars and hides 7.
@@ -252,15 +252,15 @@ public class GvgRankingTeamInfo : UiPanelControl
     /// バークリック
     /// </summary>
     /// <param name="obj">バーオブジェクト</param>
-    private void ClickBar(GameObject obj)
+    private void ClickBar(GameObject barObject)
     {
-        if (obj == null)
+        if (barObject == null)
         {
             return;
         }
 
         // バー
-        TimeAttackJoinPlayerBar comp = obj.GetComponent<TimeAttackJoinPlayerBar>();
+        TimeAttackJoinPlayerBar comp = barObject.GetComponent<TimeAttackJoinPlayerBar>();
 
         if (comp == null)
         {
@@ -414,25 +414,25 @@ public class GvgRankingTeamInfo : UiPanelControl
                 UIFocusableComponent focusCom = m_RankingWindow.FocusCom;
                 GameObject defaultFocusObj = m_RankingWindow.DefaultFocusObj;
 
-                for (int num = 0; num < m_BarList.Count; ++num)
+                for (int barIndex = 0; barIndex < m_BarList.Count; ++barIndex)
                 {
                     GameObject upperItem;
                     GameObject downItem;
 
                     // 先頭のバーは上方向に右矢印
-                    if (num > 0)
-                        upperItem = m_BarList[num - 1].gameObject;
+                    if (barIndex > 0)
+                        upperItem = m_BarList[barIndex - 1].gameObject;
                     else
                         upperItem = m_BarPageCtrl.RightArrowObject;
 
                     // 最後尾のバーは下方向に左矢印
-                    if (num < m_BarList.Count - 1)
-                        downItem = m_BarList[num + 1].gameObject;
+                    if (barIndex < m_BarList.Count - 1)
+                        downItem = m_BarList[barIndex + 1].gameObject;
                     else
                         downItem = m_BarPageCtrl.LeftArrowObject;
 
                     focusCom.AddItemLinkElem(
-                        new UIFocusableItemLinkElem(m_BarList[num].gameObject, upperItem, downItem, defaultFocusObj, defaultFocusObj)
+                        new UIFocusableItemLinkElem(m_BarList[barIndex].gameObject, upperItem, downItem, defaultFocusObj, defaultFocusObj)
                     );
                 }
 
@@ -447,24 +447,24 @@ public class GvgRankingTeamInfo : UiPanelControl
             }
 
             // バーのリンク設定
-            for (int num = 0; num < m_BarList.Count; ++num)
+            for (int barIndex = 0; barIndex < m_BarList.Count; ++barIndex)
             {
                 GameObject upperItem;
                 GameObject downItem;
 
                 // 先頭のバーは上方向に戻るボタン
-                if (num > 0)
-                    upperItem = m_BarList[num - 1].gameObject;
+                if (barIndex > 0)
+                    upperItem = m_BarList[barIndex - 1].gameObject;
                 else
                     upperItem = returnObj;
 
                 // 最後尾のバーは下方向に左矢印
-                if (num < m_BarList.Count - 1)
-                    downItem = m_BarList[num + 1].gameObject;
+                if (barIndex < m_BarList.Count - 1)
+                    downItem = m_BarList[barIndex + 1].gameObject;
                 else
                     downItem = leftArrowObj;
 
-                m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarList[num].gameObject, upperItem, downItem, null, null));
+                m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarList[barIndex].gameObject, upperItem, downItem, null, null));
             }
 
             // 右矢印
