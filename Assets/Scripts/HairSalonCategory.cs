@@ -77,7 +77,7 @@ public class HairSalonCategory
 	{
 		ElementList.Clear();
 		int sex_no = PlayerController.inst.GetAvatar.sex_no;
-		bool flag = HairSalonManager.IsDebug && GameSystemBase.isDevelopServer;
+		bool showAll = HairSalonManager.IsDebug && GameSystemBase.isDevelopServer;
 		SalonCategory salonCategory = SalonCategory;
 		if (salonCategory == SalonCategory.HairType)
 		{
@@ -86,13 +86,13 @@ public class HairSalonCategory
 				HairSalonTypeListElement ele2 = GlobalResources.GLOBAL_RESOURCES.hairSalonTypeData.elements[i];
 				// In debug mode on a develop server every entry is listed; otherwise an entry
 				// needs clear_quest of 0 or a cleared quest with that number.
-				bool flag2 = (!flag) ? (ele2.clear_quest == 0 || questClearNoList.Contains(ele2.clear_quest)) : true;
+				bool isUnlocked = (!showAll) ? (ele2.clear_quest == 0 || questClearNoList.Contains(ele2.clear_quest)) : true;
 				// Hair types are also filtered by the avatar's sex; Find returning null for an
 				// unknown hair_type_id would throw on the next line.
 				CharactorPartsInfo charactorPartsInfo = GlobalResources.GLOBAL_RESOURCES.charaHairTypeList.Find((CharactorPartsInfo info) => info.id == ele2.hair_type_id);
 				int sex = charactorPartsInfo.sex;
-				bool flag3 = sex_no == sex;
-				if (flag2 && flag3)
+				bool isSameSex = sex_no == sex;
+				if (isUnlocked && isSameSex)
 				{
 					ElementList.Add(ele2);
 				}
@@ -103,8 +103,8 @@ public class HairSalonCategory
 			for (int j = 0; j < GlobalResources.GLOBAL_RESOURCES.hairSalonColorData.elements.Length; j++)
 			{
 				HairSalonColorListElement hairSalonColorListElement = GlobalResources.GLOBAL_RESOURCES.hairSalonColorData.elements[j];
-				bool flag2 = (!flag) ? (hairSalonColorListElement.clear_quest == 0 || questClearNoList.Contains(hairSalonColorListElement.clear_quest)) : true;
-				if (flag2)
+				bool isUnlocked = (!showAll) ? (hairSalonColorListElement.clear_quest == 0 || questClearNoList.Contains(hairSalonColorListElement.clear_quest)) : true;
+				if (isUnlocked)
 				{
 					ElementList.Add(hairSalonColorListElement);
 				}
@@ -115,13 +115,13 @@ public class HairSalonCategory
 			for (int k = 0; k < GlobalResources.GLOBAL_RESOURCES.hairSalonFaceTypeData.elements.Length; k++)
 			{
 				HairSalonFaceListElement ele = GlobalResources.GLOBAL_RESOURCES.hairSalonFaceTypeData.elements[k];
-				bool flag2 = (!flag) ? (ele.clear_quest == 0 || questClearNoList.Contains(ele.clear_quest)) : true;
+				bool isUnlocked = (!showAll) ? (ele.clear_quest == 0 || questClearNoList.Contains(ele.clear_quest)) : true;
 				// Face types are filtered by sex the same way as hair types; colours have no sex
 				// filter.
 				CharactorPartsInfo charactorPartsInfo2 = GlobalResources.GLOBAL_RESOURCES.charaFaceTypeList.Find((CharactorPartsInfo info) => info.id == ele.face_type_id);
 				int sex2 = charactorPartsInfo2.sex;
-				bool flag3 = sex_no == sex2;
-				if (flag2 && flag3)
+				bool isSameSex = sex_no == sex2;
+				if (isUnlocked && isSameSex)
 				{
 					ElementList.Add(ele);
 				}
@@ -138,8 +138,8 @@ public class HairSalonCategory
 			for (int l = 0; l < GlobalResources.GLOBAL_RESOURCES.hairSalonSkinColorData.elements.Length; l++)
 			{
 				HairSalonSkinColorListElement hairSalonSkinColorListElement = GlobalResources.GLOBAL_RESOURCES.hairSalonSkinColorData.elements[l];
-				bool flag2 = (!flag) ? (hairSalonSkinColorListElement.clear_quest == 0 || questClearNoList.Contains(hairSalonSkinColorListElement.clear_quest)) : true;
-				if (flag2)
+				bool isUnlocked = (!showAll) ? (hairSalonSkinColorListElement.clear_quest == 0 || questClearNoList.Contains(hairSalonSkinColorListElement.clear_quest)) : true;
+				if (isUnlocked)
 				{
 					ElementList.Add(hairSalonSkinColorListElement);
 				}
@@ -155,8 +155,8 @@ public class HairSalonCategory
 		// Falls back to the first element when the avatar's current ID is not in the list; the
 		// list must not be empty here.
 		SelectElement = ElementList[0];
-		int num = 0;
-		int num2 = 0;
+		int pageIndex = 0;
+		int barIndex = 0;
 		for (int i = 0; i < ElementList.Count; i++)
 		{
 			if (GetSalonKindTargetID() == ElementList[i].ID)
@@ -164,13 +164,13 @@ public class HairSalonCategory
 				SelectElement = ElementList[i];
 				// Pages hold ten bars; index 23 gives bar 3 on page 3, since the page is stored
 				// 1-based.
-				num2 = i % 10;
-				num = i / 10;
+				barIndex = i % HairSalonMenu.MAX_BAR_NUM;
+				pageIndex = i / HairSalonMenu.MAX_BAR_NUM;
 				break;
 			}
 		}
-		BeforeSelectBarIndex = num2;
-		BeforeSelectPage = num + 1;
+		BeforeSelectBarIndex = barIndex;
+		BeforeSelectPage = pageIndex + 1;
 	}
 
 	/// <summary>
