@@ -88,102 +88,100 @@ public class FadeSlidePageChangeUI : UiPanelControl
 
 	private void Start()
 	{
-		for (int num = m_fade_panels.Length - 1; num >= 0; num--)
+		for (int panelIndex = m_fade_panels.Length - 1; panelIndex >= 0; panelIndex--)
 		{
 			// Only the page at the current index starts visible; every other page starts inactive.
-			m_fade_panels[num].SetActive(num == m_panel_index);
+			m_fade_panels[panelIndex].SetActive(panelIndex == m_panel_index);
 		}
 	}
 
 	public override void OnChildClick(GameObject component)
 	{
-		ButtonCommandComponent component2 = component.GetComponent<ButtonCommandComponent>();
-		Collider component3 = component.GetComponent<Collider>();
+		ButtonCommandComponent command = component.GetComponent<ButtonCommandComponent>();
+		Collider buttonCollider = component.GetComponent<Collider>();
 		// A button with a disabled collider is ignored, so turning off its collider also blocks
 		// clicks.
-		if (component2 != null && component3 != null && component3.enabled)
+		if (command != null && buttonCollider != null && buttonCollider.enabled)
 		{
-			component2.Execute();
+			command.Execute();
 		}
 	}
 
 	private void ClickLeftButton()
 	{
-		int num = m_fade_panels.Length;
+		int pageCount = m_fade_panels.Length;
 		// With fewer than two pages there is nothing to switch to.
-		if (num < 2)
+		if (pageCount < 2)
 		{
 			return;
 		}
 		// Adding the length before subtracting keeps the index non-negative: with 3 pages, index 0
 		// goes to 2.
-		int num2 = (m_panel_index + num - 1) % num;
-		FadePanel fadePanel = m_fade_panels[m_panel_index];
-		FadePanel fadePanel2 = m_fade_panels[num2];
-		fadePanel.SetLocalPosition(m_right_position);
-		fadePanel2.SetLocalPosition(m_center_position);
-		m_panel_index = num2;
-		TweenPosition slide_tween = fadePanel.slide_tween;
-		TweenPosition slide_tween2 = fadePanel2.slide_tween;
-		TweenAlpha alpha_tween = fadePanel.alpha_tween;
-		TweenAlpha alpha_tween2 = fadePanel2.alpha_tween;
-		slide_tween.from = m_center_position;
-		slide_tween.to = m_right_position;
-		slide_tween2.from = m_left_position;
-		slide_tween2.to = m_center_position;
-		TweenAlpha tweenAlpha = alpha_tween;
+		int nextIndex = (m_panel_index + pageCount - 1) % pageCount;
+		FadePanel outgoingPanel = m_fade_panels[m_panel_index];
+		FadePanel incomingPanel = m_fade_panels[nextIndex];
+		outgoingPanel.SetLocalPosition(m_right_position);
+		incomingPanel.SetLocalPosition(m_center_position);
+		m_panel_index = nextIndex;
+		TweenPosition outgoingSlide = outgoingPanel.slide_tween;
+		TweenPosition incomingSlide = incomingPanel.slide_tween;
+		TweenAlpha outgoingAlpha = outgoingPanel.alpha_tween;
+		TweenAlpha incomingAlpha = incomingPanel.alpha_tween;
+		outgoingSlide.from = m_center_position;
+		outgoingSlide.to = m_right_position;
+		incomingSlide.from = m_left_position;
+		incomingSlide.to = m_center_position;
 		// The outgoing page fades from 1 to 0 and the incoming page fades from 0 to 1.
-		alpha_tween2.from = (tweenAlpha.to = 0f);
-		tweenAlpha.from = (alpha_tween2.to = 1f);
+		incomingAlpha.from = (outgoingAlpha.to = 0f);
+		outgoingAlpha.from = (incomingAlpha.to = 1f);
 		// Both pages must be active during the slide; the outgoing one is hidden again when its
 		// fade reaches zero.
-		fadePanel.SetActive(active: true);
-		fadePanel2.SetActive(active: true);
-		slide_tween.Play(forward: true);
-		slide_tween2.Play(forward: true);
-		alpha_tween.Play(forward: true);
-		alpha_tween2.Play(forward: true);
+		outgoingPanel.SetActive(active: true);
+		incomingPanel.SetActive(active: true);
+		outgoingSlide.Play(forward: true);
+		incomingSlide.Play(forward: true);
+		outgoingAlpha.Play(forward: true);
+		incomingAlpha.Play(forward: true);
 		// Playing first and then resetting backward restarts each tween from its new from value
 		// rather than continuing from where it stopped.
-		slide_tween.Reset(forward: false);
-		slide_tween2.Reset(forward: false);
-		alpha_tween.Reset(forward: false);
-		alpha_tween2.Reset(forward: false);
+		outgoingSlide.Reset(forward: false);
+		incomingSlide.Reset(forward: false);
+		outgoingAlpha.Reset(forward: false);
+		incomingAlpha.Reset(forward: false);
 	}
 
 	private void ClickRightButton()
 	{
-		int num = m_fade_panels.Length;
-		if (num >= 2)
+		int pageCount = m_fade_panels.Length;
+		if (pageCount >= 2)
 		{
 			// With 3 pages, index 2 wraps to 0.
-			int num2 = (m_panel_index + 1) % num;
-			FadePanel fadePanel = m_fade_panels[m_panel_index];
-			FadePanel fadePanel2 = m_fade_panels[num2];
-			fadePanel.SetLocalPosition(m_left_position);
-			fadePanel2.SetLocalPosition(m_center_position);
-			m_panel_index = num2;
-			TweenPosition slide_tween = fadePanel.slide_tween;
-			TweenPosition slide_tween2 = fadePanel2.slide_tween;
-			TweenAlpha alpha_tween = fadePanel.alpha_tween;
-			TweenAlpha alpha_tween2 = fadePanel2.alpha_tween;
-			slide_tween.from = m_center_position;
-			slide_tween.to = m_left_position;
-			slide_tween2.from = m_right_position;
-			slide_tween2.to = m_center_position;
-			TweenAlpha tweenAlpha = alpha_tween;
-			alpha_tween2.from = (tweenAlpha.to = 0f);
-			tweenAlpha.from = (alpha_tween2.to = 1f);
-			fadePanel.SetActive(active: true);
-			fadePanel2.SetActive(active: true);
-			slide_tween.Play(forward: true);
-			slide_tween2.Play(forward: true);
-			alpha_tween.Play(forward: true);
-			alpha_tween2.Play(forward: true);
-			slide_tween.Reset(forward: false);
-			slide_tween2.Reset(forward: false);
-			alpha_tween.Reset(forward: false);
-			alpha_tween2.Reset(forward: false);
+			int nextIndex = (m_panel_index + 1) % pageCount;
+			FadePanel outgoingPanel = m_fade_panels[m_panel_index];
+			FadePanel incomingPanel = m_fade_panels[nextIndex];
+			outgoingPanel.SetLocalPosition(m_left_position);
+			incomingPanel.SetLocalPosition(m_center_position);
+			m_panel_index = nextIndex;
+			TweenPosition outgoingSlide = outgoingPanel.slide_tween;
+			TweenPosition incomingSlide = incomingPanel.slide_tween;
+			TweenAlpha outgoingAlpha = outgoingPanel.alpha_tween;
+			TweenAlpha incomingAlpha = incomingPanel.alpha_tween;
+			outgoingSlide.from = m_center_position;
+			outgoingSlide.to = m_left_position;
+			incomingSlide.from = m_right_position;
+			incomingSlide.to = m_center_position;
+			incomingAlpha.from = (outgoingAlpha.to = 0f);
+			outgoingAlpha.from = (incomingAlpha.to = 1f);
+			outgoingPanel.SetActive(active: true);
+			incomingPanel.SetActive(active: true);
+			outgoingSlide.Play(forward: true);
+			incomingSlide.Play(forward: true);
+			outgoingAlpha.Play(forward: true);
+			incomingAlpha.Play(forward: true);
+			outgoingSlide.Reset(forward: false);
+			incomingSlide.Reset(forward: false);
+			outgoingAlpha.Reset(forward: false);
+			incomingAlpha.Reset(forward: false);
 		}
 	}
 }
