@@ -26,24 +26,24 @@ public class FixedChatSelectUI : TweenStoragePanel
 	protected override void Awake()
 	{
 		base.Awake();
-		int num = m_fixed_chat_lists.Length - 1;
-		while (num >= 0)
+		int listIndex = m_fixed_chat_lists.Length - 1;
+		while (listIndex >= 0)
 		{
-			m_fixed_chat_lists[num].SetBarClickAction(ClickFixedChatBar);
-			num--;
+			m_fixed_chat_lists[listIndex].SetBarClickAction(ClickFixedChatBar);
+			listIndex--;
 		}
 	}
 
 	public void UpdateFixedChatText()
 	{
 		FixedChatListAcquisiton fixedChatListAcquisiton = GameSystem.inst.fixedChatListAcquisiton;
-		int num = m_fixed_chat_lists.Length;
+		int listCount = m_fixed_chat_lists.Length;
 		// Only the first three lists are filled, and only as many as the array holds.
-		if(num >= 1)
+		if(listCount >= 1)
 			m_fixed_chat_lists[0].meta_datas = fixedChatListAcquisiton.meta_datas1;
-		if(num >= 2)
+		if(listCount >= 2)
 			m_fixed_chat_lists[1].meta_datas = fixedChatListAcquisiton.meta_datas2;
-		if(num >= 3)
+		if(listCount >= 3)
 			m_fixed_chat_lists[2].meta_datas = fixedChatListAcquisiton.meta_datas3;
 	}
 
@@ -68,11 +68,11 @@ public class FixedChatSelectUI : TweenStoragePanel
 		// The rows turn gray whenever sending is not allowed, and this is checked again every
 		// frame.
 		Color color = ((!m_fixed_chat_manager.remark_enabled) ? m_disable_color : m_enabled_color);
-        int num = m_fixed_chat_lists.Length - 1;
-		while (num >= 0)
+        int listIndex = m_fixed_chat_lists.Length - 1;
+		while (listIndex >= 0)
 		{
-			m_fixed_chat_lists[num].SetColor(color);
-			num--;
+			m_fixed_chat_lists[listIndex].SetColor(color);
+			listIndex--;
 		}
 	}
 
@@ -115,17 +115,17 @@ public class FixedChatSelectUI : TweenStoragePanel
 
 	private void SetFocus()
 	{
-		List<GameObject> list = new List<GameObject>(17);
-		int num = m_fixed_chat_lists.Length;
-		if(num >= 1)
-			list.AddRange(m_fixed_chat_lists[0].GetFocusObjects());
-		if(num >= 2)
-			list.AddRange(m_fixed_chat_lists[1].GetFocusObjects());
-		if(num >= 3)
-			list.AddRange(m_fixed_chat_lists[2].GetFocusObjects());
+		List<GameObject> focusObjects = new List<GameObject>(17);
+		int listCount = m_fixed_chat_lists.Length;
+		if(listCount >= 1)
+			focusObjects.AddRange(m_fixed_chat_lists[0].GetFocusObjects());
+		if(listCount >= 2)
+			focusObjects.AddRange(m_fixed_chat_lists[1].GetFocusObjects());
+		if(listCount >= 3)
+			focusObjects.AddRange(m_fixed_chat_lists[2].GetFocusObjects());
 		// The arrow buttons are added after the rows, so they come last in the focus order.
-		list.Add(m_left_button);
-		list.Add(m_right_button);
-		focus.SetParts(list, true);
+		focusObjects.Add(m_left_button);
+		focusObjects.Add(m_right_button);
+		focus.SetParts(focusObjects, true);
 	}
 }
