@@ -122,8 +122,7 @@ public class GvgResultDetail : UiPanelControl
 		PlayerLevelTextLabel.enabled = false;
 		yield return CommonApi.PvpGetRoomPlayerDetailStart(delegate(PvpRoomPalyerInfo[] infos)
 		{
-			PvpRoomPalyerInfo[] array = infos;
-			foreach (PvpRoomPalyerInfo pvpRoomPalyerInfo in array)
+			foreach (PvpRoomPalyerInfo pvpRoomPalyerInfo in infos)
 			{
 				if (pvpRoomPalyerInfo.character_no == PlayerController.inst.fieldPlayer.playerNo)
 				{
@@ -167,20 +166,20 @@ public class GvgResultDetail : UiPanelControl
 		DeleteBar();
 		// Page numbers are 1-based, so page 1 starts at index 0; with 12 ranks and 5 per page,
 		// page 3 starts at 10 and shows 2 bars.
-		int num = (numPage - 1) * MAX_BAR_COUNT;
-		int num2 = teamRanks.Length - num;
-		if (num2 > MAX_BAR_COUNT)
+		int firstIndex = (numPage - 1) * MAX_BAR_COUNT;
+		int barCount = teamRanks.Length - firstIndex;
+		if (barCount > MAX_BAR_COUNT)
 		{
-			num2 = MAX_BAR_COUNT;
+			barCount = MAX_BAR_COUNT;
 		}
-		for (int i = num; i < num + num2; i++)
+		for (int i = firstIndex; i < firstIndex + barCount; i++)
 		{
-			GameObject gameObject = ChatWindowExec.CreatePreUI(barPrefab, m_Grid.transform);
-			if (gameObject == null)
+			GameObject barObject = ChatWindowExec.CreatePreUI(barPrefab, m_Grid.transform);
+			if (barObject == null)
 			{
 				continue;
 			}
-			GvgResultBar gvgResultBar = gameObject.GetComponent<GvgResultBar>();
+			GvgResultBar gvgResultBar = barObject.GetComponent<GvgResultBar>();
 			gvgResultBar.SetInfo(teamRanks[i].teamInfo, teamRanks[i].rank);
 			if (!m_rankingGvGMode)
 			{
@@ -200,7 +199,7 @@ public class GvgResultDetail : UiPanelControl
 			}, info, gvgResultBar);
 			// A bar whose prefab failed to instantiate is skipped before this add, so count and
 			// barList stay in step and the wait below can still end.
-			barList.Add(gameObject);
+			barList.Add(barObject);
 		}
 		// Each bar's guild-name coroutine bumps count when it finishes, so this waits until every
 		// bar created this pass has its name before repositioning the grid and closing the connect
@@ -238,8 +237,8 @@ public class GvgResultDetail : UiPanelControl
 		{
 			if (guildNamesDic.ContainsKey(info.guild_no))
 			{
-				string text = guildNamesDic[info.guild_no];
-				bar.SetName(text);
+				string guildName = guildNamesDic[info.guild_no];
+				bar.SetName(guildName);
 				res(true);
 				yield break;
 			}
@@ -273,26 +272,26 @@ public class GvgResultDetail : UiPanelControl
 
 	private void PageUpdate(int in_page)
 	{
-		int num;
+		int page;
 		// With one page or fewer, any requested page is forced to 1; otherwise it is clamped into
 		// 1 through pageMax, so the arrows at either end rebuild the same page.
 		if (pageMax <= 1)
 		{
-			num = 1;
+			page = 1;
 		}
 		else
 		{
-			num = in_page;
-			if (num < 1)
+			page = in_page;
+			if (page < 1)
 			{
-				num = 1;
+				page = 1;
 			}
-			else if (num > pageMax)
+			else if (page > pageMax)
 			{
-				num = pageMax;
+				page = pageMax;
 			}
 		}
-		numPage = num;
+		numPage = page;
 		LabelUpdate();
 		StartCoroutine(CreateExec());
 	}
