@@ -182,20 +182,20 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
 
         // EQ装備中リスト取得
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(delegate(EquipListResponsePacket obj)
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(delegate(EquipListResponsePacket equipList)
         {
-            m_EQListPacket = obj;
+            m_EQListPacket = equipList;
         }, new EquipListRequestPacket());
 
         // --- 持ち物リスト取得 ---
         InventoryListResponsePacket.Bag[] bags = new InventoryListResponsePacket.Bag[0];
-        yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket obj)
+        yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory)
         {
-            bags = obj.inBag;
+            bags = inventory.inBag;
 
             // フレーム表示
-            m_Frame = obj.inBagItemCount;
-            m_FrameMaxCount = obj.inBagFrameCount;
+            m_Frame = inventory.inBagItemCount;
+            m_FrameMaxCount = inventory.inBagFrameCount;
             m_FrameLabel.text = m_Frame + "/" + m_FrameMaxCount;
         });
 
@@ -367,15 +367,15 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
         // ページ内アイテムバー情報の生成
         pageNum = (m_NumPage - 1) * MAX_BAR_COUNT;
 
-        int num = items.Count - pageNum;
+        int barCount = items.Count - pageNum;
 
-        if (num > MAX_BAR_COUNT)
+        if (barCount > MAX_BAR_COUNT)
         {
-            num = MAX_BAR_COUNT;
+            barCount = MAX_BAR_COUNT;
         }
 
         // --- アイテム情報バーの生成 ---
-        for (int i = pageNum; i < pageNum + num; ++i)
+        for (int i = pageNum; i < pageNum + barCount; ++i)
         {
             newObject = ChatWindowExec.CreatePreUI(m_BarPrefab, m_BarGrid.transform);
             if (newObject == null)
@@ -475,9 +475,9 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
         m_DetailWindow.SetInfo(bag);
 
         // 全バーの色を変更する
-        foreach (var item in m_BarList)
+        foreach (var bar in m_BarList)
         {
-            item.BackColorCheck(bag.itemUniqueNo);
+            bar.BackColorCheck(bag.itemUniqueNo);
         }
     }
 
@@ -581,11 +581,11 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
     {
         int i;
 
-        GameObject component = (GameObject)Resources.Load("Prefabs/CategoryBar");
+        GameObject barPrefab = (GameObject)Resources.Load("Prefabs/CategoryBar");
 
         for (i = 0; i < m_CategoryBarArray.Length; i++)
         {
-            m_CategoryBarArray[i] = ChatWindowExec.CreatePreUI(component, m_CategoryGrid.transform).GetComponent<CategoryBar>();
+            m_CategoryBarArray[i] = ChatWindowExec.CreatePreUI(barPrefab, m_CategoryGrid.transform).GetComponent<CategoryBar>();
 
             m_CategoryBarArray[i].transform.parent = m_CategoryGrid.transform;
             m_CategoryBarArray[i].transform.localPosition = Vector3.zero;
