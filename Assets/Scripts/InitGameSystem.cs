@@ -180,12 +180,11 @@ public partial class InitGameSystem : MonoBehaviour
             // bar fills in proportion to the work done. With the GameSystemBase values at zero the
             // bottom is 27 + 30 + 20 + 5 = 82, and after 10 subtasks the bar shows 10 / 82, about
             // 0.12.
-            float num = (float)subtask_count + (float)GameSystemBase.currentProgress + multilingual_task_count + sys_dat_task_count + sys_motion_task_count + (float)GameSystemBase.currentShaderProgress;
+            float doneWeight = (float)subtask_count + (float)GameSystemBase.currentProgress + multilingual_task_count + sys_dat_task_count + sys_motion_task_count + (float)GameSystemBase.currentShaderProgress;
             // The bottom can only be zero if the GameSystemBase totals are negative, since the
             // fixed weights are always positive.
-            float value = (float)subtask_num + (float)GameSystemBase.totalProgress + multilingual_task_num + sys_dat_task_num + sys_motion_task_num + (float)GameSystemBase.totalShaderProgress;
-            float num4 = num / value;
-            GameLogoScene.inst.m_LoadingCom.SetProgress(num4);
+            float totalWeight = (float)subtask_num + (float)GameSystemBase.totalProgress + multilingual_task_num + sys_dat_task_num + sys_motion_task_num + (float)GameSystemBase.totalShaderProgress;
+            GameLogoScene.inst.m_LoadingCom.SetProgress(doneWeight / totalWeight);
         }
         if (load_status_repo != null)
         {
