@@ -285,7 +285,7 @@ public class EventCollaboGachaWindow : UiPanelControl
 		}
 
 		m_Scroll_bar_Panel_Left.CreateAndSetBar<CopperCoinGashaGashaBar>(
-			(CopperCoinGashaGashaBar bar, int idx)=>{} , (list)=> { m_GachaBar_List = list; } , element.Count , CopperCoinGashaGashaBar.BAR_RES_PATH);
+			(CopperCoinGashaGashaBar bar, int idx)=>{} , (bars)=> { m_GachaBar_List = bars; } , element.Count , CopperCoinGashaGashaBar.BAR_RES_PATH);
 
 		// Bars are filled in the same order as the elements, so bar i shows element i.
 		for(int i=0 ; i<element.Count ; i++)
@@ -372,9 +372,9 @@ public class EventCollaboGachaWindow : UiPanelControl
 
 		// Cost items in the bag are counted whether locked or not, while locked items are left out
 		// of the bag weight. In the garage, only unlocked cost items are counted.
-		yield return CommonApi.GetInventoryItemListStart((obj) =>
+		yield return CommonApi.GetInventoryItemListStart((inventory) =>
 			{
-				foreach(var item in obj.inBag)
+				foreach(var item in inventory.inBag)
 				{
 					if(item.itemNo == m_SelectGachaBar.element.cost_item)
 					{
@@ -393,12 +393,12 @@ public class EventCollaboGachaWindow : UiPanelControl
 				m_BagEmptyWeight = PlayerController.inst.playerStatus.maxWeight - weight;
 				// These free-slot counts are the only input to CheckBagGarage. They stay stale
 				// until this coroutine runs again after a draw.
-				m_BagEmptyNum = obj.inBagFrameCount - obj.inBagItemCount;
+				m_BagEmptyNum = inventory.inBagFrameCount - inventory.inBagItemCount;
 			});
 
-		yield return CommonApi.ListupGarageStart((bag , num)=>
+		yield return CommonApi.ListupGarageStart((garageBags , garageMax)=>
 			{
-				foreach(var item in bag)
+				foreach(var item in garageBags)
 				{
 					if(item.itemNo == m_SelectGachaBar.element.cost_item)
 					{
@@ -409,9 +409,9 @@ public class EventCollaboGachaWindow : UiPanelControl
 						}
 					}
 				}
-				// num is taken as the garage capacity, so the free count is capacity minus the
+				// garageMax is taken as the garage capacity, so the free count is capacity minus the
 				// items listed.
-				m_GarageEmptyNum = num - bag.Length;
+				m_GarageEmptyNum = garageMax - garageBags.Length;
 			});
 
 		// コストのアイテムの表示を更新
@@ -476,7 +476,7 @@ public class EventCollaboGachaWindow : UiPanelControl
 		int maxLinup = (barnum>m_PageBar_Max) ? m_PageBar_Max : barnum;
 
 		m_Scroll_bar_Panel_Right.CreateAndSetBar<CopperCoinGashaLineupBar>(
-			(bar, idx)=>{} , (list)=> { m_GachaLineup_List = list; } , maxLinup , CopperCoinGashaLineupBar.BAR_RES_PATH);
+			(bar, idx)=>{} , (bars)=> { m_GachaLineup_List = bars; } , maxLinup , CopperCoinGashaLineupBar.BAR_RES_PATH);
 
 		UpdateLineupBar();
 
