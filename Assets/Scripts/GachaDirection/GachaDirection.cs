@@ -498,10 +498,10 @@ namespace GachaDirection
         AudioSource PlayAudio(string name, bool mute, float volume)
         {
 
-            var obj = InstantiateFromResourceTable(name);
-            if (obj)
+            var audioObject = InstantiateFromResourceTable(name);
+            if (audioObject)
             {
-                var audioSource = obj.GetComponent<AudioSource>();
+                var audioSource = audioObject.GetComponent<AudioSource>();
                 audioSource.mute = mute;
                 audioSource.volume = volume;
                 audioSource.Play();
@@ -641,10 +641,10 @@ namespace GachaDirection
 
 
                 downloadTaskList.Add(StartCoroutine(AssetBundleManager.inst.getAssetAsync<GameObject>(path, 
-                    (string error, UnityEngine.Object obj) => {
+                    (string error, UnityEngine.Object asset) => {
 
-                        if (this && obj) {
-                            resourcesTable[path] = (GameObject)obj;
+                        if (this && asset) {
+                            resourcesTable[path] = (GameObject)asset;
                         }
                 }, false)));
 
