@@ -166,9 +166,9 @@ public class JobChangeMode : MonoBehaviour
 
 	public static JobChangeMode Create()
 	{
-		GameObject obj = new GameObject( "JobChangeMode" );
-		obj.transform.SetParent( GameSystemBase.UIRoot.transform, false );
-		return obj.AddComponent<JobChangeMode>();
+		GameObject modeObject = new GameObject( "JobChangeMode" );
+		modeObject.transform.SetParent( GameSystemBase.UIRoot.transform, false );
+		return modeObject.AddComponent<JobChangeMode>();
 	}
 
 	public void Init( Action<bool, bool> resultAction, JobChangeMode.Mode mode, int currentJobNo )
@@ -217,10 +217,10 @@ public class JobChangeMode : MonoBehaviour
 	protected virtual void CreateWindow()
 	{
 		UnityEngine.Object prefab = Resources.Load( "Capsules/JobChangeWindow" );
-		GameObject obj = ( GameObject )GameObject.Instantiate( prefab );
+		GameObject windowObject = ( GameObject )GameObject.Instantiate( prefab );
 		prefab = null;
-		obj.transform.SetParent( GameSystemBase.UIRoot.transform, false );
-		window = obj.GetComponent<PreviewJobChangeWindow>();
+		windowObject.transform.SetParent( GameSystemBase.UIRoot.transform, false );
+		window = windowObject.GetComponent<PreviewJobChangeWindow>();
 	}
 
 	protected virtual void RegistEvent()
@@ -639,9 +639,9 @@ public class JobChangeMode : MonoBehaviour
 			{
 				yield break;
 			}
-			yield return CommonUtil.GetEquipList( delegate( EquipListResponsePacket obj )
+			yield return CommonUtil.GetEquipList( delegate( EquipListResponsePacket equipList )
 			{
-				currentEquip = obj;
+				currentEquip = equipList;
 			} );
 		}
 		// After the take-off, the search for a weapon treats the left and dual weapon types as
@@ -795,10 +795,10 @@ public class JobChangeMode : MonoBehaviour
 		int[] idList = GlobalResources.GLOBAL_RESOURCES.jobDefaultSkillData.Find( ( byte )jobNo );
 		if ( idList != null )
 		{
-			int num = 0;
-			while ( num < idList.Length )
+			int idIndex = 0;
+			while ( idIndex < idList.Length )
 			{
-				int itemNo = idList[num];
+				int itemNo = idList[idIndex];
 				SkillTreeNodeElement find = mature.Find( delegate( SkillTreeNodeElement ele )
 				{
 					return ele.skillItem.skill_item_no == itemNo;
@@ -808,7 +808,7 @@ public class JobChangeMode : MonoBehaviour
 				{
 					worklist.Add( find );
 				}
-				num++;
+				idIndex++;
 			}
 		}
 		return worklist;
