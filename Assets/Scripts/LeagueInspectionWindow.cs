@@ -227,10 +227,10 @@ public class LeagueInspectionWindow : UiPanelControl
     /// <summary>
     /// 閉じる
     /// </summary>
-    /// <param name="b">バトル呼び出しかどうか</param>
-    private void CloseWindow(bool b)
+    /// <param name="isBattle">バトル呼び出しかどうか</param>
+    private void CloseWindow(bool isBattle)
     {
-        m_result?.Invoke(b);
+        m_result?.Invoke(isBattle);
         Destroy(this.gameObject);
     }
 
@@ -250,11 +250,11 @@ public class LeagueInspectionWindow : UiPanelControl
                 // ClickTask compares.
                 bar.gameObject.name = idx.ToString() + Module.gwp<string>(377303431u) + bar.gameObject.name;
             },
-            (list) =>
+            (bars) =>
             {
                 // Replaces the list with the created bars; the page and focus code index into it
                 // from 0 up to PAGE_MAX_BAR - 1.
-                m_roomBarList = list;
+                m_roomBarList = bars;
             },
             PAGE_MAX_BAR,
             LeagueInspectionBar.ResPath,
@@ -321,13 +321,13 @@ public class LeagueInspectionWindow : UiPanelControl
             yield return null;
 
         isPvpGetRoomDetailStart = true;
-        yield return CommonApi.PvpGetRoomDetailStart((obj) =>
+        yield return CommonApi.PvpGetRoomDetailStart((roomDetail) =>
         {
-            info.roomDetailInfo = obj;
+            info.roomDetailInfo = roomDetail;
             // A room counts as over when no detail came back, it is flagged finished, or its
             // duration plus wait time totals 30 seconds or less; such rooms keep their bar hidden
             // but still report completion.
-            if (!obj.HasValue || obj.Value.finished || 30 >= obj.Value.duration_sec + obj.Value.waitTime_sec)
+            if (!roomDetail.HasValue || roomDetail.Value.finished || 30 >= roomDetail.Value.duration_sec + roomDetail.Value.waitTime_sec)
             {
                 finishedFlag = true;
             }
@@ -426,24 +426,24 @@ public class LeagueInspectionWindow : UiPanelControl
         var info = inspectBar.InspectionInfo;
 
         //情報を更新しておく
-        System.Nullable<PvpRoomDetailInfo> temp = null;
+        System.Nullable<PvpRoomDetailInfo> latestDetail = null;
         bool finishedFlag = false;
         yield return CommonApi.PvpGetRoomDetailStart(
-            (obj) =>
+            (roomDetail) =>
             {
-                temp = obj;
+                latestDetail = roomDetail;
                 // Checked again on click because the room may have ended after the list loaded;
                 // unlike the list check, a room with fewer than two players is also refused here.
-                if (!obj.HasValue || obj.Value.finished
-                    || 30 >= obj.Value.duration_sec + obj.Value.waitTime_sec
-                    || obj.Value.playerInfoS.Length < 2)
+                if (!roomDetail.HasValue || roomDetail.Value.finished
+                    || 30 >= roomDetail.Value.duration_sec + roomDetail.Value.waitTime_sec
+                    || roomDetail.Value.playerInfoS.Length < 2)
                 {
                     finishedFlag = true;
                 }
             },
             info.roomInfo.room_uid);
 
-        GameObject obj = null;
+        GameObject dialogObject = null;
         bool inspect = false;
 
         if (finishedFlag)
@@ -453,12 +453,12 @@ public class LeagueInspectionWindow : UiPanelControl
                 StringTable.GetStringTable(StringTable.TableData.LEAGUE_INSPECTION_TITLE),
                 StringTable.GetStringTable(StringTable.TableData.LEAGUE_INSPECTION_FINISHED));
             dialog.SetButtonLabelText(StringTable.GetStringTable(StringTable.TableData.CLOSE));
-            obj = dialog.gameObject;
+            dialogObject = dialog.gameObject;
         }
         else
         {
             //観戦確認ウィンドウ
-            obj = YesNoWindowWithLeagueInspectBar.Create((ret) =>
+            dialogObject = YesNoWindowWithLeagueInspectBar.Create((ret) =>
             {
                 inspect = ret;
                 gameObject.SetActive( true ); // 戻る
@@ -475,7 +475,7 @@ public class LeagueInspectionWindow : UiPanelControl
 
         // Unity's boolean operator on the GameObject goes false once the dialog is destroyed, so
         // this waits until the player dismisses it.
-        while (obj)
+        while (dialogObject)
             yield return null;
 
         m_isBackKey = true;
