@@ -143,10 +143,10 @@ public class EquipChangeConformWindow : UiPanelControl
 		wordingsDic = new CompactDictionary<int, string>();
 		// Every TEXT_KEY slot is pre-filled with an empty string so the indexed assignments below
 		// never hit a missing key; the indices follow the enum order.
-		int num = Enum.GetNames(typeof(TEXT_KEY)).Length;
-		for (int num2 = 0; num2 < num; num2++)
+		int keyCount = Enum.GetNames(typeof(TEXT_KEY)).Length;
+		for (int key = 0; key < keyCount; key++)
 		{
-			wordingsDic.Add(num2, "");
+			wordingsDic.Add(key, "");
 		}
 		wordingsDic[0] = StringTable.GetStringTable(StringTable.TableData.Equip_Button);
 		wordingsDic[1] = StringTable.GetStringTable(StringTable.TableData.Equip_RemoveButton);
@@ -168,21 +168,21 @@ public class EquipChangeConformWindow : UiPanelControl
 	public void Init()
 	{
 		m_IsFindLvUnlimitItem = false;
-		ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Item.itemNo);
-		foreach (InventoryListResponsePacket.Bag current in ctrl.Mane.LvUnlimitItemList)
+		ItemElement selectedItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Item.itemNo);
+		foreach (InventoryListResponsePacket.Bag unlimitBag in ctrl.Mane.LvUnlimitItemList)
 		{
 			ItemElement itemElement = null;
-			if (current.itemElement != null)
+			if (unlimitBag.itemElement != null)
 			{
-				itemElement = current.itemElement;
+				itemElement = unlimitBag.itemElement;
 			}
 			else
 			{
-				itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(current.itemNo);
+				itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(unlimitBag.itemNo);
 			}
 			// A level-unlimit item qualifies when its generalValue1 is at least the equip level of
 			// the selected item, e.g. 60 covers an item with equipLv 50.
-			if (item.equipLv <= itemElement.generalValue1)
+			if (selectedItem.equipLv <= itemElement.generalValue1)
 			{
 				m_IsFindLvUnlimitItem = true;
 				break;
@@ -320,16 +320,16 @@ public class EquipChangeConformWindow : UiPanelControl
 		// until the next Init.
 		if (!isLoading)
 		{
-			string text = component.name;
-			if (text == "SpriteLvUnlimit")
+			string buttonName = component.name;
+			if (buttonName == "SpriteLvUnlimit")
 			{
 				GameSystem.inst.StartCoroutine(ClickLvUnlimit());
 			}
-			else if (text == "DialogCancel")
+			else if (buttonName == "DialogCancel")
 			{
 				PushCancel();
 			}
-			else if (text == "DialogOK")
+			else if (buttonName == "DialogOK")
 			{
 				// The coroutine runs on GameSystem so that it keeps running after DisableWindow
 				// deactivates this window.
@@ -510,9 +510,9 @@ public class EquipChangeConformWindow : UiPanelControl
 		}
 		CommonUtilBase.CreateConnectDialog();
 		EquipPutOnRequestPacket requestPacket = CreateEquipPutOnPacket(currentSelectParts, m_Item.itemUniqueNo);
-		yield return NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>(delegate(EquipPutOnResponsePacket obj)
+		yield return NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>(delegate(EquipPutOnResponsePacket response)
 		{
-			resPacket = obj;
+			resPacket = response;
 		}, requestPacket);
 		CommonUtilBase.DeleteConnectDialog();
 		byte inResult = resPacket.inResult;
