@@ -68,9 +68,9 @@ public partial class GuildAsyncRecruitExec : UiPanelControl
 	{
 		// The caller is told the outcome through res: Close after a successful start or cancel,
 		// Back when the user leaves.
-		GuildAsyncRecruitExec component = CommonApiBase.CreateUi(Module.gwp<string>(3115240240u), Module.gwm<string>(1625379606u)).GetComponent<GuildAsyncRecruitExec>();
-		component.result = res;
-		return component;
+		GuildAsyncRecruitExec window = CommonApiBase.CreateUi(Module.gwp<string>(3115240240u), Module.gwm<string>(1625379606u)).GetComponent<GuildAsyncRecruitExec>();
+		window.result = res;
+		return window;
 	}
 
 	protected override void Awake()
@@ -177,13 +177,13 @@ public partial class GuildAsyncRecruitExec : UiPanelControl
 			m_limitMaxInput.text = maxLv.ToString();
 			// A null policy falls back to index 0; the index must be within the policy list or the
 			// lookup throws.
-			int num = 0;
+			int policyIndex = 0;
 			if (policy.HasValue)
 			{
-				num = policy.Value;
+				policyIndex = policy.Value;
 			}
 			List<string> elementList = new List<string>(GuildUtil.GetGuildPolicyList());
-			m_GuildPolicyPullDownListButton.SelectBar(elementList[num]);
+			m_GuildPolicyPullDownListButton.SelectBar(elementList[policyIndex]);
 			messageInput.text = message;
 			m_limitMinInput.GetComponent<Collider>().enabled = false;
 			m_limitMaxInput.GetComponent<Collider>().enabled = false;
@@ -208,9 +208,9 @@ public partial class GuildAsyncRecruitExec : UiPanelControl
 		{
 			CommonUtilBase.CreateConnectDialog();
 			ServerApiResult response = ServerApiResult.None;
-			yield return CommonApi.CancelGuildRecruitStart(delegate(ServerApiResult obj)
+			yield return CommonApi.CancelGuildRecruitStart(delegate(ServerApiResult apiResult)
 			{
-				response = obj;
+				response = apiResult;
 			});
 			CommonUtilBase.DeleteConnectDialog();
 			// Any result other than ApiError counts as success.
@@ -234,9 +234,9 @@ public partial class GuildAsyncRecruitExec : UiPanelControl
 			message = GetAdjustedMessageText(messageInput);
 			CommonUtilBase.CreateConnectDialog();
 			ServerApiResult response2 = ServerApiResult.None;
-			yield return CommonApi.SetGuildRecruitStart(delegate(ServerApiResult obj)
+			yield return CommonApi.SetGuildRecruitStart(delegate(ServerApiResult apiResult)
 			{
-				response2 = obj;
+				response2 = apiResult;
 			}, (byte)(MemberMaxCount - memberNum), minLv, maxLv, message, policy);
 			CommonUtilBase.DeleteConnectDialog();
 			if (response2 != ServerApiResult.ApiError)
@@ -278,12 +278,12 @@ public partial class GuildAsyncRecruitExec : UiPanelControl
 		}
 		StringBuilder stringBuilder = new StringBuilder(messageInputCheck.label.processedText);
 		StringBuilder inputBuilder = new StringBuilder(messageInputCheck.text.Replace(Module.gwp<string>(1699784245u), Module.gwl<string>(2839202155u)));
-		int num = stringBuilder.Length;
+		int wrappedLength = stringBuilder.Length;
 		int inputLength = inputBuilder.Length;
 		// The loop walks the label's wrapped text and the raw input in step; a newline in the
 		// wrapped text with no newline at that index in the input is a wrap break the label
 		// inserted, not one the user typed.
-		for (int i = 0; i < num && i < inputLength; i++)
+		for (int i = 0; i < wrappedLength && i < inputLength; i++)
 		{
 			if (stringBuilder[i] == '\n' && inputBuilder[i] != '\n')
 			{
@@ -299,15 +299,15 @@ public partial class GuildAsyncRecruitExec : UiPanelControl
 				else
 				{
 					i--;
-					num--;
+					wrappedLength--;
 				}
 			}
 		}
-		string text = stringBuilder.ToString();
+		string adjustedText = stringBuilder.ToString();
 		// The NG word filter runs before invalid characters are replaced, and newlines are kept so
 		// line breaks the user typed survive.
-		text = CommonUtilBase.ReplaceInvalidChars_ExcNewLine(GlobalResources.GLOBAL_RESOURCES.wordNGChatData.changeString(text));
-		return text;
+		adjustedText = CommonUtilBase.ReplaceInvalidChars_ExcNewLine(GlobalResources.GLOBAL_RESOURCES.wordNGChatData.changeString(adjustedText));
+		return adjustedText;
 	}
     public override void OnChildClick(GameObject component)
     {
