@@ -144,8 +144,8 @@ public class GuildGarageDepositExec : MonoBehaviour
 		AllListClear ();
 		InventoryListResponsePacket m_inventoryListResPacket = null;
 		m_weightNum = 0;
-		yield return CommonApi.GetInventoryItemListStart ((InventoryListResponsePacket obj) => {
-			m_inventoryListResPacket	= obj;
+		yield return CommonApi.GetInventoryItemListStart ((InventoryListResponsePacket inventory) => {
+			m_inventoryListResPacket	= inventory;
 		});
 
 		m_frameNum = m_inventoryListResPacket.inBagFrameCount;
@@ -393,7 +393,7 @@ public class GuildGarageDepositExec : MonoBehaviour
 	private IEnumerator EquipDataGet()
 	{
 		EquipListResponsePacket	equipListResPacket = null;
-		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>( (EquipListResponsePacket obj) => { equipListResPacket = obj; }, new EquipListRequestPacket());
+		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>( (EquipListResponsePacket equipList) => { equipListResPacket = equipList; }, new EquipListRequestPacket());
 		m_equipElementData = new EquipElementData[equipListResPacket.inEquipItemList.Length];
 		for (int i = 0;i < equipListResPacket.inEquipItemList.Length; i++)
 		{
@@ -548,19 +548,19 @@ public class GuildGarageDepositExec : MonoBehaviour
 	/// </summary>
 	public void SubmitTask()
 	{
-		int num;
-		if (int.TryParse(m_pageInput.text, out num))
+		int page;
+		if (int.TryParse(m_pageInput.text, out page))
 		{
 			// Typed numbers are clamped rather than wrapped, so input outside the range goes to
 			// the first or last page.
-			if (num < 1)
+			if (page < 1)
 			{
-				num = 1;
-			} else if(num > pageMax)
+				page = 1;
+			} else if(page > pageMax)
 			{
-				num = pageMax;
+				page = pageMax;
 			}
-			numPage = num;
+			numPage = page;
 			PageUpdate (numPage);
 			m_pageInput.text = numPage.ToString ();
 		}  else 
