@@ -303,7 +303,7 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 
 	private IEnumerator ClickOKButton()
 	{
-		string text = null;
+		string proxyText = null;
 
 		GuardianData gd = m_SelectGuardianData.Value;
 		// The server pre-check runs only when the guardian carries a non-empty status_text. On any
@@ -340,7 +340,7 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 
 		string statusText = GuildGuardianWindow.GetGuardianStatusString
 		(
-			text,
+			proxyText,
 			gd.mob_no,
 			gd.exp,
 			m_HpBar.m_NowValue,
@@ -425,30 +425,30 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjects = new List<GameObject>();
 
 		// The first two entries are the OK and close buttons. The rest pair each bar's plus and
 		// minus buttons in bar order.
-		list.Add( m_OKButtonCol.gameObject );
-		list.Add( m_CloseButtonLabel.transform.parent.gameObject );
+		focusObjects.Add( m_OKButtonCol.gameObject );
+		focusObjects.Add( m_CloseButtonLabel.transform.parent.gameObject );
 
-		list.Add( m_HpBar.PlusButtonObj );
-		list.Add( m_HpBar.MinusButtonObj );
-		list.Add( m_AtkBar.PlusButtonObj );
+		focusObjects.Add( m_HpBar.PlusButtonObj );
+		focusObjects.Add( m_HpBar.MinusButtonObj );
+		focusObjects.Add( m_AtkBar.PlusButtonObj );
 
-		list.Add( m_AtkBar.MinusButtonObj );
-		list.Add( m_MatkBar.PlusButtonObj );
-		list.Add( m_MatkBar.MinusButtonObj );
+		focusObjects.Add( m_AtkBar.MinusButtonObj );
+		focusObjects.Add( m_MatkBar.PlusButtonObj );
+		focusObjects.Add( m_MatkBar.MinusButtonObj );
 
-		list.Add( m_DefBar.PlusButtonObj );
-		list.Add( m_DefBar.MinusButtonObj );
-		list.Add( m_MdefBar.PlusButtonObj );
+		focusObjects.Add( m_DefBar.PlusButtonObj );
+		focusObjects.Add( m_DefBar.MinusButtonObj );
+		focusObjects.Add( m_MdefBar.PlusButtonObj );
 
-		list.Add( m_MdefBar.MinusButtonObj );
-		list.Add( m_CriBar.PlusButtonObj );
-		list.Add( m_CriBar.MinusButtonObj );
+		focusObjects.Add( m_MdefBar.MinusButtonObj );
+		focusObjects.Add( m_CriBar.PlusButtonObj );
+		focusObjects.Add( m_CriBar.MinusButtonObj );
 
-		return list;
+		return focusObjects;
 	}
 
 	private void SetFocusLink()
