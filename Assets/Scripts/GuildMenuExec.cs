@@ -22,24 +22,24 @@ public class GuildMenuExec : MonoBehaviour
 	{
 		UIManager.MainUIVisible = false;
 		{
-			GameObject obj = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "GuildMenuScene/GuildInfo");
-			guildInfo = obj.GetComponent<GuildInfoExec> ();
+			GameObject panelObject = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "GuildMenuScene/GuildInfo");
+			guildInfo = panelObject.GetComponent<GuildInfoExec> ();
 		}
 		{
-			GameObject obj = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "GuildMenuScene/GuildStatus");
-			guildStatus = obj.GetComponent<GuildStatusExec> ();
+			GameObject panelObject = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "GuildMenuScene/GuildStatus");
+			guildStatus = panelObject.GetComponent<GuildStatusExec> ();
 		}
 		{
-			GameObject obj = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "GuildMenuScene/CtasterDetail/CtDetail");
-			guildLvUpInfo = obj.GetComponent<GuildLevelUpInfoExec> ();
+			GameObject panelObject = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "GuildMenuScene/CtasterDetail/CtDetail");
+			guildLvUpInfo = panelObject.GetComponent<GuildLevelUpInfoExec> ();
 		}
 		{
-			GameObject obj = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "GuildMenuScene/GuildLevelUp");
-			guildLvUp = obj.GetComponent<GuildLevelUpExec> ();
+			GameObject panelObject = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "GuildMenuScene/GuildLevelUp");
+			guildLvUp = panelObject.GetComponent<GuildLevelUpExec> ();
 		}
 		{
-			GameObject obj = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "GuildMenuScene/CatasterDetail/CtListDetail");
-			guildStyleListDetail = obj.GetComponent<GuildStyleListDetail> ();
+			GameObject panelObject = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "GuildMenuScene/CatasterDetail/CtListDetail");
+			guildStyleListDetail = panelObject.GetComponent<GuildStyleListDetail> ();
 		}
 		// Waits one frame so the newly created panels run their startup before the guild request
 		// begins.
