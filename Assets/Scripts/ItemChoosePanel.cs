@@ -116,12 +116,12 @@ public class ItemChoosePanel : MonoBehaviour
             foreach(var inveType in param_use_inveS)
             {
                 yield return CommonApi.ListupInventoryFullStart(res => {
-                    foreach(var obj in res.inBag)
+                    foreach(var stack in res.inBag)
                     {
                         // Stacks with no amount are left out.
-                        if (obj.item_amount <= 0) continue;
+                        if (stack.item_amount <= 0) continue;
 
-                        var data = new ItemConsumeInfo(inveType, obj);
+                        var data = new ItemConsumeInfo(inveType, stack);
                         m_AllItemList.Add(data);
                     }
                 }, inveType);
@@ -134,14 +134,14 @@ public class ItemChoosePanel : MonoBehaviour
             CommonUtilBase.DeleteConnectDialog();
             // Equipped items cannot be chosen. This runs after all requests complete so eqRes is
             // set.
-            m_AllItemList.RemoveAll(obj => CommonUtil.CheckEquip(eqRes, obj.stack.item_uid));
+            m_AllItemList.RemoveAll(itemInfo => CommonUtil.CheckEquip(eqRes, itemInfo.stack.item_uid));
         }
 
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(obj=>{
-            desc_of_chrStatPacket   = obj;
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(status=>{
+            desc_of_chrStatPacket   = status;
         }, new ChrStatRequestPacket());
-        yield return NetManager.inst.ExchangePacket<GetItemStatusInfoListResponse>(obj=> {
-            desc_of_itemStatusList  = obj;
+        yield return NetManager.inst.ExchangePacket<GetItemStatusInfoListResponse>(itemStatusList=> {
+            desc_of_itemStatusList  = itemStatusList;
         }, new GetItemStatusListRequest());
 
         // The first panel build waits until the item list and description data are loaded.
@@ -173,12 +173,12 @@ public class ItemChoosePanel : MonoBehaviour
                 this.UserInputWindowShowEvent(true);
             }
             ItemDetailPreviewWindow menu = null;
-            menu = ItemDetailPreviewWindow.Create((str, cnt)=>{
+            menu = ItemDetailPreviewWindow.Create((inputResult, cnt)=>{
                 if(this.UserInputWindowShowEvent != null)
                 {
                     this.UserInputWindowShowEvent(false);
                 }
-                if(str == USER_INPUT_DECIDE_RESULT && cnt > 0)
+                if(inputResult == USER_INPUT_DECIDE_RESULT && cnt > 0)
                 {
                     this.ClickBarFunc(sel_listbox, sel_bar, cnt);
                 }
@@ -277,7 +277,7 @@ public class ItemChoosePanel : MonoBehaviour
 
             // For an item that is not chosen, Find yields the default value, whose amount is zero,
             // so nothing is subtracted.
-            var consumedItem    = System.Array.Find(chosenS, obj=> obj.stack.item_uid == item.stack.item_uid);
+            var consumedItem    = System.Array.Find(chosenS, chosen=> chosen.stack.item_uid == item.stack.item_uid);
             item.work_amount    -= consumedItem.work_amount;
 
             // The filter runs after subtraction, so conditions see the remaining amount. Only
