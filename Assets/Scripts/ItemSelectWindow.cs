@@ -107,12 +107,12 @@ public class ItemSelectWindow : UiPanelControl
         };
 
         // バーがクリックされた時の処理
-        m_BarClickFunc = (obj) =>
+        m_BarClickFunc = (barObject) =>
         {
             // 選択していたものを戻す
             m_NowSelectBar.ChangeNormalColor();
             // 今選択したものを保存
-            var bar = obj.GetComponent<ItemBarBase>();
+            var bar = barObject.GetComponent<ItemBarBase>();
             bar.ChangeSelectColor();
             m_NowSelectBar = bar;
 
@@ -136,11 +136,11 @@ public class ItemSelectWindow : UiPanelControl
     {
         // This variant loads the tuning prefab and initializes it at once; the other two Create
         // methods leave Init or InitMsgWnd to the caller.
-        var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, 
+        var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, 
                                          "Prefab/ItemSelectWindow/ItemSelectWindow_Tuning").GetComponent<ItemSelectWindow>();
-        obj.Init(func, dispItemList, eqListPacket, title, backBtnLabel, okBtnLabel);
+        window.Init(func, dispItemList, eqListPacket, title, backBtnLabel, okBtnLabel);
 
-        return obj;
+        return window;
     }
 
     /// <summary>
@@ -148,9 +148,8 @@ public class ItemSelectWindow : UiPanelControl
     /// </summary>
     public static ItemSelectWindow Create()
     {
-        var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, 
+        return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, 
                                          "Prefab/ItemSelectWindow/ItemSelectWindow").GetComponent<ItemSelectWindow>();
-        return obj;
     }
 
     /// <summary>
@@ -158,9 +157,8 @@ public class ItemSelectWindow : UiPanelControl
     /// </summary>
     public static ItemSelectWindow CreateMsgWnd()
     {
-        var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, 
+        return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, 
                                          "Prefab/ItemSelectWindow/ItemSelectMessageWindow").GetComponent<ItemSelectWindow>();
-        return obj;
     }
 
     public virtual void Init(System.Action<bool, InventoryListResponsePacket.Bag> func,
@@ -288,9 +286,9 @@ public class ItemSelectWindow : UiPanelControl
 
         }
         ,
-        (list) =>
+        (bars) =>
         {
-            m_BarList = list;
+            m_BarList = bars;
         }
         ,MAX_BAR_COUNT, ItemBarBase.ResPath, this);
 
