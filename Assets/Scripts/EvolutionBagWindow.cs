@@ -228,14 +228,14 @@ public class EvolutionBagWindow : UiPanelControl
 
 		//装備リストを取得
 		CommonUtilBase.CreateConnectDialog();
-		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(obj => { m_EQListPacket = obj; }, new EquipListRequestPacket());
+		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(equipList => { m_EQListPacket = equipList; }, new EquipListRequestPacket());
 
 		//インベントリのアイテムを取得
-		yield return CommonApi.GetInventoryItemListStart(obj =>
+		yield return CommonApi.GetInventoryItemListStart(inventory =>
 		{
 			//取得したアイテムを格納
-			m_ItemInfoList[0].AddRange(obj.inBag);
-			m_FrameLabel.text = obj.inBagItemCount + "/" + obj.inBagFrameCount;
+			m_ItemInfoList[0].AddRange(inventory.inBag);
+			m_FrameLabel.text = inventory.inBagItemCount + "/" + inventory.inBagFrameCount;
 		});
 		CommonUtilBase.DeleteConnectDialog();
 
@@ -373,15 +373,15 @@ public class EvolutionBagWindow : UiPanelControl
 			return;
 		}
 
-		// s is the first item index on the page and ss is how many bars to show. For example, page
-		// 3 of 23 items gives s = 20 and ss = 3.
-		int s = (m_NumPage - 1) * MAX_BAR_COUNT;
-		int ss = items.Count - s;
-		if (ss > MAX_BAR_COUNT)
+		// firstIndex is the first item index on the page and barCount is how many bars to show. For
+		// example, page 3 of 23 items gives firstIndex = 20 and barCount = 3.
+		int firstIndex = (m_NumPage - 1) * MAX_BAR_COUNT;
+		int barCount = items.Count - firstIndex;
+		if (barCount > MAX_BAR_COUNT)
 		{
-			ss = MAX_BAR_COUNT;
+			barCount = MAX_BAR_COUNT;
 		}
-		for (int i = s; i < s + ss; i++)
+		for (int i = firstIndex; i < firstIndex + barCount; i++)
 		{
 			GameObject bar = ChatWindowExec.CreatePreUI(m_BarPrefab, m_BarGrid.transform);
 			if (bar == null)
@@ -730,11 +730,11 @@ public class EvolutionBagWindow : UiPanelControl
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(buttonList.ToArray(), UIFocusableComponent.OperationMode.Full, this.gameObject);
 
 		m_FocusCom.onSubmitKeyAction =
-		obj =>
+		focusedObject =>
 		{
-			if (obj != null)
+			if (focusedObject != null)
 			{
-				if (obj.name == "Category")
+				if (focusedObject.name == "Category")
 				{
 					m_CatFocusCom.enabled = true;
 				}
@@ -746,9 +746,9 @@ public class EvolutionBagWindow : UiPanelControl
 		m_CatFocusCom = UIFocusableComponent.CreateAndSetFocus(GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Full, this.gameObject);
 		m_CatFocusCom.enabled = false;
 		m_CatFocusCom.onSubmitKeyAction =
-		obj =>
+		focusedObject =>
 		{
-			if (obj != null)
+			if (focusedObject != null)
 			{
 				m_CatFocusCom.enabled = false;
 			}
