@@ -263,8 +263,8 @@ public partial class FieldPlayerController : MonoBehaviour
 				this.SetFinalStatus_AvatarScaleAdd(newAvaScale);
 				// The applied scale also includes the VIP add, which is not clamped. For example,
 				// an add of 0.2 with a VIP add of 0.1 gives a localScale of 1.3.
-				float num = 1f + this.finalStatus.avatar_scaleAdd + this.finalStatus.vip_chara_scale_add;
-				this.avatar.transform.localScale = new Vector3(num, num, num);
+				float scale = 1f + this.finalStatus.avatar_scaleAdd + this.finalStatus.vip_chara_scale_add;
+				this.avatar.transform.localScale = new Vector3(scale, scale, scale);
 			}
 		}
 	}
