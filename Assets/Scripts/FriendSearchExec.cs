@@ -40,9 +40,9 @@ public partial class FriendSearchExec : UiPanelControl
 
 	public static FriendSearchExec Create(System.Action<GameConstants.WindowResult> result, FriendInfo[] infos)
 	{
-		FriendSearchExec obj = CommonApiBase.CreateUi("FriendList", "FriendSearchUI").GetComponent<FriendSearchExec>();
-		obj.Init(result, infos);
-		return obj;
+		FriendSearchExec window = CommonApiBase.CreateUi("FriendList", "FriendSearchUI").GetComponent<FriendSearchExec>();
+		window.Init(result, infos);
+		return window;
 	}
 
 	//========================================================================
@@ -111,11 +111,11 @@ public partial class FriendSearchExec : UiPanelControl
 			Category cat = Category.Name;
 			// If no label matches, the category stays Name. If two categories had the same text,
 			// the later one in the dictionary would win.
-			foreach (KeyValuePair<Category, string> item in m_CatNameDic.GetEnumerable())
+			foreach (KeyValuePair<Category, string> entry in m_CatNameDic.GetEnumerable())
 			{
-				if (item.Value == name)
+				if (entry.Value == name)
 				{
-					cat = item.Key;
+					cat = entry.Key;
 				}
 			}
 			//表示順を変えてしまう 
@@ -199,11 +199,11 @@ public partial class FriendSearchExec : UiPanelControl
 		//表示内容変更
 		for (int id = 0; id < MAX_BAR_COUNT; id++)
 		{
-			int num = dispID + id;
+			int playerIndex = dispID + id;
 
 			// Bars past the end of the list are hidden. On the last page, or with an empty list,
 			// some or all rows stay off.
-			if (num >= m_OpcList.Count)
+			if (playerIndex >= m_OpcList.Count)
 			{
 				//抽出数よりdispIDの数が大きければ非表示
 				m_BarList[id].gameObject.SetActive(false);
@@ -211,7 +211,7 @@ public partial class FriendSearchExec : UiPanelControl
 			}
 
 			//対応する番号のキャラ情報を渡して表示有効に
-			m_BarList[id].CharInfo = m_OpcList[num];
+			m_BarList[id].CharInfo = m_OpcList[playerIndex];
 			m_BarList[id].gameObject.SetActive(true);
 		}
 
@@ -219,9 +219,9 @@ public partial class FriendSearchExec : UiPanelControl
 		m_ScrollBarPanel.ScrollReset();
 	}
 
-	void ClickBar(GameObject obj)
+	void ClickBar(GameObject barObject)
 	{
-		FriendSearchBar rl = null;
+		FriendSearchBar bar = null;
 
 		//キャラ情報表示画面へ移動
 		System.Action<FriendManager.Result> DetailResult = res =>
@@ -242,18 +242,18 @@ public partial class FriendSearchExec : UiPanelControl
 		};
 
 		//オブジェクトが指定されていなければ何もしない
-		if (obj == null)
+		if (barObject == null)
 			return;
 
-		rl = obj.GetComponent<FriendSearchBar>();
+		bar = barObject.GetComponent<FriendSearchBar>();
 
-		if (rl == null)
+		if (bar == null)
 			return;
 
 		// The window is hidden, not destroyed, so DetailResult can show it again when the player
 		// goes back from the profile.
 		gameObject.SetActive(false);
-		FriendProfileExec.Create(DetailResult, rl.CharInfo);
+		FriendProfileExec.Create(DetailResult, bar.CharInfo);
 	}
 
 	//ソート実行
