@@ -30,7 +30,7 @@ public partial class GachaWindow : UiPanelControl
 
         foreach (ItemAvatarSetsElement element in data)
         {
-            bool flag = false;
+            bool isTracked = false;
 
             // One check entry per set, shared by every item of that set, so several calls fill it
             // in piece by piece.
@@ -38,13 +38,13 @@ public partial class GachaWindow : UiPanelControl
             {
                 if (element == checkData.setData)
                 {
-                    flag = true;
+                    isTracked = true;
 
                     break;
                 }
             }
 
-            if (flag == false)
+            if (isTracked == false)
             {
                 AvatarItemSetCheckData checkData = new AvatarItemSetCheckData();
                 checkData.setData = element;
@@ -77,31 +77,31 @@ public partial class GachaWindow : UiPanelControl
         // to the completed list at most once.
         foreach (AvatarItemSetCheckData checkData in m_AvatarItemSetCheckDataList)
         {
-            bool flag2 = false;
+            bool isListed = false;
 
             foreach (AvatarItemSet checkSetData in m_AvatarItemSetList)
             {
                 if (checkSetData.setData == checkData.setData)
                 {
-                    flag2 = true;
+                    isListed = true;
                 }
             }
 
-            if (flag2 == false)
+            if (isListed == false)
             {
-                bool flag3 = true;
+                bool isComplete = true;
 
                 for (int i = 0; i < checkData.setData.itemNo.Length; ++i)
                 {
                     if (checkData.setData.itemNo[i] != checkData.itemNo[i])
                     {
-                        flag3 = false;
+                        isComplete = false;
 
                         break;
                     }
                 }
 
-                if (flag3 == true)
+                if (isComplete == true)
                 {
                     AvatarItemSet addAvatarItemSet = new AvatarItemSet();
                     addAvatarItemSet.setData = checkData.setData;
@@ -415,37 +415,37 @@ public partial class GachaWindow : UiPanelControl
     //==================================================
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjects = new List<GameObject>();
 
         foreach (GachaItemBar bar in m_BarList)
         {
-            list.Add(bar.gameObject);
+            focusObjects.Add(bar.gameObject);
         }
 
-        list.Add(m_CoinBuyButtonLabel.transform.parent.gameObject);
+        focusObjects.Add(m_CoinBuyButtonLabel.transform.parent.gameObject);
 
-        list.Add(m_LineUpButtonLabel.transform.parent.gameObject);
+        focusObjects.Add(m_LineUpButtonLabel.transform.parent.gameObject);
 
         // Looked up by path under this window, so moving or renaming these objects in the
         // hierarchy breaks the lookup.
-        list.Add(gameObject.transform.Find("All/WindowMark/Window/TouchLayer").gameObject);
+        focusObjects.Add(gameObject.transform.Find("All/WindowMark/Window/TouchLayer").gameObject);
 
         foreach (GameObject btn in m_GachaTarnButtonObjs)
         {
-            list.Add(btn);
+            focusObjects.Add(btn);
         }
 
-        list.Add(m_TryOnButtonLabel.transform.parent.gameObject);
+        focusObjects.Add(m_TryOnButtonLabel.transform.parent.gameObject);
 
-        list.Add(gameObject.transform.Find("All/WindowMark/Window/HBtn_Logo").gameObject);
+        focusObjects.Add(gameObject.transform.Find("All/WindowMark/Window/HBtn_Logo").gameObject);
         
-        list.Add(m_CharaChangeButtonObj);
+        focusObjects.Add(m_CharaChangeButtonObj);
 
-        list.Add(m_AvatarChangeButtonObj);
+        focusObjects.Add(m_AvatarChangeButtonObj);
 
-        list.Add(m_LineUpButtonObj);
+        focusObjects.Add(m_LineUpButtonObj);
 
-        return list;
+        return focusObjects;
     }
     //==================================================
 }
