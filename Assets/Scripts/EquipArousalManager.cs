@@ -48,16 +48,16 @@ public class EquipArousalManager : MonoBehaviour
         {
             get
             {
-                List<AmountStackInfo> list = new List<AmountStackInfo>();
+                List<AmountStackInfo> stacks = new List<AmountStackInfo>();
                 foreach (Nullable<InventoryListResponsePacket.Bag> item in StoneItem)
                 {
                     // Every entry must hold a value, because .Value on an empty Nullable throws
                     // InvalidOperationException. Each entry is sent as a stack of exactly 1, so
                     // duplicates become separate entries.
-                    list.Add(new AmountStackInfo(item.Value.itemUniqueNo, 1));
+                    stacks.Add(new AmountStackInfo(item.Value.itemUniqueNo, 1));
                 }
 
-                return list;
+                return stacks;
             }
         }
 
@@ -66,15 +66,15 @@ public class EquipArousalManager : MonoBehaviour
         {
             get
             {
-                List<AmountStackInfo> list = new List<AmountStackInfo>();
+                List<AmountStackInfo> stacks = new List<AmountStackInfo>();
                 foreach (Nullable<InventoryListResponsePacket.Bag> item in OrbItem)
                 {
                     // Same rule as the stone stack: no empty entries, and one stack of 1 per
                     // selected orb.
-                    list.Add(new AmountStackInfo(item.Value.itemUniqueNo, 1));
+                    stacks.Add(new AmountStackInfo(item.Value.itemUniqueNo, 1));
                 }
 
-                return list;
+                return stacks;
             }
         }
 
@@ -85,14 +85,14 @@ public class EquipArousalManager : MonoBehaviour
             {
                 // A new list is built on every read, so callers that only count it still pay for
                 // the allocation.
-                List<AmountStackInfo> list = new List<AmountStackInfo>();
+                List<AmountStackInfo> stacks = new List<AmountStackInfo>();
                 foreach (Nullable<InventoryListResponsePacket.Bag> item in SpecialItem)
                 {
                     // Same rule: no empty entries, and one stack of 1 per special item.
-                    list.Add(new AmountStackInfo(item.Value.itemUniqueNo, 1));
+                    stacks.Add(new AmountStackInfo(item.Value.itemUniqueNo, 1));
                 }
 
-                return list;
+                return stacks;
             }
         }
 
