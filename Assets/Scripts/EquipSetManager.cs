@@ -252,9 +252,9 @@ public class EquipSetManager : MonoBehaviour
         }
 
         // キャラステータスの取得
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((ChrStatResponsePacket obj) =>
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((ChrStatResponsePacket status) =>
         {
-            charaStatus = obj;
+            charaStatus = status;
         },
         new ChrStatRequestPacket());
 
@@ -320,9 +320,9 @@ public class EquipSetManager : MonoBehaviour
     /// <returns></returns>
     public IEnumerator UpdateInfoRequiredEquipAvatarSet()
     {
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((EquipListResponsePacket obj) =>
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((EquipListResponsePacket equipList) =>
         {
-            equipListRes = obj;
+            equipListRes = equipList;
         },
         new EquipListRequestPacket());
 
@@ -341,9 +341,9 @@ public class EquipSetManager : MonoBehaviour
     /// <returns></returns>
     private IEnumerator GetInfoRequiredEquip()
     {
-        yield return CommonApi.GetEquipBuffListStart((BuffExInfo[] arg1) =>
+        yield return CommonApi.GetEquipBuffListStart((BuffExInfo[] buffInfos) =>
         {
-            this.m_BuffInfos = arg1;
+            this.m_BuffInfos = buffInfos;
         });
 
         yield return NetManager.inst.ExchangePacket<EnableItemSpecialBuffResponsePacket>((EnableItemSpecialBuffResponsePacket res) =>
@@ -363,13 +363,13 @@ public class EquipSetManager : MonoBehaviour
         // comparison result directly.
         lvUnlimitItemList.Sort((a, b) =>
         {
-            int num = a.itemElement.generalValue1 - b.itemElement.generalValue1;
+            int order = a.itemElement.generalValue1 - b.itemElement.generalValue1;
 
-            if (num == 0)
+            if (order == 0)
             {
-                num = a.itemElement.jpName.CompareTo(b.itemElement.jpName);
+                order = a.itemElement.jpName.CompareTo(b.itemElement.jpName);
             }
-            return num;
+            return order;
         });
     }
 
@@ -412,33 +412,33 @@ public class EquipSetManager : MonoBehaviour
     /// <returns></returns>
     IEnumerator GetLvUpLimitItemGarage()
     {
-        yield return CommonApi.ListupGarageStart((arg1, arg2) =>
+        yield return CommonApi.ListupGarageStart((garageBags, garageMax) =>
         {
-            foreach (var item in arg1)
+            foreach (var bag in garageBags)
             {
                 // Items already listed have their count added: e.g. 3 in the garage plus 2 more
                 // gives one entry of 5. Bag is a value type, so the changed copy has to be written
                 // back.
-                var idx = lvUnlimitItemList.FindIndex(it => it.itemNo == item.itemNo);
+                var idx = lvUnlimitItemList.FindIndex(it => it.itemNo == bag.itemNo);
                 if (idx >= 0)
                 {
                     var itemData = lvUnlimitItemList[idx];
-                    itemData.itemCount += item.itemCount;
+                    itemData.itemCount += bag.itemCount;
 
                     lvUnlimitItemList[idx] = itemData;
                 }
                 else
                 {
-                    var list = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
+                    var itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
                     // 有効か
-                    if (list == null) continue;
+                    if (itemElement == null) continue;
 
                     // コレクションとしてであって、レベルアップ素材ではないので無視
-                    if (list.itemsubKind == 41) continue;
-                    if (list.isCollectItem) continue;
+                    if (itemElement.itemsubKind == 41) continue;
+                    if (itemElement.isCollectItem) continue;
 
-                    var addItem = item;
-                    addItem.itemElement = list;
+                    var addItem = bag;
+                    addItem.itemElement = itemElement;
                     lvUnlimitItemList.Add(addItem);
                 }
             }
@@ -457,44 +457,44 @@ public class EquipSetManager : MonoBehaviour
         GenericDictionaryExtention.Clear(m_ClothUniqueInfoDic);
         int equipCount = 0;
 
-        yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket arg1) =>
+        yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) =>
         {
-            foreach (var item in arg1.inBag)
+            foreach (var bag in inventory.inBag)
             {
-                var list = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
+                var itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
                 // Counts are merged before the missing-data check, so an item already listed gets
                 // its bag count added even when find returns null.
-                var idx = lvUnlimitItemList.FindIndex(it => it.itemNo == item.itemNo);
+                var idx = lvUnlimitItemList.FindIndex(it => it.itemNo == bag.itemNo);
                 if (idx >= 0)
                 {
                     var itemData = lvUnlimitItemList[idx];
-                    itemData.itemCount += item.itemCount;
+                    itemData.itemCount += bag.itemCount;
 
                     lvUnlimitItemList[idx] = itemData;
                 }
-                else if (list != null)
+                else if (itemElement != null)
                 {
                     // コレクションアイテム
-                    if (list.isCollectItem) continue;
+                    if (itemElement.isCollectItem) continue;
 
-                    var lvItem = item;
-                    lvItem.itemElement = list;
+                    var lvItem = bag;
+                    lvItem.itemElement = itemElement;
                     lvUnlimitItemList.Add(lvItem);
                 }
 
-                if (list == null) continue;
+                if (itemElement == null) continue;
 
                 // 装備情報を取得する対象
                 this.GetEquipUniqueInfo(() =>
                 {
                     ++equipCount;
-                }, item, list);
+                }, bag, itemElement);
 
                 // コレクションとしてであって、レベルアップ素材ではないので無視
-                if (list.itemsubKind == 41) continue;
+                if (itemElement.itemsubKind == 41) continue;
 
-                var bagItem = item;
-                bagItem.itemElement = list;
+                var bagItem = bag;
+                bagItem.itemElement = itemElement;
                 bagItemList.Add(bagItem);
             }
         });
