@@ -66,31 +66,31 @@ namespace GuildRoom
                 // The counter is raised once for all three requests and lowered only after the
                 // last one returns.
                 ConnectCounter.GetInstance().PlusCount();
-                step = CommonApi.GetInventoryItemListStart( ( InventoryListResponsePacket obj ) =>
+                step = CommonApi.GetInventoryItemListStart( ( InventoryListResponsePacket inventory ) =>
                 {
                     InventoryListResponsePacket.Bag bag;
                     // Each element is written to the same index it is read from, so the reverse
                     // loop keeps the server's order. For three entries it fills slots 2, 1 and 0.
-                    m_mateiral_info.bag_items = new Key[ obj.inBag.Length ];
+                    m_mateiral_info.bag_items = new Key[ inventory.inBag.Length ];
                     
                     //新しいもの順にしたいので逆順で格納
-                    for (int i = obj.inBag.Length - 1; i >= 0; --i)
+                    for (int i = inventory.inBag.Length - 1; i >= 0; --i)
                     {
-                        bag = obj.inBag[i];
+                        bag = inventory.inBag[i];
                         m_mateiral_info.bag_items[i] = new Key() { item_id = bag.itemNo, amount = bag.itemCount };
                     }
                 } );
                 yield return step;
                 step = null;
 
-                step = CommonApi.ListupGarageStart( ( InventoryListResponsePacket.Bag[ ] obj, int num ) =>
+                step = CommonApi.ListupGarageStart( ( InventoryListResponsePacket.Bag[ ] garageBags, int garageMax ) =>
                 {
                     InventoryListResponsePacket.Bag bag;
-                    m_mateiral_info.warehouse_items = new Key[ obj.Length ];
+                    m_mateiral_info.warehouse_items = new Key[ garageBags.Length ];
 
-                    for (int i = obj.Length - 1; i >= 0; --i)
+                    for (int i = garageBags.Length - 1; i >= 0; --i)
                     {
-                        bag = obj[i];
+                        bag = garageBags[i];
                         m_mateiral_info.warehouse_items[i] = new Key() { item_id = bag.itemNo, amount = bag.itemCount };
                     }
                 } );
