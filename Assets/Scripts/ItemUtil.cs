@@ -132,24 +132,24 @@ public class ItemUtil
 		{
 			return true;
 		}
-		string @string = string.Empty;
+		string message = string.Empty;
 		string format = StringTable.GetStringTable(StringTable.TableData.MES_MESSAGE_327);
-		string text;
+		string statNames;
 		switch (useRecoveryItemState)
 		{
 		case UseRecoveryItemState.HPMAX:
-			@string = string.Format(format, StringTable.GetStringTable(StringTable.TableData.MES_MESSAGE_1288));
+			message = string.Format(format, StringTable.GetStringTable(StringTable.TableData.MES_MESSAGE_1288));
 			break;
 		case UseRecoveryItemState.SPMAX:
-			@string = string.Format(format, StringTable.GetStringTable(StringTable.TableData.MES_MESSAGE_1289));
+			message = string.Format(format, StringTable.GetStringTable(StringTable.TableData.MES_MESSAGE_1289));
 			break;
 		case UseRecoveryItemState.HP_SPMAX:
 			// Both stat names are joined into the single placeholder of the shared message.
-			text = StringTable.GetStringTable(StringTable.TableData.MES_MESSAGE_1288) + "<separator>" + StringTable.GetStringTable(StringTable.TableData.MES_MESSAGE_1289);
-			@string = string.Format(format, text);
+			statNames = StringTable.GetStringTable(StringTable.TableData.MES_MESSAGE_1288) + "<separator>" + StringTable.GetStringTable(StringTable.TableData.MES_MESSAGE_1289);
+			message = string.Format(format, statNames);
 			break;
 		}
-		GainItemWindow.ShowGainItemWindow(@string, true);
+		GainItemWindow.ShowGainItemWindow(message, true);
 		return false;
 	}
 
@@ -160,26 +160,26 @@ public class ItemUtil
 		{
 			return UseRecoveryItemState.OK;
 		}
-		bool flag = itemEle.adjustHP > 0;
-		bool flag2 = itemEle.adjustSP > 0;
-		bool flag3 = !(flag && isHPMax);
-		bool flag4 = !(flag2 && isSPMax);
+		bool restoresHP = itemEle.adjustHP > 0;
+		bool restoresSP = itemEle.adjustSP > 0;
+		bool hpCanRecover = !(restoresHP && isHPMax);
+		bool spCanRecover = !(restoresSP && isSPMax);
 		// An item restoring both is refused only when both are full; if either still has room it
 		// is allowed.
-		if (flag && flag2)
+		if (restoresHP && restoresSP)
 		{
-			if (!flag3 && !flag4)
+			if (!hpCanRecover && !spCanRecover)
 			{
 				return UseRecoveryItemState.HP_SPMAX;
 			}
 			return UseRecoveryItemState.OK;
 		}
 		// For a single-stat item, only the stat it actually restores is checked.
-		if (!flag3)
+		if (!hpCanRecover)
 		{
 			return UseRecoveryItemState.HPMAX;
 		}
-		if (!flag4)
+		if (!spCanRecover)
 		{
 			return UseRecoveryItemState.SPMAX;
 		}
