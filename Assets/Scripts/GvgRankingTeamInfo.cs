@@ -251,7 +251,7 @@ public class GvgRankingTeamInfo : UiPanelControl
     /// <summary>
     /// バークリック
     /// </summary>
-    /// <param name="obj">バーオブジェクト</param>
+    /// <param name="barObject">バーオブジェクト</param>
     private void ClickBar(GameObject barObject)
     {
         if (barObject == null)
