@@ -675,7 +675,7 @@ public class EquipArousalMaterialSelectInfo : UiPanelControl
 				m_MaterialEquip.SetClothUniqueInfo(item.Value, clothPacket);
 			}
 			// The E mark shows when the material is in the equipped or avatar list. Without an
-			// equip list, num stays 0 and the mark shows.
+			// equip list, equipIndex stays 0 and the mark shows.
 			if (equipList != null)
 			{
 				equipIndex = Array.FindIndex(equipList.inEquipItemList, (long uniqueNo) => uniqueNo == item.Value.itemUniqueNo);
