@@ -59,8 +59,8 @@ public static partial class ItemDescription
 		{
 			eqres = equipList;
 		}, new EquipListRequestPacket());
-		// equipSlot indexes inEquipItemList; 100 marks "no slot to compare" and skips every lookup that
-		// uses it.
+		// equipSlot indexes inEquipItemList; 100 marks "no slot to compare" and skips every lookup
+		// that uses it.
 		int equipSlot = 0;
 		switch (element.itemsubKind)
 		{
