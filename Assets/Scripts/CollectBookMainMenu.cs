@@ -402,32 +402,32 @@ public class CollectBookMainMenu : UiPanelControl
 	{
 		// This reads the same key that ButtonUpdate uses as the bookmark flag, and treats its
 		// value as an item number. A stored value of 0 means no bookmark is set.
-		int num = PlayerPrefs.GetInt("CollectBookFlagBookMark", 0);
-		if (num == 0)
+		int bookmarkItemNo = PlayerPrefs.GetInt("CollectBookFlagBookMark", 0);
+		if (bookmarkItemNo == 0)
 		{
 			return;
 		}
-		int num2 = 0;
-		int num3 = 0;
-		CollectBookItemElement collectBookItemElement = GlobalResources.GLOBAL_RESOURCES.collectBookItemData.find(num);
+		int page = 0;
+		int positionOnPage = 0;
+		CollectBookItemElement collectBookItemElement = GlobalResources.GLOBAL_RESOURCES.collectBookItemData.find(bookmarkItemNo);
 		// Looks up the bookmarked item's own category pair. If the item is not in this list, the
 		// loop finds no match and no menu change happens.
 		List<CollectBookUI.CollectBookItemInfo> list = m_Mane.AssortItemDic[collectBookItemElement.cat1_name][collectBookItemElement.cat2_name];
-		for (int num4 = 0; num4 < list.Count; num4++)
+		for (int index = 0; index < list.Count; index++)
 		{
-			if (num == list[num4].itemNo)
+			if (bookmarkItemNo == list[index].itemNo)
 			{
 				// Converts the list index into a page number and a position on that page. Index 9
 				// gives page 1, position 9. Index 10 gives 10/10+1 = 2, which the check below
 				// lowers to page 1, position 10. Index 11 gives page 2, position 1. Page 1
 				// therefore spans indices 0 to 10, and later pages start at 11, 21 and so on.
-				num2 = num4 / 10 + 1;
-				if (num4 != 0 && num4 % 10 == 0)
+				page = index / 10 + 1;
+				if (index != 0 && index % 10 == 0)
 				{
-					num2--;
+					page--;
 				}
-				num3 = num4 - (num2 - 1) * 10;
-				m_Mane.ChangeRegistListMenu(list, base.gameObject, collectBookItemElement.cat2_name, num2, num3);
+				positionOnPage = index - (page - 1) * 10;
+				m_Mane.ChangeRegistListMenu(list, base.gameObject, collectBookItemElement.cat2_name, page, positionOnPage);
 				break;
 			}
 		}
