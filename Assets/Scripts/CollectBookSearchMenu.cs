@@ -61,10 +61,10 @@ public class CollectBookSearchMenu : UiPanelControl
 		m_Input.label.text = StringTable.GetStringTable(StringTable.TableData.MAIL_BOX_2042);
 		// An empty stored term leaves the search button greyed and unclickable until the input
 		// changes.
-		string text = PlayerPrefs.GetString("CollectBookSearchWordLog", string.Empty);
-		if (text != string.Empty)
+		string savedSearchWord = PlayerPrefs.GetString("CollectBookSearchWordLog", string.Empty);
+		if (savedSearchWord != string.Empty)
 		{
-			m_Input.text = text;
+			m_Input.text = savedSearchWord;
 			SearchButtonVisible(true);
 		}
 		else
@@ -144,12 +144,12 @@ public class CollectBookSearchMenu : UiPanelControl
 				}
 			}
 		}
-		string str = StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_1830);
-		string text = StringTable.GetStringTable(StringTable.TableData.BOOK_WORD_1805);
-		string text2 = m_Input.text;
-		string text3 = StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_1809);
+		string titlePrefix = StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_1830);
+		string wordLabel = StringTable.GetStringTable(StringTable.TableData.BOOK_WORD_1805);
+		string searchWord = m_Input.text;
+		string titleSuffix = StringTable.GetStringTable(StringTable.TableData.COLLECT_BOOK_1809);
 		// Title is built as prefix + word label + the typed term + suffix.
-		m_Mane.ChangeRegistListMenu(list, base.gameObject, str + text + text2 + text3);
+		m_Mane.ChangeRegistListMenu(list, base.gameObject, titlePrefix + wordLabel + searchWord + titleSuffix);
 	}
 
 	private void OnSubmit()
