@@ -305,7 +305,7 @@ public class CreateCategoryWindow : UiPanelControl
 
 		// Subtraction is enough for the ascending order because recipe numbers are compared as
 		// ints; very large opposite-signed values would overflow it.
-		openRecipes.Sort((obj1, obj2) => { return obj1 - obj2; });
+		openRecipes.Sort((recipeNoA, recipeNoB) => { return recipeNoA - recipeNoB; });
 		opens(openRecipes.ToArray());
 	}
 
@@ -712,12 +712,12 @@ public class CreateCategoryWindow : UiPanelControl
 			}
 
 			categoryNames.Sort(new Comparison<string>(
-				(obj1, obj2) =>
+				(nameA, nameB) =>
 				{
 					return categoryTable.FindIndex(
-							       a => a == obj1)
+							       a => a == nameA)
 					       - categoryTable.FindIndex(
-						       b => b == obj2);
+						       b => b == nameB);
 				}));
 		}
 	}
@@ -909,13 +909,11 @@ public class CreateCategoryWindow : UiPanelControl
 
 	private bool isWeaponCustomBar()
 	{
-		InventoryListResponsePacket.Bag[] bagDataT =
+		InventoryListResponsePacket.Bag[] warehouseBags =
 			CreateWindowManager.m_inst.GetWarehouseItems();
 
-		InventoryListResponsePacket.Bag[] array = bagDataT;
-
-		for (int j = 0; j < array.Length; j++) {
-			InventoryListResponsePacket.Bag bag = array[j];
+		for (int j = 0; j < warehouseBags.Length; j++) {
+			InventoryListResponsePacket.Bag bag = warehouseBags[j];
 			ItemElement itemData = GlobalResources.GLOBAL_RESOURCES
 				.itemData.find((int)bag.itemNo);
 
@@ -925,26 +923,24 @@ public class CreateCategoryWindow : UiPanelControl
 
 			// itemKind 2 marks a weapon; locked items are skipped so only a usable weapon enables
 			// the custom bar. The warehouse is searched before the bag.
-			if (((ItemElementBase)itemData).itemKind == 2) {
+			if (itemData.itemKind == 2) {
 				return true; // weapon item
 			}
 		}
 
-		InventoryListResponsePacket.Bag[] bagData =
+		InventoryListResponsePacket.Bag[] inventoryBags =
 			CreateWindowManager.m_inst.GetBagItems();
 
-		InventoryListResponsePacket.Bag[] array2 = bagData;
-
-		for (int i = 0; i < array2.Length; i++) {
-			InventoryListResponsePacket.Bag bag2 = array2[i];
+		for (int i = 0; i < inventoryBags.Length; i++) {
+			InventoryListResponsePacket.Bag bag = inventoryBags[i];
 			ItemElement itemData = GlobalResources.GLOBAL_RESOURCES
-				.itemData.find((int)bag2.itemNo);
+				.itemData.find((int)bag.itemNo);
 
-			if (bag2.locked) {
+			if (bag.locked) {
 				continue;
 			}
 
-			if (((ItemElementBase)itemData).itemKind == 2) {
+			if (itemData.itemKind == 2) {
 				return true; // weapon item
 			}
 		}
