@@ -154,7 +154,7 @@ public class ChannelSelectWindow : UiPanelControl
         m_isColStop = false;
         m_NowServerGroupNo = interNationalServerNo;
 
-        m_ScrollBarPanel.BarClickFunc = (GameObject obj) => { ClickChannelBar(obj); };
+        m_ScrollBarPanel.BarClickFunc = (GameObject barObject) => { ClickChannelBar(barObject); };
 
         var OptionalContents = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.ChannelSelectWindow);
         if (OptionalContents.HasValue && OptionalContents.Value.isEnable)
@@ -242,12 +242,12 @@ public class ChannelSelectWindow : UiPanelControl
         // フォーカス対象のコマンド情報一覧を改めて構築
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray() , UIFocusableComponent.OperationMode.VERTICAL, this.gameObject);
 
-        m_FocusCom.onSubmitKeyAction = (GameObject obj) => {
+        m_FocusCom.onSubmitKeyAction = (GameObject submittedObject) => {
             // At the title, submitting on a bar moves focus to Login. In game, focus moves only if
             // the bar is a different channel from the current one.
-            if (obj != null)
+            if (submittedObject != null)
             {
-                if( obj.name == "ChannelSelectBar" )
+                if( submittedObject.name == "ChannelSelectBar" )
                 {
                     if( !IsInGame )
                     {
@@ -255,7 +255,7 @@ public class ChannelSelectWindow : UiPanelControl
                     }
                     else
                     {
-                        ChannelSelectBar bar = obj.GetComponent<ChannelSelectBar>();
+                        ChannelSelectBar bar = submittedObject.GetComponent<ChannelSelectBar>();
                         if( bar != null && bar.ChannelNo != NetManager.inst.channelNo )
                         {
                             m_FocusCom.SelectObject( m_LoginButton, false );
@@ -504,8 +504,8 @@ public class ChannelSelectWindow : UiPanelControl
         // changed since the list was shown.
         yield return NetManager.inst.StartAuth();
 
-        yield return CommonApi.GetMobfieldInfoStart((MobfieldInfo[] obj) => {
-            foreach (var info in obj)
+        yield return CommonApi.GetMobfieldInfoStart((MobfieldInfo[] channelInfos) => {
+            foreach (var info in channelInfos)
             {
                 // A channel at 100 percent or more blocks login only while at least one channel
                 // has room; once every channel has been found full (m_isAllFull), this check stops
@@ -544,18 +544,18 @@ public class ChannelSelectWindow : UiPanelControl
         {
             OKWindow window = null;
 
-            GameObject obj = CommonApiBase.CreateUi("UI/WindowPrefab", "OKWindow");
-            window = obj.AddComponent<OKWindow>();
+            GameObject okWindowObject = CommonApiBase.CreateUi("UI/WindowPrefab", "OKWindow");
+            window = okWindowObject.AddComponent<OKWindow>();
             window.SetText(StringTable.GetStringTable(StringTable.TableData.LoginRubyStoneTitle), StringTable.GetStringTable(StringTable.TableData.LoginRubyStoneMessage));
             window.SetButtonText(StringTable.GetStringTable(StringTable.TableData.COM_004));
 
             // This waits until the OK window deactivates itself, then destroys it.
-            while (obj.activeSelf)
+            while (okWindowObject.activeSelf)
             {
                 yield return null;
             }
 
-            DestroyImmediate(obj);
+            DestroyImmediate(okWindowObject);
 
             // In world select the list is refreshed so the crowding shown is current.
             if (isWorldSelect)
@@ -623,7 +623,7 @@ public class ChannelSelectWindow : UiPanelControl
         
     }
 
-    void CreateBar(MobfieldInfo[] obj,FieldElement field)
+    void CreateBar(MobfieldInfo[] channelInfos,FieldElement field)
     {
         DestroyBar();
 
@@ -632,9 +632,9 @@ public class ChannelSelectWindow : UiPanelControl
         // The server may send no channels. A single placeholder for field 10001, channel 1 is then
         // added so that m_BarList[0] below always exists. Its connection_status_percent keeps its
         // default value.
-        if (obj.Length != 0)
+        if (channelInfos.Length != 0)
         {
-            fieldInfoList.AddRange(obj);
+            fieldInfoList.AddRange(channelInfos);
             // Sorting by subtracting channel numbers is fine only while channel numbers are small,
             // because a large gap could overflow int.
             fieldInfoList.Sort((a, b) => a.channel - b.channel);
@@ -779,11 +779,11 @@ public class ChannelSelectWindow : UiPanelControl
 
         bool check = true;
 
-        yield return CommonApi.GetMobfieldInfoStart((MobfieldInfo[] obj) =>
+        yield return CommonApi.GetMobfieldInfoStart((MobfieldInfo[] channelInfos) =>
         {
-            CreateBar(obj, ele);
+            CreateBar(channelInfos, ele);
 
-            foreach (var info in obj)
+            foreach (var info in channelInfos)
             {
                 // Any channel at or below CONGESTION_PAR (99) clears the flag, so check stays true
                 // only when every listed channel is at 100 percent or above. An empty list leaves
@@ -858,9 +858,9 @@ public class ChannelSelectWindow : UiPanelControl
 
         FieldElement ele = GlobalResources.GLOBAL_RESOURCES.fieldData.find(targetFieldNo);
 
-        yield return CommonApi.GetMobfieldInfoStart((MobfieldInfo[] obj) =>
+        yield return CommonApi.GetMobfieldInfoStart((MobfieldInfo[] channelInfos) =>
         {
-            CreateBar(obj, ele);
+            CreateBar(channelInfos, ele);
         }, targetFieldNo);
 
         CommonUtilBase.SetActiveRecursively(m_LoginButton, true);
