@@ -194,33 +194,33 @@ namespace AvatarWareHouse {
             if (filter.sort != FilterData.SortType.None) {
 
                 if (filter.sort == FilterData.SortType.AtoZ) {
-                    avatarItems.Sort((obj1, obj2) => {
+                    avatarItems.Sort((itemA, itemB) => {
                         // The reading (hurigana) is used as the sort key, falling back to jpName
                         // when the reading is empty. Ordinal comparison orders by character code,
                         // not by culture rules.
-                        string val1 = obj1.itemElement.hurigana == string.Empty ? obj1.itemElement.jpName : obj1.itemElement.hurigana;
-                        string val2 = obj2.itemElement.hurigana == string.Empty ? obj2.itemElement.jpName : obj2.itemElement.hurigana;
+                        string sortKeyA = itemA.itemElement.hurigana == string.Empty ? itemA.itemElement.jpName : itemA.itemElement.hurigana;
+                        string sortKeyB = itemB.itemElement.hurigana == string.Empty ? itemB.itemElement.jpName : itemB.itemElement.hurigana;
 
-                        int result = string.Compare(val1, val2, StringComparison.Ordinal);
+                        int result = string.Compare(sortKeyA, sortKeyB, StringComparison.Ordinal);
 
                         // 同じ値ならView順で
-                        if (result == 0) result = obj1.index - obj2.index;
+                        if (result == 0) result = itemA.index - itemB.index;
 
                         return result;
                     });
                 }
                 else {
 
-                    avatarItems.Sort((obj1, obj2) => {
-                        string val1 = obj1.itemElement.hurigana == string.Empty ? obj1.itemElement.jpName : obj1.itemElement.hurigana;
-                        string val2 = obj2.itemElement.hurigana == string.Empty ? obj2.itemElement.jpName : obj2.itemElement.hurigana;
+                    avatarItems.Sort((itemA, itemB) => {
+                        string sortKeyA = itemA.itemElement.hurigana == string.Empty ? itemA.itemElement.jpName : itemA.itemElement.hurigana;
+                        string sortKeyB = itemB.itemElement.hurigana == string.Empty ? itemB.itemElement.jpName : itemB.itemElement.hurigana;
 
                         // The names are compared in reverse for Z to A, but ties still fall back
                         // to ascending index.
-                        int result = string.Compare(val2, val1, StringComparison.Ordinal);
+                        int result = string.Compare(sortKeyB, sortKeyA, StringComparison.Ordinal);
 
                         // 同じ値ならView順で
-                        if (result == 0) result = obj1.index - obj2.index;
+                        if (result == 0) result = itemA.index - itemB.index;
 
                         return result;
                     });
