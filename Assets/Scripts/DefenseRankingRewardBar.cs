@@ -53,7 +53,7 @@ public class DefenseRankingRewardBar : MonoBehaviour
 		{
 			rankLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.EndlessBattleWindow_9), reward.reward_min_rank);
 		}
-		int num = 0;
+		int itemCount = 0;
 		StringBuilder stringBuilder = new StringBuilder();
 		// A zero item id ends the list, so ids after the first zero are ignored; item_num is read
 		// at the same index.
@@ -63,9 +63,9 @@ public class DefenseRankingRewardBar : MonoBehaviour
 			{
 				break;
 			}
-			num++;
+			itemCount++;
 			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(reward.item[i]);
-			if (num > 1)
+			if (itemCount > 1)
 			{
 				stringBuilder.AppendLine();
 			}
@@ -74,11 +74,11 @@ public class DefenseRankingRewardBar : MonoBehaviour
 		rewardLabel.text = stringBuilder.ToString();
 		// Only grows the bar when there are two or more items; a single item keeps the height
 		// recorded in Awake, and later calls never shrink it back.
-		if (num > 1)
+		if (itemCount > 1)
 		{
 			// Each extra item adds one label height, e.g. three items give defaultHeight plus
 			// twice labelHeight.
-			barHeight = defaultHeight + labelHeight * (float)(num - 1);
+			barHeight = defaultHeight + labelHeight * (float)(itemCount - 1);
 		}
 	}
 }
