@@ -261,19 +261,19 @@ public class CreateSkillCheckWindow : UiPanelControl
 
         for (int j = 0; j < MaterialItemizeList.Count; ++j)
         {
-            // num counts quantities, not entries: each entry's whole stack counts toward
+            // usedCount counts quantities, not entries: each entry's whole stack counts toward
             // need_count, so the ID list can overshoot. Example: need_count 5 with stacks of 3 and
             // 4 sends both IDs (3 < 5, then 7 ≥ 5 stops before a third).
-            for (int i = 0, num = 0; i < MaterialItemizeList[j].materialInfos.Count; ++i)
+            for (int i = 0, usedCount = 0; i < MaterialItemizeList[j].materialInfos.Count; ++i)
             {
                 var material = MaterialItemizeList[j].materialInfos[i];
                 // 必要分は消費済みならIDへの追加終了
-                if (num >= m_recipe.createMaterialInfos[j].need_count)
+                if (usedCount >= m_recipe.createMaterialInfos[j].need_count)
                 {
                     break;
                 }
                 usedMaterialIDList.Add(material.uniqueID);
-                num += material.num;
+                usedCount += material.num;
             }
         }
 
