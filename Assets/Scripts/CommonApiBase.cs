@@ -75,22 +75,22 @@ public partial class CommonApiBase : CommonUtilBase
 		// not re-instantiated. Whether new or reused, it still goes through the Z adjustment and
 		// text setup below. Resources.Load returns null for a path that does not exist, so
 		// prefab.name throws at this line on a bad path.
-		GameObject obj = multipleOk ? null : GameObject.Find(prefab.name);
-		if (obj == null)
+		GameObject uiObject = multipleOk ? null : GameObject.Find(prefab.name);
+		if (uiObject == null)
 		{
-			obj = (GameObject)GameObject.Instantiate(prefab);
-			var scale = obj.transform.localScale;
-			var pos = obj.transform.localPosition;
-			var angle = obj.transform.localEulerAngles;
-			obj.name = prefab.name;
+			uiObject = (GameObject)GameObject.Instantiate(prefab);
+			var scale = uiObject.transform.localScale;
+			var pos = uiObject.transform.localPosition;
+			var angle = uiObject.transform.localEulerAngles;
+			uiObject.name = prefab.name;
 			// Instantiate keeps the prefab's world-space values, so reparenting with the
 			// transform.parent setter alters the local scale, position and rotation to preserve
 			// world placement. The prefab's local values are saved beforehand and written back
 			// afterwards, so the panel keeps its authored layout under the new parent.
-			obj.transform.parent = parent.transform;
-			obj.transform.localScale = scale;
-			obj.transform.localPosition = pos;
-			obj.transform.localEulerAngles = angle;
+			uiObject.transform.parent = parent.transform;
+			uiObject.transform.localScale = scale;
+			uiObject.transform.localPosition = pos;
+			uiObject.transform.localEulerAngles = angle;
 		}
 
 		//Z値調整
@@ -101,20 +101,20 @@ public partial class CommonApiBase : CommonUtilBase
 		foreach (Transform t in parent.transform)
 		{
 			//対象は除外
-			if (t.gameObject == obj ||
+			if (t.gameObject == uiObject ||
 				t.gameObject.name == "ConnectingDialog" ||
 				t.gameObject.name == "GainItemWindow") continue;
 
 			minZ = Mathf.Min(minZ, t.localPosition.z);
 		}
 		{
-			var pos = obj.transform.localPosition;
+			var pos = uiObject.transform.localPosition;
 			pos.z = minZ - 3.0f;	  // 見栄えのためにちょっとだけ手前に。
-			obj.transform.localPosition = pos;
+			uiObject.transform.localPosition = pos;
 		}
 
 		//BJMのテキスト設定
-		GameObject[] parentsChildren = UIUtil.GetUiChildList(obj);
+		GameObject[] parentsChildren = UIUtil.GetUiChildList(uiObject);
 		foreach (var one in parentsChildren)
 		{
 			// The lookup key has the form "@<prefab name>/<child name>". After
@@ -126,11 +126,11 @@ public partial class CommonApiBase : CommonUtilBase
 			string textBjm;
 			if (StringTable.WordingDataDictionary.TryGetValue(key, out textBjm))
 			{
-				UIUtil.SetUiChildStringValue(obj, one.name, textBjm);
+				UIUtil.SetUiChildStringValue(uiObject, one.name, textBjm);
 			}
 		}
 
-		return obj;
+		return uiObject;
 	}
 
 	/// <summary>
@@ -154,18 +154,18 @@ public partial class CommonApiBase : CommonUtilBase
 			parent = FindUnityGameObject<UIRoot>();
 		}
 
-		GameObject obj = multipleOk ? null : GameObject.Find(uiPrefab.name);
-		if (obj == null)
+		GameObject uiObject = multipleOk ? null : GameObject.Find(uiPrefab.name);
+		if (uiObject == null)
 		{
-			obj = GameObject.Instantiate(uiPrefab) as GameObject;
-			var scale = obj.transform.localScale;
-			var pos = obj.transform.localPosition;
-			var angle = obj.transform.localEulerAngles;
-			obj.name = uiPrefab.name;
-			obj.transform.parent = parent.transform;
-			obj.transform.localScale = scale;
-			obj.transform.localPosition = pos;
-			obj.transform.localEulerAngles = angle;
+			uiObject = GameObject.Instantiate(uiPrefab);
+			var scale = uiObject.transform.localScale;
+			var pos = uiObject.transform.localPosition;
+			var angle = uiObject.transform.localEulerAngles;
+			uiObject.name = uiPrefab.name;
+			uiObject.transform.parent = parent.transform;
+			uiObject.transform.localScale = scale;
+			uiObject.transform.localPosition = pos;
+			uiObject.transform.localEulerAngles = angle;
 		}
 
 		//Z値調整
@@ -173,21 +173,21 @@ public partial class CommonApiBase : CommonUtilBase
 		// This is the same front-layering as in the path-based overload, with one difference: here
 		// only the created object itself is excluded, and both named overlays are included in the
 		// minimum. No wording text is applied to the result.
-		foreach (var t in parent.transform as Transform)
+		foreach (var t in parent.transform)
 		{
 			//対象は除外
-			if ((t as Transform).gameObject == obj) continue;
+			if ((t as Transform).gameObject == uiObject) continue;
 
 			minZ = Mathf.Min(minZ, (t as Transform).localPosition.z);
 		}
 		{
-			var pos = obj.transform.localPosition;
+			var pos = uiObject.transform.localPosition;
 			pos.z = minZ - 3.0f;	  // 見栄えのためにちょっとだけ手前に。
-			obj.transform.localPosition = pos;
+			uiObject.transform.localPosition = pos;
 		}
 
 
-		return obj;
+		return uiObject;
 	}
 
 	/// <summary>
