@@ -210,11 +210,11 @@ public partial class EffectManager : MonoBehaviour
 	  /// </summary>
 	  public GameObject MakeEffect(EffectElement hitEff, Vector3 pos, Quaternion rotation, float stayTime, float startTime, float speed, GameObject target, AvatarUtilBase.GraphicsQualityType quality)
     {           
-        var obj = GetEffectObject(hitEff, ref pos, ref rotation, stayTime, startTime, speed, target,quality);
-        if (obj != null)
+        var effect = GetEffectObject(hitEff, ref pos, ref rotation, stayTime, startTime, speed, target,quality);
+        if (effect != null)
         {
-            this.AddEffect(obj);
-            return obj.gameObject;
+            this.AddEffect(effect);
+            return effect.gameObject;
         }
 
         return null;
@@ -228,12 +228,12 @@ public partial class EffectManager : MonoBehaviour
     
     public GameObject MakeEffect(EffectElement hitEff, Vector3 pos, Quaternion rotation, float stayTime, float startTime, float speed, GameObject target, FieldPlayerController targetController)
     {
-        var obj = GetEffectObject(hitEff, pos, rotation, stayTime, startTime, speed, target);
-        if (obj != null)
+        var effect = GetEffectObject(hitEff, pos, rotation, stayTime, startTime, speed, target);
+        if (effect != null)
         {
-            obj.SetTargetController(targetController);
-            this.AddEffect(obj);
-            return obj.gameObject;
+            effect.SetTargetController(targetController);
+            this.AddEffect(effect);
+            return effect.gameObject;
         }
         return null;
     }
@@ -249,15 +249,15 @@ public partial class EffectManager : MonoBehaviour
 			quality = SceneManager.inst.GetEffectQualityType(targetController.fieldPlayer.playerNo);
 		}
 
-		EffectController obj = GetEffectObject(effele, ref pos, ref rotation, stayTime, startTime, speed, target, quality);
-		if(obj != null)
+		EffectController effect = GetEffectObject(effele, ref pos, ref rotation, stayTime, startTime, speed, target, quality);
+		if(effect != null)
 		{
 			// The true flag marks this effect as a condition effect for the controller. Its
 			// meaning lies in EffectController.
-			obj.SetTargetController(targetController, true);
-			this.AddEffect(obj);
+			effect.SetTargetController(targetController, true);
+			this.AddEffect(effect);
 		}
-		return obj;
+		return effect;
 	}
     // Update is called once per frame
     void Update()
@@ -596,16 +596,16 @@ public partial class EffectManager : MonoBehaviour
 
     public static EffectController GetEffectObject(string effId, float stayTime, float startTime, AvatarUtilBase.GraphicsQualityType quality)
     {
-        EffectController obj = null;
+        EffectController effect = null;
         if (effId != null && effId != string.Empty)
         {
             EffectElement ele = GlobalResources.GLOBAL_RESOURCES.effectData.find(effId);
             if (ele != null)
             {
-                obj = GetEffectObject(ele, stayTime, startTime, quality);
+                effect = GetEffectObject(ele, stayTime, startTime, quality);
             }
         }
-        return obj;
+        return effect;
     }
 
     /// <summary>
@@ -645,8 +645,8 @@ public partial class EffectManager : MonoBehaviour
             return null;
         }
 
-        GameObject obj = (GameObject)UnityEngine.Object.Instantiate(prefab);
-        var eff_obj = obj.GetComponent<EffectController>();
+        GameObject clone = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        var eff_obj = clone.GetComponent<EffectController>();
         if (eff_obj == null)
         {
             // A prefab without an EffectController is treated as a miss. Its clone is not
@@ -658,7 +658,7 @@ public partial class EffectManager : MonoBehaviour
         eff_obj.stayTime = stayTime;
         eff_obj.startTime = startTime;
 
-        obj.SetActive(false);
+        clone.SetActive(false);
 
         return eff_obj;
     }
@@ -714,8 +714,8 @@ public partial class EffectManager : MonoBehaviour
             return null;
         }
 
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(prefab);
-        var eff_obj = obj.GetComponent<EffectController>();
+		GameObject clone = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        var eff_obj = clone.GetComponent<EffectController>();
         if (eff_obj == null)
         {
             return null;
@@ -739,7 +739,7 @@ public partial class EffectManager : MonoBehaviour
             eff_obj.transform.rotation = rotation * eff_obj.transform.rotation;
         }
 
-        Animation[] anims = obj.GetComponentsInChildren<Animation>(true);
+        Animation[] anims = clone.GetComponentsInChildren<Animation>(true);
         for (int i = 0; i < anims.Length; ++i)
         {
             Animation anim = anims[i];
@@ -754,7 +754,7 @@ public partial class EffectManager : MonoBehaviour
         // is skipped.
         if (speed != 1.0f)
         {
-            ParticleSystem[] particleSystems = obj.GetComponentsInChildren<ParticleSystem>(true);
+            ParticleSystem[] particleSystems = clone.GetComponentsInChildren<ParticleSystem>(true);
             for (int i = 0; i < particleSystems.Length; i++)
             {
                 ParticleSystem particleSystem = particleSystems[i];
@@ -763,7 +763,7 @@ public partial class EffectManager : MonoBehaviour
 
         }
 
-        obj.SetActive(false);
+        clone.SetActive(false);
 
         return eff_obj;
     }
@@ -825,14 +825,14 @@ public partial class EffectManager : MonoBehaviour
         inst.GetEffectPrehab((UnityEngine.Object prefab) => {
             if (prefab != null)
             {
-                GameObject obj = (GameObject)UnityEngine.Object.Instantiate(prefab);
+                GameObject clone = (GameObject)UnityEngine.Object.Instantiate(prefab);
                 // Here the template carries no controller, so a new one is added to each clone.
-                var eff_obj = obj.AddComponent <EffectController>();
+                var eff_obj = clone.AddComponent <EffectController>();
 
                 eff_obj.stayTime = stay_time;
                 eff_obj.startTime = start_time;
 
-                obj.SetActive(false);
+                clone.SetActive(false);
                 // The effect is registered before dst runs, so its timer starts now even if the
                 // caller delays.
                 EffectManager.inst.AddEffect(eff_obj);
@@ -978,7 +978,7 @@ public partial class EffectManager : MonoBehaviour
     IEnumerator BackgroundLoadSystemEffectTask(Action<string> dst, List<EffectElement> system_effect_elements, Action<int, int> progress)
     {
         // 総数
-        var num = system_effect_elements.Count;
+        var totalCount = system_effect_elements.Count;
 
         // ダウンロード済み数
         int doneDownloadCount = 0;
@@ -998,7 +998,7 @@ public partial class EffectManager : MonoBehaviour
 
         if (system_effect_elements.Count > 0)
         {
-            for (int i = 0; i < num; ++i)
+            for (int i = 0; i < totalCount; ++i)
             {
                 this.StartCoroutine(_PrepareSystemEffectObject(elementDst, system_effect_elements[i]));
             }
@@ -1056,9 +1056,9 @@ public partial class EffectManager : MonoBehaviour
         }
 
         // Reports progress once per frame until enough calls to dst have arrived.
-        while (doneDownloadCount < num)
+        while (doneDownloadCount < totalCount)
         {
-            progress(num, doneDownloadCount);
+            progress(totalCount, doneDownloadCount);
             yield return null;
         }
     }
@@ -1180,10 +1180,10 @@ public partial class EffectManager : MonoBehaviour
         {
             if (prefab != null)
             {
-                GameObject obj = (GameObject)UnityEngine.Object.Instantiate(prefab);
-                obj.SetActive(true);
-                CommonUtilBase.SetAnimationActive(obj, true);
-                return obj;
+                GameObject clone = (GameObject)UnityEngine.Object.Instantiate(prefab);
+                clone.SetActive(true);
+                CommonUtilBase.SetAnimationActive(clone, true);
+                return clone;
             }
         }
         return null;
@@ -1394,8 +1394,7 @@ public partial class EffectManager : MonoBehaviour
             return null;
         }
 
-        GameObject obj = (GameObject)UnityEngine.Object.Instantiate(prefab);
-        return obj;
+        return (GameObject)UnityEngine.Object.Instantiate(prefab);
     }
 
     public static GameObject GetRevivalEffectObject()
@@ -1606,7 +1605,7 @@ public partial class EffectManager : MonoBehaviour
 
         EffectManager.sysEffectPrehabTable.Clear();
 
-        yield return EffectManager.LoadSystemEffectStart((string obj) => { err_text = obj; });
+        yield return EffectManager.LoadSystemEffectStart((string error) => { err_text = error; });
 
         if (err_text != null)
         {
@@ -1614,7 +1613,7 @@ public partial class EffectManager : MonoBehaviour
         }
 
         err_text = null;
-        yield return EffectManager.BackgroundLoadSystemEffectStart((string obj) => { if (obj != null) { err_text = obj; } }, null);
+        yield return EffectManager.BackgroundLoadSystemEffectStart((string error) => { if (error != null) { err_text = error; } }, null);
 
         // err_text holds only the last error reported by the background load, because each error
         // passed to dst overwrites it.
