@@ -366,25 +366,25 @@ public partial class AvatarUtil : AvatarUtilBase
 		{
 			return;
 		}
-		Transform transform = weaponObj.transform;
+		Transform weaponTransform = weaponObj.transform;
 		// The weapon is snapped onto the bone with an identity transform. A reversed left weapon
 		// is mirrored on X, and its marked effect children are turned 180 degrees so they are not
 		// mirrored as well.
-		transform.parent = all_bones[parentBoneIdx];
-		transform.localPosition = Vector3.zero;
-		transform.localScale = Vector3.one;
-		transform.localRotation = Quaternion.identity;
+		weaponTransform.parent = all_bones[parentBoneIdx];
+		weaponTransform.localPosition = Vector3.zero;
+		weaponTransform.localScale = Vector3.one;
+		weaponTransform.localRotation = Quaternion.identity;
 		if (isReversal)
 		{
-			transform.localScale = new Vector3(-1f, 1f, 1f);
+			weaponTransform.localScale = new Vector3(-1f, 1f, 1f);
 			RotateChildEffectObject(weaponObj);
 		}
 		// Direct children named with a leading "#" or named ZERO_SCALE_TARGET are handed to
 		// ZeroScaleAction. Deeper descendants are not scanned.
 		ZeroScaleAction zeroScaleAction = weaponObj.AddComponent<ZeroScaleAction>();
-		for (int i = 0; i < transform.childCount; i++)
+		for (int i = 0; i < weaponTransform.childCount; i++)
 		{
-			Transform child = transform.GetChild(i);
+			Transform child = weaponTransform.GetChild(i);
 			if (child.name.StartsWith("#") || child.name == "ZERO_SCALE_TARGET")
 			{
 				zeroScaleAction.AddTargetObject(child.gameObject);
@@ -434,15 +434,15 @@ public partial class AvatarUtil : AvatarUtilBase
 		{
 			return;
 		}
-		Transform transform = acceObj.transform;
+		Transform acceTransform = acceObj.transform;
 		int newBoneIdx = defaultBoneIdx;
 		bool boneFound = false;
 		// The first direct child whose name matches a bone name picks the parent bone. TryGetValue
 		// clears the out value on a miss, so the default index is restored when nothing matched.
 		// Scale is left unchanged, unlike SetWeapon.
-		for (int i = 0; i < transform.childCount; i++)
+		for (int i = 0; i < acceTransform.childCount; i++)
 		{
-			Transform child = transform.GetChild(i);
+			Transform child = acceTransform.GetChild(i);
 			if (boneNameDic.TryGetValue(child.name, out newBoneIdx))
 			{
 				boneFound = true;
@@ -453,9 +453,9 @@ public partial class AvatarUtil : AvatarUtilBase
 		{
 			newBoneIdx = defaultBoneIdx;
 		}
-		transform.parent = all_bones[newBoneIdx];
-		transform.localPosition = Vector3.zero;
-		transform.localRotation = Quaternion.identity;
+		acceTransform.parent = all_bones[newBoneIdx];
+		acceTransform.localPosition = Vector3.zero;
+		acceTransform.localRotation = Quaternion.identity;
 	}
 
 	public static void SetModelEffectToBone(Transform[] all_bones, CompactDictionary<string, int> allBonesIndexDic, GameObject partsObject, string effectBaseObjectName)
@@ -464,14 +464,14 @@ public partial class AvatarUtil : AvatarUtilBase
 		{
 			return;
 		}
-		Transform transform = partsObject.transform.Find(effectBaseObjectName);
-		if ((bool)transform)
+		Transform effectBase = partsObject.transform.Find(effectBaseObjectName);
+		if ((bool)effectBase)
 		{
 			// A copy is split up here, so the model's own effect template stays intact for reuse.
 			// The accessory version below moves the originals instead.
-			GameObject gameObject = UnityEngine.Object.Instantiate(transform.gameObject);
-			SetEffectToBone(all_bones, allBonesIndexDic, gameObject);
-			UnityEngine.Object.Destroy(gameObject);
+			GameObject effectCopy = UnityEngine.Object.Instantiate(effectBase.gameObject);
+			SetEffectToBone(all_bones, allBonesIndexDic, effectCopy);
+			UnityEngine.Object.Destroy(effectCopy);
 		}
 	}
 
@@ -481,19 +481,19 @@ public partial class AvatarUtil : AvatarUtilBase
 		{
 			return;
 		}
-		Transform transform = partsObject.transform.Find(effectBaseObjectName);
-		if ((bool)transform)
+		Transform effectBase = partsObject.transform.Find(effectBaseObjectName);
+		if ((bool)effectBase)
 		{
-			SetEffectToBone(all_bones, allBonesIndexDic, transform.gameObject);
+			SetEffectToBone(all_bones, allBonesIndexDic, effectBase.gameObject);
 		}
 	}
 
 	protected static void SetEffectToBone(Transform[] all_bones, CompactDictionary<string, int> allBonesIndexDic, GameObject effectObj)
 	{
-		Transform transform = effectObj.transform;
-		for (int i = 0; i < transform.childCount; i++)
+		Transform effectRoot = effectObj.transform;
+		for (int i = 0; i < effectRoot.childCount; i++)
 		{
-			Transform child = transform.GetChild(i);
+			Transform child = effectRoot.GetChild(i);
 			int boneIdx = 0;
 			if (!allBonesIndexDic.TryGetValue(child.name, out boneIdx))
 			{
@@ -531,19 +531,19 @@ public partial class AvatarUtil : AvatarUtilBase
 	{
 		for (int i = 0; i < objects.Length; i++)
 		{
-			GameObject gameObject = objects[i];
-			if (!gameObject)
+			GameObject targetObject = objects[i];
+			if (!targetObject)
 			{
 				continue;
 			}
-			MeshRenderer component = gameObject.GetComponent<MeshRenderer>();
-			if (!component)
+			MeshRenderer meshRenderer = targetObject.GetComponent<MeshRenderer>();
+			if (!meshRenderer)
 			{
 				continue;
 			}
 			// renderer.materials creates per-renderer instances, so the shader swap does not touch
 			// the shared material assets.
-			Material[] materials = component.materials;
+			Material[] materials = meshRenderer.materials;
 			for (int j = 0; j < materials.Length; j++)
 			{
 				Material material = materials[j];
@@ -556,15 +556,15 @@ public partial class AvatarUtil : AvatarUtilBase
 	{
 		for (int i = 0; i < objects.Length; i++)
 		{
-			GameObject gameObject = objects[i];
-			if (!gameObject)
+			GameObject targetObject = objects[i];
+			if (!targetObject)
 			{
 				continue;
 			}
-			MeshRenderer component = gameObject.GetComponent<MeshRenderer>();
-			if ((bool)component)
+			MeshRenderer meshRenderer = targetObject.GetComponent<MeshRenderer>();
+			if ((bool)meshRenderer)
 			{
-				Material[] materials = component.materials;
+				Material[] materials = meshRenderer.materials;
 				for (int j = 0; j < materials.Length; j++)
 				{
 					Material material = materials[j];
@@ -574,14 +574,14 @@ public partial class AvatarUtil : AvatarUtilBase
 			}
 			// Only when the object itself has no MeshRenderer are its children processed.
 			// SetNewShader has no such fallback.
-			MeshRenderer[] componentsInChildren = gameObject.GetComponentsInChildren<MeshRenderer>();
-			for (int k = 0; k < componentsInChildren.Length; k++)
+			MeshRenderer[] childRenderers = targetObject.GetComponentsInChildren<MeshRenderer>();
+			for (int k = 0; k < childRenderers.Length; k++)
 			{
-				Material[] materials2 = componentsInChildren[k].materials;
-				for (int l = 0; l < materials2.Length; l++)
+				Material[] childMaterials = childRenderers[k].materials;
+				for (int l = 0; l < childMaterials.Length; l++)
 				{
-					Material material2 = materials2[l];
-					material2.shader = avatargen.shaders.GetPreviewShaderFromDic(material2.shader.name);
+					Material childMaterial = childMaterials[l];
+					childMaterial.shader = avatargen.shaders.GetPreviewShaderFromDic(childMaterial.shader.name);
 				}
 			}
 		}
