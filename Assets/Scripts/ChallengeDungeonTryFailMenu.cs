@@ -11,14 +11,14 @@ public class ChallengeDungeonTryFailMenu : FailInDungeonPointWindow
 	private void Update()
 	{
 		// Labels are cleared when the manager instance is absent, so no stale values remain.
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string tryNumText = string.Empty;
+		string repairTimeText = string.Empty;
 		if (ChallengeDungeonMenuManager.inst != null)
 		{
-			ChallengeDungeonMenuManager.inst.TimeUpdate(ref text, ref text2);
+			ChallengeDungeonMenuManager.inst.TimeUpdate(ref tryNumText, ref repairTimeText);
 		}
-		this.m_TryNumLabel.text = text;
-		this.m_RepairTimeLabel.text = text2;
+		this.m_TryNumLabel.text = tryNumText;
+		this.m_RepairTimeLabel.text = repairTimeText;
 	}
 
 	protected override void ClickOKButton()
