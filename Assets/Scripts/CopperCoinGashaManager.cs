@@ -46,8 +46,8 @@ public class CopperCoinGashaManager : WindowManager
     /// </summary>
     private void Awake()
     {
-        int flag = PlayerPrefs.GetInt(FIRST_FLAG_DATA_NAME, 0);
-        if (flag == 0)
+        int firstNoticeFlag = PlayerPrefs.GetInt(FIRST_FLAG_DATA_NAME, 0);
+        if (firstNoticeFlag == 0)
         {
             PlayerPrefs.SetInt(FIRST_FLAG_DATA_NAME, 1);
             ShowOKWindow(this.m_gasha_window, StringTable.GetStringTable((StringTable.TableData)3993), StringTable.GetStringTable((StringTable.TableData)3994));
@@ -63,9 +63,9 @@ public class CopperCoinGashaManager : WindowManager
     {
         client_window.SetActive(false);
 
-        GameObject obj = CopperCoinGashaResultWindow.Create(res, this).gameObject;
+        GameObject resultWindow = CopperCoinGashaResultWindow.Create(res, this).gameObject;
 
-        while (obj != null)
+        while (resultWindow != null)
         {
             yield return null;
         }
