@@ -38,7 +38,7 @@ public class DefenseRankingRewardWindow : UiPanelControl
 	private void CreateRewardBarList(DefenseRankingRewardElement[] rankingRewards)
 	{
 		GameObject original = (GameObject)Resources.Load("UI/EndlessBattleRewardItem");
-		float num = 0f;
+		float nextBarY = 0f;
 		DefenseRankingRewardBar defenseRankingRewardBar = null;
 		rewardBars = new DefenseRankingRewardBar[rankingRewards.Length];
 		for (int i = 0; i < rankingRewards.Length; i++)
@@ -48,8 +48,8 @@ public class DefenseRankingRewardWindow : UiPanelControl
 			rewardBars[i] = CommonApiBase.CreatePreUI(original, barRoot).GetComponent<DefenseRankingRewardBar>();
 			defenseRankingRewardBar = rewardBars[i];
 			defenseRankingRewardBar.SetRewardInfo(rankingRewards[i]);
-			defenseRankingRewardBar.transform.SetLocalPosY(num);
-			num -= defenseRankingRewardBar.barHeight;
+			defenseRankingRewardBar.transform.SetLocalPosY(nextBarY);
+			nextBarY -= defenseRankingRewardBar.barHeight;
 		}
 		// The "no reward" text shows only when the array is empty; a null array throws earlier, at
 		// the Length read.
