@@ -235,24 +235,24 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 
 	private void CreateMaterialBar(ItemElement ele, int index)
 	{
-		GameObject gameObject = ChatWindowExec.CreatePreUI(MaterialBarPrefab, Grid.transform);
-		if (gameObject != null)
+		GameObject barObject = ChatWindowExec.CreatePreUI(MaterialBarPrefab, Grid.transform);
+		if (barObject != null)
 		{
-			CreateMaterialBar component = gameObject.GetComponent<CreateMaterialBar>();
-			UIDragPanelContents uIDragPanelContents = gameObject.AddComponent<UIDragPanelContents>();
-			uIDragPanelContents.draggablePanel = parentDraggablePanel;
-			component.SetInfo(base.gameObject, SELECT_METHOD_NAME, StringTable.GetStringTable(StringTable.TableData.CRE_033), ele, index, WINDOW_HALF_SIZE);
-			barList.Add(component);
-			MaterialInfoCreate(ele, component, index);
+			CreateMaterialBar materialBar = barObject.GetComponent<CreateMaterialBar>();
+			UIDragPanelContents dragContents = barObject.AddComponent<UIDragPanelContents>();
+			dragContents.draggablePanel = parentDraggablePanel;
+			materialBar.SetInfo(base.gameObject, SELECT_METHOD_NAME, StringTable.GetStringTable(StringTable.TableData.CRE_033), ele, index, WINDOW_HALF_SIZE);
+			barList.Add(materialBar);
+			MaterialInfoCreate(ele, materialBar, index);
 		}
 	}
 
 	private void CreateNonSelectMaterialBar(ItemElement ele, int haveItemNum, long uniqueID)
 	{
-		GameObject gameObject = ChatWindowExec.CreatePreUI(MaterialBarPrefab, Grid.transform);
-		if (gameObject != null)
+		GameObject barObject = ChatWindowExec.CreatePreUI(MaterialBarPrefab, Grid.transform);
+		if (barObject != null)
 		{
-			CreateMaterialBar component = gameObject.GetComponent<CreateMaterialBar>();
+			CreateMaterialBar materialBar = barObject.GetComponent<CreateMaterialBar>();
 			int materialNeedCount = GetMaterialNeedCount(ele);
 			InventoryListResponsePacket.Bag? itemInfo = CreateWindowManager.m_inst.GetItemInfo(uniqueID);
 			bool isReleased = ((itemInfo.HasValue && (CommonUtil.GetUnlockEquipLvItemCharaName(itemInfo.Value) != string.Empty || CommonUtil.GetItemTypeEnhanced(itemInfo.Value))) ? true : false);
@@ -261,20 +261,20 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 				CreateMaterialSelectWindow.WeaponItemInfo weaponInfo = default(CreateMaterialSelectWindow.WeaponItemInfo);
 				weaponInfo.bag = itemInfo.Value;
 				weaponInfo.effect = CreateWindowManager.m_inst.GetWeaponUniqueInfo(uniqueID);
-				component.SetWeaponInfo(weaponInfo, ele, haveItemNum);
+				materialBar.SetWeaponInfo(weaponInfo, ele, haveItemNum);
 			}
 			else if (ele.itemKind == 2 && itemInfo.HasValue)
 			{
 				CreateMaterialSelectWindow.ArmorItemInfo armorInfo = new CreateMaterialSelectWindow.ArmorItemInfo();
 				armorInfo.bag = itemInfo.Value;
 				armorInfo.effect = CreateWindowManager.m_inst.GetArmorUniqueInfo(uniqueID);
-				component.SetArmorInfo(armorInfo, ele, haveItemNum);
+				materialBar.SetArmorInfo(armorInfo, ele, haveItemNum);
 			}
 			// Index -1 marks this bar as fixed, so its callbacks don't refer to a selection slot.
-			component.SetInfo(base.gameObject, SELECT_METHOD_NAME, ele, -1, materialNeedCount, haveItemNum, WINDOW_HALF_SIZE, isReleased);
-			UIDragPanelContents uIDragPanelContents = gameObject.AddComponent<UIDragPanelContents>();
-			uIDragPanelContents.draggablePanel = parentDraggablePanel;
-			barList.Add(component);
+			materialBar.SetInfo(base.gameObject, SELECT_METHOD_NAME, ele, -1, materialNeedCount, haveItemNum, WINDOW_HALF_SIZE, isReleased);
+			UIDragPanelContents dragContents = barObject.AddComponent<UIDragPanelContents>();
+			dragContents.draggablePanel = parentDraggablePanel;
+			barList.Add(materialBar);
 		}
 	}
 
@@ -503,8 +503,8 @@ public class CreateSkillMaterialSelectWindow : UiPanelControl
 	{
 		for (int i = 0; i < base.transform.childCount; i++)
 		{
-			GameObject gameObject = base.transform.GetChild(i).gameObject;
-			CommonUtilBase.SetActiveRecursively(gameObject, enable);
+			GameObject child = base.transform.GetChild(i).gameObject;
+			CommonUtilBase.SetActiveRecursively(child, enable);
 		}
 	}
 
