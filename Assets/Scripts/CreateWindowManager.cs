@@ -63,14 +63,10 @@ public class CreateWindowManager : MonoBehaviour
 
     public static GameObject CreateWindowManagerCreate(CreateWindowManager.CreateType in_createType)
     {
-        GameObject gameObject = null;
-
         // スキル生成、進化、合成で共通の生成ウィンドウを使う
         CreateWindowManager.m_createType = in_createType;
         CreateWindowManager.Shop_no = 0;
-        gameObject = UnityEngine.Object.Instantiate<GameObject>((GameObject)Resources.Load("CreateWindow/CreateWindowManager"));
-
-        return gameObject;
+        return UnityEngine.Object.Instantiate<GameObject>((GameObject)Resources.Load("CreateWindow/CreateWindowManager"));
     }
 
 
@@ -78,9 +74,7 @@ public class CreateWindowManager : MonoBehaviour
     {
         CreateWindowManager.m_createType = CreateType.NPC;
         CreateWindowManager.Shop_no = shop_no;
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>((GameObject)Resources.Load("CreateWindow/CreateWindowManager"));
-
-        return gameObject;
+        return UnityEngine.Object.Instantiate<GameObject>((GameObject)Resources.Load("CreateWindow/CreateWindowManager"));
     }
 
     /// <summary>
@@ -92,9 +86,7 @@ public class CreateWindowManager : MonoBehaviour
         CreateWindowManager.m_createType = CreateType.NPC;
         CreateWindowManager.Shop_no = shop_no;
         CreateWindowManager.eventNo = event_no;
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>((GameObject)Resources.Load("CreateWindow/GachaCreateWindowManager"));
-
-        return gameObject;
+        return UnityEngine.Object.Instantiate<GameObject>((GameObject)Resources.Load("CreateWindow/GachaCreateWindowManager"));
     }
 
 
@@ -319,17 +311,17 @@ public class CreateWindowManager : MonoBehaviour
 
     private IEnumerator GetItemBag()
     {
-        yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket obj)
+        yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket inventory)
         {
-            this.BagItems = obj.inBag;
+            this.BagItems = inventory.inBag;
         });
     }
 
     private IEnumerator GetWarehouse()
     {
-        yield return CommonApi.ListupGarageStart(delegate (InventoryListResponsePacket.Bag[] arg1, int arg2)
+        yield return CommonApi.ListupGarageStart(delegate (InventoryListResponsePacket.Bag[] warehouseBags, int warehouseMax)
         {
-            this.WarehouseItems = arg1;
+            this.WarehouseItems = warehouseBags;
         });
     }
 
@@ -638,9 +630,9 @@ public class CreateWindowManager : MonoBehaviour
 
     public IEnumerator GetPlayerStatus()
     {
-        yield return NetManager.inst.ExchangePacket(delegate (ChrStatResponsePacket obj)
+        yield return NetManager.inst.ExchangePacket(delegate (ChrStatResponsePacket status)
         {
-            PlayerController.inst.playerStatus.SetStatus(obj);
+            PlayerController.inst.playerStatus.SetStatus(status);
         }, new ChrStatRequestPacket());
     }
 
