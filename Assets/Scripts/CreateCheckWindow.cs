@@ -87,8 +87,8 @@ public class CreateCheckWindow : UiPanelControl
 	/// </summary>
 	public static CreateCheckWindow Create(System.Action<GameConstants.WindowResult> res, List<CreateItemDetailWindow.MaterialItemize> materialItemize, ClientRecipesElement in_recipeEle, ItemElement[] productItems)
 	{
-		var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "create_window_2");
-		var comp = obj.GetComponent<CreateCheckWindow>();
+		var windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "create_window_2");
+		var comp = windowObject.GetComponent<CreateCheckWindow>();
 		comp.result = res;
 		comp.SetInfo(materialItemize, in_recipeEle, productItems);
 		return comp;
@@ -224,16 +224,16 @@ public class CreateCheckWindow : UiPanelControl
 	{
 		CreateMaterialBar createMaterialBarTemp;
 		// Bars are made children of the grid so Grid.Reposition lays them out.
-		var obj = ChatWindowExec.CreatePreUI(MaterialBarPrefab, Grid.transform);
+		var barObject = ChatWindowExec.CreatePreUI(MaterialBarPrefab, Grid.transform);
 
-		if (obj != null)
+		if (barObject != null)
 		{
 			// Lets a drag that starts on a bar scroll the parent panel.
-			var dragComponent = obj.AddComponent<UIDragPanelContents>();
+			var dragComponent = barObject.AddComponent<UIDragPanelContents>();
 			dragComponent.draggablePanel = parentDragablePanel;
 		}
 
-		createMaterialBarTemp = obj.GetComponent<CreateMaterialBar>();
+		createMaterialBarTemp = barObject.GetComponent<CreateMaterialBar>();
 		barList.Add(createMaterialBarTemp);
 		var need = GetMaterialNeedCount(index);
 		// Only the first selected unit is used to describe the whole row; materialInfos must have
@@ -510,8 +510,7 @@ public class CreateCheckWindow : UiPanelControl
 			}
 
 			bool yes_no_Flag = false;
-			var obj = GuildManager.CreateYesNoWindowTask((flag) => yes_no_Flag = flag, StringTable.GetStringTable(StringTable.TableData.MENU_CREATE_CHECK_WINDOW_CHECK), yesNoStr);
-			yield return obj;
+			yield return GuildManager.CreateYesNoWindowTask((flag) => yes_no_Flag = flag, StringTable.GetStringTable(StringTable.TableData.MENU_CREATE_CHECK_WINDOW_CHECK), yesNoStr);
 
 			if (yes_no_Flag)
 			{
