@@ -121,8 +121,8 @@ public class ChallengeDungeonRewardAcceptWindow : UiPanelControl
     {
         // The prefab must carry this component; Init runs after Awake, so labels and the icon
         // already exist when SetInfo fills them.
-        var obj = CommonApiBase.CreateUi("UI/Page2Danjon/ChallengeRewardGetWindow", "ChallengeRewardGetWindow");
-        var window = obj.GetComponent<ChallengeDungeonRewardAcceptWindow>();
+        var windowObject = CommonApiBase.CreateUi("UI/Page2Danjon/ChallengeRewardGetWindow", "ChallengeRewardGetWindow");
+        var window = windowObject.GetComponent<ChallengeDungeonRewardAcceptWindow>();
 
         //各値の設定
         window.Init(in_result, in_item, in_floor_no);

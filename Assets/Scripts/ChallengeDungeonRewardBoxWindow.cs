@@ -63,8 +63,8 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
     /// <summary>作撤</summary>
     public static ChallengeDungeonRewardBoxWindow Create(ChallengeDungeonRewardBagWindow bag_win, int in_floor_no)
     {
-        var obj = CommonApiBase.CreateUi("Window/ChallengeDungeon/ChallengeDungeonRewardBoxDialog", "ChallengeDungeonReardBoxWindow");
-        var work = obj.GetComponent<ChallengeDungeonRewardBoxWindow>();
+        var windowObject = CommonApiBase.CreateUi("Window/ChallengeDungeon/ChallengeDungeonRewardBoxDialog", "ChallengeDungeonReardBoxWindow");
+        var work = windowObject.GetComponent<ChallengeDungeonRewardBoxWindow>();
         work.m_CDRewardBag = bag_win;
         work.m_ToFloorNo = in_floor_no;
         return work;

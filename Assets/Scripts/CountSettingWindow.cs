@@ -47,14 +47,14 @@ public class CountSettingWindow : UiPanelControl
 	// 引数のUnityActionをデリゲートに登録して設定完了後に呼ぶ
 	public static CountSettingWindow Create(Action<int> act, string title, string message, string countingTarget, int initialValue, int minValue, int maxValue)
 	{
-		var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.COUNT_SETTINGWINDOW_PREFAB_NAME, false);
-		var ret = obj.GetComponent<CountSettingWindow>();
-		ret.Initialize(title, message, countingTarget, initialValue, minValue, maxValue);
+		var windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.COUNT_SETTINGWINDOW_PREFAB_NAME, false);
+		var window = windowObject.GetComponent<CountSettingWindow>();
+		window.Initialize(title, message, countingTarget, initialValue, minValue, maxValue);
 		// Assigned after Initialize, so nothing during setup may close the window or action would
 		// still be null.
-		ret.action = act;
+		window.action = act;
 
-		return ret;
+		return window;
 	}
 
 	private void Initialize(string title, string message, string countingTarget, int initialValue, int minValue, int maxValue)

@@ -48,8 +48,8 @@ public class CreateItemSelectWindow : UiPanelControl
 
     public static CreateItemSelectWindow Create(System.Action<GameConstants.WindowResult> res, List<ClientRecipesElement> list, string category_name)
     {
-        var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Windows/CreateItemSelectWindow");
-        var window = obj.GetComponent<CreateItemSelectWindow>();
+        var windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Windows/CreateItemSelectWindow");
+        var window = windowObject.GetComponent<CreateItemSelectWindow>();
         window.Init(res, list, category_name);
         return window;
     }
@@ -113,13 +113,13 @@ public class CreateItemSelectWindow : UiPanelControl
     {
 		for (int i = 0; i < list.Count; ++i)
 		{
-			var obj = ChatWindowExec.CreatePreUI(barPrefab, Grid.transform);
-			if (obj != null)
+			var barObject = ChatWindowExec.CreatePreUI(barPrefab, Grid.transform);
+			if (barObject != null)
 			{
-				var contents = obj.AddComponent<UIDragPanelContents>();
+				var contents = barObject.AddComponent<UIDragPanelContents>();
 				contents.draggablePanel = parentDraggablePanel;
 
-				var bar = obj.GetComponent<CreateItemBar>();
+				var bar = barObject.GetComponent<CreateItemBar>();
                 // The icon comes from the recipe's first product, so every recipe needs at least
                 // one product entry.
                 var icon = GlobalResources.GLOBAL_RESOURCES.itemData.find(list[i].createProductInfos[0].item_no);

@@ -61,8 +61,8 @@ public class DefenseJoinControl : MonoBehaviour
 
 	protected virtual void CreateWindow()
 	{
-		var obj = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "DefenseJoin", true);
-		window = obj.GetComponent<DefenseJoinWindow>();
+		var windowObject = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "DefenseJoin", true);
+		window = windowObject.GetComponent<DefenseJoinWindow>();
 		window.onClickClose.AddListener(OnClickCloseButton);
 		window.onClickJoin.AddListener(OnClickJoinButton);
 	}

@@ -155,10 +155,10 @@ public class DefenseTopControl : MonoBehaviour
 	{
 		// The window is created under the shared UI root, not under this object, so it has to be
 		// destroyed explicitly.
-		var gameObject = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "Prefab/UI/InitializeCommon/DefenseTopWindow", true);
+		var windowObject = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "Prefab/UI/InitializeCommon/DefenseTopWindow", true);
 
 		// 取得
-		this.window = gameObject.GetComponent<DefenseTopWindow>();
+		this.window = windowObject.GetComponent<DefenseTopWindow>();
 
 		// 登録
 		this.window.onClickTicket.AddListener(this.OnClickStaminaButton);
