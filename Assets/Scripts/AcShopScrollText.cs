@@ -92,13 +92,13 @@ public class AcShopScrollText : MonoBehaviour
 		{
 			return;
 		}
-		float num2 = Time.deltaTime * m_ScrollSpead;
-		m_LabelTr.AddLocalPosX(0f - num2);
-		Vector3 val = m_LabelTr.localPosition;
+		float scrollStep = Time.deltaTime * m_ScrollSpead;
+		m_LabelTr.AddLocalPosX(0f - scrollStep);
+		Vector3 labelPos = m_LabelTr.localPosition;
 		// Switches once the label's right edge (position plus scaled width) is more than 30 units
 		// left of the frame's starting X. Example: width 200, frame at 0, the switch happens when
 		// the label's X drops below -230.
-		if (val.x + m_TextLength < m_FrameDefPosX - 30f)
+		if (labelPos.x + m_TextLength < m_FrameDefPosX - 30f)
 		{
 			NextText();
 		}
