@@ -79,61 +79,61 @@ public class AchievementCategory : UiPanelControl
 		// A cleared achievement shows the goal as both sides. An uncleared one with no status
 		// shows progress from 0, and one with a status uses value_a as current progress.
 		this.m_ProgressLabel.text = ((!this.m_SelectInfo.isClear) ? (((this.m_SelectInfo.status == null) ? this.GetValue(this.m_SelectInfo.element, 0L, false) : this.GetValue(this.m_SelectInfo.element, this.m_SelectInfo.status.Value.value_a, false))) : this.GetValue(this.m_SelectInfo.element, 0L, true));
-		string str = string.Empty;
+		string rewardText = string.Empty;
 		if (this.m_SelectInfo.element.reward_money > 0)
 		{
-			str = str + CommonUtil.GetTextOfMoneyAmount(this.m_SelectInfo.element.reward_money, false) + StringTable.GetStringTable((StringTable.TableData)0x95f);
+			rewardText = rewardText + CommonUtil.GetTextOfMoneyAmount(this.m_SelectInfo.element.reward_money, false) + StringTable.GetStringTable((StringTable.TableData)0x95f);
 		}
 		if (this.m_SelectInfo.element.reward_exp > 0)
 		{
 			// Experience is joined to an earlier money part with a slash. It takes the same
 			// suffix when it is the first entry.
-			if (str != string.Empty)
+			if (rewardText != string.Empty)
 			{
-				string[] textArray2 = new string[] { "/", this.m_SelectInfo.element.reward_exp.ToString(), StringTable.GetStringTable((StringTable.TableData)0x405) };
-				str = str + string.Concat(textArray2);
+				string[] expParts = new string[] { "/", this.m_SelectInfo.element.reward_exp.ToString(), StringTable.GetStringTable((StringTable.TableData)0x405) };
+				rewardText = rewardText + string.Concat(expParts);
 			}
 			else
 			{
-				str = str + string.Concat(this.m_SelectInfo.element.reward_exp, StringTable.GetStringTable((StringTable.TableData)0x405));
+				rewardText = rewardText + string.Concat(this.m_SelectInfo.element.reward_exp, StringTable.GetStringTable((StringTable.TableData)0x405));
 			}
 		}
 		if (this.m_SelectInfo.element.reward_jexp > 0)
 		{
-			if (str != string.Empty)
+			if (rewardText != string.Empty)
 			{
-				string[] textArray1 = new string[] { "/", this.m_SelectInfo.element.reward_jexp.ToString(), StringTable.GetStringTable((StringTable.TableData)0x91c) };
-				str = str + string.Concat(textArray1);
+				string[] jobExpParts = new string[] { "/", this.m_SelectInfo.element.reward_jexp.ToString(), StringTable.GetStringTable((StringTable.TableData)0x91c) };
+				rewardText = rewardText + string.Concat(jobExpParts);
 			}
 			else
 			{
-				str = str + string.Concat(this.m_SelectInfo.element.reward_jexp, StringTable.GetStringTable((StringTable.TableData)0x91c));
+				rewardText = rewardText + string.Concat(this.m_SelectInfo.element.reward_jexp, StringTable.GetStringTable((StringTable.TableData)0x91c));
 			}
 		}
 		// The shop coin line starts on a new line when anything precedes it, otherwise it is
 		// prefixed with the reward heading.
 		if (this.m_SelectInfo.element.reward_shop_coin > 0)
 		{
-			if (string.IsNullOrEmpty(str))
+			if (string.IsNullOrEmpty(rewardText))
 			{
-				str = str + RewardHeading;
+				rewardText = rewardText + RewardHeading;
 			}
 			else
 			{
-				str = str + "\n";
+				rewardText = rewardText + "\n";
 			}
-			str = str + string.Format(StringTable.GetStringTable((StringTable.TableData)0x401), this.m_SelectInfo.element.reward_shop_coin);
+			rewardText = rewardText + string.Format(StringTable.GetStringTable((StringTable.TableData)0x401), this.m_SelectInfo.element.reward_shop_coin);
 		}
 		if (this.m_SelectInfo.element.reward_gacha_ticket > 0)
 		{
-			str = str + string.Format(StringTable.GetStringTable((StringTable.TableData)0x402), this.m_SelectInfo.element.reward_gacha_ticket);
+			rewardText = rewardText + string.Format(StringTable.GetStringTable((StringTable.TableData)0x402), this.m_SelectInfo.element.reward_gacha_ticket);
 		}
-		str = str + RewardTail;
+		rewardText = rewardText + RewardTail;
 		// Item entries start on their own line when any currency reward text was written before
 		// them.
-		if (str != string.Empty)
+		if (rewardText != string.Empty)
 		{
-			str = str + "\n";
+			rewardText = rewardText + "\n";
 		}
 		for (int i = 0; i < this.m_SelectInfo.element.rewardItems.Length; i++)
 		{
@@ -142,19 +142,19 @@ public class AchievementCategory : UiPanelControl
 			if (this.m_SelectInfo.element.rewardItems[i].item_no > 0)
 			{
 				ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(this.m_SelectInfo.element.rewardItems[i].item_no);
-				string descText = str;
-				object[] objArray1 = new object[] { descText, element.jpName, "×", this.m_SelectInfo.element.rewardItems[i].item_num, StringTable.GetStringTable((StringTable.TableData)0x7a6) };
-				str = string.Concat(objArray1);
+				string descText = rewardText;
+				object[] itemParts = new object[] { descText, element.jpName, "×", this.m_SelectInfo.element.rewardItems[i].item_num, StringTable.GetStringTable((StringTable.TableData)0x7a6) };
+				rewardText = string.Concat(itemParts);
 			}
 		}
 		// The closing text differs depending on whether any reward text was produced at all.
-		if (str != string.Empty)
+		if (rewardText != string.Empty)
 		{
-			str = str + StringTable.GetStringTable((StringTable.TableData)0x206e);
+			rewardText = rewardText + StringTable.GetStringTable((StringTable.TableData)0x206e);
 		}
 		else
 		{
-			str = str + StringTable.GetStringTable((StringTable.TableData)0x206d);
+			rewardText = rewardText + StringTable.GetStringTable((StringTable.TableData)0x206d);
 		}
 		AchievementElement.EtcRewardType etcRewardType = this.m_SelectInfo.element.etcRewardType;
 		// Only the Beach extra reward type is shown. An unknown resource id adds nothing.
@@ -164,11 +164,11 @@ public class AchievementCategory : UiPanelControl
 			TimeLimitResourceElement element2 = GlobalResources.GLOBAL_RESOURCES.timeLimitResourceData.find(etcRewardId);
 			if (element2 != null)
 			{
-				string textOfMoneyAmount = str;
-				str = string.Concat(new object[] { textOfMoneyAmount, element2.name, "×", this.m_SelectInfo.element.etcRewardCount });
+				string textOfMoneyAmount = rewardText;
+				rewardText = string.Concat(new object[] { textOfMoneyAmount, element2.name, "×", this.m_SelectInfo.element.etcRewardCount });
 			}
 		}
-		this.m_RewardLabel.text = str;
+		this.m_RewardLabel.text = rewardText;
 		// The claim button stays visible only when the achievement is cleared, its clear info
 		// exists and the reward has not been gained yet. WvW and sport servers hide it even then.
 		if (this.m_SelectInfo.isClear && this.m_SelectInfo.clearInfo.HasValue && !this.m_SelectInfo.clearInfo.Value.gained)
@@ -412,18 +412,18 @@ public class AchievementCategory : UiPanelControl
 	/// </summary>
 	private string GetRewardItemName()
 	{
-		string str = string.Empty;
+		string itemNames = string.Empty;
 		for (int i = 0; i < this.m_SelectInfo.element.rewardItems.Length; i++)
 		{
 			if (this.m_SelectInfo.element.rewardItems[i].item_no > 0)
 			{
 				ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(this.m_SelectInfo.element.rewardItems[i].item_no);
-				string descText = str;
-				object[] objArray1 = new object[] { descText, element.jpName, "×", this.m_SelectInfo.element.rewardItems[i].item_num, (i != this.m_SelectInfo.element.rewardItems.Length - 1) ? StringTable.GetStringTable((StringTable.TableData)0x7a6) : string.Empty };
-				str = string.Concat(objArray1);
+				string descText = itemNames;
+				object[] itemParts = new object[] { descText, element.jpName, "×", this.m_SelectInfo.element.rewardItems[i].item_num, (i != this.m_SelectInfo.element.rewardItems.Length - 1) ? StringTable.GetStringTable((StringTable.TableData)0x7a6) : string.Empty };
+				itemNames = string.Concat(itemParts);
 			}
 		}
-		return str;
+		return itemNames;
 	}
 
 	/// <summary>
@@ -431,16 +431,16 @@ public class AchievementCategory : UiPanelControl
 	/// </summary>
 	private short CalcRewardItemWeight()
 	{
-		short num = 0;
+		short totalWeight = 0;
 		for (int i = 0; i < this.m_SelectInfo.element.rewardItems.Length; i++)
 		{
 			if (this.m_SelectInfo.element.rewardItems[i].item_no > 0)
 			{
 				ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(this.m_SelectInfo.element.rewardItems[i].item_no);
-				num = (short) (num + (element.weight * this.m_SelectInfo.element.rewardItems[i].item_num));
+				totalWeight = (short) (totalWeight + (element.weight * this.m_SelectInfo.element.rewardItems[i].item_num));
 			}
 		}
-		return num;
+		return totalWeight;
 	}
 
 	private void ShortcutCheck(AchievementElement.RewardItemInfo[] inItemReward)
