@@ -58,8 +58,8 @@ public class AppMovieSystem : MonoBehaviour
     {
         if (instance == null)
         {
-            GameObject gameObject = new GameObject(nameof(AppMovieSystem));
-            instance = gameObject.AddComponent<AppMovieSystem>();
+            GameObject instanceObject = new GameObject(nameof(AppMovieSystem));
+            instance = instanceObject.AddComponent<AppMovieSystem>();
         }
         return instance;
     }
@@ -222,7 +222,7 @@ public class AppMovieSystem : MonoBehaviour
     {
         var data = GlobalResources.GLOBAL_RESOURCES.appTutorialMovieData;
         bool end = false;
-        string[] s = null;
+        string[] fields = null;
         // The key is present here because every caller reaches this through HandleRequest, which
         // returns early for phenomena with no entries.
         for (int i = 0; i < phenomenonList[phenomenon].Count; i++)
@@ -242,12 +242,12 @@ public class AppMovieSystem : MonoBehaviour
                 case MovieSystem.Expression.Level:
                     if (!end)
                     {
-                        s = element.expression[0].Split(new char[] { '|' });
+                        fields = element.expression[0].Split(new char[] { '|' });
                         // The expression has the form "kind|value". Kind "1" compares against the
                         // level, e.g. "1|10" is met at level 10 or above.
-                        if (s[0] == "1")
+                        if (fields[0] == "1")
                         {
-                            if (int.Parse(s[1]) <= PlayerController.inst.playerStatus.level)
+                            if (int.Parse(fields[1]) <= PlayerController.inst.playerStatus.level)
                             {
                                 end = true;
                             }
@@ -287,14 +287,14 @@ public class AppMovieSystem : MonoBehaviour
                         if (!element.openEvent[j])
                             break;
 
-                        s = element.expression[j].Split(new char[] { '|' });
-                        if (int.Parse(s[0]) == value)
+                        fields = element.expression[j].Split(new char[] { '|' });
+                        if (int.Parse(fields[0]) == value)
                         {
                             end = true;
-                            s = element.expression[j + 3].Split(new char[] { '|' });
+                            fields = element.expression[j + 3].Split(new char[] { '|' });
                             // A match counts only while the player is below that slot's level. At
                             // or above it, end is reset and later slots are checked.
-                            if (int.Parse(s[0]) > PlayerController.inst.playerStatus.level)
+                            if (int.Parse(fields[0]) > PlayerController.inst.playerStatus.level)
                                 break;
                             else
                                 end = false;
@@ -353,7 +353,7 @@ public class AppMovieSystem : MonoBehaviour
         WebViewShopWindow wv = null;
         #region 変数定義
         int i;
-        string s;
+        string moviePath;
         double time;
         MovieInfo movieInfo;
         AppTutorialMovieElement element;
@@ -399,8 +399,8 @@ public class AppMovieSystem : MonoBehaviour
         // LoginWebShop. Any other path is opened as is.
         if (MovieList[0].path.Contains("https://shop.example/dsky/"))
         {
-            s = MovieList[0].path.Replace("https://shop.example/dsky/", string.Empty);
-            wv = WebViewShopWindow.LoginWebShop(s, -500f);
+            moviePath = MovieList[0].path.Replace("https://shop.example/dsky/", string.Empty);
+            wv = WebViewShopWindow.LoginWebShop(moviePath, -500f);
         }
         else
         {
