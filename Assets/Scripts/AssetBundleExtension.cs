@@ -11,47 +11,47 @@ public static class AssetBundleExtension
 	/// </summary>
 	public static T GetMainAsset<T>(this AssetBundle assetBundle) where T : UnityEngine.Object
 	{
-		T val = (T)null;
+		T asset = null;
 		string[] allAssetNames = assetBundle.GetAllAssetNames();
-		string text = null;
+		string assetName = null;
 		for (int i = 0; i < allAssetNames.Length; i++)
 		{
-			text = allAssetNames[i];
-			if (text != null)
+			assetName = allAssetNames[i];
+			if (assetName != null)
 			{
-				val = assetBundle.LoadAsset<T>(text);
-				if (val != null)
+				asset = assetBundle.LoadAsset<T>(assetName);
+				if (asset != null)
 				{
 					break;
 				}
 			}
 		}
-		return val;
+		return asset;
 	}
 
 	public static UnityEngine.Object GetMainAsset(this AssetBundle assetBundle)
 	{
 		string[] allAssetNames = assetBundle.GetAllAssetNames();
 		// Only the first name ending in ".prefab" is used; a bundle without one gives null.
-		string text = Array.Find(allAssetNames, delegate(string item)
+		string prefabName = Array.Find(allAssetNames, delegate(string item)
 		{
 			return item.EndsWith(".prefab");
 		});
-		if (string.IsNullOrEmpty(text))
+		if (string.IsNullOrEmpty(prefabName))
 		{
 			return null;
 		}
-		return assetBundle.LoadAsset(text);
+		return assetBundle.LoadAsset(prefabName);
 	}
 
 	public static IEnumerator GetMainAssetAsync(this AssetBundle assetBundle, string assetName, Action<UnityEngine.Object> dest)
 	{
-		string[] array = assetBundle.GetAllAssetNames();
-		string text = Array.Find(array, delegate(string item)
+		string[] allAssetNames = assetBundle.GetAllAssetNames();
+		string prefabName = Array.Find(allAssetNames, delegate(string item)
 		{
 			return item.EndsWith(".prefab");
 		});
-		if (string.IsNullOrEmpty(text))
+		if (string.IsNullOrEmpty(prefabName))
 		{
 			// The callback still runs with null, so callers are not left waiting.
 			if (dest != null)
@@ -60,18 +60,18 @@ public static class AssetBundleExtension
 			}
 			yield break;
 		}
-		AssetBundleRequest request = assetBundle.LoadAssetAsync(text, typeof(UnityEngine.Object));
+		AssetBundleRequest request = assetBundle.LoadAssetAsync(prefabName, typeof(UnityEngine.Object));
 		request.priority = 0;
 		yield return request;
-		UnityEngine.Object arg = request.asset;
+		UnityEngine.Object asset = request.asset;
 		// An empty async result falls back to the bundle's mainAsset.
-		if (arg == null)
+		if (asset == null)
 		{
-			arg = assetBundle.mainAsset;
+			asset = assetBundle.mainAsset;
 		}
 		if (dest != null)
 		{
-			dest(arg);
+			dest(asset);
 		}
 	}
 }
