@@ -93,7 +93,7 @@ public partial class AssetBundleManager : MonoBehaviour
         this.revisionListPath = revisionListPath;
 
         string errorText = null;
-        string text = null;
+        string revisionListText = null;
         // The revision list is fetched as a zip archive on the server, and the list file is then
         // read out of it by its entry name.
         string archivePath = revisionListPath.Substring(0, revisionListPath.LastIndexOf("")) + "";
@@ -145,7 +145,7 @@ public partial class AssetBundleManager : MonoBehaviour
                         {
                             StreamUtils.ReadFully(zipStream, bytes);
                         }
-                        text = Encoding.UTF8.GetString(bytes);
+                        revisionListText = Encoding.UTF8.GetString(bytes);
                     }
                 }
                 catch (Exception e)
@@ -154,8 +154,8 @@ public partial class AssetBundleManager : MonoBehaviour
                 }
             }
 
-            // Null bytes with no error leave text null and still break out. The StringReader below
-            // then throws, and that is reported as the error "44" case.
+            // Null bytes with no error leave revisionListText null and still break out. The
+            // StringReader below then throws, and that is reported as the error "44" case.
             if (string.IsNullOrEmpty(errorText))
             {
                 break;
@@ -167,7 +167,7 @@ public partial class AssetBundleManager : MonoBehaviour
 
         try
         {
-            using (StringReader stringReader = new StringReader(text))
+            using (StringReader stringReader = new StringReader(revisionListText))
             {
                 // The first line is a header and is skipped.
                 stringReader.ReadLine();
@@ -182,36 +182,36 @@ public partial class AssetBundleManager : MonoBehaviour
                     // Each row is name,version,?,crc[,crc2]. Rows with fewer than two fields or a
                     // version that is not an integer are skipped. If the crc cannot be parsed it
                     // becomes 0, which means no check.
-                    string[] array = info.Split(',');
-                    if (array.Length < 2)
+                    string[] columns = info.Split(',');
+                    if (columns.Length < 2)
                     {
                         continue;
                     }
 
-                    var name = array[0];
+                    var name = columns[0];
 
                     int ver = 0;
-                    if (!int.TryParse(array[1], out ver))
+                    if (!int.TryParse(columns[1], out ver))
                     {
                         continue;
                     }
 
                     uint crc = 0;
-                    if (array.Length >= 4)
+                    if (columns.Length >= 4)
                     {
-                        uint.TryParse(array[3], out crc);
+                        uint.TryParse(columns[3], out crc);
                     }
                     // With the custom disk cache on, the crc comes only from the fifth column, and
                     // a row without one gets crc 0.
                     if (AvabelSetting.Instance.MyCacheSystem)
                     {
-                        if (array.Length < 5)
+                        if (columns.Length < 5)
                         {
                             crc = 0;
                         }
                         else
                         {
-                            uint.TryParse(array[4], out crc);
+                            uint.TryParse(columns[4], out crc);
                         }
                     }
 
@@ -278,32 +278,32 @@ public partial class AssetBundleManager : MonoBehaviour
                                     break;
                                 }
 
-                                string[] array = readyInfo.Split(',');
-                                if (array.Length < 2)
+                                string[] columns = readyInfo.Split(',');
+                                if (columns.Length < 2)
                                 {
                                     continue;
                                 }
 
-                                var name = array[0];
+                                var name = columns[0];
 
                                 // int.Parse throws on a bad version, and the empty catch below
                                 // then silently stops registering the remaining bundled rows.
-                                int ver = int.Parse(array[1]);
+                                int ver = int.Parse(columns[1]);
 
                                 uint crc = 0;
-                                if (array.Length >= 4)
+                                if (columns.Length >= 4)
                                 {
-                                    uint.TryParse(array[3], out crc);
+                                    uint.TryParse(columns[3], out crc);
                                 }
                                 if (AvabelSetting.Instance.MyCacheSystem)
                                 {
-                                    if (array.Length < 5)
+                                    if (columns.Length < 5)
                                     {
                                         crc = 0;
                                     }
                                     else
                                     {
-                                        uint.TryParse(array[4], out crc);
+                                        uint.TryParse(columns[4], out crc);
                                     }
                                 }
 
