@@ -25,9 +25,9 @@ namespace AsfGuildBattle
 
         public static AsfGuildBattle.EventController Create()
         {
-            UnityEngine.GameObject gameObject = new UnityEngine.GameObject("asf_guild_battle_event_controller");
+            UnityEngine.GameObject controllerObject = new UnityEngine.GameObject("asf_guild_battle_event_controller");
 
-            return gameObject.AddComponent<AsfGuildBattle.EventController>();
+            return controllerObject.AddComponent<AsfGuildBattle.EventController>();
         }
 
         private void Awake()
