@@ -53,14 +53,14 @@ namespace Avabel
         private static Services Create()
         {
             
-            GameObject gameObject = null;
+            GameObject holderObject = null;
             Services singletonObj = null;
             if(_instance)
                 return _instance;
 
-            gameObject = new GameObject("Services");
-            singletonObj = gameObject.AddComponent<Services>();
-            DontDestroyOnLoad(gameObject);
+            holderObject = new GameObject("Services");
+            singletonObj = holderObject.AddComponent<Services>();
+            DontDestroyOnLoad(holderObject);
             
             return singletonObj;
         }
@@ -70,9 +70,9 @@ namespace Avabel
         /// which also forces the holder to exist.
         /// </summary>
         private static T CreateService<T>(Func<T> creater) where T : MonoBehaviour {
-            var obj = creater();
-            obj.transform.SetParent(instance.transform);
-            return obj;
+            var service = creater();
+            service.transform.SetParent(instance.transform);
+            return service;
         }
 
         /// <summary>
@@ -80,15 +80,15 @@ namespace Avabel
         /// </summary>
         private static T CreateService<T>(string name=null) where T : MonoBehaviour
         {
-            T obj = null;
-            var gameObject = new GameObject();
+            T service = null;
+            var serviceObject = new GameObject();
             {
-                obj = gameObject.AddComponent<T>();
+                service = serviceObject.AddComponent<T>();
             }
-            gameObject.transform.SetParent(instance.transform);
+            serviceObject.transform.SetParent(instance.transform);
             // The object is created unnamed and renamed after parenting.
-            gameObject.name = string.IsNullOrEmpty(name) ? typeof(T).Name : name;
-            return obj;
+            serviceObject.name = string.IsNullOrEmpty(name) ? typeof(T).Name : name;
+            return service;
         }
         #region playerprefs
 
