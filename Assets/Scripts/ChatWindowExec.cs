@@ -847,11 +847,11 @@ public partial class ChatWindowExec : IChatWindow
 
     public void ChatWindowOnOff(bool in_switchFlag)
     {
-        GameObject gameObject;
+        GameObject child;
         for (int i = 0; i < base.transform.childCount; i++)
         {
-            gameObject = base.transform.GetChild(i).gameObject;
-            gameObject.SetActive(in_switchFlag);
+            child = base.transform.GetChild(i).gameObject;
+            child.SetActive(in_switchFlag);
         }
         if (!in_switchFlag)
         {
