@@ -170,15 +170,15 @@ public class CollectBookCatSelectMenu : UiPanelControl {
 	/// <summary>
 	/// バーを押下
 	/// </summary>
-	private void ClickBar( GameObject obj ) {
+	private void ClickBar( GameObject barObject ) {
 
 		// スクリプトを取得.
-		NameBar bar = obj.GetComponent< NameBar >();
+		NameBar bar = barObject.GetComponent< NameBar >();
 
 		// 登録されていなければ遷移しない.
-		int num = m_Mane.GetRegistItemNum( m_SelectCat, bar.ExAttr1 );
+		int registItemNum = m_Mane.GetRegistItemNum( m_SelectCat, bar.ExAttr1 );
 		// A sub-group with no registered items opens nothing.
-		if ( num == 0 ) return;
+		if ( registItemNum == 0 ) return;
 
 		#region 紙を切れるフラグが立ってていっぱい持ってるとは限らないので
 
