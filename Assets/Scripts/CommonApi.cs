@@ -83,9 +83,9 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	public static GameObject CreateDebugMenu()
 	{
-		GameObject obj = CreateUi("Debug/1_DebugControl");
-		obj.AddComponent<SimpleDebugControl>();
-		return obj;
+		GameObject debugMenu = CreateUi("Debug/1_DebugControl");
+		debugMenu.AddComponent<SimpleDebugControl>();
+		return debugMenu;
 	}
 
 	/// <summary>
@@ -144,25 +144,25 @@ public partial class CommonApi : CommonUtil
 	/// <returns>コミュニケーションUIのゲームオブジェクト</returns>
 	public static GameObject ComminicationUiStart(int no, string name, SeatNo seatId)
 	{
-		GameObject obj = null;
+		GameObject dialogObject = null;
 		NetManager netManager = FindUnityComponent<NetManager>();
 		// Choosing your own player opens the party setup dialog, which gets no target fields; any
 		// other player opens the communication dialog aimed at that player.
 		if (no == netManager.mainPlayer.playerNo)
 		{
 			//パーティ編成ダイアログ
-			obj = CreateUi("Communication/1_Party");
+			dialogObject = CreateUi("Communication/1_Party");
 		}
 		else
 		{
 			//コミュニケーションダイアログ
-			obj = CreateUi("Communication/1_Communication");
-			obj.GetComponent<ComminicationMenuControl>().targetPcSeatId = seatId;
-			obj.GetComponent<ComminicationMenuControl>().targetPcPlayerNo = no;
-			obj.GetComponent<ComminicationMenuControl>().targetPcName = name;
+			dialogObject = CreateUi("Communication/1_Communication");
+			dialogObject.GetComponent<ComminicationMenuControl>().targetPcSeatId = seatId;
+			dialogObject.GetComponent<ComminicationMenuControl>().targetPcPlayerNo = no;
+			dialogObject.GetComponent<ComminicationMenuControl>().targetPcName = name;
         }
 
-        return obj;
+        return dialogObject;
     }
 
 	/// <summary>
@@ -174,12 +174,12 @@ public partial class CommonApi : CommonUtil
 	/// <returns>通信メニューのゲームオブジェクト</returns>
 	public static GameObject PartyComminicationUiStart(int no, string name, SeatNo seatId)
 	{
-		GameObject obj = CreateUi("Communication/1_CommunicationPT");
-		obj.GetComponent<ComminicationMenuControl>().targetPcName = name;
-		obj.GetComponent<ComminicationMenuControl>().targetPcSeatId = seatId;
-		obj.GetComponent<ComminicationMenuControl>().targetPcPlayerNo = no;
+		GameObject dialogObject = CreateUi("Communication/1_CommunicationPT");
+		dialogObject.GetComponent<ComminicationMenuControl>().targetPcName = name;
+		dialogObject.GetComponent<ComminicationMenuControl>().targetPcSeatId = seatId;
+		dialogObject.GetComponent<ComminicationMenuControl>().targetPcPlayerNo = no;
 
-		return obj;
+		return dialogObject;
 	}
 
 	/// <summary>
