@@ -66,13 +66,13 @@ public class CopperCoinGashaLineupBar : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        Transform transform = this.m_rank_root.transform;
+        Transform rankRoot = this.m_rank_root.transform;
         this.m_star_icon_list = new List<UISprite>();
-        for (int i = 0; i < transform.childCount; i++)
+        for (int i = 0; i < rankRoot.childCount; i++)
         {
-            GameObject gameObject = transform.GetChild(i).gameObject;
-            this.m_star_icon_list.Add(gameObject.GetComponent<UISprite>());
-            gameObject.SetActive(false);
+            GameObject starObject = rankRoot.GetChild(i).gameObject;
+            this.m_star_icon_list.Add(starObject.GetComponent<UISprite>());
+            starObject.SetActive(false);
         }
 
         // The item icon is created once here and reused for both item and pet icons.
