@@ -299,10 +299,10 @@ public class CopperCoinGashaStatusWindow : UiPanelControl
 
 	IEnumerator SetStatusText(PetsElement element)
 	{
-		string text = string.Empty;
-		// The callback fills text while this call is awaited, so the newline and pet description
-		// are appended after any bonus lines. If info is null, the panel shows just a newline
-		// followed by the description.
+		string statusText = string.Empty;
+		// The callback fills statusText while this call is awaited, so the newline and pet
+		// description are appended after any bonus lines. If info is null, the panel shows just a
+		// newline followed by the description.
 		yield return CommonApi.PetGetStatusEffectStart(
 			info =>
 			{
@@ -313,44 +313,44 @@ public class CopperCoinGashaStatusWindow : UiPanelControl
 					// lines at all.
 					if (strInfo.add_hp != 0)
 					{
-						text = text + string.Format(StringTable.GetStringTable((StringTable.TableData)1287) + "啾啾嬭{0}敪", strInfo.add_hp);
+						statusText = statusText + string.Format(StringTable.GetStringTable((StringTable.TableData)1287) + "啾啾嬭{0}敪", strInfo.add_hp);
 					}
 					strInfo = info.Value;
 					if (strInfo.add_str != 0)
 					{
-						text = text + string.Format(StringTable.GetStringTable((StringTable.TableData)1262) + "啾啾嬭{0}敪", strInfo.add_str);
+						statusText = statusText + string.Format(StringTable.GetStringTable((StringTable.TableData)1262) + "啾啾嬭{0}敪", strInfo.add_str);
 					}
 					strInfo = info.Value;
 					if (strInfo.add_int != 0)
 					{
-						text = text + string.Format(StringTable.GetStringTable((StringTable.TableData)1263) + "啾啾嬭{0}敪", strInfo.add_int);
+						statusText = statusText + string.Format(StringTable.GetStringTable((StringTable.TableData)1263) + "啾啾嬭{0}敪", strInfo.add_int);
 					}
 					strInfo = info.Value;
 					if (strInfo.add_vit != 0)
 					{
-						text = text + string.Format(StringTable.GetStringTable((StringTable.TableData)1264) + "啾啾嬭{0}敪", strInfo.add_vit);
+						statusText = statusText + string.Format(StringTable.GetStringTable((StringTable.TableData)1264) + "啾啾嬭{0}敪", strInfo.add_vit);
 					}
 					strInfo = info.Value;
 					if (strInfo.add_men != 0)
 					{
-						text = text + string.Format(StringTable.GetStringTable((StringTable.TableData)1265) + "啾啾嬭{0}敪", strInfo.add_men);
+						statusText = statusText + string.Format(StringTable.GetStringTable((StringTable.TableData)1265) + "啾啾嬭{0}敪", strInfo.add_men);
 					}
 					strInfo = info.Value;
 					if (strInfo.add_dex != 0)
 					{
-						text = text + string.Format(StringTable.GetStringTable((StringTable.TableData)1266) + "啾啾嬭{0}敪", strInfo.add_dex);
+						statusText = statusText + string.Format(StringTable.GetStringTable((StringTable.TableData)1266) + "啾啾嬭{0}敪", strInfo.add_dex);
 					}
 					strInfo = info.Value;
 					if (strInfo.add_sp != 0)
 					{
-						text = text + string.Format(StringTable.GetStringTable((StringTable.TableData)1288) + "啾啾嬭{0}敪", strInfo.add_sp);
+						statusText = statusText + string.Format(StringTable.GetStringTable((StringTable.TableData)1288) + "啾啾嬭{0}敪", strInfo.add_sp);
 					}
 				}
 			}
 			, element.pet_no, 1);
-		text = text + "\n";
-		text = text + element.pet_desc;
-		m_states_desc_panel.DescText = text;
+		statusText = statusText + "\n";
+		statusText = statusText + element.pet_desc;
+		m_states_desc_panel.DescText = statusText;
 	}
 
 	public override void OnChildClick(GameObject component)
