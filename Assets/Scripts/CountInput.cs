@@ -346,12 +346,13 @@ public class CountInput : UiPanelControl
 
     private void OnSubmit()
     {
-        string text = string.Empty;
+        string acceptedText = string.Empty;
         // PageInputSubmit checks the typed text against min and max and writes the accepted value
-        // to text, which is then parsed. On rejection the label falls back to the current count.
-        if (CommonUtilBase.PageInputSubmit(m_Input.text, m_MinCnt, m_MaxCnt, ref text))
+        // to acceptedText, which is then parsed. On rejection the label falls back to the current
+        // count.
+        if (CommonUtilBase.PageInputSubmit(m_Input.text, m_MinCnt, m_MaxCnt, ref acceptedText))
         {
-            m_NowCnt = int.Parse(text);
+            m_NowCnt = int.Parse(acceptedText);
             m_Input.text = m_NowCnt.ToString();
             if (m_MaxCnt > m_NowCnt)
             {
