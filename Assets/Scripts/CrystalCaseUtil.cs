@@ -66,20 +66,20 @@ public sealed class CrystalCaseUtil
 
 	public static void ChangeCrystallizeBar(ItemBarBase bar, CrystalCaseManager.CrystalCaseItemInfo crystalCaseItemInfo)
 	{
-		string newValue = string.Empty;
-		string text = string.Empty;
+		string markedName = string.Empty;
+		string itemName = string.Empty;
 		ItemElement itemElement;
 		if ((itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(crystalCaseItemInfo.Bag.Value.itemNo)) != null)
 		{
-			text = itemElement.jpName;
+			itemName = itemElement.jpName;
 		}
 		// With no item entry the name label is left unmarked, but the icon atlas is still switched
 		// below.
-		if (text != string.Empty)
+		if (itemName != string.Empty)
 		{
-			newValue = text + StringTable.GetStringTable(StringTable.TableData.STR_ITEM_MARK);
+			markedName = itemName + StringTable.GetStringTable(StringTable.TableData.STR_ITEM_MARK);
 			// Replace marks every occurrence of the item name in the label, not just the first.
-			bar.NameLabel.text = bar.NameLabel.text.Replace(text, newValue);
+			bar.NameLabel.text = bar.NameLabel.text.Replace(itemName, markedName);
 		}
 		AtlasResources.inst.SetItemSpriteAtlas(bar.IconSprite, ItemTable.AtlasName);
 		// The frame must share the icon's atlas, so this runs after the icon atlas is set.
