@@ -133,9 +133,9 @@ public class DPRepairItemSelectMenu : UiPanelControl
 
 						ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find (m_NowSelectBar.Item.itemNo);
 						AtlasResources.inst.SetItemSpriteAtlas (m_IconSprite, element.iconPath);
-						string str = element.jpName;
-						m_ItemNameLabel.text = str;
-						m_RightTitleLabel.text = str;
+						string itemName = element.jpName;
+						m_ItemNameLabel.text = itemName;
+						m_RightTitleLabel.text = itemName;
 
 						// The description arrives asynchronously, so the label updates when the
 						// coroutine calls back.
@@ -156,12 +156,12 @@ public class DPRepairItemSelectMenu : UiPanelControl
 	/// <param name="component">Component.</param>
 	public override void OnChildClick (GameObject component)
 	{
-		string str = component.name;
-		if (str == "RepairItemSelectButton") {
+		string buttonName = component.name;
+		if (buttonName == "RepairItemSelectButton") {
 			ClickRepairItemBar (component);
-		} else if (str == "BackButton") {
+		} else if (buttonName == "BackButton") {
 			ClickBackButton ();
-		} else if (str == "OKButton") {
+		} else if (buttonName == "OKButton") {
 			ClickOKButton ();
 		}
 	}
@@ -186,9 +186,9 @@ public class DPRepairItemSelectMenu : UiPanelControl
 
 		ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find (m_NowSelectBar.Item.itemNo);
 		AtlasResources.inst.SetItemSpriteAtlas (m_IconSprite, element.iconPath);
-		string str = element.jpName;
-		m_ItemNameLabel.text = str;
-		m_RightTitleLabel.text = str;
+		string itemName = element.jpName;
+		m_ItemNameLabel.text = itemName;
+		m_RightTitleLabel.text = itemName;
 
 		StartCoroutine (ItemDescription.SetDescription (m_NowSelectBar.Item, 0, (arg1) => {
 			m_DescLabel.text = arg1.desc;
