@@ -331,20 +331,20 @@ public class AcShopPreviewWindow : UiPanelControl {
 				break;
 			}
 			setsEle = tempArray[tempCount];
-			bool flag = false;
+			bool hasCheckData = false;
 
 			//同じマスターセットのチェック判定配列を持っているかどうか
 			foreach(AvatarItemSetCheckData data in m_AvatarItemSetCheckDataList)
 			{
 				if(setsEle == data.setData)
 				{
-					flag = true;
+					hasCheckData = true;
 					break;
 				}
 			}
 
 			//なかったらチェック判定配列にアイテムを追加
-			if(flag == false)
+			if(hasCheckData == false)
 			{
 				AvatarItemSetCheckData add = new AvatarItemSetCheckData();
 				add.setData = setsEle;
