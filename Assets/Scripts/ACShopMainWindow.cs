@@ -573,7 +573,7 @@ public  class ACShopMainWindow : UiPanelControl
 
 	private IEnumerator CreateBar()
 	{
-		GameObject obj = null;
+		GameObject barObject = null;
 		ACShopBar bar = null;
 		// With neither web nor cached settings, no bars are created and Init shows the
 		// load-failure label.
@@ -654,8 +654,8 @@ public  class ACShopMainWindow : UiPanelControl
 				break;
 			}
 
-			obj = CommonApiBase.CreateUi(m_BarRoot.gameObject, m_BarPrefab, true);
-			bar = obj.GetComponent<ACShopBar>();
+			barObject = CommonApiBase.CreateUi(m_BarRoot.gameObject, m_BarPrefab, true);
+			bar = barObject.GetComponent<ACShopBar>();
 			Vector3 pos = bar.transform.localPosition;
 			// pos is read before the bar is set up and written back at the end, so only z changes,
 			// to -1.
@@ -669,7 +669,7 @@ public  class ACShopMainWindow : UiPanelControl
 
 
 			m_BarList.Add( bar );
-			obj.AddComponent<UiComponentControl>().panelControll = this;
+			barObject.AddComponent<UiComponentControl>().panelControll = this;
 			bar.transform.localPosition = pos;
 		}
 
@@ -1123,8 +1123,8 @@ public  class ACShopMainWindow : UiPanelControl
 	{
 		UIAtlas.Sprite temp_info = null;
 		List<UIAtlas.Sprite> sprite_data = null;
-		GameObject obj = null;
-		UIAtlas temp = null;
+		GameObject atlasObject = null;
+		UIAtlas newAtlas = null;
 		Material mat = null;
 		Shader dis_shader = Shader.Find("Unlit/Transparent Colored with Frame");
 
@@ -1137,21 +1137,21 @@ public  class ACShopMainWindow : UiPanelControl
 		sprite_data = new List<UIAtlas.Sprite>();
 		sprite_data.Add(temp_info);
 
-		obj = new GameObject();
-		obj.transform.parent = m_StaticUIRoot.transform;
-		temp = obj.AddComponent<UIAtlas>();
-		temp.name = "AC_ATLAS" + idx;
+		atlasObject = new GameObject();
+		atlasObject.transform.parent = m_StaticUIRoot.transform;
+		newAtlas = atlasObject.AddComponent<UIAtlas>();
+		newAtlas.name = "AC_ATLAS" + idx;
 		mat = new Material(dis_shader);
 		mat.mainTexture = tex;
 
-		temp.spriteMaterial = mat;
-		temp.coordinates = UIAtlas.Coordinates.TexCoords;
-		temp.spriteList = sprite_data;
+		newAtlas.spriteMaterial = mat;
+		newAtlas.coordinates = UIAtlas.Coordinates.TexCoords;
+		newAtlas.spriteList = sprite_data;
 
-		m_AtlasList.Add(temp);
+		m_AtlasList.Add(newAtlas);
 
 		temp_info = null;
-		temp = null;
+		newAtlas = null;
 		mat = null;
 	}
 
@@ -1161,8 +1161,8 @@ public  class ACShopMainWindow : UiPanelControl
         Shader dis_shader = Shader.Find("Unlit/Transparent Colored with Frame");
         UIAtlas.Sprite temp_info = null;
         List<UIAtlas.Sprite> sprite_data = null;
-        GameObject obj = null;
-        UIAtlas temp = null;
+        GameObject atlasObject = null;
+        UIAtlas newAtlas = null;
         Material mat = null;
 
         temp_info = new UIAtlas.Sprite();
@@ -1174,21 +1174,21 @@ public  class ACShopMainWindow : UiPanelControl
         sprite_data = new List<UIAtlas.Sprite>();
         sprite_data.Add(temp_info);
 
-        obj = new GameObject();
-        obj.transform.parent = m_StaticUIRoot.transform;
-        temp = obj.AddComponent<UIAtlas>();
-        temp.name = "AC_ATLAS" + bar_id + "_" + idx;
+        atlasObject = new GameObject();
+        atlasObject.transform.parent = m_StaticUIRoot.transform;
+        newAtlas = atlasObject.AddComponent<UIAtlas>();
+        newAtlas.name = "AC_ATLAS" + bar_id + "_" + idx;
 
         mat = new Material(dis_shader);
         mat.mainTexture = tex;
 
-        temp.spriteMaterial = mat;
-        temp.coordinates = UIAtlas.Coordinates.TexCoords;
-        temp.spriteList = sprite_data;
+        newAtlas.spriteMaterial = mat;
+        newAtlas.coordinates = UIAtlas.Coordinates.TexCoords;
+        newAtlas.spriteList = sprite_data;
 
         // Atlases are found by name, so an older atlas with the same bar and slot is destroyed and
         // removed first. Without this, GetAtlas could return the stale one.
-        UIAtlas atlas = GetAtlas(temp.name);
+        UIAtlas atlas = GetAtlas(newAtlas.name);
         if (atlas != null)
         {
             m_AtlasList.Remove(atlas);
@@ -1196,10 +1196,10 @@ public  class ACShopMainWindow : UiPanelControl
             atlas = null;
         }
 
-        m_AtlasList.Add(temp);
+        m_AtlasList.Add(newAtlas);
 
         temp_info = null;
-        temp = null;
+        newAtlas = null;
         mat = null;
     }
 
