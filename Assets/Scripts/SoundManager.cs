@@ -148,10 +148,10 @@ public partial class SoundManager : MonoBehaviour
 	/// <param name="resource_path">BGMのリソースパス.</param>
 	public void BgmCrossFade(string resource_path)
 	{
-		AssetBundleManager.LoadResourceStart((string arg1, Object arg2) => {
-			if (arg2 != null)
+		AssetBundleManager.LoadResourceStart((string errorText, Object asset) => {
+			if (asset != null)
 			{
-				AudioClip clip = (arg2 as GameObject).GetComponent<AudioSource>().clip;
+				AudioClip clip = (asset as GameObject).GetComponent<AudioSource>().clip;
 				BgmCrossFade(1.0f, clip);
 			}
 

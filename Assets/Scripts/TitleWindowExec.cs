@@ -230,13 +230,13 @@ public class TitleWindowExec : UiPanelControl
 		}
 
 		yield return AssetBundleManager.LoadResourceStart(
-			(arg1, arg2) => {
+			(errorText, asset) => {
 				// On an error or an empty asset, mapObj stays null. The logo lookup below then
 				// skips it.
-				if (!string.IsNullOrEmpty (arg1) || arg2 == null) {
+				if (!string.IsNullOrEmpty (errorText) || asset == null) {
 					return;
 				}
-				mapObj = (GameObject)Instantiate(arg2);
+				mapObj = (GameObject)Instantiate(asset);
 				mapObj.name = TITLE_ANIM_PATH;
 			}
 			, TITLE_ANIM_PATH

@@ -51,9 +51,9 @@ public class WvWForceObject
 		// リソースをロード.
 		Object prefab = null;
 		yield return AssetBundleManager.LoadResourceStart (
-			(string arg1, Object arg2) => {
+			(string errorText, Object asset) => {
 				// The loaded prefab is only captured here; it is null if the load failed.
-				prefab = arg2;
+				prefab = asset;
 			}, resource_path);
 
 		// Single-pass loop used so each failed check can break to the shared release step below.

@@ -323,17 +323,17 @@ namespace UGUI {
 				return;
 			}
 
-			AssetBundleManager.LoadResourceStart((arg1, arg2) => {
-				if(arg2) {
+			AssetBundleManager.LoadResourceStart((errorText, asset) => {
+				if(asset) {
 					UITexture texture;
 					Image image;
 					SpriteRenderer sprite;
 
-					if((sprite = ((GameObject)arg2).GetComponent<SpriteRenderer>())) {
+					if((sprite = ((GameObject)asset).GetComponent<SpriteRenderer>())) {
 						this.spriteDictionary.Add(path, sprite.sprite);
-					} else if((image = ((GameObject)arg2).GetComponent<Image>())) {
+					} else if((image = ((GameObject)asset).GetComponent<Image>())) {
 						this.spriteDictionary.Add(path, image.sprite);
-					} else if((texture = ((GameObject)arg2).GetComponent<UITexture>())) {
+					} else if((texture = ((GameObject)asset).GetComponent<UITexture>())) {
 						Texture2D temp = (Texture2D)texture.mainTexture;
 
 						// Builds a sprite covering the whole texture with a centred pivot.
@@ -343,7 +343,7 @@ namespace UGUI {
 					}
 				}
 
-				result((bool)arg2);
+				result((bool)asset);
 			}, path, AssetBundleManager.UnloadTiming.FewSecondsLater, AssetBundleManager.LOAD_PRIORITY.HIGH);
 		}
 

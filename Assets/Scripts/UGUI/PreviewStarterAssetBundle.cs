@@ -144,9 +144,9 @@ namespace UGUI
             Object prefab = null;
             // The bundle is unloaded on the next scene load, so the prefab is only used inside
             // this coroutine.
-            yield return AssetBundleManager.LoadResourceStart(delegate (string arg1, Object arg2)
+            yield return AssetBundleManager.LoadResourceStart(delegate (string errorText, Object asset)
             {
-                prefab = arg2;
+                prefab = asset;
 
                 //viewerが既に無ければ使わない
                 if (!viewer)
