@@ -1284,14 +1284,14 @@ public class ShopSellItemCountWindow : UiPanelControl
 		StartCoroutine
 		(
 			// アイテムデータを渡して.
-			ItemDescription.SetDescription( itemInfo, 0, (arg1) =>
+			ItemDescription.SetDescription( itemInfo, 0, (descInfo) =>
 				{
 					//説明文のデータ書き換え.
-					m_DescLabel.text = arg1.desc;
+					m_DescLabel.text = descInfo.desc;
 					//アイテムの情報を取得.
 					ItemElement data = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.itemNo);
 					//説明文の種類にそって中身を書き換え.
-					m_DispItemBar.SetItemDescInfo(arg1, data);
+					m_DispItemBar.SetItemDescInfo(descInfo, data);
 				}
 			)
 		);

@@ -366,11 +366,11 @@ public class StStallSellConfirmWindow : UiPanelControl
 
         // Set the description asynchronously. Its callback is what finally marks the screen as
         // initialized.
-        this.StartCoroutine(ItemDescription.SetDescription(m_Item, 0, (arg1) => {
-            m_ItemDescInfo = arg1;
+        this.StartCoroutine(ItemDescription.SetDescription(m_Item, 0, (descInfo) => {
+            m_ItemDescInfo = descInfo;
             m_attDeltaTime = 0;
-            m_ItemDescPanel.DescText = arg1.desc;
-            m_DispBarBase.SetItemDescInfo(arg1, item_ele);
+            m_ItemDescPanel.DescText = descInfo.desc;
+            m_DispBarBase.SetItemDescInfo(descInfo, item_ele);
             // This is the only place the screen becomes usable. OK and cancel are ignored until
             // the item description coroutine has called back.
             isInitialized = true;

@@ -226,11 +226,11 @@ public class WarehouseDepositCountWindow : UiPanelControl
         // This coroutine belongs to this panel, so Init must be called while the panel is active.
         // If the panel is deactivated before the callback runs, the description is never filled
         // in.
-        StartCoroutine(ItemDescription.SetDescription(m_Item, 0, (arg1)=> 
+        StartCoroutine(ItemDescription.SetDescription(m_Item, 0, (descInfo)=> 
         {
-            m_ItemDescInfo = arg1;
-            m_ItemDescPanel.DescText = arg1.desc;
-            m_DispItemBar.SetItemDescInfo(arg1, m_ItemInfo);
+            m_ItemDescInfo = descInfo;
+            m_ItemDescPanel.DescText = descInfo.desc;
+            m_DispItemBar.SetItemDescInfo(descInfo, m_ItemInfo);
             // Restarting at zero makes the stat interpolation begin again for the newly arrived
             // description.
             m_attDeltaTime = 0f;

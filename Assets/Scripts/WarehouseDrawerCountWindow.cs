@@ -300,14 +300,14 @@ public class WarehouseDrawerCountWindow : UiPanelControl
 			ItemDescription.SetDescription(
 				m_Item,
 				0,
-				(ItemDescription.ItemDescInfo arg1) =>
+				(ItemDescription.ItemDescInfo descInfo) =>
 				{
-					m_ItemDescInfo = arg1;
+					m_ItemDescInfo = descInfo;
 					// Resets the timer each time a new description arrives.
 					m_attDeltaTime = 0.0f;
-					this.m_ItemDescPanel.DescText = arg1.desc;
+					this.m_ItemDescPanel.DescText = descInfo.desc;
 					m_DispBar.SetItemDescInfo(
-						arg1,
+						descInfo,
 						GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Item.itemNo)
 					);
 				}
