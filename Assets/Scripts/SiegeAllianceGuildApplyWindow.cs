@@ -261,7 +261,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
             }
             // Only a successful answer reports Ok to the caller. A full alliance and any other
             // failure both report Back.
-            OkWindowExec.Create((bool arg1) =>
+            OkWindowExec.Create((bool closed) =>
             {
                 m_Result.Invoke(GameConstants.WindowResult.Ok);
                 GameObject.DestroyImmediate(gameObject);
@@ -269,7 +269,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
         }
         else if(apiResult == ServerApiResult.AllianceMemberMax)
         {
-            OkWindowExec.Create((bool arg1) =>
+            OkWindowExec.Create((bool closed) =>
             {
                 m_Result.Invoke(GameConstants.WindowResult.Back);
                 GameObject.DestroyImmediate(gameObject);
@@ -277,7 +277,7 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
         }
         else
         {
-            OkWindowExec.Create((bool arg1) =>
+            OkWindowExec.Create((bool closed) =>
             {
                 m_Result.Invoke(GameConstants.WindowResult.Back);
                 GameObject.DestroyImmediate(gameObject);

@@ -620,7 +620,7 @@ public class SkillDetailWindow : UiPanelControl
         if (!string.IsNullOrEmpty(message))
         {
             OkWindowExec.Create(
-                (arg1) =>
+                (closed) =>
                 {
                     m_SkillMenuWindow.gameObject.SetActive(true);
                     gameObject.SetActive(true);
@@ -668,7 +668,7 @@ public class SkillDetailWindow : UiPanelControl
         if (!skillUpdateResult)
         {
             OkWindowExec.Create(
-                (arg2) =>
+                (closed) =>
                 {
                     m_SkillMenuWindow.gameObject.SetActive(true);
                     gameObject.SetActive(true);
@@ -687,7 +687,7 @@ public class SkillDetailWindow : UiPanelControl
         if (!m_SelectSkill.IsActiveSkill)
         {
             OkWindowExec.Create(
-                (arg2) =>
+                (closed) =>
                 {
                     m_SkillMenuWindow.gameObject.SetActive(true);
                     gameObject.SetActive(true);

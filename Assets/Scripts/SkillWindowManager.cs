@@ -83,7 +83,7 @@ public class SkillWindowManager : MonoBehaviour
 		QuestClearList = new List<QuestClearInfo>();
 
 		SkillMenuWindow.Create(
-			(arg1) =>
+			(windowResult) =>
 			{
 				UIManager.MainUIVisible = true;
 				GameObject.Destroy(gameObject);
