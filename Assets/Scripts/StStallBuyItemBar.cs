@@ -140,30 +140,30 @@ public class StStallBuyItemBar : ItemBarBase
 	/// </summary>
 	private void SetWeaponInfo()
 	{
-		string text = string.Empty;
+		string effectText = string.Empty;
 		// A nonzero item_uid means a unique item whose stats come later through
 		// SetWeaponUniqueInfo, so the label stays empty until that packet arrives.
 		if (this.m_Item.item_uid == 0L)
 		{
 			ItemElement ItemInfo = GlobalResources.GLOBAL_RESOURCES.itemData.find(this.m_Item.item_no);
-			text += CommonUtil.GetWeaponParamText(null, ItemInfo, null);
+			effectText += CommonUtil.GetWeaponParamText(null, ItemInfo, null);
 		}
-		this.m_EffectInputLabel.GetComponent<UILabel>().text = text;
+		this.m_EffectInputLabel.GetComponent<UILabel>().text = effectText;
 	}
 	/// <summary>
 	/// 服情報の調整
 	/// </summary>
 	private void SetClothingInfo()
 	{
-		string text = string.Empty;
+		string effectText = string.Empty;
 		// Same rule as for weapons: unique items wait for SetClothingUniqueInfo, and only
 		// catalogue items with uid 0 show base stats now.
 		if (this.m_Item.item_uid == 0L)
 		{
 			ItemElement ItemInfo = GlobalResources.GLOBAL_RESOURCES.itemData.find(this.m_Item.item_no);
-			text += CommonUtil.GetClothParamText(null, ItemInfo);
+			effectText += CommonUtil.GetClothParamText(null, ItemInfo);
 		}
-		this.m_EffectInputLabel.text = text;
+		this.m_EffectInputLabel.text = effectText;
 	}
 	/// <summary>
 	/// 武器の情報の調整

@@ -183,30 +183,30 @@ public class WarehouseItemBar : MonoBehaviour
 	// 武器の表示データ
 	void SetWeaponInfo()
 	{
-		string text = string.Empty;
+		string effectText = string.Empty;
 		InventoryListResponsePacket.Bag item = m_Item.Value;
 		// Only items without a unique number show master-data stats here; unique items get an
 		// empty text until SetWeaponUniqueInfo fills it.
 		if (item.itemUniqueNo == 0)
 		{
 			ItemElement masterItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Item.Value.itemNo);
-			text += CommonUtil.GetWeaponParamText(null, masterItem, null);
+			effectText += CommonUtil.GetWeaponParamText(null, masterItem, null);
 		}
-		m_EffectLabel.text = text;
+		m_EffectLabel.text = effectText;
 	}
 
 	// 防具の表示データ
 	void SetClothingInfo()
 	{
-		string text = string.Empty;
+		string effectText = string.Empty;
 		InventoryListResponsePacket.Bag item = m_Item.Value;
 		// Same rule as for weapons: unique armour waits for SetClothingUniqueInfo.
 		if (item.itemUniqueNo == 0)
 		{
 			ItemElement masterItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Item.Value.itemNo);
-			text += CommonUtil.GetClothParamText(null, masterItem);
+			effectText += CommonUtil.GetClothParamText(null, masterItem);
 		}
-		m_EffectLabel.text = text;
+		m_EffectLabel.text = effectText;
 	}
 
 	// 装備フラグ ON/OFF 処理
