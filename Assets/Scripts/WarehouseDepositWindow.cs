@@ -156,7 +156,7 @@ public class WarehouseDepositWindow : UiPanelControl
 		m_BarPageCtrl.MaxPage = 1;
 		m_NowSortKind = SortFilterUtil.SortKind.OLDER;
 		m_BarPageCtrl.NowPage = 1;
-		m_BarPageCtrl.UpdateFunc = (int arg1) => {
+		m_BarPageCtrl.UpdateFunc = (int page) => {
 			this.UpdateBar(false);
 		};
 
@@ -196,8 +196,8 @@ public class WarehouseDepositWindow : UiPanelControl
 		}
 
 		if (m_CategoryPullDownButton != null) {
-			m_CategoryPullDownButton.Init (m_Mane.GetCategoryNameList (), (string str) => {
-				WarehouseWindowManager.ItemKind kind = m_Mane.GetCategoryKind(str);
+			m_CategoryPullDownButton.Init (m_Mane.GetCategoryNameList (), (string categoryName) => {
+				WarehouseWindowManager.ItemKind kind = m_Mane.GetCategoryKind(categoryName);
 				if (m_Mane.IsUseNewFilterSort) {
 					if (kind == WarehouseWindowManager.ItemKind.SORT_FILTER) {
 						// m_NowDispKind is set before the dialog opens, so a later Init rebuilds
@@ -236,9 +236,9 @@ public class WarehouseDepositWindow : UiPanelControl
 		m_isInit = false;
 		m_isBackKey = false;
 
-		Coroutine co = CommonApi.GetEquipInfoListStart( (obj) => { m_EQListRes = obj; } );
+		Coroutine co = CommonApi.GetEquipInfoListStart( (equipInfoList) => { m_EQListRes = equipInfoList; } );
 
-		Coroutine co2 = CommonApi.GetCharaStatusStart( (obj) => { m_ChrStat = obj; } );
+		Coroutine co2 = CommonApi.GetCharaStatusStart( (chrStat) => { m_ChrStat = chrStat; } );
 
 		int itemCnt = 0;
 		int frame = 0;
@@ -249,59 +249,59 @@ public class WarehouseDepositWindow : UiPanelControl
 			list.Clear();
 		}
 
-		object waitObj2 = CommonApi.GetInventoryItemListStart( (obj) => {
+		object waitObj2 = CommonApi.GetInventoryItemListStart( (inventory) => {
 			int i;
 			int n = 1;
 			InventoryListResponsePacket.Bag bag;
-			frame = obj.inBagFrameCount;
-			for( i = 0 ; i < obj.inBag.Length ; i++ ){
-				bag = obj.inBag[i];
+			frame = inventory.inBagFrameCount;
+			for( i = 0 ; i < inventory.inBag.Length ; i++ ){
+				bag = inventory.inBag[i];
 				// Bag is copied out, changed and written back because the element is assigned back
 				// into the array; index is 1-based in server order.
 				bag.index = n;
-				bag.itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find( obj.inBag[ i ].itemNo );
-				obj.inBag[i] = bag;
+				bag.itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find( inventory.inBag[ i ].itemNo );
+				inventory.inBag[i] = bag;
 				n++;
-				m_ItemDic[WarehouseWindowManager.ItemKind.ALL].Add( obj.inBag[ i ] );
+				m_ItemDic[WarehouseWindowManager.ItemKind.ALL].Add( inventory.inBag[ i ] );
 	
 	
 				// Items whose kind matches no case appear only under ALL. Every bag entry must
 				// resolve to an itemElement, since the casts here and in UpdateBar assume one.
-				switch( (ItemElement.ITEM_KIND)((ItemElementBase)obj.inBag[ i ].itemElement).itemKind ){
+				switch( (ItemElement.ITEM_KIND)((ItemElementBase)inventory.inBag[ i ].itemElement).itemKind ){
 				case ItemElement.ITEM_KIND.ITEM_KIND_CONSUMPTION:
 				// 使用アイテム
-					m_ItemDic[WarehouseWindowManager.ItemKind.USE].Add( obj.inBag[ i ]);
+					m_ItemDic[WarehouseWindowManager.ItemKind.USE].Add( inventory.inBag[ i ]);
 					break;
 				case ItemElement.ITEM_KIND.ITEM_KIND_WEAPON:
 					//武器
-					m_ItemDic[WarehouseWindowManager.ItemKind.WEAPON].Add( obj.inBag[ i ] );
+					m_ItemDic[WarehouseWindowManager.ItemKind.WEAPON].Add( inventory.inBag[ i ] );
 					break;
 				case ItemElement.ITEM_KIND.ITEM_KIND_ARMOR:
 					//防具
-					m_ItemDic[WarehouseWindowManager.ItemKind.CLOTH].Add( obj.inBag[ i ] );
+					m_ItemDic[WarehouseWindowManager.ItemKind.CLOTH].Add( inventory.inBag[ i ] );
 					break;
 				case ItemElement.ITEM_KIND.ITEM_KIND_COLLECTION:
 					//コレクション
-					m_ItemDic[WarehouseWindowManager.ItemKind.COLLECT].Add( obj.inBag[ i ] );
+					m_ItemDic[WarehouseWindowManager.ItemKind.COLLECT].Add( inventory.inBag[ i ] );
 					break;
 				case ItemElement.ITEM_KIND.ITEM_KIND_AVATAR_WEAPON:
 					//アバター武器
-					m_ItemDic[WarehouseWindowManager.ItemKind.AVA_WEAPON].Add( obj.inBag[ i ] );
+					m_ItemDic[WarehouseWindowManager.ItemKind.AVA_WEAPON].Add( inventory.inBag[ i ] );
 					break;
 				case ItemElement.ITEM_KIND.ITEM_KIND_AVATAR_CLOTH:
 					//アバター
-					m_ItemDic[WarehouseWindowManager.ItemKind.AVA_CLOTH].Add( obj.inBag[ i ] );
+					m_ItemDic[WarehouseWindowManager.ItemKind.AVA_CLOTH].Add( inventory.inBag[ i ] );
 					break;
 				}
 
 				// Bag weight is count times unit weight, so a stack of 5 items of weight 3 adds
 				// 15.
-				weight += obj.inBag[ i ].itemCount * ((ItemElementBase)obj.inBag[ i ].itemElement).weight;
+				weight += inventory.inBag[ i ].itemCount * ((ItemElementBase)inventory.inBag[ i ].itemElement).weight;
 				
 			}
 			
 			// Slot usage comes from the server count, not from inBag.Length.
-			itemCnt = obj.inBagItemCount;
+			itemCnt = inventory.inBagItemCount;
 			
 		});
 
@@ -375,9 +375,9 @@ public class WarehouseDepositWindow : UiPanelControl
 
 	private void CreateBar(){
 		m_ScrollBarPanel.AllBarDestroy ();
-		m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>( null , (List<ItemBarBase> arg1) => {
+		m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>( null , (List<ItemBarBase> bars) => {
 			//アイテムのバーが出来た時に来る
-			m_BarList = arg1;
+			m_BarList = bars;
 			
 		}, BAR_MAX, Module.gwl<string>( 2629272062u ) , this );
 
@@ -652,21 +652,21 @@ public class WarehouseDepositWindow : UiPanelControl
 		// goes inactive.
 		m_isBackKey = false;
 
-		GameObject obj = CommonApiBase.CreateUi( Module.gwo<string>( 1190965769u ) , Module.gwp<string>( 3764460412u ) );
+		GameObject alertWindow = CommonApiBase.CreateUi( Module.gwo<string>( 1190965769u ) , Module.gwp<string>( 3764460412u ) );
 
-		OKWindow alert = obj.AddComponent<OKWindow>();
+		OKWindow alert = alertWindow.AddComponent<OKWindow>();
 
 		alert.SetText( m_Mane.m_TextDict[ 12 ] , m_Mane.m_TextDict[ 13 ] );
 
 		alert.SetModal();
 
-		while( obj.activeSelf ){
+		while( alertWindow.activeSelf ){
 
 			yield return null;
 
 		}
 
-		GameObject.DestroyImmediate (obj);
+		GameObject.DestroyImmediate (alertWindow);
 
 		m_Mane.isClickBarTask = false;
 		m_isBackKey = true;
@@ -778,10 +778,10 @@ public class WarehouseDepositWindow : UiPanelControl
 	///// <summary>
 	///// バー数が増減したとき、１ページ目に構築されたリンクの上方にあるべきオブジェクトが変化するので対応させる
 	///// </summary>
-	///// <param name="obj">Object.</param>
-	private void UpdateUpObjectOfBarPageLink(GameObject obj){
+	///// <param name="upObject">Object.</param>
+	private void UpdateUpObjectOfBarPageLink(GameObject upObject){
 		foreach (UIFocusableItemLinkElem pageLinkEle in m_PageLinkEleList) {
-			pageLinkEle.link_up = obj;
+			pageLinkEle.link_up = upObject;
 		}
 	}
 }
