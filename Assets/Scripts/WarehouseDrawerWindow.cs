@@ -86,7 +86,7 @@ public class WarehouseDrawerWindow : UiPanelControl
         }
 
         // Paging redraws the bars only, without re-sorting or recounting pages.
-        m_BarPageCtrl.UpdateFunc = (int arg1) => { UpdateBar(); };
+        m_BarPageCtrl.UpdateFunc = (int page) => { UpdateBar(); };
 
         m_BarPageCtrl.NowPage = 1;
 
@@ -699,9 +699,9 @@ public class WarehouseDrawerWindow : UiPanelControl
         link = new UIFocusableItemLinkElem(m_BarPageCtrl.RightArrowObject, null, m_CountBox, null, null);
         m_PageLinkEleList.Add(link);
 
-        foreach (var obj in m_PageLinkEleList)
+        foreach (var pageLink in m_PageLinkEleList)
         {
-            com.AddItemLinkElem(obj);
+            com.AddItemLinkElem(pageLink);
         }
 
         com.AddItemLinkElem(new UIFocusableItemLinkElem(m_OpenDetailBox, null, null, depoMenu.CloseButtonObj, depoMenu.CloseButtonObj));
@@ -727,13 +727,13 @@ public class WarehouseDrawerWindow : UiPanelControl
     /// <summary>
     /// バーページコントロールの上のオブジェクトを更新する
     /// </summary>
-    /// <param name="obj">上にしたいオブジェクト</param>
-    private void UpdateUpObjectOfBarPageLink(GameObject obj)
+    /// <param name="upObject">上にしたいオブジェクト</param>
+    private void UpdateUpObjectOfBarPageLink(GameObject upObject)
     {
         foreach (var ele in m_PageLinkEleList)
         {
             // Every page-control link shares the same "up" target, which is the last visible bar.
-            ele.link_up = obj;
+            ele.link_up = upObject;
         }
     }
 
