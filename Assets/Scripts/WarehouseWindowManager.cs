@@ -689,13 +689,13 @@ public class WarehouseWindowManager : MonoBehaviour
     /// <summary>
     /// メインウィンドウのアクティブ状態を切り替える
     /// </summary>
-    /// <param name="b">アクティブの値</param>
-    public void SetMainActive(bool b)
+    /// <param name="active">アクティブの値</param>
+    public void SetMainActive(bool active)
     {
         // Both main windows are always switched together, so they are never left in different
         // states.
-        this.m_Deposit.gameObject.SetActive(b);
-        this.m_Drawer.gameObject.SetActive(b);
+        this.m_Deposit.gameObject.SetActive(active);
+        this.m_Drawer.gameObject.SetActive(active);
     }
 
     /// <summary>
