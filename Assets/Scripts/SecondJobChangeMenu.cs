@@ -388,10 +388,10 @@ public class SecondJobChangeMenu : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// The server result and the takeOff flag arrive through the callback; res stays Error if
 		// the callback never runs, which is not JobChangeError, so the refresh below still runs.
-		yield return CommonApi.JobChangeStart(delegate(ServerApiResult arg1, int arg2)
+		yield return CommonApi.JobChangeStart(delegate(ServerApiResult apiResult, int takeOffFlag)
 		{
-			res = arg1;
-			takeOff = arg2;
+			res = apiResult;
+			takeOff = takeOffFlag;
 		}, m_NowSelectBar.JobInfo.id);
 		CommonUtilBase.DeleteConnectDialog();
 		GameObject okWindowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
@@ -456,9 +456,9 @@ public class SecondJobChangeMenu : UiPanelControl
 			eqResPacket = obj;
 		}, new EquipListRequestPacket());
 		InventoryListResponsePacket.Bag[] items = null;
-		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket arg1)
+		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory)
 		{
-			items = arg1.inBag;
+			items = inventory.inBag;
 		});
 		yield return SecondJobChangeMenuManager.Inst.StartCoroutine(AvatarUtil.SetAvatarTask((FieldPlayerController)PlayerController.inst, eqResPacket, items));
 	}
