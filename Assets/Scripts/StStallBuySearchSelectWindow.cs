@@ -148,20 +148,20 @@ public class StStallBuySearchSelectWindow : UiPanelControl
 	/// </summary>
 	private void OnSubmitPriceMin()
 	{
-		string text = m_PriceMinKeyInput.text;
-		long result = 0L;
-		if (string.IsNullOrEmpty(text) || !long.TryParse(text, out result))
+		string inputText = m_PriceMinKeyInput.text;
+		long price = 0L;
+		if (string.IsNullOrEmpty(inputText) || !long.TryParse(inputText, out price))
 		{
 			m_PriceMinKeyInput.text = GameConstants.MONEY_MIN.ToString();
 			StreetStallManager.inst.SearchMinMoney = GameConstants.MONEY_MIN;
 		}
 		else
 		{
-			StreetStallManager.inst.SearchMinMoney = (int)System.Math.Min(System.Math.Max(result, int.MinValue), int.MaxValue);
+			StreetStallManager.inst.SearchMinMoney = (int)System.Math.Min(System.Math.Max(price, int.MinValue), int.MaxValue);
 			// If the typed minimum is above the current maximum, the field text and the stored minimum
 			// are pulled down to it; e.g. max 500, typed 800 shows 500.
 			long searchMaxMoney = StreetStallManager.inst.SearchMaxMoney;
-			if (result > searchMaxMoney)
+			if (price > searchMaxMoney)
 			{
 				m_PriceMinKeyInput.text = searchMaxMoney.ToString();
 				StreetStallManager.inst.SearchMinMoney = (int)searchMaxMoney;
@@ -174,9 +174,9 @@ public class StStallBuySearchSelectWindow : UiPanelControl
 	/// </summary>
 	private void OnSubmitPriceMax()
 	{
-		string text = m_PriceMaxKeyInput.text;
-		long result = 0L;
-		if (string.IsNullOrEmpty(text) || !long.TryParse(text, out result))
+		string inputText = m_PriceMaxKeyInput.text;
+		long price = 0L;
+		if (string.IsNullOrEmpty(inputText) || !long.TryParse(inputText, out price))
 		{
 			m_PriceMaxKeyInput.text = GameConstants.MONEY_MAX.ToString();
 			StreetStallManager.inst.SearchMaxMoney = GameConstants.MONEY_MAX;
@@ -186,16 +186,16 @@ public class StStallBuySearchSelectWindow : UiPanelControl
 			long searchMinMoney = StreetStallManager.inst.SearchMinMoney;
 			// A maximum below the stored minimum is raised to it; e.g. min 100, typed 50 becomes
 			// 100 in both the field and the manager.
-			if (result < searchMinMoney)
+			if (price < searchMinMoney)
 			{
-				result = searchMinMoney;
+				price = searchMinMoney;
 			}
-			if (result > int.MaxValue)
+			if (price > int.MaxValue)
 			{
-				result = int.MaxValue;
+				price = int.MaxValue;
 			}
-			m_PriceMaxKeyInput.text = result.ToString();
-			StreetStallManager.inst.SearchMaxMoney = (int)result;
+			m_PriceMaxKeyInput.text = price.ToString();
+			StreetStallManager.inst.SearchMaxMoney = (int)price;
 		}
 	}
 
