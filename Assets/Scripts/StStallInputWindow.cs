@@ -269,27 +269,27 @@ public class StStallInputWindow : UiPanelControl
 	{
 		// Empty text cannot be parsed, so it resets the screen to the prompt state and keeps the
 		// sell button disabled.
-		char[] array = this.m_PriceKeyInput.text.ToCharArray();
-		if (array.Length == 0)
+		char[] inputChars = this.m_PriceKeyInput.text.ToCharArray();
+		if (inputChars.Length == 0)
 		{
 			m_TapMessage.SetActive(true);
 			m_GLabel.SetActive(false);
 			SetSellOkEnabled(false);
 			return;
 		}
-		bool flag = true;
-		for (int i = 0; i < array.Length; i++)
+		bool isDigitsOnly = true;
+		for (int i = 0; i < inputChars.Length; i++)
 		{
 			// Only ASCII digits are accepted, so a sign, space or full-width digit clears the
 			// field. Setting i past the end stops the loop after the first bad character.
-			if (array[i] < '0' || '9' < array[i])
+			if (inputChars[i] < '0' || '9' < inputChars[i])
 			{
 				m_PriceKeyInput.text =  string.Empty;
-				i = array.Length + 1;
-				flag = false;
+				i = inputChars.Length + 1;
+				isDigitsOnly = false;
 			}
 		}
-		if (!flag)
+		if (!isDigitsOnly)
 		{
 			m_TapMessage.SetActive(true);
 			m_GLabel.SetActive(false);
@@ -299,12 +299,12 @@ public class StStallInputWindow : UiPanelControl
 		}
 		// Reparsing and writing the number back normalises the text, so "007" is shown as "7". A
 		// digit string too long for an int is taken as int.MaxValue.
-		int num;
-		if (!int.TryParse(this.m_PriceKeyInput.text, out num))
+		int price;
+		if (!int.TryParse(this.m_PriceKeyInput.text, out price))
 		{
-			num = int.MaxValue;
+			price = int.MaxValue;
 		}
-		m_PriceKeyInput.text =  num.ToString();
+		m_PriceKeyInput.text =  price.ToString();
 		m_GLabel.SetActive(true);
 		m_Price = int.Parse(this.m_PriceKeyInput.text);
 		// A price of zero, such as "0" or "000", is valid input but still keeps the sell button
