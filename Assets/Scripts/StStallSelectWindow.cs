@@ -208,13 +208,13 @@ public class StStallSelectWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// myItemAry stays null unless the callback runs, so the loop below relies on the request
 		// always invoking it.
-		yield return CommonApi.AuctionDisplayListByOwnStart( (obj) 
+		yield return CommonApi.AuctionDisplayListByOwnStart( (displayInfos) 
 		=>
 		{
 			myItemAry = new List<AuctionDisplayInfo>();
-			for( int i = 0; i < obj.Length; i++ )
+			for( int i = 0; i < displayInfos.Length; i++ )
 			{
-				myItemAry.Add(obj[i]);
+				myItemAry.Add(displayInfos[i]);
 			}
 		});		
 		CommonUtilBase.DeleteConnectDialog();
@@ -266,12 +266,12 @@ public class StStallSelectWindow : UiPanelControl
 		//	アイテムデータの取得
 		ItemElement t_ItemData = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_Item.item_no);
 		//	表示する名前
-		string str = string.Empty;
+		string displayName = string.Empty;
 		//	通信結果
 		ServerApiResult result = ServerApiResult.ERROR;
 
 		//	返却の通信
-		yield return CommonApi.AuctionWithdrawalStart((arg1, arg2) => result = arg1, in_Item.display_no, false);
+		yield return CommonApi.AuctionWithdrawalStart((apiResult, unitPrice) => result = apiResult, in_Item.display_no, false);
 
 		// First withdrawal is sent with the last argument false. On plain ERROR nothing is shown
 		// and the listing is skipped; any other non-success result leads to a second attempt with
@@ -282,16 +282,16 @@ public class StStallSelectWindow : UiPanelControl
 			GameObject rw_return_obj = CommonApiBase.CreateUi("X9001", "UI_E167_StuffReturn");
 
 			//	名前の設定
-			str = t_ItemData.jpName;
+			displayName = t_ItemData.jpName;
 			// Kind 2 items, and kind 3 items other than subkind 4, get "No." and the build count
 			// appended when it is non-zero, e.g. build_count 5 gives the name followed by "No.5".
 			if( (t_ItemData.itemKind == 2 || (t_ItemData.itemKind == 3 && t_ItemData.itemsubKind != 4)) && in_Item.build_count != 0 )
 			{
-				str = str + "No." + in_Item.build_count;
+				displayName = displayName + "No." + in_Item.build_count;
 			}
 
 			StStallReturnItemWindow stRI_return = rw_return_obj.GetComponent<StStallReturnItemWindow>();
-			stRI_return.SetText(street.m_TextDict[3], street.m_TextDict[4], str, in_Item.first_item_count, t_ItemData.iconPath, t_ItemData, 0);
+			stRI_return.SetText(street.m_TextDict[3], street.m_TextDict[4], displayName, in_Item.first_item_count, t_ItemData.iconPath, t_ItemData, 0);
 			//	プレミアムかどうか
 			stRI_return.SetPremiumTicketText(in_Item.premium_flg);
 
@@ -311,15 +311,15 @@ public class StStallSelectWindow : UiPanelControl
 		else if( result != ServerApiResult.ERROR )
 		{
 			//	返却の再通信
-			yield return CommonApi.AuctionWithdrawalStart((arg1, arg2) => result = arg1, in_Item.display_no, true);
+			yield return CommonApi.AuctionWithdrawalStart((apiResult, unitPrice) => result = apiResult, in_Item.display_no, true);
 
 			if( result == ServerApiResult.SUCCESS )
 			{
 				//	名前の設定
-				str = t_ItemData.jpName;
+				displayName = t_ItemData.jpName;
 				if( (t_ItemData.itemKind == 2 || (t_ItemData.itemKind == 3 && t_ItemData.itemsubKind != 4)) && in_Item.build_count != 0 )
 				{
-					str = str + "No." + in_Item.build_count;
+					displayName = displayName + "No." + in_Item.build_count;
 				}
 
 				//	ウィンドウの生成
@@ -332,7 +332,7 @@ public class StStallSelectWindow : UiPanelControl
 				stRI_return.SetText(
 					street.m_TextDict[3],
 					street.m_TextDict[4] + "\n" + street.m_TextDict[5],
-					str,
+					displayName,
 					in_Item.first_item_count,
 					t_ItemData.iconPath,
 					t_ItemData, 0);
