@@ -200,7 +200,7 @@ public class StStallSellCancelWindow : UiPanelControl
 
 		if (result == ServerApiResult.API_OK)
 		{
-			ItemElement item2 = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_Item.item_no);
+			ItemElement returnedItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_Item.item_no);
 			// A success on the second attempt shows the partial-return window with
 			// first_item_count, not current_item_count.
 			GameObject nextCanvas = CommonApiBase.CreateUi("Street_Stall_Return_Reduceitem_Window", "UI/Window/Street_Stall_Return_Reduceitem_Window.prefab");
@@ -209,8 +209,8 @@ public class StStallSellCancelWindow : UiPanelControl
 			inst.m_TextDict[(int)StreetStallManager.TEXT_KEY.SCA_SOD_OUT] + StreetStallManager.BLUE_COLOR + inst.m_TextDict[(int)StreetStallManager.TEXT_KEY.SCA_RETURN_COUNT] + StreetStallManager.COLOR_END,			//メッセージ
 			m_DispBar.NameLabel.text,													//アイテム名
 			in_Item.first_item_count,													//個数
-			item2.iconPath,																//アイコンのパス
-			item2,																		//Sprite
+			returnedItem.iconPath,																//アイコンのパス
+			returnedItem,																		//Sprite
 			0																			//0:返品完了　1:相場返品完了
 			);
 			nextCanvas.GetComponent<StStallReturnItemWindow>().SetPremiumTicketText(in_Item.premium_flg);
@@ -260,9 +260,9 @@ public class StStallSellCancelWindow : UiPanelControl
 		}, in_AuctionItem.display_no);
 		// If the profile callback never runs, the name stays at the struct default.
 		GetCharacterProfileRespons.CharacterProfileInfo charaInfo = default(GetCharacterProfileRespons.CharacterProfileInfo);
-		yield return CommonApi.GetCharacterProfileStart((obj) =>
+		yield return CommonApi.GetCharacterProfileStart((profile) =>
 		{
-			charaInfo = obj;
+			charaInfo = profile;
 		}, playerNo);
 		CommonUtil.DeleteConnectDialog();
 
@@ -399,12 +399,12 @@ public class StStallSellCancelWindow : UiPanelControl
 		// inactive.
 		StartCoroutine(
 			ItemDescription.SetDescription(m_Item, m_CompareItemNo,
-			(arg1) =>
+			(descInfo) =>
 			{
-				m_ItemDescInfo = arg1;
-				m_ItemDescPanel.DescText = arg1.desc;
+				m_ItemDescInfo = descInfo;
+				m_ItemDescPanel.DescText = descInfo.desc;
 				m_attDeltaTime = 0;
-				m_DispBar.SetItemDescInfo(arg1, ele);
+				m_DispBar.SetItemDescInfo(descInfo, ele);
 				// This is the only place that enables the OK and Cancel handlers.
 				isInitialized = true;
 			},
