@@ -227,8 +227,8 @@ public partial class StStallSellCheckWindow : UiPanelControl
 	/// </summary>
 	private void ClickItemBar(GameObject component)
 	{
-		StStallBuyItemBar component2 = component.GetComponent<StStallBuyItemBar>();
-		int id = component2.BarID;
+		StStallBuyItemBar bar = component.GetComponent<StStallBuyItemBar>();
+		int id = bar.BarID;
 		if (id < m_MyAuctionItemAry.Count)
 		{
 			// A listing with no items left is fully sold, so a click collects it; otherwise it
