@@ -395,9 +395,9 @@ public class StStallSellSelectWindow : UiPanelControl
         InventoryListResponsePacket.Bag[] itemBag = null;
         InventoryListResponsePacket.Bag[] garItem = null;
 
-        yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket obj) =>
+        yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) =>
         {
-            itemBag = obj.inBag;
+            itemBag = inventory.inBag;
         });
 
         if (null == StreetStallManager.inst)
@@ -405,9 +405,9 @@ public class StStallSellSelectWindow : UiPanelControl
             yield break;
         }
 
-        yield return CommonApi.ListupGarageStart((arg1, arg2) =>
+        yield return CommonApi.ListupGarageStart((garageItems, garageMax) =>
         {
-            garItem = arg1;
+            garItem = garageItems;
         });
 
         if (null == StreetStallManager.inst)
@@ -415,9 +415,9 @@ public class StStallSellSelectWindow : UiPanelControl
             yield break;
         }
 
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((EquipListResponsePacket obj) =>
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((EquipListResponsePacket equipList) =>
         {
-            m_EQListPacket = obj;
+            m_EQListPacket = equipList;
         }, new EquipListRequestPacket());
 
         if (null == StreetStallManager.inst)
@@ -824,7 +824,7 @@ public class StStallSellSelectWindow : UiPanelControl
             return;
         }
 
-        int item = 0;
+        int compareItemNo = 0;
 
         InventoryListResponsePacket.Bag bagItem = bar.ItemInfo;
 
@@ -835,7 +835,7 @@ public class StStallSellSelectWindow : UiPanelControl
         // compares against 0.
         if (2 == elm.itemKind)
         {
-            item = m_EquipItemNoAry[(int)EQ_SITE.RIGHT_HAND];
+            compareItemNo = m_EquipItemNoAry[(int)EQ_SITE.RIGHT_HAND];
         }
         else if (3 == elm.itemKind)
         {
@@ -843,19 +843,19 @@ public class StStallSellSelectWindow : UiPanelControl
 
             if (1 == itemType)
             {
-                item = m_EquipItemNoAry[(int)EQ_SITE.HEAD];
+                compareItemNo = m_EquipItemNoAry[(int)EQ_SITE.HEAD];
             }
             else if (2 == itemType)
             {
-                item = m_EquipItemNoAry[(int)EQ_SITE.TOP];
+                compareItemNo = m_EquipItemNoAry[(int)EQ_SITE.TOP];
             }
             else if (3 == itemType)
             {
-                item = m_EquipItemNoAry[(int)EQ_SITE.BOTTOM];
+                compareItemNo = m_EquipItemNoAry[(int)EQ_SITE.BOTTOM];
             }
         }
 
-        StreetStallManager.inst.m_CompareItem = item;
+        StreetStallManager.inst.m_CompareItem = compareItemNo;
 
         StreetStallManager.inst.ChangeSellInput(false, bar.ItemInfo);
     }
