@@ -165,26 +165,26 @@ public class StStallSellTypeSelectWindow : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		string text = component.name;
-		if (text != null)
+		string buttonName = component.name;
+		if (buttonName != null)
 		{
-			if (text == "ButtonSell")
+			if (buttonName == "ButtonSell")
 			{
 				m_IsSellButton = true;
 			}
-			else if (text == "ButtonPremiumSell")
+			else if (buttonName == "ButtonPremiumSell")
 			{
 				m_IsPremiumSellButton = true;
 			}
-			else if (text == "ButtonPremiumAppointSell")
+			else if (buttonName == "ButtonPremiumAppointSell")
 			{
 				m_IsPremiumAppointSellButton = true;
 			}
-			else if (text == "ButtonBack")
+			else if (buttonName == "ButtonBack")
 			{
 				m_IsBackButton = true;
 			}
-			else if (text == "ButtonShop")
+			else if (buttonName == "ButtonShop")
 			{
 				m_IsShopButton = true;
 			}
