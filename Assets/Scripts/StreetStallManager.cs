@@ -635,11 +635,11 @@ public partial class StreetStallManager : MonoBehaviour
             PlayerController.LimitLv = int.Parse(limit.value[0]); 
             // ConnectCancelAction is passed here, so cancelling this status request closes the
             // whole market.
-            yield return CommonApi.GetCharaStatusStart_WaitDialog(delegate (ChrStatResponsePacket obj) {
-                PlayerController.inst.playerStatus.SetStatus(obj);
+            yield return CommonApi.GetCharaStatusStart_WaitDialog(delegate (ChrStatResponsePacket chrStat) {
+                PlayerController.inst.playerStatus.SetStatus(chrStat);
                 // A player is limited only when both the base level is under the limit and the
                 // player has never reincarnated. Any reincarnation lifts the limit.
-                if (obj.inBaseLv < PlayerController.LimitLv && obj.inReincarnationCount <= 0) {
+                if (chrStat.inBaseLv < PlayerController.LimitLv && chrStat.inReincarnationCount <= 0) {
 						m_isLevelLimit = true;
 					}
             }, ConnectCancelAction);
@@ -921,8 +921,8 @@ public partial class StreetStallManager : MonoBehaviour
             yield break;
         }
 
-        yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket obj) {
-            InventoryListResponsePacket.Bag[] bag = obj.inBag;
+        yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket inventory) {
+            InventoryListResponsePacket.Bag[] bag = inventory.inBag;
             for (int i = 0; i < bag.Length; ++i)
             {
                 InventoryListResponsePacket.Bag data = bag[i];
@@ -946,8 +946,8 @@ public partial class StreetStallManager : MonoBehaviour
 
         // This runs after the bag request has finished, so the count keeps adding onto the bag
         // total.
-        yield return CommonApi.ListupGarageStart(delegate (InventoryListResponsePacket.Bag[] arg1, int arg2) {
-            InventoryListResponsePacket.Bag[] bag = arg1;
+        yield return CommonApi.ListupGarageStart(delegate (InventoryListResponsePacket.Bag[] garageItems, int garageMax) {
+            InventoryListResponsePacket.Bag[] bag = garageItems;
             for (int i = 0; i < bag.Length; ++i)
             {
                 InventoryListResponsePacket.Bag data = bag[i];
@@ -1043,9 +1043,9 @@ public partial class StreetStallManager : MonoBehaviour
     public IEnumerator UpdateHaveMoney()
     {
         CommonUtilBase.CreateConnectDialog();
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate (ChrStatResponsePacket obj)
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate (ChrStatResponsePacket chrStat)
         {
-            m_haveMoney = obj.inHaveMoney;
+            m_haveMoney = chrStat.inHaveMoney;
         }, new ChrStatRequestPacket());
         CommonUtilBase.DeleteConnectDialog();
     }
