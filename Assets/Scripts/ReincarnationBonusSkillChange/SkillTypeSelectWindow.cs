@@ -137,13 +137,13 @@ namespace ReincarnationBonusSkillChange
             // Picking the current skill means "no change": list selections are cleared, the
             // current bar stays highlighted and the change button is disabled. Picking any other
             // bar disables the highlight and enables the button.
-            bool flag = barMetaData.skill_item_id == this.m_skill_type_change_manager.src_skill_item_id;
-            if (flag)
+            bool isSourceSkill = barMetaData.skill_item_id == this.m_skill_type_change_manager.src_skill_item_id;
+            if (isSourceSkill)
             {
                 this.skill_list.ResetSelectedFlags();
             }
-            this.m_now_skill_bar.IsSelected = flag;
-            this.change_button_enabled = !flag;
+            this.m_now_skill_bar.IsSelected = isSourceSkill;
+            this.change_button_enabled = !isSourceSkill;
             // The picked ID is stored even when it equals the source, but the change button is
             // disabled in that case, so the request is never sent with matching IDs.
             this.m_skill_type_change_manager.change_bonus_skill_item_id = barMetaData.skill_item_id;
