@@ -158,7 +158,7 @@ public class ReincarnationManager : MonoBehaviour
             // Starts as an empty array so SetAvatarTask gets a non-null bag list even if the
             // inventory callback never fires.
             InventoryListResponsePacket.Bag[] bagList = new InventoryListResponsePacket.Bag[0];
-            result = CommonApi.GetInventoryItemListStart((arg1) => { bagList = arg1.inBag; });
+            result = CommonApi.GetInventoryItemListStart((inventory) => { bagList = inventory.inBag; });
             yield return result;
 
             // 装備とかバグ対象のもの取ってしまう
