@@ -176,20 +176,20 @@ public class RevivalItemSelectBagWindow : UiPanelControl
 
 		// Assumes selectItem has a value and that the item number exists in itemData.
 		ItemElement data = GlobalResources.GLOBAL_RESOURCES.itemData.find( selectItem.Value.itemNo );
-		string text = string.Empty;
+		string detailText = string.Empty;
 		string description = data.jpDescription;
 		// A non-empty description gets a blank line before the stats. An empty one leaves the
 		// stats after a single leading newline.
 		if ( description != string.Empty )
 		{
-			text = description + "\n";
+			detailText = description + "\n";
 		}
 		else
 		{
-			text = description;
+			detailText = description;
 		}
 		string statusText = ItemBagUIManager.ItemStatusText( data, null, null, null, null );
-		text = text + "\n" + statusText;
+		detailText = detailText + "\n" + statusText;
 
 		ItemNameLabel.text = data.jpName;
 		//画像挿入
@@ -197,7 +197,7 @@ public class RevivalItemSelectBagWindow : UiPanelControl
 
 		FrameTexture.atlas = ItemTexture.atlas;
 		//詳細マス設定
-		ItemDetailLabel.text = text;
+		ItemDetailLabel.text = detailText;
 		//無条件で再度枠を表示しなおす
 		DetailParentPanel.transform.localPosition = DEFAULT_PANEL_POS;
 		//スクロールパネルの縦幅調整
