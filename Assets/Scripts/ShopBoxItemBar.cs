@@ -70,14 +70,14 @@ public class ShopBoxItemBar : MonoBehaviour
 					this.m_ItemNumLabel.enabled = true;
 					this.m_ItemEffectLabel.enabled = true;
 				}
-				string text = string.Empty;
+				string elementIconName = string.Empty;
 				if (element.isPet)
 				{
-					text = element.GetFixElementIconPath();
-					if (!string.IsNullOrEmpty(text))
+					elementIconName = element.GetFixElementIconPath();
+					if (!string.IsNullOrEmpty(elementIconName))
 					{
 						this.m_ElementIcon.enabled = true;
-						this.m_ElementIcon.spriteName = text;
+						this.m_ElementIcon.spriteName = elementIconName;
 					}
 					else
 					{
