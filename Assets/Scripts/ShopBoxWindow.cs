@@ -713,44 +713,44 @@ public class ShopBoxWindow : UiPanelControl
 	private void update_button_link(bool _b_dis_detail)
 	{
 		m_FocusCom.ResetItemLinkElem();
-		GameObject gameObject = null;
-		GameObject gameObject2 = null;
+		GameObject firstBar = null;
+		GameObject lastBar = null;
 		// Finds the first and last visible bars to link the top and bottom of the list to the
 		// pull-down and page controls.
 		foreach (ShopBoxItemBar bar in m_BarList)
 		{
 			if (null != bar && null != bar.gameObject && bar.gameObject.activeInHierarchy)
 			{
-				if (null == gameObject)
+				if (null == firstBar)
 				{
-					gameObject = (gameObject2 = bar.gameObject);
+					firstBar = (lastBar = bar.gameObject);
 				}
 				else
 				{
-					gameObject2 = bar.gameObject;
+					lastBar = bar.gameObject;
 				}
 			}
 		}
-		GameObject gameObject3 = m_CloseButtonLabel.transform.parent.gameObject;
+		GameObject closeButton = m_CloseButtonLabel.transform.parent.gameObject;
 		// The last focus object of the detail pane is treated as the receive button, and
 		// detailList[1] to [3] as the three buttons linked beside it.
 		receipt_button = detailList[detailList.Count - 1];
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject3, pageCtrlList[0], focusList[0], receipt_button, null));
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(focusList[0], gameObject3, gameObject, receipt_button, null));
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(closeButton, pageCtrlList[0], focusList[0], receipt_button, null));
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(focusList[0], closeButton, firstBar, receipt_button, null));
 		// With a single visible bar, it links up to the pull-down and down to the page control in
 		// one entry.
-		if (gameObject2 != gameObject)
+		if (lastBar != firstBar)
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject, focusList[0], null, null, null));
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject2, null, pageCtrlList[0], null, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(firstBar, focusList[0], null, null, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(lastBar, null, pageCtrlList[0], null, null));
 		}
 		else
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject, focusList[0], pageCtrlList[0], null, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(firstBar, focusList[0], pageCtrlList[0], null, null));
 		}
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[0], gameObject2, gameObject3, pageCtrlList[1], null));
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[1], gameObject2, gameObject3, pageCtrlList[2], pageCtrlList[0]));
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[2], gameObject, gameObject3, null, pageCtrlList[1]));
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[0], lastBar, closeButton, pageCtrlList[1], null));
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[1], lastBar, closeButton, pageCtrlList[2], pageCtrlList[0]));
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[2], firstBar, closeButton, null, pageCtrlList[1]));
 		// With no items, focus moves to the first pull-down object because the detail pane is
 		// hidden.
 		if (_b_dis_detail)
@@ -765,7 +765,7 @@ public class ShopBoxWindow : UiPanelControl
 			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(orderCopyERU, null, receipt_button, orderCopy, null));
 			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(orderCopy, null, receipt_button, receiptCopy, orderCopyERU));
 			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(receiptCopy, null, receipt_button, null, orderCopy));
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(receipt_button, orderCopy, null, null, gameObject3));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(receipt_button, orderCopy, null, null, closeButton));
 		}
 	}
 }
