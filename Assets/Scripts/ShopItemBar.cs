@@ -371,16 +371,16 @@ public partial class ShopItemBar : MonoBehaviour {
 
     public void SetClothingUniqueInfo(ItemElement item_element, ItemInfoClothingResponsePacket packet)
     {
-        string text = string.Empty;
+        string effectText = string.Empty;
 
-        text = text + CommonUtil.GetClothParamText(packet, item_element);
+        effectText = effectText + CommonUtil.GetClothParamText(packet, item_element);
 
         // Sub kind 4 shows no effect text and no upgrade suffix, but the name wrapping and slots
         // below still apply.
         if ( item_element.itemsubKind != 4)
         {
             // 効果テキスト.
-            m_EffectLabel.text = text;
+            m_EffectLabel.text = effectText;
 
             // あれば追加強化額表記.
             if (packet.inUpgradeCount != 0)

@@ -84,7 +84,7 @@ public class ShopSellConfirmWindow : UiPanelControl
                     {
                         m_IsUpdate = false;
 
-                        string text = string.Empty;
+                        string descriptionText = string.Empty;
 
                         if (m_Manager.IsGuildPointGet)
                         {
@@ -108,10 +108,10 @@ public class ShopSellConfirmWindow : UiPanelControl
                                 tmp += "　＊" + work.count;
                                 tmp += StringTable.GetStringTable(StringTable.TableData.WINDOW3);
 
-                                text += tmp;
+                                descriptionText += tmp;
                             }
 
-                            m_DescriptionLabel.GetComponent<UILabel>().text = text;
+                            m_DescriptionLabel.GetComponent<UILabel>().text = descriptionText;
 
                             // The scroll position is reset after the text changes so the list
                             // starts from the top.
