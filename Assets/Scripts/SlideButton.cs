@@ -77,21 +77,21 @@ public class SlideButton : UiPanelControl
 	public override void OnChildClick(GameObject component)
 	{
 		string name = component.name;
-		int num;
+		int steppedIndex;
 		if (name != null)
 		{
 			if (name == StringTable.BUTTON_NAME_LEFT)
 			{
-				this.m_index = (num = this.m_index - 1);
+				this.m_index = (steppedIndex = this.m_index - 1);
 				// Stepping down to m_minIndex or below wraps to m_maxIndex - 1; with the defaults
 				// -1 and 1 the index stays at 0.
-				this.m_index = ((num > this.m_minIndex) ? this.m_index : (this.m_maxIndex - 1));
+				this.m_index = ((steppedIndex > this.m_minIndex) ? this.m_index : (this.m_maxIndex - 1));
 			}
 			else if (name == StringTable.BUTTON_NAME_RIGHT)
 			{
-				this.m_index = (num = this.m_index + 1);
+				this.m_index = (steppedIndex = this.m_index + 1);
 				// Stepping up to m_maxIndex or above wraps to m_minIndex + 1.
-				this.m_index = ((num < this.m_maxIndex) ? this.m_index : (this.m_minIndex + 1));
+				this.m_index = ((steppedIndex < this.m_maxIndex) ? this.m_index : (this.m_minIndex + 1));
 			}
 		}
 		// Called for any child click, even when the name matches neither button, so the index is
