@@ -605,19 +605,19 @@ public class StStallBuySearchPageWindow : UiPanelControl
 			while (m_isNextPageLoad)
 			{
 				List<AuctionDisplayInfo> tmpList = new List<AuctionDisplayInfo>();
-				yield return CommonApi.AuctionDisplayListByItemNoStart(delegate(AuctionDisplayInfo[] arg1, bool arg2)
+				yield return CommonApi.AuctionDisplayListByItemNoStart(delegate(AuctionDisplayInfo[] displayInfos, bool arg2)
 				{
 					m_isNextPageLoad = arg2;
 					// The offset counts every received entry, including skipped duplicates and
 					// blacklisted ones, so the server paging stays aligned.
-					orderStartIndex += arg1.Length;
-					for (int i = 0; i < arg1.Length; i++)
+					orderStartIndex += displayInfos.Length;
+					for (int i = 0; i < displayInfos.Length; i++)
 					{
-						if (m_CheckAllItemList.Exists((AuctionDisplayInfo info) => info.display_no == arg1[i].display_no) || StreetStallManager.inst.m_BlackList.Contains(arg1[i].owner_no))
+						if (m_CheckAllItemList.Exists((AuctionDisplayInfo info) => info.display_no == displayInfos[i].display_no) || StreetStallManager.inst.m_BlackList.Contains(displayInfos[i].owner_no))
 						{
 							continue;
 						}
-						tmpList.Add(arg1[i]);
+						tmpList.Add(displayInfos[i]);
 					}
 				}, 100, itemNoList.ToArray(), order, orderStartIndex, StreetStallManager.inst.SearchMinMoney, StreetStallManager.inst.SearchMaxMoney, StreetStallManager.inst.IgnoreNeedTicketItem, StreetStallManager.inst.IgnoreSettingPassword);
 				auctionList.AddRange(tmpList.ToArray());
@@ -819,16 +819,16 @@ public class StStallBuySearchPageWindow : UiPanelControl
 	private IEnumerator SearchCatItem(AuctionOrder order)
 	{
 		List<AuctionDisplayInfo> tmpList = new List<AuctionDisplayInfo>();
-		Action<AuctionDisplayInfo[], bool> onReceive = delegate(AuctionDisplayInfo[] arg1, bool arg2)
+		Action<AuctionDisplayInfo[], bool> onReceive = delegate(AuctionDisplayInfo[] displayInfos, bool arg2)
 		{
 			m_isNextPageLoad = arg2;
-			for (int i = 0; i < arg1.Length; i++)
+			for (int i = 0; i < displayInfos.Length; i++)
 			{
-				if (m_CheckAllItemList.Exists((AuctionDisplayInfo info) => info.display_no == arg1[i].display_no) || StreetStallManager.inst.m_BlackList.Contains(arg1[i].owner_no))
+				if (m_CheckAllItemList.Exists((AuctionDisplayInfo info) => info.display_no == displayInfos[i].display_no) || StreetStallManager.inst.m_BlackList.Contains(displayInfos[i].owner_no))
 				{
 					continue;
 				}
-				tmpList.Add(arg1[i]);
+				tmpList.Add(displayInfos[i]);
 			}
 		};
 		do
@@ -904,17 +904,17 @@ public class StStallBuySearchPageWindow : UiPanelControl
 		while (m_isNextPageLoad)
 		{
 			List<AuctionDisplayInfo> tmpList = new List<AuctionDisplayInfo>();
-			yield return CommonApi.AuctionDisplayListByItemNoStart(delegate(AuctionDisplayInfo[] arg1, bool arg2)
+			yield return CommonApi.AuctionDisplayListByItemNoStart(delegate(AuctionDisplayInfo[] displayInfos, bool arg2)
 			{
 				m_isNextPageLoad = arg2;
-				orderStartIndex += arg1.Length;
-				for (int i = 0; i < arg1.Length; i++)
+				orderStartIndex += displayInfos.Length;
+				for (int i = 0; i < displayInfos.Length; i++)
 				{
-					if (m_CheckAllItemList.Exists((AuctionDisplayInfo info) => info.display_no == arg1[i].display_no) || StreetStallManager.inst.m_BlackList.Contains(arg1[i].owner_no))
+					if (m_CheckAllItemList.Exists((AuctionDisplayInfo info) => info.display_no == displayInfos[i].display_no) || StreetStallManager.inst.m_BlackList.Contains(displayInfos[i].owner_no))
 					{
 						continue;
 					}
-					tmpList.Add(arg1[i]);
+					tmpList.Add(displayInfos[i]);
 				}
 			}, 100, ItemNoS, order, orderStartIndex, GameConstants.MONEY_MIN, GameConstants.MONEY_MAX, isIgnoreTicket: false, isIgnorePasswordProduct: false);
 			auctionList.AddRange(tmpList.ToArray());
