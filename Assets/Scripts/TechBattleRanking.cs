@@ -180,16 +180,16 @@ public class TechBattleRanking : UiPanelControl
             //現在のランキング
             if (m_RankingMode == TechBattleRoomCreateMenu.RankingMode.Now)
             {
-                yield return CommonApi.TechnicalBattleGetSingleRankingStart((TechnicalBattleRankingSingle[] arg1) =>
+                yield return CommonApi.TechnicalBattleGetSingleRankingStart((TechnicalBattleRankingSingle[] rankings) =>
                 {
-                    m_SingleRankingInfos = arg1;
+                    m_SingleRankingInfos = rankings;
                 }, m_SelectTechnicalEle.id);
             }
             else
             {
-                yield return CommonApi.TechnicalBattleGetLastWeekSingleRankingStart((TechnicalBattleRankingSingle[] arg1) =>
+                yield return CommonApi.TechnicalBattleGetLastWeekSingleRankingStart((TechnicalBattleRankingSingle[] rankings) =>
                 {
-                    m_SingleRankingInfos = arg1;
+                    m_SingleRankingInfos = rankings;
                 }, m_SelectTechnicalEle.id);
             }
 
@@ -202,16 +202,16 @@ public class TechBattleRanking : UiPanelControl
             //現在のランキング
             if (m_RankingMode == TechBattleRoomCreateMenu.RankingMode.Now)
             {
-                yield return CommonApi.TechnicalBattleGetMultiRankingStart((TechnicalBattleRankingMulti[] arg1) =>
+                yield return CommonApi.TechnicalBattleGetMultiRankingStart((TechnicalBattleRankingMulti[] rankings) =>
                 {
-                    m_MultiRankingInfos = arg1;
+                    m_MultiRankingInfos = rankings;
                 }, m_SelectTechnicalEle.id);
             }
             else
             {
-                yield return CommonApi.TechnicalBattleGetLastWeekMultiRankingStart((TechnicalBattleRankingMulti[] arg1) =>
+                yield return CommonApi.TechnicalBattleGetLastWeekMultiRankingStart((TechnicalBattleRankingMulti[] rankings) =>
                 {
-                    m_MultiRankingInfos = arg1;
+                    m_MultiRankingInfos = rankings;
                 }, m_SelectTechnicalEle.id);
             }
 
@@ -221,9 +221,9 @@ public class TechBattleRanking : UiPanelControl
         //バトルロイヤル
         else if (m_Cource == TechnicalBattleElement.Course.BATTLE_ROYAL)
         {
-            yield return CommonApi.TechnicalBattleGetGuildRankingStart((TechnicalBattleRankingGuild[] arg1) =>
+            yield return CommonApi.TechnicalBattleGetGuildRankingStart((TechnicalBattleRankingGuild[] rankings) =>
             {
-                m_GuildRankingInfos = arg1;
+                m_GuildRankingInfos = rankings;
             }, m_SelectTechnicalEle.id, m_RankingMode != TechBattleRoomCreateMenu.RankingMode.Now);
 
             //全体の順位数
