@@ -13,16 +13,16 @@ public class TechBattleTryFailMenu :
     /// </summary>
     private void Update()
     {
-        string timeStr = string.Empty;
-        string end = string.Empty;
+        string tryCountText = string.Empty;
+        string repairTimeText = string.Empty;
         if (TechBattleManager.Inst != null)
         {
-            int num = 0;
+            int dp = 0;
             TimeSpan delta = new TimeSpan();
-            TechBattleManager.Inst.TimeUpdate(ref timeStr, ref end, ref num, ref delta);
+            TechBattleManager.Inst.TimeUpdate(ref tryCountText, ref repairTimeText, ref dp, ref delta);
         }
-        this.m_TryNumLabel.text = timeStr;
-        this.m_RepairTimeLabel.text = end;
+        this.m_TryNumLabel.text = tryCountText;
+        this.m_RepairTimeLabel.text = repairTimeText;
     }
 
     protected override void ClickOKButton() =>
