@@ -57,17 +57,17 @@ public class TermViewWindow : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		string text;
+		string buttonName;
 		if (currentPage == 0)
 		{
-			text = component.name;
-			if (text == "YesButton")
+			buttonName = component.name;
+			if (buttonName == "YesButton")
 			{
 				action(true);
 				// Callback runs before destruction, so it still sees a live window.
 				Object.DestroyImmediate(gameObject, true);
 			}
-			else if (text == "NextButton")
+			else if (buttonName == "NextButton")
 			{
 				m_YesButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.Button_Yes);
 				m_NoButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.Button_Accept);
@@ -82,8 +82,8 @@ public class TermViewWindow : UiPanelControl
 		}
 		else
 		{
-			text = component.name;
-			if (text == "NoButton")
+			buttonName = component.name;
+			if (buttonName == "NoButton")
 			{
 				m_YesButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.Button_Accept);
 				m_NoButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.Button_Quit);
@@ -92,7 +92,7 @@ public class TermViewWindow : UiPanelControl
 				m_Scroll.scrollValue = 0f;
 				action(false);
 			}
-			else if (text == "NextButton")
+			else if (buttonName == "NextButton")
 			{
 				action(true);
 				Object.DestroyImmediate(gameObject, true);
