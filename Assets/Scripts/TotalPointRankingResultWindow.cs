@@ -79,12 +79,12 @@ public class TotalPointRankingResultWindow : UiPanelControl
         }
         // damageRate is a fraction; 0.4567 becomes 45.67 and prints as "45.7". Values above 1 are
         // capped at 100.
-        float num = result.info.damageRate * 100f;
-        if (num > 100f)
+        float damagePercent = result.info.damageRate * 100f;
+        if (damagePercent > 100f)
         {
-            num = 100f;
+            damagePercent = 100f;
         }
-        m_damageRateLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_DAMAGE_TAKEN_RATIO), num.ToString("n1"));
+        m_damageRateLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_DAMAGE_TAKEN_RATIO), damagePercent.ToString("n1"));
         m_damageRateLabel.enabled = true;
         m_getPointLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_TOTAL_GET_POINT), result.info.rankingPoint.ToString());
         // The bonus text is appended only for a positive bonus, so zero or negative values show
@@ -101,13 +101,13 @@ public class TotalPointRankingResultWindow : UiPanelControl
         {
             // Looks up the point-reward tiers for this event's ID; GetRewardPoint assumes they are
             // sorted by rising rewardPoint.
-            TotalPointRankingEventPointRewardElement[] array = GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventPointRewardData.findArray(element.eventID);
-            int rewardPoint = GetRewardPoint(array, result.info.totalRankingPoint);
-            string empty = string.Empty;
+            TotalPointRankingEventPointRewardElement[] rewardTiers = GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventPointRewardData.findArray(element.eventID);
+            int rewardPoint = GetRewardPoint(rewardTiers, result.info.totalRankingPoint);
+            string rewardText = string.Empty;
             m_getRewardLabel.enabled = true;
             if (result.info.pointRewardShopCoin > 0)
             {
-                empty = string.Format(StringTable.GetStringTable(StringTable.TableData.UNIT_GEM), result.info.pointRewardShopCoin.ToString(), StringTable.GetStringTable(StringTable.TableData.WCA_RESULT_REWARD_GIFT_REMARKS));
+                rewardText = string.Format(StringTable.GetStringTable(StringTable.TableData.UNIT_GEM), result.info.pointRewardShopCoin.ToString(), StringTable.GetStringTable(StringTable.TableData.WCA_RESULT_REWARD_GIFT_REMARKS));
             }
             // Each item with a nonzero id is folded into the running text, so the gem line and all
             // items end up in one string; id 0 entries are skipped.
@@ -117,14 +117,14 @@ public class TotalPointRankingResultWindow : UiPanelControl
                 {
                     if (result.info.pointRewardItemS[i].id != 0)
                     {
-                        string arg = empty;
-                        string text = ((ItemElementBase)GlobalResources.GLOBAL_RESOURCES.itemData.find(result.info.pointRewardItemS[i].id)).jpName;
-                        text = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_REWARD_ITEM_COUNT), text, result.info.pointRewardItemS[i].cnt.ToString());
-                        empty = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_MONTHLY_LOGIN_REGECT_MESSAGE_ITEM_GIFT), arg, text);
+                        string previousText = rewardText;
+                        string itemText = ((ItemElementBase)GlobalResources.GLOBAL_RESOURCES.itemData.find(result.info.pointRewardItemS[i].id)).jpName;
+                        itemText = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_REWARD_ITEM_COUNT), itemText, result.info.pointRewardItemS[i].cnt.ToString());
+                        rewardText = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_MONTHLY_LOGIN_REGECT_MESSAGE_ITEM_GIFT), previousText, itemText);
                     }
                 }
             }
-            m_getRewardLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_ALREADY_GOT_POINT_REWARD), rewardPoint.ToString(), empty);
+            m_getRewardLabel.text = string.Format(StringTable.GetStringTable(StringTable.TableData.WCA_ALREADY_GOT_POINT_REWARD), rewardPoint.ToString(), rewardText);
         }
         SetFocue();
     }
