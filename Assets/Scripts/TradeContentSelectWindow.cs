@@ -182,7 +182,7 @@ public class TradeContentSelectWindow : UiPanelControl
 	{
 		AttachItemSelectBagWindow.Create((res, selectItem, count) =>
 		{
-			bool flag;
+			bool foundEmptyBar;
 			int i, j;
 
 			this.gameObject.SetActive(true);
@@ -191,7 +191,7 @@ public class TradeContentSelectWindow : UiPanelControl
 			{
 				if (selectItem != null)
 				{
-					flag = false;
+					foundEmptyBar = false;
 					// Keeps the bars packed from the front. If any bar before this one is empty,
 					// the new item goes into the first such gap. If the loop finds none, it ends
 					// with i equal to index and the item goes into the tapped bar.
@@ -199,12 +199,12 @@ public class TradeContentSelectWindow : UiPanelControl
 					{
 						if (selectItemBar[i].Bag == null)
 						{
-							flag = true;
+							foundEmptyBar = true;
 							break;
 						}
 					}
 
-					if (flag)
+					if (foundEmptyBar)
 						selectItemBar[i].SetBag(selectItem, count);
 					else
 						tgtBar.SetBag(selectItem, count);
