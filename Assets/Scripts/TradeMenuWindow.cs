@@ -154,8 +154,8 @@ public class TradeMenuWindow : UiPanelControl
 
     public static TradeMenuWindow Create(Action<bool> res)
     {
-        GameObject component = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "TradeMenuWindow");
-        TradeMenuWindow tr = component.GetComponent<TradeMenuWindow>();
+        GameObject windowObject = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "TradeMenuWindow");
+        TradeMenuWindow tr = windowObject.GetComponent<TradeMenuWindow>();
         tr.result = res;
 
         return tr;
@@ -201,8 +201,7 @@ public class TradeMenuWindow : UiPanelControl
 
         // For blocked account languages the panel opens on the Receive tab, so that the listing
         // tab never shows as the first view.
-        bool flag = GameConstants.CheckAccountTradeBlockLang(StringTable.languageType);
-        if (flag)
+        if (GameConstants.CheckAccountTradeBlockLang(StringTable.languageType))
         {
             yield return SetTradeMode(TradeMode.Receive);
         }
@@ -395,11 +394,11 @@ public class TradeMenuWindow : UiPanelControl
         InventoryListResponsePacket.Bag[] inventoryArray = new InventoryListResponsePacket.Bag[0];
 
         //アイテムリスト
-        object item = CommonApi.GetInventoryItemListStart((InventoryListResponsePacket obj) =>
+        object inventoryRequest = CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) =>
         {
-            inventoryArray = obj.inBag;
+            inventoryArray = inventory.inBag;
         });
-        yield return item;
+        yield return inventoryRequest;
 
         //装備リスト
         object recv = NetManager.inst.ExchangePacket(
