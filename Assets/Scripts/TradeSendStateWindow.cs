@@ -73,9 +73,9 @@ public class TradeSendStateWindow : UiPanelControl
 		base.Awake();
 		parent = gameObject.transform.parent.gameObject;
 
-		ConstElement num = GlobalResources.GLOBAL_RESOURCES.constData.Find (GameConstants.TRADE_NUM_POSSIBLE);
-		if (num != null) {
-			sendPossibleMaxCount = int.Parse (num.value [0]);
+		ConstElement tradeNumConst = GlobalResources.GLOBAL_RESOURCES.constData.Find (GameConstants.TRADE_NUM_POSSIBLE);
+		if (tradeNumConst != null) {
+			sendPossibleMaxCount = int.Parse (tradeNumConst.value [0]);
 		}
 		TextLabel.text = string.Format (StringTable.GetStringTable (StringTable.TableData.MESS_TRADE_TEXT1), sendPossibleMaxCount);
 		ApplyNumLabel.text = string.Format (StringTable.GetStringTable (StringTable.TableData.MESS_TRADE_APPLY_NUM), 0);
@@ -99,9 +99,9 @@ public class TradeSendStateWindow : UiPanelControl
 
 		// Resets to the base value before the bonuses are added, so the total does not include the
 		// value read in Awake twice.
-		ConstElement num = GlobalResources.GLOBAL_RESOURCES.constData.Find (GameConstants.TRADE_NUM_POSSIBLE);
-		if (num != null) {
-			sendPossibleMaxCount = int.Parse (num.value [0]);
+		ConstElement tradeNumConst = GlobalResources.GLOBAL_RESOURCES.constData.Find (GameConstants.TRADE_NUM_POSSIBLE);
+		if (tradeNumConst != null) {
+			sendPossibleMaxCount = int.Parse (tradeNumConst.value [0]);
 		}
 
 		int courseType = 0;
