@@ -82,9 +82,9 @@ public class WvWObjectConsoleTransportWindow : UiPanelControl
 		int fieldNo = NetManager.inst.channelFieldNo;
 		WvWTransportElement[] transportElemArray = GlobalResources.GLOBAL_RESOURCES.wvwTransportData.find_list(fieldNo);
 		// リストを作成
-		int num = transportElemArray.Length;
+		int transportCount = transportElemArray.Length;
 		List<WvWTransportElement> transportList = new List<WvWTransportElement>();
-		for (int i = 0; i < num; ++i)
+		for (int i = 0; i < transportCount; ++i)
 		{
 			// 輸送メニューが無効ならとばす
 			if (!transportElemArray[i].transport_menu_enable) continue;

@@ -80,10 +80,10 @@ namespace WvW
 			if (now_value == m_now_count) { return; }
 			// The total moves by the difference in packs times the pack size, e.g. from 2 to 5
 			// packs of 10 crystals adds 30.
-			int num = (now_value - m_now_count) * m_meta_data.crystal_count;
+			int crystalDelta = (now_value - m_now_count) * m_meta_data.crystal_count;
 			// When the shared total refuses the change, the counter snaps back to the last
 			// accepted count and the label keeps its old value.
-			if (!m_meta_data.crystal_counter.FluctuateCount(num))
+			if (!m_meta_data.crystal_counter.FluctuateCount(crystalDelta))
 			{
 				m_counter.now_value = m_now_count;
 				return;

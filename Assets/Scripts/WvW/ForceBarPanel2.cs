@@ -19,10 +19,10 @@ namespace WvW
 		{
 			// Each bar is scaled against the strongest faction, e.g. rates 0.5, 0.25 and 0.25 give
 			// full, half and half width. The minimum of 1 keeps weak factions visible.
-			float num = Mathf.Max(red_rate, blue_rate, green_rate);
-			RedBar.transform.SetLocalScaleX(Mathf.Max(red_rate / num * BarSizeX, 1f));
-			Bluebar.transform.SetLocalScaleX(Mathf.Max(blue_rate / num * BarSizeX, 1f));
-			GreenBar.transform.SetLocalScaleX(Mathf.Max(green_rate / num * BarSizeX, 1f));
+			float maxRate = Mathf.Max(red_rate, blue_rate, green_rate);
+			RedBar.transform.SetLocalScaleX(Mathf.Max(red_rate / maxRate * BarSizeX, 1f));
+			Bluebar.transform.SetLocalScaleX(Mathf.Max(blue_rate / maxRate * BarSizeX, 1f));
+			GreenBar.transform.SetLocalScaleX(Mathf.Max(green_rate / maxRate * BarSizeX, 1f));
 		}
 	}
 }
