@@ -92,25 +92,25 @@ public class WvWLogoutWindow : UiPanelControl
 	public override void OnChildClick(GameObject component)
 	{
 		string name = component.name;
-		bool flag = false;
+		bool handled = false;
 		if (name == "btn_settings_yes")
 		{
-			flag = true;
+			handled = true;
 			m_ButtonAction(eAction.Yes);
 		}
 		if (name == "btn_settings_no")
 		{
-			flag = true;
+			handled = true;
 			m_ButtonAction(eAction.No);
 		}
 		if (name == "btn_settings_back")
 		{
-			flag = true;
+			handled = true;
 			m_ButtonAction(eAction.Button1);
 		}
 		// Any click on an unrecognised child leaves the window open; a handled one destroys it at
 		// once, which also ends CreateTask's wait.
-		if (flag)
+		if (handled)
 		{
 			DestroyImmediate(base.gameObject);
 		}
