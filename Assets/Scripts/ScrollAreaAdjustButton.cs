@@ -31,29 +31,29 @@ public class ScrollAreaAdjustButton : MonoBehaviour
 
 	private void OnDrag(Vector2 delta)
 	{
-		Vector2 b = UICamera.lastTouchPosition;
-		b = UICamera.currentCamera.ScreenToWorldPoint(b);
+		Vector2 touchPoint = UICamera.lastTouchPosition;
+		touchPoint = UICamera.currentCamera.ScreenToWorldPoint(touchPoint);
 		Vector3 localPosition = base.transform.localPosition;
 		// Only y follows the touch; x and z keep their world values.
-		base.transform.position = new Vector3(base.transform.position.x, b.y, base.transform.position.z);
-		Vector3 localPosition2 = base.transform.localPosition;
+		base.transform.position = new Vector3(base.transform.position.x, touchPoint.y, base.transform.position.z);
+		Vector3 clampedLocalPosition = base.transform.localPosition;
 		// Clamp in local space so the handle stays between -0.1 and minY.
-		if (localPosition2.y > -0.1f)
+		if (clampedLocalPosition.y > -0.1f)
 		{
-			localPosition2.y = -0.1f;
+			clampedLocalPosition.y = -0.1f;
 		}
-		if (localPosition2.y < this.minY)
+		if (clampedLocalPosition.y < this.minY)
 		{
-			localPosition2.y = this.minY;
+			clampedLocalPosition.y = this.minY;
 		}
-		base.transform.localPosition = localPosition2;
+		base.transform.localPosition = clampedLocalPosition;
 		// Delta is measured after clamping, so linked areas move only by what the handle really
 		// moved, zero when pinned at a limit.
-		Vector3 localDelta = localPosition2 - localPosition;
+		Vector3 localDelta = clampedLocalPosition - localPosition;
 		int i = 0;
 		while (i < this.adjustInfos.Length)
 		{
-			this.adjustInfos[i].OnDrag(delta, localDelta, localPosition2);
+			this.adjustInfos[i].OnDrag(delta, localDelta, clampedLocalPosition);
 			i++;
 		}
 	}
