@@ -89,8 +89,8 @@ public class ScrollBarPanelInfo : MonoBehaviour
 		Vector3 localPosition = default(Vector3);
 		// Puts the first cell's centre half a cell below the background's top edge, offset by the
 		// clip centre's y.
-		float num = -(this.m_BarRoot.cellHeight / 2f) + this.m_BackSprite.transform.localScale.y / 2f + this.m_PanelCenterPos.y;
-		this.m_BarRoot.transform.localPosition = new Vector3(this.m_PanelCenterPos.x, num, this.m_BarRoot.transform.localPosition.z);
+		float barRootY = -(this.m_BarRoot.cellHeight / 2f) + this.m_BackSprite.transform.localScale.y / 2f + this.m_PanelCenterPos.y;
+		this.m_BarRoot.transform.localPosition = new Vector3(this.m_PanelCenterPos.x, barRootY, this.m_BarRoot.transform.localPosition.z);
 		this.m_ScrollBar.scrollValue = 0f;
 		this.m_BarRoot.Reposition();
 		// The clip range and panel y are restored after Reposition so the grid lays out against
@@ -105,8 +105,8 @@ public class ScrollBarPanelInfo : MonoBehaviour
 	public void RepositionBottom()
 	{
 		Vector3 localPosition = default(Vector3);
-		float num = -(this.m_BarRoot.cellHeight / 2f) + this.m_BackSprite.transform.localScale.y / 2f + this.m_PanelCenterPos.y;
-		this.m_BarRoot.transform.localPosition = new Vector3(this.m_PanelCenterPos.x, num, this.m_BarRoot.transform.localPosition.z);
+		float barRootY = -(this.m_BarRoot.cellHeight / 2f) + this.m_BackSprite.transform.localScale.y / 2f + this.m_PanelCenterPos.y;
+		this.m_BarRoot.transform.localPosition = new Vector3(this.m_PanelCenterPos.x, barRootY, this.m_BarRoot.transform.localPosition.z);
 		this.m_ScrollBar.scrollValue = 1f;
 		this.m_BarRoot.Reposition();
 		this.m_ClippingPanel.clipRange = this.m_PanelCenterPos;
