@@ -176,8 +176,8 @@ public class Shortcut
 			{
 				if (sData.skillInfo != null)
 				{
-					int num = nodeSkillList.FindIndex((SkillItemElement item) => item.skill_item_no == sData.skillInfo.skillItemNo);
-					if (num < 0)
+					int nodeIndex = nodeSkillList.FindIndex((SkillItemElement item) => item.skill_item_no == sData.skillInfo.skillItemNo);
+					if (nodeIndex < 0)
 					{
 						continue;
 					}
