@@ -102,8 +102,8 @@ public class StatusWindowManager : MonoBehaviour
         // below overwrite each one.
         for (int i = 0; i < System.Enum.GetNames(typeof(StatusWindowManager.TEXT_KEY)).Length; i++)
         {
-            var text = Module.gwl<string>(2820743481u);
-            m_TextDict.Add(i, text);
+            var defaultText = Module.gwl<string>(2820743481u);
+            m_TextDict.Add(i, defaultText);
         }
 
         // ここから上書き
