@@ -864,7 +864,7 @@ public class TechBattleManager : MonoBehaviour {
 			if( !isLock )
 			{
 				OkWindowExec	okw		= OkWindowExec.Create(
-					( arg1 ) =>{ },
+					( closed ) =>{ },
 					StringTable.GetStringTable( StringTable.TableData.EVOLUTION_DUNGEON_ALERT ),
 					string.Format(StringTable.GetStringTable( StringTable.TableData.EVOLUTION_DUNGEON_ALERT_MESSAGE ), itemElement.jpName )
 				);

@@ -354,7 +354,7 @@ public class TechBattleRoomDetailMenu : UiPanelControl
         // and points were being checked.
         PvpRoomDetailInfo? detInfo = null;
         CommonUtilBase.CreateConnectDialog();
-        yield return CommonApi.PvpGetRoomDetailStart((arg1) => detInfo = arg1, PvPRoomInfo.room_uid);
+        yield return CommonApi.PvpGetRoomDetailStart((roomDetail) => detInfo = roomDetail, PvPRoomInfo.room_uid);
         CommonUtilBase.DeleteConnectDialog();
 
         if (detInfo.HasValue == false)

@@ -232,11 +232,11 @@ public class UserRaidMapController : DungeonControllerSuperClass
                 npcElement.directionY = element.reward_rot;
                 CommonUtilBase.StartCoroutine(SceneManager.npcManager.AddNPCTask
                 (
-                    (arg1) =>
+                    (npc) =>
                     {
-                        var trans = arg1.transform;
+                        var trans = npc.transform;
                         trans.position = new Vector3(element.reward_pos.x, element.reward_pos.y, element.reward_pos.z);
-                        arg1.userRaidUID = instance.myRoomDetailInfo.any_master_id;
+                        npc.userRaidUID = instance.myRoomDetailInfo.any_master_id;
                     },
                     npcElement
                 ));

@@ -101,10 +101,10 @@ public class UserRaidRewardWindow : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
         m_comm_result = ServerApiResult.NONE;
         UserRaidRewardInfo _reward_info = default(UserRaidRewardInfo);
-        object request = CommonApi.UserRaidRewardStart(delegate (UserRaidRewardResponsePacket arg1)
+        object request = CommonApi.UserRaidRewardStart(delegate (UserRaidRewardResponsePacket response)
         {
-            m_comm_result = arg1.result;
-            _reward_info = arg1.reward_info;
+            m_comm_result = response.result;
+            _reward_info = response.reward_info;
         }, m_raid_uid);
         yield return request;
         CommonUtilBase.DeleteConnectDialog();
