@@ -131,23 +131,23 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
 
 	private void CheckJobChangeCondition(SecondFeatureSettingElement ele)
 	{
-		bool b = true;
-		bool c = true;
+		bool levelMet = true;
+		bool allMet = true;
 
 		PlayerStatus player = PlayerController.inst.playerStatus;
 		// The level condition is always shown as met and never blocks confirmation;
 		// IsJobChangeLevel is not called here.
-		c &= b;
+		allMet &= levelMet;
 		m_ConditionResultLabels[0].text = StringTable.GetStringTable( StringTable.TableData.JOB_MASTER_TRUE);
 
 		// Indexes 0 and 1 are read without a count check, so the setting must list at least two
 		// prerequisite classes.
-		c &= IsJobMaster(1, ele.needMasterJobIDList[0]);
-		c &= IsJobMaster(2, ele.needMasterJobIDList[1]);
-		c &= HasCostItem();
+		allMet &= IsJobMaster(1, ele.needMasterJobIDList[0]);
+		allMet &= IsJobMaster(2, ele.needMasterJobIDList[1]);
+		allMet &= HasCostItem();
 		// Switching the collider off as well as greying the button keeps a disabled OK from
 		// receiving clicks.
-		ChangeEnebleOKButton(c);
+		ChangeEnebleOKButton(allMet);
 	}
 
 	private bool IsJobChangeLevel(int nowLevel, int needLevel)
@@ -173,7 +173,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
 	{
 		SecondFeatureSettingElement ele = GlobalResources.GLOBAL_RESOURCES.secondFeatureSettingData.find(m_JobInfo.id);
 
-		bool b = true;
+		bool hasAllItems = true;
 
 		GenericDictionaryExtention.MyCollection<int> keys = ele.unlockItemDict.Keys;
 
@@ -193,17 +193,17 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
 
 			// Every required item must reach its count; one short item makes the whole check
 			// false.
-			b &= count >= ele.unlockItemDict[key];
+			hasAllItems &= count >= ele.unlockItemDict[key];
 		}
 
 		// The item label is set only on success; on failure it keeps the "not met" text that
 		// SetText wrote in Awake.
-		if(b)
+		if(hasAllItems)
 		{
 			m_ConditionResultLabels[3].text = StringTable.GetStringTable( StringTable.TableData.JOB_MASTER_TRUE);
 		}
 		
-		return b;
+		return hasAllItems;
 	}
 
 	public override void OnChildClick(GameObject component)
