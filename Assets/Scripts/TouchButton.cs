@@ -63,8 +63,8 @@ public class TouchButton : MonoBehaviour
     void Start()
     {
         // resolution_baseに合わせたときに各辺の長さがいくつになるか
-        int a = Screen.width * VERTICAL_RESOLUTION_BASE / Screen.height;
-        int b = VERTICAL_RESOLUTION_BASE;
+        int baseWidth = Screen.width * VERTICAL_RESOLUTION_BASE / Screen.height;
+        int baseHeight = VERTICAL_RESOLUTION_BASE;
         
         // For RIGHT alignment the offset is the screen width, so x must be negative to land on
         // screen; BOTTOM does the same with y and the height.
@@ -75,14 +75,14 @@ public class TouchButton : MonoBehaviour
                       0 : Screen.height;
         
         //横
-        int rWidth = width * Screen.width / a;
+        int rWidth = width * Screen.width / baseWidth;
         int rX = (horizontalAlinment != GameConstants.Align.CENTER) ? 
-                  x * Screen.width / a + offsetX : offsetX + (Screen.width - rWidth) / 2;
+                  x * Screen.width / baseWidth + offsetX : offsetX + (Screen.width - rWidth) / 2;
         
         //縦 
-        int rHeight = height * Screen.height / b;
+        int rHeight = height * Screen.height / baseHeight;
         int rY = (verticalAlignment != GameConstants.Align.CENTER) ? 
-                  y * Screen.height / b + offsetY : offsetY + (Screen.height - rHeight) / 2;
+                  y * Screen.height / baseHeight + offsetY : offsetY + (Screen.height - rHeight) / 2;
 
         btnTextureRect = new Rect(0, 0, 1, 1);
         
