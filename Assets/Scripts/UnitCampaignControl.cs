@@ -304,7 +304,7 @@ public class UnitCampaignControl : MonoBehaviour
         //アイテムリストゲット
         InventoryListResponsePacket.Bag[] itemList = null;
         yield return CommonApi.GetInventoryItemListStart
-            (obj => itemList = obj.inBag);
+            (inventory => itemList = inventory.inBag);
         CommonUtilBase.DeleteConnectDialog();
 
         // Bag is copied by value and starts as an all-default entry; if the player holds none of
@@ -457,16 +457,16 @@ public class UnitCampaignControl : MonoBehaviour
     private IEnumerator ApplyTask(UnitCampaignBarData data)
     {
         // Stays 0 when the count is 0 or less, so no request is sent and the switch picks the case
-        // matching 0, if any, else text stays null.
+        // matching 0, if any, else message stays null.
         ServerApiResult result = 0;
         string title = null;
-        string text = null;
+        string message = null;
 
         //送ってるエレメントのアイテムの数を入力
         long itemUid = 0;
         int inputLotCnt = 0;
         yield return CountInputTask
-            ((long uid, int num) => { itemUid = uid; inputLotCnt = num; }, data.element.applyItemNo, data.element.itemAmount);
+            ((long uid, int lotCount) => { itemUid = uid; inputLotCnt = lotCount; }, data.element.applyItemNo, data.element.itemAmount);
         if (inputLotCnt > 0)
         {
             //コネクト表示ON
@@ -484,45 +484,45 @@ public class UnitCampaignControl : MonoBehaviour
         }
 
         title = StringTable.GetStringTable(StringTable.TableData.VIRTUAL_001);
-        text = null;
+        message = null;
 
-        // Results not listed here leave text null and the dialog shows only the title.
+        // Results not listed here leave message null and the dialog shows only the title.
         switch (result)
         {
             case ServerApiResult.NO_ERROR:
                 // The success text shows the entered count, for example 3 when the player offered
                 // 3 items.
-                text = string.Format(StringTable.GetStringTable(StringTable.TableData.VIRTUAL_007), data.element.name, inputLotCnt);
+                message = string.Format(StringTable.GetStringTable(StringTable.TableData.VIRTUAL_007), data.element.name, inputLotCnt);
                 break;
 
             case ServerApiResult.APPLY_VIRTUAL_CURRENCY_APPLYED:
-                text = string.Format(StringTable.GetStringTable(StringTable.TableData.VIRTUAL_020), data.element.name);
+                message = string.Format(StringTable.GetStringTable(StringTable.TableData.VIRTUAL_020), data.element.name);
                 break;
 
             case ServerApiResult.APPLY_VIRTUAL_CURRENCY_PRODUCTION://生産中申し込み済
-                text = string.Format(StringTable.GetStringTable(StringTable.TableData.VIRTUAL_008), data.element.name);
+                message = string.Format(StringTable.GetStringTable(StringTable.TableData.VIRTUAL_008), data.element.name);
                 break;
 
             case ServerApiResult.APPLY_VIRTUAL_NOT_ITEM_COUNT:
-                text = string.Format(StringTable.GetStringTable(StringTable.TableData.VIRTUAL_009), data.element.name);
+                message = string.Format(StringTable.GetStringTable(StringTable.TableData.VIRTUAL_009), data.element.name);
                 break;
 
             case ServerApiResult.APPLY_VIRTUAL_FINISH_PROCESS://生産終了申し込み済
-                text = string.Format(StringTable.GetStringTable(StringTable.TableData.VIRTUAL_021), data.element.name);
+                message = string.Format(StringTable.GetStringTable(StringTable.TableData.VIRTUAL_021), data.element.name);
                 break;
 
             case ServerApiResult.APPLY_VIRTUAL_UNIT_NOT_EXIST:
-                text = StringTable.GetStringTable(StringTable.TableData.VIRTUAL_022);
+                message = StringTable.GetStringTable(StringTable.TableData.VIRTUAL_022);
                 break;
 
             case ServerApiResult.NOT_MATERIAL_ITEM:
-                text = StringTable.GetStringTable(StringTable.TableData.VIRTUAL_033);
+                message = StringTable.GetStringTable(StringTable.TableData.VIRTUAL_033);
                 break;
         }
 
         // The dialog is shown and the list reloaded whether the application succeeded, failed or
         // was skipped.
-        var okWindow = OkWindowExec.Create(default(System.Action<bool>), title, text);
+        var okWindow = OkWindowExec.Create(default(System.Action<bool>), title, message);
         yield return new WaitWhile(() => okWindow);
 
         //コネクト表示ON
