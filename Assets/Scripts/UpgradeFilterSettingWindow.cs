@@ -350,9 +350,9 @@ public class UpgradeFilterSettingWindow : UiPanelControl{
 			} else if (idx <= maxRank) {
 				string rank_str				= StringTable.GetStringTable(StringTable.TableData.ITEM_RANK);
 				string suffix				= (idx == 1) ? string.Empty : idx.ToString();
-				string text					= rank_str + suffix;
+				string rankText				= rank_str + suffix;
 
-				bar.Label.text				= text;
+				bar.Label.text				= rankText;
 			} else {
 				bar.Label.text				= string.Format(StringTable.GetStringTable(StringTable.TableData.ITEM_RANK_FORMAT), idx);
 			}
