@@ -576,7 +576,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
                     {
                         FieldElement existField = GlobalResources.GLOBAL_RESOURCES.fieldData.find(transElem.trans_field);
 
-                        string text = StringTable.GetStringTable(StringTable.TableData.WvWObjectTransCostText1) +
+                        string costMessage = StringTable.GetStringTable(StringTable.TableData.WvWObjectTransCostText1) +
                                       transElem.cost + "（G）";
                         // If the transport cost is more than the crystals loaded at the last
                         // refresh, a generic error is shown and no request is sent.
@@ -596,7 +596,7 @@ public class WvWObjectConsoleWindow : UiPanelControl
                                 StringTable.GetStringTable(StringTable.TableData.WvWObjectTransCostMessage),
                                 string.Format(StringTable.GetStringTable(StringTable.TableData.WvWObjectTransObjName),
                                     existField.field_jname),
-                                text,
+                                costMessage,
                                 string.Empty);
 
                             //はい、いいえの文字列を変更
