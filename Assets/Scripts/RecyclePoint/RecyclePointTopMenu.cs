@@ -84,8 +84,7 @@ namespace RecyclePoint
 		/// <returns>メニューのオブジェクト</returns>
 		public static GameObject Create()
 		{
-			GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "04_recyclePoint/RecyclePointTopMenu");
-			return obj;
+			return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "04_recyclePoint/RecyclePointTopMenu");
 		}
 
 		#endregion
