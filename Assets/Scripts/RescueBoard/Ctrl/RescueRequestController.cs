@@ -19,8 +19,8 @@ namespace RescueBoard.Ctrl
 
 		public static RescueRequestController Create(long room_uid)
 		{
-			var gameObject = (GameObject)Resources.Load("Prefab/UI/RescueBoard/RescueRequestController");
-			var go = UnityEngine.Object.Instantiate(gameObject);
+			var prefab = (GameObject)Resources.Load("Prefab/UI/RescueBoard/RescueRequestController");
+			var go = UnityEngine.Object.Instantiate(prefab);
 
 
 			go.transform.SetParent(GameSystemBase.UIRoot.transform, false);

@@ -36,8 +36,8 @@ namespace RescueBoard.UI
 		public ScrollBarPanel_lambda ScrollBarPanel => scrollBarPanel;
 		public static RescueBoardWindow Create()
 		{
-			var gameObject = (GameObject)Resources.Load("Prefab/UI/RescueBoard/RescueBoardWindow");
-			var go = UnityEngine.Object.Instantiate(gameObject);
+			var prefab = (GameObject)Resources.Load("Prefab/UI/RescueBoard/RescueBoardWindow");
+			var go = UnityEngine.Object.Instantiate(prefab);
 
 
 			// false keeps the prefab's local layout instead of preserving its world position under
