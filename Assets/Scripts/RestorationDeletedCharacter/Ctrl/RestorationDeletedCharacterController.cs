@@ -220,14 +220,14 @@ namespace RestorationDeletedCharacter.Ctrl
         {
             // Hidden rather than destroyed, so a "no" answer can show the list again unchanged.
             this.ui.gameObject.SetActive(false);
-            GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(this.CONFIRM_WINDOW_PATH)) as GameObject;
-            gameObject.transform.SetParent(GameSystemBase.UIRoot.transform, false);
-            YesNoExec yesNoExec = gameObject.GetComponent<YesNoExec>();
+            GameObject confirmWindow = UnityEngine.Object.Instantiate(Resources.Load(this.CONFIRM_WINDOW_PATH)) as GameObject;
+            confirmWindow.transform.SetParent(GameSystemBase.UIRoot.transform, false);
+            YesNoExec yesNoExec = confirmWindow.GetComponent<YesNoExec>();
             yesNoExec.SetLabel(StringTable.GetStringTable((StringTable.TableData)5584), StringTable.GetStringTable((StringTable.TableData)5585), StringTable.GetStringTable((StringTable.TableData)11), StringTable.GetStringTable((StringTable.TableData)12));
             // The confirmation prefab carries its own CharacterSelectBar, which shows the
             // character about to be restored.
-            CharacterSelectBar component = gameObject.GetComponent<CharacterSelectBar>();
-            component.SetInfo(ref this.deletedCharaInfoArray[selectBar.BarNo]);
+            CharacterSelectBar charaBar = confirmWindow.GetComponent<CharacterSelectBar>();
+            charaBar.SetInfo(ref this.deletedCharaInfoArray[selectBar.BarNo]);
             yesNoExec.yes_noFlag = new Action<bool>(result =>
             {
                 if (result)
