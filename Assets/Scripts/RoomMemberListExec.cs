@@ -94,12 +94,12 @@ public class RoomMemberListExec : UiPanelControl
 
 	private IEnumerator Start()
 	{
-		List<string> list = new List<string>();
-		list.Add(StringTable.GetStringTable(StringTable.TableData.RoomMemberListCategoryName));
-		list.Add(StringTable.GetStringTable(StringTable.TableData.RoomMemberListCategoryDescend));
-		list.Add(StringTable.GetStringTable(StringTable.TableData.RoomMemberListCategoryAscend));
-		list.Add(StringTable.GetStringTable(StringTable.TableData.RoomMemberListCategoryJob));
-		m_PullDownButton.Init(list, delegate(string name)
+		List<string> categoryNames = new List<string>();
+		categoryNames.Add(StringTable.GetStringTable(StringTable.TableData.RoomMemberListCategoryName));
+		categoryNames.Add(StringTable.GetStringTable(StringTable.TableData.RoomMemberListCategoryDescend));
+		categoryNames.Add(StringTable.GetStringTable(StringTable.TableData.RoomMemberListCategoryAscend));
+		categoryNames.Add(StringTable.GetStringTable(StringTable.TableData.RoomMemberListCategoryJob));
+		m_PullDownButton.Init(categoryNames, delegate(string name)
 		{
 			// Falls back to sorting by name if the picked text matches none of the category names.
 			Category key = Category.Name;
@@ -125,8 +125,7 @@ public class RoomMemberListExec : UiPanelControl
 		m_OpcList.Clear();
 		yield return CommonApi.NearCharacterListStart(delegate(NearCharacterInfoResponse.NearCharacterInfo[] info)
 		{
-			NearCharacterInfoResponse.NearCharacterInfo[] array = info;
-			foreach (NearCharacterInfoResponse.NearCharacterInfo nearCharacterInfo in array)
+			foreach (NearCharacterInfoResponse.NearCharacterInfo nearCharacterInfo in info)
 			{
 				// Drops a character whose name starts with either of two reserved prefixes or
 				// whose player number is on the block list; everyone else is kept in server order
@@ -290,19 +289,19 @@ public class RoomMemberListExec : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.AddRange(m_PullDownButton.GetFocusObjList());
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.AddRange(m_PullDownButton.GetFocusObjList());
 		using (List<FriendSearchBar>.Enumerator enumerator = m_BarList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				FriendSearchBar current = enumerator.Current;
-				list.Add(current.gameObject);
+				FriendSearchBar bar = enumerator.Current;
+				focusObjs.Add(bar.gameObject);
 			}
 		}
-		list.AddRange(m_BarPageCtrl.GetFocusObjList());
-		list.Add(m_BackButtonLabel.transform.parent.gameObject);
-		return list;
+		focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());
+		focusObjs.Add(m_BackButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 
 	public void AddFocusEle()
@@ -310,20 +309,20 @@ public class RoomMemberListExec : UiPanelControl
 		m_FocusCom.disableDefaultLRMove = true;
 		for (int i = 0; i < m_BarList.Count; i++)
 		{
-			GameObject gameObject;
+			GameObject upObj;
 			GameObject downObj;
 			if (i > 0)
 			{
-				gameObject = m_BarList[i - 1].gameObject;
+				upObj = m_BarList[i - 1].gameObject;
 			}
 			else
 			{
-				gameObject = m_PullDownButton.ButtonObj;
+				upObj = m_PullDownButton.ButtonObj;
 			}
 			// Up from the first bar goes to the sort pull-down, down from the last bar goes to the
 			// page left arrow; other bars link to their neighbours.
 			downObj = ((i >= m_BarList.Count - 1) ? m_BarPageCtrl.LeftArrowObject : m_BarList[i + 1].gameObject);
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarList[i].gameObject, gameObject, downObj, null, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarList[i].gameObject, upObj, downObj, null, null));
 		}
 		// Page input, left and right arrows form a horizontal loop; up goes to the last bar and
 		// down to the back button.
