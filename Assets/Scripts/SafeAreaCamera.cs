@@ -4,8 +4,8 @@ public class SafeAreaCamera : MonoBehaviour
 {
 	private void Start()
 	{
-		Camera component = GetComponent<Camera>();
-		if (!component)
+		Camera safeAreaCamera = GetComponent<Camera>();
+		if (!safeAreaCamera)
 		{
 			return;
 		}
@@ -15,7 +15,7 @@ public class SafeAreaCamera : MonoBehaviour
 		float orthographicSize = ScreenResolution.DeviceScreenHeight / safeArea.height;
 		// Viewport rect is the safe area in 0 to 1 screen fractions.
 		Rect rect = new Rect(safeArea.x / (float)ScreenResolution.DeviceScreenWidth, safeArea.y / (float)ScreenResolution.DeviceScreenHeight, safeArea.width / (float)ScreenResolution.DeviceScreenWidth, safeArea.height / (float)ScreenResolution.DeviceScreenHeight);
-		component.rect = rect;
-		component.orthographicSize = orthographicSize;
+		safeAreaCamera.rect = rect;
+		safeAreaCamera.orthographicSize = orthographicSize;
 	}
 }
