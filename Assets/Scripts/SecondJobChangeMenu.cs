@@ -123,14 +123,14 @@ public class SecondJobChangeMenu : UiPanelControl
 	/// </summary>
 	private void SetHelpBookElement()
 	{
-		ContentInviteElement c = default(ContentInviteElement);
+		ContentInviteElement invite = default(ContentInviteElement);
 		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.SecondJobChangeMenu);
 		if (contentInviteElement.HasValue)
 		{
-			c = contentInviteElement.Value;
-			m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(c.help_book_id);
+			invite = contentInviteElement.Value;
+			m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(invite.help_book_id);
 		}
-		if (!c.isEnable || m_helpBookElement == null)
+		if (!invite.isEnable || m_helpBookElement == null)
 		{
 			m_helpBookButton.SetActive(false);
 		}
@@ -395,18 +395,18 @@ public class SecondJobChangeMenu : UiPanelControl
 		}, m_NowSelectBar.JobInfo.id);
 		CommonUtilBase.DeleteConnectDialog();
 		GameObject okWindowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OKWindow");
-		OKWindow component = okWindowObject.AddComponent<OKWindow>();
-		component.SetButtonText(StringTable.GetStringTable(StringTable.TableData.STR_SKILL_REMOVE_AGREE_BUTTON_1000));
+		OKWindow okWindow = okWindowObject.AddComponent<OKWindow>();
+		okWindow.SetButtonText(StringTable.GetStringTable(StringTable.TableData.STR_SKILL_REMOVE_AGREE_BUTTON_1000));
 		if (res == ServerApiResult.JobChangeError)
 		{
-			component.SetText(StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_WINDOW_REMOVE_INFO_003), StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_WINDOW_REMOVE_INFO_004));
+			okWindow.SetText(StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_WINDOW_REMOVE_INFO_003), StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_WINDOW_REMOVE_INFO_004));
 		}
 		else
 		{
 			GainItemWindow.ShowGainItemWindow(StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_WINDOW_AVATARS_MESSAGE_3100), false);
-			component.SetText(StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_WINDOW_REMOVE_INFO_001), string.Format(StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_WINDOW_REMOVE_INFO_002), m_NowSelectBar.JobInfo.name));
+			okWindow.SetText(StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_WINDOW_REMOVE_INFO_001), string.Format(StringTable.GetStringTable(StringTable.TableData.STR_JOB_CHANGE_WINDOW_REMOVE_INFO_002), m_NowSelectBar.JobInfo.name));
 		}
-		component.SetModal();
+		okWindow.SetModal();
 		// Waits until the modal OK window hides itself before destroying it, so the refresh below
 		// starts only after the player has acknowledged the result.
 		while (okWindowObject.activeSelf)
