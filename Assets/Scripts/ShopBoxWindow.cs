@@ -130,10 +130,10 @@ public class ShopBoxWindow : UiPanelControl
 		ContentInviteElement? contentInviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.ShopBoxWindow);
 		if (contentInviteElement.HasValue)
 		{
-			ContentInviteElement value = contentInviteElement.Value;
-			if (value.isEnable)
+			ContentInviteElement invite = contentInviteElement.Value;
+			if (invite.isEnable)
 			{
-				helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(value.help_book_id);
+				helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(invite.help_book_id);
 			}
 		}
 		m_TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.OTHER_396);
@@ -342,9 +342,9 @@ public class ShopBoxWindow : UiPanelControl
 				int position = 0;
 				for (position = 0; position < newArrivals.Count; position++)
 				{
-					ShopBoxItemInfo value = newArrivals[position];
-					value.index = position + 1;
-					newArrivals[position] = value;
+					ShopBoxItemInfo arrival = newArrivals[position];
+					arrival.index = position + 1;
+					newArrivals[position] = arrival;
 				}
 			}
 			for (int j = 0; j < newArrivals.Count; j++)
@@ -657,11 +657,11 @@ public class ShopBoxWindow : UiPanelControl
 		for (int i = 0; i < MAX_BAR_COUNT + 1; i++)
 		{
 			ShopBoxItemBar shopBoxItemBar = ChatWindowExec.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<ShopBoxItemBar>();
-			GameObject gameObject = shopBoxItemBar.gameObject;
-			UIDragPanelContents uIDragPanelContents = gameObject.AddComponent<UIDragPanelContents>();
+			GameObject barObject = shopBoxItemBar.gameObject;
+			UIDragPanelContents uIDragPanelContents = barObject.AddComponent<UIDragPanelContents>();
 			uIDragPanelContents.draggablePanel = m_ScrollBarPanel.draggablePanel;
-			m_ScrollBarPanel.AddBar(gameObject);
-			gameObject.SetActive(false);
+			m_ScrollBarPanel.AddBar(barObject);
+			barObject.SetActive(false);
 			m_BarList.Add(shopBoxItemBar);
 		}
 		m_BarList[MAX_BAR_COUNT].ItemNameLabel.text = StringTable.GetStringTable(StringTable.TableData.OTHER_398);
