@@ -510,20 +510,20 @@ namespace ShopLineup
 		IEnumerator EmotionPreviewStart(ShopLineupItemBar bar)
 		{
 			EmotionElement el = GlobalResources.GLOBAL_RESOURCES.emotionData.findItem(bar.ItemElement.itemNo);
-			int value = 0;
+			int emotionNo = 0;
 			if (el != null)
 			{
-				value = el.emotion_no;
+				emotionNo = el.emotion_no;
 			}
 
 			// Emotion number 0 means no matching emotion, and nothing is previewed.
-			if (value != 0)
+			if (emotionNo != 0)
 			{
 				CommonUtilBase.CreateConnectDialog();
 				this.preview.StopAllViewer();
 				this.ViewerCommonSetting(this.preview.AvatarViewer);
 				this.preview.AvatarViewer.PreviewStart();
-				this.preview.AvatarViewer.StartEmotion(value, emotionStartTime);
+				this.preview.AvatarViewer.StartEmotion(emotionNo, emotionStartTime);
 
 				yield return new WaitUntil(() => { return this.preview.AvatarViewer.ModelLoadEnd; });
 
@@ -1090,12 +1090,12 @@ namespace ShopLineup
 			}
 			else
 			{
-				string text = GetPetStatusEffect(GlobalResources.GLOBAL_RESOURCES.petsData.find((int)ele.generalValue1));
+				string statusText = GetPetStatusEffect(GlobalResources.GLOBAL_RESOURCES.petsData.find((int)ele.generalValue1));
 				// If the offline text is empty the callback is not called, so the caller keeps an
 				// empty description.
-				if (text != null && text != string.Empty)
+				if (statusText != null && statusText != string.Empty)
 				{
-					callBack(text);
+					callBack(statusText);
 				}
 			}
 		}
