@@ -1031,14 +1031,14 @@ public class StStallBuySearchPageWindow : UiPanelControl
 	{
 		for (int i = 0; i < parent.transform.childCount; i++)
 		{
-			GameObject gameObject = parent.transform.GetChild(i).gameObject;
-			if (gameObject.GetComponent<BoxCollider>() != null)
+			GameObject child = parent.transform.GetChild(i).gameObject;
+			if (child.GetComponent<BoxCollider>() != null)
 			{
-				gameObject.AddComponent<UiComponentControl>().panelControll = this;
+				child.AddComponent<UiComponentControl>().panelControll = this;
 			}
-			if (gameObject.transform.childCount > 0)
+			if (child.transform.childCount > 0)
 			{
-				AddComponentCtr(gameObject);
+				AddComponentCtr(child);
 			}
 		}
 	}
