@@ -133,20 +133,20 @@ public class TotalPointRankingWindow : UiPanelControl
         yield return ((object)CommonApi.TotalPointRankingEventRankingGetStart(result => data = result, 0, m_dataCount));
 
         //バー用データリストを作る
-        List<object> obj = null;
-        // A null response leaves obj null, so the existing bars are kept and only the focus is
+        List<object> barDataList = null;
+        // A null response leaves barDataList null, so the existing bars are kept and only the focus is
         // rebuilt.
         if (data != null)
         {
-            obj = new List<object>();
+            barDataList = new List<object>();
             for (int i = 0; i < data.dataS.Length; i++)
             {
-                obj.Add(data.dataS[i]);
+                barDataList.Add(data.dataS[i]);
             }
         }
 
         //バーデータリストを作ったら虎の巻ランキングバーを作る
-        if (obj != null)
+        if (barDataList != null)
         {
             //ランキングBarリストを空にする
             if (m_barList != null)
@@ -161,7 +161,7 @@ public class TotalPointRankingWindow : UiPanelControl
                 {
                     // The current m_accountNo goes into Init so the bar can tell whether it is the
                     // player's own row; it starts at 0 until a row reports a positive value.
-                    int characterNo = bar.Init((TotalPointRankingEventRanking)obj[no], m_accountNo);
+                    int characterNo = bar.Init((TotalPointRankingEventRanking)barDataList[no], m_accountNo);
 
                     // Init returns a positive number only for the player's own row; that value
                     // replaces m_accountNo and the row index is kept in m_myBarID for scrolling.
@@ -174,7 +174,7 @@ public class TotalPointRankingWindow : UiPanelControl
                     }
                 },
                 (list) => { m_barList = list; },
-                obj.Count,
+                barDataList.Count,
                 BAR_PATH,
                 this);
         }
@@ -197,20 +197,20 @@ public class TotalPointRankingWindow : UiPanelControl
         yield return ((object)CommonApi.TotalPointRankingEventMyRankingDataGetStart(result => data = result, m_dataRange));
 
         //バー用データリストを作る
-        List<object> obj = null;
+        List<object> barDataList = null;
         // A null response leaves the current bars untouched; an empty dataS still clears the list
         // and builds no bars.
         if (data != null)
         {
-            obj = new List<object>();
+            barDataList = new List<object>();
             for (int i = 0; i < data.dataS.Length; i++)
             {
-                obj.Add(data.dataS[i]);
+                barDataList.Add(data.dataS[i]);
             }
         }
 
         //バーデータリストを作ったら虎の巻ランキングバーを作る
-        if (obj != null)
+        if (barDataList != null)
         {
             //ランキングBarリストを空にする
             if (m_barList != null)
@@ -225,7 +225,7 @@ public class TotalPointRankingWindow : UiPanelControl
                 {
                     // Same player-row detection as the top list; m_myBarID must be set here before
                     // the scroll check below uses it.
-                    int characterNo = bar.Init((TotalPointRankingEventRanking)obj[no], m_accountNo);
+                    int characterNo = bar.Init((TotalPointRankingEventRanking)barDataList[no], m_accountNo);
 
                     if (characterNo > 0)
                     {
@@ -237,7 +237,7 @@ public class TotalPointRankingWindow : UiPanelControl
                     }
                 },
                 (list) => { m_barList = list; },
-                obj.Count,
+                barDataList.Count,
                 BAR_PATH,
                 this);
 
