@@ -67,10 +67,10 @@ namespace UGUI
 		{
 			PetViewer result = null;
 			// Returns null when the UI object cannot be created; callers must check.
-			GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PetViewerObj", false);
-			if (gameObject)
+			GameObject viewerObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PetViewerObj", false);
+			if (viewerObject)
 			{
-				result = gameObject.GetComponent<PetViewer>();
+				result = viewerObject.GetComponent<PetViewer>();
 				result.PreviewStart(petsElement);
 			}
 			return result;
@@ -117,11 +117,11 @@ namespace UGUI
 			// Stays true while the asset loads and is cleared even when loading fails.
 			this.isLoadModel = true;
 			this.modelPath = ((!this.isLowGraphic) ? petsElement.FullModelPath : petsElement.FullLowModelPath);
-			string value = string.Empty;
-			yield return AssetBundleManager.LoadResourceStart(delegate(string err_text, UnityEngine.Object resObj2)
+			string errorText = string.Empty;
+			yield return AssetBundleManager.LoadResourceStart(delegate(string err_text, UnityEngine.Object loadedObj)
 			{
-				value = err_text;
-				resObj = resObj2;
+				errorText = err_text;
+				resObj = loadedObj;
 			}, this.modelPath, AssetBundleManager.UnloadTiming.SceneLoad, AssetBundleManager.LOAD_PRIORITY.NORMAL);
 			// On a failed load nothing is set up and the camera stays disabled from Awake.
 			if (resObj)
