@@ -120,7 +120,7 @@ public class TradeMenuWindow : UiPanelControl
             dic.Add(min_price, per);
         }
 
-        int value = -1;
+        int commissionPercent = -1;
         foreach (KeyValuePair<int, int> data in dic)
         {
             // Bands are walked in ascending key order, so the first key at or above the price
@@ -128,27 +128,27 @@ public class TradeMenuWindow : UiPanelControl
             // 1001 takes the 5000 band.
             if (price <= data.Key)
             {
-                value = data.Value;
+                commissionPercent = data.Value;
                 break;
             }
         }
-        if(value == -1)
+        if(commissionPercent == -1)
         {
             price_conv.Clear();
             price_conv = null;
 
             // Fallback when the price is above every configured band: the row keyed -1 must exist,
             // or the lookup throws KeyNotFoundException.
-            value = dic[-1];
+            commissionPercent = dic[-1];
             dic = null;
             // The table stores whole percent values, so a stored 5 returns 0.05. The division is
             // done in float before rounding to two places, so values that cannot be held exactly
             // in float may round by a small amount.
-            return Math.Round((value / 100.0f), 2, MidpointRounding.AwayFromZero);
+            return Math.Round((commissionPercent / 100.0f), 2, MidpointRounding.AwayFromZero);
         }
 
         dic.Clear();
-        return Math.Round((value / 100.0f), 2, MidpointRounding.AwayFromZero);
+        return Math.Round((commissionPercent / 100.0f), 2, MidpointRounding.AwayFromZero);
     }
 
 
