@@ -311,8 +311,8 @@ public partial class StStallSellCheckWindow : UiPanelControl
 		{
 			if (bidInfo.HasValue)
 			{
-				AuctionBidInfo value = bidInfo.Value;
-				playerNo = value.buyer_no;
+				AuctionBidInfo bid = bidInfo.Value;
+				playerNo = bid.buyer_no;
 			}
 		}, in_AuctionItem.display_no);
 		GetCharacterProfileRespons.CharacterProfileInfo charaInfo = default(GetCharacterProfileRespons.CharacterProfileInfo);
