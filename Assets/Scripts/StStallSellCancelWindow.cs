@@ -209,8 +209,8 @@ public class StStallSellCancelWindow : UiPanelControl
 			inst.m_TextDict[(int)StreetStallManager.TEXT_KEY.SCA_SOD_OUT] + StreetStallManager.BLUE_COLOR + inst.m_TextDict[(int)StreetStallManager.TEXT_KEY.SCA_RETURN_COUNT] + StreetStallManager.COLOR_END,			//メッセージ
 			m_DispBar.NameLabel.text,													//アイテム名
 			in_Item.first_item_count,													//個数
-			returnedItem.iconPath,																//アイコンのパス
-			returnedItem,																		//Sprite
+			returnedItem.iconPath,														//アイコンのパス
+			returnedItem,																//Sprite
 			0																			//0:返品完了　1:相場返品完了
 			);
 			nextCanvas.GetComponent<StStallReturnItemWindow>().SetPremiumTicketText(in_Item.premium_flg);
