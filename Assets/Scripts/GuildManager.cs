@@ -323,7 +323,7 @@ public partial class GuildManager : MonoBehaviour
 	{
 		YesNoWindowWithButton yesNoWindowWithButton = YesNoWindowWithButton.CreateWithButton2(onAnswer);
 		yesNoWindowWithButton.SetMsgLabel(title, text);
-		// Sets three button labels. The sbyte passed to res tells which of them was chosen.
+		// Sets three button labels. The sbyte passed to onAnswer tells which of them was chosen.
 		yesNoWindowWithButton.SetButtonLabel(StringTable.GetStringTable(StringTable.TableData.VALUE_12), StringTable.GetStringTable(StringTable.TableData.VALUE_11), StringTable.GetStringTable(StringTable.TableData.VALUE_616));
 		return yesNoWindowWithButton.gameObject;
 	}
