@@ -23,7 +23,7 @@ public class StringTableTests
 	}
 
 	// Every string a caller reads has a text: each id named by a caller (TableData), each key constant or text
-	// property, each number a caller casts to an id and each name read through StringMaster (read from the two parts'
+	// property, each number a caller casts to an id and each name read through StringMaster (read from the scripts'
 	// sources, as the generator reads them).
 	[Fact]
 	public void EveryStringACallerReadsHasAText()
