@@ -286,23 +286,23 @@ public class OptionSoundSettingWindow : UiPanelControl
 	{
 		// The value is snapped to whole percent steps, so a slider at 0.537 becomes 54 and is
 		// stored as 0.54.
-		int num = Mathf.RoundToInt(this.m_bgmSlider.sliderValue * 100f);
-		GameSystem.inst.soundConfig.bgmVolume = (float)num * 0.01f;
+		int percent = Mathf.RoundToInt(this.m_bgmSlider.sliderValue * 100f);
+		GameSystem.inst.soundConfig.bgmVolume = (float)percent * 0.01f;
 	}
 	private void OnSESliderChange()
 	{
-		int num = Mathf.RoundToInt(this.m_seSlider.sliderValue * 100f);
-		GameSystem.inst.soundConfig.seVolume = (float)num * 0.01f;
+		int percent = Mathf.RoundToInt(this.m_seSlider.sliderValue * 100f);
+		GameSystem.inst.soundConfig.seVolume = (float)percent * 0.01f;
 	}
 	private void OnUISESliderChange()
 	{
-		int num = Mathf.RoundToInt(this.m_uiSeSlider.sliderValue * 100f);
-		GameSystem.inst.uiSoundConfig.uiVolume = (float)num * 0.01f;
+		int percent = Mathf.RoundToInt(this.m_uiSeSlider.sliderValue * 100f);
+		GameSystem.inst.uiSoundConfig.uiVolume = (float)percent * 0.01f;
 	}
 	private void OnVoiceSliderChange()
 	{
-		int num = Mathf.RoundToInt(this.m_voiceSlider.sliderValue * 100f);
-		GameSystem.inst.voiceConfig.voiceVolume = (float)num * 0.01f;
+		int percent = Mathf.RoundToInt(this.m_voiceSlider.sliderValue * 100f);
+		GameSystem.inst.voiceConfig.voiceVolume = (float)percent * 0.01f;
 	}
 	public void DefaultSetting()
 	{
@@ -354,34 +354,34 @@ public class OptionSoundSettingWindow : UiPanelControl
 	}
 	public void ChangeDispObj()
 	{
-		UISlider component = this.m_bgmSlider.GetComponent<UISlider>();
-		component.sliderValue = GameSystem.inst.soundConfig.bgmVolume;
+		UISlider slider = this.m_bgmSlider.GetComponent<UISlider>();
+		slider.sliderValue = GameSystem.inst.soundConfig.bgmVolume;
 		// A stored volume of 1 or more is shown as 0.99 on the slider.
-		if (1f <= component.sliderValue)
+		if (1f <= slider.sliderValue)
 		{
-			component.sliderValue = 0.99f;
+			slider.sliderValue = 0.99f;
 		}
 		this.ChangeMuteLabel(this.m_bgmOnOffButtonLabel, GameSystem.inst.soundConfig.isMuteBgm);
-		component = this.m_seSlider.GetComponent<UISlider>();
-		component.sliderValue = GameSystem.inst.soundConfig.seVolume;
-		if (1f <= component.sliderValue)
+		slider = this.m_seSlider.GetComponent<UISlider>();
+		slider.sliderValue = GameSystem.inst.soundConfig.seVolume;
+		if (1f <= slider.sliderValue)
 		{
-			component.sliderValue = 0.99f;
+			slider.sliderValue = 0.99f;
 		}
 		this.ChangeMuteLabel(this.m_seOnOffButtonLabel, GameSystem.inst.soundConfig.isMuteSe);
 
-		component = this.m_uiSeSlider.GetComponent<UISlider>();
-		component.sliderValue = GameSystem.inst.uiSoundConfig.uiVolume;
-		if (1f <= component.sliderValue)
+		slider = this.m_uiSeSlider.GetComponent<UISlider>();
+		slider.sliderValue = GameSystem.inst.uiSoundConfig.uiVolume;
+		if (1f <= slider.sliderValue)
 		{
-			component.sliderValue = 0.99f;
+			slider.sliderValue = 0.99f;
 		}
 		this.ChangeMuteLabel(this.m_uiSeOnOffButtonLabel, GameSystem.inst.uiSoundConfig.isMuteUi);
-		component = this.m_voiceSlider.GetComponent<UISlider>();
-		component.sliderValue = GameSystem.inst.voiceConfig.voiceVolume;
-		if (1f <= component.sliderValue)
+		slider = this.m_voiceSlider.GetComponent<UISlider>();
+		slider.sliderValue = GameSystem.inst.voiceConfig.voiceVolume;
+		if (1f <= slider.sliderValue)
 		{
-			component.sliderValue = 0.99f;
+			slider.sliderValue = 0.99f;
 		}
 		this.ChangeMuteLabel(this.m_voiceOnOffButtonLabel, GameSystem.inst.voiceConfig.isMuteVoice);
 		this.ChangeVoiceEarLimitButtonLabel();
@@ -408,12 +408,12 @@ public class OptionSoundSettingWindow : UiPanelControl
 		// rootobj itself are left as they are.
 		while (i < rootobj.transform.childCount)
 		{
-			GameObject gameObject = rootobj.transform.GetChild(i).gameObject;
-			this.CollsionChange(gameObject, isFlag);
-			BoxCollider component = gameObject.GetComponent<BoxCollider>();
-			if (component != null)
+			GameObject child = rootobj.transform.GetChild(i).gameObject;
+			this.CollsionChange(child, isFlag);
+			BoxCollider boxCollider = child.GetComponent<BoxCollider>();
+			if (boxCollider != null)
 			{
-				component.enabled = isFlag;
+				boxCollider.enabled = isFlag;
 			}
 			i++;
 		}
@@ -424,19 +424,19 @@ public class OptionSoundSettingWindow : UiPanelControl
 	/// </summary>
 	public List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(this.m_bgmOnOffButtonLabel.transform.parent.gameObject);
-		list.Add(this.m_bgmSlider.gameObject);
-		list.Add(this.m_seOnOffButtonLabel.transform.parent.gameObject);
-		list.Add(this.m_seSlider.gameObject);
-		list.Add(this.m_uiSeOnOffButtonLabel.transform.parent.gameObject);
-		list.Add(this.m_uiSeSlider.gameObject);
-		list.Add(this.m_voiceOnOffButtonLabel.transform.parent.gameObject);
-		list.Add(this.m_voiceSlider.gameObject);
-		list.Add(this.m_voicePackNameButtonLabel.transform.parent.gameObject);
-		list.Add(this.m_voiceLimitTypeButtonLabel.transform.parent.gameObject);
-		list.Add(this.m_voiceEarshotButtonLabel.transform.parent.gameObject);
-		return list;
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(this.m_bgmOnOffButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(this.m_bgmSlider.gameObject);
+		focusObjs.Add(this.m_seOnOffButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(this.m_seSlider.gameObject);
+		focusObjs.Add(this.m_uiSeOnOffButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(this.m_uiSeSlider.gameObject);
+		focusObjs.Add(this.m_voiceOnOffButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(this.m_voiceSlider.gameObject);
+		focusObjs.Add(this.m_voicePackNameButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(this.m_voiceLimitTypeButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(this.m_voiceEarshotButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 	/// <summary>
 	/// When voice playback is unavailable, every voice row is hidden: the titles, buttons and
