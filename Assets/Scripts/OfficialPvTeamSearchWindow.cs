@@ -271,17 +271,17 @@ public class OfficialPvTeamSearchWindow : UiPanelControl
 
     public List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>();
+        var focusObjs = new List<GameObject>();
         // Focus order is the mode buttons, refresh, each bar in list order, then close; the
         // buttons are the parents of their labels.
-        list.Add(RecruitListButtonLabel.transform.parent.gameObject);
-        list.Add(FriendReqruitButtonLabel.transform.parent.gameObject);
-        list.Add(UpdateButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(RecruitListButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(FriendReqruitButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(UpdateButtonLabel.transform.parent.gameObject);
         foreach (var bar in barList)
         {
-            list.Add(bar.gameObject);
+            focusObjs.Add(bar.gameObject);
         }
-        list.Add(CloseButtonLabel.transform.parent.gameObject);
-        return list;
+        focusObjs.Add(CloseButtonLabel.transform.parent.gameObject);
+        return focusObjs;
     }
 }

@@ -744,30 +744,30 @@ public class PartyInfoWindow : UiPanelControl
 	/// <summary>フォーカス対象のリスト</summary>
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(m_MemberButtonLabel.transform.parent.gameObject);
-		list.Add(m_RecruitButtonLabel.transform.parent.gameObject);
-		list.Add(m_CloseButtonLabel.transform.parent.gameObject);
-		list.Add(m_PartyBonusButton);
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(m_MemberButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_RecruitButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_CloseButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_PartyBonusButton);
 		// The null check covers a call made before the bar array exists. The list includes all
 		// bars, hidden ones too.
 		if (m_MemberInfoArray != null)
 		{
 			foreach (PartyMemberInfoBar bar in m_MemberInfoArray)
 			{
-				list.Add(bar.gameObject);
+				focusObjs.Add(bar.gameObject);
 			}
 		}
-		list.Add(m_SecedeButtonObj);
-		list.Add(m_CommentInput.gameObject);
-		list.Add(m_CountInput.InputObj);
-		list.Add(m_CountInput.UpArrowObj);
-		list.Add(m_CountInput.DownArrowObj);
-		list.Add(m_LimitMinInput.gameObject);
-		list.Add(m_LimitMaxInput.gameObject);
-		list.Add(m_PasswordInput.gameObject);
-		list.Add(m_RecruitEnterButtonObj);
-		return list;
+		focusObjs.Add(m_SecedeButtonObj);
+		focusObjs.Add(m_CommentInput.gameObject);
+		focusObjs.Add(m_CountInput.InputObj);
+		focusObjs.Add(m_CountInput.UpArrowObj);
+		focusObjs.Add(m_CountInput.DownArrowObj);
+		focusObjs.Add(m_LimitMinInput.gameObject);
+		focusObjs.Add(m_LimitMaxInput.gameObject);
+		focusObjs.Add(m_PasswordInput.gameObject);
+		focusObjs.Add(m_RecruitEnterButtonObj);
+		return focusObjs;
 	}
 
 	/// <summary>救援クエスト中のパーティー脱退</summary>

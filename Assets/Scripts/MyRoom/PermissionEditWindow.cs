@@ -174,14 +174,14 @@ namespace MyRoom
         {
             // Order here is the sequence focus order: sort button, decision, approved list,
             // candidates, both page controls, then back.
-            List<GameObject> list = new List<GameObject>(m_sort_button.GetFocusObjList().ToArray());
-            list.Add(this.m_decision_button.gameObject);
-            list.AddRange(m_approved_list.GetFocusObjects());
-            list.AddRange(m_candidate_list.GetFocusObjects());
-            list.AddRange(m_left_page_control.GetFocusObjList().ToArray());
-            list.AddRange(m_right_page_control.GetFocusObjList().ToArray());
-            list.Add(this.m_back_button.gameObject);
-            return list.ToArray();
+            List<GameObject> focusObjs = new List<GameObject>(m_sort_button.GetFocusObjList().ToArray());
+            focusObjs.Add(this.m_decision_button.gameObject);
+            focusObjs.AddRange(m_approved_list.GetFocusObjects());
+            focusObjs.AddRange(m_candidate_list.GetFocusObjects());
+            focusObjs.AddRange(m_left_page_control.GetFocusObjList().ToArray());
+            focusObjs.AddRange(m_right_page_control.GetFocusObjList().ToArray());
+            focusObjs.Add(this.m_back_button.gameObject);
+            return focusObjs.ToArray();
         }
 
         // 子要素がクリックされたときに呼ばれる

@@ -339,14 +339,14 @@ namespace PvPRanking
 		/// </summary>
 		protected virtual GameObject[] GetFocusObjects()
 		{
-			List<GameObject> list = new List<GameObject>(m_search_type_button.GetFocusObjList().ToArray());
-			list.AddRange(m_job_type_button.GetFocusObjList().ToArray());
-			list.AddRange(m_period_type_button.GetFocusObjList().ToArray());
-			list.AddRange(m_ranking_type_button.GetFocusObjList().ToArray());
-			list.Add(m_back_button.gameObject);
-			list.AddRange(m_ranking_list.GetFocusObjects());
-			list.AddRange(m_page_control.GetFocusObjList().ToArray());
-			return list.ToArray();
+			List<GameObject> focusObjs = new List<GameObject>(m_search_type_button.GetFocusObjList().ToArray());
+			focusObjs.AddRange(m_job_type_button.GetFocusObjList().ToArray());
+			focusObjs.AddRange(m_period_type_button.GetFocusObjList().ToArray());
+			focusObjs.AddRange(m_ranking_type_button.GetFocusObjList().ToArray());
+			focusObjs.Add(m_back_button.gameObject);
+			focusObjs.AddRange(m_ranking_list.GetFocusObjects());
+			focusObjs.AddRange(m_page_control.GetFocusObjList().ToArray());
+			return focusObjs.ToArray();
 		}
 
 		/// <summary>
