@@ -160,14 +160,14 @@ public class LoginBonus : UiPanelControl
             if (item_id > 0)
             {
                 ItemElement item_data = GlobalResources.GLOBAL_RESOURCES.itemData.find(item_id);
-                GameObject obj = ChatWindowExec.CreatePreUI(this.m_BarPrefab, this.m_ScrollBarPanel.BarRoot.transform);
-                if (obj != null)
+                GameObject barObj = ChatWindowExec.CreatePreUI(this.m_BarPrefab, this.m_ScrollBarPanel.BarRoot.transform);
+                if (barObj != null)
                 {
-                    LoginRewardBar script = obj.GetComponent<LoginRewardBar>();
+                    LoginRewardBar script = barObj.GetComponent<LoginRewardBar>();
                     // Each daily reward is shown with a quantity of 1.
                     script.SetInfo(i + 1, item_data.jpName, 1, get);
-                    m_RewardBars[i] = obj;
-                    m_ScrollBarPanel.AddBar(obj);
+                    m_RewardBars[i] = barObj;
+                    m_ScrollBarPanel.AddBar(barObj);
                 }
             }
         }
@@ -211,13 +211,13 @@ public class LoginBonus : UiPanelControl
         m_Chips = new LoginBonusTotalChip[TOTAL_LOGIN_LIST_COLUMN * TOTAL_LOGIN_LIST_LINE];
         for (int i = 0; i < m_Chips.Length; ++i)
         {
-            GameObject obj = ChatWindowExec.CreatePreUI(m_ChipPrefab, m_Grid.transform);
-            if (obj != null)
+            GameObject chipObj = ChatWindowExec.CreatePreUI(m_ChipPrefab, m_Grid.transform);
+            if (chipObj != null)
             {
-                UiComponentControl comp = obj.AddComponent<UiComponentControl>();
+                UiComponentControl comp = chipObj.AddComponent<UiComponentControl>();
                 comp.panelControll = this;
 
-                m_Chips[i] = obj.GetComponent<LoginBonusTotalChip>();
+                m_Chips[i] = chipObj.GetComponent<LoginBonusTotalChip>();
             }
         }
         
