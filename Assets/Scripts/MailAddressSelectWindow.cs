@@ -87,10 +87,10 @@ public class MailAddressSelectWindow : UiPanelControl {
 		Action<bool, FriendInfo?> res,
 		int now_select_no
 	) {
-		GameObject obj = CommonApiBase.CreateUi("MailAddressSelectWindow", "Mail");
+		GameObject windowObj = CommonApiBase.CreateUi("MailAddressSelectWindow", "Mail");
 
 		MailAddressSelectWindow cs =
-			obj.GetComponent<MailAddressSelectWindow>();
+			windowObj.GetComponent<MailAddressSelectWindow>();
 
 		cs.SetInfo(res, now_select_no);
 
@@ -102,10 +102,10 @@ public class MailAddressSelectWindow : UiPanelControl {
 		int now_select_no,
 		bool limit
 	) {
-		GameObject obj = CommonApiBase.CreateUi("MailAddressSelectWindow_limit", "Mail");
+		GameObject windowObj = CommonApiBase.CreateUi("MailAddressSelectWindow_limit", "Mail");
 
 		MailAddressSelectWindow cs =
-			obj.GetComponent<MailAddressSelectWindow>();
+			windowObj.GetComponent<MailAddressSelectWindow>();
 		// This must be set before SetInfo, because UpdateBar reads it when it colours the labels.
 		cs.m_IsLimit = limit;
 
@@ -152,14 +152,14 @@ public class MailAddressSelectWindow : UiPanelControl {
 
 	// Use this for initialization
 	void Start() {
-		List<string> list = new List<string>();
-		list.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_NAME));
-		list.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_LASTLOGIN));
-		list.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_ENTRY));
-		list.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_DESCEND));
-		list.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_ASCEND));
-		list.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_JOB));
-		m_PullDownButton.Init(list, (name) => {
+		List<string> sortLabels = new List<string>();
+		sortLabels.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_NAME));
+		sortLabels.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_LASTLOGIN));
+		sortLabels.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_ENTRY));
+		sortLabels.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_DESCEND));
+		sortLabels.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_ASCEND));
+		sortLabels.Add(StringTable.GetStringTable(StringTable.TableData.UI_SOLOLIFE_MAIL_ADDRESS_JOB));
+		m_PullDownButton.Init(sortLabels, (name) => {
 			var catList = m_CatNameDic.GetEnumerable();
 			var cat = Category.Name;
 			// Maps the chosen pull-down text back to a category by comparing it with the table
@@ -294,8 +294,8 @@ public class MailAddressSelectWindow : UiPanelControl {
 
 	}
 
-	private void ClickBar(GameObject obj) {
-		FriendAddressBar bar = obj.GetComponent<FriendAddressBar>();
+	private void ClickBar(GameObject barObj) {
+		FriendAddressBar bar = barObj.GetComponent<FriendAddressBar>();
 		FriendInfo info = bar._FriendInfo;
 
 		// The callback runs before the window is destroyed, and it receives true with the chosen
@@ -396,19 +396,19 @@ public class MailAddressSelectWindow : UiPanelControl {
 	}
 
 	private List<GameObject> GetFocusObjList() {
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 
-		list.AddRange(m_PullDownButton.GetFocusObjList());
+		focusObjs.AddRange(m_PullDownButton.GetFocusObjList());
 
 		foreach (FriendAddressBar bar in m_BarList) {
-			list.Add(bar.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
 
-		list.AddRange(m_BarPageCtrl.GetFocusObjList());
+		focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());
 
 		//閉じるボタン
-		list.Add(m_CloseButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_CloseButtonLabel.transform.parent.gameObject);
 
-		return list;
+		return focusObjs;
 	}
 }
