@@ -360,9 +360,9 @@ public partial class MailMenuWindow : UiPanelControl
     //============================================================
 
     // バーのクリック
-    private void ClickBar(GameObject obj)
+    private void ClickBar(GameObject barObj)
     {
-        MailListBar _bar = obj.GetComponent<MailListBar>();
+        MailListBar _bar = barObj.GetComponent<MailListBar>();
         MailInfo _mailInfo = _bar.MailInfo;
         MailGroup _group = SelectGroup;
 
@@ -577,24 +577,24 @@ public partial class MailMenuWindow : UiPanelControl
     /// <returns>フォーカスリスト</returns>
     private List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>();
+        var focusObjs = new List<GameObject>();
 
-        list.Add(m_FriendMailButtonLabel.transform.parent.gameObject);
-        list.Add(m_GuildButtonLabel.transform.parent.gameObject);
-        list.Add(m_MakeMailButtonLabel.transform.parent.gameObject);
-        list.Add(m_MakeAttachedMailButtonLabel.transform.parent.gameObject);
-        list.Add(m_CloseButtonLabel.transform.parent.gameObject);
-        list.Add(m_ReceiveButtonLabel.transform.parent.gameObject);
-        list.Add(m_TransmissionButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_FriendMailButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_GuildButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_MakeMailButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_MakeAttachedMailButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_CloseButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_ReceiveButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_TransmissionButtonLabel.transform.parent.gameObject);
 
         foreach (var bar in m_BarList)
         {
-            list.Add(bar.gameObject);
+            focusObjs.Add(bar.gameObject);
         }
 
-        list.AddRange(m_BarPageCtrl.GetFocusObjList());
+        focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());
 
-        return list;
+        return focusObjs;
     }
 
     private MailInfo[] GetConserveMail(MailGroup group)
