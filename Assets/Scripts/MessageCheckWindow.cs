@@ -74,17 +74,17 @@ public class MessageCheckWindow : UiPanelControl
     /// message_sender. The channel starts from the last one saved in chatDatas and may later fall
     /// back to Say once membership is known.
     /// </summary>
-    public static MessageCheckWindow Create(System.Action<string> text, string message, IChatMessageSender message_sender, int maxText)
+    public static MessageCheckWindow Create(System.Action<string> inputTextCallback, string message, IChatMessageSender message_sender, int maxText)
     {
-        MessageCheckWindow component = CommonApiBase.CreateUi("MessageWindow", "MessageCheckWindow").GetComponent<MessageCheckWindow>();
-        component.m_Input.maxChars = maxText;
-        component.m_message_sender = message_sender;
-        component.inputText = text;
+        MessageCheckWindow window = CommonApiBase.CreateUi("MessageWindow", "MessageCheckWindow").GetComponent<MessageCheckWindow>();
+        window.m_Input.maxChars = maxText;
+        window.m_message_sender = message_sender;
+        window.inputText = inputTextCallback;
         // Pushed forward on z, presumably so it draws above what is behind it.
-        component.transform.SetLocalPosZ(-30f);
-        component.SetMessage(message);
-        component.SetChatType(GameSystem.inst.chatDatas.remarkType);
-        return component;
+        window.transform.SetLocalPosZ(-30f);
+        window.SetMessage(message);
+        window.SetChatType(GameSystem.inst.chatDatas.remarkType);
+        return window;
     }
 
     private ChatDatas chatDatas => GameSystem.inst.chatDatas;
@@ -276,7 +276,7 @@ public class MessageCheckWindow : UiPanelControl
         // Walks 1, 2, 4, 8, 16 in step with i, so bar 2 (Party) tests bit 4.
         int maskBit = 1;
         int i = 0;
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
         for (; i < count; i++)
         {
             CategoryBar categoryBar = (m_ChatTypeBar[i] = CommonApiBase.CreateUi(m_ChatTypeGrid.gameObject, original, true).GetComponent<CategoryBar>());
@@ -300,14 +300,14 @@ public class MessageCheckWindow : UiPanelControl
             else
             {
                 categoryBar.BackGround.color = Color.white;
-                list.Add(categoryBar.gameObject);
+                focusObjs.Add(categoryBar.gameObject);
             }
             maskBit <<= 1;
         }
         // Focus order runs over the usable bars in reverse of grid order, e.g. Alliance, Shout,
         // Say when only those three are usable.
-        list.Reverse();
-        m_ChatTypeFocusCom = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.SINGLE_ITEM_SELECT_ENABLE, base.gameObject);
+        focusObjs.Reverse();
+        m_ChatTypeFocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.SINGLE_ITEM_SELECT_ENABLE, base.gameObject);
         // Bar 0 (Say) is never masked, so it is always a valid first selection.
         m_ChatTypeFocusCom.SelectObject(m_ChatTypeBar[0].gameObject, false);
         m_ChatTypeGrid.Reposition();
@@ -414,12 +414,12 @@ public class MessageCheckWindow : UiPanelControl
 
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
-        list.Add(m_Input.gameObject);
-        list.Add(m_SpeechButton);
-        list.Add(m_ChatTypeButton);
-        list.Add(m_CloseButton);
-        return list;
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.Add(m_Input.gameObject);
+        focusObjs.Add(m_SpeechButton);
+        focusObjs.Add(m_ChatTypeButton);
+        focusObjs.Add(m_CloseButton);
+        return focusObjs;
     }
 
     /// <summary>
