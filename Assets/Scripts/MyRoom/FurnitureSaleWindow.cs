@@ -23,8 +23,8 @@ namespace MyRoom
 		{
 			base.Awake();
 			this.gp_label_text = StringTable.GetStringTable((StringTable.TableData)5075);
-			ChangeWindowComponent component = this.back_button.GetComponent<ChangeWindowComponent>();
-			UnityEngine.Object.Destroy(component);
+			ChangeWindowComponent backWindowCommand = this.back_button.GetComponent<ChangeWindowComponent>();
+			UnityEngine.Object.Destroy(backWindowCommand);
 			this.back_button.AddComponent<ActionCommandComponent>();
 			this.gp_value_label_text = string.Empty;
 			this.total_value_label_text = string.Empty;
@@ -44,39 +44,38 @@ namespace MyRoom
 		/// </summary>
 		protected override void SelectBarCallBack()
 		{
-			GuildRoom.Furniture[] array = new GuildRoom.Furniture[this.furniture_selecter.select_datas.Length];
+			GuildRoom.Furniture[] saleFurnitures = new GuildRoom.Furniture[this.furniture_selecter.select_datas.Length];
 			
-			for (int i = array.Length - 1; i >= 0; i--)
+			for (int i = saleFurnitures.Length - 1; i >= 0; i--)
 			{
-				array[i] = this.furniture_selecter.select_datas[i].furniture;
+				saleFurnitures[i] = this.furniture_selecter.select_datas[i].furniture;
 			}
 
 			// With no sale manager only the total and button state are updated.
 			if (this.sale_manager != null)
 			{
-				this.sale_manager.furnitures = array;
+				this.sale_manager.furnitures = saleFurnitures;
 			}
 
-			GuildRoom.Furniture[] array2 = array;
-			int num = 0;
+			int totalPrice = 0;
 
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < saleFurnitures.Length; i++)
 			{
-				GuildRoom.Furniture furniture = array2[i];
+				GuildRoom.Furniture furniture = saleFurnitures[i];
 				ItemElement item_element = furniture.item_element;
 
 				if (item_element != null)
 				{
-					num += item_element.sellPrice;
+					totalPrice += item_element.sellPrice;
 				}
 			}
 
-			this.SetTotalGPText(num);
+			this.SetTotalGPText(totalPrice);
 			// An empty selection disables the sale button and greys its label.
-			bool flag = array.Length > 0;
-			this.sale_button.GetComponent<UIButton>().isEnabled = flag;
-			this.message_label_active = flag;
-			this.sale_button_label_color = (flag ? Color.white : Color.gray);
+			bool hasSelection = saleFurnitures.Length > 0;
+			this.sale_button.GetComponent<UIButton>().isEnabled = hasSelection;
+			this.message_label_active = hasSelection;
+			this.sale_button_label_color = (hasSelection ? Color.white : Color.gray);
 			this.UpdateFocusObject();
 		}
 
