@@ -371,11 +371,11 @@ public partial class OptionWindowManager : MonoBehaviour {
 
 	private void ScrollFocusEx( UIFocusableComponent com  ) {
 		UIScrollBar	scroll;
-		GameObject	obj		=	com.selectedObject.transform.parent.gameObject;
-		Vector4	clipRange	=	obj.GetComponent<UIPanel>().clipRange;
+		GameObject	panelObj		=	com.selectedObject.transform.parent.gameObject;
+		Vector4	clipRange	=	panelObj.GetComponent<UIPanel>().clipRange;
 		// This is how far the content can scroll: content height minus visible height. It turns a
 		// distance in units into a scrollValue step.
-		float	widthSub	=	( obj.GetComponent<UIDraggablePanel>().bounds.size.y - clipRange.w );
+		float	widthSub	=	( panelObj.GetComponent<UIDraggablePanel>().bounds.size.y - clipRange.w );
 		float	posY		=	com.selectedObject.transform.localPosition.y;
 		// The visible band is centred on clipRange.y with height clipRange.w. For example, y=0 and
 		// w=400 give a band from -200 to 200.
@@ -387,7 +387,7 @@ public partial class OptionWindowManager : MonoBehaviour {
 		// example above, posY 150 is 50 short of the 100-unit line at the top, so diff is 50. With
 		// widthSub 600, scrollValue drops by about 0.083.
 		if (posY > limitMax || (limitMax - posY) < 100) {
-			scroll		=	obj.GetComponent<UIDraggablePanel>().verticalScrollBar;
+			scroll		=	panelObj.GetComponent<UIDraggablePanel>().verticalScrollBar;
 			diff		=	Mathf.Abs(posY - (limitMax - 100));
 			// A jump larger than the visible height snaps the scroll to the top.
 			if (diff > clipRange.w) {
@@ -396,7 +396,7 @@ public partial class OptionWindowManager : MonoBehaviour {
 				scroll.scrollValue	=	scroll.scrollValue - diff / widthSub;
 			}
 		} else if (posY < limitMin || (posY - limitMin) < 100) {
-			scroll		=	obj.GetComponent<UIDraggablePanel>().verticalScrollBar;
+			scroll		=	panelObj.GetComponent<UIDraggablePanel>().verticalScrollBar;
 			diff		=	Mathf.Abs(posY - (limitMin + 100));
 			// A jump larger than the visible height snaps the scroll to the bottom.
 			if (diff > clipRange.w) {
@@ -501,14 +501,14 @@ public partial class OptionWindowManager : MonoBehaviour {
 			case "OptionMiniMapSettingWindow":	m_MiniMapCom.ButtonOff();	break;
 		}
 
-		GameObject obj = CommonApi.CreateUi("PAGE16", "YesNoWindow");
-		YesNoWindow com = obj.AddComponent<YesNoWindow>();
+		GameObject dialogObj = CommonApi.CreateUi("PAGE16", "YesNoWindow");
+		YesNoWindow com = dialogObj.AddComponent<YesNoWindow>();
 		com.SetText( m_TextDict[(int)TEXT_KEY.DEF_CONF_TITLE], m_TextDict[(int)TEXT_KEY.DE_CONF_MSG] );
 		com.SetButtonText( m_TextDict[(int)TEXT_KEY.YES], m_TextDict[(int)TEXT_KEY.NO] );
 		com.SetModal();
 		// The dialog is polled each frame until it deactivates itself. m_result is read only after
 		// that.
-		while(obj.activeSelf) {
+		while(dialogObj.activeSelf) {
 			yield return null;
 		}
 		if(com.m_result) {
@@ -523,7 +523,7 @@ public partial class OptionWindowManager : MonoBehaviour {
 			m_MiniMapCom.DefaultSetting();
 		}
 		// The dialog is destroyed whatever the answer, before the buttons are turned back on.
-		DestroyImmediate(obj);	// ウィンドウを消す.
+		DestroyImmediate(dialogObj);	// ウィンドウを消す.
 
 		// ボタンを有効にする.
 		switch (m_NowObj.name) {
