@@ -111,24 +111,24 @@ public class PetChooseMenu : UiPanelControl {
 	public static PetChooseMenu Create( System.Action<GameConstants.WindowResult, List<PetData>> callBack
 										, MenuMode mode, List<PetData> petList)
 	{
-		PetChooseMenu obj = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH
+		PetChooseMenu menu = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH
 													, GameConstants.PET_CHOOSE_MENU_PATH).GetComponent<PetChooseMenu>();
 
-		obj.Init(callBack, mode, petList);
-		return obj;
+		menu.Init(callBack, mode, petList);
+		return menu;
 	}
 
 	public static PetChooseMenu Create( System.Action<GameConstants.WindowResult, List<PetData>> callBack
 										, MenuMode mode, List<PetData> petList, PetData base_pet)
 	{
-		PetChooseMenu obj = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH
+		PetChooseMenu menu = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH
 													, GameConstants.PET_CHOOSE_FUSION_MENU_PATH).GetComponent<PetChooseMenu>();
 		// The base pet must be set before Init, because SetText reads its pet number and level in
 		// fusion mode.
-		obj.m_BasePetData = base_pet;
+		menu.m_BasePetData = base_pet;
 
-		obj.Init(callBack, mode, petList);
-		return obj;
+		menu.Init(callBack, mode, petList);
+		return menu;
 	}
 
 	public void Init(System.Action<GameConstants.WindowResult, List<PetData>> callBack
@@ -574,8 +574,8 @@ public class PetChooseMenu : UiPanelControl {
 	{
 		// The OK button's child sprite is dimmed along with its label so a disabled button looks
 		// inactive.
-		GameObject obj = m_OKButtonLabel.transform.parent.Find("kirihuda").gameObject;
-		UISprite sprite = obj.GetComponent<UISprite>();
+		GameObject kirihudaObj = m_OKButtonLabel.transform.parent.Find("kirihuda").gameObject;
+		UISprite sprite = kirihudaObj.GetComponent<UISprite>();
 
 		if( 0 < m_RightPetList.Count)
 		{
