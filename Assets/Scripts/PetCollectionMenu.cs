@@ -266,7 +266,7 @@ public class PetCollectionMenu : UiPanelControl
 	/// </summary>
 	IEnumerator SetDesc(PetsElement petEle)
 	{
-		string text = string.Empty;
+		string descText = string.Empty;
 
 		// Each non-zero stat bonus adds one formatted line; zero bonuses are left out. If info is
 		// null, only the newline and the description text are shown.
@@ -277,40 +277,40 @@ public class PetCollectionMenu : UiPanelControl
 				var effectInfo = (PetGetStatusEffectResponse.Info)info;
 				if (effectInfo.add_str != 0)
 				{
-					text += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0017), effectInfo.add_str);
+					descText += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0017), effectInfo.add_str);
 				}
 				if (effectInfo.add_vit != 0)
 				{
-					text += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0018), effectInfo.add_vit);
+					descText += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0018), effectInfo.add_vit);
 				}
 				if (effectInfo.add_dex != 0)
 				{
-					text += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0019), effectInfo.add_dex);
+					descText += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0019), effectInfo.add_dex);
 				}
 				if (effectInfo.add_men != 0)
 				{
-					text += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0021), effectInfo.add_men);
+					descText += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0021), effectInfo.add_men);
 				}
 				if (effectInfo.add_int != 0)
 				{
-					text += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0020), effectInfo.add_int);
+					descText += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0020), effectInfo.add_int);
 				}
 				if (effectInfo.add_hp != 0)
 				{
-					text += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0034), effectInfo.add_hp);
+					descText += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0034), effectInfo.add_hp);
 				}
 				if (effectInfo.add_sp != 0)
 				{
-					text += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0035), effectInfo.add_sp);
+					descText += string.Format(StringTable.GetStringTable(StringTable.TableData.PetStatus0035), effectInfo.add_sp);
 				}
 			}
 		}, petEle.pet_no, 1);
 
 		// Added even when no bonus text exists, so the description always starts on a new line.
-		text += "\n";
-		text += petEle.pet_desc;
+		descText += "\n";
+		descText += petEle.pet_desc;
 
-		m_PetDesc.DescText = text;
+		m_PetDesc.DescText = descText;
 		yield break;
 
 	}
