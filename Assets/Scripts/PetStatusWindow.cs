@@ -350,9 +350,9 @@ public class PetStatusWindow : UiPanelControl
     {
         CommonUtilBase.CreateConnectDialog();
 
-        yield return GetStatusText((text) =>
+        yield return GetStatusText((statusText) =>
        {
-           m_StateDescPanel.DescText = text;
+           m_StateDescPanel.DescText = statusText;
        }, m_SelectPetData);
 
         CommonUtilBase.DeleteConnectDialog();
@@ -365,13 +365,13 @@ public class PetStatusWindow : UiPanelControl
     /// </summary>
     public static IEnumerator GetStatusText(System.Action<string> desc, PetData petData)
     {
-        var text = string.Empty;
+        var statusText = string.Empty;
 
         var ele = GlobalResources.GLOBAL_RESOURCES.petsData.find(petData.pet_no);
 
         if (ele == null)
         {
-            desc(text);
+            desc(statusText);
             yield break;
         }
 
@@ -382,15 +382,15 @@ public class PetStatusWindow : UiPanelControl
         // 次レベルがない
         if (table == null)
         {
-            text += string.Format("Lv.{0}（経験値　最大）\n", petData.st_lv);
+            statusText += string.Format("Lv.{0}（経験値　最大）\n", petData.st_lv);
         }
         else
         {
             var per = GetLvPer(petData);
-            text += string.Format("Lv.{0}（経験値{1}％）\n", petData.st_lv, per);
+            statusText += string.Format("Lv.{0}（経験値{1}％）\n", petData.st_lv, per);
         }
 
-        text += "－－－－－－－－－－－－－－－－－\n";
+        statusText += "－－－－－－－－－－－－－－－－－\n";
 
         // A pet_uid of zero or less has no owned instance, so the bonuses are requested by pet
         // number and level instead of by uid.
@@ -398,22 +398,22 @@ public class PetStatusWindow : UiPanelControl
         {
             yield return CommonApi.PetGetStatusEffectStart((info) =>
             {
-                text += GetStatusEffectText(info);
+                statusText += GetStatusEffectText(info);
             }, ele.pet_no, petData.st_lv);
         }
         else
         {
             yield return CommonApi.PetGetStatusEffectStart((info) =>
             {
-                text += GetStatusEffectText(info);
+                statusText += GetStatusEffectText(info);
             }, petData.pet_uid);
         }
 
-        text += "－－－－－－－－－－－－－－－－－\n";
+        statusText += "－－－－－－－－－－－－－－－－－\n";
 
-        text += ele.pet_desc;
+        statusText += ele.pet_desc;
 
-        desc(text);
+        desc(statusText);
     }
 
     /// <summary>
@@ -516,27 +516,27 @@ public class PetStatusWindow : UiPanelControl
     /// </summary>
     public List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
         if (null != m_OkButtonLabel)
         {
-            list.Add(m_OkButtonLabel.transform.parent.gameObject);
+            focusObjs.Add(m_OkButtonLabel.transform.parent.gameObject);
         }
         if (null != m_CancelButtonLabel)
         {
-            list.Add(m_CancelButtonLabel.transform.parent.gameObject);
+            focusObjs.Add(m_CancelButtonLabel.transform.parent.gameObject);
         }
 
-        list.Add(m_PreviewButtonLabel.transform.parent.gameObject);
-        list.Add(m_StatusButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_PreviewButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_StatusButtonLabel.transform.parent.gameObject);
 
         if (null != m_ToFeedButtonObj)
         {
-            list.Add(m_ToFeedButtonObj);
+            focusObjs.Add(m_ToFeedButtonObj);
         }
 
-        list.AddRange(m_StateDescPanel.GetFocusObjList());
-        return list;
+        focusObjs.AddRange(m_StateDescPanel.GetFocusObjList());
+        return focusObjs;
     }
 
     /// <summary>
