@@ -22,31 +22,31 @@ public class PetSynthesisConfirmWindow : UiPanelControl
 	private List<long> m_MatPetUidList;
 	private UIFocusableComponent m_FocusCom;
 	private System.Action<WindowResult> m_Result;
-	public static PetSynthesisConfirmWindow Create(System.Action<WindowResult> result, PetData data, List<PetData> list, int exp, string cost)
+	public static PetSynthesisConfirmWindow Create(System.Action<WindowResult> result, PetData data, List<PetData> materialPets, int exp, string cost)
 	{
 		PetSynthesisConfirmWindow petSynthesisConfirmWindow = CommonApiBase.CreateUi("PetSynthesisConfirmWindow", "PetSynthesisConfirmWindow").GetComponent<PetSynthesisConfirmWindow>();
-		petSynthesisConfirmWindow.Init(result, data, list, exp, cost);
+		petSynthesisConfirmWindow.Init(result, data, materialPets, exp, cost);
 		return petSynthesisConfirmWindow;
 	}
-	private void Init(System.Action<WindowResult> result, PetData data, List<PetData> list, int exp, string cost)
+	private void Init(System.Action<WindowResult> result, PetData data, List<PetData> materialPets, int exp, string cost)
 	{
 		m_Result = result;
 		m_CostLabel.text = cost;
 		m_BasePetData = data;
 		m_BasePetBar.PetData = data;
 		m_BasePetBar.CalculateSynthesisLv(exp);
-		foreach (PetData current in list)
+		foreach (PetData materialPet in materialPets)
 		{
-			PetsElement find = GlobalResources.GLOBAL_RESOURCES.petsData.find(current.pet_no);
+			PetsElement find = GlobalResources.GLOBAL_RESOURCES.petsData.find(materialPet.pet_no);
 			if (find != null)
 			{
 				ItemDescPanel descPanel = m_MaterialPetDescPanel;
 				// Each material adds one "name Lv level" line, so a material whose pet_no is
 				// missing from petsData is left out of the text but still sent to the server
 				// below.
-				descPanel.DescText = descPanel.DescText + find.pet_name + "Lv" + current.st_lv + "\n";
+				descPanel.DescText = descPanel.DescText + find.pet_name + "Lv" + materialPet.st_lv + "\n";
 			}
-			m_MatPetUidList.Add(current.pet_uid);
+			m_MatPetUidList.Add(materialPet.pet_uid);
 		}
 	}
 	protected override void Awake()
@@ -80,9 +80,9 @@ public class PetSynthesisConfirmWindow : UiPanelControl
 			CommonUtilBase.CreateConnectDialog();
 			ServerApiResult apiRes = ServerApiResult.NONE;
 			bool criticalSuccess = false;
-			yield return CommonApi.PetMixStart(delegate(ServerApiResult arg1, bool critical_suc)
+			yield return CommonApi.PetMixStart(delegate(ServerApiResult res, bool critical_suc)
 			{
-				apiRes = arg1;
+				apiRes = res;
 				criticalSuccess = critical_suc;
 			}, m_BasePetData.pet_uid, m_MatPetUidList.ToArray());
 			if (apiRes == ServerApiResult.SUCCESS)
@@ -90,12 +90,11 @@ public class PetSynthesisConfirmWindow : UiPanelControl
 				// Falls back to the pre-fusion data if the refreshed list does not contain the
 				// base pet's uid, so the result window always gets a non-null "after" pet.
 				PetData after_pet = m_BasePetData;
-				yield return CommonApi.PetListingStart(delegate(PetData[] arg1)
+				yield return CommonApi.PetListingStart(delegate(PetData[] pets)
 				{
-					PetData[] array = arg1;
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < pets.Length; i++)
 					{
-						PetData petData = array[i];
+						PetData petData = pets[i];
 						if (m_BasePetData.pet_uid == petData.pet_uid)
 						{
 							after_pet = petData;
@@ -171,11 +170,11 @@ public class PetSynthesisConfirmWindow : UiPanelControl
 	}
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 		// The focus order is the material entries, then synthesize, then cancel.
-		list.AddRange(m_MaterialPetDescPanel.GetFocusObjList());
-		list.Add(m_SynthesisButtonLabel.transform.parent.gameObject);
-		list.Add(m_CancelButtonLabel.transform.parent.gameObject);
-		return list;
+		focusObjs.AddRange(m_MaterialPetDescPanel.GetFocusObjList());
+		focusObjs.Add(m_SynthesisButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_CancelButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 }
