@@ -149,15 +149,15 @@ public partial class NetManager : MonoBehaviour
         }
         // A pending request that is still within its wait time is only refreshed with the newest
         // position and facing, so no second packet goes out for the same seat.
-        int num = charaInfoRequestList.FindIndex((CharaInfoRequest info) => info.seatId == seatId);
-        if (num >= 0)
+        int requestIndex = charaInfoRequestList.FindIndex((CharaInfoRequest info) => info.seatId == seatId);
+        if (requestIndex >= 0)
         {
-            CharaInfoRequest value = charaInfoRequestList[num];
-            if (!value.isFinishWaitTime)
+            CharaInfoRequest pendingRequest = charaInfoRequestList[requestIndex];
+            if (!pendingRequest.isFinishWaitTime)
             {
-                value.position = position;
-                value.chrInfoReqRot = rot;
-                charaInfoRequestList[num] = value;
+                pendingRequest.position = position;
+                pendingRequest.chrInfoReqRot = rot;
+                charaInfoRequestList[requestIndex] = pendingRequest;
                 return null;
             }
         }
@@ -185,18 +185,18 @@ public partial class NetManager : MonoBehaviour
 
     private bool CheckSendCharaInfoRequest(List<ChrInfoRetryWait> requestInfoWaitList, CharaInfoPlayerType type, SeatNo seatId, Vector3 position, bool isForcePrefer)
     {
-        int num = requestInfoWaitList.FindIndex((ChrInfoRetryWait x) => x.seatId == seatId);
+        int waitIndex = requestInfoWaitList.FindIndex((ChrInfoRetryWait x) => x.seatId == seatId);
         // An accepted seat is removed from the retry wait list; a refused seat is added once with
         // a 10 second wait, and an entry already there keeps its original time.
         if (CheckAddPlayer(type, seatId, position, isForcePrefer))
         {
-            if (num >= 0)
+            if (waitIndex >= 0)
             {
-                requestInfoWaitList.RemoveAt(num);
+                requestInfoWaitList.RemoveAt(waitIndex);
             }
             return true;
         }
-        if (num < 0)
+        if (waitIndex < 0)
         {
             requestInfoWaitList.Add(new ChrInfoRetryWait(seatId, TimeInfo.time + 10f, isForcePrefer));
         }
@@ -231,14 +231,14 @@ public partial class NetManager : MonoBehaviour
         // Height is flattened to the local player's so that only horizontal distance counts toward
         // priority.
         position.y = playerCtrl.transform.position.y;
-        float num = Vector3.SqrMagnitude(position - playerCtrl.transform.position);
+        float sqrDistance = Vector3.SqrMagnitude(position - playerCtrl.transform.position);
         // Characters inside the inner threshold or beyond the outer threshold are both excluded
         // from ranking, so only the band between them competes for removal.
-        if (num <= sqrDisplayPriorityThreshold)
+        if (sqrDistance <= sqrDisplayPriorityThreshold)
         {
             return -1f;
         }
-        if (num >= sqrDisplayPriorityOverThreshold)
+        if (sqrDistance >= sqrDisplayPriorityOverThreshold)
         {
             return -1f;
         }
@@ -247,7 +247,7 @@ public partial class NetManager : MonoBehaviour
         {
             return -1f;
         }
-        return num;
+        return sqrDistance;
     }
 
     private bool CheckAddPlayer(CharaInfoPlayerType type, SeatNo seatId, Vector3 position, bool isForcePrefer)
