@@ -8,23 +8,23 @@ public class RankIconManager : MonoBehaviour
 		{
 			return;
 		}
-		UISprite[] componentsInChildren = base.transform.GetComponentsInChildren<UISprite>();
-		int num = ItemData.CalcRankIconIndex(rank);
-		int num2 = 0;
+		UISprite[] sprites = base.transform.GetComponentsInChildren<UISprite>();
+		int iconIndex = ItemData.CalcRankIconIndex(rank);
+		int shownCount = 0;
 		if (rank > 0)
 		{
 			// Count wraps by the number of child sprites, so with 5 sprites rank 7 shows 2 icons
 			// and rank 10 shows 5; rank 0 shows none.
-			num2 = rank % componentsInChildren.Length;
-			if (num2 == 0)
+			shownCount = rank % sprites.Length;
+			if (shownCount == 0)
 			{
-				num2 = componentsInChildren.Length;
+				shownCount = sprites.Length;
 			}
 		}
-		for (int num3 = componentsInChildren.Length - 1; num3 >= 0; num3--)
+		for (int i = sprites.Length - 1; i >= 0; i--)
 		{
-			componentsInChildren[num3].spriteName = ItemData.LankIconName[num];
-			componentsInChildren[num3].gameObject.SetActive(num3 + 1 <= num2);
+			sprites[i].spriteName = ItemData.LankIconName[iconIndex];
+			sprites[i].gameObject.SetActive(i + 1 <= shownCount);
 		}
 	}
 }
