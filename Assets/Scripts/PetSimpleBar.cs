@@ -44,18 +44,18 @@ public class PetSimpleBar : MonoBehaviour
 			if (petsElement != null)
 			{
 				m_NameLabel.text = petsElement.pet_name;
-				int num = ItemData.CalcRankIconIndex(petsElement.rank);
+				int iconIndex = ItemData.CalcRankIconIndex(petsElement.rank);
 				// Stars shown within the icon tier; e.g. if rank is 7, LankDispMax is 5 and the
 				// tier index is 1, two stars show.
-				int num2 = petsElement.rank - ItemData.LankDispMax * num;
+				int starCount = petsElement.rank - ItemData.LankDispMax * iconIndex;
 				for (int i = 0; i < m_StarIconList.Count; i++)
 				{
-					m_StarIconList[i].spriteName = ItemData.LankIconName[num];
+					m_StarIconList[i].spriteName = ItemData.LankIconName[iconIndex];
 					m_StarIconList[i].gameObject.SetActive(false);
 				}
-				// num2 must not exceed the star count under m_RankRoot, or the index goes out of
+				// starCount must not exceed the star count under m_RankRoot, or the index goes out of
 				// range.
-				for (int i = 0; i < num2; i++)
+				for (int i = 0; i < starCount; i++)
 				{
 					m_StarIconList[i].gameObject.SetActive(true);
 				}
