@@ -17,7 +17,7 @@ public class PartyMemberMenuControl : UiPanelControl
         PartyManager partyMane = CommonUtilBase.FindUnityComponent<PartyManager>();
         GameObject memberPop;
 
-        bool flag;
+        bool hasMember;
         PartyMemberInfo info;
 
         for ( int i = 0; i < 4; i++ )
@@ -26,17 +26,17 @@ public class PartyMemberMenuControl : UiPanelControl
 
             if ( i < partyMane.memberInfoS.Length )
             {
-                flag = true;
+                hasMember = true;
             }
             else
             {
-                flag = false;
+                hasMember = false;
             }
 
             //見えなくする
-            CommonUtilBase.SetActiveRecursively( memberPop, flag );
+            CommonUtilBase.SetActiveRecursively( memberPop, hasMember );
 
-            if ( flag )
+            if ( hasMember )
             {
                 info = partyMane.memberInfoS[i];
 
@@ -75,18 +75,18 @@ public class PartyMemberMenuControl : UiPanelControl
 
                 CommonApiBase
                     .CreateGeneralUi
-                        ( ( arg1, arg2 ) =>
+                        ( ( dialogObj, clickedObj ) =>
                             {
-                                if ( arg2.name == "YesBtn" )
+                                if ( clickedObj.name == "YesBtn" )
                                 {
-                                    DestroyImmediate( arg1, true );
+                                    DestroyImmediate( dialogObj, true );
                                 }
-                                else if ( arg2.name == "NoBtn" )
+                                else if ( clickedObj.name == "NoBtn" )
                                 {
                                     //パーティー申請を断る.
                                     CommonUtilBase.StartCoroutine( CommonApi.PartyRejectTask( info.playerNo, info.name ) );
 
-                                    DestroyImmediate( arg1, true );
+                                    DestroyImmediate( dialogObj, true );
                                 }
 
                             }
