@@ -130,27 +130,27 @@ public class OfficialPvRankingTeamInfoWindow : UiPanelControl
 
         for (int i = 0; i < MAX_BAR_COUNT; i++)
         {
-            int num = page + i;
+            int memberIndex = page + i;
 
             // Slots past the end of the list are hidden. With 23 members, page 3 shows 3 bars and
             // hides 7.
-            if (num >= m_MemberInfos.Length)
+            if (memberIndex >= m_MemberInfos.Length)
             {
                 m_BarList[i].gameObject.SetActive(false);
             }
             else
             {
                 m_BarList[i].gameObject.SetActive(true);
-                m_BarList[i].PlayerNo = m_MemberInfos[num].char_no;
-                m_BarList[i].Name = m_MemberInfos[num].charName;
-                m_BarList[i].Level = m_MemberInfos[num].level;
+                m_BarList[i].PlayerNo = m_MemberInfos[memberIndex].char_no;
+                m_BarList[i].Name = m_MemberInfos[memberIndex].charName;
+                m_BarList[i].Level = m_MemberInfos[memberIndex].level;
                 // Index holds the position in m_MemberInfos, not the bar slot, so ClickBar can
                 // find the right member on any page.
-                m_BarList[i].Index = num;
-                string job_name = GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(m_MemberInfos[num].featureNo);
+                m_BarList[i].Index = memberIndex;
+                string job_name = GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(m_MemberInfos[memberIndex].featureNo);
                 m_BarList[i].JobName = job_name;
                 // The logged-in character's row is drawn in green, and every other row in white.
-                if (ShortCutManager.m_inst.loginCharaNo == m_MemberInfos[num].char_no)
+                if (ShortCutManager.m_inst.loginCharaNo == m_MemberInfos[memberIndex].char_no)
                 {
                     m_BarList[i].LabelColorSet( Color.green );
                 }
