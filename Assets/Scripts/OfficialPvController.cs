@@ -356,9 +356,9 @@ public class OfficialPvController : DungeonControllerSuperClass
 			UnityEngine.Object.DestroyImmediate(exitButton, true);
 		}
 
-		bool flag = false;
+		bool isRoomReady = false;
 
-		// flag becomes true only when a room with at least two teams is returned; the match then
+		// isRoomReady becomes true only when a room with at least two teams is returned; the match then
 		// restarts in Playing with the full duration.
 		yield return CommonApi.PvpGetRoomDetailStart((PvpRoomDetailInfo? info) =>
 		{
@@ -387,11 +387,11 @@ public class OfficialPvController : DungeonControllerSuperClass
 
 			NetManager.inst.isDamageAnnul = false;
 
-			flag = true;
+			isRoomReady = true;
 		});
 
 		// Without a usable room the removal message is shown for 3 seconds before leaving.
-		if (!flag)
+		if (!isRoomReady)
 		{
 			GainItemWindow.ShowGainItemWindow(StringTable.GetStringTable(StringTable.TableData.PVP_ROOM_REMOVE), false);
 
