@@ -96,15 +96,15 @@ public partial class QuestDetailMenu : UiPanelControl
 			// Whole DPs still missing after the one currently regenerating, clamped at zero when
 			// already full. For example, maxDp 5, inAdventurePoint 2, 30 minutes per DP gives
 			// (5-2-1)*30 = 60 extra minutes.
-			int num = (maxDp - response.inAdventurePoint - 1) * regenerationMinutesPerDp;
-			if (num < 0)
+			int extraMinutes = (maxDp - response.inAdventurePoint - 1) * regenerationMinutesPerDp;
+			if (extraMinutes < 0)
 			{
-				num = 0;
+				extraMinutes = 0;
 			}
 			// Full-DP time is the remaining heal time of the current point plus the minutes for
 			// the rest; dpStatusFetchedTime records when this was measured so elapsed time can be
 			// subtracted later.
-			timeToFullDp = response.inAdventureHealTime + TimeSpan.FromMinutes((double)num);
+			timeToFullDp = response.inAdventureHealTime + TimeSpan.FromMinutes((double)extraMinutes);
 			dpStatusFetchedTime = Time.unscaledTime;
 			isFetchingDpStatus = false;
 		}, new ChrStatRequestPacket());
@@ -114,16 +114,16 @@ public partial class QuestDetailMenu : UiPanelControl
 	{
 		yield return CommonApi.QuestAcceptListStart(delegate(QuestAcceptListResponse _obj)
 		{
-			int num = Array.FindIndex<QuestWorldServerStatusInfo>(_obj.wld_server_infoS, (QuestWorldServerStatusInfo _svr_info) => _svr_info.quest_id == m_questElement.quest_id);
+			int serverIndex = Array.FindIndex<QuestWorldServerStatusInfo>(_obj.wld_server_infoS, (QuestWorldServerStatusInfo _svr_info) => _svr_info.quest_id == m_questElement.quest_id);
 			// Nothing changes when the quest is absent from the server list or no accept info is
 			// held, but the label is still redrawn and the timer rearmed below.
-			if (m_acceptQuestInfo.HasValue && num >= 0)
+			if (m_acceptQuestInfo.HasValue && serverIndex >= 0)
 			{
 				// QuestAcceptInfo is a struct held in a nullable, so it is copied out, edited and
 				// stored back; editing the Value directly would not change the field.
-				QuestAcceptInfo value = m_acceptQuestInfo.Value;
-				value.world_server_info.graid_join_num = _obj.wld_server_infoS[num].graid_join_num;
-				m_acceptQuestInfo = value;
+				QuestAcceptInfo acceptInfo = m_acceptQuestInfo.Value;
+				acceptInfo.world_server_info.graid_join_num = _obj.wld_server_infoS[serverIndex].graid_join_num;
+				m_acceptQuestInfo = acceptInfo;
 			}
 		});
 		m_questDetailLabel.text = QuestUtil.ConvertQuestDetailString(m_questElement, m_category, m_acceptQuestInfo, Bag, EqInfo, m_roomInfo, campaignElement);
