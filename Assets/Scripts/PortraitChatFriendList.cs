@@ -198,22 +198,22 @@ public class PortraitChatFriendList : UiPanelControl
       case PortraitChatFriendList.SortType.LastTalk:
         // Only whisper entries not sent by the local player count, so a friend's last-talk
         // position comes from the messages that friend sent.
-        ChatLogTextBar.BarMetaData[] targetList = Array.FindAll<ChatLogTextBar.BarMetaData>(GameSystem.inst.chatDatas.logDatas, (Predicate<ChatLogTextBar.BarMetaData>) (info => info.chat_type.type == ChatType.WHIS && info.character_id != PlayerController.inst.fieldPlayer.playerNo));
-        this.friendBarList.Sort((Comparison<PortraitChatFriendBar>) ((a, b) =>
+        ChatLogTextBar.BarMetaData[] targetList = Array.FindAll<ChatLogTextBar.BarMetaData>(GameSystem.inst.chatDatas.logDatas, info => info.chat_type.type == ChatType.WHIS && info.character_id != PlayerController.inst.fieldPlayer.playerNo);
+        this.friendBarList.Sort((a, b) =>
         {
           // FindLastIndex gives the newest matching log entry, assuming logDatas is ordered oldest
           // first; -1 means the friend never whispered.
-          int aIndex = Array.FindLastIndex<ChatLogTextBar.BarMetaData>(targetList, (Predicate<ChatLogTextBar.BarMetaData>) (info => info.character_id == a.friendInfo.inCharaNo));
-          int bIndex = Array.FindLastIndex<ChatLogTextBar.BarMetaData>(targetList, (Predicate<ChatLogTextBar.BarMetaData>) (info => info.character_id == b.friendInfo.inCharaNo));
+          int aIndex = Array.FindLastIndex<ChatLogTextBar.BarMetaData>(targetList, info => info.character_id == a.friendInfo.inCharaNo);
+          int bIndex = Array.FindLastIndex<ChatLogTextBar.BarMetaData>(targetList, info => info.character_id == b.friendInfo.inCharaNo);
           // Friends with no whisper fall back to the last-login order and always sort after every
           // friend who has one.
           if (aIndex < 0 && bIndex < 0)
           {
             // Comparing b to a puts logged-in friends first, then later login dates first.
-            int num = b.friendInfo.inLogined.CompareTo(a.friendInfo.inLogined);
-            if (num == 0)
-              num = b.friendInfo.login_date.CompareTo(a.friendInfo.login_date);
-            return num;
+            int order = b.friendInfo.inLogined.CompareTo(a.friendInfo.inLogined);
+            if (order == 0)
+              order = b.friendInfo.login_date.CompareTo(a.friendInfo.login_date);
+            return order;
           }
           if (aIndex < 0)
             return 1;
@@ -222,35 +222,35 @@ public class PortraitChatFriendList : UiPanelControl
           // A larger index is more recent, so it sorts first. Example: a at 7 and b at 3 gives -4,
           // putting a ahead.
           return bIndex - aIndex;
-        }));
+        });
         this.AlignmentBars();
         break;
       case PortraitChatFriendList.SortType.LastLogin:
-        this.friendBarList.Sort((Comparison<PortraitChatFriendBar>) ((a, b) =>
+        this.friendBarList.Sort((a, b) =>
         {
-          int num = b.friendInfo.inLogined.CompareTo(a.friendInfo.inLogined);
-          if (num == 0)
-            num = b.friendInfo.login_date.CompareTo(a.friendInfo.login_date);
-          return num;
-        }));
+          int order = b.friendInfo.inLogined.CompareTo(a.friendInfo.inLogined);
+          if (order == 0)
+            order = b.friendInfo.login_date.CompareTo(a.friendInfo.login_date);
+          return order;
+        });
         this.AlignmentBars();
         break;
       case PortraitChatFriendList.SortType.Name:
-        this.friendBarList.Sort((Comparison<PortraitChatFriendBar>) ((a, b) => string.CompareOrdinal(a.friendInfo.inCharaName, b.friendInfo.inCharaName)));
+        this.friendBarList.Sort((a, b) => string.CompareOrdinal(a.friendInfo.inCharaName, b.friendInfo.inCharaName));
         this.AlignmentBars();
         break;
       case PortraitChatFriendList.SortType.LevelAsc:
         // Subtraction is fine only while levels and job numbers stay small enough not to overflow
         // int.
-        this.friendBarList.Sort((Comparison<PortraitChatFriendBar>) ((a, b) => a.friendInfo.inLevel - b.friendInfo.inLevel));
+        this.friendBarList.Sort((a, b) => a.friendInfo.inLevel - b.friendInfo.inLevel);
         this.AlignmentBars();
         break;
       case PortraitChatFriendList.SortType.LevelDesc:
-        this.friendBarList.Sort((Comparison<PortraitChatFriendBar>) ((a, b) => b.friendInfo.inLevel - a.friendInfo.inLevel));
+        this.friendBarList.Sort((a, b) => b.friendInfo.inLevel - a.friendInfo.inLevel);
         this.AlignmentBars();
         break;
       case PortraitChatFriendList.SortType.Job:
-        this.friendBarList.Sort((Comparison<PortraitChatFriendBar>) ((a, b) => a.friendInfo.inJobNo - b.friendInfo.inJobNo));
+        this.friendBarList.Sort((a, b) => a.friendInfo.inJobNo - b.friendInfo.inJobNo);
         this.AlignmentBars();
         break;
     }
