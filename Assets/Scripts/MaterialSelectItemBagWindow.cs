@@ -85,16 +85,16 @@ public class MaterialSelectItemBagWindow : UiPanelControl
 	/// Rebuilds the list for weapons: clears old bars, builds one bar per entry, then records slot
 	/// index and type.
 	/// </summary>
-	public void SetInfo(CreateMaterialSelectWindow.WeaponItemInfo[] array, int in_materialIndex, long[] selectIdArray)
+	public void SetInfo(CreateMaterialSelectWindow.WeaponItemInfo[] weaponInfos, int in_materialIndex, long[] selectIdArray)
 	{
 		DeleteBar();
 
-		this.WeaponItemInfoArray = array;
+		this.WeaponItemInfoArray = weaponInfos;
 
 		// Reads the item master entry of element 0 only and reuses it for every bar; an empty
 		// array throws here before any bar is built.
 		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(this.WeaponItemInfoArray[0].bag.itemNo);
-		for (int BarHeight = 0; BarHeight < this.WeaponItemInfoArray.Length; BarHeight++)
+		for (int barIndex = 0; barIndex < this.WeaponItemInfoArray.Length; barIndex++)
 		{
 			GameObject barObj;
 			barObj = ChatWindowExec.CreatePreUI(this.barPrefab, this.Grid.transform);
@@ -107,18 +107,18 @@ public class MaterialSelectItemBagWindow : UiPanelControl
 				CreateMaterialBar bar = barObj.GetComponent<CreateMaterialBar>();
 				// The bar calls back by method name, so the string must match SelectExec exactly
 				// (it repeats SELECT_METHOD_NAME); renaming the method silently breaks selection.
-				// BarHeight is the array index passed back as SelectExec's argument.
-				bar.SetInfo(this.gameObject, "SelectExec", StringTable.GetStringTable(StringTable.TableData.SELECT), itemElement, BarHeight, WINDOW_HALF_SIZE);
+				// barIndex is the array index passed back as SelectExec's argument.
+				bar.SetInfo(this.gameObject, "SelectExec", StringTable.GetStringTable(StringTable.TableData.SELECT), itemElement, barIndex, WINDOW_HALF_SIZE);
 				this.barList.Add(bar);
 
-				bar.SetWeaponInfo(this.WeaponItemInfoArray[BarHeight], itemElement);
+				bar.SetWeaponInfo(this.WeaponItemInfoArray[barIndex], itemElement);
 
 				// selectId is computed but never read, so already-chosen entries get no marking
 				// here.
 				int selectId = -1;
-				if (IsSelecting(this.WeaponItemInfoArray[BarHeight].bag.itemUniqueNo, selectIdArray))
+				if (IsSelecting(this.WeaponItemInfoArray[barIndex].bag.itemUniqueNo, selectIdArray))
 				{
-					selectId = BarHeight;
+					selectId = barIndex;
 				}
 			}
 		}
@@ -138,15 +138,15 @@ public class MaterialSelectItemBagWindow : UiPanelControl
 		this.selectType = SelectType.Weapon;
 	}
 
-	public void SetInfo(CreateMaterialSelectWindow.ArmorItemInfo[] array, int in_materialIndex, long[] selectIdArray)
+	public void SetInfo(CreateMaterialSelectWindow.ArmorItemInfo[] armorInfos, int in_materialIndex, long[] selectIdArray)
 	{
 		DeleteBar();
 
-		this.ArmorItemInfoArray = array;
+		this.ArmorItemInfoArray = armorInfos;
 
 		// Same single-element lookup as the weapon overload; an empty armour array throws here.
 		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(this.ArmorItemInfoArray[0].bag.itemNo);
-		for (int BarHeight = 0; BarHeight < this.ArmorItemInfoArray.Length; BarHeight++)
+		for (int barIndex = 0; barIndex < this.ArmorItemInfoArray.Length; barIndex++)
 		{
 			GameObject barObj;
 			barObj = ChatWindowExec.CreatePreUI(this.barPrefab, this.Grid.transform);
@@ -157,15 +157,15 @@ public class MaterialSelectItemBagWindow : UiPanelControl
 				contents.draggablePanel = parentDraggablePanel;
 
 				CreateMaterialBar bar = barObj.GetComponent<CreateMaterialBar>();
-				bar.SetInfo(this.gameObject, "SelectExec", StringTable.GetStringTable(StringTable.TableData.SELECT), itemElement, BarHeight, WINDOW_HALF_SIZE);
+				bar.SetInfo(this.gameObject, "SelectExec", StringTable.GetStringTable(StringTable.TableData.SELECT), itemElement, barIndex, WINDOW_HALF_SIZE);
 				this.barList.Add(bar);
 
-				bar.SetArmorInfo(this.ArmorItemInfoArray[BarHeight], itemElement);
+				bar.SetArmorInfo(this.ArmorItemInfoArray[barIndex], itemElement);
 
 				int selectId = -1;
-				if (IsSelecting(this.ArmorItemInfoArray[BarHeight].bag.itemUniqueNo, selectIdArray))
+				if (IsSelecting(this.ArmorItemInfoArray[barIndex].bag.itemUniqueNo, selectIdArray))
 				{
-					selectId = BarHeight;
+					selectId = barIndex;
 				}
 			}
 		}
@@ -297,9 +297,9 @@ public class MaterialSelectItemBagWindow : UiPanelControl
 	/// <summary>
 	/// Linear scan over selectIdArray; a null array throws, an empty one returns false.
 	/// </summary>
-	private bool IsSelecting(long in_id, long[] array)
+	private bool IsSelecting(long in_id, long[] selectIds)
 	{
-		foreach (var id in array)
+		foreach (var id in selectIds)
 		{
 			if (id == in_id)
 			{
