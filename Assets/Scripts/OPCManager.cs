@@ -520,32 +520,32 @@ public class OPCManager : MonoBehaviour, System.Collections.IEnumerable, System.
 	}
 
     //受信AmfUdpよりFieldPlayerControllerのBloackList制御変数へのセッター
-    public void BlackListRegist(int player_No, bool flag) {
+    public void BlackListRegist(int player_No, bool isBlackList) {
         // Every controller with the matching player number is updated, not just the first.
-        for( int num = 0; num < opcList.Count; num++) {
-            FieldPlayerController fpc = opcList[num];
+        for( int i = 0; i < opcList.Count; i++) {
+            FieldPlayerController fpc = opcList[i];
 
             if ( player_No != fpc.fieldPlayer.playerNo) {
                 continue;
             }
-            fpc.IsBlackList = flag;
+            fpc.IsBlackList = isBlackList;
         }
     }
 
-    public void SetBlackListEffectRender( bool flag ) {
-        for ( int num = 0; num < opcList.Count;num++) {
-            FieldPlayerController fpc = opcList[num];
+    public void SetBlackListEffectRender( bool isRender ) {
+        for ( int i = 0; i < opcList.Count;i++) {
+            FieldPlayerController fpc = opcList[i];
             // Only players marked IsBlackListResist are affected.
             if (fpc.IsBlackListResist == false) {
                 continue;
             }
-            fpc.SetEffectRender( flag );
+            fpc.SetEffectRender( isRender );
         }
     }
 
     public void UpdateLifeBarPanel() {
-        for( int num = 0;num < opcList.Count;num++) {
-            opcList[num].LifeBarColorUpdate();
+        for( int i = 0;i < opcList.Count;i++) {
+            opcList[i].LifeBarColorUpdate();
         }
     }
 
