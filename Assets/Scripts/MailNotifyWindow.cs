@@ -58,9 +58,9 @@ public class MailNotifyWindow : UiPanelControl
     /// </summary>
     public static void SetNotifyFlag(NotifyType type, bool flag)
     {
-        int num = (int)type;
-        if (num < 0 || NotifyFlagList.Count <= num) { return; }
-        NotifyFlagList[num] = flag;
+        int typeIndex = (int)type;
+        if (typeIndex < 0 || NotifyFlagList.Count <= typeIndex) { return; }
+        NotifyFlagList[typeIndex] = flag;
     }
     public static void InitNotifyFlag()
     {
