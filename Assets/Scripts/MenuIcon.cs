@@ -108,30 +108,30 @@ public class MenuIcon : MonoBehaviour
     /// </summary>
     public static MenuIcon Create(MenuIconDatas.IconKind kind, GameObject tmpParentObj, string textName)
     {
-        GameObject gameObject;
-        GameObject gameObject2;
-        MenuIcon component;
+        GameObject prefab;
+        GameObject iconObj;
+        MenuIcon icon;
 
         if (kind == MenuIconDatas.IconKind.Description)
         {
-            gameObject = (GameObject)Resources.Load("Prefabs/UI/Control/DescriptionIcon");
-            gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-            component = gameObject2.GetComponent<DescriptionIcon>();
+            prefab = (GameObject)Resources.Load("Prefabs/UI/Control/DescriptionIcon");
+            iconObj = UnityEngine.Object.Instantiate(prefab);
+            icon = iconObj.GetComponent<DescriptionIcon>();
         }
         else
         {
-            gameObject = (GameObject)Resources.Load("Prefabs/UI/Control/MenuIcon");
-            gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-            component = gameObject2.GetComponent<MenuIcon>();
+            prefab = (GameObject)Resources.Load("Prefabs/UI/Control/MenuIcon");
+            iconObj = UnityEngine.Object.Instantiate(prefab);
+            icon = iconObj.GetComponent<MenuIcon>();
         }
 
-        component.Kind = kind;
-        component.nameLabel.text = MenuIconManagerBase.GetIconName(kind);
+        icon.Kind = kind;
+        icon.nameLabel.text = MenuIconManagerBase.GetIconName(kind);
         // worldPositionStays false keeps the prefab's local layout under the new parent.
-        component.transform.SetParent(tmpParentObj.transform, false);
+        icon.transform.SetParent(tmpParentObj.transform, false);
 
-        AtlasResources.inst.SetMainSpriteAtlas(component.iconSprite, textName);
-        return component;
+        AtlasResources.inst.SetMainSpriteAtlas(icon.iconSprite, textName);
+        return icon;
     }
 
     public void SetInformMark(bool isClassic)
