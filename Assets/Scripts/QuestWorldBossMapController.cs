@@ -349,17 +349,17 @@ public class QuestWorldBossMapController : DungeonControllerSuperClass
     //出撃開始ボタンが押された
     protected override IEnumerator StartButtonExec(System.Action<bool> _res)
     {
-        var obj = GuildManager.CreateYesNoWindow((bool flag) =>
+        var dialogObj = GuildManager.CreateYesNoWindow((bool isYes) =>
         {
-            _res(flag);
+            _res(isYes);
         }, StringTable.GetStringTable(StringTable.TableData.FIELD_EXIT_INFO00), StringTable.GetStringTable(StringTable.TableData.MULTI_RAID_START_INFO), GameConstants.UI_ROOT_PATH);
 
-        while (obj)
+        while (dialogObj)
         {
             //制限時間が終わった
             if (!countObj)
             {
-                GameObject.DestroyImmediate(obj);
+                GameObject.DestroyImmediate(dialogObj);
                 break;
             }
             yield return null;
@@ -369,12 +369,12 @@ public class QuestWorldBossMapController : DungeonControllerSuperClass
     //退室開始ボタンが押された
     protected override IEnumerator ExitButtonExec(System.Action<bool> _res)
     {
-        var obj = GuildManager.CreateYesNoWindow((bool flag) =>
+        var dialogObj = GuildManager.CreateYesNoWindow((bool isYes) =>
         {
-            _res(flag);
+            _res(isYes);
         }, StringTable.GetStringTable(StringTable.TableData.MULTI_RAID_EXIT_TITLE), StringTable.GetStringTable(StringTable.TableData.MULTI_RAID_EXIT_INFO), GameConstants.UI_ROOT_PATH);
 
-        while (obj)
+        while (dialogObj)
         {
             yield return null;
         }
