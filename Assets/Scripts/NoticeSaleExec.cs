@@ -49,10 +49,10 @@ public class NoticeSaleExec : MonoBehaviour
 		string nowRivision = string.Empty;
 		
 		bool isGetRivisinResult = false;
-		yield return PaidShopUtil.GetShopRevision((string result1, bool result2) => 
+		yield return PaidShopUtil.GetShopRevision((string revision, bool isSuccess) => 
 		{
-			nowRivision = result1;
-			isGetRivisinResult = result2;
+			nowRivision = revision;
+			isGetRivisinResult = isSuccess;
 		});
 		
 		// On a failed revision fetch the run ends without touching the existing icon or the stored
