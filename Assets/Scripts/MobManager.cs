@@ -454,10 +454,10 @@ public class MobManager : MonoBehaviour, IEnumerable<FieldPlayerController>
 
                 string err = null;
                 yield return AssetBundleManager.LoadResourceStart(
-                    (arg1, arg2) =>
+                    (loadErr, loadedObj) =>
                     {
-                        err = arg1;
-                        loadObj = arg2;
+                        err = loadErr;
+                        loadObj = loadedObj;
                     },
                     path);
 

@@ -19,9 +19,9 @@ public partial class NetManager : MonoBehaviour
         long id = 0;
         var time = 0;
 
-        yield return CommonApi.PvpListRoomStart(new Action<long, PvpRoomInfo[]>((arg1, arg2) =>
+        yield return CommonApi.PvpListRoomStart(new Action<long, PvpRoomInfo[]>((roomId, rooms) =>
         {
-            id = arg1;
+            id = roomId;
         }));
 
         // An id of zero means no room was listed, so the detail request is skipped and the timer
@@ -75,9 +75,9 @@ public partial class NetManager : MonoBehaviour
             }
 
             var alliNo = 0;
-            yield return CommonApi.SiegeGetAllianceInfo(new Action<AllianceData>((arg1) =>
+            yield return CommonApi.SiegeGetAllianceInfo(new Action<AllianceData>((allianceData) =>
             {
-                alliNo = arg1.alli_no;
+                alliNo = allianceData.alli_no;
             }), 0);
 
             // An alliance number of zero or less never matches an owner, so a player without an

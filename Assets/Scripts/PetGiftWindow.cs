@@ -199,14 +199,14 @@ public class PetGiftWindow : UiPanelControl {
     	isCanClose = false;
     	// A pet given closes this window with OK; any other result ends in an error window that
     	// reports BACK_TITLE and destroys this window; INVALID_GC only changes which message is shown.
-    	yield return CommonApi.PetDrawFromSpecialEventStart(arg1 => {
+    	yield return CommonApi.PetDrawFromSpecialEventStart(drawResult => {
     		CommonUtilBase.DeleteConnectDialog();
-    		if (arg1 == ServerApiResult.SUCCESS)
+    		if (drawResult == ServerApiResult.SUCCESS)
     		{
     			m_Result(GameConstants.WindowResult.OK);
     			Destroy(gameObject);
     		}
-    		else if (arg1 == ServerApiResult.INVALID_GC)
+    		else if (drawResult == ServerApiResult.INVALID_GC)
             {
                 OkWindowExec.Create((res) =>
                 {

@@ -146,11 +146,11 @@ public class PetWindowManager : MonoBehaviour
 
 		// The callback scans the whole cleared list; a match anywhere sets the flag, and an empty
 		// list leaves it false.
-		yield return CommonApi.AchieveGetClearListStart( (int[] arg1) =>
+		yield return CommonApi.AchieveGetClearListStart( (int[] clearedAchieveNos) =>
 		{
-			for( int i = 0; i < arg1.Length; ++i )
+			for( int i = 0; i < clearedAchieveNos.Length; ++i )
 			{
-				int entryAchieveNo = arg1[i];
+				int entryAchieveNo = clearedAchieveNos[i];
 				if( entryAchieveNo == achieve_no ) { isGained = true; }
 			}
 		} );
