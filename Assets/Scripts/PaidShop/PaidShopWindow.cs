@@ -62,12 +62,11 @@ namespace PaidShop
         public bool interactable {
             get => _interactable;
             set {
-                bool value1 = value;
                 // Pages and the scroll view both stop taking raycasts, so touches are blocked but
                 // the window stays visible.
                 pageList.ForEach(page =>
                 {
-                    page.CanvasGroup().blocksRaycasts = value1;
+                    page.CanvasGroup().blocksRaycasts = value;
                 });
                 _interactable = value;
                 // ページスクロールビューも
@@ -231,19 +230,19 @@ namespace PaidShop
         public void SwitchPage(PaidShopCategory category, bool immediate)
         {
             // カテゴリで抽出してインデックス取得
-            int num = activeCategories.FindIndex(cate => cate.type == category);
+            int categoryIndex = activeCategories.FindIndex(cate => cate.type == category);
 
             // Negative means the category is hidden or unknown. Requests during a scroll animation
             // or while input is locked are dropped rather than queued.
-            if (0 <= num && currentCategory != category && interactable && !isPageChanging)
+            if (0 <= categoryIndex && currentCategory != category && interactable && !isPageChanging)
             {
                 if (immediate)
                 {
-                    pageScroll.ScrollToImmediate(num, 0);
+                    pageScroll.ScrollToImmediate(categoryIndex, 0);
                 }
                 else
                 {
-                    pageScroll.ScrollTo(num, 0);
+                    pageScroll.ScrollTo(categoryIndex, 0);
                 }
             }
         }
@@ -256,19 +255,19 @@ namespace PaidShop
             {
                 return null;
             }
-            int? num = lastSelectProductId;
-            if (!num.HasValue)
+            int? selectedId = lastSelectProductId;
+            if (!selectedId.HasValue)
             {
                 return null;
             }
             // This search yields -1 when the product is not on this page, and 0 when it is first.
             // Both give no previous item.
-            int num1 = currentPage.iconCells.FindIndex((PaidShopIconBase iconCell) => iconCell.productId == lastSelectProductId.Value);
-            if (num1 <= 0)
+            int cellIndex = currentPage.iconCells.FindIndex((PaidShopIconBase iconCell) => iconCell.productId == lastSelectProductId.Value);
+            if (cellIndex <= 0)
             {
                 return null;
             }
-            return new int?(currentPage.iconCells[num1 - 1].productId);
+            return new int?(currentPage.iconCells[cellIndex - 1].productId);
         }
         //
         // 次のプロダクトを取得する
@@ -279,22 +278,22 @@ namespace PaidShop
             {
                 return null;
             }
-            int? num = lastSelectProductId;
-            if (!num.HasValue)
+            int? selectedId = lastSelectProductId;
+            if (!selectedId.HasValue)
             {
                 return null;
             }
-            int num1 = currentPage.iconCells.FindIndex((PaidShopIconBase iconCell) => iconCell.productId == lastSelectProductId.Value);
-            if (num1 < 0)
+            int cellIndex = currentPage.iconCells.FindIndex((PaidShopIconBase iconCell) => iconCell.productId == lastSelectProductId.Value);
+            if (cellIndex < 0)
             {
                 return null;
             }
             // The last icon has no next item.
-            if (currentPage.iconCells.Count <= num1 + 1)
+            if (currentPage.iconCells.Count <= cellIndex + 1)
             {
                 return null;
             }
-            return new int?(currentPage.iconCells[num1 + 1].productId);
+            return new int?(currentPage.iconCells[cellIndex + 1].productId);
         }
         //
         // プロダクトの選択(対象のアイコンをクリックする)
