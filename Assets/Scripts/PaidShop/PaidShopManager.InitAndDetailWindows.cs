@@ -15,8 +15,8 @@ public partial class PaidShopManager : MonoBehaviour
 	{
 		if (this.imageRefresh)
 		{
-			bool flag = Directory.Exists(PaidShopUtil.imageCacheRootPath);
-			if (flag)
+			bool cacheExists = Directory.Exists(PaidShopUtil.imageCacheRootPath);
+			if (cacheExists)
 			{
 				try
 				{
@@ -102,8 +102,8 @@ public partial class PaidShopManager : MonoBehaviour
 		// Waits one frame after opening so the detail window exists before prices or layout are
 		// updated.
 		yield return null;
-		bool flag3 = info.switch_prices;
-		if (flag3)
+		bool switchPrices = info.switch_prices;
+		if (switchPrices)
 		{
 			// With switch_prices, prices are updated one frame later still.
 			yield return null;
@@ -149,8 +149,8 @@ public partial class PaidShopManager : MonoBehaviour
 		PaidShopWebViewWindow web = PaidShopWebViewWindow.LoginWebShop(url);
 		yield return null;
 		// A null window ends the task early, clearing isBusy without fetching coins.
-		bool flag = web == null;
-		if (flag)
+		bool noWebWindow = web == null;
+		if (noWebWindow)
 		{
 			this.isBusy = false;
 			yield break;
