@@ -108,8 +108,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine OpenMyRoom(Action<ServerApiResult> dst, int myroom_type)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomOpenRoomResponsePacket>((MyRoomOpenRoomResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomOpenRoomResponsePacket>((MyRoomOpenRoomResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomOpenRoomRequestPacket(myroom_type));
 	}
 
@@ -128,8 +128,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine GetSelectableMyRoomTypes(Action<ServerApiResult, int[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomGetSelectableTypeResponsePacket>((MyRoomGetSelectableTypeResponsePacket obj) => {
-			dst(obj.Result, obj.TypeIds);
+		return NetManager.inst.ExchangePacket<MyRoomGetSelectableTypeResponsePacket>((MyRoomGetSelectableTypeResponsePacket packet) => {
+			dst(packet.Result, packet.TypeIds);
 		}, new MyRoomGetSelectableTypeRequestPacket());
 	}
 
@@ -141,10 +141,10 @@ public class MyRoomApiDebug : MonoBehaviour
 	{
 		ServerApiResult result = ServerApiResult.Unknown;
 		int[] typeIds = null;
-		yield return MyRoomApiDebug.GetSelectableMyRoomTypes(delegate(ServerApiResult res, int[] obj)
+		yield return MyRoomApiDebug.GetSelectableMyRoomTypes(delegate(ServerApiResult res, int[] typeIdArray)
 		{
 			result = res;
-			typeIds = obj;
+			typeIds = typeIdArray;
 		});
 		if (result != ServerApiResult.Success || typeIds == null || typeIds.Length <= 0)
 		{
@@ -162,8 +162,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine ChangeMyRoomType(Action<ServerApiResult> dst, int myroomType)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomChangeTypeResponsePacket>((MyRoomChangeTypeResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomChangeTypeResponsePacket>((MyRoomChangeTypeResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomChangeTypeRequestPacket(myroomType));
 	}
 
@@ -172,9 +172,9 @@ public class MyRoomApiDebug : MonoBehaviour
 		ServerApiResult result = ServerApiResult.Unknown;
 		int[] typeIds = null;
 		int currentType = 0;
-		yield return this.GetSelectableMyRoomTypes(delegate(int[] obj)
+		yield return this.GetSelectableMyRoomTypes(delegate(int[] typeIdArray)
 		{
-			typeIds = obj;
+			typeIds = typeIdArray;
 		});
 		// GetSelectableMyRoomTypes only calls back with a non-empty array, so a null here means
 		// the fetch failed or returned nothing. typeIds[idx] below therefore always has at least
@@ -211,8 +211,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine ChangeMyRoomFriendOpen(Action<ServerApiResult> dst, bool open_flg)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomChangeOpenStatusResponsePacket>((MyRoomChangeOpenStatusResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomChangeOpenStatusResponsePacket>((MyRoomChangeOpenStatusResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomChangeOpenStatusRequestPacket(open_flg));
 	}
 
@@ -238,8 +238,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine GetMyRoomFriendInfo(Action<ServerApiResult, MyRoomFriendInfo[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomGetFriendResponsePacket>((MyRoomGetFriendResponsePacket obj) => {
-			dst(obj.Result, obj.Infos);
+		return NetManager.inst.ExchangePacket<MyRoomGetFriendResponsePacket>((MyRoomGetFriendResponsePacket packet) => {
+			dst(packet.Result, packet.Infos);
 		}, new MyRoomGetFriendRequestPacket());
 	}
 
@@ -265,15 +265,15 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine CheckMyRoomEnter(Action<ServerApiResult> dst, int character_no)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomCheckEnterResponsePacket>((MyRoomCheckEnterResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomCheckEnterResponsePacket>((MyRoomCheckEnterResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomCheckEnterRequestPacket(character_no));
 	}
 
 	public static Coroutine GetMyRoomEnableRooms(Action<ServerApiResult, MyRoomFriendInfo[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomGetEnableRoomsResponsePacket>((MyRoomGetEnableRoomsResponsePacket obj) => {
-			dst(obj.Result, obj.Infos);
+		return NetManager.inst.ExchangePacket<MyRoomGetEnableRoomsResponsePacket>((MyRoomGetEnableRoomsResponsePacket packet) => {
+			dst(packet.Result, packet.Infos);
 		}, new MyRoomGetEnableRoomsRequestPacket());
 	}
 
@@ -323,8 +323,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine AddMyRoomFriend(Action<ServerApiResult> dst, int friend_character_no)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomAddFriendResponsePacket>((MyRoomAddFriendResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomAddFriendResponsePacket>((MyRoomAddFriendResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomAddFriendRequestPacket(friend_character_no));
 	}
 
@@ -349,8 +349,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine RemoveMyRoomFriend(Action<ServerApiResult> dst, int friend_character_no)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomRemoveFriendResponsePacket>((MyRoomRemoveFriendResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomRemoveFriendResponsePacket>((MyRoomRemoveFriendResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomRemoveFriendRequestPacket(friend_character_no));
 	}
 
@@ -374,8 +374,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine GetMyRoomLayoutInfos(Action<ServerApiResult, MyRoomLayoutInfo[]> dst, int character_no)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomGetLayoutInfoResponsePacket>((MyRoomGetLayoutInfoResponsePacket obj) => {
-			dst(obj.Result, obj.Infos);
+		return NetManager.inst.ExchangePacket<MyRoomGetLayoutInfoResponsePacket>((MyRoomGetLayoutInfoResponsePacket packet) => {
+			dst(packet.Result, packet.Infos);
 		}, new MyRoomGetLayoutInfoRequestPacket(character_no));
 	}
 
@@ -413,8 +413,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine ChangeLayout(Action<ServerApiResult> dst, int changeType, MyRoomLayoutInfo layoutInfo)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomChangeLayoutResponsePacket>((MyRoomChangeLayoutResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomChangeLayoutResponsePacket>((MyRoomChangeLayoutResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomChangeLayoutRequestPacket(changeType, layoutInfo));
 	}
 
@@ -480,8 +480,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine FinishLayoutChange(Action<ServerApiResult> dst)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomFinishLayoutChangeResponsePacket>((MyRoomFinishLayoutChangeResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomFinishLayoutChangeResponsePacket>((MyRoomFinishLayoutChangeResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomFinishLayoutChangeRequestPacket());
 	}
 
@@ -573,8 +573,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine GetDeliveryInfo(Action<ServerApiResult, MyRoomDeliveryInfo[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomGetDeliveryInfoResponsePacket>((MyRoomGetDeliveryInfoResponsePacket obj) => {
-			dst(obj.Result, obj.DeliveryInfoArray);
+		return NetManager.inst.ExchangePacket<MyRoomGetDeliveryInfoResponsePacket>((MyRoomGetDeliveryInfoResponsePacket packet) => {
+			dst(packet.Result, packet.DeliveryInfoArray);
 		}, new MyRoomGetDeliveryInfoRequestPacket());
 	}
 
@@ -590,8 +590,8 @@ public class MyRoomApiDebug : MonoBehaviour
 	/// </summary>
 	public static Coroutine DeliveryItem(Action<ServerApiResult> dst, int recipe_id, params MyRoomDeliveryItemInfo[] infos)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomDeliveryItemResponsePacket>((MyRoomDeliveryItemResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomDeliveryItemResponsePacket>((MyRoomDeliveryItemResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomDeliveryItemRequestPacket(recipe_id, infos));
 	}
 
@@ -607,10 +607,10 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine GetCreateInfo(Action<ServerApiResult, MyRoomCreateSlotInfo[], int[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomGetCreateInfoResponsePacket>((MyRoomGetCreateInfoResponsePacket obj) => {
+		return NetManager.inst.ExchangePacket<MyRoomGetCreateInfoResponsePacket>((MyRoomGetCreateInfoResponsePacket packet) => {
 			// Returns both the slots in use and the indices of the free slots. A free index is
 			// what StartCreate expects as create_slot_index.
-			dst(obj.Result, obj.ActiveSlotArray, obj.EmptySlotIndexArray);
+			dst(packet.Result, packet.ActiveSlotArray, packet.EmptySlotIndexArray);
 		}, new MyRoomGetCreateInfoRequestPacket());
 	}
 
@@ -623,8 +623,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine StartCreate(Action<ServerApiResult> dst, int recipe_id, int create_slot_index)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomStartCreateResponsePacket>((MyRoomStartCreateResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomStartCreateResponsePacket>((MyRoomStartCreateResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomStartCreateRequestPacket(recipe_id, create_slot_index));
 	}
 
@@ -640,8 +640,8 @@ public class MyRoomApiDebug : MonoBehaviour
 
 	public static Coroutine ReceiveCreateItem(Action<ServerApiResult> dst, int create_slot_index)
 	{
-		return NetManager.inst.ExchangePacket<MyRoomReceiveCreateItemResponsePacket>((MyRoomReceiveCreateItemResponsePacket obj) => {
-			dst(obj.Result);
+		return NetManager.inst.ExchangePacket<MyRoomReceiveCreateItemResponsePacket>((MyRoomReceiveCreateItemResponsePacket packet) => {
+			dst(packet.Result);
 		}, new MyRoomReceiveCreateItemRequestpacket(create_slot_index));
 	}
 
