@@ -382,14 +382,14 @@ public class LoadingWindow : UiPanelControl
 		m_BackCollider.enabled = true;
 	}
 
-	public void SetSubProgressView( bool flag )
+	public void SetSubProgressView( bool isVisible )
 	{
-		if ( m_SubProgressView != flag )
+		if ( m_SubProgressView != isVisible )
 		{
-			m_SubProgressView = flag;
-			m_SubProgressBar.SetActive( flag );
-			m_SubProgressNum.gameObject.SetActive( flag );
-			if ( flag )
+			m_SubProgressView = isVisible;
+			m_SubProgressBar.SetActive( isVisible );
+			m_SubProgressNum.gameObject.SetActive( isVisible );
+			if ( isVisible )
 			{
 				SetSubProgress( 0 );
 			}
@@ -457,12 +457,12 @@ public class LoadingWindow : UiPanelControl
 	}
 
 	// タスク中インジケータ表示の有無を設定
-	public void SetNetIndicatorView( bool flag )
+	public void SetNetIndicatorView( bool isVisible )
 	{
-		if ( m_NetIndicatorView != flag )
+		if ( m_NetIndicatorView != isVisible )
 		{
-			m_NetIndicatorView = flag;
-			m_NetIndicator.SetActive( flag );
+			m_NetIndicatorView = isVisible;
+			m_NetIndicator.SetActive( isVisible );
 		}
 	}
 #endregion
