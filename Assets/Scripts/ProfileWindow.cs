@@ -229,13 +229,13 @@ public class ProfileWindow : UiPanelControl
 			m_helpBookButton.SetActive(false);
 		}
 
-		UIFocusableComponent list = UIFocusableComponent.CreateAndSetFocus(focusList.ToArray(), UIFocusableComponent.OperationMode.BUTTON, gameObject);
-		list.disableDefaultMove = true;
+		UIFocusableComponent focusCom = UIFocusableComponent.CreateAndSetFocus(focusList.ToArray(), UIFocusableComponent.OperationMode.BUTTON, gameObject);
+		focusCom.disableDefaultMove = true;
 		// Default navigation is off, so these two links are the only moves: down from the input
 		// reaches Close, up from Close returns to the input.
-		list.AddItemLinkElem
+		focusCom.AddItemLinkElem
 			(new UIFocusableItemLinkElem(m_IntroductionInput.gameObject, null, m_CloseButton, null, null));
-		list.AddItemLinkElem
+		focusCom.AddItemLinkElem
 			(new UIFocusableItemLinkElem(m_CloseButton, m_IntroductionInput.gameObject, null, null, null));
 	}
 
