@@ -211,21 +211,21 @@ public class PickupEventListWindow : UiPanelControl
     /// </summary>
     private void SetFocus()
     {
-        List<GameObject> list = GetFocusObjList();
+        List<GameObject> focusObjs = GetFocusObjList();
 
-        focusCom = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Manual, gameObject);
+        focusCom = UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.Manual, gameObject);
 
         int listCount = 0;
 
-        foreach (var itemObj in list)
+        foreach (var itemObj in focusObjs)
         {
-            GameObject firstObj = list[listCount];
+            GameObject firstObj = focusObjs[listCount];
 
-            // Adding list.Count keeps the dividend non-negative; with one item, next and previous
+            // Adding the count keeps the dividend non-negative; with one item, next and previous
             // are both that item.
-            GameObject nextObj = list[(listCount + list.Count + 1) % list.Count];
+            GameObject nextObj = focusObjs[(listCount + focusObjs.Count + 1) % focusObjs.Count];
 
-            GameObject preObj = list[(listCount + list.Count - 1) % list.Count];
+            GameObject preObj = focusObjs[(listCount + focusObjs.Count - 1) % focusObjs.Count];
 
             focusCom.AddItemLinkElem(new UIFocusableItemLinkElem(firstObj, preObj, nextObj, nextObj, preObj));
 
@@ -239,17 +239,17 @@ public class PickupEventListWindow : UiPanelControl
 
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
         // Bars come first, so the close button is the last stop before focus wraps back to the
         // first banner.
-        list.AddRange(scrollBarPanel.BarList);
+        focusObjs.AddRange(scrollBarPanel.BarList);
 
         if (closeButtonObj != null)
         {
-            list.Add(closeButtonObj);
+            focusObjs.Add(closeButtonObj);
         }
 
-        return list;
+        return focusObjs;
     }
 }
