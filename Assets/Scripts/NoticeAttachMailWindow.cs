@@ -101,18 +101,18 @@ public class NoticeAttachMailWindow : NoticeMailWindow
     /// </summary>
     private void ReceiptExec()
     {
-        string text;
+        string message;
         string title;
 
         if (element.isPet)
         {
             title = StringTable.GetStringTable(StringTable.TableData.PetGetWinName);
-            text = StringTable.GetStringTable(StringTable.TableData.SM0555);
+            message = StringTable.GetStringTable(StringTable.TableData.SM0555);
         }
         else
         {
             title = StringTable.GetStringTable(StringTable.TableData.SM0546);
-            text = StringTable.GetStringTable(StringTable.TableData.SM0545);
+            message = StringTable.GetStringTable(StringTable.TableData.SM0545);
         }
         /// ダイアログ送信.
         YesNoExec.Create(
@@ -126,7 +126,7 @@ public class NoticeAttachMailWindow : NoticeMailWindow
                 StartCoroutine(ReceiptTask());
             }            
         }
-        , text
+        , message
         , title
         );
     }
@@ -179,19 +179,19 @@ public class NoticeAttachMailWindow : NoticeMailWindow
             case ServerApiResult.SUCCESS:
                 {
                     // アイテムを受け取れました.
-                    string str;
+                    string message;
                     string title;
 
                     if (element.isPet)
                     {
                         // ぺットアイテム.
-                        str = StringTable.GetStringTable(StringTable.TableData.SM0557);
+                        message = StringTable.GetStringTable(StringTable.TableData.SM0557);
                         title = StringTable.GetStringTable(StringTable.TableData.SM0558);
                     }
                     else
                     {
                         // 普通アイテム.
-                        str = StringTable.GetStringTable(StringTable.TableData.SM0547);
+                        message = StringTable.GetStringTable(StringTable.TableData.SM0547);
                         title = StringTable.GetStringTable(StringTable.TableData.SM0548);
                     }
 
@@ -208,7 +208,7 @@ public class NoticeAttachMailWindow : NoticeMailWindow
                             m_Result(MailMenuWindow.Result.Update);
                             Destroy(gameObject);
                         }
-                        , str
+                        , message
                         , title
                     );
                 }
@@ -302,14 +302,14 @@ public class NoticeAttachMailWindow : NoticeMailWindow
     }
     protected override List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>
+        var focusObjs = new List<GameObject>
         {
             ReceiptButtonLabel.transform.parent.gameObject
         };
 
-        list.AddRange(base.GetFocusObjList());
+        focusObjs.AddRange(base.GetFocusObjList());
 
-        return list;
+        return focusObjs;
     }
 
 }
