@@ -209,7 +209,7 @@ public class SiegeAllianceGuildSearchWindow : UiPanelControl
     /// <summary>
     /// Called when a bar is clicked
     /// </summary>
-    /// <param name="obj"></param>
+    /// <param name="barObject"></param>
     private void ClickGuildBar(GameObject barObject)
     {
         if (barObject == null)
