@@ -20,7 +20,7 @@ public partial class GlobalResourceLoader
 
 	private static byte[] BundleResourceLoadBin(ZipFile zip, AssetBundle bundle, string path)
 	{
-		byte[] array;
+		byte[] data;
 		// The zip archive takes precedence; the asset bundle is consulted only when zip is null,
 		// and null is returned when neither source is present.
 		if (zip != null)
@@ -28,25 +28,24 @@ public partial class GlobalResourceLoader
 			// The zip lookup key is a fixed folder followed by the bare file name, so any
 			// directory part of path is ignored. A null entry yields null rather than throwing.
 			ZipEntry entry = zip.GetEntry(ConcatString("_assets/res_raw/", GetFileName(path)));
-			bool flag = entry == null;
-			if (flag)
+			if (entry == null)
 			{
-				array = null;
+				data = null;
 			}
 			else
 			{
 				// The buffer is sized from the entry's declared size; an entry over int range
 				// overflows the cast. ReadFully fills the whole buffer from the stream.
-				array = new byte[(int)GetEntrySize(entry)];
+				data = new byte[(int)GetEntrySize(entry)];
 				using (Stream inputStream = zip.GetInputStream(entry))
 				{
-					ReadFully(inputStream, array);
+					ReadFully(inputStream, data);
 				}
 			}
 		}
 		else
-			array = IsNotEqual(bundle, null) ? GetTextAssetBytes(LoadAsset(bundle, GetFileName(path)) as TextAsset) : null;
-		return array;
+			data = IsNotEqual(bundle, null) ? GetTextAssetBytes(LoadAsset(bundle, GetFileName(path)) as TextAsset) : null;
+		return data;
 	}
 
 	/// <summary>
@@ -99,13 +98,13 @@ public partial class GlobalResourceLoader
 		var list = NewServerMappingInfoList();
 		var inputStream = NewByteArrayInputStream(bin, bin.Length);
 		var fileDataInputStream = NewFileDataInputStream(inputStream);
-		short num_1 = 0;
-		ReadHeaderVersion(fileDataInputStream, ref num_1);
-		int num_2 = ReadInt(fileDataInputStream);
-		int num_3 = 0;
-		while (num_3 < num_2)
+		short headerVersion = 0;
+		ReadHeaderVersion(fileDataInputStream, ref headerVersion);
+		int count = ReadInt(fileDataInputStream);
+		int index = 0;
+		while (index < count)
 		{
-			SeekElementAt(fileDataInputStream, num_3);
+			SeekElementAt(fileDataInputStream, index);
 			var serverMappingInfo = new ServerMappingInfo();
 			serverMappingInfo.serverGroupNo = ReadInt(fileDataInputStream);
 			serverMappingInfo.connect_url = ReadUtf8(fileDataInputStream);
@@ -117,7 +116,7 @@ public partial class GlobalResourceLoader
 			serverMappingInfo.is_title_server = (titleServerId == 0 && b == 0);
 
 			list.Add(serverMappingInfo);
-			num_3++;
+			index++;
 		}
 		return list;
 	}
@@ -131,14 +130,14 @@ public partial class GlobalResourceLoader
 		var inputStream = NewByteArrayInputStream(bytes, bytes.Length);
 		var fileDataInputStream = NewFileDataInputStream(inputStream);
 		ReadHeader(fileDataInputStream);
-		int num_1 = ReadInt(fileDataInputStream);
-		int num_2 = 0;
+		int count = ReadInt(fileDataInputStream);
+		int index = 0;
 		var list = new List<int>();
-		while (num_2 < num_1)
+		while (index < count)
 		{
 			int item = ReadInt(fileDataInputStream);
 			list.Add(item);
-			num_2++;
+			index++;
 		}
 		return list;
 	}
@@ -149,9 +148,9 @@ public partial class GlobalResourceLoader
 		var inputStream = NewByteArrayInputStream(bytes, bytes.Length);
 		var fileDataInputStream = NewFileDataInputStream(inputStream);
 		ReadHeader(fileDataInputStream);
-		int num = ReadInt(fileDataInputStream);
+		int count = ReadInt(fileDataInputStream);
 		int i = 0;
-		while (i < num)
+		while (i < count)
 		{
 			SeekElementAt(fileDataInputStream, i);
 			var charactorColorInfo = new CharactorColorInfo();
@@ -191,20 +190,20 @@ public partial class GlobalResourceLoader
 		var list = new List<CharactorPartsInfo>();
 		var inputStream = NewByteArrayInputStream(bytes, bytes.Length);
 		var fileDataInputStream = NewFileDataInputStream(inputStream);
-		short num_1 = 0;
-		ReadHeaderVersion(fileDataInputStream, ref num_1);
-		int num_2 = ReadInt(fileDataInputStream);
-		int num_3 = 0;
-		while (num_3 < num_2)
+		short headerVersion = 0;
+		ReadHeaderVersion(fileDataInputStream, ref headerVersion);
+		int count = ReadInt(fileDataInputStream);
+		int index = 0;
+		while (index < count)
 		{
-			SeekElementAt(fileDataInputStream, num_3);
+			SeekElementAt(fileDataInputStream, index);
 			var charactorPartsInfo = new CharactorPartsInfo();
 			// The id width depends on the file and header version: for the one matching file,
 			// version 1 or higher stores a 16-bit id, earlier versions a single byte. All other
 			// files use a byte.
 			if (StringEquals(fileName, Module.gwl<string>(3576811983u)))
 			{
-				if (num_1 >= 1)
+				if (headerVersion >= 1)
 				{
 					// The short is cast to ushort so ids above 32767 do not turn negative.
 					charactorPartsInfo.id = (ushort)ReadShort(fileDataInputStream);
@@ -233,7 +232,7 @@ public partial class GlobalResourceLoader
 				}
 			}
 			list.Add(charactorPartsInfo);
-			num_3++;
+			index++;
 		}
 		return list;
 	}
@@ -252,16 +251,16 @@ public partial class GlobalResourceLoader
 		var inputStream = NewByteArrayInputStream(bytes, bytes.Length);
 		var fileDataInputStream = NewFileDataInputStream(inputStream);
 		ReadHeader(fileDataInputStream);
-		var j = ReadInt(fileDataInputStream);
-		var array = new int[j];
+		var count = ReadInt(fileDataInputStream);
+		var ids = new int[count];
 		var i = 0;
-		while (i < j)
+		while (i < count)
 		{
 			SeekElementAt(fileDataInputStream, i);
-			array[i] = ReadByte(fileDataInputStream);
+			ids[i] = ReadByte(fileDataInputStream);
 			i++;
 		}
-		return array;
+		return ids;
 	}
 
 	[System.Diagnostics.DebuggerHidden]
