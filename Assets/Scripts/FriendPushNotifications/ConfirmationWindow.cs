@@ -93,13 +93,13 @@ namespace FriendPushNotifications
 		/// </summary>
 		public void SetTargetNames(string[] names)
 		{
-			string text = string.Empty;
+			string joinedNames = string.Empty;
 			for (int i = 0; i < names.Length; i++)
 			{
-				string text2 = names[i];
-				text = Concat(text, text2, "、");
+				string targetName = names[i];
+				joinedNames = Concat(joinedNames, targetName, "、");
 			}
-			SetLabelText(m_names_label, text);
+			SetLabelText(m_names_label, joinedNames);
 		}
 
 		/// <summary>
@@ -107,13 +107,13 @@ namespace FriendPushNotifications
 		/// </summary>
 		public void SetTargetIDs(int[] ids)
 		{
-			string text = string.Empty;
+			string joinedIds = string.Empty;
 			for (int i = 0; i < ids.Length; i++)
 			{
-				int num = ids[i];
-				text = Concat(text, Format(GetString(StringTable.TableData.FRIEND_PUSH_NOTIFICATIONS_CONFIRMATION_WINDOW_ID), num), "、");
+				int id = ids[i];
+				joinedIds = Concat(joinedIds, Format(GetString(StringTable.TableData.FRIEND_PUSH_NOTIFICATIONS_CONFIRMATION_WINDOW_ID), id), "、");
 			}
-			SetLabelText(m_ids_label, text);
+			SetLabelText(m_ids_label, joinedIds);
 		}
 
 		public void SetInputText(string text)
@@ -131,10 +131,10 @@ namespace FriendPushNotifications
 		/// </summary>
 		public override void OnChildClick(GameObject component)
 		{
-			ButtonCommandComponent component2 = component.GetComponent<ButtonCommandComponent>();
-			if (IsNotEqual(component2, null))
+			ButtonCommandComponent command = component.GetComponent<ButtonCommandComponent>();
+			if (IsNotEqual(command, null))
 			{
-				component2.Execute();
+				command.Execute();
 			}
 		}
 
