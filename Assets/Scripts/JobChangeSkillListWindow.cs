@@ -116,35 +116,35 @@ public class JobChangeSkillListWindow : UiPanelControl
 		UnityEngine.Object.Destroy(gameObject);
 	}
 
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
 		// Clicking the bar that is already selected changes nothing but still clears isClick.
-		if (!(obj == nowSelectBar.gameObject))
+		if (!(barObject == nowSelectBar.gameObject))
 		{
-			SecondJobChangeSkillBar component = obj.GetComponent<SecondJobChangeSkillBar>();
+			SecondJobChangeSkillBar clickedBar = barObject.GetComponent<SecondJobChangeSkillBar>();
 			nowSelectBar.NonSelect();
-			nowSelectBar = component;
-			SetSkillDesc(component.SkillNode);
-			component.Select();
+			nowSelectBar = clickedBar;
+			SetSkillDesc(clickedBar.SkillNode);
+			clickedBar.Select();
 		}
 		isClick = false;
 	}
 
 	private List<SkillTreeNodeElement> GetDispSkillList()
 	{
-		List<SkillTreeNodeElement> list = new List<SkillTreeNodeElement>();
+		List<SkillTreeNodeElement> dispSkillList = new List<SkillTreeNodeElement>();
 		using (List<SkillTreeNodeElement>.Enumerator enumerator = GlobalResources.GLOBAL_RESOURCES.skillTreeNodeList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				SkillTreeNodeElement current = enumerator.Current;
-				if (current.jobNo == jobInfo.id)
+				SkillTreeNodeElement skillNode = enumerator.Current;
+				if (skillNode.jobNo == jobInfo.id)
 				{
-					list.Add(current);
+					dispSkillList.Add(skillNode);
 				}
 			}
 		}
-		return list;
+		return dispSkillList;
 	}
 
 	private void CreateBar()
@@ -155,18 +155,18 @@ public class JobChangeSkillListWindow : UiPanelControl
 		{
 			while (enumerator.MoveNext())
 			{
-				SkillTreeNodeElement current = enumerator.Current;
+				SkillTreeNodeElement skillNode = enumerator.Current;
 				// A bar is made only for skills that have an item and a condition_display of 1.
-				if (current.skillItem != null && current.skillItem.condition_display == 1)
+				if (skillNode.skillItem != null && skillNode.skillItem.condition_display == 1)
 				{
-					SecondJobChangeSkillBar component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ScrollBarOffsetPlayingChange.prefab", createInActive: true).GetComponent<SecondJobChangeSkillBar>();
-					component.SkillNode = current;
-					scrollBarPanel.AddBar(component.gameObject, this);
-					skillBarList.Add(component);
+					SecondJobChangeSkillBar bar = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ScrollBarOffsetPlayingChange.prefab", createInActive: true).GetComponent<SecondJobChangeSkillBar>();
+					bar.SkillNode = skillNode;
+					scrollBarPanel.AddBar(bar.gameObject, this);
+					skillBarList.Add(bar);
 					// Deactivating and reactivating the bar right after it is added re-runs its
 					// enable logic under its new parent.
-					component.gameObject.SetActive(value: false);
-					component.gameObject.SetActive(value: true);
+					bar.gameObject.SetActive(value: false);
+					bar.gameObject.SetActive(value: true);
 				}
 			}
 		}
@@ -221,18 +221,18 @@ public class JobChangeSkillListWindow : UiPanelControl
 
 	private List<GameObject> GetFocsuObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjList = new List<GameObject>();
 		using (List<SecondJobChangeSkillBar>.Enumerator enumerator = skillBarList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				SecondJobChangeSkillBar current = enumerator.Current;
-				list.Add(current.gameObject);
+				SecondJobChangeSkillBar bar = enumerator.Current;
+				focusObjList.Add(bar.gameObject);
 			}
 		}
 		// The back button's focus target is the label's parent object, not the label itself.
-		list.Add(backButtonLabel.transform.parent.gameObject);
-		list.AddRange(skillDescPanel.GetFocusObjList());
-		return list;
+		focusObjList.Add(backButtonLabel.transform.parent.gameObject);
+		focusObjList.AddRange(skillDescPanel.GetFocusObjList());
+		return focusObjList;
 	}
 }
