@@ -57,73 +57,73 @@ public static partial class ItemDescription
 	/// </summary>
 	public static string SetRandomStatusDesc(InventoryListResponsePacket.AdditionalStatus_New[] status_array)
 	{
-		string text = string.Empty;
+		string desc = string.Empty;
 		if (status_array != null)
 		{
-			string str = string.Empty;
-			InventoryListResponsePacket.AdditionalStatus_New[] array = status_array;
-			int num = 0;
+			string paramName = string.Empty;
+			InventoryListResponsePacket.AdditionalStatus_New[] statuses = status_array;
+			int index = 0;
 			InventoryListResponsePacket.AdditionalStatus_New additionalStatus_New;
-			while (num < array.Length)
+			while (index < statuses.Length)
 			{
-				additionalStatus_New = array[num];
+				additionalStatus_New = statuses[index];
 				// Reset for each entry so a stat name from the previous entry never carries over
 				// into this one.
-				str = string.Empty;
+				paramName = string.Empty;
 				if (additionalStatus_New.status_value > 0)
 				{
-					// A status_type not listed here leaves str empty, so the line is still written
-					// with the separator and value but no name.
+					// A status_type not listed here leaves paramName empty, so the line is still
+					// written with the separator and value but no name.
 					switch (additionalStatus_New.status_type)
 					{
 					case InventoryListResponsePacket.RandomStatusType.ATK:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_ATK, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_ATK, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.DEF:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_DEF, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_DEF, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.SPD:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_SPD, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_SPD, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.AGL:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_AGL, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_AGL, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.EVA:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_EVA, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_EVA, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.HP:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_HP, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_HP, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.HIT:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_HIT, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_HIT, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.CRT:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_CRT, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_CRT, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.CRT_DMG:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_CRT_DMG, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_CRT_DMG, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.BLC:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_BLC, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_BLC, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.ADD_SKILL_ATK:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_ADD_SKILL_ATK, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_ADD_SKILL_ATK, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.ADD_SKILL_ATK_BY_BUFF_1:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_ADD_SKILL_ATK_BY_BUFF, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_ADD_SKILL_ATK_BY_BUFF, null) + paramName;
 						break;
 					case InventoryListResponsePacket.RandomStatusType.IGNORE_BLOCK:
-						str = VariableTable.FindOrNull(StringTable.TableData.STATUS_IGNORE_BLOCK, null) + str;
+						paramName = VariableTable.FindOrNull(StringTable.TableData.STATUS_IGNORE_BLOCK, null) + paramName;
 						break;
 					}
-					str += Module.gwm<string>(1698259767u);
+					paramName += Module.gwm<string>(1698259767u);
 					// The composed name and separator are passed as ParamName and appended to
-					// text, so the result accumulates across entries.
-					ItemDescription.SetRandomParam(additionalStatus_New.status_value, str, ref text);
+					// desc, so the result accumulates across entries.
+					ItemDescription.SetRandomParam(additionalStatus_New.status_value, paramName, ref desc);
 				}
-				num++;
+				index++;
 			}
 		}
-		return text;
+		return desc;
 	}
 }
