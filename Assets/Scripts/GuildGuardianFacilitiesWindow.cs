@@ -113,8 +113,8 @@ public class GuildGuardianFacilitiesWindow : UiPanelControl
 		{
 			// Integer percentage capped at 100, e.g. exp 250 against exp_long 1000 gives 25%, and
 			// 1500 against 1000 gives 100%.
-			long num2 = Math.Min(100L, 100L * this.m_SelectBar.ExpLong / this.m_SelectBar.FacilityElem.exp_long);
-			this.m_RightBarExpLabel.text = num2.ToString() + "%";
+			long expPercent = Math.Min(100L, 100L * this.m_SelectBar.ExpLong / this.m_SelectBar.FacilityElem.exp_long);
+			this.m_RightBarExpLabel.text = expPercent.ToString() + "%";
 		}
 		if (this.m_FacilityDatas == null)
 		{
@@ -123,18 +123,18 @@ public class GuildGuardianFacilitiesWindow : UiPanelControl
 		// The release button is disabled only when the selected facility's exp has already reached
 		// its element's exp_long; when no FacilityData matches the selected element, the button
 		// stays enabled.
-		bool flag = false;
-		for (int num = 0; num < this.m_FacilityDatas.Length; num++)
+		bool isExpReached = false;
+		for (int index = 0; index < this.m_FacilityDatas.Length; index++)
 		{
-			FacilityData facilityData = this.m_FacilityDatas[num];
+			FacilityData facilityData = this.m_FacilityDatas[index];
 			GuildGuardianFacilityElement elementData = GlobalResources.GLOBAL_RESOURCES.guildGuardianFacilityData.find(facilityData.facility_no);
 			if (elementData != null && elementData.no == this.m_SelectBar.FacilityElem.no)
 			{
-				flag = (this.m_SelectBar.ExpLong >= elementData.exp_long);
+				isExpReached = (this.m_SelectBar.ExpLong >= elementData.exp_long);
 				break;
 			}
 		}
-		if (flag)
+		if (isExpReached)
 		{
 			this.m_OKButtonCol.enabled = false;
 			this.m_OKButtonSprite.color = new Color32(121, 121, 121, byte.MaxValue);
@@ -309,14 +309,14 @@ public class GuildGuardianFacilitiesWindow : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjList = new List<GameObject>();
 		for (int i = 0; i < this.m_BarList.Count; i++)
 		{
-			list.Add(this.m_BarList[i].gameObject);
+			focusObjList.Add(this.m_BarList[i].gameObject);
 		}
-		list.Add(this.m_CloseButtonLabel.transform.parent.gameObject);
-		list.Add(this.m_OKButtonLabel.transform.parent.gameObject);
-		return list;
+		focusObjList.Add(this.m_CloseButtonLabel.transform.parent.gameObject);
+		focusObjList.Add(this.m_OKButtonLabel.transform.parent.gameObject);
+		return focusObjList;
 	}
 
 	private bool m_IsClickDisable;
