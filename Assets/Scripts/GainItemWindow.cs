@@ -20,44 +20,44 @@ public class GainItemWindow : MonoBehaviour
     //
     public static void ShowGainItemWindow(ItemElement itemEle, int itemVal, bool isGarage)
     {
-        string text = itemEle.jpName;
+        string message = itemEle.jpName;
         // Counts of 0 or 1 show the bare name; only counts above 1 get an " xN" suffix.
         if (1 < itemVal)
         {
-            text = text + " x" + itemVal;
+            message = message + " x" + itemVal;
         }
 
         if (!isGarage)
         {
-            text = string.Format(StringTable.GetStringTable(StringTable.TableData.GameUi_Common_Drop), text);
+            message = string.Format(StringTable.GetStringTable(StringTable.TableData.GameUi_Common_Drop), message);
             // Only non-garage drops refresh the quest target panel.
             CommonUtilBase.StartCoroutine(QuestInfoPanelManager.Instance.UpdateTargetInfo(null, true));
         }
         else
         {
-            text = string.Format(StringTable.GetStringTable(StringTable.TableData.GameUi_Common_GarageDrop), text);
+            message = string.Format(StringTable.GetStringTable(StringTable.TableData.GameUi_Common_GarageDrop), message);
         }
 
         // Rare drops are always shown in yellow; other drops appear only when the drop-display
         // setting allows it, but every drop is still logged to chat.
         if (itemEle.IsRareDrop)
         {
-            ShowGainItemWindow(text, false, Color.yellow);
+            ShowGainItemWindow(message, false, Color.yellow);
         }
         else if (CommonApi.LoadShowDropEnable())
         {
-            ShowGainItemWindow(text, false);
+            ShowGainItemWindow(message, false);
         }
 
-        Chat.AddMessage(string.Empty, text, ChatType.SYSTEM);
+        Chat.AddMessage(string.Empty, message, ChatType.SYSTEM);
     }
 
     public static void ShowGainItemWindow(ItemElement item, int itemVal)
     {
-        string text = string.Empty;
+        string itemName = string.Empty;
         if (item != null)
         {
-            text = item.jpName;
+            itemName = item.jpName;
         }
 
         string message = string.Empty;
@@ -69,7 +69,7 @@ public class GainItemWindow : MonoBehaviour
         }
         else
         {
-            message = text;
+            message = itemName;
             if (itemVal > 1)
             {
                 message = message + " x" + itemVal;
@@ -146,11 +146,11 @@ public class GainItemWindow : MonoBehaviour
             window.transform.localPosition = windowPrefab.transform.localPosition;
         }
 
-        GameObject obj = Resources.Load("Prefabs/UI/General/GainItemLabel") as GameObject;
-        GameObject info = NGUITools.AddChild(window.gameObject, obj);
+        GameObject labelPrefab = Resources.Load("Prefabs/UI/General/GainItemLabel") as GameObject;
+        GameObject info = NGUITools.AddChild(window.gameObject, labelPrefab);
 
-        info.transform.localScale = obj.transform.localScale;
-        Vector3 localPosition = obj.transform.localPosition;
+        info.transform.localScale = labelPrefab.transform.localScale;
+        Vector3 localPosition = labelPrefab.transform.localPosition;
         // Every label starts at the prefab's Y; FixedUpdate restacks them from this base.
         window.labelLocalPositionY = localPosition.y;
         info.transform.localPosition = localPosition;
@@ -178,12 +178,12 @@ public class GainItemWindow : MonoBehaviour
         {
             return;
         }
-        TweenColorOutReceiver component = label.GetComponent<TweenColorOutReceiver>();
-        if (component != null)
+        TweenColorOutReceiver labelReceiver = label.GetComponent<TweenColorOutReceiver>();
+        if (labelReceiver != null)
         {
             // A stillTime of -1 keeps the label, and the background with it, on screen until
             // StartFadeOut is called.
-            component.stillTime = -1f;
+            labelReceiver.stillTime = -1f;
         }
         activeGainItemWindow.bgReceiver.stillTime = -1f;
     }
