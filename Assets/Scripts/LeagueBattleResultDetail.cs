@@ -52,9 +52,9 @@ public class LeagueBattleResultDetail : UiPanelControl
 
 	public static LeagueBattleResultDetail Create(PvController.TeamRank[] in_teamRanks, PvpRoomDetailInfo in_myRoomDetailInfo)
 	{
-		LeagueBattleResultDetail component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "LeagueBattleResultDetail").GetComponent<LeagueBattleResultDetail>();
-		component.Init(in_teamRanks, in_myRoomDetailInfo);
-		return component;
+		LeagueBattleResultDetail window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "LeagueBattleResultDetail").GetComponent<LeagueBattleResultDetail>();
+		window.Init(in_teamRanks, in_myRoomDetailInfo);
+		return window;
 	}
 
 	private void Init(PvController.TeamRank[] in_teamRanks, PvpRoomDetailInfo in_myRoomDetailInfo)
@@ -449,9 +449,9 @@ public class LeagueBattleResultDetail : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		string text;
+		string clickedName;
 		// Any child whose name is not exactly "ExitButton" is ignored.
-		if ((text = component.name) != null && text == "ExitButton")
+		if ((clickedName = component.name) != null && clickedName == "ExitButton")
 		{
 			UnityEngine.Object.DestroyImmediate(base.gameObject);
 		}
@@ -473,18 +473,18 @@ public class LeagueBattleResultDetail : UiPanelControl
 	/// </summary>
 	public List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjList = new List<GameObject>();
 		using (List<GameObject>.Enumerator enumerator = this.barList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				GameObject current = enumerator.Current;
-				list.Add(current);
+				GameObject bar = enumerator.Current;
+				focusObjList.Add(bar);
 			}
 		}
 		// The exit button object is the label's parent, the same object given the
 		// UiComponentControl in Awake.
-		list.Add(this.m_exitButtonLabel.transform.parent.gameObject);
-		return list;
+		focusObjList.Add(this.m_exitButtonLabel.transform.parent.gameObject);
+		return focusObjList;
 	}
 }
