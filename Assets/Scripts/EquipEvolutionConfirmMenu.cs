@@ -132,8 +132,8 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 				break;
 			}
 			m_MatDispBars[i].gameObject.SetActive(true);
-			InventoryListResponsePacket.Bag current = EquipEvolutionMenuManager.Inst.MatEquipItem[i];
-			ItemElement mat = GlobalResources.GLOBAL_RESOURCES.itemData.find(current.itemNo);
+			InventoryListResponsePacket.Bag matItem = EquipEvolutionMenuManager.Inst.MatEquipItem[i];
+			ItemElement mat = GlobalResources.GLOBAL_RESOURCES.itemData.find(matItem.itemNo);
 			// A connect dialog is opened and closed around each bar, one pair per loop pass.
 			CommonUtilBase.CreateConnectDialog();
 			m_MatDispBars[i].SetItemInfo(mat, null, false);
@@ -141,9 +141,9 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 			// Weapons (kind 2) and clothes (kind 3) fetch their unique info asynchronously and
 			// fill the bar in the callback; the loop waits for each before the next, so i still
 			// names this bar when the callback runs.
-			if (((ItemElementBase)mat).itemKind == 2)
+			if (mat.itemKind == 2)
 			{
-				res = CommonUtil.GetWeaponUniqueInfo(current, delegate(CommonUtilBase.WeaponUniqueInfos arg1)
+				res = CommonUtil.GetWeaponUniqueInfo(matItem, delegate(CommonUtilBase.WeaponUniqueInfos arg1)
 				{
 					m_MatDispBars[i].NameLabel.text = arg1.name;
 					m_MatDispBars[i].ParamLabel.text = arg1.param;
@@ -152,9 +152,9 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 				});
 				yield return res;
 			}
-			else if (((ItemElementBase)mat).itemKind == 3)
+			else if (mat.itemKind == 3)
 			{
-				res = CommonUtil.GetClothUniqueInfo(current, delegate(CommonUtilBase.ClothUniqueInfos arg1)
+				res = CommonUtil.GetClothUniqueInfo(matItem, delegate(CommonUtilBase.ClothUniqueInfos arg1)
 				{
 					m_MatDispBars[i].NameLabel.text = arg1.name;
 					m_MatDispBars[i].ParamLabel.text = arg1.param;
@@ -169,16 +169,16 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		string obj = component.name;
+		string clickedName = component.name;
 		// Buttons are told apart by their GameObject name, so renaming them in the scene stops the
 		// clicks from working.
-		if (obj != null)
+		if (clickedName != null)
 		{
-			if (obj == "EvolutionMaterialButton")
+			if (clickedName == "EvolutionMaterialButton")
 			{
 				StartCoroutine(ClickEvolutionButton());
 			}
-			else if (obj == "CancelButton")
+			else if (clickedName == "CancelButton")
 			{
 				ClickCancelButton();
 			}
@@ -204,13 +204,13 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 	/// </summary>
 	private List<long> GetMatItemList()
 	{
-		List<long> list = new List<long>();
+		List<long> matUniqueNos = new List<long>();
 		for (int i = 1; i < m_ExecRecipie.createMaterialInfos.Length; i++)
 		{
 			int count = 0;
-			foreach (InventoryListResponsePacket.Bag current in m_ItemList)
+			foreach (InventoryListResponsePacket.Bag bag in m_ItemList)
 			{
-				if (current.itemNo != m_ExecRecipie.createMaterialInfos[i].item_no)
+				if (bag.itemNo != m_ExecRecipie.createMaterialInfos[i].item_no)
 				{
 					continue;
 				}
@@ -218,11 +218,11 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 				{
 					break;
 				}
-				count += current.itemCount;
-				list.Add(current.itemUniqueNo);
+				count += bag.itemCount;
+				matUniqueNos.Add(bag.itemUniqueNo);
 			}
 		}
-		return list;
+		return matUniqueNos;
 	}
 
 	/// <summary>
@@ -236,13 +236,13 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		ItemData itemData = GlobalResources.GLOBAL_RESOURCES.itemData;
 		int matIndex = 0;
-		List<long> list = new List<long>();
+		List<long> matUniqueNos = new List<long>();
 		List<int> rewriteItems = new List<int>();
 		for (int i = 1; i < m_ExecRecipie.createMaterialInfos.Length; i++)
 		{
 			int count = 0;
 			ItemElement itemElement = itemData.find(m_ExecRecipie.createMaterialInfos[i].item_no);
-			foreach (InventoryListResponsePacket.Bag current in m_ItemList)
+			foreach (InventoryListResponsePacket.Bag bag in m_ItemList)
 			{
 				// The need check runs before the item number check, so scanning stops as soon as
 				// enough of this material is gathered.
@@ -250,11 +250,11 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 				{
 					break;
 				}
-				if (current.itemNo != m_ExecRecipie.createMaterialInfos[i].item_no)
+				if (bag.itemNo != m_ExecRecipie.createMaterialInfos[i].item_no)
 				{
 					continue;
 				}
-				if (current.locked || m_SelectItem.itemUniqueNo == current.itemUniqueNo)
+				if (bag.locked || m_SelectItem.itemUniqueNo == bag.itemUniqueNo)
 				{
 					continue;
 				}
@@ -265,13 +265,13 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 				if (itemElement.isWeapon || itemElement.isArmor)
 				{
 					InventoryListResponsePacket.Bag matItem = EquipEvolutionMenuManager.Inst.MatEquipItem[matIndex];
-					if (current.itemNo != matItem.itemNo)
+					if (bag.itemNo != matItem.itemNo)
 					{
 						continue;
 					}
-					if (!list.Contains(matItem.itemUniqueNo))
+					if (!matUniqueNos.Contains(matItem.itemUniqueNo))
 					{
-						list.Add(matItem.itemUniqueNo);
+						matUniqueNos.Add(matItem.itemUniqueNo);
 					}
 					if (!rewriteItems.Contains(matItem.itemNo))
 					{
@@ -282,19 +282,19 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 				}
 				else
 				{
-					count += current.itemCount;
-					if (!list.Contains(current.itemUniqueNo))
+					count += bag.itemCount;
+					if (!matUniqueNos.Contains(bag.itemUniqueNo))
 					{
-						list.Add(current.itemUniqueNo);
+						matUniqueNos.Add(bag.itemUniqueNo);
 					}
-					if (!rewriteItems.Contains(current.itemNo))
+					if (!rewriteItems.Contains(bag.itemNo))
 					{
-						rewriteItems.Add(current.itemNo);
+						rewriteItems.Add(bag.itemNo);
 					}
 				}
 			}
 		}
-		dst(list, rewriteItems);
+		dst(matUniqueNos, rewriteItems);
 		CommonUtilBase.DeleteConnectDialog();
 		yield break;
 	}
@@ -402,9 +402,9 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 
 	private void SetFocus()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(m_EvolutionButtonLabel.transform.parent.gameObject);
-		list.Add(m_CancelButtonLabel.transform.parent.gameObject);
-		UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.SIMPLE, base.gameObject);
+		List<GameObject> focusObjList = new List<GameObject>();
+		focusObjList.Add(m_EvolutionButtonLabel.transform.parent.gameObject);
+		focusObjList.Add(m_CancelButtonLabel.transform.parent.gameObject);
+		UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.SIMPLE, base.gameObject);
 	}
 }
