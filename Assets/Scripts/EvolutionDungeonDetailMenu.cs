@@ -97,19 +97,18 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 		// Resetting this every frame lets one OK click through per frame; it also clears the lock
 		// set in OnChildClick on the next frame.
 		m_isClick = false;
-		string val = string.Empty;
-		string text = string.Empty;
-		// Limits the point and refill text refresh to once every 0.5 s of unscaled time, so it
-		// keeps ticking while the game is paused or time-scaled. The literal duplicates
-		// DP_TEXT_UPDATE_INTERVAL.
-		if (0.5f > Time.unscaledTime - prevDPTextUpdateTime)
+		string timeText = string.Empty;
+		string countText = string.Empty;
+		// Limits the point and refill text refresh to once every DP_TEXT_UPDATE_INTERVAL (0.5 s)
+		// of unscaled time, so it keeps ticking while the game is paused or time-scaled.
+		if (DP_TEXT_UPDATE_INTERVAL > Time.unscaledTime - prevDPTextUpdateTime)
 		{
 			return;
 		}
 		prevDPTextUpdateTime = Time.unscaledTime;
-		EvolutionDungeonMenuManager.Instance.TimeUpdate(ref text, ref val);
-		m_TryRepairLabel.text = val;
-		m_TryNumLabel.text = text;
+		EvolutionDungeonMenuManager.Instance.TimeUpdate(ref countText, ref timeText);
+		m_TryRepairLabel.text = timeText;
+		m_TryNumLabel.text = countText;
 	}
 
 	public void Init(EvolutionDungeonElement dungeonInfo)
@@ -133,8 +132,8 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 		// 0 means no key item, and the "not gained" text is shown in its place.
 		if (dungeonInfo.key_item_no != 0)
 		{
-			ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(dungeonInfo.key_item_no);
-			m_KeyItemInfoLabel.text = item.jpName;
+			ItemElement keyItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(dungeonInfo.key_item_no);
+			m_KeyItemInfoLabel.text = keyItem.jpName;
 		}
 		else
 		{
@@ -323,10 +322,10 @@ public class EvolutionDungeonDetailMenu : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(m_InformCheckBox.gameObject);
-		list.Add(m_OKButtonLabel.transform.parent.gameObject);
-		list.Add(m_CancelButtonLabel.transform.parent.gameObject);
-		return list;
+		List<GameObject> focusObjList = new List<GameObject>();
+		focusObjList.Add(m_InformCheckBox.gameObject);
+		focusObjList.Add(m_OKButtonLabel.transform.parent.gameObject);
+		focusObjList.Add(m_CancelButtonLabel.transform.parent.gameObject);
+		return focusObjList;
 	}
 }
