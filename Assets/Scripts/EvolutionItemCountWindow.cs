@@ -328,9 +328,9 @@ public class EvolutionItemCountWindow : UiPanelControl {
 		// The element is looked up again so the success text is built before the request, with the
 		// pet variant leaving out the count.
 		element = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Bag.itemNo);
-		string text = string.Format(StringTable.GetStringTable(StringTable.TableData.sid_sozai_hikidasi_success), element.jpName, m_NowCount);
+		string successMessage = string.Format(StringTable.GetStringTable(StringTable.TableData.sid_sozai_hikidasi_success), element.jpName, m_NowCount);
 		if (element.isPet) {						
-			text = string.Format(StringTable.GetStringTable(StringTable.TableData.sid_sozai_hikidasi_success_pet), element.jpName);
+			successMessage = string.Format(StringTable.GetStringTable(StringTable.TableData.sid_sozai_hikidasi_success_pet), element.jpName);
 		}
 		yield return CommonApi.MoveFromGarageStart ((res) => {
 			s_res = res;
@@ -343,7 +343,7 @@ public class EvolutionItemCountWindow : UiPanelControl {
 				dialog = OkWindowExec.Create ((res) => {
 					m_Result (GameConstants.WindowResult.OkExec);
 					Destroy (gameObject);
-				}, StringTable.GetStringTable (StringTable.TableData.sid_game_dialog_title_confirmw), text).gameObject;
+				}, StringTable.GetStringTable (StringTable.TableData.sid_game_dialog_title_confirmw), successMessage).gameObject;
 				break;
 			case ServerApiResult.MoveFromGarage_Locked:             // 失敗2（被ロック中）.
 				dialog = OkWindowExec.Create ((res) => {
@@ -659,19 +659,19 @@ public class EvolutionItemCountWindow : UiPanelControl {
 	/// <returns>フォーカスを当てるコンポーネントのリスト.</returns>
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjList = new List<GameObject>();
 
 		// 左のボタンから順に登録.
-		list.Add(transform.Find("ParentBar/ButtonDown1").gameObject);
-		list.Add(transform.Find("ParentBar/ButtonUp1").gameObject); 
+		focusObjList.Add(transform.Find("ParentBar/ButtonDown1").gameObject);
+		focusObjList.Add(transform.Find("ParentBar/ButtonUp1").gameObject); 
 
-		list.Add (m_CountInput.gameObject);
+		focusObjList.Add (m_CountInput.gameObject);
 
-		list.Add(transform.Find("Down").gameObject);
+		focusObjList.Add(transform.Find("Down").gameObject);
 		// The OK and Cancel buttons are the parents of their labels.
-		list.Add (m_OkButtonLabel.transform.parent.gameObject);
-		list.Add (m_CancelButtonLabel.transform.parent.gameObject);
+		focusObjList.Add (m_OkButtonLabel.transform.parent.gameObject);
+		focusObjList.Add (m_CancelButtonLabel.transform.parent.gameObject);
 
-		return list;
+		return focusObjList;
 	}
 }
