@@ -38,22 +38,22 @@ public partial class EmotionShortcut
 				"EmotionShortCutData_",
 				i
 			}));
-			string @string = PlayerPrefs.GetString(string.Concat(new object[]
+			string storedEmotionNo = PlayerPrefs.GetString(string.Concat(new object[]
 			{
 				charaNo,
 				"EmotionShortCutValue_",
 				i
 			}));
-			int num = -1;
+			int emotionNo = -1;
 			if (shortcutKind != ShortcutKind.Emotion)
 			{
 				this.ShortcutReset(i, charaNo);
 			}
-			else if (int.TryParse(@string, out num))
+			else if (int.TryParse(storedEmotionNo, out emotionNo))
 			{
 				// A stored emote number that no longer resolves, or a value that fails to parse,
 				// leaves a plain empty ShortcutData in the slot without updating the stored keys.
-				EmotionElement emotionElement = GlobalResources.GLOBAL_RESOURCES.emotionData.find(num, false);
+				EmotionElement emotionElement = GlobalResources.GLOBAL_RESOURCES.emotionData.find(emotionNo, false);
 				if (emotionElement != null)
 				{
 					EmotionShortcutData data = new EmotionShortcutData(emotionElement);
