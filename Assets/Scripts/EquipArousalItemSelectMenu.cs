@@ -78,15 +78,15 @@ public class EquipArousalItemSelectMenu : UiPanelControl
 
     private GameObject CreateBar(InventoryListResponsePacket.Bag item)
     {
-        GameObject obj = CommonApiBase.CreateUi("MenuUiRoot", "EquipArousalItemBar");
-        ItemBarBase component = obj.GetComponent<ItemBarBase>();
-        m_ScrollBarPanel.AddBar(obj, this);
-        component.SetItemInfoByItemNo(item, true);
+        GameObject barObject = CommonApiBase.CreateUi("MenuUiRoot", "EquipArousalItemBar");
+        ItemBarBase itemBar = barObject.GetComponent<ItemBarBase>();
+        m_ScrollBarPanel.AddBar(barObject, this);
+        itemBar.SetItemInfoByItemNo(item, true);
         // The suffix is the bar's position in the table (0, 1, 2...), so bars from the same prefab
         // get distinct names and each name keys the item it shows.
-        obj.name = string.Concat(obj.name, "_", m_ItemBarTable.Count);
-        m_ItemBarTable.Add(obj.name, item);
-        return obj;
+        barObject.name = string.Concat(barObject.name, "_", m_ItemBarTable.Count);
+        m_ItemBarTable.Add(barObject.name, item);
+        return barObject;
     }
 
 }
