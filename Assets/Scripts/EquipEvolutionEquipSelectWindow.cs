@@ -177,19 +177,19 @@ public class EquipEvolutionEquipSelectWindow : UiPanelControl
 	/// </summary>
 	public void SetBarMetaDatasRemoveLockItem()
 	{
-		List<EquipEvolutionEquipSelectBar.BarMetaData> list = new List<EquipEvolutionEquipSelectBar.BarMetaData>();
-		int num = (int)selectInventoryType;
-		for (int i = 0; i < m_item_list[num].Count; i++)
+		List<EquipEvolutionEquipSelectBar.BarMetaData> unlockedList = new List<EquipEvolutionEquipSelectBar.BarMetaData>();
+		int typeIndex = (int)selectInventoryType;
+		for (int i = 0; i < m_item_list[typeIndex].Count; i++)
 		{
-			if (!m_item_list[num][i].item_info.locked)
+			if (!m_item_list[typeIndex][i].item_info.locked)
 			{
-				list.Add(m_item_list[num][i]);
+				unlockedList.Add(m_item_list[typeIndex][i]);
 			}
 		}
 		EquipEvolutionEquipSelectBar.BarMetaData elem;
-		if (list.Count > 0)
+		if (unlockedList.Count > 0)
 		{
-			m_bar_manager.meta_datas = list.ToArray();
+			m_bar_manager.meta_datas = unlockedList.ToArray();
 		}
 		else
 		{
