@@ -189,10 +189,10 @@ public class EventCameraComponent : MonoBehaviour
 	public void EventStart()
 	{
 		this.eventStartTime = Time.fixedTime;
-		float num = 0f;
+		float baseDepth = 0f;
 		if (Camera.main != null)
 		{
-			num = Camera.main.depth;
+			baseDepth = Camera.main.depth;
 		}
 		else
 		{
@@ -200,31 +200,31 @@ public class EventCameraComponent : MonoBehaviour
 			for (int i = 0; i < allCameras.Length; i++)
 			{
 				Camera camera = allCameras[i];
-				if (num < camera.depth)
+				if (baseDepth < camera.depth)
 				{
 					// With no main camera found, take the highest depth among cameras not tagged
 					// MainCamera, floored at 0. The event camera then sits one above it.
 					if (!(camera.tag == "MainCamera"))
 					{
-						num = camera.depth;
+						baseDepth = camera.depth;
 					}
 				}
 			}
 		}
-		this.eventCamera.depth = num + 1f;
+		this.eventCamera.depth = baseDepth + 1f;
 		this.eventCamera.clearFlags = CameraClearFlags.Skybox;
-		GameObject gameObject = GameObject.Find("UICamera");
-		if (gameObject != null)
+		GameObject uiCameraObject = GameObject.Find("UICamera");
+		if (uiCameraObject != null)
 		{
-			Camera component = gameObject.GetComponent<Camera>();
-			if (component != null)
+			Camera uiCamera = uiCameraObject.GetComponent<Camera>();
+			if (uiCamera != null)
 			{
 				// The UI camera's depth is saved so EventEnd can restore it. It is raised above
 				// the event camera only when needed, so the UI stays on top.
-				this.uiCameraBeforeDepth = component.depth;
-				if (component.depth <= this.eventCamera.depth)
+				this.uiCameraBeforeDepth = uiCamera.depth;
+				if (uiCamera.depth <= this.eventCamera.depth)
 				{
-					component.depth = this.eventCamera.depth + 1f;
+					uiCamera.depth = this.eventCamera.depth + 1f;
 				}
 			}
 		}
@@ -237,13 +237,13 @@ public class EventCameraComponent : MonoBehaviour
 	{
 		// -5 keeps the camera under the normal view, but the camera is not disabled here.
 		this.eventCamera.depth = -5f;
-		GameObject gameObject = GameObject.Find("UICamera");
-		if (gameObject != null)
+		GameObject uiCameraObject = GameObject.Find("UICamera");
+		if (uiCameraObject != null)
 		{
-			Camera component = gameObject.GetComponent<Camera>();
-			if (component != null)
+			Camera uiCamera = uiCameraObject.GetComponent<Camera>();
+			if (uiCamera != null)
 			{
-				component.depth = this.uiCameraBeforeDepth;
+				uiCamera.depth = this.uiCameraBeforeDepth;
 			}
 		}
 		this.isEventing = false;
