@@ -598,18 +598,18 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
             yield break;
         }
 
-        bool flag = false;
+        bool isConfirmed = false;
         // The result is true only when the player confirms the item use. Closing the window
         // without confirming reports false.
         var yesNoWindow = YesNoExec.Create((arg1) =>
         {
-            flag = arg1;
+            isConfirmed = arg1;
         }, StringTable.GetStringTable(StringTable.TableData.EVOLUTION_USE_KEY_ITEM_TITLE), string.Format(StringTable.GetStringTable(StringTable.TableData.EVOLUTION_USE_KEY_ITEM_MSG), item.jpName));
 
         while (yesNoWindow)
             yield return null;
 
-        if (!flag)
+        if (!isConfirmed)
         {
             res(false);
             yield break;
