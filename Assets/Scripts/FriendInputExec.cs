@@ -64,10 +64,10 @@ public class FriendInputExec : UiPanelControl
 				}
 				// Banned words are swapped here, after blanking, so the callback only ever gets
 				// filtered text on confirm.
-				string text = GlobalResources.GLOBAL_RESOURCES.wordNGChatData.changeString(m_Input.text);
+				string filteredText = GlobalResources.GLOBAL_RESOURCES.wordNGChatData.changeString(m_Input.text);
 				if (inputResult != null)
 				{
-					inputResult(true, text);
+					inputResult(true, filteredText);
 				}
 				// The callback runs before the dialog is destroyed, so it can still read this
 				// panel's state.
@@ -113,12 +113,12 @@ public class FriendInputExec : UiPanelControl
 
 	public List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(m_Input.gameObject);
+		List<GameObject> focusObjList = new List<GameObject>();
+		focusObjList.Add(m_Input.gameObject);
 		// Each button is focused through its label's parent, so each label must sit directly under
 		// its button object.
-		list.Add(m_OkButtonLable.transform.parent.gameObject);
-		list.Add(m_CancelButtonLabel.transform.parent.gameObject);
-		return list;
+		focusObjList.Add(m_OkButtonLable.transform.parent.gameObject);
+		focusObjList.Add(m_CancelButtonLabel.transform.parent.gameObject);
+		return focusObjList;
 	}
 }
