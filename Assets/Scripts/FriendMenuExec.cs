@@ -382,14 +382,14 @@ public class FriendMenuExec : UiPanelControl
     /// <summary>
     /// バーをクリックしたときの処理
     /// </summary>
-    /// <param name="obj">クリックされたバーのオブジェクト</param>
-    private void ClickBar(GameObject obj)
+    /// <param name="barObject">クリックされたバーのオブジェクト</param>
+    private void ClickBar(GameObject barObject)
 
     {
         FriendBar bar = null;
-        if (obj != null)
+        if (barObject != null)
         {
-            bar = obj.GetComponent<FriendBar>();
+            bar = barObject.GetComponent<FriendBar>();
         }
         if (bar == null)
         {
@@ -631,21 +631,21 @@ public class FriendMenuExec : UiPanelControl
     {
         // The focus order is search, sort, every pooled bar, the page controls, then close. Hidden
         // bars are still included.
-        var list = new List<GameObject>();
+        var focusObjList = new List<GameObject>();
         // 検索ボタン
-        list.Add(m_SearchButtonLabel.transform.parent.gameObject);
+        focusObjList.Add(m_SearchButtonLabel.transform.parent.gameObject);
         // ソートドロップダウンボタン
-        list.AddRange(m_SortPullDownButton.GetFocusObjList());
+        focusObjList.AddRange(m_SortPullDownButton.GetFocusObjList());
 
         foreach (var bar in m_BarList)
         {
-            list.Add(bar.gameObject);
+            focusObjList.Add(bar.gameObject);
         }
         // ページ番号
-        list.AddRange(m_BarPageCtrl.GetFocusObjList());
+        focusObjList.AddRange(m_BarPageCtrl.GetFocusObjList());
         // 戻るボタン
-        list.Add(m_CloseButtonLabel.transform.parent.gameObject);
-        return list;
+        focusObjList.Add(m_CloseButtonLabel.transform.parent.gameObject);
+        return focusObjList;
     }
     /// <summary>
     /// フォーカスに合わせて左右移動のオブジェクトを追加する
