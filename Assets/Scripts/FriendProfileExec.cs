@@ -748,9 +748,9 @@ public class FriendProfileExec : UiPanelControl
 	/// <summary>
 	/// マイルームボタンの色を変更する
 	/// </summary>
-	private void ChangeMyRoomButtonColor(bool flag)
+	private void ChangeMyRoomButtonColor(bool canEnter)
 	{
-		if(flag)
+		if(canEnter)
 		{
 			MyRoomButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.MYROOM_EDIT_366);
 			MyRoomButtonLabel.color = Color.white;

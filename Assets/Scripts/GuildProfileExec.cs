@@ -604,9 +604,9 @@ public class GuildProfileExec : UiPanelControl
     /// <summary>
     /// MYルームボタン切り替え
     /// </summary>
-    private void ChangeMyRoomButtonColor(bool flag)
+    private void ChangeMyRoomButtonColor(bool canEnter)
     {
-        if (flag)
+        if (canEnter)
         {
             MyRoomButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.MYROOM_NAME);
             MyRoomButtonLabel.color = Color.white;
