@@ -30,9 +30,9 @@ public class GuildBreakupExec : UiPanelControl
 
 	public static GuildBreakupExec Create(System.Action<GuildManager.Result> res)
 	{
-		GuildBreakupExec component = CommonApiBase.CreateUi(Module.gwm<string>(3018954045u), Module.gwn<string>(173948360u)).GetComponent<GuildBreakupExec>();
-		component.result = res;
-		return component;
+		GuildBreakupExec window = CommonApiBase.CreateUi(Module.gwm<string>(3018954045u), Module.gwn<string>(173948360u)).GetComponent<GuildBreakupExec>();
+		window.result = res;
+		return window;
 	}
 
 	protected override void Awake()
@@ -162,11 +162,11 @@ public class GuildBreakupExec : UiPanelControl
 
 	private void SetFocus()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(this.BackButton);
-		list.Add(this.BreakupButton);
+		List<GameObject> focusObjList = new List<GameObject>();
+		focusObjList.Add(this.BackButton);
+		focusObjList.Add(this.BreakupButton);
 		// The back button comes first, so the initial focus lands on it and not on breakup.
-		UIFocusableComponent uifocusableComponent = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
-		uifocusableComponent.SetParts(list, true);
+		UIFocusableComponent uifocusableComponent = UIFocusableComponent.CreateAndSetFocus(focusObjList.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, base.gameObject);
+		uifocusableComponent.SetParts(focusObjList, true);
 	}
 }
