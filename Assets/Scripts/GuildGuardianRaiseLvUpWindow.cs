@@ -119,17 +119,17 @@ public class GuildGuardianRaiseLvUpWindow : UiPanelControl
 				m_Level = element.level;
 				// If the current level is the last in the table, nothing is looked up for the next
 				// level, so the frame label stays empty and Yes stays disabled.
-				GuardianLevelsElement element2 = GlobalResources.GLOBAL_RESOURCES.guardianLevelsData.findFromLevel(element.level + 1);
-				if (element2 != null)
+				GuardianLevelsElement nextLevelElement = GlobalResources.GLOBAL_RESOURCES.guardianLevelsData.findFromLevel(element.level + 1);
+				if (nextLevelElement != null)
 				{
-					int num = element2.exp;
+					int nextLevelExp = nextLevelElement.exp;
 					value = m_SelectGuardianData.Value;
 					// Points still needed for the next level; for example, 1500 exp for the next
 					// level minus 1200 current exp gives 300.
-					int num2 = num - value.exp;
-					m_FrameLabel.text = element.level.ToString() + " " + StringTable.GetStringTable(StringTable.TableData.ST_COMMON_TEXT_27) + CommonUtil.GetTextOfMoneyAmount(num2, false);
+					int neededPoint = nextLevelExp - value.exp;
+					m_FrameLabel.text = element.level.ToString() + " " + StringTable.GetStringTable(StringTable.TableData.ST_COMMON_TEXT_27) + CommonUtil.GetTextOfMoneyAmount(neededPoint, false);
 					// Enough points are allowed even when they exactly equal the cost.
-					if (m_GuildPoint >= num2)
+					if (m_GuildPoint >= neededPoint)
 					{
 						m_LvUpEnable = true;
 					}
