@@ -368,12 +368,12 @@ public class ItemDetailPreviewWindow : UiPanelControl
 	{
 		// Without a count input the callback receives 0. Otherwise it receives the chosen count,
 		// which Init limits to the range 1 through item.itemCount.
-		int num = 0;
+		int count = 0;
 		if (m_CountInput != null)
 		{
-			num = m_CountInput.NowCnt;
+			count = m_CountInput.NowCnt;
 		}
-		m_CallBack.Invoke( btnName, num );
+		m_CallBack.Invoke( btnName, count );
 	}
 
 	/// <summary>
