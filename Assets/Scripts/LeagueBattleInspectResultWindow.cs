@@ -57,10 +57,10 @@ public class LeagueBattleInspectResultWindow : UiPanelControl
 	/// </summary>
 	public static LeagueBattleInspectResultWindow Create(PvController.TeamRank[] in_teamRanks, PvpRoomDetailInfo in_myRoomDetailInfo)
 	{
-		GameObject gameObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwn<string>(3941144445u));
-		LeagueBattleInspectResultWindow component = gameObject.GetComponent<LeagueBattleInspectResultWindow>();
-		component.Init(in_teamRanks, in_myRoomDetailInfo);
-		return component;
+		GameObject windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwn<string>(3941144445u));
+		LeagueBattleInspectResultWindow window = windowObject.GetComponent<LeagueBattleInspectResultWindow>();
+		window.Init(in_teamRanks, in_myRoomDetailInfo);
+		return window;
 	}
 
 	private void Init(PvController.TeamRank[] in_teamRanks, PvpRoomDetailInfo in_myRoomDetailInfo)
@@ -216,9 +216,9 @@ public class LeagueBattleInspectResultWindow : UiPanelControl
 		}
 		if (m_blueTeamBarList != null)
 		{
-			for (int i2 = 0; i2 < m_blueTeamBarList.Count; i2++)
+			for (int i = 0; i < m_blueTeamBarList.Count; i++)
 			{
-				DestroyImmediate(m_blueTeamBarList[i2]);
+				DestroyImmediate(m_blueTeamBarList[i]);
 			}
 			m_blueTeamBarList.Clear();
 		}
@@ -245,16 +245,16 @@ public class LeagueBattleInspectResultWindow : UiPanelControl
 
 	public List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjList = new List<GameObject>();
 		foreach (GameObject redBar in m_redTeamBarList)
 		{
-			list.Add(redBar);
+			focusObjList.Add(redBar);
 		}
 		foreach (GameObject blueBar in m_blueTeamBarList)
 		{
-			list.Add(blueBar);
+			focusObjList.Add(blueBar);
 		}
-		list.Add(m_exitButtonLabel.transform.parent.gameObject);
-		return list;
+		focusObjList.Add(m_exitButtonLabel.transform.parent.gameObject);
+		return focusObjList;
 	}
 }
