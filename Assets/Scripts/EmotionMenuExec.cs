@@ -319,9 +319,9 @@ public class EmotionMenuExec : UiPanelControl
         }
     }
 
-    private void ClickBar(GameObject obj, bool isButtonFocus)
+    private void ClickBar(GameObject barObject, bool isButtonFocus)
     {
-        EmotionBar bar = obj.GetComponent<EmotionBar>();
+        EmotionBar bar = barObject.GetComponent<EmotionBar>();
 
         DetailUpdate(bar.Element);
      
