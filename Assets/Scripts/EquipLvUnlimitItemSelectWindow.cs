@@ -235,10 +235,10 @@ public class EquipLvUnlimitItemSelectWindow : UiPanelControl
     /// <summary>
     /// バーのタッチイベント
     /// </summary>
-    /// <param name="obj"></param>
-    private void ClickBar(GameObject obj)
+    /// <param name="barObject"></param>
+    private void ClickBar(GameObject barObject)
     {
-        ItemBarBase bar = obj.GetComponent<ItemBarBase>();
+        ItemBarBase bar = barObject.GetComponent<ItemBarBase>();
         // Resets the colour of the previously selected bar first. Clicking the bar that is already
         // selected leaves it highlighted.
         m_SelectBar.ChangeNormalColor();
