@@ -66,11 +66,11 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl
         // Resets the click guard once per frame. OnChildClick sets the guard only while a
         // connecting dialog exists, so repeated clicks are blocked for the rest of that frame.
         m_isClick = false;
-        string time = string.Empty;
-        string str = string.Empty;
-        EvolutionDungeonMenuManager.Instance.TimeUpdate(ref time, ref str);
-        m_TryLabel.text = time;
-        m_TryRepairLabel.text = str;
+        string countText = string.Empty;
+        string timeText = string.Empty;
+        EvolutionDungeonMenuManager.Instance.TimeUpdate(ref countText, ref timeText);
+        m_TryLabel.text = countText;
+        m_TryRepairLabel.text = timeText;
     }
 
     //-----------------------------------
