@@ -20,8 +20,7 @@ public class GuildGuardianCageWindow : UiPanelControl
 	public static GuildGuardianCageWindow Create()
 	{
 		GameObject go = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH , "GuildGuardianCage");
-		GuildGuardianCageWindow window = go.GetComponent<GuildGuardianCageWindow> ();
-		return window;
+		return go.GetComponent<GuildGuardianCageWindow> ();
 	}
 	
 	[SerializeField]
@@ -668,20 +667,20 @@ public class GuildGuardianCageWindow : UiPanelControl
 	{
 		// Bars come first, followed by the fixed buttons in screen order. LoopVertical moves
 		// through the objects in this order.
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjList = new List<GameObject>();
 
 		for (int i = 0; i < m_BarList.Count; ++i)
-			list.Add(m_BarList[i].gameObject);
+			focusObjList.Add(m_BarList[i].gameObject);
 
-        list.Add( m_CloseButtonLabel.transform.parent.gameObject );
+        focusObjList.Add( m_CloseButtonLabel.transform.parent.gameObject );
 
-		list.Add( m_PreviewButtonLabel.transform.parent.gameObject );
-		list.Add( m_StatusButtonLabel.transform.parent.gameObject );
+		focusObjList.Add( m_PreviewButtonLabel.transform.parent.gameObject );
+		focusObjList.Add( m_StatusButtonLabel.transform.parent.gameObject );
 
-		list.Add( m_RaiseButtonLabel.transform.parent.gameObject );
-		list.Add( m_AppointButtonLabel.transform.parent.gameObject );
-		list.Add( m_DischargeButtonLabel.transform.parent.gameObject );
+		focusObjList.Add( m_RaiseButtonLabel.transform.parent.gameObject );
+		focusObjList.Add( m_AppointButtonLabel.transform.parent.gameObject );
+		focusObjList.Add( m_DischargeButtonLabel.transform.parent.gameObject );
 
-		return list;
+		return focusObjList;
 	}
 }
