@@ -78,15 +78,15 @@ namespace GuildRoomEdit
 		{
 			m_call_back = dst;
 			m_move_manager = move_manager;
-			var obj = edit_manager.GetFloorFurnitureObject(furniture.uid);
+			var floorFurnitureObject = edit_manager.GetFloorFurnitureObject(furniture.uid);
 
-			if (obj != null)
+			if (floorFurnitureObject != null)
 			{
 				PlayerController.inst.is_camera_man = true;
-				PlayerCamera.inst.SetTarget(obj.transform);
+				PlayerCamera.inst.SetTarget(floorFurnitureObject.transform);
 				UIManager.playerControlPad.directionJoystick.Visible = true;
 				UIManager.playerControlPad.CameraControlPadVisible = true;
-				move_manager.MovementSrart(furniture, obj);
+				move_manager.MovementSrart(furniture, floorFurnitureObject);
 			}
 			else
 			{
@@ -112,12 +112,12 @@ namespace GuildRoomEdit
 					// spawned and the move manager is never started.
 					if (prefab != null )
 					{
-						var go = GameObject.Instantiate(prefab) as GameObject;
+						var spawnedObject = GameObject.Instantiate(prefab) as GameObject;
 						PlayerController.inst.is_camera_man = true;
-						PlayerCamera.inst.SetTarget(go.transform);
+						PlayerCamera.inst.SetTarget(spawnedObject.transform);
 						UIManager.playerControlPad.directionJoystick.Visible = true;
 						UIManager.playerControlPad.CameraControlPadVisible = true;
-						move_manager.MovementSrart(furniture, go);
+						move_manager.MovementSrart(furniture, spawnedObject);
 					}
 				}
 			}
