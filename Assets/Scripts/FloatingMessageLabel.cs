@@ -8,10 +8,10 @@ public class FloatingMessageLabel : MonoBehaviour
 	/// </summary>
 	static public FloatingMessageLabel ShowFloatingMessageLabel(string in_text, GameObject parent, float posZ, float stillTime)
 	{
-		GameObject obj = (GameObject)Resources.Load("PreFab/FloatingMessageLabel");
+		GameObject labelPrefab = (GameObject)Resources.Load("PreFab/FloatingMessageLabel");
 		GameObject parentObj = parent.gameObject;           
-		GameObject prefab = parentObj.AddChild(obj);
-		FloatingMessageLabel floatingMessageLabel = prefab.GetComponent<FloatingMessageLabel>();
+		GameObject labelObject = parentObj.AddChild(labelPrefab);
+		FloatingMessageLabel floatingMessageLabel = labelObject.GetComponent<FloatingMessageLabel>();
 		
 		// The prefab must contain children named DamageLabel and WrapObject, or Find returns null
 		// and this throws.
