@@ -250,10 +250,10 @@ public partial class GameSystem : GameSystemBase
         var total = GC.GetTotalMemory(false);
         // A baseline of 0 counts as unset, so heapThreshold lazily takes the current total, and
         // the first check right after that can never pass.
-        bool flag = total - heapThreshold >= heapReleaseThreshold;
-        if (!flag)
+        bool isOverThreshold = total - heapThreshold >= heapReleaseThreshold;
+        if (!isOverThreshold)
         {
-            return flag;
+            return isOverThreshold;
         }
         heapReleaseTryCount++;
         // More than 5 s since the last forced collection resets the try count, so only rapid
@@ -267,11 +267,11 @@ public partial class GameSystem : GameSystemBase
         var sw = new Stopwatch();
         sw.Start();
         GC.Collect();
-        var total2 = GC.GetTotalMemory(false);
+        var totalAfterCollect = GC.GetTotalMemory(false);
         sw.Stop();
         // For example, a total of 40 MB that collects down to 37 MB frees only 3 MB, so the
         // baseline becomes 45 MB.
-        bool isstop = total - total2 < heapReleaseThreshold;
+        bool isstop = total - totalAfterCollect < heapReleaseThreshold;
         isstop |= heapReleaseTryCount >= heapReleaseTryMax;
         if (isstop)
         {
@@ -283,7 +283,7 @@ public partial class GameSystem : GameSystemBase
         // latest one.
         heapReleaseSw.Reset();
         heapReleaseSw.Start();
-        return flag;
+        return isOverThreshold;
     }
 
     private static Stopwatch resourceUnloadSw = new Stopwatch();
