@@ -36,10 +36,10 @@ public class GuildDedicatedMapCheckDialog : YesNoExec
 	{
 		// The result callback is assigned after the labels are set. It receives true for Yes and
 		// false for No.
-		GuildDedicatedMapCheckDialog obj = CommonApiBase.CreateUi ("CommonPrefab/GuildDedicatedMapCheckDialog", "GuildDedicatedMapCheckDialog").GetComponent<GuildDedicatedMapCheckDialog> ();
-		obj.SetLabel (title, message, message2, yesLabel, noLabel);
-		obj.yes_noFlag = result;
-		return obj;
+		GuildDedicatedMapCheckDialog dialog = CommonApiBase.CreateUi ("CommonPrefab/GuildDedicatedMapCheckDialog", "GuildDedicatedMapCheckDialog").GetComponent<GuildDedicatedMapCheckDialog> ();
+		dialog.SetLabel (title, message, message2, yesLabel, noLabel);
+		dialog.yes_noFlag = result;
+		return dialog;
 	}
 
 	/// <summary>

@@ -49,9 +49,9 @@ public class GuildGuardianRaiseWindow : UiPanelControl
 
 	public static GuildGuardianRaiseWindow Create(long uid)
 	{
-		GuildGuardianRaiseWindow component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Prefabs/Ui/FacilityUi/GuardianRaiseWindow").GetComponent<GuildGuardianRaiseWindow>();
-		component.m_UID = uid;
-		return component;
+		GuildGuardianRaiseWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Prefabs/Ui/FacilityUi/GuardianRaiseWindow").GetComponent<GuildGuardianRaiseWindow>();
+		window.m_UID = uid;
+		return window;
 	}
 
 	protected override void Awake()

@@ -49,9 +49,9 @@ public class GuildSkillDetail : UiPanelControl {
 
 	//作成
 	public static GuildSkillDetail Create(GuildSkillMenu in_menu){
-		GuildSkillDetail obj = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH , GameConstants.GUILD_SKILL_DETAIL).GetComponent<GuildSkillDetail>();
-		obj.menu = in_menu;
-		return obj;
+		GuildSkillDetail window = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH , GameConstants.GUILD_SKILL_DETAIL).GetComponent<GuildSkillDetail>();
+		window.menu = in_menu;
+		return window;
 	}
 
 	protected override void Awake(){

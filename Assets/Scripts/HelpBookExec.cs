@@ -48,9 +48,9 @@ public class HelpBookExec : UiPanelControl
 	/// <returns>HelpBookExec</returns>
 	static public HelpBookExec Create( Action<bool> res)
 	{
-		HelpBookExec component = CommonApiBase.CreateUi( "HelpBookPanel", "UI_WINDOW_HELPBOOK" ).GetComponent<HelpBookExec>() as HelpBookExec;
-		component.m_Result = res;
-		return component;
+		HelpBookExec window = CommonApiBase.CreateUi( "HelpBookPanel", "UI_WINDOW_HELPBOOK" ).GetComponent<HelpBookExec>();
+		window.m_Result = res;
+		return window;
 
 	}
 

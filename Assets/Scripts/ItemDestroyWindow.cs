@@ -43,9 +43,9 @@ public class ItemDestroyWindow : UiPanelControl
 	/// </summary>
 	public static ItemDestroyWindow Create(System.Action<GameConstants.WindowResult> res, InventoryListResponsePacket.Bag in_Bag)
 	{
-		ItemDestroyWindow component = CommonApiBase.CreateUi("UI_ItemWindow", "ItemDestroyWindow").GetComponent<ItemDestroyWindow>();
-		component.Init(res, in_Bag);
-		return component;
+		ItemDestroyWindow window = CommonApiBase.CreateUi("UI_ItemWindow", "ItemDestroyWindow").GetComponent<ItemDestroyWindow>();
+		window.Init(res, in_Bag);
+		return window;
 	}
 
 	private void Init(System.Action<GameConstants.WindowResult> res, InventoryListResponsePacket.Bag in_Bag)
