@@ -125,8 +125,7 @@ public class InputWindowExec : UiPanelControl
 
     public static InputWindowExec Create()
     {
-        InputWindowExec component = CommonApiBase.CreateUi("Window/Window", "Prefab/Window/InputWindow").GetComponent<InputWindowExec>();
-        return component;
+        return CommonApiBase.CreateUi("Window/Window", "Prefab/Window/InputWindow").GetComponent<InputWindowExec>();
     }
 
     protected override void Awake()
