@@ -217,8 +217,8 @@ public class GuildDedicatedMapMenu : UiPanelControl
 	//-----------------------------------------------
 	public static GuildDedicatedMapMenu Create(int shopNo)
 	{
-		GameObject obj =  CommonApi.CreateUi("GuildDedicatedMapMenu", "Prefab");
-		m_instance = obj.GetComponent<GuildDedicatedMapMenu>();
+		GameObject menuObject =  CommonApi.CreateUi("GuildDedicatedMapMenu", "Prefab");
+		m_instance = menuObject.GetComponent<GuildDedicatedMapMenu>();
 		// The shop number is set after CreateUi has already run Awake, which leaves it at 0; the
 		// filter only reads it later, in the Start coroutine.
 		m_instance.m_ShopNo = shopNo;
