@@ -307,10 +307,10 @@ public class GuildDetailExec : UiPanelControl {
 	}
 
 	private void SetFocus(){
-		List<GameObject> list = new List<GameObject>();
-		list.Add (ApplyButtonObj);
-		list.Add (CloseButtonLabel.transform.parent.gameObject);
+		List<GameObject> focusObjList = new List<GameObject>();
+		focusObjList.Add (ApplyButtonObj);
+		focusObjList.Add (CloseButtonLabel.transform.parent.gameObject);
 		// Focus order is apply first, then close.
-		UIFocusableComponent.CreateAndSetFocus (list.ToArray(), UIFocusableComponent.OperationMode.ZERO, gameObject);
+		UIFocusableComponent.CreateAndSetFocus (focusObjList.ToArray(), UIFocusableComponent.OperationMode.ZERO, gameObject);
 	}
 }

@@ -504,14 +504,14 @@ public class GuildInfoExec : UiPanelControl
 
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
-        list.Add(GuildStatusLabel.transform.parent.gameObject);
-        list.Add(GuildMemberLabel.transform.parent.gameObject);
-        list.Add(GuildSkillLabel.transform.parent.gameObject);
-        list.Add(NotificationsButtonLabel.transform.parent.gameObject);
-        list.Add(CloseLabel.transform.parent.gameObject);
-        list.Add(NoticeCuttingLabel.transform.parent.gameObject);
-        list.Add(BulletinBoardWindow);
-        return list;
+        List<GameObject> focusObjList = new List<GameObject>();
+        focusObjList.Add(GuildStatusLabel.transform.parent.gameObject);
+        focusObjList.Add(GuildMemberLabel.transform.parent.gameObject);
+        focusObjList.Add(GuildSkillLabel.transform.parent.gameObject);
+        focusObjList.Add(NotificationsButtonLabel.transform.parent.gameObject);
+        focusObjList.Add(CloseLabel.transform.parent.gameObject);
+        focusObjList.Add(NoticeCuttingLabel.transform.parent.gameObject);
+        focusObjList.Add(BulletinBoardWindow);
+        return focusObjList;
     }
 }
