@@ -76,19 +76,19 @@ public class GuildGarageManager : MonoBehaviour
     /// @param in_itemEffect アイテムの効果
     public void InputWindowMove(GuildGarageInputExec.GarageKind in_kind, ItemInfo in_itemInfo, string in_detailText, string in_itemEffect)
     {
-        float num = 0.0f;
+        float windowX = 0.0f;
         // 種別によって表示位置を決める
         if(in_kind == GuildGarageInputExec.GarageKind.Drawer)
-            num = GameSystemBase.UIRootWidth * 0.5f - 225.0f;
+            windowX = GameSystemBase.UIRootWidth * 0.5f - 225.0f;
         else
-            num = -GameSystemBase.UIRootWidth * 0.5f + 225.0f;
+            windowX = -GameSystemBase.UIRootWidth * 0.5f + 225.0f;
         // 2Dウィンドウ移動
         garageDeposit.Exec(false);
         garageDrawer.Exec(false);
         garageInput.SetInfo(in_kind, in_itemInfo, in_detailText, in_itemEffect);
         // Only the x value changes; y and z are taken from this manager's transform, not from the
         // panel's own position.
-        garageInput.transform.localPosition = new Vector3(num, transform.localPosition.y, transform.localPosition.z);
+        garageInput.transform.localPosition = new Vector3(windowX, transform.localPosition.y, transform.localPosition.z);
         CommonUtilBase.SetActiveRecursively(garageInput.gameObject, true);
     }
 
