@@ -88,13 +88,13 @@ public class GuildMemberInfoExec : UiPanelControl
             guildMenu.m_friendInfo = info;
         }, false);
 
-        List<GuildMemberInfo> list = new List<GuildMemberInfo>();
+        List<GuildMemberInfo> memberList = new List<GuildMemberInfo>();
         yield return CommonApi.GetGuildInfoStart(delegate (GuildInfo info, GuildMemberInfo[] member)
         {
             guildMenu.m_guildInfo = info;
             guildMenu.m_member_infos = member;
 
-            list.AddRange(member);
+            memberList.AddRange(member);
 
             // extend_member_lv is narrowed to a byte for the lookup, so a level above 255 wraps.
             GuildSkillElement element = GlobalResources.GLOBAL_RESOURCES.guildSkillData.find((short)ProtocolEnum.GuildSkillKind.EXTEND_MEMBER_NO, (byte)(info.extend_member_lv));
@@ -110,9 +110,9 @@ public class GuildMemberInfoExec : UiPanelControl
             }
         }, 0, true, true, true);
 
-        // Runs after GetGuildInfoStart has been awaited, so m_guildInfo and list already hold this
-        // fetch's data.
-        GuildMemberInfo leader = list.Find(delegate (GuildMemberInfo info)
+        // Runs after GetGuildInfoStart has been awaited, so m_guildInfo and memberList already hold
+        // this fetch's data.
+        GuildMemberInfo leader = memberList.Find(delegate (GuildMemberInfo info)
         {
             return info.charactor_no == guildMenu.m_guildInfo.leader_no;
         });
@@ -121,11 +121,11 @@ public class GuildMemberInfoExec : UiPanelControl
         // 0 when no leader matches; only a positive number means the leader was found.
         if (leader.charactor_no > 0)
         {
-            list.Remove(leader);
-            list.Insert(0, leader);
+            memberList.Remove(leader);
+            memberList.Insert(0, leader);
         }
 
-        var findList = list.FindAll(delegate (GuildMemberInfo info)
+        var findList = memberList.FindAll(delegate (GuildMemberInfo info)
         {
             return info.sub_leader_flg == 1;
         });
@@ -135,22 +135,22 @@ public class GuildMemberInfoExec : UiPanelControl
             int i = 0;
             foreach (var data in findList)
             {
-                list.Remove(data);
+                memberList.Remove(data);
 
                 // Pre-increment starts sub-leaders at index 1, directly after the leader, keeping
                 // their found order; the leader slot is assumed filled even when no leader was
                 // found.
-                list.Insert(++i, data);
+                memberList.Insert(++i, data);
 
             }
         }
 
         
-        memberNum = list.Count;
+        memberNum = memberList.Count;
 
         MemberCount.text = memberNum + "/" + memberMax;
 
-        foreach (GuildMemberInfo info in list)
+        foreach (GuildMemberInfo info in memberList)
         {
             GameObject barObj = ChatWindowExec.CreatePreUI(m_barPrefab, Grid.transform);
             if (barObj != null)
