@@ -118,8 +118,8 @@ public class GuildSkillLevelUp : UiPanelControl
 			//ポイント足りない
 			if(menu.GetGuildPoint() < element.cost_point)
 			{
-				var text = StringTable.GetStringTable(StringTable.TableData.GuildSkillLearnErrorGuildPoint);
-				OkWindowExec.Create(res => { result(GuildManager.Result.Back); }, StringTable.GetStringTable(StringTable.TableData.GuildSkillLearnTitle), text);
+				var message = StringTable.GetStringTable(StringTable.TableData.GuildSkillLearnErrorGuildPoint);
+				OkWindowExec.Create(res => { result(GuildManager.Result.Back); }, StringTable.GetStringTable(StringTable.TableData.GuildSkillLearnTitle), message);
 				yield break;
 			}
 			
@@ -160,11 +160,11 @@ public class GuildSkillLevelUp : UiPanelControl
 	/// </summary>
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(transform.Find("Canvas/Frame/CloseButton").gameObject);
-		list.Add(LearnButtonLabel.transform.parent.gameObject);
-		list.Add(BackButtonLabel.transform.parent.gameObject);
+		List<GameObject> focusObjList = new List<GameObject>();
+		focusObjList.Add(transform.Find("Canvas/Frame/CloseButton").gameObject);
+		focusObjList.Add(LearnButtonLabel.transform.parent.gameObject);
+		focusObjList.Add(BackButtonLabel.transform.parent.gameObject);
 		
-		return list;
+		return focusObjList;
 	}
 }
