@@ -162,7 +162,7 @@ public class HelpBookManager : MonoBehaviour {
         }
         else
         {
-            string[] array;
+            string[] fields;
             string[] save_data = save.Split(',');
 
             // Empty pieces, such as the one after the last comma, are skipped; a malformed piece
@@ -172,12 +172,12 @@ public class HelpBookManager : MonoBehaviour {
                 string data = save_data[j];
                 if (data != null && data.Length > 0)
                 {
-                    array = data.Split(':');
-                    m_HelpFlagDict.Add(byte.Parse(array[0]), (ReleaseState)(byte)int.Parse(array[1]));
+                    fields = data.Split(':');
+                    m_HelpFlagDict.Add(byte.Parse(fields[0]), (ReleaseState)(byte)int.Parse(fields[1]));
                 }
             }
 
-            bool flag = false;
+            bool isPageAdded = false;
 
             HelpBookElement elem;
 
@@ -201,12 +201,12 @@ public class HelpBookManager : MonoBehaviour {
                     m_HelpFlagDict.Add(elem.helpNo, state);
 
                     save = save + elem.helpNo + ":" + (int)state + ",";
-                    flag = true;
+                    isPageAdded = true;
                 }
             }
 
             // The stored value is rewritten only when new pages were appended.
-            if (flag)
+            if (isPageAdded)
             {
                 PlayerPrefs.SetString(CommonConstant.UserKeyHelpBookNew, save);
             }
