@@ -147,21 +147,21 @@ public abstract partial class ImageEffectFoundation : MonoBehaviour
     protected static void SetBegin<T>(Action<T> init) where T : ImageEffectFoundation
     {
         // Requires a camera tagged MainCamera; Camera.main returns null otherwise.
-        GameObject obj = Camera.main.gameObject;
-        T comp = obj.GetComponent<T>();
+        GameObject cameraObject = Camera.main.gameObject;
+        T comp = cameraObject.GetComponent<T>();
         if(comp == null)
         {
             // At most one instance per type is kept; calling again re-runs init on the existing
             // component.
-            comp = obj.AddComponent<T>();
+            comp = cameraObject.AddComponent<T>();
         }
         init(comp);
     }
 
     protected static void SetFinish<T>() where T : ImageEffectFoundation
     {
-        GameObject obj = Camera.main.gameObject;
-        T comp = obj.GetComponent<T>();
+        GameObject cameraObject = Camera.main.gameObject;
+        T comp = cameraObject.GetComponent<T>();
         if (comp != null)
         {
             // Destroy is deferred to the end of the frame, so the effect still renders this frame.
