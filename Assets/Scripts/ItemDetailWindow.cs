@@ -486,22 +486,22 @@ public class ItemDetailWindow : UiPanelControl
 
 		CommonUtilBase.DeleteConnectDialog();
 
-		string tirle = StringTable.GetStringTable((StringTable.TableData)240);
-		string text = string.Empty;
+		string title = StringTable.GetStringTable((StringTable.TableData)240);
+		string message = string.Empty;
 		if (m_Bag.locked)
 		{
 			//ロック解除
 			if (result == ServerApiResult.SUCCESSED)
-				text = string.Format(StringTable.GetStringTable((StringTable.TableData)245), m_Element.jpName);
+				message = string.Format(StringTable.GetStringTable((StringTable.TableData)245), m_Element.jpName);
 			else
-				text = StringTable.GetStringTable((StringTable.TableData)247);
+				message = StringTable.GetStringTable((StringTable.TableData)247);
 		}
 		else
 		{
 			//ロック
 			if (result == ServerApiResult.SUCCESSED)
 			{
-				text = string.Format(StringTable.GetStringTable((StringTable.TableData)243), m_Element.jpName);
+				message = string.Format(StringTable.GetStringTable((StringTable.TableData)243), m_Element.jpName);
 
 				//ロックしたアイテムはショートカットから外す
 				int[] indexs = ShortCutManager.m_inst.myCharaShortcut.GetItemIndexs(m_Bag.itemUniqueNo);
@@ -513,7 +513,7 @@ public class ItemDetailWindow : UiPanelControl
 			}
 			else
 			{
-				text = StringTable.GetStringTable((StringTable.TableData)247);
+				message = StringTable.GetStringTable((StringTable.TableData)247);
 			}
 		}
 
@@ -530,8 +530,8 @@ public class ItemDetailWindow : UiPanelControl
 				ChangeWindowMode(m_WindowMode);
 				StartCoroutine(m_ItemBagWindow.Init());
 			},
-			tirle,
-			text);
+			title,
+			message);
 	}
 
 	/// <summary>アイテム使用処理</summary>
@@ -1399,11 +1399,11 @@ public class ItemDetailWindow : UiPanelControl
 		//アイテムロック
 		if (component == m_ItemLockButtonObj)
 		{
-			string text;
+			string message;
 			if (m_Bag.locked)
-				text = string.Format(StringTable.GetStringTable((StringTable.TableData)244), m_Element.jpName);
+				message = string.Format(StringTable.GetStringTable((StringTable.TableData)244), m_Element.jpName);
 			else
-				text = string.Format(StringTable.GetStringTable((StringTable.TableData)241), m_Element.jpName) + StringTable.GetStringTable((StringTable.TableData)242);
+				message = string.Format(StringTable.GetStringTable((StringTable.TableData)241), m_Element.jpName) + StringTable.GetStringTable((StringTable.TableData)242);
 
 			m_ItemBagWindow.gameObject.SetActive(false);
 			CommonUtilBase.SetChildActiveRecursively(gameObject, false);
@@ -1421,7 +1421,7 @@ public class ItemDetailWindow : UiPanelControl
 					StartCoroutine(ItemLockTask());
 				},
 				StringTable.GetStringTable((StringTable.TableData)240),
-				text);
+				message);
 
 			result.Invoke(false);
 			yield break;
