@@ -536,19 +536,19 @@ public class ItemInfoBar : MonoBehaviour
 		// The element value is read as a byte; values 10 and up mark an upgraded element. Example:
 		// 13 passes the checks and becomes 3 after the modulo, the base element index sent to the
 		// glow lookup.
-		byte num = (byte)type;
+		byte elementValue = (byte)type;
 
 		// Plain elements below 10 never get a glow, and rows not flagged as equipment never do
 		// either.
-		if (num < 10){ return; }
+		if (elementValue < 10){ return; }
 		// 装備欄であるか否か
 		if (!m_IsEquip){ return; }
-		num %= 10;
+		elementValue %= 10;
 		
-		GameObject obj = m_ItemIcon.itemSpriteObj;
+		GameObject itemSpriteObj = m_ItemIcon.itemSpriteObj;
 		// The glow is sized by the item sprite's x scale times the icon root's x scale, so it
 		// matches the icon as drawn. Example: 0.5 * 2 gives 1.
-		m_BuffEffectObj = EffectManager.GetBurstLightObject(num, obj.transform.localScale.x * m_ItemIconRoot.transform.localScale.x);
+		m_BuffEffectObj = EffectManager.GetBurstLightObject(elementValue, itemSpriteObj.transform.localScale.x * m_ItemIconRoot.transform.localScale.x);
 		// 属性効果エフェクトがあるか否か
 		if (m_BuffEffectObj != null){
 			// テキストボックスのポジションを再設定し写り込みエフェクトが見えなくなるようにする
