@@ -238,20 +238,20 @@ public sealed partial class LeagueUtil
 
     public static string GetEntryRuleString(int entryRule)
     {
-        string text = string.Empty;
+        string ruleName = string.Empty;
         // Only free and team death matches have a label; any other rule returns an empty string.
         if (entryRule == (int)EntryRule.FreeDeathMatch)
         {
             //フリー
-            text = StringTable.GetStringTable((StringTable.TableData)2007);
+            ruleName = StringTable.GetStringTable((StringTable.TableData)2007);
         }
         else if (entryRule == (int)EntryRule.TeamDeathMatch)
         {
             //チーム
-            text = StringTable.GetStringTable((StringTable.TableData)1983);
+            ruleName = StringTable.GetStringTable((StringTable.TableData)1983);
         }
 
-        return text;
+        return ruleName;
     }
 
     public static string GetRankString(int rank)
