@@ -229,10 +229,10 @@ public class PartyMemberSelectWindow : UiPanelControl
 	/// <summary>
 	/// 移動ボタンの色調を切り替える
 	/// </summary>
-	/// <param name="flag">true:クリック可能, false:クリック不可</param>
-	private void ChangeMyRoomButtonColor(bool flag)
+	/// <param name="canEnter">true:クリック可能, false:クリック不可</param>
+	private void ChangeMyRoomButtonColor(bool canEnter)
 	{
-		if (flag)
+		if (canEnter)
 		{
 			MyRoomButtonLabel.text = StringTable.GetStringTable((StringTable.TableData)5221);
 			MyRoomButtonLabel.color = UnityEngine.Color.white;
