@@ -94,17 +94,17 @@ public class SkillAvatarPreview : AvatarPreview
 
     protected override void CheckPreviewObj()
     {
-        GameObject obj = null;
+        GameObject previewObject = null;
 
         if (null == m_previewObj)
         {
-            obj = new GameObject(Module.gwm<string>(2003796990u));
-            obj.transform.parent = transform;
-            obj.transform.localPosition = m_ModelPos;
-            obj.transform.localRotation = Quaternion.identity;
-            obj.transform.localScale = m_ModelScale;
+            previewObject = new GameObject(Module.gwm<string>(2003796990u));
+            previewObject.transform.parent = transform;
+            previewObject.transform.localPosition = m_ModelPos;
+            previewObject.transform.localRotation = Quaternion.identity;
+            previewObject.transform.localScale = m_ModelScale;
 
-            m_previewObj = obj.AddComponent<SkillAvatarPreviewPlayer>();
+            m_previewObj = previewObject.AddComponent<SkillAvatarPreviewPlayer>();
         }
 
         // Rotation is applied on every check, while position and scale are set only when the
