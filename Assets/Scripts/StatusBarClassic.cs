@@ -151,19 +151,19 @@ public class StatusBarClassic : StatusBar
         j = 0;
         for (; i < effectList.Count; i++)
         {
-            var ow = effectList[i];
-            ((UISprite)ow.obj.GetComponent<UISprite>()).enabled = true;
+            var buff = effectList[i];
+            buff.obj.GetComponent<UISprite>().enabled = true;
             // Position comes from the visible slot j, not the list index, so the shown icons
             // always start at the offset without gaps.
-            ow.obj.transform.localPosition = statusEffectIconOffset + new Vector3(j * 35, 0, 0);
+            buff.obj.transform.localPosition = statusEffectIconOffset + new Vector3(j * 35, 0, 0);
             j += 1;
         }
 
         // 規定数を超えた古いアイコンは非表示
         for (i = (effectList.Count - MAX_ICON - 1); i >= 0; i--)
         {
-            var ow = effectList[i];
-            ((UISprite)ow.obj.GetComponent<UISprite>()).enabled = false;
+            var buff = effectList[i];
+            buff.obj.GetComponent<UISprite>().enabled = false;
         }
     }
     #endregion updateGUI Methods
