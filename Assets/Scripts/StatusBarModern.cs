@@ -203,22 +203,22 @@ public class StatusBarModern : StatusBar
 		}
 
 		// 効果アイコン生成
-		UISprite obj = StatusEffectIcon.StatusEffectCreate(this.gameObject, playerControl, in_dispTime, effTexName);
-		if (obj == null)
+		UISprite icon = StatusEffectIcon.StatusEffectCreate(this.gameObject, playerControl, in_dispTime, effTexName);
+		if (icon == null)
 		{
 			return;
 		}
 		
 		// This position is provisional; UpdateEffectPosition below overwrites it.
-		obj.transform.localPosition = new Vector3 (35 + 35 * effectCount, -92.0f, 0);
+		icon.transform.localPosition = new Vector3 (35 + 35 * effectCount, -92.0f, 0);
 		//画面に合わせて縮小する
-		obj.transform.localScale = new Vector3 (28, 28, 1);
+		icon.transform.localScale = new Vector3 (28, 28, 1);
 		// The name is what StatusEffectDelete(string) matches against, so it must be set before
 		// the icon is listed.
-		obj.gameObject.name = tempObjName;
+		icon.gameObject.name = tempObjName;
 
 		// アイコン情報追加
-		effectList.Add (new BuffIcon (obj.gameObject, id, false));
+		effectList.Add (new BuffIcon (icon.gameObject, id, false));
 		
 		// アイコン数更新
 		effectCount = effectList.Count;
@@ -235,16 +235,16 @@ public class StatusBarModern : StatusBar
 	public override void IconCreate(string effTexName, int id, bool isReset)
 	{
 		// 効果アイコン生成
-		var obj = NGUITools.AddSprite (this.gameObject, AtlasResources.inst.main_atlas2, effTexName);
-		if (obj == null)
+		var icon = NGUITools.AddSprite (this.gameObject, AtlasResources.inst.main_atlas2, effTexName);
+		if (icon == null)
 		{
 			return;
 		}
-		obj.transform.localPosition = new Vector3 (35 + 35 * effectCount, -92.0f, 0);
-		obj.transform.localScale = new Vector3 (28, 28, 1);
-		obj.gameObject.name = effTexName;
+		icon.transform.localPosition = new Vector3 (35 + 35 * effectCount, -92.0f, 0);
+		icon.transform.localScale = new Vector3 (28, 28, 1);
+		icon.gameObject.name = effTexName;
 		// アイコン情報追加
-		effectList.Add (new BuffIcon (obj.gameObject, id,isReset));
+		effectList.Add (new BuffIcon (icon.gameObject, id,isReset));
 		
 		// アイコン数更新
 		effectCount = effectList.Count;
@@ -259,16 +259,16 @@ public class StatusBarModern : StatusBar
 	public override void StatusEffectDelete(string effTexName)
 	{
 		// 該当する効果アイコンを破棄
-		foreach (BuffIcon a in effectList)
+		foreach (BuffIcon buff in effectList)
 		{
-			if (a.obj != null)
+			if (buff.obj != null)
 			{
 				// アイコンテクスチャ名と削除対象名が一致している
-				if (a.obj.name == effTexName)
+				if (buff.obj.name == effTexName)
 				{
 					// Immediate destruction makes the Unity null check in RemoveAll below see the
 					// object as gone in the same call.
-					DestroyImmediate (a.obj);
+					DestroyImmediate (buff.obj);
 				}
 			}
 		}
@@ -287,13 +287,13 @@ public class StatusBarModern : StatusBar
 	public override void StatusEffectDelete(int id)
 	{
 		// 該当する効果アイコンを破棄
-		foreach (BuffIcon a in effectList)
+		foreach (BuffIcon buff in effectList)
 		{
-			if (a.obj != null)
+			if (buff.obj != null)
 			{
-				if (a.id == id)
+				if (buff.id == id)
 				{
-					DestroyImmediate(a.obj);
+					DestroyImmediate(buff.obj);
 				}
 			}
 		}
@@ -332,9 +332,9 @@ public class StatusBarModern : StatusBar
 	private void EffectReset()
 	{
 		// 持っている効果アイコンを全部破棄
-		foreach (BuffIcon a in effectList)
+		foreach (BuffIcon buff in effectList)
 		{
-			DestroyImmediate(a.obj, true);
+			DestroyImmediate(buff.obj, true);
 		}
 		// The destroyed icons leave the list (the next icon lays out the listed ones).
 		effectList.Clear();
