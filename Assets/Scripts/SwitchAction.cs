@@ -29,9 +29,9 @@ public abstract class ISwitchAction : MonoBehaviour {
 
 public class SwitchActionMessage : ISwitchAction {
 	public override void ClearAction() {
-		UILabel obj = this.gameObject.GetComponent<UILabel>();
-		if(obj != null) {
-			GainItemWindow.StartFadeOut(obj);
+		UILabel label = this.gameObject.GetComponent<UILabel>();
+		if(label != null) {
+			GainItemWindow.StartFadeOut(label);
 		}
 	}
 }
