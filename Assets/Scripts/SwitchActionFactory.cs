@@ -33,17 +33,17 @@ public class SwitchActionFactory {
 				break;
 
 			case (byte)SwitchActionElement.SETTING.type.e_Message: {
-				UILabel obj = GainItemWindow.ShowGainItemWindow(element.action_value, false, Color.white);
-				ISwitchAction action = obj.gameObject.AddComponent<SwitchActionMessage>();
+				UILabel label = GainItemWindow.ShowGainItemWindow(element.action_value, false, Color.white);
+				ISwitchAction action = label.gameObject.AddComponent<SwitchActionMessage>();
 				action.id = element.id;
 				if(element.clear_condition > 0) {
 					if(element.clear_condition == (byte)SwitchActionElement.SETTING.clear_condition.e_RestTime) {
-						var timer = obj.gameObject.AddComponent<SwitchActionTimer>();
+						var timer = label.gameObject.AddComponent<SwitchActionTimer>();
 						timer.SetRestTime(new TimeSpan(0, 0, element.clear_value));
 					}
 
 					// Keeps the label on screen instead of letting it fade by itself.
-					GainItemWindow.SetPersistentDisplay(obj);
+					GainItemWindow.SetPersistentDisplay(label);
 				}
 				dst(action);
 				break;
@@ -109,12 +109,12 @@ public class SwitchActionFactory {
 				break;
 
 			case (byte)SwitchActionElement.SETTING.type.e_BGM: {
-				GameObject obj = new GameObject("ChangePositionPoint");
+				GameObject markerObject = new GameObject("ChangePositionPoint");
 				if(element.clear_condition == (byte)SwitchActionElement.SETTING.clear_condition.e_RestTime) {
-					var timer = obj.AddComponent<SwitchActionTimer>();
+					var timer = markerObject.AddComponent<SwitchActionTimer>();
 					timer.SetRestTime(new TimeSpan(0, 0, element.clear_value));
 				}
-				SwitchActionBGM action = obj.AddComponent<SwitchActionBGM>();
+				SwitchActionBGM action = markerObject.AddComponent<SwitchActionBGM>();
 				action.id = element.id;
 				// Remember the current track so ClearAction can cross-fade back to it.
 				action.old_bgm_clip = SoundManager.inst.BgmAudioSource.clip;
