@@ -40,9 +40,9 @@ public class TradePartnerContentWindow : UiPanelControl
 
 	public static TradePartnerContentWindow Create( TradeListResponse.TradeDisplayInfo info, string title, string name, int sendPlayerNo, GameObject in_partner_obj )
 	{
-		TradePartnerContentWindow component = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "TradePartnerContentWindow" ).GetComponent<TradePartnerContentWindow>();
-		component.Init( info, title, name, sendPlayerNo, in_partner_obj );
-		return component;
+		TradePartnerContentWindow window = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "TradePartnerContentWindow" ).GetComponent<TradePartnerContentWindow>();
+		window.Init( info, title, name, sendPlayerNo, in_partner_obj );
+		return window;
 	}
 
 	private void Init( TradeListResponse.TradeDisplayInfo info, string title, string name, int sendPlayerNo, GameObject in_partner_obj )
@@ -83,8 +83,7 @@ public class TradePartnerContentWindow : UiPanelControl
 					// Weapons wait here until their info arrives. The callback writes the weapon
 					// type into the captured bag, so SetBag below must run after this yield to
 					// show it.
-					object obj = CommonUtil.GetWeaponUniqueInfoInAuction( itemS[ i ].item_uid, 0L, ( long uid, ItemInfoWeaponResponsePacket res ) => { bag.uneven_reduce = res.weapon_type; });
-					yield return obj;
+					yield return CommonUtil.GetWeaponUniqueInfoInAuction( itemS[ i ].item_uid, 0L, ( long uid, ItemInfoWeaponResponsePacket res ) => { bag.uneven_reduce = res.weapon_type; });
 				}
 				selectItemBar[ i ].SetBag( bag, bag.itemCount );
 			}
@@ -132,13 +131,12 @@ public class TradePartnerContentWindow : UiPanelControl
 
 	public List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		TradeItemBar[] array = selectItemBar;
-		for( int i = 0; i < array.Length; i++ )
+		List<GameObject> focusObjs = new List<GameObject>();
+		for( int i = 0; i < selectItemBar.Length; i++ )
 		{
-			TradeItemBar tradeItemBar = array[ i ];
-			list.Add( tradeItemBar.gameObject );
+			TradeItemBar tradeItemBar = selectItemBar[ i ];
+			focusObjs.Add( tradeItemBar.gameObject );
 		}
-		return list;
+		return focusObjs;
 	}
 }
