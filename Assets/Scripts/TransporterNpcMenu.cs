@@ -43,9 +43,9 @@ public class TransporterNpcMenu : UiPanelControl, IAutoGuideFocusable
 
 	public static TransporterNpcMenu Create(Action<bool> result, int field_no, int in_shop_no)
 	{
-		TransporterNpcMenu component = CommonApiBase.CreateUi("UI/Window/TransporterNpcMenu", "TransporterNpcMenu").GetComponent<TransporterNpcMenu>();
-		component.Init(result, field_no, in_shop_no);
-		return component;
+		TransporterNpcMenu menu = CommonApiBase.CreateUi("UI/Window/TransporterNpcMenu", "TransporterNpcMenu").GetComponent<TransporterNpcMenu>();
+		menu.Init(result, field_no, in_shop_no);
+		return menu;
 	}
 
 	private void Init(Action<bool> result, int field_no, int in_shop_no)
@@ -79,10 +79,10 @@ public class TransporterNpcMenu : UiPanelControl, IAutoGuideFocusable
 
 	private void SetHelpBookElement()
 	{
-		Nullable<ContentInviteElement> nullable = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.TransporterNpcMenu);
-		if (nullable.HasValue && nullable.Value.isEnable)
+		Nullable<ContentInviteElement> invite = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.TransporterNpcMenu);
+		if (invite.HasValue && invite.Value.isEnable)
 		{
-			m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(nullable.Value.help_book_id);
+			m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(invite.Value.help_book_id);
 		}
 		if (m_helpBookElement == null)
 		{
@@ -177,21 +177,21 @@ public class TransporterNpcMenu : UiPanelControl, IAutoGuideFocusable
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(m_TransportButtonLabel.transform.parent.gameObject);
-		list.Add(m_BaseButtonLabel.transform.parent.gameObject);
-		list.Add(m_CloseButtonLabel.transform.parent.gameObject);
-		return list;
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(m_TransportButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_BaseButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_CloseButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 
 	public void SetAutoGuideFocus(object parameter)
 	{
 		// The parameter must be a child path string; an unknown path does nothing.
-		Transform transform = base.transform.Find((string)parameter);
-		if (!(transform == null))
+		Transform target = base.transform.Find((string)parameter);
+		if (!(target == null))
 		{
-			UIAutoGuideFocus uIAutoGuideFocus = UIAutoGuideFocus.Create(transform);
-			uIAutoGuideFocus.DockPosition = UIAutoGuideFocus.DockType.Right;
+			UIAutoGuideFocus focus = UIAutoGuideFocus.Create(target);
+			focus.DockPosition = UIAutoGuideFocus.DockType.Right;
 		}
 	}
 }
