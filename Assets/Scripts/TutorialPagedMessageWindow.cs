@@ -30,10 +30,10 @@ public class TutorialPagedMessageWindow : MonoBehaviour
     public static TutorialPagedMessageWindow Create()
     {
         GameObject prefab = (GameObject)Resources.Load("Tutorial/Prefabs/UI/Contents/pfUI_NTU_Content_BottomMsgBox");
-        GameObject obj = NGUITools.AddChild(GameSystemBase.AnchorBottomLeft.gameObject, prefab);
+        GameObject windowObject = NGUITools.AddChild(GameSystemBase.AnchorBottomLeft.gameObject, prefab);
         // Each Create replaces the static instance, and only the newest window stays reachable
         // through inst.
-        inst = obj.GetComponent<TutorialPagedMessageWindow>();
+        inst = windowObject.GetComponent<TutorialPagedMessageWindow>();
 
         Vector3 pos = inst.backGround.transform.localScale;
         // The background scale serves as its width, so x centers it: a width of 600 in a 1000-wide
@@ -41,8 +41,7 @@ public class TutorialPagedMessageWindow : MonoBehaviour
         pos.x = (GameSystemBase.UIRootWidth - pos.x) / 2;
         pos.y +=  80;
 
-        Vector3 p = obj.transform.position;
-        pos.z = p.z;
+        pos.z = windowObject.transform.position.z;
         inst.transform.localPosition = pos;
 
         return inst;
@@ -55,7 +54,7 @@ public class TutorialPagedMessageWindow : MonoBehaviour
         string[] token = new string[1];
         token[0] = "<<SLIDE>>";
         // An empty message still splits into one element, so messageAry[0] always exists.
-        messageAry = (string[])msg.Split(token, System.StringSplitOptions.None);
+        messageAry = msg.Split(token, System.StringSplitOptions.None);
         nowPage = 0;
         messageTextList.Clear();
         // The first page shows at once and nowPage becomes 1, so later steps begin at the second
