@@ -162,19 +162,19 @@ public class TweenMessage : MonoBehaviour
     //キュー内に同じメッセージがないか確認
     private static bool FindIsType(DispMessage in_dispMessage)
     {
-        bool ret = false;
+        bool found = false;
         foreach (DispMessage cur in messageQueue)
         {
             if (cur.type == in_dispMessage.type)
             {
                 if (cur.message == in_dispMessage.message)
                 {
-                    ret = true;
+                    found = true;
                     break;
                 }
             }
         }
-        return ret;
+        return found;
     }
 
     public System.Collections.IEnumerator MessageCreate()
@@ -206,17 +206,17 @@ public class TweenMessage : MonoBehaviour
     public System.Collections.IEnumerator AchievementMessageCreate()
     {
         numDispMessage = achieveMessageQueue.Dequeue();
-        GameObject obj = CommonApiBase.CreatePreUI(achieveMessagePre, messageParent);
-        ApplyMessage apply = obj.GetComponent<ApplyMessage>();
+        GameObject achieveMessageObj = CommonApiBase.CreatePreUI(achieveMessagePre, messageParent);
+        ApplyMessage apply = achieveMessageObj.GetComponent<ApplyMessage>();
 
         apply.SetMessage(numDispMessage.Value);
 
-        while (obj)
+        while (achieveMessageObj)
         {
             if (!NetManager.inst.isLogin)
             {
-                Destroy(obj);
-                obj = null;
+                Destroy(achieveMessageObj);
+                achieveMessageObj = null;
             }
             yield return null;
         }
