@@ -7,8 +7,8 @@ public class SimpleDebugControl : UiPanelControl {
 	private static Action<bool> summonghostCallback;
 	protected void summonghost() {
 		if (summonghostCallback == null) {
-			summonghostCallback = (obj) => {
-				if (obj) {
+			summonghostCallback = (isYes) => {
+				if (isYes) {
 					GameCommandApi.RequestDebugCommand("summonghost");
 				}
 			};
@@ -19,8 +19,8 @@ public class SimpleDebugControl : UiPanelControl {
 	private static Action<bool> forceCrashCallback;
 	protected void force_crash() {
 		if (forceCrashCallback == null) {
-			forceCrashCallback = (obj) => {
-				if (obj) {
+			forceCrashCallback = (isYes) => {
+				if (isYes) {
 					new Material((Shader)Resources.Load("this_shader_does_not_exist")).GetFloat(null);
 				}
 			};
@@ -40,17 +40,17 @@ public class SimpleDebugControl : UiPanelControl {
 			if (Array.IndexOf(ignoreList, info.Name) >= 0) {
 				continue;
 			}
-			GameObject obj = transform.Find("i_button_func" + i).gameObject;
+			GameObject buttonObject = transform.Find("i_button_func" + i).gameObject;
 			i++;
 			// Renaming the button lets OnChildClick look the method up by the clicked object's
 			// name.
-			obj.name = info.Name;
-			obj.GetComponentInChildren<UILabel>().text = info.Name;
+			buttonObject.name = info.Name;
+			buttonObject.GetComponentInChildren<UILabel>().text = info.Name;
 		}
 		// Unused slots up to ten are hidden.
 		for (; i < 10; ++i) {
-			GameObject obj = transform.Find("i_button_func" + i).gameObject;
-			CommonUtilBase.SetActiveRecursively(obj, false);
+			GameObject buttonObject = transform.Find("i_button_func" + i).gameObject;
+			CommonUtilBase.SetActiveRecursively(buttonObject, false);
 		}
 	}
 
@@ -85,15 +85,15 @@ public class SimpleDebugControl : UiPanelControl {
 
 	protected IEnumerator ShoutAsGameMaster() {
 		string msg = null;
-		yield return CommonApiBase.InputTextStart((obj) => msg = obj, "慎重に入力する", string.Empty);
+		yield return CommonApiBase.InputTextStart((inputText) => msg = inputText, "慎重に入力する", string.Empty);
 
 		// A null result means input was cancelled, so nothing is sent.
 		if (msg == null) {
 			yield break;
 		}
 
-		CommonApiBase.YesNoDialogStart((obj) => {
-			if (obj) {
+		CommonApiBase.YesNoDialogStart((isYes) => {
+			if (isYes) {
 				NetManager.inst.SendPacket(new ChatRequestPacket("gmchat", msg, 5), true);
 			}
 		}, "サーバー全体に言わせます。", msg);
@@ -101,7 +101,7 @@ public class SimpleDebugControl : UiPanelControl {
 
 	protected IEnumerator SayWvWFixed() {
 		string msg = null;
-		yield return CommonApiBase.InputTextStart((obj) => msg = obj, "慎重に入力する", "Shout可能な文字: ?_abc...");
+		yield return CommonApiBase.InputTextStart((inputText) => msg = inputText, "慎重に入力する", "Shout可能な文字: ?_abc...");
 
 		if (msg == null) {
 			yield break;
