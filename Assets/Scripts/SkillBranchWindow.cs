@@ -103,13 +103,13 @@ public class SkillBranchWindow : UiPanelControl
 			return;
 		}
 		// バー作成
-		var obj = CommonApiBase.CreateUi(m_ScrollBarPanel.BarRoot.gameObject, m_BarPrefab, true);
-		if (obj == null)
+		var barObject = CommonApiBase.CreateUi(m_ScrollBarPanel.BarRoot.gameObject, m_BarPrefab, true);
+		if (barObject == null)
 		{
 			return;
 		}
-		m_ScrollBarPanel.AddBar(obj);
-		var item_bar = obj.GetComponent<SkillItemBar>();
+		m_ScrollBarPanel.AddBar(barObject);
+		var item_bar = barObject.GetComponent<SkillItemBar>();
 
 		item_bar.Element = ele;
 		item_bar.SetEquipMark(false);
@@ -122,11 +122,11 @@ public class SkillBranchWindow : UiPanelControl
 		// already shows this one.
 		if (m_SelectSkill == null)
 		{
-			ClickBar(obj);
+			ClickBar(barObject);
 		}
 		else if (m_SkillDetailWindow.SelectSkill == null || m_SkillDetailWindow.SelectSkill == ele)
 		{
-			ClickBar(obj);
+			ClickBar(barObject);
 		}
 	}
 
@@ -138,12 +138,12 @@ public class SkillBranchWindow : UiPanelControl
 		{
 			// With no branchType the label is a letter taken from the bar index: index 0 gives
 			// 'A', index 2 gives 'C'.
-			char text = 'A';
+			char branchLetter = 'A';
 			for (int i = 0; i < branch_cnt; i++)
 			{
-				text++;
+				branchLetter++;
 			}
-			format = string.Format(format, text);
+			format = string.Format(format, branchLetter);
 		}
 		else
 		{
@@ -155,9 +155,9 @@ public class SkillBranchWindow : UiPanelControl
 	/// <summary>
 	/// バーがクリックされた時
 	/// </summary>
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
-		var board = obj.GetComponent<SkillItemBar>();
+		var board = barObject.GetComponent<SkillItemBar>();
 		if (m_SelectSkillBar != null)
 		{
 			m_SelectSkillBar.ChangeColor(false);
@@ -203,9 +203,9 @@ public class SkillBranchWindow : UiPanelControl
 	private void SetFocus()
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONAL_OR_VERTICAL, gameObject);
-		m_FocusCom.onSubmitKeyAction = (obj) =>
+		m_FocusCom.onSubmitKeyAction = (focusedObject) =>
 		{
-			if (obj != null && obj.name == "skill_view_bar")
+			if (focusedObject != null && focusedObject.name == "skill_view_bar")
 			{
 				m_SkillDetailWindow.ReqFocus();
 			}
