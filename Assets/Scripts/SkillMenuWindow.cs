@@ -643,10 +643,10 @@ using UnityEngine;
     /// <summary>
     /// バーが選択された時の処理
     /// </summary>
-    /// <param name="obj">選択されたバー</param>
-    void ClickBar(GameObject obj)
+    /// <param name="barObject">選択されたバー</param>
+    void ClickBar(GameObject barObject)
     {
-        SkillItemBar itemBar = obj.GetComponent<SkillItemBar>();
+        SkillItemBar itemBar = barObject.GetComponent<SkillItemBar>();
 
         if (this.m_SelectSkillBar != null)
         {
@@ -884,14 +884,14 @@ using UnityEngine;
         // スキル一覧バーにボタンコンポーネント追加
         this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.UPDOWN, this.gameObject);
 
-        this.m_FocusCom.onSubmitKeyAction = (GameObject obj) =>
+        this.m_FocusCom.onSubmitKeyAction = (GameObject focusedObject) =>
         {
-            if (obj == null)
+            if (focusedObject == null)
                 return;
 
             // Submitting on the detail-page button hands focus to the detail window instead of
             // handling it here.
-            if (obj.name == "BottomPush")
+            if (focusedObject.name == "BottomPush")
             {
                 // 対象のスキル画面へフォーカスセット
                 if (this.m_SkillDetailWindow != null)
