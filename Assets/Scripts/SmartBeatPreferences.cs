@@ -6,28 +6,28 @@ public class SmartBeatPreferences : ScriptableObject
 
     public static SmartBeatPreferences CreateDefault()
     {
-        var obj = CreateInstance<SmartBeatPreferences>();
-        obj.preferences = new SmartBeatPreference[4];
+        var defaults = CreateInstance<SmartBeatPreferences>();
+        defaults.preferences = new SmartBeatPreference[4];
 
-        obj.preferences[0] = new SmartBeatPreference();
-        obj.preferences[0].platform = RuntimePlatform.IPhonePlayer;
-        obj.preferences[0].isDevelop = false;
-        obj.preferences[0].debugLog = "https://<SENTRY_PUBLISH_KEY>@sentry.io/<SENTRY_PUBLISH_PROJECT>";
+        defaults.preferences[0] = new SmartBeatPreference();
+        defaults.preferences[0].platform = RuntimePlatform.IPhonePlayer;
+        defaults.preferences[0].isDevelop = false;
+        defaults.preferences[0].debugLog = "https://<SENTRY_PUBLISH_KEY>@sentry.io/<SENTRY_PUBLISH_PROJECT>";
 
-        obj.preferences[1] = new SmartBeatPreference();
-        obj.preferences[1].platform = RuntimePlatform.IPhonePlayer;
-        obj.preferences[1].isDevelop = true;
-        obj.preferences[1].debugLog = "https://<SENTRY_DEVELOP_KEY>@sentry.io/<SENTRY_DEVELOP_PROJECT>";
+        defaults.preferences[1] = new SmartBeatPreference();
+        defaults.preferences[1].platform = RuntimePlatform.IPhonePlayer;
+        defaults.preferences[1].isDevelop = true;
+        defaults.preferences[1].debugLog = "https://<SENTRY_DEVELOP_KEY>@sentry.io/<SENTRY_DEVELOP_PROJECT>";
 
-        obj.preferences[2] = new SmartBeatPreference();
-        obj.preferences[2].platform = RuntimePlatform.Android;
-        obj.preferences[2].isDevelop = false;
+        defaults.preferences[2] = new SmartBeatPreference();
+        defaults.preferences[2].platform = RuntimePlatform.Android;
+        defaults.preferences[2].isDevelop = false;
 
-        obj.preferences[3] = new SmartBeatPreference();
-        obj.preferences[3].platform = RuntimePlatform.Android;
-        obj.preferences[3].isDevelop = true;
+        defaults.preferences[3] = new SmartBeatPreference();
+        defaults.preferences[3].platform = RuntimePlatform.Android;
+        defaults.preferences[3].isDevelop = true;
 
-        return obj;
+        return defaults;
     }
 
     public SmartBeatPreference Find(RuntimePlatform platform, bool isDevelop)
