@@ -932,18 +932,18 @@ public class StStallCategorySelectWindow : UiPanelControl
 		m_LvCatFocus.enabled = false;
 		// Submitting inside a pop-up's focus group switches that group off and hands control back
 		// to the main group.
-		m_ItemRankFocus.onSubmitKeyAction = delegate(GameObject obj)
+		m_ItemRankFocus.onSubmitKeyAction = delegate(GameObject focusedObject)
 		{
-			if (obj != null)
+			if (focusedObject != null)
 			{
 				m_ItemRankFocus.enabled = false;
 			}
 		};
-		m_MainFocus.onSubmitKeyAction = delegate(GameObject obj)
+		m_MainFocus.onSubmitKeyAction = delegate(GameObject focusedObject)
 		{
-			if (obj != null)
+			if (focusedObject != null)
 			{
-				string focusName = obj.name;
+				string focusName = focusedObject.name;
 				if (focusName == null)
 				{
 					return;
@@ -966,23 +966,23 @@ public class StStallCategorySelectWindow : UiPanelControl
 				}
 			}
 		};
-		m_MainCatFocus.onSubmitKeyAction = delegate(GameObject obj)
+		m_MainCatFocus.onSubmitKeyAction = delegate(GameObject focusedObject)
 		{
-			if (obj != null)
+			if (focusedObject != null)
 			{
 				m_MainCatFocus.enabled = false;
 			}
 		};
-		m_SubCatFocus.onSubmitKeyAction = delegate(GameObject obj)
+		m_SubCatFocus.onSubmitKeyAction = delegate(GameObject focusedObject)
 		{
-			if (obj != null)
+			if (focusedObject != null)
 			{
 				m_SubCatFocus.enabled = false;
 			}
 		};
-		m_LvCatFocus.onSubmitKeyAction = delegate(GameObject obj)
+		m_LvCatFocus.onSubmitKeyAction = delegate(GameObject focusedObject)
 		{
-			if (obj != null)
+			if (focusedObject != null)
 			{
 				m_LvCatFocus.enabled = false;
 			}
@@ -992,53 +992,53 @@ public class StStallCategorySelectWindow : UiPanelControl
 
 	private List<GameObject> GetMainFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(m_MainCatLabel.transform.parent.gameObject);
-		list.Add(m_SubCatLabel.transform.parent.gameObject);
-		list.Add(m_EquipLvButtonLabel.transform.parent.gameObject);
-		list.Add(m_ItemRankButtonLabel.transform.parent.gameObject);
-		list.Add(m_SearchButtonLabel.transform.parent.gameObject);
-		list.Add(m_BackButtonLabel.transform.parent.gameObject);
-		return list;
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(m_MainCatLabel.transform.parent.gameObject);
+		focusObjs.Add(m_SubCatLabel.transform.parent.gameObject);
+		focusObjs.Add(m_EquipLvButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_ItemRankButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_SearchButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_BackButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 
 	private List<GameObject> GetMainCatFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		foreach (StStallCatBar current in m_MainBarList)
+		List<GameObject> focusObjs = new List<GameObject>();
+		foreach (StStallCatBar bar in m_MainBarList)
 		{
-			list.Add(current.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
-		return list;
+		return focusObjs;
 	}
 
 	private List<GameObject> GetSubCatFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		foreach (StStallCatBar current in m_SubBarList)
+		List<GameObject> focusObjs = new List<GameObject>();
+		foreach (StStallCatBar bar in m_SubBarList)
 		{
-			list.Add(current.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
-		return list;
+		return focusObjs;
 	}
 
 	private List<GameObject> GetLvCatFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		foreach (StStallCatBar current in m_LvCatBarList)
+		List<GameObject> focusObjs = new List<GameObject>();
+		foreach (StStallCatBar bar in m_LvCatBarList)
 		{
-			list.Add(current.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
-		return list;
+		return focusObjs;
 	}
 
 	private List<GameObject> GetItemRankFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		foreach (StStallCatBar current in m_ItemRankBarList)
+		List<GameObject> focusObjs = new List<GameObject>();
+		foreach (StStallCatBar bar in m_ItemRankBarList)
 		{
-			list.Add(current.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
-		return list;
+		return focusObjs;
 	}
 }
