@@ -215,9 +215,9 @@ public class ThirdJobChangeMenu : UiPanelControl
 		ThirdJobChangeMenuManager.Inst.ChangeSkillListMenu(m_NowSelectBar);
 	}
 
-	private void ClickThirdJobChangeBar(GameObject obj)
+	private void ClickThirdJobChangeBar(GameObject barObject)
 	{
-		var clickBar = obj.GetComponent<ThirdJobChangeMenuBar>();
+		var clickBar = barObject.GetComponent<ThirdJobChangeMenuBar>();
 		
 		//今の選択肢と同じものが選ばれたら処理しない
 		if(clickBar == m_NowSelectBar)
@@ -480,8 +480,8 @@ public class ThirdJobChangeMenu : UiPanelControl
 		}, m_NowSelectBar.JobInfo.id);
 		CommonUtilBase.DeleteConnectDialog();
 
-		var obj = CommonApiBase.CreateUi(ConnectDialog.RELEATIVE_PATH,ConnectDialog.DIALOG_PREFAB);
-		OKWindow window = obj.AddComponent<OKWindow>();
+		var windowObject = CommonApiBase.CreateUi(ConnectDialog.RELEATIVE_PATH,ConnectDialog.DIALOG_PREFAB);
+		OKWindow window = windowObject.AddComponent<OKWindow>();
 		window.SetButtonText(StringTable.GetStringTable(StringTable.TableData.COMMON_YES));
 
 		// Runs before the result check, so the equipment notice appears even when the change
@@ -507,14 +507,14 @@ public class ThirdJobChangeMenu : UiPanelControl
 
 		window.SetModal();
 
-		// Polls until the player closes the OK window, which deactivates obj, and only then tears
-		// it down.
-		while (obj.activeSelf)
+		// Polls until the player closes the OK window, which deactivates windowObject, and only then
+		// tears it down.
+		while (windowObject.activeSelf)
 		{
 			yield return null;
 		}
 
-		DestroyImmediate(obj);
+		DestroyImmediate(windowObject);
 
 		// Refresh order: status, job storage, avatar from equipment, skill shortcuts, skill
 		// boosts.
@@ -563,7 +563,7 @@ public class ThirdJobChangeMenu : UiPanelControl
 		//装備データ取得
 		var req = new EquipListRequestPacket();
 		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(
-			new System.Action<EquipListResponsePacket>(obj => eqResPacket = obj)
+			new System.Action<EquipListResponsePacket>(equipList => eqResPacket = equipList)
 			, req
 		);
 
