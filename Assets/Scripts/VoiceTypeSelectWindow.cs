@@ -273,13 +273,13 @@ public class VoiceTypeSelectWindow : UiPanelControl {
 	/// スクロールバーにあるバーを作成
 	/// </summary>
 	private void CreateBar() {
-		GameObject obj = (GameObject)Resources.Load("UiPrefab/Gacha/pre_CategoryBar");
+		GameObject barPrefab = (GameObject)Resources.Load("UiPrefab/Gacha/pre_CategoryBar");
 		// A fixed pool of bars is built once and reused on every page. Rows past the end of the
 		// list are hidden rather than destroyed.
 		for(int i = 0; i < MAX_BAR_COUNT; i++) {
 			//---------------
 			//カテゴリーバー
-			var bar = ChatWindowExec.CreatePreUI(obj, m_ScrollBarPanel.BarRoot.transform).GetComponent<CategoryBar>();
+			var bar = ChatWindowExec.CreatePreUI(barPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<CategoryBar>();
 			var contents = bar.gameObject.AddComponent<UIDragPanelContents>();
 			contents.draggablePanel = m_ScrollBarPanel.draggablePanel;
 
@@ -304,8 +304,8 @@ public class VoiceTypeSelectWindow : UiPanelControl {
 	/// <summary>
 	/// クリック時の処理
 	/// </summary>
-	private void ClickBar(GameObject obj, bool isClick = false) {
-		CategoryBar bar = obj.GetComponent<CategoryBar>();
+	private void ClickBar(GameObject barObject, bool isClick = false) {
+		CategoryBar bar = barObject.GetComponent<CategoryBar>();
 
 		//ボイスパックかボイスタイプかによって変更
 		MODE mode = m_mode;
@@ -556,17 +556,17 @@ public class VoiceTypeSelectWindow : UiPanelControl {
 	}
 
 	public List<GameObject> GetFocusObjList() {
-		List<GameObject> obj = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 		for(int i = 0; i < m_barList.Count; i++) {
-			obj.Add(m_barList[i].category.gameObject);
+			focusObjs.Add(m_barList[i].category.gameObject);
 		}
-		obj.AddRange(m_BarPageCtrl.GetFocusObjList());
-		obj.Add(m_leftButtonLabel.transform.parent.gameObject);
-		obj.Add(m_middleButtonLabel.transform.parent.gameObject);
-		obj.Add(m_rightButtonLabel.transform.parent.gameObject);
-		obj.Add(m_voiceSelectButton.transform.parent.gameObject);
+		focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());
+		focusObjs.Add(m_leftButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_middleButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_rightButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_voiceSelectButton.transform.parent.gameObject);
 
-		return obj;
+		return focusObjs;
 	}
 
 	void OnDestroy() {
