@@ -395,19 +395,19 @@ public class RemarkWindow : IChatMessageSender
         if (canUseBuff)
         {
             yield return NetManager.inst.ExchangePacket<TweetBuffUseResponsePacket>(
-             (TweetBuffUseResponsePacket obj) =>
+             (TweetBuffUseResponsePacket response) =>
              {
                  // The timestamp is only written when the server reports the reward as available.
                  // A failed claim leaves the old value, so the claim is retried on the next post.
-                 if (obj.result == ServerApiResult.Available)
+                 if (response.result == ServerApiResult.Available)
                  {
                      // 最終呼び出し日時を更新する
-                     string result = tweetBuffTimeKey;
+                     string timeKey = tweetBuffTimeKey;
                      // The stored time is today's midnight, not the current time. The reward
                      // becomes available again from midnight of the next day, since Now minus that
                      // midnight is then at least one whole day.
                      DateTime dtResult = DateTime.Today;
-                     PlayerPrefs.SetString(result, dtResult.ToString());
+                     PlayerPrefs.SetString(timeKey, dtResult.ToString());
                  }
 
              }, new TweetBuffUseRequestPacket());
