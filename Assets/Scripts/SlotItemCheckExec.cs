@@ -761,11 +761,11 @@ public class SlotItemCheckExec : UiPanelControl
 
     public List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
-        list.Add(m_enterButtonObj);
-        list.Add(m_cancelButtonObj);
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.Add(m_enterButtonObj);
+        focusObjs.Add(m_cancelButtonObj);
 
-        return list;
+        return focusObjs;
     }
 
     private void SetRaceTypeIcon(UISprite icon, int raceType)
