@@ -590,12 +590,12 @@ public partial class SubMenuWindow : UiPanelControl
 	/// <returns>矢印によるアイコン選択対象</returns>
 	private List<GameObject> GetFocusObjList()
 	{
-		var result= new List<GameObject>();
-		result.Add( m_Button1Label.transform.parent.gameObject );
-		result.Add( m_Button2Label.transform.parent.gameObject );
-		result.Add( m_Button3Label.transform.parent.gameObject );
-		result.Add( m_Button4Label.transform.parent.gameObject );
-		result.Add( m_Button5Label.transform.parent.gameObject );
-		return result;
+		var focusObjs= new List<GameObject>();
+		focusObjs.Add( m_Button1Label.transform.parent.gameObject );
+		focusObjs.Add( m_Button2Label.transform.parent.gameObject );
+		focusObjs.Add( m_Button3Label.transform.parent.gameObject );
+		focusObjs.Add( m_Button4Label.transform.parent.gameObject );
+		focusObjs.Add( m_Button5Label.transform.parent.gameObject );
+		return focusObjs;
 	}
 }
