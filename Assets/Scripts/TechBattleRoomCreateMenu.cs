@@ -418,11 +418,11 @@ public class TechBattleRoomCreateMenu : UiPanelControl
         ClickBackButton();
     }
 
-    private void ClickBar(GameObject obj)
+    private void ClickBar(GameObject barObject)
     {
         if (m_isDuringInit) return;
 
-        var bar = obj.GetComponent<TechBattleRoomCreateBar>();
+        var bar = barObject.GetComponent<TechBattleRoomCreateBar>();
 
         var idx = bar.Idx;
 
@@ -610,21 +610,21 @@ public class TechBattleRoomCreateMenu : UiPanelControl
     
     private List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>();
-        list.Add(m_RankResetDescButton);
-        list.Add(m_CourseButtonLabel.transform.parent.gameObject);
-        list.Add(m_TypeButtonLabel.transform.parent.gameObject);
+        var focusObjs = new List<GameObject>();
+        focusObjs.Add(m_RankResetDescButton);
+        focusObjs.Add(m_CourseButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_TypeButtonLabel.transform.parent.gameObject);
         // The span button can receive focus but has no link entry in UpdateLinks.
-        list.Add(m_SpanButtonLabel.transform.parent.gameObject);
-        list.Add(m_BackButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_SpanButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_BackButtonLabel.transform.parent.gameObject);
         
-        foreach (var obj in m_BarList)
+        foreach (var bar in m_BarList)
         {
-            list.Add(obj.gameObject);
+            focusObjs.Add(bar.gameObject);
         }
         
-        list.AddRange(m_PageCtrl.GetFocusObjList());
+        focusObjs.AddRange(m_PageCtrl.GetFocusObjList());
 
-        return list;
+        return focusObjs;
     }
 }
