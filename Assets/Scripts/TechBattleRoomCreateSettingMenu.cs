@@ -413,12 +413,12 @@ public class TechBattleRoomCreateSettingMenu : UiPanelControl
 	/// <returns></returns>
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(backButtonObj);
-		list.Add(pullDownButtonObj);
-		list.Add(notificationCheckBox.gameObject);
-		list.Add(createButtonObj);
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(backButtonObj);
+		focusObjs.Add(pullDownButtonObj);
+		focusObjs.Add(notificationCheckBox.gameObject);
+		focusObjs.Add(createButtonObj);
 
-		return list;
+		return focusObjs;
 	}
 }
