@@ -74,9 +74,9 @@ public class TechBattleRoomSelectMenu : UiPanelControl
         m_BarList = new List<TechBattleRoomBar>();
         m_RoomList = new List<PvpRoomInfo>();
 
-        m_BarPanel.BarClickFunc = (obj) =>
+        m_BarPanel.BarClickFunc = (barObject) =>
         {
-            BarClick(obj);
+            BarClick(barObject);
         };
 
         // Page flips redraw from the list already held, and pass false to UpdateLinks.
@@ -407,16 +407,16 @@ public class TechBattleRoomSelectMenu : UiPanelControl
             }, m_helpBookElement);
     }
 
-    private void BarClick(GameObject obj)
+    private void BarClick(GameObject barObject)
     {
-        PvpRoomInfo? info = obj.GetComponent<TechBattleRoomBar>().RoomInfo;
+        PvpRoomInfo? info = barObject.GetComponent<TechBattleRoomBar>().RoomInfo;
         if (info == null)
         {
             return;
         }
         else
         {
-            PvpRoomInfo data = obj.GetComponent<TechBattleRoomBar>().RoomInfo.Value;
+            PvpRoomInfo data = barObject.GetComponent<TechBattleRoomBar>().RoomInfo.Value;
             gameObject.SetActive(false);
             // The create callback is left empty, and return handling is set through BackFunc right
             // after.
