@@ -476,7 +476,7 @@ public class TradeEstablishedWindow : UiPanelControl {
 				}
 
 				var type = string.Empty;
-				yield return CommonUtil.GetWeaponType( delegate( string arg ) { type = arg; }, item.item_uid, select_item.isWeapon );
+				yield return CommonUtil.GetWeaponType( delegate( string weaponType ) { type = weaponType; }, item.item_uid, select_item.isWeapon );
 
 				item_text = item_text + select_item.jpName + type + "×" + item.item_amount + "\n";
 			}
@@ -532,7 +532,7 @@ public class TradeEstablishedWindow : UiPanelControl {
 
 				if( item != null && this.selectItemBar[ i ].SelectItemCount > 0 ) {
 					var type = string.Empty;
-					yield return CommonUtil.GetWeaponType( delegate( string arg ) { type = arg; }, bag.Value.itemUniqueNo, item.isWeapon );
+					yield return CommonUtil.GetWeaponType( delegate( string weaponType ) { type = weaponType; }, bag.Value.itemUniqueNo, item.isWeapon );
 
 					item_text = item_text + item.jpName + type + "×" + this.selectItemBar[ i ].SelectItemCount + "\n";
 				}
