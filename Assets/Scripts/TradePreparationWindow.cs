@@ -134,14 +134,14 @@ public class TradePreparationWindow : UiPanelControl
         TradeItemBar bar = selectItemBar[index];
         InventoryListResponsePacket.Bag? bag = bar.Bag;
 
-        List<InventoryListResponsePacket.Bag> list = new List<InventoryListResponsePacket.Bag>();
+        List<InventoryListResponsePacket.Bag> otherBags = new List<InventoryListResponsePacket.Bag>();
         for (int i = 0; i < selectItemBar.Length; ++i)
         {
             if (i != index)
             {
                 if (selectItemBar[i].Bag != null)
                 {
-                    list.Add(selectItemBar[i].Bag.Value);
+                    otherBags.Add(selectItemBar[i].Bag.Value);
                 }
             }
         }
@@ -166,12 +166,12 @@ public class TradePreparationWindow : UiPanelControl
                 }
 
                 isPremium = eve == TradeExhibitTypeSelectWindow.ClickEvent.Premium;
-                ItemSelectWindowCreateTask(index, bar, bag, list.ToArray(), isPremium);
+                ItemSelectWindowCreateTask(index, bar, bag, otherBags.ToArray(), isPremium);
             }, m_UsePremiumTicketCount);
         }
         else
         {
-            ItemSelectWindowCreateTask(index, bar, bag, list.ToArray(), isPremium);
+            ItemSelectWindowCreateTask(index, bar, bag, otherBags.ToArray(), isPremium);
         }
     }
 
