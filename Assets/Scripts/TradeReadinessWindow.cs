@@ -325,18 +325,18 @@ public class TradeReadinessWindow : UiPanelControl
 
     public List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
         // Focus order runs down the item bars, then the interruption and back buttons, then the
         // partner content's own focus targets.
         foreach (TradeItemBar bar in selectItemBar)
         {
-            list.Add(bar.gameObject);
+            focusObjs.Add(bar.gameObject);
         }
         // The button objects are the labels' parents, so the focusable targets depend on that
         // prefab layout.
-        list.Add(InterruptionButtonLabel.transform.parent.gameObject);
-        list.Add(BackButtonLabel.transform.parent.gameObject);
-        list.AddRange(partnerContent.GetFocusObjList());
-        return list;
+        focusObjs.Add(InterruptionButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(BackButtonLabel.transform.parent.gameObject);
+        focusObjs.AddRange(partnerContent.GetFocusObjList());
+        return focusObjs;
     }
 }
