@@ -405,15 +405,15 @@ public class VoiceSoundManager
 
         int ave = 0;
         int count = index.Count;
-        VoiceSettingsData.ProbabilityData[] array = new VoiceSettingsData.ProbabilityData[index.Count];
+        VoiceSettingsData.ProbabilityData[] bounds = new VoiceSettingsData.ProbabilityData[index.Count];
         for (var i = 0; i < count; i++)
         {
-            // The stored probability is a running total, so array[i] is the upper bound of entry i
+            // The stored probability is a running total, so bounds[i] is the upper bound of entry i
             // on the cumulative scale.
             var t = pack[index[i]].Value;
             ave += t.probability;
-            array[i].probability = ave;
-            array[i].excess = 0;
+            bounds[i].probability = ave;
+            bounds[i].excess = 0;
         }
 
         // Range(int, int) excludes the upper bound, so rand is 0 to ave inclusive. With weights 2
@@ -422,7 +422,7 @@ public class VoiceSoundManager
         var rand = UnityEngine.Random.Range(0, ave + 1);
         for (var i = 0; i < count; i++)
         {
-            if (rand <= array[i].probability)
+            if (rand <= bounds[i].probability)
             {
                 return VoiceSettingsData.FindFilePath(packId, pack[index[i]].Value.voiceId);
             }
@@ -907,10 +907,10 @@ public class VoiceSoundManager
                 AssetBundleManager.UnloadTiming.FewSecondsLater,
                 _obj =>
                 {
-                    GameObject obj = _obj as GameObject;
-                    if (obj != null)
+                    GameObject loadedObject = _obj as GameObject;
+                    if (loadedObject != null)
                     {
-                        AudioSource source = obj.GetComponent<AudioSource>();
+                        AudioSource source = loadedObject.GetComponent<AudioSource>();
                         if (source != null)
                         {
                             // Entries loaded while fewer than MAX_PLAY_COUNT are held are kept;
@@ -987,10 +987,10 @@ public class VoiceSoundManager
         yield return AssetBundleManager.LoadResourceCacheOrDownload(
                 (_err, _obj) =>
                 {
-                    GameObject obj = _obj as GameObject;
-                    if (obj != null)
+                    GameObject loadedObject = _obj as GameObject;
+                    if (loadedObject != null)
                     {
-                        AudioSource source = obj.GetComponent<AudioSource>();
+                        AudioSource source = loadedObject.GetComponent<AudioSource>();
                         if (source != null)
                         {
                             // An explicit delType wins; otherwise the same count rule as
