@@ -51,11 +51,11 @@ namespace WvW
 		public static new PrepareWindow2 Create(WvwSimpleCopyCharacterInfo? copy_chara_info)
 		{
 			/* Window 生成処理 */
-			var obj =
+			var windowObject =
 				CommonApiBase.CreateUi(
 					GameConstants.UI_ROOT_PATH,
 					"Prefab/05_Wvw_Window/01_Prepare_Window/PrepareWindow2");
-			var window = obj.GetComponent<PrepareWindow2>();
+			var window = windowObject.GetComponent<PrepareWindow2>();
 
 			// With null the defaults from the base window are kept. With a value, the team and
 			// change count come from the existing copy, and IsSettingChange makes JoinWvWServer
