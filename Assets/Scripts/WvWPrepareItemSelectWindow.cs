@@ -625,7 +625,7 @@ public class WvWPrepareItemSelectWindow : UiPanelControl {
         }, _chrReqPacket);
 
         InventoryListResponsePacket _resPacket = null;
-        yield return CommonApi.GetInventoryItemListStart((obj) => { _resPacket = obj; });
+        yield return CommonApi.GetInventoryItemListStart((inventory) => { _resPacket = inventory; });
 
         // Only the first inBagItemCount entries of inBag are treated as valid.
         for (int i = 0; i < _resPacket.inBagItemCount; ++i) {
@@ -633,7 +633,7 @@ public class WvWPrepareItemSelectWindow : UiPanelControl {
         }
 
         EquipListRequestPacket reqPacket = new EquipListRequestPacket();
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((obj) => { m_EquipListPacket = obj; }, reqPacket);
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((equipList) => { m_EquipListPacket = equipList; }, reqPacket);
 
         GarageListResponsePacket _garageResPacket = null;
         yield return CommonApi.ListupGarageStart((res) => { _garageResPacket = res; });
@@ -730,7 +730,7 @@ public class WvWPrepareItemSelectWindow : UiPanelControl {
     /// </summary>
     public static IEnumerator GetEquipItemList(System.Action<List<InventoryListResponsePacket.Bag>> retList) {
         InventoryListResponsePacket _resPacket = null;
-        yield return CommonApi.GetInventoryItemListStart((obj) => { _resPacket = obj; });
+        yield return CommonApi.GetInventoryItemListStart((inventory) => { _resPacket = inventory; });
 
         List<InventoryListResponsePacket.Bag> _bagList = new List<InventoryListResponsePacket.Bag>();
         for (int i = 0; i < _resPacket.inBagItemCount; ++i) {
@@ -739,7 +739,7 @@ public class WvWPrepareItemSelectWindow : UiPanelControl {
 
         EquipListResponsePacket _equipListPacket = null;
         EquipListRequestPacket reqPacket = new EquipListRequestPacket();
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((obj) => { _equipListPacket = obj; }, reqPacket);
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((equipList) => { _equipListPacket = equipList; }, reqPacket);
 
         List<InventoryListResponsePacket.Bag> _retList = new List<InventoryListResponsePacket.Bag>();
         foreach (var _bag in _bagList) {
