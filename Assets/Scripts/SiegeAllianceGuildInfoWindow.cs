@@ -262,20 +262,20 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 
 		foreach(var bar in m_BarList)
 		{
-			list.Add(bar.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
 
-		list.AddRange(m_BarPageCtrl.GetFocusObjList());
+		focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());
 
-		list.Add(m_AllianceReleaseButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_AllianceReleaseButtonLabel.transform.parent.gameObject);
 
 		// Backキー.
-		list.Add(m_BackButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_BackButtonLabel.transform.parent.gameObject);
 
-		return list;
+		return focusObjs;
 	}
 }
