@@ -181,10 +181,10 @@ namespace SkillBoost
 
         private List<GameObject> GetFocusObjList()
         {
-            var list = new List<GameObject>();
-            list.Add(useButton);
-            list.Add(cancelButton);
-            return list;
+            var focusObjs = new List<GameObject>();
+            focusObjs.Add(useButton);
+            focusObjs.Add(cancelButton);
+            return focusObjs;
         }
     }
 }
