@@ -215,15 +215,15 @@ public class SkillBranchWindow : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 		foreach(var item in m_BarList)
 		{
-			list.Add(item.gameObject);
+			focusObjs.Add(item.gameObject);
 		}
 		// The back button is always the last focus entry, after every bar.
-		list.Add(m_BackButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_BackButtonLabel.transform.parent.gameObject);
 
-		return list;
+		return focusObjs;
 	}
 	//----------------------------------
 
