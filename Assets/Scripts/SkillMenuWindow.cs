@@ -593,7 +593,7 @@ using UnityEngine;
     {
         if (this.m_BarPrefab != null)
         {
-            GameObject _Item = (GameObject)CommonApi.CreateUi(this.m_ScrollBarPanel.BarRoot.gameObject, this.m_BarPrefab, true);
+            GameObject _Item = CommonApi.CreateUi(this.m_ScrollBarPanel.BarRoot.gameObject, this.m_BarPrefab, true);
             if (_Item == null)
             {
                 // If instantiation fails, nothing is added to the list. The caller still advances
@@ -913,20 +913,20 @@ using UnityEngine;
     // フォーカス対象オブジェクトのリスト取得
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> resultList = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
         // ジョブ切り替えボタン追加
-        resultList.Add(this.m_JobButtonObj);
+        focusObjs.Add(this.m_JobButtonObj);
 
         foreach (var bar in this.m_BarList)
         {
-            resultList.Add(bar.gameObject);
+            focusObjs.Add(bar.gameObject);
         }
 
         // 最後に閉じるボタンを追加
-        resultList.Add(this.m_CloseButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(this.m_CloseButtonLabel.transform.parent.gameObject);
 
-        return resultList;
+        return focusObjs;
     }
 
     //フォーカスを要求する
