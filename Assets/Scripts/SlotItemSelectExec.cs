@@ -116,8 +116,8 @@ public class SlotItemSelectExec : UiPanelControl
 				// Slot numbers of zero or less are empty slots and get no bar.
 				if(itemNo > 0)
 				{
-					var obj = ChatWindowExec.CreatePreUI(m_barPrefab, m_ScrollBarPanel.BarRoot.transform );
-					SlotItemBar bar = obj.GetComponent<SlotItemBar>();
+					var barObject = ChatWindowExec.CreatePreUI(m_barPrefab, m_ScrollBarPanel.BarRoot.transform );
+					SlotItemBar bar = barObject.GetComponent<SlotItemBar>();
 					// The bar index is the position in m_barList, not the slot position, so
 					// skipped empty slots leave no gaps in the indices.
 					bar.SetSlotSelectExec(this, m_barList.Count);
@@ -125,9 +125,9 @@ public class SlotItemSelectExec : UiPanelControl
 					m_barList.Add( bar );
 						
 					// Without this drag component, dragging on a bar would not scroll the panel.
-					UIDragPanelContents drag = obj.gameObject.AddComponent<UIDragPanelContents>();
+					UIDragPanelContents drag = barObject.gameObject.AddComponent<UIDragPanelContents>();
 					drag.draggablePanel = m_ScrollBarPanel.draggablePanel;
-					m_ScrollBarPanel.AddBar(obj);
+					m_ScrollBarPanel.AddBar(barObject);
 				}
 			}
 		}
@@ -139,15 +139,15 @@ public class SlotItemSelectExec : UiPanelControl
 				int itemNo = slotItemPosList[i];
 				if(itemNo > 0)
 				{
-					var obj = ChatWindowExec.CreatePreUI(m_barPrefab, m_ScrollBarPanel.BarRoot.transform );
-					SlotItemBar bar = obj.GetComponent<SlotItemBar>();
+					var barObject = ChatWindowExec.CreatePreUI(m_barPrefab, m_ScrollBarPanel.BarRoot.transform );
+					SlotItemBar bar = barObject.GetComponent<SlotItemBar>();
 					bar.SetSlotSelectExec(this, m_barList.Count);
 					bar.SetItem( itemNo );
 					m_barList.Add( bar );
 						
-					UIDragPanelContents drag = obj.gameObject.AddComponent<UIDragPanelContents>();
+					UIDragPanelContents drag = barObject.gameObject.AddComponent<UIDragPanelContents>();
 					drag.draggablePanel = m_ScrollBarPanel.draggablePanel;
-					m_ScrollBarPanel.AddBar(obj);
+					m_ScrollBarPanel.AddBar(barObject);
 				}
 			}
 		}
@@ -294,18 +294,18 @@ public class SlotItemSelectExec : UiPanelControl
 	
 	public List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 		
 		foreach(var itemBar in m_barList)
 		{
-			list.Add( itemBar.gameObject );
+			focusObjs.Add( itemBar.gameObject );
 		}
 		
 		// The buttons are the labels' parent objects; they come after the bars, so cursor order
 		// runs through the bars first.
-		list.Add( m_closeButtonLabel.transform.parent.gameObject );
-		list.Add( m_enterButtonLabel.transform.parent.gameObject );
+		focusObjs.Add( m_closeButtonLabel.transform.parent.gameObject );
+		focusObjs.Add( m_enterButtonLabel.transform.parent.gameObject );
 		
-		return list;
+		return focusObjs;
 	}
 }
