@@ -5,16 +5,16 @@ public class SphereMirror : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-		Vector2[] array = GetComponent<MeshFilter>().mesh.uv;
+		Vector2[] uvs = GetComponent<MeshFilter>().mesh.uv;
 
-		for(int i = 0; i < array.Length; i++)
+		for(int i = 0; i < uvs.Length; i++)
 		{
 			// Mirroring U (u to 1-u) makes the texture read correctly from inside; V stays
 			// unchanged.
-			array[i] = new Vector2(1.0f - array[i].x, array[i].y);
+			uvs[i] = new Vector2(1.0f - uvs[i].x, uvs[i].y);
 		}
 
-		transform.GetComponent<MeshFilter>().mesh.uv = array;
+		transform.GetComponent<MeshFilter>().mesh.uv = uvs;
 	}
 
     // Update is called once per frame
