@@ -515,7 +515,7 @@ public class TechBattleRoomController : DungeonControllerSuperClass
 	{
 		GameObject go		= null;
 
-		go						= GuildManager.CreateYesNoWindow( flag => { _res( flag ); } , StringTable.GetStringTable( StringTable.TableData.CM_SAIDO_DOUGEN ) , StringTable.GetStringTable( StringTable.TableData.CM_SAIDO_DOUGEN_QUESTION ) , GameConstants.UI_ROOT_PATH );
+		go						= GuildManager.CreateYesNoWindow( isYes => { _res( isYes ); } , StringTable.GetStringTable( StringTable.TableData.CM_SAIDO_DOUGEN ) , StringTable.GetStringTable( StringTable.TableData.CM_SAIDO_DOUGEN_QUESTION ) , GameConstants.UI_ROOT_PATH );
 
 		while( go )
 		{
@@ -533,7 +533,7 @@ public class TechBattleRoomController : DungeonControllerSuperClass
 	{
 		GameObject go		= null;
 
-		go						= GuildManager.CreateYesNoWindow( flag => { _res( flag ); } , StringTable.GetStringTable( StringTable.TableData.CM_TAIKAN ) , StringTable.GetStringTable( StringTable.TableData.CM_TAIKAN_QUESTION ) , GameConstants.UI_ROOT_PATH );
+		go						= GuildManager.CreateYesNoWindow( isYes => { _res( isYes ); } , StringTable.GetStringTable( StringTable.TableData.CM_TAIKAN ) , StringTable.GetStringTable( StringTable.TableData.CM_TAIKAN_QUESTION ) , GameConstants.UI_ROOT_PATH );
 
 		while( go )
 		{
