@@ -75,16 +75,16 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
 
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
         foreach (ThirdJobChangeSkillBar bar in m_SkillBarList)
         {
-            list.Add(bar.gameObject);
+            focusObjs.Add(bar.gameObject);
         }
         // The back button's parent object is the focusable one, since the label sits under it.
-        list.Add(m_BackButtonLabel.transform.parent.gameObject);
-        list.AddRange(m_SkillDescPanel.GetFocusObjList());
-        list.Add(m_OKButton);
-        return list;
+        focusObjs.Add(m_BackButtonLabel.transform.parent.gameObject);
+        focusObjs.AddRange(m_SkillDescPanel.GetFocusObjList());
+        focusObjs.Add(m_OKButton);
+        return focusObjs;
     }
 
     void Update()
