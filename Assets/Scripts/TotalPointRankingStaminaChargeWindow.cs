@@ -114,17 +114,17 @@ public class TotalPointRankingStaminaChargeWindow : UiPanelControl
     private void SetFocus()
     {
         // Focus moves vertically in list order: select, charge, return.
-        UIFocusableComponent uIFocusableComponent = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, base.gameObject);
+        UIFocusableComponent focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, base.gameObject);
         // Starts focus on return so a confirm press without moving goes back instead of charging.
-        uIFocusableComponent.SelectObject(m_returnButton, false);
+        focusCom.SelectObject(m_returnButton, false);
     }
 
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
-        list.Add(m_selectButton);
-        list.Add(m_chargeButton);
-        list.Add(m_returnButton);
-        return list;
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.Add(m_selectButton);
+        focusObjs.Add(m_chargeButton);
+        focusObjs.Add(m_returnButton);
+        return focusObjs;
     }
 }
