@@ -283,20 +283,20 @@ public class TradeReplyWindow : UiPanelControl {
 	/// フォーカスの対象になるリストを取得.
 	/// </summary>
 	public List<GameObject> GetFocusObjList() {
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 
 		TradeItemBar[] bars = selectItemBar;
 		for(int i = 0;i < bars.Length;++i) {
 			TradeItemBar bar = bars[i];
-			list.Add(bar.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
 		// The button object is taken as the label's parent. Focus order is the item bars first,
 		// then start, refuse and back.
-		list.Add(StartButtonLabel.transform.parent.gameObject);
-		list.Add(CancelButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(StartButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(CancelButtonLabel.transform.parent.gameObject);
 
-		list.Add(BackButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(BackButtonLabel.transform.parent.gameObject);
 
-		return list;
+		return focusObjs;
 	}
 }
