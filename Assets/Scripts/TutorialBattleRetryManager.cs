@@ -24,20 +24,20 @@ public class TutorialBattleRetryManager : MonoBehaviour
 			// the loop, error or not.
 			while (result == ServerApiResult.Retry)
 			{
-				yield return CommonApi.CallTutorialSpecialPopMobStart(delegate(ServerApiResult obj)
+				yield return CommonApi.CallTutorialSpecialPopMobStart(delegate(ServerApiResult res)
 				{
-					result = obj;
+					result = res;
 				}, TutorialManager.inst.TUTORIAL_NORMAL_MONSTER, TutorialManager.inst.TUTORIAL_MONSTER_LEVEL, new Vector3(0f, 0f, TutorialManager.inst.TUTORIAL_MONSTER_DISTANCE));
 			}
 		}
 		else if (kind == TutorialBattleRetryWindow.ButtonKind.EASY_TRY)
 		{
-			ServerApiResult result2 = ServerApiResult.Retry;
-			while (result2 == ServerApiResult.Retry)
+			ServerApiResult result = ServerApiResult.Retry;
+			while (result == ServerApiResult.Retry)
 			{
-				yield return CommonApi.CallTutorialSpecialPopMobStart(delegate(ServerApiResult obj)
+				yield return CommonApi.CallTutorialSpecialPopMobStart(delegate(ServerApiResult res)
 				{
-					result2 = obj;
+					result = res;
 				}, TutorialManager.inst.TUTORIAL_EASY_MONSTER, TutorialManager.inst.TUTORIAL_MONSTER_LEVEL, new Vector3(0f, 0f, TutorialManager.inst.TUTORIAL_MONSTER_DISTANCE));
 			}
 		}
