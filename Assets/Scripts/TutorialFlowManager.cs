@@ -142,10 +142,10 @@ public partial class TutorialFlowManager : MonoBehaviour
         {
             // The first value is "x,y,z" and the second the radius; fewer than three parts or
             // non-numbers throw.
-            string[] array                = constElement.value[0].Split(',');
-            TRAINER_BENAN_AREA_POS.x      = float.Parse(array[0], CultureInfo.InvariantCulture);
-            TRAINER_BENAN_AREA_POS.y      = float.Parse(array[1], CultureInfo.InvariantCulture);
-            TRAINER_BENAN_AREA_POS.z      = float.Parse(array[2], CultureInfo.InvariantCulture);
+            string[] posParts             = constElement.value[0].Split(',');
+            TRAINER_BENAN_AREA_POS.x      = float.Parse(posParts[0], CultureInfo.InvariantCulture);
+            TRAINER_BENAN_AREA_POS.y      = float.Parse(posParts[1], CultureInfo.InvariantCulture);
+            TRAINER_BENAN_AREA_POS.z      = float.Parse(posParts[2], CultureInfo.InvariantCulture);
             TRAINER_BENAN_AREA_DISTANCE   = float.Parse(constElement.value[1], CultureInfo.InvariantCulture);
         }
         else
