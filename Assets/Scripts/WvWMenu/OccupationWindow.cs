@@ -171,12 +171,12 @@ namespace WvWMenu
 		/// </summary>
 		protected virtual GameObject[] GetFocusObjects()
 		{
-			var list = new List<GameObject>(new GameObject[]{m_force_status_button.gameObject, m_simple_command_button.gameObject});
+			var focusObjs = new List<GameObject>(new GameObject[]{m_force_status_button.gameObject, m_simple_command_button.gameObject});
 			var len = m_map_icons.Length;
-			var array = new MapIcon[len];
-			System.Array.Copy(m_map_icons, array, len);
+			var sortedIcons = new MapIcon[len];
+			System.Array.Copy(m_map_icons, sortedIcons, len);
 			// Icons are sorted top to bottom, then left to right, so focus moves in reading order.
-			System.Array.Sort(array,
+			System.Array.Sort(sortedIcons,
 				(MapIcon x, MapIcon y) =>
 				{
 					// The y difference is negated so that higher icons come first; rows within 1
@@ -194,12 +194,12 @@ namespace WvWMenu
 			var ret = new GameObject[len];
 			for (var i = 0; i < len; i++)
 			{
-				ret[i] = array[i].gameObject;
+				ret[i] = sortedIcons[i].gameObject;
 			}
-			list.AddRange(ret);
+			focusObjs.AddRange(ret);
 			// Focus order is force status, simple command, the sorted icons, then close.
-			list.Add(m_close_button.gameObject);
-			return list.ToArray();
+			focusObjs.Add(m_close_button.gameObject);
+			return focusObjs.ToArray();
 		}
 
 		/// <summary>
