@@ -9,11 +9,11 @@ namespace WvWRank
 		{
 			Operations operations = new Operations();
 			operations.CreateOperations(new OperationFactory());
-			UIFactory uIFactory = new UIFactory(dst);
-			uIFactory.operations = operations;
+			UIFactory factory = new UIFactory(dst);
+			factory.operations = operations;
 			// Reset before the window is built so its requests start counting from zero.
 			ConnectCounter.GetInstance().ResetCount();
-			uIFactory.CreateRankGetWindow();
+			factory.CreateRankGetWindow();
 		}
 	}
 }
