@@ -31,23 +31,23 @@ public class OkWindowLoginBonusNotify : OkWindowExec
     {
         // Create must set every field before the first frame, because Start reads m_nowBonus and
         // m_nextBonus and would meet null otherwise.
-        OkWindowLoginBonusNotify obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OkWindowLoginBonusNotify").GetComponent<OkWindowLoginBonusNotify>();
+        OkWindowLoginBonusNotify window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OkWindowLoginBonusNotify").GetComponent<OkWindowLoginBonusNotify>();
 
-        obj.result = res;
-        obj.SetLabel(title, message);
-        obj.m_nextBonusMessage.text = nextBonusMessage;
-        obj.m_nowBonus = nowBonus;
-        obj.m_nextBonus = nextBonus;
-        obj.m_nowBonusIs2ndCycle = nowBonusIs2ndCycle;
-        obj.m_nextBonusIs2ndCycle = nextBonusIs2ndCycle;
-        obj.m_loginDayLabel.text = loginDayMessage;
+        window.result = res;
+        window.SetLabel(title, message);
+        window.m_nextBonusMessage.text = nextBonusMessage;
+        window.m_nowBonus = nowBonus;
+        window.m_nextBonus = nextBonus;
+        window.m_nowBonusIs2ndCycle = nowBonusIs2ndCycle;
+        window.m_nextBonusIs2ndCycle = nextBonusIs2ndCycle;
+        window.m_loginDayLabel.text = loginDayMessage;
 
         // Only the local z moves, to -600, so the window sits in front of other UI at the same x
         // and y.
-        Vector3 p = obj.transform.localPosition;
-        obj.transform.localPosition = new Vector3(p.x, p.y, -600f);
+        Vector3 p = window.transform.localPosition;
+        window.transform.localPosition = new Vector3(p.x, p.y, -600f);
 
-        return obj;
+        return window;
     }
 
     protected override void Awake()
