@@ -73,12 +73,12 @@ public sealed class LoginBonusUtil
 	/// </summary>
 	public static OkWindowLoginBonusNotify CreateOkWindowLoginBonusNotify(Action<bool> result, string title, bool isSendMailBonus, LoginBonussElement nowBonus, LoginBonussElement nextBonus, bool isTotalBonus, int loginDay, bool nowBonusIs2ndCycle, bool nextBonusIs2ndCycle)
 	{
-		string text = LoginBonusUtil.GetStringTable(StringTable.TableData.LOGIN_BONUS_NOTIFY_LOGIN);
+		string message = LoginBonusUtil.GetStringTable(StringTable.TableData.LOGIN_BONUS_NOTIFY_LOGIN);
 		string nextBonusText;
 		string dayText;
 		if (isSendMailBonus)
 		{
-			text = LoginBonusUtil.createContentsString(text, "\n", LoginBonusUtil.GetStringTable(StringTable.TableData.LOGIN_BONUS_NOTIFY_SEND_MAIL));
+			message = LoginBonusUtil.createContentsString(message, "\n", LoginBonusUtil.GetStringTable(StringTable.TableData.LOGIN_BONUS_NOTIFY_SEND_MAIL));
 		}
 		nextBonusText = LoginBonusUtil.GetStringTable(StringTable.TableData.LOGIN_BONUS_NOTIFY_NEXT_BONUS);
 		if (isTotalBonus)
@@ -90,14 +90,13 @@ public sealed class LoginBonusUtil
 			dayText = LoginBonusUtil.FormatDayString(LoginBonusUtil.GetStringTable(StringTable.TableData.LOGIN_BONUS_NOTIFY_DAY_LOGIN_DAY), loginDay);
 		}
 		// The wrapper lets a null result callback pass without a null check at the window.
-		OkWindowLoginBonusNotify okWindowLoginBonusNotify = OkWindowLoginBonusNotify.Create(delegate(bool ret)
+		return OkWindowLoginBonusNotify.Create(delegate(bool ret)
 		{
 			if (result != null)
 			{
 				result(ret);
 			}
-		}, title, text, nextBonusText, nowBonus, nextBonus, dayText, nowBonusIs2ndCycle, nextBonusIs2ndCycle);
-		return okWindowLoginBonusNotify;
+		}, title, message, nextBonusText, nowBonus, nextBonus, dayText, nowBonusIs2ndCycle, nextBonusIs2ndCycle);
 	}
 
 	private static LoginBonussElement getFinalDay(LoginBonussData data)
