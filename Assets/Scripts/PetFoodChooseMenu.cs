@@ -194,9 +194,9 @@ public class PetFoodChooseMenu : UiPanelControl
 
         // 倉庫一覧を取得
         InventoryListResponsePacket.Bag[] garageItems = new InventoryListResponsePacket.Bag[0];
-        yield return CommonApi.ListupGarageStart((obj, cap) =>
+        yield return CommonApi.ListupGarageStart((garageBags, garageMax) =>
         {
-            garageItems = obj;
+            garageItems = garageBags;
         });
 
         m_GarageItemList.Clear();
