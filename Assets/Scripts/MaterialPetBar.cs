@@ -84,15 +84,15 @@ public class MaterialPetBar : MonoBehaviour
     {
         // ランク表示を設定
         m_StarIconList = new List<UISprite>();
-        GameObject obj;
+        GameObject starObj;
         UISprite sprite;
         for (int i = 0; i < m_RankRoot.transform.childCount; i++)
         {
             // 全部非表示で作ってるので表示処理はセットエレメントにまかせる
-            obj = m_RankRoot.transform.GetChild(i).gameObject;
-            sprite = obj.GetComponent<UISprite>();
+            starObj = m_RankRoot.transform.GetChild(i).gameObject;
+            sprite = starObj.GetComponent<UISprite>();
             m_StarIconList.Add(sprite);
-            obj.SetActive(false);
+            starObj.SetActive(false);
         }
 
         // The rank root's children are collected and hidden here so that the Element setter alone
