@@ -46,14 +46,14 @@ public class MainTowerTransporterLevelBar : MonoBehaviour
 	public void SetTransportLevelInfo(MainTowerTransportElement element, bool isHomeField = false)
 	{
 		transportLevelInfo = element;
-		string text;
-		text = transportLevelInfo.name;
+		string nameText;
+		nameText = transportLevelInfo.name;
 		if (isHomeField)
 		{
 			// The home caption is prepended directly, with no separator added.
-			text = StringTable.GetStringTable(StringTable.TableData.STR_HOME_FIELD) + text;
+			nameText = StringTable.GetStringTable(StringTable.TableData.STR_HOME_FIELD) + nameText;
 		}
-		m_NameLabel.text = text;
+		m_NameLabel.text = nameText;
 		// Shows the raw price with an "M" suffix, e.g. 250 becomes "250M".
 		m_PriceLabel.text = transportLevelInfo.price + "M";
 	}
