@@ -31,9 +31,9 @@ public class MainTowerTransporterSubmitDialog : UiPanelControl
 	{
 		GameObject prefab = Resources.Load("MainTowerTransporterSubmitDialog") as GameObject;
 		GameObject root = GameObject.Find(GameConstants.UI_ROOT_PATH);
-		GameObject obj = NGUITools.AddChild(root, prefab);
+		GameObject dialogObj = NGUITools.AddChild(root, prefab);
 
-		MainTowerTransporterSubmitDialog dialog = obj.GetComponent<MainTowerTransporterSubmitDialog>();		
+		MainTowerTransporterSubmitDialog dialog = dialogObj.GetComponent<MainTowerTransporterSubmitDialog>();		
 		dialog.Init(action, selLevelInfo, isPriceLabelEnable);
 
 		return dialog;
