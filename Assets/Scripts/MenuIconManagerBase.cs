@@ -382,7 +382,7 @@ public abstract class MenuIconManagerBase : MonoBehaviour
     {
         if (IsRoomEdit)
         {
-            int num = 0;
+            int slotIndex = 0;
             for (int i = 0; i < m_IconList.Count; i++)
             {
                 if (!isEditRoomIcon(i))
@@ -391,7 +391,7 @@ public abstract class MenuIconManagerBase : MonoBehaviour
                 }
                 m_IconList[i].transform.SetParent(m_ParentObj.transform, false);
                 m_IconList[i].gameObject.SetActive(true);
-                float space = iconSpace * num;
+                float space = iconSpace * slotIndex;
                 m_IconList[i].transform.localPosition = new Vector3(-GameSystemBase.UIRootWidth * 0.5f + space + 40, GameSystemBase.UIRootHeight * 0.5f - 355, 5);
             }
             return;
