@@ -562,32 +562,32 @@ public class MiniMapWindow : MonoBehaviour
 	
 	IEnumerator GetCharaPosInfoFromRadar()
 	{
-		yield return CommonApi.GetMapRadarStart( (obj) =>	{
+		yield return CommonApi.GetMapRadarStart( (radarElements) =>	{
 				m_MobRaderEleList.Clear();
 				m_OPCRaderEleList.Clear();
-				for(int i = 0; i < obj.Length; i++)	
+				for(int i = 0; i < radarElements.Length; i++)	
 				{	
 					// On WvW servers every element with a team becomes an OPC entry, monsters
 					// included, and the mob radar list stays empty.
 					if(GameConstants.IsWvWServer(ServerInfo.currentServerInfo.worldNo))
 					{
-						if(obj[i].teamType != GameConstants.TeamType.NONE)	{	m_OPCRaderEleList.Add(obj[i]);	}
+						if(radarElements[i].teamType != GameConstants.TeamType.NONE)	{	m_OPCRaderEleList.Add(radarElements[i]);	}
 						continue;
 					}
 					
-					GameConstants.TeamType teamType = obj[i].teamType;
+					GameConstants.TeamType teamType = radarElements[i].teamType;
 					if(teamType == GameConstants.TeamType.NONE)	{	continue;	}
 					if(teamType == GameConstants.TeamType.MONSTER)
 					{
-						m_MobRaderEleList.Add(obj[i]);
+						m_MobRaderEleList.Add(radarElements[i]);
 						continue;
 					}
 					
 					//自分は除外
-					if((int)obj[i].seatNo == (int)m_MyPlayerCom.seatId)	{	continue;	}
-					if((int)obj[i].seatNo < NetManager.inst.startMobSeatNo)
+					if((int)radarElements[i].seatNo == (int)m_MyPlayerCom.seatId)	{	continue;	}
+					if((int)radarElements[i].seatNo < NetManager.inst.startMobSeatNo)
 					{
-						m_OPCRaderEleList.Add(obj[i]);
+						m_OPCRaderEleList.Add(radarElements[i]);
 					}
 				}
 			},m_DispRadius, 0.0f);
