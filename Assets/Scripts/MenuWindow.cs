@@ -11,10 +11,10 @@ public class MenuWindow : MonoBehaviour
         set
         {
             guiVisibleInner = value;
-            var obj = GameObject.Find( "FPSCounter" );
-            if ( obj != null )
+            var fpsCounterObj = GameObject.Find( "FPSCounter" );
+            if ( fpsCounterObj != null )
             {
-                TestFPSCounter fpsCounter = obj.GetComponent<TestFPSCounter>();
+                TestFPSCounter fpsCounter = fpsCounterObj.GetComponent<TestFPSCounter>();
                 fpsCounter.isVisible = value;
             }
         }
