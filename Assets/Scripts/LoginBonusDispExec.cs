@@ -56,8 +56,8 @@ public class LoginBonusDispExec : MonoBehaviour {
     /// </summary>
     public static LoginBonusDispExec Create(System.Action resultAction = null)
     {
-        GameObject obj = new GameObject(Module.gwm<string>(0x31731881));
-        LoginBonusDispExec exec = obj.AddComponent<LoginBonusDispExec>();
+        GameObject execObj = new GameObject(Module.gwm<string>(0x31731881));
+        LoginBonusDispExec exec = execObj.AddComponent<LoginBonusDispExec>();
         exec.resultAction = resultAction;
 
         return exec;
