@@ -43,8 +43,8 @@ public class MonsterViewer : PetViewer
             m_CoroutineObj = null;
         }
 
-        GameObject obj = new GameObject("MonsterViewerCoroutineManager");
-        m_CoroutineObj = obj.AddComponent<CoroutineManager>();
+        GameObject hostObj = new GameObject("MonsterViewerCoroutineManager");
+        m_CoroutineObj = hostObj.AddComponent<CoroutineManager>();
         // Parenting the host to this viewer means it is destroyed along with the viewer.
         m_CoroutineObj.transform.parent = this.transform;
         m_CoroutineObj.StartCoroutine(InitTask(modelPath));
