@@ -88,9 +88,9 @@ namespace MyRoom
 			{
 				// Storage is listed only when the bag falls short. In the example above, a storage
 				// stack of 4 adds just 2.
-				yield return CommonApi.ListupGarageStart(delegate(InventoryListResponsePacket.Bag[] obj, int num)
+				yield return CommonApi.ListupGarageStart(delegate(InventoryListResponsePacket.Bag[] garageBags, int garageMax)
 				{
-					foreach(InventoryListResponsePacket.Bag garage_item in obj)
+					foreach(InventoryListResponsePacket.Bag garage_item in garageBags)
 					{
 						int item_count = garage_item.itemCount;
 						if((garage_item.itemNo == m_item_id) && (1 <= item_count) && (deliver_count < m_item_amount))
