@@ -24,22 +24,21 @@ namespace MyRoom
 		/// </summary>
 		public override void SetFurnitures(GuildRoom.Furniture[] furnitures)
 		{
-			int num = 0;
-			string text = string.Empty;
-			GuildRoom.Furniture[] array = furnitures;
-			for (int i = 0; i < array.Length; i++)
+			int totalSellPrice = 0;
+			string furnitureNames = string.Empty;
+			for (int i = 0; i < furnitures.Length; i++)
 			{
-				ItemElement item_element = array[i].item_element;
+				ItemElement item_element = furnitures[i].item_element;
 				if (item_element != null)
 				{
-					num += item_element.sellPrice;
+					totalSellPrice += item_element.sellPrice;
 					// Each name is followed by the same separator, including the last one.
-					text = text + item_element.jpName + Module.gwp<string>(1975004718u);
+					furnitureNames = furnitureNames + item_element.jpName + Module.gwp<string>(1975004718u);
 				}
 			}
 
-			this.total_value_label_text = string.Format(StringTable.GetStringTable((StringTable.TableData)5073), num);
-			this.furnitures_label_text = text;
+			this.total_value_label_text = string.Format(StringTable.GetStringTable((StringTable.TableData)5073), totalSellPrice);
+			this.furnitures_label_text = furnitureNames;
 		}
 	}
 }
