@@ -15,8 +15,8 @@ namespace MyRoomEdit
 
 		public static EditManager Create()
 		{
-			GameObject obj = new GameObject("MyRoomEditManager");
-			return obj.AddComponent<EditManager>();
+			GameObject managerObj = new GameObject("MyRoomEditManager");
+			return managerObj.AddComponent<EditManager>();
 		}
 
 		/// <summary>
@@ -231,9 +231,9 @@ namespace MyRoomEdit
 				Object prefab = null;
 				// The load callback may run after this manager is destroyed; clearing prefab then
 				// makes the coroutine report failure instead of touching a dead object.
-				yield return AssetBundleManager.LoadResourceStart((string arg1, Object arg2) =>
+				yield return AssetBundleManager.LoadResourceStart((string errorText, Object asset) =>
 				{
-					prefab = arg2;
+					prefab = asset;
 					if (!gameObject)
 					{
 						prefab = null;
@@ -250,15 +250,15 @@ namespace MyRoomEdit
 				{
 					yield break;
 				}
-				GameObject obj = Object.Instantiate(prefab) as GameObject;
+				GameObject furnitureObj = Object.Instantiate(prefab) as GameObject;
 				// The piece is parented under this manager, then given a world position and a
 				// yaw-only rotation from the placement data.
-				obj.transform.parent = transform;
-				obj.transform.position = position;
-				obj.transform.eulerAngles = new Vector3(0, angle, 0);
-				GuildRoomEdit.FurnitureObject result = obj.AddComponent<GuildRoomEdit.FurnitureObject>();
+				furnitureObj.transform.parent = transform;
+				furnitureObj.transform.position = position;
+				furnitureObj.transform.eulerAngles = new Vector3(0, angle, 0);
+				GuildRoomEdit.FurnitureObject result = furnitureObj.AddComponent<GuildRoomEdit.FurnitureObject>();
 				result.furniture = furniture;
-				SceneManager.objectManager.AddObject(obj);
+				SceneManager.objectManager.AddObject(furnitureObj);
 				dst(result);
 				yield break;
 			}
