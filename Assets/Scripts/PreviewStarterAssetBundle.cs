@@ -60,8 +60,8 @@ public class PreviewStarterAssetBundle : IPreviewStarter
 
         prefab   = null;
         load_request    = AssetBundleManager.LoadResourceStart(
-            (string arg1, UnityEngine.Object arg2) => {
-                prefab = arg2;
+            (string errorText, UnityEngine.Object asset) => {
+                prefab = asset;
                 if (prefab != null)
                 {
                     if (viewer == null)
