@@ -13,12 +13,12 @@ public partial class MyTowerPlayingManager : MonoBehaviour
     /// </summary>
     public static void CreateMyTowerPlayingManager(string mapName, int floorNo)
     {
-        GameObject obj = null;
+        GameObject managerObj = null;
         if(inst == null)
         {
-            obj = new GameObject("MyTowerPlayingManager", typeof(MyTowerPlayingManager));
-            DontDestroyOnLoad(obj);
-            inst = obj.GetComponent<MyTowerPlayingManager>();
+            managerObj = new GameObject("MyTowerPlayingManager", typeof(MyTowerPlayingManager));
+            DontDestroyOnLoad(managerObj);
+            inst = managerObj.GetComponent<MyTowerPlayingManager>();
         }
         inst.mapName = mapName;
         inst.floorNo = floorNo;
@@ -60,9 +60,9 @@ public partial class MyTowerPlayingManager : MonoBehaviour
         bool selNextFloor = false;
         // selNextFloor stays false unless the dialog callback reports true, so any answer other
         // than yes sends EXIT.
-        yield return CommonApiBase.YesNoDialogStart((obj) =>
+        yield return CommonApiBase.YesNoDialogStart((isYes) =>
         {
-            selNextFloor = obj;
+            selNextFloor = isYes;
         }, StringTable.GetStringTable(80406), StringTable.GetStringTable(80418), StringTable.GetStringTable(80419), StringTable.GetStringTable(80420), false);
 
         if (selNextFloor)
