@@ -597,7 +597,7 @@ public class NPCManager : MonoBehaviour
 		}
 
 		// Only one reward NPC is allowed per raid uid; for a duplicate, fldcl receives null.
-		var npc = npcList.Find((obj) => { return obj.userRaidUID == raid_uid; });
+		var npc = npcList.Find((entry) => { return entry.userRaidUID == raid_uid; });
 		if (npc != null)
 		{
 			fldcl(null);
@@ -655,21 +655,21 @@ public class NPCManager : MonoBehaviour
 	/// </summary>
 	public void DestroyNPCBySiegeObjID(int obj_id)
 	{
-		NPCController o = null;
-		foreach (var obj in npcList)
+		NPCController target = null;
+		foreach (var npc in npcList)
 		{
 
 			// When several entries share the id, only the last one found is removed.
-			if (obj.siegeObjectID == obj_id)
+			if (npc.siegeObjectID == obj_id)
 			{
-				o = obj;
+				target = npc;
 			}
 		}
 
-		if (o != null)
+		if (target != null)
 		{
-			npcList.Remove(o);
-			Destroy(o.gameObject);
+			npcList.Remove(target);
+			Destroy(target.gameObject);
 		}
 	}
 
