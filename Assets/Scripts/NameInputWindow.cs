@@ -45,8 +45,8 @@ public class NameInputWindow : UiPanelControl
 	/// </summary>
 	public static NameInputWindow Create(bool defaultOkValue = true)
 	{
-		var obj = CommonApiBase.CreateUi("UI/Menu/NameInputWindow", "NameInputWindow");
-		var com = obj.GetComponent<NameInputWindow>();
+		var windowObject = CommonApiBase.CreateUi("UI/Menu/NameInputWindow", "NameInputWindow");
+		var com = windowObject.GetComponent<NameInputWindow>();
 		com.m_okResultValue = defaultOkValue;
 		return com;
 	}
