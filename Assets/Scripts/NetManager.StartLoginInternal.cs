@@ -106,9 +106,9 @@ public partial class NetManager : MonoBehaviour {
 		}
 
 		if (AvabelSetting.Instance.GetDataOnPlatform().ForceGetProccessMapping) {
-			yield return ExchangePacket<GetProcessMappingResponse>((obj)=>{
-					if (obj.infoS.Length > 0) {
-						ServerInfo.currentServerInfo.serverMappingInfoList = TranslateToMappingTable(obj.infoS);
+			yield return ExchangePacket<GetProcessMappingResponse>((response)=>{
+					if (response.infoS.Length > 0) {
+						ServerInfo.currentServerInfo.serverMappingInfoList = TranslateToMappingTable(response.infoS);
 					}
 				}, new GetProcessMappingRequest());
 		}
