@@ -79,8 +79,8 @@ public class NicoEventMenuManager : UiPanelControl
 
         // The component is created only after the team list arrives, so Awake registers m_instance
         // at this point; a failed fetch leaves no instance and a later call may retry.
-        GameObject obj = new GameObject("NicoEventMenuManager");
-        var menu = obj.AddComponent<NicoEventMenuManager>();
+        GameObject managerObj = new GameObject("NicoEventMenuManager");
+        var menu = managerObj.AddComponent<NicoEventMenuManager>();
 
         // ニコパジャマパ祭情報取得
         EventPacketDefine.NicoTeamDetailInfo[] info = nicoTeamRes.InfoS;
