@@ -59,7 +59,7 @@ public class NoticeMailWindow : UiPanelControl
         this.m_SubjectLabel.text = this.m_MailInfo.title;
         this.m_DescPanel.DescText = this.m_MailInfo.messsage;
 
-        string str = string.Empty;
+        string extraDescText = string.Empty;
 
         // The attachment line appears only when an item is attached and its count is zero or less.
         if (info.src_append_item_no > 0 && info.appended_item_count <= 0)
@@ -67,15 +67,15 @@ public class NoticeMailWindow : UiPanelControl
             // The item number is not checked against the item table, so this assumes find returns
             // an element for it.
             ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(info.src_append_item_no);
-            str = str + "\r\n" + string.Format(StringTable.GetStringTable((StringTable.TableData)2560), itemElement.jpName) + "\r\n";
+            extraDescText = extraDescText + "\r\n" + string.Format(StringTable.GetStringTable((StringTable.TableData)2560), itemElement.jpName) + "\r\n";
         }
 
         // A default create_time has zero ticks, so no date line is shown for it.
         if (info.create_time.Ticks > 0L)
-            str = str + StringTable.GetStringTable((StringTable.TableData)2561) + info.create_time.ToString("yyyy/MM/dd hh:mm:ss") + "\r\n";
+            extraDescText = extraDescText + StringTable.GetStringTable((StringTable.TableData)2561) + info.create_time.ToString("yyyy/MM/dd hh:mm:ss") + "\r\n";
 
-        if (str != string.Empty)
-            this.m_DescPanel.DescText += str;
+        if (extraDescText != string.Empty)
+            this.m_DescPanel.DescText += extraDescText;
 
         // Mail already read needs no server call and leaves m_UnreadFlag false, so closing reports
         // Back.
