@@ -26,8 +26,8 @@ public class NoticeSaleIcon:UiPanelControl
 	#region static
 	public static NoticeSaleIcon Create()
 	{
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.STATIC_UI_ROOT_PATH, "Window_menu/NoticeSaleIcon");
-		return obj.GetComponent<NoticeSaleIcon>();
+		GameObject iconObj = CommonApiBase.CreateUi(GameConstants.STATIC_UI_ROOT_PATH, "Window_menu/NoticeSaleIcon");
+		return iconObj.GetComponent<NoticeSaleIcon>();
 	}
 	#endregion
 	
