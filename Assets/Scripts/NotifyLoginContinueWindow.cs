@@ -75,8 +75,8 @@ public class NotifyLoginContinueWindow : UiPanelControl
 		m_skipButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.STRID_0010387);
 
 		{
-			string str = StringTable.GetStringTable(StringTable.TableData.STRID_0010375) + "\r\n進化素材を3個ランダムに獲得！\r\n何に使うかはゲームで確認してみよう!" + StringTable.GetStringTable(StringTable.TableData.STRID_0010388);
-			m_MassegePanel.SetTextNonScroll(str);
+			string message = StringTable.GetStringTable(StringTable.TableData.STRID_0010375) + "\r\n進化素材を3個ランダムに獲得！\r\n何に使うかはゲームで確認してみよう!" + StringTable.GetStringTable(StringTable.TableData.STRID_0010388);
+			m_MassegePanel.SetTextNonScroll(message);
 		}
 	}
 
