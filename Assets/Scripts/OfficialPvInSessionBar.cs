@@ -19,25 +19,25 @@ public class OfficialPvInSessionBar : MonoBehaviour
 		this.teamData = in_teamData;
 		this.pvState = in_state;
 		this.NameLabel.text = this.inSessionEle.tournament_name;
-		string text = string.Empty;
+		string stateText = string.Empty;
 		// Any state other than Qualifying, FinalSelection or End falls through to the last label.
 		if (this.pvState == OfficialPvMenuManager.OfficialPvState.Qualifying)
 		{
-			text = StringTable.GetStringTable((StringTable.TableData)3379);
+			stateText = StringTable.GetStringTable((StringTable.TableData)3379);
 		}
 		else if (this.pvState == OfficialPvMenuManager.OfficialPvState.FinalSelection)
 		{
-			text = StringTable.GetStringTable((StringTable.TableData)3380);
+			stateText = StringTable.GetStringTable((StringTable.TableData)3380);
 		}
 		else if (this.pvState == OfficialPvMenuManager.OfficialPvState.End)
 		{
-			text = StringTable.GetStringTable((StringTable.TableData)3381);
+			stateText = StringTable.GetStringTable((StringTable.TableData)3381);
 		}
 		else
 		{
-			text = StringTable.GetStringTable((StringTable.TableData)3382);
+			stateText = StringTable.GetStringTable((StringTable.TableData)3382);
 		}
-		this.StateLabel.text = text;
+		this.StateLabel.text = stateText;
 	}
 
 	private void OnClick()
