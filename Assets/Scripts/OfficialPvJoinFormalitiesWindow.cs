@@ -139,7 +139,7 @@ public class OfficialPvJoinFormalitiesWindow : UiPanelControl
 
 	IEnumerator SetTeamMemberInfos()
 	{
-		var obj = (GameObject)Resources.Load("Prefab/OPvP/PlayerInfoBar");
+		var barPrefab = (GameObject)Resources.Load("Prefab/OPvP/PlayerInfoBar");
 
 		// Starts as an empty array so a request that never calls back yields no bars instead of a
 		// null loop.
@@ -152,7 +152,7 @@ public class OfficialPvJoinFormalitiesWindow : UiPanelControl
 		GameObject go = null;
 		for (int i = 0; i < datas.Length; i++)
 		{
-			go = CommonApiBase.CreatePreUI(obj, MemberGrid.transform);
+			go = CommonApiBase.CreatePreUI(barPrefab, MemberGrid.transform);
 
 			if (go != null)
 			{
