@@ -68,16 +68,16 @@ public class OfficialPvProfileWindow : UiPanelControl
     {
         // Both overloads load the same prefab; they differ only in whether the profile is supplied
         // directly or loaded from the server.
-        GameObject obj = CommonApi.CreateUi("OfficialPv/OfficialPvProfileWindow", "OfficialPvProfileWindow");
-        OfficialPvProfileWindow window = obj.GetComponent<OfficialPvProfileWindow>();
+        GameObject windowObject = CommonApi.CreateUi("OfficialPv/OfficialPvProfileWindow", "OfficialPvProfileWindow");
+        OfficialPvProfileWindow window = windowObject.GetComponent<OfficialPvProfileWindow>();
         window.Init( res, prof, teamName, _isLeader, in_tournament_no );
         return window;
     }
     public static OfficialPvProfileWindow Create( System.Action<GameConstants.WindowResult> res, OfficialPvPteamMemberData data, string teamName, bool _isLeader,
                                                  int in_tournament_no )
     {
-        GameObject obj = CommonApi.CreateUi( "OfficialPv/OfficialPvProfileWindow", "OfficialPvProfileWindow" );
-        OfficialPvProfileWindow window = obj.GetComponent<OfficialPvProfileWindow>() ;
+        GameObject windowObject = CommonApi.CreateUi( "OfficialPv/OfficialPvProfileWindow", "OfficialPvProfileWindow" );
+        OfficialPvProfileWindow window = windowObject.GetComponent<OfficialPvProfileWindow>() ;
         window.Init( res, data, teamName, _isLeader, in_tournament_no );
         return window;
     }
