@@ -282,14 +282,14 @@ public class OfficialPvRankingWindow : UiPanelControl
         m_ScrollBarPanel.ScrollReset();
     }
 
-    void ClickBar(GameObject obj)
+    void ClickBar(GameObject barObject)
     {
-        if (obj == null)
+        if (barObject == null)
         {
             return;
         }
 
-        var bar = obj.GetComponent<GvgRankingBar>();
+        var bar = barObject.GetComponent<GvgRankingBar>();
 
         if (bar == null)
         {
