@@ -92,9 +92,9 @@ public class OfficialPvResultDetailWindow : UiPanelControl {
   {
     // Returns a copy, so callers changing the list leave barList untouched.
     List<GameObject> focusObjList = new List<GameObject>();
-    foreach(GameObject obj in this.barList)
+    foreach(GameObject barObject in this.barList)
     {
-      focusObjList.Add(obj);
+      focusObjList.Add(barObject);
     }
     return focusObjList;
   }
