@@ -201,16 +201,16 @@ public class PartyInviteWindow : UiPanelControl
 
 	void CreateBar( FriendInfo info )
 	{
-		GameObject obj = ChatWindowExec.CreatePreUI( barPrefab, m_Grid.transform );
-		if( obj != null )
+		GameObject barObject = ChatWindowExec.CreatePreUI( barPrefab, m_Grid.transform );
+		if( barObject != null )
 		{
-			PartyInviteBar bar = obj.GetComponent<PartyInviteBar>();
+			PartyInviteBar bar = barObject.GetComponent<PartyInviteBar>();
 			bar.SetInfo(gameObject, SELECT_METHOD_NAME, info);
 
-			UIDragPanelContents contents = obj.AddComponent<UIDragPanelContents>();
+			UIDragPanelContents contents = barObject.AddComponent<UIDragPanelContents>();
 			contents.draggablePanel = m_ParentDraggablePanel;
 
-			barList.Add(obj);
+			barList.Add(barObject);
 		}
 	}
 
@@ -279,9 +279,9 @@ public class PartyInviteWindow : UiPanelControl
 	{
 		List<GameObject>	dest = new List<GameObject>();
 
-		foreach( GameObject obj in barList )
+		foreach( GameObject barObject in barList )
 		{
-			dest.Add( obj.gameObject );
+			dest.Add( barObject.gameObject );
 		}
 
 		dest.Add( CloseButtonLabel.transform.parent.gameObject );
