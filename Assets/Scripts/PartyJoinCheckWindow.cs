@@ -218,9 +218,9 @@ public class PartyJoinCheckWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		errCode = 255;
 		yield return NetManager.inst.ExchangePacket<PartyTakeupAllChannelResponse>(
-			(obj) =>
+			(response) =>
 			{
-				errCode = obj.result;
+				errCode = response.result;
 			},
 			new PartyTakeupAllChannelRequest(acceptInfo.seatNo, m_PasswordInput.text, acceptInfo.leader_no),
 			7f
