@@ -537,30 +537,30 @@ public class PartyManager : MonoBehaviour
 	/// </summary>
 	public static UnityEngine.Coroutine GetPartyAccept(System.Action<PartyAcceptInfo[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<PartyListAcceptResponse>((obj) =>
+		return NetManager.inst.ExchangePacket<PartyListAcceptResponse>((response) =>
 		   {
 			   // Filtering happens before the callback, so every caller of these list fetches sees
 			   // recruits without blacklisted leaders.
-			   RemoveBlackListFromPartyAcceptInfos(ref obj.infoS);
-			   dst(obj.infoS);
+			   RemoveBlackListFromPartyAcceptInfos(ref response.infoS);
+			   dst(response.infoS);
 		   }, new PartyListAcceptRequest());
 	}
 
 	public static UnityEngine.Coroutine GetPartyAccept(System.Action<PartyAcceptInfo[]> dst, bool areapartyflg, double latitude, double longitude)
 	{
-		return NetManager.inst.ExchangePacket<PartyListAcceptResponse>((obj) =>
+		return NetManager.inst.ExchangePacket<PartyListAcceptResponse>((response) =>
 		{
-			RemoveBlackListFromPartyAcceptInfos(ref obj.infoS);
-			dst(obj.infoS);
+			RemoveBlackListFromPartyAcceptInfos(ref response.infoS);
+			dst(response.infoS);
 		}, new PartyListAcceptRequest(areapartyflg, latitude, longitude));
 	}
 
 	public static UnityEngine.Coroutine GetPartyAccepttAllChannel(System.Action<PartyAcceptInfo[]> dst)
 	{
-		return NetManager.inst.ExchangePacket<PartyListAcceptAllChannelResponse>((obj) =>
+		return NetManager.inst.ExchangePacket<PartyListAcceptAllChannelResponse>((response) =>
 		{
-			RemoveBlackListFromPartyAcceptInfos(ref obj.infoS);
-			dst(obj.infoS);
+			RemoveBlackListFromPartyAcceptInfos(ref response.infoS);
+			dst(response.infoS);
 		}, new PartyListAcceptAllChannelRequest());
 	}
 
