@@ -112,11 +112,11 @@ public class PetViewer : UiPanelControl
 	/// </summary>
 	public static PetViewer Create(PetsElement petsElement)
 	{
-		GameObject	obj	= CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "petviewer", false);
+		GameObject	windowObject	= CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "petviewer", false);
 		PetViewer viewer	= null;
-		if (obj != null)
+		if (windowObject != null)
 		{
-			viewer = obj.GetComponent<PetViewer>();
+			viewer = windowObject.GetComponent<PetViewer>();
 			viewer.Init( petsElement );
 		}
 
@@ -175,7 +175,7 @@ public class PetViewer : UiPanelControl
         m_isLoadModel = true;
 
         yield return AssetBundleManager.LoadResourceStart(
-            (str, obj) => { err_text = str;    resObj = obj; },
+            (errorText, asset) => { err_text = errorText;    resObj = asset; },
             m_ModelPath,
             AssetBundleManager.UnloadTiming.SceneLoad,
             AssetBundleManager.LOAD_PRIORITY.NORMAL);
