@@ -38,10 +38,10 @@ public class PresetMode : MonoBehaviour
 
     public static PresetMode Create()
     {
-        var obj = new GameObject(Module.gwm<string>(4008756051u));
+        var modeObj = new GameObject(Module.gwm<string>(4008756051u));
         // worldPositionStays is false, so the object keeps its local layout under the UI root.
-        obj.transform.SetParent(GameSystemBase.UIRoot.transform, false);
-        return obj.AddComponent<PresetMode>();
+        modeObj.transform.SetParent(GameSystemBase.UIRoot.transform, false);
+        return modeObj.AddComponent<PresetMode>();
     }
 
     public void Init(System.Action<bool, PresetPvPElement> resultAction)
@@ -94,8 +94,8 @@ public class PresetMode : MonoBehaviour
 
     protected virtual void CreateWindow()
     {
-        var obj = Resources.Load(Module.gwn<string>(2790573353u));
-        var newObj = (GameObject)Instantiate(obj);
+        var windowPrefab = Resources.Load(Module.gwn<string>(2790573353u));
+        var newObj = (GameObject)Instantiate(windowPrefab);
         newObj.transform.SetParent(GameSystemBase.UIRoot.transform, false);
 
         window = newObj.GetComponent<PreviewPresetWindow>();
