@@ -17,10 +17,8 @@ namespace PresetPvP
 
 		public static PvPPresetManager Create(NPCElement npcElement)
 		{
-			GameObject obj = new GameObject("PvPPresetManager");
-			PvPPresetManager result = obj.AddComponent<PvPPresetManager>();
-
-			return result;
+			GameObject managerObj = new GameObject("PvPPresetManager");
+			return managerObj.AddComponent<PvPPresetManager>();
 		}
 
 		/// <summary>
@@ -143,7 +141,7 @@ namespace PresetPvP
 			// 대전 프리셋 정보를 초월자 수련장 확정 정보로 설정
 			CommonUtilBase.CreateConnectDialog();
 			ServerApiResult result = ServerApiResult.Success;
-			yield return NetManager.inst.ExchangePacket<PresetPvPWorldOverCopyResponsePacket>((obj) => result = obj.result, new PresetPvPWorldOverCopyRequestPacket(selectPreset.id));
+			yield return NetManager.inst.ExchangePacket<PresetPvPWorldOverCopyResponsePacket>((response) => result = response.result, new PresetPvPWorldOverCopyRequestPacket(selectPreset.id));
 			if(result != ServerApiResult.Success)
 			{
 				OkWindowExec.Create((res) => { }, StringTable.GetStringTable((StringTable.TableData)4019), StringTable.GetStringTable((StringTable.TableData)2084));
