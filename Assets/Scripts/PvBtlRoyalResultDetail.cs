@@ -282,9 +282,9 @@ public class PvBtlRoyalResultDetail : UiPanelControl
 		List<GameObject> ret = new List<GameObject>();
 
 		// 移動可能オブジェクトを全てリストに入れる（上から下へ）
-		foreach (GameObject obj in barList)
+		foreach (GameObject barObject in barList)
 		{
-			ret.Add(obj);
+			ret.Add(barObject);
 		}
 
 		// 終了ボタンを含める
