@@ -195,12 +195,12 @@ namespace PvPRanking {
 		/// </summary>
 		/// <param name="component"></param>
 		public override void OnChildClick(GameObject component){
-			var obj = component.GetComponent<ButtonCommandComponent>();
+			var command = component.GetComponent<ButtonCommandComponent>();
 			var col = component.GetComponent<Collider>() ;
             // A click only runs the command when the child has both a command component and an
             // enabled collider, so disabling the collider blocks clicks and the back key alike.
-            if (obj != null && col != null && col.enabled == true){
-				obj.Execute();
+            if (command != null && col != null && col.enabled == true){
+				command.Execute();
 			}
 		}
 
