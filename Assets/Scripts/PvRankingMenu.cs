@@ -11,10 +11,10 @@ public class PvRankingMenu : UiPanelControl
     public static PvRankingMenu Create()
     {
         // PVPランキングメニュー ダイアログ 生成
-        var obj     = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PvRankingMenu");
+        var windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "PvRankingMenu");
         // The panel script must sit on the root of the "PvRankingMenu" prefab; otherwise this
         // returns null.
-        var panel   = obj.GetComponent<PvRankingMenu>();
+        var panel   = windowObject.GetComponent<PvRankingMenu>();
 
         return panel;
     }
