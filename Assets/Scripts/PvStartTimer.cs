@@ -150,12 +150,11 @@ public class PvStartTimer : MonoBehaviour
         yield return new WaitForSeconds(time + 5);
 
         isExist = false;
-        yield return CommonApi.PvpListRoomStart((long arg1, PvpRoomInfo[] arg2) =>
+        yield return CommonApi.PvpListRoomStart((long tryAccessToken, PvpRoomInfo[] rooms) =>
         {
-            var result = arg2;
-            for (int i = 0; i < result.Length; ++i)
+            for (int i = 0; i < rooms.Length; ++i)
             {
-                var data = result[i];
+                var data = rooms[i];
                 if (data.room_uid == m_RoomID)
                 {
                     isExist = true;
