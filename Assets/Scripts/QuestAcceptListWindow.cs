@@ -78,9 +78,9 @@ public class QuestAcceptListWindow : UiPanelControl
             m_bag = _obj.inBag;
         });
 
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((equipList) =>
         {
-            m_equip = obj;
+            m_equip = equipList;
         }, new EquipListRequestPacket());
 
         yield return CommonApi.AchieveGetClearListStart((int[] dst) =>
