@@ -52,8 +52,8 @@ public class QuestMapController : DungeonControllerSuperClass {
     public bool IsRescueable { get { return isRescueable; } }
 
     public static IEnumerator Create(PvpRoomDetailInfo _roomDetailInfo) {
-        GameObject obj = new GameObject("QuestMapController");
-        instance = obj.AddComponent<QuestMapController>();
+        GameObject controllerObj = new GameObject("QuestMapController");
+        instance = controllerObj.AddComponent<QuestMapController>();
         instance.Init(_roomDetailInfo);
 
         yield break;
@@ -361,9 +361,9 @@ public class QuestMapController : DungeonControllerSuperClass {
     }
 
     private GameObject CreateExitButton() {
-        GameObject obj = UIManager.inst.CreateExitButton(StringTable.GetStringTable(StringTable.TableData.Stril2877), this);
-        CommonUtilBase.SetActiveRecursively(obj, visible);
-        return obj;
+        GameObject exitButtonObj = UIManager.inst.CreateExitButton(StringTable.GetStringTable(StringTable.TableData.Stril2877), this);
+        CommonUtilBase.SetActiveRecursively(exitButtonObj, visible);
+        return exitButtonObj;
     }
 
     private IEnumerator EndState() {
