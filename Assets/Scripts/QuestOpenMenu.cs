@@ -21,8 +21,8 @@ public class QuestOpenMenu : MonoBehaviour
 	/// </summary>
 	public static QuestOpenMenu Create(System.Action<bool, long> in_result, QuestElement _questElement) {
 
-        var obj             = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "QuestOpen");
-        var instance        = obj.GetComponent<QuestOpenMenu>();
+        var windowObject    = CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "QuestOpen");
+        var instance        = windowObject.GetComponent<QuestOpenMenu>();
         instance.m_Result   = in_result;
         instance.m_questElement = _questElement;
 
