@@ -162,18 +162,18 @@ public class QuestTargetItemListMenu : UiPanelControl
         if (_bar.isWorldQuest == false && _bar.isEventColQuest == false)
         {
             //--- 生成
-            GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "UI/QuestTargetItem/PopUpQuestItem");
+            GameObject menuObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "UI/QuestTargetItem/PopUpQuestItem");
             // The created prefab must carry the matching component, or the following InfoUpdate
             // throws.
-            QuestTargetItemDetailMenu selectMenu = obj.GetComponent<QuestTargetItemDetailMenu>();
+            QuestTargetItemDetailMenu selectMenu = menuObj.GetComponent<QuestTargetItemDetailMenu>();
 
             selectMenu.InfoUpdate(_bar.ItemElement, _bar.BagUniqueInfo);
         }
         else
         {
             //--- 生成
-            GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "UI/QuestTargetItem/PopUpQuestItemWorld");
-            QuestWorldItemCountMenu selectMenu = obj.GetComponent<QuestWorldItemCountMenu>();
+            GameObject menuObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "UI/QuestTargetItem/PopUpQuestItemWorld");
+            QuestWorldItemCountMenu selectMenu = menuObj.GetComponent<QuestWorldItemCountMenu>();
 
             selectMenu.InfoUpdate(_bar.ItemElement, _bar.BagUniqueInfo, m_questElement, m_acceptQuestInfo);
         }
