@@ -18,19 +18,19 @@ public class QuestTutorialGuideCreate : TutorialGuideCreate
 		// changes are not picked up.
 		if (tutorialQuestIds == null)
 		{
-			List<ConstElement> list = GlobalResources.GLOBAL_RESOURCES.constData.FindList("Guide.Quest.ID");
-			tutorialQuestIds = new List<int>(list.Count);
-			foreach (ConstElement constElement in list)
+			List<ConstElement> constElements = GlobalResources.GLOBAL_RESOURCES.constData.FindList("Guide.Quest.ID");
+			tutorialQuestIds = new List<int>(constElements.Count);
+			foreach (ConstElement constElement in constElements)
 			{
 				// Only the first value of each entry counts; empty or non-numeric values are
 				// skipped silently.
-				string text = constElement.value[0];
-				if (!string.IsNullOrEmpty(text))
+				string idText = constElement.value[0];
+				if (!string.IsNullOrEmpty(idText))
 				{
-					int item;
-					if (int.TryParse(text, out item))
+					int questId;
+					if (int.TryParse(idText, out questId))
 					{
-						tutorialQuestIds.Add(item);
+						tutorialQuestIds.Add(questId);
 					}
 				}
 			}
