@@ -22,10 +22,10 @@ public sealed partial class QuestUtil : QuestUtilBase
 			CommonUtilBase.CreateConnectDialog();
 
 			// A room UID of 0 means no room was given, so a room UID is fetched from the server
-			// first and the room list in arg2 is ignored.
-			yield return CommonApi.WorldBossQuestListRoomStart( ( long arg1, PvpRoomInfo[] arg2 ) =>
+			// first and the room list is ignored.
+			yield return CommonApi.WorldBossQuestListRoomStart( ( long tryAccessToken, PvpRoomInfo[] rooms ) =>
 				{
-					_room_uid = arg1;
+					_room_uid = tryAccessToken;
 				}, 0 );
 
 			CommonUtilBase.DeleteConnectDialog();
