@@ -337,11 +337,11 @@ public class QuestWorldItemCountMenu : UiPanelControl
 		var focusableComponent = UIFocusableComponent.CreateAndSetFocus(objs.ToArray(), UIFocusableComponent.OperationMode.UpDownOnly, gameObject);
 
 		//キーインプットボタン操作
-		focusableComponent.onSubmitKeyAction = (obj) =>
+		focusableComponent.onSubmitKeyAction = (submittedObject) =>
 		{
-			if (obj != null)
+			if (submittedObject != null)
 			{
-				var name = obj.name;
+				var name = submittedObject.name;
 				//アイテム数アップボタン
 				if (name == "BtnNum_02")
 				{
