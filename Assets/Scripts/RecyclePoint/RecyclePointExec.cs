@@ -248,7 +248,7 @@ namespace RecyclePoint
             //-------------------------------------
             // メニューを待つ
             int selectNum = 0;
-            yield return CommonUtilBase.StartCoroutine(selectItemMenu.Init((int num) => { selectNum = num; }, selectItem, initNum, selectMax));
+            yield return CommonUtilBase.StartCoroutine(selectItemMenu.Init((int count) => { selectNum = count; }, selectItem, initNum, selectMax));
 
             while (selectItemMenu != null)
             {
