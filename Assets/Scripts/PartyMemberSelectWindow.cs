@@ -119,7 +119,7 @@ public class PartyMemberSelectWindow : UiPanelControl
 	private IEnumerator RejectTask()
 	{
 		bool yes_noFlag = false;
-		yield return GuildManager.CreateYesNoWindowTask((flag) => { yes_noFlag = flag; },
+		yield return GuildManager.CreateYesNoWindowTask((isYes) => { yes_noFlag = isYes; },
 			StringTable.GetStringTable((StringTable.TableData)582),
 			string.Format(StringTable.GetStringTable((StringTable.TableData)583), tgt_name) +
 				Environment.NewLine +
