@@ -14,10 +14,9 @@ public sealed class GuildUtil
 		string result = string.Empty;
 		if (_guildSkillNo != null)
 		{
-			int[] array = _guildSkillNo;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < _guildSkillNo.Length; i++)
 			{
-				GuildSkillElement guildSkillElement = GlobalResources.GLOBAL_RESOURCES.guildSkillData.find(array[i]);
+				GuildSkillElement guildSkillElement = GlobalResources.GLOBAL_RESOURCES.guildSkillData.find(_guildSkillNo[i]);
 				if (guildSkillElement != null)
 				{
 					result = result + _header + guildSkillElement.skill_name + _footer;
@@ -38,8 +37,8 @@ public sealed class GuildUtil
 		// uses the base level row.
 		if (_styleStatus != null)
 		{
-			GuildStyleStatusInfo value = (GuildStyleStatusInfo)_styleStatus;
-			exp = value.exp;
+			GuildStyleStatusInfo styleStatus = (GuildStyleStatusInfo)_styleStatus;
+			exp = styleStatus.exp;
 		}
 		if (_guildStyle != null)
 		{
@@ -69,10 +68,10 @@ public sealed class GuildUtil
 			return false;
 		}
 		// A single unlock condition is wrapped in an array so the check loop stays the same shape.
-		StyleUnlockInfo[] array = new StyleUnlockInfo[] { _guildStyle.unlock_info };
-		for (int i = 0; i < array.Length; i++)
+		StyleUnlockInfo[] unlockInfos = new StyleUnlockInfo[] { _guildStyle.unlock_info };
+		for (int i = 0; i < unlockInfos.Length; i++)
 		{
-			StyleUnlockInfo styleUnlockInfo = array[i];
+			StyleUnlockInfo styleUnlockInfo = unlockInfos[i];
 			GuildStyleElement guildStyleElement = GlobalResources.GLOBAL_RESOURCES.guildStyleData.find(styleUnlockInfo.style_no);
 			if (guildStyleElement == null)
 			{
@@ -84,8 +83,8 @@ public sealed class GuildUtil
 			int exp = 0;
 			if (guildStyleStatusInfo != null)
 			{
-				GuildStyleStatusInfo value = (GuildStyleStatusInfo)guildStyleStatusInfo;
-				exp = value.exp;
+				GuildStyleStatusInfo styleStatus = (GuildStyleStatusInfo)guildStyleStatusInfo;
+				exp = styleStatus.exp;
 			}
 			//所持済みスキルが解放スキルレベル未満チェック
 			GuildStyleLevelElement guildStyleLevelElement = GlobalResources.GLOBAL_RESOURCES.guildStyleLevelData.find(guildStyleElement.style_no, exp);
@@ -107,15 +106,14 @@ public sealed class GuildUtil
 		GuildStyleStatusInfo? result = null;
 		if (_styleStatusInfo != null && _guildStyle != null)
 		{
-			GuildStyleStatusInfo[] array = _styleStatusInfo;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < _styleStatusInfo.Length; i++)
 			{
-				GuildStyleStatusInfo value = array[i];
+				GuildStyleStatusInfo styleStatus = _styleStatusInfo[i];
 				// Returns the first entry whose style number matches; later duplicates are
 				// ignored.
-				if (value.style_no == _guildStyle.style_no)
+				if (styleStatus.style_no == _guildStyle.style_no)
 				{
-					result = new GuildStyleStatusInfo?(value);
+					result = new GuildStyleStatusInfo?(styleStatus);
 					break;
 				}
 			}
@@ -225,10 +223,10 @@ public sealed class GuildUtil
 	}
 	public static int GetGuildPolicyIndex(string policyStr)
 	{
-		string[] list = GetGuildPolicyList();
-		for (int i = 0; i < list.Length; ++i)
+		string[] policies = GetGuildPolicyList();
+		for (int i = 0; i < policies.Length; ++i)
 		{
-			if (policyStr == list[i])
+			if (policyStr == policies[i])
 			{
 				return i;
 			}
