@@ -102,14 +102,14 @@ public class GachaWindowManager : MonoBehaviour
 
         {
             string error = null;
-            string text = null;
+            string revisionText = null;
 
             // The revision marker is fetched first. A transport error aborts with false before any
             // cached data is read.
             yield return WWWUtil.LoadWWW(new Action<string, string>((_error, _text) =>
             {
                 error = _error;
-                text = _text;
+                revisionText = _text;
             }), url, new byte[] { 0 }, new Dictionary<string, string>() { { "User-Agent", "pc6api-store-app/1.2.8/(iOS; OS Version 13.5.1)" } }, 30f, 6);
 
             // NextProgress is called once here and once more on each exit path. On a successful
@@ -122,8 +122,8 @@ public class GachaWindowManager : MonoBehaviour
                 result.Invoke(false);
                 yield break;
             }
-            if (text != null)
-                loadText = text;
+            if (revisionText != null)
+                loadText = revisionText;
         }
 
         m_GachaDatas = CommonUtilBase.LoadFromXml<GachaDatas>(Application.temporaryCachePath + GACHA_DATA_PATH);
@@ -341,9 +341,9 @@ public class GachaWindowManager : MonoBehaviour
             gacha_id = info != null ? info.gacha_id : (int?)null;
         }
 
-        GachaWindow.Create((arg1) =>
+        GachaWindow.Create((windowResult) =>
             {
-                res(arg1);
+                res(windowResult);
             }, GachaWindowManager.inst.m_GachaDatas.avatarGachaInfos, gacha_id, StringTable.GetStringTable(StringTable.TableData.GachaAndShop_27)/*"アバターガチャ"*/);
     }
 
@@ -370,9 +370,9 @@ public class GachaWindowManager : MonoBehaviour
 
         int? gacha_icon_id = detail != null ? detail.gacha_id : (int?)null;
 
-        GachaWindow.Create((arg1) =>
+        GachaWindow.Create((windowResult) =>
             {
-                res(arg1);
+                res(windowResult);
             }, GachaWindowManager.inst.m_GachaDatas.equipGachaInfos, gacha_icon_id, StringTable.GetStringTable(StringTable.TableData.GachaAndShop_34)/*"装備ガチャ"*/);
     }
 
@@ -394,9 +394,9 @@ public class GachaWindowManager : MonoBehaviour
 
         int? gacha_icon_id = detail != null ? detail.gacha_id : (int?)null;
 
-        GachaWindow.Create((arg1) =>
+        GachaWindow.Create((windowResult) =>
             {
-                res(arg1);
+                res(windowResult);
             }, GachaWindowManager.inst.m_GachaDatas.itemGachaInfos, gacha_icon_id, StringTable.GetStringTable(StringTable.TableData.GachaAndShop_49)/*"アイテムガチャ"*/);
     }
 
@@ -423,9 +423,9 @@ public class GachaWindowManager : MonoBehaviour
     {
         if (GachaWindowManager.inst == null) return;
 
-        GachaWindow.Create((arg1) =>
+        GachaWindow.Create((windowResult) =>
         {
-            res(arg1);
+            res(windowResult);
         }, GachaWindowManager.inst.CampaignGachaInfos, null, StringTable.GetStringTable(StringTable.TableData.GachaAndShop_54)/*"キャンペーンガチャ"*/);
     }
 
