@@ -54,14 +54,14 @@ public class EquipEvolutionItemDetailWindow : UiPanelControl {
 		this.m_DispItemBar.SetItemInfo (item);
 		// The description callback fills name, element icon and rarity, so those stay from the
 		// previous item until the coroutine finishes.
-		yield return CommonUtilBase.StartCoroutine(ItemDescription.SetDescription(item, 0, (arg1) => {
-			m_ItemDescInfo = arg1;
+		yield return CommonUtilBase.StartCoroutine(ItemDescription.SetDescription(item, 0, (descInfo) => {
+			m_ItemDescInfo = descInfo;
 			//説明欄の表示設定
-			m_ItemDescPanel.DescText = arg1.desc;
-			m_DispItemBar.NameLabel.text = arg1.name;
-			m_DispItemBar.ElementIconPath = arg1.attIconName;
+			m_ItemDescPanel.DescText = descInfo.desc;
+			m_DispItemBar.NameLabel.text = descInfo.name;
+			m_DispItemBar.ElementIconPath = descInfo.attIconName;
 			//アイテムのレアリティ(アイテムの名前の背景)のパス設定
-			m_DispItemBar.CommonParts.SetDescription(arg1);
+			m_DispItemBar.CommonParts.SetDescription(descInfo);
 		}));
 		
 	}
