@@ -314,12 +314,12 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 		// The description loads through a coroutine, so the labels change only after it calls back
 		// and may briefly show the previous item.
 		StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.ItemInfo
-			, 0, (ItemDescription.ItemDescInfo arg1) =>
+			, 0, (ItemDescription.ItemDescInfo descInfo) =>
 			{
 				ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_NowSelectBar.ItemInfo.itemNo);
 				m_RightTitleLabel.text = element.jpName;
-				m_DispItemBar.SetItemDescInfo(arg1, element);
-				m_ItemDesc.DescText = arg1.desc;
+				m_DispItemBar.SetItemDescInfo(descInfo, element);
+				m_ItemDesc.DescText = descInfo.desc;
 			}));
 	}
 
