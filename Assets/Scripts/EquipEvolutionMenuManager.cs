@@ -280,10 +280,10 @@ public class EquipEvolutionMenuManager : MonoBehaviour
         var enumerable = this.successItemDic.GetEnumerable();
         foreach (KeyValuePair<int, int> pair in enumerable)
         {
-            InventoryListResponsePacket.Bag tmp = new InventoryListResponsePacket.Bag();
-            tmp.itemNo = pair.Key;
-            tmp.itemCount = pair.Value;
-            itemList.Add(tmp);
+            InventoryListResponsePacket.Bag bag = new InventoryListResponsePacket.Bag();
+            bag.itemNo = pair.Key;
+            bag.itemCount = pair.Value;
+            itemList.Add(bag);
         }
         // Ascending by item number. One entry per distinct item number, since counts were merged
         // in CheckSuccessItem.
@@ -563,27 +563,27 @@ public class EquipEvolutionMenuManager : MonoBehaviour
         // accumulate.
         this.levelSaveItemCnt = 0;
 
-        List<Coroutine> list = new List<Coroutine>()
+        List<Coroutine> requests = new List<Coroutine>()
         {
-            CommonApi.GetInventoryItemListStart((InventoryListResponsePacket obj) =>
+            CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) =>
             {
-                if (obj != null)
+                if (inventory != null)
                 {
-                    this.AddItemList(obj.inBag, (int)ITEMLIST_TYPE.BAG);
+                    this.AddItemList(inventory.inBag, (int)ITEMLIST_TYPE.BAG);
                 }
             }),
-            CommonApi.ListupGarageStart((arg1, arg2) => { this.AddItemList(arg1, (int)ITEMLIST_TYPE.GARAGE); }),
-			CommonApi.ListupElementCaseStart((arg1, arg2) => { this.AddItemList(arg1, (int)ITEMLIST_TYPE.ELEMENTCASE); }),
-			CommonApi.ListupCrystalCaseStart((arg1, arg2) => { this.AddItemList(arg1, (int)ITEMLIST_TYPE.CRYSTALCASE); })
+            CommonApi.ListupGarageStart((garageItems, garageMax) => { this.AddItemList(garageItems, (int)ITEMLIST_TYPE.GARAGE); }),
+			CommonApi.ListupElementCaseStart((caseItems, caseMax) => { this.AddItemList(caseItems, (int)ITEMLIST_TYPE.ELEMENTCASE); }),
+			CommonApi.ListupCrystalCaseStart((caseItems, caseMax) => { this.AddItemList(caseItems, (int)ITEMLIST_TYPE.CRYSTALCASE); })
         };
 
-        for (int i = 0; i < list.Count; ++i)
+        for (int i = 0; i < requests.Count; ++i)
         {
-            yield return list[i];
+            yield return requests[i];
         }
 
-        list.Clear();
-        // The bag and garage detail calls are not added to the list, so the loop below does not
+        requests.Clear();
+        // The bag and garage detail calls are not added to requests, so the loop below does not
         // wait on them. Only the crystal case and element case requests are yielded.
         CommonUtil.GetEquipItemUniqueInfo((CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic, CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic)=>
         {
@@ -595,23 +595,23 @@ public class EquipEvolutionMenuManager : MonoBehaviour
             this.weaponDetailDict[(int)ITEMLIST_TYPE.GARAGE] = wepDic;
             this.clothDetailDict[(int)ITEMLIST_TYPE.GARAGE] = clothDic;
         }, this.m_BagList[(int)ITEMLIST_TYPE.GARAGE]);
-        list.Add(StartCoroutine(CommonUtil.GetEquipItemUniqueInfo((CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic, CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic)=>{
+        requests.Add(StartCoroutine(CommonUtil.GetEquipItemUniqueInfo((CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic, CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic)=>{
             this.weaponDetailDict[(int)ITEMLIST_TYPE.CRYSTALCASE] = wepDic;
             this.clothDetailDict[(int)ITEMLIST_TYPE.CRYSTALCASE] = clothDic;
         }, this.ConnectCancelAction, this.m_BagList[(int)ITEMLIST_TYPE.CRYSTALCASE], this)));
-        list.Add(StartCoroutine(CommonUtil.GetEquipItemUniqueInfo((CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic, CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic)=>{
+        requests.Add(StartCoroutine(CommonUtil.GetEquipItemUniqueInfo((CompactDictionary<long, ItemInfoWeaponResponsePacket> wepDic, CompactDictionary<long, ItemInfoClothingResponsePacket> clothDic)=>{
             this.weaponDetailDict[(int)ITEMLIST_TYPE.ELEMENTCASE] = wepDic;
             this.clothDetailDict[(int)ITEMLIST_TYPE.ELEMENTCASE] = clothDic;
         }, this.ConnectCancelAction, this.m_BagList[(int)ITEMLIST_TYPE.ELEMENTCASE], this)));
 
-        for (int i = 0; i < list.Count; ++i)
+        for (int i = 0; i < requests.Count; ++i)
         {
-            yield return list[i];
+            yield return requests[i];
         }
 
-        yield return CommonApi.GetEquipInfoListStart_WaitDialog(( EquipListResponsePacket obj ) =>
+        yield return CommonApi.GetEquipInfoListStart_WaitDialog(( EquipListResponsePacket equipList ) =>
         {
-            this.EqListResPacket = obj;
+            this.EqListResPacket = equipList;
         }, this.ConnectCancelAction);
 
         CommonUtilBase.DeleteConnectDialog();
