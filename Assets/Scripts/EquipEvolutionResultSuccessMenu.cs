@@ -103,14 +103,14 @@ public class EquipEvolutionResultSuccessMenu : UiPanelControl
     {
         EquipListResponsePacket resPacket = null;
         CommonUtilBase.CreateConnectDialog();
-        yield return CommonUtil.GetEquipList(delegate (EquipListResponsePacket list)
+        yield return CommonUtil.GetEquipList(delegate (EquipListResponsePacket equipList)
         {
-            resPacket = list;
+            resPacket = equipList;
         });
         InventoryListResponsePacket bagPacket = null;
-        yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket arg1)
+        yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket inventory)
         {
-            bagPacket = arg1;
+            bagPacket = inventory;
         });
         // Assumes the inventory callback ran; bagPacket is read without a null check.
         yield return AvatarUtil.SetAvatarTask((FieldPlayerController)PlayerController.inst, resPacket, bagPacket.inBag);
@@ -120,9 +120,9 @@ public class EquipEvolutionResultSuccessMenu : UiPanelControl
 
     private void SetFocus()
     {
-        List<GameObject> list = new List<GameObject>();
-        list.Add(m_OKButtonLabel.transform.parent.gameObject);
-        UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.Add(m_OKButtonLabel.transform.parent.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
     }
 
     /// <summary>
