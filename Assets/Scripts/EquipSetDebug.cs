@@ -143,9 +143,9 @@ public class EquipSetDebug : MonoBehaviour
         List<InventoryListResponsePacket.Bag> bagList = new List<InventoryListResponsePacket.Bag>();
 
         //最新のUniqueID含め所持品を取得
-        yield return CommonApi.GetInventoryItemListStart((arg1) =>
+        yield return CommonApi.GetInventoryItemListStart((inventory) =>
         {
-            InventoryListResponsePacket.Bag[] bag = arg1.inBag;
+            InventoryListResponsePacket.Bag[] bag = inventory.inBag;
 
             for (var i = 0; i < bag.Length; i++)
             {
@@ -262,9 +262,9 @@ public class EquipSetDebug : MonoBehaviour
         List<InventoryListResponsePacket.Bag> bagList = new List<InventoryListResponsePacket.Bag>();
 
         //最新のUniqueID含め所持品を取得
-        yield return CommonApi.GetInventoryItemListStart((arg1) =>
+        yield return CommonApi.GetInventoryItemListStart((inventory) =>
         {
-            bagList.AddRange(arg1.inBag);
+            bagList.AddRange(inventory.inBag);
         }
         );
 
@@ -273,9 +273,9 @@ public class EquipSetDebug : MonoBehaviour
         EquipListResponsePacket eqPacket = null;
         // The equipment list is fetched directly through the packet exchange; eqPacket is both
         // logged and handed to the avatar refresh, so it must be filled before either.
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((equipList) =>
         {
-            eqPacket = obj;
+            eqPacket = equipList;
         }, packet);
 
         // Equipment slots are read by EquipIndex, while avatar slots are read by fixed positions
