@@ -121,9 +121,9 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 		// Defaults to ERROR so that if the callback never assigns a result, the failure branch
 		// runs.
 		ServerApiResult result = ServerApiResult.ERROR;
-		yield return CommonApi.ItemTypeEnhances(delegate(ServerApiResult arg1)
+		yield return CommonApi.ItemTypeEnhances(delegate(ServerApiResult apiResult)
 		{
-			result = arg1;
+			result = apiResult;
 		}, equipItemInfo.Bag.Value.itemUniqueNo, element.id);
 		CommonUtilBase.DeleteConnectDialog();
 		string noticeMessage = string.Empty;
@@ -206,11 +206,11 @@ public class EquipTypeEnhanceConfirmMenu : UiPanelControl
 	/// </summary>
 	public GameObject[] GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.AddRange(m_matDispPanel.GetFocusObjList());
-		list.Add(m_closeButtonLabel.transform.parent.gameObject);
-		list.Add(m_okButtonLabel.transform.parent.gameObject);
-		return list.ToArray();
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.AddRange(m_matDispPanel.GetFocusObjList());
+		focusObjs.Add(m_closeButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_okButtonLabel.transform.parent.gameObject);
+		return focusObjs.ToArray();
 	}
 
 	private void SetFocus()
