@@ -205,9 +205,9 @@ public class GuildGuardianDeliverWindow : UiPanelControl
             // The three requests run one after another behind a single connect dialog. The counts
             // below need all three results.
             CommonUtilBase.CreateConnectDialog();
-            yield return CommonApi.GetInventoryItemListStart((obj) => { inventoryPacket = obj; });
-            yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((obj) => { equipListPacket = obj; }, new EquipListRequestPacket());
-            yield return CommonApi.ListupGarageStart((obj, cap) => { garageItems = obj; });
+            yield return CommonApi.GetInventoryItemListStart((inventory) => { inventoryPacket = inventory; });
+            yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((equipList) => { equipListPacket = equipList; }, new EquipListRequestPacket());
+            yield return CommonApi.ListupGarageStart((items, cap) => { garageItems = items; });
             CommonUtilBase.DeleteConnectDialog();
 
             // インベントリから取得したアイテム数を記録.
@@ -279,9 +279,9 @@ public class GuildGuardianDeliverWindow : UiPanelControl
             var garageItems = new InventoryListResponsePacket.Bag[0];
 
             CommonUtilBase.CreateConnectDialog();
-            yield return CommonApi.GetInventoryItemListStart((obj) => { inventoryPacket = obj; });
-            yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((obj) => { equipListPacket = obj; }, new EquipListRequestPacket());
-            yield return CommonApi.ListupGarageStart((obj, cap) => { garageItems = obj; });
+            yield return CommonApi.GetInventoryItemListStart((inventory) => { inventoryPacket = inventory; });
+            yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((equipList) => { equipListPacket = equipList; }, new EquipListRequestPacket());
+            yield return CommonApi.ListupGarageStart((items, cap) => { garageItems = items; });
             CommonUtilBase.DeleteConnectDialog();
 
             // With no guardian element, no bars are created. The bar list stays empty and clicks
