@@ -54,11 +54,11 @@ namespace GuildPushNotifications
 			// the own guild number.
 			yield return waitKey;
 			// アライアンス参加状態取得
-			waitKey = CommonApi.SiegeGetAllianceInfo((AllianceData arg1) =>
+			waitKey = CommonApi.SiegeGetAllianceInfo((AllianceData alliance) =>
 			{
 				// An alliance number of 0 or less means the guild is not in an alliance, and the
 				// member list request is skipped.
-				m_alliance_no = arg1.alli_no;
+				m_alliance_no = alliance.alli_no;
 			}, 0);
 			yield return waitKey;
 			// アライアンス参加状態ならば
