@@ -175,14 +175,14 @@ namespace GuildRoom
                 //====アイテムリスト取得 ====
                 var in_bag = false;
                 InventoryListResponsePacket.Bag item = new InventoryListResponsePacket.Bag();
-                yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket arg1) =>
+                yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) =>
                 {
-                    int index = Array.FindIndex(arg1.inBag, (InventoryListResponsePacket.Bag bag) =>{
+                    int index = Array.FindIndex(inventory.inBag, (InventoryListResponsePacket.Bag bag) =>{
                         return bag.itemNo == m_select_shortening_item;
                     });
                     if (index >= 0)
                     {
-                        item = arg1.inBag[index];
+                        item = inventory.inBag[index];
                         in_bag = true;
                     }
                 });
