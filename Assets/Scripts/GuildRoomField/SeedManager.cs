@@ -97,12 +97,12 @@ namespace GuildRoomField {
 			}
 
 			// 倉庫に格納されているカードのリストアップ
-			yield return CommonApi.GetInventoryItemListStart( ( obj ) => {
-				var items = obj.inBag;
+			yield return CommonApi.GetInventoryItemListStart( ( inventory ) => {
+				var items = inventory.inBag;
 
-				for( int i1 = 0; i1 < items.Length;++i1 )
+				for( int i = 0; i < items.Length;++i )
 				{
-					var item = items[i1];
+					var item = items[i];
 					// If the same seed id appears twice in the seed list, only its first entry
 					// ever collects counts.
 					int result_index = System.Array.FindIndex( result, seed_info => seed_info.seed_id == item.itemNo );
@@ -121,9 +121,9 @@ namespace GuildRoomField {
 
 			// 預かり所に格納されているカードのリストアップ
 			yield return CommonApi.ListupGarageStart( ( items, type ) => {
-				for( int i1 = 0; i1 < items.Length; ++i1 )
+				for( int i = 0; i < items.Length; ++i )
 				{
-					var item = items[i1];
+					var item = items[i];
 					int result_index = System.Array.FindIndex( result, seed_info => seed_info.seed_id == item.itemNo );
 
 					if( result_index < 0 )
