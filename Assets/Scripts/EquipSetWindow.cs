@@ -129,14 +129,14 @@ public class EquipSetWindow : UiPanelControl
 		UIRoot uIRoot = GameSystemBase.UIRoot;
 		// When there is no UI root or no child named "EffectCamera", the effect viewport keeps its
 		// serialized camera settings.
-		Transform transform = ((!(uIRoot != null)) ? null : uIRoot.transform.Find("EffectCamera"));
-		if (transform != null)
+		Transform effectCameraTransform = ((!(uIRoot != null)) ? null : uIRoot.transform.Find("EffectCamera"));
+		if (effectCameraTransform != null)
 		{
-			UnityEngine.Camera component = transform.GetComponent<UnityEngine.Camera>();
-			effectCameraPV.sourceCamera = component;
+			UnityEngine.Camera effectCamera = effectCameraTransform.GetComponent<UnityEngine.Camera>();
+			effectCameraPV.sourceCamera = effectCamera;
 			// Full size is the orthographic size divided by the viewport height fraction; for
 			// example, 5 over a rect height of 0.5 gives 10.
-			effectCameraPV.fullSize = component.orthographicSize / component.rect.height;
+			effectCameraPV.fullSize = effectCamera.orthographicSize / effectCamera.rect.height;
 		}
 		AllowClick = true;
 	}
@@ -191,9 +191,9 @@ public class EquipSetWindow : UiPanelControl
 		GameObject[] allBarArray = partsBarPanel.GetAllBarArray();
 		for (int i = 0; i < allBarArray.Length; i++)
 		{
-			GameObject gameObject = allBarArray[i];
+			GameObject barObject = allBarArray[i];
 			// Each bar is linked only sideways, with the up and down links left null.
-			UIFocusableItemLinkElem elem = new UIFocusableItemLinkElem(gameObject.gameObject, null, null, right, left);
+			UIFocusableItemLinkElem elem = new UIFocusableItemLinkElem(barObject.gameObject, null, null, right, left);
 			focus.AddItemLinkElem(elem);
 		}
 	}
