@@ -300,11 +300,11 @@ public class EquipTypeEnhanceTypeSelectMenu : UiPanelControl
 	private void SetFocus()
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.MOVE_ONLY, gameObject);
-		m_FocusCom.onSubmitKeyAction = (obj) =>
+		m_FocusCom.onSubmitKeyAction = (focusedObject) =>
 		{
-			if (obj != null)
+			if (focusedObject != null)
 			{
-				var bar = obj.GetComponent<EquipTypeEnhanceTypeSelectBar>();
+				var bar = focusedObject.GetComponent<EquipTypeEnhanceTypeSelectBar>();
 				if (bar != null)
 				{
 					// Submitting on a real type bar moves focus to OK; the keep-current bar leaves
