@@ -205,7 +205,7 @@ public class EventCollaboGachaResultWindow : UiPanelControl
     {
         // Empties the bar callback before destroying, so a bar click during teardown cannot reach
         // this window.
-        m_scroll_bar_panel.BarClickFunc = (GameObject obj) =>
+        m_scroll_bar_panel.BarClickFunc = (GameObject bar) =>
         {
         };
 
