@@ -81,7 +81,7 @@ public partial class EvolutionRewardItemCountWindow : UiPanelControl
         m_Bag = in_bag;
         //ローカライズ
         m_TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.COUNTWINDOW_DEFAULT_LABEL);
-        Vector3 tmp = transform.localPosition;
+        Vector3 originalPosition = transform.localPosition;
         element = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Bag.itemNo);
 		// SetInfo later overwrites this label through ChangePetDisp or ChangeItemDisp, so the
 		// value shown to the player comes from there.
@@ -95,7 +95,7 @@ public partial class EvolutionRewardItemCountWindow : UiPanelControl
 		}
 		// Pins the window 265 units left of the horizontal centre of the UI root and keeps the
 		// prefab's own y and z, e.g. a root width of 1280 gives x = 640 - 265 = 375.
-		transform.localPosition = new Vector3(GameSystemBase.UIRootWidth * 0.5f - 265, tmp.y, tmp.z);
+		transform.localPosition = new Vector3(GameSystemBase.UIRootWidth * 0.5f - 265, originalPosition.y, originalPosition.z);
 
         SetInfo(m_Bag);
     }
@@ -272,7 +272,7 @@ public partial class EvolutionRewardItemCountWindow : UiPanelControl
         ServerApiResult s_res = ServerApiResult.Unknown;
         // Moves m_NowCount items of this bag from the quest inventory to storage; the callback
         // writes s_res before the branch below reads it.
-        yield return CommonApi.MoveFromGarageStart((obj) => { s_res = obj; }, InventoryType.Quest, m_Bag.itemUniqueNo, m_NowCount);
+        yield return CommonApi.MoveFromGarageStart((apiResult) => { s_res = apiResult; }, InventoryType.Quest, m_Bag.itemUniqueNo, m_NowCount);
 
         CommonUtilBase.DeleteConnectDialog();
         // The item data is looked up again after the server call rather than reusing the value
