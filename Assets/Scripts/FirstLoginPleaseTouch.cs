@@ -13,10 +13,10 @@ public class FirstLoginPleaseTouch : MonoBehaviour
 	/// </summary>
 	public static GameObject Create(Vector3 pos)
 	{
-		GameObject gameObject = new GameObject();
-		gameObject.name = OBJECT_NAME;
-		gameObject.AddComponent<FirstLoginPleaseTouch>().transform.position = pos;
-		return gameObject;
+		GameObject markerObject = new GameObject();
+		markerObject.name = OBJECT_NAME;
+		markerObject.AddComponent<FirstLoginPleaseTouch>().transform.position = pos;
+		return markerObject;
 	}
 
 	private void Awake()
