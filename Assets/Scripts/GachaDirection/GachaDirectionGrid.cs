@@ -375,13 +375,13 @@ namespace GachaDirection
         {
             // The prefab is created on the overlay layer. The gem display and continue button come
             // from dispData.
-            GachaDirectionGrid component = UIUtil.CreateUI<GachaDirectionGrid>("UIPanel/Prefab/GachaDirectionGrid", UGUI.UIManager.Layer.Overlay);
-            component.resourceTable = resources;
-            component.previewPack = previewPack;
-            component.frameArea.SetGem(gemData.gem, gemData.ticket);
-            component.frameArea.SetGemEnable(dispData.gemOk, dispData.ticketOk);
-            component.enableOneMore = dispData.continueOk;
-            return component;
+            GachaDirectionGrid grid = UIUtil.CreateUI<GachaDirectionGrid>("UIPanel/Prefab/GachaDirectionGrid", UGUI.UIManager.Layer.Overlay);
+            grid.resourceTable = resources;
+            grid.previewPack = previewPack;
+            grid.frameArea.SetGem(gemData.gem, gemData.ticket);
+            grid.frameArea.SetGemEnable(dispData.gemOk, dispData.ticketOk);
+            grid.enableOneMore = dispData.continueOk;
+            return grid;
         }
         #endregion
 
@@ -419,11 +419,11 @@ namespace GachaDirection
         {
             // The key must exist in the table. A null entry yields null instead of an instance,
             // and callers assign that null as the card's effect.
-            GameObject gameObject = resourceTable[resourceTableKey];
-            if (!gameObject)
+            GameObject prefab = resourceTable[resourceTableKey];
+            if (!prefab)
                 return null;
 
-            return Instantiate(gameObject);
+            return Instantiate(prefab);
         }
 
         /// <summary>
