@@ -110,13 +110,13 @@ public class GachaEventManager : MonoBehaviour
 		// 通信中のダイアログ作成
 		CommonUtilBase.CreateConnectDialog();
 		var currentPrefab = (Object)null;
-		yield return AssetBundleManager.LoadResourceStart((string arg1, Object arg2) =>
+		yield return AssetBundleManager.LoadResourceStart((string errorText, Object asset) =>
 		{
-			if (arg1 == null)
+			if (errorText == null)
 			{
-				if (arg2 != null)
+				if (asset != null)
 				{
-					currentPrefab = arg2;
+					currentPrefab = asset;
 				}
 			}
 		}, MAP_RESOUSE_PATH);
@@ -154,13 +154,13 @@ public class GachaEventManager : MonoBehaviour
 				path = NORMAL_EFFECT_PATH;
 			}
 
-			yield return AssetBundleManager.LoadResourceStart((string arg1, Object arg2) =>
+			yield return AssetBundleManager.LoadResourceStart((string errorText, Object asset) =>
 			{
-				if (arg1 == null)
+				if (errorText == null)
 				{
-					if (arg2 != null)
+					if (asset != null)
 					{
-						chestEffectPref = arg2;
+						chestEffectPref = asset;
 					}
 				}
 			}, path);
