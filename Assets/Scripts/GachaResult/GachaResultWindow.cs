@@ -593,17 +593,17 @@ namespace GachaResult
             else
             {
                 EmotionElement emotionElement = GlobalResources.GLOBAL_RESOURCES.emotionData.findItem(element.itemNo);
-                int num = 0;
+                int emotionNo = 0;
                 if (emotionElement != null)
                 {
-                    num = emotionElement.emotion_no;
+                    emotionNo = emotionElement.emotion_no;
                 }
                 // An emotion number of 0 means no emotion entry was found for this item, so no
                 // emotion is started.
-                if (num != 0)
+                if (emotionNo != 0)
                 {
                     preview.AvatarViewer.PreviewStart();
-                    preview.AvatarViewer.StartEmotion(num, 1f);
+                    preview.AvatarViewer.StartEmotion(emotionNo, 1f);
                 }
             }
             // The connect dialog stays up until the avatar model reports that loading has
