@@ -105,11 +105,11 @@ public class GameLogoScene : MonoBehaviour
 		yield return new WaitUntil(() => SoundManager.inst);
 
 		//BGM
-		Action<string, UnityEngine.Object> cb = (arg1, arg2) =>
+		Action<string, UnityEngine.Object> cb = (errorText, asset) =>
 		{
-			if(arg2 != null)
+			if(asset != null)
 			{
-				AudioSource bgm = ((GameObject)arg2).GetComponent<AudioSource>();
+				AudioSource bgm = ((GameObject)asset).GetComponent<AudioSource>();
 
 				SoundManager.inst.PlayBgm(bgm.clip, false);
 
@@ -297,14 +297,14 @@ public class GameLogoScene : MonoBehaviour
 
 		loadCnt++;
 		int target = loadCnt;
-		var list = AvabelSetting.Instance.GetDataOnPlatform().GameLogoSceneBackImageList;
-		if (list != null && list.Length > 0)
+		var backImages = AvabelSetting.Instance.GetDataOnPlatform().GameLogoSceneBackImageList;
+		if (backImages != null && backImages.Length > 0)
 		{
 			// リスト内で乱数を使って一つを参照する。
-			var randIdx = UnityEngine.Random.Range(0, list.Length);
-			var imgUrl = list[randIdx].ImgUrl;
-			var mainProgressY = list[randIdx].mainProgressY;
-			var subProgressY = list[randIdx].subProgressY;
+			var randIdx = UnityEngine.Random.Range(0, backImages.Length);
+			var imgUrl = backImages[randIdx].ImgUrl;
+			var mainProgressY = backImages[randIdx].mainProgressY;
+			var subProgressY = backImages[randIdx].subProgressY;
 
 			loadBgFadeTimeCount = 0;
 			loadBgFadeTime = 0.5f;
