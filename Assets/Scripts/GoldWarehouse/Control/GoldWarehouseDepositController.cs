@@ -35,9 +35,8 @@ namespace GoldWarehouse.Control
 
 		public static GoldWarehouseDepositController Create()
 		{
-			GameObject gameObject = new GameObject("goldwarehouse_deposit");
-			GoldWarehouseDepositController goldWarehouseDepositController = gameObject.AddComponent<GoldWarehouseDepositController>();
-			return goldWarehouseDepositController;
+			GameObject controllerObject = new GameObject("goldwarehouse_deposit");
+			return controllerObject.AddComponent<GoldWarehouseDepositController>();
 		}
 
 		private void Awake()
@@ -223,8 +222,8 @@ namespace GoldWarehouse.Control
 				// The fee is a whole percent of the amount, truncated toward zero. Example: 1,234
 				// at 5 percent gives 61.7, shown as 61. It is computed in double so the product
 				// cannot overflow int.
-				int num = (int)((double)inputDepositMoney * (double)depositCommission / 100.0);
-				confirmWindow.MessageLabel = string.Format(StringTable.GetStringTable(StringTable.TableData.GoldWare_3), string.Format(StringTable.GetStringTable(StringTable.TableData.UseRuby_5), num));
+				int fee = (int)((double)inputDepositMoney * (double)depositCommission / 100.0);
+				confirmWindow.MessageLabel = string.Format(StringTable.GetStringTable(StringTable.TableData.GoldWare_3), string.Format(StringTable.GetStringTable(StringTable.TableData.UseRuby_5), fee));
 			}
 			else
 			{
