@@ -27,8 +27,8 @@ namespace GoldWarehouse.Control
 
 		public static GoldWarehouseDrawerController Create()
 		{
-			GameObject gameObject = new GameObject("GoldWarehouseDrawerController");
-			return gameObject.AddComponent<GoldWarehouseDrawerController>();
+			GameObject controllerObject = new GameObject("GoldWarehouseDrawerController");
+			return controllerObject.AddComponent<GoldWarehouseDrawerController>();
 		}
 
 		private void Awake()
@@ -77,13 +77,13 @@ namespace GoldWarehouse.Control
 			// Both requests run in order before the window is built, so its labels show server
 			// values. If a callback is not invoked, the balance stays at 0, or at its previous
 			// value.
-			yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate(ChrStatResponsePacket arg1)
+			yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate(ChrStatResponsePacket chrStat)
 			{
-				haveMoney = arg1.inHaveMoney;
+				haveMoney = chrStat.inHaveMoney;
 			}, data);
-			yield return CommonApi.BankGetStatusStart(delegate(BankStatusResponse obj)
+			yield return CommonApi.BankGetStatusStart(delegate(BankStatusResponse bankStatus)
 			{
-				depositMoney = obj.money;
+				depositMoney = bankStatus.money;
 			});
 			// The window and its handlers are created once; running this again only refreshes the
 			// balance labels.
@@ -221,13 +221,13 @@ namespace GoldWarehouse.Control
 		private IEnumerator CreateDialogOnDrawerSuccess()
 		{
 			ChrStatRequestPacket data = new ChrStatRequestPacket();
-			yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate(ChrStatResponsePacket arg1)
+			yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate(ChrStatResponsePacket chrStat)
 			{
-				haveMoney = arg1.inHaveMoney;
+				haveMoney = chrStat.inHaveMoney;
 			}, data);
-			yield return CommonApi.BankGetStatusStart(delegate(BankStatusResponse obj)
+			yield return CommonApi.BankGetStatusStart(delegate(BankStatusResponse bankStatus)
 			{
-				depositMoney = obj.money;
+				depositMoney = bankStatus.money;
 			});
 			GoldWarehouseResultWindow resultWindow = GoldWarehouseResultWindow.Create();
 			resultWindow.TitleLabel = StringTable.GetStringTable(StringTable.TableData.GOLD_WAREHOUSE_DRAWER_RESULT);
