@@ -33,10 +33,10 @@ namespace GoldWarehouse.Control
 		/// <returns>ゴールド工房商品選択画面用オペレーションクラス.</returns>
 		public static GoldWarehouseTaskSelectController Create()
 		{
-			GameObject gameObject = new GameObject( "WarehouseTaskSelectController" );
+			GameObject controllerObject = new GameObject( "WarehouseTaskSelectController" );
 			// Start runs on the next frame, so a caller can subscribe to OnClose before the window
 			// exists.
-			var controller = gameObject.AddComponent<GoldWarehouseTaskSelectController>();
+			var controller = controllerObject.AddComponent<GoldWarehouseTaskSelectController>();
 			return controller;
 		}
 
