@@ -38,9 +38,9 @@ public class GoogleAccountSelector :UiPanelControl
 
 		m_BarList = new List<GoogleAccountBar>();
 
-		m_Panel.BarClickFunc = (GameObject obj) =>
+		m_Panel.BarClickFunc = (GameObject bar) =>
 		{
-			OnChildClick( obj );
+			OnChildClick( bar );
 		};
 	}
 
