@@ -55,12 +55,12 @@ public class GridBlock
 				m_grids[i] = new bool[m_width];
 				for (int j = 0; j < m_width; j++)
 				{
-					bool flag = false;
+					bool cell = false;
 					if (j < value[0].Length)
 					{
-						flag = value[i][j];
+						cell = value[i][j];
 					}
-					m_grids[i][j] = flag;
+					m_grids[i][j] = cell;
 				}
 			}
 		}
