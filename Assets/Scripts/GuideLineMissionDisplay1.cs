@@ -18,8 +18,8 @@ public class GuideLineMissionDisplay1 : IGuideLineMissionDisplay
 
 	public void CreatePanel()
 	{
-		GameObject gameObject = CommonApiBase.CreateUi("3.hud/4.GuideLine/p_guide_missionsentencea");
-		m_desc_panel = gameObject.GetComponentInChildren<GuideLineMissionDescPanel>();
+		GameObject panelRoot = CommonApiBase.CreateUi("3.hud/4.GuideLine/p_guide_missionsentencea");
+		m_desc_panel = panelRoot.GetComponentInChildren<GuideLineMissionDescPanel>();
 		// The panel's parent root is the created UI object; Delete destroys that root.
 		m_desc_panel.transform.parent.SetLocalPosZ(2f);
 	}
