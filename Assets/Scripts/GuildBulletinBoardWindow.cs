@@ -340,8 +340,8 @@ public class GuildBulletinBoardWindow : UiPanelControl {
 		List<GameObject> resultList = new List<GameObject>();
 		resultList.Add(UpdateLabel.transform.parent.gameObject); //フォーカスしようとするコンポーネントを追加
 		List<GameObject> barObjs = new List<GameObject>();
-		foreach(UnityEngine.GameObject obj in barList){
-			resultList.Add(obj.gameObject);
+		foreach(UnityEngine.GameObject barObject in barList){
+			resultList.Add(barObject.gameObject);
 		}
 		barObjs = BarPageCtrl.GetFocusObjList();
 		resultList.AddRange(barObjs);
