@@ -191,9 +191,9 @@ public class GuildCreateExec : UiPanelControl
 			// connection error branch.
 			ServerApiResult s_result = ServerApiResult.NONE;
 			// NEED_MONEY is sent together with the name; it is the value read in Awake.
-			yield return CommonApi.MakeGuildStart((obj)=>
+			yield return CommonApi.MakeGuildStart((apiResult)=>
 			{
-				s_result = obj;
+				s_result = apiResult;
 			}
 			, m_name
 			, NEED_MONEY
