@@ -201,7 +201,7 @@ public partial class GuildMemberBar : MonoBehaviour
 	{
 		// Sends the current joinFlag, which may still be the same as the server value.
 		// IsPermmisionChanged tells whether anything changed.
-		yield return CommonApi.SetGuildPermmisionStart((obj) => res(obj), m_info.charactor_no, joinFlag, false);
+		yield return CommonApi.SetGuildPermmisionStart((apiResult) => res(apiResult), m_info.charactor_no, joinFlag, false);
 	}
 
 
