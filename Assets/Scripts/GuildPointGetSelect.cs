@@ -112,14 +112,14 @@ public class GuildPointGetSelect : UiPanelControl
     private void SetFocus()
     {
         // Focus cycles through GetFocusObjList in order and wraps around at the end (LOOP).
-        UIFocusableComponent component = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LOOP, gameObject);
+        UIFocusableComponent focus = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LOOP, gameObject);
         // The buttons are referenced through the parent of their labels, so each label must stay a
         // direct child of its button object. The each-confirm checkbox gets no link entry here.
-        component.AddItemLinkElem(new UIFocusableItemLinkElem(m_OKLabel.transform.parent.gameObject, null, null, m_BulkOKLabel.transform.parent.gameObject, null));
-        component.AddItemLinkElem(new UIFocusableItemLinkElem(m_BulkOKLabel.transform.parent.gameObject, null, null, m_DetCheck.gameObject, null));
-        component.AddItemLinkElem(new UIFocusableItemLinkElem(m_DetCheck.gameObject, null, null, null, m_OKLabel.transform.parent.gameObject));
-        component.AddItemLinkElem(new UIFocusableItemLinkElem(m_EQItemCheck.gameObject, null, null, null, m_OKLabel.transform.parent.gameObject));
-        component.AddItemLinkElem(new UIFocusableItemLinkElem(m_RareItemCheck.gameObject, null, null, null, m_OKLabel.transform.parent.gameObject));
+        focus.AddItemLinkElem(new UIFocusableItemLinkElem(m_OKLabel.transform.parent.gameObject, null, null, m_BulkOKLabel.transform.parent.gameObject, null));
+        focus.AddItemLinkElem(new UIFocusableItemLinkElem(m_BulkOKLabel.transform.parent.gameObject, null, null, m_DetCheck.gameObject, null));
+        focus.AddItemLinkElem(new UIFocusableItemLinkElem(m_DetCheck.gameObject, null, null, null, m_OKLabel.transform.parent.gameObject));
+        focus.AddItemLinkElem(new UIFocusableItemLinkElem(m_EQItemCheck.gameObject, null, null, null, m_OKLabel.transform.parent.gameObject));
+        focus.AddItemLinkElem(new UIFocusableItemLinkElem(m_RareItemCheck.gameObject, null, null, null, m_OKLabel.transform.parent.gameObject));
     }
 
     private List<GameObject> GetFocusObjList()
