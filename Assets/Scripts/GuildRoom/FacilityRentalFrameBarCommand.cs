@@ -30,9 +30,9 @@ namespace GuildRoom
 
         public override void Execute()
         {
-            FacilityRentalFrameBar component = gameObject.GetComponent<FacilityRentalFrameBar>();
+            FacilityRentalFrameBar bar = gameObject.GetComponent<FacilityRentalFrameBar>();
             // Requires a FacilityRentalFrameBar with metadata on the same object.
-            FacilityRentalFrameBar.BarMetaData data = (FacilityRentalFrameBar.BarMetaData)component.MetaData;
+            FacilityRentalFrameBar.BarMetaData data = (FacilityRentalFrameBar.BarMetaData)bar.MetaData;
 
             m_select_facility_manager.select_facility = data.rental_info.facility;
             m_select_facility_manager.frame_index = data.rental_info.frame_index;
