@@ -244,9 +244,9 @@ public class GuildStyleMenuExec : UiPanelControl
 		m_FocusCom		= UIFocusableComponent.CreateAndSetFocus ( GetFocusObjList ().ToArray(), UIFocusableComponent.OperationMode.STICK, this.gameObject );
 		// The plus and minus buttons on the detail panel are driven by the submit key as well as
 		// by clicks.
-		m_FocusCom.onSubmitKeyAction	= (GameObject obj) => {
-			if( obj != null ){
-				string name = obj.name;
+		m_FocusCom.onSubmitKeyAction	= (GameObject focusedObject) => {
+			if( focusedObject != null ){
+				string name = focusedObject.name;
 
 				if (name != null) {
 					if (name == FocusName.plusButton) {
