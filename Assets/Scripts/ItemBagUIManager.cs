@@ -358,21 +358,21 @@ public class ItemBagUIManager : MonoBehaviour
     private static string GetWeaponEffectString(int _minATK, int _maxATK, int _minMATK, int _maxMATK)
     {
         string base_ = String.Empty;
-        string temp = string.Empty;
+        string effectText = string.Empty;
 
         if (_minATK > 0 && _maxATK > 0)
         {
-            base_ = temp;
-            temp = base_ + StringTable.GetStringTable(StringTable.TableData.ITEM_ITEMBAG_ITEMEFFECT_ATK) + " " + _minATK + "～" + _maxATK + "";
+            base_ = effectText;
+            effectText = base_ + StringTable.GetStringTable(StringTable.TableData.ITEM_ITEMBAG_ITEMEFFECT_ATK) + " " + _minATK + "～" + _maxATK + "";
         }
 
         if (_minMATK > 0 && _maxMATK > 0)
         {
-            base_ = temp;
-            temp = base_ + StringTable.GetStringTable(StringTable.TableData.ITEM_ITEMBAG_ITEMEFFECT_MATK) + " " + _minMATK + "～" + _maxMATK;
+            base_ = effectText;
+            effectText = base_ + StringTable.GetStringTable(StringTable.TableData.ITEM_ITEMBAG_ITEMEFFECT_MATK) + " " + _minMATK + "～" + _maxMATK;
         }
 
-        return temp;
+        return effectText;
     }
 
     /// <summary>
@@ -381,21 +381,21 @@ public class ItemBagUIManager : MonoBehaviour
     private static string GetArmorEffectString(int _DEF, int _MDEF)
     {
         string base_ = String.Empty;
-        string temp = string.Empty;
+        string effectText = string.Empty;
 
         if (_DEF > 0)
         {
-            base_ = temp;
-            temp = base_ + StringTable.GetStringTable(StringTable.TableData.ITEM_ITEMBAG_ITEMEFFECT_DEF) + " " + _DEF + "";
+            base_ = effectText;
+            effectText = base_ + StringTable.GetStringTable(StringTable.TableData.ITEM_ITEMBAG_ITEMEFFECT_DEF) + " " + _DEF + "";
         }
 
         if (_MDEF > 0)
         {
-            base_ = temp;
-            temp = base_ + StringTable.GetStringTable(StringTable.TableData.ITEM_ITEMBAG_ITEMEFFECT_MDEF) + " " + _MDEF;
+            base_ = effectText;
+            effectText = base_ + StringTable.GetStringTable(StringTable.TableData.ITEM_ITEMBAG_ITEMEFFECT_MDEF) + " " + _MDEF;
         }
 
-        return temp;
+        return effectText;
     }
 
     /// <summary>
