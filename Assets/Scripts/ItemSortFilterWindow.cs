@@ -142,17 +142,17 @@ public partial class ItemSortFilterWindow : UiPanelControl
 
 		public override string ToString()
 		{
-			string value = string.Empty; 
+			string summary = string.Empty; 
 
-			value += "WeaponFilterFlg : " + (WeaponFilterFlg) + "\n";
-			value += "AvaWeaponFilterFlg : " + (AvaWeaponFilterFlg) + "\n";
-			value += "ClothFilterFlg : " + (ClothFilterFlg) + "\n";
-			value += "AvaClothFilterFlg : " + (AvaClothFilterFlg) + "\n";
-			value += "UseFilterFlg : " + (UseFilterFlg) + "\n";
-			value += "CollectFilterFlg : " + (CollectFilterFlg) + "\n";
-			value += "SortMode : " + SortMode + "\n";
+			summary += "WeaponFilterFlg : " + (WeaponFilterFlg) + "\n";
+			summary += "AvaWeaponFilterFlg : " + (AvaWeaponFilterFlg) + "\n";
+			summary += "ClothFilterFlg : " + (ClothFilterFlg) + "\n";
+			summary += "AvaClothFilterFlg : " + (AvaClothFilterFlg) + "\n";
+			summary += "UseFilterFlg : " + (UseFilterFlg) + "\n";
+			summary += "CollectFilterFlg : " + (CollectFilterFlg) + "\n";
+			summary += "SortMode : " + SortMode + "\n";
 
-			return value;
+			return summary;
 		}
 
 		/// <summary>
