@@ -62,8 +62,8 @@ namespace Event201509
         /// </summary>
         public static EventController Create()
         {
-            GameObject obj = new GameObject("EventController");
-            return obj.AddComponent<EventController>();
+            GameObject controllerObject = new GameObject("EventController");
+            return controllerObject.AddComponent<EventController>();
         }
         // Use this for initialization
         private void Awake () {
