@@ -323,9 +323,9 @@ public class GuildBoardMenu : UiPanelControl
 		objList.Add(RecruitButtonObj);
 		objList.Add(CloseButtonLabel.transform.parent.parent.gameObject);
 
-		foreach (var obj in m_guildBarList)
+		foreach (var barObject in m_guildBarList)
 		{
-			objList.Add(obj);
+			objList.Add(barObject);
 		}
 
 		return objList;
