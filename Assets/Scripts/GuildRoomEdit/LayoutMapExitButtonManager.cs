@@ -7,10 +7,10 @@ namespace GuildRoomEdit {
 
 		public static GameObject Create()
 		{
-			GameObject obj = new GameObject("LayoutMapExitButtonManager");
-			obj.AddComponent<GuildRoomEdit.LayoutMapExitButtonManager>();
+			GameObject managerObject = new GameObject("LayoutMapExitButtonManager");
+			managerObject.AddComponent<GuildRoomEdit.LayoutMapExitButtonManager>();
 
-			return obj;
+			return managerObject;
 		}
 
 		protected override void Awake()
