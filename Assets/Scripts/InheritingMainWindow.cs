@@ -66,12 +66,12 @@ public class InheritingMainWindow : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		string text = component.name;
-		if (text != null)
+		string clickedName = component.name;
+		if (clickedName != null)
 		{
-			if (!(text == "FirstButton"))
+			if (!(clickedName == "FirstButton"))
 			{
-				if (text == "CreateButton")
+				if (clickedName == "CreateButton")
 				{
 					this.onSelectInherit?.Invoke(false);
 				}
