@@ -104,9 +104,9 @@ public class InheritingManager : MonoBehaviour
         // Create always attaches the Android variant, so Execute and ExecuteSms run the Google
         // sign-in path and the base SMS calls regardless of platform; the iOS and Editor variants
         // are only used if this line changes.
-        GameObject obj = new GameObject(typeof(InheritingManager).Name);
+        GameObject managerObject = new GameObject(typeof(InheritingManager).Name);
 
-        return obj.AddComponent<Android>();
+        return managerObject.AddComponent<Android>();
     }
 
     /// <summary>
