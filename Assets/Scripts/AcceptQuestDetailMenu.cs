@@ -137,15 +137,15 @@ public class AcceptQuestDetailMenu : UiPanelControl
     //フォーカスオブジェクトのリストを取得
     public List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
-        list.Add(m_questDetailFrame); //くえすと詳細。これでスクロールできる
+        focusObjs.Add(m_questDetailFrame); //くえすと詳細。これでスクロールできる
         // Added even when reporting is off and the button is inactive.
-        list.Add(m_reportButtonObj);    //通報申請実行ボタン
+        focusObjs.Add(m_reportButtonObj);    //通報申請実行ボタン
         // The close button is the parent of the cancel label, not the label itself.
-        list.Add(m_cancelLabel.transform.parent.gameObject); //閉じるボタン
+        focusObjs.Add(m_cancelLabel.transform.parent.gameObject); //閉じるボタン
 
-        return list;
+        return focusObjs;
     }
 
     //通報申請用追加処理
