@@ -359,18 +359,18 @@ public class AchievementCategoryMenu : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		foreach (AchievementCategoryBar barList in m_BarList)
+		List<GameObject> focusObjs = new List<GameObject>();
+		foreach (AchievementCategoryBar bar in m_BarList)
 		{
-			list.Add(barList.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
-		list.Add(m_GetButtonLabel.transform.parent.parent.gameObject);
-		list.Add(m_CloseButtonLabel.transform.parent.parent.gameObject);
+		focusObjs.Add(m_GetButtonLabel.transform.parent.parent.gameObject);
+		focusObjs.Add(m_CloseButtonLabel.transform.parent.parent.gameObject);
 		if (m_GoogleAchieveButton != null)
 		{
-			list.Add(m_GoogleAchieveButton);
+			focusObjs.Add(m_GoogleAchieveButton);
 		}
-		return list;
+		return focusObjs;
 	}
 
 	private void OnClickHelpBook()
