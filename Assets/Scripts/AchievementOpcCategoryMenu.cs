@@ -133,9 +133,9 @@ public partial class AchievementOpcCategoryMenu : UiPanelControl
 	/// <summary>
 	/// バーのクリック時のアクション
 	/// </summary>
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
-		AchievementCategoryBar bar = obj.GetComponent<AchievementCategoryBar>();
+		AchievementCategoryBar bar = barObject.GetComponent<AchievementCategoryBar>();
 		m_SelectCategoryName = bar.CategoryName;
 		foreach(AchievementCategoryBar clickBar in m_BarList)
 		{
