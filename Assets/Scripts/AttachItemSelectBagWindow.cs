@@ -285,8 +285,8 @@ public class AttachItemSelectBagWindow : UiPanelControl
 	//リスト取得時に呼ぶ。全部から削除
 	private void AllListClear()
 	{
-		foreach (List<InventoryListResponsePacket.Bag> list in m_ItemDic.Values) {
-			list.Clear();
+		foreach (List<InventoryListResponsePacket.Bag> categoryItems in m_ItemDic.Values) {
+			categoryItems.Clear();
 		}
 		m_WeaponUniqueInfoList.Clear();	//情報リストも消す
 		m_ClothUniqueInfoList.Clear();
@@ -303,9 +303,9 @@ public class AttachItemSelectBagWindow : UiPanelControl
 
 		InventoryListResponsePacket.Bag[] bags = new InventoryListResponsePacket.Bag[0];
 
-		Action<InventoryListResponsePacket> InvCallback = (obj) => {
-			bags = obj.inBag;
-			m_FrameLabel.text = obj.inBagItemCount + StringTable.GetStringTable(3204550023u) + obj.inBagFrameCount;
+		Action<InventoryListResponsePacket> InvCallback = (inventory) => {
+			bags = inventory.inBag;
+			m_FrameLabel.text = inventory.inBagItemCount + StringTable.GetStringTable(3204550023u) + inventory.inBagFrameCount;
 		};
 
 		yield return CommonApi.GetInventoryItemListStart(InvCallback);	//通信完了を待つ
@@ -313,8 +313,8 @@ public class AttachItemSelectBagWindow : UiPanelControl
 		//装備情報もネットから取る
 		CommonUtilBase.CreateConnectDialog();
 
-		Action<EquipListResponsePacket> EqCallback = (obj) => {
-			m_EQListPacket = obj;
+		Action<EquipListResponsePacket> EqCallback = (equipList) => {
+			m_EQListPacket = equipList;
 		};
 
 		yield return NetManager.inst.ExchangePacket(EqCallback, new EquipListRequestPacket());	//通信完了を待つ
@@ -323,11 +323,11 @@ public class AttachItemSelectBagWindow : UiPanelControl
 		//通信終わりは削除が丁寧やね
 
 		//各カテゴリの先頭に空欄を入れる。選ぶと添付を外す
-		foreach (List<InventoryListResponsePacket.Bag> list in m_ItemDic.Values) {
+		foreach (List<InventoryListResponsePacket.Bag> categoryItems in m_ItemDic.Values) {
 			// A default Bag is put first in every category so the top row clears the attachment;
 			// ClickBar treats itemUniqueNo <= 0 or itemNo <= 0 as that empty row, and
 			// CreateFilterList skips rows whose itemNo is 0.
-			list.Add(new InventoryListResponsePacket.Bag());
+			categoryItems.Add(new InventoryListResponsePacket.Bag());
 		}
 
 		//アイテム分ける
@@ -633,9 +633,9 @@ public class AttachItemSelectBagWindow : UiPanelControl
 	}
 
 	//バー押されたら
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
-		AttachItemBar bar = obj.GetComponent<AttachItemBar>();
+		AttachItemBar bar = barObject.GetComponent<AttachItemBar>();
 
 		if (bar == null) { return; }
 
@@ -805,18 +805,18 @@ public class AttachItemSelectBagWindow : UiPanelControl
 	{
 		// Focus order follows this list: category pull-down, bars, page buttons, close, then
 		// detail buttons.
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 		//カテゴリ選択用
-		list.AddRange(m_PullDownButton.GetFocusObjList());
+		focusObjs.AddRange(m_PullDownButton.GetFocusObjList());
 		//アイテムバー追加
-		foreach (AttachItemBar bar in m_BarList) { list.Add(bar.gameObject); }
+		foreach (AttachItemBar bar in m_BarList) { focusObjs.Add(bar.gameObject); }
 
-		list.AddRange(m_BarPageCtrl.GetFocusObjList());	//ページコントロールボタン
+		focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());	//ページコントロールボタン
 
-		list.Add(m_CloseButtonLabel.transform.parent.gameObject);	//戻るボタン
+		focusObjs.Add(m_CloseButtonLabel.transform.parent.gameObject);	//戻るボタン
 
-		list.AddRange(m_AttachDetail.GetFocusObjList());	//詳細ボタン追加
+		focusObjs.AddRange(m_AttachDetail.GetFocusObjList());	//詳細ボタン追加
 
-		return list;
+		return focusObjs;
 	}
 }
