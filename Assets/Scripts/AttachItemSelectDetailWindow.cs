@@ -78,10 +78,10 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 		{
 			m_isTask = true;
 			CommonUtilBase.CreateConnectDialog();
-			StartCoroutine(ItemDescription.SetDescription(m_Bag, 0, delegate(ItemDescription.ItemDescInfo arg1)
+			StartCoroutine(ItemDescription.SetDescription(m_Bag, 0, delegate(ItemDescription.ItemDescInfo descInfo)
 			{
-				m_ItemDescPanel.DescText = arg1.desc;
-				m_DispItemBar.SetItemDescInfo(arg1, itemElem);
+				m_ItemDescPanel.DescText = descInfo.desc;
+				m_DispItemBar.SetItemDescInfo(descInfo, itemElem);
 				// The attach button shows only after the description arrives, so it cannot be
 				// pressed before the item is fully shown.
 				m_AttachButton.SetActive(value: true);
@@ -124,11 +124,11 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 
 	public List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.AddRange(m_ItemDescPanel.GetFocusObjList());
-		list.AddRange(m_CountInput.GetFocusObjList());
-		list.Add(m_AttachButtonLabel.transform.parent.gameObject);
-		return list;
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.AddRange(m_ItemDescPanel.GetFocusObjList());
+		focusObjs.AddRange(m_CountInput.GetFocusObjList());
+		focusObjs.Add(m_AttachButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 
 }
