@@ -500,8 +500,8 @@ public class AutoQuestManager : MonoBehaviour
 
     AutoQuestNavigateAgent CreateAgent()
     {
-        GameObject obj = Instantiate(agentPrefab);
-        return obj.GetComponent<AutoQuestNavigateAgent>();
+        GameObject agentObject = Instantiate(agentPrefab);
+        return agentObject.GetComponent<AutoQuestNavigateAgent>();
     }
 
     public Vector3 GetAgentPos() { return agent.transform.position; }
