@@ -305,9 +305,9 @@ public class AvatarChangeEquipWindow : UiPanelControl
                 continue;
             }
 
-            yield return NetManager.inst.ExchangePacket<EquipTakeOffResponsePacket>(delegate (EquipTakeOffResponsePacket obj)
+            yield return NetManager.inst.ExchangePacket<EquipTakeOffResponsePacket>(delegate (EquipTakeOffResponsePacket response)
                 {
-                    inResult = obj.inResult;
+                    inResult = response.inResult;
                 },
                 new EquipTakeOffRequestPacket(itemUniqueId));
 
@@ -358,9 +358,9 @@ public class AvatarChangeEquipWindow : UiPanelControl
                     yield break;
             }
 
-            yield return NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>(delegate (EquipPutOnResponsePacket obj)
+            yield return NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>(delegate (EquipPutOnResponsePacket response)
                 {
-                    inResult = obj.inResult;
+                    inResult = response.inResult;
                 },
                 new EquipPutOnRequestPacket(itemUniqueId, (int)iAvatarParts, false));
 
