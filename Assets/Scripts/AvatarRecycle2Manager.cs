@@ -85,8 +85,8 @@ public class AvatarRecycle2Manager : WindowManager
         // The equipped list must be fetched before the bag is read, because the bag filter below
         // compares against it.
         yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(
-        obj => {
-            equip_items = obj;
+        equipList => {
+            equip_items = equipList;
         },
         new EquipListRequestPacket()
         );
@@ -94,8 +94,8 @@ public class AvatarRecycle2Manager : WindowManager
         CommonUtilBase.CreateConnectDialog();
 
         // Warehouse and bag avatars go into the same list, told apart only by their filter value.
-        yield return CommonApi.ListupGarageStart((obj, num) => {
-            foreach (var bag in obj)
+        yield return CommonApi.ListupGarageStart((garageItems, garageMax) => {
+            foreach (var bag in garageItems)
             {
                 var itemData = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
                 if (!itemData.isAvatar)
@@ -112,8 +112,8 @@ public class AvatarRecycle2Manager : WindowManager
             }
 
         });
-        yield return CommonApi.GetInventoryItemListStart(obj => {
-            foreach (var bag in obj.inBag)
+        yield return CommonApi.GetInventoryItemListStart(inventory => {
+            foreach (var bag in inventory.inBag)
             {
                 var itemData = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
                 if (!itemData.isAvatar)
