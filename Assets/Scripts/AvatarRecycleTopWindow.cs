@@ -77,9 +77,9 @@ public class AvatarRecycleTopWindow : UiPanelControl
 		ConstElement	useItemCount = GlobalResources.GLOBAL_RESOURCES.constData.Find( GameConstants.AVATARRECYCLE_USE_ITEMNO );
 
 		//生産アイテム一覧取得
-		yield return CommonApi.GetInventoryItemListStart( ( InventoryListResponsePacket obj ) => { 
+		yield return CommonApi.GetInventoryItemListStart( ( InventoryListResponsePacket inventory ) => { 
 				
-				foreach( InventoryListResponsePacket.Bag element in obj.inBag )
+				foreach( InventoryListResponsePacket.Bag element in inventory.inBag )
 				{
 					// Locked items are left out of both the coin check and the list passed on to
 					// the coin window.
@@ -91,9 +91,9 @@ public class AvatarRecycleTopWindow : UiPanelControl
 			});
 
 		//ガレージ一覧取得
-		yield return CommonApi.ListupGarageStart( ( obj, num ) => {
+		yield return CommonApi.ListupGarageStart( ( garageItems, garageMax ) => {
 
-				foreach( InventoryListResponsePacket.Bag element in obj ) 
+				foreach( InventoryListResponsePacket.Bag element in garageItems ) 
 				{
 					if( element.locked == false ) {
 						m_ItemList.Add( element );
