@@ -95,12 +95,12 @@ public class AvatarRecycle2MaterialAvatarConfirmationWindow : UiPanelControl
 
     public GameObject[] GetForcusObjectList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
-        list.AddRange(m_desc_panel.GetFocusObjList());
+        focusObjs.AddRange(m_desc_panel.GetFocusObjList());
         // Focus targets are the buttons, taken as the parents of their label objects.
-        list.Add(m_recycle_button_label.gameObject.transform.parent.gameObject);
-        list.Add(m_back_button_label.gameObject.transform.parent.gameObject);
-        return list.ToArray();
+        focusObjs.Add(m_recycle_button_label.gameObject.transform.parent.gameObject);
+        focusObjs.Add(m_back_button_label.gameObject.transform.parent.gameObject);
+        return focusObjs.ToArray();
     }
 }

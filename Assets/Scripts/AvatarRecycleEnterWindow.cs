@@ -151,13 +151,13 @@ public class AvatarRecycleEnterWindow : UiPanelControl {
 	}
 	
 	private System.Collections.Generic.List<GameObject> GetFocusObjList() {
-		System.Collections.Generic.List<GameObject> list = new System.Collections.Generic.List<GameObject>();
-		list.AddRange(this.m_DescPanel.GetFocusObjList());
+		System.Collections.Generic.List<GameObject> focusObjs = new System.Collections.Generic.List<GameObject>();
+		focusObjs.AddRange(this.m_DescPanel.GetFocusObjList());
 		// The focus targets are the buttons, taken as the parents of the labels, so the label
 		// hierarchy must stay label-under-button.
-		list.Add(this.m_OKButtonLabel.transform.parent.gameObject);
-		list.Add(this.m_CancelButtonLabel.transform.parent.gameObject);
-		return list;
+		focusObjs.Add(this.m_OKButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(this.m_CancelButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
     
 }

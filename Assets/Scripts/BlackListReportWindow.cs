@@ -207,10 +207,10 @@ public class BlackListReportWindow : UiPanelControl {
 	}
 
 	private List<GameObject> GetFocusObjList() {
-		List<GameObject> list = new List<GameObject>();
-		list.Add(this.m_Input.gameObject);
-		list.Add(this.m_OKButtonLabel.transform.parent.gameObject);
-		list.Add(this.m_CancelButtonLabel.transform.parent.gameObject);
-		return list;
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(this.m_Input.gameObject);
+		focusObjs.Add(this.m_OKButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(this.m_CancelButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 }
