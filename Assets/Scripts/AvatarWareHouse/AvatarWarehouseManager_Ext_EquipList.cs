@@ -6,10 +6,10 @@ namespace AvatarWareHouse {
     public partial class AvatarWarehouseManager {
         public IEnumerator UpdateEquipList() {
 
-            yield return NetManager.inst.ExchangePacket(delegate (EquipListResponsePacket obj) {
+            yield return NetManager.inst.ExchangePacket(delegate (EquipListResponsePacket response) {
                 // The reference is replaced wholesale, so CheckEquip always reads the most recent
                 // server list.
-                equipList = obj.avatarItemList;
+                equipList = response.avatarItemList;
             }, new EquipListRequestPacket());
         }
     }
