@@ -25,10 +25,10 @@ namespace AvatarWareHouse {
             // leaves zero items instead of null.
             InventoryListResponsePacket.Bag[] itemList = new InventoryListResponsePacket.Bag[0];
 
-            yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket obj) {
-                itemList = obj.inBag;
-                bagMaxFrame = obj.inBagFrameCount;
-                bagUseFrame = obj.inBagItemCount;
+            yield return CommonApi.GetInventoryItemListStart(delegate (InventoryListResponsePacket inventory) {
+                itemList = inventory.inBag;
+                bagMaxFrame = inventory.inBagFrameCount;
+                bagUseFrame = inventory.inBagItemCount;
             });
 
             // The lists are cleared, not replaced, so references to them held elsewhere stay
@@ -63,12 +63,12 @@ namespace AvatarWareHouse {
 
             InventoryListResponsePacket.Bag[] itemList = new InventoryListResponsePacket.Bag[0];
 
-            yield return CommonApi.ListupGarageStart(delegate (InventoryListResponsePacket.Bag[] list, int capacity) {
+            yield return CommonApi.ListupGarageStart(delegate (InventoryListResponsePacket.Bag[] garageItems, int capacity) {
                 warehouseMaxFrame = capacity;
                 // The used count is the length of the returned list, not a count the server sends.
-                warehouseUseFrame = list.Length;
+                warehouseUseFrame = garageItems.Length;
 
-                itemList = list;
+                itemList = garageItems;
             });
 
             if (warehouseItemDic.Count > 0) {
@@ -87,13 +87,13 @@ namespace AvatarWareHouse {
 
             InventoryListResponsePacket.Bag[] itemList = new InventoryListResponsePacket.Bag[0];
 
-            yield return NetManager.inst.ExchangePacket(delegate (AvatarGarage.AvatarGarageGetInfoResponsePacket obj) {
+            yield return NetManager.inst.ExchangePacket(delegate (AvatarGarage.AvatarGarageGetInfoResponsePacket garageInfo) {
 
-                avatarWarehouseMaxFrame = obj.Capacity;
+                avatarWarehouseMaxFrame = garageInfo.Capacity;
                 // The used count comes from the number of items returned, and it feeds the
                 // free-space check in DepositAvatarWarehouse.
-                avatarWarehouseUseFrame = obj.GarageItems.Length;
-                itemList = obj.GarageItems;
+                avatarWarehouseUseFrame = garageInfo.GarageItems.Length;
+                itemList = garageInfo.GarageItems;
 
             }, new AvatarGarage.AvatarGarageGetInfoRequestPacket());
 
