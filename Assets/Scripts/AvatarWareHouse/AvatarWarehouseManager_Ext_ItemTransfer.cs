@@ -15,22 +15,22 @@ namespace AvatarWareHouse {
             if (dst == null)
                 dst = delegate () { };
 
-            List<AvatarGarage.AvatarInventoryRequestInfo> list = new List<AvatarGarage.AvatarInventoryRequestInfo>();
+            List<AvatarGarage.AvatarInventoryRequestInfo> requestInfos = new List<AvatarGarage.AvatarInventoryRequestInfo>();
 
             for (int i = 0; i < drawerList.Length; i++) {
                 // Every entry asks for a count of 1, whatever each entry's itemCount is.
                 AvatarGarage.AvatarInventoryRequestInfo Info = new AvatarGarage.AvatarInventoryRequestInfo(drawerList[i].itemUniqueNo, 1);
-                list.Add(Info);
+                requestInfos.Add(Info);
             }
 
             CommonUtilBase.CreateConnectDialog();
 
             ServerApiResult result = ServerApiResult.RESULT_COMMUNICATION_ERROR;
 
-            yield return NetManager.inst.ExchangePacket(delegate (AvatarGarage.AvatarGarageTakeOutItemResponsePacket obj) {
-                result = obj.Result;
+            yield return NetManager.inst.ExchangePacket(delegate (AvatarGarage.AvatarGarageTakeOutItemResponsePacket response) {
+                result = response.Result;
 
-            }, new AvatarGarage.AvatarGarageTakeOutItemRequestPacket(type, list.ToArray()));
+            }, new AvatarGarage.AvatarGarageTakeOutItemRequestPacket(type, requestInfos.ToArray()));
 
             //結果
             string title = StringTable.GetStringTable(StringTable.TableData.AVATARWAREHOUSE_20200916_151155_4);
@@ -258,19 +258,19 @@ namespace AvatarWareHouse {
                 yield break;
 
             // 預入物リストアップ
-            List<AvatarGarage.AvatarInventoryRequestInfo> list = new List<AvatarGarage.AvatarInventoryRequestInfo>();
+            List<AvatarGarage.AvatarInventoryRequestInfo> requestInfos = new List<AvatarGarage.AvatarInventoryRequestInfo>();
 
             for (int i = 0; i < depositList.Length; i++) {
                 AvatarGarage.AvatarInventoryRequestInfo Info = new AvatarGarage.AvatarInventoryRequestInfo(depositList[i].itemUniqueNo, 1);
-                list.Add(Info);
+                requestInfos.Add(Info);
             }
 
             // If the response callback never runs, the result reported is a communication error.
             ServerApiResult result = ServerApiResult.RESULT_COMMUNICATION_ERROR;
 
-            yield return NetManager.inst.ExchangePacket(delegate (AvatarGarage.AvatarGaragePutItemResponsePacket obj) {
-                result = obj.Result;
-            }, new AvatarGarage.AvatarGaragePutItemRequestPacket(type, list.ToArray()));
+            yield return NetManager.inst.ExchangePacket(delegate (AvatarGarage.AvatarGaragePutItemResponsePacket response) {
+                result = response.Result;
+            }, new AvatarGarage.AvatarGaragePutItemRequestPacket(type, requestInfos.ToArray()));
 
             dst?.Invoke(result);
         }
