@@ -147,7 +147,7 @@ public class BlackListDetailWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 
 		//新規登録
-		yield return CommonApi.BlackListChangeStart((obj) => { result = obj; }, m_Player.playerNo, true);
+		yield return CommonApi.BlackListChangeStart((apiResult) => { result = apiResult; }, m_Player.playerNo, true);
 		// The local block list is updated whatever the server returned, so it can disagree with
 		// the server after a failed call.
 		OPCManager.inst.BlackListRegist(m_Player.playerNo, true);
