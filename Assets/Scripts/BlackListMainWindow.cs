@@ -91,7 +91,7 @@ public class BlackListMainWindow : UiPanelControl
 
         // Each bar click runs as its own coroutine, so the confirmation dialog can wait over
         // several frames.
-        m_ScrollBarPanel.BarClickFunc = (GameObject obj) => StartCoroutine(ClickBar(obj));
+        m_ScrollBarPanel.BarClickFunc = (GameObject barObject) => StartCoroutine(ClickBar(barObject));
     }
 
     ///<summary>テキスト文言適用</summary>
@@ -141,9 +141,9 @@ public class BlackListMainWindow : UiPanelControl
     private void Createbar()
     {
         m_ScrollBarPanel.CreateAndSetBar<BlackListBar>(
-            (obj, index) =>
+            (bar, index) =>
             {
-                obj.transform.SetLocalPosZ(0.0f);
+                bar.transform.SetLocalPosZ(0.0f);
             },
             (barList) =>
             {
