@@ -55,8 +55,8 @@ public class BlackListSearchWindow : UiPanelControl {
 		base.Awake();
 		m_OPCList = new List<OPCInfo>();
 		m_BarList = new List<BlackListBar>();
-		m_PageCtrl.UpdateFunc = (obj) => { UpdateBar(); };
-		m_ScrollBarPanel.BarClickFunc = (GameObject obj) => { ClickBar(obj); };
+		m_PageCtrl.UpdateFunc = (page) => { UpdateBar(); };
+		m_ScrollBarPanel.BarClickFunc = (GameObject barObject) => { ClickBar(barObject); };
 
 		// This runs in Awake, before any bars exist, so the focus set starts without bars. Init
 		// refreshes it through SetParts.
@@ -96,8 +96,8 @@ public class BlackListSearchWindow : UiPanelControl {
 
 	private void BarCreate(){
 		this.m_ScrollBarPanel.CreateAndSetBar<BlackListBar>(
-			(BlackListBar obj, int idx) => { obj.transform.SetLocalPosZ(0f); },
-			(List<BlackListBar> list) => { m_BarList = list;}, MAX_BAR_COUNT, "BlackListBar");
+			(BlackListBar bar, int idx) => { bar.transform.SetLocalPosZ(0f); },
+			(List<BlackListBar> bars) => { m_BarList = bars;}, MAX_BAR_COUNT, "BlackListBar");
 		this.m_ScrollBarPanel.ScrollReset();
 	}
 
@@ -189,11 +189,11 @@ public class BlackListSearchWindow : UiPanelControl {
 
 	private void DestroyBar() {
 
-		foreach(BlackListBar obj in this.m_BarList) {
+		foreach(BlackListBar bar in this.m_BarList) {
 			// Detaching first takes the bar out of the hierarchy right away, because Destroy only
 			// takes effect at the end of the frame.
-			obj.transform.parent = null;
-			UnityEngine.Object.Destroy(obj.gameObject);
+			bar.transform.parent = null;
+			UnityEngine.Object.Destroy(bar.gameObject);
 		}
 
 		this.m_BarList.Clear();
