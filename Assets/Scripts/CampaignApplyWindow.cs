@@ -246,24 +246,24 @@ public class CampaignApplyWindow : UiPanelControl
     private List<GameObject> GetFocusObjList()
     {
         // The order here sets vertical focus movement: all bars first, then close, apply and URL.
-        var list = new List<GameObject>();
+        var focusObjs = new List<GameObject>();
 
         // 申し込み情報
         for (var i = 0; i < barList.Count; i++)
         {
-            list.Add(barList[i].gameObject);
+            focusObjs.Add(barList[i].gameObject);
         }
 
         // 閉じる
-        list.Add(closeButton);
+        focusObjs.Add(closeButton);
 
         // 申し込み
-        list.Add(applyButton);
+        focusObjs.Add(applyButton);
 
         // URLを開く
-        list.Add(urlButton);
+        focusObjs.Add(urlButton);
 
-        return list;
+        return focusObjs;
     }
 
     private UIFocusableComponent focus;
