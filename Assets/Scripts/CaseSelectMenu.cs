@@ -172,8 +172,8 @@ public class CaseSelectMenu : UiPanelControl
         }
         else
         {
-            var obj = CrystalCaseManager.CreateNPC(m_npcNo);
-            m_caseMenuObj = obj.gameObject;
+            var caseManager = CrystalCaseManager.CreateNPC(m_npcNo);
+            m_caseMenuObj = caseManager.gameObject;
         }
     }
 
@@ -187,8 +187,8 @@ public class CaseSelectMenu : UiPanelControl
         }
         else
         {
-            var obj = ElementCaseManager.CreateNPC(m_npcNo);
-            m_caseMenuObj = obj.gameObject;
+            var caseManager = ElementCaseManager.CreateNPC(m_npcNo);
+            m_caseMenuObj = caseManager.gameObject;
         }
     }
 
@@ -199,8 +199,8 @@ public class CaseSelectMenu : UiPanelControl
 
     private void SetFocus()
     {
-        var list = GetFocusObjList();
-        UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.ONLY_VERTICAL, gameObject);
+        var focusObjs = GetFocusObjList();
+        UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.ONLY_VERTICAL, gameObject);
     }
 
     /// <summary>
@@ -208,10 +208,10 @@ public class CaseSelectMenu : UiPanelControl
     /// </summary>
     private List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>();
-        list.Add(m_crystaCaseButtonLabel.transform.parent.gameObject);
-        list.Add(m_elementCaseButtonLabel.transform.parent.gameObject);
-        list.Add(m_closeButtonLabel.transform.parent.gameObject);
-        return list;
+        var focusObjs = new List<GameObject>();
+        focusObjs.Add(m_crystaCaseButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_elementCaseButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_closeButtonLabel.transform.parent.gameObject);
+        return focusObjs;
     }
 }
