@@ -259,7 +259,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
 
         int dungeonPoint = 0;
 
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((obj) => { dungeonPoint = obj.inAdventurePoint; }, new ChrStatRequestPacket());
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((chrStat) => { dungeonPoint = chrStat.inAdventurePoint; }, new ChrStatRequestPacket());
 
         CommonUtilBase.DeleteConnectDialog();
 
@@ -289,7 +289,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
 
         int campaignId = this.campaignElement == null ? 0 : campaignElement.id;
 
-        yield return CommonApi.ChallengeMakeRoomStart((arg1) => { result = arg1; }, m_Amount + 1, m_ChalleDunElement.limit_time, m_StartWaitTime, organizeType.ToString(), string.Empty, FieldVsRule.CHALLENGE_DUNGEON, 1, m_ChalleDunElement.dungeon_id, m_LimitMinLv, m_LimitMaxLv, campaignId);
+        yield return CommonApi.ChallengeMakeRoomStart((apiResult) => { result = apiResult; }, m_Amount + 1, m_ChalleDunElement.limit_time, m_StartWaitTime, organizeType.ToString(), string.Empty, FieldVsRule.CHALLENGE_DUNGEON, 1, m_ChalleDunElement.dungeon_id, m_LimitMinLv, m_LimitMaxLv, campaignId);
 
         CommonUtilBase.DeleteConnectDialog();
 
@@ -354,7 +354,7 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
 
         // The room id comes from the list call; if the callback never runs, room stays 0 and is
         // still passed to PvpEnterMap.
-        yield return CommonApi.ChallengeListRoomStart((arg1, arg2) => { room = arg1; }, CommonApi.PvpRoomSerchOrganizeType.FULL_LEVEL);
+        yield return CommonApi.ChallengeListRoomStart((nextPageToken, rooms) => { room = nextPageToken; }, CommonApi.PvpRoomSerchOrganizeType.FULL_LEVEL);
 
         m_isBackKey = true;
 
@@ -461,16 +461,16 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
     private void SetFocus()
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusListObj().ToArray(),UIFocusableComponent.OperationMode.VERTICAL,this.gameObject);
-        m_FocusCom.onSubmitKeyAction = (obj) =>
+        m_FocusCom.onSubmitKeyAction = (focusedObject) =>
         {
-            if (obj == null)
+            if (focusedObject == null)
             {
                 return;
             }
 
-            if (obj.name == nameof(m_PopupList))
+            if (focusedObject.name == nameof(m_PopupList))
             {
-                var popup = obj.GetComponent<PvPopUpList>();
+                var popup = focusedObject.GetComponent<PvPopUpList>();
                 // Popup item labels exist only after the popup opens, so a separate focus list is
                 // built over them on submit.
                 var labelList = popup.mChild.GetComponentsInChildren<UILabel>();
