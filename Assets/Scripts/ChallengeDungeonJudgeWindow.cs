@@ -41,15 +41,15 @@ public class ChallengeDungeonJudgeWindow : UiPanelControl
 	public static ChallengeDungeonJudgeWindow Create(System.Action<GameConstants.WindowResult> in_result, bool in_jItemPossession, 
         ItemElement in_judgeEle, long in_jItemUID, int in_floor_id)
 	{
-        var obj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwn<string>(930679972u)).GetComponent<ChallengeDungeonJudgeWindow> ();
-        obj.Init(
+        var window = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwn<string>(930679972u)).GetComponent<ChallengeDungeonJudgeWindow> ();
+        window.Init(
             in_result,
             in_jItemPossession,
             in_judgeEle,
             in_jItemUID,
             in_floor_id);
 
-		return obj;
+		return window;
 	}
 
 	/// <summary>
