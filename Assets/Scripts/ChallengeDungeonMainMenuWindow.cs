@@ -459,9 +459,9 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
 		}
 
 		//ギルドの募集を取得する
-		yield return CommonApi.ChallengeListRoomStart((arg1, arg2) =>
+		yield return CommonApi.ChallengeListRoomStart((nextPageToken, rooms) =>
 		{
-			roomInfos = arg2;
+			roomInfos = rooms;
 		}, CommonApi.PvpRoomSerchOrganizeType.GUILD);
 
 		PvpRoomInfo[] guildRoomArray = roomInfos;
@@ -494,9 +494,9 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
 		}
 
 		//募集全てを取得する
-		yield return CommonApi.ChallengeListRoomStart((arg1, arg2) =>
+		yield return CommonApi.ChallengeListRoomStart((nextPageToken, rooms) =>
 		{
-			roomInfos = arg2;
+			roomInfos = rooms;
 		}, CommonApi.PvpRoomSerchOrganizeType.ANY_JOIN);
 
 		//部屋毎で詳細を取得して、いろいろ判定
