@@ -74,7 +74,7 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
 
         // Until this returns, the array stays empty. Any dungeon that has a nonzero key dungeon id
         // is then treated as locked.
-        yield return CommonApi.ChallengeDungeonGetClearListStart(arg1 => m_ClearDungeonInfoArray = arg1);
+        yield return CommonApi.ChallengeDungeonGetClearListStart(clearInfos => m_ClearDungeonInfoArray = clearInfos);
 
         CommonUtilBase.DeleteConnectDialog();
 
@@ -155,9 +155,9 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
         // second sync on top of it.
         this.m_UpdateInfoNow = true;
 
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((arg1) =>
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((chrStat) =>
         {
-            this.m_TryNum = arg1.inAdventurePoint;
+            this.m_TryNum = chrStat.inAdventurePoint;
 
             int alltime = 0;
 
@@ -171,7 +171,7 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
             if (alltime < 0)
                 alltime = 0;
 
-            this.m_RepairTime = arg1.inAdventureHealTime.Add(TimeSpan.FromMinutes(alltime));
+            this.m_RepairTime = chrStat.inAdventureHealTime.Add(TimeSpan.FromMinutes(alltime));
             this.m_UpdateInfoNow = false;
             // The countdown in TimeUpdate is measured from this moment in unscaled time, so
             // pausing or slowing the game does not change it.
@@ -225,12 +225,12 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
 
         List<UnityEngine.Coroutine> coroutineList = new List<Coroutine>();
 
-        coroutineList.Add(CommonApi.ListupGarageStart((arg1, arg2) => {
-            this.m_BagItemList.AddRange(arg1);
+        coroutineList.Add(CommonApi.ListupGarageStart((garageItems, garageMax) => {
+            this.m_BagItemList.AddRange(garageItems);
         }));
 
-        coroutineList.Add(CommonApi.GetInventoryItemListStart((arg1) => {
-            this.m_BagItemList.AddRange(arg1.inBag);
+        coroutineList.Add(CommonApi.GetInventoryItemListStart((inventory) => {
+            this.m_BagItemList.AddRange(inventory.inBag);
         }));
 
         // Each coroutine is waited on in turn, so the method finishes only after both lists have
@@ -370,9 +370,9 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
 
     public IEnumerator GetNowTime()
     {
-        yield return CommonApi.GetServerTime(arg1 =>
+        yield return CommonApi.GetServerTime(serverTime =>
         {
-            this.m_NowTime = OfficialPvMenuManager.GetServerTime(arg1);
+            this.m_NowTime = OfficialPvMenuManager.GetServerTime(serverTime);
         });
     }
 
@@ -407,7 +407,7 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
         if (hasKeyItem)
         {
             bool useKey = false;
-            YesNoExec yesNoWindow = YesNoExec.Create((arg1) => { useKey = arg1; }, StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_USE_KEY_TITLE)
+            YesNoExec yesNoWindow = YesNoExec.Create((accepted) => { useKey = accepted; }, StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_USE_KEY_TITLE)
                                                                                 , string.Format(StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_USE_KEY_CONTENT), itemInfo.jpName));
             // A destroyed Unity object compares as false. The loop waits one frame at a time until
             // the dialog has closed itself.
@@ -503,9 +503,9 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
         return false;
     }
 
-    private void CreateDPRepairWindow(GameObject obj, bool isFailInDP)
+    private void CreateDPRepairWindow(GameObject preWindow, bool isFailInDP)
     {
-        obj.SetActive(false);
+        preWindow.SetActive(false);
         DPRepairMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Challenge_dungeon/Challenge_dungeon_try_fail_menu").GetComponent<ChallengeDungeonTryFailMenu>();
         this.DPRepairItemSelectMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Challenge_dungeon/Challenge_dungeon_itemselect_menu").GetComponent<EvolutionDungeonItemSelectMenu>();
 
@@ -517,7 +517,7 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
         // It starts with an empty bag, meaning no item chosen yet. ChangeDPReparMenu later
         // re-inits the menu with the selected item.
         this.DPRepairMenu.Init(new InventoryListResponsePacket.Bag(), isFailInDP);
-        this.DPRepairMenu.PreWindow = obj;
+        this.DPRepairMenu.PreWindow = preWindow;
     }
 
     public void CreateDPRepairWindow_UseItem(GameObject obj, InventoryListResponsePacket.Bag bag)
