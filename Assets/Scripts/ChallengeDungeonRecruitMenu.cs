@@ -264,9 +264,9 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		//プレイヤー情報貰わないととれない
 		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(
-		(obj) =>
+		(chrStat) =>
 		{
-			dungeonPoint = obj.inAdventurePoint;
+			dungeonPoint = chrStat.inAdventurePoint;
 		},
 		new ChrStatRequestPacket());
 
@@ -285,9 +285,9 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 		}
 
 		PvpReserveResponsePacket response = null;
-		yield return CommonApi.PvpReserveStart(obj =>
+		yield return CommonApi.PvpReserveStart(reserveResponse =>
 		{
-			response = obj;
+			response = reserveResponse;
 		},
 		m_RoomInfo.room_uid);
 
