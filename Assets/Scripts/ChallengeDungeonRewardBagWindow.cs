@@ -257,15 +257,15 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
         #region インベントリ情報リクエスト
 
         yield return CommonApi.GetInventoryItemListStart(
-                obj =>
+                inventory =>
                 {
                     // Every bag starts in the all-items list; Init later removes the equipped and
                     // locked ones and copies the rest into their kind's list.
-                    m_ItemInfoList[(int) ItemBagUIManager.ItemCategory.ALL_ITEM].AddRange(obj.inBag);
+                    m_ItemInfoList[(int) ItemBagUIManager.ItemCategory.ALL_ITEM].AddRange(inventory.inBag);
 
-                    m_FrameLabel.text = obj.inBagItemCount +
+                    m_FrameLabel.text = inventory.inBagItemCount +
                         StringTable.GetStringTable( StringTable.TableData.SLASH ) +
-                        obj.inBagFrameCount;
+                        inventory.inBagFrameCount;
                 });
 
         #endregion インベントリ情報リクエスト
@@ -273,7 +273,7 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
         #region ビルド情報リクエスト
 
         yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(
-                obj => { m_EQListPacket = obj; },
+                equipList => { m_EQListPacket = equipList; },
                 new EquipListRequestPacket());
 
         #endregion ビルド情報リクエスト
@@ -666,11 +666,11 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 
         // ここでのみ処理が変更なので実装
         m_FocusCom.onSubmitKeyAction =
-        (obj) =>
+        (focusedObject) =>
         {
             // Submitting on a bag bar turns category focus on.
-            if ( obj != null )
-            if ( obj.name == "BagItemBar" )
+            if ( focusedObject != null )
+            if ( focusedObject.name == "BagItemBar" )
                 m_CatFocusCom.enabled = true;
         };
 
@@ -681,10 +681,10 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 
         // ここでのみ処理が変更なので実装
         m_CatFocusCom.onSubmitKeyAction =
-        (obj) =>
+        (focusedObject) =>
         {
             // Submitting on a category turns its own focus off again.
-            if ( obj != null )
+            if ( focusedObject != null )
             if ( m_CatFocusCom.enabled == true )
                 m_CatFocusCom.enabled = false;
         };
@@ -714,23 +714,23 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
-        list.Add( m_CategoryButtonLabel.transform.parent.gameObject );
+        focusObjs.Add( m_CategoryButtonLabel.transform.parent.gameObject );
 
         foreach ( var sub_obj in m_BarList )
-            list.Add( sub_obj.gameObject );
+            focusObjs.Add( sub_obj.gameObject );
 
-        list.AddRange( m_BarPageCtrl.GetFocusObjList() );
+        focusObjs.AddRange( m_BarPageCtrl.GetFocusObjList() );
 
-        list.Add( m_CloseButtonLabel.transform.parent.gameObject );
+        focusObjs.Add( m_CloseButtonLabel.transform.parent.gameObject );
 
-        return list;
+        return focusObjs;
     }
 
     private List<GameObject> GetCatFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
         var category_bar = m_CategoryBarArray;
 
@@ -740,9 +740,9 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 
             // Null slots are skipped, so this is usable before CategoryBarCreate fills the array.
             if ( bar != null )
-                list.Add( bar.gameObject );
+                focusObjs.Add( bar.gameObject );
         }
 
-        return list;
+        return focusObjs;
     }
 }
