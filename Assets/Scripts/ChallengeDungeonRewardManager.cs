@@ -120,12 +120,12 @@ public class ChallengeDungeonRewardManager : MonoBehaviour
 
     public IEnumerator RewardInfoUpdate()
     {
-        yield return CommonApi.ChallengeItemListStart(new Action<ChallengeItemListResponse>(arg1 =>
+        yield return CommonApi.ChallengeItemListStart(new Action<ChallengeItemListResponse>(response =>
         {
             // A null response, or one without infoS, keeps the previous reward list instead of
             // clearing it.
-            if (arg1 == null) { return; }
-            if (arg1.infoS != null) m_RewardInfos = arg1.infoS;
+            if (response == null) { return; }
+            if (response.infoS != null) m_RewardInfos = response.infoS;
         }));
 
         // This runs after every refresh, so chests for floors that newly gained reward info appear
