@@ -239,11 +239,11 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl {
 	
 	private List<GameObject> GetFocusObjList()
 	{
-		var list = new List<GameObject>();
-		list.Add(m_OpenButtonObj);
+		var focusObjs = new List<GameObject>();
+		focusObjs.Add(m_OpenButtonObj);
 		// The cancel button is reached through its label's parent, so the label must stay a direct
 		// child of the button.
-		list.Add(m_CancelButtonLabel.transform.parent.gameObject);
-		return list;
+		focusObjs.Add(m_CancelButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 }
