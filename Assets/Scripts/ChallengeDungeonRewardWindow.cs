@@ -181,10 +181,10 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 
 		//所持アイテムの取得
-		yield return CommonApi.GetInventoryItemListStart( ( InventoryListResponsePacket obj ) =>
+		yield return CommonApi.GetInventoryItemListStart( ( InventoryListResponsePacket inventory ) =>
 		{
 			//持っているアイテムの中から、判定アイテムを探し当てて、判定アイテムのユニークidを取得する
-			foreach ( InventoryListResponsePacket.Bag p_item in obj.inBag )
+			foreach ( InventoryListResponsePacket.Bag p_item in inventory.inBag )
 			{
 				//アイテム番号が判定アイテムのアイテム番号と合致した場合
 				if ( p_item.itemNo == m_JudgeItemNo )
@@ -216,10 +216,10 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
 		DeleteBar();
 
 		//報酬BOXの内容を問い合わせる
-		yield return CommonApi.ChallengeItemListStart( ( ChallengeItemListResponse arg1 ) =>
+		yield return CommonApi.ChallengeItemListStart( ( ChallengeItemListResponse response ) =>
 		{
 			//報酬BOXの内容を取得
-			m_RewardBoxInfo = arg1.infoS[0];
+			m_RewardBoxInfo = response.infoS[0];
 		},m_ToFloorNo);
 
 		//判定ボタンの活性化
