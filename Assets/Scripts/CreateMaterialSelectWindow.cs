@@ -1031,23 +1031,23 @@ public class CreateMaterialSelectWindow : UiPanelControl
     {
         // The parts come from this window, then the picker, then the detail window, so the focus
         // order goes across all three.
-        List<GameObject> list = new List<GameObject>();
-        list.AddRange(GetFocusObjList());
-        list.AddRange(selectBagWindow.GetFocusObjList());
-        list.AddRange(detailWindow.GetFocusObjList());
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.AddRange(GetFocusObjList());
+        focusObjs.AddRange(selectBagWindow.GetFocusObjList());
+        focusObjs.AddRange(detailWindow.GetFocusObjList());
 
-        m_FocusCom.SetParts(list, false);
+        m_FocusCom.SetParts(focusObjs, false);
     }
 
     private void
     SetFocus()
     {
-        List<GameObject> list = new List<GameObject>();
-        list.AddRange(GetFocusObjList());
-        list.AddRange(selectBagWindow.GetFocusObjList());
-        list.AddRange(detailWindow.GetFocusObjList());
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.AddRange(GetFocusObjList());
+        focusObjs.AddRange(selectBagWindow.GetFocusObjList());
+        focusObjs.AddRange(detailWindow.GetFocusObjList());
 
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.CategorizedTree, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.CategorizedTree, this.gameObject);
         // Cancel moves focus to the No button rather than closing, so a second press is needed to
         // leave.
         m_FocusCom.onCancelKeyAction = () =>
