@@ -229,9 +229,9 @@ public class CreateWepSelectWindow : UiPanelControl
 			//武器の能力情報の取得
 			ItemInfoWeaponResponsePacket weapon = CreateWindowManager.m_inst.GetWeaponUniqueInfo(data.itemUniqueNo);
 			CommonUtil.GetWeaponUniqueInfo(data, weapon,
-				(arg1) =>
+				(uniqueInfo) =>
 				{
-					info = arg1;
+					info = uniqueInfo;
 				}, true);
 
 			ItemElement ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(data.itemNo);
@@ -279,9 +279,9 @@ public class CreateWepSelectWindow : UiPanelControl
 		//武器の能力情報の取得
 		ItemInfoWeaponResponsePacket weapon = CreateWindowManager.m_inst.GetWeaponUniqueInfo(item.itemUniqueNo);
 		CommonUtil.GetWeaponUniqueInfo(item, weapon,
-			(arg1) =>
+			(uniqueInfo) =>
 			{
-				info = arg1;
+				info = uniqueInfo;
 			}, true);
 
 		if (bar == null)
@@ -328,14 +328,14 @@ public class CreateWepSelectWindow : UiPanelControl
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SELECT, gameObject);
 
 		//決定ボタン
-		m_FocusCom.onSubmitKeyAction = (obj =>
+		m_FocusCom.onSubmitKeyAction = (focusedObject =>
 		{
-			if (obj == null)
+			if (focusedObject == null)
 			{
 				return;
 			}
 
-			var name = obj.name;
+			var name = focusedObject.name;
 
 			if (name == null)
 			{
