@@ -267,22 +267,22 @@ public class CreateWepTypeSelectWindow : UiPanelControl
     /// <param name="index"></param>
     private void CreateMaterialBar(ItemElement ele, int index, InventoryListResponsePacket.Bag item)
     {
-        GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameFlowConstants.BAR_CREATE_MATERIAL, true);
-        if (obj == null)
+        GameObject barObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameFlowConstants.BAR_CREATE_MATERIAL, true);
+        if (barObject == null)
         {
             return;
         }
 
-        CreateMaterialBar bar = obj.GetComponent<CreateMaterialBar>();
+        CreateMaterialBar bar = barObject.GetComponent<CreateMaterialBar>();
         m_MatBarList.Add(bar);
 
-        UIDragPanelContents dcontents = obj.AddComponent<UIDragPanelContents>();
+        UIDragPanelContents dcontents = barObject.AddComponent<UIDragPanelContents>();
         dcontents.draggablePanel = m_ParentPanel;
 
         CommonUtilBase.WeaponUniqueInfos info = new CommonUtilBase.WeaponUniqueInfos();
         ItemInfoWeaponResponsePacket wepPacket = CreateWindowManager.m_inst.GetWeaponUniqueInfo(item.itemUniqueNo);
 
-        CommonUtil.GetWeaponUniqueInfo(item, wepPacket, (arg1) => info = arg1, true);
+        CommonUtil.GetWeaponUniqueInfo(item, wepPacket, (uniqueInfo) => info = uniqueInfo, true);
 
         var m_selBar = new CreateMaterialSelectWindow.WeaponItemInfo();
 
@@ -292,11 +292,11 @@ public class CreateWepTypeSelectWindow : UiPanelControl
         bar.SetInfo(gameObject, SELECT_METHOD_NAME, ele, index, item.itemCount, WINDOW_HALF_SIZE, info.unlimitLvCharaName != string.Empty, item);
         bar.SetWeaponInfo(m_selBar,ele,item,true);
 
-        m_ScrollBarPanel.AddBar(obj, null);
+        m_ScrollBarPanel.AddBar(barObject, null);
         // Toggling the object off and on makes Unity run OnDisable and OnEnable again after the
         // bar was set up and added to the panel.
-        obj.SetActive(false);
-        obj.SetActive(true);
+        barObject.SetActive(false);
+        barObject.SetActive(true);
     }
 
     /// <summary>
@@ -331,12 +331,12 @@ public class CreateWepTypeSelectWindow : UiPanelControl
 
         // The callback fills the right-hand detail panel from the weapon's unique info for this
         // type.
-        CommonUtil.GetWeaponUniqueInfo(item, wepPacket, (arg1) =>
+        CommonUtil.GetWeaponUniqueInfo(item, wepPacket, (uniqueInfo) =>
         {
-            m_RightTitleLabel.text = arg1.nameWithType;
-            m_DispBar.NameLabel.text = arg1.name;
-            m_DispBar.ElementIconPath = arg1.ElementIconPath;
-            CommonUtil.WepTypeParamCalc(item, wepPacket, (arg2) => m_DispBar.ParamLabel.text = arg2);
+            m_RightTitleLabel.text = uniqueInfo.nameWithType;
+            m_DispBar.NameLabel.text = uniqueInfo.name;
+            m_DispBar.ElementIconPath = uniqueInfo.ElementIconPath;
+            CommonUtil.WepTypeParamCalc(item, wepPacket, (paramText) => m_DispBar.ParamLabel.text = paramText);
             m_DispBar.CommonParts.SetInfoEx(item, wepPacket.slot_cap, wepPacket.slot_cnt, wepPacket.slot_item_no);
 
         }, true);
@@ -381,11 +381,11 @@ public class CreateWepTypeSelectWindow : UiPanelControl
             GetFocusObjList().ToArray() , UIFocusableComponent.OperationMode.LOOP, gameObject);
         // Submitting on any object other than "Back" hands input to the right-hand focus group.
         m_FocusCom.onSubmitKeyAction =
-            (GameObject obj) =>
+            (GameObject focusedObject) =>
             {
-                if (obj != null)
+                if (focusedObject != null)
                 {
-                    string lstrObjName = obj.name;
+                    string lstrObjName = focusedObject.name;
                     if (lstrObjName != null && lstrObjName != "Back")
                     {
                         m_RightFocusCom.enabled = true;
