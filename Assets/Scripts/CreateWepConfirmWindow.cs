@@ -369,14 +369,14 @@ public class CreateWepConfirmWindow : UiPanelControl
 		ItemElement ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(bar.BagItem.itemNo);
 		m_RightDispBar.SetItemIcon(ele);
 
-		StartCoroutine(ItemDescription.SetDescription(bar.BagItem, 0, (arg1) => {
-			m_RightDispBar.NameLabel.text = arg1.name;
-			m_RightDispBar.ParamLabel.text = arg1.param;
+		StartCoroutine(ItemDescription.SetDescription(bar.BagItem, 0, (descInfo) => {
+			m_RightDispBar.NameLabel.text = descInfo.name;
+			m_RightDispBar.ParamLabel.text = descInfo.param;
 			m_RightDispBar.ItemCountLabel.text = string.Empty;
-			m_RightDispBar.ElementIconPath = arg1.attIconName;
-			m_RightDispBar.CommonParts.SetDescription(arg1);
+			m_RightDispBar.ElementIconPath = descInfo.attIconName;
+			m_RightDispBar.CommonParts.SetDescription(descInfo);
 
-			m_ItemDescPanel.DescText = arg1.desc;
+			m_ItemDescPanel.DescText = descInfo.desc;
 
 		}));
 	}
