@@ -101,19 +101,19 @@ public class DPControler
 
 		List<InventoryListResponsePacket.Bag> bagItemList = new List<InventoryListResponsePacket.Bag>();
 
-		yield return CommonApi.GetInventoryItemListStart(arg1 =>
+		yield return CommonApi.GetInventoryItemListStart(inventory =>
 		{
-			foreach (InventoryListResponsePacket.Bag x in arg1.inBag)
+			foreach (InventoryListResponsePacket.Bag bag in inventory.inBag)
 			{
-				bagItemList.Add(x);
+				bagItemList.Add(bag);
 			}
 		});
 
-		yield return CommonApi.ListupGarageStart((arg1, arg2) =>
+		yield return CommonApi.ListupGarageStart((garageItems, garageMax) =>
 		{
-			foreach (var x in arg1)
+			foreach (var bag in garageItems)
 			{
-				bagItemList.Add(x);
+				bagItemList.Add(bag);
 			}
 		});
 
