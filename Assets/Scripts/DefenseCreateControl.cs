@@ -146,14 +146,14 @@ public class DefenseCreateControl : MonoBehaviour
     {
         // Both windows start inactive. SetInfo shows the list window and the detail window is
         // shown only through Next or Continue.
-        GameObject obj = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "MobCraftDefenseCreate/UIDefenseRoomCreateGroup_v1", true);
+        GameObject windowObject = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "MobCraftDefenseCreate/UIDefenseRoomCreateGroup_v1", true);
 
-        window = obj.GetComponent<DefenseCreateWindow>();
-        obj.SetActive(false);
+        window = windowObject.GetComponent<DefenseCreateWindow>();
+        windowObject.SetActive(false);
 
-        obj = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "MobCraftDefenseCreate/UIDefenseRoomCreateDetailGroup_v1", true);
-        detailWindow = obj.GetComponent<DefenseCreateDetailWindow>();
-        obj.SetActive(false);
+        windowObject = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "MobCraftDefenseCreate/UIDefenseRoomCreateDetailGroup_v1", true);
+        detailWindow = windowObject.GetComponent<DefenseCreateDetailWindow>();
+        windowObject.SetActive(false);
 
         window.onClickScale.AddListener(OnClickCategoryButton);
         window.onClickCreate.AddListener(OnClickNextButton);
