@@ -428,13 +428,13 @@ public class DefenseRankingDetailWindow : UiPanelControl
     /// </summary>
     private List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>();
-        list.Add(topTeamBar.gameObject);
-        list.AddRange(Array.ConvertAll(teamBars, bar => bar.gameObject));
-        list.Add(closeButton);
-        list.AddRange(pageInput.GetFocusObjList());
-        list.Add(rewardButton);
-        list.AddRange(memberBarList.ConvertAll(bar => bar.gameObject));
-        return list;
+        var focusObjs = new List<GameObject>();
+        focusObjs.Add(topTeamBar.gameObject);
+        focusObjs.AddRange(Array.ConvertAll(teamBars, bar => bar.gameObject));
+        focusObjs.Add(closeButton);
+        focusObjs.AddRange(pageInput.GetFocusObjList());
+        focusObjs.Add(rewardButton);
+        focusObjs.AddRange(memberBarList.ConvertAll(bar => bar.gameObject));
+        return focusObjs;
     }
 }

@@ -483,11 +483,11 @@ public class DefenseRewardWindow : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(this.closeButton);
-		list.Add(this.switchButton);
-		list.AddRange(this.rankPageInput.GetFocusObjList());
-		return list;
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(this.closeButton);
+		focusObjs.Add(this.switchButton);
+		focusObjs.AddRange(this.rankPageInput.GetFocusObjList());
+		return focusObjs;
 	}
 
 	public class ClickEvent : UnityEvent

@@ -298,17 +298,17 @@ public class DefenseTopWindow : UiPanelControl
     /// </summary>
     private List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>();
-        list.Add(helpBookButton);
-        list.Add(ticketButton);
-        list.Add(createButton);
-        list.Add(rankingButton);
-        list.Add(closeButton);
-        list.Add(passRoomCheckBox.gameObject);
-        list.Add(updateButton);
-        list.AddRange(Array.ConvertAll(roomBars, bar => bar.gameObject));
-        list.AddRange(barPageControl.GetFocusObjList().ToArray());
+        var focusObjs = new List<GameObject>();
+        focusObjs.Add(helpBookButton);
+        focusObjs.Add(ticketButton);
+        focusObjs.Add(createButton);
+        focusObjs.Add(rankingButton);
+        focusObjs.Add(closeButton);
+        focusObjs.Add(passRoomCheckBox.gameObject);
+        focusObjs.Add(updateButton);
+        focusObjs.AddRange(Array.ConvertAll(roomBars, bar => bar.gameObject));
+        focusObjs.AddRange(barPageControl.GetFocusObjList().ToArray());
 
-        return list;
+        return focusObjs;
     }
 }
