@@ -79,8 +79,8 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl
 	private void CreateBar()
 	{
 		InventoryListResponsePacket.Bag bag = default(InventoryListResponsePacket.Bag);
-		InventoryListResponsePacket.Bag bag2 = default(InventoryListResponsePacket.Bag);
-		CompactDictionary<int, InventoryListResponsePacket.Bag> compactDictionary=new CompactDictionary<int, InventoryListResponsePacket.Bag>();
+		InventoryListResponsePacket.Bag mergedBag = default(InventoryListResponsePacket.Bag);
+		CompactDictionary<int, InventoryListResponsePacket.Bag> mergedBags=new CompactDictionary<int, InventoryListResponsePacket.Bag>();
 		using (List<InventoryListResponsePacket.Bag>.Enumerator enumerator = itemList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -88,18 +88,18 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl
 				// Bags sharing an itemNo are merged into one entry whose itemCount is the sum, so
 				// two stacks of 3 and 5 of the same item show as a single bar of 8.
 				InventoryListResponsePacket.Bag current = enumerator.Current;
-				if (compactDictionary.ContainsKey(current.itemNo))
+				if (mergedBags.ContainsKey(current.itemNo))
 				{
 					// Bag is copied out, changed and written back as a whole, since it is read by
 					// value here and changing the copy alone would leave the dictionary entry
 					// unchanged.
-					bag2 = compactDictionary[current.itemNo];
-					bag2.itemCount += current.itemCount;
-					compactDictionary[current.itemNo] = bag2;
+					mergedBag = mergedBags[current.itemNo];
+					mergedBag.itemCount += current.itemCount;
+					mergedBags[current.itemNo] = mergedBag;
 				}
 				else
 				{
-					compactDictionary.Add(current.itemNo, current);
+					mergedBags.Add(current.itemNo, current);
 				}
 			}
 		}
@@ -107,22 +107,22 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl
 		// than adding to it.
 		m_ItemBarList.Clear();
 		m_ScrollBarPannel.AllBarDestroy();
-		using (IEnumerator<InventoryListResponsePacket.Bag> enumerator2 = compactDictionary.Values.GetEnumerator())
+		using (IEnumerator<InventoryListResponsePacket.Bag> enumerator2 = mergedBags.Values.GetEnumerator())
 		{
 			while (enumerator2.MoveNext())
 			{
-				InventoryListResponsePacket.Bag current2 = enumerator2.Current;
-				EvolutionDungeonItemBar component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "com_evo_register_item_status_01", true).GetComponent<EvolutionDungeonItemBar>();
-				m_ScrollBarPannel.AddBar(component.gameObject, this);
-				component.Item = current2;
-				m_ItemBarList.Add(component);
+				InventoryListResponsePacket.Bag merged = enumerator2.Current;
+				EvolutionDungeonItemBar itemBar = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "com_evo_register_item_status_01", true).GetComponent<EvolutionDungeonItemBar>();
+				m_ScrollBarPannel.AddBar(itemBar.gameObject, this);
+				itemBar.Item = merged;
+				m_ItemBarList.Add(itemBar);
 				// The first merged entry becomes the default selection, so OK always has a bar to
 				// read when the list is not empty. With an empty list no bar is selected and
 				// ClickOKButton returns without sending a result.
 				if (m_NowSelectBar == null)
 				{
-					m_NowSelectBar = component;
-					component.Select();
+					m_NowSelectBar = itemBar;
+					itemBar.Select();
 					ItemData itemData = GlobalResources.GLOBAL_RESOURCES.itemData;
 					bag = m_NowSelectBar.Item;
 					ItemElement itemElement = itemData.find(bag.itemNo);
@@ -131,9 +131,9 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl
 					string jpName = itemElement.jpName;
 					m_ItemNameLabel.text = jpName;
 					uILabel.text = jpName;
-					StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, delegate(ItemDescription.ItemDescInfo arg1)
+					StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, delegate(ItemDescription.ItemDescInfo descInfo)
 					{
-						m_DescLabel.text = arg1.desc;
+						m_DescLabel.text = descInfo.desc;
 					}));
 				}
 			}
@@ -170,10 +170,10 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl
 	/// Moves the highlight to the clicked bar and refreshes the icon, both name labels and the
 	/// description, the same way CreateBar does for the first bar.
 	/// </summary>
-	private void ClickRepairItemBar(GameObject obj)
+	private void ClickRepairItemBar(GameObject barObject)
 	{
 		m_NowSelectBar.NonSelect();
-		m_NowSelectBar = obj.GetComponent<EvolutionDungeonItemBar>();
+		m_NowSelectBar = barObject.GetComponent<EvolutionDungeonItemBar>();
 		m_NowSelectBar.Select();
 		ItemData itemData = GlobalResources.GLOBAL_RESOURCES.itemData;
 		InventoryListResponsePacket.Bag bag = m_NowSelectBar.Item;
@@ -183,9 +183,9 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl
 		string jpName = itemElement.jpName;
 		m_ItemNameLabel.text = jpName;
 		uILabel.text = jpName;
-		StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, delegate(ItemDescription.ItemDescInfo arg1)
+		StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, delegate(ItemDescription.ItemDescInfo descInfo)
 		{
-			m_DescLabel.text = arg1.desc;
+			m_DescLabel.text = descInfo.desc;
 		}));
 	}
 
