@@ -105,8 +105,8 @@ public class CrystalCaseManager : MonoBehaviour
             Destroy(inst);
         }
 
-        var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwm<string>(3044619270u));
-        inst = obj.GetComponent<CrystalCaseManager>();
+        var managerObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwm<string>(3044619270u));
+        inst = managerObject.GetComponent<CrystalCaseManager>();
 
         inst.m_createMode = CreateMode.CretateNpc;
         inst.m_initAfterState = State.NpcMain;
@@ -121,8 +121,8 @@ public class CrystalCaseManager : MonoBehaviour
             Destroy(inst);
         }
 
-        var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwp<string>(4194461065u));
-        inst = obj.GetComponent<CrystalCaseManager>();
+        var managerObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Module.gwp<string>(4194461065u));
+        inst = managerObject.GetComponent<CrystalCaseManager>();
 
         inst.m_createMode = CreateMode.CretateMain;
         inst.m_initAfterState = State.MainMenuMain;
@@ -220,9 +220,9 @@ public class CrystalCaseManager : MonoBehaviour
 
         yield return GetCostItemList();
         yield return GetCostItemListInWareHouse();
-        yield return CommonApi.CrystalCaseGetAddStatusStart((obj) => { m_addStatusPacket = obj; });
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((obj) => { m_chrStatPacket = obj; }, new ChrStatRequestPacket());
-        yield return NetManager.inst.ExchangePacket<GetItemStatusInfoListResponse>((obj) => { m_itemStatusListPacket = obj; }, new GetItemStatusListRequest());
+        yield return CommonApi.CrystalCaseGetAddStatusStart((addStatus) => { m_addStatusPacket = addStatus; });
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((chrStat) => { m_chrStatPacket = chrStat; }, new ChrStatRequestPacket());
+        yield return NetManager.inst.ExchangePacket<GetItemStatusInfoListResponse>((itemStatusList) => { m_itemStatusListPacket = itemStatusList; }, new GetItemStatusListRequest());
 
         // 拡張アイテム使用直後は反映待ち
         TimeSpan waitTime = m_expandItemUseTime.AddSeconds(3d) - DateTime.Now;
@@ -240,7 +240,7 @@ public class CrystalCaseManager : MonoBehaviour
         {
             // The select menu reports the chosen case item through this callback. It is stored for
             // SelectCrystalItem.
-            m_CrystalCaseSelectMenu = CrystalCaseSelectMenu.Create((obj) => { m_selectCrystalItem = obj; });
+            m_CrystalCaseSelectMenu = CrystalCaseSelectMenu.Create((selectedItem) => { m_selectCrystalItem = selectedItem; });
         }
         if (m_CrystalCaseItemSelectMenu == null)
         {
@@ -262,10 +262,10 @@ public class CrystalCaseManager : MonoBehaviour
         m_bagCostItemList.Clear();
 
         InventoryListResponsePacket.Bag[] bagItemList = null;
-        yield return CommonApi.GetInventoryItemListStart((list) => { bagItemList = list.inBag; });
+        yield return CommonApi.GetInventoryItemListStart((inventory) => { bagItemList = inventory.inBag; });
 
         EquipListResponsePacket eqListPacket = null;
-        yield return CommonUtil.GetEquipList((list) => { eqListPacket = list; });
+        yield return CommonUtil.GetEquipList((equipList) => { eqListPacket = equipList; });
 
         int index = 1;
         // bagItemList is read without a null check, unlike the case list in
@@ -281,7 +281,7 @@ public class CrystalCaseManager : MonoBehaviour
             if (item.isJewel) { continue; }
 
             // 装備中のものは除外
-            bool isEquip = Array.FindIndex(eqListPacket.inEquipItemList, (obj) => obj == bag.itemUniqueNo) >= 0;
+            bool isEquip = Array.FindIndex(eqListPacket.inEquipItemList, (equippedUniqueNo) => equippedUniqueNo == bag.itemUniqueNo) >= 0;
             if (isEquip) { continue; }
 
             if (item.equipLv > CrystalCaseUtil.GetCrystalCaseLimitEquipLv()) { continue; }
@@ -299,7 +299,7 @@ public class CrystalCaseManager : MonoBehaviour
         m_warehouseCostItemList.Clear();
 
         InventoryListResponsePacket.Bag[] warehouseList = null;
-        yield return CommonApi.ListupGarageStart((list, num) => { warehouseList = list; });
+        yield return CommonApi.ListupGarageStart((garageItems, garageMax) => { warehouseList = garageItems; });
 
         int index = 1;
         foreach (var bag in warehouseList)
@@ -326,9 +326,9 @@ public class CrystalCaseManager : MonoBehaviour
         m_crystalItemList.Clear();
 
         InventoryListResponsePacket.Bag[] itemList = null;
-        yield return CommonApi.ListupCrystalCaseStart((list, cap) =>
+        yield return CommonApi.ListupCrystalCaseStart((caseItems, cap) =>
         {
-            itemList = list;
+            itemList = caseItems;
             m_crystalItemListCapacity = cap;
         });
 
