@@ -132,8 +132,8 @@ public class ElementCaseManager : MonoBehaviour
 			Destroy(inst);
 		}
 
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ElementCaseManager");
-		inst = obj.GetComponent<ElementCaseManager>();
+		GameObject managerObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ElementCaseManager");
+		inst = managerObject.GetComponent<ElementCaseManager>();
 
 		inst.m_createMode = CreateMode.CretateNpc;
 
@@ -153,8 +153,8 @@ public class ElementCaseManager : MonoBehaviour
 			Destroy(inst);
 		}
 
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ElementCaseManager");
-		inst = obj.GetComponent<ElementCaseManager>();
+		GameObject managerObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ElementCaseManager");
+		inst = managerObject.GetComponent<ElementCaseManager>();
 		inst.m_createMode = CreateMode.CretateMain;
 
 		inst.m_initAfterState = State.MainMenuMain;
@@ -237,7 +237,7 @@ public class ElementCaseManager : MonoBehaviour
 		// lists are reloaded.
 		if (this.m_ElementCaseSelectMenu == null)
 		{
-			this.m_ElementCaseSelectMenu = ElementCaseSelectMenu.Create((ElementItemInfo obj) => { this.m_selectElementItem = obj; });
+			this.m_ElementCaseSelectMenu = ElementCaseSelectMenu.Create((ElementItemInfo selectedItem) => { this.m_selectElementItem = selectedItem; });
 		}
 
 		if (this.m_ElementCaseItemSelectMenu == null)
@@ -287,13 +287,13 @@ public class ElementCaseManager : MonoBehaviour
 		yield return GetCostItemListInWareHouse();
 
 		// 各種ステータスの取得
-		yield return CommonApi.ElementCaseGetAddStatusStart(obj => this.m_addStatusPacket = obj);
+		yield return CommonApi.ElementCaseGetAddStatusStart(addStatus => this.m_addStatusPacket = addStatus);
 
 		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(
-			obj => this.m_chrStatPacket = obj, new ChrStatRequestPacket());
+			chrStat => this.m_chrStatPacket = chrStat, new ChrStatRequestPacket());
 
 		yield return NetManager.inst.ExchangePacket<GetItemStatusInfoListResponse>(
-			obj => this.m_itemStatusListPacket = obj, new GetItemStatusListRequest());
+			itemStatusList => this.m_itemStatusListPacket = itemStatusList, new GetItemStatusListRequest());
 
 		// Holds the connect dialog open until at least 3 seconds after ExpandItemUseTime. Example:
 		// set 1.2 s ago, so timeSpan is 1.8 s and the wait is 1.8 s. The default DateTime is far
@@ -321,10 +321,10 @@ public class ElementCaseManager : MonoBehaviour
 
 		// BAGアイテム取得
 		InventoryListResponsePacket.Bag[] bagItemList = null;
-		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket list) { bagItemList = list.inBag; });
+		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory) { bagItemList = inventory.inBag; });
 
 		EquipListResponsePacket eqListPacket = null;
-		yield return CommonUtil.GetEquipList((EquipListResponsePacket list) => { eqListPacket = list; });
+		yield return CommonUtil.GetEquipList((EquipListResponsePacket equipList) => { eqListPacket = equipList; });
 
 		// Index is 1-based and counts only accepted items, so it follows the filtered server
 		// order. It is later used as the default sort order key.
@@ -356,7 +356,7 @@ public class ElementCaseManager : MonoBehaviour
 
 			// Items currently equipped are excluded from bag material. The warehouse list has no
 			// such check.
-			if (System.Array.FindIndex(eqListPacket.inEquipItemList, obj => { return obj == bag.itemUniqueNo; }) >= 0)
+			if (System.Array.FindIndex(eqListPacket.inEquipItemList, equippedUniqueNo => { return equippedUniqueNo == bag.itemUniqueNo; }) >= 0)
 			{
 				continue;
 			}
@@ -374,7 +374,7 @@ public class ElementCaseManager : MonoBehaviour
 		this.m_warehouseCostItemList.Clear();
 
 		InventoryListResponsePacket.Bag[] warehouseList = null;
-		yield return CommonApi.ListupGarageStart((InventoryListResponsePacket.Bag[] list, int num) => { warehouseList = list; });
+		yield return CommonApi.ListupGarageStart((InventoryListResponsePacket.Bag[] garageItems, int garageMax) => { warehouseList = garageItems; });
 
 		int index = 1;
 		for (int i = 0; i < warehouseList.Length; ++i)
@@ -412,11 +412,11 @@ public class ElementCaseManager : MonoBehaviour
 		this.m_elementItemList.Clear();
 
 		InventoryListResponsePacket.Bag[] itemList = null;
-		yield return CommonApi.ListupElementCaseStart((InventoryListResponsePacket.Bag[] list, int cap) =>
+		yield return CommonApi.ListupElementCaseStart((InventoryListResponsePacket.Bag[] caseItems, int cap) =>
 		{
 			// The capacity comes from the same response as the list and replaces the previous
 			// value on every reload.
-			itemList = list; this.m_elementItemListCapacity = cap;
+			itemList = caseItems; this.m_elementItemListCapacity = cap;
 		});
 
 		int index = 1;
