@@ -147,8 +147,8 @@ public class DetailChatExec : UiPanelControl
         for (int idx = 0; idx < childCount; ++idx)
         {
             Transform child = rootTr.GetChild(idx);
-            GameObject obj = child.gameObject;
-            CommonUtilBase.SetActiveRecursively(obj, enable);
+            GameObject childObject = child.gameObject;
+            CommonUtilBase.SetActiveRecursively(childObject, enable);
         }
     }
 
@@ -399,9 +399,9 @@ public class DetailChatExec : UiPanelControl
     private void SetFocus()
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.GROUP, this.gameObject);
-        m_FocusCom.onSubmitKeyAction = (obj) =>
+        m_FocusCom.onSubmitKeyAction = (focusedObject) =>
         {
-            if (obj != null && obj.name == "but_lc_btn")
+            if (focusedObject != null && focusedObject.name == "but_lc_btn")
             {
                 m_CatFocus.enabled = true;
             }
