@@ -94,14 +94,13 @@ public class DungeonRepairMenu : MonoBehaviour
 		MailInfo? mailInfo = null;
 		// Only the first normal-group mail carrying at least one of the item is used, and exactly
 		// one unit is claimed from it.
-		yield return CommonApi.MailLoadListStart(delegate(MailInfo[] dst)
+		yield return CommonApi.MailLoadListStart(delegate(MailInfo[] mails)
 		{
-			MailInfo[] array = dst;
-			foreach (MailInfo mailInfo2 in array)
+			foreach (MailInfo mail in mails)
 			{
-				if (mailInfo2.appended_item_no == itemNo && mailInfo2.appended_item_count > 0)
+				if (mail.appended_item_no == itemNo && mail.appended_item_count > 0)
 				{
-					mailInfo = mailInfo2;
+					mailInfo = mail;
 					break;
 				}
 			}
@@ -115,9 +114,9 @@ public class DungeonRepairMenu : MonoBehaviour
 		bool inBag = false;
 		// Ownership is decided solely by the bag contents after any mail claim; the garage is not
 		// searched.
-		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket arg1)
+		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory)
 		{
-			InventoryListResponsePacket.Bag[] bags = arg1.inBag;
+			InventoryListResponsePacket.Bag[] bags = inventory.inBag;
 			foreach (InventoryListResponsePacket.Bag bag in bags)
 			{
 				if (bag.itemNo == itemNo)
