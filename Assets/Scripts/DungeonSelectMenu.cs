@@ -117,16 +117,16 @@ public class DungeonSelectMenu : UiPanelControl
 
 	private void ClickEvoDungeonButton()
 	{
-		GameObject obj = Object.Instantiate(Resources.Load(ResourcePathManager.GetEvolutionDungeonMenuPrefabPath())) as GameObject;
-		EvolutionDungeonMenuManager component = obj.GetComponent<EvolutionDungeonMenuManager>();
-		component.npcElement = npcElement;
+		GameObject menuObject = Object.Instantiate(Resources.Load(ResourcePathManager.GetEvolutionDungeonMenuPrefabPath())) as GameObject;
+		EvolutionDungeonMenuManager menuManager = menuObject.GetComponent<EvolutionDungeonMenuManager>();
+		menuManager.npcElement = npcElement;
 	}
 
 	private void ClickChallengeDungeonButton()
 	{
-		GameObject obj = Object.Instantiate(Resources.Load(ResourcePathManager.GetChallengeDungeonMenuPrefab())) as GameObject;
-		ChallengeDungeonMenuManager component = obj.GetComponent<ChallengeDungeonMenuManager>();
-		component.npcElement = npcElement;
+		GameObject menuObject = Object.Instantiate(Resources.Load(ResourcePathManager.GetChallengeDungeonMenuPrefab())) as GameObject;
+		ChallengeDungeonMenuManager menuManager = menuObject.GetComponent<ChallengeDungeonMenuManager>();
+		menuManager.npcElement = npcElement;
 	}
 
 	private void ClickClose()
