@@ -363,9 +363,9 @@ public class EQUpgradeCheckWindow : UiPanelControl
         ServerApiResult result = default(ServerApiResult);
         ItemBuildup2Respons.SUCCESS_CODE successCode = default(ItemBuildup2Respons.SUCCESS_CODE);
             yield return CommonApi.BuildupItem2Start(
-                (ServerApiResult arg1, int arg2, ItemBuildup2Respons.SUCCESS_CODE code) =>
+                (ServerApiResult apiResult, int buildValue, ItemBuildup2Respons.SUCCESS_CODE code) =>
                 {
-                    result = arg1;
+                    result = apiResult;
                     successCode = code;
                 }, emanager.EquipID, matID.ToArray(), matCnt.ToArray()
             );
@@ -383,10 +383,10 @@ public class EQUpgradeCheckWindow : UiPanelControl
     IEnumerator CreateOKWindow(string message)
     {
         // キャッシュ
-        UnityEngine.GameObject obj = CommonApiBase.CreateUi("ShopModalWindow", "OKWindow");
+        UnityEngine.GameObject windowObject = CommonApiBase.CreateUi("ShopModalWindow", "OKWindow");
 
         // オブジェクトにコンポーネント生成
-        OKWindow comp = obj.AddComponent<OKWindow>();
+        OKWindow comp = windowObject.AddComponent<OKWindow>();
 
         // マネージャーにキャッシュ
         EQUpgradeWindowManager emanager = EQUpgradeWindowManager.inst;
@@ -400,14 +400,14 @@ public class EQUpgradeCheckWindow : UiPanelControl
         while (true)
         {
             // 存在し続ける限り待つ
-            if (obj.activeSelf==false)
+            if (windowObject.activeSelf==false)
                 break;
 
             yield return null;
         }
 
         // このオブジェクトの削除
-        Object.DestroyImmediate(obj);
+        Object.DestroyImmediate(windowObject);
 
         yield break;
     }
