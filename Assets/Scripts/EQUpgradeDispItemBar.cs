@@ -150,20 +150,20 @@ public class EQUpgradeDispItemBar : DispItemBarBase
 
 	public override void SetWeaponUniInfo(InventoryListResponsePacket.Bag item, ItemInfoWeaponResponsePacket wepPacket)
 	{
-		CommonUtil.GetWeaponUniqueInfo(item, wepPacket, (arg1) =>
+		CommonUtil.GetWeaponUniqueInfo(item, wepPacket, (uniqueInfo) =>
 		{
-			m_NameLabel.text = arg1.name;
-			ParamLabel.text = arg1.param;
-			if (arg1.ElementIconPath != String.Empty)
+			m_NameLabel.text = uniqueInfo.name;
+			ParamLabel.text = uniqueInfo.param;
+			if (uniqueInfo.ElementIconPath != String.Empty)
 			{
-				ElementIcon.spriteName = arg1.ElementIconPath;
+				ElementIcon.spriteName = uniqueInfo.ElementIconPath;
 				ElementIcon.enabled = true;
 			}
 			else
 			{
 				ElementIcon.enabled = false;
 			}			
-			CommonParts.SetSlotIcon(arg1);			
+			CommonParts.SetSlotIcon(uniqueInfo);			
 		}, false);
 
 		//武器の場合、現時点の経験値を返す
@@ -172,13 +172,13 @@ public class EQUpgradeDispItemBar : DispItemBarBase
 
 	public override void SetClothUniInfo(InventoryListResponsePacket.Bag item, ItemInfoClothingResponsePacket clothPacket)
 	{
-		CommonUtil.GetClothUniqueInfo(item, clothPacket, (arg1) =>
+		CommonUtil.GetClothUniqueInfo(item, clothPacket, (uniqueInfo) =>
 		{
-			m_NameLabel.text = arg1.name;
-			ParamLabel.text = arg1.param;
-			ElementIcon.spriteName = arg1.ElementIconPath;
-			CommonParts.SetSlotIcon(arg1);
-			if (arg1.ElementIconPath != String.Empty)
+			m_NameLabel.text = uniqueInfo.name;
+			ParamLabel.text = uniqueInfo.param;
+			ElementIcon.spriteName = uniqueInfo.ElementIconPath;
+			CommonParts.SetSlotIcon(uniqueInfo);
+			if (uniqueInfo.ElementIconPath != String.Empty)
 			{
 				ElementIcon.enabled = true;
 			}

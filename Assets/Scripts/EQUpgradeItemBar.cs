@@ -256,20 +256,20 @@ public class EQUpgradeItemBar : MonoBehaviour
         CommonUtil.GetWeaponUniqueInfo(
            m_Item,
            weaponInfo,
-           (arg1) =>
+           (uniqueInfo) =>
            {
-               m_NameLabel.text = arg1.name;
-               m_ParamLabel.text = arg1.param;
-               if (arg1.ElementIconPath != string.Empty)
+               m_NameLabel.text = uniqueInfo.name;
+               m_ParamLabel.text = uniqueInfo.param;
+               if (uniqueInfo.ElementIconPath != string.Empty)
                {
                    m_ElementIcon.enabled = true;
-                   m_ElementIcon.spriteName = arg1.ElementIconPath;
+                   m_ElementIcon.spriteName = uniqueInfo.ElementIconPath;
                }
                else
                {
                    m_ElementIcon.enabled = false;
                }
-               CommonParts.SetSlotIcon(arg1);
+               CommonParts.SetSlotIcon(uniqueInfo);
            },
            true
         );
@@ -340,21 +340,21 @@ public class EQUpgradeItemBar : MonoBehaviour
         CommonUtil.GetClothUniqueInfo(
            m_Item,
            clothInfo,
-           (arg1) =>
+           (uniqueInfo) =>
            {
-               m_NameLabel.text = arg1.name;
-               m_ParamLabel.text = arg1.param;
-               if (arg1.ElementIconPath != string.Empty)
+               m_NameLabel.text = uniqueInfo.name;
+               m_ParamLabel.text = uniqueInfo.param;
+               if (uniqueInfo.ElementIconPath != string.Empty)
                {
                    m_ElementIcon.enabled = true;
-                   m_ElementIcon.spriteName = arg1.ElementIconPath;
+                   m_ElementIcon.spriteName = uniqueInfo.ElementIconPath;
                }
                else
                {
                    m_ElementIcon.enabled = false;
                }
 
-               CommonParts.SetSlotIcon(arg1);
+               CommonParts.SetSlotIcon(uniqueInfo);
            },
            true
         );
