@@ -163,12 +163,12 @@ public class ElementUpgradeWindow : UiPanelControl
 	private void InfoUpdate()
 	{
 		// 所持アイテムのバー付加
-		InventoryListResponsePacket.Bag[] list = m_TargetItems;
+		InventoryListResponsePacket.Bag[] targetItems = m_TargetItems;
 
 		// 指定したアイテムのids（武器or防具）バーを追加
-		for (int i = 0; i < list.Length; i++)
+		for (int i = 0; i < targetItems.Length; i++)
 		{
-			InventoryListResponsePacket.Bag item = list[i];
+			InventoryListResponsePacket.Bag item = targetItems[i];
 			GameObject barObj = CommonApiBase.CreateUi(m_ScrollBarPanel.BarRoot.gameObject, m_BarPrefab, true);
 			if (barObj == null)
 			{
@@ -211,13 +211,13 @@ public class ElementUpgradeWindow : UiPanelControl
 	/// Ignores null objects and bars in off mode. Only one bar is highlighted at a time, since the
 	/// previous one is uncoloured before the new one takes over.
 	/// </summary>
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
 		ItemInfoBar bar = null;
 
-		if (obj != null)
+		if (barObject != null)
 		{
-			bar = obj.GetComponent<ItemInfoBar>();
+			bar = barObject.GetComponent<ItemInfoBar>();
 		}
 		else
 		{
@@ -261,29 +261,29 @@ public class ElementUpgradeWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 
 		// 詳細表示
-		StartCoroutine(ItemDescription.SetDescription(item, 0, arg1 =>
+		StartCoroutine(ItemDescription.SetDescription(item, 0, descInfo =>
 		{
 			// 情報のキャッシュ
-			m_ItemDescInfo = (ItemDescription.ItemDescInfo)arg1;
+			m_ItemDescInfo = descInfo;
 			// Resets the timer so attribute cycling in Update starts over for the newly shown
 			// item.
 			m_AttDeltaTime = 0;
 
 			// 説明文を更新
-			m_ItemDescPanel.DescText = ((ItemDescription.ItemDescInfo)arg1).desc;
+			m_ItemDescPanel.DescText = descInfo.desc;
 
 
 			// 名前を更新
-			m_DispItemBar.NameLabel.text = ((ItemDescription.ItemDescInfo)arg1).name;
+			m_DispItemBar.NameLabel.text = descInfo.name;
 
 			// 説明文を更新
-			m_DispItemBar.ParamLabel.text = ((ItemDescription.ItemDescInfo)arg1).param;
+			m_DispItemBar.ParamLabel.text = descInfo.param;
 
 			// 属性アイコンのパスを保存
-			m_DispItemBar.ElementIconPath = ((ItemDescription.ItemDescInfo)arg1).attIconName;
+			m_DispItemBar.ElementIconPath = descInfo.attIconName;
 
 			// プレビュー追加
-			m_DispItemBar.CommonParts.SetDescription((ItemDescription.ItemDescInfo)arg1);
+			m_DispItemBar.CommonParts.SetDescription(descInfo);
 
 			// アイテムアイコンを更新
 			m_DispItemBar.SetItemIcon(ele);
@@ -389,11 +389,11 @@ public class ElementUpgradeWindow : UiPanelControl
 		// フォーカス対象リストの生成(バー共通)
 		m_LeftFocusCom = UIFocusableComponent.CreateAndSetFocus(
 			GetLeftFocusObjList().ToArray(), UIFocusableComponent.OperationMode.P2O1, gameObject);
-		m_LeftFocusCom.onSubmitKeyAction = obj =>
+		m_LeftFocusCom.onSubmitKeyAction = focusedObject =>
 		{
-			if (obj != null)
+			if (focusedObject != null)
 			{
-				if (obj.name == "Btn_Select")
+				if (focusedObject.name == "Btn_Select")
 				{
 					UIFocusManager.RequestFocus(m_RightFocusCom);
 				}
