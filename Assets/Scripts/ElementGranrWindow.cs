@@ -546,21 +546,21 @@ public class ElementGranrWindow : UiPanelControl
 
         var chrReq = new ChrStatRequestPacket();
 
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate (ChrStatResponsePacket obj)
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate (ChrStatResponsePacket chrStat)
         {
-            PlayerController.inst.playerStatus.SetStatus(obj);
-            m_PossessionMoneyLabel.text = CommonUtil.GetTextOfMoneyAmount(obj.inHaveMoney, false) + StringTable.GetStringTable(StringTable.TableData.ST_TABLE_DATA_NONE);
+            PlayerController.inst.playerStatus.SetStatus(chrStat);
+            m_PossessionMoneyLabel.text = CommonUtil.GetTextOfMoneyAmount(chrStat.inHaveMoney, false) + StringTable.GetStringTable(StringTable.TableData.ST_TABLE_DATA_NONE);
         }, chrReq);
 
         bags = new InventoryListResponsePacket.Bag[0];
 
         var req = new InventoryListRequestPacket();
 
-        yield return NetManager.inst.ExchangePacketWithOwner<InventoryListResponsePacket>(delegate (InventoryListResponsePacket obj)
+        yield return NetManager.inst.ExchangePacketWithOwner<InventoryListResponsePacket>(delegate (InventoryListResponsePacket inventory)
         {
-            if (obj != null)
+            if (inventory != null)
             {
-                bags = obj.inBag;
+                bags = inventory.inBag;
 
                 for (int i = 0; i < bags.Length; i++)
                 {
@@ -586,11 +586,11 @@ public class ElementGranrWindow : UiPanelControl
 
         var equipReq = new EquipListRequestPacket();
 
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(delegate (EquipListResponsePacket obj)
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(delegate (EquipListResponsePacket equipList)
         {
-            if (obj != null)
+            if (equipList != null)
             {
-                var items = obj.inEquipItemList;
+                var items = equipList.inEquipItemList;
 
                 for (int i = 0; i < items.Length; i++)
                 {
