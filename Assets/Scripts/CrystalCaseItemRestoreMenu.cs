@@ -93,12 +93,12 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		{
 			return;
 		}
-		List<string> list = new List<string>();
-		foreach (string value in CrystalCaseManager.inst.CatNameDic.Values)
+		List<string> categoryNames = new List<string>();
+		foreach (string catName in CrystalCaseManager.inst.CatNameDic.Values)
 		{
-			list.Add(value);
+			categoryNames.Add(catName);
 		}
-		m_PullDownListButton.Init(list, OnCategorySelect);
+		m_PullDownListButton.Init(categoryNames, OnCategorySelect);
 		// This allows the same entry to be picked again, for example to reopen the sort/filter
 		// window.
 		m_PullDownListButton.PermitSameSelect = true;
@@ -128,8 +128,8 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		// If the category yields no settings, the full unfiltered list is used.
 		if (CrystalCaseManager.inst.IsUseNewFilterSort && GetSortFilterSetting() != null)
 		{
-			CrystalCaseManager.CrystalItemInfo[] array = CrystalCaseManager.inst.CreateCrystalItemFilterList(GetSortFilterSetting());
-			list.AddRange(Array.ConvertAll(array, (CrystalCaseManager.CrystalItemInfo item) => item));
+			CrystalCaseManager.CrystalItemInfo[] filteredItems = CrystalCaseManager.inst.CreateCrystalItemFilterList(GetSortFilterSetting());
+			list.AddRange(Array.ConvertAll(filteredItems, (CrystalCaseManager.CrystalItemInfo item) => item));
 			// With the custom sort/filter category, the button label shows a summary of the
 			// current settings.
 			if (m_NowCategory == CrystalCaseManager.PullDownCategory.SORT_FILTER)
@@ -144,7 +144,7 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		// The item that is currently selected in the manager is moved to the front of the list, so
 		// it appears as the first bar on page 1. With no reset of the page, it is also what
 		// ClickBar picks when scrollHold is false.
-		CrystalCaseManager.CrystalItemInfo crystalItemInfo = list.Find((CrystalCaseManager.CrystalItemInfo obj) => obj.itemUniqueNo == CrystalCaseManager.inst.SelectCrystalItem.itemUniqueNo);
+		CrystalCaseManager.CrystalItemInfo crystalItemInfo = list.Find((CrystalCaseManager.CrystalItemInfo info) => info.itemUniqueNo == CrystalCaseManager.inst.SelectCrystalItem.itemUniqueNo);
 		if (crystalItemInfo != null)
 		{
 			list.Remove(crystalItemInfo);
@@ -216,10 +216,10 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 			{
 				break;
 			}
-			object obj = m_infoItemMetaList[disp_index];
-			if (obj is CrystalCaseManager.CrystalItemInfo)
+			object metaItem = m_infoItemMetaList[disp_index];
+			if (metaItem is CrystalCaseManager.CrystalItemInfo)
 			{
-				CrystalCaseManager.CrystalItemInfo crystalItemInfo = obj as CrystalCaseManager.CrystalItemInfo;
+				CrystalCaseManager.CrystalItemInfo crystalItemInfo = metaItem as CrystalCaseManager.CrystalItemInfo;
 				// Empty slots and entries with ItemNo 0 have nothing to fetch.
 				if (crystalItemInfo != null && !crystalItemInfo.isEmptyItemInfo && crystalItemInfo.ItemNo != 0)
 				{
@@ -235,9 +235,9 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 					}, crystalItemInfo.Bag.Value, null);
 				}
 			}
-			else if (obj is CrystalCaseManager.CostItemInfo)
+			else if (metaItem is CrystalCaseManager.CostItemInfo)
 			{
-				CrystalCaseManager.CostItemInfo costItemInfo = obj as CrystalCaseManager.CostItemInfo;
+				CrystalCaseManager.CostItemInfo costItemInfo = metaItem as CrystalCaseManager.CostItemInfo;
 				// Cost items are only fetched when neither detail packet is loaded yet, so
 				// revisiting a page does not request them again.
 				if (costItemInfo != null && costItemInfo.Bag.Value.itemNo != 0 && costItemInfo.WeaponInfo == null && costItemInfo.ClothInfo == null)
@@ -562,20 +562,20 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 
 	public GameObject[] GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 		if (CrystalCaseManager.inst.IsUseNewFilterSort)
 		{
-			list.AddRange(m_PullDownListButton.GetFocusObjList());
+			focusObjs.AddRange(m_PullDownListButton.GetFocusObjList());
 		}
 		foreach (ItemBarBase mBar in m_BarList)
 		{
-			list.Add(mBar.gameObject);
+			focusObjs.Add(mBar.gameObject);
 		}
-		list.AddRange(m_BarPageCtrl.GetFocusObjList());
-		list.AddRange(m_itemDescPanel.GetFocusObjList());
-		list.Add(m_closeButtonLabel.transform.parent.gameObject);
-		list.Add(m_okButtonLabel.transform.parent.gameObject);
-		return list.ToArray();
+		focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());
+		focusObjs.AddRange(m_itemDescPanel.GetFocusObjList());
+		focusObjs.Add(m_closeButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_okButtonLabel.transform.parent.gameObject);
+		return focusObjs.ToArray();
 	}
 
 	private void SetFocus()
@@ -587,11 +587,11 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		{
 			UnityEngine.Object.Destroy(m_focusCom.gameObject);
 		}
-		focusCom.onSubmitKeyAction = delegate(GameObject obj)
+		focusCom.onSubmitKeyAction = delegate(GameObject focusedObject)
 		{
 			// Confirming on an item bar moves focus to the OK button rather than restoring
 			// straight away.
-			if (obj != null && obj.GetComponent<ItemBarBase>() != null)
+			if (focusedObject != null && focusedObject.GetComponent<ItemBarBase>() != null)
 			{
 				focusCom.SelectObject(m_okButtonLabel.transform.parent.gameObject, false);
 			}
