@@ -1018,11 +1018,11 @@ public class CrystalCaseItemSelectMenu : UiPanelControl
 	{
 		var focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(),
 			UIFocusableComponent.OperationMode.VerticalAndHorizontal, gameObject);
-		focusCom.onSubmitKeyAction = obj =>
+		focusCom.onSubmitKeyAction = focusedObject =>
 			{
-				if (obj != null)
+				if (focusedObject != null)
 				{
-					if (obj.GetComponent<ItemBarBase>() != null)
+					if (focusedObject.GetComponent<ItemBarBase>() != null)
 					{
 						// Pressing submit on a bar moves the focus to OK, so a second press
 						// crystallizes the item.
