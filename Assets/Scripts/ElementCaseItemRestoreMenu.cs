@@ -119,12 +119,12 @@ public class ElementCaseItemRestoreMenu : UiPanelControl
         // picking SORT_FILTER again reopen the window.
         if (ElementCaseManager.inst.IsUseNewFilterSort == true)
         {
-            List<string> list = new List<string>();
+            List<string> categoryNames = new List<string>();
             foreach (string catName in ElementCaseManager.inst.CatNameDic.Values)
             {
-                list.Add(catName);
+                categoryNames.Add(catName);
             }
-            m_PullDownListButton.Init(list, OnPullDownSelected);
+            m_PullDownListButton.Init(categoryNames, OnPullDownSelected);
             m_PullDownListButton.PermitSameSelect = true;
         }
         
@@ -186,7 +186,7 @@ public class ElementCaseItemRestoreMenu : UiPanelControl
 
         // The item already selected in the manager is moved to the front so it appears first on
         // page 1.
-        ElementCaseManager.ElementItemInfo select = list.Find(obj => obj.itemUniqueNo == ElementCaseManager.inst.SelectElementItem.itemUniqueNo);
+        ElementCaseManager.ElementItemInfo select = list.Find(info => info.itemUniqueNo == ElementCaseManager.inst.SelectElementItem.itemUniqueNo);
         if (select != null)
         {
             list.Remove(select);
@@ -801,11 +801,11 @@ public class ElementCaseItemRestoreMenu : UiPanelControl
         UIFocusableComponent focusCom;
         focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList(), UIFocusableComponent.OperationMode.LIST, gameObject);
 
-        focusCom.onSubmitKeyAction = (obj) =>
+        focusCom.onSubmitKeyAction = (focusedObject) =>
         {
-            if (obj != null)
+            if (focusedObject != null)
             {
-                if (obj.GetComponent<ItemBarBase>() != null)
+                if (focusedObject.GetComponent<ItemBarBase>() != null)
                 {
                     // Confirming on an item bar moves focus to the OK button instead of acting
                     // straight away.
