@@ -121,12 +121,12 @@ public class CrystalCaseSelectMenu : UiPanelControl
     {
         if (CrystalCaseManager.inst.IsUseNewFilterSort == true)
         {
-            var list = new List<string>();
-            foreach (var str in CrystalCaseManager.inst.CatNameDic.Values)
+            var categoryNames = new List<string>();
+            foreach (var catName in CrystalCaseManager.inst.CatNameDic.Values)
             {
-                list.Add(str);
+                categoryNames.Add(catName);
             }
-            m_PullDownListButton.Init(list, ChangeMenu);
+            m_PullDownListButton.Init(categoryNames, ChangeMenu);
             m_PullDownListButton.PermitSameSelect = true;
         }
     }
