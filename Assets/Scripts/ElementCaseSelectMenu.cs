@@ -762,28 +762,28 @@ public class ElementCaseSelectMenu : UiPanelControl {
 	//フォーカス生成
 	public GameObject[] GetFocusObjList()
     {
-		var list = new List<GameObject>();
+		var focusObjs = new List<GameObject>();
 
 		if(ElementCaseManager.inst.IsUseNewFilterSort)
         {
-			list.AddRange(m_PullDownListButton.GetFocusObjList());
+			focusObjs.AddRange(m_PullDownListButton.GetFocusObjList());
 		}
 
 		foreach(var bar in m_BarList)
         {
-			list.Add(bar.gameObject);
+			focusObjs.Add(bar.gameObject);
 		}
 		
-		list.AddRange(m_BarPageCtrl.GetFocusObjList());
-		list.Add(m_closeButtonLabel.transform.parent.gameObject);
-		list.Add(m_descMessageButton.gameObject);
-		list.Add(m_detailButton.gameObject);
-		list.Add(m_synthesisButton.gameObject);
+		focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());
+		focusObjs.Add(m_closeButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_descMessageButton.gameObject);
+		focusObjs.Add(m_detailButton.gameObject);
+		focusObjs.Add(m_synthesisButton.gameObject);
 
-		list.Add(m_descMessageButton2.gameObject);
-		list.AddRange(m_itemDescPanel.GetFocusObjList());
-		list.AddRange(m_detailDescPanel.GetFocusObjList());
-		return list.ToArray();
+		focusObjs.Add(m_descMessageButton2.gameObject);
+		focusObjs.AddRange(m_itemDescPanel.GetFocusObjList());
+		focusObjs.AddRange(m_detailDescPanel.GetFocusObjList());
+		return focusObjs.ToArray();
 	}
 
 	//フォーカスセット
