@@ -19,10 +19,10 @@ namespace ChangeGender
 
 		public static ChangeGenderController Create(Action<bool> onClose, ItemElement itemEle, long itemUID)
 		{
-			GameObject obj = new GameObject();
+			GameObject controllerObject = new GameObject();
 			// Start runs as a coroutine on the next frame, so the fields set here are ready before
 			// the dialog opens.
-			ChangeGenderController result = obj.AddComponent<ChangeGenderController>();
+			ChangeGenderController result = controllerObject.AddComponent<ChangeGenderController>();
 			result.OnClose = onClose;
 			result.selectItemUID = itemUID;
 			result.selectItemElement = itemEle;
