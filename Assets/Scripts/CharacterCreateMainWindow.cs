@@ -137,10 +137,10 @@ public class CharacterCreateMainWindow : UiPanelControl
 		{
 			yield return NetManager.inst.StartAuth();
 
-			yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>( delegate(ChrListResponsePacket obj)
+			yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>( delegate(ChrListResponsePacket chrList)
 			{
-				CharacterSelectWindow.m_ChrListResPacket = obj;
-				if ( obj.inChrNum == 0 )
+				CharacterSelectWindow.m_ChrListResPacket = chrList;
+				if ( chrList.inChrNum == 0 )
 				{
 					this.m_isNotExistCharacter = true;
 				}
@@ -162,9 +162,9 @@ public class CharacterCreateMainWindow : UiPanelControl
 		for ( int i = 0; i < defaultColorIndexArray.Length && i < sprites.Length; ++i )
 		{
 			int defaultIndex = defaultColorIndexArray[i];
-			int color_info_index = colorList.FindIndex( delegate(CharactorColorInfo obj )
+			int color_info_index = colorList.FindIndex( delegate(CharactorColorInfo colorInfo )
 			{
-				return obj.id == defaultIndex;
+				return colorInfo.id == defaultIndex;
 			} );
 			
 			// FindIndex returns -1 when no entry has the default id; the lookup then falls back to
@@ -348,13 +348,13 @@ public class CharacterCreateMainWindow : UiPanelControl
 		};
 		netManager.packetRecieveEvent += handler;
 
-		yield return netManager.ExchangePacket<ChrListResponsePacket>( delegate(ChrListResponsePacket obj)
+		yield return netManager.ExchangePacket<ChrListResponsePacket>( delegate(ChrListResponsePacket chrList)
 		{
-			if ( obj != null )
+			if ( chrList != null )
 			{
 				// Takes the first entry of the list, which after the first creation is the
 				// character just registered.
-				playerInfo.SetInfo( obj.inCharaInfo[0] );
+				playerInfo.SetInfo( chrList.inCharaInfo[0] );
 			}
         }, new ChrListRequestPacket(), 15f, 3);
 
