@@ -248,9 +248,9 @@ public class CharacterCreateWindowManager : MonoBehaviour
         CharactorColorInfo color_info;
         // If a color id is not found, FindIndex returns -1 and the first entry is used, so an
         // unknown id still gives a valid color.
-        int skin_id = res.charaSkinColorList.FindIndex(obj => obj.id == body_color_id);        
+        int skin_id = res.charaSkinColorList.FindIndex(colorInfo => colorInfo.id == body_color_id);        
         Color skin_color = (color_info = res.charaSkinColorList[skin_id >= 0 ? skin_id : 0]).color;
-        int hair_id_index = res.charaHairColorList.FindIndex(obj => obj.id == hair_color_id);
+        int hair_id_index = res.charaHairColorList.FindIndex(colorInfo => colorInfo.id == hair_color_id);
         Color hair_color = (color_info = res.charaHairColorList[hair_id_index >= 0 ? hair_id_index : 0]).color;
 
         NowLoadingOnOff(true);
