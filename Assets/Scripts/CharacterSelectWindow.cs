@@ -195,11 +195,11 @@ public partial class CharacterSelectWindow : UiPanelControl
 
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.SINGLE_SELECT, this.gameObject);
 
-		m_FocusCom.onSubmitKeyAction = (GameObject obj) =>
+		m_FocusCom.onSubmitKeyAction = (GameObject focusedObject) =>
 		{
-			if (obj != null)
+			if (focusedObject != null)
 			{
-				if (obj.name == GameConstants.UI_OBJ_ACTIVE_NAME)
+				if (focusedObject.name == GameConstants.UI_OBJ_ACTIVE_NAME)
 				{
 					m_FocusCom.SelectObject(m_LoginButton, false);
 				}
@@ -574,7 +574,7 @@ public partial class CharacterSelectWindow : UiPanelControl
 			}
 			// ～～～～～～～～～～～～～～～～～～～～～～
 		},
-		list => m_BarList = list, barCount, COMMON_BUNDLE, this);
+		bars => m_BarList = bars, barCount, COMMON_BUNDLE, this);
 
 		//選択しているキャラ番号セット
 		m_NowSelectNo = NON_CHAR_SELECT;
@@ -984,7 +984,7 @@ public partial class CharacterSelectWindow : UiPanelControl
 		//キャラクター名変更実施確認ダイアログを表示
 		var isYes = false;
 		yield return CommonApiBase.YesNoDialogTask(
-			(obj) => { isYes = obj; },
+			(accepted) => { isYes = accepted; },
 			StringTable.GetStringTable(StringTable.TableData.RENAME_CONFIRM), string.Format(StringTable.GetStringTable(StringTable.TableData.RENAME_TO_BEFORE_NAME), renameInputName),
 			StringTable.GetStringTable(StringTable.TableData.YES_INPUT), StringTable.GetStringTable(StringTable.TableData.NO_INPUT),
 			true, this.gameObject);
