@@ -162,10 +162,10 @@ public class CharacterSelectWindowManager : MonoBehaviour
     {
         // This path must match map_prefab_name. The camera lookup in map_camera_name assumes the
         // default "(Clone)" name that Instantiate gives this prefab.
-        GameObject obj = (GameObject)Resources.Load("CharaSelectMap/CharaSelectMap");
+        GameObject mapPrefab = (GameObject)Resources.Load("CharaSelectMap/CharaSelectMap");
 
         //マップをインスタンス化
-        Instantiate(obj);
+        Instantiate(mapPrefab);
 
 
         //レイヤーマスクの変更
