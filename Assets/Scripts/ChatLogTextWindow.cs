@@ -67,8 +67,8 @@ public class ChatLogTextWindow : UiPanelControl {
             if (bar_data.character_id != 0 && bar_data.character_id != PlayerController.inst.fieldPlayer.playerNo && !bar_data.is_gm)
             {
                 UIManager.MainUIVisible = false;
-                GameObject obj = CommonApiBase.CreateUi(GameModel.SELECT_TARGET_TO_MENU, GameModel.CANVAS_EVENT_ROOT);
-                ChatLogMenuWindow chatLogMenu = obj.GetComponent<ChatLogMenuWindow>();
+                GameObject menuObject = CommonApiBase.CreateUi(GameModel.SELECT_TARGET_TO_MENU, GameModel.CANVAS_EVENT_ROOT);
+                ChatLogMenuWindow chatLogMenu = menuObject.GetComponent<ChatLogMenuWindow>();
 
                 // The callback restores the main UI that was hidden above, once the menu closes.
                 chatLogMenu.Init(bar_data.character_id, bar_data.name, bar_data.message, () => {
