@@ -248,7 +248,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 
 			// 登録確認
 			YesNoWindowWithItemBar yesNoWnd = null;
-			yesNoWnd = YesNoWindowWithItemBar.Create( ( arg1 ) => { result = arg1; } );
+			yesNoWnd = YesNoWindowWithItemBar.Create( ( accepted ) => { result = accepted; } );
 			yesNoWnd.SetMsgLabel( StringTable.GetStringTable( StringTable.TableData.MessageCollectBook ),
 				string.Format( StringTable.GetStringTable( StringTable.TableData.MessageCollectBookAnalysisRate ), 0 ),
 				string.Format( "", StringTable.GetStringTable( StringTable.TableData.MessageCollectBookRegistCaution ), "", StringTable.GetStringTable( StringTable.TableData.MessageCollectBookRegistNote ) ) );
@@ -265,7 +265,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 
 			// 価値のあるアイテムなら確認画面を挟む
 			bool isValuableOK = true;
-			yield return CheckValuableItem( item, ( arg1 ) => { isValuableOK = arg1; } );
+			yield return CheckValuableItem( item, ( valuableOK ) => { isValuableOK = valuableOK; } );
 			if( false == isValuableOK ){
 				Close();
 				isLoop = false;
@@ -275,7 +275,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 			// ここで実際に分析を行う
 			CommonUtilBase.CreateConnectDialog();
 			CollectBookAnalyzeResponse.Info info = new CollectBookAnalyzeResponse.Info();
-			yield return CommonApi.CollectBookAnalyze( ( arg1 ) => { info = arg1; }, item.itemUniqueNo );
+			yield return CommonApi.CollectBookAnalyze( ( analyzeInfo ) => { info = analyzeInfo; }, item.itemUniqueNo );
 			CommonUtilBase.DeleteConnectDialog();
 
 			if( ServerApiResult.kSuccess != info.api_result ){
@@ -415,7 +415,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 
 		List<CollectBookDisplayListShortResponse.CollectBookItemInfo> infoList = new List<CollectBookDisplayListShortResponse.CollectBookItemInfo>();
 		yield return CommonApi.CollectBookGetDisplayListShort(
-			( arg1 ) => { infoList.AddRange( arg1 ); },
+			( displayItems ) => { infoList.AddRange( displayItems ); },
 			OpenCharaNo, 0, 0 );
 
 		CommonUtilBase.DeleteConnectDialog();
@@ -462,16 +462,16 @@ public class CollectBookMenuManager : MonoBehaviour {
 		if( string.Empty == main ){
 			if( string.Empty == sub ){
 				foreach( CompactDictionary<string, List<CollectBookUI.CollectBookItemInfo>> subDic in m_AssortItemDic.Values ){
-					foreach( List<CollectBookUI.CollectBookItemInfo> list in subDic.Values ){
-						dicCount += list.Count;
+					foreach( List<CollectBookUI.CollectBookItemInfo> categoryItems in subDic.Values ){
+						dicCount += categoryItems.Count;
 					}
 				}
 			}
 		}
 		else{
 			if( string.Empty == sub ){
-				foreach( List<CollectBookUI.CollectBookItemInfo> list in m_AssortItemDic[main].Values ){
-					dicCount += list.Count;
+				foreach( List<CollectBookUI.CollectBookItemInfo> categoryItems in m_AssortItemDic[main].Values ){
+					dicCount += categoryItems.Count;
 				}
 			}
 			else{
@@ -581,7 +581,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 			}
 
 			// 登録確認
-			YesNoWindowWithItemBar yesNoWnd = YesNoWindowWithItemBar.Create( ( arg1 ) => { result = arg1; } );
+			YesNoWindowWithItemBar yesNoWnd = YesNoWindowWithItemBar.Create( ( accepted ) => { result = accepted; } );
 			yesNoWnd.SetModal();
 			yesNoWnd.SetItemInfoForCollectBook( registItem );
 			yesNoWnd.SetMsgLabel( StringTable.GetStringTable( StringTable.TableData.MessageCollectBook ),
@@ -597,7 +597,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 
 			// 価値のあるアイテムなら確認画面を挟む
 			bool isValuableOK = true;
-			yield return CheckValuableItem( registItem, ( arg1 ) => { isValuableOK = arg1; } );
+			yield return CheckValuableItem( registItem, ( valuableOK ) => { isValuableOK = valuableOK; } );
 			if( false == isValuableOK ){
 				continue;
 			}
@@ -605,7 +605,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 			// ここで実際に分析を行う
 			CommonUtilBase.CreateConnectDialog();
 			CollectBookAnalyzeResponse.Info info = new CollectBookAnalyzeResponse.Info();
-			yield return CommonApi.CollectBookAnalyze( ( arg1 ) => { info = arg1; }, registItem.itemUniqueNo );
+			yield return CommonApi.CollectBookAnalyze( ( analyzeInfo ) => { info = analyzeInfo; }, registItem.itemUniqueNo );
 			CommonUtilBase.DeleteConnectDialog();
 			// Example: a previous rate of 70 plus a server rate of 45 gives 115, which is clamped
 			// to 100 below and so counts as complete.
@@ -698,7 +698,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 			}
 
 			// 登録確認
-			YesNoWindowWithItemBar yesNoWnd = YesNoWindowWithItemBar.Create( ( arg1 ) => { result = arg1; } );
+			YesNoWindowWithItemBar yesNoWnd = YesNoWindowWithItemBar.Create( ( accepted ) => { result = accepted; } );
 			yesNoWnd.SetModal();
 			yesNoWnd.SetItemInfoForCollectBook( registItem );
 			yesNoWnd.SetMsgLabel( StringTable.GetStringTable( StringTable.TableData.MessageCollectBook ),
@@ -713,7 +713,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 			if( true == result ){
 				// 価値のあるアイテムなら確認画面を挟む
 				bool isValuableOK = true;
-				yield return CheckValuableItem( registItem, ( arg1 ) => { isValuableOK = arg1; } );
+				yield return CheckValuableItem( registItem, ( valuableOK ) => { isValuableOK = valuableOK; } );
 				if( true == isValuableOK ){
 					yield return Analysis( registItem, preAnalysis );
 					// Analysis rebuilds MyBagRegistItemList on success, so this check sees the
@@ -734,7 +734,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 	private IEnumerator Analysis(InventoryListResponsePacket.Bag registItem, int preAnalysis){
 		CommonUtilBase.CreateConnectDialog();
 		CollectBookAnalyzeResponse.Info info = new CollectBookAnalyzeResponse.Info();
-		yield return CommonApi.CollectBookAnalyze( ( arg1 ) => { info = arg1; }, registItem.itemUniqueNo );
+		yield return CommonApi.CollectBookAnalyze( ( analyzeInfo ) => { info = analyzeInfo; }, registItem.itemUniqueNo );
 		CommonUtilBase.DeleteConnectDialog();
 
 		if( ServerApiResult.kSuccess == info.api_result ){
@@ -820,7 +820,7 @@ public class CollectBookMenuManager : MonoBehaviour {
 				// 100％の時に得られたかどうかの識別を見るためここに置く
 				List<AchievementElement> achieveList = new List<AchievementElement>();
 				yield return StartCoroutine( CommonUtilWithUI.AchieveGainCommon( 
-					new System.Action<List<AchievementElement>>( ( arg2 ) => { achieveList = arg2; } ), GameConstants.CATEGORY_KIND_COLLECT_BOOK, 0 ) );
+					new System.Action<List<AchievementElement>>( ( achievements ) => { achieveList = achievements; } ), GameConstants.CATEGORY_KIND_COLLECT_BOOK, 0 ) );
 			}
 		}
 	}
@@ -882,16 +882,16 @@ public class CollectBookMenuManager : MonoBehaviour {
 		   false == m_AssortItemDic[element.cat1_name].ContainsKey( element.cat2_name ) ){
 			return;
 		}
-		List<CollectBookUI.CollectBookItemInfo> list = m_AssortItemDic[element.cat1_name][element.cat2_name];
-		int idx = list.FindIndex( ( e ) => e.itemNo == itemNo );
-		CollectBookUI.CollectBookItemInfo info = ( 0 <= idx ) ? list[idx] : new CollectBookUI.CollectBookItemInfo();
+		List<CollectBookUI.CollectBookItemInfo> categoryItems = m_AssortItemDic[element.cat1_name][element.cat2_name];
+		int idx = categoryItems.FindIndex( ( e ) => e.itemNo == itemNo );
+		CollectBookUI.CollectBookItemInfo info = ( 0 <= idx ) ? categoryItems[idx] : new CollectBookUI.CollectBookItemInfo();
 		info.itemNo = itemNo;
 		info.analysisVal = analysisVal;
 		if( 0 <= idx ){
-			list[idx] = info;
+			categoryItems[idx] = info;
 		}
 		else{
-			list.Add( info );
+			categoryItems.Add( info );
 		}
 		if( 100 <= analysisVal && false == m_RegistCompItemNoList.Contains( itemNo ) ){
 			m_RegistCompItemNoList.Add( itemNo );
@@ -901,8 +901,8 @@ public class CollectBookMenuManager : MonoBehaviour {
 	// 図鑑に載っているアイテム情報を取得する
 	public CollectBookUI.CollectBookItemInfo? GetCollectBookItemFromAssortItemDic( int item_id ){
 		foreach( CompactDictionary<string, List<CollectBookUI.CollectBookItemInfo>> dic in m_AssortItemDic.Values ){
-			foreach( List<CollectBookUI.CollectBookItemInfo> list in dic.Values ){
-				foreach( CollectBookUI.CollectBookItemInfo item in list ){
+			foreach( List<CollectBookUI.CollectBookItemInfo> categoryItems in dic.Values ){
+				foreach( CollectBookUI.CollectBookItemInfo item in categoryItems ){
 					if( item.itemNo == item_id ){
 						return item;
 					}
