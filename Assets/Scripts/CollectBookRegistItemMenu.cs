@@ -178,7 +178,7 @@ public class CollectBookRegistItemMenu : UiPanelControl
         m_ScrollBarPanel.AllBarDestroy();
         m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(
             (bar, idx) => { },
-            list => { m_BarList = list; },
+            bars => { m_BarList = bars; },
             MAX_BAR_COUNT, ItemBarBase.ResPath, this);
         m_BarPageCtrl.CalcMaxPage(m_DispItemList.Count, MAX_BAR_COUNT);
     }
@@ -588,18 +588,18 @@ public class CollectBookRegistItemMenu : UiPanelControl
     /// </summary>
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
         foreach (ItemBarBase bar in m_BarList)
         {
-            list.Add(bar.gameObject);
+            focusObjs.Add(bar.gameObject);
         }
-        list.AddRange(m_BarPageCtrl.GetFocusObjList());
-        list.Add(m_BackButtonLabel.transform.parent.gameObject);
-        list.Add(m_DetailButtonLabel.transform.parent.gameObject);
-        list.Add(m_PreviewButtonLabel.transform.parent.gameObject);
-        list.AddRange(m_ItemDescPanel.GetFocusObjList());
-        list.Add(m_BookMarkButtonLabel.transform.parent.gameObject);
-        list.Add(m_AnalysisButtonLabel.transform.parent.gameObject);
-        return list;
+        focusObjs.AddRange(m_BarPageCtrl.GetFocusObjList());
+        focusObjs.Add(m_BackButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_DetailButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_PreviewButtonLabel.transform.parent.gameObject);
+        focusObjs.AddRange(m_ItemDescPanel.GetFocusObjList());
+        focusObjs.Add(m_BookMarkButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_AnalysisButtonLabel.transform.parent.gameObject);
+        return focusObjs;
     }
 }
