@@ -212,14 +212,14 @@ public partial class CreateMaterialBar : MonoBehaviour
 	{
 		// The label updates run in the callback, so the row shows its old text until the lookup
 		// answers.
-		CommonUtil.GetWeaponUniqueInfo(info.bag, info.effect, delegate(CommonUtilBase.WeaponUniqueInfos arg1)
+		CommonUtil.GetWeaponUniqueInfo(info.bag, info.effect, delegate(CommonUtilBase.WeaponUniqueInfos uniqueInfo)
 		{
-			NameLabel.text = arg1.name;
-			EffectLabel.text = arg1.param;
-			if (arg1.ElementIconPath != string.Empty)
+			NameLabel.text = uniqueInfo.name;
+			EffectLabel.text = uniqueInfo.param;
+			if (uniqueInfo.ElementIconPath != string.Empty)
 			{
 				ElementIcon.enabled = true;
-				ElementIcon.spriteName = arg1.ElementIconPath;
+				ElementIcon.spriteName = uniqueInfo.ElementIconPath;
 			}
 			else
 			{
@@ -230,15 +230,15 @@ public partial class CreateMaterialBar : MonoBehaviour
 			{
 				m_haveItemCoutLabel.text = possessionNum.ToString() + "本";
 			}
-			CommonParts.SetInfoEx(arg1);
+			CommonParts.SetInfoEx(uniqueInfo);
 		}, true);
 	}
 
 	public void SetWeaponInfo(CreateMaterialSelectWindow.WeaponItemInfo info, ItemElement ele, InventoryListResponsePacket.Bag item, bool isFake)
 	{
-		CommonUtil.GetWeaponUniqueInfo(item, info.effect, delegate(CommonUtilBase.WeaponUniqueInfos arg1)
+		CommonUtil.GetWeaponUniqueInfo(item, info.effect, delegate(CommonUtilBase.WeaponUniqueInfos uniqueInfo)
 		{
-			NameLabel.text = arg1.name;
+			NameLabel.text = uniqueInfo.name;
 			EffectLabel.text = string.Empty;
 			// In the fake branch, the effect text is built from the effect and weapon type data
 			// instead of the looked-up param.
@@ -248,37 +248,37 @@ public partial class CreateMaterialBar : MonoBehaviour
 			}
 			else
 			{
-				EffectLabel.text = arg1.param;
+				EffectLabel.text = uniqueInfo.param;
 			}
-			if (arg1.ElementIconPath != string.Empty)
+			if (uniqueInfo.ElementIconPath != string.Empty)
 			{
 				ElementIcon.enabled = true;
-				ElementIcon.spriteName = arg1.ElementIconPath;
+				ElementIcon.spriteName = uniqueInfo.ElementIconPath;
 			}
 			else
 			{
 				ElementIcon.enabled = false;
 			}
-			CommonParts.SetInfoEx(arg1);
+			CommonParts.SetInfoEx(uniqueInfo);
 		}, true);
 	}
 
 	public void SetArmorInfo(CreateMaterialSelectWindow.ArmorItemInfo info, ItemElement ele, int? possessionNum)
 	{
-		CommonUtil.GetClothUniqueInfo(info.bag, info.effect, delegate(CommonUtilBase.ClothUniqueInfos arg1)
+		CommonUtil.GetClothUniqueInfo(info.bag, info.effect, delegate(CommonUtilBase.ClothUniqueInfos uniqueInfo)
 		{
-			NameLabel.text = arg1.name;
-			EffectLabel.text = arg1.param;
-			if (arg1.ElementIconPath != string.Empty)
+			NameLabel.text = uniqueInfo.name;
+			EffectLabel.text = uniqueInfo.param;
+			if (uniqueInfo.ElementIconPath != string.Empty)
 			{
 				ElementIcon.enabled = true;
-				ElementIcon.spriteName = arg1.ElementIconPath;
+				ElementIcon.spriteName = uniqueInfo.ElementIconPath;
 			}
 			else
 			{
 				ElementIcon.enabled = false;
 			}
-			CommonParts.SetInfoEx(arg1);
+			CommonParts.SetInfoEx(uniqueInfo);
 			if (possessionNum.HasValue)
 			{
 				m_haveItemCoutLabel.text = possessionNum + "本";
