@@ -237,9 +237,9 @@ public partial class ApplyCheckExec : UiPanelControl
 
                 if (friendInfos.Count > 0)
                 {
-                    var applyInfo = friendInfos.Find((FriendManager.ApplyInfo obj) =>
+                    var applyInfo = friendInfos.Find((FriendManager.ApplyInfo info) =>
                     {
-                        return this.m_ApplyInfoArray[index].name == obj.name;
+                        return this.m_ApplyInfoArray[index].name == info.name;
                     });
 
                     if (applyInfo != null)
@@ -652,13 +652,13 @@ public partial class ApplyCheckExec : UiPanelControl
     private void SetFocus()
     {
         this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.LEFT_RIGHT_UP_DOWN, this.gameObject);
-        this.m_FocusCom.onSubmitKeyAction = (GameObject obj) =>
+        this.m_FocusCom.onSubmitKeyAction = (GameObject focusedObject) =>
         {
-            if (obj != null)
+            if (focusedObject != null)
             {
                 // Submitting a tab moves focus into the bar list. Cancel there turns bar focus off
                 // and returns to the tabs.
-                if (obj.name == "PartyApplyBtn" || obj.name == "FriendApplyBtn" || obj.name == "GuildMasterApplyButton")
+                if (focusedObject.name == "PartyApplyBtn" || focusedObject.name == "FriendApplyBtn" || focusedObject.name == "GuildMasterApplyButton")
                 {
                     this.m_ApplyFocusCom.enabled = true;
                     this.m_ApplyFocusCom.SelectReset();
