@@ -516,10 +516,10 @@ public class AchievementResult : UiPanelControl
 		// カテゴリ
 		focusObjList.Add(m_CategoryButtonLabel.transform.parent.gameObject);
 
-		foreach (var obj in m_BarList)
+		foreach (var bar in m_BarList)
 		{
 			// バー
-			focusObjList.Add(obj.gameObject);
+			focusObjList.Add(bar.gameObject);
 		}
 
 		// PageControl
