@@ -87,14 +87,14 @@ using UnityEngine.Serialization;
         /// <returns></returns>
         public static AcShopTopWindow Create(AcShopCategory def_category, int? def_pro_id)
         {
-            var obj = CommonApiBase.CreateUi(WindowResourceName.AcShopTopWindow,
+            var window = CommonApiBase.CreateUi(WindowResourceName.AcShopTopWindow,
                 WindowResourceName.AddCommonCanvasDir).GetComponent<AcShopTopWindow>();
 
-            obj.m_DefaultCategory = def_category;
-            obj.m_DefaultProductID = def_pro_id;
-            CommonApiBase.AddDeleteUIObject(obj.gameObject);
+            window.m_DefaultCategory = def_category;
+            window.m_DefaultProductID = def_pro_id;
+            CommonApiBase.AddDeleteUIObject(window.gameObject);
 
-            return obj;
+            return window;
         }
         
         protected override void Awake()
@@ -354,15 +354,15 @@ using UnityEngine.Serialization;
         /// <summary>
         /// バーカテゴリがクリックされたことを通知
         /// </summary>
-        /// <param name="obj"></param>
-        private void ClickCategoryBar(GameObject obj)
+        /// <param name="barObject"></param>
+        private void ClickCategoryBar(GameObject barObject)
         {
-            if (null == obj)
+            if (null == barObject)
             {
                 return;
             }
 
-            AcShopCategoryBar cat = obj.GetComponent<AcShopCategoryBar>();
+            AcShopCategoryBar cat = barObject.GetComponent<AcShopCategoryBar>();
 
             if (null == cat)
             {
@@ -991,8 +991,8 @@ using UnityEngine.Serialization;
         {
             UIAtlas ret = null;
 
-            var list = (type == AcShopImgClass.ImgType.Banner) ? m_BannerAtlasList : m_IconAtlasList;
-            foreach (var cur_atlas in list)
+            var atlasList = (type == AcShopImgClass.ImgType.Banner) ? m_BannerAtlasList : m_IconAtlasList;
+            foreach (var cur_atlas in atlasList)
             {
                 if (null == cur_atlas)
                 {
@@ -1017,9 +1017,9 @@ using UnityEngine.Serialization;
         /// <param name="type"></param>
         public void ClearAtlasList(AcShopImgClass.ImgType type)
         {
-            var list = (type == AcShopImgClass.ImgType.Banner) ? m_BannerAtlasList : m_IconAtlasList;
+            var atlasList = (type == AcShopImgClass.ImgType.Banner) ? m_BannerAtlasList : m_IconAtlasList;
 
-            foreach (var atlas in list)
+            foreach (var atlas in atlasList)
             {
                 if (null != atlas.spriteMaterial)
                 {
@@ -1041,7 +1041,7 @@ using UnityEngine.Serialization;
                 }
             }
 
-            list.Clear();
+            atlasList.Clear();
         }
 
         /// <summary>
