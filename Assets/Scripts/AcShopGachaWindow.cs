@@ -193,11 +193,11 @@ public class AcShopGachaWindow : UiPanelControl
 
 		// プレビュー背景の読み込み
 		yield return AssetBundleManager.LoadResourceStart(
-				(error, obj) =>
+				(error, loadedObject) =>
 				{
-					if (string.IsNullOrEmpty(error) && obj != null)
+					if (string.IsNullOrEmpty(error) && loadedObject != null)
 					{
-						UIAtlas atlas = ((GameObject)obj).GetComponent<UIAtlas>();
+						UIAtlas atlas = ((GameObject)loadedObject).GetComponent<UIAtlas>();
 						UISprite sprite = UIUtil.CreateUISprite(atlas, "preview_bg", m_AcShopPreviewWindow.gameObject, "PreviewBg");
 						sprite.transform.localPosition = new Vector3(0, 15, 0);
 						sprite.transform.localScale = new Vector3(860, 500, 1);
