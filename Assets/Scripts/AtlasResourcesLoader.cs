@@ -24,7 +24,7 @@ public class AtlasResourcesLoader : MonoBehaviour
 	private void AsyncResourceLoadTask(Action<string, UnityEngine.Object, int> result, int i, string path)
 	{
 		var file = path;
-		AssetBundleManager.LoadResourceStart(delegate(string arg1, UnityEngine.Object arg2) { result(arg1, arg2, i); }, file);
+		AssetBundleManager.LoadResourceStart(delegate(string error, UnityEngine.Object loaded) { result(error, loaded, i); }, file);
 	}
 	
 	public IEnumerator LoadSpriteAtlasTask(Action<string> dst)
@@ -63,14 +63,14 @@ public class AtlasResourcesLoader : MonoBehaviour
 				continue;
 			// Each load is yielded on in turn; i is shared by the closure, so the callback must
 			// complete before the loop advances.
-			yield return AssetBundleManager.LoadResourceStart(delegate(string arg1, UnityEngine.Object arg2)
+			yield return AssetBundleManager.LoadResourceStart(delegate(string error, UnityEngine.Object loaded)
 			                                                  {
-				                                                  if(!string.IsNullOrEmpty(arg1))
+				                                                  if(!string.IsNullOrEmpty(error))
 					                                                  {
-					                                                  err_msg = arg1;
+					                                                  err_msg = error;
 					                                                  return;
 				                                                  }
-				                                                  atlases[i] = (arg2 as GameObject).GetComponent<UIAtlas>();
+				                                                  atlases[i] = (loaded as GameObject).GetComponent<UIAtlas>();
 			                                                  }, name_ar[i]);
 		}
 		atlases[0] = m_item_atlas1;
@@ -84,14 +84,14 @@ public class AtlasResourcesLoader : MonoBehaviour
 		atlases = new UIAtlas[count];
 		for(int i = 0; i < count; ++i)
 		{
-			yield return AssetBundleManager.LoadResourceStart(delegate(string arg1, UnityEngine.Object arg2)
+			yield return AssetBundleManager.LoadResourceStart(delegate(string error, UnityEngine.Object loaded)
 			                                                  {
-				                                                  if(!string.IsNullOrEmpty(arg1))
+				                                                  if(!string.IsNullOrEmpty(error))
 					                                                  {
-					                                                  err_msg = arg1;
+					                                                  err_msg = error;
 					                                                  return;
 				                                                  }
-				                                                  atlases[i] = (arg2 as GameObject).GetComponent<UIAtlas>();
+				                                                  atlases[i] = (loaded as GameObject).GetComponent<UIAtlas>();
 			                                                  }, name_ar[i]);
 		}
 		builder.SetColorAtlases(atlases);
@@ -154,9 +154,9 @@ public class AtlasResourcesLoader : MonoBehaviour
 		// available.
 		atmgr.Initialize(atlasDesc);
 		
-		yield return GameSystem.SetupRenewalResource((string arg1)=>{
-		                                             	if(!string.IsNullOrEmpty(arg1))
-			                                             	err_msg = arg1;
+		yield return GameSystem.SetupRenewalResource((string error)=>{
+		                                             	if(!string.IsNullOrEmpty(error))
+			                                             	err_msg = error;
 		                                             });
 		// err_msg is null on success; the last error reported wins.
 		dst(err_msg);
