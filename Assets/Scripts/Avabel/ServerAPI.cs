@@ -39,10 +39,10 @@ namespace Avabel
             // dropped, so callers must treat a null response as failure.
             return netManager.StartCoroutine(
                 tcpSocket.exchangePaketTask<T>(
-                    (obj, e) =>
+                    (response, e) =>
                     {
                         if (dst != null)
-                            dst(obj);
+                            dst(response);
                     }, requestPaket, easyPacketChangeTimeout));
         }
 
