@@ -488,9 +488,9 @@ public class AvabelShaders
 	public Shader GetShaderFromDic(string name)
 	{
 		Shader value = null;
-		if (loadActionDictionary.TryGetValue(name, out var value2))
+		if (loadActionDictionary.TryGetValue(name, out var loadAction))
 		{
-			value2();
+			loadAction();
 		}
 		if (!shaderDictionary.TryGetValue(name, out value))
 		{
