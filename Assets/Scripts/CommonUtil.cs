@@ -75,17 +75,17 @@ public partial class CommonUtil : CommonApiBase
 
         //フィールドに合致する入り口データを取得する
         //地形高さのチェック
-        List<FieldEntranceElement> list = gr.fieldEntranceData.Elements.Where(e => e.field_no == fldId).ToList();
+        List<FieldEntranceElement> entrances = gr.fieldEntranceData.Elements.Where(e => e.field_no == fldId).ToList();
 
         float dist = float.MaxValue;
         Vector3 ret = Vector3.zero;
 
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < entrances.Count; i++)
         {
             Vector3 vec = new Vector3(
-                list[i].position_x,
-                list[i].position_y,
-                list[i].position_z
+                entrances[i].position_x,
+                entrances[i].position_y,
+                entrances[i].position_z
             );
 
             float cdist = Vector3.Distance(pos, vec);
