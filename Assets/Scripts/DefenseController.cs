@@ -44,8 +44,8 @@ public class DefenseController : DungeonControllerSuperClass {
 	// static関数宣言-------------------------
 	public static void Create( PvpRoomDetailInfo _detailInfo ) {
 		if( !instance ) {
-			var obj = new GameObject( Module.gwp<string>( 3258395336u ) );
-			var defenseController = obj.AddComponent<DefenseController>();
+			var controllerObject = new GameObject( Module.gwp<string>( 3258395336u ) );
+			var defenseController = controllerObject.AddComponent<DefenseController>();
 			defenseController.Init( _detailInfo );
 		}
 	}
