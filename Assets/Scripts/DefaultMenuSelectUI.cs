@@ -212,11 +212,11 @@ public class DefaultMenuSelectUI : TweenStoragePanel, IAutoGuideFocusable
 
 	public void SetVisibleMask(MenuType type)
 	{
-		List<CustomButton> list = new List<CustomButton>(GetCustomButtons(type));
+		List<CustomButton> visibleButtons = new List<CustomButton>(GetCustomButtons(type));
 		foreach (CustomButton customButton in GetCustomButtons(MenuType.All))
 		{
 			customButton.gameObject.SetActive(value: false);
-			if (list.Contains(customButton))
+			if (visibleButtons.Contains(customButton))
 			{
 				customButton.gameObject.SetActive(value: true);
 			}
