@@ -115,8 +115,8 @@ public class CopperCoinGashaYesNoWindow : UiPanelControl
         // Awake runs during CreateUi, before the caller's text is applied, so the default captions
         // Awake sets are overwritten by yes_text and no_text here; callers wanting the defaults
         // must pass them, as the shorter overloads do.
-        var obj        = CommonApiBase.CreateUi("CopperCoinGashaYesNoWindow", RESOURCE_PATH);
-        var instance   = obj.GetComponent<CopperCoinGashaYesNoWindow>();
+        var windowObject = CommonApiBase.CreateUi("CopperCoinGashaYesNoWindow", RESOURCE_PATH);
+        var instance     = windowObject.GetComponent<CopperCoinGashaYesNoWindow>();
         instance.m_title_label.text     = title_text;
         instance.m_message_label.text   = message_text;
         instance.m_yes_button_label.text = yes_text;
@@ -125,8 +125,8 @@ public class CopperCoinGashaYesNoWindow : UiPanelControl
 
         // Only z is replaced; x and y keep whatever position the prefab was instantiated with, so
         // z alone decides the draw order against other panels.
-        var pos = obj.transform.localPosition;
-        obj.transform.localPosition = new Vector3(pos.x, pos.y, z);
+        var pos = windowObject.transform.localPosition;
+        windowObject.transform.localPosition = new Vector3(pos.x, pos.y, z);
         return instance;
     }
 
