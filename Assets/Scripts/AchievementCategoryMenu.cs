@@ -274,18 +274,18 @@ public class AchievementCategoryMenu : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		string text = component.name;
-		if (text != null)
+		string buttonName = component.name;
+		if (buttonName != null)
 		{
-			if (text == "AchievementCategoryBar")
+			if (buttonName == "AchievementCategoryBar")
 			{
 				Close();
 			}
-			else if (text == "GetButton")
+			else if (buttonName == "GetButton")
 			{
 				ClickGetButton();
 			}
-			else if (text == "HelpBookButton")
+			else if (buttonName == "HelpBookButton")
 			{
 				OnClickHelpBook();
 			}
