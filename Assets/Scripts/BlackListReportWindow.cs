@@ -188,9 +188,9 @@ public class BlackListReportWindow : UiPanelControl {
 		if (this.m_ReportButtonCol != null) {
 			// Invalid characters are stripped before the length check, so a reason made only of
 			// such characters leaves the button disabled.
-			string str = CommonUtilBase.ReplaceInvalidChars(this.m_Input.text);
-			this.m_Input.text = str;
-			if (str.Length != 0) {
+			string reason = CommonUtilBase.ReplaceInvalidChars(this.m_Input.text);
+			this.m_Input.text = reason;
+			if (reason.Length != 0) {
 				this.m_ReportButtonCol.enabled = true;
 				this.m_ReportBackSprite.color = Color.white;
 				this.m_ReportButtonLabel.color = Color.white;
