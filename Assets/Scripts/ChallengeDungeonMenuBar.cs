@@ -158,19 +158,19 @@ public class ChallengeDungeonMenuBar : ScrollBarBase {
 			return;
 		}
 
-		string str = string.Empty;
+		string remainText = string.Empty;
 		// Only the largest unit is shown: 1 day 5 hours reads as days, 59 minutes reads as
 		// minutes. A past deadline gives zero or negative parts and falls through to minutes.
 		if (remainTime.Days >= 1) {
-			str = string.Format(StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_REMAINING), remainTime.Days);
+			remainText = string.Format(StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_REMAINING), remainTime.Days);
 		}
 		else if (remainTime.Hours >= 1) {
-			str = string.Format(StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_REMAINING_HOUR), remainTime.Hours);
+			remainText = string.Format(StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_REMAINING_HOUR), remainTime.Hours);
 		}
 		else {
-			str = string.Format(StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_REMAINING_MINUTES), remainTime.Minutes);
+			remainText = string.Format(StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_REMAINING_MINUTES), remainTime.Minutes);
 		}
-		m_TimeLabel.text = str;
+		m_TimeLabel.text = remainText;
 	}
 
 	public bool SetCategoryTag( ChallengeDungeonElement.Category tag )
