@@ -276,14 +276,14 @@ public class ChatLogMenuWindow : UiPanelControl
     IEnumerator ClickBlackListButton()
     {
         // ブラックリストに登録するUI生成
-        GameObject component = Instantiate(Resources.Load(BlackListManager.ASSET_PATH_BLACKLIST)) as GameObject;
+        GameObject blackListObject = Instantiate(Resources.Load(BlackListManager.ASSET_PATH_BLACKLIST)) as GameObject;
 
         // This menu's GameObject is passed to the blacklist UI. m_Root is not hidden here, so
         // close stays active while that UI is open.
-        component.GetComponent<BlackListManager>().OpenRegist(m_CharaNo, m_Name, gameObject);
+        blackListObject.GetComponent<BlackListManager>().OpenRegist(m_CharaNo, m_Name, gameObject);
 
         // UIが閉じられるまで待つ
-        while (component != null)
+        while (blackListObject != null)
         {
             yield return null;
         }
@@ -295,13 +295,13 @@ public class ChatLogMenuWindow : UiPanelControl
     IEnumerator ClickReportButton()
     {
         // 報告用のUI生成
-        GameObject component = Instantiate(Resources.Load(BlackListManager.ASSET_PATH_REPORT)) as GameObject;
+        GameObject reportObject = Instantiate(Resources.Load(BlackListManager.ASSET_PATH_REPORT)) as GameObject;
 
         // The stored chat message is reported as given to Init. It is not sanitised here.
-        component.GetComponent<BlackListManager>().OpenReport(m_CharaNo, m_Msg, m_Name, gameObject);
+        reportObject.GetComponent<BlackListManager>().OpenReport(m_CharaNo, m_Msg, m_Name, gameObject);
 
         // UIが閉じられるまで待つ
-        while (component != null)
+        while (reportObject != null)
         {
             yield return null;
         }
