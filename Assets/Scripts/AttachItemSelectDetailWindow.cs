@@ -37,9 +37,9 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 	/// </summary>
 	public static AttachItemSelectDetailWindow Create(AttachItemSelectBagWindow bag)
 	{
-		AttachItemSelectDetailWindow component = CommonApiBase.CreateUi("AttachItemSelectDetailWindow", "AttachItemSelectDetailWindow").GetComponent<AttachItemSelectDetailWindow>();
-		component.m_AttachItemBag = bag;
-		return component;
+		AttachItemSelectDetailWindow window = CommonApiBase.CreateUi("AttachItemSelectDetailWindow", "AttachItemSelectDetailWindow").GetComponent<AttachItemSelectDetailWindow>();
+		window.m_AttachItemBag = bag;
+		return window;
 	}
 
 	protected override void Awake()

@@ -29,9 +29,9 @@ public class ConnectingMsgDialog : MonoBehaviour
 
     public static ConnectingMsgDialog Create()
     {
-        ConnectingMsgDialog component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/System/ConnectingMsgDialog").GetComponent<ConnectingMsgDialog>();
-        component.SetModal();
-        return component;
+        ConnectingMsgDialog dialog = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "Window/System/ConnectingMsgDialog").GetComponent<ConnectingMsgDialog>();
+        dialog.SetModal();
+        return dialog;
     }
 
     private void Awake()

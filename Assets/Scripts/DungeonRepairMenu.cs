@@ -16,9 +16,9 @@ public class DungeonRepairMenu : MonoBehaviour
 
 	public static DungeonRepairMenu Create(Action<bool, int> in_result)
 	{
-		DungeonRepairMenu component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "MenuDungeon/DungeonRepairMenu").GetComponent<DungeonRepairMenu>();
-		component.m_Result = in_result;
-		return component;
+		DungeonRepairMenu menu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "MenuDungeon/DungeonRepairMenu").GetComponent<DungeonRepairMenu>();
+		menu.m_Result = in_result;
+		return menu;
 	}
 
 	private void Start()

@@ -66,16 +66,16 @@ public class ElementGranrDialogWindow : UiPanelControl
 	/// </summary>
 	public static ElementGranrDialogWindow Create(Action<GameConstants.WindowResult> res, InventoryListResponsePacket.Bag s_item, InventoryListResponsePacket.Bag u_item, CommonUtilBase.WeaponUniqueInfos weapon)
 	{
-		ElementGranrDialogWindow component = CommonApiBase.CreateUi("UiPrehab_v3.0.0", "Element/ElementGranrDialogWindow").GetComponent<ElementGranrDialogWindow>();
-		component.Init(res, s_item, u_item, weapon);
-		return component;
+		ElementGranrDialogWindow dialog = CommonApiBase.CreateUi("UiPrehab_v3.0.0", "Element/ElementGranrDialogWindow").GetComponent<ElementGranrDialogWindow>();
+		dialog.Init(res, s_item, u_item, weapon);
+		return dialog;
 	}
 
 	public static ElementGranrDialogWindow Create(Action<GameConstants.WindowResult> res, InventoryListResponsePacket.Bag s_item, InventoryListResponsePacket.Bag u_item, CommonUtilBase.ClothUniqueInfos cloth)
 	{
-		ElementGranrDialogWindow component = CommonApiBase.CreateUi("UiPrehab_v4.0.9", "Element/ElementGranrDialogWindow").GetComponent<ElementGranrDialogWindow>();
-		component.Init(res, s_item, u_item, cloth);
-		return component;
+		ElementGranrDialogWindow dialog = CommonApiBase.CreateUi("UiPrehab_v4.0.9", "Element/ElementGranrDialogWindow").GetComponent<ElementGranrDialogWindow>();
+		dialog.Init(res, s_item, u_item, cloth);
+		return dialog;
 	}
 
 	/// <summary>
