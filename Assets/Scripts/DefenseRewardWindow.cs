@@ -273,9 +273,9 @@ public class DefenseRewardWindow : UiPanelControl
 			{
 				continue;
 			}
-			GameObject item = (GameObject)Resources.Load("Prefab/defense/DefenseRewardScoreBar");
-			DefenseRewardScoreBar component = CommonApiBase.CreatePreUI(item, this.subScoreRoot.transform).GetComponent<DefenseRewardScoreBar>();
-			component.SetLabel(element.name, mission.score.ToString());
+			GameObject barPrefab = (GameObject)Resources.Load("Prefab/defense/DefenseRewardScoreBar");
+			DefenseRewardScoreBar scoreBar = CommonApiBase.CreatePreUI(barPrefab, this.subScoreRoot.transform).GetComponent<DefenseRewardScoreBar>();
+			scoreBar.SetLabel(element.name, mission.score.ToString());
 		}
 		// Reposition is needed after adding bars so the grid lays the new children out.
 		this.subScoreRoot.Reposition();
