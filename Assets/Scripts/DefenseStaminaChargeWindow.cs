@@ -156,10 +156,10 @@ public class DefenseStaminaChargeWindow : UiPanelControl
 
     void SetFocus()
     {
-        UIFocusableComponent component = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Normal, gameObject);
+        UIFocusableComponent focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Normal, gameObject);
         // Back is the initial focus, so a stray confirm press on a controller does not trigger a
         // charge.
-        component.SelectObject(backButton, false);
+        focusCom.SelectObject(backButton, false);
     }
 
     System.Collections.Generic.List<GameObject> GetFocusObjList()
