@@ -79,14 +79,14 @@ public class DefenseAcceptanceMode : MonoBehaviour
 
 	private IEnumerator Start()
 	{
-		ConstElement val = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DEFENSE_START_WAIT_TIME);
+		ConstElement startWaitConst = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.DEFENSE_START_WAIT_TIME);
 		// Falls back to 1800 when the constant is missing. A present but non-numeric first value
 		// makes int.Parse throw here.
-		startWaitTime = ((val != null) ? int.Parse(val.value[0]) : 1800);
+		startWaitTime = ((startWaitConst != null) ? int.Parse(startWaitConst.value[0]) : 1800);
 		List<Coroutine> tasks = new List<Coroutine>();
 		CommonUtilBase.CreateConnectDialog();
 		// Starts as a non-success value so that a callback that never fires counts as failure.
-		ServerApiResult dataInitResult = (ServerApiResult)1;
+		ServerApiResult dataInitResult = ServerApiResult.Error;
 		yield return CommonApi.DefenseDataInitStart(delegate(DefenseDataInitResponse res)
 		{
 			dataInitResult = res.result;
@@ -94,7 +94,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 		CommonUtilBase.DeleteConnectDialog();
 		// Only result 16 counts as success. Any other result shows a message, waits for it to
 		// close and removes the whole desk.
-		if (dataInitResult != (ServerApiResult)16)
+		if (dataInitResult != ServerApiResult.Success)
 		{
 			OkWindowExec okWindow = OkWindowExec.Create((Action<bool>)null, StringTable.GetStringTable((StringTable.TableData)5611), StringTable.SystemUI1);
 			yield return new WaitWhile(() => okWindow);
@@ -329,7 +329,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 
 	private IEnumerator CreateRoomTask(RoomSetting setting)
 	{
-		MapApiResult mapResult = (MapApiResult)0;
+		MapApiResult mapResult = MapApiResult.Failed;
 		long room_uid = 0L;
 		DefenseStatusGetResponse defenseStatus = null;
 		yield return CommonApi.DefenseStatusGetStart(delegate(DefenseStatusGetResponse defStatus)
@@ -362,7 +362,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 		{
 			mapResult = map;
 		}, 0, setting.recruitMemberNum + 1, setting.element.limit_time_sec, startWaitTime, string.Empty, setting.hasPassword ? setting.password : string.Empty, setting.element.id, setting.levelMin, setting.levelMax, setting.reincarnationMin, setting.reincarnationMax);
-		if (mapResult == (MapApiResult)16)
+		if (mapResult == MapApiResult.Success)
 		{
 			// A successful make-room call does not return the new room id. The reserve number from
 			// the room list is taken as the id of the room just created.
@@ -372,7 +372,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 			}, 0);
 		}
 		CommonUtilBase.DeleteConnectDialog();
-		if (mapResult == (MapApiResult)16)
+		if (mapResult == MapApiResult.Success)
 		{
 			// Entering the map ends this flow, and no window is resumed.
 			CommonApi.PvpEnterMap(room_uid);
@@ -402,7 +402,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 
 	private IEnumerator JoinRoomTask(long room_uid)
 	{
-		ServerApiResult result = (ServerApiResult)1;
+		ServerApiResult result = ServerApiResult.Error;
 		DefenseStatusGetResponse defenseStatus = null;
 		yield return CommonApi.DefenseStatusGetStart(delegate(DefenseStatusGetResponse defStatus)
 		{
@@ -446,7 +446,7 @@ public class DefenseAcceptanceMode : MonoBehaviour
 			}
 		}
 		CommonUtilBase.DeleteConnectDialog();
-		if (result == (ServerApiResult)16)
+		if (result == ServerApiResult.Success)
 		{
 			CommonApi.PvpEnterMap(room_uid);
 			yield break;
@@ -509,8 +509,8 @@ public class DefenseAcceptanceMode : MonoBehaviour
 			int keyItemIdx = itemList.FindIndex((InventoryListResponsePacket.Bag item) => item.itemNo == setting.element.key_item && !item.locked);
 			if (keyItemIdx < 0)
 			{
-				ItemElement val = GlobalResources.GLOBAL_RESOURCES.itemData.find(setting.element.key_item);
-				stringBuilder.Append(StringTable.GetStringTable((StringTable.TableData)5631)).Append("\n").AppendLine(val.jpName);
+				ItemElement keyItem = GlobalResources.GLOBAL_RESOURCES.itemData.find(setting.element.key_item);
+				stringBuilder.Append(StringTable.GetStringTable((StringTable.TableData)5631)).Append("\n").AppendLine(keyItem.jpName);
 				result = false;
 			}
 		}
