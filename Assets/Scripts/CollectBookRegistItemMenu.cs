@@ -579,7 +579,7 @@ public class CollectBookRegistItemMenu : UiPanelControl
     // フォーカスを印
     private void SetFocus()
     {
-        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), (UIFocusableComponent.OperationMode)1, gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Vertical, gameObject);
     }
 
     /// <summary>
