@@ -222,7 +222,7 @@ namespace AvatarWareHouse
                 bar.MyActive = true;
                 bar.Label.text = GetCategoryText((AvatarWarehouseManager.AvatarKind)mainCatS.GetValue(idx));
             },
-                        (list) => categoryBarList = list,
+                        (bars) => categoryBarList = bars,
                         mainCatS.Length - 1,
                         GameConstants.APIWAIT_PANEL_PATH,
                         this);
@@ -537,7 +537,7 @@ namespace AvatarWareHouse
             isTask = false;
         }
         // 各カテゴリークリック
-        private void ClickCategoryBar(GameObject obj)
+        private void ClickCategoryBar(GameObject barObject)
         {
             // Picking a category closes the list without enabling the modal collider, unlike
             // ClickCategoryButton.
@@ -545,7 +545,7 @@ namespace AvatarWareHouse
 
             isCategoryOpen = false;
 
-            filterData.kind = (AvatarWarehouseManager.AvatarKind)obj.GetComponent<StStallCatBar>().CatNo;
+            filterData.kind = (AvatarWarehouseManager.AvatarKind)barObject.GetComponent<StStallCatBar>().CatNo;
             categoryButtonLabel.text = GetCategoryText(filterData.kind);
 
             maincategoryFocus.enabled = false;
