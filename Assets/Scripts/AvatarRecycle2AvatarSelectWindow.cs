@@ -93,8 +93,8 @@ public class AvatarRecycle2AvatarSelectWindow : UiPanelControl
         {
             //バーのオブジェクトがない場合、「そんなアバターパーツは持っていない」というバーを入れ込む
             if(m_list_box.GetScrollBarPanel().BarRoot.transform.childCount==0){
-                m_list_box.GetScrollBarPanel().CreateAndSetBar<AvatarRecycle2NotExitBar>(null,delegate(List<AvatarRecycle2NotExitBar> list){
-                    m_not_exit_bar=list[0].gameObject;
+                m_list_box.GetScrollBarPanel().CreateAndSetBar<AvatarRecycle2NotExitBar>(null,delegate(List<AvatarRecycle2NotExitBar> bars){
+                    m_not_exit_bar=bars[0].gameObject;
                 },1,"AvatarRecycle2NotExistBar",this);
                 // Both branches run list_change_event, but the placeholder branch returns early so
                 // only one call happens.

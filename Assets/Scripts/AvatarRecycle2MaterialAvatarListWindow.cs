@@ -63,9 +63,9 @@ public class AvatarRecycle2MaterialAvatarListWindow : UiPanelControl
         {
             m_scroll_bar_panel.AddDefBar(string.Empty, new AvatarRecycle2AvatarBar.BarMetaData());
         }
-        m_scroll_bar_panel.CreateAndSetBar<AvatarRecycle2GuideBar>(null, (list) =>
+        m_scroll_bar_panel.CreateAndSetBar<AvatarRecycle2GuideBar>(null, (bars) =>
         {
-            m_guide_bar = list[0];
+            m_guide_bar = bars[0];
         }, 1, "guide_bar", this);
 
         var bar_list = m_scroll_bar_panel.GetAllBarArray();

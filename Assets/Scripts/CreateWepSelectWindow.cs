@@ -183,9 +183,9 @@ public class CreateWepSelectWindow : UiPanelControl
 				var drag = bar.gameObject.AddComponent<UIDragPanelContents>();
 				drag.draggablePanel = m_ParentPanel;
 			},
-			(list) =>
+			(bars) =>
 			{
-				m_MatBarList = list;
+				m_MatBarList = bars;
 			},
 			MAX_BAR,
 			GameConstants.UI_PART_PATH_CREATE_COM_SELECT,

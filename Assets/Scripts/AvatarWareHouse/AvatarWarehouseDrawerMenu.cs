@@ -216,9 +216,9 @@ namespace AvatarWareHouse
 				{
 					var component = bar.gameObject.AddComponent<UIDragPanelContents>();
 					component.draggablePanel = scroll_bar_Panel.draggablePanel;
-				}, (list) =>
+				}, (bars) =>
 				{
-					BarList = list;
+					BarList = bars;
 				}, MAX_BAR, BarPrefabPath);
 			}
 
