@@ -63,8 +63,8 @@ public class CopperCoinGashaResultWindow : UiPanelControl
 		// Bar count is items plus pets; pets fill the first bars and items follow, so bar_cnt
 		// never passes the list end. E.g. 2 pets and 3 items give 5 bars, pets at 0-1 and items at
 		// 2-4.
-		m_scroll_bar_panel.CreateAndSetBar<CopperCoinGashaLineupBar> (BarInit, delegate(List<CopperCoinGashaLineupBar> list){
-			m_bar_list = list;
+		m_scroll_bar_panel.CreateAndSetBar<CopperCoinGashaLineupBar> (BarInit, delegate(List<CopperCoinGashaLineupBar> bars){
+			m_bar_list = bars;
 			var from_dic = new CompactDictionary<CopperCoinGashaWindow.LineupBarKind,CopperCoinGashaLineupBarInitializer>() {
 				{CopperCoinGashaWindow.LineupBarKind.USE_ITEM,new CopperCoinGashaUseItemBarInitializer()},
 				{CopperCoinGashaWindow.LineupBarKind.PET,new CopperCoinGashaPetBarInitializer()},

@@ -241,8 +241,8 @@ public class CopperCoinGashaWindow : UiPanelControl
 	{
 		m_scroll_bar_panel_left.CreateAndSetBar<CopperCoinGashaGashaBar>((CopperCoinGashaGashaBar bar, int idx) => {
 			// 何もしない
-		}, (List<CopperCoinGashaGashaBar> list) => {
-			m_gasha_bar_list = list;
+		}, (List<CopperCoinGashaGashaBar> bars) => {
+			m_gasha_bar_list = bars;
 		}, m_GachaElementList.Count, CopperCoinGashaGashaBar.BAR_RES_PATH);
 		for (int i = 0; i < m_GachaElementList.Count; ++i)
 		{
@@ -305,8 +305,8 @@ public class CopperCoinGashaWindow : UiPanelControl
 			m_scroll_bar_panel_right.AllBarDestroy();
 			m_scroll_bar_panel_right.CreateAndSetBar<CopperCoinGashaLineupBar>((CopperCoinGashaLineupBar bar, int idx) => {
 				// 何もしない
-			}, (List<CopperCoinGashaLineupBar> list) => {
-				m_lineup_bar_list = list;
+			}, (List<CopperCoinGashaLineupBar> bars) => {
+				m_lineup_bar_list = bars;
 			}, (m_lineup.Length > m_page_bar_max ? m_page_bar_max : m_lineup.Length), CopperCoinGashaLineupBar.BAR_RES_PATH);
 			// バーを更新する
 			UpdateLineupBar();
