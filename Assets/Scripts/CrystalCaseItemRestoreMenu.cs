@@ -343,9 +343,9 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 			{
 				bar.ChangeSelectColor();
 			}
-		}, delegate(List<ItemBarBase> list)
+		}, delegate(List<ItemBarBase> bars)
 		{
-			m_BarList.AddRange(list.ToArray());
+			m_BarList.AddRange(bars.ToArray());
 		}, 1, ItemBarBase.ResPath, this);
 	}
 
@@ -405,11 +405,11 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		m_selectItemInfo = null;
 		m_ScrollBarPanel.CreateAndSetBar(delegate
 		{
-		}, delegate(List<ItemBarBase> list)
+		}, delegate(List<ItemBarBase> bars)
 		{
-			if (list.Count > 0)
+			if (bars.Count > 0)
 			{
-				list[0].NoItemModeAndSetText(StringTable.GetStringTable(StringTable.TableData.InventoryNoneReservedNoticeHeding));
+				bars[0].NoItemModeAndSetText(StringTable.GetStringTable(StringTable.TableData.InventoryNoneReservedNoticeHeding));
 			}
 			m_ScrollBarPanel.ScrollReset(false);
 		}, 1, ItemBarBase.ResPath, this);

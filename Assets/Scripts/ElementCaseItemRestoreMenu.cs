@@ -460,9 +460,9 @@ public class ElementCaseItemRestoreMenu : UiPanelControl
                 }
             }
 
-        }, (list) =>
+        }, (bars) =>
         {
-            m_BarList.AddRange(list.ToArray());
+            m_BarList.AddRange(bars.ToArray());
         },
         1, ItemBarBase.ResPath, this);   
     }
@@ -500,9 +500,9 @@ public class ElementCaseItemRestoreMenu : UiPanelControl
 					}
 				}
 
-			}, (list) =>
+			}, (bars) =>
 			{
-				m_BarList.AddRange (list.ToArray ());
+				m_BarList.AddRange (bars.ToArray ());
 			},
 			1, ItemBarBase.ResPath, this);
 	}
@@ -575,11 +575,11 @@ public class ElementCaseItemRestoreMenu : UiPanelControl
 
         m_ScrollBarPanel.CreateAndSetBar<ItemBarBase> ((bar, idx) =>
         {
-        }, (list) =>
+        }, (bars) =>
         {
-            if (list.Count > 0)
+            if (bars.Count > 0)
             {
-                list [0].NoItemModeAndSetText (StringTable.GetStringTable (StringTable.TableData.StringTable_1677));
+                bars [0].NoItemModeAndSetText (StringTable.GetStringTable (StringTable.TableData.StringTable_1677));
             }
 
             m_ScrollBarPanel.ScrollReset (false);

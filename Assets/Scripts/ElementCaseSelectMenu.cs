@@ -413,8 +413,8 @@ public class ElementCaseSelectMenu : UiPanelControl {
 
 			bar.gameObject.name = "Bar" + bar_index + "_" + bar.gameObject.name;
 
-		}, (list) => {
-			m_BarList.AddRange( list.ToArray() );
+		}, (bars) => {
+			m_BarList.AddRange( bars.ToArray() );
 		}, 1, ItemBarBase.ResPath, this );		//得られるBarは1つだけ
 
 		//メインでは先頭の品を選択状態にする
@@ -442,8 +442,8 @@ public class ElementCaseSelectMenu : UiPanelControl {
 
 			bar.SetItemIconEnable( false );
 
-		}, (list) => {
-			m_BarList.AddRange( list.ToArray() );
+		}, (bars) => {
+			m_BarList.AddRange( bars.ToArray() );
 		}, 1, ItemBarBase.ResPath, this );		//得られるBarは1つだけ
 	}
 
@@ -466,8 +466,8 @@ public class ElementCaseSelectMenu : UiPanelControl {
 			bar.KeySprite.transform.localPosition = new Vector3(-127, 0, -1);
 			bar.KeySprite.enabled = true;
 
-		}, (list) => {
-			m_BarList.AddRange(list.ToArray());
+		}, (bars) => {
+			m_BarList.AddRange(bars.ToArray());
 		}, 1, ItemBarBase.ResPath, this);       //得られるBarは1つだけ
 	}
 
