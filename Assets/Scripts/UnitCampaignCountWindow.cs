@@ -158,10 +158,10 @@ public class UnitCampaignCountWindow : UiPanelControl
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.AddRange(m_CountInput.GetFocusObjList());
-		list.Add(m_ApplyButtonLabel.transform.parent.gameObject);
-		list.Add(m_CancelButtonLabel.transform.parent.gameObject);
-		return list;
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.AddRange(m_CountInput.GetFocusObjList());
+		focusObjs.Add(m_ApplyButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_CancelButtonLabel.transform.parent.gameObject);
+		return focusObjs;
 	}
 }
