@@ -460,19 +460,19 @@ public class UnitCampaignWindow : UiPanelControl {
 	/// フォーカス用オブジェクトを取得する
 	/// </summary>
 	List<GameObject> GetFocusObjList() {
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 
 		// Focus follows the order of this list: all bars, including hidden ones, then close, apply
 		// and site. Call SetFocus again after SetElements adds bars, because the list is captured
 		// when focus is created.
 		for (int i = 0; i < barList.Count; ++i) {
-			list.Add(barList[i].gameObject);
+			focusObjs.Add(barList[i].gameObject);
 		}
 
-		list.Add(closeButton.gameObject);
-        list.Add(applyButton.gameObject);
-		list.Add(urlButton.gameObject);
+		focusObjs.Add(closeButton.gameObject);
+        focusObjs.Add(applyButton.gameObject);
+		focusObjs.Add(urlButton.gameObject);
 
-		return list;
+		return focusObjs;
 	}
 }
