@@ -44,8 +44,8 @@ public class WarehouseCountOnlyWindow : UiPanelControl
     /// </summary>
     public static WarehouseCountOnlyWindow Create()
     {
-        var obj = CommonApiBase.CreateUi(UiPrefabPathDefine.PanelPath, UiPrefabPathDefine.WarehouseCountOnlyWindow, true);
-        return obj.GetComponent<WarehouseCountOnlyWindow>();
+        var windowObject = CommonApiBase.CreateUi(UiPrefabPathDefine.PanelPath, UiPrefabPathDefine.WarehouseCountOnlyWindow, true);
+        return windowObject.GetComponent<WarehouseCountOnlyWindow>();
     }
 
     /// <summary>
@@ -250,12 +250,12 @@ public class WarehouseCountOnlyWindow : UiPanelControl
      /// </summary>
     List<GameObject> GetFocusList()
     {
-        var list = new List<GameObject>();
-        list.Add(m_cancelButtonLabel.transform.parent.gameObject);
-        list.Add(m_selectButtonLabel.transform.parent.gameObject);
-        list.Add(m_downButton.gameObject);
-        list.Add(m_upButton.gameObject);
+        var focusObjs = new List<GameObject>();
+        focusObjs.Add(m_cancelButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_selectButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_downButton.gameObject);
+        focusObjs.Add(m_upButton.gameObject);
 
-        return list;
+        return focusObjs;
     }
 }
