@@ -132,13 +132,13 @@ public class WarehouseOptionWindow : UiPanelControl
 
 	private List<GameObject> GetFocusList()
 	{
-		var list = new List<GameObject>();
-		list.Add(m_detailCheckBox.gameObject);
-		list.Add(m_countCheckBox.gameObject);
+		var focusObjs = new List<GameObject>();
+		focusObjs.Add(m_detailCheckBox.gameObject);
+		focusObjs.Add(m_countCheckBox.gameObject);
 		// The close button is taken as the parent of its label, so the label must stay a direct
 		// child of the button.
-		list.Add(m_closeButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(m_closeButtonLabel.transform.parent.gameObject);
 
-		return list;
+		return focusObjs;
 	}
 }
