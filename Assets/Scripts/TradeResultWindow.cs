@@ -43,9 +43,9 @@ public class TradeResultWindow : UiPanelControl {
 	public static TradeResultWindow Create(Action<GameConstants.WindowResult> res , string title , string res_text , string mess_text , string item_text) {
 		// The caller supplies every text except the OK label, so this window shows whatever result
 		// it is given.
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "TradeResultWindow");
+		GameObject windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "TradeResultWindow");
 
-		TradeResultWindow script = obj.GetComponent<TradeResultWindow>();
+		TradeResultWindow script = windowObject.GetComponent<TradeResultWindow>();
 		script.Init(res , title , res_text , mess_text , item_text);
 
 		return script;
@@ -103,11 +103,11 @@ public class TradeResultWindow : UiPanelControl {
 	/// フォーカスの対象になるリストを取得.
 	/// </summary>
 	public List<GameObject> GetFocusObjList() {
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 		// The focus target is the label's parent, the OK button object whose name OnChildClick
 		// checks.
-		list.Add(OkButtonLabel.transform.parent.gameObject);
+		focusObjs.Add(OkButtonLabel.transform.parent.gameObject);
 
-		return list;
+		return focusObjs;
 	}
 }
