@@ -323,9 +323,9 @@ public class SkillLevelUpWindow : UiPanelControl
         // The value stays null until the dialog answers. The loop below yields one frame at a time
         // until a value arrives, and it never ends if the callback is never called.
         bool? yes_no = null;
-        YesNoExec.Create(yes_nos =>
+        YesNoExec.Create(isYes =>
         {
-            yes_no = yes_nos;
+            yes_no = isYes;
         },
         StringTable.GetStringTable(StringTable.TableData.COMMON_INFO_TEXT_WARNING),
         StringTable.GetStringTable(StringTable.TableData.MAGIC_GAINSKILL_CONFIRM) + System.String.Format(StringTable.GetStringTable(StringTable.TableData.MAGIC_GAINSKILL_CONFIRM_2), m_SelectSkill.japanese_name, m_SelectSkill.skill_level));
@@ -533,13 +533,13 @@ public class SkillLevelUpWindow : UiPanelControl
     /// <returns></returns>
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
         // The parents of the button labels are the focusable buttons, in order learn then back.
-        list.Add(m_LearnButtonLabel.transform.parent.gameObject);
-        list.Add(m_BackButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_LearnButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_BackButtonLabel.transform.parent.gameObject);
 
-        return list;
+        return focusObjs;
     }
 
     /// <summary>
