@@ -67,11 +67,11 @@ public class TotalPointRankingSelectDungeon : UiPanelControl {
 
 	private void GetDungeonList()
 	{
-		var list = GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventRoomData.findArrayFromEventID(EVENTID);
+		var eventRooms = GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventRoomData.findArrayFromEventID(EVENTID);
 
 		// A null lookup leaves the list empty, so no bars are shown.
-		if (list != null)
-			m_dungeonList.AddRange(list);
+		if (eventRooms != null)
+			m_dungeonList.AddRange(eventRooms);
 	}
 	
 	private void CreateBar()
@@ -98,9 +98,9 @@ public class TotalPointRankingSelectDungeon : UiPanelControl {
 		
 		// Room creation waits for the inventory reply, so the make-room panel always receives the
 		// bag contents.
-		yield return CommonApi.GetInventoryItemListStart(item =>
+		yield return CommonApi.GetInventoryItemListStart(inventory =>
 		{
-			itemList.AddRange(item.inBag);
+			itemList.AddRange(inventory.inBag);
 		});
 
 		// Focus is hidden while the make-room panel is open and restored only when it closes with
@@ -180,14 +180,14 @@ public class TotalPointRankingSelectDungeon : UiPanelControl {
 
 	private List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> focusObjs = new List<GameObject>();
 		
-		list.Add(m_returnButton.gameObject);
+		focusObjs.Add(m_returnButton.gameObject);
 
-		list.AddRange(m_barPageControl.GetFocusObjList().ToArray());
+		focusObjs.AddRange(m_barPageControl.GetFocusObjList().ToArray());
 
-		list.AddRange(m_dungeonBarList.GetFocusObjects());
+		focusObjs.AddRange(m_dungeonBarList.GetFocusObjects());
 
-		return list;
+		return focusObjs;
 	}
 }
