@@ -100,8 +100,8 @@ public class ResourceDownload : MonoBehaviour
     {
         // AddComponent runs Awake at once, so the whole check and download flow starts as soon as
         // Create returns.
-        var obj = new GameObject(typeof(ResourceDownload).Name);
-        return obj.AddComponent<ResourceDownload>();
+        var downloaderObject = new GameObject(typeof(ResourceDownload).Name);
+        return downloaderObject.AddComponent<ResourceDownload>();
     }
 
     #endregion
@@ -124,9 +124,9 @@ public class ResourceDownload : MonoBehaviour
     protected virtual void CreateWindow()
     {
         var asset = Resources.Load<GameObject>("Prefabs/UI/ResourceDownload/Window");
-        var obj = Instantiate(asset);
-        obj.transform.SetParent(GameSystemBase.UIRoot.transform, false);
-        window = obj.GetComponent<ResourceDownloadWindow>();
+        var windowObject = Instantiate(asset);
+        windowObject.transform.SetParent(GameSystemBase.UIRoot.transform, false);
+        window = windowObject.GetComponent<ResourceDownloadWindow>();
         // Closing the window cancels; Cancel destroys this object, and OnDestroy then tears the
         // window down.
         window.onCloseClicked.AddListener(Cancel);
@@ -152,9 +152,9 @@ public class ResourceDownload : MonoBehaviour
     protected virtual GameObject CreateComfirmDialog(Action<bool> dest)
     {
         var asset = Resources.Load<GameObject>("Prefabs/UI/ResourceDownload/YesNoDialog");
-        var obj = Instantiate(asset);
-        obj.transform.SetParent(GameSystemBase.UIRoot.transform, false);
-        YesNoWindow window = obj.AddComponent<YesNoWindow>();
+        var dialogObject = Instantiate(asset);
+        dialogObject.transform.SetParent(GameSystemBase.UIRoot.transform, false);
+        YesNoWindow window = dialogObject.AddComponent<YesNoWindow>();
         window.ResFunc = dest;
         window.SetText(StringTable.GetStringTable(StringTable.TableData._5555), StringTable.GetStringTable(StringTable.TableData._5556));
         window.SetButtonText(StringTable.GetStringTable(StringTable.TableData._11), StringTable.GetStringTable(StringTable.TableData._12));
@@ -181,7 +181,7 @@ public class ResourceDownload : MonoBehaviour
 
     protected virtual IEnumerator NeedResourceCheck(Action<string[]> pathListDest)
     {
-        var list = new List<string>();
+        var pathList = new List<string>();
         checkCountCurrent = 0;
         checkCountMax = 0;
 
@@ -196,11 +196,11 @@ public class ResourceDownload : MonoBehaviour
         // Both totals are summed before the state change, so progress ratios use the full field
         // plus monster count.
         state = State.PathCheck;
-        yield return TargetMapCheck(list, fieldData);
-        yield return TargetMonsterCheck(list, monsterData);
+        yield return TargetMapCheck(pathList, fieldData);
+        yield return TargetMonsterCheck(pathList, monsterData);
 
         // The result is handed out through the callback because a coroutine cannot return a value.
-        pathListDest(list.ToArray());
+        pathListDest(pathList.ToArray());
     }
 
     protected virtual IEnumerator TargetMapCheck(List<string> list, FieldData fieldData)
@@ -259,10 +259,10 @@ public class ResourceDownload : MonoBehaviour
                 // character, "2", is the digit tested below. Longer keys are not cut, so 1234567
                 // gives "1234567" and the tested digit is "3".
                 var id = idMonster.Key.ToString("D6");
-                var r = id.Substring(2, 1);
+                var thirdDigit = id.Substring(2, 1);
                 // Monsters whose third ID digit is 7 are skipped before checkCountCurrent is
                 // bumped, so the check progress will not reach 1.0 when any such IDs exist.
-                if (r == "7")
+                if (thirdDigit == "7")
                 {
                     continue;
                 }
