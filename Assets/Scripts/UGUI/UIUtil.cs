@@ -51,13 +51,13 @@ namespace UGUI
 				return null;
 			}
 		
-			GameObject obj = UnityEngine.Object.Instantiate( prefab ) as GameObject;
+			GameObject uiObject = UnityEngine.Object.Instantiate( prefab ) as GameObject;
 			if ( parent )
 			{
-				obj.transform.SetParent( parent, false);
+				uiObject.transform.SetParent( parent, false);
 			}
 		
-			return obj;
+			return uiObject;
 		}
 		/// <summary>
 		/// Registers the panel with UIManager under the given layer rather than parenting it here.
@@ -71,8 +71,8 @@ namespace UGUI
 				return null;
 			}
 			
-			GameObject obj = UnityEngine.Object.Instantiate( prefab ) as GameObject;
-			T panel = obj.GetComponent<T>();
+			GameObject uiObject = UnityEngine.Object.Instantiate( prefab ) as GameObject;
+			T panel = uiObject.GetComponent<T>();
 			UIManager.instance.RegistUI( layer, panel );
 			return panel;
 		}
