@@ -209,25 +209,25 @@ public class TutorialMovieMenu : UiPanelControl
 	/// バークリックメソッド
 	/// </summary>
 	//====================================================================================
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
 		// The menu hides itself while a video is picked and played. Every path through PlayMovie
 		// and the Play methods reactivates it, so a new branch must do the same or the menu stays
 		// hidden.
 		gameObject.SetActive(false);
 
-		TutorialMovieBar congise = obj.GetComponent<TutorialMovieBar>();
+		TutorialMovieBar clickedBar = barObject.GetComponent<TutorialMovieBar>();
 		if (m_selectBar != null)
 		{
 			m_selectBar.BackGround.color = NONE_COLOR;
 		}
 
-		congise.BackGround.color = SELECT_COLOR;
+		clickedBar.BackGround.color = SELECT_COLOR;
 		// This runs on CommonUtilBase rather than this object because Unity stops coroutines on an
 		// object that has been deactivated, and this one was just turned off.
-		CommonUtilBase.StartCoroutine(PlayMovie(GlobalResources.GLOBAL_RESOURCES.tutorialMovieData.find(congise.CategoryNo)));
+		CommonUtilBase.StartCoroutine(PlayMovie(GlobalResources.GLOBAL_RESOURCES.tutorialMovieData.find(clickedBar.CategoryNo)));
 
-		m_selectBar = congise;
+		m_selectBar = clickedBar;
 	}
 
 	//====================================================================================
@@ -273,7 +273,7 @@ public class TutorialMovieMenu : UiPanelControl
 		bool bPlayMovie = false;
 		bool bLoadWait = true;
 
-		yield return YesNoExec.Create((bool result) => {bPlayMovie = result; bLoadWait = false;},
+		yield return YesNoExec.Create((bool isYes) => {bPlayMovie = isYes; bLoadWait = false;},
 										data.Name, StringTable.GetStringTable(StringTable.TableData.STRING_NUMBER4891));
 
 		// This polls every frame until the Yes/No callback clears bLoadWait. bPlayMovie then holds
@@ -329,7 +329,7 @@ public class TutorialMovieMenu : UiPanelControl
 		bool bPlayMovie = false;
 		bool bLoadWait = true;
 
-		yield return YesNoExec.Create((bool result) => {bPlayMovie = result; bLoadWait = false;},
+		yield return YesNoExec.Create((bool isYes) => {bPlayMovie = isYes; bLoadWait = false;},
 										data.Name, StringTable.GetStringTable(StringTable.TableData.STRING_NUMBER4891));
 
 		while (true)
@@ -366,7 +366,7 @@ public class TutorialMovieMenu : UiPanelControl
 		bool bPlayMovie = false;
 		bool bLoadWait = true;
 
-		yield return YesNoExec.Create((bool result) => {bPlayMovie = result; bLoadWait = false;},
+		yield return YesNoExec.Create((bool isYes) => {bPlayMovie = isYes; bLoadWait = false;},
 										data.Name, StringTable.GetStringTable(StringTable.TableData.STRING_NUMBER4891));
 
 		while (true)
@@ -399,9 +399,9 @@ public class TutorialMovieMenu : UiPanelControl
 			// failure or interruption notice has been closed.
 			bLoadWait = true;
 
-			yield return YesNoExec.Create((bool result) =>
+			yield return YesNoExec.Create((bool isYes) =>
 			   {
-				   if (result == true)
+				   if (isYes == true)
 				   {
 					   CommonUtilBase.StartCoroutine(WWWUtil.LoadWWWInterruption
 						(
