@@ -51,8 +51,8 @@ namespace Reincarnation.Control
 		{ 
 			// This builds a standalone GameObject with no parent, and its lifetime is ended by
 			// CloseTask.
-			var obj = new GameObject("CostItemSelectController");
-			return obj.AddComponent<ReincarnationCostItemSelectController>();
+			var controllerObject = new GameObject("CostItemSelectController");
+			return controllerObject.AddComponent<ReincarnationCostItemSelectController>();
 		}
 
 		private void Awake()
