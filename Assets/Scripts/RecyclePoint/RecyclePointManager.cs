@@ -552,9 +552,9 @@ namespace RecyclePoint
 		{
 			// The coroutine stores the whole response, which CheckEquip and CheckEquipAvatarItem
 			// read later.
-			return NetManager.inst.ExchangePacket<EquipListResponsePacket>((obj) =>
+			return NetManager.inst.ExchangePacket<EquipListResponsePacket>((equipList) =>
 			{
-				equipListPacket = obj;
+				equipListPacket = equipList;
 
 			},
 			(new EquipListRequestPacket()));
