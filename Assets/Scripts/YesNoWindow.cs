@@ -28,14 +28,14 @@ public partial class YesNoWindow : UiPanelControl
 	/// </summary>
 	public static YesNoWindow Create()
 	{
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UiAssetbundle.COMMON_WINDOW, GameConstants.UiObjectName.YES_NO_WINDOW);
-		YesNoWindow window = obj.AddComponent<YesNoWindow>();
+		GameObject windowObject = CommonApiBase.CreateUi(GameConstants.UiAssetbundle.COMMON_WINDOW, GameConstants.UiObjectName.YES_NO_WINDOW);
+		YesNoWindow window = windowObject.AddComponent<YesNoWindow>();
 		return window;
 	}
 	public static YesNoWindow Create(Action<bool> res)
 	{
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UiAssetbundle.COMMON_WINDOW, GameConstants.UiObjectName.YES_NO_WINDOW);
-		YesNoWindow window = obj.AddComponent<YesNoWindow>();
+		GameObject windowObject = CommonApiBase.CreateUi(GameConstants.UiAssetbundle.COMMON_WINDOW, GameConstants.UiObjectName.YES_NO_WINDOW);
+		YesNoWindow window = windowObject.AddComponent<YesNoWindow>();
 		window.ResFunc = res;
 		return window;
 	}
