@@ -231,10 +231,10 @@ namespace Reincarnation.UI
 		public static ReincarnationCostItemSelectWindow Create()
 		{
 			// 生成
-			var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Prefab.UI共通.転生素材選択ウィンドウ, true);
+			var windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, Prefab.UI共通.転生素材選択ウィンドウ, true);
 
 			// 取得
-			var instance = obj.GetComponent<ReincarnationCostItemSelectWindow>();
+			var instance = windowObject.GetComponent<ReincarnationCostItemSelectWindow>();
 
 			// 戻す
 			return instance;
