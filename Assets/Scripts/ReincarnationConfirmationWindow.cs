@@ -122,10 +122,10 @@ public class ReincarnationConfirmationWindow : UiPanelControl
             garageCostItem = index >= 0 ? item[index] : default(InventoryListResponsePacket.Bag?);
         });
 
-        yield return CommonApi.GetInventoryItemListStart(obj =>
+        yield return CommonApi.GetInventoryItemListStart(inventory =>
         {
-            var index = Array.FindIndex(obj.inBag, item => item.itemNo == m_costItemEle.itemNo);
-            bagCostItem = index >= 0 ? obj.inBag[index] : default(InventoryListResponsePacket.Bag?);
+            var index = Array.FindIndex(inventory.inBag, item => item.itemNo == m_costItemEle.itemNo);
+            bagCostItem = index >= 0 ? inventory.inBag[index] : default(InventoryListResponsePacket.Bag?);
         });
 
         var playerStatus = PlayerController.inst.playerStatus;
