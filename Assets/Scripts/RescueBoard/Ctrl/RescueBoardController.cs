@@ -307,11 +307,11 @@ namespace RescueBoard.Ctrl
 
         //--------------------------------------------------------------
         //--------------------------------------------------------------
-        private void OnBarClick( GameObject obj )
+        private void OnBarClick( GameObject barObject )
         {
             // The clicked object is expected to carry a RescueInfoBar, since only pool bars are
             // registered with the panel.
-            RescueInfoBar info = obj.GetComponent<RescueInfoBar>();
+            RescueInfoBar info = barObject.GetComponent<RescueInfoBar>();
             StartCoroutine( CheckDoRescue( info ) );
         }
 
