@@ -26,8 +26,8 @@ public class ScreenshotAndroid : Screenshot
 	/// <returns></returns>
 	public static ScreenshotAndroid Create()
 	{
-		var go = new GameObject("Screenshot");
-		return go.AddComponent<ScreenshotAndroid>();
+		var screenshotObject = new GameObject("Screenshot");
+		return screenshotObject.AddComponent<ScreenshotAndroid>();
 	}
 
 	/// <summary>
@@ -128,8 +128,8 @@ public class ScreenshotAndroid : Screenshot
 				// 再生
 				using (var player = new AndroidJavaObject("android.media.MediaActionSound"))
 				{
-					int val = player.GetStatic<int>("SHUTTER_CLICK");
-					player.Call("play", val);
+					int shutterClick = player.GetStatic<int>("SHUTTER_CLICK");
+					player.Call("play", shutterClick);
 				}
 			}
 
