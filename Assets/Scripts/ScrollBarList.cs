@@ -405,11 +405,11 @@ public class ScrollBarList<T> : UiPanelControl where T : MonoBehaviour
     /// </summary>
     public void SetFocusMoveAction(UIFocusableComponent focus)
     {
-        focus.OnCursorMoveAction += (GameObject obj) =>
+        focus.OnCursorMoveAction += (GameObject focusedObject) =>
         {
             if (m_BarList.Count > 0)
             {
-                switch (obj.GetInstanceID())
+                switch (focusedObject.GetInstanceID())
                 {
                     // Reaching the first pooled row while more rows lie above scrolls up by one
                     // row and moves focus to the second row, so the cursor never sits on the edge
