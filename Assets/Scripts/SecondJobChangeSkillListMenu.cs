@@ -368,18 +368,18 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
     /// <summary>
     /// バーがクリック時の処理
     /// </summary>
-    /// <param name="obj">クリックしたバー</param>
-    private void ClickBar(GameObject obj)
+    /// <param name="barObject">クリックしたバー</param>
+    private void ClickBar(GameObject barObject)
     {
         SecondJobChangeSkillBar bar;
 
         // Clicking the bar that is already selected does nothing.
-        if (obj == m_NowSelectBar.gameObject)
+        if (barObject == m_NowSelectBar.gameObject)
         {
             return;
         }
         
-        bar = obj.GetComponent<SecondJobChangeSkillBar>();
+        bar = barObject.GetComponent<SecondJobChangeSkillBar>();
         bar.Select();
           
         m_NowSelectBar.NonSelect();
