@@ -38,9 +38,9 @@ public class SkillSelectWindow : UiPanelControl
 
 	public static SkillSelectWindow Create()
 	{
-		var go = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ReincarnationBonusSkillChange/ui_load_skill_select_window_01");
+		var windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ReincarnationBonusSkillChange/ui_load_skill_select_window_01");
 
-		return go.GetComponent<SkillSelectWindow>();
+		return windowObject.GetComponent<SkillSelectWindow>();
 	}
 
 

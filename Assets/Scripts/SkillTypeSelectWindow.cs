@@ -30,9 +30,9 @@ public class SkillTypeSelectWindow : UiPanelControl
 
 	public static SkillTypeSelectWindow Create()
 	{
-		var go = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ReincarnationBonusSkillChange/ui_load_skill_select_window_02");
+		var windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ReincarnationBonusSkillChange/ui_load_skill_select_window_02");
 
-		return go.GetComponent<SkillTypeSelectWindow>();
+		return windowObject.GetComponent<SkillTypeSelectWindow>();
 	}
 
 	protected BarListManager skill_list { get { return m_skill_list; } }
