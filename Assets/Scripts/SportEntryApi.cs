@@ -98,12 +98,12 @@ public static class SportEntryApi {
         // The trap predicate accepts a response only if it echoes the requested SportNo. That
         // keeps a reply meant for another tournament from reaching dst when several requests
         // overlap.
-        return NetManager.inst.ExchangePacketWithTrap(delegate (SportGetTeamListResponse obj)
+        return NetManager.inst.ExchangePacketWithTrap(delegate (SportGetTeamListResponse response)
         {
-            dst(obj);
-        }, SportGetTeamListRequest(SportNo), delegate (SportGetTeamListResponse obj)
+            dst(response);
+        }, SportGetTeamListRequest(SportNo), delegate (SportGetTeamListResponse response)
         {
-            return obj.SportNo == SportNo;
+            return response.SportNo == SportNo;
         });
     }
 
@@ -115,12 +115,12 @@ public static class SportEntryApi {
 
         // The response is matched on TeamNo the same way, so member lists for other teams are
         // filtered out.
-        return NetManager.inst.ExchangePacketWithTrap(delegate (SportGetTeamMemberListResponse obj)
+        return NetManager.inst.ExchangePacketWithTrap(delegate (SportGetTeamMemberListResponse response)
         {
-            dst(obj);
-        }, SportGetTeamMemberListRequest(TeamNo), delegate (SportGetTeamMemberListResponse obj)
+            dst(response);
+        }, SportGetTeamMemberListRequest(TeamNo), delegate (SportGetTeamMemberListResponse response)
         {
-            return obj.TeamNo == TeamNo;
+            return response.TeamNo == TeamNo;
         });
     }
 
