@@ -62,8 +62,8 @@ public class TechBattleRankRewardSelectMenu : UiPanelControl {
 		yield return TechBattleManager.Inst.StartCoroutine(TechBattleManager.Inst.UpdateBestScoreInfo());
 		yield return TechBattleManager.Inst.StartCoroutine(TechBattleManager.Inst.UpdatePastBestScoreInfo());
 
-		barPanel.BarClickFunc = (System.Action<GameObject>)((GameObject obj) => {
-      var comp = obj.GetComponent<NameBar>();
+		barPanel.BarClickFunc = (System.Action<GameObject>)((GameObject barObject) => {
+      var comp = barObject.GetComponent<NameBar>();
       // The no-entries bar carries index -1, so it never opens the detail menu or indexes
       // listElement.
       if (comp.BarIdx >= 0) {
