@@ -166,11 +166,11 @@ public class TechBattleRankingTeamInfo : UiPanelControl
     /// <summary>
     /// 情報を表示したいキャラクター
     /// </summary>
-    /// <param name="obj"></param>
-    private void ClickBar( GameObject obj )
+    /// <param name="barObject"></param>
+    private void ClickBar( GameObject barObject )
     {
         int charaNo = 0;
-        NameBar bar = obj.GetComponent<NameBar>();
+        NameBar bar = barObject.GetComponent<NameBar>();
 
         //======================================
         //  表示したいキャラクターのデータ
