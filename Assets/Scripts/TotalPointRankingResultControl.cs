@@ -62,8 +62,8 @@ public class TotalPointRankingResultControl : MonoBehaviour
     /// </summary>
     protected virtual void Create()
     {
-        GameObject obj = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, Module.gwp<string>(2990032644u), true);
-        window = obj.GetComponent<TotalPointRankingResultWindow>();
+        GameObject windowObject = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, Module.gwp<string>(2990032644u), true);
+        window = windowObject.GetComponent<TotalPointRankingResultWindow>();
 
         // 完了時.
         window.onClickClose.AddListener(OnClickCloseButton);

@@ -103,8 +103,8 @@ public class TotalPointRankingStaminaControl : MonoBehaviour
     protected virtual void Create()
     {
         // ウィンドウ生成
-        var obj = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "DefenseStaminaChargePanel", true);
-        window = obj.GetComponent<DefenseStaminaChargeWindow>();
+        var windowObject = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "DefenseStaminaChargePanel", true);
+        window = windowObject.GetComponent<DefenseStaminaChargeWindow>();
 
         // ウィンドウ操作設定
         window.onClickSelect.AddListener(OnClickBar);
