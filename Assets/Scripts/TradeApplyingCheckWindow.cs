@@ -336,9 +336,9 @@ public class TradeApplyingCheckWindow : UiPanelControl
             {
                 String type = String.Empty;
 
-                yield return CommonUtil.GetWeaponType( (arg) =>
+                yield return CommonUtil.GetWeaponType( (weaponType) =>
                     {
-                        type = arg;
+                        type = weaponType;
                     }, bag.Value.itemUniqueNo, element.isWeapon );
 
                 recived_items_name = recived_items_name + element.jpName + type + " × " + selectItemBar[i].SelectItemCount + "\n";

@@ -460,7 +460,7 @@ public class TradeReceiveStateWindow : MonoBehaviour
                         }
 
                         string type = string.Empty;
-                        yield return CommonUtil.GetWeaponType((string arg) => { type = arg; }, request_info.itemS[i].item_uid, item_data.isWeapon);
+                        yield return CommonUtil.GetWeaponType((string weaponType) => { type = weaponType; }, request_info.itemS[i].item_uid, item_data.isWeapon);
 
                         statusText += item_data.jpName + type + TradeStartWindow.Amount.Symbol.GetStringTable() + request_info.itemS[i].item_amount + TradeStartWindow.Amount.EndSymbol.GetStringTable() + "\n";
 
@@ -521,7 +521,7 @@ public class TradeReceiveStateWindow : MonoBehaviour
                         }
 
                         string type = string.Empty;
-                        yield return CommonUtil.GetWeaponType((string arg) => { type = arg; }, item.item_uid, item_data.isWeapon);
+                        yield return CommonUtil.GetWeaponType((string weaponType) => { type = weaponType; }, item.item_uid, item_data.isWeapon);
 
                         itemText += item_data.jpName + type + TradeStartWindow.Amount.Symbol.GetStringTable() + item.item_amount + TradeStartWindow.Amount.EndSymbol.GetStringTable() + "\n";
 					}
