@@ -130,15 +130,15 @@ public class TutorialReControlManager : MonoBehaviour {
 		}
 
 		// ショートカット登録.
-		yield return CommonApi.GetInventoryItemListStart((obj) => {
+		yield return CommonApi.GetInventoryItemListStart((inventory) => {
 			// Every bag entry whose item number matches the potion is saved to the shortcut, all
 			// with the same slot index, so a later match replaces an earlier one.
-			for (int i = 0; i < obj.inBag.Length; i++) {
-				if (obj.inBag[i].itemNo != POTION_NO)
+			for (int i = 0; i < inventory.inBag.Length; i++) {
+				if (inventory.inBag[i].itemNo != POTION_NO)
 					continue;
-				ItemShortcutData itemData = new ItemShortcutData(obj.inBag[i].itemUniqueNo);
-				ShortCutManager.m_inst.ItemInfoCreate(obj, obj.inBag[i].itemUniqueNo, ref itemData);
-				ShortCutManager.m_inst.ShortcutSave<ItemShortcutData>(itemData, ShortcutKind.Item, 0, obj.inBag[i].itemUniqueNo.ToString());
+				ItemShortcutData itemData = new ItemShortcutData(inventory.inBag[i].itemUniqueNo);
+				ShortCutManager.m_inst.ItemInfoCreate(inventory, inventory.inBag[i].itemUniqueNo, ref itemData);
+				ShortCutManager.m_inst.ShortcutSave<ItemShortcutData>(itemData, ShortcutKind.Item, 0, inventory.inBag[i].itemUniqueNo.ToString());
 				ShortCutManager.m_inst.ShortCutButtonUpdate();
 			}
 		});
