@@ -279,9 +279,9 @@ public class UpgradeUISelectMenu : UiPanelControl
 	{
 		var chrStatPacket = new ChrStatRequestPacket();
 		ChrStatResponsePacket responseChrStat = null;
-		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((obj) =>
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((chrStat) =>
 		{
-			responseChrStat = obj;
+			responseChrStat = chrStat;
 		}, chrStatPacket);
 
 		ConstElement element = GlobalResources.GLOBAL_RESOURCES.constData.Find("EQUIP_AWAKE_RELEASE_LV");
