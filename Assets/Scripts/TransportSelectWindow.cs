@@ -31,8 +31,8 @@ public partial class TransportSelectWindow : UiPanelControl
     {
         // Loads the prefab stored under the enemy level path, so that prefab must carry a
         // TransportSelectWindow component or this returns null.
-        var obj = CommonApiBase.CreateUi(Const.UI_ROOT_PATH, Const.UI_PATH + "EnemyLevelKind/enemyLevelButtun");
-        var uiComponent = obj.GetComponent<TransportSelectWindow>();
+        var windowObject = CommonApiBase.CreateUi(Const.UI_ROOT_PATH, Const.UI_PATH + "EnemyLevelKind/enemyLevelButtun");
+        var uiComponent = windowObject.GetComponent<TransportSelectWindow>();
         return uiComponent;
     }
 

@@ -15,8 +15,8 @@ public class VoiceChatWindow : UiPanelControl
 
     public static VoiceChatWindow Create(System.Action callback = null)
     {
-        var obj = CommonApiBase.CreateUi(UiPrefabPathDefine.PanelPath, UiPrefabPathDefine.VoiceChatWindowPath);
-        var window = obj.GetComponent<VoiceChatWindow>();
+        var windowObject = CommonApiBase.CreateUi(UiPrefabPathDefine.PanelPath, UiPrefabPathDefine.VoiceChatWindowPath);
+        var window = windowObject.GetComponent<VoiceChatWindow>();
         window.OnCloseCallback = callback;
         return window;
     }

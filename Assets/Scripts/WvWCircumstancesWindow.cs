@@ -54,8 +54,8 @@ public class WvWCircumstancesWindow : MonoBehaviour
 		// Two prefab layouts exist and the platform setting picks one; both must carry this
 		// component or GetComponent returns null.
 		var prefab_path = UIResourcePath.COMMOM_UI_ROOT + (AvabelSetting.Instance.GetDataOnPlatform().IsNewVerWvWCircumstancesWindow ? RESOURCE_PATH2 : RESOURCE_PATH);
-		var obj = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, prefab_path);
-		var circumstancesWindow = obj.GetComponent<WvWCircumstancesWindow> ();
+		var windowObject = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, prefab_path);
+		var circumstancesWindow = windowObject.GetComponent<WvWCircumstancesWindow> ();
 
 		// Init must run before anything else because it wires the menu actions and sets text.
 		// Everything is hidden first, then OpenWindowTask shows the force page, so no sub-window

@@ -36,8 +36,8 @@ public class YesNoWindowWithButton : UiPanelControl
 	public static YesNoWindowWithButton Create(Action<SByte> buttonAction)
 	{
 
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH,GameConstants.UiObjectName.YES_NO_WINDOW_WITH_BUTTON,false);
-		YesNoWindowWithButton window = obj.GetComponent<YesNoWindowWithButton>();
+		GameObject windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH,GameConstants.UiObjectName.YES_NO_WINDOW_WITH_BUTTON,false);
+		YesNoWindowWithButton window = windowObject.GetComponent<YesNoWindowWithButton>();
 		m_ButtonAction = buttonAction;
 	
 		// Registered for deletion with other UI objects, as this window destroys itself only when
@@ -50,8 +50,8 @@ public class YesNoWindowWithButton : UiPanelControl
 	public static YesNoWindowWithButton CreateWithButton2(Action<SByte> buttonAction)
 	{
 
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UiObjectName.YES_NO_WINDOW_WITH_BUTTON_2, false);
-		YesNoWindowWithButton window = obj.GetComponent<YesNoWindowWithButton>();
+		GameObject windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, GameConstants.UiObjectName.YES_NO_WINDOW_WITH_BUTTON_2, false);
+		YesNoWindowWithButton window = windowObject.GetComponent<YesNoWindowWithButton>();
 		m_ButtonAction = buttonAction;
 	
 		CommonApiBase.AddDeleteUIObject(window.gameObject);
