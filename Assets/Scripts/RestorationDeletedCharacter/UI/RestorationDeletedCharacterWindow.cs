@@ -124,15 +124,15 @@ namespace RestorationDeletedCharacter.UI
         {
             // Focus order follows list order: the scroll bars first, then the pager's left arrow,
             // page input and right arrow, then the OK and Cancel buttons.
-            List<GameObject> list = new List<GameObject>(this.scrollBarPanel.BarList);
-            list.Add(this.barPageController.LeftArrowObject);
-            list.Add(this.barPageController.PageInputObject);
-            list.Add(this.barPageController.RightArrowObject);
+            List<GameObject> focusObjs = new List<GameObject>(this.scrollBarPanel.BarList);
+            focusObjs.Add(this.barPageController.LeftArrowObject);
+            focusObjs.Add(this.barPageController.PageInputObject);
+            focusObjs.Add(this.barPageController.RightArrowObject);
             // The OK and Cancel targets are the parent objects of their labels, so each label must
             // stay a direct child of its button.
-            list.Add(this.okButtonLabel.transform.parent.gameObject);
-            list.Add(this.cancelButtonLabel.transform.parent.gameObject);
-            this.focusComponent = UIFocusableComponent.Create(list, UIFocusableComponent.OperationMode.AllCursorKey, base.gameObject, true, null, false);
+            focusObjs.Add(this.okButtonLabel.transform.parent.gameObject);
+            focusObjs.Add(this.cancelButtonLabel.transform.parent.gameObject);
+            this.focusComponent = UIFocusableComponent.Create(focusObjs, UIFocusableComponent.OperationMode.AllCursorKey, base.gameObject, true, null, false);
         }
 
         /// <summary>
