@@ -194,8 +194,8 @@ namespace WvWMenu
 		/// </summary>
 		protected virtual GameObject[] GetFocusObjects()
 		{
-			var list = new GameObject[]{m_close_button.gameObject, m_rescue_button.gameObject};
-			return list;
+			var focusObjs = new GameObject[]{m_close_button.gameObject, m_rescue_button.gameObject};
+			return focusObjs;
 		}
 
 		/// <summary>

@@ -98,12 +98,12 @@ namespace WvWMenu {
 
         protected virtual UnityEngine.GameObject[] GetFocusObjects()
         {
-            var list = new[]
+            var focusObjs = new[]
             {
               m_close_button.gameObject
             };
 
-            return list;
+            return focusObjs;
         }
         #endregion
 

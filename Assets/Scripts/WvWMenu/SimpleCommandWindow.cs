@@ -188,21 +188,21 @@ namespace WvWMenu {
         /// </summary>
         protected virtual UnityEngine.GameObject[] GetFocusObjects()
         {
-            var list = new List<GameObject>(new[]
+            var focusObjs = new List<GameObject>(new[]
                                             {
                                                 m_force_status_button.gameObject,
                                                 m_occupation_button.gameObject,
                                                 m_range_button.gameObject
                                             });
-            list.AddRange(m_command_list.GetFocusObjects());
-            list.AddRange(new List<GameObject>(m_page_control.GetFocusObjList()).ToArray());
-            list.AddRange(new[]
+            focusObjs.AddRange(m_command_list.GetFocusObjects());
+            focusObjs.AddRange(new List<GameObject>(m_page_control.GetFocusObjList()).ToArray());
+            focusObjs.AddRange(new[]
                                             {
                                                 m_remark_button.gameObject,
                                                 m_close_button.gameObject
                                             });
 
-            return list.ToArray();
+            return focusObjs.ToArray();
         }
         #endregion
 
