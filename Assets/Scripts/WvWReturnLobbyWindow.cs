@@ -65,23 +65,23 @@ public class WvWReturnLobbyWindow : UiPanelControl
 
         m_NoButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.COMMON5_NO);
 
-        List<GameObject> list = new List<GameObject>();
-        list.Add(m_YesButtonLabel.transform.parent.gameObject);
-        list.Add(m_NoButtonLabel.transform.parent.gameObject);
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.Add(m_YesButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_NoButtonLabel.transform.parent.gameObject);
 
         // フォーカスするオブジェクトを指定
-        UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.Default, gameObject);
+        UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.Default, gameObject);
 
         // Double the UI root size so the collider covers the whole screen from any anchor and
         // swallows clicks to the UI beneath.
         m_Col.size = new Vector3(GameSystemBase.UIRootWidth * 2.0f, GameSystemBase.UIRootHeight * 2.0f, 1.0f);
 
-        Vector3 _z = gameObject.transform.position;
-        float _d = -600.0f;
+        Vector3 windowPosition = gameObject.transform.position;
+        float depthOffset = -600.0f;
         // Multiplying by lossyScale.z turns the -600 offset into world units, keeping the window
         // in front whatever the root scale is.
-        _z.z = _d * gameObject.transform.lossyScale.z;
-        gameObject.transform.position = _z;
+        windowPosition.z = depthOffset * gameObject.transform.lossyScale.z;
+        gameObject.transform.position = windowPosition;
 
         UIManager.playerControlPad.directionJoystick.Visible = true;
     }
