@@ -282,9 +282,9 @@ public class ScrollBarPanel_lambda : UiPanelControl
 			}
 
 			// Start positions are recorded in walk order, so Update must walk the same indices in
-			// the same direction for animationStartPosList[a] to match bar b.
-			for (int c = animationBarIdx; del (c, end); c += moveBarIdx) {
-				animationStartPosList.Add (BarList [c].transform.localPosition);
+			// the same direction for animationStartPosList[posIdx] to match BarList[barIdx].
+			for (int barIdx = animationBarIdx; del (barIdx, end); barIdx += moveBarIdx) {
+				animationStartPosList.Add (BarList [barIdx].transform.localPosition);
 			}
 		}
 		else
@@ -313,8 +313,8 @@ public class ScrollBarPanel_lambda : UiPanelControl
 		else
 			return;
 
-		int a = 0;
-		int c = BarList.Count;
+		int posIdx = 0;
+		int endIdx = BarList.Count;
 		loopJudge del = Check2;
 
 		// Once the duration has passed, bars snap to start plus the full moveSize so a frame
@@ -326,37 +326,37 @@ public class ScrollBarPanel_lambda : UiPanelControl
 			if (moveBarIdx < 0) 
 			{
 				del = check1;
-				c = 0;
+				endIdx = 0;
 			}
 
-			for (int b = animationBarIdx; del(b,c); )
+			for (int barIdx = animationBarIdx; del(barIdx,endIdx); )
 			{
-				BarList [b].transform.localPosition = animationStartPosList [a] + moveSize;
-				b += moveBarIdx;
-				a++;
+				BarList [barIdx].transform.localPosition = animationStartPosList [posIdx] + moveSize;
+				barIdx += moveBarIdx;
+				posIdx++;
 			}
 
 			_isAnimation = false;
 			return;
 		}
 
-		// i runs from 0 toward 1 over animationTime, giving a linear slide.
-		float i = animationTimer / animationTime;
-		a = 0;
-		int d = animationBarIdx;
-		c = BarList.Count;
+		// progress runs from 0 toward 1 over animationTime, giving a linear slide.
+		float progress = animationTimer / animationTime;
+		posIdx = 0;
+		int startBarIdx = animationBarIdx;
+		endIdx = BarList.Count;
 		del = Check2;
 		if (moveBarIdx < 0) 
 		{
 			del = check1;
-			c = 0;
+			endIdx = 0;
 		}
 
-		for (int b = d; del(b,c); )
+		for (int barIdx = startBarIdx; del(barIdx,endIdx); )
 		{		
-			BarList[b].transform.localPosition = animationStartPosList [a] + ( moveSize * i );
-			b += moveBarIdx;
-			a++;
+			BarList[barIdx].transform.localPosition = animationStartPosList [posIdx] + ( moveSize * progress );
+			barIdx += moveBarIdx;
+			posIdx++;
 		}
 	}
 
