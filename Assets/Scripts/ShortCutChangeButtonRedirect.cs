@@ -103,11 +103,11 @@ public class ShortCutChangeButtonRedirect : TouchButtonController
 		base.transform.localScale = new Vector3(adj_scale, adj_scale, 1f);
 		float uirootWidth = GameSystemBase.UIRootWidth;
 		float uirootHeight = GameSystemBase.UIRootHeight;
-		// With scale 0.5 and a 1000 by 600 root, d is 2000 and d2 is 600, putting the source
-		// button at x 1000, y -600.
-		float d = uirootWidth / scale;
-		float d2 = uirootHeight / scale - uirootHeight;
-		this.sourceButton.transform.localPosition = new Vector3(d * 0.5f, uirootHeight * -0.5f - d2 * 0.5f, this.sourceButton.transform.localPosition.z);
+		// With scale 0.5 and a 1000 by 600 root, scaledWidth is 2000 and extraHeight is 600,
+		// putting the source button at x 1000, y -600.
+		float scaledWidth = uirootWidth / scale;
+		float extraHeight = uirootHeight / scale - uirootHeight;
+		this.sourceButton.transform.localPosition = new Vector3(scaledWidth * 0.5f, uirootHeight * -0.5f - extraHeight * 0.5f, this.sourceButton.transform.localPosition.z);
 		// Pulls the button toward the bottom-right corner by the share of scale lost, so shrinking
 		// keeps it anchored to that corner.
 		float shrink = 1f - adj_scale;
