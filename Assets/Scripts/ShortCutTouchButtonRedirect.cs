@@ -265,10 +265,10 @@ public class ShortCutTouchButtonRedirect : TouchButtonController
 			base.transform.localScale = new Vector3(adj_scale, adj_scale, 1f);
 			// Pulls the button toward the root's bottom-right corner in proportion to how much it
 			// shrank; at adj_scale 1 it does not move.
-			float d = 1f - adj_scale;
+			float shrink = 1f - adj_scale;
 			float toRight = GameSystemBase.UIRootWidth * 0.5f - base.transform.localPosition.x;
 			float toBottom = GameSystemBase.UIRootHeight * -0.5f - base.transform.localPosition.y;
-			base.transform.localPosition = new Vector3(base.transform.localPosition.x + toRight * d, base.transform.localPosition.y + toBottom * d, base.transform.localPosition.z);
+			base.transform.localPosition = new Vector3(base.transform.localPosition.x + toRight * shrink, base.transform.localPosition.y + toBottom * shrink, base.transform.localPosition.z);
 			return;
 		}
 		base.transform.localPosition = new Vector3(GameSystemBase.UIRootWidth * 0.5f, GameSystemBase.UIRootHeight * -0.5f, base.transform.localPosition.z);
