@@ -432,8 +432,8 @@ public class ShortCutRegistExec : UiPanelControl {
 			int index = numPage*ShortCutManager.POKET_ITEM_COUNT + (int)type;
 			for(int b=0; b<barList.Count; ++b) {
 				int barIndex = -1;
-				barList[b].GetShortcutData(delegate (ShortcutKind k, object d, int n, string s) {
-					barIndex = n;
+				barList[b].GetShortcutData(delegate (ShortcutKind kind, object data, int slotIndex, string shortcutName) {
+					barIndex = slotIndex;
 				});
 				if(barIndex == index) {
 					SelectExec(barList[b]);
