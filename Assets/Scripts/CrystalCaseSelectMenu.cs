@@ -354,7 +354,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
     /// <param name="bar_index"></param>
     private void CreateCrystalBar(CrystalCaseManager.CrystalItemInfo crystalItemInfo, int bar_index)
     {
-        m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(CrystalItemSetClouser, (list) => { CrystalItemSetClouserFinish(list); }, 1, ItemBarBase.ResPath, this);
+        m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(CrystalItemSetClouser, (bars) => { CrystalItemSetClouserFinish(bars); }, 1, ItemBarBase.ResPath, this);
         // In Main mode the first bar gets auto-selected so the detail panel shows an item. This
         // only happens once m_BarList already holds at least one bar.
         if (m_MenuMode == MenuMode.Main && m_BarList.Count >= 1)
@@ -382,9 +382,9 @@ public class CrystalCaseSelectMenu : UiPanelControl
             bar.gameObject.AddComponent<CrystalItemInfoBar>().CrystalItemInfo = crystalItemInfo;
             CrystalCaseUtil.ChangeCrystallizeBar(bar, crystalItemInfo.CrystalCaseItemInfo);
         }
-        void CrystalItemSetClouserFinish(List<ItemBarBase> list)
+        void CrystalItemSetClouserFinish(List<ItemBarBase> bars)
         {
-            m_BarList.AddRange(list.ToArray());
+            m_BarList.AddRange(bars.ToArray());
         }
     }
 
@@ -395,8 +395,8 @@ public class CrystalCaseSelectMenu : UiPanelControl
     /// <param name="bar_index"></param>
     private void CreateNullBar(CrystalCaseManager.CrystalItemInfo crystalItemInfo, int bar_index)
     {
-        m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(NullItemSetClouser, (list) =>
-        { NullItemSetClouserFinish(list); }, 1, ItemBarBase.ResPath, this);
+        m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(NullItemSetClouser, (bars) =>
+        { NullItemSetClouserFinish(bars); }, 1, ItemBarBase.ResPath, this);
 
         void NullItemSetClouser(ItemBarBase bar, int idx)
         {
@@ -407,9 +407,9 @@ public class CrystalCaseSelectMenu : UiPanelControl
             bar.SetItemIconEnable(false);
 
         }
-        void NullItemSetClouserFinish(List<ItemBarBase> list)
+        void NullItemSetClouserFinish(List<ItemBarBase> bars)
         {
-            m_BarList.AddRange(list.ToArray());
+            m_BarList.AddRange(bars.ToArray());
         }
     }
 
@@ -419,7 +419,7 @@ public class CrystalCaseSelectMenu : UiPanelControl
     /// <param name="bar_index"></param>
     private void CreateExpandBar(int bar_index)
     {
-        m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(ExpandItemSetClouser, (list) => { ExpandItemSetClouserFinish(list); }, 1, ItemBarBase.ResPath, this);
+        m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(ExpandItemSetClouser, (bars) => { ExpandItemSetClouserFinish(bars); }, 1, ItemBarBase.ResPath, this);
 
         void ExpandItemSetClouser(ItemBarBase bar, int idx)
         {
@@ -433,9 +433,9 @@ public class CrystalCaseSelectMenu : UiPanelControl
             bar.KeySprite.enabled = true;
             bar.KeySprite.transform.localPosition = new Vector3(-127.0f, 0f, -1f);
         }
-        void ExpandItemSetClouserFinish(List<ItemBarBase> list)
+        void ExpandItemSetClouserFinish(List<ItemBarBase> bars)
         {
-            m_BarList.AddRange(list.ToArray());
+            m_BarList.AddRange(bars.ToArray());
         }
     }
 
@@ -493,10 +493,10 @@ public class CrystalCaseSelectMenu : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
         var req = new InventoryUseRequestPacket(bag.itemUniqueNo, true);
         InventoryUseResponsePacket.Result result = InventoryUseResponsePacket.Result.OK;
-        yield return NetManager.inst.ExchangePacket<InventoryUseResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<InventoryUseResponsePacket>((response) =>
         {
 
-            result = obj.inResult;
+            result = response.inResult;
         }, req);
         CommonUtilBase.DeleteConnectDialog();
 
