@@ -332,7 +332,7 @@ public class CDgnController : DungeonControllerSuperClass {
 	//* 開始時ボタンAPI実行
 	//====================================
 	protected override IEnumerator StartButtonExec(Action<Boolean> res) {
-		GameObject		go	= GuildManager.CreateYesNoWindow((bool flag) => { res(flag); }, StringTable.GetStringTable(StringTable.TableData.TABLE_DATA_W_GUILD_COMMON_00009), StringTable.GetStringTable(StringTable.TableData.TABLE_DATA_DUNGEON_START_WARNING), GameConstants.UI_ROOT_PATH);
+		GameObject		go	= GuildManager.CreateYesNoWindow((bool accepted) => { res(accepted); }, StringTable.GetStringTable(StringTable.TableData.TABLE_DATA_W_GUILD_COMMON_00009), StringTable.GetStringTable(StringTable.TableData.TABLE_DATA_DUNGEON_START_WARNING), GameConstants.UI_ROOT_PATH);
 		while ((bool)go) {
 			// カウント表示が消えたらウィンドウを閉じる
 			if (!(bool)countObj) {
@@ -349,7 +349,7 @@ public class CDgnController : DungeonControllerSuperClass {
 	//* 終了時ボタンAPI実行
 	//====================================
 	protected override IEnumerator ExitButtonExec(Action<Boolean> res) {
-		GameObject		go	= GuildManager.CreateYesNoWindow((bool flag) => { res(flag); }, StringTable.GetStringTable(StringTable.TableData.TABLE_DATA_W_GUILD_LEAVE_00003), StringTable.GetStringTable(StringTable.TableData.TABLE_DATA_W_GUILD_LEAVE_00087), GameConstants.UI_ROOT_PATH);
+		GameObject		go	= GuildManager.CreateYesNoWindow((bool accepted) => { res(accepted); }, StringTable.GetStringTable(StringTable.TableData.TABLE_DATA_W_GUILD_LEAVE_00003), StringTable.GetStringTable(StringTable.TableData.TABLE_DATA_W_GUILD_LEAVE_00087), GameConstants.UI_ROOT_PATH);
 		while ((bool)go) {
 			// カウント表示が消え、終了状態でなければウィンドウを閉じる
 			if (!(bool)countObj && state != PvController.PvState.End) {
