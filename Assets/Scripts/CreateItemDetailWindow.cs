@@ -837,9 +837,9 @@ public class CreateItemDetailWindow : UiPanelControl
 		{
 			if(materialItemize.materialItemElement.isEquipItem && materialItemize.materialItemElement.isAvatar)
 			{
-				List<MaterialInfo> findList = materialItemize.materialInfos.FindAll((arg) =>
+				List<MaterialInfo> findList = materialItemize.materialInfos.FindAll((material) =>
 				{
-					return !CreateWindowManager.m_inst.IsEquip(arg.uniqueID);
+					return !CreateWindowManager.m_inst.IsEquip(material.uniqueID);
 				});
 
 				// If every recorded piece of an equipped avatar material is currently equipped,
