@@ -27,17 +27,17 @@ public class AvatarRecycle2BaseAvatarSelect : UiPanelControl,GenericCallBack<Ava
         m_select_window.title_label_text=StringTable.GetStringTable(StringTable.TableData.eTITLE_AVATARRECYCLE2_BASE);
         //フィルターの設定
         filters=new ScrollBarPagePanel.FilterInfo[3]{
-            new ScrollBarPagePanel.FilterInfo(StringTable.GetStringTable(StringTable.TableData.eAVATARRECYCLE2_BASE_ALL),delegate(object obj){
+            new ScrollBarPagePanel.FilterInfo(StringTable.GetStringTable(StringTable.TableData.eAVATARRECYCLE2_BASE_ALL),delegate(object metaObject){
                 // The first filter lets every part through.
                 return true;
             }),
-            new ScrollBarPagePanel.FilterInfo(StringTable.GetStringTable(StringTable.TableData.eAVATARRECYCLE2_BASE_WAREHOUSE),delegate(object obj){
+            new ScrollBarPagePanel.FilterInfo(StringTable.GetStringTable(StringTable.TableData.eAVATARRECYCLE2_BASE_WAREHOUSE),delegate(object metaObject){
                 //倉庫の場合
-                return ((AvatarRecycle2AvatarBar.BarMetaData)obj).item_info.filter==AvatarRecycle2Manager.ListBoxFilter.eWAREHOUSE;
+                return ((AvatarRecycle2AvatarBar.BarMetaData)metaObject).item_info.filter==AvatarRecycle2Manager.ListBoxFilter.eWAREHOUSE;
             }),
-            new ScrollBarPagePanel.FilterInfo(StringTable.GetStringTable(StringTable.TableData.eAVATARRECYCLE2_BASE_BAG),delegate(object obj){
+            new ScrollBarPagePanel.FilterInfo(StringTable.GetStringTable(StringTable.TableData.eAVATARRECYCLE2_BASE_BAG),delegate(object metaObject){
                 //鞄の場合
-                return ((AvatarRecycle2AvatarBar.BarMetaData)obj).item_info.filter==AvatarRecycle2Manager.ListBoxFilter.eBAG;
+                return ((AvatarRecycle2AvatarBar.BarMetaData)metaObject).item_info.filter==AvatarRecycle2Manager.ListBoxFilter.eBAG;
             })
         };
         //所持アイテムがリサイクルのベースになるか判定し、なるものをリストに登録

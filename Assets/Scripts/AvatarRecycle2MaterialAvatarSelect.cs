@@ -60,12 +60,12 @@ public class AvatarRecycle2MaterialAvatarSelect : UiPanelControl
 		// being created.
 		ScrollBarPagePanel.FilterInfo[] filter_infos = new ScrollBarPagePanel.FilterInfo[3];
 
-		filter_infos[0] = new ScrollBarPagePanel.FilterInfo( StringTable.GetStringTable( StringTable.TableData.eALL ), ( object obj )=>{//[すべて]
-			return BaseFilter( create_item_no, item_kind, item_sub_kind, (AvatarRecycle2AvatarBar.BarMetaData)obj );
+		filter_infos[0] = new ScrollBarPagePanel.FilterInfo( StringTable.GetStringTable( StringTable.TableData.eALL ), ( object metaObject )=>{//[すべて]
+			return BaseFilter( create_item_no, item_kind, item_sub_kind, (AvatarRecycle2AvatarBar.BarMetaData)metaObject );
 		});
 
-		filter_infos[1] = new ScrollBarPagePanel.FilterInfo( StringTable.GetStringTable( StringTable.TableData.eGROW_MATERIAL_CATEGORY ), ( object obj )=>{//[カテゴリ:条件]
-			AvatarRecycle2AvatarBar.BarMetaData meta_data = (AvatarRecycle2AvatarBar.BarMetaData)obj;
+		filter_infos[1] = new ScrollBarPagePanel.FilterInfo( StringTable.GetStringTable( StringTable.TableData.eGROW_MATERIAL_CATEGORY ), ( object metaObject )=>{//[カテゴリ:条件]
+			AvatarRecycle2AvatarBar.BarMetaData meta_data = (AvatarRecycle2AvatarBar.BarMetaData)metaObject;
 			
 			if( !BaseFilter( create_item_no, item_kind, item_sub_kind, meta_data ) )
 			{
@@ -75,8 +75,8 @@ public class AvatarRecycle2MaterialAvatarSelect : UiPanelControl
 			return meta_data.item_info.filter == AvatarRecycle2Manager.ListBoxFilter.eEQUIPMENT_FILTER;
 		});
 
-		filter_infos[2] = new ScrollBarPagePanel.FilterInfo( StringTable.GetStringTable( StringTable.TableData.eGROW_MATERIAL_STORAGE ), ( object obj )=>{//[倉庫]
-			AvatarRecycle2AvatarBar.BarMetaData meta_data = (AvatarRecycle2AvatarBar.BarMetaData)obj;
+		filter_infos[2] = new ScrollBarPagePanel.FilterInfo( StringTable.GetStringTable( StringTable.TableData.eGROW_MATERIAL_STORAGE ), ( object metaObject )=>{//[倉庫]
+			AvatarRecycle2AvatarBar.BarMetaData meta_data = (AvatarRecycle2AvatarBar.BarMetaData)metaObject;
 			if( !BaseFilter( create_item_no, item_kind, item_sub_kind, meta_data ) )
 			{
 				return false;
