@@ -95,7 +95,7 @@ public class BaseSaveWindow : UiPanelControl {
                 // as a failure.
                 ServerApiResult res = ServerApiResult.NONE;
 
-                yield return CommonApi.ChangeHomeStart((num) => res = num, fieldNo, 1);
+                yield return CommonApi.ChangeHomeStart((apiResult) => res = apiResult, fieldNo, 1);
 
                 if (res != ServerApiResult.OK) {
                     yield return GuildManager.CreateOkWindowTask(StringTable.GetStringTable(StringTable.TableData.HOMECHANGEFAILED),
