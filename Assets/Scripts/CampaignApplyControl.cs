@@ -239,16 +239,16 @@ public class CampaignApplyControl : MonoBehaviour
     /// This builds the bar data in server order and keeps each entry's IsApplied flag next to the
     /// matching local campaign element.
     /// </summary>
-    private CampaignApplyBarData[] FilterCampaign(List<CampaignInfo> list)
+    private CampaignApplyBarData[] FilterCampaign(List<CampaignInfo> campaignInfos)
     {
         var campaignInfo = default(CampaignInfo);
         var campaignElement = default(CampaignElement);
         var barDataList = new List<CampaignApplyBarData>();
         var i = 0;
 
-        while (i < list.Count)
+        while (i < campaignInfos.Count)
         {
-            campaignInfo = list[i];
+            campaignInfo = campaignInfos[i];
             // A server entry whose CampaignNo is missing from the local campaign data is dropped.
             // For example, three entries with one unknown number give two bars.
             campaignElement = GlobalResources.GLOBAL_RESOURCES.campaignData.Find(campaignInfo.CampaignNo);
