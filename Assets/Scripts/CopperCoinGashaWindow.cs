@@ -423,7 +423,7 @@ public class CopperCoinGashaWindow : UiPanelControl
 
 		// モンスターバッグ
 		{
-			object request = CommonApi.ListupGarageStart((InventoryListResponsePacket.Bag[] garageBags, int num) => {
+			object request = CommonApi.ListupGarageStart((InventoryListResponsePacket.Bag[] garageBags, int garageMax) => {
 				for (int i = 0; i < garageBags.Length; ++i) {
                     if (garageBags[i].locked) {
 						continue;
@@ -463,10 +463,10 @@ public class CopperCoinGashaWindow : UiPanelControl
 	{
 		// カーソルくるくる
 		CommonUtilBase.CreateConnectDialog();
-		object request = CommonApi.PetGetBoxAmountStart((int num, int max) => {
+		object request = CommonApi.PetGetBoxAmountStart((int boxAmount, int max) => {
 			// The box counts as full when the count reaches the max, so one draw is blocked even
 			// with zero free slots left and no partial room.
-			m_is_pet_box_fully = num >= max;
+			m_is_pet_box_fully = boxAmount >= max;
 		});
 		yield return request;
 		// くるくるを閉じる
