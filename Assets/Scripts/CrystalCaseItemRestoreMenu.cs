@@ -428,9 +428,9 @@ public class CrystalCaseItemRestoreMenu : UiPanelControl
 		// The panel's children are hidden while the restore request is in flight.
 		CommonUtilBase.SetChildActiveRecursively(base.gameObject, false);
 		CommonUtilBase.CreateConnectDialog();
-		yield return CommonApi.CrystalCaseRestoreStart(delegate(ServerApiResult arg1)
+		yield return CommonApi.CrystalCaseRestoreStart(delegate(ServerApiResult apiResult)
 		{
-			result = arg1;
+			result = apiResult;
 		}, bag.itemUniqueNo, 1, InventoryType.BAG, 0);
 		CommonUtilBase.DeleteConnectDialog();
 		string ok = StringTable.GetStringTable(StringTable.TableData.CrystalCaseRestore);
