@@ -225,8 +225,8 @@ public class CrystalCaseSelectMenu : UiPanelControl
 
             if (settings != null)
             {
-                var list = CrystalCaseManager.inst.CreateCrystalItemFilterList(settings);
-                m_CrystalItemMetaList.AddRange(list);
+                var filteredItems = CrystalCaseManager.inst.CreateCrystalItemFilterList(settings);
+                m_CrystalItemMetaList.AddRange(filteredItems);
             }
         }
 
