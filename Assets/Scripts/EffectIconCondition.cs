@@ -151,11 +151,11 @@ public class EffectIconCondition : ICondition
 	/// </summary>
 	/// True : 表示
 	/// False: 非表示
-	public void SetRender(bool flag)
+	public void SetRender(bool visible)
 	{
 		if ( m_condition_effect != null )
 		{
-			CommonUtilBase.RenderChange(m_condition_effect.gameObject, flag);
+			CommonUtilBase.RenderChange(m_condition_effect.gameObject, visible);
 		}
 	}
 }
