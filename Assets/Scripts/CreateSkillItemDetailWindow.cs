@@ -591,8 +591,8 @@ public class CreateSkillItemDetailWindow : UiPanelControl
 			if (!item.materialItemElement.isEquipItem) continue;
 			// Find returns a default MaterialInfo when nothing matches, so a uniqueID of 0 means
 			// no equipped instance is in this row.
-			var t = item.materialInfos.Find(material => CreateWindowManager.m_inst.IsEquip(material.uniqueID));
-			if (t.uniqueID == 0) continue;
+			var equippedMaterial = item.materialInfos.Find(material => CreateWindowManager.m_inst.IsEquip(material.uniqueID));
+			if (equippedMaterial.uniqueID == 0) continue;
 			//装備中のアイテムが使用されている
 			fail = true;
 			break;
