@@ -175,10 +175,10 @@ public class ACShopBar : ScrollBarBase
 		m_StarIconList = new List<UISprite>();
 		m_SlotIconList = new List<UISprite>();
 
-		var c = m_RankRoot.transform.childCount;
+		var rankCount = m_RankRoot.transform.childCount;
 		GameObject rank;
 
-		for (int ii = 0; ii < c; ii++)
+		for (int ii = 0; ii < rankCount; ii++)
 		{
 			rank = m_RankRoot.transform.GetChild(ii).gameObject;
 			rank.SetActive(false);
