@@ -354,8 +354,8 @@ public abstract class DungeonControllerSuperClass : UiPanelControl
 
 		for (int i = 0; i < stageEffects.Length; i++)
 		{
-			var c = stageEffects[i];
-			c.UpdatePvState(state, countTime);
+			var stageEffect = stageEffects[i];
+			stageEffect.UpdatePvState(state, countTime);
 		}
 	}
 
