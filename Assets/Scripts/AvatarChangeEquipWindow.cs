@@ -520,24 +520,24 @@ public class AvatarChangeEquipWindow : UiPanelControl
     /// </summary>
     private void ChangeButtonState(bool isDetailMode, bool isEnablePrev)
     {
-        var c = new Color32(84, 255, 0, 80);
-        var w = Color.white;
+        var activeTint = new Color32(84, 255, 0, 80);
+        var inactiveTint = Color.white;
 
         if (isDetailMode)
         {
             detailButtonSprite.spriteName = "stamp_97";
-            detailButtonSprite.color = c;
+            detailButtonSprite.color = activeTint;
             previewButtonSprite.spriteName = "stamp_3";
-            previewButtonSprite.color = w;
+            previewButtonSprite.color = inactiveTint;
 
 
         }
         else
         {
             detailButtonSprite.spriteName = "stamp_3";
-            detailButtonSprite.color = w;
+            detailButtonSprite.color = inactiveTint;
             previewButtonSprite.spriteName = "stamp_97";
-            previewButtonSprite.color = c;
+            previewButtonSprite.color = activeTint;
 
 
         }
