@@ -76,9 +76,9 @@ public class TouchScreenPad : MonoBehaviour
 			int touchCount = TouchScreenPad.GetTouchCount();
 			if (touchCount > 0)
 			{
-				for (int num = 0; num < touchCount; num++)
+				for (int touchIndex = 0; touchIndex < touchCount; touchIndex++)
 				{
-					Touch touch = TouchScreenPad.GetTouch(num);
+					Touch touch = TouchScreenPad.GetTouch(touchIndex);
 					if (this.touchFingerId >= 0)
 					{
 						if (touch.fingerId == this.touchFingerId && (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary))
