@@ -124,9 +124,9 @@ public class TotalPointRankingBar : BarBase {
 
         // Characters from the last character-list response; a row matching one of them is treated
         // as the player's own.
-        var list = new System.Collections.Generic.List<ChrListResponsePacket.LoginCharacterInfo>();
+        var ownCharacters = new System.Collections.Generic.List<ChrListResponsePacket.LoginCharacterInfo>();
 
-        list.AddRange(CharacterSelectWindow.m_ChrListResPacket.inCharaInfo);
+        ownCharacters.AddRange(CharacterSelectWindow.m_ChrListResPacket.inCharaInfo);
 
         // Crown only for ranks 1 to 10; rank 0 or below, or above 10, shows none.
         if ( 0 < m_element.rankingRank && m_element.rankingRank <= 10 ) {
@@ -159,8 +159,8 @@ public class TotalPointRankingBar : BarBase {
 
         // With no known account, rows are matched by character number; the first match returns its
         // account number so the caller can pass it to later rows, otherwise 0.
-        for ( int i = 0; i < list.Count; i++ ) {
-            var chr = list[i];
+        for ( int i = 0; i < ownCharacters.Count; i++ ) {
+            var chr = ownCharacters[i];
             if ( chr.inCharaNo == ele.characterNo ) {
                 m_sprite.color = MY_COLOR;
                 m_sprite.spriteName = MY_SPRITE;
