@@ -52,13 +52,13 @@ namespace UGUI
 		/// </summary>
 		public static OkDialogWithItem Create(System.Action<bool> resultAction, string title, string message, string buttonText, BackgroundType bgType = BackgroundType.MODAL)
 		{
-			var obj = UIUtil.CreateUI<OkDialogWithItem>(ResourcePath.uiPrefabPath + "Common/DialogElementOkWithItem", UIManager.Layer.WINDOW);
-			obj.titleText.text = UIUtil.GetModifiedMessage(title);
-			obj.messageText.text = UIUtil.GetModifiedMessage(message);
-			obj.resultAction = resultAction;
-			obj.buttonText.text = buttonText;
-			obj.SetBackgroundType(bgType);
-			return obj;
+			var dialog = UIUtil.CreateUI<OkDialogWithItem>(ResourcePath.uiPrefabPath + "Common/DialogElementOkWithItem", UIManager.Layer.WINDOW);
+			dialog.titleText.text = UIUtil.GetModifiedMessage(title);
+			dialog.messageText.text = UIUtil.GetModifiedMessage(message);
+			dialog.resultAction = resultAction;
+			dialog.buttonText.text = buttonText;
+			dialog.SetBackgroundType(bgType);
+			return dialog;
 		}
 	}
 }

@@ -78,8 +78,8 @@ namespace UGUI
 
             if (!renderCamera)
             {
-                var obj = new GameObject($"{this.name}_renderCamera");
-                renderCamera = obj.AddComponent<Camera>();
+                var cameraObject = new GameObject($"{this.name}_renderCamera");
+                renderCamera = cameraObject.AddComponent<Camera>();
                 renderCamera.clearFlags = CameraClearFlags.SolidColor;
                 // Renders only this object's layer, so the target must sit on the same layer as
                 // this component.

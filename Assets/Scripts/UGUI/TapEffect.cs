@@ -65,8 +65,8 @@ namespace UGUI
 		/// </summary>
 		public static TapEffect Create()
 		{
-			GameObject obj = UIUtil.CreateUI( "UI/Common/CommonTapEffect", UIManager.Layer.SYSTEM );
-			return obj.GetComponent<TapEffect>();
+			GameObject effectObject = UIUtil.CreateUI( "UI/Common/CommonTapEffect", UIManager.Layer.SYSTEM );
+			return effectObject.GetComponent<TapEffect>();
 		}
 
 
