@@ -179,7 +179,7 @@ namespace RecyclePoint
 			//入力可能な個数
 			tradeNumInput.MaxCnt = 1;
 			tradeNumInput.MinCnt = 1;
-			tradeNumInput.CountChangeFunc = (num) => {
+			tradeNumInput.CountChangeFunc = (count) => {
 				UpdateRecyclePointText();
 			};
 			//バーに情報を入れてく
