@@ -15,10 +15,10 @@ public class WorldSpecialBonus
 		bool b1st = true;
 		while (idx < sArray.Length)
 		{
-			string s = sArray[idx];
-			int Result = int.Parse(s);
+			string bonusText = sArray[idx];
+			int bonusValue = int.Parse(bonusText);
 
-			if (0 != Result)
+			if (0 != bonusValue)
 			{
 				// The header goes out only once, before the first non-zero entry; if every entry
 				// is zero, nothing is shown at all.
@@ -31,18 +31,18 @@ public class WorldSpecialBonus
 
 				if (0 == idx)
 				{
-					Chat.AddMessage("white", string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_1), s), ChatType.SYSTEM);
-					GainItemWindow.ShowGainItemWindow(string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_1), s), true);
+					Chat.AddMessage("white", string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_1), bonusText), ChatType.SYSTEM);
+					GainItemWindow.ShowGainItemWindow(string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_1), bonusText), true);
 				}
 				else if (1 == idx)
 				{
-					Chat.AddMessage("white", string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_2), s), ChatType.SYSTEM);
-					GainItemWindow.ShowGainItemWindow(string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_2), s), true);
+					Chat.AddMessage("white", string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_2), bonusText), ChatType.SYSTEM);
+					GainItemWindow.ShowGainItemWindow(string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_2), bonusText), true);
 				}
 				else if (2 == idx)
 				{
-					Chat.AddMessage("white", string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_3), s), ChatType.SYSTEM);
-					GainItemWindow.ShowGainItemWindow(string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_3), s), true);
+					Chat.AddMessage("white", string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_3), bonusText), ChatType.SYSTEM);
+					GainItemWindow.ShowGainItemWindow(string.Format(StringTable.GetStringTable(StringTable.TableData.WORLD_SPECIAL_BONUS_MSG_3), bonusText), true);
 				}
 				else if (3 == idx)
 				{
