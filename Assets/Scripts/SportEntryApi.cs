@@ -10,7 +10,7 @@ public static class SportEntryApi {
     {
 
         return NetManager.inst.ExchangePacket(
-            (SportGetDeadlineInfoResponse obj) => { dst(obj); },
+            (SportGetDeadlineInfoResponse response) => { dst(response); },
             SportGetSimpleDeadlineInfoRequest());
     }
 
@@ -21,7 +21,7 @@ public static class SportEntryApi {
     {
 
         return NetManager.inst.ExchangePacket(
-            (SportGetWillResponse obj) => { dst(obj); },
+            (SportGetWillResponse response) => { dst(response); },
             SportGetMemberWillRequest(sportNo));
     }
 
@@ -29,7 +29,7 @@ public static class SportEntryApi {
     {
 
         return NetManager.inst.ExchangePacket(
-            (SportSetWillResponse obj) => { dst(obj); },
+            (SportSetWillResponse response) => { dst(response); },
             SportSetWillRequest(sportNo, willOk));
     }
     /// <summary>
@@ -39,7 +39,7 @@ public static class SportEntryApi {
     {
 
         return NetManager.inst.ExchangePacket(
-            (SportGetEntryInfoResponse obj) => { dst(obj); },
+            (SportGetEntryInfoResponse response) => { dst(response); },
             SportGetEntryInfoRequest());
     }
 
@@ -51,7 +51,7 @@ public static class SportEntryApi {
         // Inspection mode is shown by sportNo 0 with empty main and sub lists, rather than by a
         // separate request type.
         return NetManager.inst.ExchangePacket(
-           (SportEntryResponse obj) => { dst(obj); },
+           (SportEntryResponse response) => { dst(response); },
            SportEntryRequest(0,new int[] { },new int[] { }));
     }
 
@@ -63,7 +63,7 @@ public static class SportEntryApi {
         // An individual entry always sends an empty sub-player list; only the GVG entry fills in
         // subPlayerNoS.
         return NetManager.inst.ExchangePacket(
-           (SportEntryResponse obj) => { dst(obj); },
+           (SportEntryResponse response) => { dst(response); },
            SportEntryRequest(sportNo, mainPlayerNoS, new int[] {  }));
     }
 
@@ -74,7 +74,7 @@ public static class SportEntryApi {
     public static Coroutine EntryGvg(Action<SportEntryResponse> dst, int sportNo, int[] mainPlayerNoS, int[] subPlayerNoS)
     {
         return NetManager.inst.ExchangePacket(
-           (SportEntryResponse obj) => { dst(obj); },
+           (SportEntryResponse response) => { dst(response); },
            SportEntryRequest(sportNo, mainPlayerNoS, subPlayerNoS));
     }
 
@@ -84,7 +84,7 @@ public static class SportEntryApi {
     public static Coroutine CancelEntry(Action<SportCancelEntryResponse> dst)
     {
         return NetManager.inst.ExchangePacket(
-           (SportCancelEntryResponse obj) => { dst(obj); },
+           (SportCancelEntryResponse response) => { dst(response); },
             SportCancelEntryRequest());
     }
 
@@ -134,7 +134,7 @@ public static class SportEntryApi {
         // A null move_field_no is sent as 0, so the server cannot tell an omitted value from an
         // explicit 0.
         return NetManager.inst.ExchangePacket(
-            (SportReadyResponse obj) => { dst(obj); },
+            (SportReadyResponse response) => { dst(response); },
             SportReadyRequest(move_field_no ?? 0));
     }
 
