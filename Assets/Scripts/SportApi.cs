@@ -12,7 +12,7 @@ public static class SportApi {
         // Only the response type is named; the request comes from a builder method of the same
         // name as its type.
         return NetManager.inst.ExchangePacket(
-            (SportGetRoundInfoResponse obj) => { dst(obj); },
+            (SportGetRoundInfoResponse response) => { dst(response); },
             SportGetRoundInfoRequest());
     }
 
@@ -26,18 +26,18 @@ public static class SportApi {
     {
         // The tournament room list is always requested with mode SPORT_UNTIL_ENTRY_END, page 0 and
         // isNew false. This overload also fixes sportNo at 0.
-        return NetManager.inst.ExchangePacket((PvpListRoomResponsePacket obj) =>
+        return NetManager.inst.ExchangePacket((PvpListRoomResponsePacket response) =>
         {
-            dst(obj.reserve_map_uid, obj.infoS);
+            dst(response.reserve_map_uid, response.infoS);
         }, ListRoomRequest(false, 0, PvpRoomMode.SPORT_UNTIL_ENTRY_END, 0));
     }
 
 
     public static Coroutine ListRoomStart(Action<long, PvpRoomInfo[]> dst, int sportNo)
     {
-        return NetManager.inst.ExchangePacket((PvpListRoomResponsePacket obj) =>
+        return NetManager.inst.ExchangePacket((PvpListRoomResponsePacket response) =>
         {
-            dst(obj.reserve_map_uid, obj.infoS);
+            dst(response.reserve_map_uid, response.infoS);
         }, ListRoomRequest(false, 0, PvpRoomMode.SPORT_UNTIL_ENTRY_END , sportNo));
     }
 
