@@ -359,9 +359,9 @@ namespace RecyclePoint
             // cleared and left empty.
             var itemList = new InventoryListResponsePacket.Bag[0];
 
-            yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket obj) =>
+            yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) =>
             {
-                itemList = obj.inBag;
+                itemList = inventory.inBag;
 
             });
 
