@@ -97,12 +97,12 @@ public static class ReviewReminder{
       if(!isLogin){
         yield return NetManager.inst.StartAuth();
       }
-      yield return NetManager.inst.ExchangePacket<IosReviewGainResponse>((obj) => {
-        if(obj.result == ServerApiResult.CLOSE_APPSTORE){
+      yield return NetManager.inst.ExchangePacket<IosReviewGainResponse>((response) => {
+        if(response.result == ServerApiResult.CLOSE_APPSTORE){
           isReceivedReward = true;
         }
 
-        if(obj.result == ServerApiResult.FORCED_PRIZE){
+        if(response.result == ServerApiResult.FORCED_PRIZE){
           isReceivedReward = true;
         }
       }, assessmentData, 3f);
