@@ -73,9 +73,9 @@ public class SkillBoostWindow : UiPanelControl
         if ( is_job_exp_enough )
         {
             SkillBoostUseResponsePacket res_packet = null; 
-            yield return NetManager.inst.ExchangePacket<SkillBoostUseResponsePacket>( ( obj ) =>
+            yield return NetManager.inst.ExchangePacket<SkillBoostUseResponsePacket>( ( response ) =>
              {
-                 res_packet = obj;
+                 res_packet = response;
              } , new SkillBoostUseRequestPacket( m_SelectSkill.skill_item_no ) );
 
             // Names containing this text are shown without a level suffix; all others get the
