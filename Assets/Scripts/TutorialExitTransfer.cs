@@ -42,7 +42,7 @@ public class TutorialExitTransfer : MonoBehaviour
         GetTutorialAfterHomeInfo(ref fieldNo, ref entranceNo);
 
         // 帰宅
-        yield return CommonApi.ChangeHomeStart((ServerApiResult obj) => result = obj, fieldNo, entranceNo);
+        yield return CommonApi.ChangeHomeStart((ServerApiResult apiResult) => result = apiResult, fieldNo, entranceNo);
 
         // ローディングを外す
         CommonUtilBase.DeleteConnectDialog();
