@@ -25,12 +25,12 @@ namespace UGUI
             // AddRedirectComponentToAllChild.
             for (int i = 0; i < _parent.transform.childCount; i++)
             {
-                GameObject _obj = _parent.transform.GetChild(i).gameObject;
+                GameObject child = _parent.transform.GetChild(i).gameObject;
                 
-                Button _tmp_button = _obj.GetComponent<Button>();
-                if (_tmp_button)
+                Button button = child.GetComponent<Button>();
+                if (button)
                 {
-                    var com = _obj.AddComponent<UiComponentControl>();
+                    var com = child.AddComponent<UiComponentControl>();
                     com.panelControll = this;
                 }
             }
