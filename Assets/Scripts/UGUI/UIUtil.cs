@@ -484,10 +484,10 @@ namespace UGUI
 					return UICamera.currentCamera.enabled && UICamera.currentCamera.GetComponent<UICamera>().enabled;
 				}
 
-				var temp = UICamera.FindCameraForLayer(AvabelLayerMask.inst.UI );
-				if (temp)
+				var uiCamera = UICamera.FindCameraForLayer(AvabelLayerMask.inst.UI );
+				if (uiCamera)
 				{
-					return temp.enabled && temp.GetComponent<UICamera>().enabled;
+					return uiCamera.enabled && uiCamera.GetComponent<UICamera>().enabled;
 				}
 				return false;
 			}
