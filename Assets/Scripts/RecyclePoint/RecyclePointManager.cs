@@ -390,9 +390,9 @@ namespace RecyclePoint
             // up empty. The capacity argument of the callback is not used.
             var itemList = new InventoryListResponsePacket.Bag[0];
 
-            yield return CommonApi.ListupGarageStart((itemArray, capccity) =>
+            yield return CommonApi.ListupGarageStart((garageItems, garageMax) =>
              {
-                 itemList = itemArray;
+                 itemList = garageItems;
              });
 
             //---------------------
@@ -420,9 +420,9 @@ namespace RecyclePoint
             // end up empty.
             var itemList = new InventoryListResponsePacket.Bag[0];
 
-            yield return CommonApi.ListupAvatarGarageStart((itemArray, capccity) =>
+            yield return CommonApi.ListupAvatarGarageStart((garageItems, garageMax) =>
             {
-                itemList = itemArray;
+                itemList = garageItems;
             });
 
             //---------------------
