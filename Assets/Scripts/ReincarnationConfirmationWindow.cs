@@ -116,10 +116,10 @@ public class ReincarnationConfirmationWindow : UiPanelControl
 
         // Storage is listed before the bag. Both results must be in before the stacks are merged
         // below.
-        yield return CommonApi.ListupGarageStart((item, count) =>
+        yield return CommonApi.ListupGarageStart((garageItems, garageMax) =>
         {
-            var index = Array.FindIndex(item, elem => elem.itemNo == m_costItemEle.itemNo);
-            garageCostItem = index >= 0 ? item[index] : default(InventoryListResponsePacket.Bag?);
+            var index = Array.FindIndex(garageItems, elem => elem.itemNo == m_costItemEle.itemNo);
+            garageCostItem = index >= 0 ? garageItems[index] : default(InventoryListResponsePacket.Bag?);
         });
 
         yield return CommonApi.GetInventoryItemListStart(inventory =>
