@@ -403,10 +403,10 @@ public class SecondJobChangeUnlockMenu : UiPanelControl
         ServerApiResult res = ServerApiResult.Pending;
         // takeOff is filled by the callback, but nothing here uses it.
         int takeOff = 0;
-        yield return CommonApi.JobChangeStart((result, val) =>
+        yield return CommonApi.JobChangeStart((apiResult, takeOffFlag) =>
         {
-            res = result;
-            takeOff = val;
+            res = apiResult;
+            takeOff = takeOffFlag;
         },  m_JobInfo.id);
 
         CommonUtilBase.DeleteConnectDialog();
