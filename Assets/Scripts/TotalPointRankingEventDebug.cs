@@ -349,10 +349,10 @@ public class TotalPointRankingEventDebug : MonoBehaviour {
 		if (e != null)
 		{
 			CommonUtilBase.CreateConnectDialog();
-			yield return CommonApi.TotalPointRankingEventMakeRoomStart((a, b) =>
+			yield return CommonApi.TotalPointRankingEventMakeRoomStart((apiResult, mapApiResult) =>
 			{
-				result = a;
-				result_as_mapapi = b;
+				result = apiResult;
+				result_as_mapapi = mapApiResult;
 
 			},0, 1, e.limitTimeSec, e.waitTimeSec, string.Empty, string.Empty, e.roomID, 1, ReincarnationUtilBase.GetMaxLevelFromReinCountMax(), 0, ReincarnationUtilBase.GetReincarnationCountMax() );
 			
@@ -360,9 +360,9 @@ public class TotalPointRankingEventDebug : MonoBehaviour {
 			{
 				long room_uid = 0;
 				//部屋を待ってからCommonApi.PvpEnterMapを呼び出す
-				yield return CommonApi.TotalPointRankingEventListRoomStart((a, b) =>
+				yield return CommonApi.TotalPointRankingEventListRoomStart((roomUid, rooms) =>
 				{
-					room_uid = a;
+					room_uid = roomUid;
 				}, 0);
 				CommonUtilBase.DeleteConnectDialog();
 
