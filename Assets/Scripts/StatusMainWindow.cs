@@ -389,8 +389,8 @@ public class StatusMainWindow : UiPanelControl {
 		if (param >= 0) {
 			return param.ToString();
 		} else {
-			int val = param * -1;
-			return $"{val}";
+			int magnitude = param * -1;
+			return $"{magnitude}";
 		}
 	}
 
