@@ -221,8 +221,8 @@ public class TotalPointRankingEventDebug : MonoBehaviour {
 
 			if (GUILayout.Button(string.Format("BreakOut 得点 {0}", score), GUILayout.Width(bw), GUILayout.Height(bh)))
 			{
-				string tmp = (score < 0) ? string.Empty : score.ToString();
-				CommonApi.ChatSay(0, string.Format("BreakOut ゲームポイント {0}", tmp));
+				string point_str = (score < 0) ? string.Empty : score.ToString();
+				CommonApi.ChatSay(0, string.Format("BreakOut ゲームポイント {0}", point_str));
 			}
 
 			GUILayout.Button("得点", GUILayout.Width(bw), GUILayout.Height(bh));
@@ -248,8 +248,8 @@ public class TotalPointRankingEventDebug : MonoBehaviour {
 		{	
 			if (GUILayout.Button(string.Format("リザルト送信 イベント{0} ポイント{1}", eventID, rankingPoint), GUILayout.Width(bw), GUILayout.Height(bh)))
 			{
-				string tmp = (rankingPoint < 0) ? string.Empty : rankingPoint.ToString();
-				CommonApi.ChatSay(0, string.Format("[SoloTotalPointRankingEventResult, {0}, 1, {1}]", (eventID), tmp) );
+				string point_str = (rankingPoint < 0) ? string.Empty : rankingPoint.ToString();
+				CommonApi.ChatSay(0, string.Format("[SoloTotalPointRankingEventResult, {0}, 1, {1}]", (eventID), point_str) );
 				CommonApi.ChatSay(0, string.Format("イベントID {0}", (eventID)));
 			}
 			
