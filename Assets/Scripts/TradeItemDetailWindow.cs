@@ -101,14 +101,14 @@ public class TradeItemDetailWindow : UiPanelControl {
 		PreviewControl.ResetPreviewCamera();
 		PreviewControl.ResetRootPos();
 		PreviewControl.ResetModelTransform();
-		var temp = PreviewBack.transform.localScale;
+		var previewBackScale = PreviewBack.transform.localScale;
 		// Maps the preview backdrop from UI-root coordinates (origin at centre) to a normalized
 		// viewport rect (origin bottom-left), so the camera renders only inside it. E.g. root
 		// width 1280, centre x 0, width 400 gives posX (0 - 200 + 640) / 1280 = 0.34375.
-		var posX = ( previewBackCenter.x  - temp.x / 2 + GameSystemBase.UIRootWidth / 2 ) / GameSystemBase.UIRootWidth;
-		var posY = ( previewBackCenter.y  - temp.y / 2 + GameSystemBase.UIRootHeight / 2 ) / GameSystemBase.UIRootHeight;
-		var sizeX = temp.x / GameSystemBase.UIRootWidth;
-		var sizeY = temp.y / GameSystemBase.UIRootHeight;
+		var posX = ( previewBackCenter.x  - previewBackScale.x / 2 + GameSystemBase.UIRootWidth / 2 ) / GameSystemBase.UIRootWidth;
+		var posY = ( previewBackCenter.y  - previewBackScale.y / 2 + GameSystemBase.UIRootHeight / 2 ) / GameSystemBase.UIRootHeight;
+		var sizeX = previewBackScale.x / GameSystemBase.UIRootWidth;
+		var sizeY = previewBackScale.y / GameSystemBase.UIRootHeight;
 		PreviewCam.rect = new Rect(posX, posY, sizeX, sizeY);
 		CommonUtilBase.SetActiveRecursively(PreviewModeObj, false);
 	}
@@ -129,7 +129,7 @@ public class TradeItemDetailWindow : UiPanelControl {
 
 		// Only the weapon-info response for this bag's unique number ends the wait; other packets
 		// on the shared event are ignored.
-		PacketRecieveHandler temp = delegate(PacketType packetType, ResponsePacket packet) {
+		PacketRecieveHandler handler = delegate(PacketType packetType, ResponsePacket packet) {
 			if( packet is ItemInfoWeaponResponsePacket ) {
 				if( ( (ItemInfoWeaponResponsePacket)packet ).inUniqueNo == m_Bag.itemUniqueNo ) {
 					ItemInfoWeaponResponsePacket weaponResPacket =  (ItemInfoWeaponResponsePacket)packet ;
@@ -140,7 +140,7 @@ public class TradeItemDetailWindow : UiPanelControl {
 				}
 			}
 		};
-		NetManager.inst.packetRecieveEvent += temp;
+		NetManager.inst.packetRecieveEvent += handler;
 
 		// Waits one frame at a time with no timeout, so the coroutine never continues if the
 		// matching response never arrives.
@@ -154,7 +154,7 @@ public class TradeItemDetailWindow : UiPanelControl {
 
 		// Unsubscribes after the match so the handler does not keep writing into this bag on later
 		// packets.
-		NetManager.inst.packetRecieveEvent -= temp;
+		NetManager.inst.packetRecieveEvent -= handler;
 
 		yield return ItemDescription.SetDescription( m_Bag , 0 ,  delegate ( ItemDescription.ItemDescInfo descInfo ){
 				m_ItemDescPanel.DescText = descInfo.desc;
