@@ -197,14 +197,14 @@ public class WarehouseCountOnlyWindow : UiPanelControl
 
     void OnInputItemCount(string _message)
     {
-        int a;
-        char[] elem = _message.ToCharArray();
+        int charIndex;
+        char[] chars = _message.ToCharArray();
         // Empty input is ignored and the previous count is kept.
-        if (elem.Length == 0) return;
-        for (a = 0; a < elem.Length; a++)
+        if (chars.Length == 0) return;
+        for (charIndex = 0; charIndex < chars.Length; charIndex++)
         {
             // Any character outside 0-9, including a minus sign, turns the whole input into 1.
-            if ('9' < elem[a] || elem[a] < '0')
+            if ('9' < chars[charIndex] || chars[charIndex] < '0')
             {
                 _message = "1";
                 break;
