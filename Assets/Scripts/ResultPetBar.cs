@@ -108,51 +108,51 @@ public class ResultPetBar : MonoBehaviour
                 status = info;
                 if (status.HasValue) {
                     {
-                        var info2 = status.Value;
+                        var effect = status.Value;
                         // Zero bonuses are left out, so the list shows only the stats this
                         // creature actually raises.
-                        if (info2.add_hp != 0) {
+                        if (effect.add_hp != 0) {
                             statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillHp)
-                                + "{0}\n", info2.add_hp);
+                                + "{0}\n", effect.add_hp);
                         }
                     }
                     {
-                        var info2 = status.Value;
-                        if (info2.add_sp != 0) {
+                        var effect = status.Value;
+                        if (effect.add_sp != 0) {
                             statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillSp)
-                                + "{0}\n", info2.add_sp);
+                                + "{0}\n", effect.add_sp);
                         }
                     }
                     {
-                        var info2 = status.Value;
-                        if (info2.add_str != 0) {
-                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillStr) + "{0}\n", info2.add_str);
+                        var effect = status.Value;
+                        if (effect.add_str != 0) {
+                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillStr) + "{0}\n", effect.add_str);
                         }
                     }
                     {
-                        var info2 = status.Value;
-                        if (info2.add_vit != 0) {
+                        var effect = status.Value;
+                        if (effect.add_vit != 0) {
                             statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillVit)
-                                + "{0}\n", info2.add_vit);
+                                + "{0}\n", effect.add_vit);
                         }
                     }
                     {
-                        var info2 = status.Value;
-                        if (info2.add_int != 0) {
+                        var effect = status.Value;
+                        if (effect.add_int != 0) {
                             statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillInt)
-                                + "{0}\n", info2.add_int);
+                                + "{0}\n", effect.add_int);
                         }
                     }
                     {
-                        var info2 = status.Value;
-                        if (info2.add_men != 0) {
-                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillMen) + "{0}\n", info2.add_men);
+                        var effect = status.Value;
+                        if (effect.add_men != 0) {
+                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillMen) + "{0}\n", effect.add_men);
                         }
                     }
                     {
-                        var info2 = status.Value;
-                        if (info2.add_dex != 0) {
-                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillDex) + "{0}\n", info2.add_dex);
+                        var effect = status.Value;
+                        if (effect.add_dex != 0) {
+                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillDex) + "{0}\n", effect.add_dex);
                         }
                     }
                 }
@@ -228,8 +228,8 @@ public class ResultPetBar : MonoBehaviour
                 string hpColor;
                 if (status.HasValue) {
                     { // hp
-                        var info1 = status.Value;
-                        if (info1.add_hp != 0) {
+                        var effect = status.Value;
+                        if (effect.add_hp != 0) {
                             // A stat turns red only when the earlier stats arrived and the value
                             // differs. If the earlier request gave nothing, every stat stays
                             // white.
@@ -238,61 +238,61 @@ public class ResultPetBar : MonoBehaviour
                             // The third argument, nomalColor, has no placeholder in this format
                             // and is ignored; the closing color tag resets the text after the
                             // value.
-                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillHp) + "<color={0}>{1}</color>\n", hpColor, info1.add_hp, nomalColor);
+                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillHp) + "<color={0}>{1}</color>\n", hpColor, effect.add_hp, nomalColor);
                         }
                     }
 
                     { // sp
-                        var info1 = status.Value;
-                        if (info1.add_sp != 0) {
+                        var effect = status.Value;
+                        if (effect.add_sp != 0) {
                             methodCheck = basePetStatus.HasValue && basePetStatus.Value.add_sp != status.Value.add_sp;
                             spColor = methodCheck ? changeColor : nomalColor;
-                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillSp) + "<color={0}>{1}</color>\n", spColor, info1.add_sp, nomalColor);
+                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillSp) + "<color={0}>{1}</color>\n", spColor, effect.add_sp, nomalColor);
                         }
                     }
 
                     { // str
-                        var info1 = status.Value;
-                        if (info1.add_str != 0) {
+                        var effect = status.Value;
+                        if (effect.add_str != 0) {
                             methodCheck = basePetStatus.HasValue && basePetStatus.Value.add_str != status.Value.add_str;
                             strColor = methodCheck ? changeColor : nomalColor;
-                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillStr) + "<color={0}>{1}</color>\n", strColor, info1.add_str, nomalColor);
+                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillStr) + "<color={0}>{1}</color>\n", strColor, effect.add_str, nomalColor);
                         }
                     }
 
                     { // vit
-                        var info1 = status.Value;
-                        if (info1.add_vit != 0) {
+                        var effect = status.Value;
+                        if (effect.add_vit != 0) {
                             methodCheck = basePetStatus.HasValue && basePetStatus.Value.add_vit != status.Value.add_vit;
                             vitColor = methodCheck ? changeColor : nomalColor;
-                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillVit) + "<color={0}>{1}</color>\n", vitColor, info1.add_vit, nomalColor);
+                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillVit) + "<color={0}>{1}</color>\n", vitColor, effect.add_vit, nomalColor);
                         }
                     }
 
                     {// int
-                        var info1 = status.Value;
-                        if (info1.add_int != 0) {
+                        var effect = status.Value;
+                        if (effect.add_int != 0) {
                             methodCheck = basePetStatus.HasValue && basePetStatus.Value.add_int != status.Value.add_int;
                             intColor = methodCheck ? changeColor : nomalColor;
-                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillInt) + "<color={0}>{1}</color>\n", intColor, info1.add_int, nomalColor);
+                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillInt) + "<color={0}>{1}</color>\n", intColor, effect.add_int, nomalColor);
                         }
                     }
 
                     { // men
-                        var info1 = status.Value;
-                        if (info1.add_men != 0) {
+                        var effect = status.Value;
+                        if (effect.add_men != 0) {
                             methodCheck = basePetStatus.HasValue && basePetStatus.Value.add_men != status.Value.add_men;
                             menColor = methodCheck ? changeColor : nomalColor;
-                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillMen) + "<color={0}>{1}</color>\n", menColor, info1.add_men, nomalColor);
+                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillMen) + "<color={0}>{1}</color>\n", menColor, effect.add_men, nomalColor);
                         }
                     }
 
                     { // dex
-                        var info1 = status.Value;
-                        if (info1.add_dex != 0) {
+                        var effect = status.Value;
+                        if (effect.add_dex != 0) {
                             methodCheck = basePetStatus.HasValue && basePetStatus.Value.add_dex != status.Value.add_dex;
                             dexColor = methodCheck ? changeColor : nomalColor;
-                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillDex) + "<color={0}>{1}</color>\n", dexColor, info1.add_dex, nomalColor);
+                            statusStr += string.Format(StringTable.GetStringTable(StringTable.TableData.BtlPetSkillDex) + "<color={0}>{1}</color>\n", dexColor, effect.add_dex, nomalColor);
                         }
                     }
                 }
