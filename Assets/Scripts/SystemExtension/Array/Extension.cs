@@ -17,11 +17,11 @@ namespace SystemExtension.Array
       // Random.Range excludes the int upper bound.
       while (length > 1)
       {
-        int index1 = length - 1;
-        int index2 = Random.Range(0, length);
-        T obj = array[index1];
-        array[index1] = array[index2];
-        array[index2] = obj;
+        int lastIndex = length - 1;
+        int randomIndex = Random.Range(0, length);
+        T lastValue = array[lastIndex];
+        array[lastIndex] = array[randomIndex];
+        array[randomIndex] = lastValue;
         --length;
       }
     }
