@@ -42,11 +42,11 @@ namespace SystemExtension.IO.Directory
       string[] directories = System.IO.Directory.GetDirectories(sourceDirName);
       for (int index = 0; index < directories.Length; ++index)
       {
-        string sourceDirName1 = directories[index];
-        string fileName = Path.GetFileName(sourceDirName1);
+        string sourceSubDirName = directories[index];
+        string fileName = Path.GetFileName(sourceSubDirName);
         // Recursion goes through CopyDirectory with overwrite on, so a subfolder that already
         // exists is wiped before copying.
-        CopyDirectory(sourceDirName1, destDirName + fileName);
+        CopyDirectory(sourceSubDirName, destDirName + fileName);
       }
     }
   }
