@@ -144,9 +144,9 @@ public class SystemIcon : MonoBehaviour
     /// </summary>
     private string GetNumSpriteName(char numString)
     {
-        string man1 = string.Empty; ;
-        man1 = man1 + numString;
-        return man1;
+        string spriteName = string.Empty; ;
+        spriteName = spriteName + numString;
+        return spriteName;
     }
 
     void OnApplicationPause(bool pauseStatus)
