@@ -226,10 +226,10 @@ public class SkillDescription
 				{
 					// Dual types are looked up by their own slot index through the two-argument
 					// find.
-					WeaponCategoryElement weaponCategoryElement2 = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find(dualTypeIndex, dualTypeIndex);
-					if (weaponCategoryElement2 != null)
+					WeaponCategoryElement dualTypeCategoryElement = GlobalResources.GLOBAL_RESOURCES.weaponCategoryData.find(dualTypeIndex, dualTypeIndex);
+					if (dualTypeCategoryElement != null)
 					{
-						weaponNames = weaponNames + weaponCategoryElement2.weaponCategoryName + StringTable.GetStringTable((StringTable.TableData)9);
+						weaponNames = weaponNames + dualTypeCategoryElement.weaponCategoryName + StringTable.GetStringTable((StringTable.TableData)9);
 					}
 				}
 				dualTypeIndex++;
