@@ -671,8 +671,8 @@ public class SkillControler {
     // the dot for skill type 3, so the closest or most centred cylinder wins.
     float sqrRadius = radius * radius;
 
-    foreach (GameObject obj in targets) {
-      FieldPlayerController mob = obj.GetComponentInChildren<FieldPlayerController>();
+    foreach (GameObject target in targets) {
+      FieldPlayerController mob = target.GetComponentInChildren<FieldPlayerController>();
       if (mob.IsDead || mob.IsBlackList || mob.isHiding) {
         continue;
       }
@@ -694,7 +694,7 @@ public class SkillControler {
         }
         float value = (UsingSkillElement.skill_type == 3) ? 1 - dot : distance;
         if (value < sqrRadius) {
-          retObj = obj;
+          retObj = target;
           nearestPos = cyl.Center;
           nearestDARadius = cyl.Radius;
           sqrRadius = value;
