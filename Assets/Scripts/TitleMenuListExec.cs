@@ -161,9 +161,9 @@ public class TitleMenuListExec : MonoBehaviour
 
 		//	残ったボタンを数える
 		int useNum = 0;
-		foreach (GameObject obj in m_Buttons)
+		foreach (GameObject button in m_Buttons)
 		{
-			if (obj != null) ++useNum;
+			if (button != null) ++useNum;
 		}
 
 		if (0 < useNum)
@@ -176,17 +176,17 @@ public class TitleMenuListExec : MonoBehaviour
 			float half_gap = 100.0f - gap;
 
 			int count = 0;
-			foreach (GameObject obj in m_Buttons)
+			foreach (GameObject button in m_Buttons)
 			{
 				//	中身がなかったら飛ばす
-				if (obj == null) continue;
+				if (button == null) continue;
 
 				++count;
-				pos = obj.transform.localPosition;
+				pos = button.transform.localPosition;
 				// The first remaining button goes highest and the last sits at 0. Example: with 3
 				// buttons and a gap of 100, y is 200, 100, 0.
 				pos.y = gap * (useNum - count);
-				obj.transform.localPosition = pos;
+				button.transform.localPosition = pos;
 			}
 
 			pos = m_BackGround.transform.localScale;
