@@ -76,14 +76,14 @@ public class TotalPointRankingSelectDungeon : UiPanelControl {
 	
 	private void CreateBar()
 	{
-		List<object> list = new List<object>();
+		List<object> metaDatas = new List<object>();
 
 		for (int loop = 0; loop < m_dungeonList.Count; loop++)
 		{
-			list.Add(m_dungeonList[loop]);
+			metaDatas.Add(m_dungeonList[loop]);
 		}
 
-		m_dungeonBarList.meta_datas = list.ToArray();
+		m_dungeonBarList.meta_datas = metaDatas.ToArray();
 	}
 
 	private void ClickDungeonBar(BarBase bar)
