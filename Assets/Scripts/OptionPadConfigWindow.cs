@@ -238,11 +238,11 @@ public class OptionPadConfigWindow : UiPanelControl
 	{
 		if( null != a_pad_cfg_objects )
 		{
-			foreach( GameObject obj in a_pad_cfg_objects )
+			foreach( GameObject panel in a_pad_cfg_objects )
 			{
 				// The panels and dialog are created separately through CreateUi, so they are
 				// removed here together with this window.
-				if( obj != null ) Object.DestroyImmediate( obj );
+				if( panel != null ) Object.DestroyImmediate( panel );
 			}
 		}
 		
@@ -371,18 +371,18 @@ public class OptionPadConfigWindow : UiPanelControl
 		
 		// 指定した種類のパネル以外はオフにする
 		{
-			GameObject obj = null;
+			GameObject panel = null;
 			// 基本、移動、カメラ、ショートカット処理用オブジェクトのプレハブパス配列
 			GameObject[] obj_link = a_pad_cfg_objects;
 			// ループ開始
 			for( int i = 0 , max_lp = obj_link.Length ; max_lp > i ; i++ )
 			{
-				obj = obj_link[i];
+				panel = obj_link[i];
 				// A missing panel is skipped and does not stop the others from being switched.
-				if( null == obj ) continue;    // objが空ならスルー
+				if( null == panel ) continue;    // panelが空ならスルー
 				
 				// 指定した種類以外のパネルはオフにする
-				CommonUtilBase.SetActiveRecursively( obj , ( (int)_type == i ) );
+				CommonUtilBase.SetActiveRecursively( panel , ( (int)_type == i ) );
 			}
 		}
 		
@@ -407,16 +407,16 @@ public class OptionPadConfigWindow : UiPanelControl
 	/// </summary>
 	private	void update_all_panel_button_text()
 	{
-		GameObject obj = null;
+		GameObject panel = null;
 		// 基本、移動、カメラ、ショートカット処理用オブジェクトのプレハブパス配列
 		GameObject[] obj_link = a_pad_cfg_objects;
 		// ループ開始
 		for( int i = 0 , max_lp = obj_link.Length ; max_lp > i ; i++ )
 		{
-			obj = obj_link[i];
-			if( null == obj ) continue;    // objが空ならスルー
+			panel = obj_link[i];
+			if( null == panel ) continue;    // panelが空ならスルー
 			
-			obj.GetComponent<PadConfigPanel>().UpdateButtonText();
+			panel.GetComponent<PadConfigPanel>().UpdateButtonText();
 		}
 	}
 	
@@ -440,8 +440,8 @@ public class OptionPadConfigWindow : UiPanelControl
 		// Only direct children are visited, so colliders nested deeper keep their current state.
 		for( int i = 0 ; i < _rtobj.transform.childCount ; i++ )
 		{
-			GameObject obj = _rtobj.transform.GetChild( i ).gameObject;
-			BoxCollider bc = obj.GetComponent<BoxCollider>();
+			GameObject child = _rtobj.transform.GetChild( i ).gameObject;
+			BoxCollider bc = child.GetComponent<BoxCollider>();
 			
 			if(bc) bc.enabled = isFlag;
 		}
@@ -460,12 +460,12 @@ public class OptionPadConfigWindow : UiPanelControl
 			// by GetFocusObjList.
 			focusCom.disableDefaultLRMove = true;
 			// 移動方向を自力でコントロール
-			focusCom.OnCursorMoveAction = delegate( GameObject obj )
+			focusCom.OnCursorMoveAction = delegate( GameObject focusedObject )
 			{
 				// Neither the confirmation dialog nor BaseButton is sent the hover message.
-				if( "m_ConfirmDlg" != obj.name )
+				if( "m_ConfirmDlg" != focusedObject.name )
 				{
-					if( "BaseButton" != obj.name )
+					if( "BaseButton" != focusedObject.name )
 					{
 						focusCom.selectedObject.SendMessage( "ButtonHoverOn" );
 					}
