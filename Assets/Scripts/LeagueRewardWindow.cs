@@ -92,14 +92,14 @@ public class LeagueRewardWindow : UiPanelControl
     private void Start()
     {
         {
-            string tmp0;
-            var list = new System.Collections.Generic.List<string>();
+            string categoryName;
+            var categoryNames = new System.Collections.Generic.List<string>();
             var vals = m_CatNameDic.Values;
             System.Collections.Generic.IEnumerator<string> enumerator = vals.GetEnumerator();
             try {
                 while (enumerator.MoveNext()) {
-                    tmp0 = enumerator.Current;
-                    list.Add(tmp0);
+                    categoryName = enumerator.Current;
+                    categoryNames.Add(categoryName);
                 }
             } finally {
                 if (enumerator != null) {
@@ -109,23 +109,23 @@ public class LeagueRewardWindow : UiPanelControl
 
             // Picking an entry maps the shown label back to its category by matching the value
             // text; if no label matches, the total category is used.
-            m_PullDownListButton.Init(list, new Action<string>((str) =>
+            m_PullDownListButton.Init(categoryNames, new Action<string>((selectedName) =>
             {
-                var enm_9 = GenericDictionaryExtention.GetEnumerable(m_CatNameDic);
-                var enumerator_9 = enm_9.GetEnumerator();
+                var categoryEntries = GenericDictionaryExtention.GetEnumerable(m_CatNameDic);
+                var entryEnumerator = categoryEntries.GetEnumerator();
                 var kv = default(KeyValuePair<RewardCategory, string>);
                 var rwkeyType = RewardCategory.PvP_Total;
                 try {
-                    while (enumerator_9.MoveNext())
+                    while (entryEnumerator.MoveNext())
                     {
-                        kv = enumerator_9.Current;
-                        if (kv.Value == str)
+                        kv = entryEnumerator.Current;
+                        if (kv.Value == selectedName)
                         {
                             rwkeyType = kv.Key;
                         }
                     }
                 } finally {
-                    enumerator_9.Dispose();
+                    entryEnumerator.Dispose();
                 }
                 StartCoroutine(InitInfo(rwkeyType));
             }));
