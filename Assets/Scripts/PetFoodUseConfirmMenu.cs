@@ -143,14 +143,14 @@ public class PetFoodUseConfirmMenu : UiPanelControl
             removeItemList.Add(info);
         }
 
-        ServerApiResult result = ServerApiResult.NONE;
+        ServerApiResult apiResult = ServerApiResult.NONE;
 
         // 送信中はダイアログの表示
         CommonUtilBase.CreateConnectDialog();
-        // Both the item and pet arguments are read from state at the moment OK is pressed; result
+        // Both the item and pet arguments are read from state at the moment OK is pressed; apiResult
         // stays NONE unless the callback sets it, and anything other than OK takes the error path.
         yield return CommonApi.PetFeedStart(
-            (res) => result = res,
+            (res) => apiResult = res,
             StatusWindowManager.Inst.TakingPetData.Value.pet_uid,
             removeItemList.ToArray());
         CommonUtilBase.DeleteConnectDialog();
@@ -164,7 +164,7 @@ public class PetFoodUseConfirmMenu : UiPanelControl
         // 更新後のペット情報
         PetData upgradedPetData = StatusWindowManager.Inst.TakingPetData.Value;
 
-        if (result == ServerApiResult.OK)
+        if (apiResult == ServerApiResult.OK)
         {
             // 表示演出
             PetSynthesisResultWindow.Create((res) =>
@@ -202,12 +202,12 @@ public class PetFoodUseConfirmMenu : UiPanelControl
 
     List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
         // Focus order runs through the list entries first, then OK, then Cancel; the buttons are
         // the parents of their labels.
-        list.AddRange(m_NameListPanel.GetFocusObjList());
-        list.Add(m_OKButtonLabel.transform.parent.gameObject);
-        list.Add(m_CancelButtonLabel.transform.parent.gameObject);
-        return list;
+        focusObjs.AddRange(m_NameListPanel.GetFocusObjList());
+        focusObjs.Add(m_OKButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_CancelButtonLabel.transform.parent.gameObject);
+        return focusObjs;
     }
 }
