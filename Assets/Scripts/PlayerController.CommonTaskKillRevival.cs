@@ -35,15 +35,15 @@ public partial class PlayerController : FieldPlayerController
 				talkNPC.ExecNPCTap ();
 			}
 
-			Vector2 vector2;
+			Vector2 tapPosition;
 			// Taps count only when the last UI hit was the collider named "Freeze".
-			if (TapManager.GetTapPosition (out vector2) &&
+			if (TapManager.GetTapPosition (out tapPosition) &&
 				UICamera.lastHit.collider != null &&
 				UICamera.lastHit.collider.name == "Freeze") {
 
 				float acceptableSelectionRange = 0.3f;
 				FieldPlayer fieldPlayer = fldPlManager.GetFieldPlayerByScreenPosition (
-					vector2, targetingMaxDist, acceptableSelectionRange,
+					tapPosition, targetingMaxDist, acceptableSelectionRange,
 					EnableTouchNPCPredicate,
 					EnableTouchOPCPredicate);
 				if (fieldPlayer != null) {
