@@ -100,7 +100,7 @@ public class MenuIconDrawer : UiPanelControl {
         // 画面の左端に配置する
         Vector3 vec = transform.localPosition;
         // Half the UI root width from centre puts the panel at the left screen edge.
-        vec.x = -((float)GameSystemBase.UIRootWidth * 0.5f);
+        vec.x = -(GameSystemBase.UIRootWidth * 0.5f);
         transform.localPosition = vec;
 
         // トゥイーンを停止しておく
