@@ -9,13 +9,13 @@ public class LoadingLabel : MonoBehaviour
     {
         var go = NGUITools.AddChild(null, Resources.Load("Prefabs/UI/Parts/LoadingLabel") as GameObject);
         var label = go.GetComponent<UILabel>();
-        var comp = label.gameObject.AddComponent<LoadingLabel>();
-        comp.Init(label);
+        var loadingLabel = label.gameObject.AddComponent<LoadingLabel>();
+        loadingLabel.Init(label);
         label.enabled = false;
         go.transform.localScale = new Vector3(30f, 30f, 1f);
         go.transform.localPosition = new Vector3(25f, 25f, 0f);
 
-        return comp;
+        return loadingLabel;
     }
 
     public void Init(UILabel in_label)

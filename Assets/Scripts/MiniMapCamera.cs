@@ -60,10 +60,10 @@ public class MiniMapCamera : MonoBehaviour
 
 			// This places the frame m_distance from the centre, in the direction of m_PreRot. At
 			// yaw 180 the offset is (0, d). At yaw 270 it is (d, 0).
-			Vector2 v = m_RotCenter;
-			v.x += m_distance * ang_x;
-			v.y += m_distance * ang_y;
-			transform.localPosition = new Vector3(v.x, v.y, 0f);
+			Vector2 framePos = m_RotCenter;
+			framePos.x += m_distance * ang_x;
+			framePos.y += m_distance * ang_y;
+			transform.localPosition = new Vector3(framePos.x, framePos.y, 0f);
 		}
 	}
 }
