@@ -37,8 +37,7 @@ public partial class OKWindowWithFrame : UiPanelControl
     public static OKWindowWithFrame Create(bool multipleOk = false)
     {
         // multipleOk is passed on to CreateUi and asks for a window with two OK buttons.
-        OKWindowWithFrame obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OkWindowWithFrame", multipleOk).GetComponent<OKWindowWithFrame>();
-        return obj;
+        return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OkWindowWithFrame", multipleOk).GetComponent<OKWindowWithFrame>();
     }
     protected override void Awake()
     {

@@ -26,8 +26,7 @@ public class OKWindowWithItemBar : UiPanelControl
 
     public static OKWindowWithItemBar Create()
     {
-        OKWindowWithItemBar obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OkWindowWithItemBar").GetComponent<OKWindowWithItemBar>();
-        return obj;
+        return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "OkWindowWithItemBar").GetComponent<OKWindowWithItemBar>();
     }
 
     protected override void Awake()
