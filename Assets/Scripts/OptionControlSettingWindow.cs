@@ -975,35 +975,35 @@ public partial class OptionControlSettingWindow : UiPanelControl
     /// </summary>
     public List<GameObject> GetFocusObjList()
     {
-        var ret = new List<GameObject>();
+        var focusObjs = new List<GameObject>();
 
         //上段
-        ret.Add(m_CamRotateSpdSlider);
-        ret.Add(m_CamRotateSpeedInput.gameObject);
-        ret.Add(m_BattleStyleButton);
-        ret.Add(m_CameraTypeButton);
-        ret.Add(m_shakeEnableButton);
+        focusObjs.Add(m_CamRotateSpdSlider);
+        focusObjs.Add(m_CamRotateSpeedInput.gameObject);
+        focusObjs.Add(m_BattleStyleButton);
+        focusObjs.Add(m_CameraTypeButton);
+        focusObjs.Add(m_shakeEnableButton);
 
 
         //中段
-        ret.Add(m_ShortcutPageButton);
-        ret.Add(m_EmoShortcutPageButton);
-        ret.Add(m_IconWindowDispSettingButton);
+        focusObjs.Add(m_ShortcutPageButton);
+        focusObjs.Add(m_EmoShortcutPageButton);
+        focusObjs.Add(m_IconWindowDispSettingButton);
         if (!m_IsInspectionReleaseDestroy)
         {
-            ret.Add(m_ProfileInspectionReleaseButton);
+            focusObjs.Add(m_ProfileInspectionReleaseButton);
         }
-        ret.Add(m_PadSizeTypeButton);
-        ret.Add(m_npc_monster_name_button);
-        ret.Add(m_guideLineDispButton);
-        ret.Add(m_missionDispButtion);
+        focusObjs.Add(m_PadSizeTypeButton);
+        focusObjs.Add(m_npc_monster_name_button);
+        focusObjs.Add(m_guideLineDispButton);
+        focusObjs.Add(m_missionDispButtion);
         //下段
-        ret.Add(m_PartyBarButton);
-        ret.Add(m_BlackListDispSettingButton);
-        ret.Add(m_NotifySettingButton);
-        ret.Add(m_PadConfigButton);
+        focusObjs.Add(m_PartyBarButton);
+        focusObjs.Add(m_BlackListDispSettingButton);
+        focusObjs.Add(m_NotifySettingButton);
+        focusObjs.Add(m_PadConfigButton);
 
-        return ret;
+        return focusObjs;
     }
     
     /// <summary>

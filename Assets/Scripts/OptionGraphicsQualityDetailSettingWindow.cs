@@ -338,17 +338,17 @@ public class OptionGraphicsQualityDetailSettingWindow : UiPanelControl
     /// </summary>
     List<GameObject> GetFocusObjList()
     {
-        List<GameObject> ret = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
-        ret.Add(m_PlayerButton);
-        ret.Add(m_OPCButton);
-        ret.Add(m_MapButton);
-        ret.Add(m_MonsterButton);
-        ret.Add(m_ImageButton);
+        focusObjs.Add(m_PlayerButton);
+        focusObjs.Add(m_OPCButton);
+        focusObjs.Add(m_MapButton);
+        focusObjs.Add(m_MonsterButton);
+        focusObjs.Add(m_ImageButton);
 
-        ret.Add(m_ReturnButton);
+        focusObjs.Add(m_ReturnButton);
 
-        return ret;
+        return focusObjs;
     }
 
     /// <summary>
