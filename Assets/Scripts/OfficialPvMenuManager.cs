@@ -62,20 +62,20 @@ public class OfficialPvMenuManager : MonoBehaviour
 			return OfficialPvState.Non;
 		if (ele != null)
 		{
-			var t = nowTime.Value;
+			var now = nowTime.Value;
 			// Qualifying is only reported when the player has a team. Otherwise the same moment
 			// falls through to the later checks, where a time before the qualifying end gives
 			// Entry.
-			if (isEntry && t >= ele.qualifying_start_date && t < ele.qualifying_end_date.AddDays(1)) {		// 予選大会中
+			if (isEntry && now >= ele.qualifying_start_date && now < ele.qualifying_end_date.AddDays(1)) {		// 予選大会中
 				return OfficialPvState.Qualifying;
-			} else if (t >= ele.finalselection_start_date && t < ele.finalselection_end_date.AddDays(1)) {  //決勝トーナメント選出期間
+			} else if (now >= ele.finalselection_start_date && now < ele.finalselection_end_date.AddDays(1)) {  //決勝トーナメント選出期間
 				return OfficialPvState.FinalSelection;
-			} else if (t >= ele.tournament_start_date) {
-				if (t < ele.qualifying_end_date.AddDays(1))
+			} else if (now >= ele.tournament_start_date) {
+				if (now < ele.qualifying_end_date.AddDays(1))
 				{
 					return OfficialPvState.Entry;
 				}
-				if (t < ele.tournament_end_date.AddDays(1))//本大会
+				if (now < ele.tournament_end_date.AddDays(1))//本大会
 				{
 					return OfficialPvState.End;
 				}
