@@ -209,22 +209,22 @@ public class MultiTypeBarListManager : MonoBehaviour
 
     public GameObject[] GetFocusObjects()
     {
-        List<GameObject> ret = m_bar_list.ConvertAll
-        (item =>
+        List<GameObject> focusObjs = m_bar_list.ConvertAll
+        (bar =>
             {
-                return item.gameObject;
+                return bar.gameObject;
             }
         );
 
         // 表示順を逆順で
-        ret.Reverse();
+        focusObjs.Reverse();
 
         // ページコントロールのフォーカスしているオブジェクトを追加
         if (m_bar_page_control != null)
         {
-            ret.AddRange(m_bar_page_control.GetFocusObjList().ToArray());
+            focusObjs.AddRange(m_bar_page_control.GetFocusObjList().ToArray());
         }
 
-        return ret.ToArray();
+        return focusObjs.ToArray();
     }
 }
