@@ -20,10 +20,10 @@ public class LevelLimitInput : MonoBehaviour {
     }
 
     public List<GameObject> GetFocusObjectList(){
-        List<GameObject> list = new List<GameObject>();
-        list.Add(m_min_level_input.gameObject);
-        list.Add(m_max_level_input.gameObject);
-        return list;
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.Add(m_min_level_input.gameObject);
+        focusObjs.Add(m_max_level_input.gameObject);
+        return focusObjs;
     }
     
     private void OnSubmitMinLevel(){

@@ -281,16 +281,16 @@ public class MailMultiTransmissionConfirmationWindow : UiPanelControl
 
 	private void UpdateFocus()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(GetOwnerObject(GetParent(GetTransform(m_cancel_button_label))));
-		list.Add(GetOwnerObject(GetParent(GetTransform(m_transmission_button_label))));
+		List<GameObject> focusObjs = new List<GameObject>();
+		focusObjs.Add(GetOwnerObject(GetParent(GetTransform(m_cancel_button_label))));
+		focusObjs.Add(GetOwnerObject(GetParent(GetTransform(m_transmission_button_label))));
 		// Any earlier focus object is destroyed first so two focus groups never exist for this
 		// panel.
 		if (IsNotEqual(m_focus, null))
 		{
 			DestroyObject(GetOwnerObject(m_focus));
 		}
-		m_focus = CreateFocus(list.ToArray(), UIFocusableComponent.OperationMode.Panel, GetGameObject(this));
+		m_focus = CreateFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.Panel, GetGameObject(this));
 	}
 
 	internal static GameObject CreateUi(string a, string b)

@@ -101,17 +101,17 @@ public class MailTransmissionListWindow : UiPanelControl
     /// </summary>
     private void UpdateFocus()
     {
-        var list = new List<GameObject>();
-        list.AddRange(m_scroll_bar_panel.BarList.ToArray());
+        var focusObjs = new List<GameObject>();
+        focusObjs.AddRange(m_scroll_bar_panel.BarList.ToArray());
         // The back button is the label's parent object, placed last in focus order after the bars.
-        list.Add(m_back_button_label.transform.parent.gameObject);
+        focusObjs.Add(m_back_button_label.transform.parent.gameObject);
 
         // The previous focus object is destroyed before a new one is made, so repeated CreateBar
         // calls do not stack focus handlers.
         if (m_focus != null) Destroy(m_focus.gameObject);
 
         m_focus = UIFocusableComponent.CreateAndSetFocus(
-            list.ToArray(),
+            focusObjs.ToArray(),
             UIFocusableComponent.OperationMode.UP, gameObject);
     }
 }

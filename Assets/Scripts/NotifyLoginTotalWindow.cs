@@ -278,10 +278,10 @@ public class NotifyLoginTotalWindow : UiPanelControl
     /// <returns></returns>
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
         // The OK button object sits two levels above its label.
-        list.Add(m_okButtonLabel.transform.parent.parent.gameObject);
-        list.Add(m_skipButton);
-        return list;
+        focusObjs.Add(m_okButtonLabel.transform.parent.parent.gameObject);
+        focusObjs.Add(m_skipButton);
+        return focusObjs;
     }
 }
