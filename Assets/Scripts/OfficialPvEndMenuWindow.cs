@@ -113,12 +113,12 @@ public partial class OfficialPvEndMenuWindow : UiPanelControl
     /// </summary>
     public List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
 
-        list.Add(PreliminaryRankButtonLabel.transform.parent.gameObject);
-        list.Add(FinalRankButtonLabel.transform.parent.gameObject);
-        list.Add(CloseButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(PreliminaryRankButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(FinalRankButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(CloseButtonLabel.transform.parent.gameObject);
 
-        return list;
+        return focusObjs;
     }
 }

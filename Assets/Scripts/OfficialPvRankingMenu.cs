@@ -106,14 +106,14 @@ public class OfficialPvRankingMenu : UiPanelControl {
 	//フォーカスオブジェクトリスト取得
 	public List<GameObject> GetFocusObjList() {
 
-		List<GameObject> list = new List<GameObject> ();
+		List<GameObject> focusObjs = new List<GameObject> ();
 
 		// Focus order follows screen order top to bottom; each button is the label's parent
 		// object.
-		list.Add (PreliminaryRankButtonLabel.transform.parent.gameObject);
-		list.Add (FinalRankButtonLabel.transform.parent.gameObject);
-		list.Add (BackButtonLabel.transform.parent.gameObject);
+		focusObjs.Add (PreliminaryRankButtonLabel.transform.parent.gameObject);
+		focusObjs.Add (FinalRankButtonLabel.transform.parent.gameObject);
+		focusObjs.Add (BackButtonLabel.transform.parent.gameObject);
 
-		return list;
+		return focusObjs;
 	}
 }

@@ -89,14 +89,14 @@ public class PartyPromptWithMemberWindow : FriendPromptExec
 	/// </summary>
 	public override List<GameObject> GetFocusObjList()
 	{
-		List<GameObject> list = new List<GameObject>(new GameObject[]
+		List<GameObject> focusObjs = new List<GameObject>(new GameObject[]
 		{
 			yes_button,
 			no_button,
 			reserve_button
 		});
-		list.AddRange(GetFocusObjects(m_member_list));
-		return list;
+		focusObjs.AddRange(GetFocusObjects(m_member_list));
+		return focusObjs;
 	}
 
 	internal static GameObject CreateUi(string a, string b)
