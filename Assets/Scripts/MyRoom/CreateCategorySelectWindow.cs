@@ -127,10 +127,10 @@ namespace MyRoom
         protected override GameObject[] GetFocusObjects()
         {
             // This adds the recipe scroll to the base focus objects so it can take focus too.
-            List<GameObject> list = new List<GameObject>(base.GetFocusObjects());
-            list.Add(m_recipe_list_scroll.gameObject);
+            List<GameObject> focusObjs = new List<GameObject>(base.GetFocusObjects());
+            focusObjs.Add(m_recipe_list_scroll.gameObject);
 
-            return list.ToArray();
+            return focusObjs.ToArray();
         }
 
         /// <summary>

@@ -86,14 +86,14 @@ namespace MyRoom
 
 		protected virtual GameObject[] GetFocusObjects()
 		{
-			List<GameObject> list = new List<GameObject>();
-			list.AddRange(m_bar_list.GetFocusObjects());
-			list.AddRange(new GameObject[]
+			List<GameObject> focusObjs = new List<GameObject>();
+			focusObjs.AddRange(m_bar_list.GetFocusObjects());
+			focusObjs.AddRange(new GameObject[]
 			{
 				m_deliver_button.gameObject,
 				m_cancel_button.gameObject
 			});
-			return list.ToArray();
+			return focusObjs.ToArray();
 		}
 
 		/// <summary>

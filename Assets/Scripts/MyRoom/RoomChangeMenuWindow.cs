@@ -135,7 +135,7 @@ namespace MyRoom
 		/// </summary>
 		protected virtual GameObject[] GetFocusObjects()
 		{
-			List<GameObject> list = new List<GameObject>(
+			List<GameObject> focusObjs = new List<GameObject>(
 				new GameObject[]
 				{
 					m_menu_ui.room_change_button.gameObject,
@@ -145,14 +145,14 @@ namespace MyRoom
 				});
 
 			{
-				list.AddRange(m_bar_list.GetFocusObjects());
+				focusObjs.AddRange(m_bar_list.GetFocusObjects());
 			}
 			{
-				list.Add(m_room_buy_button.gameObject);
+				focusObjs.Add(m_room_buy_button.gameObject);
 			}
 
 			{
-				list.AddRange(
+				focusObjs.AddRange(
 					new GameObject[]
 					{
 						m_menu_ui.housing_button.gameObject,
@@ -163,7 +163,7 @@ namespace MyRoom
 			}
 
 
-			return list.ToArray();
+			return focusObjs.ToArray();
 		}
 
 		public override void OnChildClick(GameObject component)

@@ -128,13 +128,13 @@ namespace MyRoomEnter
 
 		protected virtual GameObject[] GetFocusObjects()
 		{
-			var list = new List<GameObject>( m_bar_list.GetFocusObjects() );
+			var focusObjs = new List<GameObject>( m_bar_list.GetFocusObjects() );
 
-			list.AddRange( m_page_control.GetFocusObjList().ToArray() );
+			focusObjs.AddRange( m_page_control.GetFocusObjList().ToArray() );
 
-			list.AddRange( new GameObject[] { m_enter_button.gameObject, m_back_button.gameObject } );
+			focusObjs.AddRange( new GameObject[] { m_enter_button.gameObject, m_back_button.gameObject } );
 
-			return list.ToArray();
+			return focusObjs.ToArray();
 		}
 
 		public override void OnChildClick (GameObject component)
