@@ -17,10 +17,10 @@ public partial class PlayerController : FieldPlayerController
 			selTgtPlayer = null;
 		} else {
 			if (selTgtPlayer != null) {
-				Vector3 v = this.CachedTransformPosition - selTgtPlayer.CachedTransformPosition;
+				Vector3 offset = this.CachedTransformPosition - selTgtPlayer.CachedTransformPosition;
 				// Squared distances avoid a square root; with targetingMaxDist of 10, any target
 				// beyond 100 squared units is dropped.
-				if (v.sqrMagnitude > targetingMaxDist * targetingMaxDist) {
+				if (offset.sqrMagnitude > targetingMaxDist * targetingMaxDist) {
 					selTgtPlayer = null;
 				} else if ((selTgtPlayer.playerType == GameConstants.PlayerType.ENEMY ||
 					selTgtPlayer.playerType == GameConstants.PlayerType.BOSS) &&
@@ -277,8 +277,8 @@ public partial class PlayerController : FieldPlayerController
 
 	Vector3 GetInputDirection()
 	{
-		Vector2 v2 = TouchButtonManager.GetAnalogData(0);
-		return GetInputDirection (v2.x, v2.y);
+		Vector2 analogInput = TouchButtonManager.GetAnalogData(0);
+		return GetInputDirection (analogInput.x, analogInput.y);
 	}
 
 	public static void AddAnimationClip (SkillMotionElement skillMotionElement,
