@@ -93,9 +93,9 @@ public class OfficialPvMenuManager : MonoBehaviour
 		if (inst == null)
 		{
 			GameObject go = new GameObject("OfficialPvMenuManager");
-			OfficialPvMenuManager c = go.AddComponent<OfficialPvMenuManager>();
-			c.Init(npc_no, shopNos);
-			return c;
+			OfficialPvMenuManager manager = go.AddComponent<OfficialPvMenuManager>();
+			manager.Init(npc_no, shopNos);
+			return manager;
 		}
 		return inst;
 	}
