@@ -100,10 +100,10 @@ public class OptionScreenShotSettingWindow : UiPanelControl
     {
 		// Unity runs Awake while CreateUi instantiates the prefab, before result and setting are
 		// assigned here. Only Start, which runs later, may read them.
-		var ret = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "Prefabs/Screen/Option/ScreenShotSettingWindow").GetComponent<OptionScreenShotSettingWindow>();
-		ret.result = result;
-		ret.setting = setting;
-		return ret;		
+		var window = CommonApiBase.CreateUi (GameConstants.UI_ROOT_PATH, "Prefabs/Screen/Option/ScreenShotSettingWindow").GetComponent<OptionScreenShotSettingWindow>();
+		window.result = result;
+		window.setting = setting;
+		return window;		
 	}
 
     /// <summary>
