@@ -307,25 +307,25 @@ public class OptionGraphicsQualityDetailSettingWindow : UiPanelControl
     /// </summary>
     string GetButtonText(GraphicsQualityDetailAccess.DETAIL_CATEGORY category)
     {
-        string ret = string.Empty;
+        string buttonText = string.Empty;
 
         switch (category)
         {
             case GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGHEST:
-                ret = StringTable.GetStringTable(StringTable.TableData.OPTION_GRAPHICS_QUALITY_HIGHEST);
+                buttonText = StringTable.GetStringTable(StringTable.TableData.OPTION_GRAPHICS_QUALITY_HIGHEST);
                 break;
             case GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGH:
-                ret = StringTable.GetStringTable(StringTable.TableData.OPTION_GRAPHICS_QUALITY_HIGH);
+                buttonText = StringTable.GetStringTable(StringTable.TableData.OPTION_GRAPHICS_QUALITY_HIGH);
                 break;
             case GraphicsQualityDetailAccess.DETAIL_CATEGORY.MIDDLE:
-                ret = StringTable.GetStringTable(StringTable.TableData.OPTION_GRAPHICS_QUALITY_MIDDLE);
+                buttonText = StringTable.GetStringTable(StringTable.TableData.OPTION_GRAPHICS_QUALITY_MIDDLE);
                 break;
             case GraphicsQualityDetailAccess.DETAIL_CATEGORY.LOW:
-                ret = StringTable.GetStringTable(StringTable.TableData.OPTION_GRAPHICS_QUALITY_LOW);
+                buttonText = StringTable.GetStringTable(StringTable.TableData.OPTION_GRAPHICS_QUALITY_LOW);
                 break;
         }
 
-        return ret;
+        return buttonText;
     }
 
     void SetFocus()
