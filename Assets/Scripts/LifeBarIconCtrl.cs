@@ -928,7 +928,7 @@ public class LifeBarIconCtrl : MonoBehaviour
 	IEnumerator UpdateEv201509RewardIcon( Action<int> action, FieldPlayerController parentCtrl )
 	{
 		int icon_no = 0;
-		yield return CommonApi.Event201509GetRewardIconStart( (obj) => icon_no = obj.icon_no, parentCtrl.fieldPlayer.playerNo );
+		yield return CommonApi.Event201509GetRewardIconStart( (response) => icon_no = response.icon_no, parentCtrl.fieldPlayer.playerNo );
 		action.Invoke( icon_no );
 	}
 

@@ -396,7 +396,7 @@ public partial class NetManager : MonoBehaviour {
             yield return null;
         }
 
-        var w = LoadingLayer.Open();
+        var loadingLayer = LoadingLayer.Open();
         ProcMessageHandler(StringTable.StringTableGetValue("General.ReLoginFailMessage"), (x) => {
             SceneReloginProssec();
         });
