@@ -73,10 +73,10 @@ public class ListSelecter<T>
     /// </summary>
     public void AddSelect(T data, System.Action<bool, T[], T[]> dst)
     {
-        bool ret = AddSelect(data);
+        bool succeeded = AddSelect(data);
         if (dst != null)
         {
-            dst(ret, list_datas, select_datas);
+            dst(succeeded, list_datas, select_datas);
         }
     }
     //------------------------------------------------
@@ -102,10 +102,10 @@ public class ListSelecter<T>
     }
     public void RemoveSelect(T data, System.Action<bool, T[], T[]> dst)
     {
-        bool ret = RemoveSelect(data);
+        bool succeeded = RemoveSelect(data);
         if (dst != null)
         {
-            dst(ret, list_datas, select_datas);
+            dst(succeeded, list_datas, select_datas);
         }
     }
     //------------------------------------------------
