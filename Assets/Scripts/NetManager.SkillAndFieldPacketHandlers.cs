@@ -130,8 +130,8 @@ public partial class NetManager : MonoBehaviour
         int loop = 0;
         while (loop < trapInfoS.Length)
         {
-            TrapInfo t = receiver.trapInfoS[loop];
-            SkillElement element = GlobalResources.GLOBAL_RESOURCES.skillData.GetSkillElement(t.skill_id);
+            TrapInfo trap = receiver.trapInfoS[loop];
+            SkillElement element = GlobalResources.GLOBAL_RESOURCES.skillData.GetSkillElement(trap.skill_id);
             // Traps whose skill id has no skill data are skipped without creating collisions.
             if (element != null)
             {
@@ -139,15 +139,15 @@ public partial class NetManager : MonoBehaviour
                 // using the trap's own start time and position at a scale of 1.
                 CommonApi.GenerateSkillAttackCollisions(
             GameSystem.inst.attackCollisionManager,
-            t.trap_uid,
-            t.owner_teamType,
-            t.owner_seatId,
+            trap.trap_uid,
+            trap.owner_teamType,
+            trap.owner_seatId,
             null,
             element,
-            t.invokeStartTime,
+            trap.invokeStartTime,
             null,
-            t.ownerTargetPostSelected,
-            t.position,
+            trap.ownerTargetPostSelected,
+            trap.position,
             1f
         );
             }
