@@ -25,18 +25,18 @@ public class PartyInfoControl : UiPanelControl
     void Start()
     {
         Transform ts = gameObject.transform;
-        Vector3 v3 = ts.position;
+        Vector3 position = ts.position;
         UIRoot rootScript = GameObject.Find( "Game/UIRootEx/MessageWindow/MessageRoot" ).GetComponent<UIRoot>();
         partyMane = PartyManager.inst;
 
         //parent左下ローカル座標.
-        v3.x = 0 - Camera.main.pixelWidth / 2f / (rootScript.manualHeight / 2f);
-        ts.position = v3;
+        position.x = 0 - Camera.main.pixelWidth / 2f / (rootScript.manualHeight / 2f);
+        ts.position = position;
 
         //グループ情報.
-        v3 = ts.position;
-        v3.y = (Camera.main.pixelHeight / 2f) / (rootScript.manualHeight / 2f);
-        ts.position = v3;
+        position = ts.position;
+        position.y = (Camera.main.pixelHeight / 2f) / (rootScript.manualHeight / 2f);
+        ts.position = position;
     }
 
     /// <summary>

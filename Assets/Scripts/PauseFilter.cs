@@ -78,8 +78,8 @@ public class PauseFilter : MonoBehaviour {
 		{
 			// Alpha goes 0 to 2 and back every 4 seconds; values above 1 hold the label fully
 			// opaque.
-			float f = Mathf.PingPong(Time.time, 2f);
-			label.color = new Color(txt_color.r, txt_color.g, txt_color.b, f);
+			float alpha = Mathf.PingPong(Time.time, 2f);
+			label.color = new Color(txt_color.r, txt_color.g, txt_color.b, alpha);
 		}
 
 		if ( b_req_hide )
