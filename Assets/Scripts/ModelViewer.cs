@@ -314,13 +314,13 @@ public class ModelViewer : UiPanelControl
 			// 1000 pixels tall, a 100 pixel drag moves it 0.2.
 			float y = m_preview_object.transform.localPosition.y + ( 2 * Vector3.up * delta.y / Screen.height).y;
 
-		    var p = new Vector3 (m_preview_object.transform.localPosition.x, y, m_preview_object.transform.localPosition.z);
+		    var movedPosition = new Vector3 (m_preview_object.transform.localPosition.x, y, m_preview_object.transform.localPosition.z);
             // A step that would leave the ±limitYAxis band around the initial height is dropped
             // entirely, not clamped. The model can stop short of the limit by up to one step.
             if (y - previewModelInitialInfo.position.y <= limitYAxis &&
                 y - previewModelInitialInfo.position.y >= -1f * limitYAxis)
             {
-                m_preview_object.transform.localPosition = p;
+                m_preview_object.transform.localPosition = movedPosition;
             }
 		}
 
