@@ -31,14 +31,14 @@ namespace MyRoomEdit
         /// </summary>
         protected override PreviewSettingElement GetPreviewSettingElement(FurnitureElement furniture)
         {
-            var ret = base.GetPreviewSettingElement(furniture);
+            var previewSetting = base.GetPreviewSettingElement(furniture);
 
             if (m_room_size_element != null)
             {
-                ret = m_room_size_element.GetPreviewSetting(furniture);
+                previewSetting = m_room_size_element.GetPreviewSetting(furniture);
             }
 
-            return ret;
+            return previewSetting;
         }
         }
 } // namespace MyRoomEdit

@@ -121,14 +121,14 @@ namespace MyRoomEdit
             /// </summary>
             protected override PreviewSettingElement GetPreviewSettingElement(FurnitureElement furniture)
             {
-                var ret = furniture.preview_element;
+                var previewSetting = furniture.preview_element;
 
                 if (m_room_size_element != null)
                 {
-                    ret = m_room_size_element.GetPreviewSetting(furniture);
+                    previewSetting = m_room_size_element.GetPreviewSetting(furniture);
                 }
 
-                return ret;
+                return previewSetting;
             }
         }
 
