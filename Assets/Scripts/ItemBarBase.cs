@@ -404,17 +404,17 @@ public class ItemBarBase : ScrollBarBase
                     // The row is filled twice here: first with the local name and params, then
                     // again from the fetched unique info, whose name and param replace them once
                     // the callback runs.
-                    yield return CommonUtil.GetClothUniqueInfo(item, arg1 =>
+                    yield return CommonUtil.GetClothUniqueInfo(item, uniqueInfo =>
                     {
-                        m_ClothUniqueInfo = arg1.clothPacket;
+                        m_ClothUniqueInfo = uniqueInfo.clothPacket;
 
-                        m_NameLabel.text = arg1.name;
+                        m_NameLabel.text = uniqueInfo.name;
 
                         if (m_ParamLabel != null)
                         {
-                            m_ParamLabel.text = arg1.param;
+                            m_ParamLabel.text = uniqueInfo.param;
 
-                            if (string.IsNullOrEmpty(arg1.ElementIconPath))
+                            if (string.IsNullOrEmpty(uniqueInfo.ElementIconPath))
                             {
                                 if (m_ElementIcon != null)
                                 {
@@ -430,7 +430,7 @@ public class ItemBarBase : ScrollBarBase
                                 // This branch has no null check of its own, so it relies on
                                 // m_ElementIcon still being assigned.
                                 m_ElementIcon.enabled = true;
-                                m_ElementIcon.spriteName = arg1.ElementIconPath;
+                                m_ElementIcon.spriteName = uniqueInfo.ElementIconPath;
                                 m_isElemant = true;
                             }
                         }
@@ -451,22 +451,22 @@ public class ItemBarBase : ScrollBarBase
                 {
                     // Only the fetched info sets the name on this path; until the callback runs,
                     // the name is the empty text Reset left.
-                    yield return CommonUtil.GetWeaponUniqueInfo(item, arg1 =>
+                    yield return CommonUtil.GetWeaponUniqueInfo(item, uniqueInfo =>
                     {
-                        m_WeaponUniqueInfo = arg1.wepPacket;
-                        m_NameLabel.text = arg1.name;
+                        m_WeaponUniqueInfo = uniqueInfo.wepPacket;
+                        m_NameLabel.text = uniqueInfo.name;
 
                         if (m_ParamLabel != null)
                         {
-                            m_ParamLabel.text = arg1.param;
+                            m_ParamLabel.text = uniqueInfo.param;
                         }
 
                         if (m_ElementIcon != null)
                         {
-                            if (!string.IsNullOrEmpty(arg1.ElementIconPath))
+                            if (!string.IsNullOrEmpty(uniqueInfo.ElementIconPath))
                             {
                                 m_ElementIcon.enabled = true;
-                                m_ElementIcon.spriteName = arg1.ElementIconPath;
+                                m_ElementIcon.spriteName = uniqueInfo.ElementIconPath;
                                 m_isElemant = true;
                             }
                             else
@@ -687,21 +687,21 @@ public class ItemBarBase : ScrollBarBase
         m_WeaponUniqueInfo = wepPacket;
 
         CommonUtil.GetWeaponUniqueInfo(bag, wepPacket,
-            arg1 =>
+            uniqueInfo =>
             {
-                m_NameLabel.text = arg1.name;
+                m_NameLabel.text = uniqueInfo.name;
 
                 if (m_ParamLabel != null)
                 {
-                    m_ParamLabel.text = arg1.param;
+                    m_ParamLabel.text = uniqueInfo.param;
                 }
 
                 if (m_ElementIcon != null)
                 {
-                    if (!string.IsNullOrEmpty(arg1.ElementIconPath))
+                    if (!string.IsNullOrEmpty(uniqueInfo.ElementIconPath))
                     {
                         m_ElementIcon.enabled = true;
-                        m_ElementIcon.spriteName = arg1.ElementIconPath;
+                        m_ElementIcon.spriteName = uniqueInfo.ElementIconPath;
                         m_isElemant = true;
                     }
                     else
@@ -711,7 +711,7 @@ public class ItemBarBase : ScrollBarBase
                     }
                 }
 
-                CommonParts.SetSlotIcon(arg1);
+                CommonParts.SetSlotIcon(uniqueInfo);
             }, true);
     }
 
@@ -722,22 +722,22 @@ public class ItemBarBase : ScrollBarBase
     public void SetWeaponUniqueInfo(InventoryListResponsePacket.Bag bag)
     {
         CommonUtil.GetWeaponUniqueInfoNotSever(bag,
-            arg1 =>
+            uniqueInfo =>
             {
-                m_WeaponUniqueInfo = arg1.wepPacket;
-                m_NameLabel.text = arg1.name;
+                m_WeaponUniqueInfo = uniqueInfo.wepPacket;
+                m_NameLabel.text = uniqueInfo.name;
 
                 if (m_ParamLabel != null)
                 {
-                    m_ParamLabel.text = arg1.param;
+                    m_ParamLabel.text = uniqueInfo.param;
                 }
 
                 if (m_ElementIcon != null)
                 {
-                    if (!string.IsNullOrEmpty(arg1.ElementIconPath))
+                    if (!string.IsNullOrEmpty(uniqueInfo.ElementIconPath))
                     {
                         m_ElementIcon.enabled = true;
-                        m_ElementIcon.spriteName = arg1.ElementIconPath;
+                        m_ElementIcon.spriteName = uniqueInfo.ElementIconPath;
                         m_isElemant = true;
                     }
                     else
@@ -747,7 +747,7 @@ public class ItemBarBase : ScrollBarBase
                     }
                 }
 
-                CommonParts.SetSlotIcon(arg1);
+                CommonParts.SetSlotIcon(uniqueInfo);
             }, true);
     }
 
@@ -761,18 +761,18 @@ public class ItemBarBase : ScrollBarBase
         m_ClothUniqueInfo = clothPacket;
 
         CommonUtil.GetClothUniqueInfo(bag, clothPacket,
-            arg1 =>
+            uniqueInfo =>
             {
-                m_NameLabel.text = arg1.name;
+                m_NameLabel.text = uniqueInfo.name;
 
                 if (m_ParamLabel != null)
                 {
-                    m_ParamLabel.text = arg1.param;
+                    m_ParamLabel.text = uniqueInfo.param;
                 }
 
                 if (m_ElementIcon != null)
                 {
-                    if (string.IsNullOrEmpty(arg1.ElementIconPath))
+                    if (string.IsNullOrEmpty(uniqueInfo.ElementIconPath))
                     {
                         m_ElementIcon.enabled = false;
                         m_isElemant = false;
@@ -780,34 +780,34 @@ public class ItemBarBase : ScrollBarBase
                     else
                     {
                         m_ElementIcon.enabled = true;
-                        m_ElementIcon.spriteName = arg1.ElementIconPath;
+                        m_ElementIcon.spriteName = uniqueInfo.ElementIconPath;
                         m_isElemant = true;
                     }
                 }
 
-                CommonParts.SetSlotIcon(arg1);
+                CommonParts.SetSlotIcon(uniqueInfo);
             }, true);
     }
 
     public void SetClothUniqueInfo(InventoryListResponsePacket.Bag bag)
     {
         CommonUtil.GetClothUniqueInfoNotSever(bag,
-            arg1 =>
+            uniqueInfo =>
             {
-                m_ClothUniqueInfo = arg1.clothPacket;
-                m_NameLabel.text = arg1.name;
+                m_ClothUniqueInfo = uniqueInfo.clothPacket;
+                m_NameLabel.text = uniqueInfo.name;
 
                 if (m_ParamLabel != null)
                 {
-                    m_ParamLabel.text = arg1.param;
+                    m_ParamLabel.text = uniqueInfo.param;
                 }
 
                 if (m_ElementIcon != null)
                 {
-                    if (!string.IsNullOrEmpty(arg1.ElementIconPath))
+                    if (!string.IsNullOrEmpty(uniqueInfo.ElementIconPath))
                     {
                         m_ElementIcon.enabled = true;
-                        m_ElementIcon.spriteName = arg1.ElementIconPath;
+                        m_ElementIcon.spriteName = uniqueInfo.ElementIconPath;
                         m_isElemant = true;
                     }
                     else
@@ -817,7 +817,7 @@ public class ItemBarBase : ScrollBarBase
                     }
                 }
 
-                CommonParts.SetSlotIcon(arg1);
+                CommonParts.SetSlotIcon(uniqueInfo);
             }, true);
     }
 
