@@ -300,28 +300,28 @@ public class ItemConsumeBar : BarBase
 			{
 				// The callback overwrites the name, parameter text, element icon and slot icons
 				// set by SetInfo above.
-				yield return CommonUtil.GetClothUniqueInfo(bag, delegate (CommonUtilBase.ClothUniqueInfos arg1)
+				yield return CommonUtil.GetClothUniqueInfo(bag, delegate (CommonUtilBase.ClothUniqueInfos uniqueInfo)
 				{
-					this.m_NameLabel.text = arg1.name;
+					this.m_NameLabel.text = uniqueInfo.name;
 					if (this.m_ParamLabel != null)
 					{
-						this.m_ParamLabel.text = arg1.param;
+						this.m_ParamLabel.text = uniqueInfo.param;
 					}
-					this.ElementIconPath = arg1.ElementIconPath;
-					this.CommonParts.SetSlotIcon(arg1);
+					this.ElementIconPath = uniqueInfo.ElementIconPath;
+					this.CommonParts.SetSlotIcon(uniqueInfo);
 				});
 			}
 			else if (elem.itemKind == 3)
 			{
-				yield return CommonUtil.GetWeaponUniqueInfo(bag, delegate (CommonUtilBase.WeaponUniqueInfos arg1)
+				yield return CommonUtil.GetWeaponUniqueInfo(bag, delegate (CommonUtilBase.WeaponUniqueInfos uniqueInfo)
 				{
-					this.m_NameLabel.text = arg1.name;
+					this.m_NameLabel.text = uniqueInfo.name;
 					if (this.m_ParamLabel != null)
 					{
-						this.m_ParamLabel.text = arg1.param;
+						this.m_ParamLabel.text = uniqueInfo.param;
 					}
-					this.CommonParts.SetSlotIcon(arg1);
-					this.ElementIconPath = arg1.ElementIconPath;
+					this.CommonParts.SetSlotIcon(uniqueInfo);
+					this.ElementIconPath = uniqueInfo.ElementIconPath;
 				});
 			}
 		}
