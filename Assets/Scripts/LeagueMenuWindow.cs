@@ -234,7 +234,7 @@ public class LeagueMenuWindow : UiPanelControl
 
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.LeagueDataInitStart(
-			(res) => result = res.result
+			(response) => result = response.result
 		);
 		CommonUtilBase.DeleteConnectDialog();
 
@@ -285,15 +285,15 @@ public class LeagueMenuWindow : UiPanelControl
 
 		// The status response is kept so that StaminaRecoverClickTask can read ticket_use_count
 		// and RankingRewardTask can pass it to the reward window.
-		yield return CommonApi.LeagueStatusGetStart((res) =>
+		yield return CommonApi.LeagueStatusGetStart((response) =>
 		{
-			m_pvStatusResponse = res;
-			stamina = res.stamina;
-			staminaRecoverTime = res.staminaRecoverTime;
-			rankPoint = res.rank_point;
-			rank = res.rank;
-			totalRankingRank = res.total_ranking_rank;
-			fetureRankingRank = res.feture_ranking_rank;
+			m_pvStatusResponse = response;
+			stamina = response.stamina;
+			staminaRecoverTime = response.staminaRecoverTime;
+			rankPoint = response.rank_point;
+			rank = response.rank;
+			totalRankingRank = response.total_ranking_rank;
+			fetureRankingRank = response.feture_ranking_rank;
 		}
 		);
 		// If the result request never calls back, resultRes stays null and the reads below will
@@ -533,9 +533,9 @@ public class LeagueMenuWindow : UiPanelControl
 		int                     waitDuration_sec = 0;
 
 		// エントリー開始
-		yield return CommonApi.LeagueEntryStart((res) => {
-			result = res.result;
-			waitDuration_sec = res.waitDuration_sec;
+		yield return CommonApi.LeagueEntryStart((response) => {
+			result = response.result;
+			waitDuration_sec = response.waitDuration_sec;
 		}, (int)entryRule);
 
 		if (result != ServerApiResult.OK)
@@ -634,8 +634,8 @@ public class LeagueMenuWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// アイテム使用
 		yield return NetManager.inst.ExchangePacket<InventoryUseResponsePacket>(
-			(obj) => {
-				result = obj.inResult;
+			(response) => {
+				result = response.inResult;
 			},
 			new InventoryUseRequestPacket(bag.itemUniqueNo, true));
 		CommonUtilBase.DeleteConnectDialog();
@@ -751,8 +751,8 @@ public class LeagueMenuWindow : UiPanelControl
 	{
 		m_isBackKey = false;
 		bool isInspect = false;
-		LeagueInspectionWindow inspectionWindow = LeagueInspectionWindow.Create((b) => {
-			isInspect = b;
+		LeagueInspectionWindow inspectionWindow = LeagueInspectionWindow.Create((isBattle) => {
+			isInspect = isBattle;
 		});
 
 		inspectionWindow.transform.localPosition = inspectionWindow.transform.localPosition + new Vector3(0f, 0f, -10f);
