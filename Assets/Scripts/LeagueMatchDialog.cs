@@ -119,14 +119,14 @@ public class LeagueMatchDialog : UiPanelControl
 
 		// Remaining seconds come from the last server estimate minus time since m_countStartTime,
 		// clamped at zero. Example: estimate 120, 45 s elapsed, shows 75.
-		int val = (int)(this.m_waitDuration_sec - (Time.fixedTime - this.m_countStartTime));
-		if (val < 0)
+		int remainingSec = (int)(this.m_waitDuration_sec - (Time.fixedTime - this.m_countStartTime));
+		if (remainingSec < 0)
 		{
-			val = 0;
+			remainingSec = 0;
 		}
 
 		// ここで待機中処理
-		this.m_waitTimeValLabel.text = DungeonControllerSuperClass.GetCountTimeMinutesText(val, false);
+		this.m_waitTimeValLabel.text = DungeonControllerSuperClass.GetCountTimeMinutesText(remainingSec, false);
 	}
 
 	/// <summary>破棄</summary>
