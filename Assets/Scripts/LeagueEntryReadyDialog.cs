@@ -196,14 +196,14 @@ public class LeagueEntryReadyDialog : UiPanelControl
         ServerApiResult comm_result = ServerApiResult.Standby;
 
         yield return CommonApi.LeagueGetGvEntryReadyInfoStart(
-	        res =>
+	        response =>
             {
-	            comm_result = res.result;
-                m_waitNum = res.waitNum;
-                m_waitMax = res.waitMax;
-                m_rank = res.rank;
-                m_chrInfoS = res.chrInfoS;
-                m_entryStartMinNum = res.entryStartMinNum;
+	            comm_result = response.result;
+                m_waitNum = response.waitNum;
+                m_waitMax = response.waitMax;
+                m_rank = response.rank;
+                m_chrInfoS = response.chrInfoS;
+                m_entryStartMinNum = response.entryStartMinNum;
             });
 
         // Success only refreshes the display. Complete means the waiting phase is over, so
@@ -218,10 +218,10 @@ public class LeagueEntryReadyDialog : UiPanelControl
             int waitDuration_sec = 0;
 
             yield return CommonApi.LeagueGetMatchingInfoStart(
-	            res =>
+	            response =>
                 {
-	                comm_result = res.result;
-                    waitDuration_sec = res.waitDuration_sec;
+	                comm_result = response.result;
+                    waitDuration_sec = response.waitDuration_sec;
                 });
 
             // If matching info arrives, the caller is handed the match with the current rule.
@@ -252,9 +252,9 @@ public class LeagueEntryReadyDialog : UiPanelControl
             ServerApiResult comm_result = ServerApiResult.Standby;
 
             yield return CommonApi.LeagueGvEntryReadyCancelStart(
-	            res =>
+	            response =>
                 {
-	                comm_result = res.result;
+	                comm_result = response.result;
                 });
 
             if (comm_result != ServerApiResult.Success)
@@ -285,10 +285,10 @@ public class LeagueEntryReadyDialog : UiPanelControl
         LeagueUtil.EntryRule entryRule = LeagueUtil.EntryRule.GuildDeathMatch;
 
         yield return CommonApi.LeagueEntryStart(
-	        res =>
+	        response =>
             {
-	            comm_result = res.result;
-                resPacket = res;
+	            comm_result = response.result;
+                resPacket = response;
 	        },(int)entryRule);
 
         if (comm_result == ServerApiResult.Success)
