@@ -44,10 +44,10 @@ public class JobWindowManager : MonoBehaviour
         // its original NPC element, ignoring the new one.
         if (!instance)
         {
-            var obj = Resources.Load(MANAGER_PATH);
-            if (obj)
+            var prefab = Resources.Load(MANAGER_PATH);
+            if (prefab)
             {
-                var src = (GameObject)Instantiate(obj);
+                var src = (GameObject)Instantiate(prefab);
                 if (src)
                 {
                     var manager = src.GetComponent<JobWindowManager>();
