@@ -112,9 +112,9 @@ public class JobNPCJampManager{
 
 			// The choice is only remembered when the check box is ticked; declining without it
 			// asks again on the next check.
-			window = YesNoWindowWithCheckBox.Create((yes, flag) => {
+			window = YesNoWindowWithCheckBox.Create((yes, isChecked) => {
 				res = yes;
-				if (flag) {
+				if (isChecked) {
 					PlayerPrefs.SetInt("noviceCounter_" + ps.charaNo, 1);
 				}
 			});
