@@ -206,7 +206,7 @@ public class JobMenuWindow : UiPanelControl
 		{
 			ServerApiResult resetResult = ServerApiResult.NotResultCode;
 			CommonUtilBase.CreateConnectDialog();
-			yield return CommonApi.LerningSkillResetStart( obj => resetResult = obj );
+			yield return CommonApi.LerningSkillResetStart( apiResult => resetResult = apiResult );
 			CommonUtilBase.DeleteConnectDialog();
 
 			GameObject okObj = CommonApi.CreateUi("CommonOKWindow", "OKWindow");
