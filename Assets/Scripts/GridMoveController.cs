@@ -12,10 +12,10 @@ public class GridMoveController : MonoBehaviour
 	/// </summary>
 	public static GridMoveController Find()
 	{
-		var obj = GameObject.Find(kGameObjectName);
-		if (obj != null)
+		var controllerObject = GameObject.Find(kGameObjectName);
+		if (controllerObject != null)
 		{
-			return obj.GetComponent<GridMoveController>();
+			return controllerObject.GetComponent<GridMoveController>();
 		}
 		return Create();
 	}
