@@ -21,10 +21,10 @@ namespace ItemExchange
 			this.m_itmes = new LineupBar.BarMetaData[0];
 
 			ConnectCounter.GetInstance().PlusCount();
-			return CommonApi.GetItemStacksStart((arg1) =>
+			return CommonApi.GetItemStacksStart((itemStacks) =>
 			{
 				ConnectCounter.GetInstance().MinusCount();
-				this.m_item_stacks = arg1;
+				this.m_item_stacks = itemStacks;
 				dst();
 			});
 		}
@@ -55,10 +55,10 @@ namespace ItemExchange
 		public UnityEngine.Coroutine UpdateStart(Action dst)
 		{
 			ConnectCounter.GetInstance().PlusCount();
-			return CommonApi.GetItemStacksStart((arg1) =>
+			return CommonApi.GetItemStacksStart((itemStacks) =>
 			{
 				ConnectCounter.GetInstance().MinusCount();
-				this.m_item_stacks = arg1;
+				this.m_item_stacks = itemStacks;
 
 				LineupBar.BarMetaData[] metaDatas = this.m_itmes;
 				for (int index = 0; index < metaDatas.Length; ++index)
