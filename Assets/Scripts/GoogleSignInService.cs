@@ -52,11 +52,11 @@ public class GoogleSignInService : MonoBehaviour
 	{
 		var scope = "profile";
 		var scheme = string.Empty;
-		var obj = new AndroidJavaObject("com.unity3d.plugin.GoogleSignInPluginManager");
+		var signInPlugin = new AndroidJavaObject("com.unity3d.plugin.GoogleSignInPluginManager");
 
 		// The plugin is given this GameObject's name and the method name to call back, so renaming
 		// OnGoogleSignIn breaks the reply.
-		obj.Call("SignIn", this.gameObject.name, "OnGoogleSignIn", scheme, scope); 
+		signInPlugin.Call("SignIn", this.gameObject.name, "OnGoogleSignIn", scheme, scope); 
 	}
 
 	// OAuth成功時のサインイン処理．クライアントサイドからはこれ呼んでも多分動かないです
