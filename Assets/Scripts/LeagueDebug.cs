@@ -587,9 +587,9 @@ public class LeagueDebug : MonoBehaviour {
 
         PvpRoomDetailInfo? info = null;
         yield return CommonApi.PvpGetRoomDetailStart(
-        (obj) =>
+        (roomDetail) =>
         {
-            info = obj;
+            info = roomDetail;
         }
         , roomUID
         );
