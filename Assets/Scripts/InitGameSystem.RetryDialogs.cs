@@ -52,12 +52,12 @@ public partial class InitGameSystem : MonoBehaviour
         {
             yield return ope.StartCoroutine(
                 CommonApiBase.YesNoDialogTask(
-                    (bool obj) =>
+                    (bool isYes) =>
                     {
                         // A true result comes from the first button. On Android TV that button
                         // quits the app, and everywhere else it opens the store page. A false
                         // result does nothing here.
-                        if (obj)
+                        if (isYes)
                         {
                             if (GameSystemBase.IsAndroidTVPlatform() == true)
                             {
