@@ -91,7 +91,7 @@ namespace GuildRoomField
                     // Units now found in the bag are used, but never more than
                     // use_amount - i.
                     for (int j = 0; j < item.itemCount && i < m_select_shortening_item_manager.use_amount; j++) {
-                        yield return CommonApi.GuildRoomFarmTimeItem((a) => shorten_result = a, m_status_manager.facility_id, m_status_manager.kind, m_select_frame_manager.situation.id, item.itemUniqueNo);
+                        yield return CommonApi.GuildRoomFarmTimeItem((apiResult) => shorten_result = apiResult, m_status_manager.facility_id, m_status_manager.kind, m_select_frame_manager.situation.id, item.itemUniqueNo);
                         if (shorten_result != ServerApiResult.Success) {
                             break;
                         }
