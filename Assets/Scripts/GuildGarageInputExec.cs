@@ -323,7 +323,7 @@ public class GuildGarageInputExec : MonoBehaviour
         ServerApiResult result = ServerApiResult.SERVER_GUILD_INFO_FAIL;
         // The result starts as the failure code, so a request that never calls back is treated as
         // a connection failure.
-        yield return CommonApi.MoveToGuildGarageStart(obj => result = obj, m_itemInfo.m_itemUniqueID, itemNum);
+        yield return CommonApi.MoveToGuildGarageStart(apiResult => result = apiResult, m_itemInfo.m_itemUniqueID, itemNum);
 
         // 結果ウィンドウ表示
         GameObject opwindowObject = CommonApiBase.CreateUi(Define.COMMON_OK_WINDOW, Define.COMMON_OK_WINDOW);
@@ -382,7 +382,7 @@ public class GuildGarageInputExec : MonoBehaviour
         // 出庫リクエスト
         ServerApiResult result = ServerApiResult.SERVER_GUILD_INFO_FAIL;
         // As with deposit, the failure code is the default when no result arrives.
-        yield return CommonApi.MoveFromGuildGarageStart(obj => result = obj, m_itemInfo.m_itemUniqueID, itemNum);
+        yield return CommonApi.MoveFromGuildGarageStart(apiResult => result = apiResult, m_itemInfo.m_itemUniqueID, itemNum);
 
         if (result == ServerApiResult.OK)
         {
