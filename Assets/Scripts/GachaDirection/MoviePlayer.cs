@@ -17,16 +17,16 @@ namespace GachaDirection
         {
             var root = PaidShop.PaidShopUtil.imageCacheRootPath;
 
-            var obj = UGUI.UIUtil.CreateUI(Define.MOVIE_PLAYER_PREFAB_NAME, UGUI.UIManager.Layer.PopupDialog);
-            videoPlayer = obj.GetComponent<MediaPlayerCtrl>();
+            var playerObject = UGUI.UIUtil.CreateUI(Define.MOVIE_PLAYER_PREFAB_NAME, UGUI.UIManager.Layer.PopupDialog);
+            videoPlayer = playerObject.GetComponent<MediaPlayerCtrl>();
             // Drops the last character of the cache root, so the root must end with a slash or a
             // real character is lost.
             videoPlayer.saveFileRoot = root.Substring(0, root.Length - 1);	// 後尾に「/」をつけないでくれ
             
-            videoRender = obj.GetComponentInChildren<RawImage>();
+            videoRender = playerObject.GetComponentInChildren<RawImage>();
             videoRender.enabled = false;
 
-            background = obj.GetComponentInChildren<Image>();
+            background = playerObject.GetComponentInChildren<Image>();
             background.enabled = false;
 
             videoPlayer.OnEnd += () => 
