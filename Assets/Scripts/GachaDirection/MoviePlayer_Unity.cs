@@ -39,12 +39,12 @@ namespace GachaDirection
         public override IEnumerator Load(Action<bool> dest, string path)
         {
             GameObject videoPrefab = null;
-            yield return AssetBundleManager.LoadResourceStart((errorInfo, obj) =>
+            yield return AssetBundleManager.LoadResourceStart((errorInfo, asset) =>
             {
                 // Skips the result if this component was destroyed while the bundle loaded.
-                if (this && obj)
+                if (this && asset)
                 {
-                    videoPrefab = (GameObject)obj;
+                    videoPrefab = (GameObject)asset;
                 }
             }, path, AssetBundleManager.UnloadTiming.AppQuit, AssetBundleManager.LOAD_PRIORITY.HIGH);
 
