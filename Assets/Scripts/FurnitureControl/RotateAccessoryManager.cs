@@ -45,12 +45,12 @@ namespace FurnitureControl
                 int angle = m_accessory.angle;
                 // Wraps into 0..359 for positive inputs; for example 270 + 90 gives 0.
                 angle = (angle + m_angle) % 360;
-                var obj = m_edit_manager.GetFurnitureObject(m_accessory.furniture.uid);
+                var furnitureObject = m_edit_manager.GetFurnitureObject(m_accessory.furniture.uid);
                 // The stored angle is updated even when no scene object exists, so the next draw
                 // still uses it.
-                if (null != obj)
+                if (null != furnitureObject)
                 {
-                    obj.transform.localRotation = UnityEngine.Quaternion.identity * UnityEngine.Quaternion.AngleAxis(angle, UnityEngine.Vector3.up);
+                    furnitureObject.transform.localRotation = UnityEngine.Quaternion.identity * UnityEngine.Quaternion.AngleAxis(angle, UnityEngine.Vector3.up);
                 }
                 m_accessory.angle = angle;
             }
