@@ -246,14 +246,14 @@ namespace FurnitureControl
 			//家具が設置されていたら家具情報に置き換える
 			if (furniture_object.furniture.accessorys != null)
 			{
-				foreach (Accessory a in furniture_object.furniture.accessorys)
+				foreach (Accessory accessory in furniture_object.furniture.accessorys)
 				{
 					// Placed accessories overwrite the empty entries by placement number; a number
 					// beyond the location count is dropped, but one of zero or less gives a
 					// negative index and throws.
-					int index = a.placement_no - 1;
+					int index = accessory.placement_no - 1;
 					if (index < datas.Length)
-						datas[index].accessory = a;
+						datas[index].accessory = accessory;
 				}
 			}
 
