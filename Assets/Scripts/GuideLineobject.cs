@@ -477,8 +477,8 @@ public class GuideLineObject : MonoBehaviour
             {
                 // Below 20 units the arrow fades out linearly, reaching 0 at 5 units (rate 1/15).
                 // For example, 12.5 units gives a multiplier of 0.5.
-                float a = Mathf.Clamp(1.0f - (ALPHA_START_LENGTH - length) * ARROW_ALPHA_RATE, 0, ARROW_ALPHA_MAX);
-                arrowAlpha *= a;
+                float fadeRate = Mathf.Clamp(1.0f - (ALPHA_START_LENGTH - length) * ARROW_ALPHA_RATE, 0, ARROW_ALPHA_MAX);
+                arrowAlpha *= fadeRate;
             }
 
             if (arrowObject)
