@@ -412,8 +412,8 @@ public class GooglePlayGameServicesUtil
 		if (result != null) {
 			var data = new GoogleAchieveInfo[result.Length];
 			for (var i = 0 ; i < result.Length ; ++i) {
-				var str = result [i];
-				var logData = str.Split (new char[] {
+				var line = result [i];
+				var logData = line.Split (new char[] {
 					'\t'
 				});
 				if (logData.Length >= 5) {
