@@ -223,7 +223,6 @@ public class GuildGuardianWindow : UiPanelControl
 
 	public static string GetGuardianStatusString( string proxy_text, int mobNo, int exp, int hpPoint, int atkPoint, int matkPoint, int defPoint, int mdefPoint, int criPoint, FacilityData[] datas )
 	{
-		string str		= string.Empty;
 		// Passing the current points as the previous points makes every comparison equal, so no
 		// stat line is coloured as changed.
 		return GetGuardianStatusString( proxy_text, mobNo, exp, hpPoint, atkPoint, matkPoint, defPoint, mdefPoint, criPoint, datas, hpPoint, atkPoint, matkPoint, defPoint, mdefPoint, criPoint );
@@ -281,7 +280,7 @@ public class GuildGuardianWindow : UiPanelControl
 
 	public static string GetGuardianStatusString( string proxy_text, int mobNo, int exp, int hpPoint, int atkPoint, int matkPoint, int defPoint, int mdefPoint, int criPoint, FacilityData[] datas, int hpPointPrev, int atkPointPrev, int matkPointPrev, int defPointPrev, int mdefPointPrev, int criPointPrev )
 	{
-		string str			= string.Empty;
+		string statusText			= string.Empty;
 		string newLine		= GameConstants.NEW_LINE_CODE;
 		string changeString	= "<color='#5BFF00'>";
 		string colorEnd		= "</color>";
@@ -303,7 +302,7 @@ public class GuildGuardianWindow : UiPanelControl
 			GuardianLevelsElement level			= GlobalResources.GLOBAL_RESOURCES.guardianLevelsData.find( exp );
 			if( level != null )
 			{
-				str		= str + "LV." + level.level + newLine;
+				statusText		= statusText + "LV." + level.level + newLine;
 
 				GuardianLevelsElement nextLevel	= GlobalResources.GLOBAL_RESOURCES.guardianLevelsData.findFromLevel( level.level + 1 );
 				// With no next level row, as at the top level, the remaining-exp line is left out.
@@ -312,7 +311,7 @@ public class GuildGuardianWindow : UiPanelControl
 					// For example, with nextLevel.exp 1500 and exp 1200, 300 is shown as still
 					// needed.
 					int remainingExp				= nextLevel.exp - exp;
-					str		= str + GameConstants.PARENTHESIS_LEFT + StringTable.GetStringTable( StringTable.TableData.SYSTEM_MSG_EXP_NONE ) + CommonUtil.GetTextOfMoneyAmount( remainingExp, false ) + GameConstants.WARRICK_SYSTEM_MSG_RIGHT_KH;
+					statusText		= statusText + GameConstants.PARENTHESIS_LEFT + StringTable.GetStringTable( StringTable.TableData.SYSTEM_MSG_EXP_NONE ) + CommonUtil.GetTextOfMoneyAmount( remainingExp, false ) + GameConstants.WARRICK_SYSTEM_MSG_RIGHT_KH;
 				}
 			}
 			else
@@ -322,7 +321,7 @@ public class GuildGuardianWindow : UiPanelControl
 				return string.Empty;
 			}
 
-			str		= str + "<size=15>" + newLine;
+			statusText		= statusText + "<size=15>" + newLine;
 
 			// Each stat is base + truncated (points × growth rate) + facility bonus. For example,
 			// status_mhp 100, hpPoint 10, element.hp 1.5 and buff 20 give 100 + 15 + 20 = 135. The
@@ -330,27 +329,27 @@ public class GuildGuardianWindow : UiPanelControl
 			hp			= monster.status_mhp + (int)(hpPoint * element.hp) + fBuff.hp;
 			// A stat is highlighted only when its points differ from the previous points. The
 			// closing colour tag is appended whether or not the opening tag was.
-			str		= str + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_MHP ) + " : " + ((hpPoint == hpPointPrev) ? string.Empty : changeString) + hp + colorEnd	+ newLine;
+			statusText		= statusText + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_MHP ) + " : " + ((hpPoint == hpPointPrev) ? string.Empty : changeString) + hp + colorEnd	+ newLine;
 			atk_min		= monster.weapon_min_atk + (int)(atkPoint * element.atk) + fBuff.atk;
 			// The min and max attack get the same growth and bonus, so the spread between them
 			// stays equal to the weapon's own spread.
 			atk_max		= monster.weapon_max_atk + (int)(atkPoint * element.atk) + fBuff.atk;
-			str		= str + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_ATK ) + " : " + ((atkPoint == atkPointPrev) ? string.Empty : changeString) + atk_min + "～" + atk_max + colorEnd	+ newLine;
+			statusText		= statusText + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_ATK ) + " : " + ((atkPoint == atkPointPrev) ? string.Empty : changeString) + atk_min + "～" + atk_max + colorEnd	+ newLine;
 			matk_min	= monster.weapon_min_magatk + (int)(matkPoint * element.matk) + fBuff.matk;
 			matk_max	= monster.weapon_max_magatk + (int)(matkPoint * element.matk) + fBuff.matk;
-			str		= str + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_MATK ) + " : " + ((matkPoint == matkPointPrev) ? string.Empty : changeString) + matk_min + "～" + matk_max + colorEnd	+ newLine;
+			statusText		= statusText + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_MATK ) + " : " + ((matkPoint == matkPointPrev) ? string.Empty : changeString) + matk_min + "～" + matk_max + colorEnd	+ newLine;
 			def_min		= monster.protector_phydef + (int)(defPoint * element.def) + fBuff.def;
-			str		= str + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_DEF ) + " : " + ((defPoint == defPointPrev) ? string.Empty : changeString) + def_min + colorEnd		+ newLine;
+			statusText		= statusText + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_DEF ) + " : " + ((defPoint == defPointPrev) ? string.Empty : changeString) + def_min + colorEnd		+ newLine;
 			def_max		= monster.protector_magdef + (int)(mdefPoint * element.mdef) + fBuff.mdef;
-			str		= str + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_MDEF ) + " : " + ((mdefPoint == mdefPointPrev) ? string.Empty : changeString) + def_max + colorEnd		+ newLine;
+			statusText		= statusText + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_MDEF ) + " : " + ((mdefPoint == mdefPointPrev) ? string.Empty : changeString) + def_max + colorEnd		+ newLine;
 			cri			= monster.status_dex + (int)(criPoint * element.cri) + fBuff.cri;
-			str		= str + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_DEX ) + " : " + ((criPoint == criPointPrev) ? string.Empty : changeString) + cri		+ colorEnd	+ newLine;
+			statusText		= statusText + StringTable.GetStringTable( StringTable.TableData.BREEDING_GUARDIAN_STATUS_DEX ) + " : " + ((criPoint == criPointPrev) ? string.Empty : changeString) + cri		+ colorEnd	+ newLine;
 		}
 		else
 		{
-			str			= string.Empty;
+			statusText			= string.Empty;
 		}
-		return str;
+		return statusText;
 	}
 
 	public static int GetCageDefaultNum()
