@@ -63,10 +63,10 @@ namespace GuildRoomField
 					harvest_item_select_bag_window.factory = this;
 					harvest_item_select_bag_window.harvest_manager = m_client.harvest_manager;
 
-					HarvestItemSelectWindow window3 = CommonApiBase.CreateUi(m_client.gameObject, GameConstants.UI_ROOT_PATH, HarvestItemSelectWindow.kResourcePath).GetComponent<HarvestItemSelectWindow>();
-					harvest_item_select_bag_window.harvest_item_select_window = window3;
-					window3.harvest_item_select_bag_window = harvest_item_select_bag_window;
-					window3.harvest_manager = m_client.harvest_manager;
+					HarvestItemSelectWindow harvest_item_select_window = CommonApiBase.CreateUi(m_client.gameObject, GameConstants.UI_ROOT_PATH, HarvestItemSelectWindow.kResourcePath).GetComponent<HarvestItemSelectWindow>();
+					harvest_item_select_bag_window.harvest_item_select_window = harvest_item_select_window;
+					harvest_item_select_window.harvest_item_select_bag_window = harvest_item_select_bag_window;
+					harvest_item_select_window.harvest_manager = m_client.harvest_manager;
 					harvest_item_select_bag_window.SetFocus();
 					harvest_item_select_bag_window.mightiness_name = m_client.text_manager.mightiness_name;
 					harvest_item_select_bag_window.close_message = StringTable.GetStringTable(StringTable.TableData.M_4811);
