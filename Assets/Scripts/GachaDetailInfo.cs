@@ -141,13 +141,13 @@ public partial class GachaDetailInfo
 		{
 			int count = field.list.Count;
 			gacha_set = new GachaSet[count];
-			int num = 0;
-			while (num < count)
+			int setIndex = 0;
+			while (setIndex < count)
 			{
-				JSONObject json2 = field.list[num] as JSONObject;
-				gacha_set[num] = new GachaSet();
-				gacha_set[num].SetData(json2);
-				num++;
+				JSONObject setJson = field.list[setIndex] as JSONObject;
+				gacha_set[setIndex] = new GachaSet();
+				gacha_set[setIndex].SetData(setJson);
+				setIndex++;
 			}
 			if (gacha_set.Length > 1)
 			{
@@ -171,9 +171,9 @@ public partial class GachaDetailInfo
 			int count = field.list.Count;
 			for (int i = 0; i < count; i++)
 			{
-				JSONObject json3 = field.list[i] as JSONObject;
+				JSONObject prizeJson = field.list[i] as JSONObject;
 				GachaPrize gachaPrize = new GachaPrize();
-				gachaPrize.SetData(json3);
+				gachaPrize.SetData(prizeJson);
 				gacha_prize.Add(gachaPrize);
 			}
 		}
