@@ -24,9 +24,9 @@ public partial class GlobalResourceLoader
     // The outer loadResourceTask receives a factory, which builds the inner load task for the file
     // path under the given parent task.
     yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) =>
-      this_.loadResourceTask((a, b) => {
-          err = a;
-          loadObj = b;
+      this_.loadResourceTask((errorText, asset) => {
+          err = errorText;
+          loadObj = asset;
       },
       file_path,
       parent: task,
@@ -113,7 +113,7 @@ public partial class GlobalResourceLoader
       var date = MotionData.CreateOnAsyncOption(yield_point: 5000);
       date.createOption.getBundle = () => this_.getBundle("animations/common");
       TextAsset loadObj = null;
-      yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => loadObj = b as TextAsset, file_path, parent: task), "animations/common/db/glo_MotionData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+      yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => loadObj = asset as TextAsset, file_path, parent: task), "animations/common/db/glo_MotionData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
       if (loadObj != null)
       {
         date.create(loadObj.bytes, loadObj.bytes.Length, move_data);
@@ -127,7 +127,7 @@ public partial class GlobalResourceLoader
       date.createOption.motionData = global_resources.motionData;
       date.createOption.getBundle = () => this_.getBundle("animations/common");
       TextAsset loadObj = null;
-      yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => loadObj = b as TextAsset, file_path, parent: task), "animations/common/db/glo_SkillMotionData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+      yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => loadObj = asset as TextAsset, file_path, parent: task), "animations/common/db/glo_SkillMotionData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
       if (loadObj != null)
       {
         date.Create(loadObj.bytes, global_resources.motionData);
@@ -138,7 +138,7 @@ public partial class GlobalResourceLoader
       var date = SysmotionData.CreateOnAsyncOption(yield_point: 5000);
       date.createOption.getBundle = () => this_.getBundle("animations/common");
       TextAsset loadObj = null;
-      yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => loadObj = b as TextAsset, file_path, parent: task), "animations/common/db/glo_SysMotionData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+      yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => loadObj = asset as TextAsset, file_path, parent: task), "animations/common/db/glo_SysMotionData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
       
       if (loadObj != null)
       {
@@ -147,7 +147,7 @@ public partial class GlobalResourceLoader
         date.create(loadObj.bytes, loadObj.bytes.Length, BundleResourceLoadMotion);
       }
       TextAsset loadObjEdit = null;
-      yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => loadObjEdit = b as TextAsset, file_path, parent: task), "animations/common/db/glo_SysMotionData_fcedit.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+      yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => loadObjEdit = asset as TextAsset, file_path, parent: task), "animations/common/db/glo_SysMotionData_fcedit.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
       
       if (loadObjEdit != null)
       {
@@ -563,7 +563,7 @@ public partial class GlobalResourceLoader
     UnityEngine.Object loadObj;
 
     loadObj = null;
-    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, file_path, parent: task), "Data/glo_RandomFieldMonster.bcsv", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, file_path, parent: task), "Data/glo_RandomFieldMonster.bcsv", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
     if (loadObj == null)
     {
       yield break;
@@ -601,7 +601,7 @@ public partial class GlobalResourceLoader
     UnityEngine.Object loadObj;
 
     loadObj = null;
-    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, file_path, parent: task), "localization/WebViewUrlData.json", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, file_path, parent: task), "localization/WebViewUrlData.json", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
 
     if (loadObj == null)
     {
@@ -695,12 +695,12 @@ public partial class GlobalResourceLoader
       data.monster_data = global_resources.monsters[data.m_id];
     }
 
-    var data2 = MonsterData.CreateOnAsyncOption(yield_point: 5000);
+    var monsterTable = MonsterData.CreateOnAsyncOption(yield_point: 5000);
     TextAsset loadObj = Resources.Load("Data/glo_Monster") as TextAsset;
     if (null != loadObj)
     {
       // A parse failure returns after the first loop has already linked every drop entry.
-      if (!data2.create(loadObj.bytes, loadObj.bytes.Length))
+      if (!monsterTable.create(loadObj.bytes, loadObj.bytes.Length))
       {
         return;
       }
@@ -709,9 +709,9 @@ public partial class GlobalResourceLoader
     // This second pass overwrites monster_data for each drop entry whose id appears in
     // glo_Monster. Entries not listed there keep the value from the first loop. This method never
     // calls dst.
-    for (int i = 0; i < data2.data.Count; ++i)
+    for (int i = 0; i < monsterTable.data.Count; ++i)
     {
-      MonsterData com_mdata = data2.data[i];
+      MonsterData com_mdata = monsterTable.data[i];
       if (global_resources.monsterDropDatas.Contains(com_mdata.iD))
       {
         MonsterDropData drop_data = global_resources.monsterDropDatas.GetObj(com_mdata.iD);
@@ -1239,7 +1239,7 @@ public partial class GlobalResourceLoader
       UnityEngine.TextAsset loadObj = null;
       // This load runs on the parent's coroutine runner and without a parent task. The setting
       // file decides which list file is read next.
-      yield return parent.StartCoroutine(this_.loadResourceTask((a, b) => loadObj = (UnityEngine.TextAsset)b, file_path, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+      yield return parent.StartCoroutine(this_.loadResourceTask((errorText, asset) => loadObj = (UnityEngine.TextAsset)asset, file_path, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
 
       if (loadObj == null)
       {
@@ -1261,7 +1261,7 @@ public partial class GlobalResourceLoader
       // before this point.
       var file_path = adata.list_file;
       UnityEngine.TextAsset loadObj = null;
-      yield return parent.StartCoroutine(this_.loadResourceTask((a, b) => loadObj = (UnityEngine.TextAsset)b, file_path, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+      yield return parent.StartCoroutine(this_.loadResourceTask((errorText, asset) => loadObj = (UnityEngine.TextAsset)asset, file_path, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
 
       if (loadObj == null)
       {
@@ -1309,7 +1309,7 @@ public partial class GlobalResourceLoader
     var date = FieldObjectData.CreateOnAsyncOption(yield_point: 5000);
     loadObj = null;
     // This is a full asset path, unlike the bundle-relative paths used by the other loaders.
-    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, file_path, parent: task), "Assets/CustomAssets/Data/FieldObjectData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, file_path, parent: task), "Assets/CustomAssets/Data/FieldObjectData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
     if (loadObj == null)
     {
       yield break;
@@ -1329,7 +1329,7 @@ public partial class GlobalResourceLoader
     // カスタムNPCデータ読み込み
     var date = CustomNPCData.CreateOnAsyncOption(yield_point: 5000);
     loadObj = null;
-    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, file_path, parent: task), "defs/glo/table/CustomNPCData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, file_path, parent: task), "defs/glo/table/CustomNPCData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
     if (loadObj == null)
     {
       yield break;
@@ -1341,7 +1341,7 @@ public partial class GlobalResourceLoader
     // NPCパス参照用データ読み込み
     var urlData = NPCUrlData.CreateOnAsyncOption(yield_point: 5000);
     loadObj = null;
-    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, file_path, parent: task), "defs/glo/table/CustomNPCData_url.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, file_path, parent: task), "defs/glo/table/CustomNPCData_url.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
     if (loadObj == null)
     {
       yield break;
@@ -1363,7 +1363,7 @@ public partial class GlobalResourceLoader
 
     var date = SkillCoolTimeReduceExcludeData.CreateOnAsyncOption(yield_point: 5000);
     loadObj = null;
-    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, file_path, parent: task), "defs/glo/db/glo_SkillCoolTimeReduceExcludeData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, file_path, parent: task), "defs/glo/db/glo_SkillCoolTimeReduceExcludeData.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
     if (loadObj == null)
     {
       yield break;
@@ -1383,7 +1383,7 @@ public partial class GlobalResourceLoader
 
     var date = ContentInviteData.CreateOnAsyncOption(yield_point: 5000);
     loadObj = null;
-    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, file_path, parent: task), "defs/glo/db/contents_invite_config.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
+    yield return this_.StartCoroutine(this_.loadResourceTask((file_path, task) => this_.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, file_path, parent: task), "defs/glo/db/contents_invite_config.dat", parent: parent, loadTiming: AssetBundleManager.LOAD_PRIORITY.LOW));
     if (loadObj == null)
     {
       yield break;
@@ -1405,7 +1405,7 @@ public partial class GlobalResourceLoader
     loadObj = null;
     // The result is read on the next line, so this relies on loadResourceTask having already
     // invoked its callback by the time it returns.
-    global_resources.this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, "Data/MasterJobAvatarData.bin");
+    global_resources.this_.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, "Data/MasterJobAvatarData.bin");
 
     date.SetJobAvatarDatBin((loadObj as TextAsset).bytes);
     global_resources.jobData = date;
@@ -1422,7 +1422,7 @@ public partial class GlobalResourceLoader
     var data = CharacterCreateSelectionData.CreateOnAsyncOption(yield_point: 5000);
     loadObj = null;
     // The callback must run synchronously for this null check to see the result.
-    global_resources.this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, "Data/CharacterCreateSelection.bin");
+    global_resources.this_.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, "Data/CharacterCreateSelection.bin");
     if (loadObj == null)
     {
       return;
@@ -1481,7 +1481,7 @@ public partial class GlobalResourceLoader
             // enableErrorCallWithoutRetry lets a failed load reach the callback at once, with data
             // left null.
             yield return this_.StartCoroutine(this_.loadResourceTask(
-                (file_path, task) => this_.loadResourceTask((a, b) => data = b as TextAsset, file_path, parent: task, enableErrorCallWithoutRetry: true),
+                (file_path, task) => this_.loadResourceTask((errorText, asset) => data = asset as TextAsset, file_path, parent: task, enableErrorCallWithoutRetry: true),
                 CommonUtilBase.GetFLDPath()));
             if (null == data)
             {
@@ -1509,7 +1509,7 @@ public partial class GlobalResourceLoader
     string asset_path = CommonUtilBase.GetMotionAssetBundlePath(file_path);
     // The positional arguments are the unload timing (FewSecondsLater), a false flag and NORMAL
     // priority. Motions load at a higher priority than the LOW table loads elsewhere in this file.
-    yield return AssetBundleManager.inst.StartCoroutine(AssetBundleManager.inst.loadResourceTask((a, b) => { err = a; loadObj = b; }, asset_path, AssetBundleManager.UnloadTiming.FewSecondsLater, false, AssetBundleManager.LOAD_PRIORITY.NORMAL));
+    yield return AssetBundleManager.inst.StartCoroutine(AssetBundleManager.inst.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, asset_path, AssetBundleManager.UnloadTiming.FewSecondsLater, false, AssetBundleManager.LOAD_PRIORITY.NORMAL));
 
     if (GameSystemBase.EnableDebugLog)
     {
@@ -1635,7 +1635,7 @@ public partial class GlobalResourceLoader
     LanguageType lt = StringTable.languageType;
 
     string asset_path = Module.gwm<string>(2510618043u);
-    this_.loadResourceTask((a, b) => { err = a; loadObj = b; }, asset_path);
+    this_.loadResourceTask((errorText, asset) => { err = errorText; loadObj = asset; }, asset_path);
 
     // Polls once per frame until the resource cache holds asset_path. The earlier loadResourceTask
     // call is not awaited, so this loop is the only thing that waits for it.
