@@ -53,11 +53,11 @@ public class ItemEvolutionGroupDefList : List<ItemEvolutionGroupDef>
 	{
 		// Find returns a default struct when nothing matches, whose base of zero fails the check
 		// below, so unknown items are never in the same group.
-		ItemEvolutionGroupDef itemEvolutionGroupDef = list.Find((ItemEvolutionGroupDef obj) => obj.item_no == item_no_a);
-		ItemEvolutionGroupDef itemEvolutionGroupDef2 = list.Find((ItemEvolutionGroupDef obj) => obj.item_no == item_no_b);
-		if (itemEvolutionGroupDef.base_item_no > 0 && itemEvolutionGroupDef2.base_item_no > 0)
+		ItemEvolutionGroupDef groupDefA = list.Find((ItemEvolutionGroupDef groupDef) => groupDef.item_no == item_no_a);
+		ItemEvolutionGroupDef groupDefB = list.Find((ItemEvolutionGroupDef groupDef) => groupDef.item_no == item_no_b);
+		if (groupDefA.base_item_no > 0 && groupDefB.base_item_no > 0)
 		{
-			return itemEvolutionGroupDef.base_item_no == itemEvolutionGroupDef2.base_item_no;
+			return groupDefA.base_item_no == groupDefB.base_item_no;
 		}
 		return false;
 	}
@@ -65,6 +65,6 @@ public class ItemEvolutionGroupDefList : List<ItemEvolutionGroupDef>
 	public static bool IsExistSameGroup(int item_no, ItemEvolutionGroupDefList list)
 	{
 		// True only if the item appears as an item_no, either as a product or as a chain root.
-		return list.FindIndex((ItemEvolutionGroupDef obj) => obj.item_no == item_no) >= 0;
+		return list.FindIndex((ItemEvolutionGroupDef groupDef) => groupDef.item_no == item_no) >= 0;
 	}
 }
