@@ -206,11 +206,11 @@ public partial class GachaWindow:UiPanelControl
                 {
                     Debug.Log("画像をダウンロード : " + imageurl);
                 }
-                string wwwError2 = null;
+                string wwwError = null;
                 tex = null;
 
                 yield return WWWUtil.LoadWWW(
-                    (_Error, _Texture) => { wwwError2 = _Error; tex = _Texture; },
+                    (_Error, _Texture) => { wwwError = _Error; tex = _Texture; },
                     imageurl,
                     new byte[1], new Dictionary<string, string>() { { "Content-Type", "image/png" } }, 30f, 6);
 
@@ -232,11 +232,11 @@ public partial class GachaWindow:UiPanelControl
                 {
                     Debug.Log("画像をダウンロード : " + imageurl);
                 }
-                string wwwError2 = null;
+                string wwwError = null;
                 tex = null;
 
                 yield return WWWUtil.LoadWWW(
-                    (_Error, _Texture) => { wwwError2 = _Error; tex = _Texture; },
+                    (_Error, _Texture) => { wwwError = _Error; tex = _Texture; },
                     imageurl,
                     new byte[1], new Dictionary<string, string>() { { "Content-Type", "image/png" } }, 30f, 6);
 
