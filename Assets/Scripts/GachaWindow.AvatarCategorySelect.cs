@@ -238,8 +238,8 @@ public partial class GachaWindow : UiPanelControl {
     // Avatar packets are matched to characters by arrival order, so the i-th packet is taken to
     // belong to the i-th character in the list.
     for(int i = 0; i < chrNum; i++) {
-      ChrAvatar2ResponsePacket chrAvatar2ResponsePacket2 = chrAvatar2Packets[i];
-      GachaWindow.m_PlayerInfo[i].info.SetInfo(chrAvatar2ResponsePacket2);
+      ChrAvatar2ResponsePacket avatarPacket = chrAvatar2Packets[i];
+      GachaWindow.m_PlayerInfo[i].info.SetInfo(avatarPacket);
     }
   }
 }
