@@ -102,14 +102,14 @@ public class GachaInfo
 		if (jsonField != null) {
 			this.free_remaining = (int)jsonField.n;
 		}
-		JSONObject jsonField2 = json.GetField("gacha_set");
-		if (jsonField2 != null) {
-			int count = jsonField2.list.Count;
+		JSONObject gachaSetField = json.GetField("gacha_set");
+		if (gachaSetField != null) {
+			int count = gachaSetField.list.Count;
 			this.gacha_set = new GachaSet[count];
 			for (int i = 0; i < count; i++) {
-				JSONObject sj = jsonField2.list[i] as JSONObject;
+				JSONObject setJson = gachaSetField.list[i] as JSONObject;
 				this.gacha_set[i] = new GachaSet();
-				this.gacha_set[i].SetData(sj);
+				this.gacha_set[i].SetData(setJson);
 			}
 			if(gacha_set.Length > 1) {
 				// 確率の高い順にソートする
