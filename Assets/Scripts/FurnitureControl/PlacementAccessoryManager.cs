@@ -102,12 +102,12 @@ namespace FurnitureControl
                 }
                 else
                 {
-                    Accessory ac2 = new Accessory();
-                    ac2.furniture = m_placement_furniture;
-                    ac2.placement_no = m_placement_info.placement_no;
-                    ac2.parent_uid = m_pedestal.uid;
+                    Accessory newAccessory = new Accessory();
+                    newAccessory.furniture = m_placement_furniture;
+                    newAccessory.placement_no = m_placement_info.placement_no;
+                    newAccessory.parent_uid = m_pedestal.uid;
 
-                    ac = ac2;
+                    ac = newAccessory;
 
                     m_pedestal.accessorys.Add(ac);
                 }
