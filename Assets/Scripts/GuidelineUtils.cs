@@ -157,10 +157,9 @@ public static class GuidelineUtils
         // A negative spawn number makes CalculateFieldPathCost use to_position rather than an
         // entrance lookup.
         portal.to_spwan_no = -1;//ここでマジックナンバーを使用してます
-        FieldPortalElement conf2 = portal;
         costMap[fieldNo] = new LinkedPortalCost()
-          {TotalCost = StartPortalCost(conf2, fromPosition, target), LinkedPortal = conf2};
-        CalculateFieldPathCost(ref costMap, conf2, target);
+          {TotalCost = StartPortalCost(portal, fromPosition, target), LinkedPortal = portal};
+        CalculateFieldPathCost(ref costMap, portal, target);
       }
     }
 
