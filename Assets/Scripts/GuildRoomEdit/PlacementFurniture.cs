@@ -37,8 +37,8 @@ namespace GuildRoomEdit
 			int j = 0;
 			while (j < walls.Length)
 			{
-				CeilingWallPlaceInfo ceilingWallPlaceInfo2 = walls[j];
-				edit_manager.PlacementStartWallAndAccessoryFurniture(ceilingWallPlaceInfo2.placement_no, ceilingWallPlaceInfo2.furniture);
+				CeilingWallPlaceInfo wallPlaceInfo = walls[j];
+				edit_manager.PlacementStartWallAndAccessoryFurniture(wallPlaceInfo.placement_no, wallPlaceInfo.furniture);
 				j++;
 			}
 			edit_manager.floor_pattern = placement_data.floor_pattern;
