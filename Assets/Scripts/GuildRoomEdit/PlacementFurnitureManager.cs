@@ -109,10 +109,10 @@ namespace GuildRoomEdit
 					}
 					else if (furnitureElement.placement_category == 2)
 					{
-						CeilingWallPlaceInfo ceilingWallPlaceInfo2 = new CeilingWallPlaceInfo();
-						ceilingWallPlaceInfo2.furniture = furniture;
-						ceilingWallPlaceInfo2.placement_no = layout.client_position_1;
-						walls.Add(ceilingWallPlaceInfo2);
+						CeilingWallPlaceInfo wallPlaceInfo = new CeilingWallPlaceInfo();
+						wallPlaceInfo.furniture = furniture;
+						wallPlaceInfo.placement_no = layout.client_position_1;
+						walls.Add(wallPlaceInfo);
 					}
 					else if (furnitureElement.placement_category == 4)
 					{
