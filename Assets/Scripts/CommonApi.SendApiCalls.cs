@@ -96,9 +96,9 @@ public partial class CommonApi : CommonUtil {
 			{"cost",cost.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			TradeExchangeResponse obj = MonobitEngine.MonobitJSONMapper.toObject<TradeExchangeResponse>(json);
+			TradeExchangeResponse response = MonobitEngine.MonobitJSONMapper.toObject<TradeExchangeResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -170,9 +170,9 @@ public partial class CommonApi : CommonUtil {
 			{"onOff",onOff.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OffisialPvPMakeTeamResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OffisialPvPMakeTeamResponse>(json);
+			OffisialPvPMakeTeamResponse response = MonobitEngine.MonobitJSONMapper.toObject<OffisialPvPMakeTeamResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -183,9 +183,9 @@ public partial class CommonApi : CommonUtil {
 			{"onOff",onOff.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OffisialPvPRecuitFlgOnOffResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OffisialPvPRecuitFlgOnOffResponse>(json);
+			OffisialPvPRecuitFlgOnOffResponse response = MonobitEngine.MonobitJSONMapper.toObject<OffisialPvPRecuitFlgOnOffResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -195,9 +195,9 @@ public partial class CommonApi : CommonUtil {
 		SendApi("opvpGetTeaminfo.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OffisialPvPGetTeaminfoResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OffisialPvPGetTeaminfoResponse>(json);
+			OffisialPvPGetTeaminfoResponse response = MonobitEngine.MonobitJSONMapper.toObject<OffisialPvPGetTeaminfoResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -207,9 +207,9 @@ public partial class CommonApi : CommonUtil {
 		SendApi("opvpGetCallForJobList.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPGetCallForJobListResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPGetCallForJobListResponse>(json);
+			OPvPGetCallForJobListResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPGetCallForJobListResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -220,9 +220,9 @@ public partial class CommonApi : CommonUtil {
 			{"team_uid",team_uid.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPAppResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPAppResponse>(json);
+			OPvPAppResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPAppResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -232,9 +232,9 @@ public partial class CommonApi : CommonUtil {
 		SendApi("opvpAppList.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPappListResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPappListResponse>(json);
+			OPvPappListResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPappListResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -246,9 +246,9 @@ public partial class CommonApi : CommonUtil {
 			{"isTeam",isTeam.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPAppResSendResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPAppResSendResponse>(json);
+			OPvPAppResSendResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPAppResSendResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -260,9 +260,9 @@ public partial class CommonApi : CommonUtil {
 			{"app_uid",app_uid.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPRecAppResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPRecAppResponse>(json);
+			OPvPRecAppResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPRecAppResponse>(json);
 
-			if (dst != null) dst(obj.info);
+			if (dst != null) dst(response.info);
 		});
 	}
 
@@ -273,9 +273,9 @@ public partial class CommonApi : CommonUtil {
 			{"target_uid",target_uid.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPTeamMemberInfoResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPTeamMemberInfoResponse>(json);
+			OPvPTeamMemberInfoResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPTeamMemberInfoResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -288,9 +288,9 @@ public partial class CommonApi : CommonUtil {
 			{"target_uid",targetUid.ToString()},
 		}, ( rec ) => {
 			var json = MonobitEngine.MonobitJSONObject.parse( rec );
-			OPvPTeamMemberInfoResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPTeamMemberInfoResponse>( json );
+			OPvPTeamMemberInfoResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPTeamMemberInfoResponse>( json );
 
-			if( dst != null ) dst( obj.infoS );
+			if( dst != null ) dst( response.infoS );
 		} );
 	}
 
@@ -300,9 +300,9 @@ public partial class CommonApi : CommonUtil {
 		SendApi("opvpSecession.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPSecessionResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPSecessionResponse>(json);
+			OPvPSecessionResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPSecessionResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -313,9 +313,9 @@ public partial class CommonApi : CommonUtil {
 			{"target_act_id",target_act_id.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPForcedSecessionResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPForcedSecessionResponse>(json);
+			OPvPForcedSecessionResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPForcedSecessionResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -325,9 +325,9 @@ public partial class CommonApi : CommonUtil {
 		SendApi("opvpGetAffTable.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPGetAffTableResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPGetAffTableResponse>(json);
+			OPvPGetAffTableResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPGetAffTableResponse>(json);
 
-			if (dst != null) dst(obj.info);
+			if (dst != null) dst(response.info);
 		});
 	}
 
@@ -340,9 +340,9 @@ public partial class CommonApi : CommonUtil {
 			{"first_participation",first_participation.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPFinalFirstResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPFinalFirstResponse>(json);
+			OPvPFinalFirstResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPFinalFirstResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -394,9 +394,9 @@ public partial class CommonApi : CommonUtil {
 			{"isReduction",isReduction.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OPvPFriendTeamInfoResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OPvPFriendTeamInfoResponse>(json);
+			OPvPFriendTeamInfoResponse response = MonobitEngine.MonobitJSONMapper.toObject<OPvPFriendTeamInfoResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -415,9 +415,9 @@ public partial class CommonApi : CommonUtil {
 			{"onOff",onOff.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OGvGMakeResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OGvGMakeResponse>(json);
+			OGvGMakeResponse response = MonobitEngine.MonobitJSONMapper.toObject<OGvGMakeResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -427,9 +427,9 @@ public partial class CommonApi : CommonUtil {
 		SendApi("gvgGetAffTable.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OGvGGetAffTableResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OGvGGetAffTableResponse>(json);
+			OGvGGetAffTableResponse response = MonobitEngine.MonobitJSONMapper.toObject<OGvGGetAffTableResponse>(json);
 
-			if (dst != null) dst(obj.info);
+			if (dst != null) dst(response.info);
 		});
 	}
 
@@ -440,9 +440,9 @@ public partial class CommonApi : CommonUtil {
 			{"guild_uid",guild_uid.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OGvGGetGuildResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OGvGGetGuildResponse>(json);
+			OGvGGetGuildResponse response = MonobitEngine.MonobitJSONMapper.toObject<OGvGGetGuildResponse>(json);
 
-			if (dst != null) dst(obj.info);
+			if (dst != null) dst(response.info);
 		});
 	}
 
@@ -454,9 +454,9 @@ public partial class CommonApi : CommonUtil {
 			{"match_id",match_id.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OTPvPGetNextBattleInfoResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OTPvPGetNextBattleInfoResponse>(json);
+			OTPvPGetNextBattleInfoResponse response = MonobitEngine.MonobitJSONMapper.toObject<OTPvPGetNextBattleInfoResponse>(json);
 
-			if (dst != null) dst(obj.info);
+			if (dst != null) dst(response.info);
 		});
 	}
 
@@ -467,9 +467,9 @@ public partial class CommonApi : CommonUtil {
 			{"match_id",match_id.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			OTPvPGetBattleInfoListResponse obj = MonobitEngine.MonobitJSONMapper.toObject<OTPvPGetBattleInfoListResponse>(json);
+			OTPvPGetBattleInfoListResponse response = MonobitEngine.MonobitJSONMapper.toObject<OTPvPGetBattleInfoListResponse>(json);
 
-			if (dst != null) dst(obj.battleInfoList);
+			if (dst != null) dst(response.battleInfoList);
 		});
 	}
 
@@ -481,9 +481,9 @@ public partial class CommonApi : CommonUtil {
 			{"slotIndex",slotIndex.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			WeaponSlotInstallingResponse obj = MonobitEngine.MonobitJSONMapper.toObject<WeaponSlotInstallingResponse>(json);
+			WeaponSlotInstallingResponse response = MonobitEngine.MonobitJSONMapper.toObject<WeaponSlotInstallingResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -494,9 +494,9 @@ public partial class CommonApi : CommonUtil {
 			{"slotIndex",slotIndex.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			WeaponSlotLockReleaseResponse obj = MonobitEngine.MonobitJSONMapper.toObject<WeaponSlotLockReleaseResponse>(json);
+			WeaponSlotLockReleaseResponse response = MonobitEngine.MonobitJSONMapper.toObject<WeaponSlotLockReleaseResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -508,9 +508,9 @@ public partial class CommonApi : CommonUtil {
 			{"slotIndex",slotIndex.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			WeaponElementAddResponse obj = MonobitEngine.MonobitJSONMapper.toObject<WeaponElementAddResponse>(json);
+			WeaponElementAddResponse response = MonobitEngine.MonobitJSONMapper.toObject<WeaponElementAddResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -521,9 +521,9 @@ public partial class CommonApi : CommonUtil {
 			{"pUID",pUID.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			WeaponElementStrResponse obj = MonobitEngine.MonobitJSONMapper.toObject<WeaponElementStrResponse>(json);
+			WeaponElementStrResponse response = MonobitEngine.MonobitJSONMapper.toObject<WeaponElementStrResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -592,9 +592,9 @@ public partial class CommonApi : CommonUtil {
 			{"one_of_three_camp",one_of_three_camp.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeMakeAllianceResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeMakeAllianceResponse>(json);
+			SiegeMakeAllianceResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeMakeAllianceResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -605,9 +605,9 @@ public partial class CommonApi : CommonUtil {
 			{"onOff",onOff.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeRecuitFlgOnOffResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeRecuitFlgOnOffResponse>(json);
+			SiegeRecuitFlgOnOffResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeRecuitFlgOnOffResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -618,9 +618,9 @@ public partial class CommonApi : CommonUtil {
 			{"isReduction",isReduction.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeGetCallForJobListResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeGetCallForJobListResponse>(json);
+			SiegeGetCallForJobListResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeGetCallForJobListResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -633,9 +633,9 @@ public partial class CommonApi : CommonUtil {
 			{"isReduction",isReduction.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeGetCallForJobListFromNameResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeGetCallForJobListFromNameResponse>(json);
+			SiegeGetCallForJobListFromNameResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeGetCallForJobListFromNameResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -645,9 +645,9 @@ public partial class CommonApi : CommonUtil {
 		SendApi("siegeGetAllianceInfo.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeGetAllianceInfoResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeGetAllianceInfoResponse>(json);
+			SiegeGetAllianceInfoResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeGetAllianceInfoResponse>(json);
 
-			if (dst != null) dst(obj.info);
+			if (dst != null) dst(response.info);
 		});
 	}
 
@@ -660,9 +660,9 @@ public partial class CommonApi : CommonUtil {
 			{"is_mine",is_mine.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeSendAppResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeSendAppResponse>(json);
+			SiegeSendAppResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeSendAppResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -672,9 +672,9 @@ public partial class CommonApi : CommonUtil {
 		SendApi("siegeGetAppList.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeGetAppListResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeGetAppListResponse>(json);
+			SiegeGetAppListResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeGetAppListResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -687,9 +687,9 @@ public partial class CommonApi : CommonUtil {
 			{"s_or_f",s_or_f.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeAnsAppResResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeAnsAppResResponse>(json);
+			SiegeAnsAppResResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeAnsAppResResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -701,9 +701,9 @@ public partial class CommonApi : CommonUtil {
 			{"app_uid",app_uid.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeRecAppAnsResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeRecAppAnsResponse>(json);
+			SiegeRecAppAnsResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeRecAppAnsResponse>(json);
 
-			if (dst != null) dst(obj.info);
+			if (dst != null) dst(response.info);
 		});
 	}
 
@@ -714,9 +714,9 @@ public partial class CommonApi : CommonUtil {
 			{"target_uid",target_uid.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeGetAllianceGuildResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeGetAllianceGuildResponse>(json);
+			SiegeGetAllianceGuildResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeGetAllianceGuildResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -727,9 +727,9 @@ public partial class CommonApi : CommonUtil {
 			{"actId",actId.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			SiegeAllianceReleaseResponse obj = MonobitEngine.MonobitJSONMapper.toObject<SiegeAllianceReleaseResponse>(json);
+			SiegeAllianceReleaseResponse response = MonobitEngine.MonobitJSONMapper.toObject<SiegeAllianceReleaseResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -740,9 +740,9 @@ public partial class CommonApi : CommonUtil {
 			{"guardianID",guardianID.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianDeliveResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianDeliveResponse>(json);
+			GuildGuardianDeliveResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianDeliveResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -754,9 +754,9 @@ public partial class CommonApi : CommonUtil {
 			{"actID",aID.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianGetDeliveResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianGetDeliveResponse>(json);
+			GuildGuardianGetDeliveResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianGetDeliveResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -766,9 +766,9 @@ public partial class CommonApi : CommonUtil {
 		SendApi("guildGuardianGet.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianGetResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianGetResponse>(json);
+			GuildGuardianGetResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianGetResponse>(json);
 
-			if (dst != null) dst(obj.Info);
+			if (dst != null) dst(response.Info);
 		});
 	}
 
@@ -779,9 +779,9 @@ public partial class CommonApi : CommonUtil {
 			{"guardianID",guardianID.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianLvUpResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianLvUpResponse>(json);
+			GuildGuardianLvUpResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianLvUpResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -793,9 +793,9 @@ public partial class CommonApi : CommonUtil {
 			{"facID",facID.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianStUpResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianStUpResponse>(json);
+			GuildGuardianStUpResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianStUpResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -807,11 +807,11 @@ public partial class CommonApi : CommonUtil {
 			{"facID",facID.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianStUpConfirmResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianStUpConfirmResponse>(json);
+			GuildGuardianStUpConfirmResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianStUpConfirmResponse>(json);
 
 			// proxy_text is passed on with the result so the caller can show it next to the
 			// confirmation.
-			if (dst != null) dst(obj.result, obj.proxy_text);
+			if (dst != null) dst(response.result, response.proxy_text);
 		});
 	}
 
@@ -822,9 +822,9 @@ public partial class CommonApi : CommonUtil {
 			{"facID",facID.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianFacilityUpResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianFacilityUpResponse>(json);
+			GuildGuardianFacilityUpResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianFacilityUpResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -835,9 +835,9 @@ public partial class CommonApi : CommonUtil {
 		SendApi("guildGuardianFacilityUp.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianFacilityUpResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianFacilityUpResponse>(json);
+			GuildGuardianFacilityUpResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianFacilityUpResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -849,9 +849,9 @@ public partial class CommonApi : CommonUtil {
 			{"monsterID",monsterID.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianChangeResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianChangeResponse>(json);
+			GuildGuardianChangeResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianChangeResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -862,9 +862,9 @@ public partial class CommonApi : CommonUtil {
 			{"guardianID",guardianID.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianReleaseResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianReleaseResponse>(json);
+			GuildGuardianReleaseResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianReleaseResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -878,9 +878,9 @@ public partial class CommonApi : CommonUtil {
 			{"monsterID",MonobitEngine.MonobitJSONMapper.toJSONArray(monsterID).ToJson()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianRebirthResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianRebirthResponse>(json);
+			GuildGuardianRebirthResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianRebirthResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -891,9 +891,9 @@ public partial class CommonApi : CommonUtil {
 			{"recIndex",recIndex.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianGetInfoLAlliResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianGetInfoLAlliResponse>(json);
+			GuildGuardianGetInfoLAlliResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianGetInfoLAlliResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -906,9 +906,9 @@ public partial class CommonApi : CommonUtil {
 			{"actID",aID.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			GuildGuardianGetInfoLAllAllianceResponse obj = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianGetInfoLAllAllianceResponse>(json);
+			GuildGuardianGetInfoLAllAllianceResponse response = MonobitEngine.MonobitJSONMapper.toObject<GuildGuardianGetInfoLAllAllianceResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -920,9 +920,9 @@ public partial class CommonApi : CommonUtil {
 			{"style",style.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			HairSalonModifyResponse obj = MonobitEngine.MonobitJSONMapper.toObject<HairSalonModifyResponse>(json);
+			HairSalonModifyResponse response = MonobitEngine.MonobitJSONMapper.toObject<HairSalonModifyResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -936,9 +936,9 @@ public partial class CommonApi : CommonUtil {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
 			// The reply is parsed with the hair salon response type, and only its result is passed
 			// on.
-			HairSalonModifyResponse obj = MonobitEngine.MonobitJSONMapper.toObject<HairSalonModifyResponse>(json);
+			HairSalonModifyResponse response = MonobitEngine.MonobitJSONMapper.toObject<HairSalonModifyResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -965,9 +965,9 @@ public partial class CommonApi : CommonUtil {
 			{"category_id",category_id.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			CollectBookAnalyzeResponse obj = MonobitEngine.MonobitJSONMapper.toObject<CollectBookAnalyzeResponse>(json);
+			CollectBookAnalyzeResponse response = MonobitEngine.MonobitJSONMapper.toObject<CollectBookAnalyzeResponse>(json);
 
-			if (dst != null) dst(obj.info);
+			if (dst != null) dst(response.info);
 		});
 	}
 
@@ -980,9 +980,9 @@ public partial class CommonApi : CommonUtil {
 			{"category_id",category_id.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			CollectBookDisplayListResponse obj = MonobitEngine.MonobitJSONMapper.toObject<CollectBookDisplayListResponse>(json);
+			CollectBookDisplayListResponse response = MonobitEngine.MonobitJSONMapper.toObject<CollectBookDisplayListResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -995,9 +995,9 @@ public partial class CommonApi : CommonUtil {
 			{"category_id",category_id.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			CollectBookDisplayListShortResponse obj = MonobitEngine.MonobitJSONMapper.toObject<CollectBookDisplayListShortResponse>(json);
+			CollectBookDisplayListShortResponse response = MonobitEngine.MonobitJSONMapper.toObject<CollectBookDisplayListShortResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -1010,9 +1010,9 @@ public partial class CommonApi : CommonUtil {
 			{"category_id",category_id.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			CollectBookDisplayListShortResponse obj = MonobitEngine.MonobitJSONMapper.toObject<CollectBookDisplayListShortResponse>(json);
+			CollectBookDisplayListShortResponse response = MonobitEngine.MonobitJSONMapper.toObject<CollectBookDisplayListShortResponse>(json);
 
-			if (dst != null) dst(obj.infoS);
+			if (dst != null) dst(response.infoS);
 		});
 	}
 
@@ -1026,9 +1026,9 @@ public partial class CommonApi : CommonUtil {
 			{"permission_type",permission_type.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			CollectBookPermissionSetResponse obj = MonobitEngine.MonobitJSONMapper.toObject<CollectBookPermissionSetResponse>(json);
+			CollectBookPermissionSetResponse response = MonobitEngine.MonobitJSONMapper.toObject<CollectBookPermissionSetResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -1039,11 +1039,11 @@ public partial class CommonApi : CommonUtil {
 		SendApi("collectBookPermissionGet.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			CollectBookPermissionGetResponse obj = MonobitEngine.MonobitJSONMapper.toObject<CollectBookPermissionGetResponse>(json);
+			CollectBookPermissionGetResponse response = MonobitEngine.MonobitJSONMapper.toObject<CollectBookPermissionGetResponse>(json);
 
 			// The result code and the permission info are delivered together. Callers should check
 			// the result before trusting the info.
-			if (dst != null) dst(obj.result, obj.info);
+			if (dst != null) dst(response.result, response.info);
 		});
 	}
 
@@ -1055,9 +1055,9 @@ public partial class CommonApi : CommonUtil {
 			{"item_id",item_id.ToString()},
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			CollectBookRegisterPaperResponse obj = MonobitEngine.MonobitJSONMapper.toObject<CollectBookRegisterPaperResponse>(json);
+			CollectBookRegisterPaperResponse response = MonobitEngine.MonobitJSONMapper.toObject<CollectBookRegisterPaperResponse>(json);
 
-			if (dst != null) dst(obj.result);
+			if (dst != null) dst(response.result);
 		});
 	}
 
@@ -1068,11 +1068,11 @@ public partial class CommonApi : CommonUtil {
 		SendApi("collectBookGetPaperResisteredId.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			CollectBookGetPaperResisteredIdResponse obj = MonobitEngine.MonobitJSONMapper.toObject<CollectBookGetPaperResisteredIdResponse>(json);
+			CollectBookGetPaperResisteredIdResponse response = MonobitEngine.MonobitJSONMapper.toObject<CollectBookGetPaperResisteredIdResponse>(json);
 
 			// item_id comes back alongside the result code, so its value is meaningful only when
 			// the result reports success.
-			if (dst != null) dst(obj.result, obj.item_id);
+			if (dst != null) dst(response.result, response.item_id);
 		});
 	}
 
@@ -1082,10 +1082,10 @@ public partial class CommonApi : CommonUtil {
 		SendApi("mobfieldIn.api", new System.Collections.Generic.Dictionary<string, string> {
 		}, (rec) => {
 			var json = MonobitEngine.MonobitJSONObject.parse(rec);
-			MobfieldInResponse obj = MonobitEngine.MonobitJSONMapper.toObject<MobfieldInResponse>(json);
+			MobfieldInResponse response = MonobitEngine.MonobitJSONMapper.toObject<MobfieldInResponse>(json);
 
 			// The result code and the placed monster list arrive together in one callback.
-			if (fnc != null) fnc(obj.result, obj.info);
+			if (fnc != null) fnc(response.result, response.info);
 		});
 	}
 
