@@ -111,8 +111,8 @@ public partial class CommonApi : CommonUtil{
         cur_socket = new TcpSocketWrapper();
         // The exchange coroutine starts before setupSocket, with one frame yielded in between, so
         // the request is already queued when the socket opens.
-        StartCoroutine(cur_socket.exchangePaketTask<AuthResponse>((obj, e) => {
-          authResult = obj;
+        StartCoroutine(cur_socket.exchangePaketTask<AuthResponse>((response, e) => {
+          authResult = response;
         }, new AuthRequest(accinfo, ServerInfo.currentServerInfo.proxyWebSiteCode), time_limit));
         yield return null;
 
@@ -249,8 +249,8 @@ public partial class CommonApi : CommonUtil{
       }
       authResult = null;
       if (socket != null) {
-        yield return corutineHolder.StartCoroutine(socket.exchangePaketTask<AuthResponse>((obj, e) => {
-          authResult = obj;
+        yield return corutineHolder.StartCoroutine(socket.exchangePaketTask<AuthResponse>((response, e) => {
+          authResult = response;
         }, new AuthRequest(accinfo, ServerInfo.currentServerInfo.proxyWebSiteCode), eachTimeout));
         if (authResult == null || authResult.inResult != DeserializeError.none) {
           // A maintenance reply flagged for GM keeps its socket open so the GM session can carry
@@ -315,8 +315,8 @@ public partial class CommonApi : CommonUtil{
     List<ItemEnhanceMaterial> materialS,
     System.Action<ServerApiResult> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.ItemTypeEnhance(new ItemTypeEnhancesRequest(item_type, baseuidS.ToArray(), materialS.ToArray()), (obj) => {
-      if (dst != null) dst(obj.result);
+    yield return _api.ItemTypeEnhance(new ItemTypeEnhancesRequest(item_type, baseuidS.ToArray(), materialS.ToArray()), (response) => {
+      if (dst != null) dst(response.result);
     });
     yield break;
   }
@@ -324,8 +324,8 @@ public partial class CommonApi : CommonUtil{
   //ボスの解放条件を確認する
   public static IEnumerator connectCheckBossPlayStatus(int companion_boss_id,System.Action<CheckCompanionBossPlayableStatusResponse> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.CheckCompanionBossPlayableStatus(new CheckCompanionBossPlayableStatusRequest(companion_boss_id), (obj) => {
-	if (dst != null) dst(obj);
+    yield return _api.CheckCompanionBossPlayableStatus(new CheckCompanionBossPlayableStatusRequest(companion_boss_id), (response) => {
+	if (dst != null) dst(response);
     });
 
   }
@@ -334,8 +334,8 @@ public partial class CommonApi : CommonUtil{
     System.Action<AchieveGainAllResponsePacket> dst = null
   ) {
     var api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return api.AchieveGainAll(new AchieveGainAllRequestPacket(), (obj) => {
-      if (dst != null) dst(obj);
+    yield return api.AchieveGainAll(new AchieveGainAllRequestPacket(), (response) => {
+      if (dst != null) dst(response);
     });
   }
 
@@ -343,66 +343,66 @@ public partial class CommonApi : CommonUtil{
   //傷薬のリクエストをサーバに送る。
   public static IEnumerator connectHealItemUse(int itemNo, int characterIndex, System.Action<ServerApiResult> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.HealItemUse(new HealItemUseRequest(itemNo, new CompanionCountInfo[] { new CompanionCountInfo(characterIndex, 0) }), (ServerApiResult obj, int s) => {
-      if (dst != null) dst(obj);
+    yield return _api.HealItemUse(new HealItemUseRequest(itemNo, new CompanionCountInfo[] { new CompanionCountInfo(characterIndex, 0) }), (ServerApiResult apiResult, int s) => {
+      if (dst != null) dst(apiResult);
     });
   }
 
   public static IEnumerator connectPetSellOne(long petUid, Action<ServerApiResult, int> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetSell(new PetSellRequest(petUid), (obj) => {
-      dst(obj.result, obj.sum_price);
+    yield return apiServer.PetSell(new PetSellRequest(petUid), (response) => {
+      dst(response.result, response.sum_price);
     });
     yield break;
   }
 
   public static IEnumerator connectPetChangeState(int requestState, long petUid, Action<ServerApiResult> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetChangeState(new PetChangeStateRequest(requestState,petUid), (obj) => {
-      dst(obj.result);
+    yield return apiServer.PetChangeState(new PetChangeStateRequest(requestState,petUid), (response) => {
+      dst(response.result);
     });
     yield break;
   }
 
   public static IEnumerator connectPetReleaseMemorial(Action<ServerApiResult> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetReleaseMemorial((obj) => {
-      dst(obj.result);
+    yield return apiServer.PetReleaseMemorial((response) => {
+      dst(response.result);
     });
     yield break;
   }
   public static IEnumerator connectPetListing(Action<PetData[]> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetListing(2,(obj) => {
-      dst(obj.infoS);
+    yield return apiServer.PetListing(2,(response) => {
+      dst(response.infoS);
     });
     yield break;
   }
   public static IEnumerator connectPetDrawAllFromShop(Action<ServerApiResult> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetDrawAllFromShop(2,(obj) => {
-      dst(obj.result);
+    yield return apiServer.PetDrawAllFromShop(2,(response) => {
+      dst(response.result);
     });
     yield break;
   }
   public static IEnumerator connectPetGetStatusEffect(long petUid, Action<PetGetStatusEffectResponse.Info?> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetGetStatusEffect(new PetGetStatusEffectRequest(new PetGetStatusEffectRequest.Info[] { new PetGetStatusEffectRequest.Info(petUid) }), (obj) => {
-      dst(obj.info);
+    yield return apiServer.PetGetStatusEffect(new PetGetStatusEffectRequest(new PetGetStatusEffectRequest.Info[] { new PetGetStatusEffectRequest.Info(petUid) }), (response) => {
+      dst(response.info);
     });
     yield break;
   }
   public static IEnumerator connectPetGetStatusEffect(PetData.SyncStatusSnapshot petData, Action<PetGetStatusEffectResponse.Info?> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetGetStatusEffect(new PetGetStatusEffectRequest(new PetGetStatusEffectRequest.Info[] { new PetGetStatusEffectRequest.Info(petData) }), (obj) => {
-      dst(obj.info);
+    yield return apiServer.PetGetStatusEffect(new PetGetStatusEffectRequest(new PetGetStatusEffectRequest.Info[] { new PetGetStatusEffectRequest.Info(petData) }), (response) => {
+      dst(response.info);
     });
     yield break;
   }
   public static IEnumerator connectPetFeed(PetFeedRequest.PetFeed[] petUidS, Action<ServerApiResult> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetFeed(new PetFeedRequest(petUidS), (obj) => {
-      dst(obj.result);
+    yield return apiServer.PetFeed(new PetFeedRequest(petUidS), (response) => {
+      dst(response.result);
     });
     yield break;
   }
@@ -410,29 +410,29 @@ public partial class CommonApi : CommonUtil{
 
   public static IEnumerator connectPetMix(long mainPetUid, long[] materialPetUidS, Action<ServerApiResult, bool> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetMix(new PetMixRequest(mainPetUid, materialPetUidS), (obj) => {
-      dst(obj.result, obj.critical_suc);
+    yield return apiServer.PetMix(new PetMixRequest(mainPetUid, materialPetUidS), (response) => {
+      dst(response.result, response.critical_suc);
     });
     yield break;
   }
   public static IEnumerator connectPetMix(long mainPetUid, long[] materialPetUidS, Action<ServerApiResult, int, int, int> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetMix(new PetMixRequest(mainPetUid, materialPetUidS), (obj) => {
-      dst(obj.result, obj.after_lv, obj.gain_exp, obj.cost_money);
+    yield return apiServer.PetMix(new PetMixRequest(mainPetUid, materialPetUidS), (response) => {
+      dst(response.result, response.after_lv, response.gain_exp, response.cost_money);
     });
     yield break;
   }
   public static IEnumerator connectPetEvolve(long mainPetUid, long[] materialPetUidS, Action<ServerApiResult> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetEvolve(new PetEvolveRequest(mainPetUid, materialPetUidS), (obj) => {
-      dst(obj.result);
+    yield return apiServer.PetEvolve(new PetEvolveRequest(mainPetUid, materialPetUidS), (response) => {
+      dst(response.result);
     });
     yield break;
   }
   public static IEnumerator connectPetCollectionListing(Action<PetCollectionData[]> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetCollectionListing((obj) => {
-      dst(obj.infoS);
+    yield return apiServer.PetCollectionListing((response) => {
+      dst(response.infoS);
     });
     yield break;
   }
@@ -440,8 +440,8 @@ public partial class CommonApi : CommonUtil{
 
   public static IEnumerator connectPetDrawSpecialEvent(PetDrawSpecialEventRequest.Kind kind, Action<ServerApiResult> dst) {
     var apiServer = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return apiServer.PetDrawSpecialEvent(new PetDrawSpecialEventRequest(kind), (obj) => {
-      dst(obj.result);
+    yield return apiServer.PetDrawSpecialEvent(new PetDrawSpecialEventRequest(kind), (response) => {
+      dst(response.result);
     });
     yield break;
   }
@@ -456,43 +456,43 @@ public partial class CommonApi : CommonUtil{
 
   public static IEnumerator connectSetLastWvwSelected(int worldCopy, int raidEvent, Action<ServerApiResult> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.WorldOverCopy(new WorldOverCopyRequest(worldCopy, raidEvent), (obj) => {
-      dst(obj.result);
+    yield return _api.WorldOverCopy(new WorldOverCopyRequest(worldCopy, raidEvent), (response) => {
+      dst(response.result);
     });
   }
 
   public static IEnumerator connectWorldOverCopyForCaravanCompetition(int worldCopy,  int raidEvent, Action<ServerApiResult> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.WorldOverCopyForCaravanCompetition(new WorldOverCopyRequest(worldCopy, raidEvent), (obj) => {
-      dst(obj.result);
+    yield return _api.WorldOverCopyForCaravanCompetition(new WorldOverCopyRequest(worldCopy, raidEvent), (response) => {
+      dst(response.result);
     });
   }
 
   public static IEnumerator connectSetLastWvwSelected2(int worldCopy, int raidEvent, Action<ServerApiResult> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.WorldOverCopy2(new WorldOverCopy2Request(worldCopy, raidEvent), (obj) => {
-      dst(obj.result);
+    yield return _api.WorldOverCopy2(new WorldOverCopy2Request(worldCopy, raidEvent), (response) => {
+      dst(response.result);
     });
   }
 
   public static IEnumerator connectGetWorldOverCopyForCaravanCompetition(Action<ServerApiResult, WvwSimpleCopyCharacterInfo?> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.WorldOverInfoGet((obj) => {
-      dst(obj.result, obj.info);
+    yield return _api.WorldOverInfoGet((response) => {
+      dst(response.result, response.info);
     });
   }
 
   public static IEnumerator connectSetWorldOverCopyForCaravanCompetition(int worldCopy, Action<ServerApiResult> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.WorldOverInfoSet(new WorldOverInfoSetRequest(worldCopy), (obj) => {
-      dst(obj.result);
+    yield return _api.WorldOverInfoSet(new WorldOverInfoSetRequest(worldCopy), (response) => {
+      dst(response.result);
     });
   }
 
   public static IEnumerator connectSetUserRaidStart(Action<UserRaidStartUIDResponsePacket> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.UserRaidStartUID((obj) => {
-      dst(obj);
+    yield return _api.UserRaidStartUID((response) => {
+      dst(response);
     });
   }
 
@@ -502,8 +502,8 @@ public partial class CommonApi : CommonUtil{
     // wait below.
     var start = DateTime.Now;
 
-    yield return _api.PvpMakeRoom(new PvpMakeRoomRequestPacket(pvpRoomMode, forcedCopyUid, chooseMap,chooseDeck, PlayerPower0), (obj)=> { 
-      dst(obj.result, obj.result_as_mapapi);
+    yield return _api.PvpMakeRoom(new PvpMakeRoomRequestPacket(pvpRoomMode, forcedCopyUid, chooseMap,chooseDeck, PlayerPower0), (response)=> { 
+      dst(response.result, response.result_as_mapapi);
     });
     //デフォルトの部屋作成はreplayも作成するため時間がかかる。
     if(pvpRoomMode == PvpRoomMode.Default) {
@@ -520,67 +520,67 @@ public partial class CommonApi : CommonUtil{
 
   public static IEnumerator connectGetPvpRoomList(Action<long, PvpRoomInfo[]> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.PvpListRoom(new PvpListRoomRequestPacket(),(obj) => {
-      dst(obj.reserve_map_uid,obj.infoS);
+    yield return _api.PvpListRoom(new PvpListRoomRequestPacket(),(response) => {
+      dst(response.reserve_map_uid,response.infoS);
     });
   }
 
   public static IEnumerator connectStartUserRaid(Action<UserRaidRewardResponsePacket> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.UserRaidReward((obj) => {
-      dst(obj);
+    yield return _api.UserRaidReward((response) => {
+      dst(response);
     });
   }
 
   public static IEnumerator connectStartUserRaidAccept(Action<UserRaidAcceptResponsePacket> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.UserRaidAccept((obj) => {
-      dst(obj);
+    yield return _api.UserRaidAccept((response) => {
+      dst(response);
     });
   }
 
 
   public static IEnumerator connectStartGuildWarRaid(Action<UserRaidInfoResponsePacket> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.UserRaidInfo((obj) => {
-      dst(obj);
+    yield return _api.UserRaidInfo((response) => {
+      dst(response);
     });
   }
 
 
   public static IEnumerator connectStartGetItemStatus(System.Action<GetItemStatusResponse> dst, long item_uid) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.GetItemStatus((obj) => {
+    yield return _api.GetItemStatus((response) => {
       // Responses for another item uid are dropped and dst is not called, so a caller waiting on
       // dst may never hear back.
-      if (obj.item_uid == item_uid) {
-        dst(obj);
+      if (response.item_uid == item_uid) {
+        dst(response);
       }
     });
   }
 
   public static IEnumerator connectArosalBuild(int building_no, System.Action<ServerApiResult, bool> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.BuildArosal(new BuildArosalRequest(building_no), (obj) => {
-      dst(obj.result, obj.sucess);
+    yield return _api.BuildArosal(new BuildArosalRequest(building_no), (response) => {
+      dst(response.result, response.sucess);
     });
   }
 
   public static IEnumerator connectGameGachaDo(int detailedGachaOption, Action<GameGachaDoResponse> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.GameGachaDo(new GameGachaDoRequest(detailedGachaOption), (obj) => {
-      dst(obj);
+    yield return _api.GameGachaDo(new GameGachaDoRequest(detailedGachaOption), (response) => {
+      dst(response);
     });
   }
 
 
   public static IEnumerator connectGameGachaListLineupItemNo(Action<int[]> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.GameGachaListLineup( (obj) => {
+    yield return _api.GameGachaListLineup( (response) => {
       // Copies just the item numbers, keeping the server's lineup order.
-      int[] item_noS = new int[obj.dataS.Length];
+      int[] item_noS = new int[response.dataS.Length];
       for (int i = 0; i < item_noS.Length; i++) {
-        item_noS[i] = obj.dataS[i].item_no;
+        item_noS[i] = response.dataS[i].item_no;
       }
       dst(item_noS);
     });
@@ -588,8 +588,8 @@ public partial class CommonApi : CommonUtil{
 
   public static IEnumerator connectGameGachaListLineupItem(Action<GameGachaListLineupResponse.LineupData[]> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.GameGachaListLineup((obj) => {
-      dst(obj.dataS);
+    yield return _api.GameGachaListLineup((response) => {
+      dst(response.dataS);
     });
   }
 
@@ -604,8 +604,8 @@ public partial class CommonApi : CommonUtil{
 
   public static IEnumerator connectItemEnchant(Action<ServerApiResult> dst) {
     var _api = new ServerAPI(ServerInfo.currentServerInfo.get_phpUri());
-    yield return _api.ItemTypeEnhances(new ItemTypeEnhancesRequest(), (obj) => {
-      dst(obj.result);
+    yield return _api.ItemTypeEnhances(new ItemTypeEnhancesRequest(), (response) => {
+      dst(response.result);
     });
 
   }
