@@ -134,9 +134,9 @@ public partial class CommonApi : CommonUtil
         // earlier handler. If two requests of the same type are in flight, both responses go to
         // the handler assigned last.
         APIResponse<EventCharacterResetResponse>.complete_callback
-            = (obj) =>
+            = (response) =>
             {
-                dst(obj.result);
+                dst(response.result);
             };
         eventObj.GetComponent<EventCharacterReset_ver2>().Send(resetRequest);
         // Yields one frame only, not until the reply. The result reaches the caller through dst at
@@ -190,9 +190,9 @@ public partial class CommonApi : CommonUtil
         request.itemId = inventory;
         request.CrystalCaseItemInventoryId = CrystalCaseInventory;
         APIResponse<CrystalCaseCrystallizeResponse>.complete_callback
-            = (obj) =>
+            = (response) =>
             {
-                dst(obj.result);
+                dst(response.result);
             };
         eventObj.GetComponent<CrystalCaseCrystallize_ver2>().Send(request);
         yield return null;
@@ -210,9 +210,9 @@ public partial class CommonApi : CommonUtil
         resetRequest.bagId = bag;
         resetRequest.itemId = inventory;
         APIResponse<CrystalCaseRestoreResponse>.complete_callback
-            = (obj) =>
+            = (response) =>
             {
-                dst(obj.result);
+                dst(response.result);
             };
         eventObj.GetComponent<CrystalCaseRestore_ver2>().Send(resetRequest);
         yield return null;
@@ -228,11 +228,11 @@ public partial class CommonApi : CommonUtil
 
         request.c_type = c_type;
         APIResponse<CrystalCaseListResponse>.complete_callback
-            = (obj) =>
+            = (response) =>
             {
                 // Passes the bag entries together with the case capacity, so the caller can
                 // compare the count against the limit.
-                dst(obj.dataS, obj.capacity);
+                dst(response.dataS, response.capacity);
             };
         eventObj.GetComponent<CrystalCaseList_ver2>().Send(request);
         yield return null;
@@ -250,9 +250,9 @@ public partial class CommonApi : CommonUtil
         // sent.
         request.items = items.ToArray();
         APIResponse<CrystalCaseGetAddStatusResponse>.complete_callback
-            = (obj) =>
+            = (response) =>
             {
-                dst(obj);
+                dst(response);
             };
         eventObj.GetComponent<CrystalCaseGetAddStatus_ver2>().Send(request);
         yield return null;
@@ -268,7 +268,7 @@ public partial class CommonApi : CommonUtil
         var request = new NicoTeamGetTeamDetailRequest { owner_player_no = ownerPlayerNo };
 
         APIResponse<NicoTeamGetTeamDetailResponse>.complete_callback
-            = (NicoTeamGetTeamDetailResponse obj) => { dst(obj); };
+            = (NicoTeamGetTeamDetailResponse response) => { dst(response); };
 
         eventObj.GetComponent<NicoTeamGetTeamDetail_ver2>().Send(request);
         yield return null;
@@ -281,7 +281,7 @@ public partial class CommonApi : CommonUtil
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         APIResponse<AuthenticationCookieResponse>.complete_callback
-            = (AuthenticationCookieResponse obj) => { dst(obj.info); };
+            = (AuthenticationCookieResponse response) => { dst(response.info); };
         eventObj.GetComponent<AuthenticationCookie>().Send();
         yield return null;
     }
@@ -293,7 +293,7 @@ public partial class CommonApi : CommonUtil
         var eventObj = (GameObject)Obj;
         GameObject.DontDestroyOnLoad(eventObj);
         APIResponse<AuthenticationSeedResponse>.complete_callback
-            = (AuthenticationSeedResponse obj) => { dst(obj.info); };
+            = (AuthenticationSeedResponse response) => { dst(response.info); };
         eventObj.GetComponent<AuthenticationSeed>().Send();
         yield return null;
     }
@@ -309,7 +309,7 @@ public partial class CommonApi : CommonUtil
         // GuildRecruitListRespons.GuildRecruitInfo[]. The infoS field must therefore hold that
         // element type.
         APIResponse<GuildRecruitListRecommendedRespons>.complete_callback
-            = (GuildRecruitListRecommendedRespons obj) => { dst(obj.infoS); };
+            = (GuildRecruitListRecommendedRespons response) => { dst(response.infoS); };
         eventObj.GetComponent<GuildRecruitListRecommended_ver2>().Send();
         yield return null;
     }
@@ -325,7 +325,7 @@ public partial class CommonApi : CommonUtil
         RequestParam.mail = mail;
 
         APIResponse<GuilAllMailResponsePacket>.complete_callback
-            = (GuilAllMailResponsePacket obj) => { dst(obj.result); };
+            = (GuilAllMailResponsePacket response) => { dst(response.result); };
         eventObj.GetComponent<GuilAllMailPost>().Send(RequestParam);
         yield return null;
     }
@@ -344,7 +344,7 @@ public partial class CommonApi : CommonUtil
         RequestParam.mail = mail;
 
         APIResponse<FriendMailMultiPostResponsePacket>.complete_callback
-            = (FriendMailMultiPostResponsePacket obj) => { dst(obj.result); };
+            = (FriendMailMultiPostResponsePacket response) => { dst(response.result); };
         eventObj.GetComponent<FriendMailMultiPost_ver2>().Send(RequestParam);
         yield return null;
     }
@@ -355,7 +355,7 @@ public partial class CommonApi : CommonUtil
         GameObject.DontDestroyOnLoad(eventObj);
 
         APIResponse<AccountVoiceListResponsePacket>.complete_callback
-            = (AccountVoiceListResponsePacket obj) => { dst(obj.voice_id); };
+            = (AccountVoiceListResponsePacket response) => { dst(response.voice_id); };
         eventObj.GetComponent<AccountVoiceList>().Send();
         yield return null;
     }
@@ -366,7 +366,7 @@ public partial class CommonApi : CommonUtil
         GameObject.DontDestroyOnLoad(eventObj);
 
         APIResponse<AccountEmotionListResponsePacket>.complete_callback
-            = (AccountEmotionListResponsePacket obj) => { dst(obj.emotion_id); };
+            = (AccountEmotionListResponsePacket response) => { dst(response.emotion_id); };
         eventObj.GetComponent<AccountEmotionList>().Send();
         yield return null;
     }
@@ -388,7 +388,7 @@ public partial class CommonApi : CommonUtil
         // league in every league call below.
         request.rule_type = rule;
         APIResponse<LeagueDataInitResponse>.complete_callback
-            = (LeagueDataInitResponse obj) => { dst(obj); };
+            = (LeagueDataInitResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueDataInit>().Send(request);
         yield return null;
     }
@@ -409,7 +409,7 @@ public partial class CommonApi : CommonUtil
         request.season = season;
         request.rule_type = rule;
         APIResponse<LeagueStatusGetResponse>.complete_callback
-            = (LeagueStatusGetResponse obj) => { dst(obj); };
+            = (LeagueStatusGetResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueStatusGet>().Send(request);
         yield return null;
     }
@@ -430,7 +430,7 @@ public partial class CommonApi : CommonUtil
         request.season = season;
         request.rule_type = rule_type;
         APIResponse<LeagueGvStatusGetResponse>.complete_callback
-            = (LeagueGvStatusGetResponse obj) => { dst(obj); };
+            = (LeagueGvStatusGetResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueGvStatusGet>().Send(request);
         yield return null;
     }
@@ -451,7 +451,7 @@ public partial class CommonApi : CommonUtil
         request.season = season;
         request.rule_type = rule;
         APIResponse<LeagueEntryResponse>.complete_callback
-            = (LeagueEntryResponse obj) => { dst(obj); };
+            = (LeagueEntryResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueEntry>().Send(request);
         yield return null;
     }
@@ -472,7 +472,7 @@ public partial class CommonApi : CommonUtil
         request.season = season;
         request.rule_type = rule;
         APIResponse<LeagueEntryCancelResponse>.complete_callback
-            = (LeagueEntryCancelResponse obj) => { dst(obj); };
+            = (LeagueEntryCancelResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueEntryCancel>().Send(request);
         yield return null;
     }
@@ -493,7 +493,7 @@ public partial class CommonApi : CommonUtil
         request.season = season;
         request.rule_type = rule;
         APIResponse<LeaguePvRankingResponse>.complete_callback
-            = (LeaguePvRankingResponse obj) => { dst(obj); };
+            = (LeaguePvRankingResponse response) => { dst(response); };
         eventObj.GetComponent<LeaguePvRanking>().Send(request);
         yield return null;
     }
@@ -516,7 +516,7 @@ public partial class CommonApi : CommonUtil
         // enum would change the value the server receives.
         request.client_category = (int)category;
         APIResponse<LeagueGvRankingResponse>.complete_callback
-            = (LeagueGvRankingResponse obj) => { dst(obj); };
+            = (LeagueGvRankingResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueGvRanking>().Send(request);
         yield return null;
     }
@@ -541,7 +541,7 @@ public partial class CommonApi : CommonUtil
         request.page = page;
         request.limit = limit;
         APIResponse<LeaguePvRankingResponse>.complete_callback
-            = (LeaguePvRankingResponse obj) => { dst(obj); };
+            = (LeaguePvRankingResponse response) => { dst(response); };
         eventObj.GetComponent<LeaguePvRanking>().Send(request);
         yield return null;
     }
@@ -562,7 +562,7 @@ public partial class CommonApi : CommonUtil
         request.season = season;
         request.rule_type = rule;
         APIResponse<LeagueListEntryResponse>.complete_callback
-            = (LeagueListEntryResponse obj) => { dst(obj); };
+            = (LeagueListEntryResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueListEntry>().Send(request);
         yield return null;
     }
@@ -583,7 +583,7 @@ public partial class CommonApi : CommonUtil
         request.season = season;
         request.rule_type = rule;
         APIResponse<LeagueMatchingInfoResponse>.complete_callback
-            = (LeagueMatchingInfoResponse obj) => { dst(obj); };
+            = (LeagueMatchingInfoResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueMatchingInfo>().Send(request);
         yield return null;
     }
@@ -604,7 +604,7 @@ public partial class CommonApi : CommonUtil
         request.season = season;
         request.rule_type = rule;
         APIResponse<LeagueResultGetResponse>.complete_callback
-            = (LeagueResultGetResponse obj) => { dst(obj); };
+            = (LeagueResultGetResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueResultGet>().Send(request);
         yield return null;
     }
@@ -627,7 +627,7 @@ public partial class CommonApi : CommonUtil
         // This uses the shared LeagueResultGetResponse type, so it overwrites the same static
         // callback slot as LeagueResultGet. The two must not be awaited at the same time.
         APIResponse<LeagueResultGetResponse>.complete_callback
-            = (LeagueResultGetResponse obj) => { dst(obj); };
+            = (LeagueResultGetResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueGvResultGet>().Send(request);
         yield return null;
     }
@@ -647,7 +647,7 @@ public partial class CommonApi : CommonUtil
 
         request.season = season;
         APIResponse<LeagueGvDataInitResponse>.complete_callback
-            = (LeagueGvDataInitResponse obj) => { dst(obj); };
+            = (LeagueGvDataInitResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueGvDataInit>().Send(request);
         yield return null;
     }
@@ -670,7 +670,7 @@ public partial class CommonApi : CommonUtil
         // player_client_type and etcClient are passed through unchanged for the entry.
         request.etcClient = etcClient;
         APIResponse<LeagueGvEntryReadyResponse>.complete_callback
-            = (LeagueGvEntryReadyResponse obj) => { dst(obj); };
+            = (LeagueGvEntryReadyResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueGvEntryReady_ver2>().Send(request);
         yield return null;
     }
@@ -690,7 +690,7 @@ public partial class CommonApi : CommonUtil
 
         request.season = season;
         APIResponse<LeagueGvEntryReadyCancelResponse>.complete_callback
-            = (LeagueGvEntryReadyCancelResponse obj) => { dst(obj); };
+            = (LeagueGvEntryReadyCancelResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueGvEntryReadyCancel>().Send(request);
         yield return null;
     }
@@ -710,7 +710,7 @@ public partial class CommonApi : CommonUtil
         LeagueGvEntryReadyInfoRequest request = new LeagueGvEntryReadyInfoRequest();
 
         APIResponse<LeagueGvEntryReadyInfoResponse>.complete_callback
-            = (LeagueGvEntryReadyInfoResponse obj) => { dst(obj); };
+            = (LeagueGvEntryReadyInfoResponse response) => { dst(response); };
         eventObj.GetComponent<LeagueGvEntryReadyInfo>().Send(request);
         yield return null;
     }
@@ -723,9 +723,9 @@ public partial class CommonApi : CommonUtil
         GameObject.DontDestroyOnLoad(eventObj);
         var request = new PvpListRoomRequestPacket();
         // The callback passes the reserved map uid together with the room list.
-        APIResponse<PvpListRoomResponsePacket>.complete_callback = (obj =>
+        APIResponse<PvpListRoomResponsePacket>.complete_callback = (response =>
         {
-            dst(obj.reserve_map_uid, obj.infoS);
+            dst(response.reserve_map_uid, response.infoS);
         });
         eventObj.GetComponent<PvpListRoom_ver2>().Send(request);
         // Ends immediately after sending. Completion is signalled only through dst.
