@@ -67,11 +67,11 @@ public partial class CommonApi : CommonUtil
         int maxPage = 0;
         int capacity = 0;
 
-        yield return NetManager.inst.ExchangePacket<GarageListByPageResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<GarageListByPageResponsePacket>((response) =>
         {
-            itemList.AddRange(obj.dataS);
-            maxPage = obj.maxSplit;
-            capacity = obj.capacity;
+            itemList.AddRange(response.dataS);
+            maxPage = response.maxSplit;
+            capacity = response.capacity;
         },
         new GarageListByPageRequest(InventoryType.Inventory, 0, 3));
 
@@ -161,36 +161,36 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator MovetoGarage(int uniqueNo, System.Action<ServerApiResult> dst)
     {
-        yield return NetManager.inst.ExchangePacket<GarageMovetoBagRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<GarageMovetoBagRespons>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         },
         new GarageMovetoBagRequest(uniqueNo, InventoryType.Inventory));
     }
 
     public static IEnumerator MovetoBag(int uniqueNo, System.Action<ServerApiResult> dst)
     {
-        yield return NetManager.inst.ExchangePacket<GarageMovetoBagRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<GarageMovetoBagRespons>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         },
         new GarageMovetoBagRequest(uniqueNo, InventoryType.Inventory));
     }
 
     public static IEnumerator MovetoGarageById(string itemId, System.Action<InventoryItemDumpResponsePacket.Result> dst)
     {
-        yield return NetManager.inst.ExchangePacket<InventoryItemDumpResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<InventoryItemDumpResponsePacket>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         },
         new MovetoGarageByIdRequest(itemId));
     }
 
     public static IEnumerator GetGuildGarageList(System.Action<InventoryListResponsePacket.Bag[], int> dst)
     {
-        var ExchangePacketResult = NetManager.inst.ExchangePacket<GuildGarageListResponsePacket>((obj) =>
+        var ExchangePacketResult = NetManager.inst.ExchangePacket<GuildGarageListResponsePacket>((response) =>
         {
-            dst(obj.dataS, obj.capacity);
+            dst(response.dataS, response.capacity);
         },
         new GuildGarageListRequestPacket());
 
@@ -199,18 +199,18 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator MovetoGuildGarage(int uniqueNo, System.Action<ServerApiResult> dst)
     {
-        yield return NetManager.inst.ExchangePacket<GuildGarageMovetoBagRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<GuildGarageMovetoBagRespons>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         },
         new GuildMovetoBagRequest(uniqueNo));
     }
 
     public static IEnumerator MovetoBagFromGuildGarage(int uniqueNo, System.Action<ServerApiResult> dst)
     {
-        yield return NetManager.inst.ExchangePacket<GuildGarageMovetoBagRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<GuildGarageMovetoBagRespons>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         },
         new GuildMovetoBagRequest(uniqueNo));
 
@@ -221,17 +221,17 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator GetAvatarGarageInfo(System.Action<InventoryListResponsePacket.Bag[], int> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AvatarGarage.AvatarGarageGetInfoResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AvatarGarage.AvatarGarageGetInfoResponsePacket>((response) =>
         {
-            dst(obj.GarageItems, obj.Capacity);
+            dst(response.GarageItems, response.Capacity);
         },
         new AvatarGarage.AvatarGarageGetInfoRequestPacket());
     }
     public static IEnumerator GetCharacterProfile(System.Action<GetCharacterProfileRespons.CharacterProfileInfo> dst)
     {
-        yield return NetManager.inst.ExchangePacket<GetCharacterProfileRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<GetCharacterProfileRespons>((response) =>
         {
-            dst(obj.info);
+            dst(response.info);
         },
         new GetCharacterProfileRequest());
     }
@@ -242,9 +242,9 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static IEnumerator GetCharacterProfile(int character_no, System.Action<GetCharacterProfileRespons.CharacterProfileInfo> dst)
     {
-        yield return NetManager.inst.ExchangePacket<GetCharacterProfileRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<GetCharacterProfileRespons>((response) =>
         {
-            dst(obj.info);
+            dst(response.info);
         },
         new GetCharacterProfileRequest(character_no), check =>
         {
@@ -254,18 +254,18 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator SetCharacterProfile(int height, int weight, string profile_text, System.Action<ServerApiResult> dst)
     {
-        yield return NetManager.inst.ExchangePacket<SetCharacterProfileRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<SetCharacterProfileRespons>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         },
         new SetCharacterProfileRequest(height, weight, profile_text));
     }
 
     public static IEnumerator GetInspectionDisplayInfo(System.Action<InspectionDisplayResponsePacket> dst)
     {
-        yield return NetManager.inst.ExchangePacket<InspectionDisplayResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<InspectionDisplayResponsePacket>((response) =>
         {
-            dst(obj);
+            dst(response);
         },
         new InspectionDisplayRequestPacket());
     }
@@ -281,54 +281,54 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator AuctionUpload(long uniqueNo, InventoryType inventory_type, int default_gold, int buyout_gold, string time_type, int finish_time, System.Action<ServerApiResult> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionUploadRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionUploadRespons>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         },
         new AuctionUploadRequest(uniqueNo, inventory_type, default_gold, buyout_gold, time_type, finish_time));
     }
 
     public static IEnumerator AuctionUpload(long uniqueNo, int default_gold, int buyout_gold, System.Action<ServerApiResult> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionUploadRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionUploadRespons>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         },
         new AuctionUploadRequest(uniqueNo, InventoryType.Inventory, default_gold, buyout_gold, AuctionTime.TWELVE, 0));
     }
 
     public static IEnumerator AuctionDownload(long auctionNo, System.Action<ServerApiResult> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionDownloadRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionDownloadRespons>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         },
         new AuctionDownloadRequest(auctionNo));
     }
 
     public static IEnumerator AuctionDownload(long auctionNo, int buyout_gold, System.Action<ServerApiResult> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionDownloadRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionDownloadRespons>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         },
         new AuctionDownloadRequest(auctionNo, buyout_gold));
     }
 
     public static IEnumerator AuctionDownload(long auctionNo, int buyout_gold, System.Action<ServerApiResult, int> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionDownloadRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionDownloadRespons>((response) =>
         {
-            dst(obj.result, obj.gain_money);
+            dst(response.result, response.gain_money);
         },
         new AuctionDownloadRequest(auctionNo, buyout_gold));
     }
 
     public static IEnumerator GetAuctionDisplayList(System.Action<AuctionDisplayInfo[]> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionDisplayListRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionDisplayListRespons>((response) =>
         {
-            dst(obj.infoS);
+            dst(response.infoS);
         },
         new AuctionDisplayListRequest());
         LogManager.Info("AuctionDisplayListRequest");
@@ -336,9 +336,9 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator GetAuctionDisplayList(AuctionCategory category, System.Action<AuctionDisplayInfo[]> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionDisplayListRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionDisplayListRespons>((response) =>
         {
-            dst(obj.infoS);
+            dst(response.infoS);
         },
         new AuctionDisplayListRequest(category));
         LogManager.Info("AuctionDisplayListRequest");
@@ -346,9 +346,9 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator GetAuctionDisplayList(AuctionCategory category, AuctionKeyword keyword, int class_type, string search_text, System.Action<AuctionDisplayInfo[], bool> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionDisplayListRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionDisplayListRespons>((response) =>
         {
-            dst(obj.infoS, obj.exist_repeat);
+            dst(response.infoS, response.exist_repeat);
         },
         new AuctionDisplayListRequest(category, keyword, class_type, search_text));
         LogManager.Info("AuctionDisplayListRequest");
@@ -361,10 +361,10 @@ public partial class CommonApi : CommonUtil
         // info.purchase rather than replacing it, so earlier pages stay.
         int Start = (((info.reqIdx - 1) * 10) + 1);
         int End = info.reqIdx * 10 + 1;
-        yield return NetManager.inst.ExchangePacket<AuctionDisplayListRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionDisplayListRespons>((response) =>
         {
-            info.purchase.AddRange(obj.infoS);
-            info.exist_repeat = obj.exist_repeat;
+            info.purchase.AddRange(response.infoS);
+            info.exist_repeat = response.exist_repeat;
         },
         new AuctionDisplayListRequest(Start, End, category, AuctionKeyword.NONE, 0, ""));
         LogManager.Info("AuctionDisplayListRequest");
@@ -372,9 +372,9 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator GetAuctionDisplayList(User_Inf User, System.Action<AuctionDisplayInfo[], bool> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionDisplayListRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionDisplayListRespons>((response) =>
         {
-            dst(obj.infoS, obj.exist_repeat);
+            dst(response.infoS, response.exist_repeat);
         },
         new AuctionDisplayListRequest((User.User_Exhibition - 1) * 10 + 1, User.User_Exhibition * 10 + 1));
         LogManager.Info("AuctionDisplayListRequest");
@@ -382,9 +382,9 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator GetAuctionBidList(int Bit_Start, int Bit_End, System.Action<AuctionBidInfo[], bool> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionBidListRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionBidListRespons>((response) =>
         {
-            dst(obj.infoS, obj.exist_repeat);
+            dst(response.infoS, response.exist_repeat);
         },
         new AuctionBidListRequest(Bit_Start, Bit_End));
         LogManager.Info("AuctionBidListRequest");
@@ -392,9 +392,9 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator GetAuctionBidList(System.Action<AuctionBidInfo[], bool> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionBidListRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionBidListRespons>((response) =>
         {
-            dst(obj.infoS, obj.exist_repeat);
+            dst(response.infoS, response.exist_repeat);
         },
         new AuctionBidListRequest());
         LogManager.Info("AuctionBidListRequest");
@@ -402,9 +402,9 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator GetAuctionBidList(AuctionCategory category, AuctionKeyword keyword, int class_type, string search_text, System.Action<AuctionBidInfo[], bool> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionBidListRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionBidListRespons>((response) =>
         {
-            dst(obj.infoS, obj.exist_repeat);
+            dst(response.infoS, response.exist_repeat);
         },
         new AuctionBidListRequest(category, keyword, class_type, search_text));
         LogManager.Info("AuctionBidListRequest");
@@ -416,10 +416,10 @@ public partial class CommonApi : CommonUtil
         // accumulate in info.purchase.
         int Start = (((info.reqIdx - 1) * 10) + 1);
         int End = info.reqIdx * 10 + 1;
-        yield return NetManager.inst.ExchangePacket<AuctionBidListRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionBidListRespons>((response) =>
         {
-            info.purchase.AddRange(obj.infoS);
-            info.exist_repeat = obj.exist_repeat;
+            info.purchase.AddRange(response.infoS);
+            info.exist_repeat = response.exist_repeat;
         },
         new AuctionBidListRequest(Start, End, category, AuctionKeyword.NONE, 0, ""));
         LogManager.Info("AuctionBidListRequest");
@@ -427,11 +427,11 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator GetAuctionBidList(UInt64 auction_no, System.Action<AuctionBidInfo?> dst)
     {
-        yield return NetManager.inst.ExchangePacket<AuctionBidListRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<AuctionBidListRespons>((response) =>
         {
             // An empty result gives null instead of throwing, so callers must handle a listing
             // that no longer exists.
-            dst(obj.infoS.Length > 0 ? (AuctionBidInfo?)obj.infoS[0] : null);
+            dst(response.infoS.Length > 0 ? (AuctionBidInfo?)response.infoS[0] : null);
         },
         new AuctionBidListRequest(auction_no, auction_no));
         LogManager.Info("AuctionBidListRequest_SingleTarget");
@@ -441,9 +441,9 @@ public partial class CommonApi : CommonUtil
     {
         // The failure and completion callbacks are null, so dst runs only for the packet that
         // matches. If nothing matches, it is never called.
-        yield return GetInventoryItem((obj) =>
+        yield return GetInventoryItem((response) =>
         {
-            dst(obj);
+            dst(response);
         }, null, null, null, check =>
         {
             // Only the weapon, clothing and unknown item packets are checked; any other packet
@@ -472,17 +472,17 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator MobfieldDeadReturn(System.Action<ServerApiResult> dst)
     {
-        yield return NetManager.inst.ExchangePacket<MobfieldDeadReturnResponse>((obj) =>
+        yield return NetManager.inst.ExchangePacket<MobfieldDeadReturnResponse>((response) =>
         {
-            dst(obj.result);
+            dst(response.result);
         });
     }
 
     public static IEnumerator GetListMobfieldInfo(System.Action<MobfieldInfo[]> dst)
     {
-        yield return NetManager.inst.ExchangePacket<MobfieldInfoRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<MobfieldInfoRespons>((response) =>
         {
-            dst(obj.infoS);
+            dst(response.infoS);
         });
     }
 
@@ -523,10 +523,10 @@ public partial class CommonApi : CommonUtil
 
     public static IEnumerator JobChange(int job_id, System.Action<ServerApiResult, int> dst)
     {
-        yield return NetManager.inst.ExchangePacket<JobChangeRespons>((obj) =>
+        yield return NetManager.inst.ExchangePacket<JobChangeRespons>((response) =>
         {
             // takeOff is handed to the caller together with the result.
-            dst(obj.result, obj.takeOff);
+            dst(response.result, response.takeOff);
         },
         new JobChangeRequest(job_id));
     }
