@@ -208,7 +208,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> GetCaseInformation(Action<InventoryListResponsePacket.Bag[], int> dst) {
 		const string protocol = "pkt_svr_inventory1_c_case_list_packet";
 		var src = default(Action<ElementCaseListResponse>);
-		src = (obj) => dst(obj.dataS, obj.capacity);
+		src = (response) => dst(response.dataS, response.capacity);
 		// Only one request of each kind can be waiting at a time; a second call replaces the first
 		// call's handler.
 		onElementCaseList = src;
@@ -224,7 +224,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> InCase(int inventory_no, Action<ServerApiResult> dst) { //인벤토리에서 케이스로 보내기
 		const string protocol = "pkt_svr_inventory1_e_case_in_packet";
 		var src = default(Action<ElementCaseInResponse>);
-		src = (obj) => dst(obj.result);
+		src = (response) => dst(response.result);
 		onElementCaseIn = src;
 		var itemNos = new int[] { inventory_no };
 		var packet = new ElementCaseInController(itemNos);
@@ -240,7 +240,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> OutCase(int inventory_no, Action<ServerApiResult> dst) { //케이스에서 인벤토리 보내기
 		const string protocol = "pkt_svr_inventory1_e_case_out_packet";
 		var src = default(Action<ElementCaseOutResponse>);
-		src = (obj) => dst(obj.result);
+		src = (response) => dst(response.result);
 		onElementCaseOut = src;
 		var itemNos = new int[] { inventory_no };
 		var packet = new ElementCaseOutController(itemNos);
@@ -256,7 +256,7 @@ public partial class CommonApi : CommonUtil {
 	/// The handler is not cleared here, so it stays registered after InCaseUnder returns.
 	/// </summary>
 	static public IEnumerator<object> GetCaseInformationState(Action<ElementCaseGetAddStatusResponse> dst) {
-		Action<ElementCaseGetAddStatusResponse> src = (obj) => dst(obj);
+		Action<ElementCaseGetAddStatusResponse> src = (response) => dst(response);
 		onElementCaseGetAddStatus = src;
 		yield return InCaseUnder();
 	}
@@ -266,7 +266,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> ModifyToSelectedHasSkillV2(ExecSelectedBonus[] attr_change_send, Action<ReinCarnationExecResponsePacket> dst) {
 		const string protocol = "pkt_svr_reincarnation1_e_exec_v2_packet";
 		var src = default(Action<ReinCarnationExecResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onReinCarnationExec = src;
 		var packet = new ReinCarnationExecController(attr_change_send);
 		var args = new object[] { packet };
@@ -280,7 +280,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> GetReinCarnationHistory(int rebirth_no, Action<ReinCarnationHistoryResponsePacket> dst) {
 		const string protocol = "pkt_svr_reincarnation1_c_get_history_packet";
 		var src = default(Action<ReinCarnationHistoryResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onReinCarnationHistory = src;
 		var packet = new ReinCarnationHistoryController(rebirth_no);
 		var args = new object[] { packet };
@@ -294,7 +294,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> GetBonusSkillSwapInfo(Action<ReinCarnationChangeBonusSkillResponsePacket> dst) {
 		const string protocol = "pkt_svr_reincarnation1_c_get_bonus_skill_swap_info_packet";
 		var src = default(Action<ReinCarnationChangeBonusSkillResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onReinCarnationChangeBonusSkill = src;
 		GameCommandApi.RequestCommand(protocol);
 		while (!SystemUI.InputLock(false)) {
@@ -306,7 +306,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> GetBonusSkillLearningInfo(Action<ReinCarnationLearningBonusSkillResponsePacket> dst) {
 		const string protocol = "pkt_svr_reincarnation1_c_get_bonus_skill_learning_info_packet";
 		var src = default(Action<ReinCarnationLearningBonusSkillResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onReinCarnationLearningBonusSkill = src;
 		GameCommandApi.RequestCommand(protocol);
 		while (!SystemUI.InputLock(false)) {
@@ -318,7 +318,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> GetBonusSkillSwapCheckInfo(Action<ReinCarnationChangeCheckBonusSkillResponsePacket> dst, uint target_buff, uint change_buff, int point) {
 		const string protocol = "pkt_svr_reincarnation1_c_get_bonus_skill_check_info_packet";
 		var src = default(Action<ReinCarnationChangeCheckBonusSkillResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onReinCarnationChangeCheckBonusSkill = src;
 		var packet = new ReinCarnationChangeCheckBonusSkillController(target_buff, change_buff, point);
 		var args = new object[]{ packet };
@@ -336,7 +336,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> OpenBoxSacri(Action<BoxMoveSacriResponse> dst) {
 		const string protocol = "pkt_svr_move2_c_box_sacri_packet";
 		var src = default(Action<BoxMoveSacriResponse>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onBoxMoveSacri = src;
 		GameCommandApi.RequestCommand(protocol);
 		yield return null;
@@ -345,7 +345,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> ExecSacri(Action<SacriResponse> dst) {
 		const string protocol = "pkt_svr_move2_c_sacri_packet";
 		var src = default(Action<SacriResponse>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onSacri = src;
 		GameCommandApi.RequestCommand(protocol);
 		yield return null;
@@ -356,7 +356,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> GetRecycleInfo(Action<Recycle.RecycleGetInfoResponsePacket> dst) {
 		const string protocol = "pkt_svr_gacha1_c_recycle_get_info_packet";
 		var src = default(Action<Recycle.RecycleGetInfoResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onRecycleGetInfo = src;
 		GameCommandApi.RequestCommand(protocol);
 		while (!SystemUI.InputLock(false)) {
@@ -368,7 +368,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> RecycleItemForPoint(Action<Recycle.RecycleExchageItemForPointResponsePacket> dst, int[] itemUniqueNos) {
 		const string protocol = "pkt_svr_gacha1_e_recycle_exchage_item_for_point_packet";
 		var src = default(Action<Recycle.RecycleExchageItemForPointResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onRecycleItemForPoint = src;
 		var packet = new Recycle.RecycleExchageItemForPointController(itemUniqueNos);
 		var args = new object[] { packet };
@@ -386,7 +386,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> RecyclePointForItem(Action<Recycle.RecycleExchagePointForItemResponsePacket> dst, int draw_count, int kind_no) {
 		const string protocol = "pkt_svr_gacha1_c_recycle_exchage_point_for_item_packet";
 		var src = default(Action<Recycle.RecycleExchagePointForItemResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onRecyclePointForItem = src;
 		var packet = new Recycle.RecycleExchagePointForItemController(draw_count, kind_no);
 		var args = new object[] { packet };
@@ -403,7 +403,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> GetBankStatus(Action<BankStatusResponse> dst) {
 		const string protocol = "pkt_svr_present1_c_multi_bank_bank_status_packet";
 		var src = default(Action<BankStatusResponse>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onBankStatus = src;
 		GameCommandApi.RequestCommand(protocol);
 		while (!SystemUI.InputLock(false)) {
@@ -419,7 +419,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> BankWithdraw(Action<BankWithdrawResponse> dst, int item_count) {
 		const string protocol = "pkt_svr_present1_e_multi_bank_withdraw_packet";
 		var src = default(Action<BankWithdrawResponse>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onBankWithdraw = src;
 		var packet = new BankWithdrawController(item_count);
 		var args = new object[] { packet };
@@ -433,7 +433,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> BankDeposit(Action<BankDepositResponse> dst, int item_count) {
 		const string protocol = "pkt_svr_present1_e_multi_bank_deposit_packet";
 		var src = default(Action<BankDepositResponse>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onBankDeposit = src;
 		var packet = new BankDepositController(item_count);
 		var args = new object[] { packet };
@@ -450,7 +450,7 @@ public partial class CommonApi : CommonUtil {
 
 		const string protocol = "pkt_svr_battle1_c_party_get_bonus_info_packet";
 		var src = default(Action<PartyGetBonusInfoResponse>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onPartyGetBonusInfo = src;
 		GameCommandApi.RequestCommand(protocol);
 		while (!SystemUI.InputLock(false)) {
@@ -464,7 +464,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> GetReliefList(Action<ReliefListResponsePacket> dst) {
 		const string protocol = "pkt_svr_ui_report_a_post_list_request_packet";
 		var src = default(Action<ReliefListResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onReliefList = src;
 		GameCommandApi.RequestCommand(protocol);
 		while (!SystemUI.InputLock(false)) {
@@ -479,7 +479,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> ReliefSetings(Action<ReliefSetingsResponsePacket> dst, long seq_ary) {
 		const string protocol = "pkt_svr_ui_report_e_post_mark_request_packet";
 		var src = default(Action<ReliefSetingsResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onReliefSetings = src;
 		var packet = new ReliefSetingsController(seq_ary);
 		var args = new object[] { packet };
@@ -546,7 +546,7 @@ public partial class CommonApi : CommonUtil {
 		// player confirms or cancels.
 		UIManager.MainUIVisible = false;
 		var result = false;
-		yield return GuildManager.CreateYesNoWindowTask((flag) => result = flag, StringTable.GetStringTable(StringTable.TableData.FIELD_EXIT_TITLE), message);
+		yield return GuildManager.CreateYesNoWindowTask((isYes) => result = isYes, StringTable.GetStringTable(StringTable.TableData.FIELD_EXIT_TITLE), message);
 		if(result) {
 			// An unknown field (null) is treated as a field that is not PVP.
 			if(field != null && field.field_rule == FieldVsRule.PVP) {
@@ -571,7 +571,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> PvpMakeRoom(Action<ServerApiResult, MapApiResult> dst) {
 		const string protocol = "pkt_svr_pvp_c_make_room_packet";
 		var src = default(Action<PvpMakeRoomResponsePacket>);
-		src = (obj) => dst(obj.result, obj.result_as_mapapi);
+		src = (response) => dst(response.result, response.result_as_mapapi);
 		onPvpMakeRoom = src;
 		GameCommandApi.RequestCommand(protocol);
 		while (!SystemUI.InputLock(false)) {
@@ -583,7 +583,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> PvpListRoom(Action<long, PvpRoomInfo[]> dst) {
 		const string protocol = "pkt_svr_pvp_c_list_room_packet";
 		var src = default(Action<PvpListRoomResponsePacket>);
-		src = (obj) => dst(obj.reserve_map_uid, obj.infoS);
+		src = (response) => dst(response.reserve_map_uid, response.infoS);
 		onPvpListRoom = src;
 		GameCommandApi.RequestCommand(protocol);
 		while (!SystemUI.InputLock(false)) {
@@ -597,7 +597,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> DefenceDataInit(Action<DefenseDataInitResponse> dst) {
 		const string protocol = "pkt_svr_grow_defense_c_init_packet";
 		var src = default(Action<DefenseDataInitResponse>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onDefenseDataInit = src;
 		var packet = new DefenseDataInitController();
 		var args = new object[] { packet };
@@ -613,7 +613,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> DefenceStatusGet(Action<DefenseStatusGetResponse> dst) {
 		const string protocol = "pkt_svr_grow_defense_c_status_get_packet";
 		var src = default(Action<DefenseStatusGetResponse>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onDefenseStatusGet = src;
 		var packet = new DefenseStatusGetController();
 		var args = new object[] { packet };
@@ -627,7 +627,7 @@ public partial class CommonApi : CommonUtil {
 	static public IEnumerator<object> DefenceResult(Action<DefenseResultResponsePacket> dst) {
 		const string protocol = "pkt_svr_grow_defense_c_result_packet";
 		var src = default(Action<DefenseResultResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onDefenseResult = src;
 		var packet = new DefenseResultController();
 		var args = new object[] { packet };
@@ -642,7 +642,7 @@ public partial class CommonApi : CommonUtil {
 	#region 방어전 랭킹
 	static public IEnumerator<object> DefenceTotalRanking(int mode, Action<DefenseRankingResponsePacket> dst) {
 		var src = default(Action<DefenseRankingResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onDefenseTotalRanking = src;
         // The protocol name comes from Module.gwl instead of a literal, unlike the other requests.
         GameCommandApi.RequestCommand(Module.gwl<string>(3999394139u), new object[]{ new DefenseRankingController(mode) });
@@ -654,7 +654,7 @@ public partial class CommonApi : CommonUtil {
 
 	static public IEnumerator<object> DefenceStageRanking(int mode, int stage_number, Action<DefenseRankingResponsePacket> dst) {
 		var src = default(Action<DefenseRankingResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onDefenseStageRanking = src;
 		GameCommandApi.RequestCommand(Module.gwl<string>(2767267086u), new object[]{ new DefenseRankingController(mode, stage_number) });
 		while (!SystemUI.InputLock(false)) {
@@ -664,7 +664,7 @@ public partial class CommonApi : CommonUtil {
 	}
 	static public IEnumerator<object> DefenceTotalRankingFriend(int mode, Action<DefenseRankingResponsePacket> dst) {
 		var src = default(Action<DefenseRankingResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onDefenseTotalRankingFriend = src;
         GameCommandApi.RequestCommand(Module.gwl<string>(3522283293u), new object[]{ new DefenseRankingController(mode) });
 		while (!SystemUI.InputLock(false)) {
@@ -675,7 +675,7 @@ public partial class CommonApi : CommonUtil {
 
 	static public IEnumerator<object> DefenceDetailRanking(long defence_log_id, Action<DefenseRankingDetailResponsePacket> dst) {
 		var src = default(Action<DefenseRankingDetailResponsePacket>);
-		src = (obj) => dst(obj);
+		src = (response) => dst(response);
 		onDefenseRankingDetail = src;
 		GameCommandApi.RequestCommand(Module.gwl<string>(2372676164u), new object[]{ new DefenseRankingDetailController(defence_log_id) });
 		while (!SystemUI.InputLock(false)) {
