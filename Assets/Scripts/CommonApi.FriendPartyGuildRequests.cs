@@ -57,12 +57,12 @@ public partial class CommonApi : CommonUtil
 	//単発
 	public IEnumerator SetPartySettingRequest(PARTY_DIVISION partyDivision, bool isShareExp, bool isLevelSync, System.Action<ServerApiResult> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<SetPartySettingRespons>(obj => dst(obj.result), new SetPartySettingRequest(partyDivision, isShareExp, isLevelSync));
+		yield return NetManager.inst.ExchangePacket<SetPartySettingRespons>(response => dst(response.result), new SetPartySettingRequest(partyDivision, isShareExp, isLevelSync));
 	}
 	//単発
 	public IEnumerator GetPartySettingRequest(System.Action<ServerApiResult, bool, bool> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<GetPartySettingRespons>(obj => dst(obj.Result, obj.IsShareExp, obj.IsLevelSync), new GetPartySettingRequest());
+		yield return NetManager.inst.ExchangePacket<GetPartySettingRespons>(response => dst(response.Result, response.IsShareExp, response.IsLevelSync), new GetPartySettingRequest());
 	}
 	//フリンジャー
 	public static IEnumerator<object> FriendAskRequest(int charactor_no, System.Action<ServerApiResult, bool> dst)
@@ -71,11 +71,11 @@ public partial class CommonApi : CommonUtil
 		// not lost. The filter passes only replies for this charactor_no, so replies for other
 		// targets never reach dst.
 		yield return NetManager.inst.SubscribePacket<FriendAskRespons>(
-			delegate(FriendAskRespons obj)
+			delegate(FriendAskRespons response)
 			{
-				dst(obj.result, obj.userResult);
+				dst(response.result, response.userResult);
 			},
-			(FriendAskRespons obj) => obj.charactor_no == charactor_no,
+			(FriendAskRespons response) => response.charactor_no == charactor_no,
 			0f
 			);
 		// This sends with a 30 second wait. The reply is delivered through the subscription above,
@@ -86,19 +86,19 @@ public partial class CommonApi : CommonUtil
 	//単発
 	public static IEnumerator FriendAnswerRequest(bool accept, System.Action<ServerApiResult> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<FriendAnswerRespons>(obj => dst(obj.result), new FriendAnswerRequest(accept));
+		yield return NetManager.inst.ExchangePacket<FriendAnswerRespons>(response => dst(response.result), new FriendAnswerRequest(accept));
 		yield break;
 	}
 	//単発
 	public static IEnumerator FriendDelRequest(int charactor_no, System.Action<ServerApiResult> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<FriendDelRespons>(obj => dst(obj.result), new FriendDelRequest(charactor_no));
+		yield return NetManager.inst.ExchangePacket<FriendDelRespons>(response => dst(response.result), new FriendDelRequest(charactor_no));
 		yield break;
 	}
 	//単発
 	public static IEnumerator FriendInfoRequest(System.Action<FriendInfo[]> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<FriendInfoResponsePacket>(obj => dst(obj.infoS), new FriendInfoRequestPacket());
+		yield return NetManager.inst.ExchangePacket<FriendInfoResponsePacket>(response => dst(response.infoS), new FriendInfoRequestPacket());
 		yield break;
 	}
 	//フリンジャー
@@ -122,11 +122,11 @@ public partial class CommonApi : CommonUtil
 		// Same order as the friend request: subscribe with a charactor_no filter first, then send.
 		// Swapping the two steps can drop the reply.
 		yield return NetManager.inst.SubscribePacket<PartyInviteAskRespons>(
-			delegate(PartyInviteAskRespons obj)
+			delegate(PartyInviteAskRespons response)
 			{
-				dst(obj.result, obj.userResult);
+				dst(response.result, response.userResult);
 			}, 
-			(PartyInviteAskRespons obj) => obj.charactor_no == charactor_no,
+			(PartyInviteAskRespons response) => response.charactor_no == charactor_no,
 			0f
 			);
 		yield return NetManager.inst.ExchangePacket<PartyInviteAskRespons>(new PartyInviteAskRequest(charactor_no), 30f);
@@ -135,7 +135,7 @@ public partial class CommonApi : CommonUtil
 	//単発
 	public static IEnumerator PartyInviteAnswerRequest(bool accept, System.Action<ServerApiResult> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<PartyInviteAnswerRespons>(obj => dst(obj.result), new PartyInviteAnswerRequest(accept));
+		yield return NetManager.inst.ExchangePacket<PartyInviteAnswerRespons>(response => dst(response.result), new PartyInviteAnswerRequest(accept));
 		yield break;
 	}
 	//単発
@@ -143,23 +143,23 @@ public partial class CommonApi : CommonUtil
 	{
 		// The returned value is discarded and not yielded. If ExchangePacket returns an
 		// enumerator, nothing here runs it, and the same holds for every void method below.
-		NetManager.inst.ExchangePacket<PartyInfoResponse>(obj => dst(obj.memberInfoS, obj.leaderInfo), new PartyInfoRequest());
+		NetManager.inst.ExchangePacket<PartyInfoResponse>(response => dst(response.memberInfoS, response.leaderInfo), new PartyInfoRequest());
 	}
 	//単発
 	public	void PartyInfoRequest_ext(System.Action<PartyMemberInfo[], PartyMemberInfo, bool> dst)
 	{
 		// The bool is true only when party_type is 1. Any other value gives false.
-		NetManager.inst.ExchangePacket<PartyInfoResponse>(obj => dst(obj.memberInfoS, obj.leaderInfo, obj.party_type == 1), new PartyInfoRequest());
+		NetManager.inst.ExchangePacket<PartyInfoResponse>(response => dst(response.memberInfoS, response.leaderInfo, response.party_type == 1), new PartyInfoRequest());
 	}
 	//単発
 	public	void PartyInfoRequest_ext2(System.Action<PartyMemberInfo[], PartyMemberInfo, bool, long> dst)
 	{
-		NetManager.inst.ExchangePacket<PartyInfoResponse>(obj => dst(obj.memberInfoS, obj.leaderInfo, obj.party_type == 1, obj.party_id), new PartyInfoRequest());
+		NetManager.inst.ExchangePacket<PartyInfoResponse>(response => dst(response.memberInfoS, response.leaderInfo, response.party_type == 1, response.party_id), new PartyInfoRequest());
 	}
 	//単発
 	public static IEnumerator PartyInfoFromPartyNoRequest(long party_id, System.Action<ServerApiResult, List<PartyInfoFromPartyNoResponse.MemberInfo>> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<PartyInfoFromPartyNoResponse>(obj => dst(obj.Result, obj.MemberInfos), new PartyInfoFromPartyNoRequest(party_id));
+		yield return NetManager.inst.ExchangePacket<PartyInfoFromPartyNoResponse>(response => dst(response.Result, response.MemberInfos), new PartyInfoFromPartyNoRequest(party_id));
 		yield break;
 	}
 	//フリンジャー
@@ -178,25 +178,25 @@ public partial class CommonApi : CommonUtil
 	//単発
 	public static IEnumerator PartyLevelSyncInfoRequest(System.Action<ServerApiResult, bool> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<PartyLevelSyncInfoResponse>(obj => dst(obj.Result, obj.IsStatusCorrect), new PartyLevelSyncInfoRequest());
+		yield return NetManager.inst.ExchangePacket<PartyLevelSyncInfoResponse>(response => dst(response.Result, response.IsStatusCorrect), new PartyLevelSyncInfoRequest());
 		yield break;
 	}
 	//単発
 	public static IEnumerator PartyLevelSyncInfoCharaRequest(int character_no, System.Action<ServerApiResult, bool> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<PartyLevelSyncInfoCharaResponse>(obj => dst(obj.Result, obj.IsStatusCorrect), new PartyLevelSyncInfoCharaRequest(character_no));
+		yield return NetManager.inst.ExchangePacket<PartyLevelSyncInfoCharaResponse>(response => dst(response.Result, response.IsStatusCorrect), new PartyLevelSyncInfoCharaRequest(character_no));
 		yield break;
 	}
 	//単発
 	public static IEnumerator ItemBuildupSend(byte item_box_type, int equipment_no, int material_no, System.Action<ServerApiResult, int> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<ItemBuildupRespons>(obj => dst(obj.result, obj.buildup_value), new ItemBuildupRequest(item_box_type, equipment_no, material_no));
+		yield return NetManager.inst.ExchangePacket<ItemBuildupRespons>(response => dst(response.result, response.buildup_value), new ItemBuildupRequest(item_box_type, equipment_no, material_no));
 		yield break;
 	}
 	//単発
 	public static IEnumerator ItemBuildup2Send(byte item_box_type, int equipment_no, int material_no, System.Action<ServerApiResult, int, ItemBuildup2Respons.SUCCESS_CODE> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<ItemBuildup2Respons>(obj => dst(obj.result, obj.buildup_value, obj.success_code), new ItemBuildup2Request(item_box_type, equipment_no, material_no));
+		yield return NetManager.inst.ExchangePacket<ItemBuildup2Respons>(response => dst(response.result, response.buildup_value, response.success_code), new ItemBuildup2Request(item_box_type, equipment_no, material_no));
 		yield break;
 	}
 	#endregion party
@@ -207,14 +207,14 @@ public partial class CommonApi : CommonUtil
 		// Subscribing first matters because NonblockPacket does not wait for a reply. Every
 		// CreationResponsePacket reaches dst, whether or not it answers this request, and
 		// creation_no is never sent.
-		yield return NetManager.inst.SubscribePacket<CreationResponsePacket>(obj => dst(obj));
+		yield return NetManager.inst.SubscribePacket<CreationResponsePacket>(response => dst(response));
 		yield return NetManager.inst.NonblockPacket(new CreatePartyRequestPacket());
 		yield break;
 	}
 	//単発
 	public static IEnumerator CreateGetListSend(System.Action<CreationListResponsePacket> dst)
 	{
-		yield return NetManager.inst.ExchangePacket<CreationListResponsePacket>(obj => dst(obj), new CreateGetListRequestPacket());
+		yield return NetManager.inst.ExchangePacket<CreationListResponsePacket>(response => dst(response), new CreateGetListRequestPacket());
 		yield break;
 	}
 	//単発
@@ -222,7 +222,7 @@ public partial class CommonApi : CommonUtil
 	{
 		// The caller builds the request object. Replies come only through the unfiltered
 		// subscription.
-		yield return NetManager.inst.SubscribePacket<CreationResponsePacket>(obj => dst(obj));
+		yield return NetManager.inst.SubscribePacket<CreationResponsePacket>(response => dst(response));
 		yield return NetManager.inst.NonblockPacket(request);
 		yield break;
 	}
@@ -231,21 +231,21 @@ public partial class CommonApi : CommonUtil
 	{
 		// The six numeric arguments are passed through unchecked in this order. Swapping two
 		// ushort arguments still compiles.
-		yield return NetManager.inst.SubscribePacket<CreationResponsePacket>(obj => dst(obj));
+		yield return NetManager.inst.SubscribePacket<CreationResponsePacket>(response => dst(response));
 		yield return NetManager.inst.NonblockPacket(new CreateExecAddRequestPacket(creation_no, exec_user_slot, need_user_slot, delay_progress, select_random_weapon_idx, result_code_set_numerator));
 		yield break;
 	}
 	//単発
 	public static IEnumerator CreateUserQuitSend(ushort creation_no, sbyte force_value, System.Action<CreationResponsePacket> dst)
 	{
-		yield return NetManager.inst.SubscribePacket<CreationResponsePacket>(obj => dst(obj));
+		yield return NetManager.inst.SubscribePacket<CreationResponsePacket>(response => dst(response));
 		yield return NetManager.inst.NonblockPacket(new CreateUserQuitRequestPacket(creation_no, force_value));
 		yield break;
 	}
 	//単発
 	public static IEnumerator CreateUserPermissionSend(ushort creation_no, byte permission_value, System.Action<CreationResponsePacket> dst)
 	{
-		yield return NetManager.inst.SubscribePacket<CreationResponsePacket>(obj => dst(obj));
+		yield return NetManager.inst.SubscribePacket<CreationResponsePacket>(response => dst(response));
 		yield return NetManager.inst.NonblockPacket(new CreateUserPermissionRequestPacket(creation_no, permission_value));
 		yield break;
 	}
@@ -254,100 +254,100 @@ public partial class CommonApi : CommonUtil
 	//単発
 	public	void GuildCreateRequest(string name, string comment, byte icon_id, System.Action<ServerApiResult> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildCreateRespons>(obj => dst(obj.result), new GuildCreateRequest(name, comment, icon_id));
+		NetManager.inst.ExchangePacket<GuildCreateRespons>(response => dst(response.result), new GuildCreateRequest(name, comment, icon_id));
 	}
 	//単発
 	public	void GuildDeleteRequest(long guild_no, System.Action<ServerApiResult> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildDeleteRespons>(obj => dst(obj.result), new GuildDeleteRequest(guild_no));
+		NetManager.inst.ExchangePacket<GuildDeleteRespons>(response => dst(response.result), new GuildDeleteRequest(guild_no));
 	}
 	//単発
 	public	void GuildInfoSetRequest_1(long guild_no, string name, string comment, System.Action<ServerApiResult> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildInfoSetRespons>(obj => dst(obj.result), new GuildInfoSetRequest(guild_no, name, comment));
+		NetManager.inst.ExchangePacket<GuildInfoSetRespons>(response => dst(response.result), new GuildInfoSetRequest(guild_no, name, comment));
 	}
 	//単発
 	public	void GuildInfoSetRequest_2(long guild_no, byte icon_id, System.Action<ServerApiResult> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildInfoSetRespons>(obj => dst(obj.result), new GuildInfoSetRequest(guild_no, icon_id));
+		NetManager.inst.ExchangePacket<GuildInfoSetRespons>(response => dst(response.result), new GuildInfoSetRequest(guild_no, icon_id));
 	}
 	//単発
 	public	void GuildInfoGetRequest(long guild_no, System.Action<GuildInfo, GuildMemberInfo[]> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildInfoGetRespons>(obj => dst(obj.info, obj.member_infoS), new GuildInfoGetRequest(guild_no));
+		NetManager.inst.ExchangePacket<GuildInfoGetRespons>(response => dst(response.info, response.member_infoS), new GuildInfoGetRequest(guild_no));
 	}
 	//単発
 	public	void GuildMemberAddRequest(long guild_no, int character_no, System.Action<ServerApiResult> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildMemberAddRespons>(obj => dst(obj.result), new GuildMemberAddRequest(guild_no, character_no));
+		NetManager.inst.ExchangePacket<GuildMemberAddRespons>(response => dst(response.result), new GuildMemberAddRequest(guild_no, character_no));
 	}
 	//単発
 	public	void GuildMemberRemoveRequest(long guild_no, int character_no, System.Action<ServerApiResult> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildMemberRemoveRespons>(obj => dst(obj.result), new GuildMemberRemoveRequest(guild_no, character_no));
+		NetManager.inst.ExchangePacket<GuildMemberRemoveRespons>(response => dst(response.result), new GuildMemberRemoveRequest(guild_no, character_no));
 	}
 	//単発
 	public	void GuildPermissionGetRequest(long guild_no, int character_no, System.Action<int, bool, bool> dst)
 	{
 		// guild_no goes out as long but comes back as int. The argument is a separate value from
 		// the one the response returns.
-		NetManager.inst.ExchangePacket<GuildPermissionGetRespons>(obj => dst(obj.guild_no, obj.permission_scout, obj.permission_garage), new GuildPermissionGetRequest(guild_no, character_no));
+		NetManager.inst.ExchangePacket<GuildPermissionGetRespons>(response => dst(response.guild_no, response.permission_scout, response.permission_garage), new GuildPermissionGetRequest(guild_no, character_no));
 	}
 	//単発
     public	void GuildPermissionSetRequest_1(long guild_no, int character_no, bool permission_scout, System.Action<ServerApiResult> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildPermissionSetRespons>(obj => dst(obj.result), new GuildPermissionSetRequest(guild_no, character_no, permission_scout));
+		NetManager.inst.ExchangePacket<GuildPermissionSetRespons>(response => dst(response.result), new GuildPermissionSetRequest(guild_no, character_no, permission_scout));
 	}
 	//単発
 	public	void GuildApplicationGetRequest(System.Action<bool, int, bool?> dst)
 	{
         // last_result is null when the response has no earlier result. Callers must handle all
         // three states.
-        NetManager.inst.ExchangePacket<GuildApplicationGetRespons>(obj => dst(obj.enable, obj.guild_no, obj.last_result), new GuildApplicationGetRequest());
+        NetManager.inst.ExchangePacket<GuildApplicationGetRespons>(response => dst(response.enable, response.guild_no, response.last_result), new GuildApplicationGetRequest());
 	}
 	//単発
 	public	void GuildApplicationSetRequest(int guild_no, System.Action<ServerApiResult> dst)
 	{
 		// Takes an int guild number, unlike the long used by the other guild calls.
-		NetManager.inst.ExchangePacket<GuildApplicationSetRespons>(obj => dst(obj.result), new GuildApplicationSetRequest(guild_no));
+		NetManager.inst.ExchangePacket<GuildApplicationSetRespons>(response => dst(response.result), new GuildApplicationSetRequest(guild_no));
 	}
 	//単発
 	public	void GuildApllicationListRequest(long guild_no, System.Action<GuildApplicationListRespons.GuildApplicationInfo[]> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildApplicationListRespons>(obj => dst(obj.infoS), new GuildApplicationListRequest(guild_no));
+		NetManager.inst.ExchangePacket<GuildApplicationListRespons>(response => dst(response.infoS), new GuildApplicationListRequest(guild_no));
 	}
 	//単発
 	public	void GuildRecruitSetRequest(byte amount, short lv_min, short lv_max, string message, byte want_class, System.Action<ServerApiResult> dst)
 	{
 		// lv_min and lv_max are passed unchecked, so a reversed range is sent as is.
-		NetManager.inst.ExchangePacket<GuildRecruitSetRespons>(obj => dst(obj.result), new GuildRecruitSetRequest(amount, lv_min, lv_max, message,want_class));
+		NetManager.inst.ExchangePacket<GuildRecruitSetRespons>(response => dst(response.result), new GuildRecruitSetRequest(amount, lv_min, lv_max, message,want_class));
 
 	}
 	//単発
 	public	void GuildApplicationRefuseRequest(long guild_no, int character_no, string comment, System.Action<ServerApiResult> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildApplicationRefuseRespons>(obj => dst(obj.result), new GuildApplicationRefuseRequest(guild_no, character_no, comment));
+		NetManager.inst.ExchangePacket<GuildApplicationRefuseRespons>(response => dst(response.result), new GuildApplicationRefuseRequest(guild_no, character_no, comment));
 	}
 	//単発
 	public	void GuildRecruitGetRequest(System.Action<GuildAsyncRecruitExec.RecruitData> dst)
 	{
 		// The response policy field is passed as the last RecruitData argument.
-		NetManager.inst.ExchangePacket<GuildRecruitGetRespons>(obj => dst(new GuildAsyncRecruitExec.RecruitData(obj.amount, obj.lv_min, obj.lv_max, obj.message, obj.policy)), new GuildRecruitGetRequest());
+		NetManager.inst.ExchangePacket<GuildRecruitGetRespons>(response => dst(new GuildAsyncRecruitExec.RecruitData(response.amount, response.lv_min, response.lv_max, response.message, response.policy)), new GuildRecruitGetRequest());
 	}
 	//単発
 	public	void GuildRecruitListRequest(System.Action<GuildRecruitListRespons.GuildRecruitInfo[], bool> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildRecruitListRespons>(obj => dst(obj.infoS, obj.exist_next), new GuildRecruitListRequest());
+		NetManager.inst.ExchangePacket<GuildRecruitListRespons>(response => dst(response.infoS, response.exist_next), new GuildRecruitListRequest());
 	}
 	//単発
 	public	void GuildRecruitListRequest(byte area, System.Action<GuildRecruitListRespons.GuildRecruitInfo[], bool> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildRecruitListRespons>(obj => dst(obj.infoS, obj.exist_next), new GuildRecruitListRequest(area));
+		NetManager.inst.ExchangePacket<GuildRecruitListRespons>(response => dst(response.infoS, response.exist_next), new GuildRecruitListRequest(area));
 	}
 	//単発
 	public	void GuildPaymentRequest(int payment, System.Action<ServerApiResult> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildPaymentRespons>(obj => dst(obj.result), new GuildPaymentRequest(payment));
+		NetManager.inst.ExchangePacket<GuildPaymentRespons>(response => dst(response.result), new GuildPaymentRequest(payment));
 	}
 	//単発
 	public	void GuildStoreRequest(int store, System.Action<ServerApiResult> dst)
@@ -355,19 +355,19 @@ public partial class CommonApi : CommonUtil
 		// Withdrawing goes through the payment request with the amount negated, so the server
 		// tells a deposit from a withdrawal only by sign. A store of 500 sends -500. A negative
 		// store sends a positive amount and becomes a deposit, and int.MinValue negates to itself.
-		NetManager.inst.ExchangePacket<GuildPaymentRespons>(obj => dst(obj.result), new GuildPaymentRequest(-store));
+		NetManager.inst.ExchangePacket<GuildPaymentRespons>(response => dst(response.result), new GuildPaymentRequest(-store));
 	}
 	//単発
 	public	void GuildPaymentListRequest(System.Action<ServerApiResult> dst)
 	{
-		NetManager.inst.ExchangePacket<GuildPaymentListRespons>(obj => dst(obj.result), new GuildPaymentListRequest());
+		NetManager.inst.ExchangePacket<GuildPaymentListRespons>(response => dst(response.result), new GuildPaymentListRequest());
 	}
 	//単発
 	public void GuildSkillGetRequest(System.Action<ServerApiResult> dst, int type)
     {
         // The int is cast straight to REQUEST_TYPE_ID with no range check. Undefined values are
         // sent as they are.
-        NetManager.inst.ExchangePacket<LerningGuildSkillRespons>(obj => dst(obj.result), new LerningGuildSkillRequest((LerningGuildSkillRequest.REQUEST_TYPE_ID)type));
+        NetManager.inst.ExchangePacket<LerningGuildSkillRespons>(response => dst(response.result), new LerningGuildSkillRequest((LerningGuildSkillRequest.REQUEST_TYPE_ID)type));
     }
     #endregion
 }
