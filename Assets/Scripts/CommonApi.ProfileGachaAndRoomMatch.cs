@@ -124,39 +124,39 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static Coroutine DefenseRankingDetail(System.Action<DefenseRankingDetailResponsePacket> dst, int rank)
     {
-        return NetManager.inst.ExchangePacket<DefenseRankingDetailResponsePacket>(delegate (DefenseRankingDetailResponsePacket obj)
+        return NetManager.inst.ExchangePacket<DefenseRankingDetailResponsePacket>(delegate (DefenseRankingDetailResponsePacket response)
         {
-            dst(obj);
+            dst(response);
         }, new DefenseRankingDetailRequestPacket(rank));
     }
 
     public static Coroutine DefenseRankingDetailUser(System.Action<DefenseRankingDetailResponsePacket> dst, int playerno)
     {
-        return NetManager.inst.ExchangePacket<DefenseRankingDetailResponsePacket>(delegate (DefenseRankingDetailResponsePacket obj)
+        return NetManager.inst.ExchangePacket<DefenseRankingDetailResponsePacket>(delegate (DefenseRankingDetailResponsePacket response)
         {
-            dst(obj);
+            dst(response);
         }, new DefenseRankingDetailRequestPacket(playerno));
     }
 
     public static Coroutine DefenseStaminaRecoverItemUse(System.Action<DefenseStaminaRecoverItemUseResponse> dst)
     {
-        return NetManager.inst.ExchangePacket<DefenseStaminaRecoverItemUseResponse>(delegate (DefenseStaminaRecoverItemUseResponse obj)
+        return NetManager.inst.ExchangePacket<DefenseStaminaRecoverItemUseResponse>(delegate (DefenseStaminaRecoverItemUseResponse response)
         {
-            dst(obj);
+            dst(response);
         }, new DefenseStaminaRecoverItemUseRequest());
     }
 
     // 編成装備セット設定
     public static Coroutine EquipSetSave(List<CharacterLayoutEquip> saveDataList, System.Action<EquipSetSaveResponse> dst)
     {
-        return NetManager.inst.ExchangePacket(delegate (EquipSetSaveResponse obj) { dst(obj); }, new EquipSetSaveRequest(saveDataList));
+        return NetManager.inst.ExchangePacket(delegate (EquipSetSaveResponse response) { dst(response); }, new EquipSetSaveRequest(saveDataList));
     }
 
 
     // 編成装備セット取得
     public static Coroutine EquipSetLoad(System.Action<EquipSetLoadResponse> dst)
     {
-        return NetManager.inst.ExchangePacket(delegate (EquipSetLoadResponse obj) { dst(obj); }, new EquipSetLoadRequest());
+        return NetManager.inst.ExchangePacket(delegate (EquipSetLoadResponse response) { dst(response); }, new EquipSetLoadRequest());
     }
 
 
@@ -165,14 +165,14 @@ public partial class CommonApi : CommonUtil
     {
         // This overload sends no equipment list and passes false as the last flag. The
         // partial-equip overload below passes the list with true.
-        return NetManager.inst.ExchangePacket(delegate (EquipSetEquipResponse obj) { dst(obj); }, new EquipSetEquipRequest(index, false));
+        return NetManager.inst.ExchangePacket(delegate (EquipSetEquipResponse response) { dst(response); }, new EquipSetEquipRequest(index, false));
     }
 
 
     // 編成装備セット部分装備
     public static Coroutine EquipSetEquip(int index, List<SetCharacterEquip> setCharacterEquipList, System.Action<EquipSetEquipResponse> dst)
     {
-        return NetManager.inst.ExchangePacket(delegate (EquipSetEquipResponse obj) { dst(obj); }, new EquipSetEquipRequest(index, setCharacterEquipList, true));
+        return NetManager.inst.ExchangePacket(delegate (EquipSetEquipResponse response) { dst(response); }, new EquipSetEquipRequest(index, setCharacterEquipList, true));
     }
 
     #region onlinePvp
@@ -184,9 +184,9 @@ public partial class CommonApi : CommonUtil
     {
         // The response carries both a server result and a map API result. Per the summary, on
         // success the caller can move on without a separate map request.
-        return NetManager.inst.ExchangePacket((PvpMakeRoomResponsePacket obj) =>
+        return NetManager.inst.ExchangePacket((PvpMakeRoomResponsePacket response) =>
         {
-            dst(obj.result, obj.result_as_mapapi);
+            dst(response.result, response.result_as_mapapi);
         }, MakeRoomRequest(pvpMode, sportNo, modeSportDetail));
     }
 
@@ -196,12 +196,12 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static Coroutine RandomMatchStart(Action<long, PvpRoomInfo[]> dst, PvpRoomMode pvpMode, int sportNo = 0)
     {
-        return NetManager.inst.ExchangePacket((PvpRandomMatchResponsePacket obj) =>
+        return NetManager.inst.ExchangePacket((PvpRandomMatchResponsePacket response) =>
         {
             // Only this PvP wrapper checks dst for null; the others call it directly and throw if
             // it is null.
             if (dst != null)
-                dst(obj.reserve_map_uid, obj.infoS);
+                dst(response.reserve_map_uid, response.infoS);
         }, RandomMatchRequest(pvpMode, sportNo));
     }
 
@@ -211,9 +211,9 @@ public partial class CommonApi : CommonUtil
     public static Coroutine ListRoomStart(Action<long, PvpRoomInfo[]> dst, PvpRoomMode pvpMode, uint playerno = 0)
     {
         // This overload always asks for page 0 with sportNo 0, and playerno defaults to 0.
-        return NetManager.inst.ExchangePacket((PvpListRoomResponsePacket obj) =>
+        return NetManager.inst.ExchangePacket((PvpListRoomResponsePacket response) =>
         {
-            dst(obj.reserve_map_uid, obj.infoS);
+            dst(response.reserve_map_uid, response.infoS);
         }, ListRoomRequest(false, 0, pvpMode, sportNo: 0, playerno: playerno));
     }
 
@@ -222,9 +222,9 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static Coroutine ListRoomStart(Action<long, PvpRoomInfo[]> dst, PvpRoomMode pvpMode, int sportNo)
     {
-        return NetManager.inst.ExchangePacket((PvpListRoomResponsePacket obj) =>
+        return NetManager.inst.ExchangePacket((PvpListRoomResponsePacket response) =>
         {
-            dst(obj.reserve_map_uid, obj.infoS);
+            dst(response.reserve_map_uid, response.infoS);
         }, ListRoomRequest(false, 0, pvpMode, sportNo));
     }
     #region test
@@ -262,8 +262,8 @@ public partial class CommonApi : CommonUtil
     //--------------------------------------------------------------------
     public static Coroutine TotalPointRankingEventDataInit(uint gameEventNo, System.Action<TotalPointRankingEventDataInitResponse> dst)
     {
-        return NetManager.inst.ExchangePacket((TotalPointRankingEventDataInitResponse obj) => {
-            dst(obj);
+        return NetManager.inst.ExchangePacket((TotalPointRankingEventDataInitResponse response) => {
+            dst(response);
         }, new TotalPointRankingEventDataInitRequest(gameEventNo));
     }
 
@@ -274,29 +274,29 @@ public partial class CommonApi : CommonUtil
     /// </summary>
     public static Coroutine TotalPointRankingEventStatusGet(uint gameEventNo, uint rankingEventNo, uint gameEventGroupNo, System.Action<TotalPointRankingEventStatusGetResponse> dst)
     {
-        return NetManager.inst.ExchangePacket((TotalPointRankingEventStatusGetResponse obj) => {
-            dst(obj);
+        return NetManager.inst.ExchangePacket((TotalPointRankingEventStatusGetResponse response) => {
+            dst(response);
         }, new TotalPointRankingEventStatusGetRequest(gameEventNo, rankingEventNo, gameEventGroupNo));
     }
 
     public static Coroutine TotalPointRankingEventResultShownGet(uint rankingEventNo, System.Action<TotalPointRankingEventResultResponsePacket > dst )
     {
-        return NetManager.inst.ExchangePacket((TotalPointRankingEventResultResponsePacket obj) => {
-            dst(obj);
+        return NetManager.inst.ExchangePacket((TotalPointRankingEventResultResponsePacket response) => {
+            dst(response);
         }, new TotalPointRankingEventResultRequestPacket(rankingEventNo));
     }
 
     public static Coroutine TotalPointRankingEventRankingGet(uint gameEventNo, uint rankingEventNo, uint gameEventGroupNo, System.Action<TotalPointRankingEventRankingResponse> dst)
     {
-        return NetManager.inst.ExchangePacket((TotalPointRankingEventRankingResponse obj) => {
-            dst(obj);
+        return NetManager.inst.ExchangePacket((TotalPointRankingEventRankingResponse response) => {
+            dst(response);
         }, new TotalPointRankingEventRankingRequest( gameEventNo,  rankingEventNo,  gameEventGroupNo));
     }
 
     public static Coroutine TotalPointRankingEventMyRankingDataGet(uint gameEventNo, System.Action<TotalPointRankingEventMyRankingDataResponse> dst)
     {
-        return NetManager.inst.ExchangePacket((TotalPointRankingEventMyRankingDataResponse obj) => {
-            dst(obj);
+        return NetManager.inst.ExchangePacket((TotalPointRankingEventMyRankingDataResponse response) => {
+            dst(response);
         }, new TotalPointRankingEventMyRankingDataRequest(gameEventNo));
     }
 
@@ -314,17 +314,17 @@ public partial class CommonApi : CommonUtil
 
     public static Coroutine AsfGuildBattleGetScore(System.Action<AsfGuildBattleGetScoreResponsePacket> dst, uint asfPlayerNo)
     {
-        return NetManager.inst.ExchangePacket((AsfGuildBattleGetScoreResponsePacket obj) =>
+        return NetManager.inst.ExchangePacket((AsfGuildBattleGetScoreResponsePacket response) =>
         {
-            dst(obj);
+            dst(response);
         }, new AsfGuildBattleGetScoreRequestPacket(asfPlayerNo));
     }
 
     public static Coroutine AsfGuildBattleGetResult(System.Action<AsfGuildBattleGetResultResponsePacket> dst, uint asfPlayerNo, uint gbBtId)
     {
-        return NetManager.inst.ExchangePacket((AsfGuildBattleGetResultResponsePacket obj) =>
+        return NetManager.inst.ExchangePacket((AsfGuildBattleGetResultResponsePacket response) =>
         {
-            dst(obj);
+            dst(response);
         }, new AsfGuildBattleGetResultRequestPacket(asfPlayerNo, gbBtId));
     }
 }
