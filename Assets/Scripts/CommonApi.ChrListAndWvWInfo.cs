@@ -25,7 +25,7 @@ public partial class CommonApi : CommonUtil
         NetManager.inst.packetRecieveEvent += handler;   
 
         /* stage 0 */
-        yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>(obj => chrListPacket = obj, new ChrListRequestPacket());
+        yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>(response => chrListPacket = response, new ChrListRequestPacket());
 
         chrNum = chrListPacket.inChrNum;
         // This replaces the caller's array. The result reaches the caller only through dst, never
@@ -61,102 +61,102 @@ public partial class CommonApi : CommonUtil
 
     public static object PartyGetMyAcceptParty(Action<PartyAcceptInfo> dst)
     {
-        return NetManager.inst.ExchangePacket((AreaPartyGetMyAcceptPartyResponse obj) => dst(obj.AcceptInfo), new AreaPartyGetMyAcceptPartyRequest() );
+        return NetManager.inst.ExchangePacket((AreaPartyGetMyAcceptPartyResponse response) => dst(response.AcceptInfo), new AreaPartyGetMyAcceptPartyRequest() );
     }
 
     public static object GuildChangeMasterAsk(Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((GuildChangeMasterAskResponse obj) => dst(obj.result), new GuildChangeMasterAskRequest() );
+        return NetManager.inst.ExchangePacket((GuildChangeMasterAskResponse response) => dst(response.result), new GuildChangeMasterAskRequest() );
     }
 
     public static object GuildChangeMasterAns(bool b, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((GuildChangeMasterAnsResponse obj) => dst(obj.result), new GuildChangeMasterAnsRequest() { inisAgree=b} );
+        return NetManager.inst.ExchangePacket((GuildChangeMasterAnsResponse response) => dst(response.result), new GuildChangeMasterAnsRequest() { inisAgree=b} );
     }
 
     public static object GuildSetSubLeader(int t_no, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((GuildSetSubLeaderResponse obj) => dst(obj.result), new GuildSetSubLeaderRequest() { TargetNo=t_no } );
+        return NetManager.inst.ExchangePacket((GuildSetSubLeaderResponse response) => dst(response.result), new GuildSetSubLeaderRequest() { TargetNo=t_no } );
     }
 
     public static object WvWGetForceInfo(Action<WvWForceInfo[]> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWGetforceInfoResponse obj) => dst(obj.infoS), new WvWGetforceInfoRequest() );
+        return NetManager.inst.ExchangePacket((WvWGetforceInfoResponse response) => dst(response.infoS), new WvWGetforceInfoRequest() );
     }
 
     public static object WvWGetNewForceInfo(Action<WvWForceInfo[]> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWGetforceInfoResponse obj) => dst(obj.infoS), new WvWGetforceInfoRequest() );
+        return NetManager.inst.ExchangePacket((WvWGetforceInfoResponse response) => dst(response.infoS), new WvWGetforceInfoRequest() );
     }
 
     public static object WvWGetFieldInfo(int no, Action<WvWFieldInfo[], WvWFieldOBj[]> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWGetFieldInfoResponse obj) => dst(obj.infoS, obj.objinfoS), new WvWGetFieldInfoRequest() { CityNo=no } );
+        return NetManager.inst.ExchangePacket((WvWGetFieldInfoResponse response) => dst(response.infoS, response.objinfoS), new WvWGetFieldInfoRequest() { CityNo=no } );
     }
 
     public static object WvWObjectHeal(int no, int targetNo, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWObjectHealResponsePacket obj) => dst(obj.result), new WvWObjectHealRequestPacket() { field_no=no, id=targetNo } );
+        return NetManager.inst.ExchangePacket((WvWObjectHealResponsePacket response) => dst(response.result), new WvWObjectHealRequestPacket() { field_no=no, id=targetNo } );
     }
 
     public static object WvWObjectAddStatus(int no, int targetNo, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWObjectAddStatusResponsePacket obj) => dst(obj.result), new WvWObjectAddStatusRequestPacket() { field_no=no, id=targetNo } );
+        return NetManager.inst.ExchangePacket((WvWObjectAddStatusResponsePacket response) => dst(response.result), new WvWObjectAddStatusRequestPacket() { field_no=no, id=targetNo } );
     }
 
     public static object WvWPassField(int no, int nextno, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWPassFieldResponsePacket obj) => dst(obj.result), new WvWPassFieldRequestPacket() { field_no=no, nextField_no=nextno } );
+        return NetManager.inst.ExchangePacket((WvWPassFieldResponsePacket response) => dst(response.result), new WvWPassFieldRequestPacket() { field_no=no, nextField_no=nextno } );
     }
 
     public static object WvWTransportField(int no, int targetno, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWTransportFieldResponsePacket obj) => dst(obj.result), new WvWTransportFieldRequestPacket() { field_no=no, target=targetno } );
+        return NetManager.inst.ExchangePacket((WvWTransportFieldResponsePacket response) => dst(response.result), new WvWTransportFieldRequestPacket() { field_no=no, target=targetno } );
     }
 
     public static object WvWCharge(int no, int atkType, Action<WvWChargeResponsePacket> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWChargeResponsePacket obj) => dst(obj ), new WvWChargeRequestPacket() { field_no=no, atkType=atkType } );
+        return NetManager.inst.ExchangePacket((WvWChargeResponsePacket response) => dst(response ), new WvWChargeRequestPacket() { field_no=no, atkType=atkType } );
     }
 
     public static object WvWSpecialAdd1(int no, int ownerNo, int targetNo, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWSpecialSummonResponsePacket obj) => dst(obj.result), new WvWSpecialSummonRequestPacket() { field_no=no, owner=ownerNo, target=targetNo } );
+        return NetManager.inst.ExchangePacket((WvWSpecialSummonResponsePacket response) => dst(response.result), new WvWSpecialSummonRequestPacket() { field_no=no, owner=ownerNo, target=targetNo } );
     }
 
     public static object WvWSpecialAdd2(int no, int ownerNo, int targetNo, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWSpecialSummonResponsePacket obj) => dst(obj.result), new WvWSpecialSummonRequestPacket() { field_no=no, owner=ownerNo, target=targetNo } );
+        return NetManager.inst.ExchangePacket((WvWSpecialSummonResponsePacket response) => dst(response.result), new WvWSpecialSummonRequestPacket() { field_no=no, owner=ownerNo, target=targetNo } );
     }
 
     public static object WvWSpecialAdd3(int no, int ownerNo, int targetNo, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWSpecialSummonResponsePacket obj) => dst(obj.result), new WvWSpecialSummonRequestPacket() { field_no=no, owner=ownerNo, target=targetNo } );
+        return NetManager.inst.ExchangePacket((WvWSpecialSummonResponsePacket response) => dst(response.result), new WvWSpecialSummonRequestPacket() { field_no=no, owner=ownerNo, target=targetNo } );
     }
 
     public static object WvWObjectMenuInfoGet(int field_no, int no, int itemid, ObjMenuType type, Action<WvWObjectMenuInfoGetResponsePacket> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWObjectMenuInfoGetResponsePacket obj) => dst(obj), new WvWObjectMenuInfoGetRequestPacket() { field_no = field_no, no = no, itemid = itemid, menutype = (int)type} );
+        return NetManager.inst.ExchangePacket((WvWObjectMenuInfoGetResponsePacket response) => dst(response), new WvWObjectMenuInfoGetRequestPacket() { field_no = field_no, no = no, itemid = itemid, menutype = (int)type} );
     }
 
     public static object WvWReturnLobby(Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWReturnLobbyResponsePacket obj) => dst(obj.result), new WvWReturnLobbyRequestPacket() );
+        return NetManager.inst.ExchangePacket((WvWReturnLobbyResponsePacket response) => dst(response.result), new WvWReturnLobbyRequestPacket() );
     }
 
     public static object WvWObjectAddStatus3(int no, int targetNo, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWObjectAddStatus2ResponsePacket obj) => dst(obj.result), new WvWObjectAddStatus2RequestPacket() { field_no=no, target=targetNo } );
+        return NetManager.inst.ExchangePacket((WvWObjectAddStatus2ResponsePacket response) => dst(response.result), new WvWObjectAddStatus2RequestPacket() { field_no=no, target=targetNo } );
     }
 
     public static object WvWObjectAddStatus4(int no, int forceType, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWObjectAddStatus2ResponsePacket obj) => dst(obj.result), new WvWObjectAddStatus2RequestPacket() { field_no=no, forceType=forceType} );
+        return NetManager.inst.ExchangePacket((WvWObjectAddStatus2ResponsePacket response) => dst(response.result), new WvWObjectAddStatus2RequestPacket() { field_no=no, forceType=forceType} );
     }
 
     public static object WvWObjectAddStatus5(int no, int buffid, Action<ServerApiResult> dst)
     {
-        return NetManager.inst.ExchangePacket((WvWObjectAddStatus2ResponsePacket obj) => dst(obj.result), new WvWObjectAddStatus2RequestPacket() { field_no=no, buffId=buffid } );
+        return NetManager.inst.ExchangePacket((WvWObjectAddStatus2ResponsePacket response) => dst(response.result), new WvWObjectAddStatus2RequestPacket() { field_no=no, buffId=buffid } );
     }
 
     public static object MobBookListGet(Action<ServerApiResult, MobBookListGetResponse.MobInfo[]> dst)
@@ -214,11 +214,11 @@ public partial class CommonApi : CommonUtil
         // Server addresses are chosen in a fixed order: global resource mappings for the current
         // group, then the optional mappings, then the current host and port alone, so the list is
         // never empty.
-        List<ServerMappingInfo> servers = GlobalResources.GLOBAL_RESOURCES.serverMappingInfoList.FindAll(obj => obj.serverGroupNo == ServerInfo.currentServerInfo.serverGroupNo);
+        List<ServerMappingInfo> servers = GlobalResources.GLOBAL_RESOURCES.serverMappingInfoList.FindAll(server => server.serverGroupNo == ServerInfo.currentServerInfo.serverGroupNo);
 
         if (servers.Count == 0)
         {
-            servers = new List<ServerMappingInfo>( GameSystemBase.OptionalServerMapping.FindAll(obj => obj.serverGroupNo == ServerInfo.currentServerInfo.serverGroupNo) );
+            servers = new List<ServerMappingInfo>( GameSystemBase.OptionalServerMapping.FindAll(server => server.serverGroupNo == ServerInfo.currentServerInfo.serverGroupNo) );
 
             if (servers.Count == 0)
             {
@@ -285,8 +285,8 @@ public partial class CommonApi : CommonUtil
                         AccountInfo accinfo = GlobalResources.GLOBAL_RESOURCES.accountInfo;
                         // On authentication the result and the socket wrapper go to the caller,
                         // and then the event and character camera planes are set to 500 and 100.
-                        Action<AuthResponse> _2 = obj => {
-                            authResult = obj;
+                        Action<AuthResponse> onAuthorized = response => {
+                            authResult = response;
                             dst(authResult, evt.wrapper);
 
                             UIManager.inst.camEventUI.planeDistance = 500;
@@ -297,11 +297,11 @@ public partial class CommonApi : CommonUtil
                         // Otherwise only the platform id is sent.
                         if (accinfo.uuid != null)
                         {
-                            NetManager.inst.readyAuthorized(_2, accinfo.token, accinfo.dotSign, accinfo.uuid);
+                            NetManager.inst.readyAuthorized(onAuthorized, accinfo.token, accinfo.dotSign, accinfo.uuid);
                         }
                         else
                         {
-                            NetManager.inst.readyAuthorized(_2, accinfo.plfId);
+                            NetManager.inst.readyAuthorized(onAuthorized, accinfo.plfId);
                         }
 
                         error_code = ConstValue.SUCCESS;
