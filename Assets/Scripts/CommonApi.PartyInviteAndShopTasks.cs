@@ -25,9 +25,9 @@ public partial class CommonApi : CommonUtil
 		}, string.Format(Module.gwl<string>(2898930570u), pc_name));
 
 		res_code = 0;
-		yield return net.ExchangePacket<PartyInviteAnswerRespons>(obj =>
+		yield return net.ExchangePacket<PartyInviteAnswerRespons>(response =>
 		{
-			res_code = (int)obj.result;
+			res_code = (int)response.result;
 		},
 		new PartyInviteAnswerRequest(pc_no, yesno));
 
@@ -51,9 +51,9 @@ public partial class CommonApi : CommonUtil
 		NetManager net = (NetManager)UnityEngine.Object.FindObjectOfType(typeof(NetManager));
 
 		bool yes = false;
-		yield return CommonApiBase.YesNoDialogStart(obj =>
+		yield return CommonApiBase.YesNoDialogStart(isYes =>
 		{
-			yes = obj;
+			yes = isYes;
 		},
 		Module.gwn<string>(906139u),
 		string.Format(Module.gwo<string>(1232640311u), new object[]
@@ -72,9 +72,9 @@ public partial class CommonApi : CommonUtil
 		if (info.password != string.Empty)
 		{
 			bool pass_ok = false;
-			yield return CommonApiBase.InputTextStart(delegate(string obj)
+			yield return CommonApiBase.InputTextStart(delegate(string enteredPassword)
 			{
-				pass_ok = (obj == info.password);
+				pass_ok = (enteredPassword == info.password);
 			},
 			Module.gwp<string>(4239355306u), string.Empty);
 			if (!pass_ok)
@@ -85,9 +85,9 @@ public partial class CommonApi : CommonUtil
 		}
 
 		err_code = 0;
-		yield return net.ExchangePacket<PartyTakeupResponse>(delegate(PartyTakeupResponse obj)
+		yield return net.ExchangePacket<PartyTakeupResponse>(delegate(PartyTakeupResponse response)
 		{
-			err_code = obj.result;
+			err_code = response.result;
 		}, new PartyTakeupRequest(info.seatNo, info.password));
 
 		PartyManager pm = CommonUtilBase.FindUnityComponent<PartyManager>();
@@ -115,17 +115,17 @@ public partial class CommonApi : CommonUtil
 		ok = false;
 		if (tgt_playerNo == CommonUtilBase.FindUnityComponent<NetManager>().mainPlayer.playerNo)
 		{
-			yield return CommonApiBase.YesNoDialogStart(obj =>
+			yield return CommonApiBase.YesNoDialogStart(isYes =>
 			{
-				ok = obj;
+				ok = isYes;
 			},
 			Module.gwl<string>(4013525547u));
 		}
 		else
 		{
-			yield return CommonApiBase.YesNoDialogStart(obj =>
+			yield return CommonApiBase.YesNoDialogStart(isYes =>
 			{
-				ok = obj;
+				ok = isYes;
 			},
 			string.Format(Module.gwm<string>(50323467u), tgt_name));
 		}
@@ -151,9 +151,9 @@ public partial class CommonApi : CommonUtil
 		yield return net.StartAuth();
 		ChrAddResponsePacket response = null;
 
-		yield return net.ExchangePacket<ChrAddResponsePacket>(obj =>
+		yield return net.ExchangePacket<ChrAddResponsePacket>(packet =>
 		{
-			response = obj;
+			response = packet;
 		}, new ChrAddRequestPacket(name, sexNo, hairType, hairColorNo, bodyColorNo, jobNo, faceNo, setNo));
 
 		if (!isLogin)
@@ -176,18 +176,18 @@ public partial class CommonApi : CommonUtil
 		bool isLogin = net.isLogin;
 
 		yield return net.StartAuth();
-		PacketResult x = 0;
+		PacketResult result = 0;
 
-		yield return net.ExchangePacket<CharaDelResponse>(obj =>
+		yield return net.ExchangePacket<CharaDelResponse>(response =>
 		{
-			x = obj.result;
+			result = response.result;
 		}, new CharaDelRequest(playerNo),15, 3);
 
 		if (!isLogin)
 		{
 			net.EndAuth();
 		}
-		act.Invoke(x);
+		act.Invoke(result);
 	}
 	#endregion
 
@@ -303,7 +303,7 @@ public partial class CommonApi : CommonUtil
 		bool isLogin = net.isLogin;
 
 		yield return net.StartAuth();
-		yield return net.ExchangePacket<KpiEventRespons>(delegate(KpiEventRespons obj)
+		yield return net.ExchangePacket<KpiEventRespons>(delegate(KpiEventRespons response)
 		{
 			Debug.LogFormat("[KPI][Done] type = " + kpi_type);
 		},
