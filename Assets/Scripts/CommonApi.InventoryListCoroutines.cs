@@ -4,27 +4,27 @@ public partial class CommonApi : CommonUtil
 {
 	private sealed partial class fki
 	{
-		internal void clfm(GuildRecruitSetRespons obj)
+		internal void clfm(GuildRecruitSetRespons response)
 		{
-			dst.Invoke (obj.result);
+			dst.Invoke (response.result);
 		}
 	}
 
 	private sealed class fkj
 	{
 		internal System.Action<ServerApiResult> dst;
-		internal void clfn(GarageMovetoBagRespons obj)
+		internal void clfn(GarageMovetoBagRespons response)
 		{
-			dst.Invoke (obj.result);
+			dst.Invoke (response.result);
 		}
 	}
 
 	private sealed class fkk
 	{
 		internal System.Action<ServerApiResult> dst;
-		internal void clfo(GarageMovetoBagRespons obj)
+		internal void clfo(GarageMovetoBagRespons response)
 		{
-			dst.Invoke (obj.result);
+			dst.Invoke (response.result);
 		}
 	}
 
@@ -187,9 +187,9 @@ public partial class CommonApi : CommonUtil
 		private sealed class fko
 		{
 			internal InventoryListResponsePacket packet;
-			internal void OnResponse(InventoryListResponsePacket obj)
+			internal void OnResponse(InventoryListResponsePacket response)
 			{
-				packet = obj;
+				packet = response;
 			}
 		}
 	}
@@ -328,9 +328,9 @@ public partial class CommonApi : CommonUtil
 		{
 			internal InventoryListByPageResponsePacket response;
 			internal fkp owner;
-			internal void OnResponse(InventoryListByPageResponsePacket obj)
+			internal void OnResponse(InventoryListByPageResponsePacket packet)
 			{
-				response = obj;
+				response = packet;
 			}
 		}
 	}
@@ -339,11 +339,11 @@ public partial class CommonApi : CommonUtil
 	{
 		internal System.Collections.Generic.List<InventoryListByPageResponsePacket> list;
 		internal int idx;
-		internal void clgw(InventoryListByPageResponsePacket obj)
+		internal void clgw(InventoryListByPageResponsePacket page)
 		{
 			// Pages are added in the order they arrive, not by index. Whoever reads this list must
 			// sort it by splitIdx.
-			list.Add (obj);
+			list.Add (page);
 		}
 		internal bool clgx(InventoryListByPageResponsePacket check)
 		{
