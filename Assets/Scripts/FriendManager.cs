@@ -109,9 +109,9 @@ public partial class FriendManager : MonoBehaviour
 
         List<ApplyInfo> applyinfoList = ApplyList[(int)ApplyKind.Guild];
         List<ApplyInfo> guildlist = new List<ApplyInfo>();
-        foreach (var list in applyinfoList)
+        foreach (var info in applyinfoList)
         {
-            apply_info = list;
+            apply_info = info;
             if (apply_info.guildMasterTrust == true)
                 continue;
             guildlist.Add(apply_info);
@@ -131,7 +131,7 @@ public partial class FriendManager : MonoBehaviour
         List<ApplyInfo> applyinfoList = ApplyList[(int)ApplyKind.Guild];
 
         var apply_info = applyinfoList.Find(
-           obj => obj.guildMasterTrust
+           info => info.guildMasterTrust
            );
 
         return apply_info != null ? true : false;
@@ -246,7 +246,7 @@ public partial class FriendManager : MonoBehaviour
         m_guild_master_trust = false;
         applyList = ApplyList[(int)FriendManager.ApplyKind.Guild];
         var apply_info = applyList.Find(
-            obj => obj.guildMasterTrust
+            info => info.guildMasterTrust
             );
         applyList.Remove(apply_info);
     }
@@ -384,9 +384,9 @@ public partial class FriendManager : MonoBehaviour
         {
             friendNum = in_info.Length; /* フレンド人数更新 */
         };
-        System.Action<ServerApiResult, bool> applyRes = delegate (ServerApiResult obj, bool res)
+        System.Action<ServerApiResult, bool> applyRes = delegate (ServerApiResult apiResult, bool res)
         {
-            result = obj;
+            result = apiResult;
             resultFlag = res;
         };
 
@@ -526,9 +526,9 @@ public partial class FriendManager : MonoBehaviour
         ServerApiResult result = 0;
         bool resultFlag = false;
 
-        System.Action<ServerApiResult, bool> applyRes = delegate (ServerApiResult obj, bool res)
+        System.Action<ServerApiResult, bool> applyRes = delegate (ServerApiResult apiResult, bool res)
         {
-            result = obj;
+            result = apiResult;
             resultFlag = res;
         };
         System.Action<bool> allResult = delegate (bool res)
