@@ -498,7 +498,7 @@ public partial class CommonApi : CommonUtil
 			// Skill item numbers are widened to int. Only the item numbers are requested, without
 			// gauge data.
 			if (dst != null) dst(System.Array.ConvertAll(res.lerning_skill_skillitem, c => (int)c));
-		}, RequestPacket.CreateLerningSkillLoadList(false, false), (LerningSkillLoadResponsePacket obj) => { return obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo; });
+		}, RequestPacket.CreateLerningSkillLoadList(false, false), (LerningSkillLoadResponsePacket response) => { return response.player_no == 0 || response.player_no == PlayerController.inst.fieldPlayer.playerNo; });
 	}
 
 	public static Coroutine LerningSkillLoadListStart(System.Action<int[]> dst, bool request_all)
@@ -507,7 +507,7 @@ public partial class CommonApi : CommonUtil
 		{
 			if (dst != null) dst(System.Array.ConvertAll(res.lerning_skill_skillitem, c => (int)c));
 
-		}, RequestPacket.CreateLerningSkillLoadList(request_all, false), (LerningSkillLoadResponsePacket obj) => { return obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo; });
+		}, RequestPacket.CreateLerningSkillLoadList(request_all, false), (LerningSkillLoadResponsePacket response) => { return response.player_no == 0 || response.player_no == PlayerController.inst.fieldPlayer.playerNo; });
 	}
 
 	public static Coroutine LerningSkillLoadListStart(System.Action<LerningSkillLoadResponsePacket.LerningSkillInfo[]> dst, bool request_all, bool request_gage)
@@ -515,7 +515,7 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacketWithTrap(delegate (LerningSkillLoadResponsePacket res)
 		{
 			if (dst != null) dst(res.lerning_skill_skillitem_info);
-		}, RequestPacket.CreateLerningSkillLoadList(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => { return obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo; });
+		}, RequestPacket.CreateLerningSkillLoadList(request_all, request_gage), (LerningSkillLoadResponsePacket response) => { return response.player_no == 0 || response.player_no == PlayerController.inst.fieldPlayer.playerNo; });
 	}
 
 	public static Coroutine LerningSkillLoadListStart(System.Action<int[], int[], int[]> dst, bool request_all, bool request_gage)
@@ -534,7 +534,7 @@ public partial class CommonApi : CommonUtil
 
 				dst(skillids, res.slot_skillitem_noS, res.reincarnation_bonus_skillitem_noS);
 			}
-		}, RequestPacket.CreateLerningSkillLoadList(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => { return obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo; });
+		}, RequestPacket.CreateLerningSkillLoadList(request_all, request_gage), (LerningSkillLoadResponsePacket response) => { return response.player_no == 0 || response.player_no == PlayerController.inst.fieldPlayer.playerNo; });
 	}
 
 	public static Coroutine LerningSkillLoadListStart(System.Action<LerningSkillLoadResponsePacket.LerningSkillInfo[], int[], int[]> dst, bool request_all, bool request_gage)
@@ -545,7 +545,7 @@ public partial class CommonApi : CommonUtil
 			{
 				dst(res.lerning_skill_skillitem_info, res.slot_skillitem_noS, res.reincarnation_bonus_skillitem_noS);
 			}
-		}, RequestPacket.CreateLerningSkillLoadList(request_all, request_gage), (LerningSkillLoadResponsePacket obj) => { return obj.player_no == 0 || obj.player_no == PlayerController.inst.fieldPlayer.playerNo; });
+		}, RequestPacket.CreateLerningSkillLoadList(request_all, request_gage), (LerningSkillLoadResponsePacket response) => { return response.player_no == 0 || response.player_no == PlayerController.inst.fieldPlayer.playerNo; });
 	}
 
 	public static Coroutine LerningSkillResetStart(System.Action<ServerApiResult> dst)
