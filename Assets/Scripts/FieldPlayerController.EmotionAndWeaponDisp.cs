@@ -287,13 +287,13 @@ public partial class FieldPlayerController : MonoBehaviour
 		{
 			// Clip names are collected first because removing clips while enumerating the
 			// Animation would change the collection being walked.
-			List<string> list = new List<string>();
+			List<string> clipNames = new List<string>();
 			foreach(AnimationState state in masterAnim)
 			{
-				list.Add(state.clip.name);
+				clipNames.Add(state.clip.name);
 			}
 
-			foreach(string clipname in list)
+			foreach(string clipname in clipNames)
 			{
 				masterAnim.RemoveClip(clipname);
 			}
