@@ -49,8 +49,8 @@ public class EquipArousalSelectMenu : UiPanelControl
 
     public static EquipArousalSelectMenu Create()
     {
-        var obj = CommonApiBase.CreateUi(Module.gwn<string>(3801310531U), Module.gwm<string>(1057482126U));
-        m_Instance = obj.GetComponent<EquipArousalSelectMenu>();
+        var windowObject = CommonApiBase.CreateUi(Module.gwn<string>(3801310531U), Module.gwm<string>(1057482126U));
+        m_Instance = windowObject.GetComponent<EquipArousalSelectMenu>();
 
         return m_Instance;
     }
@@ -129,10 +129,10 @@ public class EquipArousalSelectMenu : UiPanelControl
             bar.gameObject.name = bar.gameObject.name + "_ListOrder" + m_EquipSiteBarTable.Count.ToString();
 
             m_EquipSiteBarTable.Add(bar.gameObject, equipSite);
-        }, (list) =>
+        }, (bars) =>
         {
             //Bar追加完了
-            m_BarList = list;
+            m_BarList = bars;
         }, 1, ItemBarBase.ResPath, this);
     }
 
@@ -340,10 +340,10 @@ public class EquipArousalSelectMenu : UiPanelControl
 
         long equip = 0;
 
-        yield return CommonApi.GetEquipInfoListStart(obj =>
+        yield return CommonApi.GetEquipInfoListStart(equipList =>
         {
             //選びなおした時崩れないように変数に入れとく
-            equip = obj.inEquipItemList[(int)site];
+            equip = equipList.inEquipItemList[(int)site];
 
         });
 
@@ -447,19 +447,19 @@ public class EquipArousalSelectMenu : UiPanelControl
 
     public List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>();
+        var focusObjs = new List<GameObject>();
 
         // The bars come first in the focus order, followed by the shop, close, material and awaken
         // buttons.
-        foreach (var dic in m_EquipSiteBarTable.GetEnumerable())
+        foreach (var entry in m_EquipSiteBarTable.GetEnumerable())
         {
-            list.Add(dic.Key);
+            focusObjs.Add(entry.Key);
         }
 
-        list.Add(m_ShopButtonLabel.transform.parent.gameObject);
-        list.Add(m_CloseButtonLabel.transform.parent.gameObject);
-        list.Add(m_MaterialInfoButtonLabel.transform.parent.gameObject);
-        list.Add(m_ArousalButtonLabel.transform.parent.gameObject);
-        return list;
+        focusObjs.Add(m_ShopButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_CloseButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_MaterialInfoButtonLabel.transform.parent.gameObject);
+        focusObjs.Add(m_ArousalButtonLabel.transform.parent.gameObject);
+        return focusObjs;
     }
 }
