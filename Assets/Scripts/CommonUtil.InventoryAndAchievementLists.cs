@@ -63,7 +63,7 @@ public partial class CommonUtil : CommonApiBase
                 {
                     // Pet items wait for the equip list request to finish before choosing RedPadC;
                     // the list contents are not used, only the completion.
-                    yield return CommonUtil.GetEquipList(obj =>
+                    yield return CommonUtil.GetEquipList(equipList =>
                     {
                         //インベントリ情報を取得
                         point = EquipPutOnRequestPacket.EquipPoint.RedPadC;
@@ -91,14 +91,14 @@ public partial class CommonUtil : CommonApiBase
         List<InventoryListResponsePacket.Bag> garageList = new List<InventoryListResponsePacket.Bag>();
 
         // 倉庫リストを取得
-        yield return CommonApi.ListupGarageStart((arg1, arg2) =>
+        yield return CommonApi.ListupGarageStart((garageItems, garageMax) =>
         {
             // When isLockItem is true, locked entries are skipped; otherwise every entry is copied
             // as received.
             if (isLockItem)
             {
                 //ロック中のアイテムを除外
-                foreach (InventoryListResponsePacket.Bag itemInfo in arg1)
+                foreach (InventoryListResponsePacket.Bag itemInfo in garageItems)
                 {
                     if (!itemInfo.locked)
                     {
@@ -108,17 +108,17 @@ public partial class CommonUtil : CommonApiBase
             }
             else
             {
-                garageList.AddRange(arg1);
+                garageList.AddRange(garageItems);
             }
         });
 
         // 所持品を取得
-        yield return CommonApi.GetInventoryItemListStart(obj1 =>
+        yield return CommonApi.GetInventoryItemListStart(inventory =>
         {
             if (isLockItem)
             {
                 //ロック中のアイテムを除外
-                foreach (InventoryListResponsePacket.Bag itemInfo in obj1.inBag)
+                foreach (InventoryListResponsePacket.Bag itemInfo in inventory.inBag)
                 {
                     if (!itemInfo.locked)
                     {
@@ -128,7 +128,7 @@ public partial class CommonUtil : CommonApiBase
             }
             else
             {
-                bagList.AddRange(obj1.inBag);
+                bagList.AddRange(inventory.inBag);
             }
         });
 
@@ -149,7 +149,7 @@ public partial class CommonUtil : CommonApiBase
     {
 
         // 一時格納庫に入っているアイテム情報を取得する処理
-        yield return GetInventoryItemList(isLockItem, (obj1, obj2) =>
+        yield return GetInventoryItemList(isLockItem, (bagItems, garageItems) =>
         {
             // これ以下の処理は、これまでの処理から考え見ると被っている箇所も多く不要なコード
 
