@@ -297,11 +297,11 @@ public partial class CommonApi : CommonUtil {
 		return NetManager.inst.ExchangePacketWithTrap(delegate(CharSpecialBonusInfoResponsePacket packet)
 		{
 			dst.Call(packet.char_special_bonus_info);
-		}, new CharSpecialBonusInfoRequestPacket(), delegate(CharSpecialBonusInfoResponsePacket obj)
+		}, new CharSpecialBonusInfoRequestPacket(), delegate(CharSpecialBonusInfoResponsePacket response)
 		{
 			// The trap filter accepts a response only when its seat number matches the local
 			// player's seat, so bonus info meant for another seat never reaches dst.
-			return obj.seat_no == PlayerController.inst.seatId;
+			return response.seat_no == PlayerController.inst.seatId;
 		});
 	}
 
