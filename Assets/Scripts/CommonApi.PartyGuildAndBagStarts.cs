@@ -17,8 +17,8 @@ public partial class CommonApi : CommonUtil {
 		Action<PartyMemberInfo[],PartyMemberInfo> dst, bool request_login)
 	{
 		// Fetches the character-category party and passes on the member list and the leader.
-		return NetManager.inst.ExchangePacket( (PartyInfoResponse _) => {
-			dst( _.memberList, _.leader);
+		return NetManager.inst.ExchangePacket( (PartyInfoResponse response) => {
+			dst( response.memberList, response.leader);
 		}, new PartyInfoRequest((int)global::PartyInfoRequest.CATEGORY.Character, request_login));
 	}
 
@@ -33,8 +33,8 @@ public partial class CommonApi : CommonUtil {
 	{
 		// Same request as above, and also passes on the free-recruitment flag from the party
 		// comment.
-		return NetManager.inst.ExchangePacket( (PartyInfoResponse _) => {
-			dst( _.memberList, _.leader, _.partyComment.IsItFreeMemberRecruitment);
+		return NetManager.inst.ExchangePacket( (PartyInfoResponse response) => {
+			dst( response.memberList, response.leader, response.partyComment.IsItFreeMemberRecruitment);
 		}, new PartyInfoRequest((int)global::PartyInfoRequest.CATEGORY.Character, request_login));
 	}
 
@@ -48,8 +48,8 @@ public partial class CommonApi : CommonUtil {
 		Action<PartyMemberInfo[],PartyMemberInfo,bool,long> dst, bool request_login)
 	{
 		// Same request again, and also passes on the party number from the party comment.
-		return NetManager.inst.ExchangePacket( (PartyInfoResponse _) => {
-			dst( _.memberList, _.leader, _.partyComment.IsItFreeMemberRecruitment, _.partyComment.PartyNo);
+		return NetManager.inst.ExchangePacket( (PartyInfoResponse response) => {
+			dst( response.memberList, response.leader, response.partyComment.IsItFreeMemberRecruitment, response.partyComment.PartyNo);
 		}, new PartyInfoRequest((int)global::PartyInfoRequest.CATEGORY.Character, request_login));
 	}
 
@@ -61,8 +61,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine GetPartyMemberInfoFromPartyNo(Action<ServerApiResult, List<PartyInfoFromPartyNoResponse.MemberInfo>> dst, long party_no)
 	{
 		// Passes on the result together with the member list from the response.
-		return NetManager.inst.ExchangePacket( (PartyInfoFromPartyNoResponse _) => {
-			dst( _.apiResult, _.MemberInfos);
+		return NetManager.inst.ExchangePacket( (PartyInfoFromPartyNoResponse response) => {
+			dst( response.apiResult, response.MemberInfos);
 		}, new PartyInfoFromPartyNoRequest(
 			(int)global::PartyInfoFromPartyNoRequest.CATEGORY.Character,
 			party_no));
@@ -77,8 +77,8 @@ public partial class CommonApi : CommonUtil {
 	{
 		// Looks up level sync by party number. The overload below looks it up by character number
 		// and uses a different request type.
-		return NetManager.inst.ExchangePacket( (PartyLevelSyncInfoResponse _) => {
-			dst( _.apiResult, _.isSyncEnabled);
+		return NetManager.inst.ExchangePacket( (PartyLevelSyncInfoResponse response) => {
+			dst( response.apiResult, response.isSyncEnabled);
 		}, new PartyLevelSyncInfoRequest(party_no));
 	}
 
@@ -92,8 +92,8 @@ public partial class CommonApi : CommonUtil {
 	{
 		// Looks up by character number. The result has the same shape as the party-number
 		// overload.
-		return NetManager.inst.ExchangePacket( (PartyLevelSyncInfoCharaResponse _) => {
-			dst( _.apiResult, _.isSyncEnabled);
+		return NetManager.inst.ExchangePacket( (PartyLevelSyncInfoCharaResponse response) => {
+			dst( response.apiResult, response.isSyncEnabled);
 		}, new PartyLevelSyncInfoCharaRequest(target_character_no));
 	}
 
@@ -108,10 +108,10 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine BuildupItemStart( Action<ServerApiResult, int> dst
 		, long item_uid, long cost_item_uid, long bonus_item_uid)
 	{
-		return NetManager.inst.ExchangePacket( (ItemBuildupRespons _) => {
+		return NetManager.inst.ExchangePacket( (ItemBuildupRespons response) => {
 			// The success flag is turned into 1 on success and 0 otherwise for the int argument of
 			// the callback.
-			dst( _.api_result, _.success? 1 : 0);
+			dst( response.api_result, response.success? 1 : 0);
 		}, new ItemBuildupRequest( item_uid, cost_item_uid, bonus_item_uid));
 	}
 
@@ -132,10 +132,10 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine BuildupItem2Start( Action<ServerApiResult, int, ItemBuildup2Respons.SUCCESS_CODE> dst
 		, long item_uid, long[] cost_item_uidS, int[] cost_amountS)
 	{
-		return NetManager.inst.ExchangePacket( (ItemBuildup2Respons _) => {
+		return NetManager.inst.ExchangePacket( (ItemBuildup2Respons response) => {
 			// build_value is cast to int before it is passed on, together with the server's
 			// success code.
-			dst( _.api_result, (int)_.build_value, _.success_code );
+			dst( response.api_result, (int)response.build_value, response.success_code );
 		}, new ItemBuildup2Request( item_uid, cost_item_uidS, cost_amountS));
 	}
 
@@ -151,8 +151,8 @@ public partial class CommonApi : CommonUtil {
 	{
 		// Always uses the NPC recipe research mode, with no special cost items and with
 		// ignore_lock set to false. A locked material therefore stops the creation.
-		return NetManager.inst.ExchangePacket( (CreationResponsePacket _) => {
-			dst(_);
+		return NetManager.inst.ExchangePacket( (CreationResponsePacket response) => {
+			dst(response);
 		}, new CreatinRequest( CreatinRequest.CreationMode.ItemNpcRecipeResearch, recipe_no, cost_item_uidS, new MinimumItemInfo[0], false, rewrite_items));
 	}
 
@@ -163,8 +163,8 @@ public partial class CommonApi : CommonUtil {
 	/// <param name="dst">Dst.</param>
 	static public Coroutine CreationStart( Action<CreationListResponsePacket> dst, CreatinListRequest repuest)
 	{
-		return NetManager.inst.ExchangePacket( (CreationListResponsePacket _) => {
-			dst(_);
+		return NetManager.inst.ExchangePacket( (CreationListResponsePacket response) => {
+			dst(response);
 		}, repuest);
 	}
 
@@ -179,8 +179,8 @@ public partial class CommonApi : CommonUtil {
 	{
 		// npc_mode selects between the NPC research mode and the normal make mode. No items are
 		// rewritten: an empty array is sent, not null.
-		return NetManager.inst.ExchangePacket( (CreationResponsePacket _) => {
-			dst(_);
+		return NetManager.inst.ExchangePacket( (CreationResponsePacket response) => {
+			dst(response);
 		}, new CreatinRequest( npc_mode ? CreatinRequest.CreationMode.ItemNpcRecipeResearch : CreatinRequest.CreationMode.ItemMake, recipe_no, cost_item_uidS, new MinimumItemInfo[0], false, new int[0]));
 	}
 
@@ -195,8 +195,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine CreationStart( Action<CreationResponsePacket> dst, CreatinRequest.CreationMode mode, int recipe_no, long[] cost_item_uidS, int[] rewrite_items)
 	{
 		// Sends an empty special-cost array in place of null, with ignore_lock set to false.
-		return NetManager.inst.ExchangePacket( (CreationResponsePacket _) => {
-			dst(_);
+		return NetManager.inst.ExchangePacket( (CreationResponsePacket response) => {
+			dst(response);
 		}, new CreatinRequest( mode, recipe_no, cost_item_uidS, new MinimumItemInfo[0], false, rewrite_items));
 	}
 
@@ -213,8 +213,8 @@ public partial class CommonApi : CommonUtil {
 	{
 		// spc_cost_itemS is passed through as given, so whether null is allowed depends on
 		// CreatinRequest.
-		return NetManager.inst.ExchangePacket( (CreationResponsePacket _) => {
-			dst(_);
+		return NetManager.inst.ExchangePacket( (CreationResponsePacket response) => {
+			dst(response);
 		}, new CreatinRequest( mode, recipe_no, cost_item_uidS, spc_cost_itemS, false, rewrite_items));
 	}
 
@@ -230,8 +230,8 @@ public partial class CommonApi : CommonUtil {
 	/// <param name="rewrite_items">生成物を上書きする、新しい生成物群</param>
 	static public Coroutine CreationStart( Action<CreationResponsePacket> dst, CreatinRequest.CreationMode mode, int recipe_no, long[] cost_item_uidS, MinimumItemInfo[] spc_cost_itemS, bool ignore_lock, int[] rewrite_items)
 	{
-		return NetManager.inst.ExchangePacket( (CreationResponsePacket _) => {
-			dst(_);
+		return NetManager.inst.ExchangePacket( (CreationResponsePacket response) => {
+			dst(response);
 		}, new CreatinRequest( mode, recipe_no, cost_item_uidS, spc_cost_itemS, ignore_lock, rewrite_items));
 	}
 	//--------------
@@ -250,8 +250,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine MakeGuildStart (Action<ServerApiResult> dst, string name, int cost_money)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildCreateRespons _) => {
-			dst(_.api_result);
+			(GuildCreateRespons response) => {
+			dst(response.api_result);
 		}, new GuildCreateRequest (name, cost_money));		
 	}
 
@@ -263,8 +263,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine DeleteGuildStart (Action<ServerApiResult> dst)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildDeleteRespons _) => {
-			dst (_.api_result);
+			(GuildDeleteRespons response) => {
+			dst (response.api_result);
 		}, new GuildDeleteRequest ());
 	}
 
@@ -277,9 +277,9 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine SetGuildMessageStart (Action<ServerApiResult> dst, string message)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildInfoSetRespons _) => {
+			(GuildInfoSetRespons response) => {
 			// Only the message is set. The other fields are sent as null.
-			dst(_.api_result);
+			dst(response.api_result);
 		}, new GuildInfoSetRequest (null, null, null, message));
 	}
 
@@ -292,9 +292,9 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine SetGuildLeaderStart (Action<ServerApiResult> dst, int leader_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildInfoSetRespons _) => {
+			(GuildInfoSetRespons response) => {
 			// Only the leader is set. The other fields are sent as null.
-			dst(_.api_result);
+			dst(response.api_result);
 		}, new GuildInfoSetRequest (null, leader_no, null, null));
 	}
 
@@ -319,10 +319,10 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine GetGuildInfoStart (Action<GuildInfo, GuildMemberInfo[]> dst, int guild_no, bool include_member, bool request_login, bool request_ability)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildInfoGetRespons _) => {
+			(GuildInfoGetRespons response) => {
 			// Members are passed on only when the response marks them as available. Otherwise the
 			// second argument is null, so callers must handle null as well as an empty array.
-			dst(_.info, _.memberInfoSS.available? _.memberInfoSS.value : null);
+			dst(response.info, response.memberInfoSS.available? response.memberInfoSS.value : null);
 		}, new GuildInfoGetRequest (guild_no, include_member, request_login, request_ability));		
 	}
 	/// <summary>
@@ -334,9 +334,9 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine AddGuildMemberStart (Action<ServerApiResult> dst, int charactor_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildMemberAddRespons _) => {
+			(GuildMemberAddRespons response) => {
 			// A null guild number is sent. The debug variant below passes an explicit guild.
-			dst(_.api_result);
+			dst(response.api_result);
 		}, new GuildMemberAddRequest (null, charactor_no));		
 	}
 
@@ -349,10 +349,10 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine RemoveGuildMemberStart (Action<ServerApiResult> dst, int charactor_no, string comment)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildMemberRemoveRespons _) => {
+			(GuildMemberRemoveRespons response) => {
 			// The comment is sent along with the removal. The debug variant sends an empty string
 			// instead.
-			dst(_.api_result);
+			dst(response.api_result);
 		}, new GuildMemberRemoveRequest (null, charactor_no, comment));
 	}
 
@@ -365,8 +365,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine GetGuildPermmisionStart (Action<int,bool,bool> dst, int charactor_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildPermissionGetRespons _) => {
-			dst(_.charactor_no, _.scout_permission, _.garage_permission);
+			(GuildPermissionGetRespons response) => {
+			dst(response.charactor_no, response.scout_permission, response.garage_permission);
 		}, new GuildPermissionGetRequest (charactor_no));
 	}
 
@@ -379,8 +379,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine SetGuildPermmisionStart (Action<ServerApiResult> dst, int charactor_no, bool scout_permission, bool garage_permission)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildPermissionSetRespons _) => {
-			dst(_.api_result);
+			(GuildPermissionSetRespons response) => {
+			dst(response.api_result);
 		}, new GuildPermissionSetRequest (charactor_no, scout_permission, garage_permission));
 	}
 
@@ -392,10 +392,10 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine GetGuildApplicationStart (Action<bool, int, bool?> dst)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildApplicationGetRespons _) => {
+			(GuildApplicationGetRespons response) => {
 			// The last result is nullable, so callers must handle the case where there is no
 			// earlier result.
-			dst(_.available, _.guildNo, _.lastResult);
+			dst(response.available, response.guildNo, response.lastResult);
 		}, new GuildApplicationGetRequest (null));
 	}
 
@@ -407,11 +407,11 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine SetGuildApplicationStart (Action<ServerApiResult> dst, int guild_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildApplicationSetRespons _) => {
+			(GuildApplicationSetRespons response) => {
 			// The enable flag is derived from guild_no. Zero sends false, which
 			// CancelGuildApplicationStart relies on to withdraw the application. Any other number
 			// sends true, which applies to that guild.
-			dst(_.api_result);
+			dst(response.api_result);
 		}, new GuildApplicationSetRequest (null, guild_no == 0? false : true, guild_no, null));
 	}
 
@@ -434,8 +434,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine ListGuildApplicationStart (Action<GuildApplicationListRespons.GuildApplicationInfo[]> dst)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildApplicationListRespons _) => {
-			dst(_.applications);
+			(GuildApplicationListRespons response) => {
+			dst(response.applications);
 		}, new GuildApplicationListRequest (null));
 	}
 
@@ -451,8 +451,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine SetGuildRecruitStart (Action<ServerApiResult> dst, byte amount, short lv_min, short lv_max, string message, int? policy)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildRecruitSetRespons _) => {
-			dst(_.api_result);
+			(GuildRecruitSetRespons response) => {
+			dst(response.api_result);
 		}, new GuildRecruitSetRequest (null, amount, lv_min, lv_max, message, policy));
 	}
 
@@ -477,8 +477,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine RefuseGuildApplicationStart (Action<ServerApiResult> dst, int charactor_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildApplicationRefuseRespons _) => {
-			dst(_.api_result);
+			(GuildApplicationRefuseRespons response) => {
+			dst(response.api_result);
 		}, new GuildApplicationRefuseRequest (null, charactor_no));
 	}
 
@@ -490,17 +490,17 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine GetGuildRecruitStart (Action<GuildAsyncRecruitExec.RecruitData> dst)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildRecruitGetRespons _) => {
+			(GuildRecruitGetRespons response) => {
 			// The response fields are repacked into a RecruitData, including the open flag and the
 			// policy.
 			dst(new GuildAsyncRecruitExec.RecruitData
 				(
-					_.amount,
-					_.satisfaction_lv_min,
-					_.satisfaction_lv_max,
-					_.message,
-					_.open,
-					_.policy
+					response.amount,
+					response.satisfaction_lv_min,
+					response.satisfaction_lv_max,
+					response.message,
+					response.open,
+					response.policy
 				));
 		}, new GuildRecruitGetRequest (null));
 	}
@@ -514,10 +514,10 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine ListGuildRecruitStart (Action<GuildRecruitListRespons.GuildRecruitInfo[],bool> dst, int start_guild_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildRecruitListRespons _) => {
+			(GuildRecruitListRespons response) => {
 			// remnants is passed through so the caller can decide whether to request more,
 			// starting from a later guild number.
-			dst(_.list, _.remnants);
+			dst(response.list, response.remnants);
 		}, new GuildRecruitListRequest (start_guild_no));
 	}
 
@@ -530,10 +530,10 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine ListGuildOrderRecruittStart(Action<GuildRecruitListRespons.GuildRecruitInfo[],bool> dst, int start_index, bool is_levele_check)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildRecruitListRespons _) => {
+			(GuildRecruitListRespons response) => {
 				// Same response type as ListGuildRecruitStart, but the request takes a start index
 				// and a level-check flag.
-				dst (_.list, _.remnants);
+				dst (response.list, response.remnants);
 			}, new GuildRecruitListRequest (start_index, is_levele_check));
 	}
 
@@ -558,9 +558,9 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine PaymentGuildStart(Action<ServerApiResult> dst, long item_uid, int amount, bool is_garage)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildPaymentRespons _) =>
+			(GuildPaymentRespons response) =>
 		{
-			dst(_.api_result);
+			dst(response.api_result);
 		}, new GuildPaymentRequest(item_uid, amount, is_garage));
 	}
 
@@ -573,9 +573,9 @@ public partial class CommonApi : CommonUtil {
 	public static Coroutine PaymentListGuildStart(Action<ServerApiResult> dst, GuildPaymentListRequest.ListInfo[] infoS)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildPaymentListRespons _) => {
+			(GuildPaymentListRespons response) => {
 				// Sends all the entries in one request and returns a single result.
-				dst(_.apiResult);
+				dst(response.apiResult);
 			}, new GuildPaymentListRequest(infoS));
 	}
 
@@ -588,10 +588,10 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine LerningGuildSkillStart(Action<ServerApiResult> dst, int skill_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(LerningGuildSkillRespons _) =>
+			(LerningGuildSkillRespons response) =>
 		{
 			// Asks the server to learn the guild skill and passes on its result.
-			dst(_.api_result);
+			dst(response.api_result);
 		}, new LerningGuildSkillRequest(skill_no));
 	}
 
@@ -601,8 +601,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine AddGuildMemberDebugStart (Action<ServerApiResult> dst, int? guild_no, int charactor_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildMemberAddRespons _) => {
-			dst(_.api_result);
+			(GuildMemberAddRespons response) => {
+			dst(response.api_result);
 		}, new GuildMemberAddRequest (guild_no, charactor_no));		
 	}
 
@@ -612,8 +612,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine RemoveGuildMemberDebugStart (Action<ServerApiResult> dst, int? guild_no, int charactor_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildMemberRemoveRespons _) => {
-			dst(_.api_result);
+			(GuildMemberRemoveRespons response) => {
+			dst(response.api_result);
 		}, new GuildMemberRemoveRequest (guild_no, charactor_no, string.Empty));
 	}
 
@@ -623,8 +623,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine SetGuildApplicationDebugStart (Action<ServerApiResult> dst, int? charactor_no, bool enable, int guild_no, bool? last_result)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildApplicationSetRespons _) => {
-			dst(_.api_result);
+			(GuildApplicationSetRespons response) => {
+			dst(response.api_result);
 		}, new GuildApplicationSetRequest (charactor_no, enable, guild_no, last_result));
 	}
 
@@ -636,8 +636,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine ListGuildApplicationDebugStart (Action<GuildApplicationListRespons.GuildApplicationInfo[]> dst, int? guild_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildApplicationListRespons _) => {
-			dst(_.applications);
+			(GuildApplicationListRespons response) => {
+			dst(response.applications);
 		}, new GuildApplicationListRequest (guild_no));
 	}
 
@@ -649,8 +649,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine RefuseGuildApplicationDebugStart (Action<ServerApiResult> dst, int? guild_no, int charactor_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildApplicationRefuseRespons _) => {
-			dst(_.api_result);
+			(GuildApplicationRefuseRespons response) => {
+			dst(response.api_result);
 		}, new GuildApplicationRefuseRequest (guild_no, charactor_no));
 	}
 
@@ -662,8 +662,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine GetGuildRecruitDebugStart (Action<byte, short, short, string> dst, int? guild_no)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildRecruitGetRespons _) => {
-			dst(_.amount, _.satisfaction_lv_min, _.satisfaction_lv_max, _.message);
+			(GuildRecruitGetRespons response) => {
+			dst(response.amount, response.satisfaction_lv_min, response.satisfaction_lv_max, response.message);
 		}, new GuildRecruitGetRequest (guild_no));
 	}
 
@@ -679,8 +679,8 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine SetGuildRecruitDebugStart (Action<ServerApiResult> dst, int? guild_no, byte amount, short lv_min, short lv_max, string message, int? policy)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GuildRecruitSetRespons _) => {
-			dst(_.api_result);
+			(GuildRecruitSetRespons response) => {
+			dst(response.api_result);
 		}, new GuildRecruitSetRequest(guild_no, amount, lv_min, lv_max, message, policy));
 	}
 
@@ -694,9 +694,9 @@ public partial class CommonApi : CommonUtil {
 	static public Coroutine MoveFromGarageStart(Action<ServerApiResult> dst, long item_uid, int amount)
 	{
 		return NetManager.inst.ExchangePacket(
-			(GarageMovetoBagRespons _) => {
+			(GarageMovetoBagRespons response) => {
 			// Moves amount items from the garage into the bag.
-			dst(_.api_result);
+			dst(response.api_result);
 		}, new MovetoBagRequest( InventoryType.Garage, item_uid, amount, InventoryType.Bag));
 	}
 
@@ -713,8 +713,8 @@ public partial class CommonApi : CommonUtil {
 		// Moving 5 items from bag to garage therefore sends -5, so only the sign decides which way
 		// the items move.
 		return NetManager.inst.ExchangePacket(
-			(GarageMovetoBagRespons _) => {
-			dst(_.api_result);
+			(GarageMovetoBagRespons response) => {
+			dst(response.api_result);
 		}, new MovetoBagRequest( InventoryType.Garage, item_uid, -amount, InventoryType.Bag));
 	}
 
@@ -724,9 +724,9 @@ public partial class CommonApi : CommonUtil {
     /// <param name="dst">Dst.</param>
     static public Coroutine ListupBagStart(Action<InventoryListResponsePacket.Bag[], int> dst)
 	{
-		return GetInventoryItemListStart( (InventoryListResponsePacket _) => {
+		return GetInventoryItemListStart( (InventoryListResponsePacket response) => {
 			// Passes on only the item array and the maximum from the full packet.
-			dst( _.bagList, _.max);
+			dst( response.bagList, response.max);
 		});
 	}
 
@@ -787,31 +787,31 @@ public partial class CommonApi : CommonUtil {
 
 		// The user request above is awaited first, so the cached name and icon are already filled
 		// in before the bag response is handled.
-		yield return NetManager.inst.ExchangePacket( (BagInfoResponse _) => {
+		yield return NetManager.inst.ExchangePacket( (BagInfoResponse response) => {
 			// A null response still calls back with an empty packet, so a waiting caller is never
 			// left without a result. PartyInfoCache is left untouched in this case.
-			if(_ == null) {
+			if(response == null) {
 				if(dst != null)
 					dst(new InventoryListResponsePacket());
 				return;
 			}
 
-			PartyInfoCache.UserInfo = _.user_info;
+			PartyInfoCache.UserInfo = response.user_info;
 
 			// A missing item array is replaced with an empty one, so callers can read
 			// bagList.Length without a null check.
-			if(_ != null && _.anUniqueItems == null)
-				_.anUniqueItems = new InventoryListResponsePacket.Bag[0];
+			if(response != null && response.anUniqueItems == null)
+				response.anUniqueItems = new InventoryListResponsePacket.Bag[0];
 			// The third array passed to MaximumAttribute is always five zeros here. Only the MP
 			// and recast values come from the response.
 			dst(new InventoryListResponsePacket( 
-				_.anUniqueItems,
-				_.max,
-				_.status.boosterCarryingLimit,
-				_.bgm,
-				_.voice,
-				_.status.satisfactionLv,
-				new MaximumAttribute(_.status.currentMp, _.status.reducedRecastTime, new int[5]{ 0, 0, 0, 0, 0 })
+				response.anUniqueItems,
+				response.max,
+				response.status.boosterCarryingLimit,
+				response.bgm,
+				response.voice,
+				response.status.satisfactionLv,
+				new MaximumAttribute(response.status.currentMp, response.status.reducedRecastTime, new int[5]{ 0, 0, 0, 0, 0 })
 			));
 		}, new BagInfoRequest (InventoryType.Bag));
 	}	
@@ -823,7 +823,7 @@ public partial class CommonApi : CommonUtil {
 		if(dst == null)
 			yield break;
 
-		List<InventoryListByPageResponsePacket> list = new List<InventoryListByPageResponsePacket>();
+		List<InventoryListByPageResponsePacket> pages = new List<InventoryListByPageResponsePacket>();
 		// 200 is the page size the server is expected to fill. A page with fewer items is taken as
 		// the last one. ListupBagStartTask repeats this number in its trap.
 		const int page_maxitem = 200;		//1ページアイテム数
@@ -843,7 +843,7 @@ public partial class CommonApi : CommonUtil {
 		{
 			// Page 1 is fetched alone and waited for before the loop starts, so the end-of-list
 			// check has at least one page to inspect.
-			ListupBagStartTask(1, list); //最初の一回だけとる
+			ListupBagStartTask(1, pages); //最初の一回だけとる
 			while( 0 < NetManager.inst.NumPacketQueue ) yield return 0;
 
 			//以下は、アイテムが無くなるまで反復する
@@ -856,14 +856,14 @@ public partial class CommonApi : CommonUtil {
 				// Example: with 450 items, page 1 holds 200, and in the batch for pages 2 to 11,
 				// page 3 holds 50, so the loop stops. Pages 4 to 11 come back empty and add
 				// nothing when the pages are joined.
-				foreach(var it in list)	if( it.anUniqueItemsValue.Length < page_maxitem )	finish = true;
+				foreach(var it in pages)	if( it.anUniqueItemsValue.Length < page_maxitem )	finish = true;
 				if(finish)	break;
 
 				// All ten requests are queued first and then awaited together. That is why the
 				// tasks array is filled, but the individual coroutines are never awaited one by
 				// one.
 				for(int set = 0 ; set < page_once ; ++set, ++page ){
-					tasks[set] = ListupBagStartTask(page, list);
+					tasks[set] = ListupBagStartTask(page, pages);
 				}
 				while( 0 < NetManager.inst.NumPacketQueue ) yield return 0;
 			}
@@ -873,23 +873,23 @@ public partial class CommonApi : CommonUtil {
 			// Non-item fields such as max, status, bgm, voice and user_info are taken from the
 			// first entry in the list only. Items from every entry are joined in the order the
 			// entries were added.
-			var _ = list[0];
+			var firstPage = pages[0];
 			var itemList = new List<InventoryListResponsePacket.Bag>();
 
 			///区画整理
-			foreach(var one in list)
+			foreach(var one in pages)
 				itemList.AddRange(one.anUniqueItemsValue);
 
-			PartyInfoCache.UserInfo = _.user_info;
+			PartyInfoCache.UserInfo = firstPage.user_info;
 			
 			dst(new InventoryListResponsePacket( 
 				itemList.ToArray(),
-				_.max,
-				_.status.boosterCarryingLimit,
-				_.bgm,
-				_.voice,
-				_.status.satisfactionLv,
-				new MaximumAttribute(_.status.currentMp, _.status.reducedRecastTime, new int[5]{ 0, 0, 0, 0, 0 })
+				firstPage.max,
+				firstPage.status.boosterCarryingLimit,
+				firstPage.bgm,
+				firstPage.voice,
+				firstPage.status.satisfactionLv,
+				new MaximumAttribute(firstPage.status.currentMp, firstPage.status.reducedRecastTime, new int[5]{ 0, 0, 0, 0, 0 })
 			));
 		}
 	}
@@ -898,16 +898,16 @@ public partial class CommonApi : CommonUtil {
 	/// Sends one bag page request. The empty handler does nothing, and the trap does the work: it
 	/// appends the page to the shared list and reports whether the page was full.
 	/// </summary>
-	static private Coroutine ListupBagStartTask(int idx, List<InventoryListByPageResponsePacket> list)
+	static private Coroutine ListupBagStartTask(int idx, List<InventoryListByPageResponsePacket> pages)
 	{
 		return NetManager.inst.ExchangePacketWithTrap(
-			(InventoryListByPageResponsePacket _) => {
+			(InventoryListByPageResponsePacket page) => {
 			}, new BagInfoRequestByPage(InventoryType.Bag, idx),
-			(InventoryListByPageResponsePacket _) => {
-			list.Add(_);
+			(InventoryListByPageResponsePacket page) => {
+			pages.Add(page);
 			// A page of 200 or more items counts as full. This has to match page_maxitem in
 			// GetInventryItemListByPageStart.
-			return _.anUniqueItemsValue.Length >= 200;
+			return page.anUniqueItemsValue.Length >= 200;
 		});
 	}
 
@@ -929,9 +929,9 @@ public partial class CommonApi : CommonUtil {
     static public Coroutine ListupGarageStart(Action<InventoryListResponsePacket.Bag[], int> dst)
 	{
 		return ListupGarageStart(
-			(GarageListResponsePacket _) => {
+			(GarageListResponsePacket response) => {
 			// Passes on the bag list and the maximum from the garage packet.
-			dst(_.bagList, _.max);
+			dst(response.bagList, response.max);
 		});
 	}
 
@@ -977,8 +977,8 @@ public partial class CommonApi : CommonUtil {
 
 		// The packet is built with 0 for both numeric fields, so callers of the Bag[], int
 		// overload receive a max of 0 from the garage.
-		var _ = new GarageListResponsePacket( itemList.ToArray(), 0, 0);
-		dst(_);
+		var packet = new GarageListResponsePacket( itemList.ToArray(), 0, 0);
+		dst(packet);
 	}
 
 	/// <summary>
@@ -988,9 +988,9 @@ public partial class CommonApi : CommonUtil {
 	static private Coroutine ListupGarageTask(int idx, List<InventoryListResponsePacket.Bag> itemList)
 	{
 		return NetManager.inst.ExchangePacketWithTrap(
-			(GarageListByPageResponsePacket _) => {
-			itemList.AddRange(_.anUniqueItemsValue);
+			(GarageListByPageResponsePacket page) => {
+			itemList.AddRange(page.anUniqueItemsValue);
 			}, new MovetoBagRequestByPage(InventoryType.Garage, idx, 3),
-			(GarageListByPageResponsePacket _) => true);
+			(GarageListByPageResponsePacket page) => true);
 	}
 }
