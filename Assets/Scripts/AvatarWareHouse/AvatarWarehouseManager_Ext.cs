@@ -72,44 +72,44 @@ namespace AvatarWareHouse {
 
                 CommonUtilBase.CreateConnectDialog();
 
-                AvatarGarage.AvatarGarageMoveFromShopResponsePacket Response = null;
+                AvatarGarage.AvatarGarageMoveFromShopResponsePacket response = null;
 
-                // ExchangePacket returns only after the response callback has run, so Response is
+                // ExchangePacket returns only after the response callback has run, so response is
                 // set by the time it is read below.
-                yield return NetManager.inst.ExchangePacket(delegate (AvatarGarage.AvatarGarageMoveFromShopResponsePacket obj) {
-                    Response = obj;
+                yield return NetManager.inst.ExchangePacket(delegate (AvatarGarage.AvatarGarageMoveFromShopResponsePacket packet) {
+                    response = packet;
                 }, new AvatarGarage.AvatarGarageMoveFromShopRequestPacket());
 
                 // The lists are refreshed only on success. The connect dialog stays up during the
                 // refresh and closes before the result dialog opens.
-                if (Response.Result == ServerApiResult.RESULT_SUCCESS)
+                if (response.Result == ServerApiResult.RESULT_SUCCESS)
                     yield return UpdateAvatarItemList();
 
                 CommonUtilBase.DeleteConnectDialog();
 
+                string title = string.Empty;
                 string message = string.Empty;
-                string message2 = string.Empty;
 
-                if (Response.Result == ServerApiResult.RESULT_SUCCESS) {
-                    message = StringTable.GetStringTable(StringTable.TableData.GARAGE_GOODS_TEXT);
+                if (response.Result == ServerApiResult.RESULT_SUCCESS) {
+                    title = StringTable.GetStringTable(StringTable.TableData.GARAGE_GOODS_TEXT);
 
                     // A success with zero items moved gets its own message, which quotes the
                     // per-transfer limit instead of a count.
-                    if (Response.SuccessCount == 0)
-                        message2 = string.Format(StringTable.GetStringTable(StringTable.TableData.GARAGE_GOODS_20220616_124751_817), shopToAvatarWareHouse_One_transferLimit);
+                    if (response.SuccessCount == 0)
+                        message = string.Format(StringTable.GetStringTable(StringTable.TableData.GARAGE_GOODS_20220616_124751_817), shopToAvatarWareHouse_One_transferLimit);
                     else
-                        message2 = string.Format(StringTable.GetStringTable(StringTable.TableData.GARAGE_GOODS_20220616_124802_654), Response.SuccessCount);
+                        message = string.Format(StringTable.GetStringTable(StringTable.TableData.GARAGE_GOODS_20220616_124802_654), response.SuccessCount);
                 }
-                else if (Response.Result == ServerApiResult.RESULT_CAPACITY_FULL) {
-                    message = StringTable.GetStringTable(StringTable.TableData.AVATARWAREHOUSE_FIRST_MOVE);
-                    message2 = StringTable.GetStringTable(StringTable.TableData.AVATARWAREHOUSE_SENDTOP_OVERCAPACITY);
+                else if (response.Result == ServerApiResult.RESULT_CAPACITY_FULL) {
+                    title = StringTable.GetStringTable(StringTable.TableData.AVATARWAREHOUSE_FIRST_MOVE);
+                    message = StringTable.GetStringTable(StringTable.TableData.AVATARWAREHOUSE_SENDTOP_OVERCAPACITY);
                 }
                 else {
-                    message = StringTable.GetStringTable(StringTable.TableData.AVATARWAREHOUSE_FIRST_MOVE);
-                    message2 = StringTable.GetStringTable(StringTable.TableData.GARAGE_GOODS_ERROR_TEXT);
+                    title = StringTable.GetStringTable(StringTable.TableData.AVATARWAREHOUSE_FIRST_MOVE);
+                    message = StringTable.GetStringTable(StringTable.TableData.GARAGE_GOODS_ERROR_TEXT);
                 }
 
-                OkWindowExec okWindow = OkWindowExec.Create(delegate (bool dst) { }, message, message2);
+                OkWindowExec okWindow = OkWindowExec.Create(delegate (bool dst) { }, title, message);
 
                 while (okWindow != null)
                     yield return null;
