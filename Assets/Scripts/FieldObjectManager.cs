@@ -117,11 +117,11 @@ public class FieldObjectManager
 		foreach (var  one_object in arrangement_object_list) {
 			working_list.Add (ArrangementObject (one_object, find_path_suffix));
 		}
-		int i2 = mightObjectList.Count - 1;
-		while (i2 >= 0) {
-			var control = mightObjectList [i2];
+		int mightIndex = mightObjectList.Count - 1;
+		while (mightIndex >= 0) {
+			var control = mightObjectList [mightIndex];
 			working_list.Add (ArrangementHideObject (control, find_path_suffix));
-			i2--;
+			mightIndex--;
 		}
 
 		// All loads are started first and then awaited, so they run together rather than one by
@@ -148,22 +148,22 @@ public class FieldObjectManager
 			}
 			i--;
 		}
-		for (int i2 = mightObjectList.Count - 1; i2 >= 0; i2--) {
-			if (!mightObjectList [i2].SetNowTime (SceneManager.serverTimeManager.SeverTime)) {
+		for (int mightIndex = mightObjectList.Count - 1; mightIndex >= 0; mightIndex--) {
+			if (!mightObjectList [mightIndex].SetNowTime (SceneManager.serverTimeManager.SeverTime)) {
 				// The hidden object may not have loaded; controller stays null until its load
 				// callback runs.
-				if (mightObjectList [i2].controller != null) {
-					mightObjectList [i2].controller.Delete ();
+				if (mightObjectList [mightIndex].controller != null) {
+					mightObjectList [mightIndex].controller.Delete ();
 				}
-				mightObjectList.RemoveAt (i2);
-			} else if (mightObjectList [i2].is_clear_conditions && mightObjectList [i2].controller != null) {
-				var control = mightObjectList [i2].controller;
+				mightObjectList.RemoveAt (mightIndex);
+			} else if (mightObjectList [mightIndex].is_clear_conditions && mightObjectList [mightIndex].controller != null) {
+				var control = mightObjectList [mightIndex].controller;
 				control.Appear ();
 				fieldObjectList.Add (control);
-				if (!string.IsNullOrEmpty (mightObjectList [i2].element.icon_name)) {
+				if (!string.IsNullOrEmpty (mightObjectList [mightIndex].element.icon_name)) {
 					iconFieldObjectList.Add (control);
 				}
-				mightObjectList.RemoveAt (i2);
+				mightObjectList.RemoveAt (mightIndex);
 			}
 		}
 	}
