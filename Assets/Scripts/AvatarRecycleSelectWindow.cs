@@ -392,12 +392,12 @@ public class AvatarRecycleSelectWindow : UiPanelControl {
 	{
 		leftSelectBarIndex	 = -1;
 		DestroyNotExistBar();
-		var bar2	 = bar.GetComponent<ItemInfoBar>();
-		rightSelectBarIndex	 = m_SelectBarList.FindIndex( bar2 );
-		m_SelectBarList.DestroyBar( bar2 );
+		var itemInfoBar	 = bar.GetComponent<ItemInfoBar>();
+		rightSelectBarIndex	 = m_SelectBarList.FindIndex( itemInfoBar );
+		m_SelectBarList.DestroyBar( itemInfoBar );
 		// Remove matches by the list's equality rule for Bag, not by itemUniqueNo as the other
 		// lookups do.
-		m_SelectMaterialItems.Remove( bar2.Bag );
+		m_SelectMaterialItems.Remove( itemInfoBar.Bag );
 		m_AvatarBarList.CreateAddBar( barPath );
 		m_AvatarBarList.RepositionHoldScroll();
 		// The placeholder comes back only after the last pick is removed, so the right list is
