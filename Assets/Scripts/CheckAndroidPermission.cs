@@ -19,14 +19,14 @@ public class CheckAndroidPermission : MonoBehaviour,ICheckPermission {
 
 	IEnumerator CheckStart() {
 		using (AndroidJavaClass class1 = new AndroidJavaClass(ClassName.INFO))
-		using (AndroidJavaObject obj = class1.GetStatic<AndroidJavaObject>("currentActivity"))
+		using (AndroidJavaObject activity = class1.GetStatic<AndroidJavaObject>("currentActivity"))
 		{
-			GameObject go = GameObject.Find (GameObjectName.UI_ROOT);
-			UIRoot root = go.GetComponent<UIRoot> ();
+			GameObject uiRootObject = GameObject.Find (GameObjectName.UI_ROOT);
+			UIRoot root = uiRootObject.GetComponent<UIRoot> ();
 
 			// The native side reports back by sending OnGranted, OnDenied or OnCloseSettings to
 			// this object's name.
-			obj.CallStatic(MethodName.SHOW_ALERT_WINDOW, this.gameObject.name, root.gameObject.name);
+			activity.CallStatic(MethodName.SHOW_ALERT_WINDOW, this.gameObject.name, root.gameObject.name);
 
 			bool isActiveCloseSettingsButton = false;
 			yield return StartCoroutine(
@@ -43,7 +43,7 @@ public class CheckAndroidPermission : MonoBehaviour,ICheckPermission {
 			// from the answer.
 			yield return new WaitWhile (()=> state == PROCESS_STATE.WAIT );
 			// Runs only after a callback has changed state away from WAIT.
-			obj.CallStatic(MethodName.DISABLED_ALERT_WINDOW_PERMISSION_ALERT);
+			activity.CallStatic(MethodName.DISABLED_ALERT_WINDOW_PERMISSION_ALERT);
 		}
 	}
 
