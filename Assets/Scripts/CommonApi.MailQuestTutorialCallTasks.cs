@@ -560,8 +560,8 @@ public partial class CommonApi : CommonUtil
 	public static void QuestClearListAsync( System.Action<QuestClearListResponse> _dst )
 	{
 		var task = new ServerApiCallTask(
-			(obj) => {
-				var responseData = (QuestClearListResponse)obj;
+			(packet) => {
+				var responseData = (QuestClearListResponse)packet;
 				_dst( responseData );
 			},
 			QuestPacket.QuestClearList,
@@ -667,7 +667,7 @@ public partial class CommonApi : CommonUtil
     public static IEnumerator ServerDebugRequest( System.Action<string> callback )
     {
 	    yield return NetManager.inst.ExchangePacket(
-		    (ServerDebug.ServerDebugResponsePacket obj) => callback( obj.ServerVersion),
+		    (ServerDebug.ServerDebugResponsePacket response) => callback( response.ServerVersion),
 		    new ServerDebug.ServerDebugRequestPacket()
 	    );
     }
