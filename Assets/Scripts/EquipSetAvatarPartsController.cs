@@ -614,8 +614,8 @@ public class EquipSetAvatarPartsController : MonoBehaviour
         }, helpBookElement);
     }
 
-    private void ChangeAvatarPartsCategory(GameObject obj) {
-        AvatarChangePartsBar bar = obj.GetComponent<AvatarChangePartsBar>();
+    private void ChangeAvatarPartsCategory(GameObject barObject) {
+        AvatarChangePartsBar bar = barObject.GetComponent<AvatarChangePartsBar>();
         if (bar == null) {
             return;
         }
