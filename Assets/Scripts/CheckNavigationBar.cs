@@ -11,11 +11,11 @@ public class CheckNavigationBar : MonoBehaviour
 		using
 			(AndroidJavaClass class1 = new AndroidJavaClass(ClassName.INFO))
 		using(
-			AndroidJavaObject obj = class1.GetStatic<AndroidJavaObject>("currentActivity"))
+			AndroidJavaObject activity = class1.GetStatic<AndroidJavaObject>("currentActivity"))
 		{
 			// The answer arrives asynchronously in OnChangeNavigationBar as a string, so nothing
 			// is read back here.
-			obj.Call(MethodName.GET_NAVIGATION_BAR_SETTING);
+			activity.Call(MethodName.GET_NAVIGATION_BAR_SETTING);
 		}
 	}
 
