@@ -82,12 +82,12 @@ public partial class CommonApi : CommonUtil
     }
     public static IEnumerator LoadMapResourceTask(Action<CompactDictionary<string, UnityEngine.Object>> dst, MobfieldInResponse mobfieldin, bool test_only, string[] add_resource_paths)
     {
-        var list = new CompactDictionary<string, UnityEngine.Object>();
+        var resources = new CompactDictionary<string, UnityEngine.Object>();
         if (!test_only)
         {
             if (AvabelSetting.Instance.IgnoreAssetLoad)
             {
-                dst(list);
+                dst(resources);
                 yield break;
             }
             else
@@ -96,27 +96,27 @@ public partial class CommonApi : CommonUtil
                 // again once the flag reports true.
                 Prefix.Call("カウンタ0$@@", (int)EnumResourceLoadExecute.Increment);
 
-                LoadResource(list, mobfieldin.field_info.terrain);
-                LoadResource(list, mobfieldin.field_info.map_panels_asset);
+                LoadResource(resources, mobfieldin.field_info.terrain);
+                LoadResource(resources, mobfieldin.field_info.map_panels_asset);
                 for (int i = 0; i < mobfieldin.pl_info.Length; ++i)
                 {
-                    LoadResource(list, mobfieldin.pl_info[i].form);
+                    LoadResource(resources, mobfieldin.pl_info[i].form);
                 }
                 for (int i = 0; i < mobfieldin.structure_info.Length; ++i)
                 {
-                    LoadResource(list, mobfieldin.structure_info[i].object_id);
+                    LoadResource(resources, mobfieldin.structure_info[i].object_id);
                 }
                 // lopass_info may be null, and then its panels and entrance effects are skipped.
                 // pl_info, structure_info and entrance_effects must not be null.
                 if (mobfieldin.lopass_info != null) {
-                    LoadResource(list, mobfieldin.lopass_info.map_panels_asset);
+                    LoadResource(resources, mobfieldin.lopass_info.map_panels_asset);
                     for (int i = 0; i < mobfieldin.lopass_info.entrance_effects.Length; ++i) {
-                        LoadResource(list, mobfieldin.lopass_info.entrance_effects[i].asset_id);
+                        LoadResource(resources, mobfieldin.lopass_info.entrance_effects[i].asset_id);
                     }
                 }
                 for(int i=0;i<add_resource_paths.Length;++i)
                 {
-                    LoadResource(list, add_resource_paths[i]);
+                    LoadResource(resources, add_resource_paths[i]);
                 }
             }
 
@@ -134,13 +134,13 @@ public partial class CommonApi : CommonUtil
                 }
             }
         }
-        dst(list);
+        dst(resources);
     }
-    private static void LoadResource(CompactDictionary<string, UnityEngine.Object> list, string path)
+    private static void LoadResource(CompactDictionary<string, UnityEngine.Object> resources, string path)
     {
         // Loads finish asynchronously and store their result under the returned key. If the same
         // path is requested twice, the later result replaces the earlier one in the dictionary.
-        AssetBundleManager.LoadResourceStart((p, l) => { list[p] = l; }, path);
+        AssetBundleManager.LoadResourceStart((p, l) => { resources[p] = l; }, path);
     }
     public static IEnumerator LoadMapScene(Action<GameObject> dst, string path, MonoBehaviour owner)
     {
