@@ -58,10 +58,10 @@ public class EquipEvolutionResultFailMenu : UiPanelControl
 
     private void SetFocus()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> focusObjs = new List<GameObject>();
         // The focus target is the label's parent object, so the label must stay a direct child of
         // the OK button.
-        list.Add(m_OKButtonLabel.transform.parent.gameObject);
-        UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
+        focusObjs.Add(m_OKButtonLabel.transform.parent.gameObject);
+        UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.NORMAL, base.gameObject);
     }
 }

@@ -108,10 +108,10 @@ public class EquipLvUnlimitWindow : UiPanelControl
     /// <returns></returns>
     private List<GameObject> GetFocusObjList()
     {
-        var list = new List<GameObject>();
-        list.Add(m_OKLabel.transform.parent.gameObject);
-        list.Add(m_CancelLabel.transform.parent.gameObject);
-        return list;
+        var focusObjs = new List<GameObject>();
+        focusObjs.Add(m_OKLabel.transform.parent.gameObject);
+        focusObjs.Add(m_CancelLabel.transform.parent.gameObject);
+        return focusObjs;
     }
 
     /// <summary>

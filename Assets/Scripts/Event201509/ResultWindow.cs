@@ -98,11 +98,11 @@ namespace Event201509
 
         // フォーカス設定
         private void UpdateFocus() {
-            List<GameObject> list = new List<GameObject>();
+            List<GameObject> focusObjs = new List<GameObject>();
             // リストの追加。
-            list.AddRange(m_bar_list.GetFocusObjects());
+            focusObjs.AddRange(m_bar_list.GetFocusObjects());
             // その他ボタンの追加。
-            list.Add(m_close_button_label.transform.parent.gameObject);
+            focusObjs.Add(m_close_button_label.transform.parent.gameObject);
             // フォーカス更新
             if (m_focus != null)
             {
@@ -110,7 +110,7 @@ namespace Event201509
                 // is active at a time.
                 Destroy(m_focus.gameObject);
             }
-            m_focus = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
+            m_focus = UIFocusableComponent.CreateAndSetFocus(focusObjs.ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
         }
 
         /*
