@@ -83,9 +83,9 @@ public class EquipTypeEnhanceItemSelectMenu : UiPanelControl
 			bar.gameObject.name = slot.ToString() + "_" + bar.gameObject.name;
 		};
 
-		Action<List<ItemBarBase>> angleBarClickCallback = list =>
+		Action<List<ItemBarBase>> angleBarClickCallback = bars =>
 		{
-			m_BarList.AddRange(list);
+			m_BarList.AddRange(bars);
 		};
 
 		m_ScrollBarPanel.CreateAndSetBar<ItemBarBase>(setListItem, angleBarClickCallback, 1, ItemBarBase.ResPath, this);
@@ -104,7 +104,7 @@ public class EquipTypeEnhanceItemSelectMenu : UiPanelControl
 			bar.gameObject.name = "_" + bar.gameObject.name;
 		};
 
-		Action<List<NameBar>> angleBarClickCallback = list =>
+		Action<List<NameBar>> angleBarClickCallback = bars =>
 		{
 		};
 
@@ -237,21 +237,21 @@ public class EquipTypeEnhanceItemSelectMenu : UiPanelControl
 
 	public GameObject[] GetFocusObjList()
 	{
-		var list = new List<GameObject>();
+		var focusObjs = new List<GameObject>();
 
 		// Focus order is the bars first, then the description panel, then the close button last.
 		foreach (var b in m_BarList)
 		{
-			list.Add(b.gameObject);
+			focusObjs.Add(b.gameObject);
 		}
 
-		list.AddRange(m_itemDescPanel.GetFocusObjList());
+		focusObjs.AddRange(m_itemDescPanel.GetFocusObjList());
 		while (true)
 		{
-			list.Add(m_closeButtonLabel.transform.parent.gameObject);
+			focusObjs.Add(m_closeButtonLabel.transform.parent.gameObject);
 			break;
 		}
-		return list.ToArray();
+		return focusObjs.ToArray();
 	}
 
 	/// UIFocusableComponentにスクロールバー, バーのリストをわたす.
