@@ -83,7 +83,7 @@ public partial class CommonUtil : CommonApiBase
 			UnityEngine.Object loaded;
 			if (!ret.TryGetValue(path, out loaded))
 			{
-				yield return AssetBundleManager.inst.StartCoroutine(AssetBundleManager.inst.loadResourceTask(delegate(string arg1, UnityEngine.Object arg2){ ret.Add(path, arg2);}, path, AssetBundleManager.UnloadTiming.SceneLoad, true, AssetBundleManager.LOAD_PRIORITY.NORMAL));
+				yield return AssetBundleManager.inst.StartCoroutine(AssetBundleManager.inst.loadResourceTask(delegate(string loadedPath, UnityEngine.Object asset){ ret.Add(path, asset);}, path, AssetBundleManager.UnloadTiming.SceneLoad, true, AssetBundleManager.LOAD_PRIORITY.NORMAL));
 			}
 			// Counted per entry, including repeats and entries already in ret, so progress totals
 			// should use pathS.Length.
