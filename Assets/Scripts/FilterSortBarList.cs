@@ -69,17 +69,15 @@ public class FilterSortBarList : PullDownBarList
 	/// <param name="sort_infos">ソートに必要な情報を纏めたリスト。</param>
 	public void SortInit( SortInfo[] sort_infos )
 	{
-		SortInfo[] temp = sort_infos;
+		List<string> sortNames = new List<string>();
 
-		List<string> list = new List<string>();
-
-		for( int i = 0; i < temp.Length; i++ )
+		for( int i = 0; i < sort_infos.Length; i++ )
 		{
-			SortInfo info = temp[i];
-			list.Add( info.name );
+			SortInfo info = sort_infos[i];
+			sortNames.Add( info.name );
 		}
 
-		m_sort_list_button.Init( list, delegate( string selection )
+		m_sort_list_button.Init( sortNames, delegate( string selection )
 		{
 			System.Comparison<object> comparison_algorithm = null;
 
