@@ -373,9 +373,9 @@ public class FieldPlayerManager : MonoBehaviour {
 		// not found, are skipped, and a repeated key keeps the last row.
 		if(eventStaffNPCDict == null) {
 			eventStaffNPCDict = new CompactDictionary<int, NPCElement>();
-			var list = GlobalResources.GLOBAL_RESOURCES.constData.FindList(ConstData.Type.EVENT_STAFF_NPC.ToString());
-			for(int i=0; i<list.Count; i++) {
-				var elem = list[i];
+			var staffRows = GlobalResources.GLOBAL_RESOURCES.constData.FindList(ConstData.Type.EVENT_STAFF_NPC.ToString());
+			for(int i=0; i<staffRows.Count; i++) {
+				var elem = staffRows[i];
 				int npcId;
 				int eventStaff;
 				if(int.TryParse(elem.value[0], out npcId) && int.TryParse(elem.value[1], out eventStaff)) {
