@@ -122,9 +122,9 @@ public partial class CommonUtil : CommonApiBase
         // Request an equipment list
         if (EqListPacket == null)
         {
-            yield return GetEquipList(list =>
+            yield return GetEquipList(equipList =>
             {
-                EqListPacket = list;
+                EqListPacket = equipList;
             });
         }
 
