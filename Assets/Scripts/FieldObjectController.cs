@@ -14,10 +14,10 @@ public class FieldObjectController : MonoBehaviour
 	/// </summary>
 	public static FieldObjectController Create (Object resource, FieldObjectElement element)
 	{
-		var go = Object.Instantiate (resource) as GameObject;
-		var control = go.AddComponent <FieldObjectController> ();
+		var fieldObject = Object.Instantiate (resource) as GameObject;
+		var control = fieldObject.AddComponent <FieldObjectController> ();
 		control.element = element;
-		var loc_tr = go.transform;
+		var loc_tr = fieldObject.transform;
 		loc_tr.position = element.position;
 		loc_tr.rotation = element.rotation;
 		return control;
