@@ -641,23 +641,23 @@ public partial class SceneManager : MonoBehaviour {
 
 		//バグ取得(プレイヤー個人)
 		yield return CommonApi.GetInventoryItemListStart(
-				(InventoryListResponsePacket obj) => {
-			bagFrameMax = obj.inBagFrameCount;
-			bagFrameUse = obj.inBagItemCount;
+				(InventoryListResponsePacket inventory) => {
+			bagFrameMax = inventory.inBagFrameCount;
+			bagFrameUse = inventory.inBagItemCount;
 
-			for (int i = 0; i < obj.inBagItemCount; i++)
+			for (int i = 0; i < inventory.inBagItemCount; i++)
 			{
-				ItemElement check_ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(obj.inBag[i].itemNo);
+				ItemElement check_ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(inventory.inBag[i].itemNo);
 
-				bagWeight += check_ele.weight * obj.inBag[i].itemCount;
+				bagWeight += check_ele.weight * inventory.inBag[i].itemCount;
 			}
 		});
 
 		//バグの追加不可重量取得
 		int bagWeightMax = 0;
 		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(
-				(ChrStatResponsePacket obj) => {
-			bagWeightMax = obj.inMaxWeight;
+				(ChrStatResponsePacket chrStat) => {
+			bagWeightMax = chrStat.inMaxWeight;
 		},
 		new ChrStatRequestPacket()
 		);
