@@ -13,8 +13,7 @@ public class QuestTryFailMenu : FailInDungeonPointWindow
 		string tryNum = string.Empty;
 		string repairTimeTxt = string.Empty;
 
-		bool questDetailMenu = QuestDetailMenu.instance != null;
-		if (questDetailMenu)
+		if (QuestDetailMenu.instance != null)
 		{
 			QuestDetailMenu.instance.DpTimeUpdate(out tryNum, out repairTimeTxt);
 		}
@@ -29,8 +28,7 @@ public class QuestTryFailMenu : FailInDungeonPointWindow
 
 	protected override void ClickBackButton()
 	{
-		bool questDetailMenu = QuestDetailMenu.instance != null;
-		if (questDetailMenu)
+		if (QuestDetailMenu.instance != null)
 		{
 			QuestDetailMenu.instance.ReturnRecoverWindow();
 		}
@@ -38,8 +36,7 @@ public class QuestTryFailMenu : FailInDungeonPointWindow
 
 	protected override void ClickBar()
 	{
-		bool questDetailMenu = QuestDetailMenu.instance != null;
-		if (questDetailMenu)
+		if (QuestDetailMenu.instance != null)
 		{
 			QuestDetailMenu.instance.ChangeDpRecoverItemSelectWindow();
 		}
@@ -51,8 +48,7 @@ public class QuestTryFailMenu : FailInDungeonPointWindow
 	/// </summary>
 	protected override IEnumerator UpdateTryState()
 	{
-		bool questDetailMenu = QuestDetailMenu.instance != null;
-		if (questDetailMenu)
+		if (QuestDetailMenu.instance != null)
 		{
 			yield return QuestUtil.UpdateBagItem();
 		}
