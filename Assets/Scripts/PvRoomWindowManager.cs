@@ -580,10 +580,10 @@ public class PvRoomWindowManager : MonoBehaviour {
 
 		// Level, job and job info are filled only after the windows exist, so until this reply
 		// arrives PlayerLevel is 0 and JobName is empty.
-		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((ChrStatResponsePacket obj) =>
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((ChrStatResponsePacket chrStat) =>
 		{
-			m_MyPlayerLevel = obj.inBaseLv;
-			m_MyPlayerJob = obj.inJobNo;
+			m_MyPlayerLevel = chrStat.inBaseLv;
+			m_MyPlayerJob = chrStat.inJobNo;
 			m_jobInfo = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID(m_MyPlayerJob);
 		}, new ChrStatRequestPacket());
 
