@@ -135,10 +135,10 @@ public class PvRoomCountResultWindow : UiPanelControl
 		ServerApiResult _result = ServerApiResult.UNKOWN;
 		// The callback fills in the result and the score. If it never runs, the result stays
 		// UNKOWN and is handled as a failure.
-		object _coroutine = CommonApi.PvpCountResultGetStart( (PvpCountResultResponse _obj)=>
+		object _coroutine = CommonApi.PvpCountResultGetStart( (PvpCountResultResponse response)=>
 		{
-			_result = _obj.result;
-			m_total_score = _obj.total_score;
+			_result = response.result;
+			m_total_score = response.total_score;
 		} );
 		
 		// The children are hidden while the connect dialog shows, so half-filled labels are never
