@@ -62,8 +62,8 @@ public class QuestAutoAcceptMng : MonoBehaviour
 		// never shown for them.
 		if( m_AcceptQuest.isSpecialDefeatKind )
 		{
-			bool result = false;
-			YesNoExec yesNoExec = YesNoExec.Create( (res)=> { result = res; } ,
+			bool isYes = false;
+			YesNoExec yesNoExec = YesNoExec.Create( (res)=> { isYes = res; } ,
 			                                        StringTable.GetStringTable( StringTable.TableData.QUEST_INSTANCE_MAP_TITLE ) ,
 			                                        StringTable.GetStringTable( StringTable.TableData.QUEST_INSTANCE_MAP_MSG ) );
 			yesNoExec.SetButtonText( StringTable.GetStringTable( StringTable.TableData.QUEST_BUTTON_GO ) ,
@@ -73,7 +73,7 @@ public class QuestAutoAcceptMng : MonoBehaviour
 				yield return null;
 			}
 
-			if( result )
+			if( isYes )
 			{
 				// On success MakeEnterInstanceMap does not close this window; on failure it calls
 				// CloseWindow itself.
@@ -118,8 +118,8 @@ public class QuestAutoAcceptMng : MonoBehaviour
 		{
 			List<QuestAcceptInfo> questAcceptInfo = new List<QuestAcceptInfo>();
 			CommonUtilBase.CreateConnectDialog();
-			yield return CommonApi.QuestAcceptListStart( (_obj)=> {
-				questAcceptInfo.AddRange( _obj.infoS );
+			yield return CommonApi.QuestAcceptListStart( (response)=> {
+				questAcceptInfo.AddRange( response.infoS );
 				
 				if( questAcceptInfo.Count != 0 )
 				{
@@ -168,14 +168,14 @@ public class QuestAutoAcceptMng : MonoBehaviour
 	
 	IEnumerator MakeEnterInstanceMap( QuestElement ele)
 	{
-		bool result = false;
+		bool isMapCreated = false;
 
 		yield return QuestUtil.MakeInstanceMap( (_result)=> {
-			result = _result == ServerApiResult.OK;
+			isMapCreated = _result == ServerApiResult.OK;
 		}
 		, ele );
 		
-		if( !result )
+		if( !isMapCreated )
 		{
 			CloseWindow();
 		}
@@ -191,12 +191,12 @@ public class QuestAutoAcceptMng : MonoBehaviour
 		// Stays -1 if the accept list has no entry for this quest; the indexing further down
 		// assumes a match was found.
 		int qaiIndex = -1;
-		bool result = false;
+		bool isCollected = false;
 		bool isOK = false;
 		CommonUtilBase.CreateConnectDialog();
 
-		yield return CommonApi.QuestAcceptListStart( (_obj)=> {
-			questAcceptInfo.AddRange( _obj.infoS );
+		yield return CommonApi.QuestAcceptListStart( (response)=> {
+			questAcceptInfo.AddRange( response.infoS );
 			
 			if( questAcceptInfo.Count != 0 )
 			{
@@ -216,7 +216,7 @@ public class QuestAutoAcceptMng : MonoBehaviour
 					                               m_EqInfo,
 					                               m_Achieve) >= 100 )
 					{
-						result = true;
+						isCollected = true;
 					}
 					// Only the first entry with a matching quest_id is used.
 					break;
@@ -227,14 +227,14 @@ public class QuestAutoAcceptMng : MonoBehaviour
 		CommonUtilBase.DeleteConnectDialog();
 
 		// Below 100 the quest details are shown and the caller continues to the transfer check.
-		if( !result )
+		if( !isCollected )
 		{
 			QuestInfoPanelManager.Instance.SetQuestData( m_AcceptQuest ,
 			                                            questAcceptInfo[ qaiIndex ] ,
 			                                            m_Bag ,
 			                                            m_EqInfo,
 			                                            null );
-			res( false, result ) ;
+			res( false, isCollected ) ;
 			yield break;
 		}
 
@@ -263,7 +263,7 @@ public class QuestAutoAcceptMng : MonoBehaviour
 			yield return null;
 		}
 
-		res( isOK, result ) ;
+		res( isOK, isCollected ) ;
 	}
 	
 	string GetTargetItemText(QuestElement quest)
@@ -277,9 +277,9 @@ public class QuestAutoAcceptMng : MonoBehaviour
 	/// </summary>
 	IEnumerator GetInfo()
 	{
-		yield return QuestOrderCategoryMenu.instance.GetBagInfo(arg => { m_Bag  = arg; });
+		yield return QuestOrderCategoryMenu.instance.GetBagInfo(bag => { m_Bag  = bag; });
 
-		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(obj => m_EqInfo= obj, new EquipListRequestPacket());
+		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(equipList => m_EqInfo= equipList, new EquipListRequestPacket());
 		
 		yield return CommonApi.AchieveGetClearListStart(dst => m_Achieve = dst);
 	}
