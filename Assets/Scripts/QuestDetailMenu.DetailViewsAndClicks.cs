@@ -440,11 +440,11 @@ public partial class QuestDetailMenu : UiPanelControl
 			case QuestUtilInfo.OrderCategory.NPC_REPORT_ORDER:
 			case QuestUtilInfo.OrderCategory.PC_REPORT_OREDR:
 			case QuestUtilInfo.OrderCategory.PC_ACCEPT_ORDER:
-				QuestConfirmMenu temp;
-				temp = OpenQuestConfirmDialog(QuestConfirmMenu.ConfirmType.STOP);
+				QuestConfirmMenu confirmMenu;
+				confirmMenu = OpenQuestConfirmDialog(QuestConfirmMenu.ConfirmType.STOP);
 				// The transfer and return flags are cleared only when the suspend callback reports
 				// success.
-				temp.SuspendRes = (success =>
+				confirmMenu.SuspendRes = (success =>
 				{
 					if(success == true)
 					{
