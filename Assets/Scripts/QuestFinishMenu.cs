@@ -206,10 +206,10 @@ public class QuestFinishMenu : UiPanelControl
 		ServerApiResult _result = (ServerApiResult)1;
 		QuestRewardInfo _rewardInfo = default(QuestRewardInfo);
 		var id = campaignElement == null ? 0 : campaignElement.id;
-		yield return CommonApi.QuestFinishStart((_obj) =>
+		yield return CommonApi.QuestFinishStart((response) =>
 		{
-			_result = _obj.result;
-			_rewardInfo = _obj.rewardInfo;
+			_result = response.result;
+			_rewardInfo = response.rewardInfo;
 		}, _questElement.quest_id, finishItemUniqueIDs, m_useOpenItem, id);
 
 		// A short pause keeps the connect dialog visible before the result is acted on.
@@ -429,13 +429,13 @@ public class QuestFinishMenu : UiPanelControl
 
 			// The accept limit comes from the first value of a constant entry. int.Parse throws if
 			// that value is not numeric.
-			int temp = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.QUEST_ACCEPT_MAX).value[0]);
+			int acceptMax = int.Parse(GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.QUEST_ACCEPT_MAX).value[0]);
 
 			yield return CommonUtilBase.StartCoroutine(QuestOrderCategoryMenu.instance.AcceptOrderCount());
 
 			// When the accept limit is already reached, the follow-up quest is skipped and the
 			// normal OK flow runs instead.
-			if (QuestOrderCategoryMenu.instance.AcceptQuestNum >= temp)
+			if (QuestOrderCategoryMenu.instance.AcceptQuestNum >= acceptMax)
 			{
 				CommonUtilBase.StartCoroutine(OKTask());
 			}
@@ -479,15 +479,15 @@ public class QuestFinishMenu : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 
 		List<QuestAcceptInfo> questAcceptInfo = new List<QuestAcceptInfo>();
-		yield return CommonApi.QuestAcceptListStart((_dst) => { questAcceptInfo.AddRange(_dst.infoS); });
+		yield return CommonApi.QuestAcceptListStart((response) => { questAcceptInfo.AddRange(response.infoS); });
 
 		InventoryListResponsePacket.Bag[] bag = null;
 		yield return CommonApi.GetInventoryItemListStart
-		((_dst) => { bag = _dst.inBag; });
+		((inventory) => { bag = inventory.inBag; });
 
 		EquipListResponsePacket eqInfo = null;
 		yield return CommonApi.GetEquipInfoListStart
-		((_dst) => { eqInfo = _dst; });
+		((equipList) => { eqInfo = equipList; });
 
 		int[] achieves = null;
 		yield return CommonApi.AchieveGetClearListStart
@@ -500,7 +500,7 @@ public class QuestFinishMenu : UiPanelControl
 		// minimum are skipped before the lookup.
 		if (QuestInfoPanelManager.Instance.QuestID < 0 && questAcceptInfo.Count > 0)
 		{
-			int c = 0;
+			int minQuestIndex = 0;
 			QuestElement minQuest = null;
 			int minQuestID = int.MaxValue;
 
@@ -513,14 +513,14 @@ public class QuestFinishMenu : UiPanelControl
 				if (orderQuest != null && (orderQuest.isGuerrillaRaidQuest || orderQuest.isWorldBossQuest || orderQuest.isWorldQuest))
 				{
 					minQuestID = questAcceptInfo[i].quest_id;
-					c = i;
+					minQuestIndex = i;
 					minQuest = orderQuest;
 				}
 			}
 
 			if (minQuest != null)
 			{
-				QuestInfoPanelManager.Instance.SetQuestData(minQuest, questAcceptInfo[c], bag, eqInfo, achieves);
+				QuestInfoPanelManager.Instance.SetQuestData(minQuest, questAcceptInfo[minQuestIndex], bag, eqInfo, achieves);
 			}
 		}
 
@@ -528,10 +528,10 @@ public class QuestFinishMenu : UiPanelControl
 
 		List<QuestElement> elements = new List<QuestElement>();
 
-		foreach (var info1 in questAcceptInfo)
+		foreach (var acceptInfo in questAcceptInfo)
 		{
-			var tempEle2 = GlobalResources.GLOBAL_RESOURCES.questData.find(info1.quest_id);
-			if (tempEle2 == null)
+			var acceptedQuest = GlobalResources.GLOBAL_RESOURCES.questData.find(acceptInfo.quest_id);
+			if (acceptedQuest == null)
 				continue;
 
 			switch (m_OrderCategory)
@@ -539,21 +539,21 @@ public class QuestFinishMenu : UiPanelControl
 				case QuestUtilInfo.OrderCategory.NPC_ACCEPT_ORDER:
 					// In accept mode the list shows quests in the same genre as the finished
 					// quest, leaving out world, world-boss and guerrilla-raid quests.
-					if (tempEle2.genre == m_Quest.genre && !tempEle2.isWorldQuest && !tempEle2.isWorldBossQuest && !tempEle2.isGuerrillaRaidQuest)
+					if (acceptedQuest.genre == m_Quest.genre && !acceptedQuest.isWorldQuest && !acceptedQuest.isWorldBossQuest && !acceptedQuest.isGuerrillaRaidQuest)
 					{
-						elements.Add(tempEle2);
+						elements.Add(acceptedQuest);
 						isEmpty = false;
 					}
 					break;
 				case QuestUtilInfo.OrderCategory.NPC_REPORT_ORDER:
-					if (tempEle2.isItemUseQuest == false && QuestUtilBase.isEqualShopNo(tempEle2, shopNo))
+					if (acceptedQuest.isItemUseQuest == false && QuestUtilBase.isEqualShopNo(acceptedQuest, shopNo))
 					{
-						int progress = QuestUtil.GetQuestProgress(tempEle2, info1, bag, eqInfo, achieves);
+						int progress = QuestUtil.GetQuestProgress(acceptedQuest, acceptInfo, bag, eqInfo, achieves);
 						// In report mode only quests at 100 percent progress, from the same shop,
 						// and not item-use quests are listed.
 						if (progress >= 100)
 						{
-							elements.Add(tempEle2);
+							elements.Add(acceptedQuest);
 							isEmpty = false;
 						}
 					}
