@@ -396,11 +396,11 @@ public partial class QuestManager : MonoBehaviour
             isLoadedAcceptedQuest = false;
             questProgressCacheList.Clear();
             // 受注リストの取得
-            yield return CommonApi.QuestAcceptListStart(_obj =>
+            yield return CommonApi.QuestAcceptListStart(response =>
             {
-                for (var i = 0; i < _obj.infoS.Length; i++)
+                for (var i = 0; i < response.infoS.Length; i++)
                 {
-                    QuestAcceptInfo info = _obj.infoS[i];
+                    QuestAcceptInfo info = response.infoS[i];
                     // A quest marked clear_reserve counts as 100 even though it is not in the
                     // cleared set yet.
                     questProgressCacheList[info.quest_id] = info.clear_reserve ? 100 : info.graid_quest_progress;
@@ -435,11 +435,11 @@ public partial class QuestManager : MonoBehaviour
             isLoadedClearedAchievement = false;
             clearedAchievementCacheList.Clear();
             // クリア済み実績リストの取得
-            yield return CommonApi.AchieveGetClearListStart(_obj =>
+            yield return CommonApi.AchieveGetClearListStart(clearedAchievementNos =>
             {
-                for (int i = 0; i < _obj.Length; i++)
+                for (int i = 0; i < clearedAchievementNos.Length; i++)
                 {
-                    int clearAchievementNo = _obj[i];
+                    int clearAchievementNo = clearedAchievementNos[i];
                     if (!clearedAchievementCacheList.Contains(clearAchievementNo))
                     {
                         clearedAchievementCacheList.Add(clearAchievementNo);
@@ -473,11 +473,11 @@ public partial class QuestManager : MonoBehaviour
             isLoadedClearedQuest = false;
             clearedQuestCacheList.Clear();
             // クリア済みクエストリストの取得
-            yield return CommonApi.QuestClearListStart(_obj =>
+            yield return CommonApi.QuestClearListStart(response =>
             {
-                for (var i = 0; i < _obj.infoS.Length; i++)
+                for (var i = 0; i < response.infoS.Length; i++)
                 {
-                    QuestClearInfo info = _obj.infoS[i];
+                    QuestClearInfo info = response.infoS[i];
                     if (!clearedQuestCacheList.Contains(info.quest_id))
                     {
                         AddClearedQuest(info.quest_id);
