@@ -125,9 +125,9 @@ public class QuestProgressManager : MonoBehaviour
         // FindQuestAcceptInfo returns null.
         currentQuestAcceptList.Clear();
         // 受注中のクエストをAPI叩いて持ってくる
-        yield return CommonApi.QuestAcceptListStart((QuestAcceptListResponse _obj) =>
+        yield return CommonApi.QuestAcceptListStart((QuestAcceptListResponse response) =>
         {
-            currentQuestAcceptList.AddRange(_obj.infoS);
+            currentQuestAcceptList.AddRange(response.infoS);
         });
 
         // With no accepted quests, the panel and the menu icon are reset and CheckTask is not
@@ -173,8 +173,8 @@ public class QuestProgressManager : MonoBehaviour
         List<Coroutine> list = new List<Coroutine>();
         // All three requests are started before any is awaited, so they run in parallel. The loop
         // then waits until every one has finished before the results are read.
-        list.Add(CommonApi.GetInventoryItemListStart( (InventoryListResponsePacket obj) => { bag = obj.inBag; } ));
-        list.Add(CommonApi.GetEquipInfoListStart( (EquipListResponsePacket obj) => { eqInfo = obj; } ));
+        list.Add(CommonApi.GetInventoryItemListStart( (InventoryListResponsePacket inventory) => { bag = inventory.inBag; } ));
+        list.Add(CommonApi.GetEquipInfoListStart( (EquipListResponsePacket equipList) => { eqInfo = equipList; } ));
         list.Add(CommonApi.AchieveGetClearListStart( (int[] dst) => { achieve = dst; } ));
         for(int loopCount = 0; loopCount < list.Count; ++loopCount)
         {
