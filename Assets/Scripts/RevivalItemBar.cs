@@ -35,12 +35,12 @@ public class RevivalItemBar : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        Vector4 temp = m_panel.clipRange;
+        Vector4 clipRange = m_panel.clipRange;
         // Enables the collider only while the row lies within 200 units of the clip center, so
         // rows scrolled out of view cannot take clicks; the parent offset converts the clip center
         // into row space.
-        if(temp.y - parent.localPosition.y <= transform.localPosition.y + WINDOW_HALF_SIZE
-           && temp.y - parent.localPosition.y >= transform.localPosition.y - WINDOW_HALF_SIZE) {
+        if(clipRange.y - parent.localPosition.y <= transform.localPosition.y + WINDOW_HALF_SIZE
+           && clipRange.y - parent.localPosition.y >= transform.localPosition.y - WINDOW_HALF_SIZE) {
             GetComponent<Collider>().enabled = true;
         }
         else {
