@@ -33,12 +33,12 @@ public class RewardBoxIcon : MonoBehaviour
 			return null;
 		}
 
-		GameObject obj = Resources.Load("WorldMap/Icon/RewardBoxIcon") as GameObject;
-		obj = GameObject.Instantiate(obj) as GameObject;
-		RewardBoxIcon icon = obj.GetComponent<RewardBoxIcon>();
+		GameObject iconObject = Resources.Load("WorldMap/Icon/RewardBoxIcon") as GameObject;
+		iconObject = GameObject.Instantiate(iconObject) as GameObject;
+		RewardBoxIcon icon = iconObject.GetComponent<RewardBoxIcon>();
 
 		Vector3 cale = icon.iconSprite.transform.localScale;
-		obj.transform.SetParent(GameSystemBase.AnchorCenter.transform, false);
+		iconObject.transform.SetParent(GameSystemBase.AnchorCenter.transform, false);
 
 		// 正しい位置を計算
 
@@ -46,7 +46,7 @@ public class RewardBoxIcon : MonoBehaviour
 		float uih = GameSystemBase.UIRootHeight;
 		// Offsets half the sprite size from the left and top edges; with a width of 1280 and a
 		// sprite 100 wide, x is -640 + 50 + 20 = -570.
-		obj.transform.localPosition = new Vector3(-uiw * 0.5f + cale.x * 0.5f + 20, uih * 0.5f - cale.y * 0.5f - 310, 30);
+		iconObject.transform.localPosition = new Vector3(-uiw * 0.5f + cale.x * 0.5f + 20, uih * 0.5f - cale.y * 0.5f - 310, 30);
 
 		return icon;
 	}
