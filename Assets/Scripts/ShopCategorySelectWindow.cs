@@ -48,8 +48,8 @@ public class ShopCategorySelectWindow : UiPanelControl
 		GameObject Obj = CommonApiBase.CreateUi("InfoSelectBar", "WindowPrefabs/Shop/", true);
 		DestroyImmediate(Obj);
 
-		m_ScrollPanel.BarClickFunc = ((GameObject obj) => {
-			ClickBar(obj);
+		m_ScrollPanel.BarClickFunc = ((GameObject barObject) => {
+			ClickBar(barObject);
 		});
 
 		SetFocus();
