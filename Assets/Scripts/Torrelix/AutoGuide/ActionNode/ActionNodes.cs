@@ -243,10 +243,10 @@ namespace Torrelix.AutoGuide.ActionNode
 				if (targetGameObjectList[nextTargetIndex] == null)
 				{
 					Type fromDialogTarget = GetFromDialogTarget(dialogInfo.ComponentType);
-					UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(fromDialogTarget);
-					if (obj != null)
+					UnityEngine.Object foundDialog = UnityEngine.Object.FindObjectOfType(fromDialogTarget);
+					if (foundDialog != null)
 					{
-						GameObject gameObject = (obj as MonoBehaviour).gameObject;
+						GameObject gameObject = (foundDialog as MonoBehaviour).gameObject;
 						targetGameObjectList[nextTargetIndex] = gameObject;
 						SendParameter(nextTargetIndex);
 						nextTargetIndex++;
