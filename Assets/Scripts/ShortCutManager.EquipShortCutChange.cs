@@ -10,8 +10,8 @@ public partial class ShortCutManager : MonoBehaviour {
   public IEnumerator ShortCutDataEquip() {
     InventoryListResponsePacket.Bag[] bags = null;
     yield return NetManager.inst.ExchangePacket<InventoryListResponsePacket>(
-        delegate (InventoryListResponsePacket obj) {
-          bags = obj.inBag;
+        delegate (InventoryListResponsePacket inventory) {
+          bags = inventory.inBag;
         },
         new InventoryListRequestPacket());
 
@@ -117,8 +117,8 @@ public partial class ShortCutManager : MonoBehaviour {
   public IEnumerator ShortCutEquipItemListChange(long[] in_uniqueID) {
     InventoryListResponsePacket.Bag[] bags = null;
     yield return NetManager.inst.ExchangePacket<InventoryListResponsePacket>(
-        delegate (InventoryListResponsePacket obj) {
-          bags = obj.inBag;
+        delegate (InventoryListResponsePacket inventory) {
+          bags = inventory.inBag;
         },
         new InventoryListRequestPacket());
 
