@@ -39,16 +39,16 @@ public partial class ShortCutManager : MonoBehaviour
 		var itemInfo = in_shortcutButton.ItemInfo;
 
 		//	アイテム使用パケット
-		InventoryUseResponsePacket m_inventoryUseResPacket = null;
+		InventoryUseResponsePacket useResponse = null;
 		yield return NetManager.inst.ExchangePacket<InventoryUseResponsePacket>(
-			(obj) =>
+			(response) =>
 			{
-				m_inventoryUseResPacket = obj;
+				useResponse = response;
 			},
 			new InventoryUseRequestPacket(itemInfo.m_itemUniqueID));
 
 		//	アイテムを使用
-		if(m_inventoryUseResPacket.inResult == InventoryUseResponsePacket.Result.OK)
+		if(useResponse.inResult == InventoryUseResponsePacket.Result.OK)
 		{
 			Chat.AddMessage("", StringTable.GetStringTable(StringTable.TableData.ProcessOK_ItemUse), ChatType.SYSTEM);
 
@@ -105,7 +105,7 @@ public partial class ShortCutManager : MonoBehaviour
 		}
 		else
 		{
-			switch(m_inventoryUseResPacket.inResult)
+			switch(useResponse.inResult)
 			{
 				case InventoryUseResponsePacket.Result.ERROR_NO_EFFECT:		//使っても効果がない
 					Chat.AddMessage("", StringTable.GetStringTable(StringTable.TableData.ProcessNG_AlreadyMax), ChatType.SYSTEM);
