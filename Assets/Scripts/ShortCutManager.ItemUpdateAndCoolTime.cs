@@ -93,14 +93,14 @@ public partial class ShortCutManager : MonoBehaviour
 	{
 		// Maps the absolute slot to a button on the visible page, e.g. with 10 pockets on page 1,
 		// slot 13 gives button 3; a slot on another page gives a value outside the button array.
-		int num = usedNo - POKET_ITEM_COUNT*shortCutIndex;
+		int buttonIndex = usedNo - POKET_ITEM_COUNT*shortCutIndex;
 		//アイテムのショートカットボタンの場合クールタイム設定を行う
-		if(num >= 0 && num < shortCutButtons.Length && shortCutButtons[num].ShortCutKind == ShortcutKind.Item)
+		if(buttonIndex >= 0 && buttonIndex < shortCutButtons.Length && shortCutButtons[buttonIndex].ShortCutKind == ShortcutKind.Item)
 		{
 			// The save runs before the button update, so the stored cool window matches what the
 			// button shows.
 			ShortcutSave(iData,iData.kind,usedNo,iData.itemUniqueID.ToString(),iData.coolStartTime,iData.coolEndTime);
-			shortCutButtons[num].SetCoolTime(stime,iData.coolEndTime);
+			shortCutButtons[buttonIndex].SetCoolTime(stime,iData.coolEndTime);
 		}
 	}
 
