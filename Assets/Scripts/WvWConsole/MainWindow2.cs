@@ -19,11 +19,11 @@ namespace WvWConsole
         {
             // The prefab under the UI root must carry a MainWindow2 component, or GetComponent
             // returns null and the next line throws.
-            MainWindow2 obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ModuleWvW/MainWindow2").GetComponent<MainWindow2>();
+            MainWindow2 window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ModuleWvW/MainWindow2").GetComponent<MainWindow2>();
 
-            obj.Id = id;
+            window.Id = id;
             
-            return obj;
+            return window;
         }
 
         /// <summary>
