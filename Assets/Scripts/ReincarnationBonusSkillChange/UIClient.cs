@@ -62,11 +62,11 @@ namespace ReincarnationBonusSkillChange
             ConnectCounter.GetInstance().PlusCount();
             return CommonApi.ReincarnationBonusSkillChangeCheckStart(new Action<ReinCarnationChangeCheckBonusSkillResponsePacket>(CheckFinished));
 
-            void CheckFinished(ReinCarnationChangeCheckBonusSkillResponsePacket obj)
+            void CheckFinished(ReinCarnationChangeCheckBonusSkillResponsePacket response)
             {
                 ConnectCounter.GetInstance().MinusCount();
                 // Only Success counts as eligible; every other result is treated as not allowed.
-                dst(obj.result == ServerApiResult.Success);
+                dst(response.result == ServerApiResult.Success);
             }
         }
     }
