@@ -782,7 +782,7 @@ public class PvRoomWindowManager : MonoBehaviour {
 	/// </summary>
 	public void TimeManagerCreate(int time, long id)
 	{
-		UnityEngine.Object obj = Instantiate(Resources.Load("Live2D/Prefab/PvpStartTimer"));
+		Instantiate(Resources.Load("Live2D/Prefab/PvpStartTimer"));
 		PvStartTimer.inst.Init(time, id);
 	}
 
