@@ -212,12 +212,12 @@ public class PvResultDetail : UiPanelControl
 
     private List<GameObject> GetFocusObjList()
     {
-        List<GameObject> list = new List<GameObject>();
-        list.AddRange(redBarList);
-        list.AddRange(blueBarList);
+        List<GameObject> focusObjs = new List<GameObject>();
+        focusObjs.AddRange(redBarList);
+        focusObjs.AddRange(blueBarList);
         // The close button is added last, after the Red rows and then the Blue rows, which sets
         // the focus order.
-        list.Add(transform.Find("Title/closeBtn").gameObject);
-        return list;
+        focusObjs.Add(transform.Find("Title/closeBtn").gameObject);
+        return focusObjs;
     }
 }
