@@ -117,10 +117,10 @@ namespace RecyclePoint {
         /// </summary>
         private System.Collections.Generic.List<GameObject> GetFocusObjList()
         {
-            System.Collections.Generic.List<GameObject> list =
+            System.Collections.Generic.List<GameObject> focusObjs =
                 new System.Collections.Generic.List<GameObject>();
-            list.Add(okButton);
-            return list;
+            focusObjs.Add(okButton);
+            return focusObjs;
         }
     }
 }
