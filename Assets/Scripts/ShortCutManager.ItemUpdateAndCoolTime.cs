@@ -295,9 +295,9 @@ public partial class ShortCutManager : MonoBehaviour
 		end = 0 + POKET_ITEM_COUNT;
 
 		//表示されているショートカットボタンの受け皿を最初にクリアしておく
-		for(int i1 = start;i1 < end;i1++)
+		for(int buttonIndex = start;buttonIndex < end;buttonIndex++)
 		{
-			shortCutButtons[i1].DataReset();
+			shortCutButtons[buttonIndex].DataReset();
 		}
 		yield return null;
 	}
@@ -448,9 +448,9 @@ public partial class ShortCutManager : MonoBehaviour
 		end = start + POKET_ITEM_COUNT;
 
 		//表示されているショートカットボタンの受け皿を最初にクリアしておく
-		for(int i1 = start;i1 < end;i1++)
+		for(int slotIndex = start;slotIndex < end;slotIndex++)
 		{
-			shortCutButtons[i1 - start].DataReset();
+			shortCutButtons[slotIndex - start].DataReset();
 		}
 		yield return ShortCutChange(EqListPacket,ItemList);
 	}
@@ -460,9 +460,9 @@ public partial class ShortCutManager : MonoBehaviour
 	//	@return なし
 	public void ResetShortcutButton()
 	{
-		for(int i1 = 0;i1 < shortCutButtons.Length;i1++)
+		for(int buttonIndex = 0;buttonIndex < shortCutButtons.Length;buttonIndex++)
 		{
-			shortCutButtons[i1].ButtonReset();
+			shortCutButtons[buttonIndex].ButtonReset();
 		}
 	}
 
@@ -496,15 +496,15 @@ public partial class ShortCutManager : MonoBehaviour
 
 		// Every slot on every page is checked, so hidden pages also get the cool time and show it
 		// when turned to.
-		for(int i1 = 0;i1 < SHORTCUT_MAX_COUNT;i1++)
+		for(int slotIndex = 0;slotIndex < SHORTCUT_MAX_COUNT;slotIndex++)
 		{
 			//ショートカットにアイテムが設定されていない場合
-			if(!(myCharaShortcut.shortcutData[i1] is ItemShortcutData))
+			if(!(myCharaShortcut.shortcutData[slotIndex] is ItemShortcutData))
 			{
 				continue;       //何もせず次の処理へ
 			}
 
-			iData = (ItemShortcutData)myCharaShortcut.shortcutData[i1];
+			iData = (ItemShortcutData)myCharaShortcut.shortcutData[slotIndex];
 			if(iData.itemInfo == null)
 			{
 				continue;
@@ -561,12 +561,12 @@ public partial class ShortCutManager : MonoBehaviour
 			iData.coolEndTime = sTime + etime;
 
 			//クールタイムのみ変更
-			myCharaShortcut.ShortcutSet(i1,iData);
+			myCharaShortcut.ShortcutSet(slotIndex,iData);
 
 			//使った場所がショートカットのアイテムポケット欄の場合はクールタイムを反映
-			if(i1 >= start && i1 < end)
+			if(slotIndex >= start && slotIndex < end)
 			{
-				listIndex = i1 - POKET_ITEM_COUNT * shortCutIndex;
+				listIndex = slotIndex - POKET_ITEM_COUNT * shortCutIndex;
 				if(shortCutButtons[listIndex].ShortCutKind == ShortcutKind.Item)
 				{
 					shortCutButtons[listIndex].SetCoolTime(sTime,iData.coolEndTime);
@@ -576,7 +576,7 @@ public partial class ShortCutManager : MonoBehaviour
 			// Only equipment-driven cool times are saved; plain item cool times stay in memory.
 			if(isSave)
 			{
-				ShortcutSave(iData,iData.kind,i1,iData.itemUniqueID.ToString(),iData.coolStartTime,iData.coolEndTime);
+				ShortcutSave(iData,iData.kind,slotIndex,iData.itemUniqueID.ToString(),iData.coolStartTime,iData.coolEndTime);
 			}
 		}
 	}
@@ -653,9 +653,9 @@ public partial class ShortCutManager : MonoBehaviour
 	//	@return 無し
 	public void AllButtonCancel()
 	{
-		for(int i1 = 0;i1 < shortCutButtons.Length;i1++)
+		for(int buttonIndex = 0;buttonIndex < shortCutButtons.Length;buttonIndex++)
 		{
-			shortCutButtons[i1].ButtonCancel();
+			shortCutButtons[buttonIndex].ButtonCancel();
 		}
 	}
 
@@ -664,9 +664,9 @@ public partial class ShortCutManager : MonoBehaviour
 	//	@return 無し
 	public void AllItemUseFlag(bool in_useFlag)
 	{
-		for(int i1 = 0;i1 < shortCutButtons.Length;i1++)
+		for(int buttonIndex = 0;buttonIndex < shortCutButtons.Length;buttonIndex++)
 		{
-			shortCutButtons[i1].UsedFlag = in_useFlag;
+			shortCutButtons[buttonIndex].UsedFlag = in_useFlag;
 		}
 	}
 }
