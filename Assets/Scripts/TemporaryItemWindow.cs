@@ -28,9 +28,9 @@ public class TemporaryItemWindow : UiPanelControl
 	/// </summary>
 	public static TemporaryItemWindow Create(Action<bool> res)
 	{
-		TemporaryItemWindow component = (CommonApiBase.CreateUi("Prefab/UI/Common/", "TemporaryItemWindow")).GetComponent<TemporaryItemWindow>();
-		component.result = res;
-		return component;
+		TemporaryItemWindow window = (CommonApiBase.CreateUi("Prefab/UI/Common/", "TemporaryItemWindow")).GetComponent<TemporaryItemWindow>();
+		window.result = res;
+		return window;
 	}
 
 	protected override void Awake()
