@@ -400,18 +400,18 @@ namespace Torrelix.AutoGuide.ActionNode
 			{
 				return;
 			}
-			List<FieldMonster> list = new List<FieldMonster>();
+			List<FieldMonster> fieldMonsters = new List<FieldMonster>();
 			foreach (int registeredMonsterNo in registeredMonsterNoList)
 			{
-				FieldMonster find = global::GlobalResources.GLOBAL_RESOURCES.fieldMonsterData.find(global::SceneManager.currentField.field_no, registeredMonsterNo);
-				if (find != null)
+				FieldMonster fieldMonster = global::GlobalResources.GLOBAL_RESOURCES.fieldMonsterData.find(global::SceneManager.currentField.field_no, registeredMonsterNo);
+				if (fieldMonster != null)
 				{
-					list.Add(find);
+					fieldMonsters.Add(fieldMonster);
 				}
 			}
-			if (list.Count != 0)
+			if (fieldMonsters.Count != 0)
 			{
-				savedFieldMonsterList = list;
+				savedFieldMonsterList = fieldMonsters;
 			}
 		}
 
