@@ -46,15 +46,15 @@ public class QuestNpcMenu : UiPanelControl
 
 	IEnumerator NPCTalk( string _msg )
 	{
-		var windows = UGUI.PagedMessageWindow.Create( null, 0 );
-		if( windows )
+		var messageWindow = UGUI.PagedMessageWindow.Create( null, 0 );
+		if( messageWindow )
 		{
-			windows.SetMessageInfo( _msg );	//	表示メッセージ設定
+			messageWindow.SetMessageInfo( _msg );	//	表示メッセージ設定
 		}
 		this.WindowON();
 		// Unity's overloaded bool on a destroyed object turns false, so this polls once per frame
 		// until the message window is closed.
-		while( windows )		//	windowsが破棄されるまで待つ
+		while( messageWindow )		//	messageWindowが破棄されるまで待つ
 		{
 			yield return null;
 		}
