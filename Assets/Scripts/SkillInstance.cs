@@ -130,11 +130,11 @@ public class SkillInstance
 
 	//溜めレベルxの発動までの累積必要時間
 	public float GetSumChargeTime( int chargeLv ){
-		float r = 0;
+		float sumTime = 0;
 		for( int i=0; i<chargeLv; ++i ){
-			r += chargeTimes[ i ];
+			sumTime += chargeTimes[ i ];
 		}
-		return r;
+		return sumTime;
 	}
 
 	//溜めレベルと状態からスキルデータを取得する
