@@ -87,28 +87,28 @@ namespace Torrelix.AutoGuide.ActionNode
                 CONST_MELEE_TYPE_MIN_DISTANCE = float.Parse(element.value[0], CultureInfo.InvariantCulture);
             }
 
-            ConstElement e = GlobalResources.GLOBAL_RESOURCES.constData.Find("MELEE_TYPE_MAX_DISTANCE");
-            if (e != null)
+            ConstElement meleeMaxElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("MELEE_TYPE_MAX_DISTANCE");
+            if (meleeMaxElement != null)
             {
-                CONST_MELEE_TYPE_MAX_DISTANCE = float.Parse(e.value[0], CultureInfo.InvariantCulture);
+                CONST_MELEE_TYPE_MAX_DISTANCE = float.Parse(meleeMaxElement.value[0], CultureInfo.InvariantCulture);
             }
 
-            ConstElement f = GlobalResources.GLOBAL_RESOURCES.constData.Find("RANGED_TYPE_MIN_DISTANCE");
-            if (f != null)
+            ConstElement rangedMinElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("RANGED_TYPE_MIN_DISTANCE");
+            if (rangedMinElement != null)
             {
-                CONST_RANGED_TYPE_MIN_DISTANCE = float.Parse(f.value[0], CultureInfo.InvariantCulture);
+                CONST_RANGED_TYPE_MIN_DISTANCE = float.Parse(rangedMinElement.value[0], CultureInfo.InvariantCulture);
             }
 
-            ConstElement g = GlobalResources.GLOBAL_RESOURCES.constData.Find("RANGED_TYPE_MAX_DISTANCE");
-            if (g != null)
+            ConstElement rangedMaxElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("RANGED_TYPE_MAX_DISTANCE");
+            if (rangedMaxElement != null)
             {
-                CONST_RANGED_TYPE_MAX_DISTANCE = float.Parse(g.value[0], CultureInfo.InvariantCulture);
+                CONST_RANGED_TYPE_MAX_DISTANCE = float.Parse(rangedMaxElement.value[0], CultureInfo.InvariantCulture);
             }
 
-            ConstElement h = GlobalResources.GLOBAL_RESOURCES.constData.Find("CONSUME_SKILL_INTERVAL");
-            if (h != null)
+            ConstElement intervalElement = GlobalResources.GLOBAL_RESOURCES.constData.Find("CONSUME_SKILL_INTERVAL");
+            if (intervalElement != null)
             {
-                CONST_CONSUME_SKILL_INTERVAL = float.Parse(h.value[0], CultureInfo.InvariantCulture);
+                CONST_CONSUME_SKILL_INTERVAL = float.Parse(intervalElement.value[0], CultureInfo.InvariantCulture);
             }
             IsLoadedConst = true;
         }
