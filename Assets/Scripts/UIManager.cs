@@ -481,10 +481,10 @@ public partial class UIManager : MonoBehaviour
 					touch_sprite.transform.localPosition = effi_po;
 
 					//Size current
-					Vector3 ss = touch_sprite.transform.localScale;
+					Vector3 spriteScale = touch_sprite.transform.localScale;
 					// This scale is captured only when the sprite is created, so a reused sprite
 					// keeps its first base scale.
-					scale_base = ss.x;
+					scale_base = spriteScale.x;
 
 					//Priority
 					touch_sprite.depth = 0;
@@ -516,46 +516,46 @@ public partial class UIManager : MonoBehaviour
 		Shader shader = Shader.Find("Unlit/Transparent Colored");
 
 		//For creating atlas
-		Material mm = new Material(shader);
-		mm.mainTexture = AtlasResources.inst.main_atlas1.texture;
+		Material material = new Material(shader);
+		material.mainTexture = AtlasResources.inst.main_atlas1.texture;
 
 		//Touch effect UIAtlasFor creating contents
-		UIAtlas.Sprite ss = new UIAtlas.Sprite();
-		ss.name = TOUCH_EFF_SPRITE_NAME;
-		ss.inner.xMin = 322.0f;
-		ss.inner.xMax = 450.0f;
-		ss.inner.yMin = 314.0f;
-		ss.inner.yMax = 442.0f;
-		ss.outer.xMin = 322.0f;
-		ss.outer.xMax = 450.0f;
-		ss.outer.yMin = 314.0f;
-		ss.outer.yMax = 442.0f;
+		UIAtlas.Sprite touchSprite = new UIAtlas.Sprite();
+		touchSprite.name = TOUCH_EFF_SPRITE_NAME;
+		touchSprite.inner.xMin = 322.0f;
+		touchSprite.inner.xMax = 450.0f;
+		touchSprite.inner.yMin = 314.0f;
+		touchSprite.inner.yMax = 442.0f;
+		touchSprite.outer.xMin = 322.0f;
+		touchSprite.outer.xMax = 450.0f;
+		touchSprite.outer.yMin = 314.0f;
+		touchSprite.outer.yMax = 442.0f;
 
-		GameObject gg = new GameObject();
-		UIAtlas rr = gg.AddComponent<UIAtlas>();
+		GameObject atlasObject = new GameObject();
+		UIAtlas atlas = atlasObject.AddComponent<UIAtlas>();
 
 		// When the main atlas has this sprite, its rectangles and coordinate mode are used.
 		// Otherwise the hard-coded rectangles apply, read as pixels.
 		UIAtlas.Sprite copy = AtlasResources.inst.main_atlas1.GetSprite(TOUCH_EFF_SPRITE_NAME);
 		if (copy != null)
         {
-			ss.inner = copy.inner;
-			ss.outer = copy.outer;
-			rr.coordinates = AtlasResources.inst.main_atlas1.coordinates;
+			touchSprite.inner = copy.inner;
+			touchSprite.outer = copy.outer;
+			atlas.coordinates = AtlasResources.inst.main_atlas1.coordinates;
 		}
 		else
 		{
-			rr.coordinates = UIAtlas.Coordinates.Pixels;
+			atlas.coordinates = UIAtlas.Coordinates.Pixels;
 		}
 
-		rr.name = TOUCH_EFF_ATLAS_NAME;
-		rr.spriteMaterial = mm;
-		rr.spriteList = new List<UIAtlas.Sprite>();
-		rr.spriteList.Add(ss);
-		DontDestroyOnLoad(rr);
-		rr.gameObject.SetActive (false);
+		atlas.name = TOUCH_EFF_ATLAS_NAME;
+		atlas.spriteMaterial = material;
+		atlas.spriteList = new List<UIAtlas.Sprite>();
+		atlas.spriteList.Add(touchSprite);
+		DontDestroyOnLoad(atlas);
+		atlas.gameObject.SetActive (false);
 
-		return rr;
+		return atlas;
 	}
 
 	/// <summary>
