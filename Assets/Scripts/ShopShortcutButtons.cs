@@ -50,12 +50,12 @@ public class ShopShortcutButtons : MonoBehaviour, IAutoGuideFocusable {
 		int idx = buttonList.IndexOf(icon);
 
 		// The icon must be registered; IndexOf gives -1 otherwise and the indexing throws.
-		var obj = buttonList[idx];
-		var ui = obj.transform.parent;
-		obj.transform.parent = null;
+		var button = buttonList[idx];
+		var wrapper = button.transform.parent;
+		button.transform.parent = null;
 		// The icon is detached first so destroying its wrapper does not destroy the caller's
 		// object too.
-		GameObject.Destroy(ui.gameObject);
+		GameObject.Destroy(wrapper.gameObject);
 
 		buttonList.RemoveAt(idx);
 		// buttonMenuList stays index-aligned with buttonList, so both lists are always removed
@@ -75,10 +75,10 @@ public class ShopShortcutButtons : MonoBehaviour, IAutoGuideFocusable {
 	public void SetVisibleMask(byte mask) {
 		visibleMask = mask;
 		for (int i = 0; i < buttonList.Count; ++i) {
-			var obj = buttonList[i];
+			var button = buttonList[i];
 			// Button i uses bit (3 - i), so the highest of the low four bits maps to button 0;
 			// mask 0b1010 shows buttons 0 and 2.
-			obj.SetActive((visibleMask >> (3 - i)) % 2 == 0 ? false : true);
+			button.SetActive((visibleMask >> (3 - i)) % 2 == 0 ? false : true);
 		}
 	}
 
