@@ -192,15 +192,15 @@ public sealed partial class QuestUtil : QuestUtilBase
     public static int GetAchieveQuestProgress(QuestElement targetQuest,ref int[] achieveList)
     {
         int maxCnt = 0;
-        int cnt = 0;
+        int achieveCnt = 0;
 
-        GetAchieveProgress(targetQuest, ref achieveList, ref cnt, ref maxCnt);
+        GetAchieveProgress(targetQuest, ref achieveList, ref achieveCnt, ref maxCnt);
 
         if (maxCnt > 0)
         {
             // Unlike GetQuestProgress this result is not clamped, so duplicate achievement ids can
             // return more than 100.
-            return Mathf.FloorToInt((float)cnt / maxCnt * 100);
+            return Mathf.FloorToInt((float)achieveCnt / maxCnt * 100);
         }
         else
         {
