@@ -39,18 +39,18 @@ public sealed class UserRaidUtil
 		ynw.SetUserRaidInfoLayout();
 		ynw.SetButtonLabel(StringTable.GetStringTable(StringTable.TableData.ST_11), StringTable.GetStringTable(StringTable.TableData.ST_12));
 		ynw.SetMsgLabel(StringTable.GetStringTable(StringTable.TableData.ST_4301), StringTable.GetStringTable(StringTable.TableData.ST_4304), GetUserRaidInfoString(response), string.Empty);
-		float cnt = 0.0f;
+		float refreshTimer = 0.0f;
 		// Runs until the window destroys itself. A destroyed Unity object compares as false, which
 		// ends the loop.
 		while (ynw)
 		{
-			cnt += Time.deltaTime;
+			refreshTimer += Time.deltaTime;
 			// Refreshes the details about every 10 seconds. The counter stops while the request is
 			// yielded, so the real gap is 10 s plus the request time.
-			if (cnt > 10.0f)
+			if (refreshTimer > 10.0f)
 			{
 				// 受付内容を更新する
-				cnt = 0.0f;
+				refreshTimer = 0.0f;
 				yield return CommonApi.UserRaidGetInfoStart(delegate (UserRaidInfoResponsePacket res)
 				{
 					ynw.SetMsgLabel(StringTable.GetStringTable(StringTable.TableData.ST_4301), StringTable.GetStringTable(StringTable.TableData.ST_4304), GetUserRaidInfoString(res), string.Empty);
