@@ -36,19 +36,19 @@ public class TimeCountWindow : UiPanelControl
 	{
 		TimeCountWindow instance = null;
 
-		GameObject gameObj =
+		GameObject windowObject =
 			CommonApiBase.CreateUi(
 				GameConstants.UI_ROOT_PATH,
 				Module.gwo<string>(4161055582u),
 				false);
 
-		instance = gameObj.GetComponent<TimeCountWindow>();
+		instance = windowObject.GetComponent<TimeCountWindow>();
 
 
 
 
 		/*初期値を代入*/
-		var trans = gameObj.transform;
+		var trans = windowObject.transform;
 
 		trans.localPosition = pos;
 
