@@ -399,9 +399,9 @@ public class TouchStyckController : MonoBehaviour
     {
         // The direction is scaled by m_Radius and its length is capped there, so the knob never
         // leaves the circle.
-        var v = vec * m_Radius;
-        var angle = Mathf.Atan2(v.y, v.x);
-        var length = Mathf.Min(m_Radius, v.magnitude);
+        var offset = vec * m_Radius;
+        var angle = Mathf.Atan2(offset.y, offset.x);
+        var length = Mathf.Min(m_Radius, offset.magnitude);
         var x = Mathf.Cos(angle) * length;
         var y = Mathf.Sin(angle) * length;
 
