@@ -174,8 +174,8 @@ public class SkillProductItemDetailWindow : UiPanelControl
 		}
 
 		//買ったときの説明と変わるので詳細情報を入れる
-        ItemInfo temp = new ItemInfo(0, ele.itemNo, 1);      
-		ItemDetailLabel.text = ItemDetailLabel.text + "\n" + ItemBagUIManager.ItemStatusText(ele, temp, default(ItemBagUIManager.EquipStatus), CreateWindowManager.m_inst.GetEquipElementData(), null, 0);
+        ItemInfo detailInfo = new ItemInfo(0, ele.itemNo, 1);      
+		ItemDetailLabel.text = ItemDetailLabel.text + "\n" + ItemBagUIManager.ItemStatusText(ele, detailInfo, default(ItemBagUIManager.EquipStatus), CreateWindowManager.m_inst.GetEquipElementData(), null, 0);
 		
 		// ステータスが長すぎるか調べ
 		if (ItemDetailLabel.relativeSize.y * ItemDetailLabel.transform.localScale.y > DetailWindow.transform.localScale.y - 10f)
