@@ -68,11 +68,11 @@ public class PvResultDetail : UiPanelControl
         {
             for(int i=0; i<playerInfos.Length; i++)
             {
-                PvpRoomPalyerInfo tempPlayer = playerInfos[i];
+                PvpRoomPalyerInfo playerInfo = playerInfos[i];
                 TeamType type = TeamType.Max;
                 // A player is put in the Red column only when their team_type matches
                 // teamInfoS[0]; every other value, including an unknown one, goes to Blue.
-                if(tempPlayer.team_type == myRoomDetailInfo.teamInfoS[0].team_type)
+                if(playerInfo.team_type == myRoomDetailInfo.teamInfoS[0].team_type)
                 {
                     type = TeamType.Red;
                 }
@@ -80,7 +80,7 @@ public class PvResultDetail : UiPanelControl
                 {
                     type = TeamType.Blue;
                 }
-                CreateExec(tempPlayer, type);
+                CreateExec(playerInfo, type);
             }
         }
         // SetResult may run after this coroutine starts, and the focus list must not be built
