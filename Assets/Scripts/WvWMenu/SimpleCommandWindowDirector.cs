@@ -30,15 +30,15 @@ namespace WvWMenu {
         {
             // A fresh set of operations is built on every start, so state from an earlier session
             // is not shared.
-            var tmp_operations = new Operations();
-            tmp_operations.CreateOperations(new OperationFactory());
+            var operations = new Operations();
+            operations.CreateOperations(new OperationFactory());
 
             var wvw_rank_operations = new WvWRank.Operations();
             wvw_rank_operations.CreateOperations(new WvWRank.OperationFactory());
 
 
             var factory = new UIFactory(dst);
-            factory.operations = tmp_operations;
+            factory.operations = operations;
             factory.wvw_rank_operations = wvw_rank_operations;
 
             // The connect counter is reset before the first window opens so that counts begin at
