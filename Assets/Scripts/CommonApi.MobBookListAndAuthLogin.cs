@@ -103,7 +103,7 @@ public partial class CommonApi : CommonUtil {
 				trying_hostS = null_or_default_hap_dat(trying_hostS, () => additional_hap_dat(ConnectAuthDialogWindow.additional));
 				NetManager.NetLog("AuthLoginTask 7:" + trying_hostS[0].Host + trying_hostS[0].Port + "\n");
 				var login_func = NetManager.inst.AuthLogin(
-					(int)response.body_get<unifonic.activity.message.system.NotifyInfoResponseBody>().auth_server_info.auth_server_version,
+					(int)(response.body_get<unifonic.activity.message.system.NotifyInfoResponseBody>()?.auth_server_info.auth_server_version ?? 0),
 					(axias.acceptance.message.spec.LanguageCodeSpec)ConnectAuth.locale_value,
 					accinfo,
 					trying_hostS
