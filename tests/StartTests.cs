@@ -89,4 +89,19 @@ public class TermsTests : ServerFixture
 			ServerInfo.currentServerInfo = kept;
 		}
 	}
+
+	// A sign-in while no game server answers on its host is retried once, and that failure is reported (4097).
+	[Fact]
+	public void ASignInThatNoServerAnswersReportsTheFailure()
+	{
+		System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		free.Start();
+		int closed = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		net.EndAuth();
+		int result = 0;
+		net.StartCoroutine(net.StartAuthInternalNoDialog((r, gm) => result = r, new[] { new HostAndPort("127.0.0.1", closed) }));
+		RunUntil(() => result != 0);
+		Assert.Equal(4097, result);
+	}
 }

@@ -108,7 +108,7 @@ public partial class CommonApi : CommonUtil {
 					accinfo,
 					trying_hostS
 				);
-				login_func.Exec(corutineHolder, is_success_request);
+				login_func.Exec(corutineHolder, (ExitTaskSendOnly)(() => { response = login_func.result; is_success_request(); }));
 			});
 		};
 
