@@ -455,6 +455,24 @@ public class JobsItemTests : ServerFixture
 		Assert.Equal(new[] { 2107 }, kept.slot_item_no);
 	}
 
+	[Fact]
+	public void AWeaponBagsUniqueInfoIsAskedOfTheServer()
+	{
+		// A bag of a weapon's sub type (100-199) asks the server for the weapon's details and hands them on.
+		LoadSystemData();
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		CharacterSelectWindow.m_ChrListResPacket = null;
+		NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
+		RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
+		InventoryListResponsePacket.Bag sword = Piece(1001);
+		sword.sub_type = 101;
+		sword.common_info = new InventoryListResponsePacket.Bag.CommonInfoData { unique_no = (int)sword.itemUniqueNo };
+		CommonUtilBase.WeaponUniqueInfos? info = null;
+		CommonUtil.GetWeaponUniqueInfo(sword, w => info = w, false);
+		RunUntil(() => info != null);
+		Assert.Equal(sword.itemUniqueNo, info.Value.wepPacket.inUniqueNo);
+	}
+
 	private static void Ask(System.Action<System.Action> request)
 	{
 		bool done = false;

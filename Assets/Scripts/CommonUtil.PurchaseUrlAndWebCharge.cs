@@ -134,11 +134,10 @@ public partial class CommonUtil : CommonApiBase
 	{
 		if (bag.sub_type >= 100 && bag.sub_type < 200)
 		{	// weapon
-			// The returned enumerator is not iterated here, so nothing is sent until something
-			// else drives it.
-			GetWeaponUniqueInfo(bag.common_info.unique_no, delegate(long item_uid, ItemInfoWeaponResponsePacket response_packet) {
+			// The request runs on the shared coroutine holder; dst is called once the reply arrives.
+			CommonUtilBase.StartCoroutine(GetWeaponUniqueInfo(bag.common_info.unique_no, delegate(long item_uid, ItemInfoWeaponResponsePacket response_packet) {
 				GetWeaponUniqueInfo(bag, response_packet, dst, true);
-			});
+			}));
 		}
 		else
 			GetWeaponUniqueInfo(bag, null, dst);
