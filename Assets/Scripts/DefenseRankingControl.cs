@@ -95,7 +95,7 @@ public class DefenseRankingControl : MonoBehaviour
     protected virtual void CreateWindow()
     {
         // メインウィンドウの生成
-        GameObject ui = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "Prefab/EvolveStageReleaseDialogWindow", true);
+        GameObject ui = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "Prefab/DefenseRanking/DefenseRankingTopWindow", true);
 
         window = ui.GetComponent<DefenseRankingTopWindow>();
 
@@ -103,7 +103,7 @@ public class DefenseRankingControl : MonoBehaviour
         ui.gameObject.SetActive(false);
 
         // 詳細ウィンドウの生成
-        ui = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "Prefab/EvolveStageReleaseDialogWindow", true);
+        ui = CommonApiBase.CreateUi(GameSystemBase.UIRoot.gameObject, null, "Prefab/DefenseRanking/DefenseRankingDetailWindow", true);
 
         detailWindow = ui.GetComponent<DefenseRankingDetailWindow>();
 
