@@ -284,4 +284,25 @@ public class JobsNoticeTests
 		StartField.RunUntil(() => !PlayerController.inst.getIsEmotioning());
 		Assert.False(PlayerController.inst.getIsEmotioning());
 	}
+
+	// Another player's communication menu (CommonApi.ComminicationUiStart): its visit invite asks that player, whose yes
+	// puts both in one party, and the menu closes.
+	[Fact]
+	public void TheCommunicationMenusVisitInviteAsksThePlayerAndCloses()
+	{
+		TcpSocketWrapper bee = ServerFixture.OtherPlayerInField("Bea", out int beeNo);
+		GameObject menu = CommonApi.ComminicationUiStart(beeNo, "Bea", 0);
+		menu.GetComponent<ComminicationMenuControl>().OnChildClick(menu.transform.Find("1393739511").gameObject);
+		EngineLoop.RunFrames(5, 1f / 30f);
+		System.Threading.Thread.Sleep(300);
+		ServerFixture.Exchange<PartyInviteAnswerRespons>(bee, new PartyInviteAnswerRequest(PlayerController.inst.fieldPlayer.playerNo, true));
+		PartyMemberInfo[] members = null;
+		CommonApi.GetPartyMemberListStart((PartyMemberInfo[] list, PartyMemberInfo l, bool f) => members = list, true);
+		StartField.RunUntil(() => members != null);
+		NetManager.inst.SendPacket(new PartyLeaveRequest(), true);
+		bee.Close();
+
+		Assert.True(menu == null);
+		Assert.Contains(members, m => m.playerNo == beeNo);
+	}
 }

@@ -38,7 +38,8 @@ public class ComminicationMenuControl : UiPanelControl
             if (name == Module.gwo<string>(1393739511u))
             {
                 //訪問招待ボタン
-                CommonUtilBase.StartCoroutine(CommonApi.PartyRejectTask(this.targetPcPlayerNo, this.targetPcName));
+                CommonUtilBase.StartCoroutine(CommonApi.PartyRequestTask(this.targetPcPlayerNo, this.targetPcName, string.Empty));
+                UnityEngine.Object.DestroyImmediate(base.gameObject, true);
                 // Returning after each match makes sure at most one action runs per click.
                 return;
             }
