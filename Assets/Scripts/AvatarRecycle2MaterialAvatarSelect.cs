@@ -33,11 +33,11 @@ public class AvatarRecycle2MaterialAvatarSelect : UiPanelControl
 		m_select_window.back_button_label_text = StringTable.GetStringTable(StringTable.TableData.eBACK);//戻る
 
 		m_select_window.AddButtonClickCallBack("back_button", ( )=>{
-			m_manager.ChangeMaterialAvatarConfirmation();
+			m_manager.ChangeBaseAvatarSelect();
 		});
 
 		m_select_window.AddButtonClickCallBack("select_button", ( )=>{
-			m_manager.ChangeBaseAvatarSelect();
+			m_manager.ChangeMaterialAvatarConfirmation();
 		});
 	}
 
