@@ -189,6 +189,28 @@ public class JobsEventTests : ServerFixture
 		RunUntil(() => reply != null);
 		Assert.NotNull(reply.info);
 	}
+
+	// The DP repair menu (as GuildDedicatedMapMenu.DPRepairTask opens it) closes by the back key as by its back button,
+	// telling its opener that no item was used.
+	[Fact]
+	public void TheBackKeyClosesTheDungeonPointRepairMenu()
+	{
+		if (GameSystemBase.uiRoot == null)
+		{
+			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
+		}
+		LoadSystemData();
+		bool? used = null;
+		DPRepairItemMenu menu = CommonApi.CreateUi("DP_Repair_Bridge", "DPRepairMenu").GetComponent<DPRepairItemMenu>();
+		menu.SetBackAction(r => used = r);
+		System.Reflection.FieldInfo dialog = typeof(CommonUtilBase).GetField("connectDialog", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		UnityEngine.EngineLoop.Frame(0.02f);
+		RunUntil(() => (UnityEngine.GameObject)dialog.GetValue(null) == null);
+		menu.OnBackKey();
+		UnityEngine.EngineLoop.Frame(0.02f);
+		Assert.False(used);
+		Assert.True(menu == null);
+	}
 }
 
 // Tallyman Bo (npc 127, job 55) in the field: a dungeon's room made and entered ends his session (his manager closes,

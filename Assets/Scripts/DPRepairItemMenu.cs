@@ -47,7 +47,7 @@ public class DPRepairItemMenu : UiPanelControl
 
 	private DPControler m_DPCtrl;													// DP制御
 
-	private bool m_IsBackKey;														// バックキー判定
+	private bool m_IsBackKey = true;												// バックキー判定
 
 	private int m_ItemNo;															// アイテム番号
 
@@ -410,6 +410,9 @@ public class DPRepairItemMenu : UiPanelControl
 				while (exec) {
 					yield return null;
 				}
+
+				// Declining keeps the panel open, so the back key is taken again.
+				m_IsBackKey = !item_use;
 			}
 
 			// If the player declines, the panel stays open and nothing is sent.
