@@ -197,13 +197,13 @@ public class GuildBoardMenu : UiPanelControl
             {
                 if (res == GuildManager.Result.SUCCESS)
                 {
-                    // m_helpBookButton is used after DestroyImmediate on this object; the same
-                    // order appears in the search and recruit callbacks.
-                    DestroyImmediate(this.gameObject);
+                    // m_helpBookButton is a child of this object, so it is hidden before this
+                    // object is destroyed; the same order appears in the search and recruit callbacks.
 					if (m_helpBookElement != null)
 					{
 						m_helpBookButton.SetActive(false);
 					}
+                    DestroyImmediate(this.gameObject);
                 }
                 else
                 {
@@ -230,11 +230,11 @@ public class GuildBoardMenu : UiPanelControl
                     if (res == GuildManager.Result.SUCCESS)
                     {
                         UIManager.MainUIVisible = true;
-                        DestroyImmediate(this.gameObject);
 						if (m_helpBookElement != null)
 						{
 							m_helpBookButton.SetActive(false);
 						}
+                        DestroyImmediate(this.gameObject);
                     }
                     else
                     {
@@ -253,11 +253,11 @@ public class GuildBoardMenu : UiPanelControl
                     if (res == GuildManager.Result.SUCCESS)
                     {
                         UIManager.MainUIVisible = true;
-                        DestroyImmediate(this.gameObject);
 						if (m_helpBookElement != null)
 						{
 							m_helpBookButton.SetActive(false);
 						}
+                        DestroyImmediate(this.gameObject);
                     }
                     else
                     {
