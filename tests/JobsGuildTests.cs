@@ -384,4 +384,22 @@ public class JobsGuildTests : ServerFixture
 		Assert.Equal(ServerApiResult.Success, employed.Value.result);
 		Assert.Equal(9002, employed.Value.mob_no);
 	}
+
+	[Fact]
+	public void AFacilitysDeliveryWindowWithNoItemToDeliverClosesOnTheBackKey()
+	{
+		LoadSystemData();
+		if (GameSystemBase.uiRoot == null)
+		{
+			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
+		}
+		// The Armoury (type 2), chosen in GuildGuardianFacilitiesWindow: no experience item gives its type, so no bar.
+		GuildGuardianDeliverWindow window = GuildGuardianDeliverWindow.Create(GlobalResources.GLOBAL_RESOURCES.guildGuardianFacilityData.find(2), 0);
+		RunUntil(() =>
+		{
+			window.OnBackKey();
+			return window == null;
+		});
+		Assert.True(window == null);
+	}
 }

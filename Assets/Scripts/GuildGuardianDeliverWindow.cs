@@ -284,8 +284,7 @@ public class GuildGuardianDeliverWindow : UiPanelControl
             yield return CommonApi.ListupGarageStart((items, cap) => { garageItems = items; });
             CommonUtilBase.DeleteConnectDialog();
 
-            // With no guardian element, no bars are created. The bar list stays empty and clicks
-            // stay disabled.
+            // With no guardian element, no bars are created. The bar list stays empty.
             if (m_GuardianElem != null)
             {
                 // 渡しているアイテムを取得.
@@ -384,12 +383,11 @@ public class GuildGuardianDeliverWindow : UiPanelControl
 
         // ウィンドウタッチ可能処理 
         m_OKButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
-        // The close button control, the click enable and the focus are set only when bars exist.
-        // SetFocus indexes m_BarList[0].
+        m_CloseButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this; 
+        m_IsClickDisable = false;
+        // The focus is set only when bars exist. SetFocus indexes m_BarList[0].
         if (m_BarList.Count != 0)
         {
-            m_CloseButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this; 
-            m_IsClickDisable = false;
             SetFocus();
         }
     }
