@@ -384,6 +384,20 @@ public class JobsItemTests : ServerFixture
 		UnityEngine.Object.Destroy(label.gameObject);
 	}
 
+	// An armour piece's detail compared with the worn piece of higher ATK (ItemDetailWindow through
+	// ItemBagUIManager.SetArmorDesc): the ATK line reads the piece's own 7 ～ 9, not the worn 60 ～ 80.
+	[Fact]
+	public void AnArmoursAtkLineComparedWithAStrongerPieceReadsItsOwnAtk()
+	{
+		LoadEnglishStrings();
+		ItemElement piece = new ItemElement { itemKind = 3, itemsubKind = 2, minATK = 7, maxATK = 9 };
+		ItemElement worn = new ItemElement { itemKind = 3, itemsubKind = 2, minATK = 60, maxATK = 80 };
+		ItemDescription.EQItemDesc? desc = null;
+		ItemBagUIManager.SetArmorDesc(d => desc = d, null, piece, 0, worn, null, 0);
+		Assert.Contains("7 ～ ", desc.Value.desc);
+		Assert.DoesNotContain("60 ～ ", desc.Value.desc);
+	}
+
 	[Fact]
 	public void AWeaponsUniqueInfoCarriesItsOwnReply()
 	{

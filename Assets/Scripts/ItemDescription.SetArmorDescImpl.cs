@@ -106,9 +106,8 @@ public static partial class ItemDescription
 				string min_atk_str = GetCompareParamColor (item_ele.minATK, compare_min_atk);
 				string max_atk_str = GetCompareParamColor (item_ele.maxATK, compare_max_atk);
 
-				// The displayed ATK range is the larger of this item's and the compared item's
-				// values, while the colour still comes from the unclamped comparison made just
-				// above.
+				// The displayed ATK range is this item's own, coloured by the unclamped
+				// comparison made just above.
 				if (compare_min_atk < item_ele.minATK) {
 					compare_min_atk = item_ele.minATK;
 				}
@@ -119,7 +118,7 @@ public static partial class ItemDescription
 				// compared_str starts out null. Appending to it gives a string, and if nothing is
 				// ever appended, eff gains nothing.
 				compared_str +=
-					StringTable.GetText (StringTable.TableData.ATK) + " " + min_atk_str + compare_min_atk + " ～ " + max_atk_str + compare_max_atk + CInventoryPacketData.CLIENT_COLOR_WHITE + CInventoryPacketData.CLIENT_LF;
+					StringTable.GetText (StringTable.TableData.ATK) + " " + min_atk_str + item_ele.minATK + " ～ " + max_atk_str + item_ele.maxATK + CInventoryPacketData.CLIENT_COLOR_WHITE + CInventoryPacketData.CLIENT_LF;
 			}
 		}
 
@@ -136,7 +135,7 @@ public static partial class ItemDescription
 				}
 
 				compared_str +=
-					StringTable.GetText (StringTable.TableData.MATK) + " " + min_matk_str + compare_min_matk + " ～ " + max_matk_str + compare_max_matk + CInventoryPacketData.CLIENT_COLOR_WHITE + CInventoryPacketData.CLIENT_LF;
+					StringTable.GetText (StringTable.TableData.MATK) + " " + min_matk_str + item_ele.minMATK + " ～ " + max_matk_str + item_ele.maxMATK + CInventoryPacketData.CLIENT_COLOR_WHITE + CInventoryPacketData.CLIENT_LF;
 			}
 		}
 
