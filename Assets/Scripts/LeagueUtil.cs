@@ -168,9 +168,9 @@ public sealed partial class LeagueUtil
         }
 
         // The const value must match this exact pattern, such as "2018/04/18 00:00:00", or
-        // ParseExact throws FormatException. A null provider means the current culture's
-        // separators are used.
-        System.DateTime checkDate = (c == null) ? System.DateTime.ParseExact(date, "yyyy/MM/dd HH:mm:ss", null) : System.DateTime.ParseExact(c.value[0], "yyyy/MM/dd HH:mm:ss", null);
+        // ParseExact throws FormatException. The invariant culture keeps the slash a slash
+        // whatever the device's culture.
+        System.DateTime checkDate = (c == null) ? System.DateTime.ParseExact(date, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) : System.DateTime.ParseExact(c.value[0], "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         return checkDate;
     }
 
@@ -186,7 +186,7 @@ public sealed partial class LeagueUtil
             date = "2020/10/16 00:00:00";
         }
 
-        System.DateTime checkDate = (c == null) ? System.DateTime.ParseExact(date, "yyyy/MM/dd HH:mm:ss", null) : System.DateTime.ParseExact(c.value[0], "yyyy/MM/dd HH:mm:ss", null);
+        System.DateTime checkDate = (c == null) ? System.DateTime.ParseExact(date, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) : System.DateTime.ParseExact(c.value[0], "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         return checkDate;
     }
 
