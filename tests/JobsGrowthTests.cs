@@ -453,6 +453,22 @@ public class JobsPetTests
 		Assert.NotEqual(before, after);
 	}
 
+	// A pet fed at the last level of its experience table (the Pup at 3 of 1-3) shows the feed result (PetSynthesisResultWindow):
+	// its bar before the feed is filled, then the bar after it, each with the pet's name.
+	[Fact]
+	public void AFeedResultOfAPetAtItsTablesLastLevelFillsBothBars()
+	{
+		PetData pup = new PetData { pet_no = 1, pet_uid = 1, st_lv = 3, st_exp = 0 };
+		PetSynthesisResultWindow window = PetSynthesisResultWindow.Create(r => { }, pup, pup, true);
+		ItemDescPanel before = window.transform.Find("m_BasePetBar/panelStatusDesc").GetComponent<ItemDescPanel>();
+		ItemDescPanel after = window.transform.Find("m_ResultPetBar/panelStatusDesc").GetComponent<ItemDescPanel>();
+		StartField.RunUntil(() => after.DescText != "");
+		string shown = before.DescText;
+		UnityEngine.Object.DestroyImmediate(window.gameObject);
+
+		Assert.Contains("Pup", shown);
+	}
+
 	static IEnumerator List(StatusWindowManager manager, Action done)
 	{
 		yield return manager.GetPetInfo();

@@ -86,16 +86,16 @@ public class ResultPetBar : MonoBehaviour
         this.Element = petElement;
         this.spriteLockIcon.enabled = this.petData.lock_flg;
         var currentLevel = GlobalResources.GLOBAL_RESOURCES.petLevelsData.find(petElement.exp_table_no, (short)this.petData.st_lv);
-        // Unlike SetResultPetData, nextLevel is not checked for null here, so this path assumes
-        // the pet is below the highest level in its exp table.
+        // As in SetResultPetData, a pet at the highest level in its exp table has no next row and
+        // shows 0 percent.
         var nextLevel = GlobalResources.GLOBAL_RESOURCES.petLevelsData.find(petElement.exp_table_no, (short)(this.petData.st_lv + 1));
         // The bar fills by progress within the current level: total_exp of the next level minus
         // total_exp of this one. For example, totals of 1200 and 1500 give a gap of 300, so st_exp
         // 75 shows 25 percent.
-        var gap = nextLevel.total_exp - currentLevel.total_exp;
+        var gap = (nextLevel != null) ? nextLevel.total_exp - currentLevel.total_exp : 0;
         // The percentage is truncated to a whole number before it reaches the slider, so the bar
         // and the text show the same value; 299 out of 300 shows 99, not 100.
-        var expPer = (int)((float)this.petData.st_exp / gap * 100);
+        var expPer = (nextLevel != null) ? (int)((float)this.petData.st_exp / gap * 100) : 0;
         this.sliderExp.sliderValue = expPer / 100f;
         // ステータスを取得
         string statusStr = string.Empty;
