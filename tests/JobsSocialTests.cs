@@ -252,6 +252,23 @@ public class JobsNoticeTests
 		Assert.True(CommonApi.LoadLifeBarIconEnable());
 	}
 
+	// The pad config's tabs (OptionPadConfigWindow, as the control settings open it): Move shows the move panel and Camera
+	// the camera panel, each under its own title.
+	[Fact]
+	public void ThePadConfigsMoveAndCameraTabsShowTheirOwnPanels()
+	{
+		OptionPadConfigWindow pad = CommonApi.CreateUi("UI", "OptionPadConfigPanel").GetComponent<OptionPadConfigWindow>();
+		pad.Enable = true;
+		GameObject.Find("OptionPadConfigPanel/Btn_Move").SendMessage("OnClick");
+		bool move = GameObject.Find("PadConfig_MovePanel") != null && GameObject.Find("PadConfig_CameraPanel") == null;
+		GameObject.Find("OptionPadConfigPanel/Btn_Camera").SendMessage("OnClick");
+		bool camera = GameObject.Find("PadConfig_CameraPanel") != null && GameObject.Find("PadConfig_MovePanel") == null;
+		Object.DestroyImmediate(pad.gameObject);
+
+		Assert.True(move);
+		Assert.True(camera);
+	}
+
 	[Fact]
 	public void AnotherPlayerShownStaysPastTheLivenessCheck()
 	{

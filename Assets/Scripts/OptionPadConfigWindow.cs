@@ -63,8 +63,8 @@ public class OptionPadConfigWindow : UiPanelControl
 	/// < 基本、移動、カメラ、ショートカット処理用オブジェクトのプレハブパス配列 >
 	private string[] a_pad_cfg_path = {
 		"Prefab/UI/OptionWindow/PadConfig_BasicPanel",
-		"Prefab/UI/OptionWindow/PadConfig_CameraPanel",
 		"Prefab/UI/OptionWindow/PadConfig_MovePanel",
+		"Prefab/UI/OptionWindow/PadConfig_CameraPanel",
 		"Prefab/UI/OptionWindow/PadConfig_ShortcutPanel",
 	};
 	
