@@ -262,6 +262,25 @@ public class JobsItemTests : ServerFixture
 		Assert.False(deactivated);
 	}
 
+	// The OK window with an item bar (OKWindowWithItemBar, as the arousal's result opens it) showing gacha tickets: the
+	// icon's frame takes the atlas the ticket icon is set to, not the one the icon held before (the prefab's).
+	[Fact]
+	public void TheItemBarWindowsTicketFrameTakesTheTicketIconsAtlas()
+	{
+		if (UnityEngine.Object.FindObjectOfType<UIRoot>() == null)
+		{
+			new UnityEngine.GameObject("UI Root (2D)").AddComponent<UIRoot>();
+		}
+		LoadAtlases();
+		OKWindowWithItemBar window = OKWindowWithItemBar.Create();
+		window.DispItemBar.IconSprite.atlas = new UnityEngine.GameObject("PrefabAtlas").AddComponent<UIAtlas>();
+		window.SetGachaTicketInfo(3);
+		UIAtlas icon = window.DispItemBar.IconSprite.atlas, frame = window.DispItemBar.IconWaku.atlas;
+		UnityEngine.Object.DestroyImmediate(window.gameObject);
+
+		Assert.Same(icon, frame);
+	}
+
 	[Fact]
 	public void ATypeEnhancePaysItsCostItemsAndMakesThePieceStrongAgainstTheRace()
 	{

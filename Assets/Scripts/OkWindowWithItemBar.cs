@@ -127,10 +127,10 @@ public class OKWindowWithItemBar : UiPanelControl
         m_DispItemBar.NameLabel.text = StringTable.GetStringTable(StringTable.TableData.e_dummy_2837);
 
         m_DispItemBar.ItemCountLabel.text = num.ToString();
-        // The frame takes the icon's atlas before the ticket sprite is set, so it keeps whatever
-        // atlas the icon had at that moment.
-        m_DispItemBar.IconWaku.atlas = m_DispItemBar.IconSprite.atlas;
         AtlasResources.inst.SetItemSpriteAtlas(m_DispItemBar.IconSprite, "Img_System_Mainmenu_Ticket_Icon");
+        // The frame is made to use the same atlas as the icon, so the atlas is set on the icon
+        // first.
+        m_DispItemBar.IconWaku.atlas = m_DispItemBar.IconSprite.atlas;
     }
 
     public void SetItemInfo(InventoryListResponsePacket.Bag item)
