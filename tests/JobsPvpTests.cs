@@ -351,4 +351,33 @@ public class JobsPvpConsoleTests
 		StartField.RunUntil(() => done);
 		Assert.Equal("Catapult", shown);
 	}
+
+	// A guild tournament's ranking (OfficialPvRankingWindow, Guild type) ranks guilds: a row clicked shows that guild's
+	// members (OfficialPvRankingTeamInfoWindow.SetGuildMenbers), not those of a team of the guild's number.
+	[Fact]
+	public void AGuildTournamentsRankingRowShowsItsGuildsMembers()
+	{
+		TcpSocketWrapper gil = ServerFixture.OtherPlayerInField("Gil", out int gilNo);
+		ServerFixture.Exchange<GuildCreateRespons>(gil, new GuildCreateRequest("Lancers", 0));
+		GuildInfoGetRespons guild = ServerFixture.Exchange<GuildInfoGetRespons>(gil, new GuildInfoGetRequest(0, true, false, false));
+		gil.Close();
+		OfficialPvElement tournament = new OfficialPvElement { tournament_no = 1, tournament_type = OfficialPvElement.TournamentType.Guild };
+		OfficialPvRankingWindow ranking = OfficialPvRankingWindow.Create(_ => { }, tournament, false, false, 0);
+		EngineLoop.RunFrames(5, 1f / 30f);
+		StartField.RunUntil(() => ConnectingDialogBase.Inst == null);
+		GvgRankingBar row = ranking.GetComponentsInChildren<GvgRankingBar>(true)[0];
+		row.RankInfo = new PvpTotalRanking { character_no = guild.info.guild_no, name = "Lancers" };
+		row.gameObject.SetActive(true);
+		row.SendMessage("OnClick");
+		// A request sent after the click is answered after what the click asked.
+		GuildInfo? after = null;
+		CommonApi.GetGuildInfoStart((g, m) => after = g, 0, false);
+		StartField.RunUntil(() => after != null);
+		EngineLoop.RunFrames(5, 1f / 30f);
+		OfficialPvRankingTeamInfoWindow team = UnityEngine.Object.FindObjectOfType<OfficialPvRankingTeamInfoWindow>();
+		int[] shown = Array.ConvertAll(team.GetComponentsInChildren<TimeAttackJoinPlayerBar>(), b => b.PlayerNo);
+		ranking.OnBackKey();
+
+		Assert.Equal(new[] { gilNo }, shown);
+	}
 }

@@ -308,14 +308,16 @@ public class OfficialPvRankingWindow : UiPanelControl
         m_SelectBar = bar;
 
         // Guild members are loaded only for the Guild type and Tournament_630; SetInfo below runs
-        // for every type.
+        // for every other type.
         if (m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Guild
             || m_PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.Tournament_630)
         {
             StartCoroutine(m_TeamInfoWindow.SetGuildMenbers(bar.RankInfo.character_no));
         }
-
-        StartCoroutine(m_TeamInfoWindow.SetInfo(bar.RankInfo.character_no, bar.RankInfo.name));
+        else
+        {
+            StartCoroutine(m_TeamInfoWindow.SetInfo(bar.RankInfo.character_no, bar.RankInfo.name));
+        }
     }
 
     public override void OnChildClick ( GameObject component )
