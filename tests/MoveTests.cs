@@ -70,6 +70,30 @@ public class MoveTests
 	}
 
 	[Fact]
+	public void AMonstersInfoWithoutAnHpRateStandsItWhereItsMoveWasSeen()
+	{
+		StartField.RunUntil(() => field.mapScene == "starting_town" && !SceneManager.invalidGamePlay);
+		Vector3 at = PlayerController.inst.transform.position + new Vector3(2f, 0f, 0f);
+		System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		// The wolf's model loaded, as the plains load it.
+		string model = GlobalResources.GLOBAL_RESOURCES.monsterData[9002].msh_name;
+		StartField.RunUntil(() => SceneManager.mobManager.loadResouceExtra(model) != null);
+		// The pushes as the network hands them on: an unknown seat's move near the player (the client asks about the
+		// seat), then the answer, a wolf's info that carries no HP rate.
+		typeof(NetManager).GetMethod("ExcuteSystemPacketEvent_PACKET_TYPE_MOVE_POS", hidden)
+			.Invoke(NetManager.inst, new object[] { PacketType.PACKET_TYPE_MOVE_POS, new MovePosResponsePacket { inSeatNumber = (SeatNo)950, pos = at } });
+		typeof(NetManager).GetMethod("ExcuteSystemPacketEvent_PACKET_TYPE_MOBINFO", hidden)
+			.Invoke(NetManager.inst, new object[] { PacketType.PACKET_TYPE_MOBINFO, new MobInfoResponsePacket { inSeatNumber = (SeatNo)950, inMonsterNumber = 9002, teamType = GameConstants.TeamType.MONSTER, moveSpeed = 1f, attackSpeed = 1f, castSpeed = 1f, level = 1 } });
+		FieldPlayerController wolf = SceneManager.mobManager.GetMobBySeatId((SeatNo)950);
+		Vector3 stands = wolf.transform.position;
+		GameConstants.TeamType team = wolf.fieldPlayer.teamType;
+		SceneManager.mobManager.Remove(wolf);
+
+		Assert.Equal(new Vector2(at.x, at.z), new Vector2(stands.x, stands.z));
+		Assert.Equal(GameConstants.TeamType.MONSTER, team);
+	}
+
+	[Fact]
 	public void TheWolfsHitsFellThePlayerAndTheDeathDialogTakesItHome()
 	{
 		ReturnHomePointDialog dialog = null;

@@ -139,9 +139,10 @@ public partial class NetManager : MonoBehaviour
         mobCtrl.SetSpeedBuf(response.moveSpeed - 1.0f, float.MaxValue);
         mobCtrl.SetAttackSpeedBuf(response.attackSpeed - 1.0f, float.MaxValue);
         mobCtrl.SetCastSpeedBuf(response.castSpeed - 1.0f, float.MaxValue);
-        // hp_rate_100 and teamType are read with .Value, so they must be present once the mob is
-        // created.
-        mobCtrl.stHpRate = response.hp_rate_100.Value;
+        // teamType is read with .Value, so it must be present once the mob is created; a missing
+        // hp_rate_100 leaves the new mob's full rate.
+        if (response.hp_rate_100 != null)
+            mobCtrl.stHpRate = response.hp_rate_100.Value;
         mobCtrl.fieldPlayer.teamType = response.teamType.Value;
         mobCtrl.IgnoreRangeDisp = ignoreRange;
 
