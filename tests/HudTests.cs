@@ -51,6 +51,30 @@ public class HudTests
 		Assert.Equal("0", GameObject.Find("1527442595(Clone)/_frameArea/_gemText/_gemText").GetComponent<UnityEngine.UI.Text>().text);
 	}
 
+	// An icon the shop saved in its image cache before (the local copy, tried ahead of the web): once loaded it is kept, so
+	// the next request for it gets the same texture and the last cancel destroys it.
+	[Fact]
+	public void AnIconFromTheShopsImageCacheIsSharedAndTheLastCancelDestroysIt()
+	{
+		PaidShop.PaidShopImageManager images = new GameObject("images").AddComponent<PaidShop.PaidShopImageManager>();
+		string icons = (string)typeof(PaidShop.PaidShopImageManager).GetField("ICON_DIRECTORY", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(images);
+		string low = SceneManager.inst.UseImageLowQuality ? Module.gwm<string>(345273706u) : string.Empty;
+		PaidShop.PaidShopUtil.SaveBin(new byte[] { 1, 2, 3 }, PaidShop.PaidShopUtil.imageCacheRootPath + icons + "cached_icon.png" + low);
+		Texture2D first = null, second = null;
+		UnityEngine.Events.UnityAction<Texture2D> firstShown = t => first = t, secondShown = t => second = t;
+		images.RequestImage(firstShown, PaidShop.PaidShopImageInfo.ImageType.Icon, "cached_icon.png");
+		StartField.RunUntil(() => first != null);
+		images.RequestImage(secondShown, PaidShop.PaidShopImageInfo.ImageType.Icon, "cached_icon.png");
+		StartField.RunUntil(() => second != null);
+		images.CancelRequestImage(firstShown, PaidShop.PaidShopImageInfo.ImageType.Icon, "cached_icon.png");
+		images.CancelRequestImage(secondShown, PaidShop.PaidShopImageInfo.ImageType.Icon, "cached_icon.png");
+		StartField.RunUntil(() => first == null);
+		Object.DestroyImmediate(images.gameObject);
+
+		Assert.Same(first, second);
+		Assert.True(first == null);
+	}
+
 	// A gacha's draw (its detail's first button) for the account signed in, which holds no coins: the gacha web refuses it
 	// (GACHA_MISS) and the shop says so in its own message (PaidShopManager.SpinGachaTask).
 	[Fact]

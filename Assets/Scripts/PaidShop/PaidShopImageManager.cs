@@ -289,10 +289,10 @@ namespace PaidShop
                     // before caching and saving.
                     UGUI.UIUtil.ResizeTexture(resultTex, Mathf.CeilToInt(resultTex.width * 0.5f), Mathf.CeilToInt(resultTex.height * 0.5f));
                 }
-                loadedImage[info.path] = info;
 
                 PaidShopUtil.SaveImage(resultTex, PaidShopUtil.imageCacheRootPath + fileName + filename);
             }
+            loadedImage[info.path] = info;
 
             info.texture = resultTex;
 
