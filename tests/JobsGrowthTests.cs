@@ -406,6 +406,32 @@ public class JobsPetTests
 	}
 
 	[Fact]
+	public void ThePetBookHighlightsThePetChosenAndNoOther()
+	{
+		// The book opens on its first pet (Pup) chosen; a touch on Kit's bar chooses Kit: the chosen bar alone shows the
+		// selected back (PetCollectionBar.ChangeColor(true)).
+		PetCollectionMenu menu = PetCollectionMenu.Create();
+		Transform bars = menu.transform.Find("m_ScrollBarPanel/m_BarRoot/m_BarRoot");
+		ItemDescPanel desc = menu.transform.Find("m_PetDesc").GetComponent<ItemDescPanel>();
+		desc.DescText = "";
+		StartField.RunUntil(() => desc.DescText != "");
+		string selected = Module.gwp<string>(525472270u);
+		string first = bars.GetChild(0).Find("m_BackSprite/m_BackSprite").GetComponent<UISprite>().spriteName;
+		string second = bars.GetChild(1).Find("m_BackSprite/m_BackSprite").GetComponent<UISprite>().spriteName;
+		desc.DescText = "";
+		StartField.Touch(bars.GetChild(1).gameObject, 15);
+		StartField.RunUntil(() => desc.DescText != "");
+		string firstAfter = bars.GetChild(0).Find("m_BackSprite/m_BackSprite").GetComponent<UISprite>().spriteName;
+		string secondAfter = bars.GetChild(1).Find("m_BackSprite/m_BackSprite").GetComponent<UISprite>().spriteName;
+		menu.OnBackKey();
+
+		Assert.Equal(selected, first);
+		Assert.NotEqual(selected, second);
+		Assert.NotEqual(selected, firstAfter);
+		Assert.Equal(selected, secondAfter);
+	}
+
+	[Fact]
 	public void AFeedReloadsThePetManagementWindow()
 	{
 		// A veteran (Vet2, on its own connection) mails one of its pet biscuits, taken into the bag; the pet along eats

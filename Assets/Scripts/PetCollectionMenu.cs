@@ -248,10 +248,10 @@ public class PetCollectionMenu : UiPanelControl
 		// Set before the first yield so a second ClickBar in the same frame is already rejected.
 		m_IsClick = true;
 		//前の選択してたやつのハイライト消去
-		m_NowSelectBar.ChangeColor(true);
+		m_NowSelectBar.ChangeColor(false);
 		m_NowSelectBar = bar;
 		//選択したやつをハイライト表示
-		m_NowSelectBar.ChangeColor(false);
+		m_NowSelectBar.ChangeColor(true);
 
 		//ペットのビュアー表示
 		yield return m_PetViewer.InitTask(m_NowSelectBar.Element);
