@@ -373,6 +373,36 @@ public class JobsGrowthTests : ServerFixture
 	}
 }
 
+// Quests (36): Messenger Quill's menu (GlobalProcessCaller, FuncType.Quest), in the field, as its quest menu needs it.
+[Collection(StartField.Name)]
+public class JobsQuestNpcTests
+{
+	public JobsQuestNpcTests(StartField field)
+	{
+		Assert.True(field.entered);
+	}
+
+	[Fact]
+	public void TheQuestNpcMenuHidesAndKeepsOffTheBackKeyWhileItsQuestMenuIsOpen()
+	{
+		// Its quest button opens the NPC quest menu, which the NPC menu waits for hidden, a back key meanwhile leaving it;
+		// the quest menu closed, the quest button closes the NPC menu.
+		QuestNpcMenu menu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "QuestNpcMenu").GetComponent<QuestNpcMenu>();
+		GameObject button = menu.transform.Find("QuestButton").gameObject;
+		StartField.Touch(button, 15);
+		StartField.RunUntil(() => GameObject.Find("QuestOrderCategoryMenu/CloseBtn") != null);
+		bool shown = button.activeSelf;
+		menu.OnBackKey();
+		EngineLoop.RunFrames(2, 1f / 30f);
+		bool kept = menu != null;
+		StartField.Touch(GameObject.Find("QuestOrderCategoryMenu/CloseBtn"), 15);
+		StartField.RunUntil(() => menu == null);
+
+		Assert.False(shown);
+		Assert.True(kept);
+	}
+}
+
 // Pets (35): a pet taken along is the pet along that the status manager keeps (StatusWindowManager.GetPetInfo, which
 // the pet management window's food button reads), made as the management window makes it.
 [Collection(StartField.Name)]

@@ -51,14 +51,14 @@ public class QuestNpcMenu : UiPanelControl
 		{
 			messageWindow.SetMessageInfo( _msg );	//	表示メッセージ設定
 		}
-		this.WindowON();
+		this.WindowOFF();
 		// Unity's overloaded bool on a destroyed object turns false, so this polls once per frame
 		// until the message window is closed.
 		while( messageWindow )		//	messageWindowが破棄されるまで待つ
 		{
 			yield return null;
 		}
-		this.WindowOFF();
+		this.WindowON();
 	}
 
 	void WindowClose()
@@ -88,14 +88,14 @@ public class QuestNpcMenu : UiPanelControl
 
 		GameObject window = QuestUtil.CreateNPCQuestMenu(new int[1] { 0 });
 
-		this.WindowON();
+		this.WindowOFF();
 
 		while( window )		//	windowが破棄されるまで待つ
 		{
 			yield return null;
 		}
 
-		this.WindowOFF();
+		this.WindowON();
 
 
 		if( sName == "QuestButton" )
