@@ -48,9 +48,10 @@ public class PortraitChatLogBar : MonoBehaviour
 			this.m_message_label.color       = setColor;
 			this.backgroundSpriteFrame.color = setColor;
 
-			// This alpha change reaches none of the widgets, because every color was already
-			// assigned above.
+			// Only the background box takes the lowered alpha; the labels and the frame keep the
+			// color as it comes.
 			setColor.a = 0.1f;
+			this.backgroundSprite.color      = setColor;
 
 			//名前バーの高さを取る
 			Vector3 messageScale = this.m_name_label.transform.localScale;
