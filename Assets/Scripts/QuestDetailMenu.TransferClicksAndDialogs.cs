@@ -291,13 +291,17 @@ public partial class QuestDetailMenu : UiPanelControl
 
 	private Coroutine CheckParticipantsNum(Action<bool> res)
 	{
-		// info is written from the callback when the room detail response arrives; res is not
-		// called here.
+		// info is written from the callback when the room detail response arrives; res, when
+		// given, is told whether the room has a free slot (false when no room info comes back).
 		Nullable<PvpRoomDetailInfo> info = default(Nullable<PvpRoomDetailInfo>);
 		return CommonApi.PvpGetRoomDetailStart(delegate(Nullable<PvpRoomDetailInfo> res_info)
 		{
 			// m_roomInfo must have a value, or .Value throws before the request is sent.
 			info = res_info;
+			if (res != null)
+			{
+				res(info.HasValue && info.Value.playerInfoS.Length < info.Value.maximum_join);
+			}
 		}, this.m_roomInfo.Value.room_uid);
 	}
 
