@@ -135,6 +135,31 @@ public class JobsItemTests : ServerFixture
 	}
 
 	[Fact]
+	public void TheRecyclePointsBagKeepsItsWeaponsDetailsAfterLoading()
+	{
+		// The recycle points' loading (RecyclePointExec.Exec) fills the bag's weapon details; the wooden sword keeps its own.
+		Veteran();
+		LoadSystemData();
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		CharacterSelectWindow.m_ChrListResPacket = null;
+		NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
+		RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		RunUntil(() => bag != null);
+		RecyclePoint.RecyclePointManager manager = RecyclePoint.RecyclePointManager.Create();
+		// The offers are read at the server time, whose keeper the start leaves (SceneManager).
+		ServerTimeManager kept = SceneManager.serverTimeManager;
+		SceneManager.serverTimeManager = manager.gameObject.AddComponent<ServerTimeManager>();
+		bool loaded = false;
+		manager.StartCoroutine(Then(manager.Init(), () => loaded = true));
+		RunUntil(() => loaded);
+		SceneManager.serverTimeManager = kept;
+		Assert.True(loaded);
+		Assert.True(manager.GetWeaponUniqueInfo(System.Array.Find(bag.inBag, b => b.itemNo == 1001).itemUniqueNo).HasValue);
+	}
+
+	[Fact]
 	public void CraftingWithoutItsMaterialsIsRefused()
 	{
 		// Recipe 1 (an iron sword) takes iron ore and timber, which a new character has not.

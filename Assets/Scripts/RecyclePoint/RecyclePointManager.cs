@@ -278,11 +278,6 @@ namespace RecyclePoint
             shopElements = GlobalResources.GLOBAL_RESOURCES.recycleShopData.findArray(SceneManager.serverTimeManager.SeverTime);
 
             //---------------------
-            // アイテム一覧
-            //---------------------
-            yield return UpdateBagList();
-
-            //---------------------
             // ウェポン一覧
             //---------------------
             GenericDictionaryExtention.Clear(weaponUniqueDic);
@@ -291,6 +286,11 @@ namespace RecyclePoint
             // クロス一覧
             //---------------------
             GenericDictionaryExtention.Clear(clothUniqueDic);
+
+            //---------------------
+            // アイテム一覧
+            //---------------------
+            yield return UpdateBagList();
 
             //---------------------
             // アバター装備情報
@@ -321,11 +321,6 @@ namespace RecyclePoint
         public IEnumerator RefreshData()
         {
             //---------------------
-            // アイテム一覧
-            //---------------------
-            yield return UpdateBagList();
-
-            //---------------------
             // ウェポン一覧
             //---------------------
             GenericDictionaryExtention.Clear(weaponUniqueDic);
@@ -334,6 +329,11 @@ namespace RecyclePoint
             // クロス一覧
             //---------------------
             GenericDictionaryExtention.Clear(clothUniqueDic);
+
+            //---------------------
+            // アイテム一覧
+            //---------------------
+            yield return UpdateBagList();
 
             //---------------------
             // 倉庫一覧
