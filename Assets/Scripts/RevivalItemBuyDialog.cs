@@ -37,7 +37,7 @@ public class RevivalItemBuyDialog : IndividualWebItemBuyDialog {
 
         RevivalItemBuyEnterWindow.Create(
             (GameConstants.WindowResult res) => {
-                if (res == GameConstants.WindowResult.OK) {
+                if (res == GameConstants.WindowResult.OK || res == GameConstants.WindowResult.Yes) {
                     m_Result(GameConstants.WindowResult.OK);
                     GameObject.Destroy(this.gameObject);
                 } else if (res == GameConstants.WindowResult.Confirmed) {
