@@ -213,6 +213,53 @@ public class JobsEventTests : ServerFixture
 	}
 }
 
+// The rescue board (job 59) in the field: a friend request from an asker's profile (the rescue's third button) closes the
+// profile, and the board shows again.
+[Collection(StartField.Name)]
+public class JobsRescueBoardTests(StartField field)
+{
+	[Fact]
+	public void TheRescueBoardShowsAgainAfterAFriendRequestFromTheAskersProfile()
+	{
+		Assert.True(field.entered);
+		long room = 0;
+		ReliefSetingsResponsePacket asked = null;
+		CommonApi.MissionMakeRoomStart(r => { }, 301, 4, 0, 600, "", "", FieldVsRule.QUEST, 0, 6, 1, 999);
+		CommonApi.MissionListRoomStart((uid, rooms) => room = uid, 0);
+		StartField.RunUntil(() => room != 0);
+		NetManager.inst.ExchangePacket<ReliefSetingsResponsePacket>(r => asked = r, new ReliefSetingsRequestPacket(room, true));
+		StartField.RunUntil(() => asked != null);
+		bool closed = false;
+		RescueBoard.Ctrl.RescueBoardController.Create(() => closed = true);
+		RescueBoard.UI.RescueBoardWindow board = UnityEngine.Object.FindObjectOfType<RescueBoard.UI.RescueBoardWindow>();
+		Click("RescueBoardWindow(Clone)/scrollBarPanel/m_BarRoot/m_BarRoot/HelpListBar(Clone)");
+		Click("YES_NO_WINDOW_WITH_BUTTON/Button");
+		Click("2386860719/193296176");
+		Click("FriendInput/Btn_ON");
+		// The request's notice closed (OK) ends the profile; a later notice of its answer is closed too.
+		OkWindowExec notice = null;
+		StartField.RunUntil(() => (notice = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null);
+		notice.OnBackKey();
+		UnityEngine.EngineLoop.RunFrames(15, 1f / 30f);
+		bool shown = board.gameObject.activeSelf;
+		UnityEngine.Object.FindObjectOfType<OkWindowExec>()?.OnBackKey();
+		asked = null;
+		NetManager.inst.ExchangePacket<ReliefSetingsResponsePacket>(r => asked = r, new ReliefSetingsRequestPacket(room, false));
+		StartField.RunUntil(() => asked != null);
+		board.OnBackKey();
+		Assert.True(shown);
+		Assert.True(closed);
+	}
+
+	// A user's touch on a button once the window showing it has settled.
+	static void Click(string path)
+	{
+		StartField.RunUntil(() => UnityEngine.GameObject.Find(path) != null);
+		UnityEngine.EngineLoop.RunFrames(15, 1f / 30f);
+		StartField.Touch(UnityEngine.GameObject.Find(path), 0);
+	}
+}
+
 // Tallyman Bo (npc 127, job 55) in the field: a dungeon's room made and entered ends his session (his manager closes,
 // which GlobalProcessCaller waits for), and the slime felled in it ends the dungeon, whose result tells its points.
 [Collection(StartField.Name)]

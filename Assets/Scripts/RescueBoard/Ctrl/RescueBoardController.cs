@@ -377,12 +377,16 @@ namespace RescueBoard.Ctrl
                         // プロフィールを見る処理
                         var rInfo = rescuePacketList[rescueinfo.Index];
                         // Going back from the profile reopens the same confirmation for the same
-                        // bar. Other profile results do not bring the board back.
+                        // bar. Other profile results bring the board back.
                         System.Action<FriendManager.Result> action = ( FriendManager.Result result ) =>
                         {
                             if (result == FriendManager.Result.Back)
                             {
                                 StartCoroutine(CheckDoRescue(rescueinfo));
+                            }
+                            else
+                            {
+                                boardWindow.gameObject.SetActive( true );
                             }
                         };
                         FriendProfileExec.Create(action, rInfo.createCharacterNo);
