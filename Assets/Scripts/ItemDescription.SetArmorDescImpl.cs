@@ -106,15 +106,8 @@ public static partial class ItemDescription
 				string min_atk_str = GetCompareParamColor (item_ele.minATK, compare_min_atk);
 				string max_atk_str = GetCompareParamColor (item_ele.maxATK, compare_max_atk);
 
-				// The displayed ATK range is this item's own, coloured by the unclamped
-				// comparison made just above.
-				if (compare_min_atk < item_ele.minATK) {
-					compare_min_atk = item_ele.minATK;
-				}
-				if (compare_max_atk < item_ele.maxATK) {
-					compare_max_atk = item_ele.maxATK;
-				}
-
+				// The displayed ATK range is this item's own, coloured by the comparison made just
+				// above.
 				// compared_str starts out null. Appending to it gives a string, and if nothing is
 				// ever appended, eff gains nothing.
 				compared_str +=
@@ -126,13 +119,6 @@ public static partial class ItemDescription
 			if (item_ele.itemsubKind != 52) {
 				string min_matk_str = GetCompareParamColor (item_ele.minMATK, compare_min_matk);
 				string max_matk_str = GetCompareParamColor (item_ele.maxMATK, compare_max_matk);
-
-				if (compare_min_matk < item_ele.minMATK) {
-					compare_min_matk = item_ele.minMATK;
-				}
-				if (compare_max_matk < item_ele.maxMATK) {
-					compare_max_matk = item_ele.maxMATK;
-				}
 
 				compared_str +=
 					StringTable.GetText (StringTable.TableData.MATK) + " " + min_matk_str + item_ele.minMATK + " ～ " + max_matk_str + item_ele.maxMATK + CInventoryPacketData.CLIENT_COLOR_WHITE + CInventoryPacketData.CLIENT_LF;
