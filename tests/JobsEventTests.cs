@@ -232,10 +232,10 @@ public class JobsRescueBoardTests(StartField field)
 		bool closed = false;
 		RescueBoard.Ctrl.RescueBoardController.Create(() => closed = true);
 		RescueBoard.UI.RescueBoardWindow board = UnityEngine.Object.FindObjectOfType<RescueBoard.UI.RescueBoardWindow>();
-		Click("RescueBoardWindow(Clone)/scrollBarPanel/m_BarRoot/m_BarRoot/HelpListBar(Clone)");
-		Click("YES_NO_WINDOW_WITH_BUTTON/Button");
-		Click("2386860719/193296176");
-		Click("FriendInput/Btn_ON");
+		JobsTotalPointRankingTests.Click("RescueBoardWindow(Clone)/scrollBarPanel/m_BarRoot/m_BarRoot/HelpListBar(Clone)");
+		JobsTotalPointRankingTests.Click("YES_NO_WINDOW_WITH_BUTTON/Button");
+		JobsTotalPointRankingTests.Click("2386860719/193296176");
+		JobsTotalPointRankingTests.Click("FriendInput/Btn_ON");
 		// The request's notice closed (OK) ends the profile; a later notice of its answer is closed too.
 		OkWindowExec notice = null;
 		StartField.RunUntil(() => (notice = UnityEngine.Object.FindObjectOfType<OkWindowExec>()) != null);
@@ -249,14 +249,6 @@ public class JobsRescueBoardTests(StartField field)
 		board.OnBackKey();
 		Assert.True(shown);
 		Assert.True(closed);
-	}
-
-	// A user's touch on a button once the window showing it has settled.
-	static void Click(string path)
-	{
-		StartField.RunUntil(() => UnityEngine.GameObject.Find(path) != null);
-		UnityEngine.EngineLoop.RunFrames(15, 1f / 30f);
-		StartField.Touch(UnityEngine.GameObject.Find(path), 0);
 	}
 }
 
@@ -320,7 +312,7 @@ public class JobsTotalPointRankingTests(StartField field)
 	}
 
 	// A user's touch on a button once the window showing it has settled (the shortcut's at once).
-	static void Click(string path, int settle = 15)
+	internal static void Click(string path, int settle = 15)
 	{
 		StartField.RunUntil(() => UnityEngine.GameObject.Find(path) != null);
 		UnityEngine.EngineLoop.RunFrames(settle, 1f / 30f);

@@ -139,11 +139,7 @@ public class JobsItemTests : ServerFixture
 	{
 		// The recycle points' loading (RecyclePointExec.Exec) fills the bag's weapon details; the wooden sword keeps its own.
 		Veteran();
-		LoadSystemData();
-		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
-		CharacterSelectWindow.m_ChrListResPacket = null;
-		NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
-		RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
+		LoadTablesAndCharacterList();
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
 		RunUntil(() => bag != null);
@@ -517,11 +513,7 @@ public class JobsItemTests : ServerFixture
 	public void AWeaponBagsUniqueInfoIsAskedOfTheServer()
 	{
 		// A bag of a weapon's sub type (100-199) asks the server for the weapon's details and hands them on.
-		LoadSystemData();
-		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
-		CharacterSelectWindow.m_ChrListResPacket = null;
-		NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
-		RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
+		LoadTablesAndCharacterList();
 		InventoryListResponsePacket.Bag sword = Piece(1001);
 		sword.sub_type = 101;
 		sword.common_info = new InventoryListResponsePacket.Bag.CommonInfoData { unique_no = (int)sword.itemUniqueNo };
@@ -536,6 +528,16 @@ public class JobsItemTests : ServerFixture
 		bool done = false;
 		request(() => done = true);
 		RunUntil(() => done);
+	}
+
+	// The tables and the character list the login leaves, which the equipment's details read.
+	private static void LoadTablesAndCharacterList()
+	{
+		LoadSystemData();
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		CharacterSelectWindow.m_ChrListResPacket = null;
+		NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
+		RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
 	}
 
 	private static InventoryListResponsePacket.Bag Piece(int itemNo)
