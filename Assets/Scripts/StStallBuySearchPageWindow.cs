@@ -1160,7 +1160,10 @@ public class StStallBuySearchPageWindow : UiPanelControl
 
 	public void ChangeCheckMarketMode()
 	{
-		m_ShopButton.gameObject.SetActive(value: false);
+		if (m_ShopButton != null)
+		{
+			m_ShopButton.gameObject.SetActive(value: false);
+		}
 		// In market mode the shop button is hidden and Back moves to x 0; normal mode puts it back
 		// at x 125.
 		m_BackButton.transform.SetLocalPosX(backButtonMarketModePosX);
@@ -1168,7 +1171,10 @@ public class StStallBuySearchPageWindow : UiPanelControl
 
 	public void ChangeNormalMode()
 	{
-		m_ShopButton.gameObject.SetActive(value: true);
+		if (m_ShopButton != null)
+		{
+			m_ShopButton.gameObject.SetActive(value: true);
+		}
 		m_BackButton.transform.SetLocalPosX(backbuttonNormalModePosX);
 	}
 
