@@ -225,4 +225,48 @@ public class StallPriceInputTests
 		Assert.Equal("", price.text);
 		Assert.False(onAfterALetter);
 	}
+
+	// Armour chosen to sell while a top is worn: the price input compares it with the worn top, not with nothing.
+	[Fact]
+	public void ArmourChosenToSellIsComparedWithTheWornTop()
+	{
+		// A Leather Vest (put on, a top) and a Chain Mail (a top the stall takes) bought.
+		foreach (int itemNo in new[] { 1002, 1005 })
+		{
+			ServerApiResult? bought = null;
+			CommonApi.BuyItemStart(r => bought = r, itemNo, 1);
+			StartField.RunUntil(() => bought != null);
+		}
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		StartField.RunUntil(() => bag != null);
+		long vest = Array.FindLast(bag.inBag, b => b.itemNo == 1002).itemUniqueNo;
+		EquipPutOnResponsePacket worn = null;
+		NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>(r => worn = r, new EquipPutOnRequestPacket(vest, 0, false));
+		StartField.RunUntil(() => worn != null);
+		// The character list the login leaves, which the bars' armour lines read.
+		if (CharacterSelectWindow.m_ChrListResPacket == null)
+		{
+			NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
+			StartField.RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
+		}
+		StreetStallManager manager = StreetStallManager.Create();
+		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null || UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null);
+		manager.ChangeSellSelect(true);
+		StStallSellSelectWindow select = UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>();
+		System.Reflection.BindingFlags own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		Func<ItemBarBase> mail = () => ((System.Collections.Generic.List<ItemBarBase>)typeof(StStallSellSelectWindow).GetField("m_ItemBarList", own).GetValue(select))
+			.Find(b => b.gameObject.activeSelf && b.ItemInfo.itemNo == 1005);
+		StartField.RunUntil(() => ConnectingDialogBase.Inst == null && mail() != null);
+
+		typeof(StStallSellSelectWindow).GetMethod("PushItemBar", own).Invoke(select, new object[] { mail().gameObject });
+
+		int compared = manager.m_CompareItem;
+		manager.AllClose();
+		StartField.RunUntil(() => StreetStallManager.inst == null);
+		EquipTakeOffResponsePacket off = null;
+		NetManager.inst.ExchangePacket<EquipTakeOffResponsePacket>(r => off = r, new EquipTakeOffRequestPacket(vest));
+		StartField.RunUntil(() => off != null);
+		Assert.Equal(1002, compared);
+	}
 }

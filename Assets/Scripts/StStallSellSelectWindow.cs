@@ -425,6 +425,19 @@ public class StStallSellSelectWindow : UiPanelControl
             yield break;
         }
 
+        // The equipped pieces' item numbers by site, which PushItemBar compares a chosen item with.
+        for (int loop = 0; loop < (int)EQ_SITE.MAX; ++loop)
+        {
+            m_EquipItemNoAry[loop] = 0;
+            foreach (InventoryListResponsePacket.Bag bag in itemBag)
+            {
+                if (bag.itemUniqueNo == m_EQListPacket.inEquipItemList[loop])
+                {
+                    m_EquipItemNoAry[loop] = bag.itemNo;
+                }
+            }
+        }
+
         m_bagItemList.Clear();
         m_garageItemList.Clear();
 
