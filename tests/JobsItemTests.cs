@@ -608,4 +608,42 @@ public class JobsWarehouseTests
 		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>() == null);
 		Assert.InRange(shown, 1, System.Array.Find(stored, b => b.itemNo == 2003).itemCount);
 	}
+
+	// The deposit list sorted anew while its second page shows: the page control goes back to the first page, and the
+	// bars must show that page of the new order, not the second.
+	[Fact]
+	public void TheDepositListSortedAnewOnItsSecondPageShowsItsFirstPage()
+	{
+		// Eleven goods bought, one of each: the bag's list runs past one page of ten.
+		foreach (int itemNo in new[] { 2001, 2002, 2004, 2005, 2010, 2011, 2015, 2017, 2018, 2019, 2021 })
+		{
+			ServerApiResult? bought = null;
+			CommonApi.BuyItemStart(r => bought = r, itemNo, 1);
+			StartField.RunUntil(() => bought != null);
+		}
+		if (CharacterSelectWindow.m_ChrListResPacket == null)
+		{
+			NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
+			StartField.RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
+		}
+		WarehouseWindowManager manager = WarehouseWindowManager.Create();
+		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null && UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit
+			&& ConnectingDialogBase.Inst == null);
+		WarehouseDepositWindow deposit = UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>();
+		System.Reflection.BindingFlags own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		BarPageControl pages = (BarPageControl)typeof(WarehouseDepositWindow).GetField("m_BarPageCtrl", own).GetValue(deposit);
+		pages.NowPage = 2;
+		pages.UpdateFunc(2);
+
+		typeof(WarehouseDepositWindow).GetMethod("ChangeSort", own).Invoke(deposit, new object[] { SortFilterUtil.SortKind.ALPHABET_ASC });
+
+		System.Collections.Generic.List<InventoryListResponsePacket.Bag> list = (System.Collections.Generic.List<InventoryListResponsePacket.Bag>)typeof(WarehouseDepositWindow).GetField("m_SelectList", own).GetValue(deposit);
+		System.Collections.Generic.List<ItemBarBase> bars = (System.Collections.Generic.List<ItemBarBase>)typeof(WarehouseDepositWindow).GetField("m_BarList", own).GetValue(deposit);
+		long shown = bars[0].ItemInfo.itemUniqueNo;
+		manager.CloseAll();
+		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() == null);
+		Assert.True(list.Count > 10);
+		Assert.Equal(1, pages.NowPage);
+		Assert.Equal(list[0].itemUniqueNo, shown);
+	}
 }

@@ -584,13 +584,13 @@ public class WarehouseDepositWindow : UiPanelControl
 	}
 
 	private void ChangeSort( SortFilterUtil.SortKind kind ){
-		// Reselecting the current sort does nothing. Note that the page is reset after UpdateBar
-		// has already drawn.
+		// Reselecting the current sort does nothing.
 		if (m_NowSortKind == kind) {
 			return;
 		}
 		
 		SortFilterUtil.ExecSortItem ( ref m_SelectList , kind );
+		m_BarPageCtrl.NowPage = 1;
 		UpdateBar(false);
 		m_NowSortKind = kind;
 		int cnt = m_SelectList.Count / BAR_MAX + 1;
@@ -601,7 +601,6 @@ public class WarehouseDepositWindow : UiPanelControl
 			cnt = 1;
 		}
 		m_BarPageCtrl.MaxPage = cnt;		
-		m_BarPageCtrl.NowPage = 1;
 	}
 
 	IEnumerator ClickBar( GameObject component ){
