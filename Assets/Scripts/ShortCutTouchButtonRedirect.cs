@@ -170,8 +170,11 @@ public class ShortCutTouchButtonRedirect : TouchButtonController
 		if (this.m_BtnTexture.enabled != enabled)
 		{
 			this.m_BtnTexture.enabled = enabled;
-			// Atlas and sprite names are copied only when the enabled state flips, not every
-			// frame.
+		}
+		if (enabled)
+		{
+			// Atlas and sprite names are copied each frame the icon shows, so a shortcut set to
+			// another skill or item shows its own.
 			this.m_BtnTexture.atlas = this.sourceButton.BtnTexture.atlas;
 			this.m_BtnTexture.spriteName = this.sourceButton.BtnTexture.spriteName;
 			this.m_CoolTexture.atlas = this.sourceButton.CoolTexture.atlas;
