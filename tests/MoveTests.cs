@@ -195,6 +195,29 @@ public class MoveTests
 		Assert.False(SceneManager.invalidGamePlay);
 	}
 
+	// Leaving the tutorial (TutorialExitTransfer), Yes: the server's move home done, the home is the town after the
+	// tutorial (TUTORIAL_AFTER_HOME) and no error shows.
+	[Fact]
+	public void LeavingTheTutorialTakesTheServersMoveHomeAsDone()
+	{
+		int home = NetManager.inst.homeFieldNo;
+		NetManager.inst.homeFieldNo = 0;
+		GameObject transfer = new GameObject("TutorialExitTransfer", typeof(TutorialExitTransfer));
+		YesNoExec confirm = null;
+		StartField.RunUntil(() => (confirm = Object.FindObjectOfType<YesNoExec>()) != null);
+		confirm.OnChildClick(confirm.transform.Find("YesButton").gameObject);
+		OkWindowExec error = null;
+		StartField.RunUntil(() => NetManager.inst.homeFieldNo != 0 || (error = Object.FindObjectOfType<OkWindowExec>()) != null);
+		int moved = NetManager.inst.homeFieldNo;
+		error?.OnBackKey();
+		EngineLoop.RunFrames(5, 1f / 30f);
+		Object.DestroyImmediate(transfer);
+		NetManager.inst.homeFieldNo = home;
+
+		Assert.Null(error);
+		Assert.Equal(100, moved);
+	}
+
 	// Tutorial step 7 points at the Character tab's third button (TutorialFlowManager.RecommendEquipSetTask); the tab
 	// opened, the marker moves onto that button of its sub-menu.
 	[Fact]

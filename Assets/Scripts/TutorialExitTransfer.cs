@@ -52,9 +52,8 @@ public class TutorialExitTransfer : MonoBehaviour
 
         GameSystemBase.NotifyEnable = true;
 
-        // Only Error_QuestDataNone continues to placement; every other result, including success
-        // values, shows the error window and stops.
-        if (result != ServerApiResult.Error_QuestDataNone)
+        // Only success continues to placement; every other result shows the error window and stops.
+        if (result != ServerApiResult.OK)
         {
             OkWindowExec exec = OkWindowExec.Create((bool res) => { }, StringTable.GetStringTable(StringTable.TableData.LoginText1), StringTable.SystemUI1);
             while (exec)
