@@ -27,4 +27,16 @@ public class InputTests
 		Object.Destroy(behind.gameObject);
 		EngineLoop.Frame(0.02f);
 	}
+
+	// The uGUI touch detector's four-way direction (UGUI.TouchInfo.CalcDir) of a drag to the right and of a flick upwards,
+	// as their listeners get them: the way the finger moved.
+	[Fact]
+	public void AFourWayDragOrFlickReportsTheWayTheFingerMoved()
+	{
+		var drag = new UGUI.DragInfo(new Vector3(100f, 100f), new Vector3(150f, 100f), new Vector3(200f, 100f), 0.2f, 0, new Vector3(100f, 100f), 0.2f);
+		var flick = new UGUI.FlickInfo(new Vector3(100f, 100f), new Vector3(100f, 150f), new Vector3(100f, 200f), 0.1f, 0, new Vector3(100f, 100f), 1500f, 0.1f);
+
+		Assert.Equal(UGUI.TouchInfo.Dir4.Right, drag.dragDirection4);
+		Assert.Equal(UGUI.TouchInfo.Dir4.Up, flick.flickDirection4);
+	}
 }

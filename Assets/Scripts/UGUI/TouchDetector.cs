@@ -334,18 +334,19 @@ namespace UGUI {
 		}
 
 		/// <summary>
-		/// Direction is reported in screen space, so positive x yields Left and negative x yields
-		/// Right. When |x| equals |y| the vertical case wins because Up and Down are tested first.
+		/// Takes the vector from the current position back to the start, as touchDirection gives it, so
+		/// positive x yields Left and positive y Down. When |x| equals |y| the vertical case wins because
+		/// Up and Down are tested first.
 		/// </summary>
 		protected Dir4 CalcDir( Vector3 dir ) {
 			if( dir.x == 0f && dir.y == 0f ) {
 				return Dir4.None;
 			}
 			else if( dir.y >= Mathf.Abs( dir.x ) ) {
-				return Dir4.Up;
+				return Dir4.Down;
 			}
 			else if( dir.y <= -Mathf.Abs( dir.x ) ) {
-				return Dir4.Down;
+				return Dir4.Up;
 			}
 			else if( dir.x > Mathf.Abs( dir.y ) ) {
 				return Dir4.Left;
@@ -379,7 +380,7 @@ namespace UGUI {
 
 		public Vector3 delta { get { return currentPositon - prevPosition; } }
 		public Vector3 dragDirection { get { return currentPositon - dragStartPosition; } }
-		public Dir4 dragDirection4 { get { return CalcDir( currentPositon - dragStartPosition ); } }
+		public Dir4 dragDirection4 { get { return CalcDir( dragStartPosition - currentPositon ); } }
 		public float dragDistance { get { return dragDirection.magnitude; } }
 	}
 }
