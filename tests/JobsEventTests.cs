@@ -157,6 +157,23 @@ public class JobsEventTests : ServerFixture
 		Assert.Equal(ServerApiResult.API_401, closed.Value);
 	}
 
+	// The user raid's notices in the new method (glo_ConstData USE_NEW_USER_RAID_NOTIFY 1, UserRaidUtil): a raid's start
+	// told, then its clear, with another player's start between; each stays told.
+	[Fact]
+	public void ARaidsNoticesToldOneAfterAnotherStayTold()
+	{
+		LoadSystemData();
+		UserRaidUtil.SetIntUserRaidStart(1, 5, 1);
+		UserRaidUtil.SetIntUserRaidStart(2, 5, 1);
+		UserRaidUtil.SetIntUserRaidClear(1, 5, 1);
+
+		Assert.False(UserRaidUtil.isUserRaidStartNotify(1, 5));
+		Assert.False(UserRaidUtil.isUserRaidStartNotify(2, 5));
+		Assert.False(UserRaidUtil.isUserRaidClearNotify(1, 5));
+		UserRaidUtil.UserRaidNotifyClear(1);
+		UserRaidUtil.UserRaidNotifyClear(2);
+	}
+
 	// A quest map's room (as QuestUtil.MakeInstanceMap makes it) whose player asks for rescue (RescueRequestController's
 	// request) is listed on the rescue board: its quest and players (RescueBoardController.UpdateBarList).
 	[Fact]

@@ -425,8 +425,6 @@ public sealed class UserRaidUtil
 		bool value = _num == 1; // 旧方式と合わせるためint型をbool型に変換
 		if (IsEnableNewUserRaidNotify())
 		{
-			// 消して最新を作る
-			notifyList.Clear();
 			int index = notifyList.FindIndex(item => item.player_no == _player_no && item.raid_uid == _raid_uid);
 			if (index >= 0)
 			{
