@@ -234,9 +234,9 @@ namespace WvW
 					string success_title = StringTable.GetStringTable(StringTable.TableData.WVW_CRYSTAL_SUCCESS_TITLE); // 交換が完了しました
 					string success_message = StringTable.GetStringTable(StringTable.TableData.WVW_CRYSTAL_SUCCESS_MESSAGE);
 
-					// A money shortage reuses the confirm title and shows the error message. Any
-					// other result, failures included, shows the success text.
-					if (result == ServerApiResult.MONEY_NOT_ENOUGH)
+					// A failure (the buy manager fails only on a money shortage) reuses the confirm
+					// title and shows the shortage message; only a success shows the success text.
+					if (result != ServerApiResult.SUCCEEDED)
 					{
 						success_title = StringTable.GetStringTable(StringTable.TableData.WVW_CRYSTAL_CONFIRM_TITLE);
 						success_message = string.Format(StringTable.GetStringTable(StringTable.TableData.WVW_SHOP_CRYSTAL_CHANGE_MONEY_ERROR), m_crystal_count_manager.crystal_count);
