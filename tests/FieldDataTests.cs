@@ -43,4 +43,16 @@ public class FieldDataTests
 		StartField.RunUntil(() => JobWindowManager.instance != null);
 		Assert.NotNull(JobWindowManager.instance);
 	}
+
+	// The auto quest's next portal (AutoQuestTargetPointManager.NextPortalPos) from the plains: to the town its portal, then
+	// to a map no portal there leads to (the guild farm, 600), asked twice: never the town portal's position again.
+	[Fact]
+	public void TheAutoQuestsNextPortalOfAMapWithNoPortalThereIsNotTheOneBefore()
+	{
+		AutoQuestTargetPointManager points = new AutoQuestTargetPointManager(null);
+		Assert.Equal(new Vector3(0f, 0f, 10f), points.NextPortalPos(200, 100));
+
+		Assert.ThrowsAny<System.Exception>(() => points.NextPortalPos(200, 600));
+		Assert.ThrowsAny<System.Exception>(() => points.NextPortalPos(200, 600));
+	}
 }

@@ -27,12 +27,13 @@ public class AutoQuestTargetPointManager
 		// changes.
 		if (this.cacheCurMapNo != curMapNo || this.cacheNextMapNo != nextMapNo)
 		{
-			this.cacheCurMapNo = curMapNo;
-			this.cacheNextMapNo = nextMapNo;
 			List<FieldPortalElement> portals = GlobalResources.GLOBAL_RESOURCES.fieldPortalData.FindFieldIDList(curMapNo);
-			// Find returns null when no portal leads to nextMapNo, so the next line throws.
+			// Find returns null when no portal leads to nextMapNo, so the next line throws before the
+			// pair is cached.
 			FieldPortalElement fieldPortalElement = portals.Find((FieldPortalElement check) => check.to_field_no == nextMapNo);
 			this.nextPortalPos = fieldPortalElement.position;
+			this.cacheCurMapNo = curMapNo;
+			this.cacheNextMapNo = nextMapNo;
 		}
 		return this.nextPortalPos;
 	}
