@@ -97,7 +97,7 @@ public class DynamicLayoutBarListManager : BarListManager
 		}
 		else if( bar_count + start_index > object_count )
 		{
-			bar_count = object_count;
+			bar_count = 0;
 		}
 
 		int dynamic_size_bar_count = m_dynamic_size_bar_list.Count - 1;
