@@ -547,11 +547,11 @@ public class HairSalonMenu : UiPanelControl
 		// Cleared so that ClickBar below does not skip the bar when it is the one already
 		// selected.
 		m_NowSelectBar = null;
-		UpdateBar();
 		int beforeSelectPage = m_SalonCategoryDataArray[(int)m_SelectSalonCategory].BeforeSelectPage;
 		int beforeSelectBarIndex = m_SalonCategoryDataArray[(int)m_SelectSalonCategory].BeforeSelectBarIndex;
-		// The page is set before ClickBar, so the index refers to a bar on that page.
+		// The page is set before UpdateBar and ClickBar, so the index refers to a bar on that page.
 		m_BarPageCtrl.NowPage = beforeSelectPage;
+		UpdateBar();
 		ClickBar(m_HairSalonBarList[beforeSelectBarIndex].gameObject);
 		isBackKey = true;
 		m_isProcessing = false;
