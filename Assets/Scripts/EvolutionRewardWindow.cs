@@ -320,7 +320,6 @@ public class EvolutionRewardWindow : UiPanelControl
         var all_message_count = 0;
         bool pet_get = false;
       
-        CommonUtilBase.CreateConnectDialog();
         // Each bag is moved in its own server call, so a failure stops nothing and later items are
         // still tried.
         foreach (var item in m_Bags)
@@ -338,9 +337,10 @@ public class EvolutionRewardWindow : UiPanelControl
 
             ServerApiResult s_res = ServerApiResult.CONNECT_API_INNER_FAILURE;
 
+            CommonUtilBase.CreateConnectDialog();
             yield return CommonApi.MoveFromGarageStart((result) => { s_res = result; }, InventoryType.EVOLUTION, item.itemUniqueNo, item.itemCount);
-            // The connect dialog is removed after every item, and again after the loop, to match
-            // the two created above.
+            // The connect dialog is shown for every item's move and removed after it; with nothing
+            // moved, the one created above is removed after the loop.
             CommonUtilBase.DeleteConnectDialog();
 
             ItemElement ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
