@@ -222,6 +222,22 @@ public class JobsNoticeTests
 		Assert.True(expanded);
 	}
 
+	// Chat (7): the chat log's size setting changed (the chat option's DrawNumButton, kept) gives the log's clip and drag
+	// area the new height, centred half of it below the top.
+	[Fact]
+	public void TheChatLogsClipFollowsANewLogSize()
+	{
+		ChatLogTextWindow2 log = UIManager.inst.mainUi.chat_window.GetComponentInChildren<ChatLogTextWindow2>(true);
+		DisplaySetting setting = GameSystem.inst.chatDatas.dispSetting;
+		int size = setting.size_type;
+		setting.size_type = 3;
+		setting.size_type = 1;
+		Vector3 center = log.drag_collider.center, area = log.drag_collider.size;
+		setting.size_type = size;
+
+		Assert.Equal(-area.y * 0.5f, center.y);
+	}
+
 	[Fact]
 	public void AnEditedPhraseIsSavedAndLoadedForTheMenu()
 	{

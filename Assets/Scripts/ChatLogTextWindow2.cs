@@ -88,12 +88,11 @@ public class ChatLogTextWindow2 : ChatLogTextWindow
     {
         var clip_range = draggable_panel.panel.clipRange;
         clip_range.x = 0f;
-        // Uses the previous clip height, before w is recomputed below.
-        clip_range.y = -clip_range.w * 0.5f;
         clip_range.z = width - (m_left_margin + m_right_margin);
         // At scale 1 and height 200 the clip height is 200 - (55 + 10) = 135. Setting 0 (height 1)
         // gives a negative value, so the layout below is skipped.
         clip_range.w = height - (m_top_margin + m_bottom_margin);
+        clip_range.y = -clip_range.w * 0.5f;
 
         //clipの無い領域の場合、多分初期化時がおかしいみたいだ。
         if( clip_range.w > 0.0f )
