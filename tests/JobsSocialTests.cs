@@ -323,9 +323,21 @@ public class JobsNoticeTests
 	[Fact]
 	public void TheCommunicationMenusVisitInviteAsksThePlayerAndCloses()
 	{
-		TcpSocketWrapper bee = ServerFixture.OtherPlayerInField("Bea", out int beeNo);
-		GameObject menu = CommonApi.ComminicationUiStart(beeNo, "Bea", 0);
-		menu.GetComponent<ComminicationMenuControl>().OnChildClick(menu.transform.Find("1393739511").gameObject);
+		InviteFromTheCommunicationMenu("1393739511", "Bea");
+	}
+
+	// Its party invite does the same (another player: a name makes one character).
+	[Fact]
+	public void TheCommunicationMenusPartyInviteAsksThePlayerAndCloses()
+	{
+		InviteFromTheCommunicationMenu("3040271124", "Bel");
+	}
+
+	static void InviteFromTheCommunicationMenu(string button, string name)
+	{
+		TcpSocketWrapper bee = ServerFixture.OtherPlayerInField(name, out int beeNo);
+		GameObject menu = CommonApi.ComminicationUiStart(beeNo, name, 0);
+		menu.GetComponent<ComminicationMenuControl>().OnChildClick(menu.transform.Find(button).gameObject);
 		EngineLoop.RunFrames(5, 1f / 30f);
 		System.Threading.Thread.Sleep(300);
 		ServerFixture.Exchange<PartyInviteAnswerRespons>(bee, new PartyInviteAnswerRequest(PlayerController.inst.fieldPlayer.playerNo, true));

@@ -46,6 +46,7 @@ public class ComminicationMenuControl : UiPanelControl
             if (name == Module.gwm<string>(3040271124u))
             {
                 //パーティ招待
+                CommonUtilBase.StartCoroutine(CommonApi.PartyRequestTask(this.targetPcPlayerNo, this.targetPcName, string.Empty));
                 UnityEngine.Object.DestroyImmediate(base.gameObject, true);
                 return;
             }
