@@ -41,7 +41,7 @@ public class AvatarRecycle2MaterialAvatarConfirmation : UiPanelControl
     public void Init(AvatarRecycle2Manager.MaterialItemInfo base_item,AvatarRecycle2Manager.MaterialItemInfo[] material_items)
     {
         m_confirmation_window.SetItems(base_item, material_items);
-        AvatarRecycle2Element resut_item = GlobalResources.GLOBAL_RESOURCES.avatarRecycle2Data.find(base_item.id,AvatarRecycle2Data.SearchType.TargetItemNo);
+        AvatarRecycle2Element resut_item = GlobalResources.GLOBAL_RESOURCES.avatarRecycle2Data.find(base_item.id,AvatarRecycle2Data.SearchType.BASE_ITEM);
         m_result_window.SetItem(resut_item.create_item);
         SetForcus();
     }
