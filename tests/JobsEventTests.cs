@@ -125,6 +125,30 @@ public class JobsEventTests : ServerFixture
 		ChallengeDungeonMenuManager.inst = null;
 	}
 
+	// A challenge dungeon's bar in the menu's list (ChallengeDungeonMainMenuWindow) tells the time left to the dungeon's end:
+	// an end date with its time of day (as the list's own check reads it, with seconds) three days on is three days.
+	[Fact]
+	public void AChallengeDungeonsBarTellsTheDaysLeftToItsEndDateAndTime()
+	{
+		Assert.Equal("3 day(s) left", DungeonBarTimeLeft("2026/12/20", "12:00:00"));
+	}
+
+	/// <summary>The time left a dungeon bar shows at noon on 2026/12/17 for Slime Cave ending as given.</summary>
+	static string DungeonBarTimeLeft(string end, string endTimeOfDay)
+	{
+		LoadSystemData();
+		LoadAtlases();
+		LoadEnglishStrings();
+		UnityEngine.GameObject row = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(ChallengeDungeonMenuConstants.Path.BAR));
+		ChallengeDungeonMenuBar bar = row.GetComponent<ChallengeDungeonMenuBar>();
+		ChallengeDungeonElement dungeon = GlobalResources.GLOBAL_RESOURCES.challeDungeonData.Find(1);
+		bar.DungeonInfo = new ChallengeDungeonElement { dungeon_id = dungeon.dungeon_id, dungeon_name = dungeon.dungeon_name, category = dungeon.category, end_time = end, end_time_hm = endTimeOfDay };
+		bar.UpdateRemainingTime(new System.DateTime(2026, 12, 17, 12, 0, 0));
+		string shown = ((UILabel)typeof(ChallengeDungeonMenuBar).GetField("m_TimeLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bar)).text;
+		UnityEngine.Object.DestroyImmediate(row);
+		return shown;
+	}
+
 	[Fact]
 	public void EvolutionDungeonRoomListArrives()
 	{

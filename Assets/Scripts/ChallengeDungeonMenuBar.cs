@@ -138,7 +138,7 @@ public class ChallengeDungeonMenuBar : ScrollBarBase {
 		// With a date set, a missing time of day becomes ".999" milliseconds on that date, so the
 		// string must carry its own time part up to seconds for the format to match.
 		if (!string.IsNullOrEmpty (m_ChalleDunInfo.end_time)) {
-			string timeOfDay = string.IsNullOrEmpty (m_ChalleDunInfo.end_time_hm) ? ".999" : m_ChalleDunInfo.end_time_hm;
+			string timeOfDay = string.IsNullOrEmpty (m_ChalleDunInfo.end_time_hm) ? ".999" : " " + m_ChalleDunInfo.end_time_hm + ".000";
 			EndTime = DateTime.ParseExact (m_ChalleDunInfo.end_time + timeOfDay, "yyyy/MM/dd HH:mm:ss.fff", null);
 		}
 		else if (!string.IsNullOrEmpty (m_ChalleDunInfo.end_time_hm)) {
