@@ -133,6 +133,13 @@ public class JobsEventTests : ServerFixture
 		Assert.Equal("3 day(s) left", DungeonBarTimeLeft("2026/12/20", "12:00:00"));
 	}
 
+	// An end time of day alone (with seconds, as that check reads it) is today's: two and a half hours on is two hours.
+	[Fact]
+	public void AChallengeDungeonsBarTellsTheHoursLeftToItsEndTimeOfDay()
+	{
+		Assert.Equal("2 hour(s) left", DungeonBarTimeLeft("", "14:30:00"));
+	}
+
 	/// <summary>The time left a dungeon bar shows at noon on 2026/12/17 for Slime Cave ending as given.</summary>
 	static string DungeonBarTimeLeft(string end, string endTimeOfDay)
 	{

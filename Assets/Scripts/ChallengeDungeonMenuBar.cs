@@ -144,7 +144,7 @@ public class ChallengeDungeonMenuBar : ScrollBarBase {
 		else if (!string.IsNullOrEmpty (m_ChalleDunInfo.end_time_hm)) {
 			string strFormat = "{0}/{1:D2}/{2:D2} {3}";
 			string EndStr = string.Format (strFormat, NowTime.Year, NowTime.Month, NowTime.Day, m_ChalleDunInfo.end_time_hm);
-			EndTime = DateTime.ParseExact (EndStr, "yyyy/MM/dd HH:mm", null);
+			EndTime = DateTime.ParseExact (EndStr, "yyyy/MM/dd HH:mm:ss", null);
 		}
 		else {
 			return;
