@@ -67,7 +67,7 @@ public class AvatarRecycle2MaterialAvatarConfirmationWindow : UiPanelControl
     public void SetItems(AvatarRecycle2Manager.MaterialItemInfo base_item,AvatarRecycle2Manager.MaterialItemInfo[] material_items)
     {
         // Repeats the recycle lookup done by the caller; a base item with no entry throws here.
-        var create_item = GlobalResources.GLOBAL_RESOURCES.avatarRecycle2Data.find(base_item.id, AvatarRecycle2Data.SearchType.TargetItemNo);
+        var create_item = GlobalResources.GLOBAL_RESOURCES.avatarRecycle2Data.find(base_item.id, AvatarRecycle2Data.SearchType.BASE_ITEM);
 
         var item_data = GlobalResources.GLOBAL_RESOURCES.itemData;
         var target_item = item_data.find(create_item.create_item);
