@@ -43,7 +43,7 @@ public partial class AvatarUtil : AvatarUtilBase
 	/// Maps an item unique number to its item number by a linear scan of the bag. It returns 0 for
 	/// a uid of 0 and for a uid not found in the bag, so a missing item shows as an empty slot.
 	/// </summary>
-	private static int GetItemNo(long itemUID, InventoryListResponsePacket.Bag[] bag)
+	public static int GetItemNo(long itemUID, InventoryListResponsePacket.Bag[] bag)
 	{
 		if (itemUID == 0L)
 		{

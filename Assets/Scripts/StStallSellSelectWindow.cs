@@ -428,14 +428,7 @@ public class StStallSellSelectWindow : UiPanelControl
         // The equipped pieces' item numbers by site, which PushItemBar compares a chosen item with.
         for (int loop = 0; loop < (int)EQ_SITE.MAX; ++loop)
         {
-            m_EquipItemNoAry[loop] = 0;
-            foreach (InventoryListResponsePacket.Bag bag in itemBag)
-            {
-                if (bag.itemUniqueNo == m_EQListPacket.inEquipItemList[loop])
-                {
-                    m_EquipItemNoAry[loop] = bag.itemNo;
-                }
-            }
+            m_EquipItemNoAry[loop] = AvatarUtil.GetItemNo(m_EQListPacket.inEquipItemList[loop], itemBag);
         }
 
         m_bagItemList.Clear();
