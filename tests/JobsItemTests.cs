@@ -571,27 +571,16 @@ public class JobsWarehouseTests
 			StartField.RunUntil(() => list != null);
 			return list.inBag;
 		};
-		System.Action<int> buy = count =>
-		{
-			ServerApiResult? bought = null;
-			CommonApi.BuyItemStart(r => bought = r, 2003, count);
-			StartField.RunUntil(() => bought != null);
-		};
-		buy(5);
+		Buy(2003, 5);
 		ServerApiResult? moved = null;
 		CommonApi.MoveToGarageStart(r => moved = r, System.Array.Find(bag(), b => b.itemNo == 2003).itemUniqueNo, 5);
 		StartField.RunUntil(() => moved != null);
 		int held = System.Array.Find(bag(), b => b.itemNo == 2003).itemCount;
 		if (held < 20)
 		{
-			buy(20 - held);
+			Buy(2003, 20 - held);
 		}
-		// The character list the login leaves, which the warehouse's item names read.
-		if (CharacterSelectWindow.m_ChrListResPacket == null)
-		{
-			NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
-			StartField.RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
-		}
+		LoadCharacterList();
 		WarehouseWindowManager manager = WarehouseWindowManager.Create();
 		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>() != null && UnityEngine.Object.FindObjectOfType<WarehouseDrawerWindow>().IsInit
 			&& UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit && ConnectingDialogBase.Inst == null);
@@ -617,15 +606,9 @@ public class JobsWarehouseTests
 		// Eleven goods bought, one of each: the bag's list runs past one page of ten.
 		foreach (int itemNo in new[] { 2001, 2002, 2004, 2005, 2010, 2011, 2015, 2017, 2018, 2019, 2021 })
 		{
-			ServerApiResult? bought = null;
-			CommonApi.BuyItemStart(r => bought = r, itemNo, 1);
-			StartField.RunUntil(() => bought != null);
+			Buy(itemNo, 1);
 		}
-		if (CharacterSelectWindow.m_ChrListResPacket == null)
-		{
-			NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
-			StartField.RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
-		}
+		LoadCharacterList();
 		WarehouseWindowManager manager = WarehouseWindowManager.Create();
 		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>() != null && UnityEngine.Object.FindObjectOfType<WarehouseDepositWindow>().IsInit
 			&& ConnectingDialogBase.Inst == null);
@@ -645,5 +628,22 @@ public class JobsWarehouseTests
 		Assert.True(list.Count > 10);
 		Assert.Equal(1, pages.NowPage);
 		Assert.Equal(list[0].itemUniqueNo, shown);
+	}
+
+	internal static void Buy(int itemNo, int count)
+	{
+		ServerApiResult? bought = null;
+		CommonApi.BuyItemStart(r => bought = r, itemNo, count);
+		StartField.RunUntil(() => bought != null);
+	}
+
+	// The character list the login leaves, which the warehouse's and the stall's item names read.
+	internal static void LoadCharacterList()
+	{
+		if (CharacterSelectWindow.m_ChrListResPacket == null)
+		{
+			NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
+			StartField.RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
+		}
 	}
 }

@@ -233,9 +233,7 @@ public class StallPriceInputTests
 		// A Leather Vest (put on, a top) and a Chain Mail (a top the stall takes) bought.
 		foreach (int itemNo in new[] { 1002, 1005 })
 		{
-			ServerApiResult? bought = null;
-			CommonApi.BuyItemStart(r => bought = r, itemNo, 1);
-			StartField.RunUntil(() => bought != null);
+			JobsWarehouseTests.Buy(itemNo, 1);
 		}
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
@@ -244,12 +242,7 @@ public class StallPriceInputTests
 		EquipPutOnResponsePacket worn = null;
 		NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>(r => worn = r, new EquipPutOnRequestPacket(vest, 0, false));
 		StartField.RunUntil(() => worn != null);
-		// The character list the login leaves, which the bars' armour lines read.
-		if (CharacterSelectWindow.m_ChrListResPacket == null)
-		{
-			NetManager.inst.ExchangePacket<ChrListResponsePacket>(r => CharacterSelectWindow.m_ChrListResPacket = r, new ChrListRequestPacket());
-			StartField.RunUntil(() => CharacterSelectWindow.m_ChrListResPacket != null);
-		}
+		JobsWarehouseTests.LoadCharacterList();
 		StreetStallManager manager = StreetStallManager.Create();
 		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null || UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null);
 		manager.ChangeSellSelect(true);
