@@ -33,6 +33,18 @@ public class JobsGrowthTests : ServerFixture
 	}
 
 	[Fact]
+	public void TheJobChangeWindowsBackButtonSaysBack()
+	{
+		// Job Master Ren's job change window (JobChangeMode.CreateWindow): its back button's caption.
+		LoadEnglishStrings();
+		GameObject window = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Capsules/JobChangeWindow"));
+		UILabel back = (UILabel)typeof(JobChangeButtonPanel).GetField("_backLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window.GetComponent<PreviewJobChangeWindow>().buttonPanel);
+		string shown = back.text;
+		UnityEngine.Object.DestroyImmediate(window);
+		Assert.Equal("Back", shown);
+	}
+
+	[Fact]
 	public void AReincarnationGrantsABonusSkillThatTheVeteransSkillScrollChanges()
 	{
 		// Reborn (paying its level's row: both its rebirth tokens, 2006), the veteran holds the first bonus skill (Fire

@@ -82,8 +82,7 @@ public class JobChangeButtonPanel
 
 	protected virtual void Awake()
 	{
-		// The back button label is set from the help string entry.
-		this.backLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_DATA_HELP);
+		this.backLabel.text = StringTable.GetStringTable(StringTable.TableData.T_BUTTON_BACK);
 		this.okayLabel.text = StringTable.GetStringTable(StringTable.TableData.ST_DATA_OK);
 
 		// The events are made in Awake, so listeners added before Awake runs hit a null property.
