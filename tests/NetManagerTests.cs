@@ -44,6 +44,16 @@ public class NetManagerTests : ServerFixture
 	}
 
 	[Fact]
+	public void ACharacterAuthRequestWithNoReplyEndsWithItsDefaultWait()
+	{
+		// Asked with no time limit given, a request the server never answers is sent again and given up in the end.
+		bool ended = false;
+		net.StartCoroutine(Exchange(net.StartCoroutine(net.RequestCharaAuthCoroutine<MobBookListGetResponse>(r => { }, new NotServedRequest())), () => ended = true));
+		EngineLoop.RunFrames(4000, 0.02f);
+		Assert.True(ended);
+	}
+
+	[Fact]
 	public void AReplyFetchedWithTheDialogEndsTheExchangeWithoutTheRetryQuestion()
 	{
 		// The stall's opening asks the character's status so (StreetStallManager.Start); the exchange ends once the

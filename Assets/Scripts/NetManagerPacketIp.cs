@@ -45,7 +45,7 @@ public partial class NetManager : MonoBehaviour
             };
 
             // 待ち時間取得
-            float? waitLimitTime = (timeOut.HasValue) ? Time.time + timeOut.Value : (float?)null;
+            float waitLimitTime = Time.time + ((timeOut.HasValue) ? timeOut.Value : 15f);
 
             packetRecieveEvent += handler;
 
@@ -58,7 +58,7 @@ public partial class NetManager : MonoBehaviour
             }
 
             // パケット受信まで待つ
-            yield return new WaitUntil(() => responsPacket != null || (waitLimitTime.HasValue && Time.time > waitLimitTime.Value));
+            yield return new WaitUntil(() => responsPacket != null || Time.time > waitLimitTime);
 
             // 受信ハンドラ解除
             packetRecieveEvent -= handler;
