@@ -61,14 +61,14 @@ public class TutorialBattleRetryWindow : UiPanelControl
             {
                 m_Button = ButtonKind.TRY;
             }
-            else if (componentName.Equals("BtnTry"))
+            else if (componentName.Equals("BtnEasyTry"))
             {
                 m_Button = ButtonKind.EASY_TRY;
 
                 // チュートリアル進捗更新
                 TutorialManager.inst.m_Progress = TutorialManager.TutorialProgress.BATTLE;
             }
-            else if (componentName.Equals("BtnTry"))
+            else if (componentName.Equals("BtnWait"))
             {
                 m_Button = ButtonKind.WAIT;
 
