@@ -259,6 +259,33 @@ public class JobsEventTests : ServerFixture
 		Assert.False(used);
 		Assert.True(menu == null);
 	}
+
+	// A repair item constant row with no first value (as DPControler and DPRepairItemSelectMenu skip it) leaves the
+	// menu's message naming the other repair items.
+	[Fact]
+	public void TheDungeonPointRepairMenuSkipsARepairItemRowWithNoValue()
+	{
+		if (GameSystemBase.uiRoot == null)
+		{
+			GameSystemBase.uiRoot = new UnityEngine.GameObject("UI Root").AddComponent<UIRoot>();
+		}
+		LoadSystemData();
+		LoadEnglishStrings();
+		ConstElement row = GlobalResources.GLOBAL_RESOURCES.constData.FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM)[1];
+		string value = row.value[0];
+		row.value[0] = null;
+		try
+		{
+			DPRepairItemMenu menu = CommonApi.CreateUi("DP_Repair_Bridge", "DPRepairMenu").GetComponent<DPRepairItemMenu>();
+			UILabel message = (UILabel)typeof(DPRepairItemMenu).GetField("m_MessageLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+			Assert.Contains("Healing Potion", message.text);
+			UnityEngine.Object.DestroyImmediate(menu.gameObject);
+		}
+		finally
+		{
+			row.value[0] = value;
+		}
+	}
 }
 
 // The rescue board (job 59) in the field: a friend request from an asker's profile (the rescue's third button) closes the

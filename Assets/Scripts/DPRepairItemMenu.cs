@@ -293,9 +293,9 @@ public class DPRepairItemMenu : UiPanelControl
 		if (cost_list != null) {
 			for (; cost_count < cost_list.Count;) {
 
-				tmp_itemElement = item_list.find (int.Parse (cost_list [cost_count].value [0]));
-
 				if (cost_list [cost_count].value [0] != null) {
+
+					tmp_itemElement = item_list.find (int.Parse (cost_list [cost_count].value [0]));
 
 					// The separator goes before every entry except the first, e.g. "A、B、C".
 					if (cost_count != 0) {
@@ -315,7 +315,7 @@ public class DPRepairItemMenu : UiPanelControl
 
 		m_MessageLabel.text = string.Format (tmp_message, tmp_builder.ToString ());
 
-		// This takes the element from the last entry in cost_list.
+		// This takes the element from the last entry in cost_list that names an item.
 		m_RepairItemName = tmp_itemElement.jpName;
 
 		m_BackButtonLabel.text = StringTable.GetStringTable (StringTable.TableData.eBtn_Back);
