@@ -913,9 +913,9 @@ public class VoiceSoundManager
                         AudioSource source = loadedObject.GetComponent<AudioSource>();
                         if (source != null)
                         {
-                            // Entries loaded while fewer than MAX_PLAY_COUNT are held are kept;
+                            // Entries loaded while fewer than MAX_RESOURCE_COUNT are held are kept;
                             // once that many are held, new ones become short-lived.
-                            var deleteType = m_Resource.Count < MAX_PLAY_COUNT ? DELETE_TYPE.NONE : DELETE_TYPE.SHORT;
+                            var deleteType = m_Resource.Count < MAX_RESOURCE_COUNT ? DELETE_TYPE.NONE : DELETE_TYPE.SHORT;
                             _LoadVoice(source, DateTime.Now.AddSeconds(DELETE_SHORT_TIME), deleteType, pathName, id);
                         }
                     }
@@ -997,7 +997,7 @@ public class VoiceSoundManager
                             // DownloadResource applies.
                             if (!delType.HasValue)
                             {
-                                delType = m_Resource.Count < MAX_PLAY_COUNT ? DELETE_TYPE.NONE : DELETE_TYPE.SHORT;
+                                delType = m_Resource.Count < MAX_RESOURCE_COUNT ? DELETE_TYPE.NONE : DELETE_TYPE.SHORT;
                             }
                             this._LoadVoice(source, DateTime.Now.AddSeconds(DELETE_SHORT_TIME), delType.Value, pathName, id);
                         }
