@@ -97,6 +97,21 @@ public class HudTests
 		StartField.RunUntil(() => Object.FindObjectOfType<UGUI.OkDialog>() == null && Object.FindObjectOfType<PaidShop.PaidShopManager>() == null);
 	}
 
+	// A draw's direction (GachaEventComponentManager, as GachaEventManager drives it): a timed step waits its own start
+	// time (1 s) after the step before it (none of its own) ends.
+	[Fact]
+	public void AGachaDirectionsTimedStepWaitsItsOwnStartTime()
+	{
+		GachaEventComponentManager direction = new GameObject("GachaSoulDrop").AddComponent<GachaEventComponentManager>();
+		direction.eventClassArray = new[] { new GachaEventComponentManager.OneEventClass(), new GachaEventComponentManager.OneEventClass { eventActionStartTime = 1f } };
+		UnityEngine.EngineLoop.RunFrames(45, 1f / 30f);
+		int ended = direction.IsEventedIndex();
+		UnityEngine.EngineLoop.RunFrames(30, 1f / 30f);
+		Assert.Equal(0, ended);
+		Assert.True(direction.isAllEventEnd());
+		Object.DestroyImmediate(direction.gameObject);
+	}
+
 	// A list dragged up and down on a gacha page of the paid shop (its IndexScrollRect, inside the page scroll) takes the
 	// whole drag, as the event system gives it to the list alone: the page scroll is left idle, so a category touched
 	// afterwards still turns the page (PaidShopWindow.SwitchPage).

@@ -280,10 +280,9 @@ public class GachaEventComponentManager : MonoBehaviour {
 		eventInstructing = false;
 
 		//次のイベントが おこなわれるべき時間 を入力
-		if( isEventedIndex < eventClassArray.Length ){
-			// The next timed step waits from now by the just-finished step's eventActionStartTime,
-			// not the next step's.
-			this.eventStartTime 	= Time.fixedTime + eventClassArray[ isEventedIndex ].eventActionStartTime;
+		if( isEventedIndex+1 < eventClassArray.Length ){
+			// The next timed step waits from now by its own eventActionStartTime.
+			this.eventStartTime 	= Time.fixedTime + eventClassArray[ isEventedIndex+1 ].eventActionStartTime;
 		}
 
 		//カメラの演出を終わらせる
