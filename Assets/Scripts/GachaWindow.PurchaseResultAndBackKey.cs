@@ -33,7 +33,7 @@ public partial class GachaWindow : UiPanelControl
 		// frame's on-screen height.
 		Vector2 textSize = GetTextSize(m_LineUpItemDetailLabel);
 		float num = textSize.y * GetScreenScale(m_LineUpItemDetailLabel).y;
-		Vector3 screenScale = GetScreenScale(m_DetailFrameSprite);
+		Vector3 screenScale = GetScreenScale(m_LineUpDetailFrameSprite);
 		// Text taller than the frame minus a 10 unit margin turns on the drag collider and scroll
 		// bar. The label is then narrowed by SCROLL_BAR_SIZE so the text does not run under the
 		// bar.
