@@ -252,6 +252,19 @@ public class JobsNoticeTests
 		Assert.Equal("Meet at the well", phrases.meta_datas1[1].text);
 	}
 
+	// A stored phrase given to its bar shows masked, as a typed one does.
+	[Fact]
+	public void AStoredPhrasesBannedWordShowsMaskedInItsBar()
+	{
+		OptionChatSettingInputWindow editor = OptionChatSettingInputWindow.Create();
+		OptionChatSettingInputBar bar = editor.GetComponentsInChildren<OptionChatSettingInputBar>()[1];
+		bar.SetFixedString("Meet badword");
+		string shown = bar.Label;
+		Object.DestroyImmediate(editor.gameObject);
+
+		Assert.Equal("Meet *******", shown);
+	}
+
 	[Fact]
 	public void ALifeBarSettingTheGraphicsTabSavesIsReadBack()
 	{

@@ -125,7 +125,10 @@ public class OptionChatSettingInputBar : MonoBehaviour {
 	{
 		string tempString = null;
 
-		// Here the cut is taken from the unfiltered text, before banned words are replaced.
+		fixedString = GlobalResources.GLOBAL_RESOURCES.wordNGChatData.changeString(fixedString);
+		fixedString = CommonUtilBase.ReplaceInvalidChars(fixedString);
+
+		// The cut is taken from the filtered text, after banned words are replaced.
 		if (m_Label.maxLineCount < fixedString.Length){
 			tempString = fixedString.Substring(0, m_MaxString);
 		}
@@ -133,8 +136,6 @@ public class OptionChatSettingInputBar : MonoBehaviour {
 			tempString = fixedString; 
 		}
 
-		fixedString = GlobalResources.GLOBAL_RESOURCES.wordNGChatData.changeString(fixedString);
-		fixedString = CommonUtilBase.ReplaceInvalidChars(fixedString);
 		m_FixedString = fixedString;
 
 		m_Label.text = tempString;
