@@ -104,4 +104,23 @@ public class TermsTests : ServerFixture
 		RunUntil(() => result != 0);
 		Assert.Equal(4097, result);
 	}
+
+	// A game connection readied while no server answers on the mapped host ends with no reply and no socket.
+	[Fact]
+	public void AReadiedConnectionThatNoServerAnswersReportsTheFailure()
+	{
+		System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		free.Start();
+		int closed = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		ServerInfo kept = ServerInfo.currentServerInfo;
+		ServerInfo.currentServerInfo = new ServerInfo();
+		ServerInfo.currentServerInfo.serverMappingInfoList = new ServerMappingInfoList(new[] { new ServerMappingInfo(0, "127.0.0.1", closed, false) });
+		bool reported = false;
+		net.StartCoroutine(CommonApi.CoroutineReadyTcp(net, (auth, socket) => reported = auth == null && socket == null));
+		RunUntil(() => reported);
+		ServerInfo.currentServerInfo = kept;
+
+		Assert.True(reported);
+	}
 }

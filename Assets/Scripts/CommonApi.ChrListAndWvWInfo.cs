@@ -345,7 +345,7 @@ public partial class CommonApi : CommonUtil
         }
 
         // Only the reset-login code triggers DisconnectError. Fatal and retry outcomes are cleared
-        // to SUCCESS without further action.
+        // to SUCCESS and reported to dst with no response and no socket.
         if (error_code == error_resetLogin)
         {
             DisconnectError();
@@ -353,6 +353,10 @@ public partial class CommonApi : CommonUtil
         else
         {
             error_code = ConstValue.SUCCESS;
+            if (!connected)
+            {
+                dst(null, null);
+            }
         }
     }
 }
