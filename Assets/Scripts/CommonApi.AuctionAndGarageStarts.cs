@@ -305,7 +305,7 @@ public partial class CommonApi : CommonUtil
 		{
 			if (dst != null)
 			{
-				dst(res.display_lists, res.is_finished);
+				dst(res.display_lists, res.exist_repeat);
 			}
 		}, RequestPacket.CreateAuctionDisplayList(recentCount: recnt_count, limit: recnt_count, order_start_index: order_start_index, min_money: min_money, max_money: max_money , isIgnoreTicket: isIgnoreTicket, isIgnorePasswordProduct: isIgnorePasswordProduct));
 	}
@@ -316,7 +316,7 @@ public partial class CommonApi : CommonUtil
 		{
 			if (dst != null)
 			{
-				dst(res.display_lists, res.is_finished);
+				dst(res.display_lists, res.exist_repeat);
 			}
 		}, RequestPacket.CreateAuctionDisplayList(limit, item_noS, order, order_start_index, min_money, max_money , isIgnoreTicket, isIgnorePasswordProduct));
 	}
@@ -326,7 +326,7 @@ public partial class CommonApi : CommonUtil
 		{
 			if (dst != null)
 			{
-				dst(res.display_lists, res.is_finished);
+				dst(res.display_lists, res.exist_repeat);
 			}
 		}, RequestPacket.CreateAuctionDisplayList(limit, (ushort)(1000 * (int)category), (ushort)(1000 * ((int)category + 1) - 1), order, order_start_index, min_money, max_money , isIgnoreTicket, isIgnorePasswordProduct));
 	}
@@ -335,7 +335,7 @@ public partial class CommonApi : CommonUtil
 	{
 		return NetManager.inst.ExchangePacket(delegate (AuctionDisplayListRespons res)
 		{
-			if (dst != null) dst(res.display_lists, res.is_finished);
+			if (dst != null) dst(res.display_lists, res.exist_repeat);
 		}, RequestPacket.CreateAuctionDisplayList(limit, (ushort)(1000 * (int)category + (int)subcategory), (ushort)(1000 * (int)category + (int)subcategory), order, order_start_index, min_money, max_money, isIgnoreTicket, isIgnorePasswordProduct));
 	}
 	public static Coroutine AuctionBidListAllStart(System.Action<AuctionBidInfo[], bool> dst, byte limit, AuctionBidNo start_bid_no)
