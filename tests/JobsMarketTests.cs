@@ -262,4 +262,33 @@ public class StallPriceInputTests
 		StartField.RunUntil(() => off != null);
 		Assert.Equal(1002, compared);
 	}
+
+	// The sell input's market check of a Chain Mail on the stall: the search page lists it.
+	[Fact]
+	public void TheMarketCheckListsTheGoodsOfTheItemChecked()
+	{
+		JobsWarehouseTests.Buy(1005, 1);
+		InventoryListResponsePacket bag = null;
+		CommonApi.GetInventoryItemListStart(r => bag = r);
+		StartField.RunUntil(() => bag != null);
+		ServerApiResult? uploaded = null;
+		CommonApi.AuctionUploadStart(r => uploaded = r, false, Array.FindLast(bag.inBag, b => b.itemNo == 1005).itemUniqueNo, 1, 30, null, null, "", null);
+		StartField.RunUntil(() => uploaded != null);
+		StreetStallManager manager = StreetStallManager.Create();
+		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null || UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null);
+
+		manager.ChangeMarket(1005);
+
+		StStallBuySearchPageWindow search = UnityEngine.Object.FindObjectOfType<StStallBuySearchPageWindow>();
+		var pages = (System.Collections.Generic.List<System.Collections.Generic.List<AuctionDisplayInfo>>)typeof(StStallBuySearchPageWindow)
+			.GetField("m_AuctionItemPageList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(search);
+		StartField.RunUntil(() => pages.Count != 0);
+		AuctionDisplayInfo[] listed = pages.SelectMany(p => p).ToArray();
+		manager.AllClose();
+		StartField.RunUntil(() => StreetStallManager.inst == null);
+		ServerApiResult? withdrawn = null;
+		CommonApi.AuctionBuyStart(r => withdrawn = r, Assert.Single(listed).display_no, -1, false, "");
+		StartField.RunUntil(() => withdrawn != null);
+		Assert.Equal(1005, listed[0].item_no);
+	}
 }

@@ -803,10 +803,10 @@ public partial class StreetStallManager : MonoBehaviour
         m_NowBuySearch = SerachSelect.MARKET;
         m_CheckMarketItemNo = itemID;
         m_BuySearchWindowCom.ChangeCheckMarketMode();
-        m_BuySearchWindowCom.NoUpdateListInit();
-        m_BuySearchWindowCom.Init();
         m_NowWindow.SetActive(false);
         m_BuySearchWindowObj.SetActive(true);
+        m_BuySearchWindowCom.NoUpdateListInit();
+        m_BuySearchWindowCom.Init();
         m_BuyDetailWindow.gameObject.SetActive(true);
         m_BuyDetailWindow.ChangeCheckMarketMode();
         m_NowWindow = m_BuySearchWindowObj;
