@@ -62,6 +62,20 @@ public class JobsCharacterTests : ServerFixture
 	}
 
 	[Fact]
+	public void AStatusReplyGivesTheNewPlayersStatusItsHp()
+	{
+		// The player's status as the player controller makes it, empty, set from its first status reply.
+		GlobalResourceLoader.LoadResourceTables(GlobalResources.GLOBAL_RESOURCES, p => { });
+		ChrStatResponsePacket stats = null;
+		net.ExchangePacket<ChrStatResponsePacket>(r => stats = r, new ChrStatRequestPacket());
+		RunUntil(() => stats != null);
+		PlayerStatus status = new PlayerStatus();
+		status.SetStatus(stats);
+		Assert.True(stats.inHP > 0);
+		Assert.Equal(stats.inHP, status.hp);
+	}
+
+	[Fact]
 	public void TheLearnedSkillListArrives()
 	{
 		int[] skills = null;

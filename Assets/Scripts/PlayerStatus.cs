@@ -173,11 +173,10 @@ public class PlayerStatus
 		needJobExperience = packet.inJobNeedExp;
 		jobLevel = packet.inJobLv;
 		statusPoint = packet.inStatPt;
-		// Runs before maxHp is updated, so the clamp uses the previous maxHp; at first fill maxHp
-		// is 0 and hp becomes 0 until a later status reply.
+		// maxHp is updated first, so the clamp of hp uses the new maxHp.
+		maxHp = packet.inMaxHP;
 		hp = packet.inHP;
 		sp = packet.inSP;
-		maxHp = packet.inMaxHP;
 		maxSp = packet.inMaxSP;
 		statusStr = packet.inBaseSTR;
 		statusInt = packet.inBaseINT;
