@@ -474,6 +474,26 @@ public class JobsPetTests
 	}
 
 	[Fact]
+	public void ThePetBookNamesAPetHadAndHidesOneNotHad()
+	{
+		// Pup given (pet 1), Kit never: Pup's bar shows its name, Kit's the not-open name.
+		ServerApiResult? given = null;
+		CommonApi.PetDrawFromSpecialEventStart(r => given = r, 1);
+		StartField.RunUntil(() => given != null);
+		PetCollectionMenu menu = PetCollectionMenu.Create();
+		Transform bars = menu.transform.Find("m_ScrollBarPanel/m_BarRoot/m_BarRoot");
+		ItemDescPanel desc = menu.transform.Find("m_PetDesc").GetComponent<ItemDescPanel>();
+		desc.DescText = "";
+		StartField.RunUntil(() => desc.DescText != "");
+		string pup = bars.GetChild(0).Find("m_NameLabel/m_NameLabel").GetComponent<UILabel>().text;
+		string kit = bars.GetChild(1).Find("m_NameLabel/m_NameLabel").GetComponent<UILabel>().text;
+		menu.OnBackKey();
+
+		Assert.Equal("Pup", pup);
+		Assert.Equal(Module.gwp<string>(2631354602u), kit);
+	}
+
+	[Fact]
 	public void AFeedReloadsThePetManagementWindow()
 	{
 		// A veteran (Vet2, on its own connection) mails one of its pet biscuits, taken into the bag; the pet along eats

@@ -179,14 +179,16 @@ public class PetCollectionMenu : UiPanelControl
 			}
 			if (petEle != null)
 			{
-				bar.Element = petEle;
 				if (IsPetOpen(petEle.pet_no))
 				{
 					bar.ChangeNormal();
+					bar.Element = petEle;
 				}
 				else
 				{
+					bar.Element = petEle;
 					bar.ChangeColor(false);
+					bar.ChangeNoneBar();
 				}
 				bar.gameObject.SetActive(true);
 			}
