@@ -298,6 +298,26 @@ public class JobsNoticeTests
 		Assert.True(camera);
 	}
 
+	// Its restore-defaults question answered Yes (the pad config as the control settings make it): the panel shows the
+	// default button of a key bound elsewhere before.
+	[Fact]
+	public void ThePadConfigsDefaultsShowTheDefaultButtons()
+	{
+		OptionControlSettingWindow control = CommonApi.CreateUi("PAGE16", "OptionControlSettingWindow").GetComponent<OptionControlSettingWindow>();
+		OptionPadConfigWindow pad = CommonApi.CreateUi("UI", "OptionPadConfigPanel").GetComponent<OptionPadConfigWindow>();
+		pad.Owner = control;
+		pad.Enable = true;
+		UILabel key = new GameObject("Confirm_左Button").AddComponent<UILabel>();
+		key.transform.parent = GameObject.Find("PadConfig_BasicPanel").transform;
+		PadInput.ExchangeAxesMap(PadInput.Axes.ButtonConfirm, (ControllerButtons)2, ControllerAnalogTriggers.NONE, out _, out _);
+		pad.OnChildClick(new GameObject("Yes"));
+		string shown = key.text;
+		Object.DestroyImmediate(pad.gameObject);
+		Object.DestroyImmediate(control.gameObject);
+
+		Assert.Equal(PadController.inst.ButtonID2SymbolString(0), shown);
+	}
+
 	[Fact]
 	public void AnotherPlayerShownStaysPastTheLivenessCheck()
 	{

@@ -289,10 +289,10 @@ public class OptionPadConfigWindow : UiPanelControl
 			case "Btn_Camera": change_panel( Type.Camera );   yield break;
 			case "Btn_ShortCut": change_panel( Type.Shortcut );   yield break;
 			case "Yes":	// 確認ウィンドウで「はい」が押された時の処理
-				// The panel text is refreshed first, and then the default layout is restored and
-				// saved.
-				update_all_panel_button_text();
+				// The default layout is restored and saved first, and then the panel text is
+				// refreshed.
 				PadInput.SetDefaultWithSave();
+				update_all_panel_button_text();
 				// Both Yes and No leave the window in the same way: all panels hidden, this window
 				// hidden, and the owner told to close the pad config.
 				change_panel( Type.HideAll );
