@@ -90,14 +90,21 @@ public class TermsTests : ServerFixture
 		}
 	}
 
-	// A sign-in while no game server answers on its host is retried once, and that failure is reported (4097).
-	[Fact]
-	public void ASignInThatNoServerAnswersReportsTheFailure()
+	/// <summary>A loopback port that no server listens on.</summary>
+	private static int ClosedPort()
 	{
 		System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 		free.Start();
 		int closed = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
 		free.Stop();
+		return closed;
+	}
+
+	// A sign-in while no game server answers on its host is retried once, and that failure is reported (4097).
+	[Fact]
+	public void ASignInThatNoServerAnswersReportsTheFailure()
+	{
+		int closed = ClosedPort();
 		net.EndAuth();
 		int result = 0;
 		net.StartCoroutine(net.StartAuthInternalNoDialog((r, gm) => result = r, new[] { new HostAndPort("127.0.0.1", closed) }));
@@ -109,10 +116,7 @@ public class TermsTests : ServerFixture
 	[Fact]
 	public void AReadiedConnectionThatNoServerAnswersReportsTheFailure()
 	{
-		System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		free.Start();
-		int closed = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int closed = ClosedPort();
 		ServerInfo kept = ServerInfo.currentServerInfo;
 		ServerInfo.currentServerInfo = new ServerInfo();
 		ServerInfo.currentServerInfo.serverMappingInfoList = new ServerMappingInfoList(new[] { new ServerMappingInfo(0, "127.0.0.1", closed, false) });
