@@ -99,10 +99,9 @@ namespace GameServer
 				}
 				break;
 			case AuctionDisplayListRespons listed:
-				// The character's own goods, or the goods still for sale (of the items asked for).
+				// The character's own goods, or the goods still for sale (of the items asked for), all in one reply: none follow (exist_repeat false).
 				AuctionDisplayListRequest wanted = (AuctionDisplayListRequest)request;
 				listed.display_lists = listed.infoS = stall.FindAll(g => wanted.by_own ? g.owner_no == me.No : g.current_item_count > 0 && (wanted.item_noS == null || wanted.item_noS.Length == 0 || Array.IndexOf(wanted.item_noS, g.item_no) >= 0)).ToArray();
-				listed.is_finished = true;
 				break;
 			case AuctionDownloadRespons bought:
 				// A buy pays the owner; the owner's own goods, too dear or sold out are refused. The owner's withdrawal
