@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,10 +25,7 @@ public class StartField : IDisposable, ICollectionFixture<StartField>
 	{
 		server.Start(0);
 		ServerFixture.JoinWeb(web, server);
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int webPort = ServerFixture.FreePort();
 		web.Start(webPort, GameServer.LocalWebServer.FindServerFolder());
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
 		Environment.SetEnvironmentVariable("WEB_PORT", webPort.ToString());

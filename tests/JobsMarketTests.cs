@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 
 // Jobs 36, 42, 43: quests, the street stall and player-to-player trade (the paid shop, 41: HudTests).
@@ -70,10 +68,7 @@ public class JobsMarketTests : ServerFixture
 		Veteran();
 		GameServer.LocalWebServer web = new GameServer.LocalWebServer();
 		JoinWeb(web, server);
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int port = FreePort();
 		web.Start(port, GameServer.LocalWebServer.FindServerFolder());
 		ServerInfo kept = ServerInfo.currentServerInfo;
 		ServerInfo.currentServerInfo = new ServerInfo { domain = "http://127.0.0.1:" + port + "/" };
@@ -206,8 +201,7 @@ public class StallPriceInputTests
 		InventoryListResponsePacket bag = null;
 		CommonApi.GetInventoryItemListStart(r => bag = r);
 		StartField.RunUntil(() => bag != null);
-		StreetStallManager manager = StreetStallManager.Create();
-		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null || UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null);
+		StreetStallManager manager = OpenStall();
 		manager.ChangeSellInput(false, bag.inBag[0]);
 		StStallInputWindow window = UnityEngine.Object.FindObjectOfType<StStallInputWindow>();
 		UIInput price = window.transform.Find("InputButton").GetComponent<UIInput>();
@@ -224,6 +218,14 @@ public class StallPriceInputTests
 		Assert.True(onForAPrice);
 		Assert.Equal("", price.text);
 		Assert.False(onAfterALetter);
+	}
+
+	/// <summary>Opens the stall as its crier does, once its first window shows.</summary>
+	static StreetStallManager OpenStall()
+	{
+		StreetStallManager manager = StreetStallManager.Create();
+		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null || UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null);
+		return manager;
 	}
 
 	// Armour chosen to sell while a top is worn: the price input compares it with the worn top, not with nothing.
@@ -243,8 +245,7 @@ public class StallPriceInputTests
 		NetManager.inst.ExchangePacket<EquipPutOnResponsePacket>(r => worn = r, new EquipPutOnRequestPacket(vest, 0, false));
 		StartField.RunUntil(() => worn != null);
 		JobsWarehouseTests.LoadCharacterList();
-		StreetStallManager manager = StreetStallManager.Create();
-		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null || UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null);
+		StreetStallManager manager = OpenStall();
 		manager.ChangeSellSelect(true);
 		StStallSellSelectWindow select = UnityEngine.Object.FindObjectOfType<StStallSellSelectWindow>();
 		System.Reflection.BindingFlags own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
@@ -274,8 +275,7 @@ public class StallPriceInputTests
 		ServerApiResult? uploaded = null;
 		CommonApi.AuctionUploadStart(r => uploaded = r, false, Array.FindLast(bag.inBag, b => b.itemNo == 1005).itemUniqueNo, 1, 30, null, null, "", null);
 		StartField.RunUntil(() => uploaded != null);
-		StreetStallManager manager = StreetStallManager.Create();
-		StartField.RunUntil(() => UnityEngine.Object.FindObjectOfType<StStallSelectWindow>() != null || UnityEngine.Object.FindObjectOfType<StStallSellCheckWindow>() != null);
+		StreetStallManager manager = OpenStall();
 
 		manager.ChangeMarket(1005);
 

@@ -26,6 +26,16 @@ public abstract class ServerFixture : IDisposable
 		server.Stop();
 	}
 
+	/// <summary>A loopback port that no server listens on.</summary>
+	internal static int FreePort()
+	{
+		System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		return port;
+	}
+
 	/// <summary>Marks the session logged in, as the start job leaves it (that job has its own tests).</summary>
 	protected void LoggedIn()
 	{

@@ -90,21 +90,11 @@ public class TermsTests : ServerFixture
 		}
 	}
 
-	/// <summary>A loopback port that no server listens on.</summary>
-	private static int ClosedPort()
-	{
-		System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		free.Start();
-		int closed = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		return closed;
-	}
-
 	// A sign-in while no game server answers on its host is retried once, and that failure is reported (4097).
 	[Fact]
 	public void ASignInThatNoServerAnswersReportsTheFailure()
 	{
-		int closed = ClosedPort();
+		int closed = FreePort();
 		net.EndAuth();
 		int result = 0;
 		net.StartCoroutine(net.StartAuthInternalNoDialog((r, gm) => result = r, new[] { new HostAndPort("127.0.0.1", closed) }));
@@ -116,7 +106,7 @@ public class TermsTests : ServerFixture
 	[Fact]
 	public void AReadiedConnectionThatNoServerAnswersReportsTheFailure()
 	{
-		int closed = ClosedPort();
+		int closed = FreePort();
 		ServerInfo kept = ServerInfo.currentServerInfo;
 		ServerInfo.currentServerInfo = new ServerInfo();
 		ServerInfo.currentServerInfo.serverMappingInfoList = new ServerMappingInfoList(new[] { new ServerMappingInfo(0, "127.0.0.1", closed, false) });
